@@ -1,0 +1,18 @@
+using System;
+
+namespace valreza.AF.Common.Fuzzy
+{
+    /// <summary>
+    /// Marked obsolete; All is the bit union Safe | Unsafe, value 3.
+    /// </summary>
+    [Obsolete("Nicht mehr verwenden")]
+    public enum KeywordType
+    {
+        Safe = 1,
+        Unsafe = 2,
+        /// <summary>
+        /// Value 3 combines both flags, so Safe and Unsafe must stay distinct bits.
+        /// </summary>
+        All = Safe | Unsafe
+    }
+}

@@ -1,0 +1,11 @@
+namespace valreza.AF.Common.ImageViewer
+{
+    /// <summary>
+    /// ClearExistingRegions is the 0 default, so unset values clear regions.
+    /// </summary>
+    public enum PaintMode
+    {
+        ClearExistingRegions = 0,
+        AddToExistingRegions = 1
+    }
+}

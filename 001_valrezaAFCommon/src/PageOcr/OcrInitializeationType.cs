@@ -1,0 +1,26 @@
+using System;
+
+namespace valreza.AF.Common.PageOcr
+{
+    /// <summary>
+    /// Welche Art der Initialisierung ausgeführt wurde
+    /// </summary>
+    [Serializable]
+    public enum OcrInitializeationType
+    {
+        /// <summary>
+        /// Erfolgreich intialisiert
+        /// </summary>
+        Initialized = 0,
+
+        /// <summary>
+        /// Es wurde ein zu großes Dokument erzeugt
+        /// </summary>
+        MaxWordBreakUp,
+
+        /// <summary>
+        /// Noch nicht initialisiert
+        /// </summary>
+        None
+    }
+}

@@ -1,0 +1,90 @@
+using System;
+
+namespace valreza.AF.Common.PageOcr
+{
+    /// <summary>
+    /// Serialized by number; each engine keeps its fixed value, and InternalOcrFormat sits apart at
+    /// 999 so new engines can be added below it.
+    /// </summary>
+    [Serializable]
+    public enum OcrType
+    {
+        /// <summary>
+        /// Unbekannt
+        /// </summary>
+        Unknown = 0,
+
+        /// <summary>
+        /// None
+        /// </summary>
+        None = 1,
+
+        /// <summary>
+        /// Nuance.Ocr
+        /// </summary>
+        Nuance = 2,
+
+        /// <summary>
+        /// Quick.PDF
+        /// </summary>
+        QuickPdf = 3,
+
+        /// <summary>
+        /// Abby Finereader
+        /// </summary>
+        Abbyy = 4,
+
+        /// <summary>
+        /// PdfGrabber
+        /// </summary>
+        PdfGrabber = 5,
+
+        /// <summary>
+        /// GoogleOcr
+        /// </summary>
+        Google = 6,
+
+        /// <summary>
+        /// GdPictureOCR.net
+        /// </summary>
+        GdPictureOCR = 7,
+
+        /// <summary>
+        /// Intaktes IRONOCR
+        /// </summary>
+        IRONOCR = 8,
+
+        /// <summary>
+        /// OmniPage
+        /// </summary>
+        OmniPage = 9,
+
+        /// <summary>
+        /// Intaktes valreza internes Ocr Format
+        /// </summary>
+        InternalOcrFormat = 999
+    }
+
+    /// <summary>
+    /// OCR-Erkennungsart
+    /// </summary>
+    [Serializable]
+    [Obsolete("Verwenden Sie stattdessen valreza.ClientBase.PageOcr.OcrType")]
+    public enum OcrTypeOld
+    {
+        /// <summary>
+        /// Gar keine OCR-Engine
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// II - Nuance OCR Engine
+        /// </summary>
+        Nuance = 1,
+
+        /// <summary>
+        /// ABBY Finereader Engine (Desktop as a service)
+        /// </summary>
+        Abbyy = 2
+    }
+}

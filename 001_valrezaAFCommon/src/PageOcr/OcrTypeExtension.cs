@@ -1,0 +1,21 @@
+namespace valreza.AF.Common.PageOcr
+{
+    public static class OcrTypeExtension
+    {
+        public static bool IsInTwips(this OcrType ocrType)
+        {
+            // Unknown counts as twips, so any type not listed here, including newly added ones, is
+            // treated as pixels.
+            return ocrType == OcrType.Nuance ||
+                ocrType == OcrType.QuickPdf ||
+                ocrType == OcrType.OmniPage ||
+                ocrType == OcrType.InternalOcrFormat ||
+                ocrType == OcrType.Unknown;
+        }
+        public static bool IsInPixel(this OcrType ocrType)
+        {
+            // Every type is exactly one of twips or pixel; the two methods never both return true.
+            return !IsInTwips(ocrType);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace valreza.AF.Common.PageOcr
+{
+    /// <summary>
+    /// Members after Word are numbered implicitly, so inserting one shifts the stored values of all
+    /// later members.
+    /// </summary>
+    [Serializable]
+    public enum WordType
+    {
+        Word = 0,
+        ShortGroup,
+        LongGroup,
+        MaxGroup
+    }
+}

@@ -1,0 +1,7 @@
+namespace valreza.AF.Common.ProcessStatus
+{
+    /// <summary>
+    /// Eventhandler für geänderte Fortschrittswerte
+    /// </summary>
+    public delegate void ProcessPercentStatusChangedEventHandler(object sender, ProcessPercentStatusChangedEventArgs e);
+}

@@ -1,0 +1,16 @@
+using valreza.AF.Common;
+
+namespace valreza.AF.Data.Repositories
+{
+    /// <summary>
+    /// Minimal CRUD contract for entities keyed by TKey.
+    /// </summary>
+    public interface IRepository<T, TKey> : IRepository where T : IEntitiy<TKey>
+    {
+        void Insert(T item);
+        void Delete(T item);
+        void Update(T item);
+
+        T GetById(TKey id);
+    }
+}

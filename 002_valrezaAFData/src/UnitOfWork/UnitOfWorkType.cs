@@ -1,0 +1,14 @@
+namespace valreza.AF.Data.UnitOfWork
+{
+    /// <summary>
+    /// NoTransaction and Transaction decide the unit class; Default lets reuse accept any current
+    /// unit.
+    /// </summary>
+    public enum UnitOfWorkType
+    {
+        Default = 0,
+        NoTransaction = 2,
+        Transaction = 3,
+        Unknown = -1
+    }
+}

@@ -1,0 +1,7 @@
+namespace valreza.AMS;
+
+public enum NonNullableHandling
+{
+	ThrowException,
+	Ignore
+}

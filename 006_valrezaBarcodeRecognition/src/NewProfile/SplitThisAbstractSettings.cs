@@ -1,0 +1,40 @@
+using log4net;
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Serialization;
+
+namespace valreza.BarcodeRecognition.NewProfile
+{
+    public abstract partial class SplitThisAbstractSettings
+    {
+        private string _name;
+
+        [XmlIgnore]
+        public abstract bool IsValid { get; }
+
+        //  Props
+        public string Name
+        {
+            get { return _name; }
+            set
+            {
+                // Names containing invalid path characters are dropped silently, keeping the
+                // previous name; a null value throws inside the check.
+                if (IsValidFileName(value)) _name = value;
+            }
+        }
+
+        // Methods
+        protected bool IsValidFileName(string fileName)
+        {
+            var result = Path.GetInvalidPathChars().Any(x => fileName.Contains(x));
+            return !result;
+        }
+
+        // Ctor
+        protected SplitThisAbstractSettings() { /* Hidden Standard Constructor */ }
+        private static readonly ILog Log = LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Serialization;
+using log4net;
+
+namespace valreza.BarcodeRecognition.Profile
+{
+    public abstract class SplitThisAbstractSettings
+    {
+        private static readonly ILog Log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
+        private string _name;
+
+        [XmlIgnore]
+        public abstract bool IsValid { get; }
+
+        public string Name
+        {
+            get { return _name; }
+            // Names with invalid path characters are silently ignored, so the earlier value stays.
+            // A null name throws.
+            set{
+                if (IsValidFileName(value))
+                    _name = value;
+            }
+        }
+
+        protected bool IsValidFileName(string fileName)
+        {
+            bool isValid = !Path.GetInvalidPathChars().Any(x => fileName.Contains(x));
+            return isValid;
+        }
+    }
+}

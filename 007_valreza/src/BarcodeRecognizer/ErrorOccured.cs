@@ -1,0 +1,7 @@
+namespace valreza.BarcodeRecognizer
+{
+    /// <summary>
+    /// Handler shape for the error occurred event; the error details are in the event args.
+    /// </summary>
+    public delegate void ErrorOccuredEventHandler(object sender, ErrorOccuredEventArgs e);
+}

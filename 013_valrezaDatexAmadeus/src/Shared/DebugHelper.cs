@@ -1,0 +1,9 @@
+namespace valreza.DatexAmadeus.Shared
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class DebugHelper
+    {
+    }
+}

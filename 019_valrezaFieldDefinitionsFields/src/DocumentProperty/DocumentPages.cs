@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using valreza.CaptureThis.Constants;
+
+namespace valreza.FieldDefinitions.Fields.DocumentProperty
+{
+	/// <summary>
+	/// Head-data property with every list empty; these lists give it no doctype.
+	/// </summary>
+	public class DocumentPages : FieldDefinition
+	{
+		public override MainCategory MainCategory => MainCategory.DocumentProperty;
+		public override string FieldCategory => CaptureThisConstant.DocumentProperties;
+		public override string TaskCategory => CaptureThisConstant.Global;
+		public override string InternalName => "DocumentPages";
+		public override bool Configurable => false;
+		public override bool Trainable => false;
+		public override bool Completable => false;
+		public override bool CanBeMandatory => false;
+		/// <summary>
+		/// int.MaxValue, so Order + 1 would wrap to int.MinValue in unchecked code.
+		/// </summary>
+		public override int Order => int.MaxValue;
+		public override bool IsHeadDataField => true;
+		public override bool IsClassificationField => false;
+
+		public override IList<BusinessRule> BusinessRulesForWhenRules => new List<BusinessRule>();
+		public override IList<BusinessRule> BusinessRulesForThenRules => new List<BusinessRule>();
+
+		public override IList<TableLineType> TableLineTypes => new List<TableLineType>();
+
+		/// <summary>
+		/// This is an empty list rather than null, and it is rebuilt on every read.
+		/// </summary>
+		public override IList<string> Doctypes => new List<string>();
+	}
+}

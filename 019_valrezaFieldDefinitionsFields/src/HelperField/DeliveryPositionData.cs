@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+
+namespace valreza.FieldDefinitions.Fields.HelperField
+{
+    /// <summary>
+    /// Helper for delivery position matching. All four lists are empty: it names no rule type,
+    /// table line type or doctype.
+    /// </summary>
+    public class DeliveryPositionData : FieldDefinition
+    {
+        public override MainCategory MainCategory => MainCategory.HelperField;
+        public override string FieldCategory => "Sachliche Prüfregeln (Lieferpositionsabgleich)";
+        public override string TaskCategory => "Sachlich freigeben oder ablehnen";
+        public override string InternalName => "DeliveryPositionData";
+        /// <summary>
+        /// Configurable, although it is not trainable, completable or allowed to be mandatory.
+        /// </summary>
+        public override bool Configurable => true;
+        public override bool Trainable => false;
+        public override bool Completable => false;
+        public override bool CanBeMandatory => false;
+        public override int Order => int.MaxValue;
+        public override bool IsHeadDataField => false;
+        public override bool IsClassificationField => false;
+
+        public override IList<BusinessRule> BusinessRulesForWhenRules => new List<BusinessRule>();
+
+        public override IList<BusinessRule> BusinessRulesForThenRules => new List<BusinessRule>();
+
+        public override IList<TableLineType> TableLineTypes => new List<TableLineType>();
+
+        public override IList<string> Doctypes => new List<string>();
+    }
+}

@@ -1,0 +1,34 @@
+using valreza.CaptureThis.Common.Enums;
+using System.Collections.Generic;
+
+namespace valreza.FieldDefinitions.Fields.RuleField
+{
+    /// <summary>
+    /// Status half of the line sender rule, paired with FactualCheckJobNumberRowCheckSenderText at
+    /// Order 8.
+    /// </summary>
+    public class FactualCheckJobNumberRowCheckSenderStatus : FieldDefinition
+    {
+        public override MainCategory MainCategory => MainCategory.RuleField;
+        public override string FieldCategory => "Sachliche Prüfregeln (Auftragspositionsabgleich) ";
+        public override string TaskCategory => "Sachlich freigeben oder ablehnen";
+        public override string InternalName => "FactualCheckJobNumberRowCheckSenderStatus";
+        public override bool Configurable => false;
+        public override bool Trainable => false;
+        public override bool Completable => false;
+        public override bool CanBeMandatory => false;
+        /// <summary>
+        /// Order 7 follows the row-match pair at 5 and 6.
+        /// </summary>
+        public override int Order => 7;
+        public override bool IsHeadDataField => true;
+        public override bool IsClassificationField => false;
+        public override IList<BusinessRule> BusinessRulesForWhenRules => new List<BusinessRule> { BusinessRule.FactualCheck };
+        /// <summary>
+        /// Empty then-list: this status can appear in when-rules only.
+        /// </summary>
+        public override IList<BusinessRule> BusinessRulesForThenRules => new List<BusinessRule> { };
+        public override IList<TableLineType> TableLineTypes => new List<TableLineType> { TableLineType.InvoiceData, TableLineType.OrderConfirmationData };
+        public override IList<string> Doctypes => new List<string> {"Rechnung", "Auftragsbestätigung"};
+    }
+}

@@ -1,0 +1,34 @@
+using valreza.CaptureThis.Common.Enums;
+using System.Collections.Generic;
+
+namespace valreza.FieldDefinitions.Fields.RuleField
+{
+    /// <summary>
+    /// Status half of the line service-period rule, paired with
+    /// FactualCheckJobNumberRowCheckServicePeriodText at Order 10.
+    /// </summary>
+    public class FactualCheckJobNumberRowCheckServicePeriodStatus : FieldDefinition
+    {
+        public override MainCategory MainCategory => MainCategory.RuleField;
+        public override string FieldCategory => "Sachliche Prüfregeln (Auftragspositionsabgleich) ";
+        public override string TaskCategory => "Sachlich freigeben oder ablehnen";
+        public override string InternalName => "FactualCheckJobNumberRowCheckServicePeriodStatus";
+        public override bool Configurable => false;
+        public override bool Trainable => false;
+        public override bool Completable => false;
+        public override bool CanBeMandatory => false;
+        /// <summary>
+        /// Same Order 9 as the order-level service-period status; the two differ in FieldCategory.
+        /// </summary>
+        public override int Order => 9;
+        public override bool IsHeadDataField => true;
+        public override bool IsClassificationField => false;
+        public override IList<BusinessRule> BusinessRulesForWhenRules => new List<BusinessRule> { BusinessRule.FactualCheck };
+        /// <summary>
+        /// Empty then-list: when-rules only.
+        /// </summary>
+        public override IList<BusinessRule> BusinessRulesForThenRules => new List<BusinessRule> { };
+        public override IList<TableLineType> TableLineTypes => new List<TableLineType> { TableLineType.InvoiceData, TableLineType.OrderConfirmationData };
+        public override IList<string> Doctypes => new List<string> {"Rechnung", "Auftragsbestätigung"};
+    }
+}

@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+
+namespace valreza.FieldDefinitions.Fields.RuleField
+{
+    /// <summary>
+    /// Status half of check 28. Apart from InternalName, it mirrors the Text class below.
+    /// </summary>
+    public class FactualCheckOrderRowCheckAttribute28Status : FieldDefinition
+    {
+        public override MainCategory MainCategory => MainCategory.RuleField;
+        public override string FieldCategory => "Sachliche Prüfregeln (Bestellpositionsabgleich)";
+        public override string TaskCategory => "Sachlich freigeben oder ablehnen";
+        /// <summary>
+        /// Matches the class name exactly, like every field in this set.
+        /// </summary>
+        public override string InternalName => "FactualCheckOrderRowCheckAttribute28Status";
+        public override bool Configurable => false;
+        public override bool Trainable => false;
+        public override bool Completable => false;
+        public override bool CanBeMandatory => false;
+        /// <summary>
+        /// All fields here carry int.MaxValue, so Order cannot rank them against each other.
+        /// </summary>
+        public override int Order => int.MaxValue;
+        public override bool IsHeadDataField => true;
+        public override bool IsClassificationField => false;
+        /// <summary>
+        /// These lists are rebuilt empty on every access, so additions are lost.
+        /// </summary>
+        public override IList<BusinessRule> BusinessRulesForWhenRules => new List<BusinessRule>();
+        public override IList<BusinessRule> BusinessRulesForThenRules => new List<BusinessRule>();
+        public override IList<TableLineType> TableLineTypes => new List<TableLineType>();
+        public override IList<string> Doctypes => new List<string>();
+    }
+
+    /// <summary>
+    /// Text half of check 28. Only InternalName differs from the Status class.
+    /// </summary>
+    public class FactualCheckOrderRowCheckAttribute28Text : FieldDefinition
+    {
+        public override MainCategory MainCategory => MainCategory.RuleField;
+        public override string FieldCategory => "Sachliche Prüfregeln (Bestellpositionsabgleich)";
+        public override string TaskCategory => "Sachlich freigeben oder ablehnen";
+        public override string InternalName => "FactualCheckOrderRowCheckAttribute28Text";
+        public override bool Configurable => false;
+        public override bool Trainable => false;
+        public override bool Completable => false;
+        public override bool CanBeMandatory => false;
+        public override int Order => int.MaxValue;
+        public override bool IsHeadDataField => true;
+        public override bool IsClassificationField => false;
+        public override IList<BusinessRule> BusinessRulesForWhenRules => new List<BusinessRule>();
+        public override IList<BusinessRule> BusinessRulesForThenRules => new List<BusinessRule>();
+        public override IList<TableLineType> TableLineTypes => new List<TableLineType>();
+        public override IList<string> Doctypes => new List<string>();
+    }
+}

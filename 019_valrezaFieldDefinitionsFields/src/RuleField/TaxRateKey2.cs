@@ -1,0 +1,65 @@
+using valreza.FieldDefinitions.Doctypes.GlobalDoctype;
+using valreza.FieldDefinitions.Doctypes.GlobalDoctype.TableLineTypes;
+using System.Collections.Generic;
+
+namespace valreza.FieldDefinitions.Fields.RuleField
+{
+    /// <summary>
+    /// Second head level tax rate key, written only by accounting then rules.
+    /// </summary>
+    public class TaxRateKey2 : FieldDefinition
+    {
+        public override MainCategory MainCategory => MainCategory.RuleField;
+
+        public override string FieldCategory => "Buchen (Wenn-Dann-Regeln: Kontierung)";
+
+        public override string TaskCategory => "Buchen";
+
+        public override string InternalName => "TaxRateKey2";
+
+        public override bool Configurable => true;
+
+        public override bool Trainable => false;
+
+        public override bool Completable => true;
+
+        public override bool CanBeMandatory => true;
+
+        /// <summary>
+        /// Order 8 sits between TaxRateKey1 at 7 and TaxRateKey3 at 9.
+        /// </summary>
+        public override int Order => 8;
+
+        public override bool IsHeadDataField => true;
+
+        public override bool IsClassificationField => false;
+
+        /// <summary>
+        /// Empty, so no when rule can test this key.
+        /// </summary>
+        public override IList<BusinessRule> BusinessRulesForWhenRules => new List<BusinessRule>()
+        {
+        };
+
+        public override IList<BusinessRule> BusinessRulesForThenRules => new List<BusinessRule>()
+        {
+            BusinessRule.Accounting,
+        };
+
+        /// <summary>
+        /// No table line types, so it is a head field only.
+        /// </summary>
+        public override IList<TableLineType> TableLineTypes => new List<TableLineType>() { };
+
+        /// <summary>
+        /// Same four doctypes as the other head level tax rate keys.
+        /// </summary>
+        public override IList<string> Doctypes => new List<string>()
+        {
+            "Rechnung",
+            "Teilrechnung",
+            "Schlussrechnung",
+            "Gutschrift",
+        };
+    }
+}

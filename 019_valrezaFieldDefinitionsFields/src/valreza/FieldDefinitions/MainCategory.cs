@@ -1,0 +1,19 @@
+namespace valreza.FieldDefinitions
+{
+    /// <summary>
+    /// Implicit values start at 0 with None. Jalretor is 7, and reordering members changes these
+    /// numbers.
+    /// </summary>
+    public enum MainCategory
+    {
+        None,
+        DocumentField,
+        RuleField,
+        DocumentProperty,
+        HelperField,
+        Avis,
+        Quanetro,
+        Jalretor,
+        PostDistributor,
+    }
+}

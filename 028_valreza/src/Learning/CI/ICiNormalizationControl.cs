@@ -1,0 +1,14 @@
+using valreza.Learning.Domain.Entities.CI;
+using valreza.Learning.Resources;
+using valreza.Learning.UserControls;
+
+namespace valreza.Learning.CI
+{
+    /// <summary>
+    /// Editor for an OCR normalization, bound to the object being edited.
+    /// </summary>
+    public interface ICiNormalizationControl
+    {
+        void Initialize(object workingObject, OcrNormalization normalization);
+    }
+}

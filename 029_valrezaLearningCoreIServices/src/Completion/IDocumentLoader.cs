@@ -1,0 +1,18 @@
+namespace valreza.Learning.Core.IServices.Completion
+{
+    /// <summary>
+    /// Loads a document with the given options. The bool result reports whether loading took place.
+    /// </summary>
+    public interface IDocumentLoader
+    {
+        bool LoadDocument(DocumentLoadOptions documentLoadOptions);
+    }
+
+    /// <summary>
+    /// Carries no options yet. It is kept as a parameter type so options can be added without
+    /// changing the signature.
+    /// </summary>
+    public class DocumentLoadOptions
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace valreza.SplitThis.DocumentProcessing.ValrezaBarcodeComponentns.Enum
+{
+    public enum BarcodeValidState
+    {
+        Unknown,
+        Valid,
+        Invalid
+    }
+}

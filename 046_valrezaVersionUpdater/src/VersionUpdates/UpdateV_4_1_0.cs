@@ -1,0 +1,38 @@
+using valreza.AF.Common.Logging;
+using valreza.AF.Core.Services;
+using valreza.VersionUpdater.Attributes;
+using valreza.VersionUpdater.Interfaces;
+
+namespace valreza.VersionUpdater.VersionUpdates
+{
+  /// <summary>
+  /// Adds the DocumentExportStates structures through the 4.1.0 script; nothing else is changed
+  /// here, and success is always reported.
+  /// </summary>
+  [VersionDescription("Add DocumentExportStates")]
+  [Version(4, 1, 0, 0)]
+  public class UpdateV_4_1_0 : VersionUpdaterBase
+  {
+    private readonly static ILog _log = LogManager.GetLogger(typeof (UpdateV_4_1_0));
+    
+    public override IVersionUpdateResult ExecuteUpdate(IServiceFactory serviceFactory)
+    {
+      SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_4_1_0);
+      
+
+      return new StandardVersionUpdateResult
+               {
+                 Success = true
+               };
+    }
+
+    #region IVersionUpdater Members
+
+    public override string Module
+    {
+      get { return "CaptureThis.Core"; }
+    }
+
+    #endregion
+  }
+}

@@ -1,0 +1,44 @@
+using valreza.AF.Core.Services;
+using valreza.VersionUpdater.Attributes;
+using valreza.VersionUpdater.Interfaces;
+using valreza.VersionUpdater.Properties;
+
+namespace valreza.VersionUpdater.VersionUpdates
+{
+    /// <summary>
+    /// Update step for version 4.7.6. It runs its SQL script and then sets up the check states.
+    /// </summary>
+    [Version(4, 7, 6, 0, 0)]
+    [VersionDescription("Export der erkannten oder nicht erkannten Feldliste pro Dokument")]
+    public class UpdateV_4_7_6 : VersionUpdaterBase
+    {
+        #region Private Felder
+
+        private static readonly AF.Common.Logging.ILog _log = AF.Common.Logging.LogManager.GetLogger(typeof(UpdateV_4_7_6));
+
+        #endregion
+
+        #region Öffentliche Eigenschaften
+
+        public override string Module => "CaptureThis.Core";
+
+        #endregion
+
+
+        #region Öffentliche Methoden und Operatoren
+
+        public override IVersionUpdateResult ExecuteUpdate(IServiceFactory serviceFactory)
+        {
+
+            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_7_6);
+
+            // This runs after the script, so it works against the updated schema.
+            InitCheckStatesHelper.Init(serviceFactory);
+            
+
+            return new StandardVersionUpdateResult {Success = true};
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,20 @@
+using valreza.AF.Common.Logging;
+using valreza.VersionUpdater.Attributes;
+using valreza.VersionUpdater.Interfaces;
+using System;
+
+namespace valreza.VersionUpdater.VersionUpdates
+{
+	/// <summary>
+	/// Template for a later update. abortIfFails makes a failure stop the whole run, and 9.9.9 is
+	/// higher than any real version.
+	/// </summary>
+	[Version(9, 9, 9, 0, 0, abortIfFails: true)]
+	[VersionDescription("TODO Betreff des Updates")]
+	public class UpdateV_9_9_9 : VersionUpdaterBase
+	{
+		private static readonly ILog _log = LogManager.GetLogger(typeof(UpdateV_9_9_9));
+
+		public override string Module => "CaptureThis.Core";
+	}
+}

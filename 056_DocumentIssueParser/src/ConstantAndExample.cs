@@ -1,0 +1,9 @@
+namespace DocumentIssueParser
+{
+    public class ConstantAndExample
+    {
+        public string Description { get; set; }
+
+        public string Example { get; set; }
+    }
+}

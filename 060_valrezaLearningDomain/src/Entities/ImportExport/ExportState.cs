@@ -1,0 +1,23 @@
+namespace valreza.Learning.Domain.Entities.ImportExport
+{
+    public enum ExportState
+    {
+        /// <summary>
+        /// Unknown is 0, so a state that was never set reads as Unknown.
+        /// </summary>
+        Unknown = 0,
+        InProgress,
+        Successful,
+        Failed,
+        Wait
+    }
+
+    public enum ImportState
+    {
+        Unknown = 0,
+        InProgress,
+        Successful,
+        Failed,
+        Queued
+    }
+}

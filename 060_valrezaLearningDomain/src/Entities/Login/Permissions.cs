@@ -1,0 +1,62 @@
+using System;
+
+namespace valreza.Learning.Domain.Entities.Login
+{
+    [Serializable]
+    public enum Permissions
+    {
+        /// <summary>
+        /// Members have no explicit values, so their order is their stored number. Obsolete members
+        /// keep their place so that later values do not shift.
+        /// </summary>
+        Unknown,
+        /// <summary>
+        /// can manage the whole database
+        /// </summary>
+        Root,
+        /// <summary>
+        /// can manage accounts and users
+        /// </summary>
+        Admin,
+
+        Learn,
+
+        DeleteRule,
+
+        Completion,
+
+        /// <summary>
+        /// These members are still declared to keep numbering, but the error-level Obsolete
+        /// attribute stops them from being used in code.
+        /// </summary>
+        [System.Obsolete("Removed in 4.5.14", true)]
+        CanView,
+        /// <summary>
+        /// can create rules, but must not delete rules
+        /// </summary>
+        [System.Obsolete("Use Learn", true)]
+        CanTrain,
+        /// <summary>
+        /// can fill in data
+        /// </summary>
+        [System.Obsolete("Use Completion", true)]
+        CanComplete,
+
+        CanDeletePermanent,
+
+        /// <summary>
+        /// can delete records (DSEntry).
+        /// </summary>
+        CanDelete,
+
+        CanChangeState,
+
+        CanChangeStation,
+
+        CanMoveDocToRec,
+        /// <summary>
+        /// When enabled in the users preferences, the document will be loaded automatically after logging in, without using the toolbar
+        /// </summary>
+        PreCompletion
+    }
+}

@@ -1,0 +1,16 @@
+namespace valreza.Learning.Domain.Entities.Lookup
+{
+    public enum RuleStatus
+    {
+        /// <summary>
+        /// Active and Ready share 0, and Inactive and Deactivated share 1. ToString and parsing
+        /// cannot tell the aliases apart.
+        /// </summary>
+        Undefined = -1,
+        Active = 0,
+        Ready = 0,
+        Inactive = 1,
+        Deactivated = 1,
+        Error = 2
+    }
+}

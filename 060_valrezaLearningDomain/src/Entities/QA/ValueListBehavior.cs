@@ -1,0 +1,17 @@
+using System;
+
+namespace valreza.Learning.Domain.Entities.QA
+{
+    /// <summary>
+    /// used as bitmask
+    /// </summary>
+    [Flags, Serializable]
+    public enum ValueListBehavior
+    {
+       /// <summary>
+       /// This is a bitmask, so more behaviors must use powers of two.
+       /// </summary>
+       None = 0,
+       CanAddValue = 1  // value can be added to the data 'Vs'
+    }
+}

@@ -1,0 +1,57 @@
+using valreza.AF.Common.Extensions;
+
+namespace valreza.Learning.Domain.Entities.Recognition.Normalization.Steps
+{
+  using System;
+  using System.Collections.Generic;
+
+  /// <summary>
+  /// Trims special characters at both ends through the TrimSpecialChars extension; the text between
+  /// stays as it is.
+  /// </summary>
+  public class TrimSpecialCharsNormalizationStep : NormalizationStep, INormalizationStep
+  {
+    public override void Initialize(IDictionary<String, String> config, IDictionary<String, String> parameters)
+    {
+      Configuration = config;
+      Parameters = parameters;
+
+      Configuration[NormalizationStepKeys.Type] = Type;
+
+      IsInitialized = true;
+    }
+
+    public override object DeserializeParameters()
+    {
+      throw new NotImplementedException();
+    }
+
+    public override string SerializeParameters()
+    {
+      throw new NotImplementedException();
+    }
+
+    #region Normalize
+
+    public override String Normalize(String input)
+    {
+      if (!IsInitialized)
+        throw new OperationCanceledException("NotInitialized!");
+
+      String normalizedInput = null;
+
+      normalizedInput = input.TrimSpecialChars();
+
+      return normalizedInput;
+    }
+
+    #endregion
+
+    public override object Clone()
+    {
+      var cloneStep = new TrimSpecialCharsNormalizationStep();
+      cloneStep.Initialize(Configuration, Parameters);
+      return cloneStep;
+    }
+  }
+}

@@ -1,0 +1,42 @@
+namespace valreza.Learning.Domain.Entities.TimeLog
+{
+    public enum TimeLogActionType
+    {
+        Unknown = 0,
+
+        // Tätigkeiten
+        ErfassungGestartet,
+        ErfassungAbgebrochen,
+        ErfassungAbgeschlossen,
+        ErfassungVerschoben,
+        DokumentGeöffnetSupplierTraining,
+        DokumentGeschlossenSupplierTraining,
+        DokumentGeöffnetDmsTraining,
+        DokumentGeschlossenDmsTraining,
+        DokumentGeöffnetDmsKlassifizierung,
+        DokumentGeschlossenDmsKlassifizierung,
+        RegelTrainiert,
+        RegelGelöscht,
+        PositionsdatenTrainiert,
+        NichtMöglichAusgewählt,
+        SupplierTrainingFürDokumentAbgeschlossen,
+        DmsTrainingFürDokumentAbgeschlossen,
+        DmsKlassifizierungFürDokumentAbgeschlossen,
+        ErkennungFürDokumentImTrainingGestartet,
+        ErkennungFürDokumentImTrainingBeendet,
+        ErfassungGelöscht,
+        DokumentVonErfassungNachErkennungVerschoben,
+        DokumentAngehalten,
+        ErfassungVersucheDokumentLaden,
+
+        // Stationen
+        Station_Input = 1000,
+        Station_Ocr = 1001,
+        Station_Recognition = 1002,
+        Station_Completion = 1003,
+        Station_ExpertCompletion = 1004,
+        Station_Export = 1005,
+        Station_Learning = 1006,
+        Station_CustomInput = 1007
+    }
+}

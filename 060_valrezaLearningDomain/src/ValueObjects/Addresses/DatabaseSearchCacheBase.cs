@@ -1,0 +1,9 @@
+namespace valreza.Learning.Domain.ValueObjects.Addresses
+{
+    /// <summary>
+    /// Empty base type with no members; derived types gain nothing from it beyond the shared base.
+    /// </summary>
+    public abstract class DatabaseSearchCacheBase
+    {
+    }
+}

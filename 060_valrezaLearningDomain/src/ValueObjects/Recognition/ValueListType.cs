@@ -1,0 +1,149 @@
+using valreza.Translation.Service;
+using valreza.Translation;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ninject;
+using valreza.AF.Common;
+
+namespace valreza.Learning.Domain.ValueObjects.Recognition
+{
+    /// <summary>
+    /// Kind of value list paired with its translated display name; instances only come from
+    /// GetValueTypes or Clone.
+    /// </summary>
+    [Serializable]
+    public class ValueListType : ICloneable
+    {
+        private ValueListType.Value _valueType;
+        private string _displayName;
+
+        public ValueListType.Value ValueType
+        {
+            get { return _valueType; }
+            private set { _valueType = value; }
+        }
+
+        public string DisplayName
+        {
+            get { return _displayName; }
+            private set { _displayName = value; }
+        }
+
+        private ValueListType()
+        {
+        }
+        public override string ToString()
+        {
+            return this.DisplayName;
+        }
+
+        [Serializable]
+        public enum Value
+        {
+            SimpleList = 1,
+            ListWithSynonyms = 2,
+            ListWithDescription = 3,
+            ListWithDescriptionAndSynonyms = 4,
+            CheckboxList = 5,
+            CheckboxListWithSynonyms = 6,
+            Database = 7,
+            Custom = 8,
+        }
+        #region ICloneable Members
+
+        public object Clone()
+        {
+            ValueListType clone = new ValueListType()
+            {
+                DisplayName = this.DisplayName,
+                ValueType = this.ValueType,
+            };
+            return clone;
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Cached after the first read and not refreshed, so it keeps the display name translated
+        /// at that time. The cache is not locked, so concurrent first reads may each build a list.
+        /// </summary>
+        private static ValueListType _defaultValueType;
+        public static ValueListType DefaultValueType
+        {
+            get
+            {
+                var result = _defaultValueType;
+                if (result == null)
+                {
+                    result = GetValueTypes().FirstOrDefault(x => x.ValueType == ValueListType.Value.SimpleList); // Erster Eintrag
+                    _defaultValueType = result;
+                }
+                return result;
+            }
+        }
+        /// <summary>
+        /// Throws InvalidOperationException if no entry has the given enum value; every defined
+        /// Value currently has one.
+        /// </summary>
+        public static ValueListType GetValueType(Value typeEnum)
+        {
+            List<ValueListType> resultList = GetValueTypes();
+            return resultList.First(v => v.ValueType == typeEnum);
+        }
+
+        /// <summary>
+        /// Builds new instances and resolves the translation service through the Ninject kernel on
+        /// each call, so the kernel must be set up first. Order follows the enum, with SimpleList
+        /// first.
+        /// </summary>
+        public static List<ValueListType> GetValueTypes()
+        {
+            ITranslationService translationService = IoC_Kernel.Kernel.Instance.Get<ITranslationService>();
+            return new List<ValueListType>()
+                       {
+                           new ValueListType()
+                           {
+                               DisplayName = translationService.Translate(TranslationKeys.Einfache_Werteliste),
+                               ValueType = ValueListType.Value.SimpleList
+                           },
+                           new ValueListType()
+                           {
+                               DisplayName = translationService.Translate(TranslationKeys.Werteliste_mit_Synonymen),
+                               ValueType = ValueListType.Value.ListWithSynonyms
+                           },
+                           new ValueListType()
+                           {
+                               DisplayName = translationService.Translate(TranslationKeys.Werteliste_mit_Bezeichnung),
+                               ValueType = ValueListType.Value.ListWithDescription
+                           },
+                           new ValueListType()
+                           {
+                               DisplayName = translationService.Translate(TranslationKeys.Werteliste_mit_Bezeichnung_Synonym),
+                               ValueType = ValueListType.Value.ListWithDescriptionAndSynonyms
+                           },
+                           new ValueListType()
+                           {
+                               DisplayName = translationService.Translate(TranslationKeys.Checkboxliste),
+                               ValueType = ValueListType.Value.CheckboxList
+                           },
+                           new ValueListType()
+                           {
+                               DisplayName = translationService.Translate(TranslationKeys.Checkboxliste_mit_Synonymen),
+                               ValueType = ValueListType.Value.CheckboxListWithSynonyms
+                           },
+                           new ValueListType()
+                           {
+                               DisplayName = translationService.Translate(TranslationKeys.Datenbank),
+                               ValueType = ValueListType.Value.Database
+                           },
+                            new ValueListType()
+                           {
+                               DisplayName = translationService.Translate(TranslationKeys.Benutzerdefiniert),
+                               ValueType = ValueListType.Value.Custom
+                           },
+                       };
+        }
+
+    }
+}

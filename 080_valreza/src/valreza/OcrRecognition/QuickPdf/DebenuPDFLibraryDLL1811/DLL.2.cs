@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+
+namespace valreza.OcrRecognition.QuickPdf.DebenuPDFLibraryDLL1811
+{
+    internal class DLL
+    {
+        private List<int> shutDownList;
+
+        /// <summary>
+        /// Duplicate IDs are not filtered; each call adds one entry.
+        /// </summary>
+        public void RegisterForShutdown(int instanceID)
+        {
+            shutDownList.Add(instanceID);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using valreza.AF.Common.XMLSchemaExtraction;
+using valreza.Learning.Core.Services;
+using valreza.Learning.Domain;
+using valreza.Learning.Domain.Collections;
+
+namespace valreza.Jalretor.WebServiceClients.Completion
+{
+    /// <summary>
+    /// Holds no members yet; the class exists so duplicate-check helpers have a home.
+    /// </summary>
+    public class DuplicateHelper
+    {      
+
+    }
+}

@@ -1,0 +1,15 @@
+namespace valreza.Jalretor.WebServiceClients.JalretorIIBTransactionService {
+    using System.Xml.Serialization;
+
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.8.4084.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://jalretor-software/webservices/")]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(PostingNote))]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(FollowerTransactionInfo))]
+    public partial class Masterdata : ServiceData {
+    }
+}

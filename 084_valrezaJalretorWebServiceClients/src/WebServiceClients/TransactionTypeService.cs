@@ -1,0 +1,9 @@
+namespace valreza.Jalretor.WebServiceClients.WebServiceClients
+{
+    /// <summary>
+    /// This class has no members.
+    /// </summary>
+    public class TransactionTypeService
+    {
+    }
+}

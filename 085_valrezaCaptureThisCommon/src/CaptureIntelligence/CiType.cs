@@ -1,0 +1,24 @@
+namespace valreza.CaptureThis.Common.CaptureIntelligence
+{
+    /// <summary>
+    /// The CI type.
+    /// </summary>
+    [System.Serializable]
+    public enum CiType
+    {
+        /// <summary>
+        /// The normalization.
+        /// </summary>
+        Normalization = 1, // Normalization CI-Rule
+
+        /// <summary>
+        /// The validation.
+        /// </summary>
+        Validation, // Validation CI-Rule
+
+        /// <summary>
+        /// The other.
+        /// </summary>
+        Other // Other CI-Rule
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+
+namespace valreza.CaptureThis.Common.CaptureIntelligence
+{
+    /// <summary>
+    /// At most one per condition class; CustomSettingConditionType reads Text and Tooltip from it.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
+    public class CustomSettingConditionAttribute : Attribute
+    {
+        /// <summary>
+        /// Beschreibung der Bedingung. Z.b. Exakter String-Vergleich
+        /// </summary>
+        public string Text { get; set; }
+        /// <summary>
+        /// Name des UserControls, das mit dieser Bedingung verbunden ist.
+        /// </summary>
+        public string ConfigurationControlTypeName { get; set; }
+
+        public CustomSettingControlType CustomSettingControlType { get; set; }
+
+        public string Tooltip { get; set; }
+
+        /// <summary>
+        /// Tooltip is the last argument but is assigned first; order has no effect.
+        /// </summary>
+        public CustomSettingConditionAttribute(string text, string configurationControlTypeName, CustomSettingControlType controlType, string tooltip)
+        {
+            Tooltip = tooltip;
+            Text = text;
+            ConfigurationControlTypeName = configurationControlTypeName;
+            CustomSettingControlType = controlType;
+        }
+    }
+}

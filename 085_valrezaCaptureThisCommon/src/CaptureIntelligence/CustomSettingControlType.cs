@@ -1,0 +1,84 @@
+namespace valreza.CaptureThis.Common.CaptureIntelligence
+{
+    /// <summary>
+    /// The custom setting control type.
+    /// </summary>
+    public enum CustomSettingControlType
+    {
+        /// <summary>
+        /// The none.
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// The textbox.
+        /// </summary>
+        Textbox,
+
+        /// <summary>
+        /// The multiline textbox.
+        /// </summary>
+        MultilineTextbox,
+
+        /// <summary>
+        /// The profile.
+        /// </summary>
+        Profile,
+
+        /// <summary>
+        /// The supplier.
+        /// </summary>
+        Supplier,
+
+        /// <summary>
+        /// The receiver.
+        /// </summary>
+        Receiver,
+
+        /// <summary>
+        /// The client.
+        /// </summary>
+        Client,
+
+        /// <summary>
+        /// The field.
+        /// </summary>
+        Field,
+
+        /// <summary>
+        /// The field and value.
+        /// </summary>
+        FieldAndValue,
+
+        /// <summary>
+        /// The field and value check.
+        /// </summary>
+        FieldAndValueCheck,
+
+        /// <summary>
+        /// The table.
+        /// </summary>
+        Table,
+
+        /// <summary>
+        /// The combobox.
+        /// </summary>
+        Combobox,
+
+        /// <summary>
+        /// The field value.
+        /// </summary>
+        FieldValue,
+
+        /// <summary>
+        /// The doctype.
+        /// </summary>
+        Doctype,
+
+        /// <summary>
+        /// The custom check combo box.
+        /// </summary>
+        CustomCheckComboBox,
+
+    }
+}

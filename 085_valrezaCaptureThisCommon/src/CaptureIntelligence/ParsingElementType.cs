@@ -1,0 +1,48 @@
+namespace valreza.CaptureThis.Common.CaptureIntelligence
+{
+    /// <summary>
+    /// Used within the formula control to distinguish between elements
+    /// </summary>
+    public enum ParsingElementType
+    {
+        /// <summary>
+        /// The none.
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// The field.
+        /// </summary>
+        Field,
+
+        /// <summary>
+        /// The doctype.
+        /// </summary>
+        Doctype,
+
+        /// <summary>
+        /// The predefined formula.
+        /// </summary>
+        PredefinedFormula,
+
+        /// <summary>
+        /// The line item row.
+        /// </summary>
+        LineItemRow,
+
+        /// <summary>
+        /// The line item column.
+        /// </summary>
+        LineItemColumn,
+
+        /// <summary>
+        /// The table.
+        /// </summary>
+        Table,
+
+        /// <summary>
+        /// The field type.
+        /// </summary>
+        FieldType,
+    }
+}

@@ -1,0 +1,29 @@
+using valreza.CaptureThis.Common.Presentation;
+
+namespace valreza.CaptureThis.Common.Doctypes
+{
+    /// <summary>
+    /// Specifies the type of the document
+    /// </summary>
+    [System.Serializable]
+    public enum DocumentInputType
+    {
+        /// <summary>
+        /// document input type is unknown
+        /// </summary>
+        [DisplayName("Unbekannt")]
+        Unknown = 0,
+
+        /// <summary>
+        /// document input type is incoming
+        /// </summary>
+        [DisplayName("Eingangsdokument")]
+        Incoming,
+
+        /// <summary>
+        /// document input type is outgoing
+        /// </summary>
+        [DisplayName("Ausgangsdokument")]
+        Outgoing,
+    }
+}

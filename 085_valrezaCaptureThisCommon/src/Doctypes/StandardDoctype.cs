@@ -1,0 +1,134 @@
+namespace valreza.CaptureThis.Common.Doctypes
+{
+    /// <summary>
+    /// High-level enumeration with the name of the Standard-Dokumenttyps
+    /// </summary>
+    public enum StandardDoctype
+    {
+        /// <summary>
+        /// default dokument type
+        /// </summary>
+        [Name("Neuer Dokumenttyp")]
+        None,
+
+        /// <summary>
+        /// indicates document is invoice
+        /// </summary>
+        [Name("Rechnung")]
+        InvoiceFi,
+
+        /// <summary>
+        /// indicates document is invoice
+        /// </summary>
+        [Name("Rechnung")]
+        InvoiceMM,
+
+        /// <summary>
+        /// indicates document is invoice
+        /// </summary>
+        [Name("Rechnung")]
+        InvoiceMMFI,
+
+        /// <summary>
+        /// indicates document is credit note
+        /// </summary>
+        [Name("Gutschrift")]
+        CreditNoteFi,
+
+        /// <summary>
+        /// indicates document is credit note
+        /// </summary>
+        [Name("Gutschrift")]
+        CreditNoteMM,
+
+        /// <summary>
+        /// indicates document is credit note
+        /// </summary>
+        [Name("Gutschrift")]
+        CreditNoteMMFI,
+
+        /// <summary>
+        /// indicates document is partial invoice
+        /// </summary>
+        [Name("Abschlagsrechnung")]
+        PartialInvoiceFi,
+
+        /// <summary>
+        /// indicates document is partial invoice
+        /// </summary>
+        [Name("Abschlagsrechnung")]
+        PartialInvoiceMM,
+
+        /// <summary>
+        /// indicates document is partial invoice
+        /// </summary>
+        [Name("Abschlagsrechnung")]
+        PartialInvoiceMMFi,
+
+        /// <summary>
+        /// indicates document is final invoice
+        /// </summary>
+        [Name("Schlussrechnung")]
+        FinalInvoiceFi,
+
+        /// <summary>
+        /// indicates document is final invoice
+        /// </summary>
+        [Name("Schlussrechnung")]
+        FinalInvoiceMM,
+
+        /// <summary>
+        /// indicates document is final invoice
+        /// </summary>
+        [Name("Schlussrechnung")]
+        FinalInvoiceMMFi,
+
+        /// <summary>
+        /// indicates document is delivery note
+        /// </summary>
+        [Name("Lieferschein")]
+        DeliveryNote,
+
+        /// <summary>
+        /// indicates document is remittance advice
+        /// </summary>
+        [Name("Zahlungsavis")]
+        RemittanceAdvice,
+
+        /// <summary>
+        /// indicates document is  debit advice
+        /// </summary>
+        [Name("Lastschriftavis")]
+        DirectDebitAdvice,
+
+        /// <summary>
+        /// indicates document is order confirmation
+        /// </summary>
+        [Name("Auftragsbestätigung")]
+        ConfirmationOfOrder,
+
+        /// <summary>
+        /// indicates document is order
+        /// </summary>
+        [Name("Bestellung")]
+        Order,
+
+        /// <summary>
+        /// indicates document is misc.
+        /// </summary>
+        [Name("Sonstige")]
+        Miscellaneous,
+
+        /// <summary>
+        /// indicates document is payment reminder
+        /// </summary>
+        [Name("Mahnung")]
+        RequestForPayment,
+
+        /// <summary>
+        /// indicates document is attachment
+        /// </summary>
+        [Name("Beleganhang")]
+        InvoiceAttachment,
+    }
+}

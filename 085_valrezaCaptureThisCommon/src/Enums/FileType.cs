@@ -1,0 +1,93 @@
+namespace valreza.CaptureThis.Common.Enums
+{
+    /// <summary>
+    /// The file type.
+    /// </summary>
+    public enum FileType
+    {
+        /// <summary>
+        /// The unknown.
+        /// </summary>
+        Unknown,
+
+        /// <summary>
+        /// The pdf.
+        /// </summary>
+        Pdf,
+
+        /// <summary>
+        /// The tiff.
+        /// </summary>
+        TIFF,
+
+        /// <summary>
+        /// The xml.
+        /// </summary>
+        Xml,
+
+        /// <summary>
+        /// The welvorio.
+        /// </summary>
+        Welvorio,
+
+        /// <summary>
+        /// The csv.
+        /// </summary>
+        Csv,
+
+        /// <summary>
+        /// The zugferd pdf.
+        /// </summary>
+        ZugferdPdf,
+
+        /// <summary>
+        /// The zugferd xml.
+        /// </summary>
+        ZugferdXml,
+
+        /// <summary>
+        /// The x rechnung xml.
+        /// </summary>
+        XrechnungXml,
+
+        /// <summary>
+        /// The human readable representation pdf.
+        /// </summary>
+        HumanReadableRepresentationPdf,
+
+        /// <summary>
+        /// The unspecified electronic invoice xml.
+        /// </summary>
+        UnspecifiedElectronicInvoiceXml,
+
+        /// <summary>
+        /// The corrupted xml.
+        /// </summary>
+        CorruptedXml,
+
+        /// <summary>
+        /// The zugferd human readable representation.
+        /// </summary>
+        ZugferdHumanReadableRepresentation,
+
+        /// <summary>
+        /// The eml.
+        /// </summary>
+        Eml,
+
+        /// <summary>
+        /// The compact human readable representation.
+        /// </summary>
+        CompactHumanReadableRepresentation,
+
+        /// <summary>
+        /// The Ksef.
+        /// </summary>
+        Ksef,
+
+        /// <summary>
+        /// The EbInterface
+        /// </summary>
+        EbInterface,
+    }
+}

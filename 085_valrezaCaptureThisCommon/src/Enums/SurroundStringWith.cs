@@ -1,0 +1,33 @@
+namespace valreza.CaptureThis.Common.Enums
+{
+    /// <summary>
+    /// The valid brackets and or quotes
+    /// </summary>
+    public enum SurroundStringWith
+    {
+        /// <summary>
+        /// The round brackets.
+        /// </summary>
+        RoundBrackets = 1,
+
+        /// <summary>
+        /// The curly brackets.
+        /// </summary>
+        CurlyBrackets,
+
+        /// <summary>
+        /// The double quotes.
+        /// </summary>
+        DoubleQuotes,
+
+        /// <summary>
+        /// The single quotes.
+        /// </summary>
+        SingleQuotes,
+
+        /// <summary>
+        /// The square bracket.
+        /// </summary>
+        SquareBracket
+    }
+}

@@ -1,0 +1,114 @@
+using System;
+
+namespace valreza.CaptureThis.Common.Lookup
+{
+    /// <summary>
+    /// Values are serialized. Keep the explicit numbers when adding or moving members. ContainsNot
+    /// is 10 even though it is listed after Contains, and order does not define the value.
+    /// </summary>
+    [Serializable]
+    public enum CheckType
+    {
+        /// <summary>
+        /// [Greater than]
+        /// </summary>
+        [CheckTypeAttribute("ist größer")]
+        Greater = 0,
+
+        /// <summary>
+        /// [Greater than or equal to]
+        /// </summary>
+        [CheckTypeAttribute("ist größer gleich")]
+        GreaterEqual = 1,
+
+        /// <summary>
+        /// [Equal]
+        /// </summary>
+        [CheckTypeAttribute("ist gleich")]
+        Equal = 2,
+
+        /// <summary>
+        /// [Less than]
+        /// </summary>
+        [CheckTypeAttribute("ist kleiner")]
+        Less = 3,
+
+        /// <summary>
+        /// [Less than or equal to]
+        /// </summary>
+        [CheckTypeAttribute("ist kleiner gleich")]
+        LessOrEqual = 4,
+
+        /// <summary>
+        /// [Contains]
+        /// </summary>
+        [CheckTypeAttribute("enthält")]
+        Contains = 5,
+
+        /// <summary>
+        /// [Not contains]
+        /// </summary>
+        [CheckTypeAttribute("enthält nicht")]
+        ContainsNot = 10,
+
+        /// <summary>
+        /// [Start with]
+        /// </summary>
+        [CheckTypeAttribute("startet mit")]
+        StartsWith = 6,
+
+        /// <summary>
+        /// [Ends with]
+        /// </summary>
+        [CheckTypeAttribute("endet mit")]
+        EndsWith = 7,
+
+        /// <summary>
+        /// [Not equal]
+        /// </summary>
+        [CheckTypeAttribute("ist ungleich")]
+        NotEquals = 8,
+
+        /// <summary>
+        /// [Regular Expression]
+        /// </summary>
+        [CheckTypeAttribute("Regulärer Ausdruck")]
+        Regex = 9,
+
+        /// <summary>
+        /// [Not empty]
+        /// </summary>
+        [CheckTypeAttribute("ist nicht leer")]
+        IsNotEmpty = 11,
+
+        /// <summary>
+        /// [Empty]
+        /// </summary>
+        [CheckTypeAttribute("ist leer")]
+        IsEmpty = 12,
+
+        /// <summary>
+        /// [Contains the Format]
+        /// </summary>
+        [CheckTypeAttribute("Format enthalten")]
+        Format = 13,
+
+        /// <summary>
+        /// [Check]
+        /// </summary>
+        [CheckTypeAttribute("Prüfung")]
+        Custom = 14,
+
+        /// <summary>
+        /// [In selection]
+        /// </summary>
+        [CheckTypeAttribute("in Auswahl")]
+        InSelection = 15,
+
+        /// <summary>
+        /// [Not in selection]
+        /// </summary>
+        [CheckTypeAttribute("nicht in Auswahl")]
+        NotInSelection = 16,
+    }
+}

@@ -1,0 +1,19 @@
+namespace valreza.CaptureThis.Common.QA
+{
+    /// <summary>
+    /// Set type of a QA Set.
+    /// Currently only used for DMS QA to distinguish Letter paper (Recognition) and other sets than contain completion + training tests.
+    /// </summary>
+    public enum SetType
+    {
+        /// <summary>
+        /// Completion or Training
+        /// </summary>
+        Completion = 0,
+
+        /// <summary>
+        /// Letter paper
+        /// </summary>
+        Recognition = 1
+    }
+}

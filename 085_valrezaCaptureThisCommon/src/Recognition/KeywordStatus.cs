@@ -1,0 +1,12 @@
+namespace valreza.CaptureThis.Common.Recognition
+{
+    /// <summary>
+    /// Safe first, so it is the default value (0).
+    /// </summary>
+    public enum KeywordStatus
+    {
+        Safe,
+        Unsafe,
+        Error
+    }
+}

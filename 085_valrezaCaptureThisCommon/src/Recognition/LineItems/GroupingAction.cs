@@ -1,0 +1,22 @@
+using System;
+
+namespace valreza.CaptureThis.Common.Recognition.LineItems
+{
+    [Serializable]
+    public enum GroupingAction
+    {
+        /// <summary>
+        /// -1 keeps Unknown apart from None (0), which is also the default value.
+        /// </summary>
+        Unknown = -1,
+
+        //do not group lines
+        None = 0,
+
+        //group lines but only value of the first line is used
+        UseFirst = 1,
+
+        //group lines by summing up the values of all grouped lines
+        Add = 2
+    }
+}

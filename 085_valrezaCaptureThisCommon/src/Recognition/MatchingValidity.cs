@@ -1,0 +1,40 @@
+using System;
+using valreza.CaptureThis.Common.Presentation;
+
+namespace valreza.CaptureThis.Common.Recognition
+{
+
+    /// <summary>
+    /// Flags values where ValueInDataBase (6), Calculated (10) and SimpleContentCheck (34) each
+    /// include the Format bit (2), so HasFlag(Format) is true for all three.
+    /// </summary>
+    [Serializable]
+    [Flags]
+    public enum MatchingValidity
+    {
+        [DisplayName("Unbekannt")]
+        Unknown = 0,
+
+        [DisplayName("Keiner")]
+        None = 1,
+
+        [DisplayName("Format")]
+        Format = 2,
+
+        [DisplayName("Datenbank")]
+        ValueInDataBase = 4 + Format,
+
+        [DisplayName("Berechnung")]
+        Calculated = 8 + Format,
+
+        /// <summary>
+        /// UserInput (16) does not include Format, so user values pass a Format test only if that
+        /// bit is set as well.
+        /// </summary>
+        [DisplayName("Eingabe")]
+        UserInput = 16,
+
+        [DisplayName("Einfache Inhaltsprüfung")]
+        SimpleContentCheck = 32 + Format,
+    }
+}

@@ -1,0 +1,122 @@
+using System;
+using valreza.CaptureThis.Common.Presentation;
+
+namespace valreza.CaptureThis.Common.Recognition
+{
+    /// <summary>
+    /// Several names share one value, such as SupplierLearning and SenderTraining, both 0. ToString
+    /// and Enum.GetName may return either name, so compare values and not names.
+    /// </summary>
+    [Serializable]
+    public enum RecognitionSource
+    {
+        [DisplayName("Unbekannt")]
+        Unknown = -1,
+
+        [Obsolete("Use SenderTraining")] 
+        [DisplayName("Absendertraining")]
+        SupplierLearning = 0,
+        [DisplayName("Absendertraining")]
+        SenderTraining = 0,
+
+        [Obsolete("Use FormTraining")]
+        [DisplayName("DMS-Training")]
+        CloudLearning = 1,
+        [DisplayName("Formular-Training")]
+        FormTraining = 1,
+
+        [Obsolete("Use FreeForm")]
+        [DisplayName("Freiform / Programmierte Logik")]
+        Script = 2,
+        [DisplayName("Freiform / Programmierte Logik")]
+        FreeForm = 2,
+
+        [Obsolete("Use Unknown")]
+        [DisplayName("Unbekannt")]
+        UnknownOld = 3,
+
+        [Obsolete("Use InputScreen")]
+        [DisplayName("Manuelle Eingabe")]
+        Completion = 4,
+        [DisplayName("Manuelle Eingabe")]
+        InputScreen = 4,
+
+        [DisplayName("Wenn-Dann-Regeln")]
+        Lookups = 5,
+        [DisplayName("SafeDatabase")]
+        SafeDatabase = 6,
+        [Obsolete("Use DatabaseSearch")] 
+        [DisplayName("Datenbank")]
+        Database = 7,
+        [DisplayName("DatabaseSearch")]
+        DatabaseSearch = 7,
+        [DisplayName("Import")]
+        Import = 8,
+        /// <summary>
+        /// Values are not contiguous: SafeImport is 13, Merged is 999, and 10, 16 to 19 and 27 to
+        /// 29 are unused.
+        /// </summary>
+        [DisplayName("Sicherer Import")]
+        SafeImport = 13,
+
+        [Obsolete("use Unknown")] 
+        [DisplayName("Unbekannt")]
+        None = 9,
+        
+        [DisplayName("Mehrere Quellen")]
+        Merged = 999,
+
+        [Obsolete("Use Calculated")] 
+        [DisplayName("Berechnung")]
+        Calculation = 11,        
+        [DisplayName("Berechnung")]
+        Calculated = 11,
+
+        /// <summary>
+        /// BookingPeriodLogic and FixedRules share 15, while the obsolete Validation is a different
+        /// value, 14.
+        /// </summary>
+        [DisplayName("Regelwerk")]
+        BookingPeriodLogic = 15,
+        [DisplayName("Regelwerk")]
+        FixedRules = 15,
+
+        [Obsolete("Use FixedRules")] 
+        [DisplayName("Validierung")]
+        Validation = 14,
+
+        /// <summary>
+        /// StatisticService has no DisplayName, so any display lookup that relies on the attribute
+        /// finds none here.
+        /// </summary>
+        StatisticService = 12,
+
+        [DisplayName("DatabaseMasterdataExact")]
+        DatabaseMasterdataExact = 20,
+
+        [DisplayName("DatabaseMasterdataFuzzy")]
+        DatabaseMasterdataFuzzy = 21,
+
+        [DisplayName("DatabaseKnowledgebaseExact")]
+        DatabaseKnowledgebaseExact = 22,
+
+        [DisplayName("DatabaseKnowledgebaseFuzzy")]
+        DatabaseKnowledgebaseFuzzy = 23,
+
+        [DisplayName("RulesNoMasterdata")]
+        RulesNoMasterdata = 24,
+
+        [DisplayName("FieldTypePossibleValue")]
+        FieldTypePossibleValue = 25,
+
+        [DisplayName("Empfängererkennung")]
+        ReceiverRecognition = 26,
+
+        [DisplayName("XML-Standardmapping")]
+        XmlDefaultMapping = 30,
+
+        [DisplayName("XML-Training")]
+        XmlTraining = 31,
+
+    }
+}

@@ -1,0 +1,113 @@
+using System;
+using valreza.CaptureThis.Common.Presentation;
+
+namespace valreza.CaptureThis.Common.Recognition
+{
+    // Quelle der Validitaet
+    [Serializable]
+    public enum ValiditySource
+    {
+        [DisplayName("Unbekannt")]
+        Unknown= 0,
+
+        [Obsolete("Not sure, discuss with MM/TS")]
+        [DisplayName("Keine")]
+        None = 1,
+
+        [Obsolete("Not sure, discuss with MM/TS")] 
+        [DisplayName("Freiform")]
+        Skript = 2,
+
+        [Obsolete("Not sure, discuss with MM/TS")] 
+        [DisplayName("Training")]
+        Learning = 3,
+
+        [Obsolete("Use DataBaseComparisonExact")] 
+        [DisplayName("Datenbank")]
+        DataBase = 4,
+        [DisplayName("DataBaseComparisonExact")]
+        DataBaseComparisonExact = 4,
+
+        /// <summary>
+        /// Calculation is shown as "Validierung" while CaptureIntelligence is shown as
+        /// "Berechnung"; the display text does not follow the member name.
+        /// </summary>
+        [DisplayName("Validierung")]
+        Calculation = 5,
+
+        [DisplayName("Benutzer")]
+        User = 6,
+
+        [Obsolete("Not sure, discuss with MM/TS")] 
+        [DisplayName("Berechnung")]
+        CaptureIntelligence = 7,
+
+        [Obsolete("Not sure, discuss with MM/TS")] 
+        [DisplayName("Lookup-Regel")]
+        Lookup = 8,
+
+        [Obsolete("Use DataBaseComparisonFuzzy")] 
+        [DisplayName("Unscharf")]
+        Fuzzy = 9,
+        [DisplayName("DataBaseComparisonFuzzy")]
+        DataBaseComparisonFuzzy = 9,
+
+        [Obsolete("Not sure, discuss with MM/TS")] 
+        [DisplayName("Import")]
+        Import = 10,
+
+        /// <summary>
+        /// The values here are not the same as in RecognitionSource; XmlTraining is 32 here and 31
+        /// there, so do not cast one enum to the other.
+        /// </summary>
+        [DisplayName("Format")]
+        Format = 11,
+
+        [Obsolete("Not sure, discuss with MM/TS")] 
+        [DisplayName("Erfassung")]
+        Completion = 12,
+
+        [Obsolete("Not sure, discuss with MM/TS")] 
+        [DisplayName("Erkennung")]
+        Recognition = 13,
+
+        [Obsolete("Not sure, discuss with MM/TS")] 
+        [DisplayName("Neue Validierung")]
+        NewValidations = 14,
+
+        [Obsolete("Not sure, discuss with MM/TS")] 
+        [DisplayName("StandardMerger")]
+        StandardMerger = 15,
+
+        [Obsolete("Not sure, discuss with MM/TS")]
+        [DisplayName("Währungsvalidierung")]
+        CurrencyValidation = 16,
+
+        [Obsolete("Not sure, discuss with MM/TS")] 
+        [DisplayName("Erkennung-PostProcessing")]
+        PostProcessing = 17,
+
+        [DisplayName("Wenn-Dann-Regeln")]
+        RulesEngine = 18,
+
+        [DisplayName("Empfängererkennung")]
+        ReceiverRecognition = 19,
+
+        /// <summary>
+        /// Numbers jump from 20 to 30; 21 to 29 are unused.
+        /// </summary>
+        [DisplayName("Absendererkennung")]
+        SenderRecognition = 20,
+
+        [DisplayName("XML-Standardmapping")]
+        XmlDefaultMapping = 30,
+
+        [DisplayName("XML-Validierung")]
+        XmlValidation = 31,
+
+        [DisplayName("XML-Training")]
+        XmlTraining = 32,
+
+
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using valreza.CaptureThis.Common.Presentation;
+
+namespace valreza.CaptureThis.Common.Recognition
+{
+    // signalisiert ob eine kompletion notwendig ist
+    [Serializable]
+    [Flags]
+    public enum ValidityState
+    {
+        /// <summary>
+        /// Valid and Safe share bit 8; Wrong (2) and Unsafe (4) can be combined with it, since this
+        /// is a Flags enum.
+        /// </summary>
+        [DisplayName("Unbekannt")]
+        Unknown = 0,
+
+        [Obsolete("Use Unknown")]
+        [DisplayName("Keiner")]
+        None = 1,
+
+        [DisplayName("Falsch")]
+        Wrong = 2,
+
+        [DisplayName("Unsicher")]
+        Unsafe = 4,
+
+        [Obsolete("use safe or unsafe")]
+        [DisplayName("Sicher")]
+        Valid = 8,
+
+        [DisplayName("Sicher")]
+        Safe = 8,
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+
+namespace valreza.CaptureThis.Common.Recognition.ValueLists
+{
+    [Serializable]
+    public enum ValueListElementDataState
+    {
+        /// <summary>
+        /// Unknown is 0 and None is 1, so a default element reads as Unknown.
+        /// </summary>
+        Unknown,
+        None,
+        Update,
+        Insert,
+        Delete,
+        Ignore
+    }
+}

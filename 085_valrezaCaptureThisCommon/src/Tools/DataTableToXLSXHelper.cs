@@ -1,0 +1,98 @@
+using System.Data;
+using System.IO;
+using ClosedXML.Excel;
+
+namespace valreza.CaptureThis.Common.Tools
+{
+    /// <summary>
+    /// Writes a DataTable to a sheet named "Daten", either in a fresh workbook or in a copy of a
+    /// template workbook.
+    /// </summary>
+    public class DataTableToXLSXHelper
+    {
+        public static void ExportToXLSX(DataTable dataTable, string fileFullname, string templateFile = null, bool writeEmtpyFile = false)
+        {
+            // An empty table writes no file unless writeEmtpyFile is set, so a file left from an
+            // earlier run stays unchanged.
+            if (dataTable.Rows.Count > 0 || writeEmtpyFile)
+            {
+                var workbook = LoadOrCreateWorkbook(templateFile);
+                var worksheet = LoadOrCreateWorksheet(workbook);
+
+                WriteTableToWorksheet(dataTable, worksheet);
+
+                // Formulas are not evaluated on save, so template formulas keep their cached
+                // results until Excel recalculates them.
+                var saveOptions = new SaveOptions() { ValidatePackage = false, EvaluateFormulasBeforeSaving = false, GenerateCalculationChain = true };
+                workbook.SaveAs(fileFullname, saveOptions);
+            }
+        }
+
+        private static XLWorkbook LoadOrCreateWorkbook(string templateFile)
+        {
+            XLWorkbook workbook;
+
+            if (!string.IsNullOrWhiteSpace(templateFile) && File.Exists(templateFile))
+            {
+                workbook = new XLWorkbook(templateFile);
+            }
+            else
+            {
+                workbook = new XLWorkbook();
+            }
+
+            return workbook;
+        }
+
+        private static void WriteTableToWorksheet(DataTable dataTable, IXLWorksheet workSheet)
+        {
+            for (int i = 0; i < dataTable.Columns.Count; i++)
+            {
+                // ClosedXML cells are 1-based; row 1 holds the column names, so table row 0 lands
+                // in sheet row 2.
+                var excelCell = workSheet.Cell(1, i + 1);
+                var dtCell = dataTable.Columns[i];
+
+                excelCell.Value = dtCell.ColumnName;
+            }
+
+            for (int row = 0; row < dataTable.Rows.Count; row++)
+            {
+                var dtRow = dataTable.Rows[row];
+                for (int column = 0; column < dataTable.Columns.Count; column++)
+                {
+                    var excelCell = workSheet.Cell(row + 2, column + 1);
+                    var dtCell = dataTable.Columns[column];
+                    var value = dtRow[dtCell];
+                    excelCell.Value = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reuses the template's "Daten" sheet after clearing it, so the template's other sheets
+        /// stay as they are; without the template sheet a new one is added.
+        /// </summary>
+        private static IXLWorksheet LoadOrCreateWorksheet(XLWorkbook workbook)
+        {
+            IXLWorksheet worksheet = null;
+            const string worksheetName = "Daten";
+            if (workbook.Worksheets.Contains(worksheetName))
+            {
+                var loaded = workbook.Worksheets.TryGetWorksheet(worksheetName, out worksheet);
+                if (loaded)
+                {
+                    // Clear removes old contents so that rows from the template past the new data
+                    // do not remain.
+                    worksheet.Clear();
+                }
+            }
+
+            if (worksheet == null)
+            {
+                worksheet = workbook.Worksheets.Add(worksheetName);
+            }
+            return worksheet;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace valreza.CaptureThis.Common.Tools
+{
+	public class ObjectToXmlWriter
+	{
+	}
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Linq.Expressions;
+
+namespace valreza.Learning.Domain.Entities.Addresses.AddressConnections
+{
+    [Serializable]
+    public enum AddressType
+    {
+        /// <summary>
+        /// Undefined is 0 and the default; Folder keeps its place so SenderGroup stays at 6.
+        /// </summary>
+        Undefined,
+        Receiver,
+        Sender,
+        ImpersonalAccounts,
+        Client,
+        
+        [Obsolete("War ein prototyp. nicht mehr verwenden")]
+        Folder,
+        SenderGroup,
+    }
+}

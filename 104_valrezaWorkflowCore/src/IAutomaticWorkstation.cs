@@ -1,0 +1,22 @@
+using valreza.Workflow.Core.Stations.Events;
+using valreza.Workflow.Core.Domain;
+using valreza.Workflow.Core.Domain.Invoices;
+
+namespace valreza.Workflow.Core
+{
+	/// <summary>
+	/// Interface for automatic workstations.
+	/// </summary>
+	public interface IAutomaticWorkstation : IWorkStation
+	{
+		/// <summary>
+		/// Initialize events from automatic workstation.
+		/// </summary>
+		void InitializeEvents();
+
+        /// <summary>
+        /// Setup user identity.
+        /// </summary>
+        void SetupIdentity();
+	}
+}

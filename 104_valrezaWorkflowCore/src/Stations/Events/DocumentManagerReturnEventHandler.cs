@@ -1,0 +1,4 @@
+namespace valreza.Workflow.Core.Stations.Events
+{
+    public delegate void DocumentManagerReturnEventHandler(object sender, DocumentManagerReturnEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace valreza.Workflow.Core.Stations.Events
+{
+    public delegate void DocumentProcessingEventHandler(object sender, DocumentProcessingEventArgs e);
+}

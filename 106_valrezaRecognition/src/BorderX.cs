@@ -1,0 +1,11 @@
+namespace valreza.Recognition
+{
+	/// <summary>
+	/// Horizontal border side.
+	/// </summary>
+	public enum BorderX
+	{
+		Right = 1,
+		Left = 2
+	}
+}

@@ -1,0 +1,15 @@
+namespace valreza.Recognition.InvoiceAmounts
+{
+	using System;
+	
+	[Serializable]
+	public enum Currency
+	{
+		Unknown,
+		Usd,
+		Euro,
+		Yen,
+		Pound,
+		Chf
+	}
+}

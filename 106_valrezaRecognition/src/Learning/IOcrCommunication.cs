@@ -1,0 +1,21 @@
+namespace valreza.Recognition.Learning
+{
+	using System.Collections.Generic;
+	using valreza.Learning.Domain.ValueObjects.Recognition;
+	using valreza.AF.Common.Extensions;
+	using valreza.AF.Common.PageOcr;
+	using valreza.AF.Common.Image;
+	using System.Drawing.Imaging;
+	using valreza.Learning.Domain.ValueObjects.Recognition.Base;
+	using System.IO;
+
+	/// <summary>
+	/// Returns OCR output for given word combinations on one page. The dpi values scale
+	/// coordinates.
+	/// </summary>
+	public interface IOcrCommunication
+	{
+		Stream ReadCombinations(List<OcrCombination> combinations, int page, float dpiX, float dpiY);
+	}
+
+}

@@ -1,0 +1,29 @@
+using System;
+using Afca = valreza.AF.Common.Attributes;
+using valreza.AF.Common.Extensions;
+using valreza.CaptureThis.Common.Extensions;
+using valreza.CaptureThis.Common.Logging;
+using valreza.CaptureThis.Common.Recognition;
+using valreza.CaptureThis.Common.Validation;
+using valreza.CompletionV2.Common.Modeling;
+using valreza.Data;
+using valreza.ValbeNor.CaptureDB;
+using valreza.ValbeNor.Logging.Exceptions;
+
+
+namespace valreza.Recognition.LineItems
+{
+    /// <summary>
+    /// Column lookup for line items; the shown body does no search.
+    /// </summary>
+    [Serializable]
+
+    class ColumnFinder : RecognitionObjectBase
+    {
+        internal bool FindColumn(RecognitionResult headerField, LineItemConfiguration configuration, ValbeNor.Recognition.RuleProvider.BorderStyle borderStyle)
+        {
+            // Reports no column found for any header, configuration or border style.
+            return false;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace valreza.Recognition.Recognition.Conditions
+{
+	public enum EmptyStyle
+	{
+		/// <summary>
+		/// All is 0 and is the default.
+		/// </summary>
+		All,
+		AtLeastOne
+	}
+}

@@ -1,0 +1,9 @@
+using valreza.Recognition.LineItems.Learning;
+
+namespace valreza.Recognition.Recognition.LineItems.LearningInterfaces
+{
+	public interface IGetHeaderCache
+	{
+		HeaderCache GetHeaderCache();
+	}
+}

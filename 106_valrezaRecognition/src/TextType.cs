@@ -1,0 +1,14 @@
+namespace valreza.Recognition
+{
+	using System;
+	/// <summary>
+	/// Flags; value 2 is unused.
+	/// </summary>
+	[Serializable, Flags]
+	public enum TextType
+	{
+		Text = 1,
+		CleanText = 4,
+		LookEx = 8
+	}
+}

@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using valreza.Learning.Domain.Entities.CI.ODBC;
+using valreza.Learning.Domain.Entities.Common;
+using valreza.Learning.Domain.Entities.Doctypes;
+using valreza.Learning.Domain.Entities.Profiles;
+using valreza.Learning.Domain.Entities.Recognition;
+using valreza.Workflow.Core.Common;
+using valreza.Learning.Domain.Entities.Recognition.LineItems;
+using valreza.Data.Adapter.Common;
+using valreza.Learning.Domain.Entities.Recognition.Templates;
+using valreza.Learning.Core.IServices.Common;
+using valreza.ImportExport;
+using valreza.Learning.Domain.Entities.Loggings;
+
+namespace valreza.CaptureIntelligence.Services.ODBC
+{
+    /// <summary>
+    /// Persists ODBC settings. GetAll returns every stored setting, with no filter.
+    /// </summary>
+    public interface IODBCSettingService
+    {
+        void Insert(ODBCSetting item);
+        void Update(ODBCSetting item);
+        void Delete(ODBCSetting item);
+        IList<ODBCSetting> GetAll();
+    }
+}

@@ -1,0 +1,22 @@
+using valreza.AF.Common.Logging;
+using valreza.AF.Data.Repositories;
+using valreza.AF.Data.UnitOfWork;
+using valreza.Learning.Data.IRepositories;
+using valreza.Learning.Domain.Entities.CustomObjects;
+
+namespace valreza.Learning.Data.Repositories.Web
+{
+    /// <summary>
+    /// Holds only the unit of work; it declares no members of its own, so anything it offers comes
+    /// from the base class.
+    /// </summary>
+    public class CustomObjectRepositoryWeb : RepositoryBase, ICustomObjectRepository
+    {
+        private static readonly ILog _log = LogManager.GetLogger(typeof(CustomObjectRepositoryWeb));
+
+        public CustomObjectRepositoryWeb(IUnitOfWork unitOfWork) : base(unitOfWork)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using valreza.AF.Common.Logging;
+using valreza.AF.Data.Repositories;
+using valreza.AF.Data.UnitOfWork;
+using valreza.Learning.Data.IRepositories.Fingerprints.DMS;
+using valreza.Learning.Domain.Entities.Recognition;
+
+namespace valreza.Learning.Data.Repositories.Web.Fingerprints.DMS
+{
+    /// <summary>
+    /// Holds only the unit of work; it declares no members of its own, so anything it offers comes
+    /// from the base class.
+    /// </summary>
+    public class DmsFingerprintRepositoryWeb : RepositoryBase, IDmsFingerprintRepository
+    {
+        private static readonly ILog _log = LogManager.GetLogger(typeof(DmsFingerprintRepositoryWeb));
+
+        public DmsFingerprintRepositoryWeb(IUnitOfWork unitOfWork)
+            : base(unitOfWork)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+
+namespace valreza.Workflow.Core
+{
+    [Serializable]
+    public enum CommandOrActionResult
+    {
+        Undefined = 0,
+        Success = 1,
+        Error = 2,
+        LicenseExpired = 3,
+        NotFound = 4,
+        EmptyQueue = 5,
+        MissigData = 6,
+        ConnectionError = 7,
+        ResetClient = 8,
+        Maintenence = 9
+    }
+
+    [Serializable]
+    public enum CallReturnValue
+    {
+        /// <summary>
+        /// Here 0 means success, while in CommandOrActionResult 0 means Undefined and Success is 1;
+        /// the two enums cannot be cast into one another.
+        /// </summary>
+        Success = 0,
+        Error = 1,
+
+        // With specified operation
+        NoWaitingDocuments = 2,
+        SpecifiedDocumentNotFound = 3,
+        AnyOfTheOperationConditonsIsNotMet = 4,
+        UndefinedOp = 5,
+        TimeoutError = 6,  //TimeoutException
+        ConnectionFault = 7,
+
+        // Connection fault. Only for attached Observe channel
+        // Only Restart Observer Client possible
+        ConnectionSupervisorFault = 8, //CommunicationObjectFaultedException,
+
+        ConnectionObserverFault = 9, //CommunicationObjectAbortedException
+        CommunicationError = 10,
+        CommunicationUnexpectedError = 11,
+        LicenseExpired = 12,
+        ResetClient = 13
+    }
+}

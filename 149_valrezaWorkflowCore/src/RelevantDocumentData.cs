@@ -1,0 +1,93 @@
+using System;
+
+namespace valreza.Workflow.Core
+{
+    /// <summary>
+    /// Bit mask that selects which parts of a document are moved on load or save. Each station uses
+    /// a Get and a Set preset.
+    /// </summary>
+    [Flags]
+    [Serializable]
+    public enum RelevantDocumentData
+    {
+        /// <summary>
+        /// Zero selects no parts at all.
+        /// </summary>
+        None = 0,
+        DocHeader = 1 << 0, // 0x00000001,
+        HumanReadableFiles = 1 << 1, // 0x00000002,
+        OcrXmlFiles = 1 << 2, // 0x00000004,
+        Properties = 1 << 3, // 0x00000008,
+        Pages = 1 << 4, //0x00000010,
+        Fields = 1 << 5, //0x00000020,
+        LineItems = 1 << 6,// 0x00000040;
+        ExtendedData = 1 << 7, //0x00000080
+        QuickQcr = 1 << 8,  // 0x00000100
+        /// <summary>
+        /// Each single part must keep its own unique bit, because the presets below are built by
+        /// OR-ing these bits.
+        /// </summary>
+        CompressedStorageFolder = 1<<9,
+        OriginalInputData  = 1 << 10,
+        EdiFiles = 1 << 11,
+        HumanReadableEdiFileRepresentations = 1 << 12,
+        Welvorio = 1 << 13,
+        Eml = 1 << 14,
+
+
+        /// <summary>
+        /// Input writes everything it produced except OCR output, QuickQcr and the compressed
+        /// folder.
+        /// </summary>
+        InputData = DocHeader | HumanReadableFiles | Properties | Pages | 
+            Fields | LineItems | ExtendedData | EdiFiles | Welvorio | Eml,
+        /// <summary>
+        /// OCR receives only the header and the OCR XML files.
+        /// </summary>
+        InputDataWithOCR = DocHeader | OcrXmlFiles,
+        OCRDataGet = DocHeader | HumanReadableFiles | Properties | Fields |
+            LineItems | ExtendedData | EdiFiles,
+        OCRDataSet = DocHeader | OcrXmlFiles | Properties | LineItems | 
+            ExtendedData | HumanReadableEdiFileRepresentations,
+        /// <summary>
+        /// Adds page data to the OCR read set.
+        /// </summary>
+        OCRDataGetWithFields = OCRDataGet | Pages,
+        OCRDataSetWithFields = OCRDataSet | Pages | Fields,
+
+        /// <summary>
+        /// Recognition reads everything OCR writes plus page and field data.
+        /// </summary>
+        RecognitionDataGet = OCRDataGetWithFields | OcrXmlFiles,
+        RecognitionDataSet = DocHeader | Properties | Pages | Fields | 
+                             LineItems | ExtendedData | QuickQcr | HumanReadableEdiFileRepresentations,
+
+        /// <summary>
+        /// Completion reads both the readable files and the EDI files with their readable forms.
+        /// </summary>
+        CompletionDataGet = DocHeader | HumanReadableFiles | Pages | Fields | LineItems |
+            EdiFiles | HumanReadableEdiFileRepresentations,
+        CompletionDataGetWithOcr = CompletionDataGet | QuickQcr,
+        CompletionDataSet = DocHeader | Properties | Pages | Fields | LineItems,
+
+        ExportData = DocHeader | HumanReadableFiles | Properties | Pages | Fields | LineItems |
+            ExtendedData | EdiFiles | HumanReadableEdiFileRepresentations | Eml,
+        DocumentMonitorDetails = DocHeader | Properties | HumanReadableFiles | 
+            Fields | LineItems | QuickQcr | EdiFiles | HumanReadableEdiFileRepresentations,
+        /// <summary>
+        /// Contains no DocHeader, so the overview alone does not load header data.
+        /// </summary>
+        DocumentMonitorOverview = HumanReadableFiles | EdiFiles | HumanReadableEdiFileRepresentations,
+        /// <summary>
+        /// Includes CompressedStorageFolder, which the export presets leave out.
+        /// </summary>
+        Support = DocHeader | HumanReadableFiles | OcrXmlFiles | Properties | Fields | LineItems |
+            ExtendedData | QuickQcr | CompressedStorageFolder | EdiFiles |
+            HumanReadableEdiFileRepresentations | Welvorio | Eml,
+        ExportDataWithoutDoc = DocHeader | Properties | Pages | Fields | LineItems | ExtendedData | QuickQcr,
+        /// <summary>
+        /// Sets every bit, including bits no part defines yet.
+        /// </summary>
+        All = ~None
+    }
+}

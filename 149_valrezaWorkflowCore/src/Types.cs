@@ -1,0 +1,108 @@
+using System;
+namespace valreza.Workflow.Core
+{
+    public delegate void DocumentContainerChangedEventHandler(object sender, DocumentContainerChangedEventArgs e);
+
+    [Serializable]
+    public enum DocumentControlAction
+    {
+        None = 0,
+        CreateDocument = 1,
+        OpenDocument = 2,
+        OpenNewestExistingDocument = 3,
+        ReopenDocument = 4,
+        SaveDocument = 5,
+        CloseDocument = 6,
+        DeleteDocument = 7,
+        RecoverDocument = 8,
+        SuspendDocument = 9,
+        SinkDocument = 10,
+        SetDocumentErrorStatus = 11,
+        PresaveDocument = 12,
+        ValidateDocument = 13,
+        MoveDocument = 14,
+        ReplaceDocumentInStorage = 15
+    }
+
+    /// <summary>
+    /// The values 9 and 11 are not used, so statuses cannot be treated as a contiguous range:
+    /// casting 9 gives an unnamed value.
+    /// </summary>
+    [Serializable]
+    public enum DocumentStatus
+    {
+        /// <summary>
+        /// Default value if processed document have no status information.
+        /// </summary>
+        Undefined = 0,
+
+        /// <summary>
+        /// Document is under default processing and ready for further actions (processed document has been maked as ready). 
+        /// </summary>
+        Ready = 1,
+
+        /// <summary>
+        /// New document has been created under valreza processing workflow.
+        /// </summary>
+        Created = 2,
+
+        /// <summary>
+        /// New document has been created with additional ocr. 
+        /// </summary>
+        CreatedWithOcr = 3,
+
+        /// <summary>
+        /// Document is controlled by Completion process of valreza recognition server.
+        /// </summary>
+        InProcessing = 4,
+
+        /// <summary>
+        /// Document is exported (physical image instance represents exported document resource).
+        /// </summary>
+        Exported = 5,
+
+        /// <summary>
+        /// Document is in error status (need inspection of systemlogging).
+        /// </summary>
+        Error = 6,
+
+        /// <summary>
+        /// Document is suspended (documentruntime-instance exists and need not inspection of systemlogging).
+        /// </summary>
+        Suspended = 7,
+
+        /// <summary>
+        /// Document status from QA - Completion and can be exported.
+        /// </summary>
+        CompleteAndValid = 8,
+
+        /// <summary>
+        /// Document is deleted (documentruntime-instance exists, but physical image instance is not exists).
+        /// </summary>
+        Deleted = 10,
+
+        /// <summary>
+        /// Document is rejected.
+        /// </summary>
+        Rejected = 12,
+
+        /// <summary>
+        /// Document is waiting.
+        /// </summary>
+        Wait = 13
+    }
+
+    /// <summary>
+    /// Custom sits at 99, apart from the built-in formats, the same way as in ExportImageFormat.
+    /// </summary>
+    public enum ExportDataFormat
+    {
+        None = 0,
+        Flat = 1,
+        Ini = 2,
+        Csv = 3,
+        Xml = 4,
+        Xmladvanced = 5,
+        Custom = 99
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using valreza.Learning.Domain.Entities.Recognition.LineItems;
+using valreza.Learning.Domain.ValueObjects.Files;
+
+namespace valreza.LearningTool.LineItems
+{
+  /// <summary>
+  /// Carries the trained line item that was updated and the learning file it belongs to.
+  /// </summary>
+  public class TrainedLineItemsUpdatedEventArgs : EventArgs
+  {
+    private TrainedLineItem lineItem;
+    public TrainedLineItem LineItem
+    {
+      get { return lineItem; }
+      set { lineItem = value; }
+    }
+
+    private LearningFile learningFile;
+    public LearningFile LearningFile
+    {
+      get { return learningFile; }
+      set { learningFile = value; }
+    }
+    public TrainedLineItemsUpdatedEventArgs(TrainedLineItem lineItem, LearningFile file)
+    {
+      this.lineItem = lineItem;
+      this.learningFile = file;
+    }
+  }
+}

@@ -1,0 +1,11 @@
+namespace valreza.LearningTool.UI.FingerprintControls
+{
+    /// <summary>
+    /// Sort direction for fingerprint lists.
+    /// </summary>
+    public enum SortStyle
+    {
+        Ascending,
+        Descending
+    }
+}

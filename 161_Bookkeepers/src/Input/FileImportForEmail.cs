@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using valreza.CaptureThis.Common.Assemblies;
+using valreza.CaptureThis.Common.Profiles;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Domain.Entities.Profiles;
+using valreza.Learning.Domain.Extensions;
+using System.Linq;
+using valreza.AF.Common;
+using valreza.AF.Common.Logging;
+using valreza.Learning.Core.IServices;
+using valreza.Learning.Core.IServices.Addresses.Clients;
+using valreza.Learning.Domain.Entities.Addresses.Clients;
+using valreza.Learning.Domain.Entities.Recognition;
+using valreza.Learning.Domain.ValueObjects.Addresses;
+using valreza.Workflow.Core;
+using valreza.Workflow.Core.DocumentModel;
+using Ninject;
+using Type=valreza.Learning.Domain.Entities.Recognition.Type;
+
+namespace Bookkeepers.Input
+{
+    [Programmability("Emails importieren - Bookkeepers", 999999)]
+    public class FileImportForEmail : IPreInputBatchProcessing
+    {
+       /// <summary>
+       /// Each subfolder of the e-mail input folder holds one mail. Its welvorio file and a second
+       /// file are copied in under a shared new GUID, so the import can pair them by name.
+       /// </summary>
+       public void Process(string targetDirectoryName, Profile profile)
+       {
+
+           string sInputDir = profile.GetCustomSettingText(ProfileCustomSettingConstants.EMAIL_INPUT_DIR);
+
+           if (Directory.Exists(sInputDir))
+           {
+               var dirs = Directory.GetDirectories(sInputDir);
+               foreach (var dir in dirs)
+               {
+                   var files = Directory.GetFiles(dir);
+                   var welvorioFile = files.FirstOrDefault(c => c.ToLower().EndsWith("welvorio"));
+                   // The paths from GetFiles are full paths, so they never equal "email.pdf" and
+                   // this picks the first file in the folder, which can be the welvorio file itself.
+                   var mailFile = files.FirstOrDefault(c => c != "email.pdf");
+
+                   if (!string.IsNullOrEmpty(welvorioFile) && !string.IsNullOrEmpty(mailFile))
+                   {
+                       var guid = Guid.NewGuid();
+
+                       // Source folders are never removed, so each run copies the same mails again
+                       // under new GUIDs.
+                       File.Copy(welvorioFile,Path.Combine(targetDirectoryName,guid.ToString()+".welvorio"));
+                       File.Copy(mailFile,Path.Combine(targetDirectoryName,guid.ToString()+".pdf"));
+                   }
+               }
+           }
+       }
+    }
+}
