@@ -4,9 +4,8 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Globalization;
 using valreza.AF.Common.Fuzzy;
-using valreza.AF.Common.ANNotationManager;
 using valreza.AF.Common.Serialization;
-using valreza.AF.Common.Custom;
+using valreza.AF.Common.DateAndTime;
 
 namespace valreza.AF.Common.Extensions
 {

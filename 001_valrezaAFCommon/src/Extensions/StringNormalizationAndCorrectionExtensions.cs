@@ -865,7 +865,7 @@ namespace valreza.AF.Common.Extensions
         /// '*' in the input becomes ".*" as a wildcard. Only the listed characters are escaped; the
         /// others pass through unchanged, and the result always sits inside one group.
         /// </summary>
-        public static string ToRegexForExactMatch(this string input, bool checkStart, bool checkEnd)
+        public static string ToRegexForExactMatch(this string input, bool checkStart = false, bool checkEnd = false)
         {
             if (string.IsNullOrEmpty(input))
             {

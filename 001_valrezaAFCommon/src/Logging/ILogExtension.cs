@@ -81,6 +81,31 @@ namespace valreza.AF.Common.Logging
         }
 
 
+        /// <summary>
+        /// Logs through the logger, or writes the formatted text to the console when there is no
+        /// logger.
+        /// </summary>
+        public static void LogFormatOrConsole(this ILog logger, LogLevel logLevel, string message, params object[] args)
+        {
+            if (logger != null)
+            {
+                logger.LogFormat(logLevel, message, args);
+            }
+            else
+            {
+                Console.WriteLine(args == null || args.Length == 0 ? message : string.Format(message, args));
+            }
+        }
+
+        public static void DebugFormatOrConsole(this ILog logger, string message, params object[] args) => LogFormatOrConsole(logger, LogLevel.Debug, message, args);
+
+        public static void InfoFormatOrConsole(this ILog logger, string message, params object[] args) => LogFormatOrConsole(logger, LogLevel.Info, message, args);
+
+        public static void WarnFormatOrConsole(this ILog logger, string message, params object[] args) => LogFormatOrConsole(logger, LogLevel.Warn, message, args);
+
+        public static void ErrorFormatOrConsole(this ILog logger, string message, params object[] args) => LogFormatOrConsole(logger, LogLevel.Error, message, args);
+
+
 
         /// <summary>
         /// Provides an extension to determin whether a log level is enabled for the specified logger.

@@ -11,7 +11,7 @@ namespace valreza.AF.Common.Parser
         /// Only exact runtime types match; byte, uint, ulong and boxed nullable wrappers of other
         /// types return false.
         /// </summary>
-        public static bool IsNumberType(object internalValue)
+        public static bool IsNumberType(this object internalValue)
         {
             if (internalValue == null) return false;
 
@@ -38,7 +38,7 @@ namespace valreza.AF.Common.Parser
         /// "1.234,5". Text whose last separator is a comma, or that has neither, is returned
         /// unchanged.
         /// </summary>
-        public static string FixDecimalSeparator(string input)
+        public static string FixDecimalSeparator(this string input)
         {
             if (string.IsNullOrEmpty(input)) return input;
 

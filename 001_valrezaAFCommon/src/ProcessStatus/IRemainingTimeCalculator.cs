@@ -1,4 +1,3 @@
-using valreza.AF.Common.Base;
 using System;
 
 namespace valreza.AF.Common.ProcessStatus

@@ -1,7 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using valreza.AF.Common.Constants;
-using valreza.AF.Common.Xml;
 
 namespace valreza.AF.Common.Tools
 {

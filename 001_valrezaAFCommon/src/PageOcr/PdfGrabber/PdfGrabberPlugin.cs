@@ -1,4 +1,3 @@
-using valreza.AF.Common.Datatypes;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.PageOcr.Nuance;
 using System;

@@ -1,8 +1,6 @@
-using valreza.AF.Common.Datatypes;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.PageOcr.Nuance;
-using valreza.AF.Common.PageOcr.Nuance.User;
 using valreza.AF.Common.PageOcr.QuickPdfLibrary;
 using System;
 using System.Collections.Generic;

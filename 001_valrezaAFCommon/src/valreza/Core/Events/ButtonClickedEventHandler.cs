@@ -12,6 +12,11 @@ namespace valreza.Core.Events
         SaveAndRun
     }
 
+    public class ButtonClickedEventArgs : System.EventArgs
+    {
+        public ButtonType clickedButton { get; set; }
+    }
+
     #endregion
     #region docu_sln1902_event_keydown
     /// <summary>

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using valreza.AF.Common.CSV;
+using valreza.AF.Common.Tools;
 
-namespace valreza.ImportExport.DocumentContainerExport
+namespace valreza.AF.Common.CSV
 {
     public class CSVtoDictionary
     {

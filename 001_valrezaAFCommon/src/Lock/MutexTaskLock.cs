@@ -1,6 +1,6 @@
 using System.Threading;
 
-namespace valreza.CaptureThis.Common.Lock
+namespace valreza.AF.Common.Lock
 {
     /// <summary>
     /// Named system mutex; a Mutex is owned by a thread, so acquire and release must happen on the

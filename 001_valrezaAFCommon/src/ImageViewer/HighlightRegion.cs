@@ -1,0 +1,36 @@
+using System.Drawing;
+
+namespace valreza.AF.Common.ImageViewer
+{
+    /// <summary>
+    /// Ein Rechteck, das ein Viewer auf einer Seite hervorhebt. RegionInTwips null heißt: nicht angegeben.
+    /// </summary>
+    public class HighlightRegion
+    {
+        public HighlightRegion()
+        {
+        }
+
+        public HighlightRegion(Rectangle region) : this(region, 0)
+        {
+        }
+
+        public HighlightRegion(Rectangle region, int page)
+        {
+            Region = region;
+            Page = page;
+        }
+
+        public HighlightRegion(string name, Rectangle region, Color regionColor, int page) : this(region, page)
+        {
+            Name = name;
+            RegionColor = regionColor;
+        }
+
+        public string Name { get; set; }
+        public Rectangle Region { get; set; }
+        public Color RegionColor { get; set; }
+        public int Page { get; set; }
+        public bool? RegionInTwips { get; set; }
+    }
+}

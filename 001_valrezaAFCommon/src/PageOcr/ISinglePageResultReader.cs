@@ -1,0 +1,9 @@
+namespace valreza.AF.Common.PageOcr
+{
+    /// <summary>
+    /// Kennzeichnet einen Leser für eine einzelne OCR-Seite (OcrPlugins und SinglePageResultReader).
+    /// </summary>
+    public interface ISinglePageResultReader
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace valreza.AF.Common.PageOcr
+{
+    public static class OcrLineSetterFactory
+    {
+        public static IOcrLineSetter Create()
+        {
+            return new OcrLineSetterV2();
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using valreza.AF.Common.Security;
+using Xunit;
+
+namespace valreza.AF.Common.Tests
+{
+    public class SecurityTests
+    {
+        [Fact]
+        public void EncryptedSqlPasswordDecryptsToTheClearPassword()
+        {
+            string crypted = new SqlEncryption().EncryptPasswordForSql("Geh=eim;1");
+
+            Assert.NotEqual("Geh=eim;1", crypted);
+            Assert.DoesNotContain(";", crypted);
+            Assert.Equal("Geh=eim;1", SqlPasswordEncrypter.GetPassword(crypted));
+        }
+
+        [Fact]
+        public void ClearPasswordIsUsedAsItIs()
+        {
+            Assert.Equal("plain", SqlPasswordEncrypter.GetPassword("plain"));
+            Assert.Equal("plain", new SqlEncryption().DecryptPasswordForSql("plain"));
+        }
+    }
+}
