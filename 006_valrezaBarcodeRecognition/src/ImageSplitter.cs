@@ -40,8 +40,10 @@ namespace valreza.BarcodeRecognition
 					sourceImage.SelectActiveFrame(objDimension, pageNumbers[indexImages]);
 
 					// Each frame is re-encoded as a single-page TIFF and loaded again, so the
-					// returned image no longer depends on sourceImage.
-					sourceImage.Save(tempstream, ImageFormat.Tiff);
+					// returned image no longer depends on sourceImage. The frame is copied first:
+					// under Mono, Save writes the first frame whatever frame is selected.
+					using (Bitmap frame = new Bitmap(sourceImage))
+						frame.Save(tempstream, ImageFormat.Tiff);
 					splitedImages[indexImages] = Image.FromStream(tempstream);
 				}
 			}

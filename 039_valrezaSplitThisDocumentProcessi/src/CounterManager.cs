@@ -1,4 +1,5 @@
 using log4net;
+using valreza.BarcodeRecognition;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Text;
 using valreza.SplitThis.DocumentProcessing.BarcodeComponentExternal.GdPicture;
 using valreza.SplitThis.DocumentProcessing.ValrezaBarcodeComponentns.Enum;
+using valreza.SplitThis.DocumentProcessing.ValrezaBarcodeComponentns.Struct;
 using valreza.SplitThis.DocumentProcessing.ExportNameComposing;
 using valreza.SplitThis.DocumentProcessing.FileHandling;
 using valreza.SplitThis.DocumentProcessing.Profile;

@@ -48,3 +48,14 @@ namespace valreza.SplitThis.DocumentProcessing
         LetzteXZeichenVomBarcode = 10
     }
 }
+
+namespace valreza.SplitThis.DocumentProcessing
+{
+    public static class PartTypeExtensions
+    {
+        public static bool NeedsConfig(this PartType item)
+        {
+            return item == PartType.Freitext || item == PartType.ErsteXZeichenVomBarcode || item == PartType.LetzteXZeichenVomBarcode;
+        }
+    }
+}

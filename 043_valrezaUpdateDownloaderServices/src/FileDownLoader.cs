@@ -19,6 +19,11 @@ namespace valreza.Update.Downloader.Services
         private readonly Stopwatch _downloadStart = new Stopwatch();
         private int _lastPercentLog = -1;
 
+        /// <summary>
+        /// Host (and port) of the download server for HTTP and FTP.
+        /// </summary>
+        public static string Server { get; set; } = "files.example";
+
         public FileDownLoader(WriteInfoToConsoleAndLog messageWriter)
         {
             _messageWriter = messageWriter;
@@ -149,7 +154,7 @@ namespace valreza.Update.Downloader.Services
 
         public string GetDownloadLink(string sourceFile, bool useFtp)
         {
-            var server = "files.example";
+            var server = Server;
             var server2Use = useFtp ? GetFtpPath(server) : GetHttpPath(server);
             _log.Info((useFtp ? "try FTP" : "try HTTP") + "-Connection to " + server);
 

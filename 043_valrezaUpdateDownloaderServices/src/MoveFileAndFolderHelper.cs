@@ -32,7 +32,7 @@ namespace valreza.Update.Downloader.Services
             var directories = Directory.GetDirectories(sourceDirectory);
             foreach(var directory in directories)
             {
-                var subFolderName = directory.Replace(sourceDirectory, "").Trim('\\');
+                var subFolderName = directory.Replace(sourceDirectory, "").Trim('\\', '/');
                 string subFolder = Path.Combine(targetDirectory, subFolderName);
                 result = result && MoveFilesAndFolders(directory, subFolder, askUserOnError);
             };

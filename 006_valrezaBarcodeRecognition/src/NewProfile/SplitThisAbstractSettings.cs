@@ -27,6 +27,14 @@ namespace valreza.BarcodeRecognition.NewProfile
         }
 
         // Methods
+        /// <summary>
+        /// A path is valid when it is set and the folder exists.
+        /// </summary>
+        protected static bool IsValidPath(string path)
+        {
+            return !string.IsNullOrWhiteSpace(path) && Directory.Exists(path);
+        }
+
         protected bool IsValidFileName(string fileName)
         {
             var result = Path.GetInvalidPathChars().Any(x => fileName.Contains(x));

@@ -26,6 +26,14 @@ namespace valreza.BarcodeRecognition.Profile
             }
         }
 
+        /// <summary>
+        /// A path is valid when it is set and the folder exists.
+        /// </summary>
+        protected static bool IsValidPath(string path)
+        {
+            return !string.IsNullOrWhiteSpace(path) && Directory.Exists(path);
+        }
+
         protected bool IsValidFileName(string fileName)
         {
             bool isValid = !Path.GetInvalidPathChars().Any(x => fileName.Contains(x));

@@ -73,11 +73,9 @@ public class ConfigReplace
                     // Each file is read and written again once per pair; an unreadable file yields
                     // an empty string and is then overwritten with it.
                     var text = GetFileText(scriptFile);
-                    // Keys are regex patterns unless escaped; with doEscapeKey false, "(local)" is
-                    // a group and "\I" is an escape inside the pattern.
+                    // Keys are regex patterns unless escaped.
                     var replaceKey = replacePair.DoEscapeKey ? Regex.Escape(replacePair.Key) : replacePair.Key;
-                    // Escaped values are inserted literally by the evaluator, so any backslashes
-                    // added by Regex.Escape end up in the file.
+                    // The evaluator inserts the value literally.
                     var replaceValue = replacePair.DoEscapeValue ? Regex.Escape(replacePair.Value) : replacePair.Value;
 
                     var ignoreCase = replacePair.IgnoreCase ? RegexOptions.IgnoreCase : RegexOptions.None;
@@ -182,8 +180,8 @@ public class ConfigReplace
         try
         {
             const bool ignoreCase = false;
-            const bool doEscapeKey = false;
-            const bool doEscapeValue = true;
+            const bool doEscapeKey = true;
+            const bool doEscapeValue = false;
             // Drops the trailing separator of the root, e.g. "D:\" becomes "D:"; a UNC root keeps
             // its text and gets ":" appended.
             var drivePath = Path.GetPathRoot(_installPath).Remove(Path.GetPathRoot(_installPath).Length - 1);

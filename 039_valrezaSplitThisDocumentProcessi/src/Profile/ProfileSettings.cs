@@ -6,6 +6,7 @@ using System.Xml.Serialization;
 using valreza.SplitThis.DocumentProcessing.ExportNameComposing;
 using valreza.SplitThis.DocumentProcessing.Profiles;
 using log4net;
+using valreza.BarcodeRecognition;
 using log4net.Core;
 
 namespace valreza.SplitThis.DocumentProcessing.Profile

@@ -99,6 +99,10 @@ namespace valreza.Recognition
             this.propertyName = PropertyName;
 
         }
+        public SerializeToScriptAttribute()
+            : this(null, false)
+        {
+        }
         public SerializeToScriptAttribute(Type SerializeTo, bool HasProperties)
         {
             this.serializeTo = SerializeTo;

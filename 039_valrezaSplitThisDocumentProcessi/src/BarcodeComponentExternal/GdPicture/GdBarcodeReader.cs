@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using valreza.SplitThis.DocumentProcessing.BarcodeComponentExternal.GdPicture;
 using valreza.SplitThis.DocumentProcessing.ValrezaBarcodeComponentns.Enum;
+using valreza.SplitThis.DocumentProcessing.ValrezaBarcodeComponentns.Struct;
 using GdPicture14;
 using log4net;
 
@@ -15,7 +16,7 @@ namespace valreza.SplitThis.DocumentProcessing.BarcodeComponentExternal.GdPictur
         public DocumentInfoContainer GetImportDocumentContainer(string filePath)
         {
             var gdPicturePdf = new GdPicturePDF();
-            var barcodeList = new List<ValrezaBarcodeComponentns.Struct.ValrezaBarcode>();
+            var barcodeList = new List<ValrezaBarcode>();
             int pageCount = 0;
 
             // GDPictures License
@@ -55,7 +56,7 @@ namespace valreza.SplitThis.DocumentProcessing.BarcodeComponentExternal.GdPictur
 
                                     var valrezaType = GdPictureBarcodeTypeToValrezaType.Transform(type);
 
-                                    barcodeList.Add(new ValrezaBarcodeComponentns.Struct.ValrezaBarcode(valrezaType, barcodeValue, actPage));
+                                    barcodeList.Add(new ValrezaBarcode(valrezaType, barcodeValue, actPage));
                                 }
                             }
 
@@ -70,7 +71,7 @@ namespace valreza.SplitThis.DocumentProcessing.BarcodeComponentExternal.GdPictur
 
                                     var valrezaType = ValrezaBarcodeType.Pdf417;
 
-                                    barcodeList.Add(new ValrezaBarcodeComponentns.Struct.ValrezaBarcode(valrezaType, barcodeValue, actPage));
+                                    barcodeList.Add(new ValrezaBarcode(valrezaType, barcodeValue, actPage));
                                 }
                             }
 

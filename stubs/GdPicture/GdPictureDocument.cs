@@ -1,0 +1,105 @@
+// Stand-in for LicenseManager, GdPictureDocumentUtilities, GdPictureDocumentConverter and GdPictureOCR
+// of GdPicture.NET. The library's key registration needs no key here. HTML to PDF writes the text of
+// the HTML with PdfPig (no browser renders it); OCR is a plain stand-in: no OCR engine is on this machine.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+#if GDPICTURE12
+namespace GdPicture12
+#elif GDPICTURE8
+namespace GdPicture
+#else
+namespace GdPicture14
+#endif
+{
+    public class LicenseManager
+    {
+        /// <summary>The stand-in needs no key.</summary>
+        public bool RegisterKEY(string key) { return true; }
+    }
+
+    public static class GdPictureDocumentUtilities
+    {
+        static string _browserPath;
+
+        /// <summary>Tells the format from the first bytes of the file.</summary>
+        public static DocumentFormat GetDocumentFormat(string path)
+        {
+            var head = new byte[8];
+            using (var stream = File.OpenRead(path)) stream.Read(head, 0, head.Length);
+            var text = Encoding.ASCII.GetString(head);
+            if (text.StartsWith("%PDF")) return DocumentFormat.DocumentFormatPDF;
+            if (text.StartsWith("II*") || text.StartsWith("MM\0*")) return DocumentFormat.DocumentFormatTIFF;
+            if (head[0] == 0xFF && head[1] == 0xD8) return DocumentFormat.DocumentFormatJPEG;
+            if (text.Substring(1, 3) == "PNG") return DocumentFormat.DocumentFormatPNG;
+            if (text.StartsWith("BM")) return DocumentFormat.DocumentFormatBMP;
+            if (text.StartsWith("GIF")) return DocumentFormat.DocumentFormatGIF;
+            if (text.TrimStart().StartsWith("<")) return DocumentFormat.DocumentFormatHTML;
+            return DocumentFormat.DocumentFormatUNKNOWN;
+        }
+
+        /// <summary>Downloads nothing here: gives the folder back, where a browser would be.</summary>
+        public static string FetchLatestChromeHeadlessShell(string folder) { return folder; }
+
+        public static GdPictureStatus SetWebBrowserPath(string path) { _browserPath = path; return GdPictureStatus.OK; }
+    }
+
+    public class GdPictureDocumentConverter : IDisposable
+    {
+        public string HTMLDefaultBrowserStartupArguments { get; set; }
+        public EmulationMedia HtmlEmulationType { get; set; }
+        public float HtmlPageWidth { get; set; } = 595;
+        public float HtmlPageHeight { get; set; } = 842;
+        public float HtmlPageMarginTop { get; set; }
+        public float HtmlPageMarginBottom { get; set; }
+        public float HtmlPageMarginLeft { get; set; }
+        public float HtmlPageMarginRight { get; set; }
+        public bool HtmlPreferOnePage { get; set; }
+
+        /// <summary>Writes the text of the HTML, line by line, into a PDF on Helvetica.</summary>
+        public GdPictureStatus ConvertToPDF(Stream input, DocumentFormat format, Stream output, PdfConformance conformance)
+        {
+            if (format != DocumentFormat.DocumentFormatHTML) return GdPictureStatus.UnsupportedFeature;
+            try
+            {
+                var html = new StreamReader(input).ReadToEnd();
+                html = Regex.Replace(html, @"<(script|style)[^>]*>.*?</\1>", "", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+                html = Regex.Replace(html, @"<(br|/p|/div|/tr|/h\d|/li)[^>]*>", "\n", RegexOptions.IgnoreCase);
+                var text = System.Net.WebUtility.HtmlDecode(Regex.Replace(html, "<[^>]+>", ""));
+                var lines = text.Split('\n').Select(l => Regex.Replace(l, @"\s+", " ").Trim()).Where(l => l.Length > 0).ToList();
+                var builder = new UglyToad.PdfPig.Writer.PdfDocumentBuilder();
+                var font = builder.AddStandard14Font(UglyToad.PdfPig.Fonts.Standard14Fonts.Standard14Font.Helvetica);
+                double width = HtmlPageWidth > 0 ? HtmlPageWidth : 595, height = HtmlPageHeight > 0 ? HtmlPageHeight : 842;
+                var page = builder.AddPage(width, height);
+                double y = height - 36 - HtmlPageMarginTop;
+                foreach (var line in lines)
+                {
+                    if (y < 36 + HtmlPageMarginBottom) { page = builder.AddPage(width, height); y = height - 36 - HtmlPageMarginTop; }
+                    var printable = new string(line.Where(c => c >= ' ' && c <= 'ÿ').ToArray());
+                    page.AddText(printable, 10, new UglyToad.PdfPig.Core.PdfPoint(36 + HtmlPageMarginLeft, y), font);
+                    y -= 14;
+                }
+                var bytes = builder.Build();
+                output.Write(bytes, 0, bytes.Length);
+                return GdPictureStatus.OK;
+            }
+            catch (Exception) { return GdPictureStatus.GenericError; }
+        }
+
+        public void Dispose() { }
+    }
+
+    /// <summary>Plain stand-in: no OCR engine is on this machine, so nothing is recognised.</summary>
+    public class GdPictureOCR : IDisposable
+    {
+        readonly List<OCRLanguage> _languages = new List<OCRLanguage>();
+        public OCRMode OCRMode { get; set; }
+        public string ResourceFolder { get; set; }
+        public GdPictureStatus AddLanguage(OCRLanguage language) { _languages.Add(language); return GdPictureStatus.OK; }
+        public GdPictureStatus ResetSelectedDictionaries() { _languages.Clear(); return GdPictureStatus.OK; }
+        public void Dispose() { }
+    }
+}
