@@ -69,7 +69,7 @@ namespace DevExpress.XtraGrid.Columns
         public bool ReadOnly { get; set; }
         public bool FixedWidth { get; set; }
         public bool AllowSize { get; set; } = true;
-        public bool AllowSort { get; set; } = true;
+        public DevExpress.Utils.DefaultBoolean AllowSort { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
         public bool AllowMove { get; set; } = true;
         public bool AllowFocus { get; set; } = true;
         public bool AllowIncrementalSearch { get; set; } = true;
@@ -184,8 +184,11 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool Handled { get; set; }
     }
 
-    public class BaseView : Component
+    public class BaseView : Component, ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
+
         DevExpress.XtraGrid.GridControl _grid;
         public string Name { get; set; }
         public DevExpress.XtraGrid.GridControl GridControl
@@ -315,7 +318,7 @@ namespace DevExpress.XtraGrid.Views.Base
                     gridColumn.Width = column.Width;
                     gridColumn.Resizable = column.OptionsColumn.AllowSize && !column.OptionsColumn.FixedWidth ? DataGridViewTriState.True : DataGridViewTriState.False;
                     if (column.OptionsColumn.FixedWidth) gridColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
-                    gridColumn.SortMode = column.OptionsColumn.AllowSort ? DataGridViewColumnSortMode.Automatic : DataGridViewColumnSortMode.NotSortable;
+                    gridColumn.SortMode = column.OptionsColumn.AllowSort != DevExpress.Utils.DefaultBoolean.False ? DataGridViewColumnSortMode.Automatic : DataGridViewColumnSortMode.NotSortable;
                     gridColumn.ReadOnly = !column.OptionsColumn.AllowEdit || column.OptionsColumn.ReadOnly || (column.ColumnEdit?.ReadOnly ?? false) || !OptionsBehaviorEditable;
                     if (!string.IsNullOrEmpty(column.DisplayFormat.FormatString)) gridColumn.DefaultCellStyle.Format = column.DisplayFormat.FormatString;
                     if (column.AppearanceCell.Options.UseBackColor) gridColumn.DefaultCellStyle.BackColor = column.AppearanceCell.BackColor;
