@@ -22,6 +22,7 @@ namespace valreza.Licensing
         /// with equality instead.
         /// </summary>
         NotAvailable = 0,
+        None = NotAvailable,
         /// <summary>
         /// Each member is a distinct power of two, so a new feature must take the next unused bit
         /// (262144) to stay combinable.
@@ -31,6 +32,10 @@ namespace valreza.Licensing
         Recognition = 4,
         DmsTraining = 8,
         Completion = 16,
+        /// <summary>
+        /// The completion client (LearningSettings.EnableCompletion).
+        /// </summary>
+        LearningTool = Completion,
         Lookups = 32,
         LineItemTraining = 64,
         Workflow = 128,
@@ -47,7 +52,11 @@ namespace valreza.Licensing
         /// </summary>
         NoValidLicense = 32768,
         Reports = 65536,
-        Unlimited = 131072
+        Unlimited = 131072,
+        /// <summary>
+        /// Nornetix demo: both bits, so it is tested explicitly (LearningSettings.IsNornetixDemo).
+        /// </summary>
+        DebugFeatures = NornetixVersion | DemoVersion
     }
 
     public enum LicenseVersionEnum
@@ -58,13 +67,19 @@ namespace valreza.Licensing
         /// </summary>
         CaptureThis_2_1 = 0,
         CaptureThis_3_8 = 1,
-        CaptureThis_4_6 = 2
+        CaptureThis_4_6 = 2,
+        /// <summary>
+        /// CaptureThis Pro, licensed through the 3.8 product definition.
+        /// </summary>
+        CTPRO = CaptureThis_3_8
     }
 
     public enum LicenseType
     {
         ProjektPostPayment = 0,
         MonthlyPayment = 1,
-        FullPrePaynemt = 2
+        FullPrePaynemt = 2,
+        Trial = 3,
+        Expert_License = 4
     }
 }
