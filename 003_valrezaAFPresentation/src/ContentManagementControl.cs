@@ -7,14 +7,10 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using valreza.AF.Common;
-using valreza.AF.Common.Enums;
 using valreza.AF.Common.Exceptionhandling;
 using valreza.AF.Common.Exceptionhandling.ExceptionHandlers;
-using valreza.AF.Common.Exceptionhandling.Messages;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
-using valreza.AF.Common.ResourceLanguage;
-using valreza.AF.Presentation.Interfaces;
 using valreza.AF.Presentation.Layout;
 
 namespace valreza.AF.Presentation

@@ -1,7 +1,6 @@
 using valreza.AF.Common;
 using valreza.AF.Common.Exceptionhandling.ExceptionHandlers;
 using valreza.AF.Common.Extensions;
-using valreza.AF.Common.Resources;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
 using valreza.AF.Presentation.Controls;

@@ -1,4 +1,6 @@
+using System.Data.SqlClient;
 using System.Text.RegularExpressions;
+using valreza.AF.Common.Tools;
 
 namespace valreza.Data
 {
@@ -12,6 +14,19 @@ namespace valreza.Data
             }
 
             return null;
+        }
+
+        /// <summary>
+        /// Names the running program in a SQL Server connection string that names no application yet.
+        /// </summary>
+        public static string AppendApplicationNameToConnectionString(this string connectionString)
+        {
+            var builder = new SqlConnectionStringBuilder(connectionString);
+            if (string.IsNullOrWhiteSpace(builder.ApplicationName) || builder.ApplicationName == new SqlConnectionStringBuilder().ApplicationName)
+            {
+                builder.ApplicationName = EnvironmentTools.ApplicationFileName;
+            }
+            return builder.ConnectionString;
         }
     }
 }

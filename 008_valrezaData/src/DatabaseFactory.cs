@@ -224,6 +224,14 @@ namespace valreza.Data
         }
 
         /// <summary>
+        /// The VistaDB master-data database of the application, created from its script on first use.
+        /// </summary>
+        public static Database CreateDatabase(string applicationName, string scriptPath)
+        {
+            return CreateDatabase(applicationName, scriptPath, DatabaseType.Masterdata, DatabaseProvider.VistaDB);
+        }
+
+        /// <summary>
         /// Instantiate a new Database instance based on the connection String passed.
         /// </summary>
         /// <param name="connectionString">a connection string</param>

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.Common;
 using System.Diagnostics;
 using valreza.AF.Common.Logging;
-using valreza.AF.Consts;
 using brivaria.VistaDB;
 
 namespace valreza.Data
@@ -157,7 +156,7 @@ namespace valreza.Data
         /// <param name="sqlQuery"></param>
         /// <param name="conn"></param>
         /// <returns></returns>
-        public static IDbCommand GetCommand(string sqlQuery, IDBConnection conn)
+        public static IDbCommand GetCommand(this string sqlQuery, IDBConnection conn)
         {
             // conn.Connection chooses the provider; the wrapper adds only its current transaction.
             IDbCommand command = Statics.GetCommand(sqlQuery, conn.Connection);

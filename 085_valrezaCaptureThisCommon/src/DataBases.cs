@@ -4,8 +4,8 @@ using System.Text.RegularExpressions;
 using valreza.AF.Common;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
-using valreza.AF.Common.Resources;
 using valreza.AF.Data.NHibernate;
+using valreza.CaptureThis.Common.Tools;
 using valreza.Data;
 using Ninject;
 

@@ -1,5 +1,4 @@
 using System;
-using valreza.AF.Presentation.Config;
 
 namespace valreza.CaptureThis.Common
 {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using valreza.CaptureThis.Common.Recognition.CI;
 
 namespace valreza.CaptureThis.Common
 {

@@ -1,3 +1,5 @@
+using valreza.CaptureThis.Common.Recognition.CI;
+
 namespace valreza.CaptureThis.Common
 {
 	public static class Ustg14RuleExtension

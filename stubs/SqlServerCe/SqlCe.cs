@@ -17,7 +17,8 @@ namespace System.Data.SqlServerCe
         {
             var builder = new DbConnectionStringBuilder { ConnectionString = connectionString };
             var file = builder.ContainsKey("Data Source") ? builder["Data Source"].ToString() : "";
-            return new SqliteConnectionStringBuilder { DataSource = file }.ConnectionString;
+            // The program writes Windows paths; SQLite opens the file as the file system spells it.
+            return new SqliteConnectionStringBuilder { DataSource = file.Replace('\\', System.IO.Path.DirectorySeparatorChar) }.ConnectionString;
         }
 
         protected override DbCommand CreateDbCommand()

@@ -21,7 +21,8 @@ namespace VistaDB.Provider
         {
             var builder = new DbConnectionStringBuilder { ConnectionString = connectionString };
             var file = builder.ContainsKey("Data Source") ? builder["Data Source"].ToString() : "";
-            return new SqliteConnectionStringBuilder { DataSource = file, Pooling = false }.ConnectionString;
+            // The program writes Windows paths; SQLite opens the file as the file system spells it.
+            return new SqliteConnectionStringBuilder { DataSource = file.Replace('\\', System.IO.Path.DirectorySeparatorChar), Pooling = false }.ConnectionString;
         }
 
         protected override DbCommand CreateDbCommand()

@@ -1,3 +1,4 @@
+using System.Security.Cryptography;
 using valreza.AF.Common.Security;
 using Xunit;
 
@@ -20,6 +21,16 @@ namespace valreza.AF.Common.Tests
         {
             Assert.Equal("plain", SqlPasswordEncrypter.GetPassword("plain"));
             Assert.Equal("plain", new SqlEncryption().DecryptPasswordForSql("plain"));
+        }
+
+        [Fact]
+        public void EncryptedTextDecryptsWithANewInstanceAndAnEmptyKeyIsRefused()
+        {
+            string crypted = new Encryption().Encrypt("Passwört");
+
+            Assert.NotEqual("Passwört", crypted);
+            Assert.Equal("Passwört", new Encryption().Decrypt(crypted));
+            Assert.ThrowsAny<CryptographicException>(() => new Encryption(new byte[] { }, new byte[] { }));
         }
     }
 }

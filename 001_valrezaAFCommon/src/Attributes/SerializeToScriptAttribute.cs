@@ -82,6 +82,14 @@ namespace valreza.AF.Common.Attributes
         }
 
         /// <summary>
+        /// Konstruktor ohne Zielklasse
+        /// </summary>
+        public SerializeToScriptAttribute()
+            : this(null, false)
+        {
+        }
+
+        /// <summary>
         /// Konstruktor
         /// </summary>
         /// <param name="SerializeTo">Klasse die serialisert werden soll.</param>

@@ -8,6 +8,7 @@ namespace valreza.AF.Common.Extensions
     Normal = 0,
     Up = 1,
     Down = 2,
-    Mercantile = 3
+    Mercantile = 3,
+    Commercial = Mercantile
   }
 }

@@ -11,6 +11,12 @@ namespace valreza.AF.Common.Extensions
 {
     public static class StringExtensions
     {
+        /// <summary>Siehe <see cref="Tools.FileTools.IsExtension"/>.</summary>
+        public static bool IsExtension(this string file, string extension) => Tools.FileTools.IsExtension(file, extension);
+
+        /// <summary>Siehe <see cref="Tools.FileTools.SetExtensionTo"/>.</summary>
+        public static string SetExtensionTo(this string file, string extension) => Tools.FileTools.SetExtensionTo(file, extension);
+
         private static readonly FuzzySearch _fuzzySearch = new FuzzySearch();
 
         public static string CreateName(this string prefix, List<string> reservedNames)

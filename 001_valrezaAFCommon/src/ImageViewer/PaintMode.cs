@@ -6,6 +6,10 @@ namespace valreza.AF.Common.ImageViewer
     public enum PaintMode
     {
         ClearExistingRegions = 0,
-        AddToExistingRegions = 1
+        AddToExistingRegions = 1,
+        OnlySelectedPage = 2,
+        AllPages = 3,
+        Clear = ClearExistingRegions,
+        Overlap = AddToExistingRegions
     }
 }

@@ -7,6 +7,9 @@ namespace valreza.AF.Common.ImageViewer
     {
         HumanReadableFile,
         GeneratedHumandReadableFile,
-        EdiFile
+        EdiFile,
+        SinglePage = HumanReadableFile,
+        TextRepresentation = GeneratedHumandReadableFile,
+        Xml = EdiFile
     }
 }

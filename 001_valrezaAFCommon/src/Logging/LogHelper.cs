@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 using valreza.AF.Common.Logging;
 
-namespace valreza.CaptureThis.Common.Logging
+namespace valreza.AF.Common.Logging
 {
     /// <summary>
     /// Static helper; InitLogger is the entry point, InitDefaultLogger the fallback when no config

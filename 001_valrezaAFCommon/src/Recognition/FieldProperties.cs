@@ -41,6 +41,11 @@ namespace valreza.AF.Common.Recognition
         Bottom = 4,
         Top = 8,
         Center = 16,
-        Unknown = 32
+        Unknown = 32,
+        Near = 64,
+        Inside = 128,
+        TopLeft = Top | Left,
+        TopCenter = Top | Center,
+        TopRight = Top | Right
     }
 }

@@ -58,7 +58,7 @@ namespace valreza.AF.Common.Security
             return password != null && password.StartsWith(Prefix, StringComparison.Ordinal);
         }
 
-        private static Aes CreateAes()
+        internal static Aes CreateAes()
         {
             var aes = Aes.Create();
             using (var derive = new Rfc2898DeriveBytes("valreza.SqlEncryption", Encoding.UTF8.GetBytes("SqlPasswordSalt"), 1000))

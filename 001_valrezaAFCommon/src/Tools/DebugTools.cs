@@ -158,10 +158,11 @@ namespace valreza.AF.Common.Tools
         #region Nested Types
 
         /// <summary>
-        /// Each role is a single bit except None and Any. Any (-1) has all bits set.
+        /// Each role is a single bit except None, Any and the aliases. Any (-1) has all bits set.
+        /// Single PCs without an entry in the table of known names never match.
         /// </summary>
         [Flags]
-        public enum CompanyPc
+        public enum CompanyPc : long
         {
             None = 0,
             Marco = 1,
@@ -172,6 +173,56 @@ namespace valreza.AF.Common.Tools
             Vertrieb = 4096,
             Development = 8192,
             Markus = 16384,
+            AK = 1L << 15,
+            AKG = 1L << 16,
+            BOU_ELCDEVDE01 = 1L << 17,
+            Basel = 1L << 18,
+            Blenheim = 1L << 19,
+            ChristianWinpe8cad = 1L << 20,
+            Current = 1L << 21,
+            D4_CapsLockTest = 1L << 22,
+            DEV_PC_PSS = 1L << 23,
+            Development_KW = 1L << 24,
+            Drabero1Lap = 1L << 25,
+            DraverioDev = 1L << 26,
+            DraverioLaptopHome11 = 1L << 27,
+            FBL0156ATCPEN = 1L << 28,
+            HG = 1L << 29,
+            HH = 1L << 30,
+            Home = 1L << 31,
+            ISR2 = 1L << 32,
+            IsDevEbq102 = 1L << 33,
+            Ixvonix = 1L << 34,
+            Jalretor = 1L << 35,
+            Kurt = 1L << 36,
+            LgDresden = 1L << 37,
+            MBA = 1L << 38,
+            MM = 1L << 39,
+            MarkusM16 = 1L << 40,
+            Michael = 1L << 41,
+            NotebookAlinNs = 1L << 42,
+            Polo = 1L << 43,
+            Ps = 1L << 44,
+            Radovan = 1L << 45,
+            RolandLaptop = 1L << 46,
+            SW4 = 1L << 47,
+            TS = 1L << 48,
+            TborsanP70 = 1L << 49,
+            Tom20 = 1L << 50,
+            VALREZA_PC2 = 1L << 51,
+            VALREZA_Win7 = 1L << 52,
+            ValrezaNb = 1L << 53,
+            Walliser = 1L << 54,
+            Wi2020 = 1L << 55,
+            Work = 1L << 56,
+            Workstation300 = 1L << 57,
+            Entwickler = Development,
+            Developer = Development,
+            DevelopmentPc = Development,
+            DevPC = Development,
+            ValreZaEntwicklung = Development,
+            Valreza = Any,
+            valreza = Any,
             Any = -1,
         }
 
@@ -396,6 +447,18 @@ namespace valreza.AF.Common.Tools
         }
 
         /// <summary>
+        ///     Schreibweise älterer Aufrufer von <see cref="IsDeveloperPC"/>.
+        /// </summary>
+        public static bool IsDevelperPC() => IsDeveloperPC();
+
+        public static bool IsDebuggerAttached => Debugger.IsAttached;
+
+        /// <summary>
+        ///     Der private PC eines Entwicklers (Rolle <see cref="CompanyPc.Home"/>).
+        /// </summary>
+        public static bool PrivatePC => IsCurrentPc(CompanyPc.Home);
+
+        /// <summary>
         ///     Gibt zurück, ob einer eine Testversion verwendet.
         /// </summary>
         [DebuggerStepThrough]
@@ -543,7 +606,7 @@ namespace valreza.AF.Common.Tools
         /// Cached und wertet den Computer anhand all seiner Rollen, die ggf. sind, aus <see cref="_knownComputerNames"/>.
         /// </summary>
         [DebuggerStepThrough]
-        public static bool IsCurrentPc(CompanyPc pcToCheckFor)
+        public static bool IsCurrentPc(CompanyPc pcToCheckFor = CompanyPc.Any)
         {
             // This has its own cache per flag value, separate from the Is* fields, and it is
             // cleared only by Reset.

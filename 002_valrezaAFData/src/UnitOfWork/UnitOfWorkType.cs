@@ -7,6 +7,7 @@ namespace valreza.AF.Data.UnitOfWork
     public enum UnitOfWorkType
     {
         Default = 0,
+        EntityFramework = 1,
         NoTransaction = 2,
         Transaction = 3,
         Unknown = -1

@@ -3,6 +3,7 @@ using System.Xml.Serialization;
 
 using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
+using valreza.AF.Common.Fuzzy;
 
 namespace valreza.Recognition
 {

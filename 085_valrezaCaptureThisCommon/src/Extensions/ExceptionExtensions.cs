@@ -3,7 +3,6 @@ namespace valreza.CaptureThis.Common.Extensions
 	using System;
 	using valreza.AF.Common.Logging;
 	using AF.Common.Exceptionhandling.Exceptions;
-	using ImportExport.Import;
 	using System.Data.SqlClient;
 	using System.Data;
 	using System.Text;

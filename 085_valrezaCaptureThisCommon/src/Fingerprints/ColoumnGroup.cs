@@ -3,26 +3,11 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Runtime.Serialization.Formatters.Binary;
-using valreza.Data.DataClassGeneric;
-using valreza.Data.Configurations;
 using valreza.Translation;
-using valreza.CaptureThis.Common.Licensing;
 using valreza.CaptureThis.Common.Forms;
 using valreza.Licensing;
-using valreza.AF.Common.FileManagement;
-using valreza.AF.Common.Rectangles;
 using valreza.AF.Common.Extensions;
-using valreza.AF.Data.N31;
-using valreza.AF.Common.Cycles;
-using valreza.AF.Common.Threads;
-using valreza.AF.Presentation.Data;
-using valreza.AF.Core.Modules;
-using valreza.CaptureThis.Common.Recognition.RecognitionFormFields;
-using valreza.AF.Common.Configuration;
-using valreza.AF.Common.Colors;
-using valreza.AF.Common.Forms.Messaging.Responses;
 using valreza.AF.Common.PageOcr;
-using valreza.AF.Common.Fingerprint;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 
 namespace valreza.CaptureThis.Common.Fingerprints

@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
-using valreza.AF.Presentation.Data;
 using valreza.AF.Common.PageOcr;
-using valreza.CaptureThis.Common.Recognition.LineItems.Fingerprint;
-using valreza.AF.Common.Fingerprint;
 using System.Runtime.Serialization.Formatters.Binary;
 using valreza.CaptureThis.Common.Forms;
-using valreza.AF.Common.FileManagement;
 
 namespace valreza.CaptureThis.Common.Fingerprints
 {

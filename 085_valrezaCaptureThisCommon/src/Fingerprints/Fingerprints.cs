@@ -918,6 +918,11 @@ namespace valreza.CaptureThis.Common.Fingerprints
 
         private OcrItem[] _ocrItems;
 
+        public IEnumerable<OcrItem> GetOcrItems()
+        {
+            return OcrItems;
+        }
+
         public OcrItem[] OcrItems
         {
             get { return _ocrItems; }

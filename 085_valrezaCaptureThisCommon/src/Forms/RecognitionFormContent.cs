@@ -2,13 +2,10 @@ using valreza.AF.Common.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using valreza.AF.Presentation.Data;
-using valreza.AF.Common.Rectangles;
 using valreza.CaptureThis.Common.Forms;
 using System.Windows;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.AF.Common.PageOcr;
-using valreza.AF.Common.Fingerprint;
 
 
 namespace valreza.CaptureThis.Common.Forms

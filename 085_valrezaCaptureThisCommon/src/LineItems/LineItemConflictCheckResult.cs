@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using valreza.CaptureThis.Common.RuleGroups2;
 
 namespace valreza.CaptureThis.Common.LineItems
 {

@@ -1,5 +1,4 @@
 using valreza.CaptureThis.Common.Lookup;
-using valreza.CaptureThis.Common.RuleGroups2;
 
 namespace valreza.CaptureThis.Common.LineItems
 {

@@ -112,7 +112,7 @@ namespace valreza.CaptureThis.Common.ObjectBuilder
         /// <typeparam name="T"></typeparam>
         /// <param name="element"></param>
         /// <returns></returns>
-        public static T BuildUp<T>(XmlElement element, Type elementType)
+        public static T BuildUp<T>(XmlElement element, Type elementType = null)
         {
             return BuildUp<T>(element, elementType, null);
         }

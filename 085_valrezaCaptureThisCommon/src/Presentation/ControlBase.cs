@@ -7,7 +7,6 @@ using valreza.AF.Presentation.Controls.Helper;
 using valreza.AF.Presentation.Forms;
 using valreza.CaptureThis.Common.Exceptions;
 using valreza.CaptureThis.Common.Extensions;
-using valreza.CaptureThis.Common.Services;
 using valreza.CaptureThis.Common.Tools;
 
 using valreza.Translation.Service;

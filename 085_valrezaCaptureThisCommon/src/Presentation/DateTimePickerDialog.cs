@@ -1,7 +1,6 @@
 using System;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.Translation;
-using valreza.AF.Common.Xml;
 
 namespace valreza.CaptureThis.Common.Presentation
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using valreza.AF.Common.Tools;
-using valreza.AF.Common.Xml;
 using DevExpress.XtraEditors;
 
 namespace valreza.CaptureThis.Common.Presentation

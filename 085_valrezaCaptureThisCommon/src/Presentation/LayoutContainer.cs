@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using valreza.CaptureThis.Client;
 using valreza.CaptureThis.Common.Properties;
 
 namespace valreza.CaptureThis.Common.Presentation

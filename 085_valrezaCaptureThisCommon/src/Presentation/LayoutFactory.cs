@@ -45,7 +45,7 @@ namespace valreza.CaptureThis.Common.Presentation
       {
         // The nscale skin assembly is registered only on this path, so the "Nscale_Capture" skin
         // named by CreateNScaleLayout exists only when "NORNETIX" was chosen.
-        DevExpress.Skins.SkinManager.Default.RegisterAssembly(typeof(CTNscale).Assembly);
+        DevExpress.Skins.SkinManager.Default.RegisterAssembly(typeof(CaldaRel).Assembly);
         retval = lf.CreateNScaleLayout();
       }
       else

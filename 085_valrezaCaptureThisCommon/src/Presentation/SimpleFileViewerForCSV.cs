@@ -10,7 +10,6 @@ using valreza.AF.Data.UnitOfWork;
 using valreza.AF.Presentation;
 using valreza.AF.Presentation.Forms;
 using valreza.CaptureThis.Common.Extensions;
-using valreza.CaptureThis.Common.Services;
 using valreza.CaptureThis.Common.Tools;
 
 namespace valreza.CaptureThis.Common.Presentation

@@ -1,7 +1,6 @@
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Serialization;
-using valreza.CaptureThis.Common.Services;
 using System;
 using System.Collections.Generic;
 using System.IO;

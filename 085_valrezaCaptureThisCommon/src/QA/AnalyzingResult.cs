@@ -160,7 +160,7 @@ namespace valreza.CaptureThis.Common.QA
         {
             get
             {
-                return Validity.State >= (ValidationState.Format_Valid);
+                return Validity.State >= ValidityState.Safe;
             }
         }
 

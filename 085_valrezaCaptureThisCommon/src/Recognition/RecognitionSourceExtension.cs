@@ -5,7 +5,6 @@ using System.Linq;
 using System;
 using valreza.AF.Common;
 using valreza.Translation;
-using valreza.AF.Common.CompanyLocale;
 using valreza.AF.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Presentation;

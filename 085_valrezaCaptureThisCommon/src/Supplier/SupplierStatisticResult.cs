@@ -37,9 +37,9 @@ namespace valreza.CaptureThis.Common.Supplier
             get
             {
                 decimal val = 0;
-                foreach (var field in _fieldStatisticResults)
+                foreach (var @field in _fieldStatisticResults)
                 {
-                    val += field.Value.Percent;
+                    val += @field.Value.Percent;
                 }
 
                 if (_fieldStatisticResults.Count > 0)

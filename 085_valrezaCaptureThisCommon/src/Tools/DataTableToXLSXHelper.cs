@@ -64,7 +64,7 @@ namespace valreza.CaptureThis.Common.Tools
                     var excelCell = workSheet.Cell(row + 2, column + 1);
                     var dtCell = dataTable.Columns[column];
                     var value = dtRow[dtCell];
-                    excelCell.Value = value;
+                    excelCell.Value = XLCellValue.FromObject(value);
                 }
             }
         }

@@ -14,7 +14,6 @@ using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Lock;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
-using valreza.AF.Data.Tools;
 using valreza.Data;
 
 namespace valreza.CaptureThis.Common.Tools

@@ -136,7 +136,7 @@ namespace valreza.CaptureThis.Common.Tools
         string[] stopOrder;
         if (reverse)
         {
-          stopOrder = prio.Reverse().ToArray();
+          stopOrder = Enumerable.Reverse(prio).ToArray();
         }
         else
         {

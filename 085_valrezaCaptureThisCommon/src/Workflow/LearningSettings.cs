@@ -3,8 +3,6 @@ using DevExpress.XtraPivotGrid;
 using System;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
-using valreza.AF.Data.Layouts;
-using valreza.AF.Data.Nodes;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Licensing;
 using DevExpress.XtraGrid.Columns;

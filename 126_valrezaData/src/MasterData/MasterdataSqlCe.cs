@@ -1,6 +1,7 @@
 #region Using
 
 using System;
+using System.Data;
 using System.Linq;
 using valreza.AF.Common.Extensions;
 using System.Data.Linq;

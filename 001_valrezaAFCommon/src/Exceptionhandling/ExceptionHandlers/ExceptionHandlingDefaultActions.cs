@@ -18,6 +18,24 @@ namespace valreza.AF.Common.Exceptionhandling.ExceptionHandlers
         /// <summary>
         /// Prints the exception and information about the originating system to a log file and resumes client execution.
         /// </summary>
-        LogAndContinue = 3, 
+        LogAndContinue = 3,
+
+        // Names used by the callers of the exception classes; the first ones stand for the actions above.
+        LogAndThrow = LogAndQuit,
+        LogAndShowErrorMessage = LogAndNotify,
+        ExceptionLogAndMessage = LogAndNotify,
+        Log = LogAndContinue,
+        Warning = 4,
+        Trace = 5,
+        LogToDb = 6,
+        Cancel = 7,
+        AbortProcessing = 8,
+        Rethrow = 9,
+        ThrowOriginal = 10,
+        ThrowExceptionWithTranslation = 11,
+        ThowCTScriptErrorAndStopAfterScriptExecution = 12,
+        NoWriteAndDontThrow = 13,
+        EnableLogExceptionForEventLog = 14,
+        ExceptionType = 15,
     }
 }

@@ -121,7 +121,7 @@ namespace valreza.AF.Presentation.Controls.Helper
 					if (Debugger.IsAttached)
 					{
 						string sc = ConfigurationManager.AppSettings["Debug_ShowControlName"];
-						_showControlName = sc.ToBoolean(false);
+						_showControlName = BooleanConverter.ToBoolean(sc, false);
 					}
 				}
 

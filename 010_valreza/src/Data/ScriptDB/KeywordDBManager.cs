@@ -286,7 +286,7 @@ namespace valreza.Data.ScriptDB
                     // A null Lcid becomes 0 here, while KeywordTable fills a null Lcid with 1031.
                     key.LCID = v == null || v.GetType() == typeof(DBNull) ? 0 : (int)v;
                     v = reader["isSafe"];
-                    key.Keywordtype = v == null || v.GetType() == typeof(DBNull) ? KeywordType.both : (KeywordType)v;
+                    key.Keywordtype = v == null || v.GetType() == typeof(DBNull) ? KeywordType.All : (KeywordType)v;
                     v = reader["useLike"];
                     key.UseLike = v != null && v.GetType() != typeof(DBNull) ? (bool)v : false;
                     v = reader["useLcid"];
@@ -295,7 +295,7 @@ namespace valreza.Data.ScriptDB
                     key.Targetname = v == null || v.GetType() == typeof(DBNull) ? "" : v.ToString();
                     // The phonetic code uses the current culture, not the keyword's own LCID.
                     key.Soundex = SoundexCreator.ToSoundex(key.Text, System.Globalization.CultureInfo.CurrentCulture.LCID);
-                    key.CorrectedText = System.Text.RegularExpressions.Regex.Replace(key.Text.ToUpper(),Statics.SoundexReplacement, "");
+                    key.CorrectedText = System.Text.RegularExpressions.Regex.Replace(key.Text.ToUpper(),valreza.AF.Common.Static.Statics.SoundexReplacement, "");
                     list.Add(key);
                 }
                 return list;

@@ -75,7 +75,7 @@ namespace valreza.Data.ScriptDB
                 text = row["Value"] != null && row["Value"].GetType() != typeof(DBNull) ? row["Value"].ToString() : "";
                 // A null Lcid defaults to 1031, the same value OnTableNewRow gives new rows.
                 lcid = row["Lcid"] != null && row["Lcid"].GetType() != typeof(DBNull) ? (int)row["Lcid"] : (int)1031;
-                isSafe = row["isSafe"] != null && row["isSafe"].GetType() != typeof(DBNull) ? (int)row["isSafe"] : (int)KeywordType.both;
+                isSafe = row["isSafe"] != null && row["isSafe"].GetType() != typeof(DBNull) ? (int)row["isSafe"] : (int)KeywordType.All;
                 bool l = false;
                 useLike = 0;
                 l = row["useLike"] != null && row["useLike"].GetType() != typeof(DBNull) ? (bool)row["useLike"] : false;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using valreza.AF.Core.Configuration;
 
 namespace valreza.CaptureThis.Common.Lookup.Completion
 {

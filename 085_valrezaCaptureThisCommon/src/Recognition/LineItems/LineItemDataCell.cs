@@ -7,7 +7,6 @@ using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Lookup.Completion;
 using valreza.CaptureThis.Common.Recognition.LineItems.Compare;
-using valreza.CaptureThis.Common.TrainingData;
 
 namespace valreza.CaptureThis.Common.Recognition.LineItems
 {

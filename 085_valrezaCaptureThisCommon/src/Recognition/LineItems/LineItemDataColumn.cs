@@ -1,5 +1,4 @@
 using valreza.AF.Common.Recognition;
-using valreza.CaptureThis.Common.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using valreza.AF.Common.Extensions.MathExtensions;
+using static valreza.AF.Common.Extensions.MathExtensions;
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.Tools;
 using valreza.AF.Common.Converter;

@@ -1,7 +1,6 @@
 using valreza.AF.Common.Extensions;
 using valreza.AF.Presentation;
 using valreza.AF.Presentation.Forms;
-using valreza.AF.Presentation.TypeEditors;
 using valreza.Data;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Tools;
@@ -158,7 +157,7 @@ namespace System.Windows.Forms
     {
       if (listBox != null)
       {
-        Point clientPoint = listBox.PointToClient(Cursor.Position);
+        System.Drawing.Point clientPoint = listBox.PointToClient(Cursor.Position);
         int index = listBox.IndexFromPoint(clientPoint);
 
         // IndexFromPoint returns a negative value when no item is at that point.

@@ -1,0 +1,11 @@
+namespace BufferedPainting
+{
+    /// <summary>
+    /// What triggers a visual state transition.
+    /// </summary>
+    public enum VisualStateTriggerTypes
+    {
+        MouseEnterBounds,
+        MouseLeaveBounds
+    }
+}

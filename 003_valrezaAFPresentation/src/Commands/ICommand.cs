@@ -1,0 +1,8 @@
+namespace valreza.AF.Presentation.Commands
+{
+    public interface ICommand
+    {
+        string Name { get; }
+        bool Execute(object data);
+    }
+}

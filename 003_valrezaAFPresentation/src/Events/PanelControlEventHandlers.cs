@@ -1,0 +1,6 @@
+namespace valreza.AF.Presentation.Events
+{
+    public delegate void PanelControlRemovedEventHandler(object sender, PanelControlRemovedEventArgs e);
+
+    public delegate void PanelControlAddedEventHandler(object sender, PanelControlAddedEventArgs e);
+}

@@ -1,0 +1,9 @@
+namespace valreza.AF.Presentation
+{
+    /// <summary>
+    /// A user control seen through IControl.
+    /// </summary>
+    public interface IUserControl : IControl
+    {
+    }
+}

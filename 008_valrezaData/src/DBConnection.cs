@@ -1,0 +1,122 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+
+namespace valreza.Data
+{
+    /// <summary>
+    /// SQL Server connection of a connection string; the connection is made by OpenConnection.
+    /// </summary>
+    public class DBConnection : IDBConnection
+    {
+        private readonly string _connectionString;
+        private readonly SqlConnectionStringBuilder _builder;
+        private IDbConnection _connection;
+        private IDbTransaction _transaction;
+        private DateTime _lastUsage = DateTime.Now;
+        private bool _isDisposed;
+
+        public DBConnection(string connectionString)
+        {
+            _connectionString = connectionString;
+            _builder = new SqlConnectionStringBuilder(connectionString);
+            DBConnectionObservation.RegisterAndCheckCreatedConnections(this);
+        }
+
+        public IDbConnection Connection
+        {
+            get { return _connection; }
+        }
+
+        /// <summary>
+        /// Null once the transaction has been committed or rolled back.
+        /// </summary>
+        public IDbTransaction DBTransaction
+        {
+            get { return _transaction != null && _transaction.Connection != null ? _transaction : null; }
+        }
+
+        public bool IsOpen
+        {
+            get { return _connection != null && _connection.State == ConnectionState.Open; }
+        }
+
+        public bool IsDisposed
+        {
+            get { return _isDisposed; }
+        }
+
+        public DateTime LastUsage
+        {
+            get { return _lastUsage; }
+        }
+
+        public string Server { get { return _builder.DataSource; } }
+        public string Catalog { get { return _builder.InitialCatalog; } }
+        public string User { get { return _builder.UserID; } }
+        public string Password { get { return _builder.Password; } }
+        public bool IntegratedSecurity { get { return _builder.IntegratedSecurity; } }
+        public int Timeout { get { return _builder.ConnectTimeout; } }
+        public string ApplicationName { get { return _builder.ApplicationName; } }
+
+        public void OpenConnection()
+        {
+            if (_connection == null)
+            {
+                _connection = new SqlConnection(_connectionString);
+            }
+            Open();
+        }
+
+        public void Open()
+        {
+            _lastUsage = DateTime.Now;
+            if (_connection == null)
+            {
+                OpenConnection();
+            }
+            else if (_connection.State != ConnectionState.Open)
+            {
+                _connection.Open();
+            }
+        }
+
+        public IDbTransaction OpenTransaction()
+        {
+            Open();
+            _transaction = _connection.BeginTransaction();
+            return _transaction;
+        }
+
+        public void Close()
+        {
+            Close(false);
+        }
+
+        /// <summary>
+        /// A transaction still open is rolled back when asked, else it ends with the connection.
+        /// </summary>
+        public void Close(bool rollbackTransaction)
+        {
+            _lastUsage = DateTime.Now;
+            if (rollbackTransaction && DBTransaction != null)
+            {
+                _transaction.Rollback();
+            }
+            _transaction = null;
+            if (_connection != null)
+            {
+                _connection.Close();
+            }
+        }
+
+        public void Dispose()
+        {
+            if (_connection != null)
+            {
+                _connection.Dispose();
+            }
+            _isDisposed = true;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+namespace valreza.Data
+{
+    /// <summary>
+    /// The engines DatabaseFactory can connect to. valreza_Database_Engine is the name the script database
+    /// uses for the embedded VistaDB engine.
+    /// </summary>
+    public enum DatabaseProvider
+    {
+        SqlCompactEdition,
+        VistaDB,
+        MsSql,
+        Oracle,
+        Odbc,
+        valreza_Database_Engine = VistaDB
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Data;
+
+namespace valreza.Data
+{
+    /// <summary>
+    /// A database connection together with its current transaction and the login data it was set up with.
+    /// </summary>
+    public interface IDBConnection : IDisposable
+    {
+        IDbConnection Connection { get; }
+        IDbTransaction DBTransaction { get; }
+        bool IsOpen { get; }
+        bool IsDisposed { get; }
+        DateTime LastUsage { get; }
+
+        string Server { get; }
+        string Catalog { get; }
+        string User { get; }
+        string Password { get; }
+        bool IntegratedSecurity { get; }
+        int Timeout { get; }
+        string ApplicationName { get; }
+
+        void OpenConnection();
+        void Open();
+        void Close();
+        void Close(bool rollbackTransaction);
+        IDbTransaction OpenTransaction();
+    }
+}

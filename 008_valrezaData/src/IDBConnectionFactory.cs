@@ -1,0 +1,11 @@
+namespace valreza.Data
+{
+    public interface IDBConnectionFactory
+    {
+        bool IsSetup { get; }
+
+        IDBConnectionFactory Setup(string connectionString);
+
+        IDBConnection Create();
+    }
+}

@@ -1,0 +1,12 @@
+CREATE TABLE [Batchdetails] ([BatchDetailId] INT NOT NULL IDENTITY(1, 1) PRIMARY KEY, [BatchId] INT NOT NULL, [Time] BIGINT, [Pages] INT, [Valid] BIT, [HistoryId] INT, [TestsetId] INT, [BatchdetailType] INT);
+CREATE TABLE [BatchdetailTypes] ([BatchdetailType] INT NOT NULL IDENTITY(1, 1) PRIMARY KEY, [Name] NVARCHAR(100) NOT NULL);
+CREATE TABLE [Batches] ([BatchId] INT NOT NULL IDENTITY(1, 1) PRIMARY KEY, [DirectoryId] INT, [Date] DATETIME, [Lcid] INT NOT NULL, [Page] INT NOT NULL, [Batchname] NVARCHAR(500) NOT NULL);
+CREATE TABLE [Fields] ([FieldId] INT NOT NULL IDENTITY(1, 1) PRIMARY KEY, [Fieldname] NVARCHAR(100) NOT NULL, [MultiField] BIT NOT NULL);
+CREATE TABLE [FileDirectories] ([DirectoryId] INT NOT NULL IDENTITY(1, 1) PRIMARY KEY, [Path] NVARCHAR(500));
+CREATE TABLE [Ignoringfields] ([IgnoringfieldId] BIGINT NOT NULL IDENTITY(1, 1) PRIMARY KEY, [ScriptId] INT NOT NULL, [BatchId] INT NOT NULL, [FieldId] INT NOT NULL);
+CREATE TABLE [ScriptConfigurations] ([ConfigurationId] INT NOT NULL IDENTITY(1, 1) PRIMARY KEY, [Filename] NVARCHAR(100) NOT NULL, [DirectoryId] INT NOT NULL, [ScriptId] INT NOT NULL);
+CREATE TABLE [Scriptfields] ([ScriptfieldId] INT NOT NULL IDENTITY(1, 1) PRIMARY KEY, [FieldId] INT NOT NULL, [ScriptId] INT NOT NULL);
+CREATE TABLE [Scripts] ([ScriptId] INT NOT NULL IDENTITY(1, 1) PRIMARY KEY, [Scriptname] NVARCHAR(200) NOT NULL, [DirectoryId] INT NOT NULL, [OpenAtStartup] BIT NOT NULL);
+CREATE TABLE [Fieldresults] ([FieldresultId] BIGINT NOT NULL IDENTITY(1, 1) PRIMARY KEY, [BatchId] INT NOT NULL, [FieldId] INT NOT NULL, [Fieldname] NVARCHAR(200) NOT NULL, [Fieldvalue] NVARCHAR(1000) NOT NULL, [Multifield] BIT NOT NULL, [Arrayname] NVARCHAR(200), [Arrayindex] INT, [Identifier] UNIQUEIDENTIFIER, [BatchDetailId] INT NOT NULL, [Region] NVARCHAR(100), [Page] INT NOT NULL, [Batchname] NVARCHAR(200), [AlternativeFieldvalue] NVARCHAR(1000));
+CREATE TABLE [Testsetbatches] ([TestsetbatchId] INT NOT NULL IDENTITY(1, 1) PRIMARY KEY, [BatchId] INT NOT NULL, [TestsetId] INT NOT NULL, [Lcid] INT NOT NULL, [Active] BIT NOT NULL, [Page] INT NOT NULL, [setLcid] BIT NOT NULL);
+CREATE TABLE [Testsets] ([TestsetId] INT NOT NULL PRIMARY KEY, [Name] NCHAR(200) NOT NULL, [isDefault] BIT NOT NULL, [setLcid] BIT NOT NULL, [HistoryId] INT NOT NULL);

@@ -1,0 +1,12 @@
+namespace valreza.CaptureThis.Common
+{
+    /// <summary>
+    /// Stand der Initialisierung eines Formulars oder Controls.
+    /// </summary>
+    public enum InitializationState
+    {
+        NotInitialized,
+        Initializing,
+        Initialized
+    }
+}

@@ -1,0 +1,138 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+
+namespace valreza.CaptureThis.Common.Recognition.LineItems
+{
+    /// <summary>
+    /// Eine Zeile einer <see cref="LineItemDataTable"/>; ihre Zellen hängen zugleich an ihren Spalten.
+    /// </summary>
+    [Serializable]
+    public class LineItemDataRow : IDisposable, IEnumerable<LineItemDataCell>
+    {
+        public LineItemDataTable DataTable { get; set; }
+        public LineItemDataRowCollection LinkedRowCollection { get; set; }
+        public List<LineItemDataCell> LinkedDataCells { get; } = new List<LineItemDataCell>();
+
+        public event LineItemDataRowChangedEventHandler ValueChanged;
+        public event LineItemDataRowChangedEventHandler ValidityChanged;
+        public event LineItemDataRowChangedEventHandler RegionChanged;
+
+        /// <summary>
+        /// Die Zeile passt zur erkannten Struktur der Tabelle (vollständig).
+        /// </summary>
+        public bool GoodRow { get; set; }
+
+        public int Index => LinkedRowCollection?.IndexOf(this) ?? -1;
+
+        /// <summary>
+        /// Die erste Seite, auf der eine Zelle erkannt wurde; -1 ohne Zellen mit Ergebnis.
+        /// </summary>
+        public int Page
+        {
+            get
+            {
+                var pages = LinkedDataCells.Where(c => c.RecognitionResult != null && c.RecognitionResult.Page > 0).Select(c => c.RecognitionResult.Page).ToList();
+                return pages.Count > 0 ? pages.Min() : -1;
+            }
+        }
+
+        public int FirstLine
+        {
+            get
+            {
+                var lines = LinkedDataCells.SelectMany(c => c.Lines).ToList();
+                return lines.Count > 0 ? lines.Min() : 0;
+            }
+        }
+
+        public IEnumerable<int> Lines(int page)
+        {
+            return LinkedDataCells.Where(c => c.Page == page).SelectMany(c => c.Lines).Distinct().OrderBy(x => x);
+        }
+
+        /// <summary>
+        /// Die Vereinigung der Zellbereiche auf der Seite, sonst Rectangle.Empty.
+        /// </summary>
+        public Rectangle Region(int page)
+        {
+            var cells = LinkedDataCells.Where(c => c.Page == page && c.Region != Rectangle.Empty).ToList();
+            if (cells.Count == 0) return Rectangle.Empty;
+            return cells.Select(c => c.Region).Aggregate(Rectangle.Union);
+        }
+
+        public IEnumerator<LineItemDataCell> GetEnumerator()
+        {
+            return LinkedDataCells.ToList().GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        public LineItemDataCell this[string columnName] => LinkedDataCells.FirstOrDefault(c => c.ColumnName == columnName);
+
+        public bool ContainsColumn(string columnName)
+        {
+            return this[columnName] != null;
+        }
+
+        public LineItemDataCell GetCellByColumn(LineItemDataColumn column)
+        {
+            return column == null ? null : LinkedDataCells.FirstOrDefault(c => c.ParentColumn == column);
+        }
+
+        public LineItemDataCell GetCellByFieldId(int fieldId)
+        {
+            return LinkedDataCells.FirstOrDefault(c => c.ParentColumn != null && c.ParentColumn.FieldId == fieldId);
+        }
+
+        public LineItemDataCell GetCellByInternalName(string internalName)
+        {
+            return LinkedDataCells.FirstOrDefault(c => c.InternalNameOfField == internalName);
+        }
+
+        /// <summary>
+        /// Gleich, wenn jede Zelle eine gleiche Zelle derselben Spalte in der anderen Zeile hat.
+        /// </summary>
+        public bool Compare(LineItemDataRow other)
+        {
+            if (other == null || other.LinkedDataCells.Count != LinkedDataCells.Count) return false;
+            return LinkedDataCells.All(c => c.Compare(other[c.ColumnName]));
+        }
+
+        public void OnLineItemDataRowValueChanged(LineItemDataCell cell)
+        {
+            ValueChanged?.Invoke(this, new LineItemDataRowChangedEventArgs(this, cell, DataTable));
+            DataTable?.OnLineItemDataTableValueChanged(this, cell);
+        }
+
+        public void OnLineItemDataRowValidityChanged(LineItemDataCell cell)
+        {
+            ValidityChanged?.Invoke(this, new LineItemDataRowChangedEventArgs(this, cell, DataTable));
+            DataTable?.OnLineItemDataTableValidityChanged(this, cell);
+        }
+
+        public void OnLineItemDataRowRegionChanged(LineItemDataCell cell)
+        {
+            RegionChanged?.Invoke(this, new LineItemDataRowChangedEventArgs(this, cell, DataTable));
+            DataTable?.OnLineItemDataTableRegionChanged(this, cell);
+        }
+
+        /// <summary>
+        /// Jede Zelle nimmt sich beim Dispose selbst aus der Liste.
+        /// </summary>
+        public void Dispose()
+        {
+            while (LinkedDataCells.Count > 0)
+            {
+                LinkedDataCells[0].Dispose();
+            }
+            LinkedRowCollection = null;
+            DataTable = null;
+        }
+    }
+}

@@ -1,0 +1,73 @@
+using System;
+using System.Linq;
+
+namespace valreza.CaptureThis.Common.Recognition.LineItems
+{
+    /// <summary>
+    /// Eine Positionstabelle: Spalten (je Feld) und Zeilen, deren Zellen die Erkennungsergebnisse tragen.
+    /// </summary>
+    [Serializable]
+    public class LineItemDataTable
+    {
+        public LineItemDataTable()
+        {
+            Columns = new LineItemDataColumnCollection { DataTable = this };
+            Rows = new LineItemDataRowCollection { DataTable = this };
+        }
+
+        public LineItemDataTable(string tableName, int tableId = 0) : this()
+        {
+            TableName = tableName;
+            TableId = tableId;
+        }
+
+        public string TableName { get; set; }
+        public int TableId { get; set; }
+
+        public LineItemDataColumnCollection Columns { get; }
+        public LineItemDataRowCollection Rows { get; }
+
+        /// <summary>
+        /// Die entfernten Zeilen (LineItemDataRowCollection.Remove), mit den Spalten, die sie brauchen.
+        /// </summary>
+        public LineItemDataTable DeletedRowsTable { get; set; }
+
+        public event LineItemDataTableChangedEventHandler ValueChanged;
+        public event LineItemDataTableChangedEventHandler ValidityChanged;
+        public event LineItemDataTableChangedEventHandler RegionChanged;
+
+        /// <summary>
+        /// Zuerst nach dem internen Feldnamen, sonst nach dem Spaltennamen.
+        /// </summary>
+        public LineItemDataColumn GetColumnByInternalNameOrName(string internalNameOrColumnName)
+        {
+            if (string.IsNullOrEmpty(internalNameOrColumnName)) return null;
+            return Columns.GetColumnByInternalNameOfField(internalNameOrColumnName) ?? Columns[internalNameOrColumnName];
+        }
+
+        public LineItemDataColumn GetColumnByFieldId(int fieldId)
+        {
+            return Columns.FirstOrDefault(c => c.FieldId == fieldId);
+        }
+
+        internal void OnLineItemDataTableValueChanged(LineItemDataRow row, LineItemDataCell cell)
+        {
+            ValueChanged?.Invoke(this, new LineItemDataTableChangedEventArgs(row, cell, this, null, null));
+        }
+
+        internal void OnLineItemDataTableValidityChanged(LineItemDataRow row, LineItemDataCell cell)
+        {
+            ValidityChanged?.Invoke(this, new LineItemDataTableChangedEventArgs(row, cell, this, null, null));
+        }
+
+        internal void OnLineItemDataTableRegionChanged(LineItemDataRow row, LineItemDataCell cell)
+        {
+            RegionChanged?.Invoke(this, new LineItemDataTableChangedEventArgs(row, cell, this, null, null));
+        }
+
+        public override string ToString()
+        {
+            return $"{TableName}: {Columns.Count} Spalten, {Rows.Count} Zeilen";
+        }
+    }
+}

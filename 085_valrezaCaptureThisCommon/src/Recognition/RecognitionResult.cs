@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using valreza.AF.Common.Extensions;
+using valreza.AF.Common.PageOcr;
+using valreza.CaptureThis.Common.Lookup.Completion;
+
+namespace valreza.CaptureThis.Common.Recognition
+{
+    /// <summary>
+    /// Das Ergebnis der Erkennung eines Felds: Text, interner Wert, Lage auf der Seite, Quelle und Gültigkeit.
+    /// </summary>
+    [Serializable]
+    public class RecognitionResult : IRecognitionResult, ICloneable
+    {
+        public RecognitionResult()
+        {
+        }
+
+        public RecognitionResult(RecognitionSource source)
+        {
+            RecognitionSource = source;
+        }
+
+        public RecognitionResult(RecognitionSource source, int fieldId, string fieldName, string internalNameOfField = null) : this(source)
+        {
+            FieldId = fieldId;
+            FieldName = fieldName;
+            OriginalName = fieldName;
+            InternalNameOfField = internalNameOfField;
+        }
+
+        public Guid Identifier { get; set; }
+        public RecognitionType RecognitionType { get; set; }
+        public RecognitionSource RecognitionSource { get; set; }
+        public DateTime RecognitionDate { get; set; } = DateTime.Now;
+
+        public string FieldName { get; set; }
+        public int FieldId { get; set; }
+        public string InternalNameOfField { get; set; }
+        public string InternalFieldName { get => InternalNameOfField; set => InternalNameOfField = value; }
+        /// <summary>
+        /// Der Feldname bei der Erzeugung, auch nach einer Umbenennung.
+        /// </summary>
+        public string OriginalName { get; set; }
+        public bool IsFormatField { get; set; }
+        public bool IsAmountField { get; set; }
+        public int ClientId { get; set; }
+
+        public string ArrayName { get; set; }
+        public int ArrayIndex { get; set; }
+        public bool IsLineItemResult { get; set; }
+
+        public int Page { get; set; }
+        public Rectangle Region { get; set; }
+        public Rectangle ScaledRegion { get; set; }
+        public int OcrLine { get; set; }
+
+        public string Text { get; set; }
+        public object InternalValue { get; set; }
+        public List<string> Alternatives { get; set; } = new List<string>();
+        public int Points { get; set; }
+
+        public bool Recognized { get; set; }
+        /// <summary>
+        /// Beim Ablegen mit verknüpftem OCR-Element wird das Ergebnis als erkannt markiert.
+        /// </summary>
+        public bool SetToRecognized { get; set; } = true;
+        public bool RecognizedFromDatabase { get; set; }
+
+        // Werte aus der Nachbearbeitung und der Prüfung
+        public string CompletionText { get; set; }
+        public object CompletionInternalValue { get; set; }
+        public string CheckedValue { get; set; }
+        public object CheckInternalValue { get; set; }
+
+        public OcrItem LinkedOcrItem { get; set; }
+        public OcrItem LinkedKeywordItem { get; set; }
+        public string Keyword { get; set; }
+        public Rectangle KeywordRegion { get; set; }
+
+        public ValidityContainer Validity { get; set; }
+        public bool FormatConflict { get; set; }
+        public List<int> MatchedFormats { get; set; } = new List<int>();
+        public LookupViewResultForCompletion LookupViewResult { get; set; }
+
+        public bool Valid => Validity != null && !Validity.IsWrong();
+        public bool IsEmpty => string.IsNullOrEmpty(Text) && InternalValue == null;
+
+        public void Set(object internalValue)
+        {
+            Set(internalValue.ToStringByDefaultFormat(), internalValue);
+        }
+
+        public void Set(string formattedText, object internalValue)
+        {
+            Text = formattedText;
+            InternalValue = internalValue;
+        }
+
+        /// <summary>
+        /// Leert Wert, Gültigkeit und Lage, nicht das Feld.
+        /// </summary>
+        public void ClearData(bool keepAlternatives = false)
+        {
+            Text = "";
+            InternalValue = null;
+            Validity = ValidityContainer.Default;
+            if(!keepAlternatives)
+            {
+                Alternatives = new List<string>();
+            }
+            ClearLocation();
+            RecognitionDate = DateTime.Now;
+        }
+
+        public void ClearLocation()
+        {
+            Region = Rectangle.Empty;
+            ScaledRegion = Rectangle.Empty;
+            Page = 1;
+            OcrLine = -1;
+        }
+
+        public object Clone()
+        {
+            var clone = (RecognitionResult)MemberwiseClone();
+            clone.Alternatives = new List<string>(Alternatives ?? new List<string>());
+            clone.MatchedFormats = new List<int>(MatchedFormats ?? new List<int>());
+            return clone;
+        }
+
+        public override string ToString()
+        {
+            return $"{FieldName}: {Text} (Seite {Page}, {RecognitionSource})";
+        }
+    }
+}
