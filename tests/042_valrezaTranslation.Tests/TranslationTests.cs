@@ -56,6 +56,36 @@ namespace valreza.Translation.Tests
                 Directory.SetCurrentDirectory(oldDirectory);
             }
         }
+
+        [Fact]
+        public void ServiceTranslatesIntoTheSessionLanguageAndFallsBackToTheDefaultText()
+        {
+            string oldDirectory = Directory.GetCurrentDirectory();
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            File.WriteAllText(Path.Combine(dir, "Translation.csv"), "TextKey;LCID;Text;Deutsch\nOpen;1031;Öffnen;Öffnen\nOpen;2057;Open;Öffnen\n");
+            try
+            {
+                Directory.SetCurrentDirectory(dir);
+                ITranslationService service = new TranslationService();
+                TranslationSession.Instance.Initialize(1031);
+                Assert.Equal("Öffnen", service.Translate("Open"));
+                TranslationSession.Instance.Initialize(2057);
+                Assert.Equal("Open", service.Translate("Open", "Aufmachen"));
+                Assert.Equal("Open", service.CreateTranslatedKey("Open").ToString());
+                Assert.Equal("Schließen", service.Translate("Close", "Schließen"));
+                Assert.Equal(TranslationKeys.Abbrechen, service.Translate(TranslationKeys.Abbrechen));
+
+                // Missing texts are written for the automatic translation, marked with the language.
+                TranslationSession.Instance.WriteDummyEntries = true;
+                Assert.Equal("Schließen", service.Translate("Close", "Schließen"));
+                Assert.Contains("Close;2057;[EN]Schließen", File.ReadAllText(Path.Combine(dir, "Translation.csv")));
+            }
+            finally
+            {
+                TranslationSession.Instance.WriteDummyEntries = false;
+                Directory.SetCurrentDirectory(oldDirectory);
+            }
+        }
     }
 
     public class TranslationStoreTests

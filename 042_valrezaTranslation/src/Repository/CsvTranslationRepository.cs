@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -11,7 +12,7 @@ namespace valreza.Translation.Repository
     /// Translations in a CSV file (UTF-8, ';', header row): TextKey;LCID;Text;Deutsch.
     /// A missing file gives an empty repository.
     /// </summary>
-    public class CsvTranslationRepository : IDisposable
+    public class CsvTranslationRepository : ITranslationRepository, IDisposable
     {
         private const string Header = "TextKey;LCID;Text;Deutsch";
         private readonly string _fileName;
@@ -45,6 +46,27 @@ namespace valreza.Translation.Repository
         public List<TranslationTextContainer> LoadAll()
         {
             return _translations;
+        }
+
+        /// <summary>
+        /// Returns null when the file has no text for the key and culture.
+        /// </summary>
+        public string GetText(string textKey, CultureInfo cultureInfo)
+        {
+            return _translations.FirstOrDefault(x => x.TextKey == textKey && x.LCID == cultureInfo.LCID)?.Text;
+        }
+
+        /// <summary>
+        /// Sets or adds the text and writes the file, sorted.
+        /// </summary>
+        public void SetText(string textKey, CultureInfo cultureInfo, string translation)
+        {
+            TranslationTextContainer container = _translations.FirstOrDefault(x => x.TextKey == textKey && x.LCID == cultureInfo.LCID);
+            if (container == null)
+                _translations.Add(new TranslationTextContainer(cultureInfo.LCID, translation, textKey));
+            else
+                container.Text = translation;
+            Save(true);
         }
 
         public bool HasLcid(int lcid)
