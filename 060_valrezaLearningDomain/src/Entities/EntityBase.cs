@@ -1,5 +1,28 @@
+using System;
+
 namespace valreza.Learning.Domain.Entities
 {
+    /// <summary>
+    /// Base of the persistent entities: key, concurrency stamps, creation time and the users who
+    /// created and last changed it. The members are auto-properties, so their backing fields are
+    /// private instance fields of this class.
+    /// </summary>
+    [Serializable]
+    public abstract class EntityBase : IEntityBase
+    {
+        public virtual int Id { get; set; }
+
+        public virtual DateTime LastChangeOn { get; set; }
+
+        public virtual int Revision { get; set; }
+
+        public virtual DateTime ObjectCreation { get; protected set; } = DateTime.Now;
+
+        public virtual string CreatedBy { get; set; }
+
+        public virtual string ChangedBy { get; set; }
+    }
+
     /// <summary>
     /// Interface for every BusinessEntity, which shall be persisted.
     /// </summary>

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using valreza.AF.Common.Generics;
-using valreza.AF.Common.Services.Collections;
 using valreza.CaptureThis.Common.Recognition;
 
 namespace valreza.Learning.Domain.Validation

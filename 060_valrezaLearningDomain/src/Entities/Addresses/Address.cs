@@ -2,18 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Data.SqlClient;
-using valreza.CaptureThis.Common.Interfaces;
-using valreza.CaptureThis.Common.Message;
-using valreza.CaptureThis.Common.Xl;
-using valreza.CaptureThis.FormatProvider.Normality.BankAccount;
-using valreza.CaptureThis.FormatProvider.Normality.InternetAddress;
-using valreza.CaptureThis.FormatProvider.Normality.Telephone;
 using valreza.Data;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Test;
 using valreza.Learning.Domain.ValueObjects.CI;
-using valreza.CaptureThis.FormatProvider.FormatIndex;
-using valreza.CaptureThis.FormatProvider.Normality.StepBarcode;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 
 namespace valreza.Learning.Domain.Entities.Addresses

@@ -1,5 +1,6 @@
 using System;
 using valreza.CaptureThis.Common;
+using valreza.CaptureThis.Common.Recognition.CI;
 
 namespace valreza.Learning.Domain.Entities.CI
 {

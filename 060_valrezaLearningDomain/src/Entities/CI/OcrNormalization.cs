@@ -1,5 +1,4 @@
 using System;
-using valreza.CaptureThis.Common.Xl;
 using valreza.Learning.Domain.ValueObjects.CI;
 
 namespace valreza.Learning.Domain.Entities.CI

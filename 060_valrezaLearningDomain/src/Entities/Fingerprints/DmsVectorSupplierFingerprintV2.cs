@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using valreza.CaptureThis.Common.Fingerprints;
 using valreza.AF.Common.PageOcr;
-using valreza.Data.Entities;
 
 namespace valreza.Learning.Domain.Entities.Fingerprints
 {

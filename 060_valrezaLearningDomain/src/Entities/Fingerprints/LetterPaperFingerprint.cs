@@ -170,6 +170,17 @@ namespace valreza.Learning.Domain.Entities.Fingerprints
 
         public bool IsDummy { get => _isDummy; set => _isDummy = value; }
 
+        /// <summary>
+        /// The OCR items of all pages; none for a dummy.
+        /// </summary>
+        public IEnumerable<OcrItem> GetOcrItems()
+        {
+            if (IsDummy || OrcItemsForPages == null) return new OcrItem[0];
+            var items = new List<OcrItem>();
+            foreach (var page in OrcItemsForPages.Values) items.AddRange(page);
+            return items;
+        }
+
         #endregion	// Ids, Active, DataValid, Deleted, LastChangeOn, Name
 
         #region Region ICloneable Member

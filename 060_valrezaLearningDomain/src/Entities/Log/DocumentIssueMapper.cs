@@ -1,7 +1,5 @@
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.Tools;
-using valreza.Learning.Domain.Entities.Database;
-using valreza.Learning.Domain.Entities.Definitions.QC;
 using valreza.Translation;
 
 namespace valreza.Learning.Domain.Entities.Log

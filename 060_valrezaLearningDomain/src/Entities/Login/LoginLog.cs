@@ -1,4 +1,3 @@
-using valreza.Learning.Domain.Entities.Database;
 using System;
 
 namespace valreza.Learning.Domain.Entities.Login

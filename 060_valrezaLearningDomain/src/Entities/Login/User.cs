@@ -159,7 +159,7 @@ namespace valreza.Learning.Domain.Entities.Login
         {
             get
             {
-                return Permissions != null && this.Permissions.Any(x => x == Login.Permissions.Admin);
+                return Permissions != null && this.Permissions.Any(x => x == Entities.Login.Permissions.Admin);
             }
         }
         #endregion

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
-using valreza.Learning.Domain.Entities.Database;
 using valreza.Translation.Domain;
 
 namespace valreza.Learning.Domain.Entities.Login

@@ -10,7 +10,6 @@ using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common.Enums;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Tools;
-using valreza.Learning.Domain.Entities.Common;
 using valreza.Learning.Domain.Entities.Login;
 using valreza.Learning.Domain.Entities.Lookup;
 using valreza.Learning.Domain.Entities.Recognition;

@@ -7,14 +7,10 @@ using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.QA;
 using Ninject;
-using valreza.Log;
-using valreza.FormatProvider.Sort;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Domain.ValueObjects.CI;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
 using valreza.AF.Presentation;
-using valreza.Learning.Domain.Entities.Recognition.Storage;
-using valreza.Common.Domain.Entities.GraphicalValidation;
 using valreza.FieldDefinitions;
 using valreza.Translation.Domain;
 

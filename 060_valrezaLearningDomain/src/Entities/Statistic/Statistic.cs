@@ -1,8 +1,6 @@
 using System;
-using valreza.Licensing.Version5;
 using Ninject;
 using valreza.CaptureThis.Common;
-using valreza.CaptureThis.Common.Capture;
 using valreza.AF.Presentation;
 
 using Ninject.Parameters;

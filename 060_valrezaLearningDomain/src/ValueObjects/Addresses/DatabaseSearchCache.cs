@@ -244,7 +244,7 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
             }
             else
             {
-                this._log.ErrorFormat("Die Spalte {0} existiert nicht im Index für {1}", column, this._internalNameOfValueList);
+                _log.ErrorFormat("Die Spalte {0} existiert nicht im Index für {1}", column, this._internalNameOfValueList);
                 return false;
             }
         }
@@ -1324,7 +1324,7 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
             }
             else
             {
-                this._log.ErrorFormat("Die Spalte {0} existiert nicht im Index für {1}", column, this._internalNameOfValueList);
+                _log.ErrorFormat("Die Spalte {0} existiert nicht im Index für {1}", column, this._internalNameOfValueList);
                 return false;
             }
         }

@@ -111,4 +111,8 @@ namespace valreza.Learning.Domain.ValueObjects.Files
         }
         #endregion
     }
+
+    public delegate void AddedLearningFileEventHandler(object sender, AddedLearningFileEventArgs e);
+
+    public delegate void RemovedLearningFileEventHandler(object sender, RemovedLearningFileEventArgs e);
 }

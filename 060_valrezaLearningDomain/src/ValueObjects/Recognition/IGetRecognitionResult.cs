@@ -1,6 +1,6 @@
 using valreza.CaptureThis.Common.Recognition;
 
-namespace valreza.Learning.Core.IServices.Programmability
+namespace valreza.Learning.Domain.ValueObjects.Recognition
 {
     /// <summary>
     /// Lookup by the receiver field's internal name. Callers must handle a null return, which means

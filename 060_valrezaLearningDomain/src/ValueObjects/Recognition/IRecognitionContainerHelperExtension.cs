@@ -1,4 +1,3 @@
-using valreza.AF.Common.Tools.Logging;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Domain.Entities.Profiles;
 

@@ -2,7 +2,6 @@ using System;
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.CaptureThis.Common.Catalogs;
 
 namespace valreza.Learning.Domain.ValueObjects.Recognition
 {

@@ -3,7 +3,6 @@ using valreza.AF.Common.Parser;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Tools;
-using valreza.CaptureThis.Common.Tools.LineItemTableEdit;
 using valreza.Learning.Domain.Entities.Recognition;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using valreza.AF.Presentation.Helper;
 using valreza.CaptureThis.Common.Enums;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Workflow.Core;

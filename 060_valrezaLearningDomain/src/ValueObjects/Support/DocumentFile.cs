@@ -1,5 +1,4 @@
 using System;
-using valreza.CaptureThis.Common.Documents;
 using valreza.CaptureThis.Common.Enums;
 
 namespace valreza.Learning.Domain.ValueObjects.Support

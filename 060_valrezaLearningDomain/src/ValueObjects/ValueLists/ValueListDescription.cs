@@ -5,13 +5,7 @@ using System.Xml.Serialization;
 using valreza.AF.Common.Base.Entity.Interface;
 using valreza.AF.Common.Logging;
 using valreza.Data.Contracts.Query;
-using valreza.Learning.Domain.Entities.Addresses.Company1;
-using valreza.Learning.Domain.Entities.Addresses.Company2;
-using valreza.Learning.Domain.Entities.Addresses.Debitor;
-using valreza.Learning.Domain.Entities.Addresses.Sender;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
-using valreza.Learning.Domain.ValueObjects.Common;
-using valreza.Learning.Domain.ValueObjects.Interface;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Data;
 

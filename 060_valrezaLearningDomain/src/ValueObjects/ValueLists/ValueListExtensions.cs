@@ -1,11 +1,6 @@
 using System.Diagnostics;
-using valreza.AF.Common.Base.Entity.Interface;
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.Tools;
-using valreza.Learning.Domain.Entities.Addresses.Company1;
-using valreza.Learning.Domain.Entities.Addresses.Company2;
-using valreza.Learning.Domain.Entities.Addresses.Debitor;
-using valreza.Learning.Domain.Entities.Addresses.Sender;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
 

@@ -7,7 +7,6 @@ using valreza.AF.Common.FxHelper;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
-using valreza.Learning.Domain.Exceptions;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 using System.Globalization;
 

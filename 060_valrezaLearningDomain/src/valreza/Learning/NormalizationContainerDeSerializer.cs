@@ -7,7 +7,6 @@ using valreza.AF.Common.Tools;
 using valreza.Imaging;
 using valreza.Learning.Domain.Entities.Recognition.Normalization;
 using valreza.Learning.Domain.Entities.Recognition.Normalization.Steps;
-using valreza.Learning.Domain.Serialization;
 
 namespace valreza.Learning
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Logging;
-using valreza.AF.Common.Tools.Extensions;
 using valreza.Translation.Domain;
 
 namespace valreza.Learning.Domain.Entities.Recognition.LineItems

@@ -6,7 +6,6 @@ using valreza.AF.Common.Logging;
 using valreza.AF.Presentation;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.ValueLists;
-using valreza.Learning.Domain.Entities.MachineLearning;
 using valreza.Learning.Domain.ValueObjects;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Domain.ValueObjects.ValueLists;

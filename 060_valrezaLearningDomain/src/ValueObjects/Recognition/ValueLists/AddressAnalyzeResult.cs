@@ -1,4 +1,3 @@
-using valreza.Learning.Domain.ValueObjects.Generic;
 
 namespace valreza.Learning.Domain.ValueObjects.Recognition.ValueLists
 {

@@ -1,5 +1,4 @@
 using valreza.AF.Common.Extensions;
-using valreza.Data.Language;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,0 +1,6 @@
+namespace valreza.Learning.Domain.Entities.ExternalDataImport.Entities
+{
+    public class CsvDatasourceRow
+    {
+    }
+}

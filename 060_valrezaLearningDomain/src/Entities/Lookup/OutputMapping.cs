@@ -1,0 +1,29 @@
+using System;
+
+namespace valreza.Learning.Domain.Entities.Lookup
+{
+    /// <summary>
+    /// Output of a lookup rule: the value written into a field when the rule matches.
+    /// </summary>
+    [Serializable]
+    public class OutputMapping : EntityBase, ICloneable
+    {
+        public virtual int? FieldId { get; set; }
+
+        public virtual string OutputValue { get; set; }
+
+        public virtual bool IsActive { get; set; }
+
+        public virtual object Clone()
+        {
+            return MemberwiseClone();
+        }
+
+        public virtual bool CompareTo(OutputMapping other, bool withId = true)
+        {
+            if (other == null) return false;
+            if (withId && Id != other.Id) return false;
+            return FieldId == other.FieldId && OutputValue == other.OutputValue && IsActive == other.IsActive;
+        }
+    }
+}

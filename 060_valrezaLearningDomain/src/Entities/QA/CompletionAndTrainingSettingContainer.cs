@@ -1,0 +1,9 @@
+using System;
+
+namespace valreza.Learning.Domain.Entities.QA
+{
+    [Serializable]
+    public class CompletionAndTrainingSettingContainer
+    {
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using valreza.Translation.Domain;
+
+namespace valreza.Learning.Domain.Entities.Recognition.LineItems
+{
+    /// <summary>
+    /// A kind of line item row (e.g. "Data") of a line item table, with its column fields.
+    /// </summary>
+    [Serializable]
+    public class LineItemType : EntityBase, ITranslateable
+    {
+        private DisplayNameTranslationContainer _displayNameTranslationContainer;
+
+        public virtual string Name { get; set; }
+
+        public virtual string InternalName { get; set; }
+
+        public virtual bool UseForTableColumns { get; set; } = true;
+
+        public virtual Dictionary<int, Field> Fields { get; set; } = new Dictionary<int, Field>();
+
+        public virtual string DisplayNameTranslationCSV
+        {
+            get => new DisplayNameTranslationContainerCSVConverter().ToCSV(DisplayNameTranslationContainer);
+            set => DisplayNameTranslationContainer = new DisplayNameTranslationContainerCSVConverter().FromCSV(value);
+        }
+
+        public DisplayNameTranslationContainer DisplayNameTranslationContainer
+        {
+            get => _displayNameTranslationContainer ?? (_displayNameTranslationContainer = new DisplayNameTranslationContainer().Init(Name, false));
+            set => _displayNameTranslationContainer = value;
+        }
+
+        public string DisplayName => DisplayNameTranslationContainer.TextForCurrentCulture;
+    }
+}

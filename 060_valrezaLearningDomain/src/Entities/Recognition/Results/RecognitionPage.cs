@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+using valreza.CaptureThis.Common.Recognition;
+
+namespace valreza.Learning.Domain.Entities.Recognition.Results
+{
+    /// <summary>
+    /// Recognition results of one page, per field id, with the fingerprints and classifier results
+    /// that the page was recognised by.
+    /// </summary>
+    [Serializable]
+    public class RecognitionPage
+    {
+        public int Page { get; set; }
+
+        public int ProfileId { get; set; }
+
+        public bool RecFromLearningTool { get; set; }
+
+        public Dictionary<int, List<RecognitionResult>> Results { get; set; } = new Dictionary<int, List<RecognitionResult>>();
+
+        public List<string> ClassifierResults { get; set; }
+
+        public VariantFingerprint FingerprintByVariantFingerprint { get; set; }
+
+        public DmsFingerprint DmsFingerprint { get; set; }
+    }
+}

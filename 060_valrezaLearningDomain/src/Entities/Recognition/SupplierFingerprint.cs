@@ -1,0 +1,9 @@
+using System;
+
+namespace valreza.Learning.Domain.Entities.Recognition
+{
+    [Serializable]
+    public class SupplierFingerprint : EntityBase
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace valreza.Learning.Domain.Entities.Suppliers
+{
+    /// <summary>
+    /// A sender (supplier) address; a supplier may belong to a sender group.
+    /// </summary>
+    [Serializable]
+    public class Supplier : EntityBase
+    {
+        public virtual string Name { get; set; }
+
+        public virtual string CustomerSupplierNumber { get; set; }
+
+        public virtual int ParentSendergroupId { get; set; }
+    }
+}

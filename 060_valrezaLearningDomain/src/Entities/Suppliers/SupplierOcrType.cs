@@ -1,0 +1,9 @@
+using System;
+
+namespace valreza.Learning.Domain.Entities.Suppliers
+{
+    [Serializable]
+    public class SupplierOcrType : EntityBase
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace valreza.Learning.Domain.ValueObjects.Addresses
+{
+    public interface IDatabaseSearchCacheList
+    {
+    }
+}

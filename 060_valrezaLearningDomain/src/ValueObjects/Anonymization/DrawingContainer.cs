@@ -1,0 +1,9 @@
+using System;
+
+namespace valreza.Learning.Domain.ValueObjects.Anonymization
+{
+    [Serializable]
+    public class DrawingContainer<T>
+    {
+    }
+}

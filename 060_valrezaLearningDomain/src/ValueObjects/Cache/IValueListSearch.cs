@@ -1,0 +1,6 @@
+namespace valreza.Learning.Domain.ValueObjects.Cache
+{
+    public interface IValueListSearch
+    {
+    }
+}

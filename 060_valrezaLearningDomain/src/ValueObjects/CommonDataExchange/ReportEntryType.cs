@@ -1,0 +1,12 @@
+namespace valreza.Learning.Domain.ValueObjects.CommonDataExchange
+{
+    public enum ReportEntryType
+    {
+        Unknown,
+        Debug,
+        Info,
+        Warning,
+        Error,
+        Fatal
+    }
+}

@@ -1,0 +1,11 @@
+namespace valreza.Learning.Domain.ValueObjects.FieldBehaviour
+{
+    public enum CompletionFieldBehavior
+    {
+        OptionalField,
+        MandatoryField,
+        CheckField,
+        DisplayField,
+        HiddenField
+    }
+}

@@ -1,0 +1,13 @@
+namespace valreza.Learning.Domain.ValueObjects.Files.FileLoading
+{
+    public enum FileLoadingModType
+    {
+        Completed,
+        Date,
+        Dms,
+        DoumentsTable,
+        FieldValueCombination,
+        MaxCount,
+        ProfileId
+    }
+}

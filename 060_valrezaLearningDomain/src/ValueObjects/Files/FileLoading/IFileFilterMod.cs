@@ -1,0 +1,6 @@
+namespace valreza.Learning.Domain.ValueObjects.Files.FileLoading
+{
+    public interface IFileFilterMod
+    {
+    }
+}

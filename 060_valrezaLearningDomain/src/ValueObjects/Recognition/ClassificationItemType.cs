@@ -1,0 +1,7 @@
+namespace valreza.Learning.Domain.ValueObjects.Recognition
+{
+    public enum ClassificationItemType
+    {
+        None
+    }
+}

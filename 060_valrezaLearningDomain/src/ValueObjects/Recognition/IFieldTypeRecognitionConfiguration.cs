@@ -1,0 +1,6 @@
+namespace valreza.Learning.Domain.ValueObjects.Recognition
+{
+    public interface IFieldTypeRecognitionConfiguration
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace valreza.Learning.Domain.ValueObjects.Recognition.LineItems
+{
+    [Serializable]
+    public class LearningRowResult2
+    {
+    }
+}

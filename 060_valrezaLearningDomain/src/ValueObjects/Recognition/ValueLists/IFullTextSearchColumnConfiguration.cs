@@ -1,0 +1,10 @@
+namespace valreza.Learning.Domain.ValueObjects.Recognition.ValueLists
+{
+    /// <summary>
+    /// A column searched by the full-text recognition, normalized by its own settings.
+    /// </summary>
+    public interface IFullTextSearchColumnConfiguration : ITextNormalizationContainer
+    {
+        void Initialize();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace valreza.Learning.Domain.ValueObjects.Suppliers
+{
+    [Serializable]
+    public class StatisticMonitorResult
+    {
+    }
+}

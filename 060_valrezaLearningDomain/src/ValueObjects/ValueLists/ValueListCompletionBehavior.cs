@@ -1,0 +1,6 @@
+namespace valreza.Learning.Domain.ValueObjects.ValueLists
+{
+    public enum ValueListCompletionBehavior
+    {
+    }
+}

@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using valreza.Learning.Domain.Entities.Recognition.Normalization.Steps;
+using valreza.Learning.Domain.Validation;
+using valreza.Learning.Domain.ValueObjects.Recognition.ValueLists;
+using Xunit;
+
+namespace valreza.Learning.Domain.Tests
+{
+    public class LearningDomainTests
+    {
+        [Fact]
+        public void OnlyDigitsStepReadsOcrLookalikesAsDigits()
+        {
+            var step = new OnlyDigitsNormalizationStep();
+            step.Initialize(new Dictionary<string, string>(),
+                new Dictionary<string, string> { { NormalizationStepKeys.UseStandardCharReplacement, "true" } });
+
+            Assert.Equal("40117", step.Normalize("Nr. 4O1l-7"));
+        }
+
+        [Fact]
+        public void FullTextColumnNormalizesByItsReplaceWords()
+        {
+            var column = new FullTextRecognitionValueListColumnConfiguration("Name");
+            column.ReplaceWordsConfiguration.Replacements["GmbH"] = "";
+            column.Initialize();
+
+            Assert.Equal("acme", new TextNormalizer().Normalize("ACME GmbH", column));
+        }
+
+        [Fact]
+        public void ValidationContainerFindsFieldsByInternalName()
+        {
+            var container = new ValidationInputContainer();
+
+            Assert.Same(container.GrossTotal, container.GetByInternalNameOfField("Gross"));
+            Assert.Same(container.SenderNo, container.GetByInternalNameOfField("SupplierRefId"));
+        }
+    }
+}
