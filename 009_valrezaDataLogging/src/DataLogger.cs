@@ -1,13 +1,11 @@
 namespace valreza.Data.Logging {
     using System;
     using System.Linq;
-    using valreza.Data.Recognition;
     using System.Drawing;
     using valreza.Data;
     using System.Diagnostics;
     using valreza.Data.Logging.Properties;
     using System.Collections.Generic;
-    using valreza.Recognition;
     using valreza.AF.Presentation;
     using System.Data;
     using System.Data.Linq;
