@@ -6,7 +6,7 @@ namespace valreza.FileRename.Console.Tests
 {
     public class FileRenameConsoleTests
     {
-        private static readonly System.Type Tool = typeof(valreza.CaptureThis.Common.Tools.RestoreErrorFileExtension);
+        private static readonly System.Type Tool = System.Type.GetType("valreza.FileRename.Console.Program, valreza.FileRename.Console");
 
         [Fact]
         public void StripsTheErrExtensionInSubfoldersOnlyWithTheSwitch()

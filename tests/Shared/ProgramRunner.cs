@@ -9,7 +9,8 @@ namespace valreza.Tests.Shared
     {
         public static (int ExitCode, string Output) Run(Type typeOfProgram, string workingDirectory, params string[] args)
         {
-            var exe = typeOfProgram.Assembly.Location;
+            // The code base is where the program was built, beside its libraries (Location may be a shadow copy).
+            var exe = new Uri(typeOfProgram.Assembly.CodeBase).LocalPath;
             var info = new ProcessStartInfo("mono", "\"" + exe + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
             {
                 UseShellExecute = false,

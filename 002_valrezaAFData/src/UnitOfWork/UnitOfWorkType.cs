@@ -10,6 +10,9 @@ namespace valreza.AF.Data.UnitOfWork
         EntityFramework = 1,
         NoTransaction = 2,
         Transaction = 3,
+        WithTransaction = Transaction,
+        // ControlBaseWithServices: wie im Web-Zweig daneben eine Einheit mit Transaktion
+        SQLiteUnitOfWorkType = Transaction,
         Unknown = -1
     }
 }

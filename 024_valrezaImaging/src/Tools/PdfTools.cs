@@ -554,9 +554,8 @@ namespace valreza.Imaging.Tools
         private bool AppendImage(string inputFile, int pageIndex, int dpi)
         {
             if (pageIndex != 0) _qp.NewPage();
-            // Uses -(pageIndex+1) as the frame selector, so the Nth input file requests frame N of
-            // its own file, not frame 1.
-            var imageId = _qp.AddImageFromFile(inputFile, -1 * (pageIndex + 1));
+            // -1 selects the first frame of each input file.
+            var imageId = _qp.AddImageFromFile(inputFile, -1);
             if (imageId == 0) throw new OperationCanceledException("imageId is 0");
             _qp.SelectImage(imageId);
             var horizontalResolution = _qp.ImageHorizontalResolution();

@@ -14,5 +14,14 @@ namespace valreza.CaptureThis.Common.Extensions
 				.Replace("Ö", "O")
 				.Replace("Ü", "U");
 		}
+
+		/// <summary>
+		/// Text bis vor das erste der Zeichen, z.B. "HOST01\SQLEXPRESS" gibt "HOST01"; ohne Treffer der ganze Text.
+		/// </summary>
+		public static string ReadUntilChar(this string text, params char[] chars)
+		{
+			var index = text.IndexOfAny(chars);
+			return index < 0 ? text : text.Substring(0, index);
+		}
 	}
 }

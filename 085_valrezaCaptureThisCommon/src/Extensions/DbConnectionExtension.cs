@@ -3,7 +3,7 @@ namespace valreza.CaptureThis.Common.Extensions
 	using System;
 	using AF.Common.Tools;
 
-	using Data;
+	using valreza.Data;
 
 	public static class DBConnectionExtension
 	{

@@ -5,6 +5,7 @@ namespace valreza.CaptureThis.Common.Extensions
 	using AF.Common.Exceptionhandling.Exceptions;
 	using System.Data.SqlClient;
 	using System.Data;
+	using valreza.Data;
 	using System.Text;
 
 	public static class ExceptionExtensions

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.PageOcr;
+using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Lookup.Completion;
 
 namespace valreza.CaptureThis.Common.Recognition

@@ -195,7 +195,7 @@ namespace valreza.CaptureThis.Common.Recognition
             if (this.relatedItem != null)
             {
                 // Linked OCR items are not cloned along with the related item.
-                result.relatedItem = this.relatedItem.Clone(cloneLinkedOcrItems:false);
+                result.relatedItem = this.relatedItem.Clone(cloneSubItems:false);
             }
             return result;
         }
