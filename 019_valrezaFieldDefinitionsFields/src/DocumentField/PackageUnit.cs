@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using valreza.Translation;
-using static valreza.Translation.Language;
 
 namespace valreza.FieldDefinitions.Fields.DocumentField
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using valreza.Translation;
-using static valreza.Translation.Language;
 
 namespace valreza.FieldDefinitions.Fields.DocumentField
 {

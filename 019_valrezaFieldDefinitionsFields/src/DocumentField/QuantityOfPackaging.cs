@@ -1,7 +1,6 @@
 using valreza.Translation;
 using System;
 using System.Collections.Generic;
-using static valreza.Translation.Language;
 
 namespace valreza.FieldDefinitions.Fields.DocumentField {
     /// <summary>

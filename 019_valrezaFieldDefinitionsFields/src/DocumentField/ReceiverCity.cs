@@ -1,6 +1,5 @@
 using valreza.Translation;
 using System.Collections.Generic;
-using static valreza.Translation.Language;
 
 namespace valreza.FieldDefinitions.Fields.DocumentField
 {

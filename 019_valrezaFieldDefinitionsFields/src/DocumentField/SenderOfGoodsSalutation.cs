@@ -1,4 +1,3 @@
-using valreza.Translation.v2;
 using System.Collections.Generic;
 
 namespace valreza.FieldDefinitions.Fields.DocumentField

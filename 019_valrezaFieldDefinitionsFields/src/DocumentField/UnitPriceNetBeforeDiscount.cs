@@ -1,4 +1,4 @@
-using valreza.CaptureThis.Common;
+using Doktyp = valreza.CaptureThis.Common.Recognition.InternalNameDoctypeMapper;
 using System.Collections.Generic;
 
 namespace valreza.FieldDefinitions.Fields.DocumentField

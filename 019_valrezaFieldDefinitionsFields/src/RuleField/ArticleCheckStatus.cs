@@ -1,4 +1,3 @@
-using valreza.CaptureThis.Common.SharedTranslation;
 using System.Collections.Generic;
 
 namespace valreza.FieldDefinitions.Fields.RuleField

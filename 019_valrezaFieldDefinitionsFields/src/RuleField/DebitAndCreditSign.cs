@@ -1,7 +1,4 @@
 using valreza.CaptureThis.Common.Recognition;
-using valreza.FieldDefinitions.Configuration.IsRequired;
-using valreza.FieldDefinitions.Configuration.StepCompletedRequirements;
-using valreza.FieldDefinitions.TableLineTypes;
 using System.Collections.Generic;
 
 namespace valreza.FieldDefinitions.Fields.RuleField

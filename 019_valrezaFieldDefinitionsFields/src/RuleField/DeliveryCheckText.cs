@@ -1,5 +1,3 @@
-using valreza.FieldDefinitions.Configuration.StepCompletedRequirements;
-using valreza.FieldDefinitions.TableLineTypes;
 using System;
 using System.Collections.Generic;
 

@@ -1,6 +1,4 @@
 using valreza.CaptureThis.Common.Recognition;
-using valreza.FieldDefinitions.Configuration.StepCompletedRequirements;
-using valreza.FieldDefinitions.TableLineTypes;
 using System;
 using System.Collections.Generic;
 

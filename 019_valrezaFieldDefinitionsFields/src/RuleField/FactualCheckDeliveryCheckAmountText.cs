@@ -1,5 +1,3 @@
-using valreza.FieldDefinitions.Configuration.StepCompletedRequirements;
-using valreza.FieldDefinitions.TableLineTypes;
 using System.Collections.Generic;
 
 namespace valreza.FieldDefinitions.Fields.RuleField

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using valreza.FieldDefinitions;
-using valreza.FieldDefinitions.DataType;
 
 namespace valreza.FieldDefinitions.Fields.RuleField
 {

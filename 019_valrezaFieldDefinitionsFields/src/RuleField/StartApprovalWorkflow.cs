@@ -1,5 +1,3 @@
-using valreza.FieldDefinitions.Doctypes.GlobalDoctype;
-using valreza.FieldDefinitions.Doctypes.GlobalDoctype.TableLineTypes;
 using System.Collections.Generic;
 
 namespace valreza.FieldDefinitions.Fields.RuleField

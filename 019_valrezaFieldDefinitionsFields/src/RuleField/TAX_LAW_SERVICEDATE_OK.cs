@@ -1,4 +1,3 @@
-using valreza.FieldDefinitions.Doctypes.GlobalDoctype;
 using System.Collections.Generic;
 
 namespace valreza.FieldDefinitions.Fields.RuleField
@@ -47,7 +46,7 @@ namespace valreza.FieldDefinitions.Fields.RuleField
         /// </summary>
         public override IList<BusinessRule> BusinessRulesForThenRules => new List<BusinessRule>() { };
 
-        public override IList<Doctypes.GlobalDoctype.TableLineTypes.TableLineType> TableLineTypes => new List<Doctypes.GlobalDoctype.TableLineTypes.TableLineType>() { };
+        public override IList<TableLineType> TableLineTypes => new List<TableLineType>() { };
 
         /// <summary>
         /// Applies to invoice, partial and final invoices only.

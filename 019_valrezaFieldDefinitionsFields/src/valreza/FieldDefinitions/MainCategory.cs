@@ -15,5 +15,19 @@ namespace valreza.FieldDefinitions
         Quanetro,
         Jalretor,
         PostDistributor,
+        Invalid,
+        // Statistic groups (StatisticService) and the display text for a blank name.
+        IndexingField,
+        LineItemField,
+        OrganizationalField,
+        TableCalculated,
+        Unbekannt,
+        // Further names of the categories above, as the admin and training controls call them.
+        Document = DocumentField,
+        Rule = RuleField,
+        Calculated = RuleField,
+        Helper = HelperField,
+        Properties = DocumentProperty,
+        Jalretor_Spezific = Jalretor,
     }
 }
