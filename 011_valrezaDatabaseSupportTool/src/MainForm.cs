@@ -3,6 +3,7 @@ using System.IO;
 using System.Windows.Forms;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Presentation.SplashScreen;
+using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Tools;
 
 namespace valreza.Database.SupportTool

@@ -1,4 +1,5 @@
 using valreza.AF.Common.Tools;
+using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.App;
 using valreza.CaptureThis.Common.Tools;
 using System;

@@ -10,6 +10,7 @@ namespace valreza.CaptureThis.Common
     {
         None = 0,
         Read = 1,
+        READ = Read,
         Write = 2,
         All = Read | Write,
         UseValrezaConnection = 4,

@@ -1,8 +1,5 @@
 namespace valreza.SerializationUpdater
 {
-    using valreza.Learning.Domain.DTOs;
-    using valreza.Learning.Domain.DTOs.Serialization;
-
     /// <summary>
     /// Provides an interface to implement a set of data to rewrite the serialization string.
     /// </summary>

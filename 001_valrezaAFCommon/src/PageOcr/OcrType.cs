@@ -60,6 +60,26 @@ namespace valreza.AF.Common.PageOcr
         OmniPage = 9,
 
         /// <summary>
+        /// Erweiterte Erkennung (Vorgabe ohne OCR-Plugin)
+        /// </summary>
+        Advanced = 10,
+
+        /// <summary>
+        /// Manuell erfasst, ohne OCR
+        /// </summary>
+        Manual = 11,
+
+        /// <summary>
+        /// OCR des Kunden (extern geliefert)
+        /// </summary>
+        CUSTOMER = 12,
+
+        /// <summary>
+        /// Wie None
+        /// </summary>
+        NONE = None,
+
+        /// <summary>
         /// Intaktes valreza internes Ocr Format
         /// </summary>
         InternalOcrFormat = 999

@@ -755,6 +755,11 @@ namespace valreza.AF.Common.PageOcr
 
         public OcrItem[] GetItemsAtRectangle(Rectangle region, WordType wordType, bool ignoreRecognized)
         {
+            if (wordType == WordType.All)
+            {
+                var all = new[] { WordType.Word, WordType.ShortGroup, WordType.LongGroup }.SelectMany(t => GetItemsAtRectangle(region, t, ignoreRecognized) ?? new OcrItem[0]).ToArray();
+                return all.Any() ? all : null;
+            }
             if (ignoreRecognized)
             {
                 switch (wordType)

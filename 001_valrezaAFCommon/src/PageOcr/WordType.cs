@@ -12,6 +12,13 @@ namespace valreza.AF.Common.PageOcr
         Word = 0,
         ShortGroup,
         LongGroup,
-        MaxGroup
+        MaxGroup,
+
+        // Namen der älteren Klassifizierer: Einzelwort, Wortgruppe, Zeile; All liefert alle drei Arten
+        SINGLEWORD = Word,
+        WORD = ShortGroup,
+        LINE = LongGroup,
+        Line = LongGroup,
+        All
     }
 }

@@ -36,6 +36,7 @@ namespace valreza.AF.Common.Recognition
     [Serializable]
     public enum Alignment
     {
+        None = 0,
         Left = 1,
         Right = 2,
         Bottom = 4,

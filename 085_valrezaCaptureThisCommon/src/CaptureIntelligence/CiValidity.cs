@@ -46,5 +46,17 @@ namespace valreza.CaptureThis.Common.CaptureIntelligence
         /// </summary>
         [CiValidityText("Feldtyp"), CiValidityDescription("Die eingestellte Regel ist gültig für einen Feldtypen")]
         Fieldtype,
+
+        /// <summary>
+        /// Same as Doctype
+        /// </summary>
+        [CiValidityText("Dokumenttyp"), CiValidityDescription("Die eingestellte Regel ist gültig für einen Dokumenttypen")]
+        DocumentType = Doctype,
+
+        /// <summary>
+        /// Same as Variant (the variant fingerprint)
+        /// </summary>
+        [CiValidityText("Variante"), CiValidityDescription("Die eingestellte Regel ist gültig für eine Variante")]
+        Fingerprint = Variant,
     }
 }

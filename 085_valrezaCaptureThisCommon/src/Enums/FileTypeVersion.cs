@@ -279,5 +279,84 @@ namespace valreza.CaptureThis.Common.Enums
         /// The EbInterface_6_1
         /// </summary>
         EbInterface_6_1 = 421,
+
+        /// <summary>
+        /// Not set: the same as Unknown.
+        /// </summary>
+        NotSet = Unknown,
+
+        /// <summary>
+        /// A file handed on from service to server, with no e-invoice type of its own.
+        /// </summary>
+        CenterIDServiceToServer = 2,
+
+        /// <summary>
+        /// The human-readable representation of an e-invoice.
+        /// </summary>
+        Human_1 = 3,
+
+        /// <summary>
+        /// The ZUGFeRD profiles as the e-invoice parts name them (ZUGFeRD 2.0 Comfort is its EN 16931 profile).
+        /// </summary>
+        ZUGFeRD_1_0_Basic = Zugferd_1_0_Basic,
+        ZUGFeRD_1_0_Comfort = Zugferd_1_0_Comfort,
+        ZUGFeRD_1_0_Extended = Zugferd_1_0_Extended,
+        ZUGFeRD_2_0_Minimum = Zugferd_2_0_Minimum,
+        ZUGFeRD_2_0_Basic_WL = Zugferd_2_0_Basic_WL,
+        ZUGFeRD_2_0_Comfort = Zugferd_2_0_EN16931,
+        ZUGFeRD_2_0_Extended = Zugferd_2_0_Extended,
+        ZUGFeRD_2_1_Minimum = Zugferd_2_1_Minimum,
+        ZUGFeRD_2_1_Basic_WL = Zugferd_2_1_Basic_WL,
+        ZUGFeRD_2_1_Basic = Zugferd_2_1_Basic,
+        ZUGFeRD_2_1_EN_16931 = Zugferd_2_1_EN16931,
+        ZUGFeRD_2_1_Extended = Zugferd_2_1_Extended,
+        ZUGFeRD_2_2_Minimum = Zugferd_2_2_Minimum,
+        ZUGFeRD_2_2_Basic_WL = Zugferd_2_2_Basic_WL,
+        ZUGFeRD_2_2_Basic = Zugferd_2_2_Basic,
+        ZUGFeRD_2_2_EN_16931 = Zugferd_2_2_EN16931,
+        ZUGFeRD_2_2_Extended = Zugferd_2_2_Extended,
+        /// <summary>
+        /// The zugferd_2_0_ comfort extended.
+        /// </summary>
+        ZUGFeRD_2_0_ComfortExtended = 118,
+
+        /// <summary>
+        /// XRechnung in UBL and CII syntax, by XRechnung version.
+        /// </summary>
+        UBL_Invoice_1_2 = 500,
+        UBL_CreditNote_2_0 = 501,
+        UBL_CreditNote_2_1 = 502,
+        UBL_Invoice_2_1 = 503,
+        UBL_CreditNote_2_2 = 504,
+        UBL_Invoice_2_2 = 505,
+        UBL_CreditNote_2_3 = 506,
+        UBL_Invoice_2_3 = 507,
+        UBL_CreditNote_3_0 = 508,
+        UBL_Invoice_3_0 = 509,
+        UBL_CreditNote_3_1 = 510,
+        CII_Invoice_1_2 = 600,
+        CII_InvoiceCreditNote_2_0 = 601,
+        CII_InvoiceCreditNote_2_1 = 602,
+        CII_Invoice_2_1 = 603,
+        CII_InvoiceCreditNote_2_2 = 604,
+        CII_Invoice_2_2 = 605,
+        CII_InvoiceCreditNote_2_3 = 606,
+        CII_Invoice_2_3 = 607,
+        CII_InvoiceCreditNote_3_0 = 608,
+        CII_Invoice_3_0 = 609,
+        CII_InvoiceCreditNote_3_1 = 610,
+
+        /// <summary>
+        /// KSeF, schema FA(2) and FA(3).
+        /// </summary>
+        KSeF_FA_2 = 320,
+        KSeF_FA_3 = 330,
+
+        /// <summary>
+        /// ebInterface as the e-invoice parts name it.
+        /// </summary>
+        ebInterface_5_0 = EbInterface_5_0,
+        ebInterface_6_0 = EbInterface_6_0,
+        ebInterface_6_1 = EbInterface_6_1,
     }
 }

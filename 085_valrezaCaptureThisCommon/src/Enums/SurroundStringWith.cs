@@ -11,6 +11,11 @@ namespace valreza.CaptureThis.Common.Enums
         RoundBrackets = 1,
 
         /// <summary>
+        /// Same as RoundBrackets.
+        /// </summary>
+        Parens = RoundBrackets,
+
+        /// <summary>
         /// The curly brackets.
         /// </summary>
         CurlyBrackets,

@@ -1,4 +1,6 @@
 using System;
+using System.Text.RegularExpressions;
+using valreza.CaptureThis.Common.Enums;
 
 namespace valreza.CaptureThis.Common.Extensions
 {
@@ -22,6 +24,47 @@ namespace valreza.CaptureThis.Common.Extensions
 		{
 			var index = text.IndexOfAny(chars);
 			return index < 0 ? text : text.Substring(0, index);
+		}
+
+		/// <summary>
+		/// Das erste Zeichen als Text; false bei null oder leerem Text.
+		/// </summary>
+		public static bool TryGetFirstCharAsString(this string text, out string firstChar)
+		{
+			firstChar = string.IsNullOrEmpty(text) ? null : text.Substring(0, 1);
+			return firstChar != null;
+		}
+
+		/// <summary>
+		/// Setzt den Text in Klammern oder Anführungszeichen, z.B. "abc" mit SingleQuotes gibt "'abc'".
+		/// </summary>
+		public static string SurroundWith(this string text, SurroundStringWith surroundWith)
+		{
+			switch (surroundWith)
+			{
+				case SurroundStringWith.RoundBrackets: return "(" + text + ")";
+				case SurroundStringWith.CurlyBrackets: return "{" + text + "}";
+				case SurroundStringWith.DoubleQuotes: return "\"" + text + "\"";
+				case SurroundStringWith.SingleQuotes: return "'" + text + "'";
+				case SurroundStringWith.SquareBracket: return "[" + text + "]";
+				default: throw new ArgumentOutOfRangeException(nameof(surroundWith), surroundWith, null);
+			}
+		}
+
+		/// <summary>
+		/// Ersetzt Zeilenumbrüche (\r\n, \n, \r) durch ein Leerzeichen.
+		/// </summary>
+		public static string RemoveLineBreaks(this string text)
+		{
+			return text?.Replace("\r\n", " ").Replace('\n', ' ').Replace('\r', ' ');
+		}
+
+		/// <summary>
+		/// Fasst Folgen von Leerzeichen zu einem zusammen.
+		/// </summary>
+		public static string ReplaceDoubleSpaceWithSingleSpaceCharacters(this string text)
+		{
+			return text == null ? null : Regex.Replace(text, " {2,}", " ");
 		}
 	}
 }

@@ -10,6 +10,13 @@ namespace valreza.CaptureThis.Common.Properties
         public static string ExceptionCannotCreateType => "Typ kann nicht erzeugt werden: {0}";
         public static string ExceptionCannotCreateObject => "Objekt kann nicht erzeugt werden: {0}";
 
+        /// <summary>
+        /// Stylesheet der HTML-Berichte: Tabelle und die Klassen der Eintragsarten (verybad, error, warning, passed, ignored).
+        /// </summary>
+        public static string StyleSheet => "body{font-family:Arial;font-size:medium}table{border-collapse:collapse}th,td{border:1px solid #1F98B6;padding:2px 4px}"
+            + "th{background-color:#1F98B6;text-align:center}.verybad{background-color:#FF6060}.error{background-color:#FF9999}"
+            + ".warning{background-color:#FFE680}.passed{background-color:#C8E3AE}.ignored{color:#808080}";
+
         public static Icon captureThis => BlankIcon();
         public static Icon nscale_capture => BlankIcon();
 

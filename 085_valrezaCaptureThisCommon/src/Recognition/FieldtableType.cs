@@ -21,6 +21,10 @@ namespace valreza.CaptureThis.Common.Recognition
         /// <summary>
         /// Employee / User
         /// </summary>
-        Cloud = 1
+        Cloud = 1,
+
+        SupplierFingerPrint = Supplier,
+
+        DMSFingerPrint = Cloud
     }
 }

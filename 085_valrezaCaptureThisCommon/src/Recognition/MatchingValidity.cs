@@ -36,5 +36,10 @@ namespace valreza.CaptureThis.Common.Recognition
 
         [DisplayName("Einfache Inhaltsprüfung")]
         SimpleContentCheck = 32 + Format,
+
+        [DisplayName("Unbekannt")]
+        Undefined = Unknown,
+        [DisplayName("Unbekannt")]
+        Default = Unknown,
     }
 }

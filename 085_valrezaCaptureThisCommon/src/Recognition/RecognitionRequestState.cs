@@ -10,6 +10,7 @@ namespace valreza.CaptureThis.Common.Recognition
         Recognition,
         OcrAndRecognitionIfNotRecognized,
         Fingerprint,
+        NotRequested = Nothing,
 
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common.Extensions;
@@ -85,6 +86,21 @@ namespace valreza.CaptureThis.Common.Recognition
         public List<int> MatchedFormats { get; set; } = new List<int>();
         public LookupViewResultForCompletion LookupViewResult { get; set; }
 
+        public int DoctypeId { get; set; }
+        public int LearningFieldId { get; set; }
+        public Type ValueType { get; set; }
+        public string Synonym { get; set; }
+        public bool IsTrainingField { get; set; }
+        public bool Exported { get; set; }
+        public bool ValidBeforeMerge { get; set; }
+        public bool ValidAfterMerge { get; set; }
+        public List<RecognitionResult> AlternativeResults { get; set; } = new List<RecognitionResult>();
+
+        /// <summary>
+        /// Das Ergebnis des Dokumenttyps (internes Feld "Doctype"), nicht eines Felds.
+        /// </summary>
+        public bool IsDoctypeResult => InternalNameOfField == "Doctype";
+
         public bool Valid => Validity != null && !Validity.IsWrong();
         public bool IsEmpty => string.IsNullOrEmpty(Text) && InternalValue == null;
 
@@ -102,7 +118,7 @@ namespace valreza.CaptureThis.Common.Recognition
         /// <summary>
         /// Leert Wert, Gültigkeit und Lage, nicht das Feld.
         /// </summary>
-        public void ClearData(bool keepAlternatives = false)
+        public void ClearData(bool keepAlternatives = false, bool removePosition = true)
         {
             Text = "";
             InternalValue = null;
@@ -111,7 +127,10 @@ namespace valreza.CaptureThis.Common.Recognition
             {
                 Alternatives = new List<string>();
             }
-            ClearLocation();
+            if (removePosition)
+            {
+                ClearLocation();
+            }
             RecognitionDate = DateTime.Now;
         }
 
@@ -128,6 +147,7 @@ namespace valreza.CaptureThis.Common.Recognition
             var clone = (RecognitionResult)MemberwiseClone();
             clone.Alternatives = new List<string>(Alternatives ?? new List<string>());
             clone.MatchedFormats = new List<int>(MatchedFormats ?? new List<int>());
+            clone.AlternativeResults = AlternativeResults?.Select(r => (RecognitionResult)r.Clone()).ToList();
             return clone;
         }
 

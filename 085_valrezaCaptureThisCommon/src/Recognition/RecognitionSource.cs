@@ -118,5 +118,41 @@ namespace valreza.CaptureThis.Common.Recognition
         [DisplayName("XML-Training")]
         XmlTraining = 31,
 
+        [DisplayName("Unbekannt")]
+        Undefined = Unknown,
+        [DisplayName("Manuelle Eingabe")]
+        UserInput = InputScreen,
+        [DisplayName("Manuelle Eingabe")]
+        HumanInput = InputScreen,
+        [DisplayName("Import")]
+        DataImport = Import,
+        [DisplayName("XML-Standardmapping")]
+        XmlMapping = XmlDefaultMapping,
+        [DisplayName("XML-Training")]
+        XmlTrainingData = XmlTraining,
+
+        [DisplayName("Nicht gesetzt")]
+        NotSet = 40,
+        [DisplayName("Leer")]
+        Empty = 41,
+        [DisplayName("OCR")]
+        Ocr = 42,
+        [DisplayName("Barcode")]
+        Barcode = 43,
+        [DisplayName("Lokalisierung")]
+        Locating = 44,
+        [DisplayName("Hst")]
+        Hst = 45,
+        [DisplayName("Verifikation")]
+        Verify = 46,
+        [DisplayName("Explizit")]
+        Explicit = 47,
+        [DisplayName("Workflow")]
+        Workflow = 48,
+        [DisplayName("Manuelle Eingabe Freiform")]
+        UserInputFreeform = 49,
+        [DisplayName("Manuelle Eingabe Validierung")]
+        UserInputValidation = 50,
+
     }
 }

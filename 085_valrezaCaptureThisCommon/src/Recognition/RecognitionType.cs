@@ -119,5 +119,11 @@ namespace valreza.CaptureThis.Common.Recognition
 
         // Recognized by form
         FormRecognition = 35,
+
+        // fixed value of a field (by fingerprint)
+        FixedValue = 36,
+
+        // imported value
+        Imported = 37,
     }
 }

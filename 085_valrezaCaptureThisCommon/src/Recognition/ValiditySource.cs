@@ -108,6 +108,15 @@ namespace valreza.CaptureThis.Common.Recognition
         [DisplayName("XML-Training")]
         XmlTraining = 32,
 
+        [DisplayName("Unbekannt")]
+        Undefined = Unknown,
+        [DisplayName("Benutzer")]
+        UserInput = User,
+        [DisplayName("Berechnung")]
+        ByCi = CaptureIntelligence,
+        [DisplayName("Validierungswert")]
+        ValidationValue = 33,
+
 
     }
 }

@@ -31,5 +31,23 @@ namespace valreza.CaptureThis.Common.Recognition
 
         [DisplayName("Sicher")]
         Safe = 8,
+
+        [DisplayName("Unbekannt")]
+        Undefined = Unknown,
+        [DisplayName("Sicher")]
+        Ok = Safe,
+        [DisplayName("Unsicher")]
+        Warning = Unsafe,
+        [DisplayName("Falsch")]
+        Error = Wrong,
+
+        [DisplayName("Falsch gelesen")]
+        NotValidBecauseWrongRead = 16,
+        [DisplayName("Falsch berechnet")]
+        NotValidBecauseWrongByCalculation = 32,
+        [DisplayName("Kein Status")]
+        NotValidBecauseNoState = 64,
+        [DisplayName("Nicht vergleichbar")]
+        NotComparable = 128,
     }
 }

@@ -9,5 +9,6 @@ namespace valreza.CaptureThis.Common.Training
         TrainToNewRefData,
         NoTrainingPossible,
         ReplaceExistingLearningFields,
+        AcceptRecognizedValue = None,
     }
 }

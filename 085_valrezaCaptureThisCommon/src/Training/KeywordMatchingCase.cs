@@ -15,5 +15,15 @@ namespace valreza.CaptureThis.Common.Training
         DifferentKeywordSameDoctypeSameRegion,
         SameKeywordOnOtherDoctype,
         SimlilarKeywordOnOtherDoctype,
+        MatchingLearningField,
+
+        NotSpecified = None,
+        KeywordExistsWithDifferentValue = DifferentKeyword,
+        KeywordExistsWithDifferentCoordinates = ValueShifted,
+        NotMatchingLearningField = KeywordCanNotBeSelected,
+        SimilarKeywordFound = KeywordSimilar,
+        KeywordLearnedForOtherField = DifferentKeywordSameDoctypeOtherRegion,
+        KeywordExistsOtherDoctype = SameKeywordOnOtherDoctype,
+        KeywordExistsOtherDoctypeOrSimilarKeyword = SimlilarKeywordOnOtherDoctype,
     }
 }

@@ -25,6 +25,12 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         /// </summary>
         public bool GoodRow { get; set; }
 
+        /// <summary>
+        /// Der Zeilentyp (LineItemType) der Tabellendefinition; 0 ohne Typ.
+        /// </summary>
+        public int LineItemTypeId { get; set; }
+        public string InternalNameOfLineItemType { get; set; }
+
         public int Index => LinkedRowCollection?.IndexOf(this) ?? -1;
 
         /// <summary>
@@ -78,6 +84,34 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         public bool ContainsColumn(string columnName)
         {
             return this[columnName] != null;
+        }
+
+        /// <summary>
+        /// Hängt die Zelle an diese Zeile und an die Spalte columnName der Tabelle. Eine vorhandene Zelle dieser Spalte
+        /// wird mit overwrite ersetzt, sonst bleibt sie und wird zurückgegeben.
+        /// </summary>
+        public LineItemDataCell AddDataCell(string columnName, LineItemDataCell cell, bool overwrite)
+        {
+            var existing = this[columnName];
+            if (existing != null)
+            {
+                if (!overwrite) return existing;
+                existing.Dispose();
+            }
+            cell.ParentColumn = DataTable?.Columns.Find(columnName);
+            cell.DataTable = DataTable;
+            cell.ParentRow = this;
+            return cell;
+        }
+
+        /// <summary>
+        /// Die Zelle der Spalte columnName; fehlt sie, wird eine leere angelegt, sofern die Tabelle die Spalte hat, sonst null.
+        /// </summary>
+        public LineItemDataCell GetOrCreateCell(string columnName)
+        {
+            var cell = this[columnName];
+            if (cell != null || DataTable?.Columns.Find(columnName) == null) return cell;
+            return AddDataCell(columnName, new LineItemDataCell(new RecognitionResult(RecognitionSource.NotSet)), false);
         }
 
         public LineItemDataCell GetCellByColumn(LineItemDataColumn column)

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using valreza.AF.Common.PageOcr;
 
 namespace valreza.CaptureThis.Common.Recognition.LineItems
 {
@@ -23,6 +24,15 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
 
         public string TableName { get; set; }
         public int TableId { get; set; }
+        public string InternalName { get; set; }
+        public string FFSkriptName { get; set; }
+        public RecognitionSource RecognitionSource { get; set; }
+        public OcrType OcrType { get; set; }
+
+        /// <summary>
+        /// Die Tabellendefinition (LineItemTable der Learning-Domäne), aus der die Tabelle erzeugt wurde.
+        /// </summary>
+        public object LinkedLineItemTable { get; set; }
 
         public LineItemDataColumnCollection Columns { get; }
         public LineItemDataRowCollection Rows { get; }
@@ -43,6 +53,48 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         {
             if (string.IsNullOrEmpty(internalNameOrColumnName)) return null;
             return Columns.GetColumnByInternalNameOfField(internalNameOrColumnName) ?? Columns[internalNameOrColumnName];
+        }
+
+        public LineItemDataColumn GetColumnByName(string columnName)
+        {
+            return Columns.Find(columnName);
+        }
+
+        public LineItemDataColumn GetColumnByInternalName(string internalNameOfField)
+        {
+            return Columns.GetColumnByInternalNameOfField(internalNameOfField);
+        }
+
+        /// <summary>
+        /// Kopie mit eigenen Spalten, Zeilen und geklonten Zellen; die Tabellendefinition wird geteilt, gelöschte Zeilen nicht kopiert.
+        /// </summary>
+        public object Clone()
+        {
+            var clone = new LineItemDataTable(TableName, TableId)
+            {
+                InternalName = InternalName,
+                FFSkriptName = FFSkriptName,
+                RecognitionSource = RecognitionSource,
+                OcrType = OcrType,
+                LinkedLineItemTable = LinkedLineItemTable
+            };
+            foreach (var column in Columns)
+            {
+                clone.Columns.Add(column.ColumnName, column.InternalNameOfField, column.InternalNameOfFieldType, column.FieldId);
+            }
+            foreach (var row in Rows)
+            {
+                var rowClone = new LineItemDataRow { GoodRow = row.GoodRow, LineItemTypeId = row.LineItemTypeId, InternalNameOfLineItemType = row.InternalNameOfLineItemType };
+                clone.Rows.Add(rowClone);
+                foreach (var cell in row)
+                {
+                    var cellClone = (LineItemDataCell)cell.Clone();
+                    cellClone.ParentColumn = cell.ColumnName == null ? null : clone.Columns.Find(cell.ColumnName);
+                    cellClone.DataTable = clone;
+                    cellClone.ParentRow = rowClone;
+                }
+            }
+            return clone;
         }
 
         public LineItemDataColumn GetColumnByFieldId(int fieldId)

@@ -420,7 +420,8 @@ namespace valreza.CaptureThis.Common.Recognition.ValueLists {
         #region Nested types
 
         public enum ValueListRowGroupLoadType {
-            AllRows, OnlyGroupRows, OnlyNonGroupRows
+            AllRows, OnlyGroupRows, OnlyNonGroupRows,
+            None = AllRows, OnlyGroups = OnlyGroupRows, OnlyItems = OnlyNonGroupRows
         }
 
         #endregion

@@ -13,6 +13,9 @@ namespace valreza.CaptureThis.Common.Recognition.ValueLists
         Update,
         Insert,
         Delete,
-        Ignore
+        Ignore,
+        New = Insert,
+        Modified = Update,
+        Deleted = Delete
     }
 }

@@ -18,5 +18,11 @@ namespace valreza.Learning.Domain.Entities.Addresses.AddressConnections
         [Obsolete("War ein prototyp. nicht mehr verwenden")]
         Folder,
         SenderGroup,
+        ReceiverOfGoods,
+        SenderOfGoods,
+
+        None = Undefined,
+        Supplier = Sender,
+        Recipient = Receiver,
     }
 }

@@ -1,0 +1,11 @@
+namespace valreza.CaptureThis.Common.Profiles
+{
+    /// <summary>
+    /// Namen der Standardprofile in Großbuchstaben (verglichen mit dem Profilnamen in ToUpper()).
+    /// </summary>
+    public static class ProfileNameConstants
+    {
+        public const string BUCHHALTUNG = "BUCHHALTUNG";
+        public const string POSTVERTEILER = "POSTVERTEILER";
+    }
+}
