@@ -3,7 +3,6 @@ using valreza.AF.Common;
 using valreza.AF.Common.PageOcr;
 using System.Drawing;
 using valreza.AF.Common.ImageViewer;
-using valreza.AF.Common.ImageViewer.Interfaces;
 using valreza.DocumentClassifier.Doctypes.Custom;
 using valreza.CaptureThis.Common;
 

@@ -16,7 +16,7 @@ namespace valreza.DocumentClassifier
         private long notMatched = 0;
         private string text = string.Empty;
         private System.Drawing.Rectangle region;
-        private valreza.DocumentClassifier.Data.FeatureRow row = null;
+        private valreza.DocumentClassifier.Data.FeatureBase row = null;
         private string doctype = null;
         /// <summary>
         /// The linked row's probability is appended only when both a doctype and a linked row are
@@ -106,7 +106,7 @@ namespace valreza.DocumentClassifier
             }
         }
 
-        public FeatureRow LinkedRow
+        public FeatureBase LinkedRow
         {
             get
             {

@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using valreza.AF.Common;
-using valreza.AF.Common.Exceptions;
 using valreza.AF.Common.PageOcr;
-using valreza.CaptureThis.Common.Communication;
 using valreza.DocumentClassifier.Data;
 using valreza.DocumentClassifier.NeuronalNetwork;
-using valreza.DocumentClassifier.NeuronalNetwork.PictureFeature;
 using valreza.DocumentClassifier.UnsupervisedLearning;
 
 namespace valreza.DocumentClassifier

@@ -14,7 +14,7 @@ namespace valreza.DocumentClassifier
 
         string Text { get; set; }
 
-        FeatureRow LinkedRow { get; set; }
+        FeatureBase LinkedRow { get; set; }
 
         string Doctype { get; set; }
 

@@ -3,6 +3,7 @@ using System.Data;
 
 namespace valreza.DocumentClassifier.Data
 {
+    [System.Serializable]
     public class FeatureBase : IEnumerable<KeyValuePair<string, DocType>>
     {
         private bool changed;

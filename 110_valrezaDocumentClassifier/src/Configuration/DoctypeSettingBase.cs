@@ -46,6 +46,8 @@ namespace valreza.DocumentClassifier.Configuration
             return false;
         }
 
+        public abstract object Clone();
+
         #region properties
 
         public Rectangle Region

@@ -243,7 +243,8 @@ namespace valreza.DocumentClassifier.ManagerKlassen
             features = new Dictionary<int, List<IBayesFeature>>();
             foreach (SinglePageResultReader spr in reader.OcrPages)
             {
-                if (spr.Page != page)
+                // Seite 0 steht für alle Seiten des Dokuments
+                if (page != 0 && spr.Page != page)
                     continue;
 
                 List<IBayesFeature> pageFeatures = CreateFeaturesForPage(spr, regex);

@@ -9,7 +9,6 @@ using valreza.AF.Common.Serialization;
 
 using valreza.CaptureThis.Common.Classification;
 using valreza.CaptureThis.Common.Tools;
-using valreza.CaptureThis.Common.Serialization.Xml;
 
 namespace valreza.DocumentClassifier.NeuronalNetwork
 {

@@ -458,6 +458,29 @@ namespace valreza.DocumentClassifier.UnsupervisedLearning
         }
 
         /// <summary>
+        /// returns one input vektor per page out of the .features file of a document (or the .features file itself),
+        /// a missing .features file of a document is created first; firstPage: only the vektor of the first page
+        /// </summary>
+        public static List<FeatureInputVektor> ExtractFeatureNodeFromFile(string file, bool firstPage)
+        {
+            List<FeatureInputVektor> BackList = new List<FeatureInputVektor>();
+            string featureFile = file.EndsWith(".features") ? file : GetNewFileName(file, "features");
+            if (!File.Exists(featureFile)) CreateFeatureFile(file, extractor);
+            FeatureInputVektor current = null;
+            foreach (string l in File.ReadAllLines(featureFile))
+            {
+                if (l.StartsWith("VALREZA_Page "))
+                {
+                    if (firstPage && current != null) break;
+                    current = new FeatureInputVektor() { FileName = file, Page = int.Parse(l.Substring(13)), FeatureList = new List<IBayesFeature>() };
+                    BackList.Add(current);
+                }
+                else if (current != null) current.FeatureList.Add(new BayesFeature(1, l));
+            }
+            return BackList;
+        }
+
+        /// <summary>
         /// Concatenates the feature vectors of all given files in input order.
         /// </summary>
         public static List<FeatureInputVektor> ExtractFeaturesFromFileList(List<string> files, bool firstPage)

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using valreza.AF.Common;
 using valreza.AF.Common.ImageViewer;
-using valreza.AF.Common.ImageViewer.Workers;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.Extensions;
 

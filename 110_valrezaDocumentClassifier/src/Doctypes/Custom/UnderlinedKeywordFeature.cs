@@ -4,10 +4,8 @@ using System.Drawing;
 using System.Linq;
 using System.Diagnostics.CodeAnalysis;
 using valreza.AF.Common.ImageViewer;
-using valreza.AF.Common.Intellitag;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.Extensions;
-using valreza.AF.Common.Filters;
 
 
 namespace valreza.DocumentClassifier.Doctypes.Custom
