@@ -49,7 +49,7 @@ namespace valreza.BarcodeRecognition
         /// </summary>
         /// <param name="value">string value to be converted</param>
         /// <returns>type of BarcodeType</returns>
-        public static BarcodeType ToBarcodeType(string value)
+        public static BarcodeType ToBarcodeType(this string value)
         {
             // Spaces and hyphens are dropped before comparing, so "Code 128" becomes "code128" and
             // "Code-39" becomes "code39".

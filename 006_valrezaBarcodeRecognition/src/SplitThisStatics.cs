@@ -29,6 +29,7 @@ namespace valreza.BarcodeRecognition
         public static String DocumentCounterFileName = "Document_Counter";
         public static String OldBarcodeCounterFileName = "valreza_ctb";
         public static String OldDocumentCounterFileName = "valreza_ct";
+        public static String VistaErrorString = Environment.NewLine + "Sollten Sie Windows 7 oder Windows Vista nutzen, oder nicht als Administrator angemeldet sein, starten Sie das Programm bitte unter Administrator Rechten.";
 
         private static string _splitThisPath = "";
         private static string _fallbackSplitThisPath = @"C:\Valreza";

@@ -5,6 +5,7 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using valreza.BarcodeRecognition;
 using valreza.Licensing;
+using QLM;
 using log4net;
 
 namespace valreza.BarcodeTaskRecognizer
@@ -33,6 +34,23 @@ namespace valreza.BarcodeTaskRecognizer
 				if (!GetFullVersion())
 				{
 					_log.Info("Vollversion ist abgelaufen oder ungültig");
+					return;
+				}
+				SplitThisStatics.FullVersion = true;
+				if (Contains(args, "/debug"))
+				{
+					AttachDebuggerHelper.AttachDebugger();
+				}
+				SplitThisStatics.ParseArguments(args);
+				// Every argument that names a stored profile is split with that profile.
+				foreach (string profileName in args)
+				{
+					if (File.Exists(Path.Combine(SplitThisStatics.GetProfilePath(), profileName + SplitThisStatics.ProfileExtension)))
+					{
+						_log.InfoFormat("Starte Profil {0}", profileName);
+						SplitThisStatics.Recognizer = new DTKBarcodeRecognizer(new valreza.BarcodeRecognition.Profile.SplitThisSettingsController().LoadProfile(profileName));
+						SplitThisStatics.Recognizer.Run();
+					}
 				}
             }
 			catch (Exception e)

@@ -5,4 +5,16 @@ namespace valreza.BarcodeRecognizer
     /// raises it.
     /// </summary>
     public delegate void BarocdeRecognitionCompletedEventHandler(object sender, BarocdeRecognitionCompletedEventArgs e);
+
+    public class BarocdeRecognitionCompletedEventArgs : System.EventArgs
+    {
+        public BarocdeRecognitionCompletedEventArgs(string directory, long elapsedMilliseconds)
+        {
+            Directory = directory;
+            ElapsedMilliseconds = elapsedMilliseconds;
+        }
+
+        public string Directory { get; private set; }
+        public long ElapsedMilliseconds { get; private set; }
+    }
 }

@@ -5,4 +5,14 @@ namespace valreza.BarcodeRecognizer
     /// event args.
     /// </summary>
     public delegate void DestinationPathSelectedEventHandler(object sender, DestinationPathSelectedEventArgs e);
+
+    public class DestinationPathSelectedEventArgs : System.EventArgs
+    {
+        public DestinationPathSelectedEventArgs(string path)
+        {
+            Path = path;
+        }
+
+        public string Path { get; private set; }
+    }
 }

@@ -5,4 +5,14 @@ namespace valreza.BarcodeRecognizer
     /// args.
     /// </summary>
     public delegate void SourcePathSelectedEventHandler(object sender, SourcePathSelectedEventArgs e);
+
+    public class SourcePathSelectedEventArgs : System.EventArgs
+    {
+        public SourcePathSelectedEventArgs(string path)
+        {
+            Path = path;
+        }
+
+        public string Path { get; private set; }
+    }
 }

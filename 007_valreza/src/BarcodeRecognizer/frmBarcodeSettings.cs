@@ -9,6 +9,7 @@ using System.Drawing.Printing;
 using System.Windows.Forms;
 using log4net;
 using System.Collections.Generic;
+using valreza.SplitThis.Ui;
 
 namespace valreza.BarcodeRecognizer
 {
@@ -480,7 +481,7 @@ namespace valreza.BarcodeRecognizer
                 else
                 {
                     ComboBox cbxTemp = (ComboBox)grpbxFilenameLayout.Controls["cbxPart" + (i + 1)];
-                    cbxTemp.SelectedItem = PartType.CONFIG_NONE;
+                    cbxTemp.SelectedItem = PartType.Keine;
                     cbxTemp.Enabled = false;
                     TextBox txtTemp = (TextBox)grpbxFilenameLayout.Controls[cbxTemp.Name.ToTextBox()];
                     txtTemp.Text = "";
@@ -577,13 +578,13 @@ namespace valreza.BarcodeRecognizer
         /// <param name="e"></param>
         private void cbxPart_EnabledChanged(object sender, EventArgs e)
         {
-            // Disabling a slot resets it to CONFIG_NONE and disables the next enabled slot found
+            // Disabling a slot resets it to Keine and disables the next enabled slot found
             // under Name.Next(). That slot's own EnabledChanged repeats this, so one disable
             // clears every later slot.
             if (!((ComboBox)sender).Enabled)
             {
                 ((ComboBox)sender).Enabled = false;
-                ((ComboBox)sender).SelectedItem = PartType.CONFIG_NONE;
+                ((ComboBox)sender).SelectedItem = PartType.Keine;
                 var cbxNext = (ComboBox)(grpbxFilenameLayout.Controls[((ComboBox)sender).Name.Next()]);
                 if (cbxNext != null)
                 {
@@ -607,18 +608,18 @@ namespace valreza.BarcodeRecognizer
             ComboBox cbx = (ComboBox)sender;
 
             // The text is parsed rather than SelectedItem; empty or unknown text counts as
-            // CONFIG_NONE.
+            // Keine.
             string pType = cbx.Text;
 
             PartType partType;
             if (!Enum.TryParse(pType, out partType))
             {
-                partType = PartType.CONFIG_NONE;
+                partType = PartType.Keine;
             }
 
-            if (partType == PartType.CONFIG_NONE)
+            if (partType == PartType.Keine)
             {
-                // CONFIG_NONE ends the name here, so the next slot is disabled, which cascades
+                // Keine ends the name here, so the next slot is disabled, which cascades
                 // through cbxPart_EnabledChanged.
                 ComboBox cbxNext = (ComboBox)(grpbxFilenameLayout.Controls[cbx.Name.Next()]);
                 if (cbxNext != null)
@@ -684,7 +685,7 @@ namespace valreza.BarcodeRecognizer
                 ComboBox cbxTemp = (ComboBox)(grpbxFilenameLayout.Controls["cbxPart" + (i + 1)]);
                 TextBox txtTemp = (TextBox)(grpbxFilenameLayout.Controls[cbxTemp.Name.ToTextBox()]);
                 // Only enabled slots with a real type become parts, in slot order.
-                if (cbxTemp.Enabled && (PartType)cbxTemp.SelectedItem != PartType.CONFIG_NONE)
+                if (cbxTemp.Enabled && (PartType)cbxTemp.SelectedItem != PartType.Keine)
                 {
                     {
                         valreza.BarcodeRecognition.Profiles.NamePart partConfig = new valreza.BarcodeRecognition.Profiles.NamePart();
@@ -823,15 +824,15 @@ namespace valreza.BarcodeRecognizer
                 //check if dynamic filename with Barcode or Terrenzeichhen
                 if (chkbxDynamicFileName.Checked)
                 {
-                    // With separator sheets and dynamic names, at least one slot must be BARCODE
-                    // or TRENNZEICHEN.
+                    // With separator sheets and dynamic names, at least one slot must be Barcode
+                    // (PartType has no separator part).
                     bool set = false;
                     for (int i = 1; i <= 6; i++)
                     {
                         combobox = (ComboBox)grpbxFilenameLayout.Controls["cbxPart" + i];
-                        if ((PartType)combobox.SelectedItem != PartType.CONFIG_NONE)
+                        if ((PartType)combobox.SelectedItem != PartType.Keine)
                         {
-                            if ((PartType)combobox.SelectedItem == PartType.BARCODE || (PartType)combobox.SelectedItem == PartType.TRENNZEICHEN)
+                            if ((PartType)combobox.SelectedItem == PartType.Barcode)
                             {
                                 set = true;
                             }
@@ -839,16 +840,16 @@ namespace valreza.BarcodeRecognizer
                     }
                     if (!set)
                     {
-                        MessageBox.Show("Achtung! Wenn sie die Option '" + chkbxDynamicFileName.Text + "' unter '" + tbpFilename.Text + "' aktiviert haben, muss '" + PartType.BARCODE.ToString() + "' oder '" + PartType.TRENNZEICHEN.ToString() + "' aktiviert sein." + Environment.NewLine + "Die erste Einstellung unter 'Aufbau des Dateinamens' wird auf '" + PartType.BARCODE.ToString() + "' geändert. Bitte überprüfen Sie die Datei-Benennungs Einstellungen.", "Information", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        MessageBox.Show("Achtung! Wenn sie die Option '" + chkbxDynamicFileName.Text + "' unter '" + tbpFilename.Text + "' aktiviert haben, muss '" + PartType.Barcode.ToString() + "' aktiviert sein." + Environment.NewLine + "Die erste Einstellung unter 'Aufbau des Dateinamens' wird auf '" + PartType.Barcode.ToString() + "' geändert. Bitte überprüfen Sie die Datei-Benennungs Einstellungen.", "Information", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         combobox = (ComboBox)grpbxFilenameLayout.Controls["cbxPart" + 1];
-                        // Slot 1 becomes BARCODE unless it holds ORIGNAME, which the append rule
-                        // requires there; in that case slot 2 takes BARCODE.
-                        if (!((PartType)combobox.SelectedItem == PartType.ORIGNAME))
-                            combobox.SelectedItem = PartType.BARCODE;
+                        // Slot 1 becomes Barcode unless it holds OriginalName, which the append rule
+                        // requires there; in that case slot 2 takes Barcode.
+                        if (!((PartType)combobox.SelectedItem == PartType.OriginalName))
+                            combobox.SelectedItem = PartType.Barcode;
                         else
                         {
                             combobox = (ComboBox)grpbxFilenameLayout.Controls["cbxPart" + 2];
-                            combobox.SelectedItem = PartType.BARCODE;
+                            combobox.SelectedItem = PartType.Barcode;
                         }
                     }
                 }
@@ -867,27 +868,27 @@ namespace valreza.BarcodeRecognizer
                     MessageBox.Show("Achtung! Die Einstellung '" + chkbxDynamicFileName.Text + "' ist nicht aktiviert." + Environment.NewLine + "Die Einstellung wird eingeschaltet. Bitte überprüfen Sie die Datei-Benennungs Einstellungen.", "Information", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     chkbxDynamicFileName.Checked = true;
                     combobox = (ComboBox)grpbxFilenameLayout.Controls["cbxPart" + 1];
-                    combobox.SelectedItem = PartType.ORIGNAME;
+                    combobox.SelectedItem = PartType.OriginalName;
                 }
                 //check the first part of the dynamic filename
                 combobox = (ComboBox)grpbxFilenameLayout.Controls["cbxPart" + 1];
                 ComboBox combobox2 = (ComboBox)grpbxFilenameLayout.Controls["cbxPart" + 2];
                 // SelectedIndex -1 is tested first because casting a null SelectedItem to PartType
                 // would throw.
-                if (combobox2.SelectedIndex != -1 && (PartType)combobox2.SelectedItem != PartType.CONFIG_NONE)
+                if (combobox2.SelectedIndex != -1 && (PartType)combobox2.SelectedItem != PartType.Keine)
                 {
                     set = true;
                 }
-                // Appending requires ORIGNAME in slot 1.
-                if (!((PartType)combobox.SelectedItem == PartType.ORIGNAME))
+                // Appending requires OriginalName in slot 1.
+                if (!((PartType)combobox.SelectedItem == PartType.OriginalName))
                 {
                     MessageBox.Show("Achtung! Die erste Einstellung unter '" + chkbxDynamicFileName.Text + "' muss 'Barcode' sein." + Environment.NewLine + "Die Einstellung wird eingeschaltet. Bitte überprüfen Sie die Datei-Benennungs Einstellungen.", "Information", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                    combobox.SelectedItem = PartType.ORIGNAME;
+                    combobox.SelectedItem = PartType.OriginalName;
                 }
                 //check if filename seperator is set
                 if (cbxFieldSeperator.SelectedItem == null || cbxFieldSeperator.SelectedItem.ToString() == "")
                 {
-                    // A separator is forced only when slot 2 holds a part; a lone ORIGNAME needs
+                    // A separator is forced only when slot 2 holds a part; a lone OriginalName needs
                     // none.
                     if (set)
                     {
@@ -902,10 +903,10 @@ namespace valreza.BarcodeRecognizer
         {
             if (!initializing)
             {
-                // Append rules run first because they can force slot 1 to ORIGNAME. The
-                // separator-sheet check then sees ORIGNAME in slot 1 and writes BARCODE into slot
+                // Append rules run first because they can force slot 1 to OriginalName. The
+                // separator-sheet check then sees OriginalName in slot 1 and writes Barcode into slot
                 // 2 instead of overwriting slot 1. In the other order, the append check would
-                // replace the BARCODE the sheet check had just put into slot 1.
+                // replace the Barcode the sheet check had just put into slot 1.
                 ValidateAppendSettings();
                 ValidateSeperationPageSettings();
             }

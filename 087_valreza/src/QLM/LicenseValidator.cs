@@ -95,6 +95,33 @@ namespace QLM {
             return licResult.LicenseValid;
         }
 
+        /// <summary>
+        /// Create an instance of the QLM Validator for SplitThis
+        /// </summary>
+        public static LicenseValidator CreateSplitThisLicenseValidator() {
+            return new LicenseValidator(new LicenseInitializationSettings(2, "SplitThis", 1, 0,
+                "<encryption-key>", "<persistence-key-splitthis>", "<communication-key-splitthis>", "<public-key>"));
+        }
+
+        /// <summary>
+        /// Empty result with the SplitThis features
+        /// </summary>
+        public static LicenseResult CreateSplitThisLicenseResult() {
+            LicenseResult licResult = new LicenseResult();
+            licResult.AddFeature("Pro", 0, 0x01);
+            return licResult;
+        }
+
+        /// <summary>
+        /// Validates the keys stored on this machine.
+        /// </summary>
+        public bool ValidateLicenseAtStartup(string localComputerName, LicenseResult licenseResult) {
+            string activationKey = string.Empty;
+            string computerKey = string.Empty;
+            _qlmLicense.ReadKeys(ref activationKey, ref computerKey);
+            return ValidateLicense(localComputerName, ref licenseResult, activationKey, computerKey);
+        }
+
         public bool Ping(string qlmWebServiceUrl = null) {
             if (System.Diagnostics.Debugger.IsAttached) {
                 throw new OperationCanceledException("QLM funktioniert nicht mit Debugger!");

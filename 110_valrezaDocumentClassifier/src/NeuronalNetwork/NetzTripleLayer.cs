@@ -375,7 +375,7 @@ namespace valreza.DocumentClassifier.NeuronalNetwork
 			{
 				// A pattern counts as learned only when every output error is within Toleranz. In
 				// that case the weights are left untouched and 1 is returned.
-				if (Math.Abs(Fehler[i-Eingabeneuronen]) <= this.Toleranz)
+				if (Math.Abs((DocType == Neuronen[i].Name ? 1.0 : 0.0) - Neuronen[i].Output) <= this.Toleranz)
 					learned ++;
 			}
 			if (learned == Ausgabeneuronen)
@@ -480,6 +480,7 @@ namespace valreza.DocumentClassifier.NeuronalNetwork
 				while(enumerator.MoveNext()) 
 				{
 					array[i] = (Lernpattern)enumerator.Value;
+					indices[i] = i;
 					// The first pass learns the patterns in dictionary order. l counts the
 					// patterns that were already within tolerance.
 					l += LearnPattern(array[i]);

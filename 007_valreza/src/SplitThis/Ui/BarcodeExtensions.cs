@@ -10,7 +10,7 @@ namespace valreza.SplitThis.Ui
         /// Bumps the trailing digit: "cbx3" becomes "cbx4", "cbx9" becomes "cbx10". The last
         /// character must be a digit.
         /// </summary>
-        public static string Next(string cbx)
+        public static string Next(this string cbx)
         {
             int iIndex = Convert.ToInt32(cbx.Substring(cbx.Length - 1));
             return cbx.Replace(iIndex.ToString(), (iIndex + 1).ToString());
@@ -18,7 +18,7 @@ namespace valreza.SplitThis.Ui
 
        
 
-        public static string ToTextBox(string cbx)
+        public static string ToTextBox(this string cbx)
         {
             return cbx.Replace("cbx", "txt");
         }

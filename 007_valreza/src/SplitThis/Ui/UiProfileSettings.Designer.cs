@@ -110,6 +110,7 @@ namespace valreza.SplitThis.Ui
             this.CbxDeleteEmptyPages = new System.Windows.Forms.CheckBox();
             this.TbTolerance = new System.Windows.Forms.TrackBar();
             this.pnlContentMangement = new System.Windows.Forms.Panel();
+            this.btnSplit = new System.Windows.Forms.Button();
             this.lblProfilePath = new System.Windows.Forms.Label();
             this.tbSettingsPath = new System.Windows.Forms.TextBox();
             this.LblExportEelements = new System.Windows.Forms.Label();
@@ -1118,11 +1119,20 @@ namespace valreza.SplitThis.Ui
             this.pnlContentMangement.Controls.Add(this.LblOneOrMoreBarcodeActive);
             this.pnlContentMangement.Controls.Add(this.LblAtLeastOneExportMethod);
             this.pnlContentMangement.Controls.Add(this.cmControl);
+            this.pnlContentMangement.Controls.Add(this.btnSplit);
             this.pnlContentMangement.Dock = System.Windows.Forms.DockStyle.Top;
             this.pnlContentMangement.Location = new System.Drawing.Point(0, 0);
             this.pnlContentMangement.Name = "pnlContentMangement";
             this.pnlContentMangement.Size = new System.Drawing.Size(904, 48);
             this.pnlContentMangement.TabIndex = 35;
+            // 
+            // btnSplit
+            // 
+            this.btnSplit.Location = new System.Drawing.Point(160, 6);
+            this.btnSplit.Name = "btnSplit";
+            this.btnSplit.Size = new System.Drawing.Size(120, 25);
+            this.btnSplit.Text = "Jetzt trennen";
+            this.btnSplit.Click += new System.EventHandler(this.btnSplit_Click);
             // 
             // lblProfilePath
             // 
@@ -1349,6 +1359,7 @@ namespace valreza.SplitThis.Ui
         private System.Windows.Forms.TrackBar TbTolerance;
         private System.Windows.Forms.GroupBox gbExportData;
         private valreza.AF.Presentation.ContentManagementControl cmControl;
+        private System.Windows.Forms.Button btnSplit;
         private System.Windows.Forms.Panel pnlContentMangement;
         private System.Windows.Forms.Label LblExportEelements;
         private System.Windows.Forms.Label LblOneOrMoreBarcodeActive;

@@ -15,6 +15,8 @@ using log4net;
 using valreza.AF.Presentation;
 using System.Drawing;
 using valreza.SplitThis.DocumentProcessing.ValrezaBarcodeComponentns.Enum;
+using valreza.SplitThis.DocumentProcessing.ValrezaBarcodeComponentns.Struct;
+using SplitThisStatics = valreza.BarcodeRecognition.SplitThisStatics;
 
 
 namespace valreza.SplitThis.Ui
@@ -74,7 +76,7 @@ namespace valreza.SplitThis.Ui
                 tbConfigByDocumentText.Text = "Wählen Sie ein Beispieldokument aus. SplitThis! versucht die Barcodetypen zu erkennen und sich entsprechend zu konfigurieren.";
 
                 cmControl.SuspendLayout();
-                cmControl.ViewButtons(ContentManagementControl.Action.New | ContentManagementControl.Action.Save);
+                cmControl.ViewButtons(ContentManagementControl.Action.createNew | ContentManagementControl.Action.save);
                 cmControl.Initialize("Profil");
                 cmControl.ResumeLayout(true);
             }
@@ -732,11 +734,11 @@ namespace valreza.SplitThis.Ui
 
             if (!Enum.TryParse(selectedText, out PartType selectedType))
             {
-                selectedType = PartType.None;
+                selectedType = PartType.Keine;
             }
 
             // decide if next combobox enabled?
-            if (selectedType == PartType.None)
+            if (selectedType == PartType.Keine)
             {
                 // Choosing None disables only the next box, and boxes further down keep their
                 // state. The null check covers a name with no matching control.
@@ -862,29 +864,29 @@ namespace valreza.SplitThis.Ui
                 {
                     examplename += exampleBarcode;
                 }
-                else if (namePart.Type == PartType.DocumentIDRight)
+                else if (namePart.Type == PartType.Zähler)
                 {
                     examplename += "123";
                 }
-                else if (namePart.Type == PartType.DocumentIDLeft)
+                else if (namePart.Type == PartType.BarcodeZähler)
                 {
                     examplename += "123";
                 }
-                else if (namePart.Type == PartType.DateTime)
+                else if (namePart.Type == PartType.Datum)
                 {
                     // These 14 digits come from the current local time, so the preview changes on
                     // every rebuild.
                     examplename += System.DateTime.Now.ToString("yyyyMMddHHmmss");
                 }
-                else if (namePart.Type == PartType.String)
+                else if (namePart.Type == PartType.Freitext)
                 {
                     examplename += namePart.Value;
                 }
-                else if (namePart.Type == PartType.BarcodeLeft)
+                else if (namePart.Type == PartType.ErsteXZeichenVomBarcode)
                 {
                     var number = 0;
                     var left = "";
-                    // BarcodeLeft takes the first n characters of the 13-character sample, so "4"
+                    // ErsteXZeichenVomBarcode takes the first n characters of the 13-character sample, so "4"
                     // gives "9780". A non-number or an n outside 0 to 13 gives an empty part.
                     if (int.TryParse(namePart.Value, out number) && number >= 0 && number <= exampleBarcode.Length)
                     {
@@ -894,13 +896,13 @@ namespace valreza.SplitThis.Ui
 
                     examplename += left;
                 }
-                else if (namePart.Type == PartType.BarcodeRight)
+                else if (namePart.Type == PartType.LetzteXZeichenVomBarcode)
                 {
                     var number = 0;
                     var right = "";
                     if (int.TryParse(namePart.Value, out number) && number >= 0 && number <= exampleBarcode.Length)
                     {
-                        // BarcodeRight takes the last n characters, so "3" gives "624".
+                        // LetzteXZeichenVomBarcode takes the last n characters, so "3" gives "624".
                         var start = exampleBarcode.Length - number;
                         right = exampleBarcode.Substring(start, number);
                     }
@@ -910,7 +912,7 @@ namespace valreza.SplitThis.Ui
                 }
 
 
-                else if (namePart.Type == PartType.SourceFileName)
+                else if (namePart.Type == PartType.OrdnernameInput)
                 {
                     var dirname = !string.IsNullOrWhiteSpace(currentProfile.ImportPath) ? currentProfile.ImportPath : "";
                     // This shows the last segment of the path split at backslashes: a path ending
@@ -919,20 +921,20 @@ namespace valreza.SplitThis.Ui
                     var lastDir = split.LastOrDefault();
                     examplename += lastDir;
                 }
-                else if (namePart.Type == PartType.TargetFileName)
+                else if (namePart.Type == PartType.OrdnernameOutput)
                 {
                     var dirname = !string.IsNullOrWhiteSpace(currentProfile.ExportPath) ? currentProfile.ExportPath : "";
                     var split = dirname.Split(new string[] { "\\" }, StringSplitOptions.None);
                     var lastDir = split.LastOrDefault();
                     examplename += lastDir;
                 }
-                else if (namePart.Type == PartType.RegexMatch)
+                else if (namePart.Type == PartType.OriginalName)
                 {
                     examplename += "Rechnung201901";
                 }
-                else if (namePart.Type == PartType.None)
+                else if (namePart.Type == PartType.Keine)
                 {
-                    // None ends the preview, and the parts after it are not shown.
+                    // Keine ends the preview, and the parts after it are not shown.
                     break;
                 }
 
@@ -982,7 +984,7 @@ namespace valreza.SplitThis.Ui
                 else
                 {
                     var cbx = (ComboBox)gbFilenameLayout.Controls["cbxPart" + (i + 1)];
-                    cbx.SelectedItem = PartType.None;
+                    cbx.SelectedItem = PartType.Keine;
                     cbx.Enabled = false;
 
                     var tbx = (TextBox)gbFilenameLayout.Controls[cbx.Name.ToTextBox()];
@@ -1295,7 +1297,7 @@ namespace valreza.SplitThis.Ui
 
             switch (e.clickedButton)
             {
-                case ContentManagementControl.Action.Save:
+                case ContentManagementControl.Action.save:
                     bool save = false;
 
                     try
@@ -1313,7 +1315,7 @@ namespace valreza.SplitThis.Ui
                         MessageBox.Show("Profil erfolgreich gespeichert", "Hinweis", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     break;
-                case ContentManagementControl.Action.New:
+                case ContentManagementControl.Action.createNew:
 
                     // New reloads the profile through the settings controller, replacing whatever
                     // the panel holds unsaved.

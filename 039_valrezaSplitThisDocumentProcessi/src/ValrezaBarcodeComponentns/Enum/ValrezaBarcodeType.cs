@@ -11,6 +11,7 @@ namespace valreza.SplitThis.DocumentProcessing.ValrezaBarcodeComponentns.Enum
         Upce,
         Codebar,
         Pdf417,
+        Ocr,
         Unsupported
     }
 }

@@ -56,7 +56,25 @@ namespace valreza.Licensing
         /// <summary>
         /// Nornetix demo: both bits, so it is tested explicitly (LearningSettings.IsNornetixDemo).
         /// </summary>
-        DebugFeatures = NornetixVersion | DemoVersion
+        DebugFeatures = NornetixVersion | DemoVersion,
+        /// <summary>
+        /// Sales version ("FileDirector-Version" in the licence data).
+        /// </summary>
+        FileDirector = 262144,
+
+        // Names under which the licence data of the database ("Unlimitiert", "Kreditor-Training", ...) is read
+        Unlimitied = Unlimited,
+        FinantialTicket = SupplierTraining,
+        Crm = DmsTraining,
+        FullReports = Reports,
+        Lookup = Lookups,
+        Tables = LineItemTraining,
+        FullCaptureThis = Fullversion,
+        CaptureEnabled = Completion,
+        Chdc = Recognition,
+        Classification = DoctypeRecognition,
+        Demo = DemoVersion,
+        Expert = FileBasedAccounting
     }
 
     public enum LicenseVersionEnum
@@ -80,6 +98,11 @@ namespace valreza.Licensing
         MonthlyPayment = 1,
         FullPrePaynemt = 2,
         Trial = 3,
-        Expert_License = 4
+        Expert_License = 4,
+
+        // Namen der Lizenzarten in der Datenbank ("Monatlich", "Vorauszahlung", "Projeklizenz")
+        Monthly = MonthlyPayment,
+        Prepaid = FullPrePaynemt,
+        Unlimited = ProjektPostPayment
     }
 }

@@ -57,5 +57,6 @@ namespace valreza.Licensing {
         public int Set { get; set; }
         public int Id { get; set; }
         public bool IsActive { get; set; }
+        public bool Active { get { return IsActive; } }
     }
 }
