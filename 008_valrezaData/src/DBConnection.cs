@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
+using System.Linq;
 using System.Data.SqlClient;
 
 namespace valreza.Data
@@ -108,6 +111,32 @@ namespace valreza.Data
             {
                 _connection.Close();
             }
+        }
+
+        public string GetConnectionString()
+        {
+            return _connectionString;
+        }
+
+        public bool CompareTo(IDBConnection other)
+        {
+            return other != null && string.Equals(_connectionString, other.GetConnectionString());
+        }
+
+        /// <summary>
+        /// A new, not yet opened connection of the same connection string.
+        /// </summary>
+        public object Clone()
+        {
+            return new DBConnection(_connectionString);
+        }
+
+        /// <summary>
+        /// The table names of the open connection's database.
+        /// </summary>
+        public List<string> GetTableNames()
+        {
+            return ((DbConnection)_connection).GetSchema("Tables").Rows.Cast<DataRow>().Select(r => (string)r["TABLE_NAME"]).ToList();
         }
 
         public void Dispose()

@@ -6,7 +6,7 @@ namespace valreza.Data
     /// <summary>
     /// A database connection together with its current transaction and the login data it was set up with.
     /// </summary>
-    public interface IDBConnection : IDisposable
+    public interface IDBConnection : IDisposable, ICloneable
     {
         IDbConnection Connection { get; }
         IDbTransaction DBTransaction { get; }
@@ -27,5 +27,12 @@ namespace valreza.Data
         void Close();
         void Close(bool rollbackTransaction);
         IDbTransaction OpenTransaction();
+
+        string GetConnectionString();
+
+        /// <summary>
+        /// True when the other connection has the same connection string.
+        /// </summary>
+        bool CompareTo(IDBConnection other);
     }
 }

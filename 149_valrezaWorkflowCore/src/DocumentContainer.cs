@@ -643,8 +643,8 @@ namespace valreza.Workflow.Core
                     // If the lookup throws, for example on a missing key, the catch logs the error
                     // and the getter still returns "Other_Document".
                     DocumentField
-                    field = FieldCollection["DocumentFormat"];
-                    if (field == null)
+                    @field = FieldCollection["DocumentFormat"];
+                    if (@field == null)
                     {
                         return "Other_Document";
                     }
@@ -652,14 +652,14 @@ namespace valreza.Workflow.Core
                     // A value-map row wins and its Key is returned without the check below. Any
                     // other value must be exactly "Other_Document" or "Electronic_Document".
                     // Anything else is logged and read as "Other_Document".
-                    IValueRow valmaprow = field.InternalValue as IValueRow;
+                    IValueRow valmaprow = @field.InternalValue as IValueRow;
                     if (valmaprow != null)
                     {
                         return valmaprow.Key;
                     }
                     else
                     {
-                        string result = field.InternalValue.ToStringByDefaultFormat();
+                        string result = @field.InternalValue.ToStringByDefaultFormat();
                         if (result == "Other_Document" || result == "Electronic_Document")
                         {
                             return result;

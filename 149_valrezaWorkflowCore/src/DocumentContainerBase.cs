@@ -1,6 +1,5 @@
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
-using valreza.CaptureThis.Common.Recognition.V2;
 using valreza.CaptureThis.Common.Tools;
 using valreza.AF.Common.Converter;
 using valreza.AF.Common.Logging;
@@ -14,7 +13,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using valreza.CaptureThis.Common.Recognition.Serialization;
 using System.IO;
 
 namespace valreza.Workflow.Core
@@ -871,7 +869,7 @@ namespace valreza.Workflow.Core
                         //Alle durchgehen
                         foreach (var fieldResult in FieldCollection.OrderByDescending(x => x.Value.HasValue))
                         {
-                            var docField = fieldResult.Value;
+                            docField = fieldResult.Value;
                             if (docField.FieldName == fieldName) // FieldName stimmt überein => Platt-Format
                             {
                                 _log.WarnFormatOrConsole($"Feld {docField} wurde nicht unter dem Feldnamen '{fieldName}' als Key in der FieldCollection hinterlegt sondern bei [{fieldResult.Key}]");

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using valreza.AF.Common.PageOcr;
-using valreza.CaptureThis.Common.Misc;
 using valreza.Workflow.Core.Document;
 
 namespace valreza.Workflow.Core

@@ -1,4 +1,3 @@
-using valreza.CaptureThis.Common.Image;
 using valreza.CaptureThis.Common.Presentation;
 namespace valreza.Workflow.Core
 {

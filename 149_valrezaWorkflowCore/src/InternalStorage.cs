@@ -4,6 +4,7 @@ using valreza.AF.Common;
 using valreza.AF.Common.Logging;
 using valreza.Workflow.Core.Domain;
 using valreza.Workflow.Core.Exceptions;
+using valreza.Workflow.Core.Supervisor;
 
 namespace valreza.Workflow.Core
 {

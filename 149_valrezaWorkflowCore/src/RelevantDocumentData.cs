@@ -33,6 +33,12 @@ namespace valreza.Workflow.Core
         HumanReadableEdiFileRepresentations = 1 << 12,
         Welvorio = 1 << 13,
         Eml = 1 << 14,
+        CorrectionTemplateDocument = 1 << 15,
+        XCharDocuments = 1 << 16,
+        // names under which the transfer helper reads the parts above
+        OriginalDocumentBytes = OriginalInputData,
+        PageCollections = Pages,
+        MultiPageResultReaderQuick = QuickQcr,
 
 
         /// <summary>
@@ -53,6 +59,7 @@ namespace valreza.Workflow.Core
         /// Adds page data to the OCR read set.
         /// </summary>
         OCRDataGetWithFields = OCRDataGet | Pages,
+        PagesAndFields = Pages | Fields,
         OCRDataSetWithFields = OCRDataSet | Pages | Fields,
 
         /// <summary>

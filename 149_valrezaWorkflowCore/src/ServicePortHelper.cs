@@ -44,8 +44,9 @@ namespace valreza.Workflow.Core
                 };
             }
 
-            // Zero disables buffer pooling, so each message gets its own buffers.
-            result.MaxBufferPoolSize = 0;
+            // Zero disables buffer pooling, so each message gets its own buffers. Mono's binding
+            // rejects 0 and keeps its default pool.
+            if (Type.GetType("Mono.Runtime") == null) result.MaxBufferPoolSize = 0;
             // Quotas are raised to the maximum so large streamed documents are not rejected by
             // size.
             result.MaxReceivedMessageSize = int.MaxValue;

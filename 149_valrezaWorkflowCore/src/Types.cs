@@ -21,7 +21,8 @@ namespace valreza.Workflow.Core
         PresaveDocument = 12,
         ValidateDocument = 13,
         MoveDocument = 14,
-        ReplaceDocumentInStorage = 15
+        ReplaceDocumentInStorage = 15,
+        RelocateDocumentInStorage = 16
     }
 
     /// <summary>

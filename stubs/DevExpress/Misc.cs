@@ -31,6 +31,6 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo { public class GridHitInfo { p
 namespace DevExpress.XtraTreeList.Translation { public class TreeListLocalizer { } }
 namespace DevExpress.XtraBars { public class BarManager : Component { } }
 namespace DevExpress.XtraNavBar { public class NavBarControl : Panel { } }
-namespace DevExpress.XtraPivotGrid { public class PivotGridControl : Control { } }
+namespace DevExpress.XtraPivotGrid { public class PivotGridControl : Control { public object DataSource { get; set; } } }
 namespace DevExpress.XtraPrinting { public class PrintingSystem : Component { } }
 namespace DevExpress.XtraPrinting.Native { public class PrintingSystemBase : Component { } }

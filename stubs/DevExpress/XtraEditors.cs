@@ -126,6 +126,8 @@ namespace DevExpress.XtraEditors
         string _toolTip;
     }
 
+    public class XtraPanel : Panel { }
+
     public class PanelControl : Panel, BaseStyleControl
     {
         public PanelControl() { Appearance.Bind(this); BorderStyle = BorderStyles.Default; }

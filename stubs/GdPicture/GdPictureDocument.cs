@@ -1,8 +1,11 @@
 // Stand-in for LicenseManager, GdPictureDocumentUtilities, GdPictureDocumentConverter and GdPictureOCR
-// of GdPicture.NET. The library's key registration needs no key here. HTML to PDF writes the text of
-// the HTML with PdfPig (no browser renders it); OCR is a plain stand-in: no OCR engine is on this machine.
+// of GdPicture.NET. The library's key registration needs no key here. HTML to PDF prints the HTML with
+// Debian's headless chromium (apt-get install chromium) where it is on the PATH; only where it is absent
+// does it fall back to writing the text of the HTML with PdfPig. OCR is a plain stand-in: no OCR engine
+// is on this machine.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -23,7 +26,7 @@ namespace GdPicture14
 
     public static class GdPictureDocumentUtilities
     {
-        static string _browserPath;
+        internal static string BrowserPath;
 
         /// <summary>Tells the format from the first bytes of the file.</summary>
         public static DocumentFormat GetDocumentFormat(string path)
@@ -41,15 +44,19 @@ namespace GdPicture14
             return DocumentFormat.DocumentFormatUNKNOWN;
         }
 
-        /// <summary>Downloads nothing here: gives the folder back, where a browser would be.</summary>
-        public static string FetchLatestChromeHeadlessShell(string folder) { return folder; }
+        /// <summary>Downloads nothing: gives Debian's chromium from the PATH back, else the folder.</summary>
+        public static string FetchLatestChromeHeadlessShell(string folder)
+        {
+            return (Environment.GetEnvironmentVariable("PATH") ?? "").Split(Path.PathSeparator)
+                .Select(dir => Path.Combine(dir, "chromium")).FirstOrDefault(File.Exists) ?? folder;
+        }
 
-        public static GdPictureStatus SetWebBrowserPath(string path) { _browserPath = path; return GdPictureStatus.OK; }
+        public static GdPictureStatus SetWebBrowserPath(string path) { BrowserPath = path; return GdPictureStatus.OK; }
     }
 
     public class GdPictureDocumentConverter : IDisposable
     {
-        public string HTMLDefaultBrowserStartupArguments { get; set; }
+        public string[] HTMLDefaultBrowserStartupArguments { get; set; } = new string[0];
         public EmulationMedia HtmlEmulationType { get; set; }
         public float HtmlPageWidth { get; set; } = 595;
         public float HtmlPageHeight { get; set; } = 842;
@@ -59,13 +66,14 @@ namespace GdPicture14
         public float HtmlPageMarginRight { get; set; }
         public bool HtmlPreferOnePage { get; set; }
 
-        /// <summary>Writes the text of the HTML, line by line, into a PDF on Helvetica.</summary>
+        /// <summary>Prints the HTML with the browser set by SetWebBrowserPath; without one, writes its text, line by line, into a PDF on Helvetica.</summary>
         public GdPictureStatus ConvertToPDF(Stream input, DocumentFormat format, Stream output, PdfConformance conformance)
         {
             if (format != DocumentFormat.DocumentFormatHTML) return GdPictureStatus.UnsupportedFeature;
             try
             {
                 var html = new StreamReader(input).ReadToEnd();
+                if (File.Exists(GdPictureDocumentUtilities.BrowserPath)) return PrintWithBrowser(html, output);
                 html = Regex.Replace(html, @"<(script|style)[^>]*>.*?</\1>", "", RegexOptions.Singleline | RegexOptions.IgnoreCase);
                 html = Regex.Replace(html, @"<(br|/p|/div|/tr|/h\d|/li)[^>]*>", "\n", RegexOptions.IgnoreCase);
                 var text = System.Net.WebUtility.HtmlDecode(Regex.Replace(html, "<[^>]+>", ""));
@@ -87,6 +95,36 @@ namespace GdPicture14
                 return GdPictureStatus.OK;
             }
             catch (Exception) { return GdPictureStatus.GenericError; }
+        }
+
+        /// <summary>Runs the browser headless with --print-to-pdf; page size and margins (points) go in as CSS @page.</summary>
+        GdPictureStatus PrintWithBrowser(string html, Stream output)
+        {
+            var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string htmlFile = Path.Combine(folder, "input.html"), pdfFile = Path.Combine(folder, "output.pdf");
+                var page = FormattableString.Invariant($"<style>@page {{ size: {HtmlPageWidth}pt {HtmlPageHeight}pt; margin: {HtmlPageMarginTop}pt {HtmlPageMarginRight}pt {HtmlPageMarginBottom}pt {HtmlPageMarginLeft}pt }}</style>");
+                int head = html.IndexOf("</head>", StringComparison.OrdinalIgnoreCase);
+                File.WriteAllText(htmlFile, head < 0 ? page + html : html.Insert(head, page));
+                var arguments = new[] { "--headless", "--no-sandbox", "--disable-gpu", "--no-pdf-header-footer", $"--user-data-dir=\"{folder}\"", $"--print-to-pdf=\"{pdfFile}\"" }
+                    .Concat(HTMLDefaultBrowserStartupArguments ?? new string[0]).Concat(new[] { $"\"{htmlFile}\"" });
+                var start = new ProcessStartInfo(GdPictureDocumentUtilities.BrowserPath, string.Join(" ", arguments)) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+                using (var browser = Process.Start(start))
+                {
+                    browser.OutputDataReceived += (s, e) => { };
+                    browser.ErrorDataReceived += (s, e) => { };
+                    browser.BeginOutputReadLine();
+                    browser.BeginErrorReadLine();
+                    if (!browser.WaitForExit(120000)) { browser.Kill(); return GdPictureStatus.Aborted; }
+                }
+                if (!File.Exists(pdfFile)) return GdPictureStatus.GenericError;
+                var bytes = File.ReadAllBytes(pdfFile);
+                output.Write(bytes, 0, bytes.Length);
+                return GdPictureStatus.OK;
+            }
+            finally { try { Directory.Delete(folder, true); } catch (IOException) { } }
         }
 
         public void Dispose() { }

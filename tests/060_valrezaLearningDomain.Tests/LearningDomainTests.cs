@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.Normalization.Steps;
 using valreza.Learning.Domain.Validation;
+using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Domain.ValueObjects.Recognition.ValueLists;
 using Xunit;
 
@@ -35,6 +37,20 @@ namespace valreza.Learning.Domain.Tests
 
             Assert.Same(container.GrossTotal, container.GetByInternalNameOfField("Gross"));
             Assert.Same(container.SenderNo, container.GetByInternalNameOfField("SupplierRefId"));
+        }
+
+        [Fact]
+        public void ImportedFinalResultGivesWayOnlyToUserInput()
+        {
+            var document = new RecognitionDocument();
+
+            Assert.True(document.AddFinalResult("Betrag", new RecognitionResult(RecognitionSource.DataImport, 7, "Betrag") { Text = "10,00" }));
+            Assert.False(document.AddFinalResult("Betrag", new RecognitionResult(RecognitionSource.Ocr, 7, "Betrag") { Text = "19,00" }));
+            Assert.True(document.AddFinalResult("Betrag", new RecognitionResult(RecognitionSource.UserInput, 7, "Betrag") { Text = "12,00" }));
+
+            Assert.Equal("12,00", document.Results["Betrag"].Text);
+            Assert.True(document.Results["Betrag"].Exported);
+            Assert.Single(document.Pages[1].Results[7].FindAll(r => r.Exported));
         }
     }
 }

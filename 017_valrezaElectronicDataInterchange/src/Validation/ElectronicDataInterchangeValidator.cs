@@ -1,7 +1,6 @@
 using valreza.CaptureThis.Common.Enums;
 using System;
 using System.Xml;
-using valreza.Translation.Common;
 
 
 namespace valreza.ElectronicDataInterchange.Validation

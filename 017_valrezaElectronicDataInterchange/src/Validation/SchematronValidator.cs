@@ -25,7 +25,7 @@ public class SchematronValidator : ISchematronValidator
         // An empty path means either a format with no Schematron files or an unsupported version.
         // In both cases the result is returned unchanged, except that the unsupported case has
         // already set a warning in GetXsltFile.
-        var schematronFilePath = GetXsltFile(fileTypeVersion);
+        var schematronFilePath = GetXsltFile(fileTypeVersion).Replace('\\', Path.DirectorySeparatorChar);
         if (string.IsNullOrEmpty(schematronFilePath))
         {
             return _validationResult;

@@ -9,7 +9,6 @@ namespace valreza.Learning.Domain.Validation
     using valreza.CaptureThis.Common;
     using valreza.CaptureThis.Common.Recognition;
     using valreza.CaptureThis.Common.Tools;
-    using valreza.Data.NHibernate;
     using valreza.Licensing;
    
     /// <summary>

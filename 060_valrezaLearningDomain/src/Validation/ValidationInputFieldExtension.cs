@@ -78,7 +78,7 @@ namespace valreza.Learning.Domain.Validation
             }
             
             // important if amount was recognized from ocr and [validity] != SafeByCalculation!
-            if (target.RecognitionSource == RecognitionSource.ocr)
+            if (target.RecognitionSource == RecognitionSource.Ocr)
             {
                 target.Value = value;
                 target.RecognitionSource = RecognitionSource.Explicit;

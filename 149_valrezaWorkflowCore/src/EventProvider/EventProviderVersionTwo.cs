@@ -1,13 +1,14 @@
+extern alias Eventing;
 using System;
 using System.Runtime.InteropServices;
-using System.Diagnostics.Eventing;
+using Eventing::System.Diagnostics.Eventing;
 
 namespace valreza.Workflow.Core.EventProvider
 {
     /// <summary>
     /// A user defined .NET EventProvider class for EventProvider ETW Sample.
     /// </summary>
-    internal class EventProviderVersionTwo : System.Diagnostics.Eventing.EventProvider
+    internal class EventProviderVersionTwo : Eventing::System.Diagnostics.Eventing.EventProvider
     {
         /// <summary>
         /// Creates the provider registered under the given provider id.

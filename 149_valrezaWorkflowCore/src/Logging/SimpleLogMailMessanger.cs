@@ -18,11 +18,11 @@ namespace valreza.Workflow.Core.Logging
 
         #region Konstruktoren--------------------------------------
 
-        private SimpleLogMailMessanger()
+        public SimpleLogMailMessanger()
         {
         }
 
-        private SimpleLogMailMessanger(string mailServerIn)
+        public SimpleLogMailMessanger(string mailServerIn)
         {
             if (!string.IsNullOrEmpty(mailServerIn)) _mailhost = mailServerIn;
         }
@@ -119,7 +119,7 @@ namespace valreza.Workflow.Core.Logging
 
             message.Body = newMessageBodyIn;
 
-            SmtpClient client = new SmtpClient("127.0.0.1");
+            SmtpClient client = new SmtpClient(_mailhost);
 
             try
             {

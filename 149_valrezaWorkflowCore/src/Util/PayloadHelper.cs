@@ -22,13 +22,13 @@ namespace valreza.Workflow.Core.Util
 
         //Compression
 
-        public static byte[] ObjectToCompressedBytes(object obj)
+        public static byte[] ObjectToCompressedBytes(this object obj)
         {
             CompressionEngine compressionType = GetDefault();
             return ObjectToCompressedBytes(obj, compressionType);
         }
 
-        public static byte[] ObjectToCompressedBytes(object obj, CompressionEngine compressionType)
+        public static byte[] ObjectToCompressedBytes(this object obj, CompressionEngine compressionType)
         {
             if (obj == null)
                 return null;
@@ -69,7 +69,7 @@ namespace valreza.Workflow.Core.Util
             return compressedBytes;
         }
 
-        public static object CompressedBytesToObject(byte[] compressed)
+        public static object CompressedBytesToObject(this byte[] compressed)
         {
             CompressionEngine compressionType = GetDefault();
             return CompressedBytesToObject(compressed, compressionType);
@@ -83,7 +83,7 @@ namespace valreza.Workflow.Core.Util
         /// <param name="expectedCompressionEngine"></param>
         /// <param name="throwEx"></param>
         /// <returns></returns>
-        public static object CompressedBytesToObjectWithCompressionTest(byte[] compressedBytes, CompressionEngine expectedCompressionEngine, bool throwEx = false)
+        public static object CompressedBytesToObjectWithCompressionTest(this byte[] compressedBytes, CompressionEngine expectedCompressionEngine, bool throwEx = false)
         {
             if (compressedBytes == null || compressedBytes.Length == 0) return null;
 
@@ -125,7 +125,7 @@ namespace valreza.Workflow.Core.Util
             return obj;
         }
 
-        public static object CompressedBytesToObject(byte[] compressedBytes, CompressionEngine compressionType, bool throwEx = false)
+        public static object CompressedBytesToObject(this byte[] compressedBytes, CompressionEngine compressionType, bool throwEx = false)
         {
             if (compressedBytes == null || compressedBytes.Length == 0) return null;
             object obj;

@@ -5,7 +5,6 @@ using valreza.AF.Common;
 using valreza.AF.Common.CSVImportExport;
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common;
-using valreza.CaptureThis.Common.AddressAccess;
 using valreza.CaptureThis.Common.Addresses;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Tools;

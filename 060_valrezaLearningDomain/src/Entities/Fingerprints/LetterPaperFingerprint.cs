@@ -2,8 +2,6 @@ using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common.Fingerprints;
 using System;
 using System.Collections.Generic;
-using valreza.CaptureThis.Common.Imaging;
-using valreza.CaptureThis.Common.HyperSettings;
 
 namespace valreza.Learning.Domain.Entities.Fingerprints
 {

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common;
-using valreza.CaptureThis.Common.Attributes;
 using valreza.CaptureThis.Common.Classification;
 using valreza.CaptureThis.Common.Doctypes;
 using valreza.CaptureThis.Common.Enums;

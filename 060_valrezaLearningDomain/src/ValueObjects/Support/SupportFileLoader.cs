@@ -9,7 +9,7 @@ namespace valreza.Learning.Domain.ValueObjects.Support
         {
             if (!File.Exists(importFileName)) throw new FileNotFoundException($"Datei {importFileName} existiert nicht");
             var byteArray = File.ReadAllBytes(importFileName);
-            var supportData = (SupportData)ZipExtensions.UnzipObject(byteArray);
+            var supportData = byteArray.ToObjectFromZipByteArray<SupportData>();
             if (supportData == null)
             {
                 throw new System.OperationCanceledException($"Die Support-Datei {importFileName} konnte nicht entpackt werden.");

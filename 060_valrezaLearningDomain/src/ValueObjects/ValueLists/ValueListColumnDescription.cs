@@ -36,6 +36,16 @@ namespace valreza.Learning.Domain.ValueObjects.ValueLists
         }
 
         /// <summary>
+        /// True when the other column has the same settings.
+        /// </summary>
+        public bool CompareTo(ValueListColumnDescription other)
+        {
+            return other != null && ColumnName == other.ColumnName && ValueListColumnType == other.ValueListColumnType
+                && GridViewColumnOrder == other.GridViewColumnOrder && ShowValueInText == other.ShowValueInText && UseForGroup == other.UseForGroup
+                && UseForColumnValueForRecognition == other.UseForColumnValueForRecognition && ConfigRequired == other.ConfigRequired;
+        }
+
+        /// <summary>
         /// Throws when the column name is empty or another column has the same name.
         /// </summary>
         public void Validate(IEnumerable<ValueListColumnDescription> otherColumns)

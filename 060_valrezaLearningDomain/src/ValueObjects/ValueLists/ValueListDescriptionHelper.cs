@@ -1,5 +1,6 @@
 using System.Linq;
 using valreza.AF.Common.Logging;
+using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Tools;
 
 namespace valreza.Learning.Domain.ValueObjects.ValueLists

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using valreza.AF.Common.Base.Entity.Interface;
-using valreza.AF.Common.FxHelper;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Domain.Entities.Addresses.Clients;

@@ -35,7 +35,7 @@ namespace valreza.Learning.Domain.ValueObjects.ValueLists
             _defaultFormatProvider = formatProvider ?? throw new ArgumentNullException(nameof(formatProvider));
         }
 
-        public static T GetInternalValue<T>(object internalValue)
+        public static T GetInternalValue<T>(this object internalValue)
         {
             var formatProvider = GetFormatProvider();
             var valueToken = GenericParser.InternalValueParser<T>(internalValue, formatProvider);

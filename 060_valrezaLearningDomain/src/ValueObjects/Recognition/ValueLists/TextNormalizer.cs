@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using valreza.AF.Common.Extensions;
+using valreza.Learning.Domain.ValueObjects.CI;
 
 namespace valreza.Learning.Domain.ValueObjects.Recognition.ValueLists
 {
