@@ -57,6 +57,11 @@ namespace valreza.ElectronicDataInterchange.MappingCreatorTool
             bsCaptureThisToEdiMappingModel.SuspendBinding();
             bsCaptureThisToEdiMappingModel.DataSource = captureThisToEdiMappingModel;
             bsCaptureThisToEdiMappingModel.ResumeBinding();
+
+            // Mono drops a DataMember that InitializeComponent sets before the parent source is
+            // bound; naming it again here chains both sources to the bound mapping.
+            bsSchemaFields.DataMember = nameof( CaptureThisToEdiMappingModel.SchemaFields );
+            bsSchemaSections.DataMember = nameof( CaptureThisToEdiMappingModel.SchemaSections );
         }
 
         /// <summary>

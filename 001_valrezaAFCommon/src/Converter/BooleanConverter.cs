@@ -10,7 +10,7 @@ namespace valreza.AF.Common.Converter
         /// <summary>
         /// Null, DBNull, empty text or a failed conversion all yield false.
         /// </summary>
-        public static bool ToBoolean(object obj)
+        public static bool ToBoolean(this object obj)
         {
             return ToBoolean(obj, false);
         }

@@ -75,9 +75,29 @@ namespace valreza.AF.Common.PageOcr
         CUSTOMER = 12,
 
         /// <summary>
+        /// Tesseract OCR-Xml
+        /// </summary>
+        TesseractOcrXml = 13,
+
+        /// <summary>
+        /// Tesseract hOCR, alle Seiten in einer Datei
+        /// </summary>
+        TesseractHocrMultipage = 14,
+
+        /// <summary>
+        /// Tesseract hOCR
+        /// </summary>
+        TesseractHocr = 15,
+
+        /// <summary>
         /// Wie None
         /// </summary>
         NONE = None,
+
+        /// <summary>
+        /// Wie InternalOcrFormat
+        /// </summary>
+        OcrStrings = InternalOcrFormat,
 
         /// <summary>
         /// Intaktes valreza internes Ocr Format

@@ -68,7 +68,8 @@ namespace valreza.AF.Common.Tools
         public static Version GetAssemblyFileVersion(Process currentProcess)
         {
             FileVersionInfo? versionInfo = currentProcess?.MainModule?.FileVersionInfo;
-            if (versionInfo != null)
+            // Under Mono the main module is the runtime itself, which carries no file version.
+            if (versionInfo?.FileVersion != null)
             {
                 // FileVersion must be parseable by Version, otherwise the constructor throws.
                 return new(versionInfo.FileVersion);

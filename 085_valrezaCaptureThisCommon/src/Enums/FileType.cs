@@ -89,5 +89,60 @@ namespace valreza.CaptureThis.Common.Enums
         /// The EbInterface
         /// </summary>
         EbInterface,
+
+        /// <summary>
+        /// The original document.
+        /// </summary>
+        Original,
+
+        /// <summary>
+        /// A page of the original document.
+        /// </summary>
+        OriginalPrimaryPage,
+
+        /// <summary>
+        /// A virtual page of the original document.
+        /// </summary>
+        OriginalPrimaryVirtualPage,
+
+        /// <summary>
+        /// The XChar document.
+        /// </summary>
+        XCharDocument,
+
+        /// <summary>
+        /// A page of the XChar document.
+        /// </summary>
+        XCharDocumentPage,
+
+        /// <summary>
+        /// A virtual page of the XChar document.
+        /// </summary>
+        XCharDocumentVirtualPage,
+
+        /// <summary>
+        /// A document split off the original.
+        /// </summary>
+        OriginalSplitDocument,
+
+        /// <summary>
+        /// A split document converted to PDF.
+        /// </summary>
+        ConvertedSplitDocumentPDF,
+
+        /// <summary>
+        /// The Factur-X xml.
+        /// </summary>
+        FacturXXml,
+
+        /// <summary>
+        /// The IPEN xml.
+        /// </summary>
+        IPENXml,
+
+        /// <summary>
+        /// The IPEN xml attached to a zugferd pdf.
+        /// </summary>
+        ZugferdPdfIPENXmlAttachment,
     }
 }

@@ -57,6 +57,7 @@ namespace valreza.CaptureThis.Common.Recognition
         public Rectangle Region { get; set; }
         public Rectangle ScaledRegion { get; set; }
         public int OcrLine { get; set; }
+        public int Line { get => OcrLine; set => OcrLine = value; }
 
         public string Text { get; set; }
         public object InternalValue { get; set; }
@@ -64,6 +65,11 @@ namespace valreza.CaptureThis.Common.Recognition
         public int Points { get; set; }
 
         public bool Recognized { get; set; }
+        /// <summary>
+        /// Das Ergebnis ist sicher genug für die Dunkelverarbeitung.
+        /// </summary>
+        public bool Dark { get; set; }
+        public SecurityStageType SecurityStageType { get; set; }
         /// <summary>
         /// Beim Ablegen mit verknüpftem OCR-Element wird das Ergebnis als erkannt markiert.
         /// </summary>
@@ -95,6 +101,7 @@ namespace valreza.CaptureThis.Common.Recognition
         public bool ValidBeforeMerge { get; set; }
         public bool ValidAfterMerge { get; set; }
         public List<RecognitionResult> AlternativeResults { get; set; } = new List<RecognitionResult>();
+        public bool HasAnyAlternativeResults => AlternativeResults != null && AlternativeResults.Count > 0;
 
         /// <summary>
         /// Das Ergebnis des Dokumenttyps (internes Feld "Doctype"), nicht eines Felds.

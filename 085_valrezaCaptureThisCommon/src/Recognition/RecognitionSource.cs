@@ -62,6 +62,9 @@ namespace valreza.CaptureThis.Common.Recognition
         [Obsolete("use Unknown")] 
         [DisplayName("Unbekannt")]
         None = 9,
+        // wie None: das Feld hat (noch) keine Quelle
+        [DisplayName("Unbekannt")]
+        NoSource = 9,
         
         [DisplayName("Mehrere Quellen")]
         Merged = 999,
@@ -153,6 +156,8 @@ namespace valreza.CaptureThis.Common.Recognition
         UserInputFreeform = 49,
         [DisplayName("Manuelle Eingabe Validierung")]
         UserInputValidation = 50,
+        [DisplayName("Export")]
+        Export = 51,
 
     }
 }

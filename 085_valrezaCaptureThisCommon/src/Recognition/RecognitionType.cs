@@ -125,5 +125,8 @@ namespace valreza.CaptureThis.Common.Recognition
 
         // imported value
         Imported = 37,
+
+        // manuell gesetzt, nicht erkannt (z.B. leeres Feld für den Export)
+        Manuell = 38,
     }
 }

@@ -116,6 +116,8 @@ namespace valreza.CaptureThis.Common.Recognition
         ByCi = CaptureIntelligence,
         [DisplayName("Validierungswert")]
         ValidationValue = 33,
+        [DisplayName("Export")]
+        Export = 34,
 
 
     }

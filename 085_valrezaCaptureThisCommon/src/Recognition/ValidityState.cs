@@ -49,5 +49,7 @@ namespace valreza.CaptureThis.Common.Recognition
         NotValidBecauseNoState = 64,
         [DisplayName("Nicht vergleichbar")]
         NotComparable = 128,
+        [DisplayName("Gelesen, keine Automatik")]
+        ReadNoAutomatic = 256,
     }
 }

@@ -130,6 +130,14 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         }
 
         /// <summary>
+        /// Die Zelle des ersten internen Namens, den die Zeile hat; sonst null.
+        /// </summary>
+        public LineItemDataCell GetCellByInternalNames(params string[] internalNames)
+        {
+            return internalNames.Select(GetCellByInternalName).FirstOrDefault(c => c != null);
+        }
+
+        /// <summary>
         /// Gleich, wenn jede Zelle eine gleiche Zelle derselben Spalte in der anderen Zeile hat.
         /// </summary>
         public bool Compare(LineItemDataRow other)

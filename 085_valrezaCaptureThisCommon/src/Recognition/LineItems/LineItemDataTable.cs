@@ -24,6 +24,11 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
 
         public string TableName { get; set; }
         public int TableId { get; set; }
+        /// <summary>
+        /// Der Schlüssel der Tabelle in LineItemData, wie TableId.
+        /// </summary>
+        public int Id { get => TableId; set => TableId = value; }
+        public string Description { get; set; }
         public string InternalName { get; set; }
         public string FFSkriptName { get; set; }
         public RecognitionSource RecognitionSource { get; set; }
@@ -73,6 +78,7 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
             var clone = new LineItemDataTable(TableName, TableId)
             {
                 InternalName = InternalName,
+                Description = Description,
                 FFSkriptName = FFSkriptName,
                 RecognitionSource = RecognitionSource,
                 OcrType = OcrType,
@@ -100,6 +106,16 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         public LineItemDataColumn GetColumnByFieldId(int fieldId)
         {
             return Columns.FirstOrDefault(c => c.FieldId == fieldId);
+        }
+
+        /// <summary>
+        /// Entfernt alle Handler der Tabellenereignisse.
+        /// </summary>
+        public void ClearEvents()
+        {
+            ValueChanged = null;
+            ValidityChanged = null;
+            RegionChanged = null;
         }
 
         internal void OnLineItemDataTableValueChanged(LineItemDataRow row, LineItemDataCell cell)
