@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace valreza.Learning.Domain.Entities.Profiles
+namespace valreza.CaptureThis.Common.Profiles
 {
     /// <summary>
     /// Workflow settings of a profile, per station name (e.g. "input", "system").
@@ -10,11 +10,11 @@ namespace valreza.Learning.Domain.Entities.Profiles
     [Serializable]
     public class WorkflowConfig
     {
-        public Dictionary<string, StationSetting> StationSettings { get; set; } = new Dictionary<string, StationSetting>();
+        public Dictionary<string, StationSettings> StationSettings { get; set; } = new Dictionary<string, StationSettings>();
 
         public void WriteDataTo(WorkflowConfig target)
         {
-            target.StationSettings = StationSettings?.ToDictionary(s => s.Key, s => new StationSetting { Settings = new Dictionary<string, string>(s.Value.Settings) });
+            target.StationSettings = StationSettings?.ToDictionary(s => s.Key, s => new StationSettings { Settings = new Dictionary<string, string>(s.Value.Settings) });
         }
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace valreza.Learning.Domain.Entities.Profiles
     }
 
     [Serializable]
-    public class StationSetting
+    public class StationSettings
     {
         public Dictionary<string, string> Settings { get; set; } = new Dictionary<string, string>();
     }
