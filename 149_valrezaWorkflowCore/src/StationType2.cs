@@ -22,6 +22,14 @@ namespace valreza.Workflow.Core
         /// <summary>
         /// Custom is 88, so the values run 0–6 and then 88, with nothing in between.
         /// </summary>
-        Custom = 88
+        Custom = 88,
+        /// <summary>
+        /// Station types of the workflow dispatcher; OCR names Ocr.
+        /// </summary>
+        OCR = Ocr,
+        RemoteIndexing = 89,
+        Validation = 90,
+        Verification = 91,
+        Archiv = 92
     }
 }

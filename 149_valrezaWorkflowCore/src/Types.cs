@@ -90,7 +90,24 @@ namespace valreza.Workflow.Core
         /// <summary>
         /// Document is waiting.
         /// </summary>
-        Wait = 13
+        Wait = 13,
+
+        /// <summary>
+        /// Names used by the workflow dispatcher and the admin actions; Invalid, Bad,
+        /// DoneSuccessfully and Valid name values above.
+        /// </summary>
+        Invalid = Error,
+        Bad = Error,
+        DoneSuccessfully = Exported,
+        Pending = 14,
+        Park = 15,
+        IntelligentlyCompleted = 16,
+        PendingTraining = 17,
+        PendingIndexing = 18,
+        WaitingRecognition = 19,
+        Valid = Ready,
+        ManualInput = 21,
+        WaitForManual = 22
     }
 
     /// <summary>

@@ -11,10 +11,7 @@ namespace valreza.Workflow.Admin.Commands
     using valreza.Workflow.Core.Supervisor;
     using System.IO;
     using valreza.Workflow.Core.Domain;
-    using valreza.AF.Common.Data;
     using valreza.AF.Common.Logging;
-
-    using Util = valreza.Learning.Core.IServices.Util;
 
     /// <summary>
     /// Static helpers for starting, stopping and querying station services and processes on the

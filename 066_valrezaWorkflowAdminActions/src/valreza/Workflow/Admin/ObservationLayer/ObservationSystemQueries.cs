@@ -125,6 +125,7 @@ public class ObservationSystemQueries
         XDocument xDoc = null;
         try
         {
+            xDoc = XDocument.Parse(evt.Message);
         }
         catch (XmlException examlEx)
         {
