@@ -3,7 +3,6 @@ using valreza.AF.Core.Services;
 using valreza.AF.Common.PageOcr;
 using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.ValueObjects.Addresses.Contact;
 using valreza.Learning.Domain.ValueObjects.Suppliers;
 using valreza.Workflow.Core;
 

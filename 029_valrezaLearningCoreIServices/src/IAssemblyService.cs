@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using valreza.AF.Core.Services;
 using valreza.CaptureThis.Common.Assemblies;
 using valreza.Learning.Core.IServices.Programmability;
-using valreza.Learning.Core.IServices.Programmability.DefaultValues;
 using valreza.Learning.Domain.Entities.Profiles;
 
 namespace valreza.Learning.Core.IServices

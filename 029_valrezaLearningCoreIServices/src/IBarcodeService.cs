@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Domain.Entities.Barcode;
-using valreza.Learning.Domain.ValueObjects.Barcode;
 using valreza.Workflow.Core;
 
 namespace valreza.Learning.Core.IServices

@@ -9,7 +9,6 @@ using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.CI;
 using valreza.Learning.Domain.ValueObjects.CI.Regexes;
-using valreza.Learning.Domain.ValueObjects.Recognition.Profile;
 using valreza.Workflow.Core;
 
 namespace valreza.Learning.Core.IServices

@@ -23,7 +23,7 @@ namespace valreza.Learning.Core.IServices
         /// Unlike the other On methods, this one returns its event args, so the caller can read
         /// them after the handlers have run.
         /// </summary>
-        DifferentVersionsFoundEventArgs OnDifferentVersionsFound(Version dbVersion, Version assemblyVersion);
+        DifferentVersionsFoundEventArgs OnDifferentVersionsFound(System.Version dbVersion, System.Version assemblyVersion);
 
         event AddedDoctypesToProfileEventHandler AddedDoctypesToProfile;
         event AddedFieldsToProfileEventHandler AddedFieldsToProfile;

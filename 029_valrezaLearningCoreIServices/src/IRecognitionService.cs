@@ -1,12 +1,8 @@
 using JetBrains.Annotations;
-using valreza.CaptureThis.Common.Language;
 using valreza.CaptureThis.Common.Lookup;
-using valreza.CaptureThis.Common.Recognition.Analyze;
-using valreza.CaptureThis.Common.Recognition.OrganizationvalreZaAddresses;
 using valreza.Learning.Core.IServices.Programmability;
-using valreza.Learning.Core.IServices.Programmability.Scripting;
 using valreza.Learning.Domain.Entities.Addresses;
-using valreza.Learning.Domain.Entities.Addresses.OrganizationvalreZaAddresses;
+using AddressConnections = valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Statistic;

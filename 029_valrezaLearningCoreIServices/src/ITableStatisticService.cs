@@ -1,5 +1,4 @@
 using valreza.AF.Core.Services;
-using valreza.CaptureThis.Common.Menu;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Learning.Domain.Entities.Statistic;

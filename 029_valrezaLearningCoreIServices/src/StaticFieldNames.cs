@@ -1,5 +1,4 @@
 using JetBrains.Annotations;
-using valreza.AF.Core.Master;
 using valreza.Learning.Domain.Entities.Recognition;
 
 namespace valreza.Learning.Core.IServices

@@ -3,8 +3,6 @@ using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
-using valreza.CaptureThis.Common.Recognition.Templates;
-using valreza.CaptureThis.Common.Structures;
 using valreza.CaptureThis.Common.Tools;
 
 

@@ -515,7 +515,7 @@ namespace valreza.Workflow.Admin.Overview
 
             // Under Visual Studio the error is only logged; elsewhere it also goes to the handler
             // resolved from the kernel.
-            if (Tools.DebugTools.IsVisualStudio == false)
+            if (valreza.AF.Common.Tools.DebugTools.IsVisualStudio == false)
             {
                 IExceptionHandler exceptionHandler = IoC_Kernel.Kernel.Instance.Get<IExceptionHandler>();
                 exceptionHandler.HandleException(ex);

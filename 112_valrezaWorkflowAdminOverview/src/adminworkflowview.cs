@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Reactive.Concurrency;
+using System.Reactive.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
@@ -12,7 +14,6 @@ using System.Windows.Threading;
 using System.Xml;
 
 using valreza.AF.Common.Logging;
-using valreza.Workflow.Admin.ObservationManager;
 using valreza.Workflow.Admin.ObservationProxy;
 using valreza.Workflow.Core;
 using valreza.Workflow.Core.Domain;
@@ -1337,7 +1338,7 @@ namespace valreza.Workflow.Admin.Overview
                 // Ticks and connectivity checks run on the thread pool. ObserveOn(Dispatcher)
                 // moves each result onto the UI thread, which the onNext handler relies on because
                 // it touches controls directly.
-                uiUpdater.SubscribeOn(System.Concurrency.Scheduler.ThreadPool).ObserveOn(Dispatcher)
+                uiUpdater.SubscribeOn(Scheduler.ThreadPool).ObserveOn(Dispatcher)
                     .Subscribe(observerOnNext, observerOnError, observerOnCompleted);
             }
             catch (Exception ex)

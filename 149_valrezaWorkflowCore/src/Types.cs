@@ -107,7 +107,20 @@ namespace valreza.Workflow.Core
         WaitingRecognition = 19,
         Valid = Ready,
         ManualInput = 21,
-        WaitForManual = 22
+        WaitForManual = 22,
+
+        /// <summary>
+        /// Names used by the workflow admin overview (status filter of the document grid and the
+        /// document actions): Zurückstellen is ManualInput, which the statistics count as halted;
+        /// Wiederherstellen is Valid, as the recover actions set. Nothing sets OcrProblem yet.
+        /// </summary>
+        Enable = Valid,
+        Halt = ManualInput,
+        Finish = DoneSuccessfully,
+        OcrProblem = 20,
+        D_INVALID = Invalid,
+        D_MANUALREPEAT = ManualInput,
+        D_SOURCED = Valid
     }
 
     /// <summary>

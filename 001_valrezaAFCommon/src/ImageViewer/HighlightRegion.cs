@@ -32,5 +32,19 @@ namespace valreza.AF.Common.ImageViewer
         public Color RegionColor { get; set; }
         public int Page { get; set; }
         public bool? RegionInTwips { get; set; }
+        public bool? FromFocusedControl { get; set; }
+
+        /// <summary>
+        /// Überträgt alle Werte dieser Region auf <paramref name="target"/>.
+        /// </summary>
+        public void CopyTo(HighlightRegion target)
+        {
+            target.Name = Name;
+            target.Region = Region;
+            target.RegionColor = RegionColor;
+            target.Page = Page;
+            target.RegionInTwips = RegionInTwips;
+            target.FromFocusedControl = FromFocusedControl;
+        }
     }
 }

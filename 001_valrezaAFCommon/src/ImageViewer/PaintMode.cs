@@ -10,6 +10,7 @@ namespace valreza.AF.Common.ImageViewer
         OnlySelectedPage = 2,
         AllPages = 3,
         Clear = ClearExistingRegions,
-        Overlap = AddToExistingRegions
+        Overlap = AddToExistingRegions,
+        NewRectangles = ClearExistingRegions
     }
 }

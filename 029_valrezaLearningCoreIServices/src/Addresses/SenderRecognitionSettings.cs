@@ -1,6 +1,5 @@
 using valreza.Learning.Domain.Entities.Suppliers;
 using valreza.Learning.Domain.ValueObjects.Profiles;
-using valreza.Learning.Domain.ValueObjects.Recognition.Profile;
 using valreza.Learning.Domain.ValueObjects.Suppliers;
 
 namespace valreza.Learning.Core.IServices.Addresses

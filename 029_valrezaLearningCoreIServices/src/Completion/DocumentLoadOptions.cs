@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Data.Common;
 using valreza.AF.Core.Services;
 using valreza.CaptureThis.Common;
-using valreza.Learning.Core.IServices.InputProposal;
 using valreza.Workflow.Core;
-using valreza.Workflow.Core.Services;
 using valreza.Workflow.Core.Domain;
 
 namespace valreza.Learning.Core.IServices.Completion

@@ -1,5 +1,4 @@
 using valreza.CaptureThis.Common.Recognition;
-using valreza.Learning.Core.IServices.Models;
 using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Suppliers;

@@ -1,4 +1,3 @@
-using valreza.Learning.Core.IServices.CustomSettings;
 using System.Collections.Generic;
 using System.Drawing;
 

@@ -16,7 +16,7 @@ namespace valreza.Learning.Core.IServices.Events
             set { runUpdate = value; }
         }
 
-        public DifferentVersionsFoundEventArgs(Version dbVersion, Version assemblyVersion, bool runUpdate)
+        public DifferentVersionsFoundEventArgs(System.Version dbVersion, System.Version assemblyVersion, bool runUpdate)
         {
             this.runUpdate = runUpdate;
         }

@@ -1,7 +1,6 @@
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Files;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.CaptureThis.Common.Srv.Files;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Workflow.Core;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using valreza.AF.Core.Services;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Entities.TrainingsFolder;
 using valreza.Workflow.Core;
 using System;
 using System.Collections.Generic;

@@ -26,4 +26,15 @@ namespace valreza.CaptureThis.Common.Doctypes
         [DisplayName("Ausgangsdokument")]
         Outgoing,
     }
+
+    public static class DocumentInputTypeNameExtensions
+    {
+        /// <summary>
+        /// Der im <see cref="DisplayNameAttribute"/> gepflegte Name des Werts.
+        /// </summary>
+        public static string GetName(this DocumentInputType documentInputType)
+        {
+            return DisplayNameAttributeHelper.GetDisplayName(typeof(DocumentInputType), documentInputType.ToString());
+        }
+    }
 }

@@ -127,6 +127,8 @@ namespace valreza.CaptureThis.Common.Recognition
         UserInput = InputScreen,
         [DisplayName("Manuelle Eingabe")]
         HumanInput = InputScreen,
+        [DisplayName("Manuelle Eingabe")]
+        CompletedData = InputScreen,
         [DisplayName("Import")]
         DataImport = Import,
         [DisplayName("XML-Standardmapping")]
@@ -136,6 +138,8 @@ namespace valreza.CaptureThis.Common.Recognition
 
         [DisplayName("Nicht gesetzt")]
         NotSet = 40,
+        [DisplayName("Nicht gesetzt")]
+        NOTSET = NotSet,
         [DisplayName("Leer")]
         Empty = 41,
         [DisplayName("OCR")]

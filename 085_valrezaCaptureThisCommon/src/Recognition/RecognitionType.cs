@@ -128,5 +128,8 @@ namespace valreza.CaptureThis.Common.Recognition
 
         // manuell gesetzt, nicht erkannt (z.B. leeres Feld für den Export)
         Manuell = 38,
+
+        // genaue Erkennung eines Feldwerts in seiner Region
+        Accurate = 39,
     }
 }

@@ -4,7 +4,6 @@ using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Doctypes;
-using valreza.Learning.Domain.Entities.Lookups;
 using valreza.Learning.Domain.Entities.QA;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;

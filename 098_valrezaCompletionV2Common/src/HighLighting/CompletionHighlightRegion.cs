@@ -16,7 +16,7 @@ namespace valreza.CompletionV2.Common.HighLighting
         /// </summary>
         public CompletionHighlightRegion(HighlightRegion highlightRegion, valreza.CaptureThis.Common.Recognition.RecognitionSource recognitionSource = RecognitionSource.None)                         
         {
-            CopyTo(highlightRegion);
+            highlightRegion.CopyTo(this);
             _recognitionSource = recognitionSource;
         }
 

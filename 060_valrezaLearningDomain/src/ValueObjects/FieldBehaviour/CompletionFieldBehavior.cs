@@ -6,6 +6,8 @@ namespace valreza.Learning.Domain.ValueObjects.FieldBehaviour
         MandatoryField,
         CheckField,
         DisplayField,
-        HiddenField
+        HiddenField,
+        MustBeSafe,
+        MustBeSafeIfNoSuggestion
     }
 }

@@ -49,6 +49,7 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition
             CheckboxListWithSynonyms = 6,
             Database = 7,
             Custom = 8,
+            Normal = SimpleList,
         }
         #region ICloneable Members
 

@@ -421,7 +421,7 @@ namespace valreza.CaptureThis.Common.Recognition.ValueLists {
 
         public enum ValueListRowGroupLoadType {
             AllRows, OnlyGroupRows, OnlyNonGroupRows,
-            None = AllRows, OnlyGroups = OnlyGroupRows, OnlyItems = OnlyNonGroupRows
+            None = AllRows, OnlyGroups = OnlyGroupRows, OnlyItems = OnlyNonGroupRows, LoadAll = AllRows
         }
 
         #endregion
