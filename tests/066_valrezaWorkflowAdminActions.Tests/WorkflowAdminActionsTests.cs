@@ -53,6 +53,7 @@ namespace valreza.Workflow.Admin.Actions.Tests
         public WorkflowFullConfigData Config;
         public WorkflowFullConfigData GetWorkflowStationConfigData(string wfid) => Config;
         public Dictionary<string, string> LoadConfigSettings() => new Dictionary<string, string>();
+        public valreza.AF.Core.Services.IService ReuseUnitOfWork(valreza.AF.Data.UnitOfWork.IUnitOfWork unitOfWork) => this;
     }
 
     public class WorkflowAdminActionsTests
@@ -149,6 +150,23 @@ namespace valreza.Workflow.Admin.Actions.Tests
             Assert.True(AdminSystemCommands.QueryStationProcessRunning(own));
             Assert.False(AdminSystemCommands.StartStationProcess(own));
             Assert.False(AdminSystemCommands.QueryStationProcessRunning("no-such-station-" + Guid.NewGuid().ToString("N")));
+        }
+
+        [Fact]
+        public void DeleteDocumentFromStorageRemovesTheStoredDocument()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            var config = new WorkflowFullConfigData();
+            var storage = new ServerFileSystemStorage(config);
+            storage.Initialize(new Dictionary<string, string> { { WorkflowKeyConstants.InternalStorageRootLocation, root } }, config);
+            var doc = new DocumentContainer();
+            doc.Header.DocumentId = Guid.NewGuid();
+            Assert.True(storage.SaveDocument(doc, 1));
+
+            AdminSystemCommands.DeleteDocumentFromStorage(root, new[] { doc.Header.StorageLocation + ";" + doc.Header.DocumentId }, config);
+
+            Assert.False(storage.LoadDocument(ref doc, 1, null));
+            Assert.Throws<IndexOutOfRangeException>(() => AdminSystemCommands.DeleteDocumentFromStorage(root, new[] { "no-separator" }, config));
         }
 
         [Fact]

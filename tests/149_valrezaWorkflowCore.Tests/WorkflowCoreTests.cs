@@ -153,5 +153,32 @@ namespace valreza.Workflow.Core.Tests
             storage.ClearError();
             Assert.False(storage.HasError);
         }
+
+        [Fact]
+        public void FileSystemStorageSavesLoadsPreparesAndDeletesADocument()
+        {
+            var root = TempDir();
+            IInternalStorage storage = new ServerFileSystemStorage(new WorkflowFullConfigData());
+            storage.Initialize(new Dictionary<string, string> { { WorkflowKeyConstants.InternalStorageRootLocation, root } }, new WorkflowFullConfigData());
+            var doc = new DocumentContainer();
+            doc.Header.DocumentId = Guid.NewGuid();
+            doc.Header.TrackingId = Guid.NewGuid();
+            doc.setProperty("Batch", "B-17");
+
+            Assert.True(storage.SaveDocument(doc, 2));
+            Assert.False(string.IsNullOrEmpty(doc.Header.StorageLocation));
+            Assert.True(storage.PrepareDocument(doc.Header, 2, 3));
+            var loaded = new DocumentContainer();
+            loaded.Header.DocumentId = doc.Header.DocumentId;
+            loaded.Header.StorageLocation = doc.Header.StorageLocation;
+            Assert.True(storage.LoadDocument(ref loaded, 3, null));
+            Assert.Equal("B-17", loaded.getProperty("Batch"));
+            Assert.False(storage.LoadDocument(ref loaded, 4, null));
+            Assert.NotNull(storage.LastError);
+
+            storage.DeleteDocument(doc.Header);
+            Assert.False(Directory.Exists(Path.Combine(root, doc.Header.StorageLocation, doc.Header.DocumentId.ToString())));
+            Assert.False(storage.LoadDocument(ref loaded, 3, null));
+        }
     }
 }

@@ -16,7 +16,7 @@ namespace valreza.Workflow.Core.Supervisor
         /// The container is passed by ref and may be replaced. The name list is used for
         /// alternative loading.
         /// </summary>
-        bool LoadDocument(ref DocumentContainer docInOut, int curProcessingStepIn, List<string> validNamesForAlternativeLoading);
+        bool LoadDocument(ref DocumentContainer docInOut, int curProcessingStepIn, List<string> validNamesForAlternativeLoading = null);
         bool SaveDocument(DocumentContainer docIn, int curProcessingStepIn);
         void DeleteDocument(DocumentHeader docHeaderIn);
         bool FinalizeDocument(DocumentHeader docHeaderIn, int curProcessingStepIn);
