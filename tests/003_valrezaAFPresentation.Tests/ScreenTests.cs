@@ -1,12 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.LookAndFeel;
 using Ninject;
 using valreza.AF.Common.Exceptionhandling.ExceptionHandlers;
 using valreza.AF.Common.Exceptionhandling.Exceptions;
+using valreza.AF.Presentation.Controls;
+using valreza.AF.Presentation.Controls.Helper;
 using valreza.AF.Presentation.ExceptionHandler;
 using valreza.AF.Presentation.Forms;
 using valreza.AF.Presentation.ShortCuts;
@@ -141,6 +145,95 @@ namespace valreza.AF.Presentation.Tests
         }
 
         [Fact]
+        public void ContentManagementControlRaisesTheActionsOfItsVisibleEnabledButtons()
+        {
+            var raised = new List<ContentManagementControl.Action>();
+            using (var form = new Form())
+            {
+                var control = new ContentManagementControl();
+                control.MenuButtonClicked += (sender, e) => raised.Add(e.clickedButton);
+                form.Controls.Add(control);
+                form.Show();
+                control.ViewButtons(ContentManagementControl.Action.save, ContentManagementControl.Action.refresh);
+
+                Ui.Click(control, "btnRefresh");
+                control.HandleKey(new PreviewKeyDownEventArgs(Keys.Control | Keys.S));
+                control.HandleKey(new PreviewKeyDownEventArgs(Keys.Control | Keys.N));
+                control.SaveEnabled = false;
+                control.HandleKey(new PreviewKeyDownEventArgs(Keys.Control | Keys.S));
+            }
+
+            Assert.Equal(new List<ContentManagementControl.Action> { ContentManagementControl.Action.refresh, ContentManagementControl.Action.save }, raised);
+        }
+
+        [Fact]
+        public void ValrezaProgressBarFillsTheShareOfItsValueAndRunsAMarqueeInstead()
+        {
+            using (var form = new Form())
+            {
+                var bar = new ValrezaProgressBar { Width = 200, Height = 10, Value = 30 };
+                form.Controls.Add(bar);
+                form.Show();
+                Func<int, bool> filled = x => { using (var b = new Bitmap(200, 10)) { bar.DrawToBitmap(b, new Rectangle(0, 0, 200, 10)); return b.GetPixel(x, 5).ToArgb() == bar.BrushColor.ToArgb(); } };
+                Assert.True(filled(59));
+                Assert.False(filled(60));
+
+                // The marquee block starts left of the bar and moves in.
+                bar.Style = ProgressBarStyle.Marquee;
+                Assert.False(filled(0));
+                var until = DateTime.Now.AddSeconds(5);
+                while (!filled(150) && DateTime.Now < until) Application.DoEvents();
+                Assert.True(filled(150));
+
+                bar.Style = ProgressBarStyle.Continuous;
+                Assert.False(filled(150));
+            }
+        }
+
+        [Fact]
+        public void FileOrFolderTextboxTakesTheFolderChosenInItsDialog()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "ordner-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(dir, "Belege"));
+            try
+            {
+                using (var form = new Form())
+                {
+                    var box = new FileOrFolderTextbox { ButtonClickBehavior = ButtonClickBehavior.FolderBrowser, Text = dir };
+                    form.Controls.Add(box);
+                    form.Show();
+                    var dialogWatch = Ui.WhenShown<Form>(dialog =>
+                    {
+                        var tree = FindAll<TreeView>(dialog).Single();
+                        tree.SelectedNode = FindFolderNode(tree.Nodes, Path.Combine(dir, "Belege"));
+                        FindAll<Button>(dialog).Single(b => b.Text == "OK").PerformClick();
+                    });
+
+                    Ui.Click(box, "selectFileOrFolderButton");
+                    dialogWatch.Dispose();
+
+                    Assert.Equal(Path.Combine(dir, "Belege"), box.Text);
+                }
+            }
+            finally { Directory.Delete(dir, true); }
+        }
+
+        /// <summary>Opens the folder tree of Mono's folder dialog down to the path; its nodes hold their folder as RealPath.</summary>
+        private static TreeNode FindFolderNode(TreeNodeCollection nodes, string path)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                var folder = (node.GetType().GetProperty("RealPath")?.GetValue(node) as string ?? "").TrimEnd('/');
+                if (folder == path) return node;
+                if (node.Parent != null && folder != "MyComputer:" && !path.StartsWith(folder + "/")) continue;
+                node.Expand();
+                var found = FindFolderNode(node.Nodes, path);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        [Fact]
         public void DataGridFormShowsTheRowsOfItsTable()
         {
             var table = new DataTable("Positionen");
@@ -190,6 +283,29 @@ namespace valreza.AF.Presentation.Tests
 
                 Assert.Contains(nodes, n => n.Contains("Rechnungsmaske"));
                 Assert.Contains(nodes, n => n.Contains("betragTextBox"));
+            }
+        }
+
+        [Fact]
+        public void PropertyGridFormShowsTheControlItWasGiven()
+        {
+            using (var window = new Form())
+            {
+                var amount = new TextBox { Name = "betragTextBox", Text = "12,50" };
+                window.Controls.Add(amount);
+
+                PropertyGridForm.ShowObjectDetails(amount);
+                var gridForm = Application.OpenForms.OfType<PropertyGridForm>().Last();
+                var caption = gridForm.Text;
+                var grid = FindAll<PropertyGrid>(gridForm).Single();
+                var codePath = Ui.Find<TextBox>(gridForm, "codePathTextBox").Text;
+                var canFocus = Ui.Find<Button>(gridForm, "focusButton").Visible;
+                gridForm.Close();
+
+                Assert.Equal("Name: 'betragTextBox', Text: '12,50', Type: System.Windows.Forms.TextBox, TAB: 0", caption);
+                Assert.Same(amount, grid.SelectedObject);
+                Assert.Equal(typeof(TextBox).Assembly.Location, codePath);
+                Assert.True(canFocus);
             }
         }
 

@@ -4,7 +4,9 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Text;
+using valreza.Imaging.Common;
 using valreza.Imaging.ImageConverter;
+using valreza.Imaging.ImageMerger;
 using valreza.Imaging.ImageRecognition;
 using valreza.Imaging.PDF;
 using valreza.Imaging.Tools;
@@ -120,6 +122,37 @@ namespace valreza.Imaging.Tests
             Assert.True(new GDPicturePDFMerger().Merge(files, PathOf("merged.pdf")));
 
             Assert.Equal(3, new PdfTools().GetPageCount(PathOf("merged.pdf")));
+        }
+
+        [Fact]
+        public void SplitsChosenPdfPagesAndAppendsAllPagesToAnExistingTarget()
+        {
+            using (var doc = new PdfSharp.Pdf.PdfDocument())
+            {
+                foreach (var name in new[] { "A", "B", "C" })
+                    using (var page = PdfSharp.Pdf.IO.PdfReader.Open(TextPdf(name + ".pdf", "Seite " + name), PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import))
+                        doc.AddPage(page.Pages[0]);
+                doc.Save(PathOf("three.pdf"));
+            }
+            var fascade = new FileMergerFascade();
+
+            Assert.True(fascade.MergeFile(PathOf("three.pdf"), PathOf("split.pdf"), new[] { 3 }, DocumentType.PdfUnknown, CompressionType.None, 72, false));
+            new PdfTools().ConvertPdfToText(PathOf("split.pdf"), PathOf("split.txt"));
+            Assert.Equal("Seite C", File.ReadAllText(PathOf("split.txt")).Trim());
+
+            // No pages given: all pages of the source go to the end of the target.
+            Assert.True(fascade.MergeFile(PathOf("three.pdf"), PathOf("split.pdf"), new int[0], DocumentType.PdfUnknown, CompressionType.None, 72, true));
+            Assert.Equal(4, new PdfTools().GetPageCount(PathOf("split.pdf")));
+        }
+
+        [Fact]
+        public void ThumbnailHasTheSizeOfTheChosenPage()
+        {
+            var files = new[] { Image("small.bmp", ImageFormat.Bmp), TextPdf("letter.pdf", "Brief") };
+            Assert.True(new ImageToPdfFileMerger().MergeFile(files, PathOf("mixed.pdf"), 72));
+
+            using (var thumbnail = new PdfTools().GetThumbnail(PathOf("mixed.pdf"), 2))
+                Assert.Equal(new Size(255, 330), thumbnail.Size);
         }
 
         [Fact]

@@ -227,13 +227,13 @@ namespace valreza.Imaging.Tools
         }
 
         /// <summary>
-        /// Returns the values 0 to pageCount-1. For 3 pages this is [0,1,2].
+        /// Returns the page numbers 1 to pageCount. For 3 pages this is [1,2,3].
         /// </summary>
         private static int[] GetPagesFromSourceToAdd(int pageCount)
         {
             var pages = new int[pageCount];
             for (var i = 0; i < pageCount; i++)
-                pages[i] = i;
+                pages[i] = i + 1;
             return pages;
         }
 
