@@ -4,7 +4,6 @@ using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.CaptureThis.Common.Addresses;
-using valreza.CaptureThis.Common.Addresses.FromDatabase;
 
 namespace valreza.Learning.Core.IServices
 {

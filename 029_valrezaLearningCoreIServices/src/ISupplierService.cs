@@ -2,7 +2,6 @@ using valreza.AF.Common.PageOcr;
 using valreza.AF.Core.Services;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Supplier;
-using valreza.CaptureThis.Common.SupplierFingerprintCreationService;
 using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Profiles;

@@ -11,5 +11,11 @@ namespace valreza.CaptureThis.Common
         /// Erkennung aus dem Trainings-Plugin (Lernwerkzeug)
         /// </summary>
         LearningPlugin,
+        Capture,
+        QuickIndex,
+        Recognition,
+        Completion,
+        Statistic,
+        Export,
     }
 }

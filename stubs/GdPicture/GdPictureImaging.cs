@@ -1,6 +1,7 @@
 // Stand-in for GdPictureImaging of GdPicture.NET (versions 8, 12 and 14): images live in memory as
 // System.Drawing bitmaps (one per TIFF frame or PDF page), barcodes are read with ZXing.Net.
-// PDF pages come in as blank pages of the page's size: no served package renders PDF pages here.
+// PDF pages come in with only their embedded images drawn (see GdPicturePDF.RenderPage): no served
+// package renders the text and vector graphics of PDF pages here.
 // The library's own key registration needs no key in this stand-in.
 using System;
 using System.Collections.Generic;
@@ -37,7 +38,7 @@ namespace GdPicture14
         public static GdImage Get(int id) { lock (_images) { GdImage i; return _images.TryGetValue(id, out i) ? i : null; } }
         public static void Remove(int id) { lock (_images) { GdImage i; if (_images.TryGetValue(id, out i)) { i.Frames.ForEach(f => f.Dispose()); _images.Remove(id); } } }
 
-        /// <summary>Reads every frame of an image file, or every page of a PDF as a blank page.</summary>
+        /// <summary>Reads every frame of an image file, or every page of a PDF as rendered by GdPicturePDF.</summary>
         public static GdImage Load(string path)
         {
             var image = new GdImage();
@@ -46,7 +47,7 @@ namespace GdPicture14
                 using (var pdf = new GdPicturePDF())
                 {
                     if (pdf.LoadFromFile(path, false) != GdPictureStatus.OK) return null;
-                    for (int p = 1; p <= pdf.GetPageCount(); p++) { pdf.SelectPage(p); image.Frames.Add(pdf.BlankPage(200)); }
+                    for (int p = 1; p <= pdf.GetPageCount(); p++) { pdf.SelectPage(p); image.Frames.Add(pdf.RenderPage(200)); }
                 }
                 return image;
             }

@@ -1,6 +1,7 @@
 // Stand-in for GdPicturePDF of GdPicture.NET (versions 12 and 14): PDFsharp opens, changes, merges
-// and saves the document, PdfPig reads its text and attached files. Rendering a page gives a blank
-// page of the page's size: no served package renders PDF pages here.
+// and saves the document, PdfPig reads its text and attached files. Rendering a page draws only the
+// images embedded in it (PdfPig), as on a scanned page, where the page places them on a white page
+// of its size: text and vector graphics stay blank, no served package renders those here.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -230,24 +231,44 @@ namespace GdPicture14
             return status;
         }
 
-        /// <summary>A blank page of the selected page's size at the given resolution.</summary>
-        internal Bitmap BlankPage(float dpi)
+        /// <summary>
+        /// The selected page at the given resolution: its embedded images drawn where the page places
+        /// them on a white page of its size. An image that System.Drawing can't read stays blank.
+        /// </summary>
+        internal Bitmap RenderPage(float dpi)
         {
-            var bitmap = new Bitmap(Math.Max(1, (int)(PageWidth / 72 * dpi)), Math.Max(1, (int)(PageHeight / 72 * dpi)));
+            float scale = dpi / 72;
+            var bitmap = new Bitmap(Math.Max(1, (int)(PageWidth * scale)), Math.Max(1, (int)(PageHeight * scale)));
             bitmap.SetResolution(dpi, dpi);
-            using (var g = Graphics.FromImage(bitmap)) g.Clear(Color.White);
+            var page = Reader.GetPage(_page);
+            var box = page.MediaBox.Bounds;
+            using (var g = Graphics.FromImage(bitmap))
+            {
+                g.Clear(Color.White);
+                foreach (var image in page.GetImages())
+                {
+                    byte[] bytes;
+                    if (!image.TryGetPng(out bytes)) bytes = image.RawMemory.ToArray();
+                    try
+                    {
+                        using (var picture = Image.FromStream(new MemoryStream(bytes)))
+                            g.DrawImage(picture, (float)(image.Bounds.Left - box.Left) * scale, (float)(box.Top - image.Bounds.Top) * scale, (float)image.Bounds.Width * scale, (float)image.Bounds.Height * scale);
+                    }
+                    catch (ArgumentException) { }
+                }
+            }
             return bitmap;
         }
 
         public int RenderPageToGdPictureImage(float dpi, bool renderFormFields)
         {
-            var page = Get(() => BlankPage(dpi));
+            var page = Get(() => RenderPage(dpi));
             return page == null ? 0 : GdImages.Add(page);
         }
 
         public int GetPageThumbnail(int width, int height, Color backColor)
         {
-            var thumb = Get(() => { using (var page = BlankPage(72)) return GdPictureImaging.Fit(page, width, height, backColor); });
+            var thumb = Get(() => { using (var page = RenderPage(72)) return GdPictureImaging.Fit(page, width, height, backColor); });
             return thumb == null ? 0 : GdImages.Add(thumb);
         }
 

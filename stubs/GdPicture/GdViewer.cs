@@ -1,6 +1,7 @@
 // Stand-in for the GdViewer control of GdPicture.NET (versions 8, 12 and 14): a WinForms control that
 // shows the pages of an image (System.Drawing) or a PDF (text through PdfPig, pages as blank sheets
-// of their size: no served package renders PDF pages here), with zoom, regions and rotation.
+// of their size, thumbnails with only the page's embedded images: no served package renders PDF
+// pages here), with zoom, regions and rotation.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -211,7 +212,7 @@ namespace GdPicture14
             if (_pdf != null)
             {
                 _pdf.SelectPage(page);
-                using (var blank = _pdf.BlankPage(72)) { _pdf.SelectPage(_page); return GdPictureImaging.Fit(blank, width, height, backColor); }
+                using (var rendered = _pdf.RenderPage(72)) { _pdf.SelectPage(_page); return GdPictureImaging.Fit(rendered, width, height, backColor); }
             }
             return GdPictureImaging.Fit(_image.Frames[page - 1], width, height, backColor);
         }

@@ -7,6 +7,9 @@ using valreza.SplitThis.DocumentProcessing.ExportNameComposing;
 using valreza.SplitThis.DocumentProcessing.Profile;
 using valreza.SplitThis.DocumentProcessing.Profiles;
 using valreza.SplitThis.DocumentProcessing.ValrezaBarcodeComponentns.Enum;
+using PdfSharp.Drawing;
+using PdfSharp.Pdf;
+using PdfSharp.Pdf.IO;
 using Xunit;
 using SplitThisStatics = valreza.BarcodeRecognition.SplitThisStatics;
 
@@ -61,5 +64,59 @@ public class DocumentProcessingTests
         Assert.Equal("ABC_Rechnung_1_1", ExportNameComposer.GenerateDocumentFileName("ABC123", false, "scan.tif", profile));
         Assert.Equal("ABC_Rechnung_2_2", ExportNameComposer.GenerateDocumentFileName("ABC123", false, "scan.tif", profile));
         Assert.Equal("XYZ_Rechnung_3_1", ExportNameComposer.GenerateDocumentFileName("XYZ9", false, "scan.tif", profile));
+    }
+
+    /// <summary>A scanned page at 100 dpi: a Code 128 barcode or a line of text on white.</summary>
+    private static Bitmap ScannedPage(string barcode, string text)
+    {
+        var page = new Bitmap(850, 1100);
+        using (var g = Graphics.FromImage(page))
+        {
+            g.Clear(Color.White);
+            if (barcode != null)
+                using (var code = new ZXing.BarcodeWriter { Format = ZXing.BarcodeFormat.CODE_128, Options = { Width = 400, Height = 120 } }.Write(barcode))
+                    g.DrawImage(code, 100, 100);
+            else
+                g.DrawString(text, new Font(FontFamily.GenericSansSerif, 24), Brushes.Black, 100, 100);
+        }
+        return page;
+    }
+
+    /// <summary>A PDF whose pages each hold one page image, as a scanner writes it.</summary>
+    private static void WriteScannedPdf(string path, params Bitmap[] pages)
+    {
+        using (var pdf = new PdfDocument())
+        {
+            foreach (var bitmap in pages)
+                using (var stream = new MemoryStream())
+                {
+                    bitmap.Save(stream, ImageFormat.Png);
+                    var page = pdf.AddPage();
+                    page.Width = XUnit.FromPoint(bitmap.Width * 72.0 / 100);
+                    page.Height = XUnit.FromPoint(bitmap.Height * 72.0 / 100);
+                    using (var image = XImage.FromStream(stream))
+                    using (var gfx = XGraphics.FromPdfPage(page))
+                        gfx.DrawImage(image, 0, 0, page.Width.Point, page.Height.Point);
+                }
+            pdf.Save(path);
+        }
+    }
+
+    [Fact]
+    public void RunSplitsAScannedPdfAtItsBarcodePagesIntoDocumentsNamedAfterTheBarcodes()
+    {
+        var profile = NewProfile();
+        profile.NameConfiguration.NameParts.Add(new NamePart { Type = PartType.Barcode });
+        profile.NameConfiguration.NameParts.Add(new NamePart { Type = PartType.Freitext, Value = "Rechnung" });
+        WriteScannedPdf(Path.Combine(profile.ImportPath, "scan.pdf"),
+            ScannedPage("A100", null), ScannedPage(null, "Rechnung A, Seite 2"), ScannedPage("B200", null), ScannedPage(null, "Rechnung B, Seite 2"));
+
+        new DocumentProcessingCore().RunUnitTest(profile);
+
+        Assert.Equal(new[] { "A100_Rechnung.pdf", "B200_Rechnung.pdf" }, Directory.GetFiles(profile.ExportPath).Select(Path.GetFileName).OrderBy(n => n));
+        foreach (var export in Directory.GetFiles(profile.ExportPath))
+            using (var pdf = PdfReader.Open(export, PdfDocumentOpenMode.Import))
+                Assert.Equal(2, pdf.PageCount);
+        Assert.Empty(Directory.GetFiles(profile.ImportPath));
     }
 }

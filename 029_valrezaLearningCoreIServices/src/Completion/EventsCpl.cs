@@ -11,6 +11,7 @@ namespace valreza.Learning.Core.IServices.Completion
     public delegate void OnLookupTableForTrainingChosenEventHandler(object sender,
                                                                     OnLookupTableForTrainingChosenEventArgs e);
 
+#if OLDER_COPY // older copy of OnLookupTableForTrainingChosenEventArgs; the class the callers use stands in OnLookupTableForTrainingChosenEventArgs.cs
     /// <summary>
     /// LookupTableId is not set by the constructor, so it keeps its default of 0 unless assigned
     /// afterwards.
@@ -42,11 +43,13 @@ namespace valreza.Learning.Core.IServices.Completion
             SearchFormContainer = initContainers;
         }
     }
+#endif
 
     //******************
 
     public delegate void OnChoosePossibleLookupTablesEventHandler(object sender, OnChoosePossibleLookupTablesEventArgs e);
 
+#if OLDER_COPY // older copy of OnChoosePossibleLookupTablesEventArgs; the class the callers use stands in OnChoosePossibleLookupTablesEventArgs.cs
     /// <summary>
     /// Arguments used to offer the user a choice among possible lookup tables.
     /// </summary>
@@ -83,6 +86,7 @@ namespace valreza.Learning.Core.IServices.Completion
             SearchFormContainer = initContainers;
         }
     }
+#endif
 
     //******************
 
@@ -90,6 +94,7 @@ namespace valreza.Learning.Core.IServices.Completion
                                                                            OnCustomSettingTableForTrainingChosenEventArgs
                                                                                e);
 
+#if OLDER_COPY // older copy of OnCustomSettingTableForTrainingChosenEventArgs; the class the callers use stands in OnCustomSettingTableForTrainingChosenEventArgs.cs
     /// <summary>
     /// The constructor parameter TrainingRuleId is stored in CustomSettingRuleId.
     /// </summary>
@@ -115,17 +120,20 @@ namespace valreza.Learning.Core.IServices.Completion
             CustomSettingRuleId = TrainingRuleId;
         }
     }
+#endif
 
     //******************
 
     public delegate void OnDocumentClosing(object sender, DocumentClosingEventArgs e);
 
+#if OLDER_COPY // older copy of DocumentClosingEventArgs; the class the callers use stands in DocumentClosingEventArgs.cs
     /// <summary>
     /// Carries no data. The event only signals that the document is closing.
     /// </summary>
     public class DocumentClosingEventArgs
     {
     }
+#endif
 
     //******************
 
@@ -133,6 +141,7 @@ namespace valreza.Learning.Core.IServices.Completion
 
     public delegate void OnDocumentDoctypeChanged(object sender, OnDocumentDoctypeChangedEventArgs args);
 
+#if OLDER_COPY // older copy of DocumentLoadingEventArgs; the class the callers use stands in DocumentLoadingEventArgs.cs
     /// <summary>
     /// CanLoadDocument starts as false, so a handler must set it to true to allow loading.
     /// </summary>
@@ -140,6 +149,7 @@ namespace valreza.Learning.Core.IServices.Completion
     {
         public bool CanLoadDocument { get; set; }
     }
+#endif
 
     #endregion
 }

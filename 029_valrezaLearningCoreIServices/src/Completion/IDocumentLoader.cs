@@ -8,6 +8,7 @@ namespace valreza.Learning.Core.IServices.Completion
         bool LoadDocument(DocumentLoadOptions documentLoadOptions);
     }
 
+#if OLDER_COPY // older copy of DocumentLoadOptions; the class the callers use stands in DocumentLoadOptions.cs
     /// <summary>
     /// Carries no options yet. It is kept as a parameter type so options can be added without
     /// changing the signature.
@@ -15,4 +16,5 @@ namespace valreza.Learning.Core.IServices.Completion
     public class DocumentLoadOptions
     {
     }
+#endif
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using valreza.AF.Core.ImportExport.function;
 using valreza.CaptureThis.Common;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.FieldBehaviour;
@@ -7,7 +6,6 @@ using valreza.Learning.Domain.Entities.Lookup;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
-using valreza.Learning.Domain.Entities.Supplier;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 
 namespace valreza.Learning.Core.IServices.Events
@@ -20,6 +18,7 @@ namespace valreza.Learning.Core.IServices.Events
     /// </summary>
     public delegate void OutputMappingChangedEventHandler(object sender, OutputMappingChangedEventArgs e);
 
+#if OLDER_COPY // older copy of OutputMappingChangedEventArgs; the class the callers use stands in OutputMappingChangedEventArgs.cs
     /// <summary>
     /// Event that denotes changes to an output mapping:
     /// Each mapping entry reports outgoing mapping changes to the level above on a certain level. In the end the learning trainer, that holds the group of output mapping entries of the current lookup table rule,
@@ -30,11 +29,13 @@ namespace valreza.Learning.Core.IServices.Events
     {
         public IEnumerable<IService> UnsatisfiedOutgoingConnections { get; set; }
     }
+#endif
 
     //**************
 
     public delegate void OutputMappingGroupChangedEventHandler(object sender, OutputMappingGroupChangedEventArgs e);
 
+#if OLDER_COPY // older copy of OutputMappingGroupChangedEventArgs; the class the callers use stands in OutputMappingGroupChangedEventArgs.cs
     /// <summary>
     /// Event that denotes that a change of a group of mapping entries (resulting of a change of many or at least one output mapping) occured.
     /// </summary>
@@ -43,20 +44,24 @@ namespace valreza.Learning.Core.IServices.Events
         public string OutMappingGroup { get; set; }
         public IEnumerable<IService> UnsatisfiedOutgoingConnections { get; set; }
     }
+#endif
 
     //**************
 
     public delegate void LearningRuleDeletedEventHandler(object sender, LearningRuleDeletedEventArgs e);
 
+#if OLDER_COPY // older copy of LearningRuleDeletedEventArgs; the class the callers use stands in LearningRuleDeletedEventArgs.cs
     public class LearningRuleDeletedEventArgs : Events.EventArgs
     {
         public int RuleId { get; set; }
     }
+#endif
 
     //**************
 
     public delegate void LookupRuleChangedEventHandler(object sender, LookupRuleChangedEventArgs e);
     
+#if OLDER_COPY // older copy of LookupRuleChangedEventArgs; the class the callers use stands in LookupRuleChangedEventArgs.cs
     /// <summary>
     /// LookupRuleId is nullable, so a change can be raised without naming a rule.
     /// </summary>
@@ -64,10 +69,12 @@ namespace valreza.Learning.Core.IServices.Events
     {
         public int? LookupRuleId { get; set; }
     }
+#endif
     #endregion
 
     public delegate void RuleConditionChangedEventHandler(object sender, RuleConditionChangedEventArgs e);
 
+#if OLDER_COPY // older copy of RuleConditionChangedEventArgs; the class the callers use stands in RuleConditionChangedEventArgs.cs
     /// <summary>
     /// A null TableId means the condition field is not tied to a line-item table.
     /// </summary>
@@ -82,65 +89,79 @@ namespace valreza.Learning.Core.IServices.Events
             TableId = tableId;
         }
     }
+#endif
 
     //**************
 
     public delegate void DoctypeDeletedEventHandler(object sender, DoctypeDeletedEventArgs e);
 
+#if OLDER_COPY // older copy of DoctypeDeletedEventArgs; the class the callers use stands in DoctypeDeletedEventArgs.cs
     public class DoctypeDeletedEventArgs
     {
         public Doctype DeletedDoc { get; set; }
     }
+#endif
 
     //**************
 
     public delegate void DoctypeCreatedEventHandler(object sender, DoctypeCreatedEventArgs e);
 
+#if OLDER_COPY // older copy of DoctypeCreatedEventArgs; the class the callers use stands in DoctypeCreatedEventArgs.cs
     public class DoctypeCreatedEventArgs
     {
         public Doctype CreatedDoc { get; set; }
     }
+#endif
 
     //**************
 
     public delegate void TableDeletedEventHandler(object sender, TableDeletedEventArgs e);
 
+#if OLDER_COPY // older copy of TableDeletedEventArgs; the class the callers use stands in TableDeletedEventArgs.cs
     public class TableDeletedEventArgs
     {
         public LineItemTable DeletedTable { get; set; }
     }
+#endif
 
     //**************
 
     public delegate void TableCreatedEventHandler(object sender, TableCreatedEventArgs e);
 
+#if OLDER_COPY // older copy of TableCreatedEventArgs; the class the callers use stands in TableCreatedEventArgs.cs
     public class TableCreatedEventArgs
     {
         public LineItemTable CreatedTable { get; set; }
     }
+#endif
 
     //**************
 
     public delegate void FieldDeletedEventHandler(object sender, FieldDeletedEventArgs e);
 
+#if OLDER_COPY // older copy of FieldDeletedEventArgs; the class the callers use stands in FieldDeletedEventArgs.cs
     public class FieldDeletedEventArgs
     {
         public Field DeletedField { get; set; }
     }
+#endif
 
     //**************
 
     public delegate void FieldCreatedEventHandler(object sender, FieldCreatedEventArgs e);
 
+#if OLDER_COPY // older copy of FieldCreatedEventArgs; the class the callers use stands in FieldCreatedEventArgs.cs
     public class FieldCreatedEventArgs
     {
         public Field CreatedField { get; set; }
     }
+#endif
 
     //**************
 
     public delegate void FieldElementControlInitializedEventHandler(object sender, FieldElementControlInitializedEventArgs e);
 
+#if OLDER_COPY // older copy of FieldElementControlInitializedEventArgs; the class the callers use stands in FieldElementControlInitializedEventArgs.cs
     /// <summary>
     /// Raised with the field id once a field element control is initialised.
     /// </summary>
@@ -148,6 +169,7 @@ namespace valreza.Learning.Core.IServices.Events
     {
         public int FieldId { get; set; }
     }
+#endif
 
     //**************
 

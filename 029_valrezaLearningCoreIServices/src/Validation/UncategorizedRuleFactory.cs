@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using valreza.CaptureThis.Common;
-using valreza.Learning.Core.IServices.RecognitionQuality;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Translation;
 using TranslationKeys = valreza.Translation.TranslationKeys;
 using valreza.AF.Common;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.CaptureThis.Common.Profiles;
-using valreza.Learning.Domain.Extensions;
 using valreza.Translation.Service;
 using Ninject;
 

@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using valreza.Learning.Domain.ValueObjects.FieldBehaviour;
+
+namespace valreza.Learning.Domain.Entities.FieldBehaviour
+{
+    /// <summary>
+    /// The display settings of a head or table field per doctype.
+    /// </summary>
+    [Serializable]
+    public class DoctypeDisplaySettingContainer : EntityBase
+    {
+        public virtual int FieldId { get; set; }
+        public virtual int? TableId { get; set; }
+        public virtual Dictionary<int, CompletionFieldBehavior> DoctypeSettings { get; set; } = new Dictionary<int, CompletionFieldBehavior>();
+        public virtual List<int> DoctypeIds => DoctypeSettings.Keys.ToList();
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+
+namespace valreza.Learning.Domain.Entities.ImportExport
+{
+    /// <summary>
+    /// Export state of one document for one export type.
+    /// </summary>
+    [Serializable]
+    public class DocumentExportState : EntityBase
+    {
+        public DocumentExportState(int id)
+        {
+            Id = id;
+        }
+
+        public virtual string DocumentId { get; set; }
+        public virtual string TypeName { get; set; }
+        public virtual string Message { get; set; }
+        public virtual ExportState State { get; set; }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+
+namespace valreza.Learning.Domain.Entities.Licensing
+{
+    /// <summary>
+    /// The licence data of a database as read from it; it is handed on unchanged.
+    /// </summary>
+    [Serializable]
+    public class LicensingData
+    {
+        public LicensingData(byte[] scriptVersions, byte[] scriptRef, byte[] assemblyVersions, byte[] assemblyRef, byte[] token, byte[] verification, byte[] publicKey, int id, Guid clientId)
+        {
+            ScriptVersions = scriptVersions;
+            ScriptRef = scriptRef;
+            AssemblyVersions = assemblyVersions;
+            AssemblyRef = assemblyRef;
+            Token = token;
+            Verification = verification;
+            PublicKey = publicKey;
+            Id = id;
+            ClientId = clientId;
+        }
+
+        public byte[] ScriptVersions { get; }
+        public byte[] ScriptRef { get; }
+        public byte[] AssemblyVersions { get; }
+        public byte[] AssemblyRef { get; }
+        public byte[] Token { get; }
+        public byte[] Verification { get; }
+        public byte[] PublicKey { get; }
+        public int Id { get; }
+        public Guid ClientId { get; }
+    }
+}

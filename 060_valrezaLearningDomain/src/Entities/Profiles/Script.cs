@@ -1,0 +1,13 @@
+using System;
+
+namespace valreza.Learning.Domain.Entities.Profiles
+{
+    /// <summary>
+    /// A script of a profile, stored under its name.
+    /// </summary>
+    [Serializable]
+    public class Script : EntityBase
+    {
+        public virtual string Name { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace valreza.Learning.Domain.Entities.TrainingsFolder
+{
+    /// <summary>
+    /// A folder that documents for training are taken from.
+    /// </summary>
+    [Serializable]
+    public class TrainingsFolder : EntityBase
+    {
+        public virtual string Name { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+
+namespace valreza.CaptureThis.Common.DocumentMonitor
+{
+    /// <summary>
+    /// The filter of the document monitor: states, processing steps, time span and search.
+    /// </summary>
+    [Serializable]
+    public class DocumentMonitorFilter
+    {
+        public List<int> States { get; set; } = new List<int>();
+        public List<int> ProcessingSteps { get; set; } = new List<int>();
+        public DocumentMonitorTimeFilter.Value TimeSpan { get; set; }
+        public List<DocumentMonitorColumnFilter> SearchColumns { get; set; } = new List<DocumentMonitorColumnFilter>();
+        public string SearchText { get; set; }
+        public bool AdvancedSearchEnabled { get; set; }
+        public int MaxLastDocumentToAnalyze { get; set; }
+    }
+}
