@@ -146,6 +146,20 @@ namespace valreza.Imaging.Tests
         }
 
         [Fact]
+        public void SplitsTheChosenTiffPageIntoItsOwnFile()
+        {
+            var tif = Tiff("three.tif", 3);
+
+            Assert.True(new TiffMerger().MergeFile(tif, PathOf("page2.tif"), new[] { 1 }, 72, false));
+
+            using (var page = System.Drawing.Image.FromFile(PathOf("page2.tif")))
+            {
+                Assert.Equal(1, page.GetFrameCount(FrameDimension.Page));
+                Assert.Equal(new Size(20, 20), page.Size);
+            }
+        }
+
+        [Fact]
         public void ThumbnailHasTheSizeOfTheChosenPage()
         {
             var files = new[] { Image("small.bmp", ImageFormat.Bmp), TextPdf("letter.pdf", "Brief") };

@@ -93,12 +93,14 @@ namespace valreza.Imaging.Tools
       {
         using (var ms = new System.IO.MemoryStream())
         {
-          // Assumes the first frame dimension is the page dimension; that holds for TIFF, and the
-          // encoder re-encodes the frame in the source format.
+          // Assumes the first frame dimension is the page dimension; that holds for TIFF. The frame
+          // is copied and saved as TIFF: under Mono, Save writes the first frame whatever frame is
+          // selected.
           Guid objGuid = sourceImage.FrameDimensionsList[0];
           FrameDimension objDimension = new FrameDimension(objGuid);
           sourceImage.SelectActiveFrame(objDimension, pageNumber);
-          sourceImage.Save(ms, sourceImage.RawFormat);
+          using (Bitmap frame = new Bitmap(sourceImage))
+            frame.Save(ms, ImageFormat.Tiff);
           // The stream is disposed when the block ends while the image is still alive; GDI+ may
           // need that stream later for lazy decoding.
           target = System.Drawing.Image.FromStream(ms);
