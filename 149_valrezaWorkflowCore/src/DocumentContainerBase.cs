@@ -931,6 +931,14 @@ namespace valreza.Workflow.Core
         }
 
         /// <summary>
+        /// Same as <see cref="AddResult(DocumentField)"/>: a field under the same name or internal name is replaced.
+        /// </summary>
+        public void AddOrReplaceDocumentField(DocumentField documentField)
+        {
+            AddResult(documentField);
+        }
+
+        /// <summary>
         /// e.g. AccountingTable  or "Invoice Line Items"
         /// </summary>
         public LineItemDataTable GetTableByInternalName(string internalNameOfTable)

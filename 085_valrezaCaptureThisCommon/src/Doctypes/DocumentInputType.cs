@@ -25,6 +25,12 @@ namespace valreza.CaptureThis.Common.Doctypes
         /// </summary>
         [DisplayName("Ausgangsdokument")]
         Outgoing,
+
+        /// <summary>
+        /// document input type is a line item
+        /// </summary>
+        [DisplayName("Position")]
+        LineItem,
     }
 
     public static class DocumentInputTypeNameExtensions

@@ -38,7 +38,7 @@ namespace valreza.CaptureThis.Common.Extensions
 		/// <summary>
 		/// Setzt den Text in Klammern oder Anführungszeichen, z.B. "abc" mit SingleQuotes gibt "'abc'".
 		/// </summary>
-		public static string SurroundWith(this string text, SurroundStringWith surroundWith)
+		public static string SurroundWith(this string text, SurroundStringWith surroundWith = SurroundStringWith.RoundBrackets)
 		{
 			switch (surroundWith)
 			{

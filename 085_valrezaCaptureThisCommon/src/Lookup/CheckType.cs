@@ -110,5 +110,17 @@ namespace valreza.CaptureThis.Common.Lookup
         /// </summary>
         [CheckTypeAttribute("nicht in Auswahl")]
         NotInSelection = 16,
+
+        /// <summary>
+        /// [Unused]
+        /// </summary>
+        [CheckTypeAttribute("nicht verwendet")]
+        Unused = 17,
+
+        /// <summary>
+        /// [Check returned]
+        /// </summary>
+        [CheckTypeAttribute("Prüfung ergab")]
+        DidCheckReturn = 18,
     }
 }

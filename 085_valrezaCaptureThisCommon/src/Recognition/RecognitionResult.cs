@@ -102,6 +102,9 @@ namespace valreza.CaptureThis.Common.Recognition
         public bool ValidAfterMerge { get; set; }
         public List<RecognitionResult> AlternativeResults { get; set; } = new List<RecognitionResult>();
         public bool HasAnyAlternativeResults => AlternativeResults != null && AlternativeResults.Count > 0;
+        public List<RecognitionResult> MultipleValues { get; set; } = new List<RecognitionResult>();
+        public decimal SplitDistribution { get; set; }
+        public int? SplitDistributionIndex { get; set; }
 
         /// <summary>
         /// Das Ergebnis des Dokumenttyps (internes Feld "Doctype"), nicht eines Felds.

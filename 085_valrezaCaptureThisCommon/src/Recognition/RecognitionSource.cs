@@ -163,5 +163,34 @@ namespace valreza.CaptureThis.Common.Recognition
         [DisplayName("Export")]
         Export = 51,
 
+        [DisplayName("Unbekannt")]
+        Default_None = NoSource,
+        [DisplayName("Manuelle Eingabe")]
+        Manual = InputScreen,
+        [DisplayName("Freiform / Programmierte Logik")]
+        Logics = FreeForm,
+        [DisplayName("Manuelle Korrektur")]
+        ManualCorrection = 52,
+        [DisplayName("Abbruchwort")]
+        CancellationWord = 53,
+        [DisplayName("Validierungskette")]
+        ValidationChain = 54,
+        [DisplayName("Abhängigkeit")]
+        Dependency = 55,
+        [DisplayName("Textinfo")]
+        TextInfo = 56,
+        [DisplayName("Adressfeld-OCR")]
+        AddressFieldOcr = 57,
+        [DisplayName("Validierungskette (zuletzt)")]
+        ValidationChainLast = 58,
+        [DisplayName("CRM")]
+        CrmBLF = 59,
+        [DisplayName("Schnellindizierung")]
+        QuickIndex = 60,
+        [DisplayName("Belegprüfung")]
+        DocumentIdCheck = 61,
+        [DisplayName("Formale Prüfung")]
+        FormalLookupCheck = 62,
+
     }
 }

@@ -118,6 +118,12 @@ namespace valreza.CaptureThis.Common.Recognition
         ValidationValue = 33,
         [DisplayName("Export")]
         Export = 34,
+        [DisplayName("Freiform")]
+        Logics = Skript,
+        [DisplayName("DataBaseComparisonExact")]
+        Database = DataBaseComparisonExact,
+        [DisplayName("Belegprüfung")]
+        RuleCheck = 35,
 
 
     }

@@ -51,5 +51,11 @@ namespace valreza.CaptureThis.Common.Recognition
         NotComparable = 128,
         [DisplayName("Gelesen, keine Automatik")]
         ReadNoAutomatic = 256,
+        [DisplayName("Plausibel")]
+        Plausible = 512,
+        [DisplayName("Sicher")]
+        SafeByLookup = Safe,
+        [DisplayName("Unsicher")]
+        UnsafeNeedsChecking = Unsafe,
     }
 }

@@ -244,6 +244,14 @@ namespace valreza.Learning.Domain.Entities.Recognition
         }
 
         /// <summary>
+        /// The container's field for <paramref name="field"/>, created from its internal name, name and id if missing.
+        /// </summary>
+        public static DocumentField GetOrCreateDocumentField(this DocumentContainerBase container, Field field)
+        {
+            return container.GetOrCreateDocumentField(field.InternalName, field.Name, field.Id);
+        }
+
+        /// <summary>
         /// Decimal value.
         /// </summary>
         /// <param name="documentField">The document field.</param>

@@ -13,5 +13,10 @@ namespace valreza.Learning.Domain.Entities.Suppliers
         public virtual string CustomerSupplierNumber { get; set; }
 
         public virtual int ParentSendergroupId { get; set; }
+
+        /// <summary>
+        /// Member of a sender group: ParentSendergroupId 0 means none.
+        /// </summary>
+        public virtual bool IsInSenderGroup => ParentSendergroupId > 0;
     }
 }

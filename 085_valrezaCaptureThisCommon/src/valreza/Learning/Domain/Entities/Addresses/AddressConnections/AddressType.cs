@@ -20,6 +20,8 @@ namespace valreza.Learning.Domain.Entities.Addresses.AddressConnections
         SenderGroup,
         ReceiverOfGoods,
         SenderOfGoods,
+        Customer,
+        CtClient,
 
         None = Undefined,
         Supplier = Sender,
