@@ -6,6 +6,7 @@ using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.CaptureThis.Common.Assemblies;
 using valreza.Imaging.ImageConverter;
+using valreza.Imaging.ImageMerger;
 using valreza.Learning.Core.Services;
 
 namespace syvevio

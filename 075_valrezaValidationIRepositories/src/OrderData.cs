@@ -1,5 +1,6 @@
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
+using valreza.Learning.Domain.Validation.FactualCheck;
 
 namespace valreza.Validation.IRepositories
 {
