@@ -1,6 +1,5 @@
 using valreza.AF.Common;
 using valreza.AF.Common.Logging;
-using log4net;
 using Ninject;
 using System;
 using System.Reflection;
