@@ -699,6 +699,23 @@ namespace valreza.ImageViewer.ExternalViewer
       return Rectangle.Empty;
     }
 
+    public virtual Bitmap GetRegionAsBitmap(Rectangle region)
+    {
+      return new Bitmap(1, 1);
+    }
+
+    /// <summary>
+    /// Converts a Rectangle with the original Image coordinates into a Rectangle on the screen
+    /// </summary>
+    public virtual Rectangle RectangleOnImageToScreen(Rectangle regionInPixel)
+    {
+      return Rectangle.Empty;
+    }
+
+    public virtual void SaveChanges(string filePath)
+    {
+    }
+
     public virtual void ClearChanges()
     {
       // Only the page list is emptied. The same list instance stays in place for existing holders.

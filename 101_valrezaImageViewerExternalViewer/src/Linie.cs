@@ -1,0 +1,18 @@
+namespace valreza.ImageViewer
+{
+  using System.Drawing;
+
+  /// <summary>
+  /// Eine Linie, die ein Viewer über DrawLine auf eine Seite zeichnet (mit oder ohne Pfeil).
+  /// </summary>
+  public class Linie
+  {
+    public int Page { get; set; }
+
+    public bool Arrow { get; set; }
+
+    public float Thickness { get; set; }
+
+    public Color Color { get; set; }
+  }
+}
