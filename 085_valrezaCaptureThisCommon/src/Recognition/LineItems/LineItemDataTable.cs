@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using valreza.AF.Common.PageOcr;
 
@@ -8,7 +10,7 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
     /// Eine Positionstabelle: Spalten (je Feld) und Zeilen, deren Zellen die Erkennungsergebnisse tragen.
     /// </summary>
     [Serializable]
-    public class LineItemDataTable
+    public class LineItemDataTable : IEnumerable<LineItemDataRow>
     {
         public LineItemDataTable()
         {
@@ -131,6 +133,16 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         internal void OnLineItemDataTableRegionChanged(LineItemDataRow row, LineItemDataCell cell)
         {
             RegionChanged?.Invoke(this, new LineItemDataTableChangedEventArgs(row, cell, this, null, null));
+        }
+
+        public IEnumerator<LineItemDataRow> GetEnumerator()
+        {
+            return Rows.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
 
         public override string ToString()
