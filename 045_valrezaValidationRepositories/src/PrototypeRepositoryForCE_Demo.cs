@@ -17,7 +17,6 @@ namespace valreza.Validation.Repositories
     /// </summary>
     public class PrototypeRepositoryForCE_Demo : ValidationRepositoryBase, IValidationRepository
     {
-        private bool _intialized = false;
 
         private string _articleConnectionString;
 
