@@ -214,7 +214,7 @@ namespace valreza.ImageViewer.V14
         {
             get
             {
-                return ViewerType.V8;
+                return ViewerType.V14;
             }
         }
 

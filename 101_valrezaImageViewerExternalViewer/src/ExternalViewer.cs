@@ -21,7 +21,13 @@ namespace valreza.ImageViewer.ExternalViewer
 
     GDPictureV12 = 3,
 
-    GDPictureV14 = 4
+    GDPictureV14 = 4,
+
+    GdPicture = GDPictureV8,
+
+    Gdpicture12 = GDPictureV12,
+
+    V14 = GDPictureV14
   }
 
   public enum DisplayQuality
@@ -34,12 +40,42 @@ namespace valreza.ImageViewer.ExternalViewer
 
     DisplayQualityBilinearHQ = 3,
 
-    DisplayQualityLow = 4
+    DisplayQualityLow = 4,
+
+    DisplayQualityNearestNeighbor = DisplayQualityLow,
+
+    DisplayQualityHighQualityBicubic = DisplayQualityBicubicHQ,
+
+    DisplayQualityHighQualityBilinear = DisplayQualityBilinearHQ,
+
+    NearestNeighbor = DisplayQualityLow,
+
+    HighQuality = DisplayQualityBicubicHQ,
+
+    None = 5,
+
+    Normal = 6,
+
+    Fastest = 7,
+
+    High = 8,
+
+    Better = 9,
+
+    Quality = 10,
+
+    Optimized = 11
   }
 
   public enum ForegroundMixMode
   {
-    ForegroundMixModeMASKPEN = 0
+    ForegroundMixModeMASKPEN = 0,
+
+    XorPixel = ForegroundMixModeMASKPEN,
+
+    Copy = ForegroundMixModeMASKPEN,
+
+    Clear = 1
   }
 
   /// <summary>
@@ -254,7 +290,211 @@ namespace valreza.ImageViewer.ExternalViewer
 
     WrongGdimgplugVersion = 102,
 
-    WrongState = 103
+    WrongState = 103,
+
+    NullArgument = 104,
+
+    InvalidArgument = 105,
+
+    PdfFileNeedPassword = 106,
+
+    PdfFileTypeNeedPassword = 107,
+
+    PdfFilePasswordRefused = 108,
+
+    PdfFileTypePassWordRefused = 109,
+
+    BadCertificate = 110,
+
+    CertificateBadType = 111,
+
+    CertificateIssuerCertificateUnknown = 112,
+
+    CertificateBadUsage = 113,
+
+    PdfVerificationCertificateUntrusted = 114,
+
+    PdfVerificationCertificateRevoked = 115,
+
+    PdfVerificationCertificateExpired = 116,
+
+    PdfVerificationCertificateNotYetValidated = 117,
+
+    PdfVerificationRevocationStatusUnknown = 118,
+
+    PdfVerificationIntegrityCheckFailed = 119,
+
+    PdfVerificationNoValidSignatureFound = 120,
+
+    PdfSavingFailed = 121,
+
+    TiffReadFrameError = 122,
+
+    TiffWriteFrameError = 123,
+
+    DivByZeroEx = 124,
+
+    OperationCanceled = 125,
+
+    InvalidCall = 126,
+
+    ServerNotPresent = 127,
+
+    ControlFileNotFound = 128,
+
+    FeatureLockedInCurrentProductSKU = 129,
+
+    FatalError = 130,
+
+    afpViewerInputStreamError = 131,
+
+    afpViewerOutputStreamError = 132,
+
+    afpRendererInputStreamError = 133,
+
+    afpRendererOutputStreamError = 134,
+
+    psRendererInputStreamError = 135,
+
+    psRendererOutputStreamError = 136,
+
+    barcodeUnknownError = 137,
+
+    rasterizerCreateContextError = 138,
+
+    rasterizerParsePDFFileError = 139,
+
+    FileDoesNotExist = 140,
+
+    FileException = 141,
+
+    FileIsCorrupted = 142,
+
+    UnsupportedCompression = 143,
+
+    FileVersionNotSupported = 144,
+
+    BadPageIndex = 145,
+
+    AccessError = 146,
+
+    BadImageDepth = 147,
+
+    UnsupportedMultiframeContent = 148,
+
+    NoMoreDataToRead = 149,
+
+    UnsupportedFeature = 150,
+
+    UnsupportedException = 151,
+
+    UnsupportedOperation = 152,
+
+    UnknownFormat = 153,
+
+    BadFileFormat = 154,
+
+    UnknownControl = 155,
+
+    MemoryStreamNotReadable = 156,
+
+    MemoryStreamNotSeekable = 157,
+
+    MemoryStreamNotWritable = 158,
+
+    CouldNotDisplayImage = 159,
+
+    ControlNotFound = 160,
+
+    ControlInvalidType = 161,
+
+    ControlInvalidName = 162,
+
+    InvalidPageIndex = 163,
+
+    InvalidPattern = 164,
+
+    InvalidIndex = 165,
+
+    InvalidBarcodeType = 166,
+
+    IndexExceedMaximumPointSize = 167,
+
+    IndexNegative = 168,
+
+    PointsNumberNotEnough = 169,
+
+    IndexIs2DEncoder = 170,
+
+    InvalidRegisteredBarcodeType = 171,
+
+    failedToCreateSuggestedBarcode = 172,
+
+    BarcodeNotFound = 173,
+
+    ControlAlreadyInCollection = 174,
+
+    OferSyntax = 175,
+
+    BadColorNumber = 176,
+
+    OferError = 177,
+
+    OferFunctionNotAvailable = 178,
+
+    OferUnknownVariable = 179,
+
+    OferTooFewArgumentsInFunctionCall = 180,
+
+    OferDevisionByZero = 181,
+
+    OferInvalidInstructions = 182,
+
+    OferVariableAttrNotCorrect = 183,
+
+    OferUnknownFunction = 184,
+
+    BadParameter = 185,
+
+    EndOfDocument = 186,
+
+    NoField = 187,
+
+    EndOfFilter = 188,
+
+    PdfViewerFailedToGetDocument = 189,
+
+    PdfViewerFailedToGetPage = 190,
+
+    PdfViewerFailedToRenderPage = 191,
+
+    PdfError = 192,
+
+    PdfOk = 193,
+
+    PdfUnknown = 194,
+
+    afpViewerUnknownError = 195,
+
+    afpRendererUnknownError = 196,
+
+    BadDataRead = 197,
+
+    InvalidImageFilesList = 198,
+
+    EmptyImage = 199,
+
+    ServerError = 200,
+
+    AuthentificationRequired = 201,
+
+    InvalidSubscriptionKey = 202,
+
+    DatabaseError = 203,
+
+    False = 204,
+
+    True = 205
   }
 
   /// <summary>
@@ -269,7 +509,29 @@ namespace valreza.ImageViewer.ExternalViewer
 
     MouseModeDefault = 2,
 
-    MouseModeMagnifier = 3
+    MouseModeMagnifier = 3,
+
+    ViewerMouseModeMouseSelection = MouseModeAreaSelection,
+
+    ViewerMouseModeZoomNoMagnifier = MouseModeAreaZooming,
+
+    ViewerMouseModeMouseActivation = MouseModeDefault,
+
+    ViewerMouseModeMagnifier = MouseModeMagnifier,
+
+    Area = MouseModeAreaSelection,
+
+    SelectRegion = MouseModeAreaSelection,
+
+    Pan = MouseModeDefault,
+
+    Magnifier = MouseModeMagnifier,
+
+    Cursor = 4,
+
+    None = Cursor,
+
+    CustomShape = 5
   }
 
   /// <summary>
@@ -282,7 +544,21 @@ namespace valreza.ImageViewer.ExternalViewer
 
     MouseWheelModeVerticalScroll = 1,
 
-    MouseWheelModeZoom = 2
+    MouseWheelModeZoom = 2,
+
+    ViewerMouseWheelModeOriginal = MouseWheelModePageChange,
+
+    ViewerMouseWheelModeVerticalScrollBar = MouseWheelModeVerticalScroll,
+
+    ViewerMouseWheelModeZoom = MouseWheelModeZoom,
+
+    NextPage = MouseWheelModePageChange,
+
+    Scroll = MouseWheelModeVerticalScroll,
+
+    Zoom = MouseWheelModeZoom,
+
+    None = 3
   }
 
   public class ExternalViewer : ControlBase, IDisposable

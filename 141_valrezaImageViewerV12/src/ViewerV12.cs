@@ -1,8 +1,6 @@
 using valreza.AF.Common.Logging;
-using valreza.CaptureThis.Common.Interface;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.ImageViewer.ExternalViewer;
-using valreza.ImageViewer.V12.Interop;
 using GdPicture12;
 using System;
 using System.Collections.Generic;
@@ -631,7 +629,7 @@ namespace valreza.ImageViewer.V12
         /// corner. For a PDF, each line is painted straight onto the viewer surface. For other
         /// documents, it is burned into an in-memory copy of the file's page, which is then shown.
         /// </summary>
-        public override void DrawLine(List<Rectangle> lines, string filePath, Interop.Linie line, bool clearExistingArrows)
+        public override void DrawLine(List<Rectangle> lines, string filePath, Linie line, bool clearExistingArrows)
         {
             try
             {

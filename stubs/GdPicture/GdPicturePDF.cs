@@ -119,7 +119,7 @@ namespace GdPicture14
 
         public GdPictureStatus RotatePage(int angle) { return Do(() => { Page.Rotate = (((Page.Rotate + angle) % 360) + 360) % 360; Changed(); }); }
 
-        public GdPictureStatus RotatePageEx(int angle) { return RotatePage(angle); }
+        public GdPictureStatus RotatePageEx(float angle) { return RotatePage((int)angle); }
 
         /// <summary>
         /// Brings the page to rotation 0 and its media box to the origin: the content is turned by a

@@ -9,5 +9,15 @@ namespace valreza.AF.Common.ImageViewer
         ZoomModeWidthViewer = 1,
         ZoomMode100 = 2,
         ZoomModeFitToViewer = 3,
+        FitWidth = ZoomModeWidthViewer,
+        Auto = ZoomModeWidthViewer,
+        Zoom100 = ZoomMode100,
+        Actual = ZoomMode100,
+        FitPage = ZoomModeFitToViewer,
+        Fit = ZoomModeFitToViewer,
+        ZoomCustom = ZoomModeFitToViewer,
+        FitIfLarger = 4,
+        AutoFitAccordingToImageSize = FitIfLarger,
+        ZoomArea = 5,
     }
 }
