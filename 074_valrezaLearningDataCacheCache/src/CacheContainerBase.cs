@@ -250,5 +250,8 @@ namespace valreza.Learning.Data.Cache.Cache
 
         public bool DisableCacheReloading { get; set; }
         public bool DisableCacheReloadingIfNotEmpty { get; set; }
+
+        // Each subclass re-implements IEnumerable through its own container interface.
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => throw new NotSupportedException();
     }
 }

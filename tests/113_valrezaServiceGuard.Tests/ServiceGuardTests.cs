@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using valreza.ServiceGuard;
+using Xunit;
+
+public class ServiceGuardTests
+{
+    // Answers for the Windows service manager, which Mono lacks.
+    private class RecordingGuard : ServiceGuard
+    {
+        public readonly HashSet<string> Running = new HashSet<string>();
+        public readonly Dictionary<string, string> StartModes = new Dictionary<string, string>();
+        public readonly List<string> Started = new List<string>();
+        protected override bool IsRunning(string serviceName) => Running.Contains(serviceName);
+        protected override string GetStartMode(string serviceName, bool ignoreCache) => StartModes[serviceName];
+        protected override void StartService(string serviceName) => Started.Add(serviceName);
+    }
+
+    [Fact]
+    public void Check_StartsAutomaticServiceNotRunningLongerThanMaxNotStartedTime()
+    {
+        var config = ServiceGuardConfig.Default;
+        config.ServicesToCheck = "A; B,C";
+        config.CheckIntervallInSeconds = 3600;
+        config.MaxNotStartedTimeInSeconds = 90000; // milliseconds -> 90 s
+        using (var guard = new RecordingGuard())
+        {
+            guard.StartModes["A"] = "Auto";
+            guard.StartModes["B"] = "Manual";
+            guard.StartModes["C"] = "Auto";
+            guard.Running.Add("C");
+            guard.Run(config);
+            var now = DateTime.Now;
+
+            guard.Check(now);
+            guard.Check(now.AddSeconds(60));
+            Assert.Empty(guard.Started);
+
+            guard.Check(now.AddSeconds(91));
+            Assert.Equal(new[] { "A" }, guard.Started);
+
+            guard.Running.Add("A");
+            guard.Check(now.AddSeconds(200));
+            Assert.Single(guard.Started);
+        }
+    }
+}
