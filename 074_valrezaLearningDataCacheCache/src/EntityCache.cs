@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using valreza.CaptureThis.Common.Fingerprints;
 using valreza.CaptureThis.Common.Tools;
 using valreza.CaptureThis.Common.Recognition.LineItems;
-using valreza.Learning.Core.IServices.Contexts;
 using valreza.Learning.Data.Cache.Cache.LearningFieldCache;
 using valreza.Learning.Domain;
 using valreza.Learning.Domain.Entities.Addresses;

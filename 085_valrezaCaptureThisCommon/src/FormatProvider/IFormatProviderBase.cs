@@ -61,6 +61,11 @@ namespace valreza.CaptureThis.FormatProvider
 
         void Initialize();
 
+        /// <summary>
+        /// True when the other provider describes the same format.
+        /// </summary>
+        bool CompareTo(IFormatProviderBase other);
+
         #endregion
     }
 }

@@ -25,6 +25,10 @@ namespace valreza.CaptureThis.Common.Recognition
 
         SupplierFingerPrint = Supplier,
 
-        DMSFingerPrint = Cloud
+        DMSFingerPrint = Cloud,
+
+        FieldTableSupplier = Supplier,
+
+        FieldTableCloud = Cloud
     }
 }

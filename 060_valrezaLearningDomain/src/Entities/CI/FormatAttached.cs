@@ -4,7 +4,11 @@ using System.Collections.Generic;
 namespace valreza.Learning.Domain.Entities.CI
 {
     [Serializable]
-    public class FormatAttached
+    public class FormatAttached : EntityBase
     {
+        /// <summary>
+        /// The format attached to the learning field or cell.
+        /// </summary>
+        public virtual Format RelatedFormat { get; set; }
     }
 }

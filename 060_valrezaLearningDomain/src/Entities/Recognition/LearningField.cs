@@ -1,4 +1,6 @@
 using System;
+using valreza.CaptureThis.Common.Recognition;
+using valreza.Learning.Domain.ValueObjects.CI;
 
 namespace valreza.Learning.Domain.Entities.Recognition
 {
@@ -12,5 +14,22 @@ namespace valreza.Learning.Domain.Entities.Recognition
         /// True for the field that trains the doctype rather than a value.
         /// </summary>
         public bool IsDoctype { get; set; }
+
+        /// <summary>
+        /// The table the field is stored in.
+        /// </summary>
+        public FieldtableType TableType { get; set; }
+
+        public int FingerprintId { get; set; }
+
+        /// <summary>
+        /// Regex the value text must match.
+        /// </summary>
+        public string ValueRegex { get; set; }
+
+        /// <summary>
+        /// Formats matched by the trained value; null when none was matched.
+        /// </summary>
+        public StandardFormatMatchResult FormatMatchResult { get; set; }
     }
 }
