@@ -11,7 +11,6 @@ using valreza.CaptureThis.Common.Tools;
 using valreza.Data;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Log;
-using valreza.Learning.Domain.Entities.Database.Options;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.ValueObjects.Cleanup;
 using Ninject;
