@@ -1,5 +1,3 @@
-using valreza.AF.Common.Input;
-using valreza.AF.Common.Output;
 using System.Runtime.ConstrainedExecution;
 
 namespace Pelvotor
