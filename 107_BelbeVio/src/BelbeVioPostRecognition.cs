@@ -1,7 +1,6 @@
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.Assemblies;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.CaptureThis.Common.ValueObjects;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Domain;

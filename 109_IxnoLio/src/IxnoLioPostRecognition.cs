@@ -3,19 +3,17 @@ using valreza.CaptureThis.Common.Assemblies;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Domain.ValueObjects.Profiles;
 using valreza.Learning.Domain.ValueObjects.Recognition;
-using valreza.Learning.Domain.Extensions;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.Learning.Domain.Enum;
 
 namespace IxnoLio
 {
     /// <summary>
     /// Marked as outdated and empty; kept only so the hook stays registered.
     /// </summary>
-    [Programmability(description: "Projekt spezifisches PostRecognition für IxnoLio (Veraltet)(leer)", priority: 999999)]
+    [Programmability(description: "Projekt spezifisches PostRecognition für IxnoLio (Veraltet)(leer)", sortIndex: 999999)]
     public class IxnoLioPostRecognition : IPostRecognition
     {
         /// <summary>

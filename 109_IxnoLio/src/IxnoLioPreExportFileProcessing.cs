@@ -6,12 +6,9 @@ using valreza.CaptureThis.Common.Assemblies;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
-using valreza.Learning.Core.IServices.Dispatch;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Enum;
-using valreza.Learning.Domain.Extensions;
 using valreza.Learning.Domain.ValueObjects.Profiles;
 using valreza.Workflow.Core;
 using valreza.Workflow.Core.Util;
@@ -23,7 +20,7 @@ namespace IxnoLio
     /// Runs on every export with the highest shown priority, so the copied user fields exist before
     /// other pre-export hooks read them.
     /// </summary>
-    [Programmability(description: "Projekt spezifischer 'IPreExportFileProcessing' für IxnoLio -> Muss als erstes ausgeführt werden!", priority: 999999)]
+    [Programmability(description: "Projekt spezifischer 'IPreExportFileProcessing' für IxnoLio -> Muss als erstes ausgeführt werden!", sortIndex: 999999)]
     public class IxnoLioPreExportFileProcessing : IPreExportFileProcessing
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(IxnoLioPreExportFileProcessing));
