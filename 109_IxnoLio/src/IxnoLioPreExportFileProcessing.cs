@@ -9,6 +9,7 @@ using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Domain.Entities.Profiles;
+using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.Profiles;
 using valreza.Workflow.Core;
 using valreza.Workflow.Core.Util;
