@@ -68,7 +68,7 @@ namespace valreza.AF.Presentation {
     /// Collects every descendant of type T in Controls order, parent before its children; the start
     /// control is excluded and a null control yields an empty list.
     /// </summary>
-    public static ICollection<T> GetListOfControls<T>(Control control) where T : class {
+    public static ICollection<T> GetListOfControls<T>(this Control control) where T : class {
       List<T> list = new List<T>();
       if (control != null) {
         // Loop through all child controls of the control

@@ -4,7 +4,6 @@ using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
 using valreza.AF.Presentation.Controls;
-using valreza.AF.Presentation.Events;
 using valreza.AF.Presentation.Layout;
 using DevExpress.XtraEditors;
 using Ninject;

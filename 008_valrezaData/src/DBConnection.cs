@@ -4,17 +4,23 @@ using System.Data;
 using System.Data.Common;
 using System.Linq;
 using System.Data.SqlClient;
+using System.Runtime.Serialization;
 
 namespace valreza.Data
 {
     /// <summary>
     /// SQL Server connection of a connection string; the connection is made by OpenConnection.
+    /// Serializable, as the profile settings that hold one are: only the connection string travels.
     /// </summary>
+    [Serializable]
     public class DBConnection : IDBConnection
     {
         private readonly string _connectionString;
-        private readonly SqlConnectionStringBuilder _builder;
+        [NonSerialized]
+        private SqlConnectionStringBuilder _builder;
+        [NonSerialized]
         private IDbConnection _connection;
+        [NonSerialized]
         private IDbTransaction _transaction;
         private DateTime _lastUsage = DateTime.Now;
         private bool _isDisposed;
@@ -24,6 +30,12 @@ namespace valreza.Data
             _connectionString = connectionString;
             _builder = new SqlConnectionStringBuilder(connectionString);
             DBConnectionObservation.RegisterAndCheckCreatedConnections(this);
+        }
+
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            _builder = new SqlConnectionStringBuilder(_connectionString);
         }
 
         public IDbConnection Connection

@@ -5,24 +5,16 @@ using System.Drawing;
 using System.Linq;
 using System.Resources;
 using System.Windows.Forms;
-using valreza.AF.Business.SenTools;
-using valreza.AF.Common.Application;
-using valreza.AF.Common.Constants;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.ImageViewer;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.Tools;
-using valreza.AF.ImageViewer;
 #if !NET7_0
-using valreza.AF.Imaging;
 #endif
 
-using valreza.AF.Presentation.Ribbon;
 using valreza.AF.Presentation.ShortCuts;
 using valreza.CaptureThis.Common.Constants;
-using valreza.CaptureThis.Common.Documents;
-using valreza.CaptureThis.Common.FileSystem;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.CaptureThis.Common.Tools;
@@ -30,8 +22,7 @@ using valreza.ImageViewer;
 using valreza.ImageViewer.ExternalViewer;
 using valreza.Translation;
 using valreza.Workflow.Core;
-using ViewerSettings2 = valreza.AF.Common.Settings.ViewerSettings2;
-using valreza.ImageViewer.V14.Services;
+using ViewerSettings2 = valreza.ImageViewer.ViewerSettings2;
 using valreza.SplitThis.Configuration;
 using DevExpress.XtraEditors;
 

@@ -89,7 +89,7 @@ namespace valreza.ImageViewer {
 					// ImagingService instance no longer reaches the event manager.
 					imagingService.OnCreationProgressEvent -= new ImagingService.CreationProgressEventHandler(this.tifCreator_OnCreationProgressEvent);
 				} else {
-					this._log.Debug("Image musste nicht erzeugt werden");
+					_log.Debug("Image musste nicht erzeugt werden");
 				}
 			} finally {
 				// Runs on every path, including when no file had to be created, so each progress
@@ -222,7 +222,7 @@ namespace valreza.ImageViewer {
 			try {
 				// Full items are preferred over quick items. Of the items, the widest region is
 				// reported.
-				IEnumerable<IOcrItem> ocrItems = e.Items ?? e.ItemsQuick;
+				IEnumerable<IOcrItem> ocrItems = (IEnumerable<IOcrItem>)e.Items ?? e.ItemsQuick;
 				IOcrItem ocrItem = ocrItems != null ? ocrItems.OrderByDescending((IOcrItem c) => c.ItemRegion.Width).FirstOrDefault() : null;
 				string text;
 				if (ocrItem != null) {

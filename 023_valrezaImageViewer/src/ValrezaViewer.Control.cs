@@ -3,18 +3,13 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using valreza.AF.Common;
-using valreza.AF.Common.Application;
-using valreza.AF.Common.Dto;
 using valreza.AF.Common.ImageViewer;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.PageOcr.Quick;
-using valreza.AF.Common.TwipsInch;
-using valreza.AF.Common.Viewer;
 using valreza.AF.Presentation;
 using valreza.AF.Presentation.ShortCuts;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.ImageViewer.ExternalViewer;
-using valreza.ImageViewer.V14.ExternalViewer;
 using valreza.CompletionV2.Services;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain;
@@ -22,7 +17,6 @@ using valreza.OcrRecognition;
 using valreza.SplitThis.Configuration;
 using valreza.Translation;
 using valreza.Workflow.Core;
-using Constants = valreza.AF.Common.Constants;
 using DevExpress.XtraEditors;
 
 namespace valreza.ImageViewer

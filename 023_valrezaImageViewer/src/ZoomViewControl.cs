@@ -336,5 +336,10 @@ namespace valreza.ImageViewer {
         Control.ControlCollection IForm.Controls => base.Controls;
 
         void IForm.Hide() => base.Hide();
+
+        // The control closes and shows the form that holds it (frmZoomView).
+        void IForm.Close() => FindForm()?.Close();
+
+        DialogResult IForm.ShowDialog() => FindForm()?.ShowDialog() ?? DialogResult.None;
     }
 }

@@ -105,14 +105,14 @@ namespace valreza.ImageViewer {
 
                     // es wird trotzdem noch geprüft ob VS gestartet wurde
                     if (Debugger.IsAttached || DebugTools.IsDeveloperPC() || DebugTools.IsValrezaPC()) {
-                        ControlHelper.ControlTreeForm.ShowControlsDetails(this, false);
+                        AF.Presentation.ControlHelper.ControlTreeForm.ShowControlsDetails(this, false);
                     }
                 }
 
                 // besondere Tastenkombinationen
                 if (!DebugTools.IsVisualStudio) {
                     IShortCutList shortCutList = Kernel.Instance.TryGet<IShortCutList>();
-                    shortCutList?.Handle(e.KeyCode, e.Control, e.Alt, e.Shift, this, e);
+                    shortCutList?.Handle(e, this);
                 }
             } catch (Exception ex) {
                 HandleException(ex);

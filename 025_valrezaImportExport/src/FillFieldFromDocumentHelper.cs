@@ -5,7 +5,6 @@ namespace valreza.ImportExport
     using valreza.CaptureThis.Common.Recognition;
     using valreza.Learning.Core.IServices;
     using valreza.Learning.Domain.Entities.Recognition;
-    using valreza.Learning.Domain.Extensions;
     using valreza.Workflow.Core;
 
     /// <summary>

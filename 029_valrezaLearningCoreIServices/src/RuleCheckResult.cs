@@ -7,6 +7,8 @@ namespace valreza.Learning.Core.IServices
     {
         Unknown,
         Okay,
-        Failed
+        Failed,
+        Ok = Okay,
+        OK = Okay
     }
 }

@@ -12,7 +12,7 @@ namespace valreza.SplitThis.Service
 {
     /// <summary>
     /// The SplitThis! service: splits the import folder of the standard profile every
-    /// SplitThisStatics.ServiceIntervalInSeconds. With "/debugconsole" it runs in the console.
+    /// ServiceIntervalInSeconds of that profile. With "/debugconsole" it runs in the console.
     /// </summary>
     public class SplitThisService : ServiceBase
     {
@@ -58,17 +58,21 @@ namespace valreza.SplitThis.Service
 
         private void Work()
         {
+            int intervalInSeconds;
             do
             {
+                var core = new DocumentProcessingCore();
                 try
                 {
-                    new DocumentProcessingCore().RunService();
+                    core.RunService();
                 }
                 catch (Exception ex)
                 {
                     Log.Error(ex);
                 }
-            } while (!_stop.WaitOne(TimeSpan.FromSeconds(SplitThisStatics.ServiceIntervalInSeconds)));
+                // The profile of this run sets the wait before the next one; without a profile the default applies.
+                intervalInSeconds = core.Profile?.ServiceIntervalInSeconds ?? SplitThisStatics.ServiceIntervalInSeconds;
+            } while (!_stop.WaitOne(TimeSpan.FromSeconds(intervalInSeconds)));
         }
     }
 }

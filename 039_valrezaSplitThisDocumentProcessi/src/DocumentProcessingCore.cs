@@ -26,6 +26,9 @@ namespace valreza.SplitThis.DocumentProcessing
 
         private RunType runType;
 
+        /// <summary>The profile of the last run, null before a run.</summary>
+        public ProfileSettings Profile => _profile;
+
         public void RunService()
         {
             runType = RunType.Service;
@@ -603,6 +606,7 @@ namespace valreza.SplitThis.DocumentProcessing
                             // not the one just found.
                             var pageIndexes = Enumerable.Range(currentStartPage, pageIndex - currentStartPage).ToList();
                             currentStartPage = pageIndex;
+                            RemoveEmptyPagesFromPageIndexes(emptyPages, pageIndexes);
                             barcodeOccurrence.Add(new BarcodeImportDocPageOccurrence(documentInfoContainer.FilePath, pageIndexes, validBarcodesOnCurrentStartPage.First().Value));
                             // A barcode on the last page closes the previous document and also
                             // forms a one-page document of its own.

@@ -1,5 +1,4 @@
 using valreza.AF.Common.Logging;
-using valreza.CaptureThis.Common.Log;
 using valreza.Learning.Domain.Validation;
 using valreza.Validation.Core.Calculations;
 using System;

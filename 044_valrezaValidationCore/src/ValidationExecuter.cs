@@ -2,7 +2,7 @@ using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common.Profiles;
-using valreza.CaptureThis.Common.Tools.DebugCTTools;
+using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Core.IServices.Recognition;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Validation;

@@ -5,6 +5,7 @@ using System.Data;
 using System.Data.SqlClient;
 using valreza.Data;
 using valreza.Validation.IRepositories;
+using valreza.Learning.Domain.Validation.FactualCheck;
 
 namespace valreza.Validation.Repositories
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using valreza.Learning.Domain.Entities.Files;
 using valreza.AF.Data.Repositories;
-using valreza.Learning.Domain.Entities.Clients;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.CaptureThis.Common.Files;
 

@@ -40,7 +40,6 @@ using valreza.Learning.Domain.ValueObjects.Suppliers;
 using valreza.Learning.Domain.ValueObjects.Support;
 using valreza.Learning.Domain.ValueObjects.UIClasses;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
-using valreza.Learning.Domain.ValueObjects.ValueLists.Parameters;
 using valreza.Learning.Domain.ValueObjects.Workflow;
 
 namespace valreza.Learning.Data.IRepositories
@@ -653,13 +652,13 @@ namespace valreza.Learning.Data.IRepositories
 
         void InsertDocument(Document document);
 
-        void InsertTrainingsFolder(TrainingsFolder config);
+        void InsertTrainingsFolder(Domain.Entities.TrainingsFolder.TrainingsFolder config);
 
-        void UpdateTrainingsFolder(TrainingsFolder config);
+        void UpdateTrainingsFolder(Domain.Entities.TrainingsFolder.TrainingsFolder config);
 
-        TrainingsFolder GetTrainingsFolderById(int id);
+        Domain.Entities.TrainingsFolder.TrainingsFolder GetTrainingsFolderById(int id);
 
-        TrainingsFolder GetTrainingsFolderByName(string name);
+        Domain.Entities.TrainingsFolder.TrainingsFolder GetTrainingsFolderByName(string name);
 
         List<string> MustRecognize(List<string> archiveIds);
     }

@@ -306,7 +306,7 @@ namespace valreza.Workflow.Stations
                     _log.Error("Timeout: Konfiguration Laden, " + identityDescIn.ProcessingStep + ", " +
                                identityDescIn.Name + ".", ex);
 
-                return new RemoteCallResult(CallReturnValue.SupervisorTimeoutError, ex.Message, "Timeout error");
+                return new RemoteCallResult(CallReturnValue.TimeoutError, ex.Message, "Timeout error");
             }
 
             var exFault = exception as FaultException<SupervisorConnectionFault>;
@@ -316,7 +316,7 @@ namespace valreza.Workflow.Stations
                     _log.Error("Supervisor WCF Fehler: Konfiguration Laden, " + identityDescIn.ProcessingStep + ", " +
                                identityDescIn.Name + ".", exFault);
 
-                return new RemoteCallResult(CallReturnValue.SupervisorConnectError, exFault.Message, "Supervisor fault");
+                return new RemoteCallResult(CallReturnValue.ConnectionSupervisorFault, exFault.Message, "Supervisor fault");
             }
 
             var exUnknown = exception as FaultException;
@@ -326,7 +326,7 @@ namespace valreza.Workflow.Stations
                     _log.Error("Unbekannter WCF Fehler:  Konfiguration Laden, " + identityDescIn.ProcessingStep +
                                ", " + identityDescIn.Name + ".", exUnknown);
 
-                return new RemoteCallResult(CallReturnValue.SupervisorUnknownError, exUnknown.Message, "Unknown error");
+                return new RemoteCallResult(CallReturnValue.CommunicationUnexpectedError, exUnknown.Message, "Unknown error");
             }
 
             var exComm = exception as CommunicationException;
@@ -336,7 +336,7 @@ namespace valreza.Workflow.Stations
                     _log.Error("Kommunikationsfehler:  Konfiguration Laden, " + identityDescIn.ProcessingStep + ", " +
                                identityDescIn.Name + ".", exComm);
 
-                return new RemoteCallResult(CallReturnValue.SupervisorCommunicationError, exComm.Message,
+                return new RemoteCallResult(CallReturnValue.CommunicationError, exComm.Message,
                     "Communication error");
             }
 
@@ -358,7 +358,7 @@ namespace valreza.Workflow.Stations
                 }
             }
 
-            return new RemoteCallResult(CallReturnValue.SupervisorError, exception.Message, "Unexpected error");
+            return new RemoteCallResult(CallReturnValue.Error, exception.Message, "Unexpected error");
         }
 
         public RemoteCallResult LoadConfigSettings(ref Dictionary<String, Dictionary<String, String>> profileSettingsInOut, WorkstationConfigData identityDescIn)
@@ -453,7 +453,7 @@ namespace valreza.Workflow.Stations
                 {
                     stopWatchOverAll.Stop();
                     // Thrown rather than returned, so callers inside try blocks turn it into
-                    // SupervisorTimeoutError through HandleEx. Callers that call CheckConnection
+                    // TimeoutError through HandleEx. Callers that call CheckConnection
                     // directly get the exception itself.
                     throw new TimeoutException($"Timeout after {seconds:N} Seconds");
                 }
@@ -486,7 +486,7 @@ namespace valreza.Workflow.Stations
 
             // The action is set on the caller's header before sending; the supervisor chooses the
             // pipeline from it, and the header keeps the value after the call.
-            docIn.Header.CurrentAction = DocumentControlAction.Create;
+            docIn.Header.CurrentAction = DocumentControlAction.CreateDocument;
 
             return CarryOutAnAction(docIn, identityDescIn);
         }
@@ -502,7 +502,7 @@ namespace valreza.Workflow.Stations
         {
             if (docInOut == null) throw new ArgumentNullException("docInOut");
 
-            docInOut.Header.CurrentAction = DocumentControlAction.Open;
+            docInOut.Header.CurrentAction = DocumentControlAction.OpenDocument;
 
             return CarryOutAnActionAndGetResult(docInOut, identityDescIn);
         }
@@ -518,7 +518,7 @@ namespace valreza.Workflow.Stations
         {
             if (docInOut == null) throw new ArgumentNullException("docInOut");
 
-            docInOut.Header.CurrentAction = DocumentControlAction.OpenNewestExisting;
+            docInOut.Header.CurrentAction = DocumentControlAction.OpenNewestExistingDocument;
 
             return CarryOutAnActionAndGetResult(docInOut, identityDescIn);
         }
@@ -534,7 +534,7 @@ namespace valreza.Workflow.Stations
         {
             if (docInOut == null) throw new ArgumentNullException("docInOut");
 
-            docInOut.Header.CurrentAction = DocumentControlAction.Reopen;
+            docInOut.Header.CurrentAction = DocumentControlAction.ReopenDocument;
 
             return CarryOutAnActionAndGetResult(docInOut, identityDescIn);
         }
@@ -550,7 +550,7 @@ namespace valreza.Workflow.Stations
         {
             if (docIn == null) throw new ArgumentNullException("docIn");
 
-            docIn.Header.CurrentAction = DocumentControlAction.Save;
+            docIn.Header.CurrentAction = DocumentControlAction.SaveDocument;
 
             return CarryOutAnAction(docIn, identityDescIn);
         }
@@ -564,7 +564,7 @@ namespace valreza.Workflow.Stations
         {
             if (docIn == null) throw new ArgumentNullException("docIn");
 
-            docIn.Header.CurrentAction = DocumentControlAction.ReplaceInStorage;
+            docIn.Header.CurrentAction = DocumentControlAction.ReplaceDocumentInStorage;
 
             return CarryOutAnAction(docIn, identityDescIn);
         }
@@ -580,7 +580,7 @@ namespace valreza.Workflow.Stations
         {
             if (docIn == null) throw new ArgumentNullException("docIn");
 
-            docIn.Header.CurrentAction = DocumentControlAction.Close;
+            docIn.Header.CurrentAction = DocumentControlAction.CloseDocument;
 
             return CarryOutAnAction(docIn, identityDescIn);
         }
@@ -596,7 +596,7 @@ namespace valreza.Workflow.Stations
         {
             if (docIn == null) throw new ArgumentNullException("docIn");
 
-            docIn.Header.CurrentAction = DocumentControlAction.Delete;
+            docIn.Header.CurrentAction = DocumentControlAction.DeleteDocument;
 
             return CarryOutAnAction(docIn, identityDescIn);
         }
@@ -612,7 +612,7 @@ namespace valreza.Workflow.Stations
         {
             if (docIn == null) throw new ArgumentNullException("docIn");
 
-            docIn.Header.CurrentAction = DocumentControlAction.Recover;
+            docIn.Header.CurrentAction = DocumentControlAction.RecoverDocument;
 
             return CarryOutAnAction(docIn, identityDescIn);
         }
@@ -628,7 +628,7 @@ namespace valreza.Workflow.Stations
         {
             if (docIn == null) throw new ArgumentNullException("docIn");
 
-            docIn.Header.CurrentAction = DocumentControlAction.Invalidate;
+            docIn.Header.CurrentAction = DocumentControlAction.SetDocumentErrorStatus;
 
             return CarryOutAnAction(docIn, identityDescIn);
         }
@@ -644,7 +644,7 @@ namespace valreza.Workflow.Stations
         {
             if (docIn == null) throw new ArgumentNullException("docIn");
 
-            docIn.Header.CurrentAction = DocumentControlAction.Suspend;
+            docIn.Header.CurrentAction = DocumentControlAction.SuspendDocument;
 
             return CarryOutAnAction(docIn, identityDescIn);
         }
@@ -661,7 +661,7 @@ namespace valreza.Workflow.Stations
         {
             if (docIn == null) throw new ArgumentNullException("docIn");
 
-            docIn.Header.CurrentAction = DocumentControlAction.Presave;
+            docIn.Header.CurrentAction = DocumentControlAction.PresaveDocument;
 
             return CarryOutAnAction(docIn, identityDescIn);
         }
@@ -677,9 +677,18 @@ namespace valreza.Workflow.Stations
         {
             if (docIn == null) throw new ArgumentNullException("docIn");
 
-            docIn.Header.CurrentAction = DocumentControlAction.Sink;
+            docIn.Header.CurrentAction = DocumentControlAction.SinkDocument;
 
             return CarryOutAnAction(docIn, identityDescIn);
+        }
+
+        /// <summary>
+        /// The transport service carries no validation call, so data cannot be validated through
+        /// this proxy.
+        /// </summary>
+        public ValidationResult ValidateData(ValidationContext contextIn, WorkstationConfigData idInfoIn)
+        {
+            throw new NotSupportedException("ValidateData is not offered by the WorkflowTransportService.");
         }
 
         /// <summary>
@@ -699,7 +708,7 @@ namespace valreza.Workflow.Stations
                 // CheckConnection is done before this call.
                 if (docIn == null) throw new ArgumentNullException("docIn");
 
-                docIn.Header.CurrentAction = DocumentControlAction.MoveToStation;
+                docIn.Header.CurrentAction = DocumentControlAction.MoveDocument;
 
                 byte[] xmlContainerBuffer = null;
                 var compressionEngine = GetCompressionEngine();

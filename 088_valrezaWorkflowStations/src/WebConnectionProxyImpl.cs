@@ -49,6 +49,7 @@ using valreza.Learning.Domain.ValueObjects.Suppliers;
 using valreza.Learning.Domain.ValueObjects.Support;
 using valreza.Learning.Domain.ValueObjects.UIClasses;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
+using LogEntry = valreza.Learning.Domain.Entities.Log.LogEntry;
 
 namespace valreza.Workflow.Stations
 {
@@ -76,7 +77,7 @@ namespace valreza.Workflow.Stations
 
         public WebConnectionProxyImpl(string workFlowHost, string workFlowPort)
         {
-            Uri url = ServicePortHelper.CreateUri("WebConnectionService", workFlowHost, workFlowPort);
+            Uri url = ServicePortHelper.CreateUri("WebConnectionService", workFlowHost, workFlowPort, false);
             CreateProxy(url);
         }
 
@@ -1964,6 +1965,45 @@ namespace valreza.Workflow.Stations
             var result = _proxy.GetLogEntriesByArchiveId(archiveId, stationName);
             var logentries = (List<LogEntry>)PayloadHelper.CompressedBytesToObject(result, PayloadHelper.GetDefault());
             return logentries;
+        }
+
+        public void UpdateDocument(Document document)
+        {
+            var payload = PayloadHelper.ObjectToCompressedBytes(document, GetCompressionType());
+            _proxy.UpdateDocument(payload);
+        }
+
+        public void InsertDocument(Document document)
+        {
+            var payload = PayloadHelper.ObjectToCompressedBytes(document, GetCompressionType());
+            _proxy.InsertDocument(payload);
+        }
+
+        // The web-connection service offers no calls for training folders and none for the check
+        // without client and sender, so these cannot be carried out through it.
+        public void InsertTrainingsFolder(valreza.Learning.Domain.Entities.TrainingsFolder.TrainingsFolder config)
+        {
+            throw new NotSupportedException("InsertTrainingsFolder is not offered by the WebConnectionService.");
+        }
+
+        public void UpdateTrainingsFolder(valreza.Learning.Domain.Entities.TrainingsFolder.TrainingsFolder config)
+        {
+            throw new NotSupportedException("UpdateTrainingsFolder is not offered by the WebConnectionService.");
+        }
+
+        public valreza.Learning.Domain.Entities.TrainingsFolder.TrainingsFolder GetTrainingsFolderById(int id)
+        {
+            throw new NotSupportedException("GetTrainingsFolderById is not offered by the WebConnectionService.");
+        }
+
+        public valreza.Learning.Domain.Entities.TrainingsFolder.TrainingsFolder GetTrainingsFolderByName(string name)
+        {
+            throw new NotSupportedException("GetTrainingsFolderByName is not offered by the WebConnectionService.");
+        }
+
+        public List<string> MustRecognize(List<string> archiveIds)
+        {
+            throw new NotSupportedException("MustRecognize without client and sender is not offered by the WebConnectionService.");
         }
     }
 }

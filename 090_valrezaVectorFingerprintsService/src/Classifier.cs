@@ -4,9 +4,7 @@ using valreza.CaptureThis.Common.Fingerprints;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.Logging;
 using System.IO;
-using valreza.AF.Common.Exceptions;
 using valreza.Learning.Core.IServices.Fingerprints;
-using valreza.AF.Common.PageClassification;
 using valreza.Learning.Domain.Entities.Fingerprints;
 using valreza.AF.Common.Extensions;
 
@@ -240,7 +238,7 @@ namespace valreza.VectorFingerprints.Services
                 {
                     reader = new MultiPageResultReader();
                     reader.OcrPlugin = new valreza.AF.Common.PageOcr.Nuance.NuanceOcrPlugin();
-                    reader.AddPages(file);
+                    reader.AddPages(file.GetNewFileName("xml"));
                     for (int i = 0; i < reader.PageCount; i++)
                     {
                         pageNumbers.Add(i + 1);
@@ -311,8 +309,7 @@ namespace valreza.VectorFingerprints.Services
                         {
                             if (!_multiMatch.ContainsKey(file)) _multiMatch.Add(file, new Dictionary<int, List<IDmsVectorFingerprint>>());
                             if (!_multiMatch[file].ContainsKey(kvp.Key)) _multiMatch[file].Add(kvp.Key, new List<IDmsVectorFingerprint>());
-                            // Entries are cast to DmsVectorFingerprint here.
-                            foreach (DmsVectorFingerprint dmsVectorFingerprint in kvp.Value)
+                            foreach (IDmsVectorFingerprint dmsVectorFingerprint in kvp.Value)
                             {
                                 _multiMatch[file][kvp.Key].Add(dmsVectorFingerprint);
                             }

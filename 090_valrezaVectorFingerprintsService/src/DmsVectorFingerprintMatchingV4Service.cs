@@ -8,12 +8,8 @@ namespace valreza.VectorFingerprints.Services {
   using valreza.AF.Common.Extensions;
   using valreza.AF.Common.Logging;
   using valreza.AF.Common.PageOcr;
-  using valreza.AF.Common.Xml;
   using valreza.CaptureThis.Common.Fingerprints;
-  using valreza.Learning.Core.Services;
   using valreza.Learning.Domain.Entities.Fingerprints;
-  using valreza.Learning.Domain.DataAccess;
-  using valreza.Learning.Domain.DataAccess.Interfaces;
   using valreza.Learning.Domain.Entities;
 
   using Ninject;

@@ -19,7 +19,7 @@ namespace valreza.VectorFingerprints.Services
     /// <summary>
     /// Stellt alle Funktionen für DMS-Fingerprints bereit
     /// </summary>
-    public class DmsVectorFingerprintV2Service : ServiceBase, IDmsVectorFingerprintV2Service
+    public class DmsVectorFingerprintV2Service : ServiceBase, IDmsVectorFingerprintV2Service, IVectorFingerprintRecognitionService
     {
         /// <summary>
         /// // Log4net-Logger
@@ -644,6 +644,18 @@ namespace valreza.VectorFingerprints.Services
                 fingerprint);
 
             return ret;
+        }
+
+        /// <summary>
+        /// Matches with the given parameters (those of the fingerprint are not used) and gives the
+        /// time the matching took in ms.
+        /// </summary>
+        public bool IsMatch(MultiPageResultReader reader, IDmsParameters param, out DmsMatchingResultV2 result, bool doComplete, DmsVectorFingerprintV2 fp, out long time)
+        {
+            Stopwatch sw = Stopwatch.StartNew();
+            result = IsMatch(reader, param, false, doComplete, fp);
+            time = sw.ElapsedMilliseconds;
+            return result.IsMatch;
         }
 
         private static IDmsVectorFingerprintMatchingService GetDmsVectorFingerprintMatchingService(DmsVectorFingerprintV2 vectorFingerprint)

@@ -6,16 +6,9 @@ using valreza.Learning.Domain;
 using valreza.Learning.Domain.Entities.Fingerprints;
 using valreza.Learning.Core.IServices.Fingerprints;
 using valreza.AF.Common;
-using valreza.AF.Common.Aas;
 using valreza.AF.Core;
 using valreza.AF.Common.PageOcr;
-using valreza.AF.Common.Barcodes;
-using valreza.AF.Common.Files;
-using valreza.AF.Common.Images.ColorInfo;
-using valreza.AF.Common.InputOutput;
 using valreza.AF.Common.Logging;
-using valreza.AF.Common.Mathematics;
-using valreza.Helper;
 using valreza.CaptureThis.Common.Fingerprints;
 
 namespace valreza.VectorFingerprints.Services

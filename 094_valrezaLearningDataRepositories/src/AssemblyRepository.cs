@@ -11,7 +11,6 @@ using valreza.CaptureThis.Common.Assemblies;
 using valreza.Learning.Data.Cache;
 using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Domain;
-using valreza.AF.Common.Xml;
 using valreza.Data;
 
 namespace valreza.Learning.Data.Repositories

@@ -11,7 +11,6 @@ using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.AF.Common.Converter;
 using valreza.Data;
 using valreza.CaptureThis.Common.Doctypes;
-using valreza.CaptureThis.Common.Entities.Doctypes;
 using valreza.Learning.Domain.Entities;
 
 namespace valreza.Learning.Data.Repositories

@@ -1,6 +1,5 @@
 using System.Linq;
 using valreza.AF.Common.Converter;
-using valreza.AF.Common.Exceptions;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
 using valreza.AF.Data.Repositories;

@@ -10,29 +10,12 @@ using valreza.AF.Data.UnitOfWork;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.Learning.Data.IRepositories;
 using valreza.Data;
-using valreza.Learning.Domain.Entities.Multidocument.Recognition;
 using valreza.Learning.Domain.Entities.Recognition;
 using U = valreza.CaptureThis.Common.Tools.DebugCTTools;
-using F = valreza.CaptureThis.Common.CaptureThisConfiguration;
 using AFCommonLogging = valreza.AF.Common.Logging;
 using CTCommon = valreza.CaptureThis.Common;
 using E = valreza.Learning.Domain.Entities;
-using EImport = valreza.Learning.Domain.Entities.Import;
-using EMultidocument = valreza.Learning.Domain.Entities.Multidocument;
-using EMultidocumentRecognition = valreza.Learning.Domain.Entities.Multidocument.Recognition;
-using EMultidocumentRecognitionLinearization = valreza.Learning.Domain.Entities.Multidocument.Recognition.Linearization;
-using EMultidocumentRecognitionMatlinearization = valreza.Learning.Domain.Entities.Multidocument.Recognition.Matlinearization;
-using EMultidocumentRecognitionStructure = valreza.Learning.Domain.Entities.Multidocument.Recognition.Structure;
-using EStructure = valreza.Learning.Domain.Entities.Structure;
-using EMasterData = valreza.Learning.Domain.Entities.MasterData;
-using MR = valreza.Learning.Domain.Entities.MasterdataRecognition;
 using LF = valreza.Learning.Domain.Entities.Recognition.LearningField;
-using MRGI = valreza.Learning.Domain.Entities.MasterdataRecognition.GroupImport;
-using MRSD = valreza.Learning.Domain.Entities.MasterdataRecognition.SearchData;
-using LD = valreza.Learning.Domain.Entities.MasterData;
-using LTD = valreza.Learning.Domain.Entities.TransformationGroups;
-using CD = valreza.Learning.Domain.Entities.ComplexGroups;
-using NG = valreza.Learning.Domain.Entities.NormalizationGroups;
 
 namespace valreza.Learning.Data.Repositories
 {

@@ -1,7 +1,5 @@
-using valreza.AF.Common.Extentions;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
-using valreza.CaptureThis.Common.Utility;
 using valreza.Data;
 using valreza.Learning.Data.IRepositories.Licensing;
 using valreza.Learning.Domain.Entities.Licensing;

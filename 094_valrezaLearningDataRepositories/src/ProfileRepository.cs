@@ -4,7 +4,6 @@ using System.Data;
 using System.IO;
 using System.Linq;
 
-using valreza.AF.Common.Configuration;
 using valreza.AF.Common.Converter;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Logging;

@@ -8,7 +8,6 @@ using valreza.AF.Data.UnitOfWork;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Data;
 using valreza.Learning.Data.IRepositories;
-using valreza.Learning.Domain.Entities.Shared;
 
 namespace valreza.Learning.Data.Repositories
 {

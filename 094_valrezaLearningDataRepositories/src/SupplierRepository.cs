@@ -5,7 +5,6 @@ using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Supplier;
 using valreza.Data;
-using valreza.Data.Exceptions;
 using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Suppliers;

@@ -7,7 +7,6 @@ using valreza.AF.Common.Converter;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Data;
-using valreza.Data.MsSqlServerExtentions;
 using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;

@@ -3,7 +3,6 @@ using valreza.AF.Common.Logging;
 using valreza.AF.Data.Repositories;
 using valreza.AF.Data.UnitOfWork;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.Learning.Data.IRepositories.Inspections;
 using valreza.Learning.Data.IRepositories;
 
 namespace valreza.Learning.Data.Repositories

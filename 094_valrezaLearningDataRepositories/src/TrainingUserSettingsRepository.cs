@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using valreza.AF.Common;
-using valreza.AF.Common.IO;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Serialization;
 using valreza.AF.Data.Repositories;
@@ -9,9 +8,7 @@ using valreza.AF.Data.UnitOfWork;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.DocumentMonitor;
 using valreza.CaptureThis.Common.Training;
-using valreza.CaptureThis.Common.ExceptionHandling;
 using valreza.Learning.Data.IRepositories;
-using valreza.Learning.Domain.Entities.ExportImport;
 using Ninject;
 
 namespace valreza.Learning.Data.Repositories

@@ -27,7 +27,9 @@ namespace valreza.ImageViewer.ExternalViewer
 
     Gdpicture12 = GDPictureV12,
 
-    V14 = GDPictureV14
+    V14 = GDPictureV14,
+
+    None = 5
   }
 
   public enum DisplayQuality
@@ -64,7 +66,13 @@ namespace valreza.ImageViewer.ExternalViewer
 
     Quality = 10,
 
-    Optimized = 11
+    Optimized = 11,
+
+    eDQ_Best = HighQuality,
+
+    NORMAL = Normal,
+
+    FAST = Fastest
   }
 
   public enum ForegroundMixMode
@@ -75,7 +83,13 @@ namespace valreza.ImageViewer.ExternalViewer
 
     Copy = ForegroundMixModeMASKPEN,
 
-    Clear = 1
+    Clear = 1,
+
+    Transparent = ForegroundMixModeMASKPEN,
+
+    REPLACE = ForegroundMixModeMASKPEN,
+
+    NOTSRCCOPY = ForegroundMixModeMASKPEN
   }
 
   /// <summary>
@@ -531,7 +545,21 @@ namespace valreza.ImageViewer.ExternalViewer
 
     None = Cursor,
 
-    CustomShape = 5
+    CustomShape = 5,
+
+    eMM_ZoomSelect = MouseModeAreaZooming,
+
+    SelectMode = MouseModeAreaSelection,
+
+    CREATE_RECTANGLE = MouseModeAreaSelection,
+
+    MAGNIFIER = MouseModeMagnifier,
+
+    PAN = Pan,
+
+    NONE = None,
+
+    NoMouseAction = None
   }
 
   /// <summary>
@@ -558,7 +586,13 @@ namespace valreza.ImageViewer.ExternalViewer
 
     Zoom = MouseWheelModeZoom,
 
-    None = 3
+    None = 3,
+
+    eMWM_Zoom = MouseWheelModeZoom,
+
+    ZOOM = MouseWheelModeZoom,
+
+    PAN = MouseWheelModeVerticalScroll
   }
 
   public class ExternalViewer : ControlBase, IDisposable

@@ -1,5 +1,6 @@
 using System;
 using System.ServiceProcess;
+using valreza.AF.Common.Logging;
 
 namespace valreza.ServiceGuard
 {
@@ -10,6 +11,7 @@ namespace valreza.ServiceGuard
     {
         private static void Main(string[] args)
         {
+            LogHelper.InitLogger("ServiceGuard.log4net.config.xml");
             using (var service = new ServiceGuardService())
             {
                 if (Array.Exists(args, x => x.StartsWith("/debugconsole")))

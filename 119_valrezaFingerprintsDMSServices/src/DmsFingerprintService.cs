@@ -13,6 +13,7 @@ using valreza.Learning.Data.Cache;
 using valreza.Learning.Domain.Entities.Recognition;
 using System.Linq;
 using valreza.CaptureThis.Common.Fingerprints;
+using ServiceBase = valreza.Learning.Core.ServiceBase.ServiceBase;
 
 namespace valreza.Fingerprints.DMS.Services
 {

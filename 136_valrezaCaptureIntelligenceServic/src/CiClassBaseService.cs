@@ -1,23 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using valreza.AF.Common.Functions.VatIdFinder;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
-using valreza.CaptureThis.Common.Utilities;
-using valreza.Data.EntityFramework;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.ServiceBase;
-using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Learning.Domain.Entities.Recognition.Results;
 using valreza.Learning.Domain.Entities.Suppliers;
-using valreza.Learning.Domain.Enumerations;
 using valreza.Learning.Domain.ValueObjects.CI;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 

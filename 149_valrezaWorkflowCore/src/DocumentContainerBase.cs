@@ -957,6 +957,15 @@ namespace valreza.Workflow.Core
         }
 
         /// <summary>
+        /// True when the field holds "true" or "1"; a missing or empty field is false.
+        /// </summary>
+        public bool IsDocumentFieldTrue(string internalNameOfField)
+        {
+            var text = GetResultByInternalName(internalNameOfField)?.Text?.Trim();
+            return bool.TryParse(text, out var value) ? value : text == "1";
+        }
+
+        /// <summary>
         /// e.g. PDF-Format 
         /// Uses the LineItemFormatConfiguration.ini
         /// </summary>

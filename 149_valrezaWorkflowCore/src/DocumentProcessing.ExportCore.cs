@@ -20,6 +20,7 @@ namespace valreza.Workflow.Core
         None = 0,
         Delete = 1,
         DeleteAndBackup = 2,
-        CleanUpBatchAndClose = 4
+        CleanUpBatchAndClose = 4,
+        MoveToArchive = 8
     }
 }

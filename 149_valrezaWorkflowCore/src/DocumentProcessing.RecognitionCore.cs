@@ -40,6 +40,23 @@ namespace valreza.Workflow.Core
         /// CommoditiesManagementNotGrouped is an alias of ERPNotGrouped at value 6.
         /// </summary>
         [DisplayName("Buchungstabelle aus ERP / Warenwirtschaft (nicht gruppiert)")]
-        CommoditiesManagementNotGrouped = 6
+        CommoditiesManagementNotGrouped = 6,
+        // names used by the CI conditions (136)
+        AmountTable = Amounts,
+        WithCostObject = Amounts,
+        AmountTaxRateKey = Amounts,
+        FromEndValues = Amounts,
+        FromBreakdown = Amounts,
+        Positions = LineItems,
+        WithLineItem = LineItems,
+        LineItemsTaxRateKey = LineItems,
+        FromLineItems = LineItems,
+        CommoditiesManagementTableDelivered = CommoditiesManagement,
+
+        [DisplayName("Buchungstabelle aus Kopf- und Positionsdaten")]
+        Both = 7,
+
+        [DisplayName("Buchungstabelle aus Training")]
+        BookingTable = 8
     }
 }

@@ -120,7 +120,12 @@ namespace valreza.Workflow.Core
         OcrProblem = 20,
         D_INVALID = Invalid,
         D_MANUALREPEAT = ManualInput,
-        D_SOURCED = Valid
+        D_SOURCED = Valid,
+        Error_Occurred = Error,
+        Export_Successful = Exported,
+        Export_Waiting = Wait,
+        Export_InProgress = InProcessing,
+        Completion_Queued = WaitForManual
     }
 
     /// <summary>

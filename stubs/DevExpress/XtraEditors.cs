@@ -557,9 +557,11 @@ namespace DevExpress.XtraEditors
     public class ImageListBoxControl : ListBoxControl { }
 
     /// <summary>A checked list of CheckedListBoxItem (value, description, check state). ItemCheck follows the change.</summary>
-    public class CheckedListBoxControl : CheckedListBox
+    public class CheckedListBoxControl : CheckedListBox, ISupportInitialize
     {
         SelectionMode _selectionMode = SelectionMode.One;
+        public void BeginInit() { }
+        public void EndInit() { }
         bool _syncing;
         public CheckedListBoxControl()
         {

@@ -125,4 +125,38 @@ public class SettingsScreensTests
         var e = Assert.Throws<NotImplementedException>(() => new frmBarcodeSettings());
         Assert.Contains("GetServiceController", e.StackTrace);
     }
+
+    [Fact]
+    public void TheSettingsStartShowsTheScreensAndSavesTheStandardProfileThatTheServiceReads()
+    {
+        var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+        var importPath = Directory.CreateDirectory(Path.Combine(root, "in")).FullName;
+        string failure = null;
+        var timer = new Timer { Interval = 500 };
+        timer.Tick += (s, e) =>
+        {
+            timer.Stop();
+            var window = Application.OpenForms.Cast<Form>().Single(f => f.Text == "SplitThis! Einstellungen");
+            try
+            {
+                // The folders, barcode types and service settings stand beside the profile.
+                Find<Button>(window, "btnBarcodeSettings");
+                Find<TextBox>(window, "tbImportPath").Text = importPath;
+                using (CloseDialogs(window))
+                    Find<Button>(window, "btnSave").PerformClick();
+            }
+            catch (Exception ex)
+            {
+                failure = ex.ToString();
+            }
+            window.Close();
+        };
+        timer.Start();
+
+        Assembly.Load("SplitThis!.Settings").EntryPoint.Invoke(null, new object[] { new[] { "/p:" + root } });
+
+        Assert.Null(failure);
+        Assert.Equal(root, SplitThisStatics.SplitThisPath);
+        Assert.Equal(importPath, new SettingsController().LoadProfile().ImportPath);
+    }
 }

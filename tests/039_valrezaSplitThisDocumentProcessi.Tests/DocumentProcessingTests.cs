@@ -1,7 +1,10 @@
+using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using valreza.SplitThis.DocumentProcessing;
 using valreza.SplitThis.DocumentProcessing.ExportNameComposing;
 using valreza.SplitThis.DocumentProcessing.Profile;
@@ -118,5 +121,66 @@ public class DocumentProcessingTests
             using (var pdf = PdfReader.Open(export, PdfDocumentOpenMode.Import))
                 Assert.Equal(2, pdf.PageCount);
         Assert.Empty(Directory.GetFiles(profile.ImportPath));
+    }
+
+    private static Bitmap BlankPage()
+    {
+        return ScannedPage(null, "");
+    }
+
+    [Fact]
+    public void SeparatorSheetFirstDropsTheBlankPagesOfEveryDocumentNotOnlyOfTheLast()
+    {
+        var profile = NewProfile();
+        profile.DeleteEmptyPages = true;
+        profile.NameConfiguration.NameParts.Add(new NamePart { Type = PartType.Barcode });
+        // Barcodes on pages 1 and 4, blank pages 3 and 7.
+        WriteScannedPdf(Path.Combine(profile.ImportPath, "scan.pdf"),
+            ScannedPage("A100", null), ScannedPage(null, "Rechnung A, Seite 2"), BlankPage(),
+            ScannedPage("B200", null), ScannedPage(null, "Rechnung B, Seite 2"), ScannedPage(null, "Rechnung B, Seite 3"), BlankPage(), ScannedPage(null, "Rechnung B, Seite 5"));
+
+        new DocumentProcessingCore().RunUnitTest(profile);
+
+        using (var first = PdfReader.Open(Path.Combine(profile.ExportPath, "A100.pdf"), PdfDocumentOpenMode.Import))
+            Assert.Equal(2, first.PageCount);
+        using (var second = PdfReader.Open(Path.Combine(profile.ExportPath, "B200.pdf"), PdfDocumentOpenMode.Import))
+            Assert.Equal(4, second.PageCount);
+    }
+
+    [Fact]
+    public void TheServiceWaitsTheIntervalOfItsProfileBetweenRuns()
+    {
+        var profile = NewProfile();
+        profile.Name = SplitThisStatics.StandardProfileName;
+        profile.ServiceIntervalInSeconds = 5;
+        new SettingsController().SaveProfile(profile);
+
+        var exe = new Uri(typeof(valreza.SplitThis.Service.SplitThisService).Assembly.CodeBase).LocalPath;
+        var info = new ProcessStartInfo("mono", "\"" + exe + "\" /debugconsole \"/p:" + SplitThisStatics.SplitThisPath + "\"")
+        {
+            UseShellExecute = false,
+            RedirectStandardInput = true
+        };
+        info.EnvironmentVariables["MONO_IOMAP"] = "all";
+        using (var service = Process.Start(info))
+        {
+            // Each run starts by writing the lock file into the import folder.
+            var lockFile = Path.Combine(profile.ImportPath, "SplitThis.lock.tmp");
+            var watch = Stopwatch.StartNew();
+            while (!File.Exists(lockFile) && watch.Elapsed < TimeSpan.FromSeconds(30))
+                Thread.Sleep(100);
+            Thread.Sleep(500);
+            File.Delete(lockFile);
+            watch.Restart();
+            while (!File.Exists(lockFile) && watch.Elapsed < TimeSpan.FromSeconds(20))
+                Thread.Sleep(100);
+            var secondRunAfter = watch.Elapsed;
+
+            // Enter ends the console.
+            service.StandardInput.WriteLine();
+            if (!service.WaitForExit(30000))
+                service.Kill();
+            Assert.InRange(secondRunAfter, TimeSpan.FromSeconds(3), TimeSpan.FromSeconds(10));
+        }
     }
 }

@@ -8,6 +8,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using valreza.Validation.IRepositories;
+using valreza.Learning.Domain.Validation.FactualCheck;
 using valreza.Validation.Repositories;
 using Xunit;
 

@@ -1,5 +1,6 @@
 using DataFromERP = valreza.Learning.Domain.Validation.FactualCheck.DataFromERP;
 using valreza.Validation.IRepositories;
+using valreza.Learning.Domain.Validation.FactualCheck;
 using Xunit;
 
 public class ValidationIRepositoriesTests

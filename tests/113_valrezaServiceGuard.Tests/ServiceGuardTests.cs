@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
 using valreza.ServiceGuard;
 using Xunit;
 
@@ -42,6 +45,34 @@ public class ServiceGuardTests
             guard.Running.Add("A");
             guard.Check(now.AddSeconds(200));
             Assert.Single(guard.Started);
+        }
+    }
+
+    [Fact]
+    public void TheConsoleStartLogsTheGuardsErrorsToTheConsoleAndTheLogFileBesideTheProgram()
+    {
+        var exe = new Uri(typeof(ServiceGuard).Assembly.CodeBase).LocalPath;
+        var serviceName = "Guarded" + Guid.NewGuid().ToString("N");
+        var info = new ProcessStartInfo("mono", "\"" + exe + "\" /debugconsole /ServicesToCheck=" + serviceName + " /Checkinterval=1")
+        {
+            UseShellExecute = false,
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true
+        };
+        using (var guard = Process.Start(info))
+        {
+            var error = guard.StandardError.ReadToEndAsync();
+            var output = guard.StandardOutput.ReadToEndAsync();
+            // The first check runs after one second; Mono has no service manager, so the guard logs an error.
+            Thread.Sleep(3000);
+            guard.StandardInput.WriteLine();
+            if (!guard.WaitForExit(30000))
+                guard.Kill();
+
+            var expected = "Dienst '" + serviceName + "' konnte nicht geprüft oder gestartet werden.";
+            Assert.Contains(expected, output.Result + error.Result);
+            Assert.Contains(expected, File.ReadAllText(Path.Combine(Path.GetDirectoryName(exe), "log", "ServiceGuard.log")));
         }
     }
 }

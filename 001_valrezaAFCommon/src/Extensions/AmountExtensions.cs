@@ -240,7 +240,7 @@ namespace valreza.AF.Common.Extensions
             return reduction * factor;
         }
 
-        public static decimal? GetDiscountRate(this decimal? total, decimal? discount, bool round, int decimals, RoundingMode mode)
+        public static decimal? GetDiscountRate(this decimal? total, decimal? discount, bool round, int decimals, RoundingMode mode = RoundingMode.Normal)
         {
             var norm = 100;
             if (!total.HasValue || !discount.HasValue)
@@ -259,7 +259,7 @@ namespace valreza.AF.Common.Extensions
             return discountRate;
         }
 
-        public static decimal? CalculateProduct(this IEnumerable<decimal?> coefficients, bool round, int decimals, RoundingMode mode)
+        public static decimal? CalculateProduct(this IEnumerable<decimal?> coefficients, bool round, int decimals, RoundingMode mode = RoundingMode.Normal)
         {
             // Null coefficients are dropped rather than making the product null.
             var values = coefficients.Where(v => v.HasValue).ToArray();
@@ -324,7 +324,7 @@ namespace valreza.AF.Common.Extensions
             return Math.Abs(valueB - valueA) <= tolerance;
         }
 
-        public static decimal? GetLineItemVat(this decimal? totalPrice, decimal? taxRate, bool round, int decimals, RoundingMode mode)
+        public static decimal? GetLineItemVat(this decimal? totalPrice, decimal? taxRate, bool round, int decimals, RoundingMode mode = RoundingMode.Normal)
         {
             var norm = 1;
             var factor = 100;

@@ -9,6 +9,26 @@ namespace valreza.AF.Common.Extensions
     Up = 1,
     Down = 2,
     Mercantile = 3,
-    Commercial = Mercantile
+    Commercial = Mercantile,
+    // used by the CI validations (136)
+    ToNegativeInfinity = Down,
+    ToPositiveInfinity = Up,
+    AwayFromZero = Mercantile,
+    MidpointRounding = Mercantile,
+    // used by the validation core (044): to even (Math.Round's default), half away from zero, towards zero
+    Default = Normal,
+    NORMAL = Normal,
+    Round = Normal,
+    Nearest = Normal,
+    RoundingNear = Normal,
+    ToEven = Normal,
+    Midpoint = Normal,
+    ByStandardRule = Normal,
+    Financial = Mercantile,
+    RoundHalfUp = Mercantile,
+    ROUND_HALF_UP = Mercantile,
+    MidpointToAwayFromZero = Mercantile,
+    MidPointFarFromRoundingValue = Mercantile,
+    Truncate = Down
   }
 }

@@ -1284,6 +1284,18 @@ namespace valreza.AF.Common.Extensions
             return obj;
         }
 
+        /// <summary>
+        /// Like RemoveNonNumberChars, but only at the start and the end of the text.
+        /// </summary>
+        public static string TrimNonNumberChars(this string text)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return text;
+            }
+            return Regex.Replace(text, @"^[^\d,.+-]+|[^\d,.+-]+$", "");
+        }
+
         public static string RemoveSpecialChars(this string text, bool removeWhiteSpaces = true)
         {
             if(removeWhiteSpaces)

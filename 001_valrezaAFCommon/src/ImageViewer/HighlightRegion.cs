@@ -35,6 +35,17 @@ namespace valreza.AF.Common.ImageViewer
         public bool? FromFocusedControl { get; set; }
 
         /// <summary>
+        /// The id of the region in the viewer once it is drawn.
+        /// </summary>
+        public int Id { get; set; }
+
+        public bool? IsResizeable { get; set; }
+
+        public bool MustBeVisible { get; set; }
+
+        public int VisibleSortOrder { get; set; }
+
+        /// <summary>
         /// Überträgt alle Werte dieser Region auf <paramref name="target"/>.
         /// </summary>
         public void CopyTo(HighlightRegion target)

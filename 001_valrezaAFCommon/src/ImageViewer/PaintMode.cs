@@ -11,6 +11,10 @@ namespace valreza.AF.Common.ImageViewer
         AllPages = 3,
         Clear = ClearExistingRegions,
         Overlap = AddToExistingRegions,
-        NewRectangles = ClearExistingRegions
+        NewRectangles = ClearExistingRegions,
+        Normal = ClearExistingRegions,
+        Draw = ClearExistingRegions,
+        Erase = AddToExistingRegions,
+        Persistent = AddToExistingRegions
     }
 }

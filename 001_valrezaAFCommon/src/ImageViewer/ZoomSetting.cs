@@ -10,6 +10,7 @@ namespace valreza.AF.Common.ImageViewer
         ZoomMode100 = 2,
         ZoomModeFitToViewer = 3,
         FitWidth = ZoomModeWidthViewer,
+        FitPageWidth = ZoomModeWidthViewer,
         Auto = ZoomModeWidthViewer,
         Zoom100 = ZoomMode100,
         Actual = ZoomMode100,

@@ -14,7 +14,7 @@ public static class GenericParser
     /// </summary>
     /// <param name="internalValue">value from app ( from table view check box cell etc</param>
     /// <returns> parsedwert vom typ T</returns>
-    public static T? InternalValueParser<T>(object? internalValue)
+    public static T? InternalValueParser<T>(this object? internalValue)
     {
         // No format provider is passed, so the culture-dependent branches use the current culture.
         return InternalValueParser<T>(internalValue, null);

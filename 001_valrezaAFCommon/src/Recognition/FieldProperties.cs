@@ -26,7 +26,8 @@ namespace valreza.AF.Common.Recognition
         DocumentNumber = 15,
         AnyCharacter = 16,
         Block = 17,
-        BlockSubField = 18
+        BlockSubField = 18,
+        String = 19
     }
 
     /// <summary>

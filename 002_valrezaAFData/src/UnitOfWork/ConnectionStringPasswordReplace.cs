@@ -6,9 +6,9 @@ namespace valreza.AF.Data.UnitOfWork
     /// Masks password values in a connection string so it can be shown in messages. Any parse
     /// failure is swallowed and the input is returned as far as it got.
     /// </summary>
-    public class ConnectionStringPasswordReplace
+    public static class ConnectionStringPasswordReplace
     {
-        public static string ReplacePassword(string connectionString)
+        public static string ReplacePassword(this string connectionString)
         {
             try
             {

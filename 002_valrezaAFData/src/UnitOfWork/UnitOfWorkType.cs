@@ -13,6 +13,8 @@ namespace valreza.AF.Data.UnitOfWork
         WithTransaction = Transaction,
         // ControlBaseWithServices: wie im Web-Zweig daneben eine Einheit mit Transaktion
         SQLiteUnitOfWorkType = Transaction,
-        Unknown = -1
+        Unknown = -1,
+        Lightweight = NoTransaction,
+        SqlServer = Default
     }
 }

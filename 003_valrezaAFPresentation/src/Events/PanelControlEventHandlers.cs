@@ -1,4 +1,4 @@
-namespace valreza.AF.Presentation.Events
+namespace valreza.AF.Presentation
 {
     public delegate void PanelControlRemovedEventHandler(object sender, PanelControlRemovedEventArgs e);
 

@@ -164,6 +164,7 @@ namespace valreza.BarcodeRecognizer
 
 		public BarcodeRecognizerControl()
 		{
+			InitializeComponent();
 		}
 
 		#endregion

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using valreza.AF.Presentation;
-using valreza.CaptureThis.Common.ExtensionMethods;
 using valreza.ImageViewer.Properties;
 using valreza.CaptureThis.Common.Presentation;
 using DevExpress.XtraEditors;

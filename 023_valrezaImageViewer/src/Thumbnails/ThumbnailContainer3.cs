@@ -11,7 +11,7 @@ using valreza.ImageViewer.Entities;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
-using valreza.AF.Presentation.ListSwitcherControl;
+using static valreza.AF.Presentation.ListSwitcherControl;
 using valreza.AF.Presentation.ShortCuts;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.ImageViewer.Properties;

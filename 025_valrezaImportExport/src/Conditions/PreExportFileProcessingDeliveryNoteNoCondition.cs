@@ -6,7 +6,6 @@ using valreza.Learning.Domain.Entities.Log;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Workflow.Core;
 using valreza.ImportExport.DocumentContainerExport.StandardExport;
-using valreza.Learning.Domain.ValueObjects.Validity;
 
 namespace valreza.ImportExport.Conditions
 {

@@ -19,7 +19,6 @@ using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Doctypes;
-using valreza.Learning.Domain.Entities.Documents;
 using valreza.Learning.Domain.Entities.Log;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Suppliers;
@@ -40,7 +39,7 @@ namespace valreza.ImportExport.DocumentContainerExport
     /// written as well.
     /// </summary>
     [Programmability("Dokument- (pdf) und Datenexport (xml) für Dokumentenstapel", 999999)]
-    public class DocumentBatchExport : StandardExportBase, IPreExportFileProcessing
+    public class DocumentBatchExport : StandardExport.ExportBase, IPreExportFileProcessing
     {
         public void Process(string directoryName, Profile profile, object documentContainer, out bool skipNormalExport)
         {

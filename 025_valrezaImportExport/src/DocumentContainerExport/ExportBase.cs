@@ -4,7 +4,7 @@ using valreza.Workflow.Core;
 
 namespace valreza.ImportExport.DocumentContainerExport
 {
-    public abstract class ExportBase : valreza.Learning.Domain.Entities.Profiles.IDocumentExport
+    public abstract class ExportBase : IDocumentExport
     {
      
         /// <summary>

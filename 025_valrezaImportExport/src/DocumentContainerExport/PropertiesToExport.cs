@@ -3,19 +3,6 @@ using System;
 namespace valreza.ImportExport.DocumentContainerExport
 {
     /// <summary>
-    /// Bit flags, so values must stay distinct powers of two for combined sets to work.
-    /// </summary>
-    [Flags]
-    public enum PropertyToExport
-    {
-        ProfileName = 1,
-        DocumentFileName = 2,
-        DocumentId = 4,
-        Page = 8,
-        Region = 16
-    }
-
-    /// <summary>
     /// Starts empty, with no flags set. Contains on a combined value is true only if every bit in
     /// it is present.
     /// </summary>

@@ -7,7 +7,6 @@ using valreza.AF.Common;
 using valreza.CaptureThis.Common.Assemblies;
 using valreza.CaptureThis.FormatProvider;
 using valreza.ImportExport.DocumentContainerExport.StandardExport;
-using valreza.ImportExport.FieldExport;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Domain.Entities.Doctypes;

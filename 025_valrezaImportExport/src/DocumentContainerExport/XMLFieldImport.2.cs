@@ -9,7 +9,6 @@ using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.QA;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
-using valreza.Learning.Domain.Entities.Util;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 
 namespace valreza.ImportExport.DocumentContainerExport

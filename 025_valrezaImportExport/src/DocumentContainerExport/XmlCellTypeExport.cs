@@ -3,11 +3,8 @@ using System.Dynamic;
 using System.Xml.Linq;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Core.Events;
-using valreza.Learning.Domain.Entities.Recognition.DocumentContainer;
 using valreza.Learning.Domain.Entities.Statistic;
 using valreza.Learning.Core.IServices;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 using valreza.Learning.Domain.Entities;
 using valreza.ImportExport.DocumentContainerExport.XMLExport;
 

@@ -1,14 +1,11 @@
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Helpers;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
-using valreza.Learning.Domain.ValueObjects.ValueLists.ValueListLoader;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using valreza.ImportExport.DocumentContainerExport.XMLExport;
 using valreza.CaptureThis.Common.Recognition.ValueLists;
-using valreza.CaptureThis.Common.Entities;
 using valreza.Learning.Domain.Entities.CI;
 
 namespace valreza.ImportExport.DocumentContainerExport

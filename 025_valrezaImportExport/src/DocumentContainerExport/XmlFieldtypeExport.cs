@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 
 namespace valreza.ImportExport.DocumentContainerExport
 {

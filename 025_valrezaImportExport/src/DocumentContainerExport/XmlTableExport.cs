@@ -5,7 +5,6 @@ using Ninject;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Learning.Domain.Entities.Statistic;
 using valreza.Learning.Core.IServices;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 using valreza.Learning.Domain.Entities;
 using valreza.ImportExport.DocumentContainerExport.XMLExport;
 

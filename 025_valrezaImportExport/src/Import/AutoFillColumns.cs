@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Text;
-using static valreza.ImportExport.Import.ValueListHelper;
+using valreza.ImportExport.Import.ValueListHelper;
 
 namespace valreza.ImportExport.Import
 {

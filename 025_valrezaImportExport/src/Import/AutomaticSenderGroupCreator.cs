@@ -11,7 +11,6 @@ using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Doctypes;
 using valreza.CaptureThis.Common.Profiles;
-using valreza.CaptureThis.Common.Trees;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses;

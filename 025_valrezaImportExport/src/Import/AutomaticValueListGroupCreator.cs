@@ -4,9 +4,7 @@ using System.Linq;
 using valreza.AF.Common;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
-using valreza.AF.Presentation.Common;
 
-using valreza.Learning.Core.Common;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain;
 using valreza.Learning.Domain.Entities;

@@ -16,7 +16,6 @@ using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.Learning.Core.IServices.Log;
-using valreza.Learning.Domain.Entities.Documents;
 using valreza.Translation;
 using System.IO;
 

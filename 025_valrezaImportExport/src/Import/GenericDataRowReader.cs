@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using valreza.ImportExport.Import.ValueListHelper;
 
 namespace valreza.ImportExport.Import
 {

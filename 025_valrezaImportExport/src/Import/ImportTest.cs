@@ -19,10 +19,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Data;
-using valreza.CaptureThis.Common.Licensing.ManagingTheLicensingProcess.Administration.AccessControl;
 using System.Text;
 using valreza.Learning.Domain;
-using valreza.AF.Common.Licensing.ManagingTheLicensingProcess.Administration.LicenseInformation;
 
 namespace valreza.ImportExport.Import
 {

@@ -7,7 +7,6 @@ using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
-using valreza.Learning.Domain.ValueObjects.ValueLists.ValueListConfigurations;
 using valreza.AF.Common.Logging;
 using System;
 using System.Linq;

@@ -24,6 +24,7 @@ using System.Linq;
 using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common.Tools;
 using Ninject;
+using valreza.Learning.Core.IServices.ValueLists;
 
 namespace valreza.ImportExport.Import
 {

@@ -5,18 +5,11 @@ using valreza.Learning.Domain;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.ValueObjects.CommonDataExchange;
-using valreza.Translation.Constants;
 using Ninject;
 using valreza.ImportExport.RemoteObjectRepository;
 using System;
 using System.Data;
 using System.Windows.Forms;
-using valreza.CaptureThis.Common.ProfileValueLists;
-using valreza.Learning.Domain.ValueObjects.ForeignLanguageMasterData;
-using valreza.Learning.Domain.Entities.AreaEntities;
-using valreza.Learning.Domain.ValueObjects.RentalUnitData;
-using valreza.Learning.Domain.Entities.UserInterfaces;
-using valreza.Learning.Domain.Entities.Profiles.ValueLists;
 using valreza.CaptureThis.Common.Profiles;
 
 namespace valreza.ImportExport.Import

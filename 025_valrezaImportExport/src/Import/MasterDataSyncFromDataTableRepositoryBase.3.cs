@@ -3,23 +3,18 @@ using System.Data;
 using System.Diagnostics;
 using System.Linq;
 using Ninject;
-using valreza.AF.Common.DataType;
 using valreza.AF.Common.Helpers;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Parser;
 using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common.Profiles;
-using valreza.Learning.Core.CoreHelpers;
-using valreza.Learning.Core.CoreHelpers.ValueLists;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.ValueLists;
 using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Entities.ValueLists;
 using valreza.Learning.Domain.ValueObjects.CommonDataExchange;
-using valreza.ImportExport.Helpers;
 using valreza.ImportExport.RemoteObjectRepository;
 
 namespace valreza.ImportExport.Import

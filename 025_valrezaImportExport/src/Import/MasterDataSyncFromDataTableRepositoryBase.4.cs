@@ -1,10 +1,7 @@
 namespace valreza.ImportExport.Import
 {
     using valreza.AF.Common.IoC_Kernel;
-    using valreza.ImportExport.Import.CustomProfileSettings;
-    using valreza.ImportExport.Import.SpecializedValuelistMappers;
     using valreza.ImportExport.RemoteObjectRepository;
-    using valreza.ImportExport.RemoteObjectRepository.FileSystem;
     using valreza.Learning.Core.IServices;
     using valreza.Learning.Domain.Entities.Addresses.Clients;
     using valreza.Learning.Domain.Entities.Profiles;

@@ -10,7 +10,6 @@ using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common.Profiles;
-using valreza.CaptureThis.Common.Tools.DebugCTTools;
 using valreza.ImportExport.Import.ValueListHelper;
 using valreza.ImportExport.RemoteObjectRepository;
 using valreza.Learning.Core.IServices;
@@ -18,12 +17,12 @@ using valreza.Learning.Core.IServices.Addresses;
 using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
-using valreza.Learning.Domain.Entities.Exceptions;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.ValueObjects;
 using valreza.Learning.Domain.ValueObjects.CommonDataExchange;
 
 using Ninject;
+using valreza.CaptureThis.Common.Tools;
 
 namespace valreza.ImportExport.Import
 {

@@ -10,24 +10,16 @@ using valreza.AF.Common.Tools;
 using valreza.AF.Data;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.ImportExport.Export;
-using valreza.ImportExport.Export.Formatter;
-using valreza.ImportExport.Export.Formatter.Common;
 using valreza.ImportExport.Import.ValueListHelper;
 using valreza.ImportExport.RemoteObjectRepository;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Domain.Entities;
-using valreza.Learning.Domain.Entities.Accounting.AccountingDescriptions;
-using valreza.Learning.Domain.Entities.Accounting.ValueObjects;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
-using valreza.Learning.Domain.Entities.Addresses.Companies;
-using valreza.Learning.Domain.Entities.AuditTrail.ValueObjects;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Entities.Settings.ValueObjects;
 using valreza.Learning.Domain.ValueObjects.CommonDataExchange;
-using valreza.Learning.Domain.ValueObjects.Import;
 
 namespace valreza.ImportExport.Import
 {

@@ -15,7 +15,6 @@ using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.CommonDataExchange;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 
 
 namespace valreza.ImportExport.Import
@@ -61,11 +60,11 @@ namespace valreza.ImportExport.Import
             // the first call returns null. An empty but non-null first table does not trigger that
             // fallback.
             var dataTable = remoteObjectRepository.GetData(
-                "FIRMAORGANISATIONSEBENE3", string.Empty, DateTime.Today, isLoginDataRead: false);
+                "FIRMAORGANISATIONSEBENE3", string.Empty, DateTime.Today, false);
             if (dataTable == null)
             {
                 dataTable = remoteObjectRepository.GetData(
-                    TableViewOrFileNames.MANDANTEN, string.Empty, DateTime.Today, isLoginDataRead: false);
+                    TableViewOrFileNames.MANDANTEN, string.Empty, DateTime.Today, false);
             }
 
             if (dataTable == null || dataTable.Rows.Count == 0)
@@ -175,11 +174,11 @@ namespace valreza.ImportExport.Import
                 
                 // Firmenstammdaten/ mandantenstammdaten Import
                 var dataTable = remoteObjectRepository.GetData(
-                    "FIRMAORGANISATIONSEBENE3", client.ExternalNumber, fromDate, isLoginDataRead: false);
+                    "FIRMAORGANISATIONSEBENE3", client.ExternalNumber, fromDate, false);
 			    if (dataTable == null)
 			    {
 				    dataTable = remoteObjectRepository.GetData(
-                        TableViewOrFileNames.MANDANTEN, client.ExternalNumber, fromDate, isLoginDataRead: false);
+                        TableViewOrFileNames.MANDANTEN, client.ExternalNumber, fromDate, false);
 			    }
 
                 if (dataTable != null && dataTable.Rows.Count > 0)

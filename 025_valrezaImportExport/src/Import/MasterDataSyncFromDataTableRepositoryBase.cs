@@ -3,51 +3,20 @@ using System.Data;
 using System.Linq;
 using System.Diagnostics;
 using Ninject;
-using valreza.AF.Common.Collections;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common.Profiles;
-using valreza.CaptureThis.Common.System;
 using valreza.CaptureThis.Common.Tools;
-using valreza.ImportExport.ConfigSettings;
-using valreza.ImportExport.MandantenRepository;
 using valreza.ImportExport.RemoteObjectRepository;
 using valreza.ImportExport.Import.ValueListHelper;
-using valreza.ImportExport.Tools;
 using valreza.Learning.Core.IServices.Addresses.Clients;
-using valreza.Learning.Core.IServices.Addresses.Debitors;
-using valreza.Learning.Domain.Entities.Accounting;
-using valreza.Learning.Domain.Entities.Accounting.CostCenterObject;
-using valreza.Learning.Domain.Entities.Accounting.Sachkonto;
 using valreza.Learning.Domain.Entities.Addresses;
-using valreza.Learning.Domain.Entities.Quanetro;
-using valreza.Learning.Domain.Entities.ERP.DeliveryNoteAggregate;
-using valreza.Learning.Domain.Entities.ERP.OrderAggregate;
 using valreza.Learning.Domain.ValueObjects.CommonDataExchange;
-using valreza.Learning.Domain.Entities.Projects;
-using valreza.Learning.Domain.Entities.ValueLists;
 using valreza.Learning.Core.IServices.ValueLists;
-using valreza.Learning.Domain.Entities.ValueLists.ValueListColumns;
-using valreza.Learning.Domain.Entities.UserDefined;
-using valreza.Learning.Core.IServices.Articles;
-using valreza.Learning.Core.IServices.Quanetro;
-using valreza.Learning.Core.IServices.Tariffs;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
-using valreza.Learning.Domain.Entities.Addresses.Debitors;
-using valreza.Learning.Domain.Entities.Addresses.Suppliers;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Core.IServices;
-using valreza.Learning.Core.IServices.Accounting.CostCenterObject;
-using valreza.Learning.Core.IServices.Accounting.Sachkonten;
-using valreza.Learning.Core.IServices.Addresses.Profiles;
-using valreza.Learning.Core.IServices.Addresses.Suppliers;
-using valreza.Learning.Core.IServices.ERP.DeliveryNoteAggregate;
-using valreza.Learning.Core.IServices.ERP.OrderAggregate;
-using valreza.Learning.Core.IServices.Projects;
-using valreza.Learning.Persistance.NHibernate;
 using valreza.Translation.Service;
-using valreza.Learning.Core.IServices.Import;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 
 namespace valreza.ImportExport.Import
 {
@@ -59,7 +28,6 @@ namespace valreza.ImportExport.Import
         /// </summary>
         private static ValueListRowAdapterList _workflowUserListe;
 
-        private static readonly ILog Log = LogManager.GetCurrentClassLogger();
 
         /// <summary>
         /// Einen Mandanten anhand der Nummer abrufen oder erstellen.

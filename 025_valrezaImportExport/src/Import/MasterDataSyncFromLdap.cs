@@ -8,21 +8,15 @@ using valreza.CaptureThis.Common.Tools;
 using valreza.ImportExport.RemoteObjectRepository;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses;
-using valreza.Learning.Core.IServices.Addresses.Accounts;
 using valreza.Learning.Core.IServices.Addresses.Clients;
-using valreza.Learning.Core.IServices.Contact;
 using valreza.Learning.Core.IServices.OrganizationLevel;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Data.Cache.Cache;
 using valreza.Learning.Domain.Entities.Addresses;
-using valreza.Learning.Domain.Entities.Addresses.Accounts;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
-using valreza.Learning.Domain.Entities.Contact;
-using valreza.Learning.Domain.Entities.OrganizationLevel;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.ValueObjects.CommonDataExchange;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
-using valreza.Learning.Domain.ValueObjects.ValueLists.ValueListConfigurations;
 using valreza.AF.Common.Logging;
 using System;
 using System.Collections.Generic;
@@ -31,8 +25,7 @@ using System.Diagnostics;
 using System.Threading;
 using valreza.Learning.Domain;
 using System.Data;
-using valreza.Learning.Domain.Types;
-using ValueListType = valreza.Learning.Domain.CommonTypes.ValueListType;
+using valreza.Learning.Core.IServices.ValueLists;
 
 namespace valreza.ImportExport.Import
 {

@@ -22,10 +22,11 @@ using System.Linq;
 using System.Threading;
 using valreza.CaptureThis.Common.Assemblies;
 using valreza.CaptureThis.Common.Profiles;
+using valreza.Learning.Core.IServices.ValueLists;
 namespace valreza.ImportExport.Import
 {
     [Programmability("Stammdaten aus SQL Datenbank importieren", 999999)]
-    public class MasterDataSyncFromSQL : MasterDataSyncFromDataTableRepositoryBase, Programmability.ISyncMasterData
+    public class MasterDataSyncFromSQL : MasterDataSyncFromDataTableRepositoryBase, valreza.Learning.Core.IServices.Programmability.ISyncMasterData
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(MasterDataSyncFromSQL));
 

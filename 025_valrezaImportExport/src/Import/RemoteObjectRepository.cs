@@ -13,7 +13,6 @@ namespace valreza.ImportExport.Import
 	using valreza.AF.Data.Repositories;
 	using valreza.AF.Data.UnitOfWork;
 	using valreza.Data;
-	using valreza.Data.Cache;
 
 	public class RemoteObjectRepository : RepositoryBase, IRemoteObjectRepository
 	{

@@ -8,7 +8,6 @@ using valreza.AF.Common;
 using valreza.AF.Common.CSV;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Logging;
-using valreza.AF.Common.Sql;
 using valreza.Learning.Core.IServices.Converter;
 using Ninject;
 

@@ -12,7 +12,7 @@ namespace valreza.ImportExport.RemoteObjectRepository
     {
         DataTable GetData(BaseDatasourceRowImportModel baseDatasourceRow);
 
-        DataTable GetData(string context, string clientExternalNumber, DateTime dateTimeFromLastRun, bool isGlobal);
+        DataTable GetData(string context, string clientExternalNumber, DateTime dateTimeFromLastRun, bool isGlobal = false);
 
         /// <summary>
         /// The ref argument lets the reader report the latest change value it saw in the source.

@@ -1,7 +1,5 @@
 using valreza.Learning.Domain.Validation;
 using valreza.Validation.Core.Helper;
-using valreza.Workflow.Data.Model.Dtos;
-using Learning.Domain.Validation;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 
 namespace valreza.Validation.Core.Calculations

@@ -1,7 +1,5 @@
 using valreza.Learning.Domain.Validation;
-using Learning.Domain.Validation;
 using valreza.Validation.Core.Helper;
-using valreza.Workflow.Data.Model.Dtos;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.CaptureThis.Common.Recognition;
 

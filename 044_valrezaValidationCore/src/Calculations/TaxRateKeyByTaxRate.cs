@@ -1,5 +1,4 @@
 using valreza.Learning.Domain.Validation;
-using Learning.Domain.Validation;
 using System;
 using valreza.CaptureThis.Common.Tools;
 

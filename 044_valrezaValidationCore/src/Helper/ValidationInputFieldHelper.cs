@@ -1,13 +1,10 @@
 using valreza.AF.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Core.IServices;
-using valreza.Learning.Domain.MetaData.Extensions;
-using valreza.Learning.Domain.ValueObjects.Extensions;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Domain.Validation;
 using valreza.Validation.IRepositories;
 using valreza.Workflow.Core;
-using valreza.Workflow.Data.Model;
 using Ninject;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.AF.Common.Entities.Constants;
 using valreza.AF.Common.Extensions;
 using valreza.Learning.Domain.Validation;
 using valreza.Validation.Core.Input;
@@ -54,8 +53,8 @@ namespace valreza.Validation.Core.Validations
                 {
                     // Both the base rate factor and an alternative factor are accepted as valid
                     // gross-to-net ratios.
-                    if (container.Gross.Value.HasVatRatio(container.Net1.Value, Config.BaseTaxRate1AsFactor, Config.RoundProduct, Config.RoundProductDecimals, Config.ProductTolerance)
-                        || container.Gross.Value.HasVatRatio(container.Net1.Value, Config.BaseTaxRate1AlternativeAsFactor, Config.RoundProduct, Config.RoundProductDecimals, Config.ProductTolerance))
+                    if (container.Gross.Value.HasVatRatio(container.Net1.Value, Config.BaseTaxRate1AsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance)
+                        || container.Gross.Value.HasVatRatio(container.Net1.Value, Config.BaseTaxRate1AlternativeAsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance))
                     {
                         container.Vat1.Validity = ValidityContainer.SafeByCalculation;
                         container.Gross.Validity = ValidityContainer.SafeByCalculation;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.AF.Common.Entities.Constants;
 using valreza.AF.Common.Extensions;
 using valreza.Learning.Domain.Validation;
 using valreza.Validation.Core.Input;

@@ -3,7 +3,6 @@ using valreza.Learning.Domain.Validation;
 using valreza.Validation.Core.Input;
 using System.Collections.Generic;
 using valreza.AF.Common.Extensions;
-using valreza.Validation.Core.Behaviour;
 using valreza.Validation.Core.Helper;
 using valreza.Translation.Domain;
 

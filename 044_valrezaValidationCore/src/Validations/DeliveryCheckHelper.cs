@@ -1,28 +1,23 @@
 using valreza.AF.Common;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Logging;
-using AF.ValueObject;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Tools;
-using valreza.Learning.Core.IServices.AppSetting;
 using valreza.Learning.Core.IServices.Log;
-using valreza.Learning.Domain.Base;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Enums;
 using valreza.Learning.Domain.Validation;
 using valreza.Learning.Domain.Validation.FactualCheck;
+using FactualCheck = valreza.Learning.Domain.Validation.FactualCheck;
 using valreza.Translation;
-using valreza.Validation.Core.Converter;
 using valreza.Validation.IRepositories;
 using Ninject;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Counter = valreza.AF.Common.Tools.Counter;
 using Encoding = System.Text.Encoding;
 
 namespace valreza.Validation.Core.Validations

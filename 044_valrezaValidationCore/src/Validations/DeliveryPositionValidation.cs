@@ -9,7 +9,6 @@ namespace valreza.Validation.Core.Validations
     using CaptureThis.Common.Tools;
 
     using Data;
-    using Data.WorkflowRepository;
 
     using Learning.Domain.Validation;
     using Learning.Domain.Validation.FactualCheck;

@@ -1,10 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using valreza.CaptureThis.Common.Names;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Validation.Core.Input;
-using valreza.Workflow.Core.Common.Dependency;
+using valreza.Learning.Domain.Validation;
 
 namespace valreza.Validation.Core.Validations
 {

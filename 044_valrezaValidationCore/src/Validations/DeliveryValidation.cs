@@ -2,18 +2,11 @@ using valreza.AF.Common;
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Tools;
-using valreza.Learning.Core.IServices.AppSetting;
-using valreza.Learning.Core.IServices.InboundInvoice;
-using valreza.Learning.Core.IServices.Profile;
-using valreza.Learning.Core.IServices.Supplier;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Domain.Entities.Suppliers;
-using valreza.Learning.Domain.Enums;
 using valreza.Learning.Domain.Validation;
-using valreza.Learning.Domain.Validation.Supplier;
 using valreza.Learning.Domain.Validation.FactualCheck;
 using valreza.Translation;
-using Envelope.Extensions;
 
 namespace valreza.Validation.Core.Validations
 {

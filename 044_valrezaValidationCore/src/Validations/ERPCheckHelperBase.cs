@@ -3,7 +3,6 @@ using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Domain.Validation;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
 using valreza.Translation.Service;
-using valreza.Validation.IRepositories.DependencyInjection;
 using Ninject;
 using System;
 

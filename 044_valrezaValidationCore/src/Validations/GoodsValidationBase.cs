@@ -9,6 +9,7 @@ using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Validation;
+using FactualCheck = valreza.Learning.Domain.Validation.FactualCheck;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
 using Ninject;
 using valreza.Translation;

@@ -5,7 +5,6 @@ using valreza.Translation;
 using valreza.Translation.Service;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.AF.Common.Extensions.DateTimes;
 using valreza.Learning.Domain.Validation;
 using valreza.Validation.Core.Input;
 using Ninject;

@@ -1,7 +1,6 @@
 using valreza.Learning.Domain;
 using valreza.Learning.Domain.Validation;
 using valreza.Learning.Domain.Validation.FactualCheck;
-using valreza.Validation.IRepositories.Services;
 
 namespace valreza.Validation.Core.Validations
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using valreza.AF.Common.Interfaces.Entities;
 
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.IoC_Kernel;
@@ -15,19 +14,13 @@ using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Recognition;
 
 using valreza.CaptureThis.Common.Tools;
-using valreza.Learning.Core.IRepositories.Validation;
 using valreza.Learning.Core.IServices;
-using valreza.Learning.Core.IServices.OCRDecisionMakers;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Validation;
 using valreza.Learning.Domain.Validation.FactualCheck;
-using valreza.Learning.Domain.ValueObjects.Enums;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
-using valreza.Learning.Domain.ValueObjects.ValueString;
 using valreza.Translation;
-using valreza.Validation.Core.Validations.InvoiceValidation;
 using valreza.Validation.IRepositories;
-using valreza.Workflow.Core.IRepositories;
 using Ninject;
 
 namespace valreza.Validation.Core.Validations

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Validation.Core.Input;
-using valreza.Workflow.Core.Common.Dependency;
+using valreza.Learning.Domain.Validation;
 
 namespace valreza.Validation.Core.Validations
 {

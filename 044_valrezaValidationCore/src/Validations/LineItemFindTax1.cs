@@ -39,7 +39,7 @@ namespace valreza.Validation.Core.Validations
             return true;
         }
 
-        [ValidationDescription("[TaxRate] / 100 = [BaseTaxRate1] * [TotalPrice]", isOptional: true)]
+        [ValidationDescription("[TaxRate] / 100 = [BaseTaxRate1] * [TotalPrice]")]
         [CellExampleHeadlineDescription("[TaxRate] [Result] [BaseTaxRate1] [TotalPrice]")]
         [CellExampleDescription("[SAFE] 19 =19= 0.19 *100; [WRONG] 40 =40= 0.19 *100")]
         protected override bool Validate(ValidationInputContainer container)

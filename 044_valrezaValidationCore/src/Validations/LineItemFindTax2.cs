@@ -5,7 +5,6 @@ using System.Linq;
 using valreza.AF.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Domain.Validation;
-using valreza.Learning.Domain.Workflow;
 
 namespace valreza.Validation.Core.Validations
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Domain.Validation;
-using valreza.Learning.Domain.Workflow;
 using valreza.Validation.Core.Input;
 
 namespace valreza.Validation.Core.Validations

@@ -1,7 +1,6 @@
 using valreza.AF.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Domain.Validation;
-using valreza.Learning.Domain.Workflow;
 using System.Collections.Generic;
 
 namespace valreza.Validation.Core.Validations

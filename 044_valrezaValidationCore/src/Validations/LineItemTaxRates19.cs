@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using valreza.AF.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Validation.Core.Input;
+using valreza.Learning.Domain.Validation;
 
 namespace valreza.Validation.Core.Validations
 {

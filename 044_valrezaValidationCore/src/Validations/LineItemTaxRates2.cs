@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using valreza.AF.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Domain.Validation;
-using valreza.Learning.Domain.Workflow;
 
 namespace valreza.Validation.Core.Validations
 {

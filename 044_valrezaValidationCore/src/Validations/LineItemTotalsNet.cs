@@ -2,7 +2,6 @@ using System.Linq;
 using valreza.AF.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Domain.Validation;
-using valreza.Learning.Domain.Workflow;
 using valreza.Validation.Core.Input;
 
 namespace valreza.Validation.Core.Validations

@@ -42,7 +42,7 @@ namespace valreza.Validation.Core.Validations
                 List<decimal?> list = new List<decimal?> { row.SinglePriceNetAfterDiscount.Value, row.Count.Value };
                 // Confirms the three values only when the total is the product within
                 // ProductTolerance, for example 10 * 5 = 50.
-                if (row.TotalPriceNetAfterDiscount.Value.IsProduct(list, Config.RoundProduct, Config.RoundProductDecimals, Config.ProductTolerance))
+                if (row.TotalPriceNetAfterDiscount.Value.IsProduct(list, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance))
                 {
                     row.SinglePriceNetAfterDiscount.Validity = ValidityContainer.SafeByCalculation;
                     row.Count.Validity = ValidityContainer.SafeByCalculation;

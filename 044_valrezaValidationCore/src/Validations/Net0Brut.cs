@@ -1,8 +1,6 @@
 using System;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.AF.Common.Extensions;
-using valreza.CaptureThis.Common.Attributes;
-using valreza.Learning.Domain.Attributes;
 using valreza.Learning.Domain.Validation;
 using valreza.Validation.Core.Input;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.AF.Common.Extensions;
-using valreza.Learning.Domain.Constants;
 using valreza.Learning.Domain.Validation;
 using valreza.Validation.Core.Input;
 

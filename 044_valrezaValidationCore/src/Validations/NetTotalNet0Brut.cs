@@ -1,8 +1,5 @@
 using valreza.CaptureThis.Common.Recognition;
 using valreza.AF.Common.Extensions;
-using valreza.CaptureThis.Common.Attributes;
-using valreza.Learning.Domain.Attributes;
-using valreza.Learning.Domain.Constants;
 using valreza.Learning.Domain.Validation;
 using valreza.Validation.Core.Input;
 

@@ -1,10 +1,8 @@
-using valreza.CaptureThis.Common.PersistenceProvider;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Validation.Core.Input;
 using valreza.Learning.Domain.Validation;
 using System.Collections.Generic;
 using valreza.AF.Common.Extensions;
-using valreza.AF.Common.Configuration;
 
 namespace valreza.Validation.Core.Validations
 {

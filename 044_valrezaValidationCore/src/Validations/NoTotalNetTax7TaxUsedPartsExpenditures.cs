@@ -1,4 +1,3 @@
-using valreza.CaptureThis.Common.PersistenceProvider;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Validation.Core.Input;
 using valreza.Learning.Domain.Validation;

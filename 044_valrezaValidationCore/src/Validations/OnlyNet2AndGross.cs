@@ -1,7 +1,5 @@
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Tools;
-using valreza.Learning.Domain.Attributes;
-using valreza.Learning.Domain.Constants;
 using valreza.Learning.Domain.Validation;
 using valreza.Validation.Core.Input;
 using valreza.AF.Common.Extensions;

@@ -1,11 +1,6 @@
 using valreza.AF.Common.Extensions;
-using valreza.AF.Common.Mathematics.DecimalExtensions;
-using valreza.AF.Common.Validation;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.Data.Extensions;
 using valreza.Learning.Domain.Validation;
-using valreza.Learning.IServices.Validation;
-using valreza.Localization.Translation;
 using valreza.Validation.IRepositories;
 
 namespace valreza.Validation.Core.Validations

@@ -3,8 +3,6 @@ using valreza.AF.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Domain;
 using valreza.Learning.Domain.Validation;
-using valreza.Validation.IRepositories.Services;
-using valreza.Validation.IRepositories.Validations;
 using System.Linq;
 
 namespace valreza.Validation.Core.Validations

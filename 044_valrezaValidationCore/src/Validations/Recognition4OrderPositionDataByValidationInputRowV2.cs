@@ -8,10 +8,8 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Validation;
 using valreza.Learning.Domain.Validation.FactualCheck;
-using valreza.Validation.Core.IServices;
 using Ninject;
 using valreza.AF.Common.Logging;
-using valreza.Validation.Core.Constants;
 using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Recognition;
 

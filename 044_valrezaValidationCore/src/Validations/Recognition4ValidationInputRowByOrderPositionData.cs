@@ -1,7 +1,6 @@
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Domain.Validation;
-using valreza.Learning.Domain.Validation.Factual;
 using valreza.Learning.Domain.Validation.FactualCheck;
 using valreza.Validation.Core.Input;
 using valreza.Validation.IRepositories;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using valreza.AF.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Validation;
 using valreza.Validation.Core.Input;
 

@@ -1,14 +1,9 @@
 using System;
 using System.Linq;
 using valreza.AF.Common.Extensions;
-using valreza.AF.Common.Mathematics.DecimalExtensions;
 using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.Data.Aggregates;
-using valreza.Data.Extensions;
-using valreza.Learning.Core.Validation.Validations;
 using valreza.Learning.Domain.Validation;
-using valreza.Localization.Translation;
 using valreza.Validation.IRepositories;
 
 // ReSharper disable CompareOfFloatsByEqualityOperator

@@ -1,5 +1,3 @@
-using valreza.AF.Data.SqlMapping;
-using valreza.AF.Data.Types;
 using valreza.Learning.Domain.Entities.SpellCheckDictionary;
 using System.Collections.Generic;
 using System.Data;

@@ -1,4 +1,3 @@
-using valreza.AF.Data.Types;
 using valreza.SplitThis.Configuration;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using valreza.AF.Data.Types;
 using valreza.Learning.Domain.Entities.TrainingsFolder;
 using valreza.SplitThis.Configuration;
 using System;

@@ -1,4 +1,3 @@
-using valreza.AF.Data.Types;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
 using valreza.Learning.Domain.Entities.ValueListNormalizedValues;
 using valreza.Learning.Domain.ValueObjects.Recognition;

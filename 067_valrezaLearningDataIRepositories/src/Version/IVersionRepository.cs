@@ -1,4 +1,3 @@
-using valreza.AF.Data.Types;
 using valreza.Learning.Domain.Entities.Version;
 using System;
 using System.Collections.Generic;

@@ -56,7 +56,7 @@ namespace valreza.CaptureThis.Common.CaptureIntelligence
         /// Description comes first, before the short description and name; swapping strings
         /// compiles without error.
         /// </summary>
-        public CiArgumentAttribute(string description, string propertyShortDescription, string propertyName, CiFormulaValidity validity, Boolean mandatory, Object defaultValue)
+        public CiArgumentAttribute(string description, string propertyShortDescription, string propertyName, CiFormulaValidity validity, Boolean mandatory, Object defaultValue = null)
         {
             this.propertyShortDescription = propertyShortDescription;
             this.propertyName = propertyName;

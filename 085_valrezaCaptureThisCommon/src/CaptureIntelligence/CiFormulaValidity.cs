@@ -52,5 +52,15 @@ namespace valreza.CaptureThis.Common.CaptureIntelligence
         /// Only if formula describes a fieldtype
         /// </summary>
         FieldType = 0x80,
+
+        // used by the CI services (136)
+        Value = 0x100,
+        Text = 0x200,
+        Externals = 0x400,
+        Expression = 0x800,
+        Context = 0x1000,
+        TextFormValidity = 0x2000,
+        Full = 0x4000,
+        Fixed = 0x8000,
     }
 }

@@ -39,6 +39,15 @@ namespace valreza.CaptureThis.Common.CaptureIntelligence
         /// <summary>
         /// The field type.
         /// </summary>
-        Fieldtype
+        Fieldtype,
+
+        // used by the CI services (136)
+        CellFieldFieldFormat,
+        RowFieldFixed,
+        Table,
+        LineItems,
+        Context,
+        Externals,
+        AlwaysValid
     }
 }

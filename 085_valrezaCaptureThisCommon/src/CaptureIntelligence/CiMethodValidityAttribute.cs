@@ -15,7 +15,7 @@ namespace valreza.CaptureThis.Common.CaptureIntelligence
             set{validity = value;}
         }
 
-        public CiMethodValidityAttribute(CiMethodValidity[] validity)
+        public CiMethodValidityAttribute(params CiMethodValidity[] validity)
         {
             this.validity = validity;
         }

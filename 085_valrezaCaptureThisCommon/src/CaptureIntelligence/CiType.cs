@@ -19,6 +19,10 @@ namespace valreza.CaptureThis.Common.CaptureIntelligence
         /// <summary>
         /// The other.
         /// </summary>
-        Other // Other CI-Rule
+        Other, // Other CI-Rule
+
+        // used by the CI services (136)
+        Static,
+        Rule
     }
 }

@@ -24,9 +24,10 @@ namespace valreza.CaptureThis.Common.CaptureIntelligence
         /// <summary>
         /// Tooltip is the last argument but is assigned first; order has no effect.
         /// </summary>
-        public CustomSettingConditionAttribute(string text, string configurationControlTypeName, CustomSettingControlType controlType, string tooltip)
+        public CustomSettingConditionAttribute(string text, string configurationControlTypeName = "", CustomSettingControlType controlType = CustomSettingControlType.None, string tooltip = null, string explanation = null, string description = null)
         {
-            Tooltip = tooltip;
+            // the CI conditions (136) name the tooltip explanation or description
+            Tooltip = tooltip ?? explanation ?? description;
             Text = text;
             ConfigurationControlTypeName = configurationControlTypeName;
             CustomSettingControlType = controlType;

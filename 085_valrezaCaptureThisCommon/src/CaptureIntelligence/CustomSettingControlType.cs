@@ -80,5 +80,20 @@ namespace valreza.CaptureThis.Common.CaptureIntelligence
         /// </summary>
         CustomCheckComboBox,
 
+        // used by the CI conditions and actions (136)
+        String,
+        Label,
+        NoValue,
+        Simple,
+        Expander,
+        CheckBox,
+        Basic,
+        FieldSelectionAndLookupAndCheckValue,
+        ManualRule,
+        DropDown,
+        CustomControl,
+        ControlCombobox,
+        TableDropDown,
+
     }
 }

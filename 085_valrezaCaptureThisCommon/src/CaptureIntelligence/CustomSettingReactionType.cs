@@ -23,6 +23,9 @@ namespace valreza.CaptureThis.Common.CaptureIntelligence
         /// <summary>
         /// The resume document.
         /// </summary>
-        ResumeDocument
+        ResumeDocument,
+        // used by the CI actions (136)
+        Default = None,
+        Aussteuern = SuspendDocument
     }
 }

@@ -31,6 +31,17 @@ namespace valreza.CaptureThis.Common.Doctypes
         /// </summary>
         [DisplayName("Position")]
         LineItem,
+        // used by the CI services (136)
+        [DisplayName("Unbekannt")]
+        Undefined = Unknown,
+        [DisplayName("Nicht erkannt")]
+        NotDetected = 4,
+        [DisplayName("Firma")]
+        Company = 7,
+        [DisplayName("Person")]
+        Person = 5,
+        [DisplayName("Kreditkarte")]
+        CreditCard = 6
     }
 
     public static class DocumentInputTypeNameExtensions

@@ -130,5 +130,8 @@ namespace valreza.CaptureThis.Common.Doctypes
         /// </summary>
         [Name("Beleganhang")]
         InvoiceAttachment,
+        // used by the CI conditions (136)
+        [Name("Lieferschein")]
+        Lieferschein = DeliveryNote,
     }
 }

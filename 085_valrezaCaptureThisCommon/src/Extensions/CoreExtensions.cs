@@ -36,6 +36,15 @@ namespace valreza.CaptureThis.Common.Extensions
 		}
 
 		/// <summary>
+		/// Der Text ohne die ersten Zeichen, z.B. "K4711" mit 1 gibt "4711"; null bleibt null.
+		/// </summary>
+		public static string ChopAtStart(this string text, int count)
+		{
+			if (text == null) return null;
+			return count >= text.Length ? string.Empty : text.Substring(count);
+		}
+
+		/// <summary>
 		/// Setzt den Text in Klammern oder Anführungszeichen, z.B. "abc" mit SingleQuotes gibt "'abc'".
 		/// </summary>
 		public static string SurroundWith(this string text, SurroundStringWith surroundWith = SurroundStringWith.RoundBrackets)

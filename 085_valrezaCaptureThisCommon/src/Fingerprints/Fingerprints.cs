@@ -23,13 +23,24 @@ namespace valreza.CaptureThis.Common.Fingerprints
         {
             OnAll,
             Percent,
-            MinCount
+            MinCount,
+            // The names under which the vector fingerprint services (090) set and read these values.
+            NoKeywordSearch,
+            All = OnAll,
+            MinCountMatching = MinCount
         }
 
         public enum PageMatchingMethod
         {
             GetPageByKeywords,
             GetPageByVectors,
+            // The names under which the vector fingerprint services (090) set and read these values:
+            // their DMS defaults set AllowSomeWrongPagesForCompleteResult where the same defaults of
+            // the supplier service set Vectors, and keyword matching allows all pages by keywords.
+            Keywords = GetPageByKeywords,
+            Vectors = GetPageByVectors,
+            AllowSomeWrongPagesForCompleteResult = GetPageByVectors,
+            AllowAllWrongPages = GetPageByKeywords
         }
 
         private string _name = string.Empty;
@@ -408,6 +419,11 @@ namespace valreza.CaptureThis.Common.Fingerprints
             Dms,
             SupplierTemplates,
             KeywordMatching,
+            // The names under which the vector fingerprint services (090) ask for these defaults.
+            DMS = Dms,
+            DistanceBased = Dms,
+            SupplierTemplate = SupplierTemplates,
+            VectorFingerprint = SupplierTemplates,
         }
 
         private bool _generateOnedimensionalRelations = false;
@@ -546,7 +562,12 @@ namespace valreza.CaptureThis.Common.Fingerprints
             UNKNOWN,
             OR,
             AND,
-            MEDIAN
+            MEDIAN,
+            // The names under which the vector fingerprint matching services (090) read these values.
+            Logic_Or = OR,
+            Logic_And = AND,
+            AverageMatchingRate = MEDIAN,
+            IGNORE = MEDIAN
         }
 
         private RelationMatchingMethod _relationMatching = RelationMatchingMethod.OR;

@@ -45,6 +45,11 @@ namespace valreza.CaptureThis.FormatProvider
         /// </summary>
         string Description { get; set; }
 
+        /// <summary>
+        ///     Gets or sets the name (by default the formatted sample).
+        /// </summary>
+        string Name { get; set; }
+
         #endregion
 
         #region Methods

@@ -122,5 +122,15 @@ namespace valreza.CaptureThis.Common.Lookup
         /// </summary>
         [CheckTypeAttribute("Prüfung ergab")]
         DidCheckReturn = 18,
+
+        // used by the CI field conditions (136)
+        [CheckTypeAttribute("in Werteliste (Mandantenfelder)")]
+        ValueListByClientFields = 19,
+        [CheckTypeAttribute("nicht in Werteliste (Mandantenfelder)")]
+        NotInValueListByClientFields = 20,
+        [CheckTypeAttribute("Regulärer Ausdruck aus Liste")]
+        RegExIsInListNew = 21,
+        NotEqual = NotEquals,
+        Different = NotEquals,
     }
 }

@@ -404,6 +404,7 @@ namespace valreza.CaptureThis.Common.Profiles
         public const string FILECACHE_DAYS_TO_KEEP = "FILECACHE_DAYS_TO_KEEP";
         public const string FIND_SUPPLIER_BY_VATID_OR_TAXNO = "FIND_SUPPLIER_BY_VATID_OR_TAXNO";
         public const string FORMALCHECK_USEOLDRULECHECKER = "FORMALCHECK_USEOLDRULECHECKER";
+        public const string MAX_DOCUMENTDATE_AGE_IN_DAYS = "MAX_DOCUMENTDATE_AGE_IN_DAYS";
         public const string FORMULAR_PREFIX = "FORMULAR_PREFIX";
         public const string FactualCheckArticlesEnabled = "FactualCheckArticlesEnabled";
         public const string FactualCheckDeliveriesEnabled = "FactualCheckDeliveriesEnabled";

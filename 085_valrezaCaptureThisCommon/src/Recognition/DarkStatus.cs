@@ -14,6 +14,7 @@ namespace valreza.CaptureThis.Common.Recognition
         Black,
         Green,
         Empty,
-        Dark
+        Dark,
+        Off = Black
     }
 }

@@ -145,6 +145,7 @@ namespace valreza.CaptureThis.Common.Recognition
         public const string AccountingAttribute3 = "AccountingAttribute3";
         public const string CostType = "CostType";
         public const string SupplierPostingAccount = "SupplierPostingAccount";
+        public const string SupplierRefId = "SupplierRefId";
         public const string SupplierCostCentre1 = "SupplierCostCentre1";
         public const string SupplierCostCentre2 = "SupplierCostCentre2";
         public const string SupplierCostObject = "SupplierCostObject";

@@ -41,5 +41,20 @@ namespace valreza.CaptureThis.Common.Recognition
         Undefined = Unknown,
         [DisplayName("Unbekannt")]
         Default = Unknown,
+        // used by the CI services (136)
+        [DisplayName("Sicher")]
+        Certain = 64,
+        NotValidated = Unknown,
+        NoMatching = None,
+        NoMatchingRule = None,
+        Normal = Format,
+        [DisplayName("Keiner")]
+        Neutral = None,
+        // used by the validation core (044)
+        [DisplayName("Unbekannt")]
+        Unsure = Unknown,
+        // used by the DMS fingerprint recognition (119)
+        [DisplayName("Keiner")]
+        NotMatching = None
     }
 }

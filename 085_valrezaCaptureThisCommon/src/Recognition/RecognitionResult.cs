@@ -54,6 +54,10 @@ namespace valreza.CaptureThis.Common.Recognition
         public bool IsLineItemResult { get; set; }
 
         public int Page { get; set; }
+        /// <summary>
+        /// Der DMS-Fingerprint, aus dem das Ergebnis stammt.
+        /// </summary>
+        public DmsFingerprintResult DmsFingerprintResult { get; set; }
         public Rectangle Region { get; set; }
         public Rectangle ScaledRegion { get; set; }
         public int OcrLine { get; set; }

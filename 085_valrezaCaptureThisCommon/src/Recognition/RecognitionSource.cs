@@ -191,6 +191,94 @@ namespace valreza.CaptureThis.Common.Recognition
         DocumentIdCheck = 61,
         [DisplayName("Formale Prüfung")]
         FormalLookupCheck = 62,
-
+        // used by the CI services (136)
+        [DisplayName("System")]
+        FromSystem = 63,
+        [DisplayName("Training")]
+        NotAutomaticRecognized = 64,
+        [DisplayName("Training (Dokument)")]
+        NotAutomaticRecognized_Document = 65,
+        [DisplayName("Training (Dokument, manuell)")]
+        NotAutomaticRecognized_Document_Manual = 66,
+        [DisplayName("Dokument")]
+        Document = 67,
+        [DisplayName("Überschrieben")]
+        Overridden = 68,
+        [DisplayName("Positionsdaten")]
+        LineItems = 69,
+        [DisplayName("Elektronisch")]
+        Electronic = 70,
+        [DisplayName("Elektronisch (manuell)")]
+        Electronic_Manual = 71,
+        [DisplayName("Bewegungsdaten")]
+        Business = 72,
+        [DisplayName("Tabelle")]
+        Table = 73,
+        [DisplayName("Maschinelles Lernen")]
+        MachineLearning = 74,
+        [DisplayName("OCR-Vorlage")]
+        OcrTemplate = 75,
+        [DisplayName("Manuelle Korrektur")]
+        ManuallyCorrected = ManualCorrection,
+        [DisplayName("Manuelle Eingabe")]
+        User = InputScreen,
+        [DisplayName("Automatisch")]
+        Automatic = 76,
+        [DisplayName("Rückbau")]
+        BackBuilding = 77,
+        [DisplayName("CaptureThis")]
+        CaptureThis = 78,
+        [DisplayName("Import Global Netzwerk")]
+        ImportGlobalNetzwerk = 79,
+        [DisplayName("Validierungsmeldung")]
+        ValidityMessage = 80,
+        [DisplayName("XML-Import")]
+        XmlImport = 81,
+        // used by the validation core (044)
+        [DisplayName("Unbekannt")]
+        Any = None,
+        [DisplayName("Unbekannt")]
+        All = None,
+        [DisplayName("Unbekannt")]
+        Invalid = None,
+        [DisplayName("Unbekannt")]
+        Original = None,
+        [DisplayName("Unbekannt")]
+        DefaultOrder = None,
+        [DisplayName("Unbekannt")]
+        NO_SOURCE = NoSource,
+        [DisplayName("Unbekannt")]
+        Default_NotSet = NoSource,
+        [DisplayName("XML-Standardmapping")]
+        Default = XmlDefaultMapping,
+        [DisplayName("XML-Training")]
+        Training = XmlTraining,
+        [DisplayName("XML-Training")]
+        TrainingData = XmlTraining,
+        [DisplayName("OCR")]
+        OcrResult = Ocr,
+        [DisplayName("Formular-Training")]
+        Template = FormTraining,
+        [DisplayName("Absendertraining")]
+        Learning = SenderTraining,
+        [DisplayName("Absendertraining")]
+        PillowMatching = SenderTraining,
+        [DisplayName("Absendertraining")]
+        ERP = SenderTraining,
+        [DisplayName("Absendertraining")]
+        IndividualRowFromArticleMaster = SenderTraining,
+        [DisplayName("SafeDatabase")]
+        ReferenceSystem = SafeDatabase,
+        [DisplayName("Berechnung")]
+        BASIC_LINEITEM = Calculated,
+        [DisplayName("Berechnung")]
+        LOGIC_FIXER = Calculated,
+        [DisplayName("ERP-Prüfung")]
+        ValidationERPService = 82,
+        [DisplayName("Prüftext")]
+        TextToFieldWriter = 83,
+        // used by the DMS fingerprint recognition (119)
+        [DisplayName("DMS-Fingerprint")]
+        DmsFingerprint = 84
     }
 }

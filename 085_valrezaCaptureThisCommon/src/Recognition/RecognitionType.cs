@@ -131,5 +131,7 @@ namespace valreza.CaptureThis.Common.Recognition
 
         // genaue Erkennung eines Feldwerts in seiner Region
         Accurate = 39,
+        // used by the CI services (136)
+        Cell = 40,
     }
 }

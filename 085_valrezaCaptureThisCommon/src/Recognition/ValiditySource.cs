@@ -124,7 +124,36 @@ namespace valreza.CaptureThis.Common.Recognition
         Database = DataBaseComparisonExact,
         [DisplayName("Belegprüfung")]
         RuleCheck = 35,
-
-
+        // used by the CI services (136)
+        [DisplayName("Heuristik")]
+        Heuristic = 36,
+        [DisplayName("Regelprüfung")]
+        RuleParser = 37,
+        [DisplayName("Intern")]
+        Internal = 38,
+        [DisplayName("ERP")]
+        ERP = 39,
+        [DisplayName("Profil-Korrektur")]
+        CorrectedByProfile = 40,
+        [DisplayName("Externe Validierung")]
+        ExternalValidation = 41,
+        // used by the validation core (044)
+        [DisplayName("Validierung")]
+        Connections = Calculation,
+        [DisplayName("Validierung")]
+        ByValidity = Calculation,
+        [DisplayName("Validierung")]
+        Template = Calculation,
+        [DisplayName("DataBaseComparisonExact")]
+        DB = DataBaseComparisonExact,
+        [DisplayName("DataBaseComparisonExact")]
+        CompareWithDatabase = DataBaseComparisonExact,
+        [DisplayName("Belegprüfung")]
+        ByRule = RuleCheck,
+        [DisplayName("Benutzer")]
+        AnyCase = User,
+        // used by the DMS fingerprint recognition (119)
+        [DisplayName("DMS-Fingerprint")]
+        DmsFingerprint = 42
     }
 }

@@ -57,5 +57,32 @@ namespace valreza.CaptureThis.Common.Recognition
         SafeByLookup = Safe,
         [DisplayName("Unsicher")]
         UnsafeNeedsChecking = Unsafe,
+        // used by the CI services (136)
+        Correct = Safe,
+        Validated = Safe,
+        SafeHardCondition = Safe,
+        ContentConfirmed = Safe,
+        UnSafe = Unsafe,
+        Suspicious = Unsafe,
+        Missing = Wrong,
+        [DisplayName("Unsichtbar")]
+        Invisible = 1024,
+        [DisplayName("Unsicher")]
+        WarningCalculation = Unsafe,
+        // used by the validation core (044)
+        [DisplayName("Sicher")]
+        SafeTypics = Safe,
+        [DisplayName("Sicher")]
+        Calculated = Safe,
+        [DisplayName("Sicher")]
+        ValidByCalculation = Safe,
+        [DisplayName("Unsicher")]
+        Unsure = Unsafe,
+        [DisplayName("Unsicher")]
+        DeclinedByFieldRule = Unsafe,
+        [DisplayName("Unsicher")]
+        DeclinedByPoorQuality = Unsafe,
+        [DisplayName("Unsicher")]
+        AbortedBecauseOfInvalid = Unsafe
     }
 }

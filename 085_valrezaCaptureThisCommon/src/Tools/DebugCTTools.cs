@@ -177,7 +177,7 @@ namespace valreza.CaptureThis.Common.Tools
 		/// <summary>
 		/// Für Debug-Zwecke der nur einmal wirkt
 		/// </summary>
-		public static bool BreakIfDebuggerIsAttachedOnlyOnce(string currentBreakContext)
+		public static bool BreakIfDebuggerIsAttachedOnlyOnce(this string currentBreakContext)
 		{
 			if (!DebugTools.IsValrezaPC()) return false;
 			bool isOneTimeBreakWasReleased = false;

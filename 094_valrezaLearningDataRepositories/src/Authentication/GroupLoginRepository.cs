@@ -6,7 +6,6 @@ using System.Linq;
 using valreza.AF.Common;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
-using valreza.AF.Data.UnitOfWork.Ninject;
 using valreza.Data;
 using valreza.Learning.Data.IRepositories.Authentication;
 using valreza.Learning.Domain.Entities.Login;

@@ -2,7 +2,6 @@ using valreza.AF.Common.Converter;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Domain.Entities.CI;
-using valreza.Learning.Domain.Entities.Components;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -8,18 +8,11 @@ using System.Linq;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Data;
-using valreza.Learning.Data.Cache.CI;
 using valreza.Learning.Data.IRepositories.CaptureIntelligence;
 using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.CI;
-using valreza.Learning.Domain.Entities.CI.OCR;
 using valreza.Learning.Domain.Entities.CI.ODBC;
-using valreza.Learning.Domain.Entities.CI.PartialRecognitions;
-using valreza.Learning.Domain.Entities.CI.Results.Abstract;
 using valreza.Learning.Domain.ValueObjects.CI;
-using valreza.Learning.Domain.ValueObjects.CI.ValueStructure;
-using valreza.Learning.Domain.ValueObjects.CI.ValueStructure.ConditionModifiers;
-using valreza.Learning.Shared.Converter;
 
 namespace valreza.Learning.Data.Repositories.CaptureIntelligence
 {

@@ -3,17 +3,10 @@ using System.Data.SqlClient;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.NHibernate;
 using valreza.Data;
-using valreza.Learning.Data.Cache.CI;
 using valreza.Learning.Data.IRepositories.CaptureIntelligence;
 using valreza.Learning.Domain.Entities.CI;
-using valreza.Learning.Domain.Entities.CI.OCR;
 using valreza.Learning.Domain.Entities.CI.ODBC;
-using valreza.Learning.Domain.Entities.CI.PartialRecognitions;
-using valreza.Learning.Domain.Entities.CI.Results.Abstract;
 using valreza.Learning.Domain.ValueObjects.CI;
-using valreza.Learning.Domain.ValueObjects.CI.ValueStructure;
-using valreza.Learning.Domain.ValueObjects.CI.ValueStructure.ConditionModifiers;
-using valreza.Learning.Shared.Converter;
 
 namespace valreza.Learning.Data.Repositories.CaptureIntelligence
 {

@@ -3,7 +3,6 @@ using valreza.AF.Data;
 using valreza.AF.Data.Repositories;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Import;
-using valreza.Learning.Data.IRepositories.Converter;
 using System;
 using System.Collections.Generic;
 

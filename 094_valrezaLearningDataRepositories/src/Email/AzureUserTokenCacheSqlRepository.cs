@@ -1,7 +1,6 @@
 using valreza.AF.Common.Logging;
 using valreza.AF.Data;
 using valreza.AF.Data.UnitOfWork;
-using valreza.AF.Data.Utilities;
 using valreza.Data;
 using valreza.Learning.Data.IRepositories.Email;
 using valreza.Learning.Domain.ValueObjects.Mail;

@@ -1,5 +1,4 @@
 using valreza.AF.Common.Converter;
-using valreza.AF.Common.Exceptions;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
 using valreza.CaptureThis.Common.Workflow;

@@ -9,7 +9,6 @@ using valreza.Learning.Data.IRepositories.LineItems;
 using valreza.AF.Common.Logging;
 using valreza.Learning.Domain.Entities;
 using valreza.AF.Common.Extensions;
-using valreza.AF.Data.Query;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain;
 using valreza.Data;

@@ -12,8 +12,6 @@ using valreza.CompletionV2.Common.Models;
 using valreza.AF.Common.Extensions;
 using valreza.Data;
 using valreza.Learning.Data.IRepositories.LineItems;
-using valreza.Learning.Domain.GenericNameItem;
-using AddRequestDto = valreza.CaptureThis.Common.Dto.AddRequestDto;
 
 namespace valreza.Learning.Data.Repositories.LineItems
 {

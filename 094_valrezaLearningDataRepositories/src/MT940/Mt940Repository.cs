@@ -2,7 +2,6 @@ using valreza.AF.Common.Logging;
 using valreza.AF.Data;
 using valreza.AF.Data.Repositories;
 using valreza.AF.Data.UnitOfWork;
-using valreza.AF.Data.Utilities;
 using valreza.Data;
 using valreza.Learning.Data.IRepositories.MT940;
 using System;

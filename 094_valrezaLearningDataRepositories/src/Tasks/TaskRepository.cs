@@ -1,18 +1,14 @@
 #region
 
-using valreza.AF.Common.Transfer;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using valreza.AF.Common.Logging;
-using valreza.AF.Data.Entities.Searches;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Domain.Entities.Tasks;
-using valreza.Learning.Domain.Enums;
 using valreza.Data;
 using valreza.Learning.Data.IRepositories;
-using valreza.Learning.Domain.Structs;
 using valreza.AF.Common.Converter;
 
 #endregion

@@ -7,6 +7,7 @@ using valreza.CaptureThis.Common.CaptureIntelligence;
 using valreza.CaptureThis.FormatProvider;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.ValueObjects.CI;
+using IFormatProvider = valreza.Learning.Domain.ValueObjects.CI.IFormatProvider;
 
 namespace valreza.CaptureIntelligence.Services.FormatProvider
 {
@@ -44,6 +45,11 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
         public abstract object Clone();
         public abstract string CreateSampleString(object input);
         public abstract bool CompareTo(IFormatProvider other);
+
+        public bool CompareTo(IFormatProviderBase other)
+        {
+            return CompareTo(other as IFormatProvider);
+        }
         public abstract string ToString(object internalObject);
         public abstract IFormatProviderBase Translate();
 

@@ -8,6 +8,7 @@ using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.FormatProvider;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.ValueObjects.CI;
+using IFormatProvider = valreza.Learning.Domain.ValueObjects.CI.IFormatProvider;
 
 namespace valreza.CaptureIntelligence.Services.FormatProvider
 {

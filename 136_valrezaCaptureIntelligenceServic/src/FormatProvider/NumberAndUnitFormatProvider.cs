@@ -5,8 +5,6 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
-using valreza.CaptureThis.CaptureIntelligence.Comparer;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Recognition.ValueLists;
 using valreza.CaptureThis.FormatProvider;
@@ -426,6 +424,14 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             return "";
         }
 
+        /// <summary>
+        /// This format has no plain provider of its own; a copy of it stands for itself.
+        /// </summary>
+        public override IFormatProviderBase Translate()
+        {
+            return (IFormatProviderBase)Clone();
+        }
+
         public override bool CompareTo(IFormatProvider other)
         {
             if (other == null)
@@ -581,6 +587,14 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
         public override string CreateSampleString(object input)
         {
             return input as string;
+        }
+
+        /// <summary>
+        /// This format has no plain provider of its own; a copy of it stands for itself.
+        /// </summary>
+        public override IFormatProviderBase Translate()
+        {
+            return (IFormatProviderBase)Clone();
         }
 
         public override bool CompareTo(IFormatProvider other)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using valreza.CaptureThis.CaptureIntelligence.Comparer;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.CaptureIntelligence;
 using valreza.CaptureThis.FormatProvider;
@@ -17,7 +16,7 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
     /// seven-character combined value.
     /// </summary>
     [Serializable]
-    [CiFormat("TSN", Recognition.LearningFieldType2.HsnTsn, "^(\\d)*", "TSN Format")]
+    [CiFormat("TSN", new[] { CaptureThis.Common.Recognition.LearningFieldType2.HsnTsn }, "^(\\d)*", "TSN Format")]
     public class TsnFormatProvider : FormatProviderBase
     {
         public TsnFormatProvider()

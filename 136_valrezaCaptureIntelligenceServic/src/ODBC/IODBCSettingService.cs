@@ -1,16 +1,9 @@
 using System.Collections.Generic;
 using valreza.Learning.Domain.Entities.CI.ODBC;
-using valreza.Learning.Domain.Entities.Common;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Workflow.Core.Common;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
-using valreza.Data.Adapter.Common;
-using valreza.Learning.Domain.Entities.Recognition.Templates;
-using valreza.Learning.Core.IServices.Common;
-using valreza.ImportExport;
-using valreza.Learning.Domain.Entities.Loggings;
 
 namespace valreza.CaptureIntelligence.Services.ODBC
 {

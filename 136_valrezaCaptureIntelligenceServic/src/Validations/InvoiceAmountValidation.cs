@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using valreza.CaptureThis.Common.CaptureIntelligence;
-using valreza.CaptureThis.Common.CaptureIntelligence.Enum;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Learning.Core.IServices;
@@ -13,7 +12,6 @@ using Ninject;
 using valreza.AF.Common;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.IoC_Kernel;
-using valreza.AF.Common.SandardRoutines;
 using valreza.CaptureThis.Common.Doctypes;
 using valreza.Learning.Domain.Entities.Doctypes;
 

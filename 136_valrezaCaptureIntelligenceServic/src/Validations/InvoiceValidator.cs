@@ -14,7 +14,6 @@ using valreza.Learning.Domain.ValueObjects.ValueLists;
 using Ninject;
 using Cad = valreza.Learning.Domain.Entities.Recognition;
 using ValueList = valreza.Learning.Domain.Entities.Recognition.ValueLists;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 
 namespace valreza.CaptureIntelligence.Services.Validations
 {

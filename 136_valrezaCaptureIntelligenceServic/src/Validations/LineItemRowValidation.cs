@@ -6,8 +6,6 @@ using valreza.AF.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.CaptureThis.FormatProvider;
 using valreza.Learning.Core.ServiceBase;
-using valreza.Learning.Core.ServiceBase.Extensions;
-using valreza.Learning.Domain.Entities.Masterdata;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 

@@ -1,9 +1,7 @@
 using System.Linq;
-using valreza.AF.Common.Collections.Generic;
 using valreza.CaptureThis.Common.CaptureIntelligence;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Learning.Core.IServices;
-using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;

@@ -6,10 +6,8 @@ using System.Text.RegularExpressions;
 
 using Ninject;
 
-using valreza.CaptureThis.Common.Controls.Extensions;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.CaptureThis.Common.Recognition.Containers;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 
 using valreza.AF.Common;
@@ -17,8 +15,6 @@ using valreza.AF.Common.Extensions;
 
 using valreza.Learning.Core.ServiceBase;
 using valreza.Learning.Core.IServices;
-using valreza.CaptureThis.Plugins;
-using valreza.CaptureThis.Common.Learning.Analyzers.ValueSinks;
 using valreza.Learning.Domain.Entities.Recognition;
 
 

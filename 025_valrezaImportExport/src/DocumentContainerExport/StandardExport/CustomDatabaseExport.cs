@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 
 using valreza.CaptureThis.Common.Assemblies;
-using valreza.CaptureThis.Common.Constants.CustomSettings;
 using valreza.CaptureThis.Common.Profiles;
-using valreza.CaptureThis.Common.StringExtensions;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.AF.Common.Logging;
 using valreza.Learning.Core.IServices.Programmability;
-using valreza.CaptureThis.Common.Lists;
 using System.Collections;
 
 namespace valreza.ImportExport.DocumentContainerExport.StandardExport

@@ -1,8 +1,6 @@
 using valreza.CaptureThis.Common.Profiles;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.AF.Common.Logging;
-using valreza.CaptureThis.Common.StringExtensions;
-using valreza.Learning.Domain.Entities.Configurations;
 
 namespace valreza.ImportExport.DocumentContainerExport.StandardExport
 {

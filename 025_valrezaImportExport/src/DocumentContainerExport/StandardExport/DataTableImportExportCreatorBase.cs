@@ -7,33 +7,18 @@ using valreza.Workflow.Core;
 using valreza.AF.Common;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.CaptureThis.Common.Tools;
-using valreza.CaptureThis.Common.LogTools;
-using valreza.CaptureThis.Common.LogTools.LogAppenders;
-using valreza.CaptureThis.Common.FileService;
 using valreza.CaptureThis.Common.Profiles;
-using valreza.CaptureThis.Common.XML;
-using valreza.Learning.Domain.Entities.Configurations;
-using valreza.Learning.Domain.Entities.Lists;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Entities.Recognition.ColumnExtractors;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Learning.Core.IServices;
 
 using System.Data;
-using valreza.Learning.Data.RuleValidations;
-using valreza.Learning.Data.RuleValidations.LineItem;
 using valreza.Learning.Domain.ValueObjects;
-using valreza.CaptureThis.Common.Lists;
 using System;
-using valreza.CaptureThis.Common.Constants.Fields;
 using valreza.CaptureThis.Common.Recognition.LineItems;
-using valreza.Learning.Data.RuleValidators;
 using System.Data.SqlTypes;
 using valreza.AF.Common.CSVImportExport;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.Learning.Domain.Stammdaten.Lists;
-using valreza.CaptureThis.Common.Collections;
-using valreza.CaptureThis.Common.Constants.CustomSettings;
 using valreza.AF.Common.Logging;
 
 namespace valreza.ImportExport.DocumentContainerExport.StandardExport

@@ -11,7 +11,6 @@ using valreza.Data;
 using valreza.ImportExport.Import;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Enumerations;
 using Ninject;
 using System;
 using System.Collections.Generic;

@@ -3,10 +3,7 @@ using Ninject;
 
 using valreza.AF.Common;
 using valreza.AF.Common.CSVImportExport;
-using valreza.AF.Presentation.Utilities;
 
-using valreza.CaptureThis.Common.Config.Attributes;
-using valreza.CaptureThis.Common.Factories;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 

@@ -15,7 +15,6 @@ using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Addresses;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.ValueObjects.Recognition;
-using valreza.Learning.Domain.Extensions;
 using valreza.Learning.Domain.ValueObjects;
 using valreza.Translation;
 using valreza.Translation.Service;

@@ -6,9 +6,7 @@ using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Workflow.Core;
 using valreza.Data;
 using valreza.Workflow.Core.Document;
-using valreza.Workflow.Core.Pages.MultiImageFile;
 using valreza.AF.Core;
-using valreza.Workflow.Core.Pages;
 
 namespace valreza.ImportExport.DocumentContainerExport.StandardExport
 {

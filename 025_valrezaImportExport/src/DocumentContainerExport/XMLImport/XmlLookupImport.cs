@@ -10,8 +10,6 @@ using valreza.Learning.Domain.Entities.Lookup;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.Normalization;
 using valreza.Learning.Domain.Entities.Recognition.Normalization.Steps;
-using valreza.Learning.Domain.Entities.Recognition.Preprocessing;
-using valreza.Learning.Domain.Entities.Recognition.Preprocessing.Steps;
 using valreza.Translation;
 using valreza.Translation.Domain;
 using valreza.Translation.Service;

@@ -9,8 +9,6 @@ using valreza.AF.Presentation.Forms;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.Normalization;
 using valreza.Learning.Domain.Entities.Recognition.Normalization.Steps;
-using valreza.Learning.Domain.Entities.Recognition.Preprocessing;
-using valreza.Learning.Domain.Entities.Recognition.Preprocessing.Steps;
 using valreza.Translation;
 using valreza.Translation.Service;
 using Ninject;

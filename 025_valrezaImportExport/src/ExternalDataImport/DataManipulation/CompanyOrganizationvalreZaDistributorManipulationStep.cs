@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using valreza.Learning.Core.IServices.OrganizationLevel;
+using valreza.Learning.Core.IServices.ValueLists;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
 using valreza.ImportExport.ExternalDataImport.Model;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using valreza.Learning.Core.IServices;
+using valreza.Learning.Core.IServices.ValueLists;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.OrganizationLevel;
 using valreza.ImportExport.DocumentContainerExport.StandardExport;

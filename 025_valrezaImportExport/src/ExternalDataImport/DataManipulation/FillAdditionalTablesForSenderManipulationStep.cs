@@ -256,7 +256,7 @@ namespace valreza.ImportExport.ExternalDataImport.DataManipulation
         {
             // Trim throws if the adapter returns null, so it is relied on to return a string for
             // missing columns.
-            var value =  ValueListRowAdapterFactory.GetValueFromRow<string>(importTableRow, importTableColumnNames).Trim();
+            var value =  GenericDataRowReader.GetValueFromRow<string>(importTableRow, importTableColumnNames).Trim();
             
             value = MasterdataTextNormalizer.NormalizeText(value, true);
 

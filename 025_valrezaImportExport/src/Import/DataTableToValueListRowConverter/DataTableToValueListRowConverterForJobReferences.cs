@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using valreza.AF.Common.Logging;
-using valreza.Common.Exceptions;
 using valreza.CaptureThis.Common;
 using valreza.ImportExport.Import.ValueListHelper;
 using valreza.Learning.Domain.Entities.Addresses.Clients;

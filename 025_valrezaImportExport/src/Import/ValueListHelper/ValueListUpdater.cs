@@ -14,7 +14,6 @@ using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.ValueLists;
 using valreza.CaptureThis.Common.Tools;
 using valreza.CaptureThis.Common.Profiles;
-using valreza.Learning.Common.Constants;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
@@ -113,7 +112,7 @@ namespace valreza.ImportExport.Import.ValueListHelper
             string internalNameOfField,
             Client client,
             bool listOfRowsContainsAllEntriesForClient,
-            List<string> allKeysForClient,
+            List<string> allKeysForClient = null,
             bool deleteNonExistingRows = true,
             bool? ignoreText = null,
             bool? ignoreValue = null,

@@ -19,6 +19,9 @@ namespace valreza.Learning.Domain.Entities.CI
         User,
 
         ///<summary>The synonyms list gets a specidif sorting</summary>
-        Synonyms
+        Synonyms,
+        Extraction,
+        Validation,
+        DIALOG = User
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using valreza.CaptureThis.Common.Doctypes;
 using valreza.Learning.Domain.Entities.Recognition;
 
 namespace valreza.Learning.Domain.Entities.Doctypes
@@ -10,5 +11,7 @@ namespace valreza.Learning.Domain.Entities.Doctypes
         public virtual string Name { get; set; }
         public virtual string InternalName { get; set; }
         public virtual IList<Field> ActiveFields { get; set; } = new List<Field>();
+        public virtual StandardDoctype StandardDoctype { get; set; }
+        public virtual IList<int> ActiveTableIds { get; set; } = new List<int>();
     }
 }

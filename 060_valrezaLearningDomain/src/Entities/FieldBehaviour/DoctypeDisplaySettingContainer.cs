@@ -13,7 +13,7 @@ namespace valreza.Learning.Domain.Entities.FieldBehaviour
     {
         public virtual int FieldId { get; set; }
         public virtual int? TableId { get; set; }
-        public virtual Dictionary<int, CompletionFieldBehavior> DoctypeSettings { get; set; } = new Dictionary<int, CompletionFieldBehavior>();
-        public virtual List<int> DoctypeIds => DoctypeSettings.Keys.ToList();
+        public virtual List<DoctypeDisplaySetting> DoctypeSettings { get; set; } = new List<DoctypeDisplaySetting>();
+        public virtual List<int> DoctypeIds => DoctypeSettings.Select(s => s.DoctypeId).ToList();
     }
 }

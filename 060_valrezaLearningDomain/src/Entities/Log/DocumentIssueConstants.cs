@@ -8,6 +8,11 @@ namespace valreza.Learning.Domain.Entities.Log
     /// </summary>
     public static class DocumentIssueConstants
     {
+        // log types and issue class as the CI conditions (136) name them
+        public const string Error = LogEntryType.Error;
+        public const string Success = LogEntryType.Success;
+        public const string ERP = DocumentIssueClass.ERP;
+
         /// <summary>
         /// A fallback text for when no specific hint could be determined.
         /// </summary>

@@ -1,4 +1,5 @@
 using System;
+using valreza.AF.Common;
 
 namespace valreza.Learning.Domain.Entities.Lookup
 {
@@ -6,7 +7,7 @@ namespace valreza.Learning.Domain.Entities.Lookup
     /// The table of lookup rules that a rule belongs to.
     /// </summary>
     [Serializable]
-    public class LookupTable : EntityBase
+    public class LookupTable : EntityBase, IEntitiy<int>
     {
         public virtual string InternalName { get; set; }
 

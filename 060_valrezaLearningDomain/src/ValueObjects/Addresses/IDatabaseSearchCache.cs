@@ -21,6 +21,8 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
 
         void RefreshIndices();
 
+        int GetFirstIdValue(DatabaseSearchCacheFilter filter = null);
+
         int RowCount(List<int> clientIds, DatabaseSearchCacheFilter filter = null);
 
         bool IsEmpty(List<int> clientIds, DatabaseSearchCacheFilter filter = null);

@@ -41,7 +41,8 @@ namespace valreza.Learning.Domain.ValueObjects.CI
         public enum FieldTypeCategoryEnum
         {
             Format,
-            SpecialFormat
+            SpecialFormat,
+            SonderformatType = SpecialFormat
         }
 
         public FieldTypeCategoryEnum Category { get; set; }

@@ -14,9 +14,10 @@ namespace valreza.Learning.Domain.ValueObjects.CI
         /// </summary>
         public static string RunNormalizations(this IFormatProviderBase provider, string text, IEnumerable<OcrNormalizationBase> normalizations)
         {
+            if (provider is IFormatProvider format) return format.RunNormalizations(text, normalizations);
             foreach (var normalization in normalizations ?? new OcrNormalizationBase[0])
             {
-                if (normalization != null && normalization.TryNormalize(text, provider.CultureInfo, out string output))
+                if (normalization != null && normalization.TryNormalize(text, null, out string output))
                 {
                     text = output;
                 }
@@ -29,6 +30,7 @@ namespace valreza.Learning.Domain.ValueObjects.CI
         /// </summary>
         public static FormatResult IsMatch(this IFormatProviderBase provider, string text)
         {
+            if (provider is IFormatProvider format) return format.IsMatch(text);
             try
             {
                 var value = provider.Parse(text);

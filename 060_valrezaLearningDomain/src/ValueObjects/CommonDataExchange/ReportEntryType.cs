@@ -7,6 +7,11 @@ namespace valreza.Learning.Domain.ValueObjects.CommonDataExchange
         Info,
         Warning,
         Error,
-        Fatal
+        Fatal,
+        Information = Info,
+        Success = Info,
+        Failed = Error,
+        Exception = Error,
+        OperationError = Error
     }
 }

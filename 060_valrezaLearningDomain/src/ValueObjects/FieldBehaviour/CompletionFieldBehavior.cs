@@ -8,6 +8,10 @@ namespace valreza.Learning.Domain.ValueObjects.FieldBehaviour
         DisplayField,
         HiddenField,
         MustBeSafe,
-        MustBeSafeIfNoSuggestion
+        MustBeSafeIfNoSuggestion,
+        // names used by the CI conditions (136)
+        Optional = OptionalField,
+        Mandatory = MandatoryField,
+        TrainingOnly = MustBeSafe
     }
 }

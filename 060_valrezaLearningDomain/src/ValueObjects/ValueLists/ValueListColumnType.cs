@@ -16,7 +16,23 @@ namespace valreza.Learning.Domain.ValueObjects.ValueLists
         SearchText,
         Category,
         CompanyOrganizationalUnit3,
-        TranslationCSV
+        TranslationCSV,
+
+        // names used by the CI formats and validations (136)
+        Code = Key,
+        Name = Text,
+        Synonym = Synonyms,
+        SearchPattern = SearchText,
+        IntegerValue = Value,
+        MasterdataGroup,
+        NumberColumn,
+        CalculatedField,
+        ExternalKeyColumn,
+        KeyColumn = Key,
+        ValueColumn = Value,
+        SynonymsColumn = Synonyms,
+        DisplayColumn = Text,
+        CompanyOrganizationalUnit3Column = CompanyOrganizationalUnit3
     }
 
     public static class ValueListColumnTypeExtensions

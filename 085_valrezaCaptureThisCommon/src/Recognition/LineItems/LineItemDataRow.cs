@@ -105,6 +105,27 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         }
 
         /// <summary>
+        /// Legt eine Zelle mit diesem Text in der Spalte columnName an (siehe oben).
+        /// </summary>
+        public LineItemDataCell AddDataCell(string columnName, string text, object internalValue, Rectangle region = default, Rectangle originalRegion = default,
+            ValidityContainer validity = null, int page = -1, bool overwrite = true, RecognitionSource source = RecognitionSource.NotSet)
+        {
+            return AddDataCell(columnName, new LineItemDataCell(text, region, originalRegion, validity, page, source, internalValue), overwrite);
+        }
+
+        /// <summary>
+        /// Set by the price calculation check of the CI validations: whether it could run on this row, and its result.
+        /// </summary>
+        public bool PriceCalculationPossible { get; set; }
+
+        public bool PriceCalculationValid { get; set; }
+
+        /// <summary>
+        /// The CI rule that removed this row, if any.
+        /// </summary>
+        public object DeletedSource { get; set; }
+
+        /// <summary>
         /// Die Zelle der Spalte columnName; fehlt sie, wird eine leere angelegt, sofern die Tabelle die Spalte hat, sonst null.
         /// </summary>
         public LineItemDataCell GetOrCreateCell(string columnName)

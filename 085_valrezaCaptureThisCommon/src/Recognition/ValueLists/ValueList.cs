@@ -421,7 +421,14 @@ namespace valreza.CaptureThis.Common.Recognition.ValueLists {
 
         public enum ValueListRowGroupLoadType {
             AllRows, OnlyGroupRows, OnlyNonGroupRows,
-            None = AllRows, OnlyGroups = OnlyGroupRows, OnlyItems = OnlyNonGroupRows, LoadAll = AllRows
+            None = AllRows, OnlyGroups = OnlyGroupRows, OnlyItems = OnlyNonGroupRows, LoadAll = AllRows,
+            AllGroups = AllRows, NoGroup = AllRows, OnlyGroup = OnlyGroupRows, OnlyValue = OnlyNonGroupRows,
+            Normal = AllRows,
+            Active = AllRows,
+            AllExceptDeleted = AllRows,
+            IncludeGroupRows = AllRows,
+            DefaultOnly = OnlyNonGroupRows,
+            OnlyIdentifier = OnlyGroupRows
         }
 
         #endregion

@@ -16,6 +16,12 @@ namespace valreza.CaptureThis.Common.Recognition.ValueLists
         Ignore,
         New = Insert,
         Modified = Update,
-        Deleted = Delete
+        Deleted = Delete,
+        Added = Insert,
+        Inserted = Insert,
+        Updated = Update,
+        Changed = Update,
+        Unchanged = None,
+        NotModified = None
     }
 }

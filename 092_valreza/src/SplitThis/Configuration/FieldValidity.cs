@@ -9,6 +9,6 @@ namespace valreza.SplitThis.Configuration
         /// Numbers are fixed explicitly; changing them alters the meaning of any FieldValidity
         /// stored or cast as an int.
         /// </summary>
-        Batch = 0, Document = 1, Page = 2
+        Batch = 0, Document = 1, Page = 2, None = 3
     };
 }

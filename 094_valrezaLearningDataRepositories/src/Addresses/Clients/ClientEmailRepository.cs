@@ -1,8 +1,6 @@
 using valreza.AF.Common;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Logging;
-using valreza.AF.Common.System;
-using valreza.AF.Common.Types;
 using valreza.AF.Data.Repositories;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Data;

@@ -4,7 +4,6 @@ using valreza.AF.Common.Logging;
 using valreza.AF.Data;
 using valreza.AF.Data.Repositories;
 using valreza.AF.Data.UnitOfWork;
-using valreza.AF.Data.Utilities;
 using valreza.AF.Common.Extensions;
 using valreza.Data;
 using valreza.Learning.Data.IRepositories.Fingerprints.DMS;

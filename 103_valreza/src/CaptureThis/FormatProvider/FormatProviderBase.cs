@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using valreza.CaptureThis.Interfaces;
 
 namespace valreza.CaptureThis.FormatProvider
 {
@@ -189,6 +188,17 @@ namespace valreza.CaptureThis.FormatProvider
                 {
                     cultureInfo = new CultureInfo(this.Lcid);
                 }
+            }
+
+            /// <summary>
+            /// True when the other provider is of the same type and gives the same name, sample,
+            /// LCID and completion mask. Providers with own settings compare them in their override.
+            /// </summary>
+            public virtual bool CompareTo(IFormatProviderBase other)
+            {
+                return other != null && other.GetType() == GetType() && other.Lcid == Lcid &&
+                       ((FormatProviderBase)other).Name == Name && other.Sample == Sample &&
+                       other.CompletionMask == CompletionMask;
             }
 
             /// <summary>

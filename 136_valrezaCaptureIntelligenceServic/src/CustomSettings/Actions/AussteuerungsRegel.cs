@@ -1,11 +1,9 @@
 using System.Collections.Generic;
-using valreza.CaptureIntelligence.Services.CI;
 using valreza.CaptureThis.Common.CaptureIntelligence;
 using valreza.Learning.Core.IServices.CaptureIntelligence;
 using valreza.CaptureThis.Common;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Helpers;
 using valreza.Workflow.Core;
 using Constants = valreza.Translation.TranslationKeys;
 

@@ -10,18 +10,13 @@ using valreza.AF.Common.Tools;
 using valreza.Learning.Domain.Entities.Log;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.AF.Common;
-using valreza.Learning.Core.Settings;
-using valreza.Data.Adapter;
 using valreza.Learning.Core.IServices;
 using System.Data;
-using valreza.Workflow.Core.Common;
-using valreza.CaptureThis.ChangeActions;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.CaptureIntelligence.Services.CustomSettings.Conditions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
-using valreza.AF.Common.ExtensionMethods;
 using Ninject;
 
 namespace valreza.CaptureIntelligence.Services.CustomSettings.Actions

@@ -39,7 +39,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
 
             // Tables recognised from other sources are rejected outright and never checked field
             // by field.
-            if (tableData.RecognitionSource != LineItemDataTable.LineItemDataRecognitionSource.OcrTemplate)
+            if (tableData.RecognitionSource != RecognitionSource.OcrTemplate)
             {
                 WriteLog(Constants.Positionstabelle_falsche_Quelle, "Error");
                 return false;

@@ -1,8 +1,6 @@
 using valreza.CaptureThis.Common.CaptureIntelligence;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
-using valreza.CaptureThis.Common.Recognition.LineItems.Converter;
-using valreza.CaptureThis.Common.Security;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.AF.Common.Extensions;
@@ -18,7 +16,6 @@ using valreza.CaptureThis.Common.Doctypes;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Data.IRepositories;
 using Constants = valreza.CaptureIntelligence.Services.CustomSettings.Conditions.BookingConditions.Constants;
 
 namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions

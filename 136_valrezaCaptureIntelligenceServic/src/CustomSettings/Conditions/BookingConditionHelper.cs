@@ -4,12 +4,9 @@ using valreza.CaptureIntelligence.Services.CustomSettings.Conditions.BookingCond
 using valreza.CaptureThis.Common.CaptureIntelligence;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
-using valreza.CaptureThis.Common.Utilities;
 using valreza.Learning.Core.IServices;
-using valreza.Learning.Domain.Constants.FieldsInternal;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
-using valreza.Learning.Domain.Enumerations.Recognition;
 using valreza.Workflow.Core;
 using Ninject;
 using System;

@@ -5,12 +5,10 @@ using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Log;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Entities.Recognition.Converter;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.CaptureThis.Common.CaptureIntelligence;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Recognition.LineItems;
-using valreza.CaptureThis.Common.Recognition.LineItems.Converter;
 using valreza.Workflow.Core;
 
 namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions

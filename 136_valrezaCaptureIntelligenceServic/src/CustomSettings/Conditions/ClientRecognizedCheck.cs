@@ -1,4 +1,3 @@
-using valreza.AF.Common.DTO;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.CaptureIntelligence;
@@ -7,7 +6,6 @@ using valreza.Learning.Core.IServices.CaptureIntelligence;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Entities.Recognition.Booking;
 using valreza.Workflow.Core;
 using System;
 using System.Collections.Generic;

@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using valreza.CaptureIntelligence.Services.BusinessClasses.Models;
 
 namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
 {
     using valreza.AF.Common;
     using valreza.AF.Common.Extensions;
     using valreza.AF.Common.Logging;
-    using valreza.CaptureIntelligence.Services.CustomSettings.Commands;
     using valreza.CaptureThis.Common.CaptureIntelligence;
     using valreza.CaptureThis.Common.Extensions;
     using valreza.CaptureThis.Common.Recognition;

@@ -5,7 +5,6 @@ using valreza.CaptureIntelligence.Services.CustomSettings.Conditions.BookingCond
 using valreza.CaptureThis.Common.CaptureIntelligence;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
-using valreza.CaptureThis.Common.Settings;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.CI;
@@ -13,7 +12,6 @@ using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Log;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Statistic;
-using valreza.Learning.Domain.Extensions;
 using valreza.Translation;
 using valreza.Workflow.Core;
 using Ninject;

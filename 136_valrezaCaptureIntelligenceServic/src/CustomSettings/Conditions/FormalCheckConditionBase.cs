@@ -138,7 +138,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
         /// which is on by default.
         /// </summary>
         public bool Check(DocumentContainer container, List<string> internalFieldNamesToCheck, string validationRuleName,
-            LogicalOperator logicalOperator = LogicalOperator.AND, bool mustBeSafe = true)
+            LogicalOperator logicalOperator = LogicalOperator.And, bool mustBeSafe = true)
         {
             bool result = false;
             var profile = Profile;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using valreza.AF.Common;
-using valreza.AF.Common.Common;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Logging;
 using valreza.CaptureIntelligence.Services.CustomSettings.Conditions.BookingConditions;

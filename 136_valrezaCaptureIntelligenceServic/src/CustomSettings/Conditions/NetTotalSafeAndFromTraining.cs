@@ -1,4 +1,3 @@
-using valreza.AF.Common.DTO;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.CaptureIntelligence;
@@ -6,6 +5,7 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Workflow.Core;
+using valreza.CaptureThis.Common.Recognition;
 using System;
 using System.Collections.Generic;
 

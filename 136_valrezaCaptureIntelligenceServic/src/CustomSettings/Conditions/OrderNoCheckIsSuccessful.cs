@@ -6,44 +6,22 @@ using System.Linq.Expressions;
 using System.Xml.XPath;
 using System.Xml.Serialization;
 using valreza.CaptureIntelligence.Services.CustomSettings.Conditions.BookingConditions;
-using valreza.ImportExport;
-using valreza.Learning.Entity.DTO;
 using valreza.Learning.Domain.Entities.CI;
-using valreza.AF.Common.Exceptions;
 using valreza.AF.Common;
-using valreza.AF.Common.Expressions;
-using valreza.AF.Common.FileServices;
 using valreza.AF.Common.Logging;
 using valreza.AF.Core;
-using valreza.AF.Core.Communication;
-using valreza.AF.Core.Orm;
 using valreza.AF.Data;
-using valreza.AF.Data.Operations;
-using valreza.Captures.ApiClient;
-using valreza.Captures.Controls;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.CaptureIntelligence;
 using valreza.CaptureThis.FormatProvider;
 using valreza.Data;
-using valreza.Learning.Business;
 using valreza.Learning.Data;
-using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Domain.Entities;
-using valreza.Learning.Domain.Entities.ApiClient.OCRPortal;
-using valreza.Learning.Domain.Entities.ApiClient.Recognition;
-using valreza.Learning.Domain.Entities.ApiClient.Replication;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Log;
-using valreza.Learning.Domain.Entities.TrainPreparation;
-using valreza.Learning.Services;
-using valreza.Learning.Services.Recognition;
-using valreza.Learning.Services.Recognition.DocPostProcessing;
-using valreza.Learning.Services.Recognition.Helpers;
-using valreza.Import.ERP;
 using valreza.Workflow.Core;
 
 using valreza.CaptureIntelligence.Services.CustomSettings.Conditions;
-using valreza.AF.Data.Operations.Admin;
 
 namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
 {

@@ -1,7 +1,6 @@
 using valreza.CaptureIntelligence.Services.CustomSettings.Conditions.BookingConditions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
-using valreza.CaptureThis.Common.Settings;
 using valreza.Learning.Domain.Entities.Log;
 using valreza.Learning.Domain.Entities.Recognition;
 

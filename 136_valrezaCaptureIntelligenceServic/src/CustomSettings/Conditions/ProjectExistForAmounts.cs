@@ -12,7 +12,6 @@ using valreza.CaptureThis.Common.Recognition.LineItems;
 
 using valreza.AF.Common;
 using valreza.AF.Common.Logging;
-using valreza.AF.Common.Rule;
 using Ninject;
 
 namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions

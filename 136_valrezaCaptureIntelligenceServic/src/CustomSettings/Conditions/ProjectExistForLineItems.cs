@@ -1,6 +1,5 @@
 using valreza.AF.Common;
 using valreza.AF.Common.Logging;
-using valreza.AF.Common.Rule;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.CI;

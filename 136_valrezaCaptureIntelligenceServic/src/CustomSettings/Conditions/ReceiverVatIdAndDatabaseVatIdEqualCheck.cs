@@ -4,7 +4,6 @@ using valreza.CaptureThis.Common.CaptureIntelligence;
 using valreza.Learning.Core.IServices.CaptureIntelligence;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Log;
-using valreza.Learning.Domain.Extensions;
 using valreza.Translation;
 using System;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.CaptureIntelligence;
 using valreza.Learning.Core.IServices.CaptureIntelligence;
 using valreza.Learning.Domain.Entities.CI;
-using valreza.Learning.Domain.Extensions;
 using valreza.Translation;
 using valreza.Workflow.Core;
 

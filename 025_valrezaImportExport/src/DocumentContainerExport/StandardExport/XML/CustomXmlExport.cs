@@ -1,14 +1,6 @@
 using valreza.CaptureThis.Common.Assemblies;
 using valreza.CaptureThis.Common.Profiles;
-using valreza.CaptureThis.Common.Test;
-using valreza.ImportExport.Core.Services.FormatProvider;
-using valreza.Learning.Core.Global;
-using valreza.Learning.Core.ObjectModel.Services.Workflow.Defs;
-using valreza.Learning.Data.CachedView;
-using valreza.Learning.Domain.Entities.Documents;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.View.SFC.Letter.Analysis;
-using valreza.Learning.Shared.Language;
 using System;
 using System.Collections.Generic;
 using valreza.Learning.Core.IServices.Programmability;

@@ -1,8 +1,5 @@
 using valreza.CaptureThis.Common.Assemblies;
-using valreza.Learning.Data.CachedView;
-using valreza.Learning.Domain.Entities.Documents;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.View.SFC.Letter.Analysis;
 using System.Collections.Generic;
 
 namespace valreza.ImportExport.DocumentContainerExport.StandardExport.XML

@@ -1,5 +1,4 @@
 using System;
-using valreza.Learning.Domain.Entities.Document;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.AF.Common;
 

@@ -12,7 +12,6 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Domain.Entities.Log;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Extensions;
 using valreza.AF.Common;
 using valreza.AF.Common.CSVImportExport;
 using valreza.AF.Common.IoC_Kernel;

@@ -1,7 +1,4 @@
-using valreza.Learning.Data.CachedView;
-using valreza.Learning.Domain.Entities.Documents;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.View.SFC.Letter.Analysis;
 using valreza.CaptureThis.Common.Assemblies;
 using System.Collections.Generic;
 

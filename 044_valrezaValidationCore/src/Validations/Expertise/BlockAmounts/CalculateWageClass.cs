@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using valreza.AF.Common.Context;
 using valreza.AF.Common.Extensions;
 using valreza.CaptureThis.Common.Data;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.Learning.Core.IServices.Services;
 using valreza.Learning.Domain.Validation;
 using valreza.Validation.Core.Input;
 using valreza.Validation.Core.Validations.Expertise.BlockAmounts;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using valreza.AF.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.Learning.Domain.Enums;
 using valreza.Learning.Domain.Validation;
 using valreza.Validation.Core.Input;
 
@@ -19,7 +18,7 @@ namespace valreza.Validation.Core.Validations.Expertise.BlockAmounts
             Name = "PaintSumEqualsPaintLineItems";
         }
 
-        [PreConditionDescription(descRtf:"[SumPaint] [_paintTable] [_paintBlockTable]")]
+        [PreConditionDescription("[SumPaint] [_paintTable] [_paintBlockTable]")]
         protected override bool PreValidationCheck(ValidationInputContainer container)
         {
             // Without a paint total there is nothing to compare against, so the check is skipped
@@ -39,9 +38,9 @@ namespace valreza.Validation.Core.Validations.Expertise.BlockAmounts
             return true;
         }
 
-        [ValidationDescription(descRtf:"[_paintTable] + [_paintTable] = [SumPaint]")]
-        [CellExampleHeadlineDescription(descRtf:"[_paintTable] [_paintTable] [SumPaint]")]
-        [CellExampleDescription(descRtf:"[SAFE] 5 +10 =15; [WRONG] 5 +10 =20")]
+        [ValidationDescription("[_paintTable] + [_paintTable] = [SumPaint]")]
+        [CellExampleHeadlineDescription("[_paintTable] [_paintTable] [SumPaint]")]
+        [CellExampleDescription("[SAFE] 5 +10 =15; [WRONG] 5 +10 =20")]
         protected override bool Validate(ValidationInputContainer container)
         {
             var lineItems = _paintTable.Rows.GetTotalPriceNetAfterDiscount();

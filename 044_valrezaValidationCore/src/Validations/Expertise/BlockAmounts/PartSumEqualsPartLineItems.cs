@@ -1,7 +1,6 @@
 using System.Linq;
 using valreza.AF.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.Learning.Domain.Enums;
 using valreza.Learning.Domain.Validation;
 using valreza.Validation.Core.Input;
 
@@ -18,7 +17,7 @@ namespace valreza.Validation.Core.Validations.Expertise.BlockAmounts
             Name = "PartSumEqualsPartLineItems";
         }
 
-        [PreConditionDescription(descRtf:"[_partTable] [_partBlockTable]")]
+        [PreConditionDescription("[_partTable] [_partBlockTable]")]
         protected override bool PreValidationCheck(ValidationInputContainer container)
         {
             // Without a parts total the check is skipped rather than failed.
@@ -36,9 +35,9 @@ namespace valreza.Validation.Core.Validations.Expertise.BlockAmounts
             return true;
         }
 
-        [ValidationDescription(descRtf:"[_partTable] + [_partTable] = [TotalPrice]")]
-        [CellExampleHeadlineDescription(descRtf:"[_paintTable] [_paintTable] [TotalPrice]")]
-        [CellExampleDescription(descRtf:"[SAFE] 5 +10 =15; [WRONG] 5 +10 =20")]
+        [ValidationDescription("[_partTable] + [_partTable] = [TotalPrice]")]
+        [CellExampleHeadlineDescription("[_paintTable] [_paintTable] [TotalPrice]")]
+        [CellExampleDescription("[SAFE] 5 +10 =15; [WRONG] 5 +10 =20")]
         protected override bool Validate(ValidationInputContainer container)
         {
             var bResult = false;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using valreza.AF.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.Learning.Domain.Exceptions;
 using valreza.Learning.Domain.Validation;
 using valreza.Validation.Core.Input;
 

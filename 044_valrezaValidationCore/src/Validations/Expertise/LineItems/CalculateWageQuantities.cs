@@ -46,7 +46,7 @@ namespace valreza.Validation.Core.Validations.Expertise.LineItems
 
         [ValidationDescription("[_partTable] + [_partTable] = [TotalPrice]")]
         [CellExampleHeadlineDescription("[_paintTable] [_paintTable] [TotalPrice]")]
-        [CellExampleDescriptionAttribute("[SAFE] 5 +10 =15; [WRONG] 5 +10 =20")]
+        [CellExampleDescription("[SAFE] 5 +10 =15; [WRONG] 5 +10 =20")]
         protected override bool Validate(ValidationInputContainer container)
         {
             return ValidateWithAllColumnsSimilar(container);

@@ -3,6 +3,7 @@ using System.Linq;
 using valreza.AF.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Domain.Validation;
+using valreza.Validation.IRepositories;
 using valreza.Learning.Domain.Validation.FactualCheck;
 using valreza.Validation.Core.Input;
 

@@ -6,6 +6,7 @@ namespace valreza.Validation.Core.Validations.Expertise.LineItems
     using valreza.Validation.Core.Input;
     using Learning.Domain.Validation;
     using Learning.Domain.Validation.FactualCheck;
+    using valreza.Validation.IRepositories;
     using System.Linq;
 
     /// <summary>
@@ -58,9 +59,9 @@ namespace valreza.Validation.Core.Validations.Expertise.LineItems
         /// The general validation rule function. Under the hood the element state settings by the validation rule state is done.
         /// </summary>
         /// <param name="container">validation relevant dataholder</param>
-        [ValidationDescription(Summary = GeneralInfo.RuleInfo.Text.EmployLineItemsUpeInvoice.PartLineItemsUPEInvoice.Math)]
-        [CellExampleHeadlineDescription(Summary = GeneralInfo.RuleInfo.CellExampleHeadline.Summary)]
-        [CellExampleDescription(ValidInfo = GeneralInfo.RuleInfo.Text.EmployLineItemsUpeInvoice.PartLineItemsUPEInvoice.Valid, InvalidInfo = GeneralInfo.RuleInfo.Text.EmployLineItemsUpeInvoice.PartLineItemsUPEInvoice.Invalid)]
+        [ValidationDescription("?")]
+        [CellExampleHeadlineDescription("?")]
+        [CellExampleDescription("[SAFE] ; [WRONG]")]
         protected override bool Validate(ValidationInputContainer container)
         {
             var result = false;

@@ -36,7 +36,7 @@ namespace valreza.Validation.Core.Validations.Expertise.LineItems
 
         [ValidationDescription("( [Count] * [TimeBase] ) / 100 * [pricePerTimeUnit] = [TotalPrice] [OR] [Count] * [pricePerTimeUnit] = [TotalPrice]")]
         [CellExampleHeadlineDescription("[Count] [pricePerTimeUnit] [TotalPrice]")]
-        [CellExampleDescriptionAttribute("[SAFE] 100 *5 =500; [WRONG] 50 *2 =57")]
+        [CellExampleDescription("[SAFE] 100 *5 =500; [WRONG] 50 *2 =57")]
         protected override bool Validate(ValidationInputContainer container)
         {
             // Count is scaled by the paint time base over 100; for example count 50 at time base

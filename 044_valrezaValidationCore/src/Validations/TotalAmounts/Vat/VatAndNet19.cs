@@ -3,6 +3,7 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.Vat
     using valreza.AF.Common.Extensions;
     using valreza.CaptureThis.Common.Recognition;
     using valreza.Validation.Core.Input;
+    using valreza.Learning.Domain.Validation;
 
     /// <summary>
     /// Checks the first VAT pair; runs only when Net1 and Vat1 are filled and Gross is empty.

@@ -3,6 +3,7 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.Vat
     using valreza.AF.Common.Extensions;
     using valreza.CaptureThis.Common.Recognition;
     using valreza.Validation.Core.Input;
+    using valreza.Learning.Domain.Validation;
 
     /// <summary>
     /// Checks the second VAT pair; runs only when Net2 and Vat2 are filled and Gross is empty.

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.DirectoryServices.Protocols;
 
 namespace valreza.Learning.Domain.Entities.ExternalDataImport.Entities
 {
@@ -12,10 +14,11 @@ namespace valreza.Learning.Domain.Entities.ExternalDataImport.Entities
         public string ServerName { get; set; }
         public int ServerPort { get; set; }
         public bool UseSSL { get; set; }
-        public int AuthType { get; set; }
+        public AuthType AuthType { get; set; }
         public int ProtocolVersion { get; set; }
         public bool TrustAllCertificates { get; set; }
         public string BindDn { get; set; }
         public string BindPassword { get; set; }
+        public IList<LdapDatasourceRow> LdapDatasourceRows { get; set; } = new List<LdapDatasourceRow>();
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace valreza.Learning.Domain.Entities.ExternalDataImport.Entities
 {
@@ -16,5 +17,6 @@ namespace valreza.Learning.Domain.Entities.ExternalDataImport.Entities
         public bool EnableDifferenceSync { get; set; }
         public int DifferenceSyncOffsetInMinutes { get; set; }
         public int DifferenceSyncAdjustmentInMinutes { get; set; }
+        public IList<SqlDatasourceRow> SqlDatasourceRows { get; set; } = new List<SqlDatasourceRow>();
     }
 }

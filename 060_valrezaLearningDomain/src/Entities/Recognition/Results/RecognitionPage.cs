@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using valreza.CaptureThis.Common.Fingerprints;
 using valreza.CaptureThis.Common.Recognition;
 
 namespace valreza.Learning.Domain.Entities.Recognition.Results
@@ -24,5 +25,11 @@ namespace valreza.Learning.Domain.Entities.Recognition.Results
         public VariantFingerprint FingerprintByVariantFingerprint { get; set; }
 
         public DmsFingerprint DmsFingerprint { get; set; }
+
+        public int RecognizedDmsFingerprintId { get; set; }
+
+        public int CompletedDmsFingerprintId { get; set; }
+
+        public IFingerprintPageResult IFingerprintPageResult { get; set; }
     }
 }

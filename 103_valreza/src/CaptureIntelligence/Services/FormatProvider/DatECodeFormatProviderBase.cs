@@ -146,6 +146,11 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
 
                  
         }
+        public override bool CompareTo(IFormatProviderBase other)
+        {
+            return CompareTo(other as DatECodeFormatProviderBase);
+        }
+
 
         /// <summary>
         /// Compares this instance to another instance. No additional checks are made, like

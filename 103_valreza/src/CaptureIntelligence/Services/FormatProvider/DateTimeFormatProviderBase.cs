@@ -137,6 +137,11 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             }
             target.formatString = this.formatString;           
         }
+        public override bool CompareTo(IFormatProviderBase other)
+        {
+            return CompareTo(other as DateTimeFormatProviderBase);
+        }
+
 
         /// <summary>
         /// Compares this instance to another instance. No additional checks are made, like

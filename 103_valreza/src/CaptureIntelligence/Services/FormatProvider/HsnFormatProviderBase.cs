@@ -65,6 +65,11 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             // Null or empty input gives "", but a non-empty value that fails Parse gives null.
             return "";
         }
+        public override bool CompareTo(IFormatProviderBase other)
+        {
+            return CompareTo(other as HsnFormatProviderBase);
+        }
+
         /// <summary>
         /// Two providers match only if they are the same runtime type and agree on Lcid, Name,
         /// Sample and CompletionMask.

@@ -302,6 +302,11 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
 
             return "";
         }
+        public override bool CompareTo(IFormatProviderBase other)
+        {
+            return CompareTo(other as LicensePlateNoFormatProviderBase);
+        }
+
 
         /// <summary>
         /// FormatType, IsSw and IsAt are not compared directly. They only take part through Name,

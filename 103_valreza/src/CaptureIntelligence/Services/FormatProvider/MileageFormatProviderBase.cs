@@ -170,6 +170,11 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             }
             return "";
         }
+        public override bool CompareTo(IFormatProviderBase other)
+        {
+            return CompareTo(other as MileageFormatProviderBase);
+        }
+
 
         public virtual bool CompareTo(MileageFormatProviderBase other)
         {

@@ -82,6 +82,11 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             // Empty or non-string input yields "", but a string that fails parsing yields null.
             return "";
         }
+        public override bool CompareTo(IFormatProviderBase other)
+        {
+            return CompareTo(other as TsnFormatProviderBase);
+        }
+
 
         public virtual bool CompareTo(TsnFormatProviderBase other)
         {

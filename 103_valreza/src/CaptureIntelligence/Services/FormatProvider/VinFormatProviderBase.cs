@@ -84,6 +84,11 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             // Empty or non-string input yields "", while a string that fails parsing yields null.
             return "";
         }
+        public override bool CompareTo(IFormatProviderBase other)
+        {
+            return CompareTo(other as VinFormatProviderBase);
+        }
+
 
         /// <summary>
         /// Field-wise comparison that excludes CultureInfo and Description; true only for the exact

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using valreza.CaptureIntelligence.Services.CI.Helpers;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.CaptureIntelligence;
-using valreza.CaptureThis.Common.CaptureIntelligence.Interfaces;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Translation;
 using valreza.Workflow.Core;
@@ -41,7 +39,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions.Booking
             {
                 // Second attempt on the same single field. Since there is only one field, the OR
                 // operator has no effect here.
-                bConditionHolds = Check(container, fieldNamesToCheck, MessagePrefix, LogicalOperator.OR, true);
+                bConditionHolds = Check(container, fieldNamesToCheck, MessagePrefix, LogicalOperator.Or, true);
             }
 
             

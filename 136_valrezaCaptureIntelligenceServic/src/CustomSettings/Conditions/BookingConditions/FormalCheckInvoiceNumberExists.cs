@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using valreza.CaptureIntelligence.Services.CI.Helpers;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.CaptureIntelligence;
-using valreza.CaptureThis.Common.CaptureIntelligence.Interfaces;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Translation;
 using valreza.Workflow.Core;
@@ -42,7 +40,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions.Booking
             {
                 // The fallback only runs when the first pass failed. With one field, the OR
                 // operator behaves like a plain presence check.
-                bConditionHolds = Check(container, fieldNamesToCheck, specialError, LogicalOperator.OR, true);
+                bConditionHolds = Check(container, fieldNamesToCheck, specialError, LogicalOperator.Or, true);
             }
 
 

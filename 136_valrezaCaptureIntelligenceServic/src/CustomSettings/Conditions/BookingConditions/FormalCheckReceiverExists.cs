@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using valreza.CaptureIntelligence.Services.CI.Helpers;
 using valreza.CaptureThis.Common.CaptureIntelligence;
-using valreza.CaptureThis.Common.CaptureIntelligence.Interfaces;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Translation;
 using valreza.Workflow.Core;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using valreza.CaptureIntelligence.Services.CI.Helpers;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.CaptureIntelligence;
-using valreza.CaptureThis.Common.CaptureIntelligence.Interfaces;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Translation;
 using valreza.Workflow.Core;
@@ -45,7 +43,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions.Booking
 
                 // The fallback result replaces the first one outright; the earlier failure is not
                 // combined into it.
-                bConditionHolds = Check(container, fieldNamesToCheck, specialError, LogicalOperator.OR, true);
+                bConditionHolds = Check(container, fieldNamesToCheck, specialError, LogicalOperator.Or, true);
             }
             return bConditionHolds;
         }

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using valreza.CaptureIntelligence.Services.CI.Helpers;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.CaptureIntelligence;
-using valreza.CaptureThis.Common.CaptureIntelligence.Interfaces;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Translation;
 using valreza.Workflow.Core;
@@ -51,7 +49,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions.Booking
 
                     string specialError = TranslationKeys.Steuersatz;
 
-                    bConditionHolds = Check(container, fieldNamesToCheck, specialError, LogicalOperator.OR, true);
+                    bConditionHolds = Check(container, fieldNamesToCheck, specialError, LogicalOperator.Or, true);
                 }
             }
             return bConditionHolds;

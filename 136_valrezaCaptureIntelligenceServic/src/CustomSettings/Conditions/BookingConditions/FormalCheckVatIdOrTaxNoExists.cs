@@ -1,11 +1,8 @@
 using System.Collections.Generic;
-using valreza.CaptureIntelligence.Services.CI.Helpers;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.CaptureIntelligence;
-using valreza.CaptureThis.Common.CaptureIntelligence.Interfaces;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Helpers;
 using valreza.Translation;
 using valreza.Workflow.Core;
 
@@ -47,7 +44,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions.Booking
                 fieldNamesToCheck = new List<string>() { "SalesTaxNo", "TaxNo" };//vatId , taxId
                 string specialError = TranslationKeys.UmsatzIdOderSteuerNr;
                 // Unlike the other fallbacks, this one passes false as its last argument.
-                bConditionHolds = Check(container, fieldNamesToCheck, specialError, LogicalOperator.OR, false);
+                bConditionHolds = Check(container, fieldNamesToCheck, specialError, LogicalOperator.Or, false);
             }
 
             return bConditionHolds;

@@ -65,14 +65,14 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.TotalNet.VatAll
                     list,
                     Config.RoundProduct,
                     Config.RoundProductDecimals,
-                    Config.ProductTolerance)
+                    RoundingMode.Normal, Config.ProductTolerance)
                     || container.Gross.Value.HasVatRatio(
                         net1,
                         Config.BaseTaxRate1AlternativeAsFactor,
                         list,
                         Config.RoundProduct,
                         Config.RoundProductDecimals,
-                        Config.ProductTolerance))
+                        RoundingMode.Normal, Config.ProductTolerance))
                 {
                     // This is an exact decimal comparison with no tolerance, unlike the sum
                     // checks.

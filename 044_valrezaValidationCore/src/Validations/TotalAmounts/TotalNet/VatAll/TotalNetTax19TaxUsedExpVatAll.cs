@@ -55,14 +55,14 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.TotalNet.VatAll
                     list,
                     Config.RoundProduct,
                     Config.RoundProductDecimals,
-                    Config.ProductTolerance)
+                    RoundingMode.Normal, Config.ProductTolerance)
                     || container.Gross.Value.HasVatRatio(
                         container.NetTotal.Value,
                         Config.BaseTaxRate1AlternativeAsFactor,
                         list,
                         Config.RoundProduct,
                         Config.RoundProductDecimals,
-                        Config.ProductTolerance))
+                        RoundingMode.Normal, Config.ProductTolerance))
                 {
                     if (container.Vat1.Value == container.VatTotal.Value)
                     {

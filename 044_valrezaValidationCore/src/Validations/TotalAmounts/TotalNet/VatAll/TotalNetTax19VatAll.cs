@@ -56,9 +56,9 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.TotalNet.VatAll
                 if (container.Vat1.Value == container.VatTotal.Value)
                 {
                     // Gross must be NetTotal times either rate 1 factor, e.g. 100 * 1.19 = 119.
-                    if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AsFactor, Config.RoundProduct, Config.RoundProductDecimals, Config.ProductTolerance) ||
+                    if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance) ||
                         container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AlternativeAsFactor, Config.RoundProduct, Config.RoundProductDecimals,
-                        Config.ProductTolerance))
+                        RoundingMode.Normal, Config.ProductTolerance))
                     {
                         container.Vat1.Validity = ValidityContainer.SafeByCalculation;
                         container.Gross.Validity = ValidityContainer.SafeByCalculation;

@@ -56,7 +56,7 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.TotalNet.VatAll
                         container.Net3.Value,
                         Config.RoundProduct,
                         Config.RoundProductDecimals,
-                        Config.ProductTolerance))
+                        RoundingMode.Normal, Config.ProductTolerance))
                     {
                         container.Vat2.Validity = ValidityContainer.SafeByCalculation;
                         container.Gross.Validity = ValidityContainer.SafeByCalculation;

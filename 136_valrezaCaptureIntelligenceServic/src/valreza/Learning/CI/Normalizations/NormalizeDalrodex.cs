@@ -5,7 +5,6 @@ using valreza.AF.Common.PageOcr;
 using valreza.CaptureIntelligence.Services;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
-using valreza.Learning.Domain.Enumerations;
 
 namespace valreza.Learning.CI.Normalizations
 {

@@ -26,5 +26,7 @@ namespace valreza.Learning.Domain.Entities.Addresses.AddressConnections
         None = Undefined,
         Supplier = Sender,
         Recipient = Receiver,
+        SenderOrReceiver = 11,
+        Debitor = Customer
     }
 }

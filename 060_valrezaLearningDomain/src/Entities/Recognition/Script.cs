@@ -1,6 +1,6 @@
 using System;
 
-namespace valreza.Learning.Domain.Entities.Profiles
+namespace valreza.Learning.Domain.Entities.Recognition
 {
     /// <summary>
     /// A script of a profile, stored under its name.

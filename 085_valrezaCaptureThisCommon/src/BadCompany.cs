@@ -1,6 +1,6 @@
 using System;
 
-namespace valreza.Learning.Domain.ValueObjects.Suppliers
+namespace valreza.CaptureThis.Common
 {
     /// <summary>
     /// A company whose address must not be taken as the sender.

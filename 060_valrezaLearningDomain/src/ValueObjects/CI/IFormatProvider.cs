@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using valreza.CaptureThis.FormatProvider;
+
+namespace valreza.Learning.Domain.ValueObjects.CI
+{
+    /// <summary>
+    /// A field format of the CI (the [CiFormat] classes of the CI services): matches and parses
+    /// OCR text after its normalizations, and gives its plain provider for storage (Translate).
+    /// </summary>
+    public interface IFormatProvider : IFormatProviderBase
+    {
+        string InternalName { get; set; }
+
+        bool IsDefault { get; set; }
+
+        FormatResult IsMatch(object input);
+
+        string RunNormalizations(string input, IEnumerable<OcrNormalizationBase> attachedNormalizations);
+
+        bool CompareTo(IFormatProvider other);
+
+        IFormatProviderBase Translate();
+    }
+}

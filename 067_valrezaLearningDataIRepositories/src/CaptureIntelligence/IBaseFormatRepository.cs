@@ -1,0 +1,27 @@
+using valreza.AF.Common.Logging;
+using valreza.AF.Data.UnitOfWork;
+using valreza.Learning.Domain.Entities.CI;
+using System;
+using System.Collections.Generic;
+using System.Data.Common;
+using valreza.Data;
+using valreza.AF.Common.Extensions;
+using valreza.Learning.Domain.ValueObjects.CI;
+using System.Data;
+using valreza.AF.Data.Repositories;
+
+namespace valreza.Learning.Data.IRepositories.CaptureIntelligence
+{
+    /// <summary>
+    /// Contract of BaseFormatRepository, as the learning services reach it through the kernel.
+    /// </summary>
+    public interface IBaseFormatRepository : IRepository, IDisposable
+    {
+        void Insert(Format format);
+        void Delete(Format format);
+        void DeleteUnusedFormats();
+        void Update(Format format);
+        Format GetFormat(int formatId);
+        List<Format> GetFormats();
+    }
+}

@@ -1,0 +1,15 @@
+using valreza.AF.Common;
+using valreza.Data;
+using System;
+using System.DirectoryServices.Protocols;
+
+namespace valreza.Learning.Data.IRepositories.Ldap
+{
+    /// <summary>
+    /// Contract of LdapRepository, as the learning services reach it through the kernel.
+    /// </summary>
+    public interface ILdapRepository
+    {
+        SearchResponse SendSearchRequest(string baseDn, string filter, SearchScope seachScope);
+    }
+}

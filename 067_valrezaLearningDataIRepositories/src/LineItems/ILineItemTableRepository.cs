@@ -1,0 +1,27 @@
+using valreza.AF.Common.Converter;
+using valreza.AF.Common.Logging;
+using valreza.AF.Data.UnitOfWork;
+using valreza.Data;
+using valreza.Learning.Domain.Entities.Recognition.LineItems;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Linq;
+using valreza.AF.Data.Repositories;
+
+namespace valreza.Learning.Data.IRepositories.LineItems
+{
+    /// <summary>
+    /// Contract of LineItemTableRepository, as the learning services reach it through the kernel.
+    /// </summary>
+    public interface ILineItemTableRepository : IRepository, IDisposable
+    {
+        void InsertDataTable(LineItemTable lineItemTable);
+        void DeleteDataTable(LineItemTable lineItemTable);
+        void UpdateDataTable(LineItemTable lineItemTable);
+        LineItemTable GetById(int lineItemTableId);
+        LineItemTable GetLineItemTable(string tableName);
+        List<LineItemTable> GetTables();
+    }
+}

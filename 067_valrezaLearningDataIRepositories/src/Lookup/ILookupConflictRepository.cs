@@ -1,0 +1,17 @@
+using System;
+using System.Linq;
+using valreza.AF.Data.NHibernate;
+using valreza.Learning.Domain.Entities.Lookup;
+using valreza.AF.Data.Repositories;
+
+namespace valreza.Learning.Data.IRepositories.Lookup
+{
+    /// <summary>
+    /// Contract of LookupConflictRepository, as the learning services reach it through the kernel.
+    /// </summary>
+    public interface ILookupConflictRepository : IRepository<LookupRuleConflict, int>
+    {
+        System.Collections.Generic.IList<LookupRuleConflict> GetByRule(LookupRule rule, bool withIgnoredConflicts);
+        System.Collections.Generic.IList<LookupRuleConflict> GetByTable(LookupTable table, bool withIgnoredConflicts);
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using valreza.AF.Data.NHibernate;
+using valreza.Learning.Domain.Entities.Lookup;
+using valreza.AF.Data.Repositories;
+
+namespace valreza.Learning.Data.IRepositories.Lookup
+{
+    /// <summary>
+    /// Contract of LookupTableRepository, as the learning services reach it through the kernel.
+    /// </summary>
+    public interface ILookupTableRepository : IRepository<LookupTable, int>
+    {
+    }
+}
