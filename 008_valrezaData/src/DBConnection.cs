@@ -15,7 +15,7 @@ namespace valreza.Data
     [Serializable]
     public class DBConnection : IDBConnection
     {
-        private readonly string _connectionString;
+        private string _connectionString;
         [NonSerialized]
         private SqlConnectionStringBuilder _builder;
         [NonSerialized]
@@ -61,6 +61,18 @@ namespace valreza.Data
             get { return _isDisposed; }
         }
 
+        public bool IsClosed
+        {
+            get { return _connection == null || _connection.State == ConnectionState.Closed; }
+        }
+
+        public bool IsDisposing { get; private set; }
+
+        public string ShortString
+        {
+            get { return Server + "\\" + Catalog; }
+        }
+
         public DateTime LastUsage
         {
             get { return _lastUsage; }
@@ -71,7 +83,15 @@ namespace valreza.Data
         public string User { get { return _builder.UserID; } }
         public string Password { get { return _builder.Password; } }
         public bool IntegratedSecurity { get { return _builder.IntegratedSecurity; } }
-        public int Timeout { get { return _builder.ConnectTimeout; } }
+        public int Timeout
+        {
+            get { return _builder.ConnectTimeout; }
+            set
+            {
+                _builder.ConnectTimeout = value;
+                _connectionString = _builder.ConnectionString;
+            }
+        }
         public string ApplicationName { get { return _builder.ApplicationName; } }
 
         public void OpenConnection()
@@ -153,11 +173,13 @@ namespace valreza.Data
 
         public void Dispose()
         {
+            IsDisposing = true;
             if (_connection != null)
             {
                 _connection.Dispose();
             }
             _isDisposed = true;
+            IsDisposing = false;
         }
     }
 }

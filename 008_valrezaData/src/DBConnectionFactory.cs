@@ -20,10 +20,13 @@ namespace valreza.Data
             return this;
         }
 
+        public IDBConnection LastSetupDbConnection { get; private set; }
+
         public IDBConnection Create()
         {
             if (!IsSetup) throw new InvalidOperationException("DBConnectionFactory is not set up!");
-            return new DBConnection(_connectionString);
+            LastSetupDbConnection = new DBConnection(_connectionString);
+            return LastSetupDbConnection;
         }
     }
 }

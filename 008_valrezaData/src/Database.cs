@@ -152,11 +152,11 @@ namespace valreza.Data
         /// <summary>
         /// A parameter of the connection's provider; the name is given without prefix, the SQL names it @name.
         /// </summary>
-        public static DbParameter GetDbParameter(string name, object value, IDbConnection connection)
+        public static DbParameter GetDbParameter(string paramName, object paramValue, IDbConnection connection)
         {
             var parameter = connection.GetParameter();
-            parameter.ParameterName = connection is OracleConnection ? name : "@" + name;
-            parameter.Value = value ?? DBNull.Value;
+            parameter.ParameterName = connection is OracleConnection ? paramName : "@" + paramName;
+            parameter.Value = paramValue ?? DBNull.Value;
             return parameter;
         }
 
@@ -172,6 +172,69 @@ namespace valreza.Data
             sql = Regex.Replace(sql, @"\s*WITH\s*\(\s*NOLOCK\s*\)", "", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"@(\w+)", ":$1");
             return Regex.Replace(sql, @"\[(\w+)\]", "$1");
+        }
+
+        /// <summary>
+        /// For Oracle the output parameter :newId that carries a new row's key; null for every other
+        /// provider, whose key comes back from the statement's scalar result.
+        /// </summary>
+        public static DbParameter GetOracleOutputParameter(IDbConnection connection)
+        {
+            if (!(connection is OracleConnection))
+            {
+                return null;
+            }
+            var parameter = connection.GetParameter();
+            parameter.ParameterName = "newId";
+            parameter.DbType = DbType.Int32;
+            parameter.Direction = ParameterDirection.Output;
+            return parameter;
+        }
+
+        /// <summary>
+        /// Whether the table exists in the connection's database (Oracle: in the user's schema).
+        /// </summary>
+        public static bool TableExists(string tableName, IDbConnection connection)
+        {
+            return connection is OracleConnection
+                ? CountSchemaRows("SELECT COUNT(*) FROM USER_TABLES WHERE TABLE_NAME=UPPER(:name)", connection, tableName) > 0
+                : CountSchemaRows("SELECT COUNT(*) FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME=@name", connection, tableName) > 0;
+        }
+
+        /// <summary>
+        /// Whether the table has the column (SQL Server: in the given schema, e.g. "dbo").
+        /// </summary>
+        public static bool TableColumnExists(string schema, string tableName, string columnName, IDbConnection connection)
+        {
+            return connection is OracleConnection
+                ? CountSchemaRows("SELECT COUNT(*) FROM USER_TAB_COLUMNS WHERE TABLE_NAME=UPPER(:name) AND COLUMN_NAME=UPPER(:column)", connection, tableName, columnName) > 0
+                : CountSchemaRows("SELECT COUNT(*) FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_SCHEMA=@schema AND TABLE_NAME=@name AND COLUMN_NAME=@column", connection, tableName, columnName, schema) > 0;
+        }
+
+        /// <summary>
+        /// Runs the CREATE TABLE statement unless the table already exists.
+        /// </summary>
+        public static void CreateTable(string createSql, string tableName, IDbConnection connection)
+        {
+            if (TableExists(tableName, connection))
+            {
+                return;
+            }
+            using (var command = Statics.GetCommand(createSql, connection))
+            {
+                command.ExecuteNonQuery();
+            }
+        }
+
+        private static int CountSchemaRows(string sql, IDbConnection connection, string name, string column = null, string schema = null)
+        {
+            using (var command = Statics.GetCommand(sql, connection))
+            {
+                command.Parameters.Add(GetDbParameter("name", name, connection));
+                if (column != null) command.Parameters.Add(GetDbParameter("column", column, connection));
+                if (schema != null) command.Parameters.Add(GetDbParameter("schema", schema, connection));
+                return Convert.ToInt32(command.ExecuteScalar());
+            }
         }
 
         public void Dispose()

@@ -2,7 +2,7 @@ namespace valreza.Data
 {
     /// <summary>
     /// The engines DatabaseFactory can connect to. valreza_Database_Engine is the name the script database
-    /// uses for the embedded VistaDB engine.
+    /// uses for the embedded VistaDB engine; SqlServer is the name the connection controls use for MsSql.
     /// </summary>
     public enum DatabaseProvider
     {
@@ -11,6 +11,7 @@ namespace valreza.Data
         MsSql,
         Oracle,
         Odbc,
-        valreza_Database_Engine = VistaDB
+        valreza_Database_Engine = VistaDB,
+        SqlServer = MsSql
     }
 }

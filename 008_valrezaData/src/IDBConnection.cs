@@ -12,6 +12,12 @@ namespace valreza.Data
         IDbTransaction DBTransaction { get; }
         bool IsOpen { get; }
         bool IsDisposed { get; }
+        /// <summary>True when no connection is open (also before the first Open).</summary>
+        bool IsClosed { get; }
+        /// <summary>True while Dispose runs.</summary>
+        bool IsDisposing { get; }
+        /// <summary>Server and catalog as "server\catalog", e.g. to name a folder per database.</summary>
+        string ShortString { get; }
         DateTime LastUsage { get; }
 
         string Server { get; }
@@ -19,7 +25,7 @@ namespace valreza.Data
         string User { get; }
         string Password { get; }
         bool IntegratedSecurity { get; }
-        int Timeout { get; }
+        int Timeout { get; set; }
         string ApplicationName { get; }
 
         void OpenConnection();

@@ -7,5 +7,10 @@ namespace valreza.Data
         IDBConnectionFactory Setup(string connectionString);
 
         IDBConnection Create();
+
+        /// <summary>
+        /// The connection that Create made last (null before the first).
+        /// </summary>
+        IDBConnection LastSetupDbConnection { get; }
     }
 }

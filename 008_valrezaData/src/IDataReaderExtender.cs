@@ -68,3 +68,15 @@ namespace valreza.Data
         public bool IsDBNull(int i) => _reader.IsDBNull(i);
     }
 }
+
+namespace valreza.Data
+{
+    public static class DataReaderExtensions
+    {
+        /// <summary>The reader wrapped so that columns are read by name through IDataReaderExtender.</summary>
+        public static IDataReader MakeExtended(this IDataReader reader)
+        {
+            return reader as IDataReaderExtender ?? new IDataReaderExtender(reader);
+        }
+    }
+}

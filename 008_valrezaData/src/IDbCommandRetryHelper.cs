@@ -23,25 +23,28 @@ namespace valreza.Data
         // 1205 Deadlock, -2 Timeout, 233/10053/10054/10060/40613 Verbindung unterbrochen
         private static readonly int[] TransientErrorNumbers = { 1205, -2, 233, 10053, 10054, 10060, 40613 };
 
-        public static int ExecuteNonQueryWithRetry(this IDbCommand command, ILog log = null) => Execute(command, c => c.ExecuteNonQuery(), log);
+        public static int ExecuteNonQueryWithRetry(this IDbCommand command, RetryOptions options = null) => Execute(command, c => c.ExecuteNonQuery(), options);
 
-        public static IDataReader ExecuteReaderWithRetry(this IDbCommand command, ILog log = null) => Execute(command, c => c.ExecuteReader(), log);
+        public static IDataReader ExecuteReaderWithRetry(this IDbCommand command, RetryOptions options = null) => Execute(command, c => c.ExecuteReader(), options);
 
-        public static object ExecuteScalarWithRetry(this IDbCommand command, ILog log = null) => Execute(command, c => c.ExecuteScalar(), log);
+        public static object ExecuteScalarWithRetry(this IDbCommand command, RetryOptions options = null) => Execute(command, c => c.ExecuteScalar(), options);
 
-        private static T Execute<T>(IDbCommand command, Func<IDbCommand, T> execute, ILog log)
+        private static T Execute<T>(IDbCommand command, Func<IDbCommand, T> execute, RetryOptions options)
         {
             Statics.LastSqlQuery = command.CommandText;
+            int attempts = options != null ? options.MaxRetries + 1 : RetryCount;
+            var started = DateTime.Now;
             for (int attempt = 1; ; attempt++)
             {
                 try
                 {
                     return execute(command);
                 }
-                catch (SqlException ex) when (attempt < RetryCount && TransientErrorNumbers.Contains(ex.Number) && command.Transaction == null)
+                catch (SqlException ex) when (attempt < attempts && TransientErrorNumbers.Contains(ex.Number) && command.Transaction == null
+                                              && (options == null || (DateTime.Now - started).TotalMilliseconds < options.MaxTimeoutInMS))
                 {
-                    (log ?? _log).WarnFormat("SQL-Fehler {0}, Versuch {1} von {2}: {3}", ex.Number, attempt, RetryCount, ex.Message);
-                    Thread.Sleep(RetryDelayMilliseconds * attempt);
+                    _log.WarnFormat("SQL-Fehler {0}, Versuch {1} von {2}: {3}", ex.Number, attempt, attempts, ex.Message);
+                    Thread.Sleep(options != null ? options.RetryMinCooldownInMs : RetryDelayMilliseconds * attempt);
                 }
             }
         }

@@ -9,6 +9,7 @@ using valreza.AF.Common.Extensions;
 using valreza.AF.Common.ImageViewer;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.PageOcr.Quick;
+using valreza.AF.Presentation;
 using valreza.ImageViewer.ExternalViewer;
 
 namespace valreza.ImageViewer
@@ -17,7 +18,7 @@ namespace valreza.ImageViewer
     /// Showing and closing documents, the OCR view, zoom, twips conversion, saving rotated pages and the
     /// viewer's events.
     /// </summary>
-    public sealed partial class ValrezaViewer
+    public sealed partial class ValrezaViewer : IUserControl
     {
         #region Properties
 
@@ -106,6 +107,8 @@ namespace valreza.ImageViewer
 
         public event EventHandler<DeleteImageEventArgs> DeleteImage;
 
+        public event EventHandler<AnonymizationEventArgs> Anonymization;
+
         private event EventHandler _mouseUp;
 
         event EventHandler IValrezaViewer.MouseUp
@@ -153,12 +156,14 @@ namespace valreza.ImageViewer
         }
 
         /// <summary>
-        /// Loads the file into the viewer; a file that the viewer cannot show leaves the viewer empty and its status
-        /// in the message line.
+        /// Loads the file into the viewer; no file name leaves the viewer empty, and a file that the viewer cannot
+        /// show leaves it empty with its status in the message line. Loading the shown file again keeps its page.
         /// </summary>
         public void ShowImage(string fileName, string documentName)
         {
+            var keptPage = IsDocumentLoaded() && fileName == _fileName ? Page : 1;
             if (IsDocumentLoaded()) CloseImage();
+            if (string.IsNullOrEmpty(fileName)) return;
             var status = viewer.LoadFile(fileName);
             if (status != ImageStatus.OK)
             {
@@ -174,6 +179,7 @@ namespace valreza.ImageViewer
             SetFileNameLabel(string.IsNullOrEmpty(documentName) ? Path.GetFileName(fileName) : documentName);
             SetMessageText(string.Empty);
             CheckZoomSizeAndFitToControl();
+            if (keptPage > 1) Page = keptPage;
             OnLoadedImage(fileName);
         }
 
@@ -183,6 +189,8 @@ namespace valreza.ImageViewer
             viewer.CloseDocument();
             RemoveAllRegions(false);
             _lastSelectedRegions = null;
+            // the next document gets an OCR view of its own
+            _currentTmpImage?.Delete();
             _fileName = null;
             _imageSource = ImageSource.Unknown;
             pageCount = 0;
@@ -405,29 +413,57 @@ namespace valreza.ImageViewer
         }
 
         /// <summary>
-        /// Two clicked points span an anonymisation region: it is drawn black, and the click marks are removed.
+        /// Switches the anonymisation by mouse on or off: two clicks inside an image region span the part to hide.
+        /// </summary>
+        public void SetAnonymizationMode(bool active)
+        {
+            ViewerSettings2.AnonymizationMode = active;
+            _anonymisierung.Clear();
+            _anonymisierungRegion = "";
+        }
+
+        /// <summary>
+        /// Two clicked points span an anonymisation of the image region they lie in: its corners, relative to that
+        /// region, are reported through Anonymization, and the click marks are removed.
         /// </summary>
         private void DrawAnonymisierung()
         {
             if (_anonymisierung.Count < 2) return;
+            var parent = _activeRegions.FirstOrDefault(r => r.Name == _anonymisierungRegion);
+            var origin = parent != null ? CreateRectangleToDraw(parent).Location : Point.Empty;
             var first = _anonymisierung[0];
             var second = _anonymisierung[1];
             var region = Rectangle.FromLTRB(Math.Min(first.X, second.X), Math.Min(first.Y, second.Y), Math.Max(first.X, second.X), Math.Max(first.Y, second.Y));
-            if (ConvertTwips) region = ConvertToTwips(viewer.CurrentPage, region);
+            var edges = new List<Point>
+            {
+                new Point(region.Left - origin.X, region.Top - origin.Y),
+                new Point(region.Right - origin.X, region.Top - origin.Y),
+                new Point(region.Right - origin.X, region.Bottom - origin.Y),
+                new Point(region.Left - origin.X, region.Bottom - origin.Y)
+            };
 
             foreach (var cross in _activeRegions.Where(r => r.Name != null && r.Name.StartsWith("Cross")).Select(r => r.Name).ToList())
             {
                 ClearRegionByName(cross);
             }
-            var anonymisation = new HighlightRegion("Anonym" + Guid.NewGuid().ToString("N") + _anonymisierungRegion, region, Color.Black, viewer.CurrentPage);
-            anonymisation.RegionInTwips = true;
-            DrawRectangle(anonymisation, PaintMode.Overlap);
+            var regionName = "Anonym" + Guid.NewGuid().ToString("N");
+            var parentRegionName = _anonymisierungRegion;
             _anonymisierung.Clear();
+            _anonymisierungRegion = "";
+            Anonymization?.Invoke(this, new AnonymizationEventArgs(parentRegionName, regionName, edges));
         }
 
+        /// <summary>
+        /// A point counts when it lies in an image region of the current page (not a mark or an anonymisation),
+        /// the same region as the points before it.
+        /// </summary>
         private bool IsLegalAnonymizationPoint(Point point)
         {
-            return point.X >= 0 && point.Y >= 0 && point.X <= viewer.PageWidth && point.Y <= viewer.PageHeight;
+            var parent = _activeRegions.FirstOrDefault(r => r.Page == viewer.CurrentPage && r.Name != null && !r.Name.StartsWith("Cross") && !r.Name.StartsWith("Anonym") && PointInRegion(point, r));
+            if (parent == null) return false;
+            if (_anonymisierung.Count > 0 && parent.Name != _anonymisierungRegion) return false;
+            _anonymisierungRegion = parent.Name;
+            return true;
         }
 
         /// <summary>
@@ -442,7 +478,7 @@ namespace valreza.ImageViewer
 
         #region OCR and twips
 
-        private IOcrPageCollection GetIOcrPageCollection()
+        public IOcrPageCollection GetIOcrPageCollection()
         {
             if (_ocrResults != null) return _ocrResults;
             return _ocrResultsQuick;
@@ -468,7 +504,7 @@ namespace valreza.ImageViewer
             }
         }
 
-        private Rectangle ConvertToTwips(int page, Rectangle regionInPixel)
+        public Rectangle ConvertToTwips(int page, Rectangle regionInPixel)
         {
             int dpiX, dpiY;
             GetDpi(page, out dpiX, out dpiY);
@@ -476,7 +512,7 @@ namespace valreza.ImageViewer
             return regionInPixel.PixelToTwips(dpiX, dpiY);
         }
 
-        private Rectangle ConvertFromTwips(int page, Rectangle regionInTwips)
+        public Rectangle ConvertFromTwips(int page, Rectangle regionInTwips)
         {
             int dpiX, dpiY;
             GetDpi(page, out dpiX, out dpiY);
@@ -557,6 +593,25 @@ namespace valreza.ImageViewer
         }
 
         public List<string> RegionNames { get; }
+    }
+
+    /// <summary>
+    /// A part of an image region that is to be hidden: its corners relative to the image region (ParentRegionName).
+    /// </summary>
+    public class AnonymizationEventArgs : EventArgs
+    {
+        public AnonymizationEventArgs(string parentRegionName, string regionName, List<Point> edges)
+        {
+            ParentRegionName = parentRegionName;
+            RegionName = regionName;
+            Edges = edges;
+        }
+
+        public string ParentRegionName { get; }
+
+        public string RegionName { get; }
+
+        public List<Point> Edges { get; }
     }
 
     /// <summary>

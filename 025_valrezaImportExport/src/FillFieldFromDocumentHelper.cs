@@ -19,8 +19,9 @@ namespace valreza.ImportExport
         /// With onlyIfEmpty set, a field that already holds a value is returned untouched; a null
         /// validity becomes ValidityContainer.Default.
         /// </summary>
-        public static DocumentField CreateAndFill(string internalName, string text, object internalValue, DocumentContainer container, ValidityContainer validity = null, bool onlyIfEmpty = false)
+        public static DocumentField CreateAndFill(string internalName, string text, object internalValue, DocumentContainer container, ValidityContainer validity = null, bool onlyIfEmpty = false, bool trimText = false)
         {
+            if (trimText) text = text?.Trim();
             var fieldService = Kernel.Instance.TryGet<IFieldService>();
             var learningField = fieldService?.GetFieldByInternalName(internalName);
             // Without a learning field definition, the internal name also serves as the field name

@@ -15,7 +15,7 @@ public interface IValueService : IService
     /// <summary>
     /// Converts a raw value into the field's internal value for a client.
     /// </summary>
-    object GetInternalValue(Field field, object obj, int clientId);
+    object GetInternalValue(Field field, object obj, int clientId = 0);
     string GetCompletionFormatText(Field field, object internalValue);
 
     /// <summary>
@@ -24,7 +24,7 @@ public interface IValueService : IService
     /// </summary>
     bool CheckCheckTypeTranslateBoth(object fieldValue, string checkValue, CheckType checkType, Field field, int clientId);
 
-    bool CheckCheckTypeTranslateCheckValue(object fieldValue, string checkValue, CheckType checkType, Field field, int clientId);
+    bool CheckCheckTypeTranslateCheckValue(object fieldValue, string checkValue, CheckType checkType, Field field, int clientId = 0);
 
     /// <summary>Determines whether a text is valid format for the fieldtype (e.g. Currency --> 79,01 / Date --> 10.10.2013)</summary>
     /// <param name="fieldtypeId">FieldType-ID</param>

@@ -208,13 +208,13 @@ namespace valreza.Validation.Core
             ValidationEnvironment environment = ValidationEnvironment.Recognition;
             switch (category)
             {
-                case ValidationCategory.Invoice:
+                case ValidationCategory.Buchhaltung:
                     return ValidateBuchhaltung(input, environment);
 
-                case ValidationCategory.RemittanceAdvice:
+                case ValidationCategory.Zahlungsavis:
                     return ValidateZahlungsavis(input, environment);
 
-                case ValidationCategory.Delivery:
+                case ValidationCategory.Postverteiler:
                     return ValidatePostverteiler(input, environment);
 
                 default:

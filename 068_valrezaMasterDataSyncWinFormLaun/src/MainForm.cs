@@ -8,7 +8,6 @@ using valreza.AF.Common;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Security;
 using valreza.AF.Common.Tools;
-using valreza.AF.Presentation.Interfaces;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Tools;

@@ -137,10 +137,10 @@ namespace valreza.Fingerprints.Services
                             {
                                 continue;
                             }
-                            OcrItem[] items = page.GetItemsAtRectangle(keywordCombination.ComputedRegion);
+                            OcrItem[] items = page.GetItemsAtRectangle(keywordCombination.ComputedRegion, WordType.ShortGroup);
                             if (items != null)
                             {
-                                if (items.Any(c => c.Text.AreWordsEqualByLevenshtein(keywordCombination.Keyword)))
+                                if (items.Any(c => c.Text.AreWordsEqualByLevenshtein(keywordCombination.Keyword, 80)))
                                 {
                                     fingerprint.MatchedCombinations.Add(keywordCombination);
                                     foundNumberOfMatches++;
@@ -404,10 +404,10 @@ namespace valreza.Fingerprints.Services
                     // combinations stay as they are.
                     foreach (RegionKeywordCombination item in fingerprint.NotmatchedCombinations)
                     {
-                        OcrItem[] items = reader.GetItemsAtRectangle(item.ComputedRegion);
+                        OcrItem[] items = reader.GetItemsAtRectangle(item.ComputedRegion, WordType.ShortGroup);
                         if (items != null)
                         {
-                            if (items.Any(c => c.Text.AreWordsEqualByLevenshtein(item.Keyword)))
+                            if (items.Any(c => c.Text.AreWordsEqualByLevenshtein(item.Keyword, 80)))
                             {
                                 foundNumberOfMatches++;
                             }

@@ -146,7 +146,7 @@ namespace valreza.Learning.Data.Repositories
             try
             {
                 if (reader["LastChangeOn"] != null)
-                    doctype.LastChangeOn = DateTimeConverter.ToDateTime(reader["LastChangeOn"]);
+                    doctype.LastChangeOn = DateTimeConverter.ToDateTime(reader["LastChangeOn"]).Value;
                 // An empty or whitespace StandardDoctype leaves the property at its default value.
                 string stDoctype = reader["StandardDoctype"]?.ToString() ?? "";
                 if (!string.IsNullOrWhiteSpace(stDoctype))

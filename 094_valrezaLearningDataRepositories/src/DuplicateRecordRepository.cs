@@ -294,7 +294,7 @@ namespace valreza.Learning.Data.Repositories
             if (barcode.Length > 50)
             {
                 barcode = barcode.Truncate(50);
-                this._log.WarnFormat("Barcode wurde abgeschnitten: {0} -> {1}", record.Barcode, barcode);
+                _log.WarnFormat("Barcode wurde abgeschnitten: {0} -> {1}", record.Barcode, barcode);
             }
             parameter = Database.GetDbParameter("barcode", barcode, this.DBConnection.Connection);
             cmd.Parameters.Add(parameter);

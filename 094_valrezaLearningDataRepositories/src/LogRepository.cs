@@ -17,6 +17,8 @@ using System.Text;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
 
+using LogEntry = valreza.Learning.Domain.Entities.Log.LogEntry;
+
 namespace valreza.Learning.Data.Repositories
 {
     public class LogRepository : RepositoryBase, ILogRepository

@@ -362,7 +362,7 @@ namespace valreza.Learning.Data.Repositories
             var script = new Script();
             script.Id = Convert.ToInt32(reader["Id"]);
             script.Name = reader["Name"].ToString().TrimEnd();
-            script.LastChangeOn = DateTimeConverter.ToDateTime(reader["LastChangeOn"]);
+            script.LastChangeOn = DateTimeConverter.ToDateTime(reader["LastChangeOn"]).Value;
             return script;
         }
 

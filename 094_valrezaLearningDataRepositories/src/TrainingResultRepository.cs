@@ -23,5 +23,13 @@ namespace valreza.Learning.Data.Repositories
         public TrainingResultRepository(IUnitOfWork unitOfWork) : base(unitOfWork)
         {
         }
+
+        /// <summary>
+        /// The training's result of a field is the recognition result stored for the document.
+        /// </summary>
+        public RecognitionResult Read(string archiveId, int fieldId)
+        {
+            return new RecognitionResultRepository(UnitOfWork).Read(archiveId, fieldId);
+        }
     }
 }

@@ -547,7 +547,7 @@ namespace valreza.ImageViewer.ExternalViewer
 
     CustomShape = 5,
 
-    eMM_ZoomSelect = MouseModeAreaZooming,
+    eMM_ZoomSelect = MouseModeAreaSelection,
 
     SelectMode = MouseModeAreaSelection,
 

@@ -111,6 +111,9 @@ namespace valreza.Workflow.Admin.ObservationLayer
                 var typedchannel = new ChannelFactory<IWorkflowObservationService>(basicHttpBinding);
                 var wsp = typedchannel.CreateChannel(endpointAddress);
 
+                // The host at the station's URL runs the command itself; with the URL still set it would forward it to itself again.
+                station.Url = null;
+
                 using (wsp as IDisposable)
                 {
                     return wsp.SendCommand(station, command);

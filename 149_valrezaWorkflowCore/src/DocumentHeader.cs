@@ -18,6 +18,10 @@ namespace valreza.Workflow.Core
         public int FileId { get; set; }
 
         public Guid DocumentId { get; set; }
+
+        public string DocumentName { get; set; }
+
+        public string DocumentFileName { get; set; }
         public Guid TrackingId { get; set; }
 
         public string AssignedProfileName { get; set; }

@@ -125,7 +125,12 @@ namespace valreza.Workflow.Core
         Export_Successful = Exported,
         Export_Waiting = Wait,
         Export_InProgress = InProcessing,
-        Completion_Queued = WaitForManual
+        Completion_Queued = WaitForManual,
+
+        /// <summary>
+        /// The status whose setting by the observation layer also unlocks the documents, as the recover actions do.
+        /// </summary>
+        TOPROCESS = Valid
     }
 
     /// <summary>

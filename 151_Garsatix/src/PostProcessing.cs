@@ -13,7 +13,6 @@ using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Core.IServices;
-using valreza.Learning.Domain.Miscellaneous;
 using System.Text.RegularExpressions;
 using Ninject;
 
@@ -57,7 +56,7 @@ namespace Garsatix
                 var distinctIdentifiedModelNumbers = identifiedModels.Select(v => v.ModelNumber).Distinct().ToList();
                 var modelNumberField =
                     _invoiceDoctype.ActiveFields.First(v => v.Name.Equals("ModelNumber"));
-                var modelNumberResult = document.GetOrCreateResult(modelNumberField);
+                var modelNumberResult = document.GetOrCreateFinalResult(modelNumberField);
                 modelNumberResult.ArchiveId = document.ArchiveId;
                 modelNumberResult.InternalValue = distinctIdentifiedModelNumbers[0];
                 modelNumberResult.Text = distinctIdentifiedModelNumbers[0];

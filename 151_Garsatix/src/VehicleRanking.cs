@@ -4,7 +4,6 @@ namespace Garsatix
     using System.Collections.Generic;
     using System.Linq;
 
-    using valreza.CaptureThis.Common.Domain;
 
     using valreza.Learning.Domain;
 

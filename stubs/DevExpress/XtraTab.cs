@@ -92,7 +92,7 @@ namespace DevExpress.XtraTab
         public XtraTabPage Page { get; }
     }
 
-    public class XtraTabControl : TabControl
+    public class XtraTabControl : TabControl, ISupportInitialize
     {
         XtraTabPage _lastSelected;
         readonly FlowLayoutPanel _headerButtons = new FlowLayoutPanel { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, WrapContents = false, Padding = System.Windows.Forms.Padding.Empty, Margin = System.Windows.Forms.Padding.Empty };
@@ -121,6 +121,8 @@ namespace DevExpress.XtraTab
         public int SelectedTabPageIndex { get => SelectedTabPage == null ? -1 : TabPages.IndexOf(SelectedTabPage); set { if (value >= 0 && value < TabPages.Count) SelectedTabPage = TabPages[value]; } }
         public void BeginUpdate() => SuspendLayout();
         public void EndUpdate() => ResumeLayout();
+        public void BeginInit() { }
+        public void EndInit() { }
 
         internal void UpdateVisibility(XtraTabPage page)
         {

@@ -204,6 +204,18 @@ namespace Ninject
     {
     }
 
+    /// <summary>Names the binding that a constructor parameter asks for; no binding here is named.</summary>
+    [AttributeUsage(AttributeTargets.Parameter)]
+    public class NamedAttribute : Attribute
+    {
+        public NamedAttribute(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+    }
+
     [Serializable]
     public class ActivationException : Exception
     {

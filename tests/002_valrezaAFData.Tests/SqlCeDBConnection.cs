@@ -19,18 +19,22 @@ namespace valreza.AF.Data.Tests
         public IDbTransaction DBTransaction => _transaction != null && _transaction.Connection != null ? _transaction : null;
         public bool IsOpen => _connection != null && _connection.State == ConnectionState.Open;
         public bool IsDisposed { get; private set; }
+        public bool IsClosed => !IsOpen;
+        public bool IsDisposing => false;
+        public string ShortString => null;
         public DateTime LastUsage => DateTime.Now;
         public string Server => null;
         public string Catalog => null;
         public string User => null;
         public string Password => null;
         public bool IntegratedSecurity => false;
-        public int Timeout => 0;
+        public int Timeout { get; set; }
         public string ApplicationName => null;
 
         public bool IsSetup => _connectionString != null;
         public IDBConnectionFactory Setup(string connectionString) { _connectionString = connectionString; return this; }
-        public IDBConnection Create() => new SqlCeDBConnection().Setup(_connectionString) as IDBConnection;
+        public IDBConnection Create() => LastSetupDbConnection = new SqlCeDBConnection().Setup(_connectionString) as IDBConnection;
+        public IDBConnection LastSetupDbConnection { get; private set; }
 
         public void OpenConnection() => Open();
         public void Open()

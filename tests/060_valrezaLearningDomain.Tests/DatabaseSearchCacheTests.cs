@@ -108,13 +108,16 @@ namespace valreza.Learning.Domain.Tests
             public IDbTransaction DBTransaction => null;
             public bool IsOpen => _connection != null && _connection.State == ConnectionState.Open;
             public bool IsDisposed { get; private set; }
+            public bool IsClosed => !IsOpen;
+            public bool IsDisposing => false;
+            public string ShortString => null;
             public DateTime LastUsage => DateTime.Now;
             public string Server => null;
             public string Catalog => null;
             public string User => null;
             public string Password => null;
             public bool IntegratedSecurity => false;
-            public int Timeout => 0;
+            public int Timeout { get; set; }
             public string ApplicationName => null;
 
             public void OpenConnection() => Open();

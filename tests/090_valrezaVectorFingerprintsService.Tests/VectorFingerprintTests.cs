@@ -148,6 +148,13 @@ namespace valreza.VectorFingerprints.Services.Tests
             Assert.False(param.UseMinCountVectors);
             DmsMatchingResultV2 result = _service.IsMatch(OcrFiles.Read(OcrFiles.Write(_folder, "d", OcrFiles.Letter(5, -20))), null, true, false, converted);
             Assert.True(result.IsMatch);
+
+            // A stored version 1 result takes its fingerprint along.
+            var v1Result = new DmsMatchingResult { IsMatch = true, MatchingFingerprint = v1, Pages = new List<int> { 1 },
+                SimilarVectors = result.SimilarVectors, SimilarVectorsAfterScaling = result.SimilarVectorsAfterScaling };
+            DmsMatchingResultV2 convertedResult = ConverterDmsMatchingResult.ConvertVersion1ToVersion2(v1Result);
+            Assert.Equal(v1.Keywords, ((DmsVectorFingerprintV2)convertedResult.MatchingFingerprint).Keywords);
+            Assert.Equal(result.SimilarVectors.Keys, convertedResult.SimilarVectors.Keys);
         }
 
         [Fact]

@@ -215,7 +215,7 @@ namespace valreza.AF.Common.Extensions
 
         }
 
-        public static decimal? GetDiscountRate(this decimal? total, decimal? singlePrice, decimal? count, bool round, int decimals, RoundingMode mode)
+        public static decimal? GetDiscountRate(this decimal? total, decimal? singlePrice, decimal? count, bool round, int decimals, RoundingMode mode = RoundingMode.Normal)
         {
             var norm = 1;
             var factor = 100;

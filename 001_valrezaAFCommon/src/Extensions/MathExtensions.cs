@@ -193,7 +193,7 @@ namespace valreza.AF.Common.Extensions
  
 
 
-        public static decimal Round( this decimal decimalValue, int decimals, RoundingMode mode = RoundingMode.Mercantile)
+        public static decimal Round( this decimal decimalValue, int decimals = 2, RoundingMode mode = RoundingMode.Mercantile)
         {
             decimal ret;
 
@@ -234,7 +234,7 @@ namespace valreza.AF.Common.Extensions
 
             return ret;
         }
-        public static decimal? Round( this decimal? decimalValue, int decimals, RoundingMode mode)
+        public static decimal? Round( this decimal? decimalValue, int decimals = 2, RoundingMode mode = RoundingMode.Mercantile)
         {
             decimal? ret = null;
 
@@ -288,7 +288,7 @@ namespace valreza.AF.Common.Extensions
             return (Math.Abs(a - b) <= tolerance);
         }
 
-        public static bool IsSimilar(this decimal? b, decimal? a, decimal tolerance)
+        public static bool IsSimilar(this decimal? b, decimal? a, decimal tolerance = 0.01m)
         {
             if(a == null || b == null)
             {

@@ -102,7 +102,9 @@ namespace valreza.AF.Common.PageOcr
         /// <summary>
         /// Intaktes valreza internes Ocr Format
         /// </summary>
-        InternalOcrFormat = 999
+        InternalOcrFormat = 999,
+        AbbyyOcr = Abbyy,
+        OcrBarcode = 16
     }
 
     /// <summary>

@@ -48,6 +48,7 @@ namespace valreza.AF.Common.Recognition
         Inside = 128,
         TopLeft = Top | Left,
         TopCenter = Top | Center,
-        TopRight = Top | Right
+        TopRight = Top | Right,
+        NotAttached = 256
     }
 }

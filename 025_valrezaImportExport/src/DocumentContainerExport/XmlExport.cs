@@ -107,7 +107,7 @@ namespace valreza.ImportExport.DocumentContainerExport
 
                 var clientService = IoC_Kernel.Kernel.Instance.Get<IClientService>();
 
-                var clientRecognitionActive = clientService.ClientRecognitionActive(p.Id);
+                var clientRecognitionActive = clientService.IsClientFieldActive(p.Id);
                 var clientNumberFieldName = clientService.GetClientNumberFieldName(p.Id);
 
                 // This is the same lookup as clientNumberFieldName. The client number field is

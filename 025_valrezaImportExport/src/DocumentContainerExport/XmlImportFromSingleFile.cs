@@ -680,7 +680,7 @@ namespace valreza.ImportExport.DocumentContainerExport
 
                         var valueListService = valreza.AF.Common.IoC_Kernel.Kernel.Instance.Get<valreza.Learning.Core.IServices.IValueListService>();
                         var cache = valueListService.CreateDatabaseSearchCache(fieldOrLInternal.ValueLists[0], false);
-                        ValueRow val = cache.GetEntryByKey(keyStr, -1, allowAliasSearch: true);
+                        ValueRow val = cache.GetEntryByKey(keyStr, -1);
                         if (val != null)
                         {
                             loField.Set(val);

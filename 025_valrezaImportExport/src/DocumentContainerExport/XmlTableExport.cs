@@ -121,7 +121,7 @@ namespace valreza.ImportExport.DocumentContainerExport
             ITablesStatisticConfigurationService _service = IoC_Kernel.Kernel.Instance.Get<ITablesStatisticConfigurationService>();
             // The statistic configuration is fetched by table id and used without a null check, so
             // a table with no configuration throws here.
-            TablesStatisticConfiguration _statisticConfiguration = _service.GetTablesStatisticConfiguration(table.Id);            
+            TablesStatisticConfiguration _statisticConfiguration = _service.GetTablesStatisticConfiguration(table.Id, null, null);            
             IFieldService _fieldService = IoC_Kernel.Kernel.Instance.Get<IFieldService>();
             var statElem = new XElement("StatisticConfiguration");
             // Ids of zero or less mean no reference column or field, and the element is then left

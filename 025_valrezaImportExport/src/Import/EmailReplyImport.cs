@@ -93,7 +93,7 @@ namespace valreza.ImportExport.Import
                     {
                         Document doc = documentService.GetById(documentId);
                         doc.NextStep = ProcessingStepConstants.Completion;
-                        doc.Status = (int)ProcessingStatus.REJECTED;
+                        doc.Status = DocumentStatusConstants.Rejected;
                         doc.LastChangeOn = DateTime.Now;
                         doc.RejectingComment = comment;
                         documentService.Update(doc);
@@ -173,7 +173,7 @@ namespace valreza.ImportExport.Import
             var documentService = Kernel.Instance.Get<IDocumentService>();
             Document doc = documentService.GetById(documentId);
             doc.NextStep = ProcessingStepConstants.Completion;
-            doc.Status = (int)ProcessingStatus.ERROR;
+            doc.Status = DocumentStatusConstants.Error;
             doc.LastChangeOn = DateTime.Now;
             documentService.Update(doc);
 

@@ -57,21 +57,21 @@ namespace valreza.ImportExport.Import
             CopyValueListData(
                 sourceValueListName: "PersonalAccount_ValueList",
                 targetValueListName: targetValueListName,
-                addressTypes: OrganizationvalreZaAddressType.Debitor,
+                addressType: OrganizationvalreZaAddressType.Debitor,
                 copy: addressTypes.Contains(OrganizationvalreZaAddressType
                     .Debitor));
 
             CopyValueListData(
                 sourceValueListName: "PersonalAccount_ValueList",
                 targetValueListName: targetValueListName,
-                addressTypes: OrganizationvalreZaAddressType.Creditor,
+                addressType: OrganizationvalreZaAddressType.Creditor,
                 copy: addressTypes.Contains(OrganizationvalreZaAddressType
                     .Creditor));
 
             CopyValueListData(
                 sourceValueListName: "PersonalAccount_ValueList",
                 targetValueListName: targetValueListName,
-                addressTypes: OrganizationvalreZaAddressType.Formular,
+                addressType: OrganizationvalreZaAddressType.Formular,
                 copy: addressTypes.Contains(OrganizationvalreZaAddressType
                     .Formular));
 
@@ -80,7 +80,7 @@ namespace valreza.ImportExport.Import
             CopyValueListData(
                 sourceValueListName: "CompanyOrganizationvalreZa3_ValueList",
                 targetValueListName: targetValueListName,
-                addressTypes: OrganizationvalreZaAddressType.Client,
+                addressType: OrganizationvalreZaAddressType.Client,
                 copy: addressTypes.Contains(OrganizationvalreZaAddressType
                     .Client));
         }

@@ -104,8 +104,8 @@ namespace valreza.ImportExport.Import
 
                 // Both filters run before the null check. A null table leaves the success entry
                 // and SetSuccessfulRun out, so the next run reuses the older last-run time.
-                senderDataTable = FilterByCompanyOrganizationalUnit2(coe2Key, senderDataTable);
-                senderDataTable = FilterByCompanyOrganizationalUnit3(client, senderDataTable);
+                senderDataTable = FilterByCompanyOrganizationalUnit2(coe2Key, senderDataTable, false);
+                senderDataTable = FilterByCompanyOrganizationalUnit3(client, senderDataTable, false);
 
                 if (senderDataTable != null)
                 {

@@ -164,7 +164,7 @@ namespace valreza.ImportExport.Import
                 // The keys are taken from the list itself, so removal compares against exactly the
                 // users gathered above. An empty list sends an empty key set.
                 CreateValueListUpdater(profile).SyncRowData(report, liste, "SupplierWorkflowStepUsers", client,
-                    liste.Count>0, keys, removeOldValues, defaultCreatedAndUpdatedSetting:false);
+                    liste.Count>0, keys, removeOldValues);
             }
 
             // Import by order data model

@@ -74,7 +74,7 @@ namespace valreza.ImportExport.Import
                 // The statistic field cache stays in update mode for the whole run; this method
                 // never ends that update.
                 cacheContainerManager.IgnoredFieldsForStatistic.BeginUpdate();
-                addressService.InitAddressConfigMappingCache(useTransactionalScope: true);
+                addressService.InitAddressConfigMappingCache();
 
 
                 IRemoteObjectRepository remoteObjectRepository;
@@ -248,12 +248,10 @@ namespace valreza.ImportExport.Import
                             // after its import to bound memory.
                             addressService
                                 .InitAddressMappingCache(
-                                    useTransactionalScope: true,
                                     clientId: client.Id);
 
                             //InitAddressCache
                             addressService.InitAddressCache(
-                                useTransactionalScope: true,
                                 clientId: client.Id);
 
                             stopWatch.Stop();
@@ -279,9 +277,9 @@ namespace valreza.ImportExport.Import
                                 col2Key);
 
                             var reportEntry = new ReportEntry(
-                                key: client.ExternalNumber,
-                                value: "Abgleich abgeschlossen!",
-                                type: ReportEntryType.Success);
+                                clientNumber: client.ExternalNumber,
+                                message: "Abgleich abgeschlossen!",
+                                entryType: ReportEntryType.Success);
                             commonDataExchangeReport.ReportEntries.Add(
                                 reportEntry);
 
@@ -299,9 +297,9 @@ namespace valreza.ImportExport.Import
                         catch(Exception e)
                         {
                             var reportEntry = new ReportEntry(
-                                key: clientNumber,
-                                value: e.Message,
-                                type: ReportEntryType.Fatal,
+                                clientNumber: clientNumber,
+                                message: e.Message,
+                                entryType: ReportEntryType.Fatal,
                                 exception: e);
                             _log.Fatal(e);
                             commonDataExchangeReport.ReportEntries.Add(reportEntry);

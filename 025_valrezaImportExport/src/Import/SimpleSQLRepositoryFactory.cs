@@ -19,7 +19,7 @@ namespace valreza.ImportExport.Import
         {
             var r = new RemoteSqlRepository(uow);
             // Get Definitions
-            var differenceArgsValue = Environment.GetCommandLineArgs().GetValueForArgument<bool?>(ProfileCustomSettingConstants.MasterDataSync_EnableDifferenceSync);
+            var differenceArgsValue = Environment.GetCommandLineArgs().GetValueForArgument<bool?>(ProfileCustomSettingConstants.MasterDataSync_EnableDifferenceSync, null);
 
             var useDifferenceSync = false;
             if (differenceArgsValue != null)

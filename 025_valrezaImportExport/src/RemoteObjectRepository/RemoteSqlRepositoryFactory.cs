@@ -135,7 +135,7 @@ namespace valreza.ImportExport.RemoteObjectRepository
             var remoteRepo = new RemoteSqlRepository(uow);
             // A command-line argument overrides the profile; without either, difference sync
             // defaults to on only on developer machines.
-            remoteRepo.EnableDifferenceSync = System.Environment.GetCommandLineArgs().GetValueForArgument<bool?>(ProfileCustomSettingConstants.MasterDataSync_EnableDifferenceSync) ?? profile.GetCustomSettingValueForClientOrGlobal(ProfileCustomSettingConstants.MasterDataSync_EnableDifferenceSync, DebugTools.IsDeveloperPC(), clientNumber);
+            remoteRepo.EnableDifferenceSync = System.Environment.GetCommandLineArgs().GetValueForArgument<bool?>(ProfileCustomSettingConstants.MasterDataSync_EnableDifferenceSync, null) ?? profile.GetCustomSettingValueForClientOrGlobal(ProfileCustomSettingConstants.MasterDataSync_EnableDifferenceSync, DebugTools.IsDeveloperPC(), clientNumber);
             remoteRepo.OffsetForDifferenceSyncInMinutes = profile.GetCustomSettingValueByArgumentOrForClientOrGlobal(ProfileCustomSettingConstants.MasterDataSync_DifferenceSyncOffsetInMinutes, 0, clientNumber);
             remoteRepo.SourcePrefix = profile.GetCustomSettingValueForClientOrGlobal(ProfileCustomSettingConstants.MasterDataSync_TablePrefix, "", clientNumber);
             remoteRepo.SourcePostfix = profile.GetCustomSettingValueForClientOrGlobal(ProfileCustomSettingConstants.MasterDataSync_TablePostfix, "", clientNumber);

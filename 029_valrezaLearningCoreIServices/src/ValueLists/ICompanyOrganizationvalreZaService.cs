@@ -8,7 +8,7 @@ using System;
 
 namespace valreza.Learning.Core.IServices.ValueLists
 {
-    public interface ICompanyOrganizationvalreZaService
+    public interface ICompanyOrganizationvalreZaService : valreza.Learning.Core.IServices.OrganizationLevel.IOrganizationvalreZaServiceBase
     {
         /// <summary>
         /// Gets a <see cref="DatabaseSearchCacheFilter"/> to match <see cref="CompanyOrganizationalUnitValueRow"/> if the given <paramref name="targetCompanyOrganizationvalreZa"/>

@@ -10,7 +10,7 @@ namespace valreza.Validation.Core.Helper
         /// added the first time it appears, so if two slots share a rate, the earlier slot keeps
         /// its net amount.
         /// </summary>
-        public static Dictionary<decimal?, decimal?> CreateTaxNetDictionary(ValidationConfigContainer config, ValidationInputContainer container, bool ignoreNet3, bool useAlternatives)
+        public static Dictionary<decimal?, decimal?> CreateTaxNetDictionary(ValidationConfigContainer config, ValidationInputContainer container, bool ignoreNet3, bool useAlternatives = false)
         {
             Dictionary<decimal?, decimal?> taxDict = new Dictionary<decimal?, decimal?>();
             if (useAlternatives)

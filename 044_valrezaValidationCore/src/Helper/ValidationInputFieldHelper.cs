@@ -79,7 +79,7 @@ namespace valreza.Validation.Core.Helper
                     }
                     else
                     {
-                        System.Diagnostics.Debug.WriteLine($"FieldName {fieldName} is not available in DocumentContainer. DocumentId: {document.DocumentData.Id} / FileTemp_Key: {document.DocumentData.FileTemp_Key}");
+                        System.Diagnostics.Debug.WriteLine($"FieldName {fieldName} is not available in DocumentContainer. DocumentId: {document.Header.DocumentId} / FileId: {document.Header.FileId}");
                     }
                 }
                 iteration++;
@@ -139,7 +139,7 @@ namespace valreza.Validation.Core.Helper
                 }
                 else
                 {
-                    System.Diagnostics.Debug.WriteLine($"FieldName {fieldName} is not available in RecognitionDocument. DocumentId: {document.DocumentId} / FileTemp_Key: {document.Container.DocumentData.FileTemp_Key}");
+                    System.Diagnostics.Debug.WriteLine($"FieldName {fieldName} is not available in RecognitionDocument. ArchiveId: {document.ArchiveId} / File: {document.OriginalFileName}");
                 }
 
                 // A missing bare name never ends the loop, just as in the DocumentContainer

@@ -125,7 +125,7 @@ namespace valreza.Validation.Core.Input
             {
                 // Looked up before the table filter below, so it is also resolved for skipped
                 // tables.
-                var targetColumn = dataTable.GetColumnByInternalNameOfField(targetField);
+                var targetColumn = dataTable.GetColumnByInternalName(targetField);
                 // These two tables never receive a row summary and add nothing to validity or the
                 // returned text.
                 if (dataTable.InternalName == "AccountingTable" || dataTable.InternalName == "CommoditiesManagementDelivered")

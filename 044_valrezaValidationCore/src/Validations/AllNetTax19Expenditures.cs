@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using valreza.AF.Common.Extensions;
+using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Domain.Validation;
 using valreza.Validation.Core.Input;
 

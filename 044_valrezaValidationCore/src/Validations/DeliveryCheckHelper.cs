@@ -46,7 +46,7 @@ namespace valreza.Validation.Core.Validations
             //Ignore al validations not in invoices
             if (InternalNameDoctypeMapper.IsInvoice(container.Doctype.Value) == false)
             {
-                IoC_Kernel.Kernel.Instance.Get<ILogService>().WriteLog(container, $"Lieferabgleich wird nicht für {container.Doctype.Value} geprüft");
+                IoC_Kernel.Kernel.Instance.Get<ILogService>().WriteLog(container, $"Lieferabgleich wird nicht für {container.Doctype.Value} geprüft", "Info");
                 return true;
             }
 

@@ -57,7 +57,7 @@ namespace valreza.Validation.Core.Validations
                 return false;
             }
 
-            return container.Doctype.Value.IsInvoiceOrDebitNote();
+            return InternalNameDoctypeMapper.IsInvoiceOrDebitNote(container.Doctype.Value);
         }
 
         /// <summary>
@@ -129,7 +129,7 @@ namespace valreza.Validation.Core.Validations
                         // 10.00, null and 5.50 give 15.50.
                         var totalPrice = pair.Value.Sum(x => x.TotalPriceNetAfterDiscount.Value);
                         var totalPriceField = new ValidationInputField<decimal?>(
-                            nameof(ValidationInputRow.TotalPrice),
+                            "TotalPrice",
                             totalPrice,
                             false,
                             validationInputTable.RecognitionSource);
@@ -140,7 +140,7 @@ namespace valreza.Validation.Core.Validations
                         var amountOfGoodsOnceAgain =
                             pair.Value.Where(x => string.IsNullOrWhiteSpace(x.Category.Value) || x.Category.Value == "AmountOfGoods").Sum(x => x.TotalPriceNetAfterDiscount.Value);
                         var amountOfGoodsOnceAgainField = new ValidationInputField<decimal?>(
-                            nameof(ValidationInputRow.InvoiceValueOfGoods),
+                            "InvoiceValueOfGoods",
                             amountOfGoodsOnceAgain,
                             false,
                             validationInputTable.RecognitionSource);
@@ -249,7 +249,7 @@ namespace valreza.Validation.Core.Validations
                 // the result.
                 if (result.Values.All(x => x.Count == 0))
                 {
-                    _log.Error($"Can not find any {nameof(InvoiceRowCategoryType.AmountOfGoods)} Rows (Filtered {validationInputTable.Rows.Count})");
+                    _log.Error($"Can not find any {nameof(InternalNameLineCategoryMapper.AmountOfGoods)} Rows (Filtered {validationInputTable.Rows.Count})");
                 }
             }
 
@@ -263,7 +263,7 @@ namespace valreza.Validation.Core.Validations
         /// </summary>
         private void CheckDeliveryPositions(ValidationInputContainer container, string externalClientNumber, IValueRow deliveryNoteNumber, IValueRow orderNo, bool checkDeliverySuccessful, List<ValidationInputRow> rows)
         {
-            if (container.Doctype.Value.IsInvoiceOrDebitNote())
+            if (InternalNameDoctypeMapper.IsInvoiceOrDebitNote(container.Doctype.Value))
             {
                 IValidationRepository validationRepository = this.ValidationRepository;
 

@@ -17,7 +17,7 @@ namespace valreza.Validation.Core.Validations
 
         protected void SetDeliveryCheckStatusForDocumentByRows(ValidationInputContainer container, ValidationInputTable validationInputTable)
         {
-            var relevantLines = validationInputTable.Rows;
+            IEnumerable<ValidationInputRow> relevantLines = validationInputTable.Rows;
             // With the packaging check off, only lines with no category or with "AmountOfGoods"
             // count toward the header.
             if (!Config.CheckPackagingAndDeliveryNetVsDataFromERP)
@@ -52,7 +52,7 @@ namespace valreza.Validation.Core.Validations
                     container.DeliveryCheckStatus.Value = worstCheckStatus;
                     // With a single shared status, the header counts as safe only if that status
                     // is OK.
-                    container.DeliveryCheckStatus.Validity = InternalNameCheckStatusMapper.IsOK(worstCheckStatus) ? ValidityContainer.SafeByDatabase : ValidityContainer.UnsafeByDatabase;
+                    container.DeliveryCheckStatus.Validity = InternalNameCheckStatusMapper.IsOK(worstCheckStatus) == true ? ValidityContainer.SafeByDatabase : ValidityContainer.UnsafeByDatabase;
                     container.DeliveryCheckStatus.ValueChanged = true;
                     container.DeliveryCheckStatus.StateChanged = true;
 

@@ -12,6 +12,7 @@ using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Profiles;
 
 using valreza.CaptureThis.Common.Recognition;
+using ValidationCheckStatus = valreza.CaptureThis.Common.Recognition.InternalNameSimpleCheckStatusMapper;
 
 using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Core.IServices;
@@ -240,7 +241,7 @@ if(! InternalNameDoctypeMapper.IsInvoiceOrDebitNote(container.Doctype.Value))
     protected void CheckJobPositions(ValidationInputContainer container, string externalClientNumber, IValueRow jobNo, bool checkJobNoSuccessful, List<ValidationInputRow> rows)
     {
       // Position checks apply only to order confirmations and to invoices or debit notes.
-      if (InternalNameDoctypeMapper.IsDoctype(InternalNameDoctypeConst.Auftragsbestätigung, container.Doctype.Value) == true || InternalNameDoctypeMapper.IsInvoiceOrDebitNote(container.Doctype.Value))
+      if (InternalNameDoctypeMapper.IsDoctype(InternalNameDoctypeMapper.Auftragsbestätigung, container.Doctype.Value) == true || InternalNameDoctypeMapper.IsInvoiceOrDebitNote(container.Doctype.Value))
       {
         var valueRow = jobNo;
         // Without a job key there are no ERP positions to load, so the rows stay unchecked.
@@ -1008,7 +1009,7 @@ string senderGot;
     {
       // The service period is checked only for order confirmations. For other document types
       // ServicePeriodStatus stays at its reset state.
-      if (container != null && InternalNameDoctypeConst.Auftragsbestätigung == container.Doctype.Value)
+      if (container != null && InternalNameDoctypeMapper.Auftragsbestätigung == container.Doctype.Value)
       {
         CheckDateIsInRange checkDate = new CheckDateIsInRange();
         if (checkDate.CheckDate(JobPositionData.LeistungVon, JobPositionData.LeistungBis, validationInputRow.PerformanceDate, validationInputRow.PerformanceDateEnd))

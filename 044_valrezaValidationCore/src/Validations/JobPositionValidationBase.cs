@@ -41,7 +41,7 @@ namespace valreza.Validation.Core.Validations
                     // set header status and Job No. 
                     container.JobNumberCheckStatus.Value = worstCheckStatus;
                     // A single shared status makes the header safe only when IsOK accepts it.
-                    container.JobNumberCheckStatus.Validity = InternalNameCheckStatusMapper.IsOK(worstCheckStatus) ? ValidityContainer.SafeByDatabase : ValidityContainer.UnsafeByDatabase;
+                    container.JobNumberCheckStatus.Validity = InternalNameCheckStatusMapper.IsOK(worstCheckStatus) == true ? ValidityContainer.SafeByDatabase : ValidityContainer.UnsafeByDatabase;
                     container.JobNumberCheckStatus.ValueChanged = true;
                     container.JobNumberCheckStatus.StateChanged = true;
 

@@ -20,7 +20,7 @@ namespace valreza.Validation.Core.Validations
             // Runs only with net, first tax and gross present and no second tax, expenditures or
             // used-part tax.
             if (container.NetTotal.IsEmpty || container.Vat1.IsEmpty || container.Gross.IsEmpty ||
-                !container.Vat2.IsEmpty || !container.Expenditures.IsEmpty || !container.UsedPartTax.IsEmpty)
+                !container.Vat2.IsEmpty || !container.Net3.IsEmpty || !container.UsedPartTax.IsEmpty)
             {
                 return false;
             }

@@ -1,5 +1,6 @@
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
+using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Domain.Validation;
 using valreza.Learning.Domain.Validation.FactualCheck;
@@ -30,7 +31,7 @@ namespace valreza.Validation.Core.Validations
                 result = orderPositions.SingleOrDefaultSilent(x =>
                     x.OrderPositionNumber == recognizedRow.OrderPositionNumber.Value &&
                     IsArticelNumberMatch(x, recognizedRow, matchedValues) &&
-                    IsDecimalMatch(x.Count, recognizedRow.Quantity.Value)
+                    IsDecimalMatch(x.Quantity, recognizedRow.Quantity.Value)
                     );
 
                 if (result != null)
@@ -63,7 +64,7 @@ namespace valreza.Validation.Core.Validations
             {
                 result = orderPositions.SingleOrDefaultSilent(x =>
                     IsArticelNumberMatch(x, recognizedRow, matchedValues) &&
-                    IsDecimalMatch(x.Count, recognizedRow.Quantity.Value) &&
+                    IsDecimalMatch(x.Quantity, recognizedRow.Quantity.Value) &&
                     IsDecimalMatch(x.UnitPrice, recognizedRow.SinglePriceNetAfterDiscount.Value)
                     );
 
@@ -94,7 +95,7 @@ namespace valreza.Validation.Core.Validations
             {
                 result = orderPositions.SingleOrDefaultSilent(x =>
                     IsArticelNumberMatch(x, recognizedRow, matchedValues) &&
-                    IsDecimalMatch(x.Count, recognizedRow.Quantity.Value)
+                    IsDecimalMatch(x.Quantity, recognizedRow.Quantity.Value)
                     );
 
                 if (result != null)

@@ -1,4 +1,5 @@
 using valreza.AF.Common.Logging;
+using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Domain.Validation;
 using valreza.Learning.Domain.Validation.FactualCheck;

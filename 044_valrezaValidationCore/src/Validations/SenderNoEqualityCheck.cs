@@ -7,6 +7,7 @@ using valreza.CaptureThis.Common.Extensions;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses;
 using valreza.Learning.Domain.Entities.Addresses;
+using AddressConnections = valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Validation;
 using valreza.Learning.Domain.Validation.FactualCheck;

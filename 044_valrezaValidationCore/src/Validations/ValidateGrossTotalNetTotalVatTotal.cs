@@ -83,7 +83,7 @@ namespace valreza.Validation.Core.Validations
             var calcTaxRate = TaxRateCalculator.TryCalcTaxRate(container.NetTotal.Value, container.VatTotal.Value, container.GrossTotal.Value, Config.TaxRatesAsFactor);
             if (calcTaxRate != null)
             {
-                var table = container.GetLineItemTable();
+                var table = container.GetLineItemTable("Invoice Line Items");
                 if (table != null)
                 {
                     var tableTaxRates = table.Rows.GetTaxRates();

@@ -3,6 +3,7 @@ using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Domain.Validation;
 using valreza.Learning.Domain.Validation.FactualCheck;
 using valreza.Validation.Core.Input;
+using valreza.Validation.IRepositories;
 
 namespace valreza.Validation.Core.Validations
 {

@@ -45,6 +45,7 @@ namespace valreza.Learning.Domain.Entities
         Neutral = 0,
         Added = 1,
         Updated = 2,
-        Deleted = 3
+        Deleted = 3,
+        Unchanged = Neutral
     }
 }

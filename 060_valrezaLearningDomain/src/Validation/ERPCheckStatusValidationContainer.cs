@@ -232,6 +232,15 @@ namespace valreza.Learning.Domain.Validation
 		/// <summary>
 		/// Update all caption fields in [status] and [state]
 		/// </summary>
+		/// <summary>
+		/// Clears every status field, so the check can run again from the start.
+		/// </summary>
+		public void Reset()
+		{
+			foreach (var field in GetStateFields())
+				field.Clear();
+		}
+
 		public void UpdateDefaultValidityByStatus()
 		{
 			List<ValidationInputField<string>> values = GetStateFields();

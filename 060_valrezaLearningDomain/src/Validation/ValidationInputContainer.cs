@@ -2200,10 +2200,9 @@ namespace valreza.Learning.Domain.Validation
 
         /// <summary>
         /// Sorts a validity state into "force to wrong" or "leave as is". Any explicit wrong state
-        /// (WrongRead or WrongByCalculation) must be forced. NoState and NotComparable are left
-        /// untouched. Every other state is also forced to wrong, and it breaks into an attached
-        /// debugger once, because reaching that branch means the state was set somewhere it should
-        /// not be at this stage.
+        /// (WrongRead or WrongByCalculation) must be forced. A state a check has set (Safe or Unsafe)
+        /// is left untouched. Every other state is also forced to wrong, and it breaks into an
+        /// attached debugger once, because reaching that branch means the state was not set.
         /// </summary>
         private static bool MustSetToWrong(ValidityContainer validityContainer)
         {
@@ -2211,8 +2210,8 @@ namespace valreza.Learning.Domain.Validation
             if (!mustSetToWrong)
             {
                 // Only reached when the state is not already an explicit wrong state. Anything
-                // except NoState or NotComparable still counts as wrong here.
-                mustSetToWrong = validityContainer.State != ValidityState.NotValidBecauseNoState && validityContainer.State != ValidityState.NotComparable;
+                // except Safe or Unsafe still counts as wrong here.
+                mustSetToWrong = validityContainer.State != ValidityState.Safe && validityContainer.State != ValidityState.Unsafe;
                 if (mustSetToWrong)
                 {
                     // Breaks into the debugger once per process when one is attached, flagging a

@@ -34,6 +34,7 @@ namespace valreza.Learning.Domain.ValueObjects
         /// <summary>
         /// A value list is not defined.
         /// </summary>
-        DoesNotExist = 8
+        DoesNotExist = 8,
+        ProofNotPerformed = 16
     }
 }

@@ -22,5 +22,8 @@ namespace valreza.Workflow.Admin.Actions.Data
 
         [DataMember]
         public string AppComputerName { get; set; }
+
+        [DataMember]
+        public bool Running { get; set; }
     }
 }

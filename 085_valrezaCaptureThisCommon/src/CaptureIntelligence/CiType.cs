@@ -23,6 +23,7 @@ namespace valreza.CaptureThis.Common.CaptureIntelligence
 
         // used by the CI services (136)
         Static,
-        Rule
+        Rule,
+        CustomSetting
     }
 }

@@ -130,8 +130,43 @@ namespace valreza.CaptureThis.Common.Doctypes
         /// </summary>
         [Name("Beleganhang")]
         InvoiceAttachment,
+
         // used by the CI conditions (136)
         [Name("Lieferschein")]
         Lieferschein = DeliveryNote,
+    }
+
+    /// <summary>
+    /// Groups of standard doctypes, as the CI conditions and validations (136) ask for them.
+    /// </summary>
+    public static class StandardDoctypeExtensions
+    {
+        public static bool IsInvoice(this StandardDoctype doctype)
+        {
+            switch (doctype)
+            {
+                case StandardDoctype.InvoiceFi:
+                case StandardDoctype.InvoiceMM:
+                case StandardDoctype.InvoiceMMFI:
+                case StandardDoctype.PartialInvoiceFi:
+                case StandardDoctype.PartialInvoiceMM:
+                case StandardDoctype.PartialInvoiceMMFi:
+                case StandardDoctype.FinalInvoiceFi:
+                case StandardDoctype.FinalInvoiceMM:
+                case StandardDoctype.FinalInvoiceMMFi:
+                    return true;
+            }
+            return false;
+        }
+
+        public static bool IsCreditNote(this StandardDoctype doctype)
+        {
+            return doctype == StandardDoctype.CreditNoteFi || doctype == StandardDoctype.CreditNoteMM || doctype == StandardDoctype.CreditNoteMMFI;
+        }
+
+        public static bool IsAvis(this StandardDoctype doctype)
+        {
+            return doctype == StandardDoctype.RemittanceAdvice || doctype == StandardDoctype.DirectDebitAdvice;
+        }
     }
 }

@@ -122,6 +122,8 @@ namespace valreza.CaptureThis.Common.DocumentMonitor
             __CompanyOrganizationvalreZa7,
             CompanyOrganizationvalreZa7,
             Fulltext,
+            ArchivId,
+            Filename
         }
         private static DocumentMonitorColumnFilter _defaultValueType;
     }

@@ -12,7 +12,7 @@ namespace valreza.CaptureThis.Common.DocumentMonitor
         public List<int> States { get; set; } = new List<int>();
         public List<int> ProcessingSteps { get; set; } = new List<int>();
         public DocumentMonitorTimeFilter.Value TimeSpan { get; set; }
-        public List<DocumentMonitorColumnFilter> SearchColumns { get; set; } = new List<DocumentMonitorColumnFilter>();
+        public List<DocumentMonitorColumnFilter.Value> SearchColumns { get; set; } = new List<DocumentMonitorColumnFilter.Value>();
         public string SearchText { get; set; }
         public bool AdvancedSearchEnabled { get; set; }
         public int MaxLastDocumentToAnalyze { get; set; }

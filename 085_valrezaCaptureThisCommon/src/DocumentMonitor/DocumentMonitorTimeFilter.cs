@@ -177,7 +177,8 @@ namespace valreza.CaptureThis.Common.DocumentMonitor
             Last_30_Days,
             Last_90_Days,
             Last_180_Days,
-            Last_365_Days
+            Last_365_Days,
+            TwelfHours
         }
     }
 }

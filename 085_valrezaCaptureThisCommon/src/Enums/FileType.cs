@@ -144,5 +144,24 @@ namespace valreza.CaptureThis.Common.Enums
         /// The IPEN xml attached to a zugferd pdf.
         /// </summary>
         ZugferdPdfIPENXmlAttachment,
+        XRechnungSubset1,
+        XRechnungSubset3,
+        PEPPOLBxxl,
+        PEPPOLBxxx,
+        Tiff = TIFF,
+        XML = Xml,
+        Zugferd_Pdf = ZugferdPdf,
+        Zugferd_XML = ZugferdXml,
+        Zugferd_XRechnung = XrechnungXml,
+        Zugferd_Representation = ZugferdHumanReadableRepresentation,
+        EDI_Representation = HumanReadableRepresentationPdf,
+        Zugferd_CompactRepresentation = CompactHumanReadableRepresentation,
+        Unspecified_ElectronicInvoice_XML = UnspecifiedElectronicInvoiceXml,
+        KSeF_XML = Ksef,
+        EBInterface_XML = EbInterface,
+        ZugferdCii = ZugferdPdf,
+        ZugferdCiiHumanReadableRepresentation = ZugferdHumanReadableRepresentation,
+        XRechnungUbl = XrechnungXml,
+        XRechnungCii = HumanReadableRepresentationPdf
     }
 }

@@ -201,6 +201,8 @@ namespace valreza.CaptureThis.Common.Fingerprints
         public DmsMatchingResultV2(IFingerprint fingerprint)
         {
             _fingerprint = fingerprint;
+            // The page results pick their best fingerprint by this id.
+            FingerprintId = fingerprint != null ? fingerprint.Id : 0;
         }
 
         public long TimeShiftingCalculation

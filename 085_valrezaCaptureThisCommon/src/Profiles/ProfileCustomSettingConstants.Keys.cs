@@ -7,6 +7,11 @@ namespace valreza.CaptureThis.Common.Profiles
     /// </summary>
     public partial class ProfileCustomSettingConstants
     {
+        public const string IMPORT_EMAIL_REPLY_ALLOWEMPTYCOMMENT = "IMPORT_EMAIL_REPLY_ALLOWEMPTYCOMMENT";
+        public const string IMPORT_EMAIL_REPLY_FIELDFORCOMMENT = "IMPORT_EMAIL_REPLY_FIELDFORCOMMENT";
+        public const string JALRETOR_IMPORT_USERS_AS_GLOBAL = "JALRETOR_IMPORT_USERS_AS_GLOBAL";
+        public const string MASTERDATA_COE2_GLOBAL_FIELDS = "MASTERDATA_COE2_GLOBAL_FIELDS";
+
         private static readonly List<string> _allInternalNames = new List<string>();
         private static readonly List<string> _allTasks = new List<string>();
 

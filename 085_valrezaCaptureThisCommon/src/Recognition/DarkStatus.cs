@@ -15,6 +15,7 @@ namespace valreza.CaptureThis.Common.Recognition
         Green,
         Empty,
         Dark,
-        Off = Black
+        Off = Black,
+        Unkown = 4
     }
 }

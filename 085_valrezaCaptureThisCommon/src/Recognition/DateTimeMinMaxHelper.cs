@@ -54,7 +54,7 @@ namespace valreza.CaptureThis.Common.Recognition
         /// <summary>
         /// pruefen ob <paramref name="dateTime"/> innerhalb mindestens 1900 und höchstens 2079 ist (Grenzen von unserem DB-Attribut smaldatetime)
         /// </summary>
-        public static bool IsDateTimeInValidRange(DateTime dateTime)
+        public static bool IsDateTimeInValidRange(this DateTime dateTime)
         {
             // Upper limit is exclusive by year, so any date in 2079 fails even before June 6.
             if (dateTime.Year < 1900)

@@ -29,6 +29,8 @@ namespace valreza.CaptureThis.Common.Recognition
 
         FieldTableSupplier = Supplier,
 
-        FieldTableCloud = Cloud
+        FieldTableCloud = Cloud,
+        Simple = Supplier,
+        Local = Supplier
     }
 }

@@ -19,6 +19,24 @@ namespace valreza.CaptureThis.Common.Recognition
     /// </summary>
     public class InternalNameFieldMapper : InternalNameBase
     {
+        public const string Net = Net1;
+        public const string VAT = VAT1;
+        public const string TotalPrice = TotalPriceNet;
+        public const string OriginalFileName = OriginalDocumentFileName;
+        public const string DebitorNumber = "DebitorNumber";
+        public const string ReceiverOrganizationalUnit3 = "ReceiverOrganizationalUnit3";
+        // columns of the address value lists
+        public const string Company = "Company";
+        public const string Salutation = "Salutation";
+        public const string Title = "Title";
+        public const string FirstName = "FirstName";
+        public const string Surname = "Surname";
+        public const string Number2 = "Number2";
+        public const string Street = "Street";
+        public const string Zipcode = "Zipcode";
+        public const string City = "City";
+        public const string Country = "Country";
+
         /// <summary>
         /// These are const, so callers compile the string value into their own code. Changing a
         /// value means rebuilding every assembly that uses it. The switch statements in this class

@@ -7,6 +7,9 @@ namespace valreza.CaptureThis.Common.Recognition
     {
         Safe,
         Unsafe,
-        Error
+        Error,
+        Unknown = -1,
+        None = Unknown,
+        Default = Unknown
     }
 }

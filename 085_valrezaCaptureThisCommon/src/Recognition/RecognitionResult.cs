@@ -48,6 +48,8 @@ namespace valreza.CaptureThis.Common.Recognition
         public bool IsFormatField { get; set; }
         public bool IsAmountField { get; set; }
         public int ClientId { get; set; }
+        public int ProfileId { get; set; }
+        public string ArchiveId { get; set; }
 
         public string ArrayName { get; set; }
         public int ArrayIndex { get; set; }
@@ -65,7 +67,9 @@ namespace valreza.CaptureThis.Common.Recognition
 
         public string Text { get; set; }
         public object InternalValue { get; set; }
+        public string OriginalText { get; set; }
         public List<string> Alternatives { get; set; } = new List<string>();
+        public int AlternativeCount { get; set; }
         public int Points { get; set; }
 
         public bool Recognized { get; set; }
@@ -169,5 +173,16 @@ namespace valreza.CaptureThis.Common.Recognition
         {
             return $"{FieldName}: {Text} (Seite {Page}, {RecognitionSource})";
         }
+        public bool IsCompleted { get; set; }
+        public OcrType OcrSource { get; set; }
+        public string FreeformValue { get; set; }
+        public string LearningValue { get; set; }
+        public string AddressNumber { get; set; }
+        public bool FreeformValueEqual { get; set; }
+        public bool LearningValueEqual { get; set; }
+        public int Id { get; set; }
+        public int FieldTableCloudId { get; set; }
+        public bool RecognitionEqualsCompletion { get; set; }
+        public bool CheckEqualsCompletion { get; set; }
     }
 }

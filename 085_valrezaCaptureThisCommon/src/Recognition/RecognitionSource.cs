@@ -206,6 +206,8 @@ namespace valreza.CaptureThis.Common.Recognition
         Overridden = 68,
         [DisplayName("Positionsdaten")]
         LineItems = 69,
+        [DisplayName("Positionsdaten")]
+        LINE_ITEMS = LineItems,
         [DisplayName("Elektronisch")]
         Electronic = 70,
         [DisplayName("Elektronisch (manuell)")]
@@ -234,6 +236,9 @@ namespace valreza.CaptureThis.Common.Recognition
         ValidityMessage = 80,
         [DisplayName("XML-Import")]
         XmlImport = 81,
+        // values that a customer post-processing works out (151)
+        [DisplayName("Freiform / Programmierte Logik")]
+        MachineAssisted = FreeForm,
         // used by the validation core (044)
         [DisplayName("Unbekannt")]
         Any = None,
@@ -279,6 +284,9 @@ namespace valreza.CaptureThis.Common.Recognition
         TextToFieldWriter = 83,
         // used by the DMS fingerprint recognition (119)
         [DisplayName("DMS-Fingerprint")]
-        DmsFingerprint = 84
+        DmsFingerprint = 84,
+        Cloud = FormTraining,
+        Confirmed = 85,
+        LearningDbFinding = 86
     }
 }

@@ -154,6 +154,8 @@ namespace valreza.CaptureThis.Common.Recognition
         AnyCase = User,
         // used by the DMS fingerprint recognition (119)
         [DisplayName("DMS-Fingerprint")]
-        DmsFingerprint = 42
+        DmsFingerprint = 42,
+        MultipleLocations = 43,
+        SafeMatch = 44
     }
 }

@@ -83,6 +83,8 @@ namespace valreza.CaptureThis.Common.Recognition
         [DisplayName("Unsicher")]
         DeclinedByPoorQuality = Unsafe,
         [DisplayName("Unsicher")]
-        AbortedBecauseOfInvalid = Unsafe
+        AbortedBecauseOfInvalid = Unsafe,
+        Unset = Unknown,
+        Checked = 2048
     }
 }

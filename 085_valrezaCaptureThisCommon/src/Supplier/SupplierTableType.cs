@@ -7,6 +7,9 @@ namespace valreza.CaptureThis.Common.Supplier
     {
         PriorizedSupplier,
         BadSupplier,
-        BadTexts
+        BadTexts,
+        priorizedSupplier = PriorizedSupplier,
+        badSupplier = BadSupplier,
+        badTexts = BadTexts
     }
 }

@@ -289,7 +289,7 @@ namespace valreza.CaptureThis.Common.Tools
             }
         }
 
-        public static void FillLineWithChar(char charToUseForLine)
+        public static void FillLineWithChar(char charToUseForLine = '-')
         {
             if(!HasConsole) return;
 

@@ -877,7 +877,7 @@ namespace valreza.Learning.Data.Repositories.CaptureIntelligence
             // null only for a NULL column.
             ret.ChangedBy = (obj != null && obj != DBNull.Value) ? (obj.ToString() ?? "") : null;
 
-            ret.LastChangeOn = DateTimeConverter.ToDateTime(reader["LastChangeOn"]);
+            ret.LastChangeOn = DateTimeConverter.ToDateTime(reader["LastChangeOn"]).Value;
             obj = reader["Actions"];
             // Actions is replaced by the deserialized list. Conditions is instead appended to the
             // collection the new CustomSetting already holds.
@@ -1017,7 +1017,7 @@ namespace valreza.Learning.Data.Repositories.CaptureIntelligence
             obj = reader["Name"];
             regexList.Name = (obj != null && obj != DBNull.Value) ? obj.ToString() : null;
             
-            regexList.LastChangeOn = DateTimeConverter.ToDateTime(reader["LastChangeOn"]);
+            regexList.LastChangeOn = DateTimeConverter.ToDateTime(reader["LastChangeOn"]).Value;
 
             return regexList;
         }

@@ -546,7 +546,7 @@ namespace valreza.Learning.Data.Repositories.Fingerprints
             return fingerprints;
         }
 
-        public void LinkField(Domain.Fingerprint fingerprint, int fieldId, string exportName, bool mandatory)
+        public void LinkField(Fingerprint fingerprint, int fieldId, string exportName, bool mandatory)
         {
         }
 

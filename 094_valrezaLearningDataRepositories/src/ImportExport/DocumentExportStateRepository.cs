@@ -178,7 +178,7 @@ namespace valreza.Learning.Data.Repositories.ImportExport
             documentExportState.Message = (val != null && val != DBNull.Value) ? val.ToString().Trim() : null;
             // LastChangeOn is passed to the converter as read, so a NULL in that column is handled
             // there.
-            documentExportState.LastChangeOn = DateTimeConverter.ToDateTime(reader["LastChangeOn"]);
+            documentExportState.LastChangeOn = DateTimeConverter.ToDateTime(reader["LastChangeOn"]).Value;
 
             try
             {

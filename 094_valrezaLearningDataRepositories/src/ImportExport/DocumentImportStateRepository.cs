@@ -136,7 +136,7 @@ namespace valreza.Learning.Data.Repositories.ImportExport
             state.Message = (value != null && value != DBNull.Value) ? value.ToString().Trim() : null;
             // Dates go through DateTimeConverter rather than a direct cast, so null columns are
             // left to its handling.
-            state.LastChangeOn = DateTimeConverter.ToDateTime(reader["LastChangeOn"]);
+            state.LastChangeOn = DateTimeConverter.ToDateTime(reader["LastChangeOn"]).Value;
             state.ReportedErrorOn = DateTimeConverter.ToDateTime(reader["ReportedErrorOn"]);
 
             // A bad State value is logged as a warning instead of failing the whole read, so one

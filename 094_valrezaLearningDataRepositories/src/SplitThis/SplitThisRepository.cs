@@ -284,7 +284,7 @@ namespace valreza.Learning.Data.Repositories.SplitThis
             var valueRaw = reader["FieldId"];
             // A NULL FieldId is read as -1.
             setting.FieldId = valueRaw != null && valueRaw != DBNull.Value ? Convert.ToInt32(valueRaw.ToString()) : -1;
-            setting.LastChangeOn = DateTimeConverter.ToDateTime(reader["LastChangeOn"]);
+            setting.LastChangeOn = DateTimeConverter.ToDateTime(reader["LastChangeOn"]).Value;
 
             valueRaw = reader["TextChangedEventTypeName"];
             // Trailing whitespace is trimmed, and NULL stays null.
@@ -550,7 +550,7 @@ namespace valreza.Learning.Data.Repositories.SplitThis
             // A NULL Description yields a null Comment. Trailing whitespace of any kind is
             // trimmed.
             profile.Comment = reader["Description"] == null || reader["Description"] is DBNull ? null : reader["Description"].ToString().TrimEnd();
-            profile.LastChangeOn = DateTimeConverter.ToDateTime(reader["LastChangeOn"]);
+            profile.LastChangeOn = DateTimeConverter.ToDateTime(reader["LastChangeOn"]).Value;
             return profile;
         }
 

@@ -11,10 +11,12 @@ using valreza.AF.Data.UnitOfWork;
 using valreza.Data;
 using valreza.Learning.Data.Repositories;
 using valreza.Learning.Domain.Entities.TrainingsFolder;
+using valreza.Learning.Domain.ValueObjects.TrainingsFolder;
 using valreza.Learning.Data.Cache;
 using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Data.IRepositories.TrainingsFolder;
 using valreza.SplitThis.Configuration;
+using CaptureThisConfig = valreza.Learning.Domain.ValueObjects.TrainingsFolder.CaptureThisConfig;
 
 #endregion
 

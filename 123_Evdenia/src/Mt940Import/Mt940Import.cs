@@ -1,7 +1,6 @@
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
-using valreza.AF.Common.Tools.Extensions.StringHelper;
 using valreza.CaptureThis.Common.Assemblies;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;

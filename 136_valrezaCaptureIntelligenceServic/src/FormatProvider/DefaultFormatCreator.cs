@@ -4,6 +4,7 @@ using System.IO;
 using System.Xml.Linq;
 using valreza.Learning.Domain;
 using valreza.Learning.Domain.Entities.CI;
+using valreza.CaptureIntelligence.Services.Properties;
 using valreza.Learning.Core.IServices;
 using IFormatProvider = valreza.Learning.Domain.ValueObjects.CI.IFormatProvider;
 

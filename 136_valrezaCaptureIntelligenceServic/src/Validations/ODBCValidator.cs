@@ -4,7 +4,9 @@ using System.Data.Odbc;
 using System.Data.OleDb;
 using System.Linq;
 using System.Text;
+using Ninject;
 using valreza.AF.Common.Logging;
+using valreza.CaptureIntelligence.Services.ODBC;
 using valreza.CaptureThis.Common.CaptureIntelligence;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
@@ -25,6 +27,41 @@ namespace valreza.CaptureIntelligence.Services.Validations
         public ODBCValidator(CiClassBaseService ciClassBase)
         {
             CiClassBase = ciClassBase;
+        }
+
+        /// <summary>
+        /// Checks the rows of a line item table against the purchase order history of the ERP
+        /// behind the ODBC setting with this description (an OLE DB connection string names its
+        /// Provider, any other is ODBC). A failing connection is logged and leaves the rows as they are.
+        /// </summary>
+        [CiMainMethod(CiType.Validation)]
+        [CiMethodValidity(CiMethodValidity.LineItems)]
+        [CiCategory("Positionsdaten")]
+        [CiDescription("Prüft die Positionen gegen die Bestellhistorie des ERP (ODBC)")]
+        [CiArgument("ODBC-Einstellung", "odbc", "odbcSetting", CiFormulaValidity.Text, true)]
+        [CiArgument("table", "table", "table", CiFormulaValidity.Externals, true)]
+        public void BESTELLHISTORIE(string odbcSetting, object table)
+        {
+            var tableData = table as LineItemDataTable;
+            var tableStructure = tableData?.LinkedLineItemTable as LineItemTable;
+            var setting = IoC_Kernel.Kernel.Instance.Get<IODBCSettingService>().GetAll().FirstOrDefault(s => s.Description == odbcSetting);
+            if (tableStructure == null || setting == null)
+                return;
+
+            try
+            {
+                using (IDbConnection conn = setting.ConnectionString.IndexOf("Provider=", StringComparison.OrdinalIgnoreCase) >= 0
+                           ? (IDbConnection)new OleDbConnection(setting.ConnectionString)
+                           : new OdbcConnection(setting.ConnectionString))
+                {
+                    conn.Open();
+                    Validate(conn, tableData, tableStructure);
+                }
+            }
+            catch (Exception ex)
+            {
+                _log.Error(ex);
+            }
         }
 
         /// <summary>

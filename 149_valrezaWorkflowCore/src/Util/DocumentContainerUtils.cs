@@ -9,6 +9,7 @@ using valreza.CaptureThis.Common.Enums;
 using valreza.CaptureThis.Common.Lookup.Completion;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Tools;
+using valreza.CaptureThis.Common.Doctypes;
 
 namespace valreza.Workflow.Core.Util
 {
@@ -177,6 +178,27 @@ namespace valreza.Workflow.Core.Util
             }
 
             return myField;
+        }
+
+        public static DocumentField GetOrCreateDocumentFieldByInternalFieldName(this DocumentContainerBase doc, string internalNameOfField)
+        {
+            return doc.GetOrCreateDocumentFieldByInternalName(internalNameOfField);
+        }
+
+        /// <summary>
+        /// The field of that name or internal name, or null.
+        /// </summary>
+        public static DocumentField GetDocumentField(this DocumentContainerBase doc, string fieldNameOrInternalName)
+        {
+            return doc.GetResult(fieldNameOrInternalName);
+        }
+
+        /// <summary>
+        /// The document's input type (company, person, credit card...) from its DocumentInputType property; Unknown if unset.
+        /// </summary>
+        public static DocumentInputType GetDocumentInputType(this DocumentContainerBase doc)
+        {
+            return Enum.TryParse(doc.DocumentInputType, true, out DocumentInputType documentInputType) ? documentInputType : valreza.CaptureThis.Common.Doctypes.DocumentInputType.Unknown;
         }
 
         private static DocumentField GetOrCreateDocumentFieldByInternalName(this DocumentContainerBase doc, string internalNameOfField, string fieldName = null, int fieldId = -1)

@@ -20,6 +20,7 @@ using System.Data.SqlTypes;
 using valreza.AF.Common.CSVImportExport;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.AF.Common.Logging;
+using valreza.CaptureThis.Common;
 
 namespace valreza.ImportExport.DocumentContainerExport.StandardExport
 {

@@ -28,6 +28,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Mail;
+using valreza.Learning.Domain.Entities.Recognition;
 
 namespace valreza.ImportExport.DocumentContainerExport.StandardExport
 {

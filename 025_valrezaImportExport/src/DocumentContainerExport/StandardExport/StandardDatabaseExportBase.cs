@@ -344,7 +344,7 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport
 					{
 						DoctypeDisplaySettingContainer settingContainer = completionFieldBehaviorService.GetSettingContainer(sourceField.Id, null);
 						var exportFormat = settingContainer?[doctypeId]?.ExportFormat;
-						if (exportFormat?.FormatProvider?.Translate() is valreza.CaptureIntelligence.Services.FormatProvider.AmountFormatProviderBase amountFormatProvider)
+						if (exportFormat?.FormatProvider is valreza.CaptureIntelligence.Services.FormatProvider.AmountFormatProviderBase amountFormatProvider)
 						{
 							decimalDigits = amountFormatProvider.DecimalDigits;
 						}

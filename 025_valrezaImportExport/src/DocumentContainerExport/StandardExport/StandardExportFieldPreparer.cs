@@ -28,6 +28,7 @@ using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Extensions;
 using Ninject;
+using valreza.Workflow.Core.Util;
 
 namespace valreza.ImportExport.DocumentContainerExport.StandardExport
 {

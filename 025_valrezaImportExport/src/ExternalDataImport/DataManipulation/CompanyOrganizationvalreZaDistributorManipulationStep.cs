@@ -119,7 +119,7 @@ namespace valreza.ImportExport.ExternalDataImport.DataManipulation
             }
 
             var companyOrganizationalUnit3ValueListRow = _companyOrganizationvalreZa3ValueListRows
-                .FirstOrDefault(cou3 => cou3.TryGetRowData<string>(nameof(Client.CompanyOrganizationalUnit3)) == companyOrganizationalUnit3);
+                .FirstOrDefault(cou3 => cou3.TryGetRowData<string>("CompanyOrganizationalUnit3") == companyOrganizationalUnit3);
 
             return companyOrganizationalUnit3ValueListRow != null;
         }
@@ -130,8 +130,8 @@ namespace valreza.ImportExport.ExternalDataImport.DataManipulation
         private IList<string> GetCompanyOrganizationalUnits3ForCompanyOrganizationalUnit2(string companyOrganizationalUnit2)
         {
             var companyOrganizationalUnit3s = _companyOrganizationvalreZa3ValueListRows
-                .Where(col3ValueListRow => col3ValueListRow.TryGetRowData<string>(nameof(Client.CompanyOrganizationalUnit2)) == companyOrganizationalUnit2)
-                .Select(valueListRow => valueListRow.TryGetRowData<string>(nameof(Client.CompanyOrganizationalUnit3)))
+                .Where(col3ValueListRow => col3ValueListRow.TryGetRowData<string>("CompanyOrganizationalUnit2") == companyOrganizationalUnit2)
+                .Select(valueListRow => valueListRow.TryGetRowData<string>("CompanyOrganizationalUnit3"))
                 .ToList();
 
             return companyOrganizationalUnit3s;
@@ -147,8 +147,8 @@ namespace valreza.ImportExport.ExternalDataImport.DataManipulation
             {
                 // This takes the values from the source row; it never shares the row itself.
                 newRow.ItemArray = existingRow.ItemArray;
-                newRow.SetField(nameof(Client.CompanyOrganizationalUnit2), companyOrganizationalUnit2);
-                newRow.SetField(nameof(Client.CompanyOrganizationalUnit3), companyOrganizationalUnit3);
+                newRow.SetField("CompanyOrganizationalUnit2", companyOrganizationalUnit2);
+                newRow.SetField("CompanyOrganizationalUnit3", companyOrganizationalUnit3);
             }
             workingTable.Rows.Add(newRow);
         }
@@ -176,28 +176,28 @@ namespace valreza.ImportExport.ExternalDataImport.DataManipulation
         /// </summary>
         private static void AddCompanyOrganizationalUnitColumnsIfNotExists(DataTable importTable)
         {
-            if (!importTable.Columns.Contains(nameof(Client.CompanyOrganizationalUnit2)))
+            if (!importTable.Columns.Contains("CompanyOrganizationalUnit2"))
             {
-                importTable.Columns.Add(nameof(Client.CompanyOrganizationalUnit2));
+                importTable.Columns.Add("CompanyOrganizationalUnit2");
 
                 foreach (DataRow row in importTable.Rows)
                 {
                     var companyOrganizationalUnit2 = GenericDataRowReader.GetFirstNotNullValueFromRow<string>(row, false, true, "Firma Organisationseinheit 2");
 
-                    row[nameof(Client.CompanyOrganizationalUnit2)] = companyOrganizationalUnit2;
+                    row["CompanyOrganizationalUnit2"] = companyOrganizationalUnit2;
                 }
             }
 
-            if (!importTable.Columns.Contains(nameof(Client.CompanyOrganizationalUnit3)))
+            if (!importTable.Columns.Contains("CompanyOrganizationalUnit3"))
             {
-                // The name is the same string as nameof(Client.CompanyOrganizationalUnit3).
+                // The name is the same string as "CompanyOrganizationalUnit3".
                 importTable.Columns.Add("CompanyOrganizationalUnit3");
 
                 foreach (DataRow row in importTable.Rows)
                 {
                     var value = GenericDataRowReader.GetFirstNotNullValueFromRow<string>(row, false, true, "Firma Organisationseinheit 3");
 
-                    row[nameof(Client.CompanyOrganizationalUnit3)] = value;
+                    row["CompanyOrganizationalUnit3"] = value;
                 }
             }
         }

@@ -37,7 +37,7 @@ namespace valreza.ImportExport.Import.DataTableToValueListRowConverter
 
             // The organizational unit may come from any of several header names returned for level
             // 3. It maps to the first entry, "CompanyOrganizationalUnit3".
-            var    organizationalUnit = GetValueFromRow<string>(dataRow, TableColumnNames.GetCompanyOrgansiationalUnitColumnNames(ValueListFieldInfo.CompanyOrganizationvalreZa3));
+            var    organizationalUnit = GetValueFromRow<string>(dataRow, TableColumnNames.GetCompanyOrgansiationalUnitColumnNames(3));
 
             // "Absender 2" is read into childSenderNumber but is not written to the values array
             // or the column names.

@@ -28,6 +28,13 @@ namespace valreza.ImportExport.Import.ValueListHelper
         /// </summary>
         public string Context { get; set; }
 
+        public int Count => Data.Count;
+
+        public void Clear()
+        {
+            Data.Clear();
+        }
+
         public void Add(ValueListRowAdapter valueListRowAdapter)
         {
             Data.Add(valueListRowAdapter);

@@ -13,9 +13,9 @@ namespace valreza.Learning.Domain.Entities.Barcode
         public virtual string BarcodePostfix { get; set; }
         public virtual string BarcodePattern { get; set; }
         public virtual string BarcodeYearPostfix { get; set; }
-        public virtual long ValueFrom { get; set; }
-        public virtual long ValueTo { get; set; }
-        public virtual long CurrentValue { get; set; }
+        public virtual string ValueFrom { get; set; }
+        public virtual string ValueTo { get; set; }
+        public virtual string CurrentValue { get; set; }
         public virtual DateTime DateOfCurrentValue { get; set; }
         public virtual bool WriteYearAfterPrefix { get; set; }
         public virtual bool ResetCounterOnYearChange { get; set; }

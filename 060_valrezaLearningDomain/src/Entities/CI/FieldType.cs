@@ -1,5 +1,6 @@
 using System;
 using valreza.Learning.Domain.ValueObjects.CI;
+using System.Collections.Generic;
 
 namespace valreza.Learning.Domain.Entities.CI
 {
@@ -10,6 +11,27 @@ namespace valreza.Learning.Domain.Entities.CI
     [Serializable]
     public class FieldType : EntityBase, ICloneable
     {
+        public virtual string Name { get; set; }
+
+        public virtual bool IsReadOnly { get; set; }
+
+        public virtual int NormalizationContainerId { get; set; }
+
+        public virtual int ValueListId { get; set; }
+
+        public virtual List<CiRule> Normalizations { get; set; } = new List<CiRule>();
+
+        public virtual List<CiRule> Validations { get; set; } = new List<CiRule>();
+
+        /// <summary>
+        /// ValueType by its assembly-qualified name, as profile files store it.
+        /// </summary>
+        public virtual string ValueTypeName
+        {
+            get => ValueType?.AssemblyQualifiedName;
+            set => ValueType = string.IsNullOrEmpty(value) ? null : Type.GetType(value);
+        }
+
         public virtual string InternalName { get; set; }
 
         public virtual FieldTypeCategory Category { get; set; }
@@ -22,5 +44,6 @@ namespace valreza.Learning.Domain.Entities.CI
             clone.Category = (FieldTypeCategory)Category?.Clone();
             return clone;
         }
+        public virtual string DisplayNameTranslationCSV { get; set; }
     }
 }

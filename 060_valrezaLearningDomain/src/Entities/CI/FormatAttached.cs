@@ -1,4 +1,5 @@
 using System;
+using valreza.Learning.Domain.ValueObjects.CI;
 using System.Collections.Generic;
 
 namespace valreza.Learning.Domain.Entities.CI
@@ -10,5 +11,9 @@ namespace valreza.Learning.Domain.Entities.CI
         /// The format attached to the learning field or cell.
         /// </summary>
         public virtual Format RelatedFormat { get; set; }
+        public virtual CiDbContentContainer CiContentContainer { get; set; }
+        public virtual bool Active { get; set; }
+        public virtual int RelatedFormatId { get; set; }
+        public virtual string Name { get; set; }
     }
 }

@@ -27,6 +27,10 @@ namespace valreza.Learning.Domain.Entities.CI
         /// <summary>
         /// deletes the list (only identifying values like Id or names have to be set)
         /// </summary>
-        Delete
+        Delete,
+        Unknown = -1,
+        Add = Insert,
+        Modify = Update,
+        Remove = Delete
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace valreza.Learning.Domain.Entities.CI
 {
@@ -8,6 +9,16 @@ namespace valreza.Learning.Domain.Entities.CI
     [Serializable]
     public class SpecialFormat : EntityBase
     {
+        public virtual string Name { get; set; }
+
+        public virtual string InternalName { get; set; }
+
+        public virtual List<char> AllowedCharacters { get; set; } = new List<char>();
+
+        public virtual List<char> ForbiddenCharacters { get; set; } = new List<char>();
+
         public virtual RegexList RegexList { get; set; }
+        public virtual int RegexListId { get; set; }
+        public virtual int AllowedValuesListId { get; set; }
     }
 }

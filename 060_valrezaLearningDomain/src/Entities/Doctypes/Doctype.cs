@@ -2,12 +2,38 @@ using System;
 using System.Collections.Generic;
 using valreza.CaptureThis.Common.Doctypes;
 using valreza.Learning.Domain.Entities.Recognition;
+using valreza.Translation.Domain;
 
 namespace valreza.Learning.Domain.Entities.Doctypes
 {
     [Serializable]
     public class Doctype : EntityBase
     {
+        private DisplayNameTranslationContainer _displayNameTranslationContainer;
+
+        public virtual string Description { get; set; }
+
+        /// <summary>
+        /// The value written for this document type in exports (empty: its name).
+        /// </summary>
+        public virtual string ExportValue { get; set; }
+
+        public virtual IList<int> ActiveFieldIds { get; set; } = new List<int>();
+
+        public virtual string DisplayNameTranslationCSV
+        {
+            get => new DisplayNameTranslationContainerCSVConverter().ToCSV(DisplayNameTranslationContainer);
+            set => DisplayNameTranslationContainer = new DisplayNameTranslationContainerCSVConverter().FromCSV(value);
+        }
+
+        public virtual DisplayNameTranslationContainer DisplayNameTranslationContainer
+        {
+            get => _displayNameTranslationContainer ?? (_displayNameTranslationContainer = new DisplayNameTranslationContainer().Init(Name, false));
+            set => _displayNameTranslationContainer = value;
+        }
+
+        public virtual string DisplayName => DisplayNameTranslationContainer.TextForCurrentCulture;
+
         public virtual string Name { get; set; }
         public virtual string InternalName { get; set; }
         public virtual IList<Field> ActiveFields { get; set; } = new List<Field>();

@@ -20,8 +20,8 @@ namespace valreza.Learning.Domain.Entities.DuplicateCheck
             Sender = sender;
             Receiver = receiver;
             DocumentNumber = documentNumber;
-            DocumentDate = documentDate;
-            TotalAmount = totalAmount;
+            DocumentDate = documentDate ?? DateTime.MinValue;
+            TotalAmount = totalAmount ?? 0m;
         }
 
         public virtual string Barcode { get; set; }
@@ -31,8 +31,8 @@ namespace valreza.Learning.Domain.Entities.DuplicateCheck
         public virtual string Receiver { get; set; }
         public virtual string Kreditor { get; set; }
         public virtual string DocumentNumber { get; set; }
-        public virtual DateTime? DocumentDate { get; set; }
-        public virtual decimal? TotalAmount { get; set; }
+        public virtual DateTime DocumentDate { get; set; }
+        public virtual decimal TotalAmount { get; set; }
         public virtual DateTime EntryCreationDate { get; set; }
 
         public virtual string FullDetails => $"{Barcode} | {ArchiveId} | {ClientNumber} | {Sender} | {DocumentNumber} | {DocumentDate:d} | {TotalAmount}";

@@ -14,6 +14,7 @@ namespace valreza.Learning.Domain.Entities.FieldBehaviour
         public virtual int FieldId { get; set; }
         public virtual int? TableId { get; set; }
         public virtual List<DoctypeDisplaySetting> DoctypeSettings { get; set; } = new List<DoctypeDisplaySetting>();
+        public virtual DoctypeDisplaySetting this[int doctypeId] => DoctypeSettings.FirstOrDefault(s => s.DoctypeId == doctypeId);
         public virtual List<int> DoctypeIds => DoctypeSettings.Select(s => s.DoctypeId).ToList();
     }
 }

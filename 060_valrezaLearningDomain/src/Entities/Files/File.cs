@@ -1,4 +1,5 @@
 using System;
+using valreza.CaptureThis.Common.Files;
 using System.Collections.Generic;
 using valreza.AF.Common.PageOcr;
 using valreza.Learning.Domain.Entities.Recognition;
@@ -22,5 +23,11 @@ namespace valreza.Learning.Domain.Entities.Files
         public Dictionary<int, LearningField> ExistingLearningFieldsCloud { get; set; }
 
         public Dictionary<int, List<CacheField>> ExistingCacheFields { get; set; }
+        public virtual DateTime EntryDate { get; set; }
+        public virtual string ArchiveId { get; set; }
+        public virtual int ProfileId { get; set; }
+        public virtual bool Trained { get; set; }
+        public virtual FileStatusInArchive FileStatusInArchive { get; set; }
+        public virtual Guid DocumentFileRowId { get; set; }
     }
 }

@@ -28,7 +28,14 @@ namespace valreza.Learning.Domain.Entities.Licensing
         public byte[] Token { get; }
         public byte[] Verification { get; }
         public byte[] PublicKey { get; }
-        public int Id { get; }
+        public int Id { get; set; }
         public Guid ClientId { get; }
+        public int CryCount { get; set; }
+        public string CryDat { get; set; }
+        public int IVCount { get; set; }
+        public string IVDat { get; set; }
+        public int KeyCount { get; set; }
+        public string KeyDat { get; set; }
+        public string SecurityKey { get; set; }
     }
 }

@@ -8,6 +8,15 @@ namespace valreza.Learning.Domain.Entities.Log
     [Serializable]
     public class LogEntry : ILogEntry
     {
+        /// <summary>
+        /// The log types (LogEntryType) as the CI conditions (136) name them.
+        /// </summary>
+        public static class LogEntryLevel
+        {
+            public const string Error = LogEntryType.Error;
+            public const string Success = LogEntryType.Success;
+            public const string Debug = LogEntryType.Debug;
+        }
 
         public string ArchiveId { get; set; }
 

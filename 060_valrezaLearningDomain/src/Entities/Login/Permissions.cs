@@ -57,6 +57,8 @@ namespace valreza.Learning.Domain.Entities.Login
         /// <summary>
         /// When enabled in the users preferences, the document will be loaded automatically after logging in, without using the toolbar
         /// </summary>
-        PreCompletion
+        PreCompletion,
+        CanAssessTextAngles,
+        CanUseLearning
     }
 }

@@ -1,5 +1,8 @@
 using System;
 using valreza.AF.Common;
+using System.Collections.Generic;
+using valreza.Learning.Domain.Entities.Recognition;
+using valreza.Translation.Domain;
 
 namespace valreza.Learning.Domain.Entities.Lookup
 {
@@ -9,6 +12,22 @@ namespace valreza.Learning.Domain.Entities.Lookup
     [Serializable]
     public class LookupTable : EntityBase, IEntitiy<int>
     {
+        public virtual string Name { get; set; }
+
+        public virtual decimal Prio { get; set; }
+
+        public virtual bool UseForAutoTraining { get; set; }
+
+        public virtual bool CanUseMultipleOutputGroups { get; set; }
+
+        public virtual List<FieldForLookup> Fields { get; set; } = new List<FieldForLookup>();
+
+        public virtual List<FieldForLookup> VirtualFields { get; set; } = new List<FieldForLookup>();
+
+        public virtual List<CustomConditionType> CustomConditionTypes { get; set; } = new List<CustomConditionType>();
+
+        public virtual DisplayNameTranslationContainer DisplayNameTranslationContainer { get; set; } = new DisplayNameTranslationContainer();
+
         public virtual string InternalName { get; set; }
 
         public virtual bool CompareTo(LookupTable other, bool withId = true)

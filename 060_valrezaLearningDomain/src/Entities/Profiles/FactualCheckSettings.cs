@@ -36,5 +36,10 @@ namespace valreza.Learning.Domain.Entities.Profiles
     public class FactualCheckTimeSpanSetting
     {
         public TimeSpan TimeSpan { get; set; }
+
+        /// <summary>
+        /// Row matching searches only the active rows of the value lists while this setting applies.
+        /// </summary>
+        public bool SearchOnlyInActiveData { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using valreza.CaptureThis.Common.Recognition;
 
 namespace valreza.Learning.Domain.Entities.QA
 {
@@ -9,6 +10,12 @@ namespace valreza.Learning.Domain.Entities.QA
     [Serializable]
     public class QALevel
     {
+        public int FieldId { get; set; }
+
+        public int ProfileId { get; set; }
+
+        public DarkStatus StatusDark { get; set; }
+
         public int Level { get; set; }
 
         public int MinPercent { get; set; }

@@ -252,6 +252,14 @@ namespace valreza.Learning.Domain.Entities.Recognition
         }
 
         /// <summary>
+        /// The container's field for <paramref name="field"/> by its internal name, or null.
+        /// </summary>
+        public static DocumentField GetDocumentField(this DocumentContainerBase container, Field field)
+        {
+            return container.GetResultByInternalName(field.InternalName);
+        }
+
+        /// <summary>
         /// Decimal value.
         /// </summary>
         /// <param name="documentField">The document field.</param>

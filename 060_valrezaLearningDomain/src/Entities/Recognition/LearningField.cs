@@ -10,6 +10,18 @@ namespace valreza.Learning.Domain.Entities.Recognition
     [Serializable]
     public class LearningField : FieldTableBase
     {
+        public LearningField()
+        {
+        }
+
+        /// <summary>
+        /// A field read from its table row with this id.
+        /// </summary>
+        public LearningField(int id)
+        {
+            Id = id;
+        }
+
         /// <summary>
         /// True for the field that trains the doctype rather than a value.
         /// </summary>
@@ -31,5 +43,8 @@ namespace valreza.Learning.Domain.Entities.Recognition
         /// Formats matched by the trained value; null when none was matched.
         /// </summary>
         public StandardFormatMatchResult FormatMatchResult { get; set; }
+        public KeywordStatus KeywordStatus { get; set; }
+        public int DoctypeFingerprintId { get; set; }
+        public int DoctypeId { get; set; }
     }
 }

@@ -8,6 +8,21 @@ namespace valreza.Learning.Domain.Entities.Suppliers
     [Serializable]
     public class Supplier : EntityBase
     {
+        public virtual int ClientId { get; set; }
+
+        public virtual bool Active { get; set; } = true;
+
+        public virtual bool Deleted { get; set; }
+
+        public virtual string Comment { get; set; }
+
+        public virtual bool IsSenderGroup { get; set; }
+
+        /// <summary>
+        /// Number and name, e.g. "70001 Muster GmbH".
+        /// </summary>
+        public virtual string FullName => string.Format("{0} {1}", CustomerSupplierNumber, Name).Trim();
+
         public virtual string Name { get; set; }
 
         public virtual string CustomerSupplierNumber { get; set; }
@@ -18,5 +33,9 @@ namespace valreza.Learning.Domain.Entities.Suppliers
         /// Member of a sender group: ParentSendergroupId 0 means none.
         /// </summary>
         public virtual bool IsInSenderGroup => ParentSendergroupId > 0;
+        public virtual bool Trained { get; set; }
+        public virtual bool IgnoreWarning { get; set; }
+        public virtual bool DisableFreeFormRecognition { get; set; }
+        public virtual bool IsDummy { get; set; }
     }
 }

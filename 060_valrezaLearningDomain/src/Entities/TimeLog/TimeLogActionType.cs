@@ -37,6 +37,7 @@ namespace valreza.Learning.Domain.Entities.TimeLog
         Station_ExpertCompletion = 1004,
         Station_Export = 1005,
         Station_Learning = 1006,
-        Station_CustomInput = 1007
+        Station_CustomInput = 1007,
+        CreatedDocument
     }
 }

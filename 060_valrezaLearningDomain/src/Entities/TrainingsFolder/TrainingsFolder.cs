@@ -1,4 +1,5 @@
 using System;
+using valreza.Learning.Domain.ValueObjects.TrainingsFolder;
 
 namespace valreza.Learning.Domain.Entities.TrainingsFolder
 {
@@ -9,5 +10,7 @@ namespace valreza.Learning.Domain.Entities.TrainingsFolder
     public class TrainingsFolder : EntityBase
     {
         public virtual string Name { get; set; }
+        public virtual string Type { get; set; }
+        public virtual CaptureThisConfig XmlFilter { get; set; }
     }
 }

@@ -8,6 +8,12 @@ namespace valreza.Learning.Domain.Entities.ValueListNormalizedValues
     [Serializable]
     public class ValueListNormalizedValue : EntityBase
     {
+        public virtual string NormalizedValue { get; set; }
+
         public virtual int ValueId { get; set; }
+        public virtual int ColumnIdx { get; set; }
+        public virtual string SoundExValues { get; set; }
+        public virtual Guid SearchValueId { get; set; }
+        public virtual OrgnisationalUnitCollection OrgnisationalUnitCollection { get; set; } = new OrgnisationalUnitCollection();
     }
 }

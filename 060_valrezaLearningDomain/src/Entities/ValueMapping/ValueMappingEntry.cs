@@ -12,9 +12,12 @@ namespace valreza.Learning.Domain.Entities.ValueMapping
         {
         }
 
-        public ValueMappingEntry(string context)
+        /// <summary>
+        /// An entry read from its row with this id.
+        /// </summary>
+        public ValueMappingEntry(int id)
         {
-            Context = context;
+            Id = id;
         }
 
         public virtual string Context { get; set; }

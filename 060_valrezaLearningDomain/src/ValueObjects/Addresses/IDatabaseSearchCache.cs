@@ -53,6 +53,8 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
 
         ValueRow GetEntryByKey(string key, int clientId, DatabaseSearchCacheFilter filter = null, bool ignoreClientId = false);
 
+        bool CheckColumnForTextCompleteMatch(string word, string column, List<int> clientIds, DatabaseSearchCacheFilter filter = null);
+
         ValueRow GetEntryBySynonym(string synonym, int clientId, DatabaseSearchCacheFilter filter = null);
 
         ValueRow GetEntryByShortCut(string shortCut, int clientId, DatabaseSearchCacheFilter filter = null);

@@ -42,7 +42,9 @@ namespace valreza.Learning.Domain.ValueObjects.CI
         {
             Format,
             SpecialFormat,
-            SonderformatType = SpecialFormat
+            SonderformatType = SpecialFormat,
+            General,
+            Default = General
         }
 
         public FieldTypeCategoryEnum Category { get; set; }

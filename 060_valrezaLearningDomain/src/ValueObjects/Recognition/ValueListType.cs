@@ -50,6 +50,9 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition
             Database = 7,
             Custom = 8,
             Normal = SimpleList,
+            Default = SimpleList,
+            Group = 9,
+            Value = 10
         }
         #region ICloneable Members
 

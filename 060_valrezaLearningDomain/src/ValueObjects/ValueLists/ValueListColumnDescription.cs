@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.Common;
 using System.Linq;
 using valreza.Data;
+using valreza.Translation.Domain;
 
 namespace valreza.Learning.Domain.ValueObjects.ValueLists
 {
@@ -13,7 +14,24 @@ namespace valreza.Learning.Domain.ValueObjects.ValueLists
     [Serializable]
     public class ValueListColumnDescription : ICloneable
     {
+        public string Displayname { get; set; }
+
+        public bool DisplayForSearch { get; set; }
+
+        public bool IgnoreCase { get; set; }
+
+        public bool ShowInAdminConfig { get; set; }
+
+        public List<int> FieldTypeIds { get; set; } = new List<int>();
+
+        public DisplayNameTranslationContainer DisplayNameTranslationContainer { get; set; } = new DisplayNameTranslationContainer();
+
         public string ColumnName { get; set; }
+
+        /// <summary>
+        /// Internal name of the field that this column is linked to.
+        /// </summary>
+        public string LinkedInternalNameOfField { get; set; }
 
         public ValueListColumnType ValueListColumnType { get; set; }
 

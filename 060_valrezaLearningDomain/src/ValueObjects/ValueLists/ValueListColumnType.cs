@@ -32,7 +32,16 @@ namespace valreza.Learning.Domain.ValueObjects.ValueLists
         ValueColumn = Value,
         SynonymsColumn = Synonyms,
         DisplayColumn = Text,
-        CompanyOrganizationalUnit3Column = CompanyOrganizationalUnit3
+        CompanyOrganizationalUnit3Column = CompanyOrganizationalUnit3,
+        Default,
+        Id,
+        PrimaryKey,
+        Client,
+        ClientExternalNumber,
+        DoubleWithSpecialChars,
+        QuickSearch,
+        FieldTypeIds,
+        OrganizationalDisplayname
     }
 
     public static class ValueListColumnTypeExtensions

@@ -7,7 +7,7 @@ namespace valreza.Learning.Data.IRepositories.Completion.ConfiguredLayout
     /// <summary>
     /// Contract of JsonLayoutRepository, as the learning services reach it through the kernel.
     /// </summary>
-    public interface ILayoutRepository : IRepository, IDisposable
+    public interface ILayoutRepository
     {
         CompletionV2.Common.ConfiguredLayout.ConfiguredLayoutContainer ReadFromFile(string fileName);
         void SaveToFile( CompletionV2.Common.ConfiguredLayout.ConfiguredLayoutContainer configuredLayoutContainer, string fileName);

@@ -12,6 +12,12 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
     [Serializable]
     public class LineItemDataRow : IDisposable, IEnumerable<LineItemDataCell>
     {
+        public string RowName { get; set; }
+
+        public ValidityContainer Validity { get; set; } = ValidityContainer.Default;
+
+        public LineItemDataCell GetCellByColumnName(string columnName) => this[columnName];
+
         public LineItemDataTable DataTable { get; set; }
         public LineItemDataRowCollection LinkedRowCollection { get; set; }
         public List<LineItemDataCell> LinkedDataCells { get; } = new List<LineItemDataCell>();
@@ -90,7 +96,7 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         /// Hängt die Zelle an diese Zeile und an die Spalte columnName der Tabelle. Eine vorhandene Zelle dieser Spalte
         /// wird mit overwrite ersetzt, sonst bleibt sie und wird zurückgegeben.
         /// </summary>
-        public LineItemDataCell AddDataCell(string columnName, LineItemDataCell cell, bool overwrite)
+        public LineItemDataCell AddDataCell(string columnName, LineItemDataCell cell, bool overwrite = true)
         {
             var existing = this[columnName];
             if (existing != null)
@@ -133,6 +139,14 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
             var cell = this[columnName];
             if (cell != null || DataTable?.Columns.Find(columnName) == null) return cell;
             return AddDataCell(columnName, new LineItemDataCell(new RecognitionResult(RecognitionSource.NotSet)), false);
+        }
+
+        /// <summary>
+        /// Die Zelle der Spalte column (über ihren Spaltennamen); null, wenn column null ist.
+        /// </summary>
+        public LineItemDataCell GetOrCreateCell(LineItemDataColumn column)
+        {
+            return column == null ? null : GetOrCreateCell(column.ColumnName);
         }
 
         public LineItemDataCell GetCellByColumn(LineItemDataColumn column)

@@ -12,6 +12,16 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
     [Serializable]
     public class LineItemDataTable : IEnumerable<LineItemDataRow>
     {
+        /// <summary>
+        /// Adds an empty row to the table and returns it.
+        /// </summary>
+        public LineItemDataRow CreateNewRow()
+        {
+            var row = new LineItemDataRow();
+            Rows.Add(row);
+            return row;
+        }
+
         public LineItemDataTable()
         {
             Columns = new LineItemDataColumnCollection { DataTable = this };
@@ -149,5 +159,6 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         {
             return $"{TableName}: {Columns.Count} Spalten, {Rows.Count} Zeilen";
         }
+        public DateTime LastChangeOn { get; set; }
     }
 }

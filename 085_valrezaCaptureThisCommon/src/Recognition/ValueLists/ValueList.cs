@@ -428,7 +428,11 @@ namespace valreza.CaptureThis.Common.Recognition.ValueLists {
             AllExceptDeleted = AllRows,
             IncludeGroupRows = AllRows,
             DefaultOnly = OnlyNonGroupRows,
-            OnlyIdentifier = OnlyGroupRows
+            OnlyIdentifier = OnlyGroupRows,
+            AllRowsMultidimensional = AllRows,
+            WithAttributes = AllRows,
+            // used by the validation core (044)
+            WithoutGroups = OnlyNonGroupRows
         }
 
         #endregion

@@ -22,6 +22,7 @@ namespace valreza.CaptureThis.Common.Recognition.ValueLists
         Updated = Update,
         Changed = Update,
         Unchanged = None,
-        NotModified = None
+        NotModified = None,
+        Cached
     }
 }

@@ -647,5 +647,36 @@ namespace valreza.Learning.Data.Repositories.Addresses.Clients
 
             return fieldsToIgnore;
         }
+
+        public void DeleteAddressMappingsForClient(int p)
+        {
+            DeleteRowsOfClient("AddressMappings", p);
+        }
+
+        public void DeleteAddressConfigMappingsForClient(int p)
+        {
+            DeleteRowsOfClient("AddressConfigMappings", p);
+        }
+
+        /// <summary>
+        /// Deletes every row of the client in one of the two mapping tables named above.
+        /// </summary>
+        private void DeleteRowsOfClient(string tableName, int clientId)
+        {
+            string sql = Database.AdjustSqlCommandForOracle("DELETE FROM " + tableName + " WHERE ClientId=@clientId;", DBConnection.Connection);
+            try
+            {
+                using (IDbCommand cmd = Statics.GetCommand(sql, DBConnection))
+                {
+                    cmd.Parameters.Add(Database.GetDbParameter("clientId", clientId, DBConnection.Connection));
+                    cmd.ExecuteNonQueryWithRetry();
+                }
+            }
+            catch (Exception ex)
+            {
+                _log.Error(ex);
+                throw;
+            }
+        }
     }
 }

@@ -6,6 +6,7 @@ using valreza.AF.Common.Logging;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Log;
+using LogEntry = valreza.Learning.Domain.Entities.Log.LogEntry;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Workflow.Core;
 using valreza.CaptureThis.Common.CaptureIntelligence;

@@ -10,6 +10,7 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Log;
+using LogEntry = valreza.Learning.Domain.Entities.Log.LogEntry;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Learning.Domain.ValueObjects.FieldBehaviour;

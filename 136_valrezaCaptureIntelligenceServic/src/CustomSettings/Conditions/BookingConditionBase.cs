@@ -14,6 +14,7 @@ using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.CaptureThis.Common.Doctypes;
 using valreza.Learning.Domain.Entities.Recognition;
+using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using Constants = valreza.CaptureIntelligence.Services.CustomSettings.Conditions.BookingConditions.Constants;
 
 namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions

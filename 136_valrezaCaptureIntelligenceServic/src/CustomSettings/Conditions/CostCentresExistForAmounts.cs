@@ -79,7 +79,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                     // Only null counts as missing, and the row number is reported one-based.
                     if (cell == null || cell.InternalValue == null)
                     {
-                        WriteLog(string.Format(BookingConditions.Constants.Zeile_p0_Feld_p1_nicht_vorhanden, row.Index + 1, field.Name), detailMessage:"", logLevel: "Error");
+                        WriteLog(string.Format(BookingConditions.Constants.Zeile_p0_Feld_p1_nicht_vorhanden, row.Index + 1, field.Name), "Error");
                         return false;
                     }
                 }

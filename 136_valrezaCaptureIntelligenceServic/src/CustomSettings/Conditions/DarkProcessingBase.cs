@@ -3,6 +3,7 @@ using System.Linq;
 using Ninject;
 using valreza.AF.Common;
 using valreza.AF.Common.Tools;
+using Parser = valreza.AF.Common.Parser;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.CaptureIntelligence;
 using valreza.CaptureThis.Common.Recognition;
@@ -155,7 +156,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
 
                 // Text that does not parse as a number gives null here, and the field still counts
                 // as filled.
-                decimal? val = Parser.GenericParser.InternalValueParser<decimal?>(field.InternalValue, null);
+                decimal? val = Parser.GenericParser.InternalValueParser<decimal?>(field.InternalValue, (decimal?)null);
 
                 if (val.HasValue && val.Value == 0)
                     return false;

@@ -154,7 +154,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                 else
                 {
                     var supplierService = Kernel.Instance.Get<ISupplierService>();
-                    var supplier = supplierService.GetSupplier(supplierId.Value, onlyNeededFields: true);
+                    var supplier = supplierService.GetSupplier(supplierId.Value);
                     // When the supplier belongs to a sender group, the group's id is used for the
                     // ignore and table settings, so those settings are shared across the group.
                     if (supplier.ParentSendergroupId > 0)

@@ -7,6 +7,7 @@ using System.Xml.XPath;
 using System.Xml.Serialization;
 
 using valreza.CaptureIntelligence.Services.CustomSettings.Conditions.BookingConditions;
+using valreza.ImportExport;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.AF.Common;
 using valreza.AF.Common.Logging;

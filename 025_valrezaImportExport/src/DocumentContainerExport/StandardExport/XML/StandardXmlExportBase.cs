@@ -21,6 +21,7 @@ using valreza.Workflow.Core;
 using valreza.Workflow.Core.Document;
 using valreza.Workflow.Core.Util;
 using Ninject;
+using valreza.Learning.Domain.Entities.Recognition;
 
 namespace valreza.ImportExport.DocumentContainerExport.StandardExport.XML
 {

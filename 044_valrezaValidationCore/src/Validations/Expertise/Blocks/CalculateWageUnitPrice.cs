@@ -1,4 +1,5 @@
 using valreza.AF.Common.Extensions;
+using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Domain.Validation;
 using valreza.Validation.Core.Input;
 

@@ -77,7 +77,7 @@ namespace valreza.Validation.Core.Validations.Expertise.Blocks
                         {
                             // Restores a dropped leading digit. Example: a read total of 250
                             // becomes 1250, which is kept if count times hourly wage gives 1250.
-                            var roundResult = row.TotalPriceNetAfterDiscount.Value.Value + roundAmountEuro;
+                            decimal? roundResult = row.TotalPriceNetAfterDiscount.Value.Value + roundAmountEuro;
 
                             if (roundResult.IsProduct(new List<decimal?> { row.Count.Value, hourlyWage }, Config.RoundProduct, Config.RoundProductDecimals, mode: RoundingMode.Normal, tolerance: Config.ProductTolerance)
                                 && roundResult <= container.SumWages.Value)

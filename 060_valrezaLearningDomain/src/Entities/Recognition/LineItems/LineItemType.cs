@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using valreza.Translation.Domain;
+using System.Linq;
 
 namespace valreza.Learning.Domain.Entities.Recognition.LineItems
 {
@@ -10,6 +11,17 @@ namespace valreza.Learning.Domain.Entities.Recognition.LineItems
     [Serializable]
     public class LineItemType : EntityBase, ITranslateable
     {
+        public virtual bool AreColumnsFilled { get; set; }
+
+        /// <summary>
+        /// Takes the columns (fields) of this type, e.g. as loaded from the line-item service.
+        /// </summary>
+        public virtual void FillColumns(IEnumerable<Field> fields)
+        {
+            Fields = fields.ToDictionary(x => x.Id);
+            AreColumnsFilled = true;
+        }
+
         private DisplayNameTranslationContainer _displayNameTranslationContainer;
 
         public virtual string Name { get; set; }
@@ -33,5 +45,6 @@ namespace valreza.Learning.Domain.Entities.Recognition.LineItems
         }
 
         public string DisplayName => DisplayNameTranslationContainer.TextForCurrentCulture;
+        public virtual string InternalNameOfTable { get; set; }
     }
 }

@@ -15,6 +15,30 @@ namespace valreza.Learning.Domain.Entities.Recognition.LineItems
         public virtual TrainedLineItemCellData MaxRightData { get; set; }
 
         public virtual TrainedLineItemCellData MaxLeftData { get; set; }
+        public virtual int TableId { get; set; }
+        public virtual int FileId { get; set; }
+        public virtual int ReleaseId { get; set; }
+        public virtual int FingerprintId { get; set; }
+        public virtual int LineItemTypeId { get; set; }
+        public virtual bool Active { get; set; }
+        public virtual bool Deleted { get; set; }
+        public virtual DateTime TrainingDate { get; set; }
+        public virtual int TrainedHeaderId { get; set; }
+        public virtual int TrainedLineItemSetId { get; set; }
+
+        /// <summary>
+        /// Copies every stored value of this line item onto the target.
+        /// </summary>
+        public virtual void WriteDataTo(TrainedLineItem target)
+        {
+            foreach (var property in typeof(TrainedLineItem).GetProperties())
+            {
+                if (property.CanRead && property.CanWrite && property.GetIndexParameters().Length == 0)
+                {
+                    property.SetValue(target, property.GetValue(this));
+                }
+            }
+        }
     }
 
     [Serializable]

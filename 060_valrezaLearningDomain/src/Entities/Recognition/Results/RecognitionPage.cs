@@ -14,6 +14,8 @@ namespace valreza.Learning.Domain.Entities.Recognition.Results
     {
         public int Page { get; set; }
 
+        public Doctypes.Doctype Doctype { get; set; }
+
         public int ProfileId { get; set; }
 
         public bool RecFromLearningTool { get; set; }
@@ -31,5 +33,11 @@ namespace valreza.Learning.Domain.Entities.Recognition.Results
         public int CompletedDmsFingerprintId { get; set; }
 
         public IFingerprintPageResult IFingerprintPageResult { get; set; }
+        public string ArchiveId { get; set; }
+        public string CustomerSupplierNumber { get; set; }
+        public int DoctypeId { get; set; }
+        public DateTime RecognitionDate { get; set; }
+        public int Id { get; set; }
+        public int FingerprintIdByVariantFingerprint { get; set; }
     }
 }

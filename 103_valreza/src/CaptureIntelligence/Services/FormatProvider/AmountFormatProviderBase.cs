@@ -821,6 +821,21 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
         }
 
 
+        /// <summary>
+        /// Besides the base settings, every setting that changes parsing or display must agree.
+        /// </summary>
+        public override bool CompareTo(IFormatProviderBase other)
+        {
+            var that = other as AmountFormatProviderBase;
+            return base.CompareTo(other) && hasThausands == that.hasThausands && decimalDigits == that.decimalDigits &&
+                   useCustomDefinedFormat == that.useCustomDefinedFormat && customDefinedFormat == that.customDefinedFormat &&
+                   currencySymbol == that.currencySymbol && negativeSign == that.negativeSign && percentSymbol == that.percentSymbol &&
+                   allowPercent == that.allowPercent && startwithNegativeSign == that.startwithNegativeSign &&
+                   endswithNegativeSign == that.endswithNegativeSign && startswithPercentSymbol == that.startswithPercentSymbol &&
+                   endswithPercentSymbol == that.endswithPercentSymbol && percentSymbolOptional == that.percentSymbolOptional &&
+                   noDigitsBeforeSeperator == that.noDigitsBeforeSeperator;
+        }
+
             /// <summary>
             ///		Clone.
             /// </summary>

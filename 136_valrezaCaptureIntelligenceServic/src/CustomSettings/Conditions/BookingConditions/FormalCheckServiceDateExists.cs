@@ -1,3 +1,4 @@
+using valreza.Learning.Domain.Entities.Profiles;
 using System.Collections.Generic;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.CaptureIntelligence;

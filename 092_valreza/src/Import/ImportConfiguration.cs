@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using valreza.Imaging.Common;
-using valreza.ImportExport;
-using valreza.Import.PostFileActions;
 using valreza.Converter.Export;
 using valreza.Import.Programmability;
 

@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using valreza.CaptureThis.Common.Tools;
+
+namespace valreza.CaptureThis.Common.Extensions
+{
+    /// <summary>
+    /// Small helpers for texts written to the database and the debug output.
+    /// </summary>
+    public static class StringAndListExtensions
+    {
+        /// <summary>The text cut to the length of its nvarchar column; null stays null.</summary>
+        public static string TrimToMaxSqlNVarCharLength(this string text, int maxLength)
+        {
+            return text != null && text.Length > maxLength ? text.Substring(0, maxLength) : text;
+        }
+
+        /// <summary>The text in consecutive parts of at most blockLength characters.</summary>
+        public static List<string> SplitStringInBlocks(this string text, int blockLength)
+        {
+            var blocks = new List<string>();
+            for (var i = 0; text != null && i < text.Length; i += blockLength)
+            {
+                blocks.Add(text.Substring(i, Math.Min(blockLength, text.Length - i)));
+            }
+            return blocks;
+        }
+
+        public static void WriteLine4Debug(this string message, bool addTime = true)
+        {
+            DebugCTTools.WriteLine4Debug(message, addTime);
+        }
+
+        /// <summary>True for a server name that means this machine (".", "(local)", localhost, its name or a loopback address).</summary>
+        public static bool IsLocal(this string server)
+        {
+            if (string.IsNullOrWhiteSpace(server)) return false;
+            var host = server.Split('\\', ',')[0].Trim();
+            return host == "." || host.Equals("(local)", StringComparison.OrdinalIgnoreCase) || host.Equals("localhost", StringComparison.OrdinalIgnoreCase)
+                   || host.Equals(Environment.MachineName, StringComparison.OrdinalIgnoreCase)
+                   || (IPAddress.TryParse(host, out var address) && IPAddress.IsLoopback(address));
+        }
+
+        public static bool IsNullOrZero<T>(this ICollection<T> collection)
+        {
+            return collection == null || collection.Count == 0;
+        }
+    }
+}

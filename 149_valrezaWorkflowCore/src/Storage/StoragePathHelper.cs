@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+
+namespace valreza.Workflow.Core
+{
+    /// <summary>
+    /// Paths of a document's files in the file-system storage: root location, the document's
+    /// storage location, its id, then the file (as ServerFileSystemStorage lays out a document).
+    /// </summary>
+    public class StoragePathHelper
+    {
+        private string _rootLocation;
+
+        public void Initialize(string rootLocation)
+        {
+            if (string.IsNullOrEmpty(rootLocation)) throw new ArgumentNullException(nameof(rootLocation));
+            _rootLocation = rootLocation;
+        }
+
+        public string GetDocumentPath(string storageLocation, string documentId)
+        {
+            if (_rootLocation == null) throw new InvalidOperationException("StoragePathHelper is not initialized!");
+            return Path.Combine(_rootLocation, storageLocation ?? string.Empty, documentId);
+        }
+
+        /// <summary>
+        /// The full path of the file; with createDirectory the document's folder is created.
+        /// </summary>
+        public string GetDocumentFilePath(string fileName, string storageLocation, string documentId, bool createDirectory)
+        {
+            var documentPath = GetDocumentPath(storageLocation, documentId);
+            if (createDirectory) Directory.CreateDirectory(documentPath);
+            return Path.Combine(documentPath, fileName);
+        }
+    }
+}

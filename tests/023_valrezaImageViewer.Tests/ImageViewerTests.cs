@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using BitMiracle.LibTiff.Classic;
+using Moq;
+using Ninject;
+using valreza.AF.Common.ImageViewer;
+using valreza.AF.Common.PageOcr;
+using valreza.AF.Presentation.ShortCuts;
+using valreza.CaptureThis.Common.Presentation.Layout;
+using valreza.ImageViewer.Entities;
+using valreza.ImageViewer.Thumbnails;
+using valreza.Imaging.ImageConverter;
+using valreza.Learning.Core.IServices;
+using valreza.SplitThis.Configuration;
+using valreza.Workflow.Core;
+using valreza.Translation.Service;
+using Xunit;
+
+namespace valreza.ImageViewer.Tests
+{
+    public class ImageViewerTests : IDisposable
+    {
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "viewer" + Guid.NewGuid().ToString("N"));
+
+        public ImageViewerTests()
+        {
+            Directory.CreateDirectory(_dir);
+            // the host program binds its event manager and layout before it opens a viewer
+            IoC_Kernel.Kernel.SearchModules = false;
+            IoC_Kernel.Kernel.Reset();
+            IoC_Kernel.Kernel.Instance.Bind<IEventManager>().ToConstant(new Mock<IEventManager>().Object);
+            IoC_Kernel.Kernel.Instance.Bind<ILayoutUpdater>().To<LayoutUpdater>();
+            IoC_Kernel.Kernel.Instance.Bind<ITranslationService>().ToConstant(new TranslationService());
+            IoC_Kernel.Kernel.Instance.Bind<IShortCutList>().ToConstant(new ShortCutList());
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
+        }
+
+        private string TiffFile(string name, int pages)
+        {
+            var path = Path.Combine(_dir, name);
+            using (var tif = Tiff.Open(path, "w"))
+            {
+                for (var p = 0; p < pages; p++)
+                {
+                    tif.SetField(TiffTag.IMAGEWIDTH, 200);
+                    tif.SetField(TiffTag.IMAGELENGTH, 100);
+                    tif.SetField(TiffTag.SAMPLESPERPIXEL, 1);
+                    tif.SetField(TiffTag.BITSPERSAMPLE, 8);
+                    tif.SetField(TiffTag.PHOTOMETRIC, Photometric.MINISBLACK);
+                    tif.SetField(TiffTag.XRESOLUTION, 100.0);
+                    tif.SetField(TiffTag.YRESOLUTION, 100.0);
+                    tif.SetField(TiffTag.RESOLUTIONUNIT, ResUnit.INCH);
+                    tif.SetField(TiffTag.SUBFILETYPE, FileType.PAGE);
+                    tif.SetField(TiffTag.PAGENUMBER, p, pages);
+                    var row = Enumerable.Repeat((byte)255, 200).ToArray();
+                    for (var y = 0; y < 100; y++) tif.WriteScanline(row, y);
+                    tif.WriteDirectory();
+                }
+            }
+            return path;
+        }
+
+        private string Pdf(string name, int pages)
+        {
+            var path = Path.Combine(_dir, name);
+            Assert.True(new ImageConverterFascade().Convert(TiffFile(name + ".tif", pages), path, 100));
+            return path;
+        }
+
+        [Fact]
+        public void PdfPages_AreShownTurnedAndSaved()
+        {
+            var pdf = Pdf("doc.pdf", 2);
+            using (var viewer = new ValrezaViewer())
+            {
+                var loaded = new List<string>();
+                viewer.LoadedImage += (s, e) => loaded.Add(e.FileName);
+                var saved = 0;
+                viewer.BeforeSave += (s, e) => Assert.True(viewer.HasChanges);
+                viewer.AfterSave += (s, e) => { Assert.False(e.SaveFailed); saved++; };
+
+                viewer.ShowImage(pdf);
+                viewer.NextPage();
+                viewer.RotateRight();
+                viewer.IsReadOnly = false;
+                viewer.Save();
+
+                Assert.Equal(new[] { pdf }, loaded);
+                Assert.Equal(2, viewer.PageCount);
+                Assert.Equal(2, viewer.Page);
+                Assert.Equal(1, saved);
+                Assert.False(viewer.HasChanges);
+            }
+        }
+
+        [Fact]
+        public void ViewerList_ShowsTheFileInEveryViewerOnThePrimarysPage()
+        {
+            var tif = TiffFile("doc.tif", 2);
+            using (var primary = new ValrezaViewer())
+            using (var zoom = new ValrezaViewer())
+            {
+                var list = new ImageViewerList().Add(primary).Add(zoom);
+
+                list.ShowImage(tif);
+                primary.NextPage();
+                list.SyncronizeViewers();
+
+                Assert.Equal(tif, zoom.FileName);
+                Assert.Equal(2, zoom.Page);
+            }
+        }
+
+        [Fact]
+        public void Regions_AreDrawnInTwipsAndClearedByName()
+        {
+            var tif = TiffFile("doc.tif", 1);
+            using (var viewer = new ValrezaViewer())
+            {
+                viewer.ShowImage(tif);
+                var region = new HighlightRegion("Betrag", new Rectangle(144, 144, 720, 360), Color.Red, 1) { RegionInTwips = true };
+
+                viewer.DrawRectangle(region);
+
+                Assert.True(viewer.RegionsExist(1));
+                Assert.Same(region, viewer.GetRegion("Betrag"));
+                viewer.ClearRegionByName("Betrag");
+                Assert.False(viewer.RegionsExist(1));
+            }
+        }
+
+        [Fact]
+        public void OcrView_DrawsOnePageForEachOcrPage()
+        {
+            var word = new Mock<IOcrItem>();
+            word.SetupGet(w => w.Text).Returns("Rechnung");
+            word.SetupGet(w => w.ItemRegion).Returns(new Rectangle(144, 144, 1440, 288));
+            var page = new Mock<IOcrPage>();
+            page.SetupGet(p => p.ImageWidth).Returns(200);
+            page.SetupGet(p => p.ImageHeight).Returns(100);
+            page.SetupGet(p => p.DpiX).Returns(100);
+            page.SetupGet(p => p.DpiY).Returns(100);
+            page.SetupGet(p => p.Words).Returns(new[] { word.Object });
+            var ocr = new Mock<IOcrPageCollection>();
+            ocr.SetupGet(o => o.PageCount).Returns(2);
+            ocr.SetupGet(o => o.OcrPages).Returns(new[] { page.Object, page.Object });
+            var path = Path.Combine(_dir, "ocr.tif");
+            var reported = new List<int>();
+            var imaging = new ImagingService();
+            imaging.OnCreationProgressEvent += (s, e) => reported.Add(e.CurrentPage);
+
+            imaging.CreateTifFile(ocr.Object, path);
+
+            Assert.Equal(new[] { 1, 2 }, reported);
+            using (var tif = Tiff.Open(path, "r")) Assert.Equal(2, tif.NumberOfDirectories());
+        }
+
+        [Fact]
+        public void Thumbnails_ListEveryPageOfAnAddedFile()
+        {
+            var tif = TiffFile("scan.tif", 3);
+            using (var thumbnails = new ThumbnailContainer())
+            {
+                thumbnails.AddFile(tif);
+
+                Assert.Equal(new[] { 1, 2, 3 }, thumbnails.AllPages.Select(p => p.Page));
+                Assert.All(thumbnails.AllPages, p => Assert.Equal(tif, p.ParentFile.Filename));
+            }
+        }
+
+        [Fact]
+        public void DocumentTree_MovesPagesBetweenDocuments()
+        {
+            var file = new ImageFile { Filename = "scan.tif" };
+            file.Pages = Enumerable.Range(1, 3).Select(p => new ImagePage { ParentFile = file, Page = p }).ToList();
+            using (var tree = new DocumentTreeView())
+            {
+                tree.CompletionContainer = new CompletionContainer<DocumentContainer, ImagePage, DocumentNode, int>
+                {
+                    PageCompletionResults = new Dictionary<ImagePage, DocumentContainer>(),
+                    DocumentCompletionResults = new Dictionary<DocumentNode, DocumentContainer>(),
+                    BatchCompletionResults = new Dictionary<int, DocumentContainer>()
+                };
+                tree.AddNewDocument(file.Pages.Take(2).ToList());
+                tree.AddNewDocument(file.Pages.Skip(2).ToList());
+
+                tree.MovePage(file.Pages[0], file.Pages[2]);
+
+                Assert.Same(tree.GetDocumentNode(file.Pages[2]), tree.GetDocumentNode(file.Pages[0]));
+                Assert.Equal(2, tree.GetAllDocumentNodes().Count);
+            }
+        }
+    }
+}

@@ -1,0 +1,206 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ninject;
+using valreza.AF.Common.IoC_Kernel;
+using valreza.CaptureThis.Common.Recognition;
+using valreza.Learning.Domain.Entities.Profiles;
+using valreza.Learning.Domain.Validation;
+using valreza.Learning.Domain.Validation.FactualCheck;
+using valreza.Learning.Domain.ValueObjects.ValueLists;
+using valreza.Learning.Domain.ValueObjects.Recognition;
+using valreza.Translation;
+using valreza.Translation.Service;
+using valreza.Validation.Core;
+using valreza.Validation.Core.Validations;
+using valreza.Validation.IRepositories;
+using Xunit;
+
+public class ValidationCoreTests
+{
+    // The customer ERP (045 reads it from SQL Server): one order and one vehicle.
+    private class Erp : ValidationRepositoryBase
+    {
+        public Erp() { _intialized = true; }
+        public override bool CanCheckOrderNo => true;
+        public override OrderData GetByOrderNo(string orderNo) =>
+            orderNo == "4711" ? new OrderData(new ValueRow("OrderData", orderNo, 1)) { OrderNumber = orderNo, SenderNumber = "70001", TotalAmountNet = 100m } : null;
+        public override bool IsMileageOfVehicle(string licensePlateNo, int mileage) => licensePlateNo == "M-AB 123" && mileage == 42000;
+    }
+
+    private static ValidationConfigContainer CreateConfig()
+    {
+        Kernel.Instance.Rebind<ITranslationService>().ToConstant(new TranslationService());
+        Kernel.Instance.Rebind<IValidationRepository>().ToConstant(new Erp());
+        var config = ValidationConfigContainer.CreateDefault(new Profile());
+        config.BaseTaxRate1 = 19;
+        config.BaseTaxRate2 = 7;
+        return config;
+    }
+
+    private static ValidationExecuter CreateExecuter()
+    {
+        var executer = new ValidationExecuter();
+        executer.Initialize(CreateConfig());
+        return executer;
+    }
+
+    private static ValidationInputContainer Invoice(decimal? net1, decimal? vat1, decimal? net2, decimal? vat2, decimal gross)
+    {
+        var input = new ValidationInputContainer();
+        input.Doctype.Value = "Rechnung";
+        input.NetTotal.Value = (net1 ?? 0) + (net2 ?? 0);
+        input.Net1.Value = net2 == null ? null : net1;
+        input.Vat1.Value = vat1;
+        input.Net2.Value = net2;
+        input.Vat2.Value = vat2;
+        input.GrossTotal.Value = gross;
+        return input;
+    }
+
+
+    private static ValidationInputRow Row(decimal count, decimal unitPrice, decimal total)
+    {
+        var row = new ValidationInputRow(Guid.NewGuid());
+        row.Category.Value = "AmountOfGoods";
+        row.Count.Value = count;
+        row.SinglePriceNetAfterDiscount.Value = unitPrice;
+        row.TotalPriceNetAfterDiscount.Value = total;
+        return row;
+    }
+
+    private static ValidationInputContainer InvoiceWithLineItems(params ValidationInputRow[] rows)
+    {
+        var input = Invoice(100m, 19m, null, null, 119m);
+        var table = new ValidationInputTable("Invoice Line Items");
+        foreach (var row in rows) table.Rows.Add(row);
+        input.LineItemTables.Add(table);
+        return input;
+    }
+
+    [Fact]
+    public void AmountsOfOneTaxRateAreConfirmedWhenNetVatAndGrossAgree()
+    {
+        var result = CreateExecuter().ValidateAmounts(Invoice(100m, 19m, null, null, 119m), ValidationEnvironment.Recognition);
+
+        Assert.True(result.GrossTotal.Validity.IsSafe());
+        Assert.True(result.Vat1.Validity.IsSafe());
+        Assert.Equal(100m, result.Net1.Value);
+    }
+
+    [Fact]
+    public void AmountsAtNineteenAndSevenPercentAreConfirmedButAWrongGrossIsNot()
+    {
+        var executer = CreateExecuter();
+
+        var right = executer.ValidateAmounts(Invoice(100m, 19m, 50m, 3.50m, 172.50m), ValidationEnvironment.Recognition);
+        var wrong = executer.ValidateAmounts(Invoice(100m, 19m, 50m, 3.50m, 182.50m), ValidationEnvironment.Recognition);
+
+        Assert.True(right.GrossTotal.Validity.IsSafe());
+        Assert.True(right.Net2.Validity.IsSafe());
+        Assert.False(wrong.GrossTotal.Validity.IsSafe());
+    }
+
+    [Fact]
+    public void LineItemTotalsAreConfirmedByQuantityTimesUnitPriceAndAWrongTotalIsNot()
+    {
+        var input = InvoiceWithLineItems(Row(2m, 25m, 50m), Row(1m, 50m, 51m));
+
+        var rows = CreateExecuter().ValidateLineItems(input).GetLineItemTable("Invoice Line Items").Rows;
+
+        Assert.True(rows[0].TotalPriceNetAfterDiscount.Validity.IsSafe());
+        Assert.False(rows[1].TotalPriceNetAfterDiscount.Validity.IsSafe());
+    }
+
+    [Fact]
+    public void LiveCalculationSumsTheLineItemsIntoTheNetTotal()
+    {
+        var calculation = new CalculationExecuter();
+        calculation.Initialize(CreateConfig());
+        var input = InvoiceWithLineItems(Row(2m, 25m, 50m), Row(1m, 50m, 50m));
+        input.Net1.Value = 100m;
+
+        var result = calculation.CalculateLineItemAmountRelations(input);
+
+        Assert.Equal(100m, result.NetTotal.CalculatedValue);
+        Assert.True(result.NetTotal.CalculatedValidatedState.IsSafe());
+    }
+
+    [Fact]
+    public void LineItemSumCalculatorFindsTheRowsThatAddUpToTheTotal()
+    {
+        var calculator = new LineItemSumCalculator();
+
+        var rows = calculator.CheckPossibleSums(new List<decimal?> { 12.50m, 40m, 7.25m, 99m }, 52.50m);
+
+        Assert.Equal(new[] { 12.50m, 40m }, rows.OrderBy(x => x).ToArray());
+        Assert.Null(calculator.CheckPossibleSums(new List<decimal?> { 12.50m, 40m }, 1000m));
+    }
+
+    [Fact]
+    public void FormalCheckFlagsAnInvoiceDateOlderThanTheAllowedDays()
+    {
+        var input = Invoice(100m, 19m, null, null, 119m);
+        input.IsFinal = false;
+        input.InvoiceDate.Value = DateTime.Today.AddDays(-400);
+
+        var result = CreateExecuter().Validate(input, ValidationCategory.Postverteiler);
+
+        Assert.Equal(ValidityState.Wrong, result.InvoiceDate.Validity.State);
+        Assert.True(result.GrossTotal.Validity.IsSafe());
+    }
+
+    [Fact]
+    public void FormalCheckTextCollectsTheResultTextOfEachCheck()
+    {
+        var document = new RecognitionDocument();
+        document.AddFinalResult("Absender Text", new RecognitionResult { FieldName = "Absender Text", InternalNameOfField = "FormalCheckSenderExistsText", Text = "Absender fehlt" });
+        document.AddFinalResult("Datum Status", new RecognitionResult { FieldName = "Datum Status", InternalNameOfField = "FormalCheckInvoiceDateExistsStatus", Text = "true" });
+        var checks = new Dictionary<string, string> { { "FormalCheckSenderExistsStatus", "Absender" }, { "FormalCheckInvoiceDateExistsStatus", "Datum" } };
+
+        var text = new valreza.Validation.Core.Input.FormalCheckTextBuilder().GetFormalCheckTexts(document, checks);
+
+        Assert.Equal("Absender fehlt," + TranslationKeys.Pruefung_Erfolgreich, text);
+    }
+
+    [Fact]
+    public void FactualCheckFindsTheOrderInTheErpAndConfirmsSenderAndAmount()
+    {
+        var input = Invoice(100m, 19m, null, null, 119m);
+        input.SenderNumber.Value = "70001";
+        input.OrderNo.Value = new ValueRow("OrderData", "4711", 1);
+
+        var result = CreateExecuter().Validate(input, ValidationCategory.Postverteiler);
+
+        Assert.True("OK" == result.OrderCheckStatus.Value, string.Join(" ", result.OrderCheck.GetStateFields().Select(f => f.Name + "=" + f.Value + "/" + f.Validity.Message)));
+    }
+
+    [Fact]
+    public void RemittanceAdviceTotalsAgreeWithTheCashDiscount()
+    {
+        var input = new ValidationInputContainer();
+        input.Doctype.Value = "Zahlungsavis";
+        input.TotalAvisGrossBeforeCashDiscount.Value = 1000m;
+        input.TotalAvisPositionCashDiscount.Value = 20m;
+        input.TotalAvisGrossAfterCashDiscount.Value = 980m;
+
+        var result = CreateExecuter().Validate(input, ValidationCategory.Zahlungsavis);
+
+        Assert.True(result.TotalAvisGrossAfterCashDiscount.Validity.IsSafe());
+    }
+
+    [Fact]
+    public void VehicleMileageIsConfirmedByTheErp()
+    {
+        var mileage = new VehicleMileage();
+        mileage.Initialize(CreateConfig());
+        var input = new ValidationInputContainer();
+        input.LicensePlateNo.Value = "M-AB;123";
+        input.LicensePlateNo.Validity = ValidityContainer.SafeByDatabase;
+        input.Mileage.Value = 42000m;
+
+        var result = mileage.Execute(input);
+
+        Assert.True(result.Mileage.Validity.IsSafe());
+    }
+}
