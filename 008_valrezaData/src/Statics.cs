@@ -105,18 +105,6 @@ namespace valreza.Data
         /// <param name="sqlQuery"></param>
         /// <param name="conn"></param>
         /// <returns></returns>
-        /// <summary>Database.GetOracleOutputParameter for this connection.</summary>
-        public static DbParameter GetOracleOutputParameter(this IDbConnection connection)
-        {
-            return Database.GetOracleOutputParameter(connection);
-        }
-
-        /// <summary>Database.AdjustSqlCommandForOracle for this SQL.</summary>
-        public static string AdjustSqlCommandForOracle(this string sql, IDbConnection connection)
-        {
-            return Database.AdjustSqlCommandForOracle(sql, connection);
-        }
-
         public static DbCommand GetCommand(string sqlQuery, IDbConnection conn)
         {
             if(conn == null)
@@ -160,6 +148,18 @@ namespace valreza.Data
 
             // This fallback command does not receive DefaultCommandTimeout.
             return new System.Data.OracleClient.OracleCommand(sqlQuery, (System.Data.OracleClient.OracleConnection)conn);
+        }
+
+        /// <summary>Database.GetOracleOutputParameter for this connection.</summary>
+        public static DbParameter GetOracleOutputParameter(this IDbConnection connection)
+        {
+            return Database.GetOracleOutputParameter(connection);
+        }
+
+        /// <summary>Database.AdjustSqlCommandForOracle for this SQL.</summary>
+        public static string AdjustSqlCommandForOracle(this string sql, IDbConnection connection)
+        {
+            return Database.AdjustSqlCommandForOracle(sql, connection);
         }
 
         /// <summary>

@@ -13,7 +13,6 @@ using System.Threading;
 using valreza.Learning.Core.IServices.Licensing;
 using Ninject;
 
-using AppSettingsExtension = valreza.CaptureThis.Common.AppSettingsExtension;
 
 namespace valreza.Learning.Core.Services
 {

@@ -1,5 +1,4 @@
 using valreza.AF.Common.Cache;
-using valreza.AF.Common.Linq;
 using valreza.AF.Common.Logging;
 using valreza.AF.Core.Services;
 using valreza.AF.Data.UnitOfWork;

@@ -4,7 +4,6 @@ using System.Linq;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.PageOcr;
-using valreza.AF.Data.Extensions;
 using valreza.AF.Data.UnitOfWork;
 using valreza.AF.Presentation.Extensions;
 using valreza.ElectronicDataInterchange.SchemaMapper;
@@ -12,9 +11,7 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.ServiceBase;
 using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Domain.Entities;
-using valreza.Learning.Domain.Entities.Storage;
 using valreza.Workflow.Core;
-using valreza.Workflow.Core.Conversion;
 
 namespace valreza.Learning.Core.Services
 {

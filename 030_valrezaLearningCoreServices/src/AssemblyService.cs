@@ -25,7 +25,7 @@ namespace valreza.Learning.Core.Services
     /// \class AssemblyService
     /// Implements AssemblyManager Service interface functionality
     /// </summary>
-    public class AssemblyService : ServiceBase, IAssemblyService
+    public class AssemblyService : ServiceBase.ServiceBase, IAssemblyService
     {
         /// <summary>
         /// One logger shared by all instances; every catch block below logs through it and then

@@ -14,7 +14,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Numerics;
-using valreza.Learning.Domain.Extensions;
 using valreza.AF.Data.UnitOfWork;
 
 namespace valreza.Learning.Core.Services
@@ -23,7 +22,7 @@ namespace valreza.Learning.Core.Services
     /// \ingroup Services
     /// Service for handle BarcodeConfigs
     /// </summary>
-    public class BarcodeService : ServiceBase, IBarcodeService
+    public class BarcodeService : valreza.Learning.Core.ServiceBase.ServiceBase, IBarcodeService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(BarcodeService));
 

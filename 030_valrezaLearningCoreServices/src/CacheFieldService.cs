@@ -9,7 +9,6 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Entities.TableFields;
 using valreza.Learning.Core.ServiceBase;
 
 namespace valreza.Learning.Core.Services
@@ -17,7 +16,7 @@ namespace valreza.Learning.Core.Services
     /// <summary>
     /// The service for the <see cref="CacheFieldService"/>
     /// </summary>
-    public class CacheFieldService : ServiceBase.ServiceBase, ICacheFieldService
+    public class CacheFieldService : valreza.Learning.Core.ServiceBase.ServiceBase, ICacheFieldService
     {
         /// <summary>
         /// The logger

@@ -29,7 +29,7 @@ namespace valreza.Learning.Core.Services
     /// Keeps per-field display and export format settings in the shared cache, keyed by field and
     /// table, and writes changes through to the repository.
     /// </summary>
-    public class CompletionFieldBehaviorService : ServiceBase.ServiceBase, ICompletionFieldBehaviorService
+    public class CompletionFieldBehaviorService : valreza.Learning.Core.ServiceBase.ServiceBase, ICompletionFieldBehaviorService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(CompletionFieldBehaviorService));
 

@@ -1,6 +1,5 @@
 using System.Data;
 using valreza.AF.Common.Logging;
-using valreza.AF.Data.Extensions;
 using valreza.AF.Presentation.Extensions;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.ServiceBase;

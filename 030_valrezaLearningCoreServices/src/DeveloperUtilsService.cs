@@ -13,7 +13,7 @@ using valreza.Learning.Data.IRepositories;
 
 namespace valreza.Learning.Core.Services
 {
-    public class DeveloperUtilsService : ServiceBase, IDeveloperUtilsService
+    public class DeveloperUtilsService : ServiceBase.ServiceBase, IDeveloperUtilsService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(DeveloperUtilsService));
 

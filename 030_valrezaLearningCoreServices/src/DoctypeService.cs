@@ -28,7 +28,7 @@ using valreza.Translation.Service;
 
 namespace valreza.Learning.Core.Services
 {
-    public class DoctypeService : ServiceBase.ServiceBase, IDoctypeService
+    public class DoctypeService : valreza.Learning.Core.ServiceBase.ServiceBase, IDoctypeService
     {
         private readonly ITranslationService _translationService = IoC_Kernel.Kernel.Instance.Get<ITranslationService>();
 

@@ -1,27 +1,18 @@
-using valreza.AF.Common.Data;
-using valreza.AF.Common.FieldValidation;
 using valreza.AF.Common.Logging;
-using valreza.AF.Common.XmlSchema.Generated;
-using valreza.AF.Core.Search.Common;
 using valreza.AF.Data.UnitOfWork;
-using valreza.AF.Presentation.Rules.Grids;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.ServiceBase;
 using valreza.Learning.Data.IRepositories;
-using valreza.Learning.Domain.Constants;
 using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
-using valreza.Learning.Domain.Entities.FieldDefinitions.FieldDictionary;
 using valreza.Learning.Domain.Entities.Log;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Suppliers;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Domain.ValueObjects.Support;
-using valreza.Localization;
 using valreza.Workflow.Core;
 using valreza.Workflow.Core.Document;
-using valreza.Workflow.Core.NextSteps;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -30,7 +21,6 @@ using System.Linq;
 using valreza.Learning.Data.Repositories;
 using valreza.Learning.Domain.ValueObjects;
 using valreza.CaptureThis.Common.Doctypes;
-using valreza.Learning.Domain.Entities.Suppliers.Addresses;
 
 namespace valreza.Learning.Core.Services
 {

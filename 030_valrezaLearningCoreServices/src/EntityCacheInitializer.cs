@@ -17,7 +17,7 @@ using valreza.Learning.Domain.Entities.Recognition.ValueLists;
 
 namespace valreza.Learning.Core.Services
 {
-    public class EntityCacheInitializer : ServiceBase, IEntityCacheInitializer
+    public class EntityCacheInitializer : ServiceBase.ServiceBase, IEntityCacheInitializer
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(EntityCacheInitializer));
 

@@ -7,9 +7,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Ninject;
 using valreza.AF.Common.Logging;
-using valreza.AF.Common.Tools.DebugTools;
-using valreza.AF.Data.BaseClasses;
-using valreza.AF.Data.Constants;
+using valreza.AF.Common.Tools;
 using valreza.AF.Presentation.Forms;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.DocumentMonitor;
@@ -26,11 +24,9 @@ using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Translation;
 using valreza.Translation.Service;
 using valreza.Workflow.Core;
-using BaseCoreDataAccessObject = valreza.Learning.Data.BaseClasses.BaseCoreDataAccessObject;
 using Field = valreza.Learning.Domain.Entities.Recognition.Field;
 using TranslationKeys = valreza.Translation.TranslationKeys;
 using valreza.AF.Common;
-using valreza.CaptureThis.Common.DocumentMonitor.DocumentMonitorOverviewFilter;
 
 namespace valreza.Learning.Core.Services
 {

@@ -22,7 +22,7 @@ namespace valreza.Learning.Core.Services
     /// forms, templates and setups. Each public call opens its own unit of work and commits it
     /// before returning.
     /// </summary>
-    public class FormService : ServiceBase, IFormService
+    public class FormService : valreza.Learning.Core.ServiceBase.ServiceBase, IFormService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(FormService));
 

@@ -1,10 +1,8 @@
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
-using valreza.AF.Common.Types;
 using valreza.CaptureIntelligence.Services.FormatProvider;
 using valreza.CaptureThis.Common.Enums;
-using valreza.Data.Helper;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Domain;

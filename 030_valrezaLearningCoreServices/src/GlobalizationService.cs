@@ -6,7 +6,7 @@ using System.Globalization;
 
 namespace valreza.Learning.Core.Services
 {
-    public class GlobalizationService : ServiceBase, IGlobalizationService
+    public class GlobalizationService : valreza.Learning.Core.ServiceBase.ServiceBase, IGlobalizationService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(GlobalizationService));
 

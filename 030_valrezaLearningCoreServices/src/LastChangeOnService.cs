@@ -12,7 +12,7 @@ namespace valreza.Learning.Core.Services
     /// Reports the database's last change times and row counts, each through its own read-only unit
     /// of work without a transaction.
     /// </summary>
-    public class LastChangeOnService : ServiceBase, ILastChangeOnService
+    public class LastChangeOnService : Core.ServiceBase.ServiceBase, ILastChangeOnService
     {
         public DateTime GetLastChangeOn()
         {

@@ -10,7 +10,6 @@ using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.Recognition;
-using valreza.Learning.Domain.ValueObjects.TableRecognition;
 
 using Ninject;
 

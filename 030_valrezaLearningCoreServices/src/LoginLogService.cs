@@ -14,7 +14,7 @@ using Ninject;
 
 namespace valreza.Learning.Core.Services
 {
-    public class LoginLogService : ServiceBase , ILoginLogService
+    public class LoginLogService : ServiceBase.ServiceBase , ILoginLogService
     {
         private DateTime _lastLog = DateTime.MinValue;
         public void LogActivity()

@@ -8,8 +8,6 @@ using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.ServiceBase;
-using valreza.Learning.Core.Services.Extensions;
-using valreza.Learning.Core.Services.Helper;
 using valreza.Learning.Core.Services.Licensing;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.ValueObjects.Mail;

@@ -13,7 +13,7 @@ namespace valreza.Learning.Core.Services
     /// Caches one MultiPageResultReader per archive id. Every method takes the cache lock and then
     /// the private lock, always in that order.
     /// </summary>
-    public class MultiPageService : ServiceBase.ServiceBase, IMultiPageService
+    public class MultiPageService : valreza.Learning.Core.ServiceBase.ServiceBase, IMultiPageService
     {
         #region Fields
         private readonly object _lockEntityCacheOcrResults = new object();

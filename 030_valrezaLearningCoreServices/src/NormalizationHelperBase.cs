@@ -1,7 +1,6 @@
 using System;
 using valreza.AF.Common;
 using valreza.Learning.Core.IServices;
-using valreza.AF.Common.VisualBasic;
 using valreza.Learning.Domain.Entities.Recognition;
 using Ninject;
 

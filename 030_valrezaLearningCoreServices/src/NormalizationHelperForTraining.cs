@@ -3,6 +3,7 @@ using valreza.AF.Common;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.ValueObjects.Recognition.LineItems;
 using valreza.Learning.Domain.Entities.Recognition;
+using valreza.Learning.Domain.Entities.Recognition.LineItems;
 
 namespace valreza.Learning.Core.Services
 {

@@ -21,7 +21,7 @@ namespace valreza.Learning.Core.Services
   /// <summary>
   /// Stores normalization containers in EntityCache and runs their steps over input text.
   /// </summary>
-  public class NormalizationService : ServiceBase.ServiceBase, INormalizationService
+  public class NormalizationService : valreza.Learning.Core.ServiceBase.ServiceBase, INormalizationService
   {
     private static readonly ILog _log = LogManager.GetLogger(typeof (NormalizationService));
 

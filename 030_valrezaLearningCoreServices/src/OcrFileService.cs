@@ -16,7 +16,7 @@ namespace valreza.Learning.Core.Services
     /// Keeps OCR results per archive id and OCR type, compressed in the database, and can also read
     /// them from compressed files in the document's archive folder.
     /// </summary>
-    public class OcrFileService : ServiceBase.ServiceBase, IOcrFileService
+    public class OcrFileService : valreza.Learning.Core.ServiceBase.ServiceBase, IOcrFileService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(OcrFileService));
         private static readonly IObjectCompressor _compressor = new ObjectCompressor();

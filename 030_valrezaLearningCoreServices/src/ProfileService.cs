@@ -13,7 +13,6 @@ using valreza.Learning.Core.IServices.Lookup;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Core.ServiceBase;
 using valreza.Learning.Core.Services.Log;
-using valreza.Learning.Core.Services.Processing;
 using valreza.Learning.Data.Cache;
 using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Domain.Entities.Addresses;

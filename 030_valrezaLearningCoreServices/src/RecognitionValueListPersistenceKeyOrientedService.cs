@@ -1,6 +1,5 @@
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
-using valreza.Learning.Domain.ValueObjects.BatchClasses;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
 using System;
 using System.Collections.Generic;

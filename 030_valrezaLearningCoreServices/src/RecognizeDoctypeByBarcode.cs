@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using valreza.AF.Common.Logging;
 using valreza.AF.Core.Services;
-using valreza.AF.Data.Extensions;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Core.IServices;
@@ -14,16 +13,14 @@ using valreza.Learning.Domain.ValueObjects.Recognition;
 
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Values;
 using valreza.Learning.Domain.Entities;
-using valreza.CaptureThis.Common.PageOcr;
 
 namespace valreza.Learning.Core.Services
 {
     /// <summary>
     /// The recognize doctype by barcode service.
     /// </summary>
-    public class RecognizeDoctypeByBarcode : ServiceBase.ServiceBase, IRecognizeDoctypeByBarcode
+    public class RecognizeDoctypeByBarcode : valreza.Learning.Core.ServiceBase.ServiceBase, IRecognizeDoctypeByBarcode
     {
 
         /// <summary>

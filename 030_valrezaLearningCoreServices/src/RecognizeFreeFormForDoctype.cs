@@ -10,7 +10,6 @@ using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Log;
-using valreza.Learning.Core.Services.Helper.DoctypeRecognition;
 using valreza.Learning.Domain;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Profiles;
@@ -19,7 +18,6 @@ using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Data.Repositories;
 using valreza.Learning.Data.IRepositories;
 using valreza.Validation.Core;
-using valreza.CaptureThis.FormatProvider.Common.Extensions;
 using valreza.Translation;
 using valreza.AF.Common.Logging;
 using valreza.Learning.Core.ServiceBase;
@@ -31,7 +29,7 @@ namespace valreza.Learning.Core.Services
     /// result. Later steps may overwrite the choice of earlier ones, so the order of the steps
     /// below sets their priority.
     /// </summary>
-    public class RecognizeFreeFormForDoctype : ServiceBase.ServiceBase, IRecognizeFreeFormForDoctype
+    public class RecognizeFreeFormForDoctype : valreza.Learning.Core.ServiceBase.ServiceBase, IRecognizeFreeFormForDoctype
     {
         private static ILog _log = LogManager.GetLogger(typeof(RecognizeFreeFormForDoctype));
 

@@ -32,7 +32,7 @@ namespace valreza.Learning.Core.Services
     /// does its repository calls inside it and commits, so a call is one transaction. Failures are
     /// logged and rethrown unchanged, and no method here swallows an exception.
     /// </summary>
-    public class ResultService : ServiceBase.ServiceBase, IResultService
+    public class ResultService : valreza.Learning.Core.ServiceBase.ServiceBase, IResultService
     {
         #region Methods
 

@@ -5,7 +5,6 @@ using valreza.CaptureThis.Common;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.ServiceBase;
 using valreza.Learning.Data.IRepositories;
-using valreza.Learning.Domain.Entities.AuditTrails;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using System;

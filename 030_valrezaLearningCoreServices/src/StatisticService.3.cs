@@ -6,51 +6,29 @@ using System.ComponentModel;
 using System.Data;
 
 using valreza.AF.Common;
-using valreza.AF.Common.Messaging.Messages;
 using valreza.AF.Common.Tools;
-using valreza.AF.Common.Tools.Encryption;
 using valreza.AF.Core;
 using valreza.AF.Core.Services;
 using valreza.AF.Presentation;
-using valreza.AF.Presentation.MainForm;
 
 using valreza.AF.Common.Logging;
 using valreza.Learning.Core.IServices;
-using valreza.Learning.Core.ServiceFactory.Facility;
 using valreza.Learning.Core.ServiceBase;
-using valreza.Learning.Data.RepositoryFactory.Facility;
 using valreza.Learning.Data.IRepositories;
 
-using valreza.Learning.Domain.Entities.Users;
-using valreza.Learning.Domain.Entities.Envelopes;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Suppliers;
-using valreza.Learning.Domain.Entities.Documents;
-using valreza.Learning.Domain.Entities.Collectives;
-using valreza.Learning.Domain.Entities.Settings.InternalSystemSettings;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Entities.Recognition.Rules;
-using valreza.Learning.Domain.Entities.Recognition.Rules.EntriesForRuleActions;
-using valreza.Learning.Domain.Entities.Recognition.ActionsForSelectableLists;
-using valreza.Learning.Domain.Entities.Recognition.Segmentation;
-using valreza.Learning.Domain.Strings;
-using valreza.Learning.Domain.ValueObjects.DataBaseLayerResults;
 
-using valreza.ElectronicDataInterchange.File.Ocr;
 using System.Data.SqlClient;
 
 using Ninject;
 
 using valreza.Learning.Domain.ValueObjects.UIClasses;
-using valreza.Learning.Domain.Strings.TableValueParser;
 using valreza.Learning.Domain.ValueObjects;
-using valreza.Learning.Domain.Entities.Attachments;
 using valreza.Learning.Domain.ValueObjects.Suppliers;
 using valreza.Translation.Service;
 using valreza.Translation;
-using valreza.Learning.Domain.Entities.Acct;
-using valreza.Learning.Domain.Entities.Quotes;
-using valreza.Learning.Domain.Entities.Folders;
 using valreza.AF.Data;
 using valreza.FieldDefinitions;
 using valreza.CaptureThis.Common.Tools;

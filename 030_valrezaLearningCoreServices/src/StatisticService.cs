@@ -7,7 +7,6 @@ using System.Linq;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
-using valreza.AF.Common.String;
 using valreza.AF.Data.UnitOfWork;
 using valreza.CaptureThis.Common.Files;
 using valreza.CaptureThis.Common.Profiles;
@@ -24,7 +23,6 @@ using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.FieldBehaviour;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Events;
 using valreza.Learning.Domain.ValueObjects.CI;
 using valreza.Learning.Domain.ValueObjects.Profiles;
 

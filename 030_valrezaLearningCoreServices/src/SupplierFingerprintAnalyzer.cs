@@ -13,7 +13,6 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Fingerprints;
 using valreza.Learning.Core.IServices.Recognition;
-using valreza.Learning.Data.Repositories.Profiles;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Log;
 using valreza.Learning.Domain.Entities.Profiles;

@@ -19,7 +19,7 @@ namespace valreza.Learning.Core.Services
     /// Settings for how a document table counts toward statistics, keyed by table, optional
     /// supplier and optional doctype. A null supplier and null doctype mark the table's default.
     /// </summary>
-    public class TablesStatisticConfigurationService : ServiceBase, ITablesStatisticConfigurationService
+    public class TablesStatisticConfigurationService : Core.ServiceBase.ServiceBase, ITablesStatisticConfigurationService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(TablesStatisticConfigurationService));
 

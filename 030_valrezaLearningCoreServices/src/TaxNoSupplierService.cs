@@ -8,7 +8,6 @@ using valreza.Learning.Core.IServices.Addresses;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.ServiceBase;
 using valreza.Learning.Core.Services.SupplierFinder;
-using valreza.Learning.Data.Cache.Core;
 using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Profiles;
@@ -20,7 +19,7 @@ using System.Linq;
 
 namespace valreza.Learning.Core.Services
 {
-	public class TaxNoSupplierService : ServiceBase, ITaxNoSupplierService, IService
+	public class TaxNoSupplierService : ServiceBase.ServiceBase, ITaxNoSupplierService, IService
 	{
 		/// <summary>
 		/// The logger is created for VatIdSupplierService's type, so this class's log lines carry

@@ -9,7 +9,7 @@ namespace valreza.Learning.Core.Services
     /// <summary>
     /// Loads and saves the current user's training settings, each call inside its own unit of work.
     /// </summary>
-    public class TrainingUserSettingsService : ServiceBase, ITrainingUserSettingsService
+    public class TrainingUserSettingsService : ServiceBase.ServiceBase, ITrainingUserSettingsService
     {
         public TrainingUserSettings Load()
         {

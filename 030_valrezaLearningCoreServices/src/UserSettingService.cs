@@ -8,7 +8,7 @@ using System;
 
 namespace valreza.Learning.Core.Services
 {
-    public class UserSettingService : ServiceBase, IUserSettingService
+    public class UserSettingService : ServiceBase.ServiceBase, IUserSettingService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(UserSettingService));
 

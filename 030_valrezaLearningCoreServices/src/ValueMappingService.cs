@@ -19,7 +19,7 @@ namespace valreza.Learning.Core.Services
 	/// Reads value-mapping entries either from the repository or from per-context CSV files named
 	/// "&lt;context&gt;.mapping".
 	/// </summary>
-	public class ValueMappingService : ServiceBase.ServiceBase, IValueMappingService
+	public class ValueMappingService : valreza.Learning.Core.ServiceBase.ServiceBase, IValueMappingService
 	{
 		private static readonly ILog _log = LogManager.GetLogger(typeof(ValueMappingService));
 		public List<ValueMappingEntry> GetAll()

@@ -9,7 +9,6 @@ using valreza.Learning.Core.IServices.Addresses;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.ServiceBase;
 using valreza.Learning.Core.Services.SupplierFinder;
-using valreza.Learning.Data.Cache.Core;
 using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Profiles;
@@ -23,7 +22,7 @@ using Ninject;
 
 namespace valreza.Learning.Core.Services
 {
-	public class VatIdSupplierService : ServiceBase, IVatIdSupplierService, IService
+	public class VatIdSupplierService : ServiceBase.ServiceBase, IVatIdSupplierService, IService
 	{
 		private static readonly ILog _log = LogManager.GetLogger(typeof(VatIdSupplierService));
 

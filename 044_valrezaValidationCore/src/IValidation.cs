@@ -104,6 +104,12 @@ namespace valreza.Validation.Core
         /// <summary>
         /// Validationcomponents should check the current environment and adapt as needed
         /// </summary>
-        Any = Recognition | Completion | Training
+        Any = Recognition | Completion | Training,
+
+        /// <summary>
+        /// Validation and live calculation in the completion (116's layout validator).
+        /// </summary>
+        Validation = Completion,
+        Calculation = Completion
     }
 }

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using valreza.AF.Presentation.Forms;
-using valreza.AF.Presentation.Interfaces;
 
 namespace valreza.Licensing.Presentation
 {

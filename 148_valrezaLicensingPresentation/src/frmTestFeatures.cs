@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Pdnt.Featuremanager.Core;
 
 namespace valreza.Licensing.Presentation
 {

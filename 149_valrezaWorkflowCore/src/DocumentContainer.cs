@@ -231,6 +231,11 @@ namespace valreza.Workflow.Core
             }
         }
 
+        /// <summary>
+        /// Der Originalpfad der eingelesenen Datei: der OriginHint der ersten Dokumentdatei.
+        /// </summary>
+        public string PropOriginHint => DocumentFiles.FirstOrDefault()?.OriginHint;
+
 		/// <summary>
 		/// Die Prio1
 		/// </summary>

@@ -39,6 +39,9 @@ namespace valreza.Workflow.Core
         OriginalDocumentBytes = OriginalInputData,
         PageCollections = Pages,
         MultiPageResultReaderQuick = QuickQcr,
+        // names under which the archive link asks for the viewable files and the OCR files
+        FileContent = HumanReadableFiles,
+        OcrFiles = OcrXmlFiles,
 
 
         /// <summary>

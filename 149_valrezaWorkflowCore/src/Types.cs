@@ -22,7 +22,12 @@ namespace valreza.Workflow.Core
         ValidateDocument = 13,
         MoveDocument = 14,
         ReplaceDocumentInStorage = 15,
-        RelocateDocumentInStorage = 16
+        RelocateDocumentInStorage = 16,
+
+        /// <summary>
+        /// Name under which the archive link asks for a document; the proxy's OpenDocument sends it as OpenDocument.
+        /// </summary>
+        GetDocument = OpenDocument
     }
 
     /// <summary>

@@ -241,8 +241,11 @@ namespace GdPicture14
                     foreach (var frame in _image.Frames)
                     {
                         var page = doc.AddPage();
-                        page.Width = PdfSharp.Drawing.XUnit.FromPoint(frame.Width * 72.0 / frame.HorizontalResolution);
-                        page.Height = PdfSharp.Drawing.XUnit.FromPoint(frame.Height * 72.0 / frame.VerticalResolution);
+                        // libgdiplus reports 0 dpi for images without resolution tags: take 96 dpi then
+                        var dpiX = frame.HorizontalResolution > 0 ? frame.HorizontalResolution : 96f;
+                        var dpiY = frame.VerticalResolution > 0 ? frame.VerticalResolution : 96f;
+                        page.Width = PdfSharp.Drawing.XUnit.FromPoint(frame.Width * 72.0 / dpiX);
+                        page.Height = PdfSharp.Drawing.XUnit.FromPoint(frame.Height * 72.0 / dpiY);
                         var png = new MemoryStream();
                         frame.Save(png, System.Drawing.Imaging.ImageFormat.Png);
                         png.Position = 0;

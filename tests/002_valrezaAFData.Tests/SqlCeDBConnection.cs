@@ -21,7 +21,7 @@ namespace valreza.AF.Data.Tests
         public bool IsDisposed { get; private set; }
         public bool IsClosed => !IsOpen;
         public bool IsDisposing => false;
-        public string ShortString => null;
+        public string ShortString => System.IO.Path.GetFileNameWithoutExtension(_connectionString);
         public DateTime LastUsage => DateTime.Now;
         public string Server => null;
         public string Catalog => null;

@@ -1,5 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using Ninject;
+using valreza.AF.Common.IoC_Kernel;
+using valreza.AF.Data.UnitOfWork;
+using valreza.Data;
+using valreza.CaptureThis.Common.Profiles;
+using valreza.Learning.Core.IServices.CSVImportExport;
+using valreza.Learning.Core.IServices.Completion;
+using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using System.IO;
@@ -7,6 +16,7 @@ using System.Text;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.CaptureThis.Common.Enums;
 using valreza.Workflow.Core;
@@ -32,7 +42,23 @@ namespace valreza.ImportExport.Tests
             file.WriteFileType(FileType.Pdf);
             container.DocumentFiles.Add(file);
             container.GetOrCreateDocumentField("InvoiceNumber", "Rechnungsnummer").Set("RE-4711");
+            container.GetOrCreateDocumentField("Doctype", "Dokumenttyp").Set("Rechnung", 3);
             return container;
+        }
+
+        // The services of the database layer (part 030) that every export asks.
+        private static void BindServices()
+        {
+            ServiceFake<ILogService>.Bind();
+            var invoiceNumber = new Field { Id = 1, Name = "Rechnungsnummer", InternalName = "InvoiceNumber" };
+            ServiceFake<IFieldService>.Bind((m, a) => (m == "GetFieldByInternalName" || m == "GetField") && Equals(a[0], "InvoiceNumber") ? invoiceNumber : null);
+            ServiceFake<IDoctypeService>.Bind((m, a) => m == "GetDoctype" ? new Doctype { Id = 3, Name = "Rechnung" }
+                : m == "GetFieldsForDoctype" ? new List<Field> { invoiceNumber } : (object)null);
+            ServiceFake<IValueListService>.Bind();
+            ServiceFake<IClientService>.Bind();
+            ServiceFake<ICompletionFieldBehaviorService>.Bind();
+            ServiceFake<IFieldFormatParser>.Bind();
+            ServiceFake<ITaxRateService>.Bind();
         }
 
         private static string NewDirectory()
@@ -45,9 +71,7 @@ namespace valreza.ImportExport.Tests
         [Fact]
         public void WelvorioXmlExportWritesTheDocumentFileAndItsFieldsAsXml()
         {
-            ServiceFake<ILogService>.Bind();
-            ServiceFake<IFieldService>.Bind();
-            ServiceFake<IDoctypeService>.Bind();
+            BindServices();
             ServiceFake<ILineItemService>.Bind();
             ServiceFake<IProfileService>.Bind((m, a) =>
                 m == "GetRelevantFieldsForProfile" ? new List<Field> { new Field { Name = "Rechnungsnummer", InternalName = "InvoiceNumber" } }
@@ -62,6 +86,103 @@ namespace valreza.ImportExport.Tests
             Assert.Contains(files, f => f.EndsWith(".pdf"));
             var xml = File.ReadAllText(Assert.Single(files, f => f.EndsWith(".welvorio")));
             Assert.Contains("RE-4711", xml);
+        }
+        [Fact]
+        public void ConfiguredCsvExportHandsTheDocumentFieldsToTheCsvWriter()
+        {
+            BindServices();
+            DataTable written = null;
+            string writtenTo = null;
+            // The CSV writer is a service of the database layer (part 030).
+            ServiceFake<ICSVImportExportService>.Bind((m, a) =>
+            {
+                if (m == "ExportDataToFile") { written = (DataTable)a[1]; writtenTo = (string)a[2]; }
+                return null;
+            });
+            var directory = NewDirectory();
+            var config = Path.Combine(directory, "Kopfdaten.csv");
+            File.WriteAllText(config, "Spaltenname;Feldtyp;Länge;InternalName\r\nRechnungsnummer;Text;20;InvoiceNumber\r\n", Encoding.Default);
+            var profile = new Profile();
+            profile.CustomSettings[ProfileCustomSettingConstants.CUSTOM_CSV_EXPORT_CONFIG_FILES] = config;
+
+            CreateExport("valreza.ImportExport.DocumentContainerExport.StandardExport.CustomCSVExport")
+                .Process(Path.Combine(directory, "out"), profile, CreateDocument(), out _);
+
+            Assert.Contains(Directory.GetFiles(Path.Combine(directory, "out"), "*", SearchOption.AllDirectories), f => f.EndsWith(".pdf"));
+            Assert.EndsWith(".csv", writtenTo);
+            Assert.Equal("RE-4711", written.Rows[0]["Rechnungsnummer"]);
+        }
+        [Fact]
+        public void ConfiguredDatabaseExportRunsUpToTheSqlServerConnection()
+        {
+            BindServices();
+            ServiceFake<IDocumentService>.Bind();
+            // As the program's repository module binds them.
+            Kernel.Instance.Rebind<IDBConnectionFactory>().To<DBConnectionFactory>().InSingletonScope();
+            Kernel.Instance.Rebind<IUnitOfWorkFactory>().To<UnitOfWorkFactory>();
+            var directory = NewDirectory();
+            var config = Path.Combine(directory, "Kopfdaten.csv");
+            File.WriteAllText(config, "Spaltenname;Feldtyp;Länge;InternalName\r\nRechnungsnummer;Text;20;InvoiceNumber\r\n", Encoding.Default);
+            var profile = new Profile();
+            profile.CustomSettings[ProfileCustomSettingConstants.CUSTOM_DB_EXPORT_CONFIG_FILES] = config;
+            // No SQL Server here: a closed port on this machine.
+            profile.CustomSettings[ProfileCustomSettingConstants.EXPORT_CONNECTION_STRING] = "Data Source=127.0.0.1,1;Initial Catalog=Export;User ID=sa;Password=x;Connect Timeout=3";
+
+            Assert.ThrowsAny<System.Data.SqlClient.SqlException>(() => CreateExport("valreza.ImportExport.DocumentContainerExport.StandardExport.CustomDatabaseExport")
+                .Process(directory, profile, CreateDocument(), out _));
+            Assert.Contains(Directory.GetFiles(directory, "*.pdf", SearchOption.AllDirectories), f => f.EndsWith("Rechnung.pdf"));
+        }
+        [Fact]
+        public void DocumentFileExportWritesEveryDocumentFile()
+        {
+            BindServices();
+            var directory = NewDirectory();
+            var container = CreateDocument();
+            container.Barcode = "BC4711";
+
+            CreateExport("valreza.ImportExport.DocumentContainerExport.StandardExport.DocumentFileExport")
+                .Process(directory, new Profile(), container, out var skipNormalExport);
+
+            Assert.True(skipNormalExport);
+            var pdf = Assert.Single(Directory.GetFiles(directory, "*.pdf", SearchOption.AllDirectories));
+            Assert.Equal("%PDF-1.4 test", File.ReadAllText(pdf));
+        }
+
+        [Fact]
+        public void ConvertToPdfExportTurnsTheExportedTiffIntoAPdf()
+        {
+            var directory = NewDirectory();
+            var container = CreateDocument();
+            container.Barcode = "BC4711";
+            using (var bitmap = new System.Drawing.Bitmap(200, 100))
+            using (var g = System.Drawing.Graphics.FromImage(bitmap))
+            {
+                g.Clear(System.Drawing.Color.White);
+                bitmap.SetResolution(200, 200);
+                bitmap.Save(Path.Combine(directory, "BC4711.tif"), System.Drawing.Imaging.ImageFormat.Tiff);
+            }
+
+            CreateExport("valreza.ImportExport.DocumentContainerExport.ConvertToPdfExport")
+                .Process(directory, new Profile(), container, out _);
+
+            Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(directory, "BC4711.pdf")));
+        }
+        [Fact]
+        public void ConfiguredXmlExportWritesTheDocumentFieldsAsXml()
+        {
+            BindServices();
+            var directory = NewDirectory();
+            var config = Path.Combine(directory, "Kopfdaten.csv");
+            File.WriteAllText(config, "Spaltenname;Feldtyp;Länge;InternalName\r\nRechnungsnummer;Text;20;InvoiceNumber\r\n", Encoding.Default);
+            var profile = new Profile();
+            profile.CustomSettings[ProfileCustomSettingConstants.CUSTOM_XML_EXPORT_CONFIG_FILES] = config;
+
+            CreateExport("valreza.ImportExport.DocumentContainerExport.StandardExport.XML.CustomXmlExport")
+                .Process(Path.Combine(directory, "out"), profile, CreateDocument(), out _);
+
+            var xml = System.Xml.Linq.XDocument.Load(Path.Combine(directory, "out", "Rechnung.xml"));
+            Assert.Contains(xml.Descendants("Field"), e => e.Value == "RE-4711");
+            Assert.True(File.Exists(Path.Combine(directory, "out", "Rechnung.pdf")));
         }
     }
 }

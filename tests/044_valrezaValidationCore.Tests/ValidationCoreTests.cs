@@ -18,7 +18,7 @@ using Xunit;
 
 public class ValidationCoreTests
 {
-    // The customer ERP (045 reads it from SQL Server): one order and one vehicle.
+    // The customer ERP as 045 reads it from SQL Server: one order, one vehicle, one booking code.
     private class Erp : ValidationRepositoryBase
     {
         public Erp() { _intialized = true; }
@@ -26,6 +26,7 @@ public class ValidationCoreTests
         public override OrderData GetByOrderNo(string orderNo) =>
             orderNo == "4711" ? new OrderData(new ValueRow("OrderData", orderNo, 1)) { OrderNumber = orderNo, SenderNumber = "70001", TotalAmountNet = 100m } : null;
         public override bool IsMileageOfVehicle(string licensePlateNo, int mileage) => licensePlateNo == "M-AB 123" && mileage == 42000;
+        public override decimal? GetTaxRateByBookingCode(string bookingCode) => bookingCode == "4400" ? 19m : bookingCode == "----" ? 7m : (decimal?)null;
     }
 
     private static ValidationConfigContainer CreateConfig()
@@ -57,7 +58,6 @@ public class ValidationCoreTests
         input.GrossTotal.Value = gross;
         return input;
     }
-
 
     private static ValidationInputRow Row(decimal count, decimal unitPrice, decimal total)
     {
@@ -110,6 +110,23 @@ public class ValidationCoreTests
 
         Assert.True(rows[0].TotalPriceNetAfterDiscount.Validity.IsSafe());
         Assert.False(rows[1].TotalPriceNetAfterDiscount.Validity.IsSafe());
+    }
+
+    [Fact]
+    public void LineItemTaxRateIsTakenFromTheErpByBookingCodeUnlessTheCodeIsInvalid()
+    {
+        var booked = Row(2m, 25m, 50m);
+        booked.BookingCode.Value = "4400";
+        var invalid = Row(1m, 50m, 50m);
+        invalid.BookingCode.Value = "----";
+        var input = InvoiceWithLineItems(booked, invalid);
+        input.IsFinal = false;
+
+        var rows = CreateExecuter().Validate(input, ValidationCategory.Buchhaltung).GetLineItemTable("Invoice Line Items").Rows;
+
+        Assert.Equal(19m, rows[0].TaxRate.Value);
+        Assert.True(rows[0].TaxRate.Validity.IsSafe());
+        Assert.NotEqual(7m, rows[1].TaxRate.Value);
     }
 
     [Fact]
@@ -173,6 +190,28 @@ public class ValidationCoreTests
         var result = CreateExecuter().Validate(input, ValidationCategory.Postverteiler);
 
         Assert.True("OK" == result.OrderCheckStatus.Value, string.Join(" ", result.OrderCheck.GetStateFields().Select(f => f.Name + "=" + f.Value + "/" + f.Validity.Message)));
+    }
+
+    [Fact]
+    public void AccountingRowsAreCheckedByTheirTaxRate()
+    {
+        var input = Invoice(200m, 38m, null, null, 238m);
+        input.IsFinal = false;
+        var table = new ValidationInputTable("AccountingTable");
+        foreach (var gross in new[] { 119m, 120m })
+        {
+            var row = new ValidationInputRow(Guid.NewGuid());
+            row.PostingNet.Value = 100m;
+            row.PostingGross.Value = gross;
+            row.TaxRate.Value = 19m;
+            table.Rows.Add(row);
+        }
+        input.LineItemTables.Add(table);
+
+        var rows = CreateExecuter().Validate(input, ValidationCategory.Buchhaltung).GetLineItemTable("AccountingTable").Rows;
+
+        Assert.True(rows[0].PostingGross.Validity.IsSafe());
+        Assert.Equal(ValidityState.Wrong, rows[1].PostingGross.Validity.State);
     }
 
     [Fact]

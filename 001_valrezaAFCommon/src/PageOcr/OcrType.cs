@@ -104,7 +104,12 @@ namespace valreza.AF.Common.PageOcr
         /// </summary>
         InternalOcrFormat = 999,
         AbbyyOcr = Abbyy,
-        OcrBarcode = 16
+        OcrBarcode = 16,
+
+        /// <summary>
+        /// OCR-Xml des Workflows
+        /// </summary>
+        WorkflowOcrXml = 17
     }
 
     /// <summary>

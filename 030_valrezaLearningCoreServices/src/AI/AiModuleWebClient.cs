@@ -4,7 +4,6 @@ using valreza.AF.Common;
 using valreza.AF.Core.Services;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Tools;
-using valreza.Learning.Common.AF.Tools;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Profiles;
@@ -26,7 +25,7 @@ using Kernel = valreza.AF.Common.IoC_Kernel.Kernel;
 
 namespace valreza.Learning.Core.Services.AI
 {
-    public class AiModuleWebClient : ServiceBase
+    public class AiModuleWebClient : valreza.Learning.Core.ServiceBase.ServiceBase
     {
         private string _lastPromt = string.Empty;
         private static readonly ILog _log = LogManager.GetLogger(typeof(AiModuleWebClient));

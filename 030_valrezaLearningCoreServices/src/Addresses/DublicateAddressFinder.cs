@@ -18,7 +18,7 @@ using Ninject;
 
 namespace valreza.Learning.Core.Services.Addresses
 {
-    public class DublicateAddressFinder : ServiceBase, IDublicateAddressFinder
+    public class DublicateAddressFinder : ServiceBase.ServiceBase, IDublicateAddressFinder
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(DublicateAddressFinder));
 

@@ -4,7 +4,6 @@ using System.Linq;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
-using valreza.AF.Common.Services.Application;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Login;
 using valreza.Learning.Domain.Entities.Addresses.Clients;

@@ -12,7 +12,7 @@ namespace valreza.Learning.Core.Services.Authentication
     /// <summary>
     /// Service Class for all GroupLogin actions
     /// </summary>
-    public class GroupLoginService : ServiceBase, IGroupLoginService
+    public class GroupLoginService : ServiceBase.ServiceBase, IGroupLoginService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof (UserLoginService));
 

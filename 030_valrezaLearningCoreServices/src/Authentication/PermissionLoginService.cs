@@ -14,7 +14,7 @@ namespace valreza.Learning.Core.Services.Authentication
     /// Permission Service
     /// Supports database initialisation and cache handling for permissions
     /// </summary>
-    public class PermissionLoginService : ServiceBase, IPermissionLoginService
+    public class PermissionLoginService : ServiceBase.ServiceBase, IPermissionLoginService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(UserLoginService));
 

@@ -13,7 +13,6 @@ using System.Linq;
 using valreza.CaptureThis.Common.Recognition;
 using System.Collections.Generic;
 using Ninject;
-using valreza.Learning.Domain.Extensions;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 

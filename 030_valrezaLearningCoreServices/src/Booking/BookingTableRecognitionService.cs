@@ -2,7 +2,6 @@ using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Doctypes;
-using valreza.CaptureThis.Common.Monitoring;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;

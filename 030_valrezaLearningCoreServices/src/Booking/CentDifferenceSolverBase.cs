@@ -6,7 +6,6 @@ using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Entities.Recognition.Interfaces;
 using valreza.Translation;
 using Ninject;
 using System;

@@ -8,7 +8,6 @@ using valreza.CaptureThis.Common.Doctypes;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.CaptureThis.Common.Recognition.Interfaces;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Domain.Entities.Addresses.Clients;

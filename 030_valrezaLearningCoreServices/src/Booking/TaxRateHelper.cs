@@ -7,6 +7,7 @@ using valreza.CaptureThis.Common.Profiles;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Profiles;
+using valreza.Learning.Domain.ValueObjects;
 using Ninject;
 
 #endregion

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Logging;
-using valreza.AF.Common.Services;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Profiles;

@@ -4,7 +4,6 @@ using valreza.CaptureIntelligence.Services.Validations;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using static valreza.CaptureIntelligence.Services.CiClassBaseService;
-using static valreza.Learning.Domain.ValueObjects.CI.CiTableDefinition;
 
 namespace valreza.Learning.Core.Services.CaptureIntelligence
 {

@@ -27,7 +27,7 @@ using System.Linq;
 
 namespace valreza.Learning.Core.Services.CaptureIntelligence
 {
-    public class CustomSettingService : ServiceBase.ServiceBase, ICustomSettingService
+    public class CustomSettingService : valreza.Learning.Core.ServiceBase.ServiceBase, ICustomSettingService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(CustomSettingService));
 

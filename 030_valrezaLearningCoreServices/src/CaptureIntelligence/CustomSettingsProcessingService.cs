@@ -24,7 +24,7 @@ using valreza.CaptureThis.Common.Tools;
 
 namespace valreza.Learning.Core.Services.CaptureIntelligence
 {
-  public class CustomSettingsProcessingService : ServiceBase, ICustomSettingProcessor
+  public class CustomSettingsProcessingService : valreza.Learning.Core.ServiceBase.ServiceBase, ICustomSettingProcessor
   {
     private static readonly ILog _log = LogManager.GetLogger(typeof(CustomSettingsProcessingService));
 

@@ -26,7 +26,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
     /// <summary>
     /// Service für den Zugriff und die Verwaltung der Felddefinitionen
     /// </summary>
-    public class FieldTypeService : ServiceBase, IFieldTypeService
+    public class FieldTypeService : valreza.Learning.Core.ServiceBase.ServiceBase, IFieldTypeService
     {
         private static readonly ILog Log = LogManager.GetLogger(typeof(FieldTypeService));
 

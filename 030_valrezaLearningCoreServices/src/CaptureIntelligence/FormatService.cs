@@ -20,7 +20,7 @@ using System.Linq;
 using System.Threading.Tasks;
 
 namespace valreza.Learning.Core.Services.CaptureIntelligence {
-    public class FormatService : ServiceBase, IFormatService {
+    public class FormatService : valreza.Learning.Core.ServiceBase.ServiceBase, IFormatService {
         private static readonly ILog Log = LogManager.GetLogger(typeof(FormatService));
         public bool DisableCacheReload { get; set; }
         #region CRUD Formats

@@ -9,7 +9,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
     /// Formula_Translation Functionality:
     /// Provides abilities to translate Formulas to Entity-IDs and back.
     /// </summary>
-    public class FormulaTranslater: ServiceBase.ServiceBase
+    public class FormulaTranslater: valreza.Learning.Core.ServiceBase.ServiceBase
     {
         /// <summary>
         /// Use <code>Get_NamedField_Formula</code> to create a Field-Formula.

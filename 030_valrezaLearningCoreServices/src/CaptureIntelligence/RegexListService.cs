@@ -17,7 +17,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
     /// Keeps regex lists in the shared EntityCache.RegexLists and checks the database's change
     /// timestamps to decide whether cached entries are stale.
     /// </summary>
-    public class RegexListService : ServiceBase.ServiceBase, IRegexListService
+    public class RegexListService : valreza.Learning.Core.ServiceBase.ServiceBase, IRegexListService
     {
         private static readonly ILog Log = LogManager.GetLogger(typeof(RegexListService));
 

@@ -17,7 +17,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
     /// Keeps special formats in EntityCache.SpecialFormats, with each format's regex list and
     /// allowed-values list attached.
     /// </summary>
-    public class SpecialFormatService : ServiceBase.ServiceBase, ISpecialFormatService
+    public class SpecialFormatService : valreza.Learning.Core.ServiceBase.ServiceBase, ISpecialFormatService
     {
         private static readonly ILog Log = LogManager.GetLogger(typeof(SpecialFormatService));
 

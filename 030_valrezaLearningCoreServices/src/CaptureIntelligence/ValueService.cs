@@ -36,7 +36,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
 
 	#endregion
 
-	public class ValueService : ServiceBase, IValueService
+	public class ValueService : valreza.Learning.Core.ServiceBase.ServiceBase, IValueService
 	{
 		#region Constants and Fields
 

@@ -17,7 +17,7 @@ namespace valreza.Learning.Core.Services.Classification
     /// Classifies recognized documents per page with a classifier file stored under the freeform
     /// script path.
     /// </summary>
-    public class BayesClassifierService : ServiceBase, IClassificationService
+    public class BayesClassifierService : valreza.Learning.Core.ServiceBase.ServiceBase, IClassificationService
     {
 
         private static readonly ILog _log = LogManager.GetLogger(typeof(BayesClassifierService));

@@ -11,7 +11,7 @@ namespace valreza.Learning.Core.Services.Converter
     /// Reads a single XML document file and either returns it or merges it into an existing
     /// container.
     /// </summary>
-    public class CaptureThisStandardFileImporter : ServiceBase,
+    public class CaptureThisStandardFileImporter : ServiceBase.ServiceBase,
         ICaptureThisStandardFileImporter
     {
         #region members

@@ -12,7 +12,7 @@ namespace valreza.Learning.Core.Services.Converter
     /// <summary>
     /// Runs all configured file imports inside one unit of work.
     /// </summary>
-    public class ConversationService : ServiceBase, IConversationService
+    public class ConversationService : ServiceBase.ServiceBase, IConversationService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(ConversationService));
 

@@ -15,7 +15,6 @@ using valreza.Learning.Domain.Entities.Profiles;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.Learning.Domain.Entities;
-using valreza.Learning.Domain.Handheld;
 using valreza.Learning.Domain.ValueObjects.CI;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
 using valreza.Learning.Core.ServiceBase;

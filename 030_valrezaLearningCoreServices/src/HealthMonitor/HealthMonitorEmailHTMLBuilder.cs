@@ -1,5 +1,4 @@
 using valreza.Learning.Domain.ValueObjects.Workflow;
-using valreza.Learning.Core.Services.Properties;
 using valreza.AF.Common;
 using valreza.Translation;
 using valreza.Translation.Service;

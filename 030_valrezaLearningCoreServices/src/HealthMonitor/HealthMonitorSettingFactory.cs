@@ -1,4 +1,3 @@
-using valreza.AF.Common.Configuration;
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Domain.ValueObjects.Workflow;

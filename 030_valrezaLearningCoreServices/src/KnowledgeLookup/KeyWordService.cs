@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using valreza.FieldDefinitions;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain;
-using valreza.Learning.Domain.Constants;
 
 namespace valreza.Learning.Core.Services.KnowledgeLookup {
     public class KeyWordService : IKeyWordService {

@@ -22,7 +22,7 @@ namespace valreza.Learning.Core.Services.KnowledgeLookup
     /// <summary>
     /// Diensrt für den Zugriff auf die Wissensdatenbank
     /// </summary>
-    public class KnowledgeLookupService : ServiceBase.ServiceBase, IKnowledgeLookupService
+    public class KnowledgeLookupService : valreza.Learning.Core.ServiceBase.ServiceBase, IKnowledgeLookupService
     {
         /// <summary>
         /// Links one column of an organization value list to its database id and column indexes.

@@ -33,7 +33,7 @@ namespace valreza.Learning.Core.Services.LearningFieldManagement
     /// <summary>
     /// Service of the LEARNING fields.
     /// </summary>
-    public class LearningFieldService : ServiceBase.ServiceBase, ILearningFieldService
+    public class LearningFieldService : valreza.Learning.Core.ServiceBase.ServiceBase, ILearningFieldService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(LearningFieldService));
 

@@ -1,12 +1,10 @@
 using valreza.AF.Common.PageOcr.Nuance;
-using valreza.CaptureIntelligence.Services.Recognition.TraindataCollectMethods;
 using valreza.CaptureThis.Common.Fingerprints;
 using valreza.CaptureThis.Common.LineItems;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Fingerprints;
 using valreza.Learning.Core.ServiceBase;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
-using valreza.Learning.Domain.Entities.Recognition.LineItems.TrainingModes;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -16,7 +14,7 @@ namespace valreza.Learning.Core.Services.LineItems
     /// Groups the trained line items of each fingerprint into merge sets and stores every set with
     /// its links.
     /// </summary>
-    public class LineItemUpdateService : ServiceBase
+    public class LineItemUpdateService : ServiceBase.ServiceBase
     {
         public void UpdateTable()
         {

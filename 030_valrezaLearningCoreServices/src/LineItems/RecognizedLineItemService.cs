@@ -1,5 +1,4 @@
 using valreza.AF.Common.Logging;
-using valreza.CaptureIntelligence.Services.Extractors.LineItems;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Learning.Core.IServices;
@@ -18,7 +17,7 @@ namespace valreza.Learning.Core.Services.LineItems
     /// Stores recognized tables per archive id and keeps them in EntityCache, keyed by archive id
     /// and recognition source.
     /// </summary>
-    public class RecognizedLineItemService : ServiceBase, IRecognizedLineItemService
+    public class RecognizedLineItemService : ServiceBase.ServiceBase, IRecognizedLineItemService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(RecognizedLineItemService));
 

@@ -25,7 +25,7 @@ namespace valreza.Learning.Core.Services.LineItems
     /// Persists trained line item proposals with their attached formats in one unit of work, and
     /// deactivates proposals already covered by rows in a recognised table.
     /// </summary>
-    public class TrainedLineItemPropositionService : ServiceBase, ITrainedLineItemPropositionService
+    public class TrainedLineItemPropositionService : Core.ServiceBase.ServiceBase, ITrainedLineItemPropositionService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof (TrainedLineItemPropositionService));
 

@@ -5,6 +5,7 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.ServiceBase;
 using valreza.Learning.Domain.Entities.Log;
+using LogEntry = valreza.Learning.Domain.Entities.Log.LogEntry;
 using valreza.Learning.Domain.Entities.Profiles;
 using Ionic.Zip;
 using Newtonsoft.Json;

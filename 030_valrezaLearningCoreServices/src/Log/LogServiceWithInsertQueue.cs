@@ -6,6 +6,7 @@ using System.Threading;
 using valreza.AF.Common.Logging;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Log;
+using LogEntry = valreza.Learning.Domain.Entities.Log.LogEntry;
 using Ninject;
 using valreza.CaptureThis.Common.Tools;
 

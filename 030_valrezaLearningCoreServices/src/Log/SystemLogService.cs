@@ -21,7 +21,7 @@ namespace valreza.Learning.Core.Services.Log
     /// Writes SystemLogEntry records to the application log always, and to the database only when
     /// the default profile enables system log entries.
     /// </summary>
-    public class SystemLogService : ServiceBase, ISystemLogService
+    public class SystemLogService : ServiceBase.ServiceBase, ISystemLogService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof (SystemLogService));
 

@@ -2,7 +2,6 @@ using valreza.AF.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
 using valreza.Learning.Core.IServices.Lookup;
 using valreza.Learning.Domain.Entities.Lookup;

@@ -9,7 +9,6 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Lookup;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Extensions;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Workflow.Core;
 using Ninject;

@@ -8,7 +8,6 @@ using valreza.Learning.Domain.Entities.Lookup;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using Ninject;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 
 namespace valreza.Learning.Core.Services.Lookups
 {
@@ -94,7 +93,7 @@ namespace valreza.Learning.Core.Services.Lookups
         /// Walks the doctype fields in order and lets the first one the rule has a condition for
         /// decide. With no fields, a null field or no matching condition, the rule passes.
         /// </summary>
-        private static bool CheckDoctype(CaptureThis.Common.Recognition.RecognitionResult recognitionResult, Iesi.Collections.Generic.ISet<RuleCondition> ruleConditions, IEnumerable<Field> fields)
+        private static bool CheckDoctype(CaptureThis.Common.Recognition.RecognitionResult recognitionResult, ISet<RuleCondition> ruleConditions, IEnumerable<Field> fields)
         {
             if (fields.Any())
             {
@@ -121,7 +120,7 @@ namespace valreza.Learning.Core.Services.Lookups
         /// <param name="ruleConditions"></param>
         /// <param name="field"></param>
         /// <returns></returns>
-        private static bool? CheckField(CaptureThis.Common.Recognition.RecognitionResult recognitionResult, Iesi.Collections.Generic.ISet<RuleCondition> ruleConditions, Field field)
+        private static bool? CheckField(CaptureThis.Common.Recognition.RecognitionResult recognitionResult, ISet<RuleCondition> ruleConditions, Field field)
         {
             // A condition also matches when its FieldId equals the recognized result's own FieldId
             // (only if above zero), even if it differs from the field looked up by name.

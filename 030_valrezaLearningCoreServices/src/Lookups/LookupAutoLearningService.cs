@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using valreza.AF.Common.Logging;
-using valreza.AF.Common.Translation;
 using valreza.AF.Core.Services;
 using valreza.CaptureThis.Common.Doctypes;
 using valreza.CaptureThis.Common.Lookup;
-using valreza.CaptureThis.Common.Picture;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Learning.Core.IServices.Lookup;
@@ -22,7 +20,7 @@ using valreza.Learning.Domain.Entities.Recognition.LineItems;
 namespace valreza.Learning.Core.Services.Lookups
 {
 
-    public class LookupAutoLearningService : ServiceBase, ILookupAutoLearningService
+    public class LookupAutoLearningService : ServiceBase.ServiceBase, ILookupAutoLearningService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(LookupAutoLearningService));
 

@@ -1,22 +1,9 @@
-using valreza.AF.Core.ChangeManager.AuditTrail;
-using valreza.AF.Data.ACM;
-using valreza.AF.Data.FieldDefinitions.Entities;
-using valreza.AF.Data.Findings.Entities;
-using valreza.AF.Core.Task.Entities;
 using valreza.Learning.Core.IServices;
-using valreza.Learning.Core.IServices.Calendar;
-using valreza.Learning.Core.IServices.ELO;
 using valreza.Learning.Core.IServices.Lookup;
-using valreza.Learning.Core.IServices.OutputClient;
 using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.CustomObjects;
 using valreza.Learning.Domain.Entities.Lookup;
-using valreza.Learning.Domain.Entities.Preprocessing;
-using valreza.Learning.Domain.Enums;
-using valreza.Learning.Domain.Enums.Data;
-using valreza.Learning.Domain.Helper;
-using valreza.Learning.Domain.Helper.Data;
 using valreza.Learning.Domain.ValueObjects;
 using System;
 using System.Collections.Generic;
@@ -24,24 +11,12 @@ using System.Linq;
 using valreza.Learning.Data.IRepositories.Lookup;
 using valreza.AF.Data.NHibernate;
 using valreza.AF.Core.Services;
-using valreza.Learning.Domain.Exceptions;
 using valreza.AF.Data.UnitOfWork;
 using valreza.AF.Common;
 using valreza.AF.Common.Logging;
-using valreza.AF.Common.ACM;
-using valreza.AF.Common.ELO;
-using valreza.Learning.Core.IServices.InputDocument;
-using valreza.Learning.Domain.Entities.Parser;
-using valreza.Learning.Domain.Interfaces;
-using valreza.AF.Common.ImportExportConfigurations;
 using valreza.Learning.Domain.ValueObjects.Lookup;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.AF.Common.PageOcr;
-using valreza.CaptureThis.Common.Recognition.Ocr;
-using valreza.Learning.Core.IServices.CaptureThis;
-using valreza.Learning.Domain.TmpObject;
-using valreza.CaptureThis.Common.Recognition.Results;
-using valreza.Learning.Domain.Entities.FeedbackLoop;
 
 namespace valreza.Learning.Core.Services.Lookups
 {

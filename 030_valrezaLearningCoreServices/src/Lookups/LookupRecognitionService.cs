@@ -3,7 +3,6 @@ using valreza.AF.Common.Logging;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.Tools;
 using valreza.AF.Core.Services;
-using valreza.CaptureThis.Common.Database;
 using valreza.CaptureThis.Common.Lookup;
 using valreza.CaptureThis.Common.Lookup.Completion;
 using valreza.CaptureThis.Common.Recognition;
@@ -16,12 +15,10 @@ using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.IServices.Lookup;
 using valreza.Learning.Core.IServices.OrganizationLevel;
 using valreza.Learning.Core.IServices.ValueLists;
-using valreza.Learning.Core.IServices.Well;
 using valreza.Learning.Core.Services.Booking;
-using valreza.Learning.Core.Services.Lookups.Conditions;
 using valreza.Learning.Core.Services.LineItems.Recognition;
 using valreza.Learning.Data.Repositories;
-using valreza.Learning.Domain.Annotations;
+using JetBrains.Annotations;
 using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
@@ -31,13 +28,10 @@ using valreza.Learning.Domain.Entities.Log;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
-using valreza.Learning.Domain.Entities.Recognition.Values;
 using valreza.Learning.Domain.Entities.Suppliers;
 using valreza.Learning.Domain.ValueObjects;
 using valreza.Learning.Domain.ValueObjects.Lookup;
 using valreza.Learning.Domain.ValueObjects.Recognition;
-using valreza.Learning.Domain.ValueObjects.SupplierInvoiceConverting;
-using valreza.Learning.Domain.ValueObjects.Wells;
 using valreza.Translation;
 using valreza.Workflow.Core;
 using Ionic.Zip;
@@ -52,7 +46,6 @@ using System.Linq;
 using System.Data;
 using System.Threading.Tasks;
 using System.Data;
-using valreza.Learning.Domain.Extensions;
 
 namespace valreza.Learning.Core.Services.Lookups
 {
@@ -62,7 +55,7 @@ namespace valreza.Learning.Core.Services.Lookups
     /// Monitor locks are re-entrant, so the nested lock blocks below do not deadlock on the same
     /// thread.
     /// </summary>
-    public class LookupRecognitionService : ServiceBase, ILookupRecognitionService
+    public class LookupRecognitionService : ServiceBase.ServiceBase, ILookupRecognitionService
     {
         /// <summary>
         /// Holds one processor per lookup table id. It is rebuilt by Initialize, so any reference

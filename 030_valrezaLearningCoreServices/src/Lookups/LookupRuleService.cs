@@ -39,7 +39,7 @@ using Ninject;
 
 namespace valreza.Learning.Core.Services.Lookups
 {
-    public class LookupRuleService : ServiceBase, ILookupRuleService
+    public class LookupRuleService : ServiceBase.ServiceBase, ILookupRuleService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(LookupRuleService));
         /// <summary>
@@ -1977,7 +1977,7 @@ namespace valreza.Learning.Core.Services.Lookups
         }
 
         private int GetClientIdForRuleByOutputMappingGroup(Field clientField, Field foe3Field,
-            Iesi.Collections.Generic.ISet<OutputMappingGroup> ruleOutputMappingGroups)
+            ISet<OutputMappingGroup> ruleOutputMappingGroups)
         {
             var clientId = Client.NonClientId;
 

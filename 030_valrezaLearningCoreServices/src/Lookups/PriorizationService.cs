@@ -11,7 +11,7 @@ namespace valreza.Learning.Core.Services.Lookups
     /// <summary>
     /// Moves an object within a list ordered by ascending Prio; a lower Prio means higher up.
     /// </summary>
-    public class PriorizationService : ServiceBase, IPriorizationService
+    public class PriorizationService : ServiceBase.ServiceBase, IPriorizationService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(PriorizationService));
 

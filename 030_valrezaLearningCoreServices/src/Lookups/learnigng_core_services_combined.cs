@@ -19,7 +19,7 @@ namespace valreza.Learning.Core.Services.Lookups
    /// <summary>
    /// The table service.
    /// </summary>
-   public class LookupTableService : ServiceBase, ILookupTableService, IService
+   public class LookupTableService : valreza.Learning.Core.ServiceBase.ServiceBase, ILookupTableService, IService
    {
       #region Static Fields
 

@@ -8,7 +8,6 @@ using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.OrganizationLevel;
-using valreza.Learning.Data.IRepositories.OrganizationLevel;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using Ninject;

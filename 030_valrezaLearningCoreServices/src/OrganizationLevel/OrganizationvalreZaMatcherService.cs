@@ -27,7 +27,7 @@ using System.Linq;
 
 namespace valreza.Learning.Core.Services.OrganizationLevel
 {
-    public class OrganizationvalreZaMatcherService : ServiceBase, IOrganizationvalreZaMatcherService
+    public class OrganizationvalreZaMatcherService : ServiceBase.ServiceBase, IOrganizationvalreZaMatcherService
     {
         private static readonly ILog Log = LogManager.GetLogger(typeof(OrganizationvalreZaMatcherService));
         private readonly IValueListService _valueListService;

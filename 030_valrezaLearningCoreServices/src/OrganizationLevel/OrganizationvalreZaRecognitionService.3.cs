@@ -7,7 +7,6 @@ using valreza.AF.Common.Logging;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.IServices.OrganizationLevel;
-using valreza.Learning.Domain.Entities.Documents;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.CaptureThis.Common;

@@ -1,6 +1,5 @@
 using valreza.AF.Data;
 using valreza.CaptureThis.Common.Profiles;
-using valreza.Completion.Converter;
 using valreza.Data;
 using valreza.Learning.Core.IServices.OrganizationLevel;
 using valreza.Learning.Core.Services;

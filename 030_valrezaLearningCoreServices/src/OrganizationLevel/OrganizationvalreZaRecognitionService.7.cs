@@ -1,16 +1,8 @@
 using valreza.AF.Common;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
-using valreza.Data.Applications.LearningData;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.IServices.OrganizationLevel;
-using valreza.Learning.Core.IServices.Settings;
-using valreza.Learning.Core.Services.Matching;
-using valreza.Learning.Core.Services.Mock;
-using valreza.Learning.Core.Services.Recognition.FieldRecognition;
-using valreza.Learning.Data.Cache.Caches.Settings;
-using valreza.Learning.Data.IRepositories.OrganizationvalreZa;
-using valreza.Learning.Domain.ValueObjects.OrganizationvalreZa;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using System;
 using System.Collections.Generic;

@@ -2,28 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using valreza.AF.Common.AI;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.PageOcr;
-using valreza.AF.Common.PageOcr.Constants;
-using valreza.AF.Common.PageOcr.Extensions;
 using valreza.CaptureThis.Common.Classification;
-using valreza.CaptureThis.Common.Classification.Constants;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.CaptureThis.Common.Recognition.Constants.Normalization;
-using valreza.CaptureThis.Common.Recognition.Extensions;
-using valreza.CaptureThis.Common.Recognition.Normalization;
-using valreza.Imaging.Extensions;
-using valreza.Imaging.Utils;
-using valreza.Learning.Core.IServices.DecisionTree;
 using valreza.Learning.Core.IServices.OrganizationLevel;
 using valreza.Learning.Core.ServiceBase;
 using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Domain.ValueObjects.Recognition;
-using valreza.Learning.Domain.ValueObjects.Recognition.Configuration;
-using valreza.Learning.Domain.ValueObjects.Recognition.Input;
-using valreza.Learning.Domain.ValueObjects.Recognition.Output;
 
 namespace valreza.Learning.Core.Services.OrganizationLevel
 {

@@ -14,8 +14,6 @@ using valreza.Learning.Core.IServices.Addresses.Recognition;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.IServices.OrganizationLevel;
 using valreza.Learning.Core.IServices.Reports;
-using valreza.Learning.Core.Services.Reports.FieldValueTimeSeriesData;
-using valreza.Learning.Domain.Entities.Addresses.Organization;
 using valreza.Learning.Domain.Entities.Log;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 using valreza.Learning.Domain.ValueObjects.Recognition;
@@ -24,11 +22,7 @@ using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.CaptureThis.Common.Recognition.ValueLists;
 using valreza.CaptureThis.Common.Profiles;
-using valreza.Learning.Domain.ValueObjects.Addresses.Candidates.Results;
-using valreza.Learning.Domain.Entities.OrganizationLevel.DataTransfer.OrganizationalUnit;
-using valreza.Learning.Domain.Extensions.OrganisationLevel;
 using valreza.Translation;
-using valreza.Learning.Domain.Entities.Addresses.Clients.Mapping;
 using Client = valreza.Learning.Domain.Entities.Addresses.Clients.Client;
 
 namespace valreza.Learning.Core.Services.OrganizationLevel

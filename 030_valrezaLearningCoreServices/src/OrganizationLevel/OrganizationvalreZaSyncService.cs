@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using valreza.AF.Common.Logging;
-using valreza.AF.Core.Extension;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.ValueLists;

@@ -8,9 +8,7 @@ using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
 using valreza.Learning.Domain.ValueObjects;
 using valreza.Learning.Domain.ValueObjects.Addresses;
-using valreza.Learning.Domain.ValueObjects.FieldRecognition;
 using valreza.Learning.Domain.ValueObjects.Recognition.ValueLists;
-using valreza.Learning.Domain.ValueObjects.Recognition.ValueLists.Sophisticated;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
 
 namespace valreza.Learning.Core.Services.Recognition

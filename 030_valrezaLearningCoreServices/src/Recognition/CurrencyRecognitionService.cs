@@ -29,7 +29,7 @@ namespace valreza.Learning.Core.Services.Recognition
     /// "CurrencyUnit" fields. It then fills empty document currency fields and empty table currency
     /// cells with the most frequent match.
     /// </summary>
-    public class CurrencyRecognitionService : ServiceBase, ICurrencyRecognitionService
+    public class CurrencyRecognitionService : valreza.Learning.Core.ServiceBase.ServiceBase, ICurrencyRecognitionService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(CurrencyRecognitionService));
 

@@ -37,7 +37,7 @@ namespace valreza.Learning.Core.Services.Recognition
     /// <summary>
     /// Service for full-text based recognition
     /// </summary>
-    public class FullTextRecognitionService : ServiceBase.ServiceBase, IFullTextRecognitionService
+    public class FullTextRecognitionService : valreza.Learning.Core.ServiceBase.ServiceBase, IFullTextRecognitionService
     {
         #region Fields
         /// <summary>

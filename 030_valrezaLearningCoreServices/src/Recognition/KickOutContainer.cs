@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using valreza.Learning.Domain.ValueObjects.Recognition.ValueLists;
-using valreza.Learning.Domain.ValueObjects.Recognition.ValueLists.Sophisticated;
 
 namespace valreza.Learning.Core.Services.Recognition
 {

@@ -4,7 +4,6 @@ using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.ValueObjects.Recognition.ValueLists;
-using valreza.Learning.Domain.ValueObjects.Recognition.ValueLists.Sophisticated;
 
 namespace valreza.Learning.Core.Services.Recognition
 {

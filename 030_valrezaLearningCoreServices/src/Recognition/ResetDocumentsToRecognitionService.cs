@@ -12,7 +12,7 @@ using valreza.Workflow.Core;
 
 namespace valreza.Learning.Core.Services.Recognition
 {
-    public class ResetDocumentsToRecognitionService : ServiceBase.ServiceBase, IResetDocumentsToRecognitionService
+    public class ResetDocumentsToRecognitionService : valreza.Learning.Core.ServiceBase.ServiceBase, IResetDocumentsToRecognitionService
     {
         private static readonly ILog Log = LogManager.GetLogger(typeof(ResetDocumentsToRecognitionService));
 

@@ -8,7 +8,6 @@ using valreza.CaptureThis.Common.App;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Recognition;
 using valreza.Learning.Domain.ValueObjects.Recognition.ValueLists;
-using valreza.Learning.Domain.ValueObjects.Recognition.ValueLists.Sophisticated;
 
 namespace valreza.Learning.Core.Services.Recognition
 {

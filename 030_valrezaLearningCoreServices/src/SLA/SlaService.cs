@@ -10,7 +10,7 @@ using valreza.Learning.Domain.ValueObjects.SLA;
 
 namespace valreza.Learning.Core.Services.SLA
 {
-    public class SlaService : ServiceBase, ISlaService
+    public class SlaService : ServiceBase.ServiceBase, ISlaService
     {
         public DateTime GetTimeBeforeSlaEnds(DateTime now, DateTime slaEndTime, TimeSpan tolerance)
         {

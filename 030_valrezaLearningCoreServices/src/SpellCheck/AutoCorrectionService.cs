@@ -16,7 +16,7 @@ namespace valreza.Learning.Core.Services.SpellCheck
     /// settings. Both word lists are kept in EntityCache next to the database, and the cached lists
     /// are kept sorted so that BinarySearch can find entries and give insert positions.
     /// </summary>
-    public class AutoCorrectionService : ServiceBase.ServiceBase, IAutoCorrectionService
+    public class AutoCorrectionService : valreza.Learning.Core.ServiceBase.ServiceBase, IAutoCorrectionService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(AutoCorrectionService));
 

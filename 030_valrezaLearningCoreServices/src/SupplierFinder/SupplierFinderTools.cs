@@ -10,7 +10,6 @@ using valreza.AF.Common.Logging;
 using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Extensions;
-using valreza.CaptureThis.Common.PageOcr.Enums;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Data;

@@ -36,7 +36,7 @@ using valreza.Learning.Domain.Entities.Addresses.Clients;
 
 namespace valreza.Learning.Core.Services.Suppliers
 {
-    public class SupplierStatisticService : ServiceBase, ISupplierStatisticService
+    public class SupplierStatisticService : ServiceBase.ServiceBase, ISupplierStatisticService
     {
         #region Fields
 

@@ -17,7 +17,6 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Fingerprints;
 using valreza.Learning.Core.IServices.TimeLog;
 using valreza.Learning.Core.ServiceBase;
-using valreza.Learning.Core.Services._obsolete;
 using valreza.Learning.Core.Services.Keyword.KeywordCheck;
 using valreza.Learning.Core.Services.LearningFieldManagement;
 using valreza.Learning.Core.Services.TimeLog;
@@ -30,7 +29,6 @@ using valreza.Learning.Domain.ValueObjects.CI;
 using valreza.Learning.Domain.ValueObjects.Files;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Domain.ValueObjects.Training;
-using valreza.Learning.Domain.ValueObjects.Training.SenderConflict;
 using valreza.Translation;
 using valreza.Translation.Service;
 using Ninject;
@@ -38,7 +36,7 @@ using valreza.AF.Presentation.Forms;
 
 namespace valreza.Learning.Core.Services.Training
 {
-	public class TrainingService : ServiceBase.ServiceBase, ITrainingService
+	public class TrainingService : valreza.Learning.Core.ServiceBase.ServiceBase, ITrainingService
 	{
 		private static readonly ILog _log = LogManager.GetLogger(typeof(TrainingService));
 		private LearningFile _learningFile;

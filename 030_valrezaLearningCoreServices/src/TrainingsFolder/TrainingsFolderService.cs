@@ -20,7 +20,7 @@ namespace valreza.Learning.Core.Services.TrainingsFolder
     using valreza.Learning.Domain.Entities.TrainingsFolder;
 
     [Obsolete("War ein prototyp", false)]
-    public class TrainingsFolderService : ServiceBase.ServiceBase, ITrainingsFolderService
+    public class TrainingsFolderService : valreza.Learning.Core.ServiceBase.ServiceBase, ITrainingsFolderService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(TrainingsFolderService));
 

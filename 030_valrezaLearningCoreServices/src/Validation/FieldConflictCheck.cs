@@ -12,7 +12,6 @@ using valreza.CaptureThis.Common.Tools;
 using valreza.CaptureThis.FormatProvider;
 using valreza.Learning.Core.IServices.Fingerprints;
 using valreza.Learning.Domain.Entities.Suppliers;
-using valreza.Learning.Domain.ValueObjects.Training.FieldConflict;
 using valreza.AF.Common;
 using valreza.Learning.Domain.Entities.Recognition;
 

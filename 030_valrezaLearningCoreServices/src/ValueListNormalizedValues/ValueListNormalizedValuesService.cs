@@ -20,7 +20,7 @@ namespace valreza.Learning.Core.Services.ValueListNormalizedValues
     /// Keeps one row's normalized values in step with its stored entries. Entries that are found
     /// again are kept, new ones are inserted, and those no longer produced are deleted.
     /// </summary>
-    public class ValueListNormalizedValuesService : ServiceBase.ServiceBase, IValueListNormalizedValuesService
+    public class ValueListNormalizedValuesService : valreza.Learning.Core.ServiceBase.ServiceBase, IValueListNormalizedValuesService
     {
         private static readonly ILog Log = valreza.AF.Common.Logging.LogManager.GetLogger(typeof(ValueListNormalizedValuesService));
 

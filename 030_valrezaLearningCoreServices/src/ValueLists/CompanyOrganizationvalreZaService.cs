@@ -21,7 +21,7 @@ namespace valreza.Learning.Core.Services.ValueLists
     /// and each level's value list stores its parents' keys in columns named
     /// CompanyOrganizationalUnit3 to CompanyOrganizationalUnit7.
     /// </summary>
-    public class CompanyOrganizationvalreZaService : ServiceBase.ServiceBase, ICompanyOrganizationvalreZaService
+    public class CompanyOrganizationvalreZaService : valreza.Learning.Core.ServiceBase.ServiceBase, ICompanyOrganizationvalreZaService
     {
         private readonly IValueListService _valueListService;
         private readonly IFieldService _fieldService;

@@ -2,7 +2,6 @@ using valreza.AF.Common;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
-using valreza.AF.Common.Tools.Guard;
 using valreza.Learning.Core.IServices.ValueLists;
 using valreza.Learning.Core.ServiceBase;
 using valreza.Learning.Core.Services.Recognition;
@@ -10,6 +9,7 @@ using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 using valreza.Learning.Domain.ValueObjects.Recognition;
+using valreza.Learning.Domain.ValueObjects.Recognition.ValueLists;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Extensions;
@@ -24,8 +24,6 @@ using System.Linq;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.ValueObjects.Addresses.DatabaseSearchCache;
-using valreza.Learning.Domain.ValueObjects.ValueLists.AdditionalValues;
 using Ninject;
 
 namespace valreza.Learning.Core.Services.ValueLists

@@ -1,12 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Globalization;
-using System.Linq;
-using valreza.AF.Common;
-using valreza.AF.Common.Logging;
-using valreza.AF.Data.UnitOfWork;
-using valreza.Data;
 using valreza.Learning.Domain.Entities.Login;
 using Data = valreza.Data;
 using valreza.AF.Data.Repositories;

@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.Common;
-using valreza.AF.Common.Logging;
-using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Domain.Entities.Login;
-using valreza.Data;
 using valreza.AF.Data.Repositories;
 
 namespace valreza.Learning.Data.IRepositories.Authentication

@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using valreza.AF.Common;
-using valreza.AF.Common.Logging;
-using valreza.AF.Data.UnitOfWork;
-using valreza.Data;
 using valreza.Learning.Domain.Entities.Login;
 using valreza.AF.Data.Repositories;
 

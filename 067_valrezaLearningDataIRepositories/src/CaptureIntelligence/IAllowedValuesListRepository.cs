@@ -1,12 +1,6 @@
-using valreza.AF.Common.Converter;
-using valreza.AF.Common.Logging;
-using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Domain.Entities.CI;
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.Common;
-using valreza.Data;
 using valreza.AF.Data.Repositories;
 
 namespace valreza.Learning.Data.IRepositories.CaptureIntelligence

@@ -1,15 +1,8 @@
-using valreza.AF.Common.Converter;
-using valreza.AF.Common.Logging;
-using valreza.AF.Data.UnitOfWork;
 using valreza.CaptureThis.Common.CaptureIntelligence;
-using valreza.Data;
-using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.ValueObjects.CI;
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.Common;
 using valreza.AF.Data.Repositories;
 
 namespace valreza.Learning.Data.IRepositories.CaptureIntelligence

@@ -1,13 +1,6 @@
-using valreza.AF.Common.Logging;
-using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Domain.Entities.CI;
 using System;
 using System.Collections.Generic;
-using System.Data.Common;
-using valreza.Data;
-using valreza.AF.Common.Extensions;
-using valreza.Learning.Domain.ValueObjects.CI;
-using System.Data;
 using valreza.AF.Data.Repositories;
 
 namespace valreza.Learning.Data.IRepositories.CaptureIntelligence

@@ -1,13 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.Common;
-using System.Linq;
-using valreza.AF.Common.Converter;
-using valreza.AF.Common.Extensions;
-using valreza.AF.Common.Logging;
-using valreza.AF.Data.UnitOfWork;
-using valreza.Data;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.ValueObjects.CI;
 using valreza.AF.Data.Repositories;

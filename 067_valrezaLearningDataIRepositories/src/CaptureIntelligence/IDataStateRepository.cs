@@ -1,9 +1,4 @@
 using System;
-using valreza.AF.Common.Logging;
-using valreza.AF.Data.UnitOfWork;
-using valreza.Data;
-using valreza.Learning.Domain.Entities.CI;
-using valreza.Learning.Domain.Entities.CI.ODBC;
 using valreza.AF.Data.Repositories;
 
 namespace valreza.Learning.Data.IRepositories.CaptureIntelligence

@@ -1,17 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Data;
-using System.Data.Common;
-using System.Data.SqlClient;
-using System.Linq;
-using valreza.AF.Common.Logging;
-using valreza.AF.Data.UnitOfWork;
-using valreza.Data;
-using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.CI;
-using valreza.Learning.Domain.Entities.CI.ODBC;
-using valreza.Learning.Domain.ValueObjects.CI;
 using valreza.AF.Data.Repositories;
 
 namespace valreza.Learning.Data.IRepositories.CaptureIntelligence

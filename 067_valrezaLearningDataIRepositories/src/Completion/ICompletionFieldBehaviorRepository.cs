@@ -1,13 +1,6 @@
-using valreza.AF.Common.Converter;
-using valreza.AF.Common.Serialization;
-using valreza.AF.Data.UnitOfWork;
-using valreza.Data;
 using valreza.Learning.Domain.Entities.FieldBehaviour;
-using logging = valreza.AF.Common.Logging;
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.Common;
 using valreza.AF.Data.Repositories;
 
 namespace valreza.Learning.Data.IRepositories.Completion

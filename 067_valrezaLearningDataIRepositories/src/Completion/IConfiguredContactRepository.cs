@@ -1,12 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.Common;
-using System.Linq;
-using System.Text;
-using valreza.AF.Common.Logging;
-using valreza.CaptureThis.Common.Addresses;
-using valreza.Data;
 using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 

@@ -1,11 +1,5 @@
-using valreza.AF.Common.Logging;
-using valreza.AF.Data;
-using valreza.AF.Data.UnitOfWork;
-using valreza.Data;
 using valreza.Learning.Domain.ValueObjects.Mail;
 using System;
-using System.Data;
-using System.Data.SqlClient;
 using valreza.AF.Data.Repositories;
 
 namespace valreza.Learning.Data.IRepositories.Email

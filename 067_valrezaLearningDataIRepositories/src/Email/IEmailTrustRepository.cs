@@ -1,15 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using valreza.AF.Data;
 using valreza.AF.Data.Repositories;
-using valreza.AF.Data.UnitOfWork;
-using valreza.Data;
 using valreza.Learning.Domain.Entities.Email;
-using SqlDb = valreza.Data.Database;
-using System.Data;
-using System.Data.SqlClient;
-using valreza.AF.Common.Logging;
 
 namespace valreza.Learning.Data.IRepositories.Email
 {

@@ -1,19 +1,7 @@
-using valreza.AF.Common.Converter;
-using valreza.AF.Common.Extensions;
-using valreza.AF.Data.UnitOfWork;
 using valreza.CaptureThis.Common.Fingerprints;
-using valreza.CaptureThis.Common.Tools;
-using valreza.Data;
-using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Recognition;
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.SqlClient;
-using System.Threading;
-using Common = valreza.CaptureThis.Common;
-using Domain = valreza.Learning.Domain.Entities.Recognition;
-using Logging = valreza.AF.Common.Logging;
 using valreza.AF.Data.Repositories;
 
 namespace valreza.Learning.Data.IRepositories.Fingerprints

@@ -1,16 +1,7 @@
-using valreza.AF.Common.Converter;
-using valreza.AF.Common.Logging;
-using valreza.AF.Data.UnitOfWork;
-using valreza.CaptureThis.Common.Workflow;
-using valreza.Data;
 using valreza.Learning.Domain.Entities.Workflow;
-using valreza.Learning.Domain.ValueObjects.Workflow;
 using valreza.Workflow.Core;
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.Common;
-using System.IO;
 using valreza.AF.Data.Repositories;
 
 namespace valreza.Learning.Data.IRepositories.HealthMonitor

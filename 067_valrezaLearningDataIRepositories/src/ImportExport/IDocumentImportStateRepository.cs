@@ -1,12 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Common;
-using System.Data;
-using valreza.AF.Common;
-using valreza.AF.Common.Converter;
-using valreza.AF.Common.Logging;
-using valreza.AF.Data.UnitOfWork;
-using valreza.Data;
 using valreza.Learning.Domain.Entities.ImportExport;
 using valreza.AF.Data.Repositories;
 

@@ -1,14 +1,6 @@
-using valreza.AF.Common.Logging;
-using valreza.AF.Data;
 using valreza.AF.Data.Repositories;
-using valreza.AF.Data.UnitOfWork;
-using valreza.CaptureThis.Common.Extensions;
-using valreza.Data;
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.SqlClient;
-using System.Linq;
 
 namespace valreza.Learning.Data.IRepositories.KnowledgeLookup
 {

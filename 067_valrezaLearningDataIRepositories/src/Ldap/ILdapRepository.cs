@@ -1,5 +1,3 @@
-using valreza.AF.Common;
-using valreza.Data;
 using System;
 using System.DirectoryServices.Protocols;
 

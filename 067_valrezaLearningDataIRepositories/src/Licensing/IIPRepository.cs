@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using valreza.AF.Common.Logging;
-using valreza.AF.Data.UnitOfWork;
-using valreza.Data;
 using valreza.AF.Data.Repositories;
 
 namespace valreza.Learning.Data.IRepositories.Licensing

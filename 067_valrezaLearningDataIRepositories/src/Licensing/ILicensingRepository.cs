@@ -1,12 +1,7 @@
-using valreza.AF.Common.Logging;
-using valreza.AF.Data.UnitOfWork;
-using valreza.Data;
 using valreza.Learning.Domain.Entities.Licensing;
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Linq;
-using System.Security;
 using valreza.AF.Data.Repositories;
 
 namespace valreza.Learning.Data.IRepositories.Licensing

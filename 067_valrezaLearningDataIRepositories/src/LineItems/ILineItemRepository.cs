@@ -1,15 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.Common;
-using System.Dynamic;
-using valreza.AF.Common.Logging;
 using valreza.AF.Common.Recognition;
-using valreza.AF.Data;
-using valreza.AF.Data.UnitOfWork;
-using valreza.CompletionV2.Common.Models;
-using valreza.AF.Common.Extensions;
-using valreza.Data;
 using valreza.AF.Data.Repositories;
 
 namespace valreza.Learning.Data.IRepositories.LineItems

@@ -1,12 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.Common;
-using System.Linq;
-using valreza.AF.Data.UnitOfWork;
-using valreza.AF.Common.Converter;
-using valreza.AF.Common.Logging;
-using valreza.Data;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.AF.Data.Repositories;
 

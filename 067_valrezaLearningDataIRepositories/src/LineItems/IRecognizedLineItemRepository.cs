@@ -1,13 +1,6 @@
 using System;
-using System.Data;
-using System.Data.Common;
-using valreza.AF.Common.Extensions;
-using valreza.AF.Common.Logging;
-using valreza.AF.Common.Tools;
-using valreza.AF.Data.UnitOfWork;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
-using valreza.Data;
 using valreza.AF.Data.Repositories;
 
 namespace valreza.Learning.Data.IRepositories.LineItems

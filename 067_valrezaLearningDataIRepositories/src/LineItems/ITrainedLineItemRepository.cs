@@ -1,15 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.Common;
-using valreza.AF.Common.Extensions;
-using valreza.AF.Common.Logging;
 using valreza.AF.Data.Repositories;
-using valreza.AF.Data.UnitOfWork;
-using valreza.CaptureThis.Common;
-using valreza.Data;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
-using valreza.Learning.Domain.ValueObjects.Recognition.LineItems;
 
 namespace valreza.Learning.Data.IRepositories.LineItems
 {

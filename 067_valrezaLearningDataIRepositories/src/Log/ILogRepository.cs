@@ -1,21 +1,7 @@
 using valreza.AF.Data.Repositories;
-using valreza.AF.Data.UnitOfWork;
-using valreza.CaptureThis.Common.Extensions;
-using valreza.CaptureThis.Common.Recognition;
-using valreza.CaptureThis.Common.Tools;
-using valreza.Data;
 using valreza.Learning.Domain.Entities.Log;
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.Common;
-using System.Diagnostics;
-using System.Linq;
-using System.Text;
-using valreza.AF.Common.Logging;
-using valreza.AF.Common.Tools;
-
-using LogEntry = valreza.Learning.Domain.Entities.Log.LogEntry;
 
 namespace valreza.Learning.Data.IRepositories.Log
 {

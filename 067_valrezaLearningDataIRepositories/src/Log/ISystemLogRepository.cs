@@ -1,11 +1,4 @@
 using System;
-using System.Data;
-using System.Data.Common;
-using valreza.AF.Common.Logging;
-using valreza.AF.Common.Tools;
-using valreza.AF.Data.UnitOfWork;
-using valreza.CaptureThis.Common.Tools;
-using valreza.Data;
 using valreza.Learning.Domain.Entities.Log;
 using valreza.AF.Data.Repositories;
 

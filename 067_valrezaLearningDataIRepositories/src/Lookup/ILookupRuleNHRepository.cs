@@ -1,8 +1,6 @@
-using valreza.AF.Data.NHibernate;
 using valreza.Learning.Domain.Entities.Lookup;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using valreza.AF.Data.Repositories;
 
 namespace valreza.Learning.Data.IRepositories.Lookup

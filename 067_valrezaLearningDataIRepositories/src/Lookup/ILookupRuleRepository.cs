@@ -1,12 +1,6 @@
-using valreza.AF.Common.Logging;
-using valreza.AF.Data.UnitOfWork;
-using valreza.Data;
-using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.Lookup;
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Diagnostics;
 using valreza.AF.Data.Repositories;
 
 namespace valreza.Learning.Data.IRepositories.Lookup

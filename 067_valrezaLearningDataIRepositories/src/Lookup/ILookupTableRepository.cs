@@ -1,5 +1,4 @@
 using System;
-using valreza.AF.Data.NHibernate;
 using valreza.Learning.Domain.Entities.Lookup;
 using valreza.AF.Data.Repositories;
 

@@ -1,8 +1,4 @@
-using valreza.AF.Common.Logging;
-using valreza.AF.Data;
 using valreza.AF.Data.Repositories;
-using valreza.AF.Data.UnitOfWork;
-using valreza.Data;
 using System;
 
 namespace valreza.Learning.Data.IRepositories.MT940

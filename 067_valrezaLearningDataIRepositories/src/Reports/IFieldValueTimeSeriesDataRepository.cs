@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
-using valreza.AF.Common.Logging;
-using valreza.AF.Data.UnitOfWork;
-using valreza.Data;
 using valreza.Learning.Domain.Entities.Reports;
 using valreza.AF.Data.Repositories;
 

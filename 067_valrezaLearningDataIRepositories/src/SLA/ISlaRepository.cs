@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
-using valreza.AF.Common.Logging;
-using valreza.AF.Data.UnitOfWork;
-using valreza.Data;
 using valreza.Learning.Domain.ValueObjects.SLA;
 using valreza.AF.Data.Repositories;
 

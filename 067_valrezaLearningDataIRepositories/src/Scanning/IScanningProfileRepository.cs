@@ -1,12 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.Common;
-using valreza.AF.Common.Logging;
-using valreza.AF.Data;
-using valreza.AF.Data.UnitOfWork;
 using valreza.AF.Data.Repositories;
-using valreza.AF.Common.Extensions;
 using valreza.Learning.Domain.ValueObjects.Scanning;
 
 namespace valreza.Learning.Data.IRepositories.Scanning

@@ -28,5 +28,9 @@ namespace valreza.CaptureThis.Common.Files
         public string ShortFileName { get; set; }
         public List<string> ShortFileNames { get; set; } = new List<string>();
         public List<string> OcrDestinationPaths { get; set; } = new List<string>();
+        /// <summary>
+        /// The OCR type of each fetched file, by the file's row id.
+        /// </summary>
+        public Dictionary<Guid, OcrType> OcrFileOcrTypes { get; set; }
     }
 }

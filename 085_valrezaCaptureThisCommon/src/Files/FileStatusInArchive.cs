@@ -28,6 +28,21 @@ namespace valreza.CaptureThis.Common.Files
         /// <summary>
         /// The temporary no access.
         /// </summary>
-        TemporaryNoAccess
+        TemporaryNoAccess,
+
+        /// <summary>
+        /// The files were fetched from the archive.
+        /// </summary>
+        Accessed = Ok,
+
+        /// <summary>
+        /// The archive answered the request with an error.
+        /// </summary>
+        FailedRequest = 5,
+
+        /// <summary>
+        /// The files were fetched, but writing them failed.
+        /// </summary>
+        UnknownError = 6
     }
 }

@@ -16,6 +16,12 @@ namespace valreza.CompletionV2.Common.ConfiguredLayout
         [NonSerialized]
         private ILayoutFactory _layoutFactory = null;
 
+        /// <summary>
+        /// For the XML layout files: XmlSerializer creates the container through this constructor.
+        /// </summary>
+        public ConfiguredLayoutContainer() : this(null) {
+        }
+
         public ConfiguredLayoutContainer(ILayoutFactory layoutFactory = null) {
             this._layoutFactory = layoutFactory;
             // Local time, with no offset stored.

@@ -1,16 +1,9 @@
 using valreza.AF.Common.IoC_Kernel;
 using valreza.CaptureThis.Common.Assemblies;
 using valreza.CaptureThis.Common.Doctypes;
-using valreza.AF.Data.Configuration;
-using valreza.AF.Core.Database;
-using valreza.AF.Data.Database.MsSql.Repositories;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
-using valreza.Learning.Core.IServices.Configuration;
-using valreza.Learning.Core.IServices.Document;
 using valreza.Learning.Core.IServices.Programmability;
-using valreza.Learning.Domain.Entities.Documents;
-using valreza.Learning.Domain.Entities.Documents.Validation;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;

@@ -14,12 +14,9 @@ using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Extensions;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 using Ninject;
 using valreza.Workflow.Core;
-using valreza.Workflow.Core.DocumentModel;
-using Type=valreza.Learning.Domain.Entities.Recognition.Type;
 
 namespace Bookkeepers.Input
 {
@@ -28,7 +25,7 @@ namespace Bookkeepers.Input
     public class FileImport : IPreInputFileProcessing
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(FileImport));
-        public void Process(string fileName, Profile profile, object documentContainer)
+        public void Process(string fileName, Profile profile, object documentContainer, bool isAttatchment = false)
         {
             var dcInput= documentContainer as DocumentContainer;
             // The fileName argument is replaced: fields are read from the side text file named

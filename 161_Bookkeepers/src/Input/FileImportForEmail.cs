@@ -4,7 +4,6 @@ using valreza.CaptureThis.Common.Assemblies;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Extensions;
 using System.Linq;
 using valreza.AF.Common;
 using valreza.AF.Common.Logging;
@@ -14,9 +13,7 @@ using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 using valreza.Workflow.Core;
-using valreza.Workflow.Core.DocumentModel;
 using Ninject;
-using Type=valreza.Learning.Domain.Entities.Recognition.Type;
 
 namespace Bookkeepers.Input
 {

@@ -13,8 +13,6 @@ using valreza.Learning.Core.IServices.Addresses;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.CSVImportExport;
 using valreza.Learning.Core.IServices.Log;
-using valreza.Learning.Core.IServices.Profiles;
-using valreza.Learning.Core.IServices.Recognition.ValueLists;
 using valreza.Learning.Core.ServiceBase;
 using valreza.Learning.Core.Services.CSVImportExport;
 using valreza.Learning.Data.Cache.Cache;
@@ -28,11 +26,9 @@ using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
-using valreza.Learning.Domain.Extensions;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
-using valreza.Translation.Translation;
 using valreza.Workflow.Core;
 using Ninject;
 using System;
@@ -41,7 +37,6 @@ using System.ComponentModel;
 using System.Data;
 using System.IO;
 using System.Linq;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 
 namespace valreza.Learning.Core.Services.Addresses.Clients
 {

@@ -12,9 +12,9 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
 {
 	public class ReceiverMainRecognitionService : ServiceBase.ServiceBase, IReceiverMainRecognitionService
 	{
-		public CaptureThis.Common.Addresses.AddressResultContainer Recognize(RecognitionContainer recognitionContainer, List<OrganizationvalreZaAddressType> recognitionAddressTypes)
+		public AddressResultContainer Recognize(RecognitionContainer recognitionContainer, List<OrganizationvalreZaAddressType> recognitionAddressTypes)
 		{
-			CaptureThis.Common.Addresses.AddressResultContainer result = new CaptureThis.Common.Addresses.AddressResultContainer();
+			AddressResultContainer result = new AddressResultContainer();
 
 			// Names must be put in order before any recognizer reads them.
 			ReceiverNameOrderFixLogic.FixOrderOfReceiverNames(recognitionContainer);

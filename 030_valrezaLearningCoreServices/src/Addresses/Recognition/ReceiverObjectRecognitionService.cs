@@ -15,7 +15,6 @@ using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Addresses;
 using valreza.CaptureThis.Common.Extensions;
-using valreza.CaptureThis.Common.Log;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Tools;
@@ -31,7 +30,6 @@ using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 using valreza.Learning.Domain.ValueObjects.Recognition;
-using valreza.Learning.Rules.Common.Ustg14Check;
 using valreza.Recognition.ImproveAndNormalize;
 using Ninject;
 

@@ -15,7 +15,6 @@ using valreza.Data;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses;
 using valreza.Learning.Core.IServices.Addresses.Clients;
-using valreza.Learning.Core.Services.Properties;
 using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
@@ -24,7 +23,6 @@ using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Recognition.ImproveAndNormalize;
 using Ninject;
-using valreza.Learning.Core.Services.EntityServices.Recognition.Extensions;
 using valreza.Learning.Domain.Entities.Recognition.Results;
 using valreza.Learning.Domain.Entities.Suppliers;
 

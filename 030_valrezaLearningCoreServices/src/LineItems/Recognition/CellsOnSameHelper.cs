@@ -1,4 +1,5 @@
 using System.Linq;
+using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.AF.Common.Extensions;
 using valreza.Learning.Domain.ValueObjects.Recognition.LineItems;
 

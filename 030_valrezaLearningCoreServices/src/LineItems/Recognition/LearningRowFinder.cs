@@ -10,13 +10,11 @@ using valreza.AF.Common.Logging;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.Recognition;
 using valreza.AF.Common.Tools;
-using valreza.AF.Core.Enums;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Core.IServices;
-using valreza.Learning.Core.IServices.Ocr;
 using valreza.Learning.Core.IServices.RegexLists;
 using valreza.Learning.Core.IServices.ValueLists;
 using valreza.Learning.Core.Services.LineItems.Recognition.Selectors;
@@ -31,9 +29,7 @@ using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Files;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Enums;
 using valreza.Learning.Domain.ValueObjects.CI;
-using valreza.Learning.Domain.ValueObjects.Recognition.Regions;
 using Ninject;
 
 namespace valreza.Learning.Core.Services.LineItems.Recognition

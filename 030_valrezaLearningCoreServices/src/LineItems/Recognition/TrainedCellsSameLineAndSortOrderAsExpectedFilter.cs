@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common.Recognition.LineItems;

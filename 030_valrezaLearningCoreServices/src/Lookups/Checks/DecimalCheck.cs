@@ -6,7 +6,6 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Lookup;
-using valreza.CaptureThis.Common.Misc;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Translation;
 using valreza.AF.Common.Logging;

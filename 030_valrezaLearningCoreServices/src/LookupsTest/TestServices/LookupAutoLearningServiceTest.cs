@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.CaptureThis.Common.Lookup;
-using valreza.CaptureThis.Common.Lookup.AutoLearning;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Core.IServices.Lookup;
 using valreza.Learning.Core.Services.Lookups;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using valreza.AF.Common.Event;
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Lookup;
@@ -14,7 +13,6 @@ using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.Lookup;
 using Iesi.Collections.Generic;
 using valreza.Learning.Core.IServices.CaptureIntelligence;
-using valreza.Learning.Domain.Entities.Completion;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Lookup;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using valreza.AF.Common.Event;
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common;
 using valreza.Learning.Core.IServices.Lookup;

@@ -34,7 +34,7 @@ using valreza.CaptureThis.Common.Tools;
 
 namespace valreza.Learning.Core.Services.Recognition.FullText
 {
-  public class FullTextRecognitionService : ServiceBase.ServiceBase, IFullTextRecognitionService
+  public class FullTextRecognitionService : valreza.Learning.Core.ServiceBase.ServiceBase, IFullTextRecognitionService
   {
     private static readonly valreza.AF.Common.Logging.ILog _log = valreza.AF.Common.Logging.LogManager.GetLogger(typeof(FullTextRecognitionService));
 

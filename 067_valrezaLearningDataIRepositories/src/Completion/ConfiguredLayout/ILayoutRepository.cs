@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using valreza.AF.Data.Repositories;
 
 namespace valreza.Learning.Data.IRepositories.Completion.ConfiguredLayout

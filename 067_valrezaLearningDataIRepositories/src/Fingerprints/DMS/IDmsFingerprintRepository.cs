@@ -1,14 +1,7 @@
 using System;
 using System.Collections.Generic;
-using valreza.AF.Common.Logging;
-using valreza.AF.Data;
 using valreza.AF.Data.Repositories;
-using valreza.AF.Data.UnitOfWork;
-using valreza.AF.Common.Extensions;
-using valreza.Data;
 using valreza.Learning.Domain.Entities.Recognition;
-using System.Data;
-using System.Data.Common;
 
 namespace valreza.Learning.Data.IRepositories.Fingerprints.DMS
 {

@@ -1,6 +1,7 @@
 using System;
 using valreza.AF.Common.Recognition;
 using valreza.Learning.Domain.Entities.CI;
+using FieldType = valreza.Learning.Domain.Entities.CI.FieldType;
 using valreza.Learning.Domain.Entities.Recognition;
 using System.Linq;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;

@@ -2,7 +2,6 @@ using valreza.AF.Common;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Files;
-using valreza.Learning.Domain.ValueObjects.Files.ValueObjects;
 using Ninject;
 
 namespace valreza.Learning.Domain.ValueObjects.Files

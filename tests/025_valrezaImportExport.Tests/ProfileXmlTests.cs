@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using System.Linq;
+using valreza.ImportExport.DocumentContainerExport.XMLExport;
+using valreza.ImportExport.DocumentContainerExport.XMLImport;
+using valreza.Learning.Domain.Entities.Lookup;
+using valreza.Learning.Domain.Entities.Recognition;
+using Xunit;
+
+namespace valreza.ImportExport.Tests
+{
+    public class ProfileXmlTests
+    {
+        [Fact]
+        public void LookupTablesSurviveTheXmlExportAndImport()
+        {
+            var lookup = new LookupTable { Id = 7, Name = "Kostenstelle nach Absender", InternalName = "CostCentreBySender", Prio = 1.5m, UseForAutoTraining = true };
+            lookup.Fields.Add(new FieldForLookup { Id = 11, Name = "Absender" });
+            lookup.VirtualFields.Add(new FieldForLookup { Id = 12, Name = "Kostenstelle", IsVirtual = true });
+            var export = new XmlLookupExport();
+            export.AddLookup(lookup);
+            var file = Path.Combine(Path.GetTempPath(), "025_" + Guid.NewGuid().ToString("N") + ".xml");
+            export.GetRootElement().Save(file);
+
+            var imported = Assert.Single(new XmlLookupImport().ExtractLookup(file));
+
+            Assert.Equal("CostCentreBySender", imported.InternalName);
+            Assert.Equal(1.5m, imported.Prio);
+            Assert.True(imported.UseForAutoTraining);
+            Assert.Equal("Absender", imported.Fields.Single().Name);
+            Assert.True(imported.VirtualFields.Single().IsVirtual);
+        }
+    }
+}
