@@ -18,6 +18,7 @@ using valreza.CaptureThis.Common.Tools;
 using valreza.Data;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Login;
+using Document = valreza.Learning.Domain.ValueObjects.Support.Document;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Core.IServices.Addresses.Clients;
@@ -145,7 +146,7 @@ namespace valreza.Learning.Core.Services
 									  Environment.NewLine + _translate.Translate(TranslationKeys.InternalFieldName_keinFeld_Hinweis);
 						MessageBoxAdapter.Show(message, _translate.Translate(TranslationKeys.Fehler)
 							, MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
-						message.BreakIfDebuggerIsAttached();
+						DebugCTTools.BreakIfDebuggerIsAttached(message);
 					}
 
 					if (!String.IsNullOrEmpty(customInfoFieldName))

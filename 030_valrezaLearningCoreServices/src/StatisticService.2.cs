@@ -67,7 +67,7 @@ namespace valreza.Learning.Core.Services
 		{
 			var dataForSender = GetStatisticOverviewDataForSender(supplier, profileId, clientId, addressType, archiveIds);
 			var dataForDoctype = GetStatisticOverviewDataForDoctype(supplier, profileId, clientId, addressType, archiveIds, true, null, true);
-			var dataForFields = GetStatisticOverviewDataForFields(supplier, profileId, clientId, addressType, archiveIds);
+			var dataForFields = GetStatisticOverviewDataForFields(supplier, profileId, clientId, addressType, archiveIds, true);
 			var dataForTables = GetStatisticOverviewDataForTables(supplier, profileId, clientId, addressType, archiveIds);
 			StatisticOverviewDataContainer container = CreateStatisticOverviewDataContainer(dataForSender, dataForDoctype, dataForFields, dataForTables, archiveIds.Count);
 			return container;
@@ -338,7 +338,7 @@ namespace valreza.Learning.Core.Services
 					// A second process already holding the named mutex makes this return false,
 					// and the call is skipped rather than run twice in parallel. The 15-minute
 					// stamp is not set in that case, so the next call tries again.
-					var result = mutexTaskLock.TrySetLock(timeout: 1000, waitTime: 500);
+					var result = mutexTaskLock.TrySetLock(timeoutInMS: 1000, checkIntervalInMS: 500, throwExOnFail: false);
 					if (!result)
 					{
 						_log.InfoFormatOrConsole($"RefreshInvalidStatisticResults can not get MutexTaskLock");

@@ -72,7 +72,7 @@ namespace valreza.Learning.Core.Services
                                 foreach (KeyValuePair<String, Dictionary<String, CompletionV2.Common.CompletionValue>> pair in completionValues)
                                 {
                                     var completionValuePairList = pair.Value;
-                                    resultManager.SetCompletionValues(pair.Key, completionValuePairList, profile.Id);
+                                    resultManager.SetCompletionValues(pair.Key, completionValuePairList, profile.Id, GetClientIdOfDocument(unitOfWork, pair.Key));
                                 }
 
                                 // Every document that returned values is marked captured, with no
@@ -177,7 +177,7 @@ namespace valreza.Learning.Core.Services
                                     currentCountDocs++;
                                     // Progress percent is computed in decimal to avoid integer
                                     // division, e.g. 3 of 8 documents gives 37.5, rounded to 38.
-                                    EventManager.OnReportProgress("Erfasste Werte werden aus der Statistik Tabelle abgerufen. Dokument: " + completionValuePair.Key, ((Decimal)currentCountDocs / completionValues.Count * 100).Round(0).ToInt());
+                                    EventManager.OnReportProgress("Erfasste Werte werden aus der Statistik Tabelle abgerufen. Dokument: " + completionValuePair.Key, (int)((Decimal)currentCountDocs / completionValues.Count * 100).Round(0));
 
                                     var stFormat = new Stopwatch();
                                     stFormat.Start();
@@ -264,7 +264,7 @@ namespace valreza.Learning.Core.Services
                                     var stOther = new Stopwatch();
                                     stOther.Start();
                                     // Dokument und dessen Ergebnis auf Erfasst setzen
-                                    resultService.SetCompletionValues(completionValuePair.Key, completionValuePair.Value, profile.Id);
+                                    resultService.SetCompletionValues(completionValuePair.Key, completionValuePair.Value, profile.Id, GetClientIdOfDocument(unitOfWork, completionValuePair.Key));
 
                                     stOther.Stop();
 
@@ -388,7 +388,7 @@ namespace valreza.Learning.Core.Services
                                 if (completionValuePairList != null && completionValuePairList.Count > 0)
                                 {
                                     var resultService = ServiceFactory.Get<IResultService>(unitOfWork);
-                                    resultService.SetCompletionValues(archiveId, completionValuePairList, profile.Id);
+                                    resultService.SetCompletionValues(archiveId, completionValuePairList, profile.Id, GetClientIdOfDocument(unitOfWork, archiveId));
                                     resultService.SetCompleted(archiveId);
                                 }
                             }

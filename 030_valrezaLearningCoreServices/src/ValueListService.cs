@@ -948,7 +948,7 @@ namespace valreza.Learning.Core.Services
         /// The internal name is the field's internal name plus "_ValueList". One column is created
         /// for each column description the list type defines.
         /// </summary>
-        public ValueList CreateValueListForField(Field field, ValueListType.Value listType = ValueListType.Normal)
+        public ValueList CreateValueListForField(Field field, ValueListType.Value listType = ValueListType.Value.Normal)
         {
             if (field == null) throw new ArgumentNullException("field");
             var list = new ValueList()

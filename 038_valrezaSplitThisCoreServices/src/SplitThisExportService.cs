@@ -10,7 +10,6 @@ using valreza.SplitThis.Configuration;
 using Ninject;
 using valreza.Workflow.Core;
 using valreza.Import.Programmability;
-using valreza.Import.FileConverter;
 using System.IO;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Converter.IndexInformations;
@@ -127,7 +126,7 @@ namespace valreza.SplitThis.Core.Services
             {
                 GeneralImagefileConverter ic = new GeneralImagefileConverter
                 {
-                    DocumentTypeOutput = DocumentType.Tiff
+                    DocumentTypeOutput = valreza.Imaging.Common.DocumentType.Tif
                 };
 
                 ImportFileConfiguration ifc2 = new ImportFileConfiguration

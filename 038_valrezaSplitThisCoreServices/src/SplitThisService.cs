@@ -14,7 +14,7 @@ namespace valreza.SplitThis.Core.Services
     /// Reads and writes field settings and export profiles; each call uses its own atomic unit of
     /// work, logs any failure and rethrows it unchanged.
     /// </summary>
-    public class SplitThisService : ServiceBase, ISplitThisService
+    public class SplitThisService : valreza.Learning.Core.ServiceBase.ServiceBase, ISplitThisService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(SplitThisService));
 

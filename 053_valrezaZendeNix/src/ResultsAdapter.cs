@@ -3,7 +3,6 @@ using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using Ninject;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 using IFieldService = valreza.Learning.Core.IServices.IFieldService;
 
 namespace valreza.ZendeNix

@@ -5,7 +5,6 @@ using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using Ninject;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 
 namespace valreza.ZendeNix
 {

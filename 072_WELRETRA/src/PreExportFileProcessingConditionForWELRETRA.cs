@@ -1,12 +1,10 @@
 using valreza.AF.Common;
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.Assemblies;
-using valreza.CaptureThis.Common.EDI;
 using valreza.CaptureThis.Common.GLN;
 using valreza.ImportExport.Conditions;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Programmability;
-using valreza.Learning.Domain.Entities.Documents;
 using valreza.Learning.Domain.Entities.Log;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Workflow.Core;
@@ -18,7 +16,7 @@ using System.Linq;
 namespace WELRETRA
 {
     /// <inheritdoc />
-    [Programmability("Projekt spezifische Exportbedingungen für WELRETRA", priority: 999999)]
+    [Programmability("Projekt spezifische Exportbedingungen für WELRETRA", sortIndex: 999999)]
     public class PreExportFileProcessingConditionForWELRETRA : IPreExportFileProcessingCondition
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(PreExportFileProcessingConditionForWELRETRA));

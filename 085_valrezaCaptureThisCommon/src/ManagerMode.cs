@@ -17,5 +17,10 @@ namespace valreza.CaptureThis.Common
         Completion,
         Statistic,
         Export,
+        // used by the learning services (030)
+        Complete = 8,
+        Booking = 9,
+        BookingDownload = 10,
+        RabBooking = 11,
     }
 }

@@ -398,27 +398,12 @@ namespace valreza.Learning.Data.Repositories
 
         private void Execute(string sql, params object[] parameters)
         {
-            using (var cmd = Command(sql, parameters))
-                cmd.ExecuteNonQueryWithRetry();
+            ParameterizedCommand.Execute(DBConnection, _log, sql, parameters);
         }
 
-        /// <summary>
-        /// The command with its parameters given as name, value pairs; the SQL is adapted to Oracle.
-        /// </summary>
         private IDbCommand Command(string sql, params object[] parameters)
         {
-            try
-            {
-                var cmd = Statics.GetCommand(Database.AdjustSqlCommandForOracle(sql, DBConnection.Connection), DBConnection);
-                for (var i = 0; i < parameters.Length; i += 2)
-                    cmd.Parameters.Add(Database.GetDbParameter((string)parameters[i], parameters[i + 1] ?? DBNull.Value, DBConnection.Connection));
-                return cmd;
-            }
-            catch (Exception ex)
-            {
-                _log.Error(ex);
-                throw;
-            }
+            return ParameterizedCommand.Create(DBConnection, _log, sql, parameters);
         }
     }
 }

@@ -52,6 +52,8 @@ namespace valreza.Workflow.Core
         LineItemsTaxRateKey = LineItems,
         FromLineItems = LineItems,
         CommoditiesManagementTableDelivered = CommoditiesManagement,
+        // name used by the recognition's booking-table choice (030) and 053
+        ERP = ERPGrouped,
 
         [DisplayName("Buchungstabelle aus Kopf- und Positionsdaten")]
         Both = 7,

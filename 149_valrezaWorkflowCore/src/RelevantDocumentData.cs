@@ -39,6 +39,8 @@ namespace valreza.Workflow.Core
         OriginalDocumentBytes = OriginalInputData,
         PageCollections = Pages,
         MultiPageResultReaderQuick = QuickQcr,
+        // the fields and line items of a document that a customer plug-in loads, changes and saves (123)
+        LineItemResults = DocHeader | Fields | LineItems,
         // names under which the archive link asks for the viewable files and the OCR files
         FileContent = HumanReadableFiles,
         OcrFiles = OcrXmlFiles,

@@ -27,7 +27,14 @@ namespace valreza.Workflow.Core
         /// <summary>
         /// Name under which the archive link asks for a document; the proxy's OpenDocument sends it as OpenDocument.
         /// </summary>
-        GetDocument = OpenDocument
+        GetDocument = OpenDocument,
+
+        /// <summary>
+        /// Names under which a customer plug-in (123) opens a document to read and saves it back;
+        /// the proxy sends them as OpenDocument and SaveDocument.
+        /// </summary>
+        ReadOnly = OpenDocument,
+        BatchModify = SaveDocument
     }
 
     /// <summary>
@@ -131,6 +138,7 @@ namespace valreza.Workflow.Core
         Export_Waiting = Wait,
         Export_InProgress = InProcessing,
         Completion_Queued = WaitForManual,
+        Dirty = Ready,
 
         /// <summary>
         /// The status whose setting by the observation layer also unlocks the documents, as the recover actions do.

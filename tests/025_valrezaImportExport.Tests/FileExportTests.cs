@@ -19,6 +19,7 @@ using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.CaptureThis.Common.Enums;
+using valreza.Learning.Domain.ValueObjects.Support;
 using valreza.Workflow.Core;
 using valreza.Workflow.Core.Document;
 using Xunit;
@@ -183,6 +184,31 @@ namespace valreza.ImportExport.Tests
             var xml = System.Xml.Linq.XDocument.Load(Path.Combine(directory, "out", "Rechnung.xml"));
             Assert.Contains(xml.Descendants("Field"), e => e.Value == "RE-4711");
             Assert.True(File.Exists(Path.Combine(directory, "out", "Rechnung.pdf")));
+        }
+        [Fact]
+        public void BatchExportWaitsWhileDocumentsOfTheBatchAreNotReadyForExport()
+        {
+            BindServices();
+            var container = CreateDocument();
+            container.GetOrCreateDocumentField("CompanyOrganizationvalreZa3");
+            container.GetOrCreateDocumentField("ImportBatchNumber").Set("Stapel-1");
+            var ready = new Document { Id = container.Header.DocumentId.ToString(), NextStep = ProcessingStepConstants.Export };
+            var notReady = new Document { Id = Guid.NewGuid().ToString(), NextStep = ProcessingStepConstants.Completion };
+            var updated = new List<Document>();
+            ServiceFake<IDocumentService>.Bind((m, a) =>
+            {
+                if (m == "GetDocumentsByImportBatch" && Equals(a[0], "Stapel-1")) return new List<Document> { ready, notReady };
+                if (m == "Update") updated.Add((Document)a[0]);
+                return null;
+            });
+            var profile = new Profile();
+            profile.CustomSettings[ProfileCustomSettingConstants.EXPORT_BATCH_ACTIVE] = "true";
+
+            CreateExport("valreza.ImportExport.DocumentContainerExport.DocumentBatchExport").Process(NewDirectory(), profile, container, out _);
+
+            Assert.Equal(new[] { ready }, updated);
+            Assert.Equal((int)DocumentStatus.Export_Waiting, ready.Status);
+            Assert.Equal(DocumentStatus.Export_Waiting, container.PropertyCollection[DocumentPropertyConstants.DocumentStatus].Value);
         }
     }
 }

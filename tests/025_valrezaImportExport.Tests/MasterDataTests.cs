@@ -43,22 +43,6 @@ namespace valreza.ImportExport.Tests
         }
 
         [Fact]
-        public void CsvCostCentresBecomeValueListRowsByKeyTextAndSearchTexts()
-        {
-            var profile = new Profile();
-            profile.CustomSettings["MasterDataSync_FilePrefix"] = WriteCostCentres();
-            var repository = new RemoteCsvRepositoryFactory().CreateRemoteObjectRepository(profile);
-            var table = repository.GetData(TableViewOrFileNames.KOSTENSTELLEN, "", DateTime.MinValue, true);
-
-            var rows = new ValueListRowAdapterFactory().Create(null, new CommonDataExchangeReport(new DataToSyncList()), "CostCentre", table, profile);
-
-            Assert.Equal(new[] { "4711", "4712" }, rows.Data.Select(x => x.KeyValue));
-            Assert.Equal("Vertrieb", rows.Data[0].Text);
-            Assert.Equal("Sales", rows.Data[0].Synonyms);
-            Assert.False(rows.IgnoreText);
-            Assert.True(rows.IgnoreValue);
-        }
-        [Fact]
         public void SqlMasterDataSyncRunsUpToTheSqlServerConnection()
         {
             ServiceFake<IClientService>.Bind();
@@ -96,6 +80,64 @@ namespace valreza.ImportExport.Tests
             var orders = dataSet.Tables[TableViewOrFileNames.BESTELLUNGEN];
             Assert.Equal(2, orders.Rows.Count);
             Assert.Equal(15m, orders.Select("Bestellnummer = 'B-1'")[0]["Gesamt Netto"]);
+        }
+        [Fact]
+        public void LdapMasterDataSyncRunsUpToTheLdapClient()
+        {
+            ServiceFake<IClientService>.Bind();
+            ServiceFake<IAddressService>.Bind();
+            Kernel.Instance.Rebind<IEntityCache>().ToConstant(new EntityCache());
+            Kernel.Instance.Rebind<ILdapConnectionFactory>().To<LdapConnectionFactory>();
+            var profile = new Profile();
+            // No directory server here: a closed port on this machine.
+            profile.CustomSettings[ProfileCustomSettingConstants.LDAP_ServerName] = "127.0.0.1";
+            profile.CustomSettings[ProfileCustomSettingConstants.LDAP_ServerPort] = "1";
+            var sync = (ISyncMasterData)Activator.CreateInstance(Type.GetType("valreza.ImportExport.Import.MasterDataSyncFromLdap, valreza.ImportExport", true));
+
+            // Mono does not implement System.DirectoryServices.Protocols: the sync ends in the LDAP client.
+            var e = Assert.Throws<NotImplementedException>(() => sync.Run(profile));
+            Assert.Contains("LdapConnectionFactory.Setup", e.StackTrace);
+        }
+        [Fact]
+        public void SyncWritesNewCsvCostCentresIntoTheFieldsValueList()
+        {
+            var profile = new Profile();
+            profile.CustomSettings["MasterDataSync_FilePrefix"] = WriteCostCentres();
+            var table = new RemoteCsvRepositoryFactory().CreateRemoteObjectRepository(profile).GetData(TableViewOrFileNames.KOSTENSTELLEN, "", DateTime.MinValue, true);
+            var valueList = new valreza.Learning.Domain.Entities.Recognition.ValueLists.ValueList(5)
+            {
+                Name = "Kostenstellen",
+                ValueListDescription = new valreza.Learning.Domain.ValueObjects.ValueLists.ValueListDescription(),
+                Columns = new System.Collections.Generic.List<valreza.CaptureThis.Common.Recognition.ValueLists.ValueListColumn>
+                {
+                    new valreza.CaptureThis.Common.Recognition.ValueLists.ValueListColumn { ColumnName = "Kostenstelle", ColIndex = 0 },
+                    new valreza.CaptureThis.Common.Recognition.ValueLists.ValueListColumn { ColumnName = "Bezeichnung", ColIndex = 1 }
+                }
+            };
+            valueList.ValueListDescription.ValueListColumnDescriptions.Add(new valreza.Learning.Domain.ValueObjects.ValueLists.ValueListColumnDescription { ColumnName = "Kostenstelle", ValueListColumnType = valreza.Learning.Domain.ValueObjects.ValueLists.ValueListColumnType.Key });
+            valueList.ValueListDescription.ValueListColumnDescriptions.Add(new valreza.Learning.Domain.ValueObjects.ValueLists.ValueListColumnDescription { ColumnName = "Bezeichnung", ValueListColumnType = valreza.Learning.Domain.ValueObjects.ValueLists.ValueListColumnType.Text });
+            var field = new valreza.Learning.Domain.Entities.Recognition.Field { Name = "Kostenstelle", InternalName = "CostCentre", ValueType = valreza.Learning.Domain.ValueObjects.Recognition.FieldValueType.GetValueType(valreza.Learning.Domain.ValueObjects.Recognition.FieldValueType.Value.ValueList), ValueListIds = new System.Collections.Generic.List<int> { 5 } };
+            System.Collections.Generic.List<valreza.CaptureThis.Common.Recognition.ValueLists.ValueListRow> saved = null;
+            ServiceFake<valreza.Learning.Core.IServices.IFieldService>.Bind((m, a) => m == "GetFieldByInternalName" && Equals(a[0], "CostCentre") ? field : null);
+            ServiceFake<valreza.Learning.Core.IServices.IProfileService>.Bind((m, a) => m == "GetDefaultProfile" ? new Profile() : null);
+            ServiceFake<valreza.Learning.Core.IServices.IValueListService>.Bind((m, a) =>
+            {
+                if (m == "GetValueList") return valueList;
+                if (m == "GetKeysFromDatabaseForClient") return new System.Collections.Generic.List<string>();
+                if (m == "InsertOrUpdate") saved = new System.Collections.Generic.List<valreza.CaptureThis.Common.Recognition.ValueLists.ValueListRow>(valueList.RowsForDb);
+                return null;
+            });
+            // The rows are written through the units of work of the database layer.
+            valreza.AF.Data.UnitOfWork.IUnitOfWork unitOfWork = null;
+            unitOfWork = new ServiceFake<valreza.AF.Data.UnitOfWork.IUnitOfWork>((m, a) => m == "Begin" ? unitOfWork : (object)(m == "get_IsActive" ? true : (bool?)null)).Service;
+            ServiceFake<valreza.AF.Data.UnitOfWork.IUnitOfWorkFactory>.Bind((m, a) => unitOfWork);
+            var report = new CommonDataExchangeReport(new DataToSyncList());
+
+            new ValueListUpdater(new ValueListRowAdapterFactory(), profile).SyncRowData(report, table, "CostCentre", null, true, null);
+
+            Assert.Equal(new[] { "4711", "4712" }, saved.Select(r => r.Values[0]));
+            Assert.Equal("Vertrieb", saved[0].Values[1]);
+            Assert.All(saved, r => Assert.Equal(valreza.CaptureThis.Common.Recognition.ValueLists.ValueListElementDataState.Added, r.State));
         }
     }
 }

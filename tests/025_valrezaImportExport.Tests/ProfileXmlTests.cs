@@ -30,5 +30,20 @@ namespace valreza.ImportExport.Tests
             Assert.Equal("Absender", imported.Fields.Single().Name);
             Assert.True(imported.VirtualFields.Single().IsVirtual);
         }
+        [Fact]
+        public void ProfilesSurviveTheXmlExportAndImport()
+        {
+            var profile = new valreza.Learning.Domain.Entities.Profiles.Profile { Id = 4, Name = "Eingangsrechnungen", DisplayName = "Eingangsrechnungen (Mandant 100)" };
+            profile.DarkProcessingData = new valreza.CaptureThis.Common.Profiles.DarkProcessingData();
+            var export = new valreza.ImportExport.DocumentContainerExport.XmlProfileExport();
+            export.AddProfile(profile);
+            var file = Path.Combine(Path.GetTempPath(), "025_" + Guid.NewGuid().ToString("N") + ".xml");
+            export.GetRootElement().Save(file);
+
+            var imported = Assert.Single(new XmlProfilImport().ExtractProfiles(file));
+
+            Assert.Equal("Eingangsrechnungen", imported.Name);
+            Assert.Equal("Eingangsrechnungen (Mandant 100)", imported.DisplayName);
+        }
     }
 }

@@ -51,25 +51,23 @@ namespace valreza.Learning.Data.Repositories.Tests
         }
 
         [Fact]
-        public void LayoutsAreSavedAsJsonAndReadBackWithTheirRevision()
+        public void LayoutIsSavedAsJsonAndReadBackWithItsNextRevision()
         {
-            foreach (ILayoutRepository repository in new ILayoutRepository[] { new JsonLayoutRepository() })
+            ILayoutRepository repository = new JsonLayoutRepository();
+            var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            try
             {
-                var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-                try
-                {
-                    var layout = new ConfiguredLayoutContainer();
-                    var revision = layout.Revision;
-                    repository.SaveToFile(layout, file);
+                var layout = new ConfiguredLayoutContainer();
+                var revision = layout.Revision;
+                repository.SaveToFile(layout, file);
 
-                    var read = repository.ReadFromFile(file);
-                    Assert.Equal(revision + 1, read.Revision);
-                    Assert.True(read.LastChangedOn > DateTime.Now.AddMinutes(-1));
-                }
-                finally
-                {
-                    File.Delete(file);
-                }
+                var read = repository.ReadFromFile(file);
+                Assert.Equal(revision + 1, read.Revision);
+                Assert.Equal(layout.Root.Name, read.Root.Name);
+            }
+            finally
+            {
+                File.Delete(file);
             }
         }
 

@@ -153,5 +153,44 @@ namespace valreza.Learning.Data.Repositories.Tests
                 Assert.Throws<ArgumentException>(() => repository.UpdateColumnValue(id, "Status; DROP TABLE Documents", "1"));
             }
         }
+
+        [Fact]
+        public void CleanupDeletesTheRowsOfOneDocumentFromAllItsTables()
+        {
+            var archiveTables = new[] { "RecognitionFieldResults", "RecognitionDocResults", "RecognitionResults", "RecognitionDocuments", "RecognizedLineItems", "SenderFreeformProposals",
+                "LogEntryRevisionForDocuments", "LogEntries", "ProcessedDocuments", "ProcessedDocumentsDms", "StatisticServiceQueueDocuments", "OCR_Files", "DocumentExports" };
+            var create = archiveTables.Select(t => "CREATE TABLE " + t + " (ArchiveId NVARCHAR(40))")
+                .Concat(new[] { "CREATE TABLE DocumentFiles (DocumentId NVARCHAR(40))", "CREATE TABLE Documents (Id NVARCHAR(40))",
+                    "INSERT INTO Documents VALUES ('old')", "INSERT INTO Documents VALUES ('new')", "INSERT INTO LogEntries VALUES ('old')", "INSERT INTO RecognitionResults VALUES ('new')" });
+            using (var uow = NewLearningDatabase(create.ToArray()))
+            {
+                ICleanupRepository repository = new CleanupRepository(uow);
+
+                Assert.True(repository.Cleanup("old"));
+                Assert.False(repository.Cleanup("o'; DROP TABLE Documents; --"));
+
+                Assert.Equal("new", new DocumentRepository(uow).GetDocuments().Single().Id);
+                using (var command = "SELECT COUNT(*) FROM LogEntries".GetCommand(((UnitOfWorkBase)uow).Connection))
+                    Assert.Equal(0L, command.ExecuteScalar());
+            }
+        }
+
+        [Fact]
+        public void FingerprintLockIsHeldByOneOwnerUntilReleased()
+        {
+            using (var uow = NewLearningDatabase("CREATE TABLE FingerprintLocks (FingerprintId INT, LockedBy NVARCHAR(255), LockedUntil DATETIME)"))
+            {
+                IFingerprintLockRepository repository = new FingerprintLockRepository(uow);
+                Assert.Null(repository.GetById(5).LockedBy);
+
+                repository.Lock(5, "PC1/anna", DateTime.Now.AddMinutes(10));
+                repository.Lock(5, "PC1/anna", DateTime.Now.AddMinutes(20));
+
+                Assert.Equal("PC1/anna", repository.GetById(5).LockedBy);
+                Assert.Equal(1, repository.GetNumberOfActiveUserWithLocks());
+                repository.ReleaseLocks("PC1/anna");
+                Assert.Null(repository.GetById(5).LockedBy);
+            }
+        }
     }
 }

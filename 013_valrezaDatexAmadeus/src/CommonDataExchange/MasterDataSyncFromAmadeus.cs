@@ -18,19 +18,12 @@ using valreza.ImportExport.RemoteObjectRepository;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses;
 using valreza.Learning.Core.IServices.Addresses.Clients;
-using valreza.Learning.Core.IServices.Documents;
-using valreza.Learning.Core.IServices.Profiles;
 using valreza.Learning.Core.IServices.Programmability;
-using valreza.Learning.Core.IServices.Storage.LocalOrTempStorageService;
 using valreza.Learning.Data.Cache.Cache;
 using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
-using valreza.Learning.Domain.Entities.Content;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.QueryObjects;
-using valreza.Learning.Domain.QueryObjects.Documents;
-using valreza.Learning.Domain.QueryObjects.Profiles;
 using valreza.Learning.Domain.ValueObjects.CommonDataExchange;
 using valreza.Workflow.Core;
 using Ninject;
@@ -64,7 +57,7 @@ public class MasterDataSyncFromAmadeus : MasterDataSyncFromDataTableRepositoryBa
         var cache = IoC_Kernel.Kernel.Instance.Get<IEntityCache>();
         var addressService = IoC_Kernel.Kernel.Instance.Get<IAddressService>();
         cache.IgnoredFieldsForStatistic.BeginUpdate();
-        addressService.InitAddressConfigMappingCache(refresh: true);
+        addressService.InitAddressConfigMappingCache(forceReload: true);
         IRemoteObjectRepository repository = null;
 
         // Wenn der ClientNumbersToSync leer ist dann alle (aktiven) Clients synchronisieren.
@@ -100,8 +93,8 @@ public class MasterDataSyncFromAmadeus : MasterDataSyncFromDataTableRepositoryBa
                 initClientCachesTimer.Start();
                 // Caches are rebuilt per client because they are keyed by client id and cleared at
                 // the end of each pass.
-                addressService.InitAddressMappingCache(refresh: true, clientId: client.Id);
-                addressService.InitAddressCache(refresh: true, clientId: client.Id);
+                addressService.InitAddressMappingCache(forceReload: true, clientId: client.Id);
+                addressService.InitAddressCache(forceReload: true, clientId: client.Id);
                 initClientCachesTimer.Stop();
                 _log.InfoFormat("Init Caches finished in {0}ms!", initClientCachesTimer.ElapsedMilliseconds);
                 // The BeginUpdate calls are matched by EndUpdate only on success; if Import

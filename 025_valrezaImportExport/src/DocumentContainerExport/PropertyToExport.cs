@@ -22,6 +22,9 @@ namespace valreza.ImportExport.DocumentContainerExport
 		Page = 512,
 		InternalFieldName = 1024,
 		Classification = 2048,
-		DisplayName = 4096
+		DisplayName = 4096,
+		CompleteOCRText = 8192,
+		OCRWords = 16384,
+		TemplateFileName = 32768
 	}
 }

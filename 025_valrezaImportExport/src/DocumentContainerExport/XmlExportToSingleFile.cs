@@ -235,8 +235,9 @@ namespace valreza.ImportExport.DocumentContainerExport
 			// DocumentId, for example "<exportPath>\<DocumentId>\".
 			var subDir = string.IsNullOrEmpty(indexfile) ? container.Header.DocumentId + "\\" : "";
 
+            // A container without an original file name (index data alone) gets an empty name.
             var fileName = container.GetResultText("OriginalFileName");
-            fileName = Path.GetFileName(fileName);
+            fileName = Path.GetFileName(fileName) ?? string.Empty;
 
             var useBarcodeAsFileName = profile.GetCustomSettingValue(ProfileCustomSettingConstants.EXPORT_USE_BARCODE_AS_FILENAME, true);
 			if (useBarcodeAsFileName)

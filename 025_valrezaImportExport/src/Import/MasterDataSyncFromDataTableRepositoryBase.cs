@@ -71,7 +71,7 @@ namespace valreza.ImportExport.Import
             IRemoteObjectRepository remoteObjectRepository,
             Profile profile,
             DataToSyncList dataToSync,
-            string companyLevel2Key)
+            string companyLevel2Key = null)
         {
             string externalNumber = client != null ? client.ExternalNumber : "";
             // Placeholders in the repository's texts are resolved for this client before any data

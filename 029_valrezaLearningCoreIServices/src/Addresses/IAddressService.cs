@@ -274,7 +274,7 @@ namespace valreza.Learning.Core.IServices.Addresses
         /// <param name="addressConfigMapping">The address config mapping which contains the addressconfig for the address..</param>
         /// <param name="coe2Key">The coe2key. Alwasy needed, because Login works at any time.</param>
         void InsertOrUpdateNewAddressAndMapping(Address address, string externalNumber, AddressMapping addressMapping, Client client,
-            AddressConfigMapping addressConfigMapping, string coe2Key);
+            AddressConfigMapping addressConfigMapping, string coe2Key = null);
 
         /// <summary>
         /// Inserts the address with the mapping using a transaction, if not already in database. If already in database, updates

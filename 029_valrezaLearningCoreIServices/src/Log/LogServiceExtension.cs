@@ -68,7 +68,7 @@ namespace valreza.Learning.Core.IServices.Log
         public static void WriteLog(this ILogService logService,
             RecognitionContainer recognitionContainer,
             string message,
-            string logEntryType,
+            string logEntryType = "Info",
             string[] messageParameter = null
         )
         {
@@ -84,7 +84,7 @@ namespace valreza.Learning.Core.IServices.Log
         public static void WriteLog(this ILogService logService,
             RecognitionDocument recognitionDocument,
             string message,
-            string logEntryType,
+            string logEntryType = "Info",
             string[] messageParameter = null,
             string documentIssue = null,
             string documentIssueResolveAction = null
@@ -123,7 +123,7 @@ namespace valreza.Learning.Core.IServices.Log
         public static void WriteLog(this ILogService logService,
             DocumentContainer documentContainer,
             string message,
-            string logEntryType,
+            string logEntryType = "Info",
             string[] messageParameter = null,
             string documentIssue = null,
             string documentIssueResolveAction = null
@@ -155,7 +155,7 @@ namespace valreza.Learning.Core.IServices.Log
         public static void WriteLog(this ILogService logService,
             ValidationInputContainer validationInputContainer,
             string message,
-            string logEntryType,
+            string logEntryType = "Info",
             string[] messageParameter = null,
             string documentIssue = null,
             string documentIssueResolveAction = null
@@ -188,7 +188,7 @@ namespace valreza.Learning.Core.IServices.Log
         public static void WriteLog(this ILogService logService,
             IGetFieldText getFieldText,
             string message,
-            string logEntryType,
+            string logEntryType = "Info",
             string[] messageParameter = null,
             string documentIssue = null,
             string documentIssueResolveAction = null

@@ -17,6 +17,11 @@ namespace valreza.Learning.Core.IServices.Programmability
         MainLearning = 8,
 
         /// <summary>
+        /// Only for super users (the system report).
+        /// </summary>
+        SuperUser = 16,
+
+        /// <summary>
         /// All bits set, so this value contains every other flag, including ones added later.
         /// </summary>
         EveryWhere = -1

@@ -52,7 +52,7 @@ namespace valreza.Learning.Core.Services.Formate
 
                 ICIService ciSrv = IoC_Kernel.Kernel.Instance.Get<ICIService>();
 
-                FormatMatchResult formatMatchResult = ciSrv.CheckTrainingItem(recText, completionInternalValue, field, possibleFormats, clientId, chosenProfile, null);
+                StandardFormatMatchResult formatMatchResult = ciSrv.CheckTrainingItem(recText, completionInternalValue, field, possibleFormats, clientId, chosenProfile, null);
                 if (formatMatchResult.HasUnresolvedFormatConflict)
                 {
                     // Results that come from learning are kept as they are and marked as manually

@@ -26,7 +26,6 @@ using valreza.Learning.Domain.ValueObjects.Recognition;
 using Ninject;
 using Field = valreza.Learning.Domain.Entities.Recognition.Field;
 using Client = valreza.Learning.Domain.Entities.Addresses.Clients.Client;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 
 namespace valreza.Learning.Core.Services.LearningFieldManagement
 {

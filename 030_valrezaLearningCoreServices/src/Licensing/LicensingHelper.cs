@@ -140,7 +140,7 @@ namespace valreza.Learning.Core.Services.Licensing
         /// <summary>
         /// Überprüfung der ID-Einträge (IP's, Machine-GUID, DiskC Serial Key)
         /// </summary>
-        private static void CheckLicense(ILicensingService licensingService)
+        internal static void CheckLicense(ILicensingService licensingService)
         {
             LearningSettings learningSettings = Kernel.Instance.Get<LearningSettings>();
             if (!learningSettings.AreFeaturesLoaded)
@@ -247,7 +247,7 @@ namespace valreza.Learning.Core.Services.Licensing
         /// Without a licence, use is limited by the build timestamp. A system clock earlier than
         /// the build time is rejected as manipulated.
         /// </summary>
-        private static void UseNonLicense()
+        internal static void UseNonLicense()
         {
             // Watch Timestamp for Linker
             DateTime buildTime = BuildDateTool.RetrieveLinkerTimestamp();

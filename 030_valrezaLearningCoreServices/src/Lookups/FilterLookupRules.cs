@@ -151,7 +151,7 @@ namespace valreza.Learning.Core.Services.Lookups
                 // shown text or this string form.
                 var recValInt = recognitionResult.InternalValue?.ToString() ?? "";
 
-                if (condRearchType == CaptureThis.Common.Lookup.CheckType.Equals)
+                if (condRearchType == CaptureThis.Common.Lookup.CheckType.Equal)
                 {
                     if (condRearch == recVal || condRearch == recValInt)
                     {

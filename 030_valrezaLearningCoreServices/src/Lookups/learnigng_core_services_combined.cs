@@ -632,5 +632,10 @@ namespace valreza.Learning.Core.Services.Lookups.Checks
 
          return new List<LookupConditionResult>();
       }
+
+      public List<string> GetMatchedValueFromCondition(object value)
+      {
+         return base.GetMatchedValueFromCondition(BooleanConverter.ToBoolean(value, true));
+      }
    }
 }

@@ -18,8 +18,6 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
 
     public partial class OrganizationvalreZaRecognitionService : valreza.Learning.Core.IServices.OrganizationLevel.IOrganizationvalreZaRecognitionService
     {
-        private RecognitionContainer _container;
-
         /// <summary>
         /// Custom: Filter results by setting on profile
         /// </summary>

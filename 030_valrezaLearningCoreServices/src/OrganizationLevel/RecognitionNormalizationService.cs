@@ -134,6 +134,8 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
             }
         }
 
+        public const string SPACE = " ";
+
         public static char[] SpecialChars { get; } = new char[]
         {
                 '(',

@@ -18,6 +18,7 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses;
 using valreza.Learning.Core.IServices.Fingerprints;
 using valreza.Learning.Data.IRepositories;
+using valreza.Learning.Data.IRepositories.Addresses;
 using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
@@ -235,6 +236,22 @@ namespace valreza.Learning.Core.Services.Suppliers
             {
                 _log.Error(ex);
                 throw;
+            }
+        }
+
+        /// <summary>
+        /// The suppliers that the client's address mappings of the given type link to the addresses.
+        /// </summary>
+        public List<Supplier> GetSuppliersByAddresses(List<int> adressIds, int clientId, AddressType addressType)
+        {
+            using (IUnitOfWork uow = CreateUnitOfWork(UnitOfWorkType.READ_ONLY))
+            {
+                var rep = RepositoryFactory.Get<IAddressRepository>(uow);
+                var configMappingIds = rep.GetAddressConfigMappings().Where(m => m.AddressType == addressType).Select(m => m.Id).ToList();
+                var supplierIds = rep.GetAddressMappings(clientId)
+                    .Where(m => adressIds.Contains(m.AddressId) && m.SupplierId > 0 && configMappingIds.Contains(m.AddressConfigMappingId))
+                    .Select(m => m.SupplierId).Distinct().ToList();
+                return GetSuppliers(supplierIds);
             }
         }
 

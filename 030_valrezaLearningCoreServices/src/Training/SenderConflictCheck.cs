@@ -11,6 +11,7 @@ using valreza.Learning.Core.IServices.Fingerprints;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Suppliers;
+using valreza.Learning.Domain.ValueObjects.Training.SenderConflict;
 using Ninject;
 
 namespace valreza.Learning.Core.Services.Training

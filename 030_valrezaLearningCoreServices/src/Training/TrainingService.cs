@@ -29,6 +29,7 @@ using valreza.Learning.Domain.ValueObjects.CI;
 using valreza.Learning.Domain.ValueObjects.Files;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Domain.ValueObjects.Training;
+using valreza.Learning.Domain.ValueObjects.Training.SenderConflict;
 using valreza.Translation;
 using valreza.Translation.Service;
 using Ninject;

@@ -26,5 +26,6 @@ namespace valreza.Learning.Data.IRepositories.Log
         int CountAllLogEntries();
         IList<LogEntry> GetLogEntriesOlderThen(DateTime endDate);
         void UpdateLogType(LogEntry logEntry);
+        int GetNextRevisionForStation(string archiveId, string stationName);
     }
 }

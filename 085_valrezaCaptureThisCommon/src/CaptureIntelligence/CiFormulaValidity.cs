@@ -62,5 +62,10 @@ namespace valreza.CaptureThis.Common.CaptureIntelligence
         TextFormValidity = 0x2000,
         Full = 0x4000,
         Fixed = 0x8000,
+        // used by the learning services (030)
+        DataTable = 0x10000,
+        DocumentType = 0x20000,
+        Item = 0x40000,
+        Unchecked = 0x80000
     }
 }

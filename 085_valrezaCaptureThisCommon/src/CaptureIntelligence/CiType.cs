@@ -24,6 +24,13 @@ namespace valreza.CaptureThis.Common.CaptureIntelligence
         // used by the CI services (136)
         Static,
         Rule,
-        CustomSetting
+        CustomSetting,
+        // used by the learning services (030)
+        CategoryCheck = 7,
+        FieldTypeNormalization = 8,
+        FieldTypeValidation = 9,
+        TypeCustomExport = 10,
+        TypeNormalization = 11,
+        TypeValidation = 12
     }
 }

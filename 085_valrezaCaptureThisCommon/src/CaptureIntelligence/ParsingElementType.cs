@@ -44,5 +44,18 @@ namespace valreza.CaptureThis.Common.CaptureIntelligence
         /// The field type.
         /// </summary>
         FieldType,
+        // used by the learning services (030)
+        Any = 8,
+        DataItem = 9,
+        DataTable = 10,
+        Function = 11,
+        ItemType = 12,
+        Method = 13,
+        PreDefined = 14,
+        Property = 15,
+        RecognitionFieldId = 16,
+        RecognitionFieldName = 17,
+        RecognitionFieldTypeId = 18,
+        Unknown = 19
     }
 }

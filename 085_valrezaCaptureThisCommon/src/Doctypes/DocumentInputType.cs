@@ -41,7 +41,20 @@ namespace valreza.CaptureThis.Common.Doctypes
         [DisplayName("Person")]
         Person = 5,
         [DisplayName("Kreditkarte")]
-        CreditCard = 6
+        CreditCard = 6,
+        // input channels and booking kinds used by the learning services (030)
+        [DisplayName("Scan")]
+        Scan = 8,
+        [DisplayName("Digitaler Import")]
+        DigitalImport = 9,
+        [DisplayName("Daten")]
+        Data = 10,
+        [DisplayName("Maschinell extrahiert")]
+        ExtractedByMachine = 11,
+        [DisplayName("Gutschrift mit Habenwerten")]
+        CreditNoteWithCreditValues = 12,
+        [DisplayName("Selbst erstellte Buchungen")]
+        SelfCreationBookings = 13
     }
 
     public static class DocumentInputTypeNameExtensions

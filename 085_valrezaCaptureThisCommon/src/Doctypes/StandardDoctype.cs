@@ -134,6 +134,33 @@ namespace valreza.CaptureThis.Common.Doctypes
         // used by the CI conditions (136)
         [Name("Lieferschein")]
         Lieferschein = DeliveryNote,
+        // used by the learning services (030)
+        CreditNote = 21,
+        CreditNote_AufhebungRechnung = 22,
+        CreditNote_Gutschrift = 23,
+        CreditNote_Rechnungskorrektur = 24,
+        DirectDebit = 25,
+        Invoice = 26,
+        InvoiceFI = InvoiceFi,
+        Invoice_Advance = 27,
+        Invoice_Cash = 28,
+        Invoice_CollectiveInvoice = 29,
+        Invoice_Final = 30,
+        Invoice_FinalAmount = 31,
+        Invoice_FinalPartial = 32,
+        Invoice_Partial_AmountDue = 33,
+        Invoice_Partial_PercentDue = 34,
+        Invoice_Standard = 35,
+        OrderConfirmation = 36,
+        Payment = 37,
+        Prompt_Reminder = 38,
+        Sonstige_Dokumenttypen = 39,
+        SwitzerlandCreditNoteFI = 40,
+        SwitzerlandCreditNoteMM = 41,
+        SwitzerlandCreditNoteMMFI = 42,
+        SwitzerlandInvoice = 43,
+        SwitzerlandInvoiceMM = 44,
+        SwitzerlandInvoiceMMFI = 45
     }
 
     /// <summary>

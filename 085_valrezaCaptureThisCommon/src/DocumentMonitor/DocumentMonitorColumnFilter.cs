@@ -123,7 +123,20 @@ namespace valreza.CaptureThis.Common.DocumentMonitor
             CompanyOrganizationvalreZa7,
             Fulltext,
             ArchivId,
-            Filename
+            Filename,
+            // further columns of the view V_DocumentMonitor that the monitor selects by name
+            CreationTime,
+            LastChangeOn,
+            AssignedUser,
+            DocType,
+            DocumentFormat,
+            DocumentInputType,
+            PersonalAccount,
+            Status,
+            NextStep,
+            RejectingComment,
+            ClientId,
+            FullTextSearch = Fulltext
         }
         private static DocumentMonitorColumnFilter _defaultValueType;
     }

@@ -16,5 +16,16 @@ namespace valreza.CaptureThis.Common.DocumentMonitor
         public string SearchText { get; set; }
         public bool AdvancedSearchEnabled { get; set; }
         public int MaxLastDocumentToAnalyze { get; set; }
+
+        /// <summary>
+        /// The search columns as the monitor's callers name them (DocumentMonitorFilter.ColumnFilter.Value.X).
+        /// </summary>
+        [Serializable]
+        public class ColumnFilter : DocumentMonitorColumnFilter
+        {
+            public ColumnFilter(string displayName, Value valueType) : base(displayName, valueType)
+            {
+            }
+        }
     }
 }

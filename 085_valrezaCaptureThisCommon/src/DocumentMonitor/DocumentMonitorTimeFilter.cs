@@ -178,7 +178,9 @@ namespace valreza.CaptureThis.Common.DocumentMonitor
             Last_90_Days,
             Last_180_Days,
             Last_365_Days,
-            TwelfHours
+            TwelfHours,
+            _12h = TwelfHours,
+            Unlimited = Any
         }
     }
 }

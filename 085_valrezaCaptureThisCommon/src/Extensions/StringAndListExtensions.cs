@@ -10,6 +10,15 @@ namespace valreza.CaptureThis.Common.Extensions
     /// </summary>
     public static class StringAndListExtensions
     {
+        /// <summary>
+        /// An archive id is a document id: a Guid.
+        /// </summary>
+        public static bool IsArchiveId(this string text)
+        {
+            Guid guid;
+            return !string.IsNullOrWhiteSpace(text) && Guid.TryParse(text.Trim(), out guid);
+        }
+
         /// <summary>The text cut to the length of its nvarchar column; null stays null.</summary>
         public static string TrimToMaxSqlNVarCharLength(this string text, int maxLength)
         {

@@ -132,5 +132,48 @@ namespace valreza.CaptureThis.Common.Lookup
         RegExIsInListNew = 21,
         NotEqual = NotEquals,
         Different = NotEquals,
+
+        // the names of the lookup rules (030) for the checks above
+        EqualsValue = Equal,
+        EQUALS = Equal,
+        IsEqualCheck = Equal,
+        IsExactlyEqualTo = Equal,
+        IsNotExactlyEqualTo = NotEquals,
+        CONTAINS = Contains,
+        ContainsValue = Contains,
+        NotContains = ContainsNot,
+        GreaterThan = Greater,
+        GreaterOrEqual = GreaterEqual,
+        GreaterThanOrEqual = GreaterEqual,
+        Lesser = Less,
+        LesserThan = Less,
+        LesserOrEqual = LessOrEqual,
+        LesserThanOrEqual = LessOrEqual,
+        ScriptCondition = Custom,
+        CustomMethod = Custom,
+        CustomCheck = Custom,
+
+        [CheckTypeAttribute("ist wie")]
+        Like = 22,
+        [CheckTypeAttribute("ist nicht wie")]
+        NotLike = 23,
+        [CheckTypeAttribute("Feld ist nicht wie")]
+        FieldIsNotLike = 24,
+        [CheckTypeAttribute("Regulärer Ausdruck ohne Groß-/Kleinschreibung")]
+        RegexOrdinalIgnoreCase = 25,
+        [CheckTypeAttribute("ist gleich Platzhaltertext")]
+        WildcardTextEqual = 26,
+        [CheckTypeAttribute("enthält ohne Groß-/Kleinschreibung")]
+        ContainsValueNoCase = 27,
+        [CheckTypeAttribute("ersetzen")]
+        Replace = 28,
+        [CheckTypeAttribute("an Position")]
+        PointPosition = 29,
+        [CheckTypeAttribute("enthalten im Abstand")]
+        ContainedInMaxDistance = 30,
+        [CheckTypeAttribute("Bedingung erfüllt")]
+        COMPLEX_CONDITION_TRUE = 31,
+        [CheckTypeAttribute("Bedingung nicht erfüllt")]
+        COMPLEX_CONDITION_FALSE = 32,
     }
 }

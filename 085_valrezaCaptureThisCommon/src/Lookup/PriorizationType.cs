@@ -9,6 +9,12 @@ namespace valreza.CaptureThis.Common.Lookup
         Up = 0,
         Down = 1,
         Top = 2,
-        Bottom = 3
+        Bottom = 3,
+        UpOnePosition = Up,
+        Above = Up,
+        DownOnePosition = Down,
+        Belove = Down,
+        Firstly = Top,
+        Last = Bottom
     }
 }

@@ -31,6 +31,22 @@ namespace valreza.CaptureThis.Common.Recognition
 
         FieldTableCloud = Cloud,
         Simple = Supplier,
-        Local = Supplier
+        Local = Supplier,
+        // used by the learning services (030)
+        AlternativeOcr = 2,
+        Archiv = 3,
+        AutoForm = 4,
+        BookingRecord = 5,
+        Doch = 6,
+        DocumentField = 7,
+        FieldRecognition = 8,
+        FieldtableCloud = FieldTableCloud,
+        Header = 9,
+        Keyword = 10,
+        Learning = 11,
+        LearningCloud = 12,
+        LineItem = 13,
+        StandardFormat = 14,
+        Text = 15
     }
 }

@@ -10,6 +10,13 @@ namespace valreza.CaptureThis.Common.Recognition
         Error,
         Unknown = -1,
         None = Unknown,
-        Default = Unknown
+        Default = Unknown,
+        // used by the learning services (030)
+        Deleted = 3,
+        KeywordOtherPos = 4,
+        NoKeyword = 5,
+        Normal = 6,
+        Ok = 7,
+        PossiblyUpdated = 8
     }
 }

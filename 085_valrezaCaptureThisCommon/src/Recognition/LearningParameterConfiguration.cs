@@ -170,7 +170,13 @@ namespace valreza.CaptureThis.Common.Recognition
             LengthDescending = 2,
             DeviationFromCalculatedRegion = 3,
             AreaDescending = 4,
-            AreaAscending = 5
+            AreaAscending = 5,
+            // used by the learning services (030)
+            BestFirstThenWidthAscending = 6,
+            BestFirstThenWidthDescending = 7,
+            BestMatchCandidateAsFirst = 8,
+            SortByArea = 9,
+            SortByAreaAscending = 10
         }
         #endregion
 

@@ -55,6 +55,17 @@ namespace valreza.CaptureThis.Common.Recognition
         Unsure = Unknown,
         // used by the DMS fingerprint recognition (119)
         [DisplayName("Keiner")]
-        NotMatching = None
+        NotMatching = None,
+        // used by the learning services (030)
+        Approximately = 128,
+        CompleteMatch = 256,
+        Empty = 512,
+        Full = 1024,
+        Invalid = 2048,
+        KeyBased = 4096,
+        Unsafe = 8192,
+        Valid = 16384,
+        ValueListShouln14Check = 32768,
+        Yes = 65536
     }
 }

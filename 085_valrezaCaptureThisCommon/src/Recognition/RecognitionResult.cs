@@ -122,6 +122,14 @@ namespace valreza.CaptureThis.Common.Recognition
         public bool Valid => Validity != null && !Validity.IsWrong();
         public bool IsEmpty => string.IsNullOrEmpty(Text) && InternalValue == null;
 
+        /// <summary>
+        /// Der Wert als Zahl (Beträge tragen ihn als decimal); null ohne Wert oder wenn er keine Zahl ist.
+        /// </summary>
+        public decimal? GetDecimal()
+        {
+            return valreza.AF.Common.Converter.DecimalConverter.ToDecimal(InternalValue, null, true);
+        }
+
         public void Set(object internalValue)
         {
             Set(internalValue.ToStringByDefaultFormat(), internalValue);

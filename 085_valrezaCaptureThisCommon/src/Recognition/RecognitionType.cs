@@ -133,5 +133,17 @@ namespace valreza.CaptureThis.Common.Recognition
         Accurate = 39,
         // used by the CI services (136)
         Cell = 40,
+        // plain OCR result (learning services 030)
+        OCR = 41,
+        // used by the learning services (030)
+        DoctypeMatch = 42,
+        Exact = 43,
+        Fix = 44,
+        Fixed = 45,
+        FormatFailed = 46,
+        Fuzzy = 47,
+        OCR_lf = 48,
+        Raw = 49,
+        UserSpecific = 50
     }
 }

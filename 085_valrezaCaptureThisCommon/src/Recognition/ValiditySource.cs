@@ -156,6 +156,23 @@ namespace valreza.CaptureThis.Common.Recognition
         [DisplayName("DMS-Fingerprint")]
         DmsFingerprint = 42,
         MultipleLocations = 43,
-        SafeMatch = 44
+        SafeMatch = 44,
+        // used by the learning services (030)
+        Auto = 45,
+        CaptureThisMasterData = 46,
+        DefaultValueSource = 47,
+        Factualcheck = 48,
+        InsertPixierWorkerAdress = 49,
+        LearningField = 50,
+        LineItemData = 51,
+        Matching = 52,
+        NoSource = 53,
+        ReExamined = 54,
+        RecognizedOrganisationvalreZa = 55,
+        Rule = 56,
+        SkippedByConfiguration = 57,
+        SpecialFormat = 58,
+        SupplierId = 59,
+        UnsafeManuallySet = 60
     }
 }

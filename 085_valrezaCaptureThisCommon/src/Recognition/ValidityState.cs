@@ -67,6 +67,8 @@ namespace valreza.CaptureThis.Common.Recognition
         Missing = Wrong,
         [DisplayName("Unsichtbar")]
         Invisible = 1024,
+        [DisplayName("Manuell übernommen")]
+        ManuallyAdopted = 4096,
         [DisplayName("Unsicher")]
         WarningCalculation = Unsafe,
         // used by the validation core (044)
@@ -85,6 +87,23 @@ namespace valreza.CaptureThis.Common.Recognition
         [DisplayName("Unsicher")]
         AbortedBecauseOfInvalid = Unsafe,
         Unset = Unknown,
-        Checked = 2048
+        Checked = Plausible,
+        // used by the learning services (030)
+        Certain = 8192,
+        ClassificationWithHighConfidence = 16384,
+        Fix = 32768,
+        FixedValue = 65536,
+        Invalid = 131072,
+        LearningField = 262144,
+        LineItemTrained = 524288,
+        NotFoundInDatabase = 1048576,
+        NotValidated = 2097152,
+        Profile = 4194304,
+        Relevant = 8388608,
+        SafeByUser = 16777216,
+        TotallyUnknown = 33554432,
+        ValueListPlausible = 67108864,
+        Verified = 134217728,
+        WellChosen = 268435456
     }
 }

@@ -10,5 +10,12 @@ namespace valreza.CaptureThis.Common.Training
         NoTrainingPossible,
         ReplaceExistingLearningFields,
         AcceptRecognizedValue = None,
+        // used by the learning services (030)
+        Cancel = 4,
+        DoNotTrain = 5,
+        Train = 6,
+        TrainAnyway = 7,
+        TrainNewKeywordFromOCRText = 8,
+        TrainNewKeywordFromRegion = 9
     }
 }

@@ -25,5 +25,18 @@ namespace valreza.CaptureThis.Common.Training
         KeywordLearnedForOtherField = DifferentKeywordSameDoctypeOtherRegion,
         KeywordExistsOtherDoctype = SameKeywordOnOtherDoctype,
         KeywordExistsOtherDoctypeOrSimilarKeyword = SimlilarKeywordOnOtherDoctype,
+        // used by the learning services (030)
+        KeywordAmbiguous = 11,
+        KeywordNotFound = 12,
+        KeywordOnOtherDoctypeFingerprint = 13,
+        KeywordPositionChanged = 14,
+        NoConflict = 15,
+        NoKeyword = 16,
+        SameKeywordAndValueShifted = 17,
+        SameKeywordOtherPosition = 18,
+        SameRuleExists = 19,
+        SimilarKeyword = 20,
+        ValueMismatch = 21,
+        ValueNotFound = 22
     }
 }

@@ -15,6 +15,14 @@ namespace valreza.CaptureThis.Common.Training
         DmsTraining,
 
         [Obsolete("Bitte nicht mehr verwenden -> entfernen")]
-        DmsClassification
+        DmsClassification,
+        // used by the learning services (030)
+        Default = 4,
+        Keyword = 5,
+        Learning = 6,
+        LearningCloud = 7,
+        Sender = 8,
+        StandardFormat = 9,
+        Validation = 10
     }
 }

@@ -39,5 +39,12 @@ namespace QLM {
             licResult.AddFeature("ProjektLizenz", 3, 0x80);
             return licResult;
         }
+
+        /// <summary>
+        /// The empty result of a CaptureThis licence check, under the name the licence dialogs use.
+        /// </summary>
+        public static LicenseResult CreateCaptureThisLicenseResult() {
+            return CreateEmptyLicenseResult();
+        }
     }
 }

@@ -18,7 +18,7 @@ namespace valreza.Import
         private int _documentIndex;
 
         /// <summary>
-        /// Set per package just before conversion; it stays null until then.
+        /// Set per package by the collector when it extracts archives, else just before conversion.
         /// </summary>
         public string TempPathForFiles { get; set; }
         public List<PackageFile> Files

@@ -20,6 +20,10 @@ namespace valreza.Import
         /// <summary>
         /// Normale Eindatei
         /// </summary>
-        File
+        File,
+        /// <summary>
+        /// Bilddatei, von der einzelne Seiten exportiert werden
+        /// </summary>
+        ImageFile
     }
 }

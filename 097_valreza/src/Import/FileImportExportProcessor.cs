@@ -51,7 +51,7 @@ namespace valreza.Import
             }
             else if (!string.IsNullOrWhiteSpace(configuration.ImportTypeName))
             {
-                IExecuteImportConfiguration executer = null;
+                var executer = Kernel.Instance.Get<IAssemblyService>().GetInterfaceObject<IExecuteImportConfiguration>(configuration.ImportTypeName);
                 executer.Execute(configuration);
             }
             else
@@ -73,9 +73,10 @@ namespace valreza.Import
                         //prepare temporary directory for files
                         var index = Guid.NewGuid().ToString();
                         // Each package gets its own folder named by a new Guid, so converted file
-                        // names like "0converted.pdf" cannot collide between packages.
+                        // names like "0converted.pdf" cannot collide between packages; a folder
+                        // that the collector already gave the package (extracted archives) is kept.
                         var tempDirTmp = Path.GetTempPath();
-                        var tempDirWithIndex = Path.Combine(tempDirTmp, index);
+                        var tempDirWithIndex = package.TempPathForFiles ?? Path.Combine(tempDirTmp, index);
                         if (!Directory.Exists(tempDirWithIndex))
                         {
                             Directory.CreateDirectory(tempDirWithIndex);
@@ -141,9 +142,10 @@ namespace valreza.Import
         {
             IFilePackageCollector filePackageCollector = null;
 
-            // A collector type name leaves the result null, and Collect is then called on it.
             if (!string.IsNullOrEmpty(configuration.FilePackageCollectorTypeName))
             {
+                //Get the PackageCollector by its type name through the assembly service.
+                filePackageCollector = Kernel.Instance.Get<IAssemblyService>().GetInterfaceObject<IFilePackageCollector>(configuration.FilePackageCollectorTypeName);
             }
             else if (configuration.FilePackageCollector != null)
             {

@@ -64,6 +64,12 @@ namespace valreza.Import
                 // within that package's folder.
                 int emailCounter = 0;
                 int archiveCounter = 0;
+                // Attachments and archive contents go into the package's own temp folder, which
+                // the processor then uses for the package and the cleanup removes.
+                if (configuration.SearchInArchives && package.TempPathForFiles == null)
+                {
+                    package.TempPathForFiles = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+                }
                 foreach (var file in package.Files)
                 {
                     if (configuration.SearchInArchives)
@@ -71,9 +77,7 @@ namespace valreza.Import
                         //email attachments
                         if (file.FileType == FileType.EMail)
                         {
-                            // TempPathForFiles is still null here because it is set only later
-                            // during processing, so the path begins with "\".
-                            string emailExportFolder = package.TempPathForFiles + "\\" + emailCounter.ToString() + "email";
+                            string emailExportFolder = Path.Combine(package.TempPathForFiles, emailCounter.ToString() + "email");
                             var attachedFiles = file.FileName.GetOutlookAttachtemts(emailExportFolder);
 
                             //Umbau um Subfiles wieder als PackageFile zurückzugeben.
@@ -85,9 +89,7 @@ namespace valreza.Import
                         //Archiv attachments
                         else if (file.FileType == FileType.Archive)
                         {
-                            // Same null temp path as above, so archives are extracted under a path
-                            // rooted at the current drive.
-                            string archiveExportFolder = package.TempPathForFiles + "\\" + archiveCounter.ToString() + "zip";
+                            string archiveExportFolder = Path.Combine(package.TempPathForFiles, archiveCounter.ToString() + "zip");
                             var packedFiles = file.FileName.GetZippedFiles(archiveExportFolder);
                             
                             //Umbau um Subfiles wieder als PackageFile zurückzugeben.

@@ -1,8 +1,8 @@
 using valreza.Converter.Export;
-using valreza.Converter.IndexInformationCollector.ConverterIndexFile;
-using valreza.Converter.IndexInformationCollector.Filemaker;
-using valreza.Converter.IndexInformationCollector.ImportDataIndexInformations;
 using valreza.Import;
+using valreza.AF.Common.IoC_Kernel;
+using valreza.Learning.Core.IServices;
+using Ninject;
 
 namespace valreza.Import
 {
@@ -21,8 +21,7 @@ namespace valreza.Import
             //Fetch IndexInformations from Typename if specified
             if (!string.IsNullOrEmpty(configuration.IndexInformationCollectorTypeName))
             {
-                // A collector type name leaves this null, so the call below throws.
-                IIndexInformationCollector indexInfoCollector = null;
+                var indexInfoCollector = Kernel.Instance.Get<IAssemblyService>().GetInterfaceObject<IIndexInformationCollector>(configuration.IndexInformationCollectorTypeName);
 
                 indexInfoCollector.GetIndexInformations(package, configuration);
             }

@@ -46,7 +46,7 @@ namespace valreza.ImportExport.Import.ValueListHelper
                 case "ActivityTitle": return new DataTableToValueListRowConverterForActivityTitles();
             }
 
-            if (internalNameOfField != null && internalNameOfField.StartsWith("JobReference"))
+            if (internalNameOfField != null && (internalNameOfField.StartsWith("JobReference") || internalNameOfField.StartsWith("MainJobNumber")))
                 return new DataTableToValueListRowConverterForJobReferences();
 
             return new KeyTextValueConverter();

@@ -19,6 +19,11 @@ namespace valreza.Learning.Domain.Entities.CI
 
         public virtual int ValueListId { get; set; }
 
+        /// <summary>
+        /// The value list of ValueListId once it is loaded.
+        /// </summary>
+        public virtual valreza.Learning.Domain.Entities.Recognition.ValueLists.IValueList LinkedValueList { get; set; }
+
         public virtual List<CiRule> Normalizations { get; set; } = new List<CiRule>();
 
         public virtual List<CiRule> Validations { get; set; } = new List<CiRule>();

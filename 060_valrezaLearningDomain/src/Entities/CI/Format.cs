@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
-using valreza.CaptureThis.FormatProvider;
+using System.Linq;
+using valreza.Learning.Domain.ValueObjects.CI;
+using IFormatProvider = valreza.Learning.Domain.ValueObjects.CI.IFormatProvider;
 
 namespace valreza.Learning.Domain.Entities.CI
 {
@@ -10,7 +12,7 @@ namespace valreza.Learning.Domain.Entities.CI
     [Serializable]
     public class Format : EntityBase
     {
-        public virtual IFormatProviderBase FormatProvider { get; set; }
+        public virtual IFormatProvider FormatProvider { get; set; }
 
         public virtual List<OcrNormalization> AttachedOcrNormalizations { get; set; } = new List<OcrNormalization>();
 
@@ -48,6 +50,34 @@ namespace valreza.Learning.Domain.Entities.CI
             }
             if (InternalNamePrefix != null || InternalName == null)
                 InternalName = (InternalNamePrefix ?? "") + name;
+        }
+
+        /// <summary>
+        /// The name shown to the user.
+        /// </summary>
+        public virtual string DisplayName
+        {
+            get { return Name; }
+        }
+
+        /// <summary>
+        /// Runs the format's OCR normalizations on the text, then matches it against the provider.
+        /// </summary>
+        public virtual FormatResult NormalizeAndCheckForMatch(string text)
+        {
+            var usedText = FormatProvider.RunNormalizations(text, AttachedOcrNormalizations.Select(c => c.NormalizationProvider));
+            return FormatProvider.IsMatch(usedText);
+        }
+
+        /// <summary>
+        /// A copy with its own format provider and normalization list, so changing the copy leaves this format as it is.
+        /// </summary>
+        public virtual object Clone()
+        {
+            var clone = (Format)MemberwiseClone();
+            clone.FormatProvider = (IFormatProvider)FormatProvider?.Clone();
+            clone.AttachedOcrNormalizations = new List<OcrNormalization>(AttachedOcrNormalizations);
+            return clone;
         }
     }
 }

@@ -31,6 +31,9 @@ namespace valreza.Learning.Domain.Entities.CI
         Unknown = -1,
         Add = Insert,
         Modify = Update,
-        Remove = Delete
+        Remove = Delete,
+        // used by the learning services (030)
+        AllowInsert = 4,
+        Nothing = 5
     }
 }

@@ -22,6 +22,10 @@ namespace valreza.Learning.Domain.Entities.CI
         Synonyms,
         Extraction,
         Validation,
-        DIALOG = User
+        DIALOG = User,
+        // used by the learning services (030)
+        ImportedFile = 7,
+        ValueListValues = 8,
+        ValueListValuesWithSynonyms = 9
     }
 }

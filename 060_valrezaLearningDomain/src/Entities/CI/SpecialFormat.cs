@@ -20,5 +20,6 @@ namespace valreza.Learning.Domain.Entities.CI
         public virtual RegexList RegexList { get; set; }
         public virtual int RegexListId { get; set; }
         public virtual int AllowedValuesListId { get; set; }
+        public virtual AllowedValuesList AllowedValuesList { get; set; }
     }
 }

@@ -11,6 +11,14 @@ namespace valreza.Learning.Domain.Entities.Lookup
         Ready = 0,
         Inactive = 1,
         Deactivated = 1,
-        Error = 2
+        Error = 2,
+        /// <summary>
+        /// Active, but an output value is missing from its value list.
+        /// </summary>
+        ActiveWithoutConnection = 3,
+        /// <summary>
+        /// Active for the learning of rules only.
+        /// </summary>
+        ActiveForLearning = 4
     }
 }

@@ -45,6 +45,16 @@ namespace valreza.Learning.Domain.Entities.Recognition
         public StandardFormatMatchResult FormatMatchResult { get; set; }
         public KeywordStatus KeywordStatus { get; set; }
         public int DoctypeFingerprintId { get; set; }
+        /// <summary>
+        /// The doctype fingerprint of DoctypeFingerprintId once it is loaded or built; not stored with the field.
+        /// </summary>
+        [NonSerialized]
+        private valreza.CaptureThis.Common.Fingerprints.IFingerprint _doctypeFingerprint;
+        public valreza.CaptureThis.Common.Fingerprints.IFingerprint DoctypeFingerprint
+        {
+            get { return _doctypeFingerprint; }
+            set { _doctypeFingerprint = value; }
+        }
         public int DoctypeId { get; set; }
     }
 }

@@ -28,6 +28,46 @@ namespace valreza.Learning.Domain.Entities.Statistic
         /// <summary>
         /// query words num from SG tool
         /// </summary>
-        RecognitionFromLearningToolForSenderGroup
+        RecognitionFromLearningToolForSenderGroup,
+
+        SupplierStatistic,
+
+        SenderGroupStatistic,
+
+        SenderGroupTraining,
+
+        SupplierAddressTraining,
+
+        P3_DokumentenPool,
+
+        Trigger,
+
+        TriggerUsecase,
+
+        ANALYZING,
+
+        FileStatistic,
+
+        CheckDiscovered,
+
+        CheckDiscovered2,
+
+        StatRecognitionPerformanceClassificationByDoctype
+    }
+
+    public static class ActionTypeExtensions
+    {
+        /// <summary>
+        /// Whether the action works on a sender group rather than on a single sender.
+        /// </summary>
+        public static bool IsSenderGroup(this ActionType actionType)
+        {
+            return actionType == ActionType.RecognitionForTrainingForSenderGroup
+                || actionType == ActionType.SenderGroupStatisticFromLearningTool
+                || actionType == ActionType.RecognitionFromLearningToolForSenderGroup
+                || actionType == ActionType.SenderGroupStatistic
+                || actionType == ActionType.SenderGroupTraining
+                || actionType == ActionType.P3_DokumentenPool;
+        }
     }
 }

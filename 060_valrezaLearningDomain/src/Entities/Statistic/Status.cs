@@ -34,7 +34,12 @@ namespace valreza.Learning.Domain.Entities.Statistic
         /// ? specifci state deprecated, not used.
         /// we won't keep the business document later anyways.
         /// </summary>
-        Aborted = 5
+        Aborted = 5,
+        Preparing = 6,
+        Unprocessed = 7,
+        Running = 8,
+        Processed = 9,
+        Error = 10
 
 
     }

@@ -37,5 +37,19 @@ namespace valreza.Learning.Domain.Entities.Suppliers
         public virtual bool IgnoreWarning { get; set; }
         public virtual bool DisableFreeFormRecognition { get; set; }
         public virtual bool IsDummy { get; set; }
+
+        /// <summary>
+        /// The statistic selects the documents of a single sender by its id and those of a sender
+        /// group by the group's id; the other id is -1.
+        /// </summary>
+        public virtual int GetSupplierIdForStatisticIfNotSenderGroup()
+        {
+            return IsSenderGroup ? -1 : Id;
+        }
+
+        public virtual int GetParentSenderGroupIdForStatistic()
+        {
+            return IsSenderGroup ? Id : -1;
+        }
     }
 }

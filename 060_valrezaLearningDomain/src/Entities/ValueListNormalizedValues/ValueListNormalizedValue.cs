@@ -14,6 +14,10 @@ namespace valreza.Learning.Domain.Entities.ValueListNormalizedValues
         public virtual int ColumnIdx { get; set; }
         public virtual string SoundExValues { get; set; }
         public virtual Guid SearchValueId { get; set; }
+        /// <summary>
+        /// Whether the value is new, unchanged, updated or to be deleted when the list is saved.
+        /// </summary>
+        public virtual valreza.CaptureThis.Common.Recognition.ValueLists.ValueListElementDataState State { get; set; }
         public virtual OrgnisationalUnitCollection OrgnisationalUnitCollection { get; set; } = new OrgnisationalUnitCollection();
     }
 }

@@ -19,6 +19,16 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
 
         List<string> ClientExternalNumbers { get; set; }
 
+        DateTime DateOfCache { get; }
+
+        int DbCheckCoolDownInSeconds { get; set; }
+
+        bool CheckedForUpdateFromRecognition { get; set; }
+
+        valreza.CaptureThis.Common.Recognition.ValueLists.ValueListRow.ValueListRowGroupLoadType ValueListRowGroupLoadType { get; set; }
+
+        ValueRow GetValueRowIfUnique(int clientId, DatabaseSearchCacheFilter filter = null, bool ignoreClientId = false);
+
         void RefreshIndices();
 
         int GetFirstIdValue(DatabaseSearchCacheFilter filter = null);

@@ -6,6 +6,20 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
 {
     public interface IDatabaseSearchCacheList
     {
+        int MinIdentityKeyLength { get; set; }
+
+        List<IDatabaseSearchCache> DatabaseSearchCaches { get; }
+
+        valreza.Learning.Domain.Entities.QA.ValueListBehavior ValueListBehavior { get; set; }
+
+        bool IgnoreClientFilter { get; set; }
+
+        List<string> ClientExternalNumbers { get; set; }
+
+        IDatabaseSearchCacheList Add(IDatabaseSearchCache databaseSearchCache);
+
+        ValueRow GetEntryByKey(string key, int clientId, DatabaseSearchCacheFilter filter = null);
+
         bool IsEmpty(List<int> clientIds);
 
         ValueRow GetEntryById(string idForCurrentRow, List<int> clientIds, DatabaseSearchCacheFilter filter = null);

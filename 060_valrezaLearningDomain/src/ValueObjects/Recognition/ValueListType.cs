@@ -52,7 +52,13 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition
             Normal = SimpleList,
             Default = SimpleList,
             Group = 9,
-            Value = 10
+            Value = 10,
+            // used by the learning services (030)
+            Abb = 11,
+            DataBaseLookup = Database,
+            NormalKeyValue = SimpleList,
+            NormalSynonyms = ListWithSynonyms,
+            Standard = SimpleList
         }
         #region ICloneable Members
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace valreza.Learning.Domain.ValueObjects.UIClasses
 {
@@ -28,6 +29,47 @@ namespace valreza.Learning.Domain.ValueObjects.UIClasses
             Fields = dataForFields;
             Tables = dataForTables;
             FileCount = fileCount;
+        }
+
+        /// <summary>
+        /// Quota and value counts of the indexing (document) fields, set by FillSplittedFieldOverviewData.
+        /// </summary>
+        public double DocumentFieldPercent { get; private set; }
+        public int DocumentFieldValueCountRecognized { get; private set; }
+        public int DocumentFieldValueCountToRecognize { get; private set; }
+
+        /// <summary>
+        /// Quota and value counts of the line item fields, set by FillSplittedFieldOverviewData.
+        /// </summary>
+        public double RuleFieldPercent { get; private set; }
+        public int RuleFieldValueCountRecognized { get; private set; }
+        public int RuleFieldValueCountToRecognize { get; private set; }
+
+        /// <summary>
+        /// All entries: sender, doctype, fields and tables.
+        /// </summary>
+        public List<StatisticOverviewData> GetTotalOverViewData()
+        {
+            return new[] { Sender, Doctype, Fields, Tables }.Where(x => x != null).SelectMany(x => x).ToList();
+        }
+
+        /// <summary>
+        /// Sums the recognized and the to-recognize values of the indexing fields and of the line
+        /// item fields; each percentage is recognized of to-recognize, 0 without values.
+        /// </summary>
+        public void FillSplittedFieldOverviewData(List<StatisticOverviewData> indexingFields, List<StatisticOverviewData> lineItemFields)
+        {
+            DocumentFieldValueCountRecognized = indexingFields.Sum(x => x.RecognizedCount);
+            DocumentFieldValueCountToRecognize = indexingFields.Sum(x => x.DocumentCount);
+            DocumentFieldPercent = Percent(DocumentFieldValueCountRecognized, DocumentFieldValueCountToRecognize);
+            RuleFieldValueCountRecognized = lineItemFields.Sum(x => x.RecognizedCount);
+            RuleFieldValueCountToRecognize = lineItemFields.Sum(x => x.DocumentCount);
+            RuleFieldPercent = Percent(RuleFieldValueCountRecognized, RuleFieldValueCountToRecognize);
+        }
+
+        private static double Percent(int recognized, int toRecognize)
+        {
+            return toRecognize > 0 ? recognized * 100.0 / toRecognize : 0;
         }
     }
 }

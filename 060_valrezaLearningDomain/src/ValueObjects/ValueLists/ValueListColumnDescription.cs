@@ -48,6 +48,20 @@ namespace valreza.Learning.Domain.ValueObjects.ValueLists
 
         public bool? ConfigRequired { get; set; }
 
+        public bool WriteToExport { get; set; }
+
+        public bool IncludeNullValueInSearch { get; set; }
+
+        /// <summary>
+        /// Field whose value this column is read from (as ColumnDisplaySettings.ReferenceSourceFieldName).
+        /// </summary>
+        public string ReferenceSourceFieldName { get; set; }
+
+        /// <summary>
+        /// Field that this column's value is written to (as ColumnDisplaySettings.ReferenceTargetFieldName).
+        /// </summary>
+        public string ReferenceTargetFieldName { get; set; }
+
         public object Clone()
         {
             return MemberwiseClone();

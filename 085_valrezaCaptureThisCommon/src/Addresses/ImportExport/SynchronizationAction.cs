@@ -18,6 +18,21 @@ namespace valreza.CaptureThis.Common.Addresses.ImportExport
         /// <summary>
         /// The use original.
         /// </summary>
-        UseOriginal
+        UseOriginal,
+
+        /// <summary>
+        /// The imported address is new or changed: store it with its mapping.
+        /// </summary>
+        Insert,
+
+        /// <summary>
+        /// The imported address is the stored one: nothing to do.
+        /// </summary>
+        Ignore,
+
+        /// <summary>
+        /// The address is stored, only its mapping to the client is new.
+        /// </summary>
+        UpdateMapping
     }
 }

@@ -40,6 +40,33 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         public int Index => LinkedRowCollection?.IndexOf(this) ?? -1;
 
         /// <summary>
+        /// Woher die Zeile stammt (z. B. ERP), wie die Quelle ihrer Zellen.
+        /// </summary>
+        public RecognitionSource RecognitionSource { get; set; }
+
+        /// <summary>
+        /// Eine neue Zeile derselben Tabelle mit geklonten Zellen, noch nicht in deren Zeilen (Add oder Insert hängt sie an).
+        /// Ohne withValidity beginnen Zeile und Zellen ohne Gültigkeit.
+        /// </summary>
+        public LineItemDataRow Copy(bool withValidity)
+        {
+            var copy = new LineItemDataRow
+            {
+                RowName = RowName, GoodRow = GoodRow, LineItemTypeId = LineItemTypeId, InternalNameOfLineItemType = InternalNameOfLineItemType,
+                RecognitionSource = RecognitionSource, DataTable = DataTable,
+                Validity = withValidity ? (ValidityContainer)Validity.Clone() : ValidityContainer.Default
+            };
+            foreach (var cell in LinkedDataCells.ToList())
+            {
+                var cellCopy = (LineItemDataCell)cell.Clone();
+                if (!withValidity) cellCopy.Validity = ValidityContainer.Default;
+                cellCopy.DataTable = DataTable;
+                cellCopy.ParentRow = copy;
+            }
+            return copy;
+        }
+
+        /// <summary>
         /// Die erste Seite, auf der eine Zelle erkannt wurde; -1 ohne Zellen mit Ergebnis.
         /// </summary>
         public int Page

@@ -22,6 +22,23 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
             return row;
         }
 
+        public void Add(LineItemDataRow row)
+        {
+            Rows.Add(row);
+        }
+
+        /// <summary>
+        /// Entfernt alle Zeilen; ihre Zellen verlassen auch die Spalten.
+        /// </summary>
+        public void ClearRows()
+        {
+            foreach (var row in Rows.ToList())
+            {
+                row.Dispose();
+            }
+            Rows.Clear();
+        }
+
         public LineItemDataTable()
         {
             Columns = new LineItemDataColumnCollection { DataTable = this };

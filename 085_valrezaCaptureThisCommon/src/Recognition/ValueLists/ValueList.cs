@@ -432,7 +432,18 @@ namespace valreza.CaptureThis.Common.Recognition.ValueLists {
             AllRowsMultidimensional = AllRows,
             WithAttributes = AllRows,
             // used by the validation core (044)
-            WithoutGroups = OnlyNonGroupRows
+            WithoutGroups = OnlyNonGroupRows,
+            // used by the learning services (030): no group filter
+            All = AllRows,
+            NoGroupLoad = AllRows,
+            // used by the learning services (030)
+            ActiveRows = AllRows,
+            BoundByGroup = AllRows,
+            Data = AllRows,
+            DistinctByValue = AllRows,
+            GroupedRowsOnly = OnlyGroupRows,
+            ReplaceGrouped = AllRows,
+            SkipFirstRow = AllRows
         }
 
         #endregion

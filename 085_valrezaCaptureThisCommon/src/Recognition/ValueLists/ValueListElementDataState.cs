@@ -23,6 +23,14 @@ namespace valreza.CaptureThis.Common.Recognition.ValueLists
         Changed = Update,
         Unchanged = None,
         NotModified = None,
-        Cached
+        Cached,
+        // used by the learning services (030)
+        Created = Insert,
+        Loaded = None,
+        Original = None,
+        Removed = Delete,
+        Saved = None,
+        ToBeAdded = Insert,
+        UnChanged = None
     }
 }

@@ -1,5 +1,3 @@
-using valreza.Import.ImportConfig;
-
 namespace valreza.Import.Export
 {
     public interface IRequestExportFolderName

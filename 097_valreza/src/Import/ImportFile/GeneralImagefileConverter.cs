@@ -18,7 +18,7 @@ namespace valreza.Import.ImportFile
         /// <summary>
         /// Kompression des Ausgabedokumentes
         /// </summary>
-        private valreza.Imaging.Common.CompressionType _compressionOutput = CompressionType.G4;
+        private valreza.Imaging.Common.CompressionType _compressionOutput = CompressionType.Tiffg4;
         public valreza.Imaging.Common.CompressionType CompressionOutput
         {
             get { return _compressionOutput; }
@@ -38,7 +38,7 @@ namespace valreza.Import.ImportFile
         /// <summary>
         /// DokumentTyp-Ausgabeformat
         /// </summary>
-        private valreza.Imaging.Common.DocumentType _documentTypeOutput = DocumentType.TIF;
+        private valreza.Imaging.Common.DocumentType _documentTypeOutput = DocumentType.Tif;
         public valreza.Imaging.Common.DocumentType DocumentTypeOutput
         {
             get { return _documentTypeOutput; }

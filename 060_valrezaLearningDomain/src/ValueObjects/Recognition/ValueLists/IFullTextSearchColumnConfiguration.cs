@@ -6,5 +6,13 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition.ValueLists
     public interface IFullTextSearchColumnConfiguration : ITextNormalizationContainer
     {
         void Initialize();
+
+        string ColumnName { get; set; }
+
+        int MinimumWordLength { get; set; }
+
+        bool Mandatory { get; set; }
+
+        bool IsRelevant(string ocrItemText);
     }
 }

@@ -22,6 +22,16 @@ namespace valreza.Recognition.ImproveAndNormalize
         Website,
         VatId,
         TaxNo,
-        SupplierId
+        SupplierId,
+        // used by the learning services (030)
+        Accountno = 15,
+        CompanyNumber = 16,
+        ExactValue = 17,
+        Integer = 18,
+        InvoiceAdress = 19,
+        OrderNo = 20,
+        Phone = 21,
+        String = 22,
+        SupId = 23
     }
 }

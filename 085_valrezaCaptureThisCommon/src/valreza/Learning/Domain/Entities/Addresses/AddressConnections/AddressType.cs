@@ -27,6 +27,21 @@ namespace valreza.Learning.Domain.Entities.Addresses.AddressConnections
         Supplier = Sender,
         Recipient = Receiver,
         SenderOrReceiver = 11,
-        Debitor = Customer
+        Debitor = Customer,
+        /// <summary>
+        /// The creditor table, where the senders (suppliers) are kept.
+        /// </summary>
+        CrdTable = Sender,
+        // used by the statistic and profile services (030)
+        Absender = Sender,
+        CustomerAddress = 12,
+        Classification = 13,
+        Inbasket = 14,
+        SenderWithinClassification = 15,
+        Doctype = 16,
+        SenderBundle = 17,
+        Invoice = 18,
+        Contact = 19,
+        SenderNumber = 20
     }
 }

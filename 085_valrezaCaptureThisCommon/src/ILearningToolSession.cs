@@ -1,0 +1,13 @@
+namespace valreza.CaptureThis.Common
+{
+    /// <summary>
+    /// The session of the learning tool as the screens and services reach it through the kernel.
+    /// </summary>
+    public interface ILearningToolSession
+    {
+        /// <summary>
+        /// Shows a message in the learning tool's status area.
+        /// </summary>
+        void ShowMessage(string message, bool showStayOnTop = false, bool useLogger = false);
+    }
+}
