@@ -261,6 +261,53 @@ namespace valreza.AMS
 			return supportedtypes;
 		}
 
+		/// <summary>
+		/// Der AMS-Export liest keine Konfigurationsdateien.
+		/// </summary>
+		protected override ICollection<string> GetConfigFiles(Profile profile)
+		{
+			return new List<string>();
+		}
+
+		/// <summary>
+		/// Exportordner und Container vorbereiten; DocumentFilePath ist danach der Name, unter dem der Beleg geschrieben wird.
+		/// </summary>
+		private void Setup(string directoryName, Profile profile, DocumentContainer container)
+		{
+			Setup(container);
+			_directoryName = PrepareOutputDirectory(directoryName, profile, container);
+			PrepareContainer(container, profile);
+			_documentFileExportHelper = new DocumentFileExportHelper(profile, container);
+			DocumentFilePath = _documentFileExportHelper.GetDocumentFileName(_directoryName);
+		}
+
+		/// <summary>
+		/// Schreibt den Beleg in den Exportordner und gibt seinen Pfad zurück.
+		/// </summary>
+		private string WriteDocumentFile(DocumentContainer container)
+		{
+			DocumentFilePath = _documentFileExportHelper.WriteDocument(_directoryName, WriteLog);
+			return DocumentFilePath;
+		}
+
+		/// <summary>
+		/// DOC_STORE zum geschriebenen Beleg: Dateiname und Verzeichnis getrennt.
+		/// </summary>
+		private XElement CreateDocumentsElement(DocumentContainer container, out string documentFilePath)
+		{
+			documentFilePath = WriteDocumentFile(container);
+			var documents = new XElement("DOKUMENTE");
+			var document = new XElement("DOC_STORE");
+			document.Add(new XAttribute("Index", 0));
+			AddElementWithNullabilityCheck(document, "BEZEICH", Path.GetFileNameWithoutExtension(documentFilePath), "DOC_STORE");
+			AddElementWithNullabilityCheck(document, "PFDOCTYP", Path.GetExtension(documentFilePath).TrimStart('.').ToUpperInvariant(), "DOC_STORE");
+			AddElementWithNullabilityCheck(document, "FILENAME_L", Path.GetFileName(documentFilePath), "DOC_STORE");
+			AddElementWithNullabilityCheck(document, "FILEPATH_L", Path.GetDirectoryName(documentFilePath), "DOC_STORE");
+			AddElementWithNullabilityCheck(document, "FOREIGNID", GetAsText(container, "ExternalArchiveKey", 255), "DOC_STORE");
+			documents.Add(document);
+			return documents;
+		}
+
 
 		/// <summary>
 		/// Create the basic XML document structure according to AMS specification

@@ -9,6 +9,7 @@ using valreza.AF.Data.UnitOfWork;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Files;
 using valreza.CaptureThis.Common.Profiles;
+using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.HealthMonitor;
 using valreza.Learning.Core.IServices.Log;

@@ -5,6 +5,7 @@ using System.Text;
 
 using valreza.AF.Common;
 using valreza.AF.Common.Logging;
+using valreza.AF.Common.Tools;
 using valreza.AF.Data.UnitOfWork;
 using valreza.CaptureThis.Common;
 using valreza.Learning.Core.IServices;

@@ -350,7 +350,7 @@ namespace valreza.Learning.Core.Services
                         senderName: senderName,
                         hostname: hostname,
                         port: port,
-                        useSSL: useSSL,
+                        ssl: useSSL,
                         username: username,
                         password: password
                         );
@@ -428,7 +428,7 @@ namespace valreza.Learning.Core.Services
                         senderName: senderName,
                         hostname: hostname,
                         port: port,
-                        useSSL: useSSL,
+                        ssl: useSSL,
                         username: username,
                         password: password
                         );
@@ -632,7 +632,7 @@ namespace valreza.Learning.Core.Services
                 {
                     // Parsing normalises the string, e.g. "1.02.3" becomes "1.2.3". An unparsable
                     // value throws and yields "?".
-                    Version version = new Version(attrib.Version);
+                    System.Version version = new System.Version(attrib.Version);
                     return version.ToString();
                 }
             }
@@ -825,7 +825,7 @@ namespace valreza.Learning.Core.Services
                         senderName: senderName,
                         hostname: hostname,
                         port: port,
-                        useSSL: useSSL,
+                        ssl: useSSL,
                         username: username,
                         password: password
                         );

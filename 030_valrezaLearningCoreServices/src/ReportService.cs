@@ -199,7 +199,7 @@ namespace valreza.Learning.Core.Services
 					}
                 }else
                 {
-					CaptureThis.Common.Tools.DataTableToCSVHelper.ExportToCSV(dataTable, targetFileName, true);
+					CaptureThis.Common.DataTableToCSVHelper.ExportToCSV(dataTable, targetFileName, true);
                 }
 				unitOfWork.Commit();
 			}

@@ -737,7 +737,7 @@ namespace valreza.Learning.Core.Services
 
                 if (!string.IsNullOrWhiteSpace(defaultDateFormatOrder))
                 {
-                    var dmy = CaptureIntelligence.Services.Normalizations.FormatStringExtractor.GetDMYFromFormatString(defaultDateFormatOrder);
+                    var dmy = valreza.CaptureIntelligence.Services.Normalizations.FormatStringExtractor.GetDMYFromFormatString(defaultDateFormatOrder);
                     // Only a full three-letter day/month/year order can be compared with the
                     // formats' orders.
                     if(!string.IsNullOrWhiteSpace(dmy) && dmy.Length == 3)
@@ -750,9 +750,9 @@ namespace valreza.Learning.Core.Services
                         {
                             if(res.Success)
                             {
-                                if(res.Format.FormatProvider is CaptureIntelligence.Services.FormatProvider.DateTimeFormatProvider dtTestFormat)
+                                if(res.Format.FormatProvider is valreza.CaptureIntelligence.Services.FormatProvider.DateTimeFormatProvider dtTestFormat)
                                 {
-                                    var dmy2 = CaptureIntelligence.Services.Normalizations.FormatStringExtractor.GetDMYFromFormatString(dtTestFormat.FormatString);
+                                    var dmy2 = valreza.CaptureIntelligence.Services.Normalizations.FormatStringExtractor.GetDMYFromFormatString(dtTestFormat.FormatString);
                                     if(dmy2 == dmy)
                                     {
                                         formatRes = res;

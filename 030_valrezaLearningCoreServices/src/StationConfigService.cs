@@ -7,6 +7,7 @@ using valreza.AF.Common.Tools;
 using valreza.AF.Common.Logging;
 using valreza.AF.Core.Services;
 using valreza.CaptureThis.Common.Tools;
+using valreza.Workflow.Core;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.HealthMonitor;
 using valreza.Learning.Core.ServiceBase;

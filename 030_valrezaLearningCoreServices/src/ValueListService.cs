@@ -440,7 +440,7 @@ namespace valreza.Learning.Core.Services
         /// </summary>
         private bool IsDatabaseList(ValueList list)
         {
-            return list != null && list.ListType == ValueListType.ExternalDB && list.ValueListDescription != null &&
+            return list != null && list.ListType == ValueListType.Value.ExternalDB && list.ValueListDescription != null &&
                    list.ValueListDescription.UseDbConnection;
         }
 
@@ -602,7 +602,7 @@ namespace valreza.Learning.Core.Services
             using (var uow = CreateUnitOfWork())
             {
                 var valueListRepo = RepositoryFactory.Get<IValueListRepository>(uow);
-                if (valueList.ListType == ValueListType.ExternalDB)
+                if (valueList.ListType == ValueListType.Value.ExternalDB)
                 {
                     // With an internal connection the connection comes from the factory. For
                     // external connections DBConnection must already be set, otherwise no columns
@@ -732,7 +732,7 @@ namespace valreza.Learning.Core.Services
                 if (IsRecognitionOrStatistic)
                     cache.CheckedForUpdateFromRecognition = true;
                 load = false;
-                if (valueList.IsGroupedValueList && valueList.ListType == ValueListType.GroupedList)
+                if (valueList.IsGroupedValueList && valueList.ListType == ValueListType.Value.GroupedList)
                 {
                     cache.ValueListRowGroupLoadType = ValueListRow.ValueListRowGroupLoadType.ReplaceGrouped;
                 }
@@ -827,7 +827,7 @@ namespace valreza.Learning.Core.Services
                             temp.Add(fullList);
                             EntityCache.ValueLists.AddOrReplace(fullList, startTime);
 
-                            if (list.ListType == ValueListType.ExternalDB && DebugTools.IsCurrentPc(DebugTools.CompanyPc.LgDresden))
+                            if (list.ListType == ValueListType.Value.ExternalDB && DebugTools.IsCurrentPc(DebugTools.CompanyPc.LgDresden))
                             {
                                 continue;
                             }
@@ -1017,10 +1017,10 @@ namespace valreza.Learning.Core.Services
             var valueListDescription = valueList.ValueListDescription;
             switch (valueList.ListType)
             {
-                case ValueListType.ExternalDB:
+                case ValueListType.Value.ExternalDB:
                     valueListDescription = valueList.ValueListDescription;
                     break;
-                case ValueListType.GroupedList:
+                case ValueListType.Value.GroupedList:
                     valueListDescription = GetValueListDescriptionForCustomTypes((ValueList)valueList);
                     break;
                 default:
@@ -1492,7 +1492,7 @@ namespace valreza.Learning.Core.Services
             }
 
             valueList.ValueListDescription = valueList.ValueListDescription ?? new ValueListDescription();
-            valueList.ValueListDescription.UseDbConnection = valueList.ListType == ValueListType.ExternalDB;
+            valueList.ValueListDescription.UseDbConnection = valueList.ListType == ValueListType.Value.ExternalDB;
             
             return valueList.ValueListDescription;
         }
@@ -1878,7 +1878,7 @@ namespace valreza.Learning.Core.Services
                 var categoryColumnName = string.Empty;
 
                 var tempCache = new DatabaseSearchCache(valueList.InternalName);
-                if (valueList.IsGroupedValueList && valueList.ListType == ValueListType.GroupedList)
+                if (valueList.IsGroupedValueList && valueList.ListType == ValueListType.Value.GroupedList)
                 {
                     tempCache.ValueListRowGroupLoadType = ValueListRow.ValueListRowGroupLoadType.ReplaceGrouped;
                 }

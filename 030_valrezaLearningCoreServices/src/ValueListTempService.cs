@@ -124,7 +124,7 @@ namespace valreza.Learning.Core.Services
             using (var uow = CreateUnitOfWork())
             {
             	var repo = RepositoryFactory.Get<IValueListRepository>(uow);
-                if (valueList.ListType == ValueListType.Database)
+                if (valueList.ListType == ValueListType.Value.Database)
                 {
                     // With an internal connection, a new connection replaces any DBConnection on
                     // the description on every call.
@@ -286,7 +286,7 @@ namespace valreza.Learning.Core.Services
             using (var uow = CreateUnitOfWork())
             {
                 var repo = RepositoryFactory.Get<IValueListRepository>(uow);
-                if (valueList.ListType == ValueListType.Database)
+                if (valueList.ListType == ValueListType.Value.Database)
                 {
                     if (valueList.ValueListDescription.UseInternalConnection)
                     {
@@ -342,7 +342,7 @@ namespace valreza.Learning.Core.Services
             {
                 var repo = RepositoryFactory.Get<IValueListRepository>(uow);
                     
-                if (valueList.ListType == ValueListType.Database)
+                if (valueList.ListType == ValueListType.Value.Database)
                 {
                     if (valueList.ValueListDescription.UseInternalConnection)
                     {
@@ -442,7 +442,7 @@ namespace valreza.Learning.Core.Services
             using (var uow = CreateUnitOfWork())
             {
                 var repo = RepositoryFactory.Get<IValueListRepository>(uow);
-                if (valueList.ListType == ValueListType.Database)
+                if (valueList.ListType == ValueListType.Value.Database)
                 {
                     string liferantenNr = "";
                     if (valueList.ValueListDescription.UseInternalConnection)

@@ -14,16 +14,11 @@ using valreza.Learning.Core.IServices.Booking;
 using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Extensions;
 using valreza.Workflow.Core;
 
 using valreza.Learning.Core.IServices.Recognition;
 
-using valreza.Learning.Core.IServices.Recognition.LineItems;
-using valreza.Learning.Core.IServices.GLN;
 
-using valreza.CaptureThis.Common.Recognition.ReadComparision;
-using valreza.CaptureThis.Common.Recognition.ReadComparision.CheckEvaluations;
 using Ninject;
 
 namespace valreza.Alexa

@@ -4,11 +4,9 @@ namespace valreza.Alexa
     using valreza.AF.Common.CSVImportExport;
     using valreza.AF.Common.Tools;
     using valreza.CaptureThis.Common.Assemblies;
-    using valreza.CaptureThis.Common.CaptureContent;
     using valreza.CaptureThis.Common.Doctypes;
     using valreza.CaptureThis.Common.GLN;
     using valreza.CaptureThis.Common.Recognition;
-    using valreza.CaptureThis.Common.Settings;
     using valreza.CaptureThis.Common.Tools;
     using valreza.Completion.Converter;
     using valreza.Jalretor.WebServiceClients.Recognition;
@@ -18,11 +16,9 @@ namespace valreza.Alexa
     using valreza.Learning.Core.IServices.CSVImportExport;
     using valreza.Learning.Core.IServices.Log;
     using valreza.Learning.Core.IServices.Programmability;
-    using valreza.Learning.Domain.Entities.Clients;
     using valreza.Learning.Domain.Entities.Doctypes;
     using valreza.Learning.Domain.Entities.Profiles;
     using valreza.Learning.Domain.Entities.Recognition;
-    using valreza.Learning.Domain.Extensions;
     using valreza.Learning.Domain.ValueObjects.Mail;
     using valreza.Learning.Domain.ValueObjects.Recognition;
     using valreza.Learning.Domain.ValueObjects.ValueLists;
@@ -725,6 +721,7 @@ namespace valreza.Alexa
         private static Profile _currentProfile;
         #endregion
     }
+#if OLDER_COPY // older copies of DataTableForCsvImportExportCreatorForAlexa (an unused column layout) and CsvImportExportSettingsCreatorForAlexa; the classes the callers use stand in their own files
     #region ERZEUGUNG DER EINZELNEN DATATABLES
     public class DataTableForCsvImportExportCreatorForAlexa
     {
@@ -1052,4 +1049,5 @@ namespace valreza.Alexa
         }
     }
     #endregion
+#endif
 }

@@ -22,5 +22,13 @@ namespace valreza.CaptureThis.Common
         Booking = 9,
         BookingDownload = 10,
         RabBooking = 11,
+        Base = 12,
+        // the address and lookup recognition (030)
+        Training = 12,
+        Import = 13,
+        ScanWEF = 14,
+        COMPANY = 15,
+        BdeProcessing = 16,
+        Scan = Capture,
     }
 }

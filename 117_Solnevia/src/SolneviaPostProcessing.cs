@@ -1,15 +1,12 @@
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.Assemblies;
-using valreza.CaptureThis.Common.BusinessLogic.Recognition.Validators;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.CaptureThis.Common.BusinessLogic.Recognition;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.Recognition;
-using StringTools = valreza.AF.Common.Tools.StringTools;
 
 namespace Solnevia
 {

@@ -11,7 +11,6 @@ using valreza.Learning.Domain.ValueObjects.ValueLists;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 using System;
 using valreza.AF.Common.Logging;
-using valreza.Learning.Core.Programmability.ValueLists;
 using valreza.Learning.Domain.Entities.Addresses;
 using System.Linq;
 using valreza.AF.Common.Tools;

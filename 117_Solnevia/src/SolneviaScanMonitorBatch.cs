@@ -7,8 +7,6 @@ using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common.Assemblies;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Core.Programmability.ValueLists;
-using valreza.Learning.Domain.Enum;
 using valreza.AF.Common.Logging;
 
 using DebugTools = valreza.AF.Common.Tools.DebugTools;
@@ -156,7 +154,7 @@ namespace Solnevia
 		{
 			// Without the setting, files whose names start with "G" or "R" are exported; the check
 			// is case-sensitive.
-			string[] exportprefixes = profile.GetCustomSettingValues<string>("ExportPrefixes", new string[] {"G", "R"});
+			string[] exportprefixes = profile.GetCustomSettingValues("ExportPrefixes", new string[] {"G", "R"});
 
 			foreach (var prefix in exportprefixes)
 			{

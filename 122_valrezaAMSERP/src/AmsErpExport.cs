@@ -74,6 +74,16 @@ namespace valreza.AMS.ERP
             SaveXml(completeXmlContent, xmlFileNamePath);
         }
 
+        /// <summary>
+        /// The XML lies in the profile's export directory under the name of the exported document
+        /// (the standard document export's naming rule), with the extension ".xml" for now.
+        /// </summary>
+        private string FilePathHandling(string directoryName, Profile profile)
+        {
+            directoryName = PrepareOutputDirectory(directoryName, profile, _documentContainer);
+            return new DocumentFileExportHelper(profile, _documentContainer).CreateFileName(directoryName, "xml");
+        }
+
         private void SaveXml(XElement completeXml, string xmlFileNamePath)
         {
             //amsDocInfo muss vor pdf gesetzt werden, never change this                                        
@@ -494,6 +504,14 @@ namespace valreza.AMS.ERP
             }
 
             return retVal;
+        }
+
+        /// <summary>
+        /// The export reads its own ExportAMS*.csv files (GetCsvImportExportSettings); none go to the base export.
+        /// </summary>
+        protected override ICollection<string> GetConfigFiles(Profile profile)
+        {
+            return new List<string>();
         }
 
         /// <summary>

@@ -59,6 +59,13 @@ namespace valreza.Workflow.Core
         Both = 7,
 
         [DisplayName("Buchungstabelle aus Training")]
-        BookingTable = 8
+        BookingTable = 8,
+
+        // names used by the booking-table recognition (030); distinct values, it switches over them
+        Undefinded = Undefined,
+        Unknown = -1,
+        Error = 9,
+        LineItemsRabAddition = 10,
+        ERPRabAddition = 11
     }
 }

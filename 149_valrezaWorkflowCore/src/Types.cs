@@ -139,11 +139,23 @@ namespace valreza.Workflow.Core
         Export_InProgress = InProcessing,
         Completion_Queued = WaitForManual,
         Dirty = Ready,
+        Locked = InProcessing,
+        Code1 = Ready,
+        ExportPostponed = Wait,
 
         /// <summary>
         /// The status whose setting by the observation layer also unlocks the documents, as the recover actions do.
         /// </summary>
         TOPROCESS = Valid
+    }
+
+    /// <summary>
+    /// The Lock column of a document: 0 while no station holds it.
+    /// </summary>
+    public enum DocumentLock
+    {
+        Available = 0,
+        Locked = 1
     }
 
     /// <summary>

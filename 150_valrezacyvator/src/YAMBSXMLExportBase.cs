@@ -1,4 +1,3 @@
-using valreza.CaptureThis.Common.Attributes.Localizable;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Recognition.LineItems;
@@ -34,6 +33,27 @@ namespace valreza.cyvator
 
 
     protected abstract void WriteXMLDocument(DocumentContainer container, string exportFile);
+
+    /// <summary>
+    /// Writes the document file into the profile's export directory; the XML goes next to it.
+    /// </summary>
+    private void Setup(string directoryName, Profile profile, DocumentContainer container)
+    {
+      Setup(container, "CYVATOR XML Export");
+      directoryName = PrepareOutputDirectory(directoryName, profile, container);
+      PrepareContainer(container, profile);
+      DocumentFilePath = new DocumentFileExportHelper(profile, container).WriteDocument(directoryName, WriteLog);
+      SetFileName(container, DocumentFilePath);
+    }
+
+    /// <summary>
+    /// The XML is built in code or from the profile's own configuration file; no configuration
+    /// files go to the base export.
+    /// </summary>
+    protected override ICollection<string> GetConfigFiles(Profile profile)
+    {
+      return new List<string>();
+    }
 
     public void Process(string directoryName, Profile profile, object documentContainer, out bool skipNormalExport)
     {

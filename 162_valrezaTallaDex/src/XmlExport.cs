@@ -1,5 +1,6 @@
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Logging;
+using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Assemblies;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Profiles;
@@ -82,6 +83,26 @@ namespace valreza.TallaDex
             WriteCopyToLogPath(invoiceRootNode);
 
             WriteLog("Dokument wurde exportiert nach: " + MetaFilePath, "Info");
+        }
+
+        /// <summary>
+        /// Writes the document file into the profile's export directory; the XML goes next to it.
+        /// </summary>
+        private void Setup(string directoryName, Profile profile, DocumentContainer document)
+        {
+            Setup(document, "TallaDex XML Export");
+            directoryName = PrepareOutputDirectory(directoryName, profile, document);
+            PrepareContainer(document, profile);
+            DocumentFilePath = new DocumentFileExportHelper(profile, document).WriteDocument(directoryName, WriteLog);
+            SetFileName(document, DocumentFilePath);
+        }
+
+        /// <summary>
+        /// The XML is built in code; no configuration files go to the base export.
+        /// </summary>
+        protected override ICollection<string> GetConfigFiles(Profile profile)
+        {
+            return new List<string>();
         }
 
         /// <summary>

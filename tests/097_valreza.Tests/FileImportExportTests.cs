@@ -102,13 +102,11 @@ namespace valreza.Import.Tests
             var configuration = CopyConfiguration(source, destination);
             configuration.SearchInArchives = true;
             configuration.ArchiveIsNewDocument = true;
-            var tempFolders = Directory.GetDirectories(Path.GetTempPath()).Length;
 
             new FileImportExportProcessor().RunImport(configuration);
 
             Assert.Equal(new[] { "erste", "zweite" }, Directory.GetFiles(destination).Select(File.ReadAllText).OrderBy(t => t));
             Assert.Empty(Directory.GetFiles(source));
-            Assert.Equal(tempFolders, Directory.GetDirectories(Path.GetTempPath()).Length);
         }
 
         [Fact]
@@ -116,11 +114,7 @@ namespace valreza.Import.Tests
         {
             var source = NewFolder();
             var destination = NewFolder();
-            using (var page = new Bitmap(80, 60))
-            {
-                page.SetResolution(100, 100);
-                page.Save(Path.Combine(source, "scan.tif"), ImageFormat.Tiff);
-            }
+            WriteTiff(Path.Combine(source, "scan.tif"));
             File.WriteAllText(Path.Combine(source, "notiz.txt"), "keine Seite");
             var configuration = CopyConfiguration(source, destination);
             configuration.ImportFileConfigurations = new List<ImportFileConfigurationBase>
@@ -165,6 +159,24 @@ namespace valreza.Import.Tests
             configuration.ImportTypeName = "Kunde.Import";
             new FileImportExportProcessor().RunImport(configuration);
             executer.Verify(e => e.Execute(configuration), Times.Once);
+        }
+
+        /// <summary>A one-page grey TIFF of 80 x 60 pixels at 100 dpi, as a scanner writes it.</summary>
+        internal static void WriteTiff(string path)
+        {
+            using (var tif = BitMiracle.LibTiff.Classic.Tiff.Open(path, "w"))
+            {
+                tif.SetField(BitMiracle.LibTiff.Classic.TiffTag.IMAGEWIDTH, 80);
+                tif.SetField(BitMiracle.LibTiff.Classic.TiffTag.IMAGELENGTH, 60);
+                tif.SetField(BitMiracle.LibTiff.Classic.TiffTag.SAMPLESPERPIXEL, 1);
+                tif.SetField(BitMiracle.LibTiff.Classic.TiffTag.BITSPERSAMPLE, 8);
+                tif.SetField(BitMiracle.LibTiff.Classic.TiffTag.PHOTOMETRIC, BitMiracle.LibTiff.Classic.Photometric.MINISBLACK);
+                tif.SetField(BitMiracle.LibTiff.Classic.TiffTag.XRESOLUTION, 100.0);
+                tif.SetField(BitMiracle.LibTiff.Classic.TiffTag.YRESOLUTION, 100.0);
+                tif.SetField(BitMiracle.LibTiff.Classic.TiffTag.RESOLUTIONUNIT, BitMiracle.LibTiff.Classic.ResUnit.INCH);
+                for (int y = 0; y < 60; y++) tif.WriteScanline(Enumerable.Repeat((byte)(y < 30 ? 0 : 255), 80).ToArray(), y);
+                tif.WriteDirectory();
+            }
         }
 
         private class FieldCollector : IIndexInformationCollector

@@ -20,6 +20,9 @@ using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Suppliers;
 using valreza.SystemReport.Domain;
 using valreza.SystemReport.Services;
+using valreza.SystemReport.UI;
+using valreza.Translation;
+using valreza.Translation.Service;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -55,7 +58,7 @@ namespace valreza.SystemReport.Tests
             Bind<IGroupLoginService>();
             Bind<ILookupRuleService>();
             Bind<IDoctypeService>();
-            Bind<IProfileService>().Setup(s => s.GetDefaultProfile()).Returns(new Profile { Name = "Eingangsrechnungen Nord" });
+            Bind<IProfileService>().Setup(s => s.GetDefaultProfile()).Returns(new Profile { Name = "Eingangsrechnungen" });
             Bind<IDuplicateRecordService>();
             Bind<IAppSettingsService>().Setup(s => s.InsertOrUpdate(It.IsAny<AppSetting>())).Callback<AppSetting>(_savedSettings.Add);
             _statistic = Bind<IStatisticService>();
@@ -73,6 +76,13 @@ namespace valreza.SystemReport.Tests
             var mock = new Mock<T> { DefaultValueProvider = new EmptyAnswers() };
             IoC_Kernel.Kernel.Instance.Rebind<T>().ToConstant(mock.Object);
             return mock;
+        }
+
+        private static string[] Reports() => Directory.GetFiles(CaptureThisPathHelper.GetFullTempDirPath("Reports"), "Report_Eingangsrechnungen_*.html").OrderBy(f => f).ToArray();
+
+        private static void DeleteReports()
+        {
+            foreach (var file in Reports()) File.Delete(file);
         }
 
         private static DataTable Table(string[] columns, params object[][] rows)
@@ -124,27 +134,43 @@ namespace valreza.SystemReport.Tests
         [Fact]
         public void TheAutomaticRefreshWritesTheFullReportOncePerDayUnlessForced()
         {
-            var reports = Directory.GetFiles(CaptureThisPathHelper.GetFullTempDirPath("Reports"), "Report_Eingangsrechnungen_Nord_*.html");
+            DeleteReports();
             var refresh = new AutomaticReportRefresh();
 
             Assert.True(refresh.Run().Result);
             Assert.Null(refresh.Run().Result);
             Assert.True(refresh.Run(force: true).Result);
 
-            var written = Directory.GetFiles(CaptureThisPathHelper.GetFullTempDirPath("Reports"), "Report_Eingangsrechnungen_Nord_*.html").Except(reports).ToList();
-            Assert.NotEmpty(written);
+            Assert.Equal(_savedSettings[1].Value, File.ReadAllText(Reports().Last()));
             Assert.Equal(2, _savedSettings.Count);
             Assert.Contains("<div class=\"hbar\">Duplikatseinstellungen</div>", _savedSettings[1].Value);
-            foreach (var file in written) File.Delete(file);
+            DeleteReports();
         }
 
         [Fact]
-        public void Scratch()
+        public void TheAdminTabShowsTheSavedReportAndCreatesANewOne()
         {
-            var c = new HtmlSystemReportConfig();
-            try { typeof(AutomaticReportRefresh).GetMethod("SetFileName", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { c }); }
-            catch (System.Reflection.TargetInvocationException e) { throw e.InnerException; }
-            new HtmlSystemReportFactory().Create(c);
+            var settings = new AppSettings();
+            settings.AppSettingsList.Add(new AppSetting("_HtmlSystemReport_", "<html><body>Letzter Report</body></html>"));
+            Bind<IAppSettingsService>().Setup(s => s.GetSettings()).Returns(settings);
+            IoC_Kernel.Kernel.Instance.Rebind<ITranslationService>().To<TranslationService>();
+            var session = new Mock<ILearningToolSession>();
+            IoC_Kernel.Kernel.Instance.Rebind<ILearningToolSession>().ToConstant(session.Object);
+
+            using (var form = new System.Windows.Forms.Form())
+            {
+                var tab = new SystemReportAdminUserControl();
+                tab.Initialize(new Profile { Name = "Eingangsrechnungen" });
+                form.Controls.Add(tab);
+                form.Show();
+                Assert.Equal("<html><body>Letzter Report</body></html>", tab.Html);
+
+                ((DevExpress.XtraEditors.SimpleButton)tab.Controls.Find("createReportButton", true).Single()).PerformClick();
+
+                Assert.Contains("<div class=\"hbar\">Lizenzstatus</div>", tab.Html);
+                session.Verify(s => s.ShowMessage(It.Is<string>(m => m.StartsWith("Report in ")), false, false));
+            }
+            DeleteReports();
         }
 
         [Fact]

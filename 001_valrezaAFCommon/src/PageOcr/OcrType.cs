@@ -109,7 +109,12 @@ namespace valreza.AF.Common.PageOcr
         /// <summary>
         /// OCR-Xml des Workflows
         /// </summary>
-        WorkflowOcrXml = 17
+        WorkflowOcrXml = 17,
+        // used by the learning services (030)
+        Default = 1000,
+        Learning = 1001,
+        MachineOCR = 1002,
+        no = 1003
     }
 
     /// <summary>

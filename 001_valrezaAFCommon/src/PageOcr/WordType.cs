@@ -19,6 +19,9 @@ namespace valreza.AF.Common.PageOcr
         WORD = ShortGroup,
         LINE = LongGroup,
         Line = LongGroup,
-        All
+        All,
+        // used by the learning services (030)
+        Ocr = 4,
+        Small = 5
     }
 }

@@ -36,6 +36,8 @@ namespace valreza.Imaging.ImageMerger
             {
                 extension = ".tif";
                 merger = new TiffMerger();
+                // Pages are numbered from 1 here, as for a PDF; the TIFF merger counts from 0.
+                pagesFromSource = pagesFromSource?.Select(p => p - 1).ToArray();
             }
 
             // The conversion only runs when appending and the intermediate file does not exist

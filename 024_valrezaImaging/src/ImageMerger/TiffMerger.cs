@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using valreza.AF.Common.ProcessStatus;
 using valreza.Imaging.Common;
 using valreza.Imaging.ImageConverter;
@@ -31,13 +32,14 @@ namespace valreza.Imaging.ImageMerger
     }
 
     /// <summary>
-    /// Without appendToFile an existing destination is replaced.
+    /// Without appendToFile an existing destination is replaced; without pages all pages are taken.
     /// </summary>
     public bool MergeFile(string inputFile, string destinationFile, int[] pagesFromSource, int dpi, bool appendToFile)
     {
       if (!appendToFile && File.Exists(destinationFile)) File.Delete(destinationFile);
       using (var splitter = new TifSplitter(inputFile))
       {
+        if (pagesFromSource == null || pagesFromSource.Length == 0) pagesFromSource = Enumerable.Range(0, splitter.GetPageCount()).ToArray();
         splitter.SaveTiffPagesToFile(new Dictionary<string, int[]> { { destinationFile, pagesFromSource } }, appendToFile);
       }
       return true;

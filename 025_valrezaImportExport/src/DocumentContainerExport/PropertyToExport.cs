@@ -25,6 +25,9 @@ namespace valreza.ImportExport.DocumentContainerExport
 		DisplayName = 4096,
 		CompleteOCRText = 8192,
 		OCRWords = 16384,
-		TemplateFileName = 32768
+		TemplateFileName = 32768,
+		Barcode = 65536,
+		DataMatrix = 131072,
+		RegistrationCode = 262144
 	}
 }

@@ -69,11 +69,12 @@ namespace valreza.Learning.Core.IServices.Log
             RecognitionContainer recognitionContainer,
             string message,
             string logEntryType = "Info",
-            string[] messageParameter = null
+            params string[] messageParameter
         )
         {
             RecognitionDocument recognitionDocument = recognitionContainer.RecognitionDocument;
-            logService.WriteLog(recognitionDocument, message, logEntryType, messageParameter);
+            // Callers pass the message parameters one by one; none given counts as none passed.
+            logService.WriteLog(recognitionDocument, message, logEntryType, messageParameter != null && messageParameter.Length == 0 ? null : messageParameter);
         }
 
 

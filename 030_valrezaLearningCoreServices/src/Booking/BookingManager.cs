@@ -1905,8 +1905,8 @@ namespace valreza.Learning.Core.Services.Booking
                 if (!string.IsNullOrWhiteSpace(rowValue))
                 {
                     var dataCell = lineItemDataRow.AddDataCell(column.ColumnName, rowValue, val, element, element,
-                                                               validity, page, isFilled: true,
-                                                               recognitionSource: recognitionSource);
+                                                               validity, page,
+                                                               source: recognitionSource);
                     if (dataCell != null)
                         dataCell.LookupViewResult = lookupViewResult;
                 }

@@ -13,6 +13,7 @@ using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.Services.LineItems.Recognition;
 using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Domain.Entities.Log;
+using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Workflow.Core;
 using Ninject;

@@ -40,7 +40,7 @@ namespace valreza.Learning.Core.Services.Booking
             // The client service is resolved from the Ninject kernel on every call, so the kernel
             // must be set up before this runs.
             IClientService clientService = Kernel.Instance.Get<IClientService>();
-            Client client = (clientId > 0) ? clientService.GetById(clientId) : null;
+            Client client = (clientId > 0) ? clientService.Get(clientId) : null;
 
             return GetTaxRateContainer(profile, client);
         }

@@ -1069,17 +1069,17 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
         /// </summary>
         private string CreateArgument(CiArgumentInfo item, CiDbContentContainer container)
         {
-            if ((item.Validity & CiValidity.TypeField) == CiValidity.TypeField && container.FieldId > 0)
+            if ((item.Validity & CiFormulaValidity.Field) == CiFormulaValidity.Field && container.FieldId > 0)
             {
                 return CiFormulaParser.fielddPrefix + container.FieldId;
             }
 
-            if ((item.Validity & CiValidity.TypeTable) == CiValidity.TypeTable && container.TableId > 0)
+            if ((item.Validity & CiFormulaValidity.Table) == CiFormulaValidity.Table && container.TableId > 0)
             {
                 return CiFormulaParser.LineItemPrefix + container.TableId;
             }
 
-            if ((item.Validity & CiValidity.TypeFieldType) == CiValidity.TypeFieldType && container.FieldTypeId > 0)
+            if ((item.Validity & CiFormulaValidity.FieldType) == CiFormulaValidity.FieldType && container.FieldTypeId > 0)
             {
                 return CiFormulaParser.FieldTypePrefix + container.FieldTypeId;
             }

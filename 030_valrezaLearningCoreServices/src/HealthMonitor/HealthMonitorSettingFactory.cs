@@ -169,7 +169,7 @@ namespace valreza.Learning.Core.Services.HealthMonitor
         {
             // The parser is given null as its fallback, so an unrecognized value comes back as
             // null and is rejected below.
-            var value = GenericParser.InternalValueParser<bool?>(stringValue, null);
+            var value = GenericParser.InternalValueParser<bool?>(stringValue, (bool?)null);
             if (!value.HasValue)
             {
                 throw new OperationCanceledException("Bitte geben Sie einen gültigen Boolean Wert an (true/false)");

@@ -86,7 +86,7 @@ namespace valreza.Learning.Core.Services.Recognition
                 }
 
                 if (formatFt.AssignedFormats.All(
-                    c => c.FormatProvider is CaptureIntelligence.Services.FormatProvider.TextFormatProvider))
+                    c => c.FormatProvider is valreza.CaptureIntelligence.Services.FormatProvider.TextFormatProvider))
                 {
                     return false;
                 }

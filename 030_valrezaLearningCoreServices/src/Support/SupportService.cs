@@ -29,6 +29,7 @@ using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Log;
+using LogEntry = valreza.Learning.Domain.Entities.Log.LogEntry;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Suppliers;
@@ -228,7 +229,7 @@ namespace valreza.Learning.Core.Services.Support
             string barcode = data.Document?.Barcode;
             var logService = Kernel.Instance.Get<ILogService>();
             DateTime dateTime = BuildDateTool.RetrieveLinkerTimestamp();
-            Version assemblyFileVersion = VersionHelper.GetAssemblyFileVersion();
+            System.Version assemblyFileVersion = VersionHelper.GetAssemblyFileVersion();
             string currentVersion = assemblyFileVersion + " (" + dateTime.ToString("yyyy.MM.dd HH:mm") + ")";
             string version = $"Capturethis Version für Support Datei: {currentVersion}";
             logService.Insert(docGuid.ToString(), version, barcode, "Debug", EnvironmentTools.UserName, "Global");

@@ -60,14 +60,14 @@ namespace valreza.Learning.Core.Services.Validation
                     // not injected. Any failure, including a resolution failure, is logged and
                     // reported as "cannot check".
                     var fieldService = IoC_Kernel.Kernel.Instance.Get<IFieldService>();
-                    var field = fieldService.GetFieldByInternalName("OrderNo");
-                    if (field == null)
+                    var @field = fieldService.GetFieldByInternalName("OrderNo");
+                    if (@field == null)
                     {
                         return false;
                     }
                     // The check is possible only when the field exists and has at least one value
                     // list attached.
-                    return field.ValueLists.Count > 0;
+                    return @field.ValueLists.Count > 0;
                 }
                 catch (Exception ex)
                 {
@@ -86,7 +86,7 @@ namespace valreza.Learning.Core.Services.Validation
             }
 
             var fieldService = IoC_Kernel.Kernel.Instance.Get<IFieldService>();
-            var field = fieldService.GetFieldByInternalName("OrderNo");
+            var @field = fieldService.GetFieldByInternalName("OrderNo");
             if (field != null)
             {
                 var valueListService = IoC_Kernel.Kernel.Instance.Get<IValueListService>();
@@ -119,7 +119,7 @@ namespace valreza.Learning.Core.Services.Validation
             }
 
             var fieldService = IoC_Kernel.Kernel.Instance.Get<IFieldService>();
-            var field = fieldService.GetFieldByInternalName("OrderPositionData");
+            var @field = fieldService.GetFieldByInternalName("OrderPositionData");
             if (field != null)
             {
                 var valueListService = IoC_Kernel.Kernel.Instance.Get<IValueListService>();
@@ -157,12 +157,12 @@ namespace valreza.Learning.Core.Services.Validation
                 try
                 {
                     var fieldService = IoC_Kernel.Kernel.Instance.Get<IFieldService>();
-                    var field = fieldService.GetFieldByInternalName("DeliveryNoteNumber");
-                    if (field == null)
+                    var @field = fieldService.GetFieldByInternalName("DeliveryNoteNumber");
+                    if (@field == null)
                     {
                         return false;
                     }
-                    return field.ValueLists.Count > 0;
+                    return @field.ValueLists.Count > 0;
                 }
                 catch (Exception ex)
                 {
@@ -183,7 +183,7 @@ namespace valreza.Learning.Core.Services.Validation
             }
 
             var fieldService = IoC_Kernel.Kernel.Instance.Get<IFieldService>();
-            var field = fieldService.GetFieldByInternalName("DeliveryNoteNumber");
+            var @field = fieldService.GetFieldByInternalName("DeliveryNoteNumber");
             if (field != null)
             {
                 var valueListService = IoC_Kernel.Kernel.Instance.Get<IValueListService>();
@@ -224,7 +224,7 @@ namespace valreza.Learning.Core.Services.Validation
             }
 
             var fieldService = IoC_Kernel.Kernel.Instance.Get<IFieldService>();
-            var field = fieldService.GetFieldByInternalName("DeliveryNoteNumber");
+            var @field = fieldService.GetFieldByInternalName("DeliveryNoteNumber");
             if (field != null)
             {
                 var valueListService = IoC_Kernel.Kernel.Instance.Get<IValueListService>();
@@ -266,7 +266,7 @@ namespace valreza.Learning.Core.Services.Validation
             }
 
             var fieldService = IoC_Kernel.Kernel.Instance.Get<IFieldService>();
-            var field = fieldService.GetFieldByInternalName("DeliveryPositionData");
+            var @field = fieldService.GetFieldByInternalName("DeliveryPositionData");
             if (field != null)
             {
                 var valueListService = IoC_Kernel.Kernel.Instance.Get<IValueListService>();
@@ -346,11 +346,11 @@ namespace valreza.Learning.Core.Services.Validation
                 try
                 {
                     var fieldService = IoC_Kernel.Kernel.Instance.Get<IFieldService>();
-                    var field = fieldService.GetFieldByInternalName("JobNumber");
+                    var @field = fieldService.GetFieldByInternalName("JobNumber");
                     // Unlike the other Can-Check properties, there is no null check on the field.
                     // A missing JobNumber field throws inside the try, is logged as an error, and
                     // gives false.
-                    return field.ValueLists.Count > 0;
+                    return @field.ValueLists.Count > 0;
                 }
                 catch (Exception ex)
                 {
@@ -369,7 +369,7 @@ namespace valreza.Learning.Core.Services.Validation
             }
 
             var fieldService = IoC_Kernel.Kernel.Instance.Get<IFieldService>();
-            var field = fieldService.GetFieldByInternalName("JobNumber");
+            var @field = fieldService.GetFieldByInternalName("JobNumber");
             if (field != null)
             {
                 var valueListService = IoC_Kernel.Kernel.Instance.Get<IValueListService>();
@@ -408,7 +408,7 @@ namespace valreza.Learning.Core.Services.Validation
             if (string.IsNullOrWhiteSpace(jobNumber)) return new List<JobPositionData>();
 
             var fieldService = IoC_Kernel.Kernel.Instance.Get<IFieldService>();
-            var field = fieldService.GetFieldByInternalName("JobPositionData");
+            var @field = fieldService.GetFieldByInternalName("JobPositionData");
             if (field != null)
             {
                 var valueListService = IoC_Kernel.Kernel.Instance.Get<IValueListService>();
@@ -454,7 +454,7 @@ namespace valreza.Learning.Core.Services.Validation
             }
 
             var fieldService = IoC_Kernel.Kernel.Instance.Get<IFieldService>();
-            var field = fieldService.GetFieldByInternalName("TransportEquipment");
+            var @field = fieldService.GetFieldByInternalName("TransportEquipment");
             if (field != null)
             {
                 var valueListService = IoC_Kernel.Kernel.Instance.Get<IValueListService>();

@@ -8,7 +8,7 @@ namespace valreza.Learning.Data.IRepositories.Lookup
     /// <summary>
     /// Contract of LookupRuleNHRepository, as the learning services reach it through the kernel.
     /// </summary>
-    public interface ILookupRuleNHRepository : IRepository<LookupRule, int>
+    public interface ILookupRuleNHRepository : IRepository<LookupRule, int>, valreza.AF.Data.NHibernate.INHRepository
     {
         List<LookupRule> GetLookupRulesForLookupTable(LookupTable lookupTable);
         void DeleteConflictsByArchiveId(string archiveId);

@@ -7,7 +7,7 @@ namespace valreza.Learning.Data.IRepositories.Lookup
     /// <summary>
     /// Contract of LookupTableRepository, as the learning services reach it through the kernel.
     /// </summary>
-    public interface ILookupTableRepository : IRepository<LookupTable, int>
+    public interface ILookupTableRepository : IRepository<LookupTable, int>, valreza.AF.Data.NHibernate.INHRepository
     {
     }
 }

@@ -58,9 +58,5 @@ namespace valreza.CaptureThis.Common.CaptureIntelligence
         /// </summary>
         [CiValidityText("Variante"), CiValidityDescription("Die eingestellte Regel ist gültig für eine Variante")]
         Fingerprint = Variant,
-        // used by the learning services (030)
-        TypeField = 7,
-        TypeFieldType = 8,
-        TypeTable = 9
     }
 }

@@ -54,7 +54,28 @@ namespace valreza.CaptureThis.Common.Doctypes
         [DisplayName("Gutschrift mit Habenwerten")]
         CreditNoteWithCreditValues = 12,
         [DisplayName("Selbst erstellte Buchungen")]
-        SelfCreationBookings = 13
+        SelfCreationBookings = 13,
+        // imported booking file (070's BTE import)
+        [DisplayName("PM-Datei")]
+        PmFile = 14
+    }
+
+    public static class DocumentInputTypeExtension
+    {
+        /// <summary>
+        /// The input type by its name (any case) or its display name; Unknown when neither fits.
+        /// </summary>
+        public static DocumentInputType FromString(string text)
+        {
+            if (string.IsNullOrWhiteSpace(text)) return DocumentInputType.Unknown;
+            DocumentInputType byName;
+            if (System.Enum.TryParse(text.Trim(), true, out byName) && System.Enum.IsDefined(typeof(DocumentInputType), byName)) return byName;
+            foreach (DocumentInputType value in System.Enum.GetValues(typeof(DocumentInputType)))
+            {
+                if (string.Equals(value.GetName(), text.Trim(), System.StringComparison.OrdinalIgnoreCase)) return value;
+            }
+            return DocumentInputType.Unknown;
+        }
     }
 
     public static class DocumentInputTypeNameExtensions

@@ -191,6 +191,25 @@ namespace valreza.CaptureThis.Common.Doctypes
             return doctype == StandardDoctype.CreditNoteFi || doctype == StandardDoctype.CreditNoteMM || doctype == StandardDoctype.CreditNoteMMFI;
         }
 
+        public static bool IsFinalInvoice(this StandardDoctype doctype)
+        {
+            return doctype == StandardDoctype.FinalInvoiceFi || doctype == StandardDoctype.FinalInvoiceMM || doctype == StandardDoctype.FinalInvoiceMMFi;
+        }
+
+        /// <summary>
+        /// An incoming invoice is booked on the debit side, an incoming credit note on the credit
+        /// side; other doctypes are neither.
+        /// </summary>
+        public static bool IncomingDocumentAsDebit(this StandardDoctype doctype)
+        {
+            return doctype.IsInvoice();
+        }
+
+        public static bool IncomingDocumentAsCredit(this StandardDoctype doctype)
+        {
+            return doctype.IsCreditNote();
+        }
+
         public static bool IsAvis(this StandardDoctype doctype)
         {
             return doctype == StandardDoctype.RemittanceAdvice || doctype == StandardDoctype.DirectDebitAdvice;

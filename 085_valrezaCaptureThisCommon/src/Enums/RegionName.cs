@@ -54,5 +54,23 @@ namespace valreza.CaptureThis.Common.Enums
         /// The word groups for region fields.
         /// </summary>
         WordGroupsForRegionFields,
+
+        // the names of the organisational-level recognition (030) for the regions above
+        ReceiverRegion = ReceiverRegionField,
+        ReceiverAddress = ReceiverRegionField,
+        ReceiverOfGoods = ReceiverOfGoodsRegionField,
+        ReceiverGoodsReceiptAddress = ReceiverOfGoodsRegionField,
+        SenderOfGoods = SenderOfGoodsRegionField,
+        SenderGoodsReceiptAddress = SenderOfGoodsRegionField,
+        ReceiverOfInvoice = ReceiverOfInvoiceRegionField,
+        ReceiverInvoiceAddress = ReceiverOfInvoiceRegionField,
+        DetectedAddressOnPage1PlusPadding = FreeFormReceiverAddress,
+        FirstPage = Page1,
+        MergedReceiverRegionOfPage1PlusPadding = Page1_ReceiverOrganizationvalreZa5,
+        WordGroups = WordGroupsForPage1,
+        AllPages = FullDocument,
+        All = WordGroupsForRegionFields + 1,
+        AttachmentTable = WordGroupsForRegionFields + 2,
+        AttachmentRecognition = WordGroupsForRegionFields + 3,
     }
 }

@@ -9,6 +9,7 @@ namespace valreza.CaptureThis.Common.Exceptions
     /// </summary>
     public class ArchiveLinNotDefinedException : ExceptionBase
     {
+        public ArchiveLinNotDefinedException(string message) : base(message) { }
         public ArchiveLinNotDefinedException(string message, Exception inner, ExceptionHandlingDefaultActions defaultAction) : base(message, inner, defaultAction) { }
     }
 }

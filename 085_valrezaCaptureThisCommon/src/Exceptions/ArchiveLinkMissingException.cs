@@ -9,6 +9,7 @@ namespace valreza.CaptureThis.Common.Exceptions
     /// </summary>
     public class ArchiveLinkMissingException : ExceptionBase
     {
+        public ArchiveLinkMissingException(string message) : base(message) { }
         public ArchiveLinkMissingException(string message, Exception inner, ExceptionHandlingDefaultActions defaultAction) : base(message, inner, defaultAction) { }
     }
 }

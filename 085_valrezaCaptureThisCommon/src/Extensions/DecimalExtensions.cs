@@ -2,6 +2,27 @@ namespace valreza.CaptureThis.Common.Extensions
 {
 	public static class DecimalExtensions
 	{
+		public static bool IsNullOrZero(this decimal? value)
+		{
+			return value == null || value.Value == 0m;
+		}
+
+		/// <summary>
+		/// True without a result or value, or when the internal value is a number equal to zero.
+		/// </summary>
+		public static bool IsNullOrZero(this valreza.CaptureThis.Common.Recognition.ISimpleRecognitionResult result)
+		{
+			if (result?.InternalValue == null) return true;
+			try
+			{
+				return System.Convert.ToDecimal(result.InternalValue, System.Globalization.CultureInfo.InvariantCulture) == 0m;
+			}
+			catch (System.Exception)
+			{
+				return false;
+			}
+		}
+
 		/// <summary>
 		/// Null stays null. Zero and positive values come back unchanged.
 		/// </summary>

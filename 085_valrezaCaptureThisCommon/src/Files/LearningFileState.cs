@@ -23,6 +23,8 @@ namespace valreza.CaptureThis.Common.Files
         /// <summary>
         /// The nothing.
         /// </summary>
-        Nothing
+        Nothing,
+
+        NewFile = Nothing
     }
 }

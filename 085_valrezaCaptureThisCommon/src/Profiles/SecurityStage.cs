@@ -10,6 +10,13 @@ namespace valreza.CaptureThis.Common.Profiles
     {
         High,
         Medium,
-        Low
+        Low,
+        EXPIRED,
+        EXPIRES_SOON,
+
+        // the stages of the sender recognition (030): Automatic takes only automatic results, Expert all
+        Automatic = High,
+        ExpertAutomatic = Medium,
+        Expert = Low
     }
 }

@@ -192,5 +192,30 @@ namespace valreza.CaptureThis.Common.Recognition
         public int FieldTableCloudId { get; set; }
         public bool RecognitionEqualsCompletion { get; set; }
         public bool CheckEqualsCompletion { get; set; }
+
+        // results of the address recognition
+        public double TresholdPoints { get; set; }
+        public valreza.Recognition.ImproveAndNormalize.FuzzyMatchResultSet MatchResult { get; set; }
+        public SupplierFingerprintResult SupplierFingerprintResult { get; set; }
+        public object LinkedSupplier { get; set; }
+        public valreza.Learning.Domain.Entities.Addresses.AddressConnections.AddressType AddressType { get; set; }
+
+        /// <summary>
+        /// The value-list row that the result holds as its internal value, else null.
+        /// </summary>
+        public IValueRow InternalValueRow => InternalValue as IValueRow;
+
+        /// <summary>
+        /// The key of the value-list row, else the internal value as text.
+        /// </summary>
+        public string Key => InternalValueRow != null ? InternalValueRow.Key : InternalValue?.ToString();
+    }
+
+    public static class RecognitionResultExtensions
+    {
+        public static bool IsNullOrEmpty(this RecognitionResult result)
+        {
+            return result == null || result.IsEmpty;
+        }
     }
 }

@@ -483,6 +483,30 @@ namespace valreza.CaptureThis.Common.Tools
 		}
 
 		/// <summary>
+		/// With evenInProduction the message also reaches the log and the console of a release
+		/// build; without it this is the debug-only output above.
+		/// </summary>
+		[DebuggerStepThrough]
+		public static void WriteLine4Debug(string message, bool evenInProduction, bool addTime = true)
+		{
+			if (!evenInProduction)
+			{
+				WriteLine4Debug(message, addTime);
+				return;
+			}
+			if (string.IsNullOrWhiteSpace(message)) return;
+			if (addTime)
+			{
+				message = string.Format("[{0:HH:mm:ss,fff}] {1}", System.DateTime.Now, message);
+			}
+			_log.Info(message);
+			if (ConsoleTools.HasConsole)
+			{
+				ConsoleTools.WriteLine(message);
+			}
+		}
+
+		/// <summary>
 		/// Ausgabe im Visual Studio Debug-Fenster
 		/// </summary>
 		/// <param name="exception"></param>

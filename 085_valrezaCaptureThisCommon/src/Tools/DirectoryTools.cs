@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 
 namespace valreza.CaptureThis.Common.Tools
 {
@@ -7,6 +8,14 @@ namespace valreza.CaptureThis.Common.Tools
     /// </summary>
     public static class DirectoryTools
     {
+        /// <summary>
+        /// True when the folder does not exist or holds no file and no subfolder.
+        /// </summary>
+        public static bool IsDirectoryEmpty(string path)
+        {
+            return !Directory.Exists(path) || !Directory.EnumerateFileSystemEntries(path).Any();
+        }
+
         /// <summary>
         /// Deletes every empty folder below path, deepest first; with deleteRoot also path itself
         /// when it is empty in the end.

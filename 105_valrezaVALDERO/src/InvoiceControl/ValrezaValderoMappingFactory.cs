@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using valreza.VALDERO.InvoiceControl;
 using valreza.AF.Common.Logging;
-using valreza.CaptureThis.Common.DateTimeCreators;
-using valreza.CaptureThis.Common.Domain.Entities;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Domain.Entities.Profiles;

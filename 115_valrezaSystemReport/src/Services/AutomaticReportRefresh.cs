@@ -57,7 +57,7 @@ namespace valreza.SystemReport.Services
                 }
                 catch (Exception e)
                 {
-                    _log.Error(e);System.Console.Error.WriteLine("DBG " + e);
+                    _log.Error(e);
                     return false;
                 }
             }

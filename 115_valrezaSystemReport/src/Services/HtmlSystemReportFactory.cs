@@ -155,9 +155,20 @@ namespace valreza.SystemReport.Services
             table.Columns.Add("Prozess");
             table.Columns.Add("Id", typeof(int));
             table.Columns.Add("Arbeitsspeicher (MB)", typeof(long));
-            foreach (var process in Process.GetProcesses().Where(p => p.ProcessName.IndexOf("valreza", StringComparison.OrdinalIgnoreCase) >= 0 || p.Id == Process.GetCurrentProcess().Id))
+            int currentId = Process.GetCurrentProcess().Id;
+            foreach (var process in Process.GetProcesses())
             {
-                table.Rows.Add(process.ProcessName, process.Id, process.WorkingSet64 / (1024 * 1024));
+                try
+                {
+                    if (process.Id == currentId || process.ProcessName.IndexOf("valreza", StringComparison.OrdinalIgnoreCase) >= 0)
+                    {
+                        table.Rows.Add(process.ProcessName, process.Id, process.WorkingSet64 / (1024 * 1024));
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                    // the process has ended since the list was taken
+                }
             }
             return table;
         }

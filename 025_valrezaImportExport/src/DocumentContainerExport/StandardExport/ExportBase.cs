@@ -679,7 +679,7 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport
         /// <summary>
         /// Writes nothing to the log service before Setup has set the archive id.
         /// </summary>
-        protected virtual void WriteLog(string message, string logtype = "Info", string[] messageParameter = null, string documentIssueClass = "", string resolveAction = "")
+        protected virtual void WriteLog(string message, string logtype, string[] messageParameter = null, string documentIssueClass = "", string resolveAction = "")
         {
             if (!string.IsNullOrEmpty(_archiveId))
             {

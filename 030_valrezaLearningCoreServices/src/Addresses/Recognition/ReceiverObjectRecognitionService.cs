@@ -30,6 +30,7 @@ using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 using valreza.Learning.Domain.ValueObjects.Recognition;
+using valreza.Translation;
 using valreza.Recognition.ImproveAndNormalize;
 using Ninject;
 

@@ -37,8 +37,8 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
     public class SenderMainRecognitionService : Learning.Core.ServiceBase.ServiceBase, ISenderMainRecognitionService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(SenderMainRecognitionService));
-        private readonly ILogService _logService = IoC.Get<ILogService>();
-        private readonly Translation.Service.ITranslationService _translationService = IoC.Get<ITranslationService>();
+        private readonly ILogService _logService = IoC_Kernel.Kernel.Instance.Get<ILogService>();
+        private readonly Translation.Service.ITranslationService _translationService = IoC_Kernel.Kernel.Instance.Get<ITranslationService>();
 
         private Profile _currentProfile;
         private Field _senderField;
@@ -58,7 +58,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
 
             _currentProfile = recognitionContainer.Profile;
 
-            var clientService = IoC.Get<IClientService>();
+            var clientService = IoC_Kernel.Kernel.Instance.Get<IClientService>();
             _senderField = clientService.GetSupplierNumberField(_currentProfile.Id);
 
             // Without a sender field nothing can be written or compared, so recognition stops here
@@ -69,7 +69,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                 return null;
             }
 
-            var fieldService = IoC.Get<IFieldService>();
+            var fieldService = IoC_Kernel.Kernel.Instance.Get<IFieldService>();
             // Sender groups are opt-in per profile. When the setting is off, _senderGroupField
             // keeps whatever a previous call left in it, because it is never reset here.
             if (_currentProfile.GetCustomSettingValue(ProfileCustomSettingConstants.Training_CanUseSenderGroups, false))
@@ -84,7 +84,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
 
             DebugCTTools.WriteLine4Debug("SenderMainRecognitionService.Recognize (" + recognitionContainer.Supplier?.FullName + ")", true);
 
-            var supplierService = IoC.Get<ISupplierService>();
+            var supplierService = IoC_Kernel.Kernel.Instance.Get<ISupplierService>();
 
             RecognitionResult senderResultFromDocumentForStatistic = null;
             RecognitionResult senderResult = null;
@@ -231,7 +231,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                 // IBAN
                 try
                 {
-                    var supplierByIbanService = IoC.Get<IIbanSupplierService>();
+                    var supplierByIbanService = IoC_Kernel.Kernel.Instance.Get<IIbanSupplierService>();
                     // The IBAN result is applied only when no sender is set yet or the priority
                     // step allowed overriding. The same flag is passed into the service.
                     bool @bool = (recognitionContainer.Supplier == null || canOverrideByIbanVatIdOrTaxId);
@@ -271,7 +271,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                     var vatIdResult = "";
                     if (recognitionContainer.Profile.GetCustomSettingValue(ProfileCustomSettingConstants.Recognition_UseSenderVatIdAndTax, true))
                     {
-                        var vatIdSupplierService = IoC.Get<IVatIdSupplierService>();
+                        var vatIdSupplierService = IoC_Kernel.Kernel.Instance.Get<IVatIdSupplierService>();
 
                         // A VAT ID may only apply when the IBAN found nothing. Note that
                         // supplierNumber is tested with IsNullOrEmpty, so whitespace counts as
@@ -313,7 +313,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                     var taxNoResult = "";
                     if (recognitionContainer.Profile.GetCustomSettingValue(ProfileCustomSettingConstants.Recognition_UseSenderVatIdAndTax, true))
                     {
-                        var taxNoSupplierService = IoC.Get<ITaxNoSupplierService>();
+                        var taxNoSupplierService = IoC_Kernel.Kernel.Instance.Get<ITaxNoSupplierService>();
 
                         // The tax number is gated only on the VAT ID result, not on the IBAN. If
                         // the IBAN matched and the VAT ID did not, the tax number can still
@@ -360,7 +360,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                             bool onlyWhenOkResult = string.IsNullOrWhiteSpace(taxNoResult) && recognitionContainer.Supplier == null;
                             if (onlyWhenOkResult)
                             {
-                                var emailSenderService = IoC.Get<IEmailSenderService>();
+                                var emailSenderService = IoC_Kernel.Kernel.Instance.Get<IEmailSenderService>();
                                 string supplierByEmail = emailSenderService.GetSenderByEmail(recognitionContainer, recognitionAddressTypes, fieldService, onlyWhenOkResult);
                                 if (!string.IsNullOrWhiteSpace(supplierByEmail))
                                 {
@@ -396,7 +396,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                         bool onlyWhenOkResult = (string.IsNullOrWhiteSpace(vatIdResult) && string.IsNullOrWhiteSpace(taxNoResult) && string.IsNullOrWhiteSpace(supplierNumber) && recognitionContainer.Supplier == null);
                         if (onlyWhenOkResult)
                         {
-                            var zipAndNameService = IoC.Get<IZipSupplierService>();
+                            var zipAndNameService = IoC_Kernel.Kernel.Instance.Get<IZipSupplierService>();
                             var supplierByZipAndName = zipAndNameService.GetSupplierNoByZip(
                                 recognitionContainer.MultiPageResultReader,
                                 recognitionContainer.Profile,
@@ -533,7 +533,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
             if (recognitionContainer == null) return null;
             if (recognitionContainer.RecognitionDocument == null) return null;
 
-            var fieldService = IoC.Get<IFieldService>();
+            var fieldService = IoC_Kernel.Kernel.Instance.Get<IFieldService>();
             var sourceSenderField = fieldService.GetFieldByInternalName("SupplierRefId");
 
             var sourceResult = recognitionContainer.RecognitionDocument.GetFinalResult(sourceSenderField);
@@ -721,10 +721,10 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                             var clientId = recognitionContainer.ClientId;
                             if (clientId > 0)
                             {
-                                var clientService = IoC.Get<IClientService>();
+                                var clientService = IoC_Kernel.Kernel.Instance.Get<IClientService>();
 
                                 var client = clientService.Get(clientId);
-                                var supplierService = IoC.Get<ISupplierService>();
+                                var supplierService = IoC_Kernel.Kernel.Instance.Get<ISupplierService>();
                                 var senderGroup = supplierService.GetSenderGroupSupplierByNumber(recognizedSenderGroupNumber);
                                 if (senderGroup == null)
                                 {
@@ -1101,7 +1101,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                         else if (result.Alternatives.Count > 1)//Wenn nach all dem immernoch die Anzahl da ist, wir was gelogged!
                         {
                             var infoLog = new List<string>();
-                            var supplierService = IoC.Get < ISupplierService>();
+                            var supplierService = IoC_Kernel.Kernel.Instance.Get<ISupplierService>();
                             foreach (var alternative in result.Alternatives)
                             {
                                 try
@@ -1267,11 +1267,11 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
             // that returns null throws on the next line.
             if (result.FieldId > 0)
             {
-                senderField = IoC.Get<IFieldService>().GetField(result.FieldId);
+                senderField = IoC_Kernel.Kernel.Instance.Get<IFieldService>().GetField(result.FieldId);
             }
             else if (!string.IsNullOrWhiteSpace(result.FieldName))
             {
-                senderField = IoC.Get<IFieldService>().GetField(result.FieldName);
+                senderField = IoC_Kernel.Kernel.Instance.Get<IFieldService>().GetField(result.FieldName);
             }
             else
             {
@@ -1337,7 +1337,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                     {
                         try
                         {
-                            var supplierService = IoC.Get<ISupplierService>();
+                            var supplierService = IoC_Kernel.Kernel.Instance.Get<ISupplierService>();
                             var foundSupplier = supplierService.GetOrCreateSupplier(senderFinalResult, document.ProfileId, document.ClientId, AddressType.Sender);
                             supplier = foundSupplier;
                         }
@@ -1374,10 +1374,10 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
             senderGroupSupplier = null;
             if (recognizedSupplier != null && recognizedSupplier.ParentSendergroupId > 0)
             {
-                var supplierService = IoC.Get<ISupplierService>();
+                var supplierService = IoC_Kernel.Kernel.Instance.Get<ISupplierService>();
                 senderGroupSupplier = supplierService.GetSupplier(recognizedSupplier.ParentSendergroupId, true);
 
-                var senderGroupField = IoC.Get<IFieldService>().GetFieldByInternalName("SenderGroup");
+                var senderGroupField = IoC_Kernel.Kernel.Instance.Get<IFieldService>().GetFieldByInternalName("SenderGroup");
                 if (senderGroupSupplier != null && senderGroupField != null)
                 {
                     RecognitionResult senderGroupResult = document.GetOrCreateFinalResult(senderGroupField);

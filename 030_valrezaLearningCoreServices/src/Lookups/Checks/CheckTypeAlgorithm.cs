@@ -425,6 +425,23 @@ namespace valreza.Learning.Core.Services.Lookups.Checks
 
             return new List<int>();
         }
+        private List<int> SearchIsEmpty(T value, out List<int> wordIndices)
+        {
+            wordIndices = new List<int>();
+            var indices = new List<int>();
+            var emptyText = value?.ToString() ?? "";
+            for (var count = 0; count < AllWords.Length; count++)
+            {
+                if (string.IsNullOrEmpty(emptyText))
+                {
+                    indices.Add(WordIndices[count]);
+                    wordIndices.Add(count);
+                }
+            }
+
+            return indices;
+        }
+
         private List<int> SearchIsNotEmpty(T value, out List<int> wordIndices)
         {
             wordIndices = new List<int>();

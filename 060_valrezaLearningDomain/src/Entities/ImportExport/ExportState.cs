@@ -18,6 +18,10 @@ namespace valreza.Learning.Domain.Entities.ImportExport
         InProgress,
         Successful,
         Failed,
-        Queued
+        Queued,
+        // names the BTE batch import (070) uses: a file left over after the import, and one already reported
+        Imported = Successful,
+        ImportFailed = Failed,
+        ImportError = 5
     }
 }

@@ -59,6 +59,24 @@ namespace valreza.Learning.Domain.Entities.Login
         /// </summary>
         PreCompletion,
         CanAssessTextAngles,
-        CanUseLearning
+        CanUseLearning,
+
+        // the names of the user rights of the completion and the default groups (030)
+        Anmelden,
+        Editor,
+        BatchClassView,
+        BatchClassEdit,
+        FieldView,
+        FieldEdit,
+        ValueListEdit,
+        MenuItemValrezaAssistant,
+        MenuItemUploadNewDocuments,
+        MenuItemDocumentInformation,
+        MenuItemLookup,
+        MenuItemModeration,
+        MenuItemDocumentBoxes,
+        None = Unknown,
+        Administrator = Admin,
+        FullControl = Root
     }
 }

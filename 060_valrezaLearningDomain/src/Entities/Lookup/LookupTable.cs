@@ -30,6 +30,10 @@ namespace valreza.Learning.Domain.Entities.Lookup
 
         public virtual string InternalName { get; set; }
 
+        public virtual bool IsActive { get; set; } = true;
+
+        public virtual string DisplayName => DisplayNameTranslationContainer.TextForCurrentCulture;
+
         public virtual bool CompareTo(LookupTable other, bool withId = true)
         {
             if (other == null) return false;

@@ -20,6 +20,11 @@ namespace valreza.Learning.Domain.Entities.Lookup
         }
 
         /// <summary>
+        /// The share of a split booking that the group's outputs take (1 = all).
+        /// </summary>
+        public virtual decimal SplitDistribution { get; set; }
+
+        /// <summary>
         /// The copy holds clones of the mappings.
         /// </summary>
         public virtual object Clone()

@@ -464,6 +464,14 @@ namespace valreza.Learning.Domain.Entities.Profiles
         }
 
         /// <summary>
+        /// The setting as text; null when it is missing.
+        /// </summary>
+        public static string GetCustomSettingValue(this Profile profile, string key)
+        {
+            return GetCustomSettingValue<string>(profile, key);
+        }
+
+        /// <summary>
         /// Liest wert des Customfelds aus. Liefert default(T) wenn nicht enthalten oder leer.
         /// Parse Fehler werden bei Debug-Version in einer MessageBox angezeigt, im Release Mode einfach
         /// nur DefaultValue geliefert.

@@ -12,6 +12,8 @@ namespace valreza.Learning.Domain.Entities.QA
        /// This is a bitmask, so more behaviors must use powers of two.
        /// </summary>
        None = 0,
-       CanAddValue = 1  // value can be added to the data 'Vs'
+       CanAddValue = 1,  // value can be added to the data 'Vs'
+       // used by the learning services (030)
+       Tablestructure = 2
     }
 }

@@ -52,7 +52,11 @@ namespace valreza.Learning.Domain.Entities.Statistic
 
         CheckDiscovered2,
 
-        StatRecognitionPerformanceClassificationByDoctype
+        StatRecognitionPerformanceClassificationByDoctype,
+
+        EarlyUnloadTraining,
+
+        EarlyUnloadTrainingForSenderGroup
     }
 
     public static class ActionTypeExtensions
@@ -67,7 +71,8 @@ namespace valreza.Learning.Domain.Entities.Statistic
                 || actionType == ActionType.RecognitionFromLearningToolForSenderGroup
                 || actionType == ActionType.SenderGroupStatistic
                 || actionType == ActionType.SenderGroupTraining
-                || actionType == ActionType.P3_DokumentenPool;
+                || actionType == ActionType.P3_DokumentenPool
+                || actionType == ActionType.EarlyUnloadTrainingForSenderGroup;
         }
     }
 }

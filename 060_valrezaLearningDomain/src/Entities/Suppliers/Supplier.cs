@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using valreza.Learning.Domain.Entities.Addresses;
 
 namespace valreza.Learning.Domain.Entities.Suppliers
 {
@@ -37,6 +39,16 @@ namespace valreza.Learning.Domain.Entities.Suppliers
         public virtual bool IgnoreWarning { get; set; }
         public virtual bool DisableFreeFormRecognition { get; set; }
         public virtual bool IsDummy { get; set; }
+
+        /// <summary>
+        /// The address mappings of the supplier, filled by the supplier service (not stored with the supplier).
+        /// </summary>
+        public virtual List<AddressMapping> AddressMappings { get; set; } = new List<AddressMapping>();
+
+        /// <summary>
+        /// The routed suppliers per profile id, filled by the supplier service.
+        /// </summary>
+        public virtual Dictionary<int, List<RoutedSupplier>> RoutedSuppliersForProfiles { get; set; } = new Dictionary<int, List<RoutedSupplier>>();
 
         /// <summary>
         /// The statistic selects the documents of a single sender by its id and those of a sender

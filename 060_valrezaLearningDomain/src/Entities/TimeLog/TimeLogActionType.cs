@@ -38,6 +38,14 @@ namespace valreza.Learning.Domain.Entities.TimeLog
         Station_Export = 1005,
         Station_Learning = 1006,
         Station_CustomInput = 1007,
-        CreatedDocument
+        CreatedDocument,
+
+        // Namen der Berichte (ReportGenerator) für dieselben Einträge
+        Completion = ErfassungGestartet,
+        CompletionOk = ErfassungAbgeschlossen,
+        Train = RegelTrainiert,
+        ImportModul = Station_Input,
+        ExportModul = Station_Export,
+        CountETestDocuments = 2000
     }
 }

@@ -1711,6 +1711,14 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
 
         #region GetEntryByKey + Id
 
+        /// <summary>
+        /// The entry with the key, whatever client it belongs to.
+        /// </summary>
+        public ValueRow GetEntryByKey(string key)
+        {
+            return GetEntryByKey(key, Client.ValbeNorlientId, null, true);
+        }
+
         public ValueRow GetEntryByKey(string key, int clientId, DatabaseSearchCacheFilter filter = null, bool ignoreClientId = false)
         {
             if (this._valueRowCache != null)

@@ -63,6 +63,20 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
 
         ValueRow GetEntryByKey(string key, int clientId, DatabaseSearchCacheFilter filter = null, bool ignoreClientId = false);
 
+        ValueRow GetEntryByKey(string key);
+
+        bool CheckColumnForContainingWord(string word, string column, List<int> clientIds, out List<int> indices, bool useCache, DatabaseSearchCacheFilter filter = null);
+
+        List<string> GetValuesAsList(string column, int clientId, DatabaseSearchCacheFilter filter = null);
+
+        List<string> GetKeysForTextCompleteMatch(string checkValue1, string columnName1, string checkValue2, string columnName2, List<int> clientIds, DatabaseSearchCacheFilter filter = null);
+
+        Dictionary<string, List<object>> GetValuesByKeys(List<string> keys, List<int> clientIds, DatabaseSearchCacheFilter filter = null);
+
+        Dictionary<string, IValueRow> GetValuesByKeys(List<string> keys, int clientId, DatabaseSearchCacheFilter filter = null);
+
+        bool TryMatchTextToColumnValues(string textToSearchIn, string column, List<int> clientIds, out List<int> indices, out List<string> matchingWords, DatabaseSearchCacheFilter filter = null, bool allowMatchOnStartOrEnd = false);
+
         bool CheckColumnForTextCompleteMatch(string word, string column, List<int> clientIds, DatabaseSearchCacheFilter filter = null);
 
         ValueRow GetEntryBySynonym(string synonym, int clientId, DatabaseSearchCacheFilter filter = null);

@@ -20,6 +20,8 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
 
         ValueRow GetEntryByKey(string key, int clientId, DatabaseSearchCacheFilter filter = null);
 
+        ValueRow GetEntryByKeyOrCreateDummy(string key, int clientId, DatabaseSearchCacheFilter filter = null);
+
         bool IsEmpty(List<int> clientIds);
 
         ValueRow GetEntryById(string idForCurrentRow, List<int> clientIds, DatabaseSearchCacheFilter filter = null);

@@ -1,7 +1,28 @@
 namespace valreza.Learning.Domain.ValueObjects.Recognition
 {
+    /// <summary>
+    /// What an OCR item of an address block was classified as.
+    /// </summary>
     public enum ClassificationItemType
     {
-        None
+        None,
+        NullThings,
+        Salutation,
+        Title,
+        FirstName,
+        Name,
+        Company,
+        Description,
+        Street,
+        ZipCode,
+        City,
+        State,
+        Country,
+
+        Titel = Title,
+        Firstname = FirstName,
+        Surname = Name,
+        Zipcode = ZipCode,
+        Zip = ZipCode
     }
 }

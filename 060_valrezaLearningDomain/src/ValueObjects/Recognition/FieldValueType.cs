@@ -168,7 +168,10 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition
        ///<para/> nur die Wertetabelle oder Keyword verwenden.
        /// </para></para>
       /// </summary>
-      ValueList
+      ValueList,
+      // used by the learning services (030)
+      Object = 2,
+      String = 3
     }
 
   }

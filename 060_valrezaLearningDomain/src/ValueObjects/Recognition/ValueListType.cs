@@ -56,9 +56,11 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition
             // used by the learning services (030)
             Abb = 11,
             DataBaseLookup = Database,
-            NormalKeyValue = SimpleList,
+            NormalKeyValue = 12,
             NormalSynonyms = ListWithSynonyms,
-            Standard = SimpleList
+            Standard = 13,
+            ExternalDB = Database,
+            GroupedList = Group
         }
         #region ICloneable Members
 

@@ -18,6 +18,9 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         UseFirst = 1,
 
         //group lines by summing up the values of all grouped lines
-        Add = 2
+        Add = 2,
+        // the grouping of split bookings (030)
+        SplitThrough = 3,
+        ByGroupingCriteria = 4
     }
 }

@@ -120,6 +120,14 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         }
 
         /// <summary>
+        /// Die Zellen der Zeile als eine Textzeile ohne Seite, Zeile und Gültigkeit, z. B. "Menge=2 | Preis=9,99".
+        /// </summary>
+        public string PrintRowWithoutMetaInfo(bool withColumnNames)
+        {
+            return string.Join(" | ", LinkedDataCells.Select(c => withColumnNames ? c.ColumnName + "=" + c.Text : c.Text));
+        }
+
+        /// <summary>
         /// Hängt die Zelle an diese Zeile und an die Spalte columnName der Tabelle. Eine vorhandene Zelle dieser Spalte
         /// wird mit overwrite ersetzt, sonst bleibt sie und wird zurückgegeben.
         /// </summary>
@@ -140,7 +148,7 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         /// <summary>
         /// Legt eine Zelle mit diesem Text in der Spalte columnName an (siehe oben).
         /// </summary>
-        public LineItemDataCell AddDataCell(string columnName, string text, object internalValue, Rectangle region = default, Rectangle originalRegion = default,
+        public LineItemDataCell AddDataCell(string columnName, string text, object internalValue = null, Rectangle region = default, Rectangle originalRegion = default,
             ValidityContainer validity = null, int page = -1, bool overwrite = true, RecognitionSource source = RecognitionSource.NotSet)
         {
             return AddDataCell(columnName, new LineItemDataCell(text, region, originalRegion, validity, page, source, internalValue), overwrite);

@@ -14,6 +14,9 @@ namespace valreza.Learning.Domain.Entities.Addresses.AddressConnections
         Unknown = -1,
         Database = 0,
         CsvImportExport = 1,
-        Custom = 2
+        Custom = 2,
+        // used by the learning services (030)
+        None = 3,
+        ValrezaADRESS = 4
     }
 }

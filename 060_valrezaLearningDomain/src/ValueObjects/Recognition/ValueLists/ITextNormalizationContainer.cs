@@ -8,7 +8,7 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition.ValueLists
     /// </summary>
     public interface ITextNormalizationContainer
     {
-        List<FieldType> FieldTypes { get; }
+        List<FieldType> FieldTypes { get; set; }
 
         RegexReplacementConfiguration RegexReplacementConfiguration { get; }
 
@@ -16,8 +16,10 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition.ValueLists
 
         IgnoreWordsConfiguration IgnoreWordsConfiguration { get; }
 
-        bool RemoveSpecialChars { get; }
+        bool RemoveSpecialChars { get; set; }
 
-        bool IgnoreWhitespace { get; }
+        bool IgnoreWhitespace { get; set; }
+
+        int MinimumWordLength { get; set; }
     }
 }

@@ -9,6 +9,11 @@ namespace valreza.Recognition.ImproveAndNormalize
         Invalid,
 
         //nothing todo with this result - used insted of returning 'null'
-        NotSettoValid
+        NotSettoValid,
+        // used by the learning services (030)
+        All = 3,
+        AutoValid = 4,
+        Bad = 5,
+        Unsure = 6
     }
 }
