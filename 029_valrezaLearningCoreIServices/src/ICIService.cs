@@ -49,10 +49,10 @@ namespace valreza.Learning.Core.IServices
         bool TranslateLearningFieldFormats(LearningField learningField, FieldType fieldType, Field field,
             IList<Format> possibleFormats, List<CacheField> cacheFields);
         /// <summary>
-        /// Special formats are optional and default to null.
+        /// The profile and the special formats are optional and default to null.
         /// </summary>
         StandardFormatMatchResult CheckTrainingItem(string text, object completionText, Field field,
-            IList<Format> possibleFormats, int clientId, Profile profile, IList<SpecialFormat> specialFormats = null);
+            IList<Format> possibleFormats, int clientId, Profile profile = null, IList<SpecialFormat> specialFormats = null);
         int GetDefaultLcid();
         List<string> CreateRegexes(RegexImportSettings regexImportSettings, List<string> values);
         void DeleteFinalResult(int id);
@@ -61,7 +61,7 @@ namespace valreza.Learning.Core.IServices
         CiMethodInfo GetMethodInfo(CiRule ciRule);
         void InitializeCiRule(CiRule ciRule);
         void InitializeCi();
-        void CreateMethod(CiRule ciRule, CiDbContentContainer container, CiMethodInfo methodInfo, object[] arguments);
+        void CreateMethod(CiRule ciRule, CiDbContentContainer container, CiMethodInfo methodInfo, object[] arguments = null);
         void SetupFormatorInvariantCulture(Format format);
 
         /// <summary>

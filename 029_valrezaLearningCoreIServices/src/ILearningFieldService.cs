@@ -34,7 +34,7 @@ namespace valreza.Learning.Core.IServices
         /// The result is keyed by an int; allLearningFields selects whether every learning field is
         /// included or only part of them.
         /// </summary>
-        Dictionary<int, List<LearningField>> GetLearningFieldsForRecognition(int fingerprintId, FieldtableType tableType, bool allLearningFields);
+        Dictionary<int, List<LearningField>> GetLearningFieldsForRecognition(int fingerprintId, FieldtableType tableType = FieldtableType.Keyword, bool allLearningFields = false);
         /// <summary>
         /// delete field table data Loeschen (Values Cache).
         /// </summary>

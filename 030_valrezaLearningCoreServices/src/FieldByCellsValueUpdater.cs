@@ -1,3 +1,4 @@
+using valreza.CaptureThis.Common;
 using valreza.AF.Common;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Logging;

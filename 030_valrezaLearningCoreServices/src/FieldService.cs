@@ -1572,7 +1572,7 @@ namespace valreza.Learning.Core.Services
                     // Line item types without fields have them loaded before columns are built.
                     if (type.Fields.Count == 0)
                     {
-                        _ = this.ServiceFactory.Get<ILineItemService>().LoadFields(type);
+                        this.ServiceFactory.Get<ILineItemService>().LoadFields(type);
                     }
                 }
 

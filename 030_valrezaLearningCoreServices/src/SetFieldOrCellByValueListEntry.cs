@@ -211,7 +211,7 @@ namespace valreza.Learning.Core.Services
         private static Client GetExternalNumberFromClient(int clientId)
         {
             IClientService clientService = IoC_Kernel.Kernel.Instance.Get<IClientService>();
-            Client client = clientService.GetById(clientId);
+            Client client = clientService.Get(clientId);
 
             return client;
         }
@@ -723,7 +723,7 @@ namespace valreza.Learning.Core.Services
                 if (clientId > 0)
                 {
                     IClientService clientService = IoC_Kernel.Kernel.Instance.Get<IClientService>();
-                    Client client = clientService.GetById(clientId);
+                    Client client = clientService.Get(clientId);
                     if(client != null)
                     {
                         clientNumber = client.ExternalNumber;

@@ -5,6 +5,8 @@ using System.Web.Services.Protocols;
 using System.Xml.Serialization;
 using System.ComponentModel;
 
+namespace valreza.Jalmevik.KVASys.WSS;
+
 [System.CodeDom.Compiler.GeneratedCodeAttribute("wsdl", "4.8.3928.0")]
 [System.Diagnostics.DebuggerStepThroughAttribute()]
 [System.ComponentModel.DesignerCategoryAttribute("code")]

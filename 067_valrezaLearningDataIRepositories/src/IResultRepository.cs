@@ -264,7 +264,7 @@ namespace valreza.Learning.Data.IRepositories
         /// <param name="fieldName">the field name or null for all fields</param>
         /// <param name="fieldId">the field id</param>
         /// <returns>the list of results</returns>
-        List<RecognitionResult> GetFinalResults(DateTime from, DateTime to, string fieldName, int fieldId);
+        List<RecognitionResult> GetFinalResults(DateTime from, DateTime to, string fieldName = null, int fieldId = 0);
 
         /// <summary>
         /// Counts the field results for a field, while CountFinalResults counts the final results.

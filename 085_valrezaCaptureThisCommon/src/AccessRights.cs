@@ -12,8 +12,12 @@ namespace valreza.CaptureThis.Common
         Read = 1,
         READ = Read,
         Write = 2,
+        Writeable = Write,
         All = Read | Write,
         UseValrezaConnection = 4,
-        UseDefaultValueToFallback = 8
+        UseDefaultValueToFallback = 8,
+        // used by the learning services (030)
+        CanWrite = Write,
+        CanMasterData = 16
     }
 }

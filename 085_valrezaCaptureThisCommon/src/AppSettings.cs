@@ -23,6 +23,11 @@ namespace valreza.CaptureThis.Common
         /// <summary>
         /// The setting's value converted to T; the default when the setting is missing or its value does not convert.
         /// </summary>
+        public T GetAppSettingValue<T>(string key)
+        {
+            return GetAppSettingValue(key, default(T));
+        }
+
         public T GetAppSettingValue<T>(string key, T defaultValue)
         {
             var setting = this[key];
@@ -38,6 +43,25 @@ namespace valreza.CaptureThis.Common
             {
                 return defaultValue;
             }
+        }
+    }
+
+    public static class AppSettingsExtension
+    {
+        /// <summary>
+        /// Sets the value (as invariant text) of the setting with the key, adding the setting when there is none,
+        /// and returns that setting for saving.
+        /// </summary>
+        public static AppSetting SetAppSettingValue<T>(this AppSettings appSettings, string key, T value)
+        {
+            var setting = appSettings[key];
+            if (setting == null)
+            {
+                setting = new AppSetting(key, null);
+                appSettings.AppSettingsList.Add(setting);
+            }
+            setting.Value = value == null ? null : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+            return setting;
         }
     }
 }

@@ -11,6 +11,17 @@ namespace valreza.CaptureThis.Common
     public static class LinqExtensions
     {
         /// <summary>
+        /// Runs the action on each item.
+        /// </summary>
+        public static void ForEach<TSource>(this IEnumerable<TSource> source, Action<TSource> action)
+        {
+            foreach (var item in source)
+            {
+                action(item);
+            }
+        }
+
+        /// <summary>
         /// This SingleOrDefault variant won't throw an exception if the predicate conditions are not clear:
         /// <para/> returns: single record satisfying the predicate condition, or null if conditions not met exactly once
         /// </summary>

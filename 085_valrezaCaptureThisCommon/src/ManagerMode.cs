@@ -23,6 +23,9 @@ namespace valreza.CaptureThis.Common
         BookingDownload = 10,
         RabBooking = 11,
         Base = 12,
+        Learning = 13,
+        Simulation = 14,
+        Validation = 15,
         // the address and lookup recognition (030)
         Training = 12,
         Import = 13,

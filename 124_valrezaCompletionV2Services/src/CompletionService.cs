@@ -17,7 +17,6 @@ using valreza.Learning.Core.IServices.Lookup;
 using valreza.Learning.Core.IServices.TimeLog;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Doctypes;
-using valreza.Learning.Domain.Entities.EmailSender;
 using valreza.Learning.Domain.Entities.FieldBehaviour;
 using valreza.Learning.Domain.Entities.Log;
 using valreza.Learning.Domain.Entities.Lookup;
@@ -29,7 +28,6 @@ using valreza.Learning.Domain.Entities.TimeLog;
 using valreza.Learning.Domain.ValueObjects;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 using valreza.Learning.Domain.ValueObjects.FieldBehaviour;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel.Kernel;
 using valreza.Workflow.Core;
 using NCalc;
 using Ninject;
@@ -38,14 +36,14 @@ using valreza.AF.Common.Logging;
 using System.Reflection;
 using valreza.CaptureThis.Common;
 using System.Resources;
-using valreza.CaptureThis.Common.EventMessaging.ValueObjects;
-using valreza.CaptureThis.Common.EventMessaging;
 using valreza.CaptureThis.Common.Constants;
 using System.Diagnostics;
-using valreza.Workflow.Core.Dependents;
 
 namespace valreza.CompletionV2.Services
 {
+    // Inside the namespace, so that it shadows the global alias IoC_Kernel (the namespace) in this file.
+    using IoC_Kernel = valreza.AF.Common.IoC_Kernel.Kernel;
+
     /// <summary>
     /// Service to get the needed datas for completion.
     /// </summary>

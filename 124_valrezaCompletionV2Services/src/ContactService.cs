@@ -16,7 +16,7 @@ using valreza.Learning.Data.Repositories.Completion;
 using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Entities.Recon;
+using valreza.Learning.Domain.ValueObjects.Addresses;
 using Ninject;
 
 namespace valreza.CompletionV2.Services

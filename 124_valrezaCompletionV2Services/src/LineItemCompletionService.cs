@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.CaptureThis.Common.Exceptions;
-using valreza.CaptureThis.Common.Exceptions.Ocr;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Data.IRepositories;

@@ -1,3 +1,5 @@
+using System;
+using valreza.AF.Data.Repositories;
 using valreza.AF.Data.UnitOfWork;
 
 namespace valreza.Learning.Data.Repositories.Web {
@@ -7,6 +9,11 @@ namespace valreza.Learning.Data.Repositories.Web {
         /// </summary>
         public CleanupRepositoryWeb(IUnitOfWork unitOfWork)
             :base (unitOfWork){
+        }
+
+        public bool Cleanup(string archiveid)
+        {
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,7 +1,7 @@
+using System;
 using valreza.AF.Common.Logging;
 using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Domain.Entities.Licensing;
-using valreza.Learning.Domain.Exceptions;
 
 namespace valreza.Learning.Data.Repositories.Web
 {
@@ -11,5 +11,15 @@ namespace valreza.Learning.Data.Repositories.Web
         /// Logger shared by all instances of this partial class.
         /// </summary>
         private static readonly ILog _log = LogManager.GetLogger(typeof(ClientCounterRegistryRepositoryWeb));
+
+        public RecognizedDocumentCounter GetOrCreateRecognizedDocumentCounter(Guid databaseId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateRecognizedDocumentCounter(RecognizedDocumentCounter recognizedDocumentCounter, Guid databaseId)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

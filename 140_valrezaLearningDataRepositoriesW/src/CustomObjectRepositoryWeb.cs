@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.Repositories;
 using valreza.AF.Data.UnitOfWork;
@@ -17,6 +19,21 @@ namespace valreza.Learning.Data.Repositories.Web
         public CustomObjectRepositoryWeb(IUnitOfWork unitOfWork) : base(unitOfWork)
         {
 
+        }
+
+        public void Delete(CustomObject customObject)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<CustomObject> GetByName(string name)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Insert(CustomObject customObject)
+        {
+            throw new NotImplementedException();
         }
     }
 }

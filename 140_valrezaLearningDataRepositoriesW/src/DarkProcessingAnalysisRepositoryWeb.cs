@@ -1,3 +1,6 @@
+using System;
+using valreza.AF.Data.Repositories;
+using valreza.Learning.Domain.ValueObjects.Support;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Data.IRepositories;
@@ -11,6 +14,11 @@ namespace valreza.Learning.Data.Repositories.Web {
         /// </summary>
         public DarkProcessingAnalysisRepositoryWeb(IUnitOfWork unitOfWork)
             : base(unitOfWork) {
+        }
+
+        public void InsertOrUpdate(DarkProcessingAnalysis document)
+        {
+            throw new NotImplementedException();
         }
     }
 }

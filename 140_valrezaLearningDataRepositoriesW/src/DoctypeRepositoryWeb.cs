@@ -1,3 +1,5 @@
+using System;
+using valreza.AF.Data.Repositories;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
@@ -42,6 +44,116 @@ namespace valreza.Learning.Data.Repositories.Web
 
         public List<DoctypeTable> GetAllDoctypeTables() {
             return WebConnection.Proxy.GetAllDoctypeTables();
+        }
+
+        public void DeleteAllDoctypeFieldsForDoctype(int doctypeId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteAllDoctypeFieldsForField(int fieldId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteAllDoctypeTablesForDoctype(int doctypeId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteAllDoctypeTablesForTable(int tableId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteDoctype(Doctype doctype)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteDoctypeField(DoctypeField doctypeField)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteDoctypeSynonym(DoctypeSynonym doctypeSynonym)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteDoctypeTable(DoctypeTable doctypeTable)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<DoctypeSynonym> GetAllDoctypeSynonyms()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Doctype GetDoctypeByName(string name)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DoctypeField GetDoctypeField(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DoctypeSynonym GetDoctypeSynonym(Doctype doctype)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DoctypeSynonym GetDoctypeSynonym(int doctypeId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertDoctype(Doctype doctype)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertDoctypeField(DoctypeField doctypeField)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DoctypeSynonym InsertDoctypeSynonym(DoctypeSynonym doctypeSynonym)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertDoctypeTable(DoctypeTable doctypeTable)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DoctypeSynonym InsertOrUpdateDoctypeSynonym(DoctypeSynonym doctypeSynonym)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateDoctype(Doctype doctype)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateDoctypeField(DoctypeField doctypeField)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateDoctypeSynonym(DoctypeSynonym doctypeSynonym)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateDoctypeTable(DoctypeTable doctypeTable)
+        {
+            throw new NotImplementedException();
         }
     }
 

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System;
+using valreza.Learning.Domain.ValueObjects.DublicateChecker;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.Repositories;
 using valreza.AF.Data.UnitOfWork;
@@ -18,6 +21,66 @@ namespace valreza.Learning.Data.Repositories.Web
             : base(unitOfWork)
         {
 
+        }
+
+        public void Delete(string archiveId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool DeleteDuplicateSelectStyles(DuplicateSelectStyle duplicateSelectStyle)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DuplicateRecord GetDuplicateRecord(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DuplicateRecordCheckResult GetDuplicateRecords(List<string> invoiceNumbers, string senderNumber, decimal amount, DateTime documentDate, string clientNumber, string barcode, DuplicateSelectMapping duplicateSelectMapping=null)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<DuplicateRecord> GetDuplicateRecords(string archiveId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<DuplicateRecord> GetDuplicateRecordsForSearchTerm(string term)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<DuplicateSelectStyle> GetDuplicateSelectStyles()
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Insert(DuplicateRecord record)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool InsertDuplicateSelectStyles(DuplicateSelectStyle duplicateSelectStyle)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void RemoveAllDuplicates()
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Update(DuplicateRecord record)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool UpdateDuplicateSelectStyles(DuplicateSelectStyle duplicateSelectStyle)
+        {
+            throw new NotImplementedException();
         }
     }
 }

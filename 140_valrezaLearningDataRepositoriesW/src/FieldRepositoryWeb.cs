@@ -1,3 +1,6 @@
+using System.Data;
+using System;
+using valreza.Learning.Domain.Entities.Suppliers;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.Repositories;
@@ -106,5 +109,205 @@ namespace valreza.Learning.Data.Repositories.Web
             return WebConnection.Proxy.GetFieldValueListIds(field);
         }
         #endregion
+
+        public void AddFieldGroupLink(int groupId, int fieldId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteField(Field field)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteFieldFromLookups(int fieldId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteFieldTypeRelations(Field field)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteFieldValueList(Field field, ValueList list)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteFieldValueList(int fieldId, int listId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteFieldValueLists(Field field)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteFieldValueLists(int fieldId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteFields(List<Field> fields)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteFixedValues(int fingerprintId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteFixedValues(int fieldId, List<int> fingerprintIds)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteFixedValuesByField(int fieldId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteGroup(FieldGroup fieldGroup)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteLinkedFieldsByGroup(int groupId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public Field GetField(int fieldId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public Field GetFieldData(int fieldId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public Field GetFieldFromReader(IDataReader reader)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<FieldGroup> GetFieldGroups()
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<int> GetFieldIdsByValueListId(int valueListId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<int> GetFieldValueListIds(int fieldId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public Dictionary<int, string> GetFixedValues(int fieldId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<FixedValue> GetFixedValuesByFingerprintId(int fingerprintId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<int> GetLinkedFieldIds(int groupId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Insert(int fieldId, int profileId, int supplierId, QALevel level)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertFieldIntoGroup(int fieldId, int groupId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertFieldValueList(Field field, ValueList list)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertFieldValueList(int fieldId, int valueListId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertFixedValue(FixedValue fixedValue)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertGroup(FieldGroup fieldGroup)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool IsFieldLinkedToGroup(int groupId, int fieldId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool IsQALevelSet(int fieldId, int profileId, int supplierId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void RemoveLinkedFieldFromGroup(int groupId, int fieldId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UnsetQALevel(int fieldId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UnsetQALevelForProfile(int fieldId, int profileId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UnsetQALevelForProfileAndSuplier(int fieldId, int profileId, int supplierId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UnsetQALevelForSupplier(int fieldId, int supplierId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateField(Field field)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateFixedValues(int fieldId, Dictionary<int, string> fixedValues)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateGroup(FieldGroup fieldGroup)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateQALevel(int fieldId, int profileId, int supplierId, QALevel level)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+using valreza.Learning.Domain.Entities.Profiles;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.Repositories;
@@ -47,6 +49,116 @@ namespace valreza.Learning.Data.Repositories.Web
         public File GetFileByArchiveId(string archiveId)
         {
             return WebConnection.Proxy.GetFileByArchiveId(archiveId);
+        }
+
+        public void DeleteFile(File file)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteFileFieldStateByField(int fieldId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteFileFieldStateByFile(int fileId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool DocumentProcessed(string archiveId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int GetDocumentCount(List<int> learningFieldIds)
+        {
+            throw new NotImplementedException();
+        }
+
+        public File GetFile(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public File GetFile(string filename)
+        {
+            throw new NotImplementedException();
+        }
+
+        public File GetFileByArchiveId(string archiveId, Guid documentFileRowId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<File> GetFiles()
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<File> GetFilesByArchiveId(string archiveId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<string> GetProcessedDocs()
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<string> GetProcessedDocs(List<string> archiveIds)
+        {
+            throw new NotImplementedException();
+        }
+
+        public Dictionary<string, bool> GetProcessedStatus(List<string> archiveIds)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertDeletedDocument(string archiveId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertFile(File file)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void MoveTrainingForFileToSupplier(int destinationFingerprintId, string archiveId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void MoveTrainingToNewSupplier(int destinationFingerprintId, int supplierIdForFiles)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void NullProfileId(int profileId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void RemoveDeletedDocument(string archiveId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void RemoveFromProcessedDocuments(string archiveId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void RemoveFromProcessedDocumentsDms(string archiveId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void SetDocumentProcessed(string archiveId, DateTime processingTime, FileProcessedType type, string comment, bool dms)
+        {
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,10 @@
+using valreza.Data;
+using valreza.Learning.Domain.Entities.Addresses;
 using System;
 using System.Threading;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.Repositories;
 using valreza.AF.Data.UnitOfWork;
-using valreza.AF.Data.UnitOfWork.Json;
 using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Domain;
 
@@ -43,6 +44,16 @@ namespace valreza.Learning.Data.Repositories.Web
         public void ReleaseLocks(string lockedBy)
         {
             WebConnection.Proxy.ReleaseLocks(lockedBy);
+        }
+
+        public int GetNumberOfActiveUserWithLocks()
+        {
+            throw new NotImplementedException();
+        }
+
+        public void ReleaseLock(int fingerprintId)
+        {
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System;
+using valreza.AF.Data.Repositories;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Data.IRepositories.Licensing;
@@ -11,6 +14,31 @@ namespace valreza.Learning.Data.Repositories.Web {
         /// </summary>
         public IPRepositoryWeb(IUnitOfWork unitOfWork)
             : base(unitOfWork) {
+        }
+
+        public void Delete(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteAll()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Dictionary<int, byte[]> GetAllData()
+        {
+            throw new NotImplementedException();
+        }
+
+        public int Insert(byte[] data)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Update(int id, byte[] data)
+        {
+            throw new NotImplementedException();
         }
     }
 }

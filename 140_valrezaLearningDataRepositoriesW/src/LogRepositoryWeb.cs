@@ -1,10 +1,12 @@
+using valreza.AF.Data.Repositories;
 using System;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Data.IRepositories.Log;
-using valreza.Learning.Data.IRepositories.WebConnection;
+using static valreza.Learning.Data.IRepositories.WebConnection;
 using valreza.Learning.Domain.Entities.Log;
+using LogEntry = valreza.Learning.Domain.Entities.Log.LogEntry;
 
 namespace valreza.Learning.Data.Repositories.Web
 {
@@ -110,5 +112,55 @@ namespace valreza.Learning.Data.Repositories.Web
         }
 
         #endregion
+
+        public int CleanLogEntriesForNonExistingDocuments(DateTime deleteOlderThanDateTime)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int CountAllLogEntries()
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteOldLogEntries(DateTime deleteOlderThanDateTime)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<DocumentIssue> GetDocumentIssueByArchiveId(string archiveId, string[] stationsToFilter)
+        {
+            throw new NotImplementedException();
+        }
+
+        public IList<LogEntry> GetLogEntriesOlderThen(DateTime endDate)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int GetNextRevisionForStation(string archiveId, string stationName)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int RemoveDebugLogEntries(int daysUntilExpire)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int RemoveLogEntries(int daysUntilExpire)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int RemoveStatisticLogEntries(int daysUntilExpire)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateLogType(LogEntry logEntry)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

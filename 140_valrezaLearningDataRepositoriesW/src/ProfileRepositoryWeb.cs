@@ -1,8 +1,10 @@
+using valreza.AF.Data.Repositories;
+using valreza.Learning.Domain.Entities.Doctypes;
 using System;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;
 using valreza.Learning.Data.IRepositories;
-using valreza.Learning.Data.IRepositories.WebConnection;
+using static valreza.Learning.Data.IRepositories.WebConnection;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.AF.Data.UnitOfWork;
 using valreza.CaptureThis.Common.Recognition;
@@ -91,5 +93,25 @@ namespace valreza.Learning.Data.Repositories.Web
         }
 
         #endregion
+
+        public void DeleteDoctypeOnProfile(DoctypeOnProfile doctypeOnProfile)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<DoctypeOnProfile> GetAllDoctypesOnProfiles()
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertDoctypeOnProfile(DoctypeOnProfile doctypeOnProfile)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateDoctypeOnProfile(DoctypeOnProfile doctypeOnProfile)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -1,7 +1,8 @@
+using valreza.AF.Data.Repositories;
 using System;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;
-using valreza.Learning.Data.IRepositories.WebConnection;
+using static valreza.Learning.Data.IRepositories.WebConnection;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Data.IRepositories;
 using valreza.AF.Data.UnitOfWork;
@@ -58,5 +59,10 @@ namespace valreza.Learning.Data.Repositories.Web
         }
         
         #endregion
+
+        public bool ResultsExistsForArchiveId(string archiveId, RecognitionSource source)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

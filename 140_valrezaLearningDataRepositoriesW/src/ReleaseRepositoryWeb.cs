@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;
 using valreza.Learning.Data.IRepositories;
-using valreza.Learning.Data.IRepositories.WebConnection;
+using static valreza.Learning.Data.IRepositories.WebConnection;
 using valreza.Learning.Domain.Entities.Release;
 using valreza.AF.Data.UnitOfWork;
 

@@ -1,8 +1,9 @@
+using System.Collections.Generic;
+using System;
+using valreza.AF.Data.Repositories;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
-using valreza.Learning.Common.Caching;
 using valreza.Learning.Data.IRepositories;
-using valreza.Learning.Data.Repositories.Helper;
 using valreza.Learning.Domain.Entities.Recognition;
 
 namespace valreza.Learning.Data.Repositories.Web
@@ -26,5 +27,35 @@ namespace valreza.Learning.Data.Repositories.Web
             : base(unitOfWork)
         { }
         #endregion
+
+        public void DeleteScript(int scriptId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public IList<Script> GetAllScripts()
+        {
+            throw new NotImplementedException();
+        }
+
+        public string GetScriptFilePath(string storagePath, int scriptId, int profileId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool MustUpdateScriptAtClient(string scriptStorage, int scriptId, int profileId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateScriptAtClient(string scriptPath, int scriptId, int profileId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UploadScript(string scriptPath, Script scriptObject)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -1,3 +1,6 @@
+using System.Data;
+using valreza.CaptureThis.Common.Recognition;
+using valreza.Workflow.Core;
 using System;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;
@@ -14,7 +17,7 @@ using valreza.Learning.Domain.ValueObjects.Files.FileLoading;
 using valreza.Learning.Domain.ValueObjects.Suppliers;
 using valreza.Learning.Domain.ValueObjects.UIClasses;
 using valreza.Learning.Domain.ValueObjects.Workflow;
-using valreza.Learning.Data.IRepositories.WebConnection;
+using static valreza.Learning.Data.IRepositories.WebConnection;
 
 namespace valreza.Learning.Data.Repositories.Web
 {
@@ -173,5 +176,280 @@ namespace valreza.Learning.Data.Repositories.Web
         }
 
         #endregion
+
+        public void AddDocTypeFieldToIgnoredFieldsForStatisticIfNecessary(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void AddIgnoringField(int fieldId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool CompletionImportNecessary()
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool CompletionImportNecessary(List<string> archiveIds)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool CompletionImportNecessary(string archiveId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteIgnoredFieldsForSupplier(int supplierId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteQueueAndDocumentEntriesOlderThenDate(DateTime date)
+        {
+            throw new NotImplementedException();
+        }
+
+        public double GetAddressPercentage(StatisticMonitorResult supplierMonitorResult, List<string> archiveIds, int senderFieldId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<string> GetAllDocuments()
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<string> GetCompletedFilenames(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int GetCountOfAutomaticExports(List<string> archiveIds)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DataTable GetDarkProcessingQuote(List<int> clientIds, DateTime checkDocumentsSince)
+        {
+            throw new NotImplementedException();
+        }
+
+        public decimal GetDarkProcessingQuoteForSupplier(int supplierId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DataTable GetDocumentCountPerClient(DateTime documentsSinceDate)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DataTable GetDocumentDarkProcessingInfo(List<int> clientIds, DateTime checkDocumentsSince)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DataTable GetDocumentPerDoctype(DateTime documentsSinceDate)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int GetDocumentsForSupplierByState(int supplierClientId, int supplierId, DocumentStatus[] documentStates)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<string> GetDocumentsForSupplierStatistic(int supplierId, int parentSenderGroupId, int docCount)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<string> GetDocumentsNeedingCompletionData()
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<string> GetDocumentsNeedingCompletionData(List<string> docPool)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DataTable GetDocumentsPerClient(DateTime documentsSinceDate)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DataTable GetExportSourcesByDate(List<int> clientIds, DateTime documentsSinceDate)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int GetFileCountHistory(int supplierClientId, string supplierCustomerSupplierNumber)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<FileLoadFile> GetFilesToTrain(int supplierId, int parentSenderGroupId, int maxCount, bool loadProcessedDark, int clientId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool GetIgnoredDoctypeForStatistic()
+        {
+            throw new NotImplementedException();
+        }
+
+        public IList<IgnoredFieldsForStatistic> GetIgnoredFieldsForStatistic(int fieldId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public StatisticServiceQueue GetNextActiveStatisticServiceQueue(string actionType, int clientId, int profileId, Status status, string actionName)
+        {
+            throw new NotImplementedException();
+        }
+
+        public StatisticServiceQueue GetNextRecognitionForTrainingServiceQueue(ActionType actionType)
+        {
+            throw new NotImplementedException();
+        }
+
+        public StatisticServiceQueue GetNextSupplierStatisticServiceQueue(ActionType actionType)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<string> GetNotCompletedFiles(string commandText)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int GetNumberOfTrainedFieldsRules(int supplierId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DataTable GetNumberOfTrainedFingerprintRulesForClients(List<int> clientIds)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DataTable GetNumberOfTrainedRulesFields(List<int> clientIds)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DataTable GetNumberOfTrainedTableRules(List<int> clientIds)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<int> GetStatisticIgnoredFieldsForSupplier(int supplierId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<StatisticOverviewData> GetStatisticOverviewDatasForFields(int profileId, int clientId, List<string> archiveIds, List<int> allFieldsForProfile, AddressType addressType, int supplierId, bool removeIgnoredFields, bool useFreeFormAndTrainingInStat, bool groupFields = false, bool isDoctype = false)
+        {
+            throw new NotImplementedException();
+        }
+
+        public StatisticServiceQueue GetStatisticServiceQueueForSupplier(int supplierId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public Status GetStatusForStatisticServiceQueue(int queueId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DataTable GetTopSendersPerClient(bool senderAreGlobal, int cleanupDays)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int GetTotalDocumentsCount(int supplierId, int parentSenderGroupId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<FileLoadFile> GetTrainedFiles(int supplierId, int clientId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DataTable GetTrainingOverview(List<int> clientIds)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool HasServiceQueueEntry(Supplier supplier, Profile profile, int clientId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool? IgnoringFieldEnabledExact(int fieldId, int supplierId, int doctypeId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool IgnoringSupplierEnabled(int supplierId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void IncreaseFileCountHistory(string externalNumber, int clientId, AddressType addressType, Profile profile, Supplier supplier)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool NeedsStatisticRun()
+        {
+            throw new NotImplementedException();
+        }
+
+        public void RemoveIgnoringField(int fieldId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void RemoveIgnoringFieldForAllSuppliers(int fieldId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void RemoveIgnoringFieldForDocTypeAndAllSuppliers(int fieldId, int doctypeId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void SetCanProcessDark(string archiveId, bool canProcessDark)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void SetIgnoredDoctypeForStatistic(bool ignored)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void SetProcessedDark(string archiveId, bool processedDark)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void SortoutNotRelevantFieldsForStatistic(List<int> allFieldsForProfile, int supplierId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateDocumentCounterForSupplierMonitorResult(StatisticMonitorResult statisticMonitorResult, List<string> archiveIds, bool loadProcessedDark)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -3,7 +3,7 @@ using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Domain.Entities.Suppliers;
-using valreza.Learning.Data.IRepositories.WebConnection;
+using static valreza.Learning.Data.IRepositories.WebConnection;
 
 namespace valreza.Learning.Data.Repositories.Web
 {
@@ -43,7 +43,7 @@ namespace valreza.Learning.Data.Repositories.Web
             return Proxy.GetAllSuppliers();
         }
 
-        public override string GetCustomerSupplierNumberForArchiveId(string archiveId, int profileId)
+        public string GetCustomerSupplierNumberForArchiveId(string archiveId, int profileId)
         {
             return Proxy.GetCustomerSupplierNumberForArchiveId(archiveId, profileId);
         }

@@ -1,3 +1,7 @@
+using valreza.AF.Data.Repositories;
+using valreza.CaptureThis.Common.DocumentMonitor;
+using valreza.CaptureThis.Common;
+using valreza.Data;
 using System;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;
@@ -51,5 +55,30 @@ namespace valreza.Learning.Data.Repositories.Web {
         }
 
         #endregion
+
+        public bool DeleteTrainingMonitorStatistic(string externalNumber, int clientId, AddressType addressType, int profileId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<StatisticMonitorResult> GetActiveSuppliersForQsMonitorByCache(Profile profile, List<int> clientIds, List<AddressType> addressTypes, int count, DateTime? maxLastChangeOn)
+        {
+            throw new NotImplementedException();
+        }
+
+        public StatisticMonitorResult GetSupplierMonitorResultBySupplierId(int supplierId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertOrUpdateSupplierMonitorResult(StatisticMonitorResult supplierMonitorResult, bool createHistoryEntry)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertSupplierMonitorResult(StatisticMonitorResult supplierMonitorResult, bool toHistoryTable)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.Repositories;
@@ -5,7 +6,7 @@ using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Learning.Domain.ValueObjects.UIClasses;
-using valreza.Learning.Data.IRepositories.WebConnection;
+using static valreza.Learning.Data.IRepositories.WebConnection;
 
 namespace valreza.Learning.Data.Repositories.Web
 {
@@ -33,5 +34,20 @@ namespace valreza.Learning.Data.Repositories.Web
         }
 
         #endregion
+
+        public int DeleteResultsForDocument(string archiveId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<StatisticOverviewData> GetStatisticOverviewDatasForTables(List<LineItemTable> tablesForStatistic, List<string> archiveIds, int supplierId, decimal tolerance)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertOrUpdateTableResult(string archiveId, int tableId, int referenceFieldId, decimal? referenceFieldSum, int refenceColumnId, decimal? tableColumnSum, decimal tolerance)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

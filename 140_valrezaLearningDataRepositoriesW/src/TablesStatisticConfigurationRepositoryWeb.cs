@@ -1,10 +1,11 @@
+using System;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.Repositories;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Domain.Entities.Statistic;
-using valreza.Learning.Data.IRepositories.WebConnection;
+using static valreza.Learning.Data.IRepositories.WebConnection;
 
 namespace valreza.Learning.Data.Repositories.Web
 {
@@ -51,5 +52,10 @@ namespace valreza.Learning.Data.Repositories.Web
         }
 
         #endregion
+
+        public void SetGlobalIgnoreForStatistic(int tableId, bool ignoreForStatistic)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using System;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.Repositories;
 using valreza.AF.Data.UnitOfWork;
@@ -29,5 +32,15 @@ namespace valreza.Learning.Data.Repositories.Web
         }
 
         #endregion
+
+        public void CleanTimeLogEntries(DateTime deleteOlderThanDateTime)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<TimeLogEntry> GetTimeLogEntries(DateTime from, DateTime to, List<TimeLogActionType> actionTypes)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

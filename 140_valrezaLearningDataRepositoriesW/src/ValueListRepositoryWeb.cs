@@ -1,11 +1,12 @@
+using valreza.AF.Data.Repositories;
+using valreza.Learning.Domain.ValueObjects.Cache;
+using valreza.Learning.Domain.ValueObjects;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.Recognition.ValueLists;
 using valreza.Learning.Data.IRepositories;
-using valreza.Learning.Domain.ApplicationService;
-using valreza.Learning.Domain.Database;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
 
@@ -110,5 +111,285 @@ namespace valreza.Learning.Data.Repositories.Web
         private static readonly ILog _log = LogManager.GetLogger(typeof(ValueListRepositoryWeb));
 
         #endregion
+
+        public void AddValueColumn(IValueList valueList, ValueListColumn valueListColumn)
+        {
+            throw new NotImplementedException();
+        }
+
+        public CreateGroupSpProofResult ColumnIdxEqualInCreateValueListGroupStoredProcedure(int valueListId, List<int> groupColumnIndices, List<int> valueColumnIndices, int keyColumnIndex)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void CreateValueListGroupStoredProcedure(string commandText)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void CreateValueMatchTable(ValueList list)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void CreateValueTable(IValueList valueList)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int DeleteDuplicateKeys(ValueList valueListToSync)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteEmptyGroups(IValueList valueList)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteIndexForColumn(IValueList list, int columnIndex)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteListColumn(ValueListColumn column)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteListValue(ValueListRow val, IValueList list)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteListValues(IValueList list)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteListValuesForClient(IValueList list, int clientId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteListValuesForClient(int valueListId, int clientId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int DeleteNonGlobalRowsForValueList(int valueListId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteRowsForValueListByKeysAndClientId(int valueListId, string[] idsToDelete, string keyColumnName, int clientId, bool butNotLastRow = false)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteValueColumn(IValueList list, int columnIndex)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteValueList(ValueList list)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteValueListByName(string name)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteValueMatch(ValueListValueMatch match, int listId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool DoesExistCreateValueListGroupStoredProcedure(int valueListId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DropCreateValueListGroupStoredProcedure(int valueListId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DropValueListGroups(int valueListId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DropValueMatchTable(ValueList list)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DropValueTable(ValueList list)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void ExecuteCreateValueListGroupStoredProcedure(int valueListId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void FillFullTextCache(string tableName, System.Collections.Generic.Dictionary<string, string> databaseColumnsByColumnName, string keycolumnNameInDatabase, string keyColumnNameForCache, TableCache tableCache)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<string> GetIdsFromDatabaseForClient(int valueListId, int clientId, string keyColumnName, ValueListRow.ValueListRowGroupLoadType groupLoadType = ValueListRow.ValueListRowGroupLoadType.AllGroups)
+        {
+            throw new NotImplementedException();
+        }
+
+        public ValueListRow GetListValue(int listId, int id, List<ValueListColumn> columns)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<ValueListRow> GetListValues(ValueList list, ValueListRow.ValueListRowGroupLoadType groupLoadType = ValueListRow.ValueListRowGroupLoadType.AllGroups, int maxRowCount = -1)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<ValueListRow> GetListValues(ValueList list, int clientId, ValueListRow.ValueListRowGroupLoadType groupLoadType = ValueListRow.ValueListRowGroupLoadType.AllGroups, int maxRowCount = -1)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<ValueListRow> GetListValues(int listId, List<ValueListColumn> columns)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<ValueListRow> GetListValuesFromDatabase(ValueList valueList, ValueListDescription valueListDescription, ValueListRow.ValueListRowGroupLoadType groupLoadType = ValueListRow.ValueListRowGroupLoadType.AllGroups, string clientExternalNumber = "", int clientId = -1)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int GetRowCount(ValueListDescription description, int valueListId, bool force = false)
+        {
+            throw new NotImplementedException();
+        }
+
+        public string GetSqlColumnTypeByFieldType(ValueListColumnDescription valueListColumnDescription)
+        {
+            throw new NotImplementedException();
+        }
+
+        public Dictionary<string, string> GetSqlColumnTypes(IValueList valueList)
+        {
+            throw new NotImplementedException();
+        }
+
+        public ValueListRow GetValueListRow(string key, string masterDataGroup, int clientId, string value, string masterDataColumnName, string keyColumnName, string valueColumnName, bool checkKeyAndValueForSelection, List<ValueListColumn> columns, int listId, ValueListRow.ValueListRowGroupLoadType groupLoadType = ValueListRow.ValueListRowGroupLoadType.AllGroups)
+        {
+            throw new NotImplementedException();
+        }
+
+        public Dictionary<int, ValueListValueMatch> GetValueMatches(int listId, int valueId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertListColumn(int valueListId, ValueListColumn column)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertListValue(ValueListRow valueListRow, IValueList valueList)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertValueList(ValueList list)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertValueMatch(ValueListValueMatch match, int listId, int valueId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool ListExists(IValueList list)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool MustReloadValueList(System.DateTime lastChangeOn, int valueListId, ValueListDescription description, int rowCount)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void RemoveGroupFromValueList(int valueListId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void ReorganizeIndices(ValueList list)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void SetGroupId(IValueList valueList, int groupId, Dictionary<int, object> groupColumnValues)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpateValueList(ValueList list)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateListColumn(IValueList valueList, ValueListColumn column)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateListValue(ValueListRow valueListRow, IValueList valueList)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateValueColumn(IValueList valueList, ValueListColumn listColumn)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool UpdateValueListDescription(ValueListDescription valueListDescription, int listId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateValueMatch(ValueListValueMatch match, int listId, int valueId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool ValueMatchTableExists(ValueList list)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool ValueTableExists(IValueList list)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool ValueTableExists(int listId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool ValueListContainsValueInDatabase(string toCheck, ValueListDescription valueListDescription, string column, out List<string> values)
+        {
+            throw new NotImplementedException();
+        }
         }
     }

@@ -1,6 +1,7 @@
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Workflow.Core;
 using valreza.Jalmevik.WebServiceClients;
+using valreza.Jalmevik.KVASys.WSS;
 using valreza.Workflow.Core.Util;
 using valreza.CaptureThis.Common.Profiles;
 

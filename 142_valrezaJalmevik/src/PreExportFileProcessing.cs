@@ -81,9 +81,6 @@ namespace valreza.Jalmevik
                 // was logged here.
                 throw; // Exception weiterwerfen
             }
-
-            // normalen Dokumentexport auch ausführen
-            skipNormalExport = false;
         }
 
         /// <summary>

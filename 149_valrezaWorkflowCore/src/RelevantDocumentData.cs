@@ -44,6 +44,13 @@ namespace valreza.Workflow.Core
         // names under which the archive link asks for the viewable files and the OCR files
         FileContent = HumanReadableFiles,
         OcrFiles = OcrXmlFiles,
+        // names used by the full-text index, the support packages and the training data (030)
+        Header = DocHeader,
+        BLOB = HumanReadableFiles,
+        DocumentFile = HumanReadableFiles,
+        FieldCollection = Fields,
+        UserChangedTrackingFields = Fields,
+        DocumentLogDataCurrentStation = Properties,
 
 
         /// <summary>

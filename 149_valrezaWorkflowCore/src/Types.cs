@@ -34,7 +34,15 @@ namespace valreza.Workflow.Core
         /// the proxy sends them as OpenDocument and SaveDocument.
         /// </summary>
         ReadOnly = OpenDocument,
-        BatchModify = SaveDocument
+        BatchModify = SaveDocument,
+
+        /// <summary>
+        /// Names of the full-text index and of the support functions (030): open a document, and
+        /// give a document free again by closing it.
+        /// </summary>
+        Open = OpenDocument,
+        Unlock = CloseDocument,
+        dcaUnlock = CloseDocument
     }
 
     /// <summary>

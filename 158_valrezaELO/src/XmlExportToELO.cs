@@ -6,6 +6,7 @@ namespace valreza.ELO
     using global::valreza.CaptureThis.Common.Profiles;
     using global::valreza.CaptureThis.Common.Recognition.LineItems;
     using global::valreza.CaptureThis.Common.Tools;
+    using global::valreza.ImportExport.DocumentContainerExport.StandardExport;
     using global::valreza.Learning.Core.IServices.Programmability;
     using global::valreza.Learning.Domain.Entities.Profiles;
     using global::valreza.Workflow.Core;
@@ -26,6 +27,41 @@ namespace valreza.ELO
         private static readonly MappingList _mappingByConfigFile = new MappingList();
 
         private Profile _profile;
+
+        /// <summary>
+        /// Writes the document file as &lt;ExternalArchiveKey&gt;.pdf, the DocXtractor XML beside it and,
+        /// last, the trigger file by which the importer picks the stack up; the normal export is
+        /// skipped.
+        /// </summary>
+        public void Process(string directoryName, Profile profile, object documentContainer, out bool skipNormalExport)
+        {
+            var container = documentContainer as DocumentContainer ?? throw new ArgumentException("Parameter documentContainer is no DocumentContainer");
+            _profile = profile;
+            skipNormalExport = true;
+            LoadMappingByConfigFile();
+
+            Setup(container, "ELO XML Export");
+            GetExternalArchiveKey();
+            Setup(directoryName, profile, container);
+            new DocumentFileExportHelper(profile, container).WriteDocument(DocumentFilePath, container.GetFirstDocumentFile()?.FileContent, WriteLog);
+
+            MetaFilePath = System.IO.Path.ChangeExtension(DocumentFilePath, "xml");
+            ClearOldFiles(MetaFilePath);
+            XElement root = CreateXmlDocument(container);
+            root.Save(MetaFilePath);
+            WriteCopyToLogPath(root);
+
+            WriteTriggerFileForImporterApplication(System.IO.Path.GetDirectoryName(DocumentFilePath), container,
+                System.IO.Path.GetFileNameWithoutExtension(DocumentFilePath));
+        }
+
+        /// <summary>
+        /// The XML is built from the mapping file; no configuration files go to the base export.
+        /// </summary>
+        protected override ICollection<string> GetConfigFiles(Profile profile)
+        {
+            return new List<string>();
+        }
 
         private void LoadMappingByConfigFile()
         {
@@ -82,7 +118,7 @@ namespace valreza.ELO
             sb.AppendLine("ExternalArchiveKey: " + container.ExternalArchiveKey);
             sb.AppendLine("MachineName: " + EnvironmentTools.MachineName);
             sb.AppendLine("FullUserName: " + EnvironmentTools.FullUserName);
-            sb.AppendLine("ProcessName: " + Process.GetCurrentProcess().ProcessName);
+            sb.AppendLine("ProcessName: " + System.Diagnostics.Process.GetCurrentProcess().ProcessName);
             sb.AppendLine("ApplicationFileName: " + EnvironmentTools.ApplicationFileName);
             sb.AppendLine("FullApplicationPath: " + EnvironmentTools.FullApplicationPath);
             sb.AppendLine("Version: " + VersionHelper.GetAssemblyFileVersion().ToStringByDefaultFormat());

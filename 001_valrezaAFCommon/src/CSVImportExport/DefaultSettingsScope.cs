@@ -14,5 +14,12 @@ namespace valreza.AF.Common.CSVImportExport
       , AccountAsciiAddresses = 6
       , AsciiAddressesWithoutNumber = 7
       , AsciiAddressesWithNumber = 8
+      // names of the learning services' settings factory (030)
+      , Adresses = CustomerOrSupplier
+      , Accounts = Account
+      , AsciiAddresses = TorderelAsciiAddresses
+      , AccountsAscii = AccountAsciiAddresses
+      , AsciiWithoutNumber = AsciiAddressesWithoutNumber
+      , AsciiWithNumber = AsciiAddressesWithNumber
     }
 }

@@ -29,6 +29,8 @@ namespace valreza.AF.Common.Extensions
     ROUND_HALF_UP = Mercantile,
     MidpointToAwayFromZero = Mercantile,
     MidPointFarFromRoundingValue = Mercantile,
-    Truncate = Down
+    Truncate = Down,
+    // used by the d.3 export (054): symmetric arithmetic rounding, half away from zero
+    Symmetric = Mercantile
   }
 }

@@ -104,6 +104,17 @@ namespace valreza.AF.Common.Fuzzy
             throw new NotSupportedException();
         }
         /// <summary>
+        /// Compares the words as they are: the character distance and the matching percent it leaves
+        /// of the longer word (100 for equal words, 0 at most).
+        /// </summary>
+        public void GetPercentMatchingAndDistance(string referenceWord, string wordFromRecognition, bool justLevenshtein, out int charDistance, out int percentMatching)
+        {
+            charDistance = GetCharDistanceForCustomWithCase(referenceWord, wordFromRecognition, justLevenshtein);
+            int length = Math.Max(referenceWord.Length, wordFromRecognition.Length);
+            percentMatching = length == 0 ? 100 : Math.Max(0, 100 - charDistance * 100 / length);
+        }
+
+        /// <summary>
         /// The reference is compared ordinally against an uppercased word, so it must already be
         /// uppercase to match exactly.
         /// </summary>
@@ -873,7 +884,7 @@ namespace valreza.AF.Common.Fuzzy
         /// Truncates rather than rounds. For example, distance 3 over length 8 gives 62.5, which
         /// becomes 62.
         /// </summary>
-        public int GetPercentMatching(string referenceWord, string wordFromRecognition, FieldType fieldType)
+        public int GetPercentMatching(string referenceWord, string wordFromRecognition, FieldType fieldType = FieldType.Custom)
         {
             if (string.IsNullOrEmpty(wordFromRecognition) || string.IsNullOrEmpty(referenceWord))
             {

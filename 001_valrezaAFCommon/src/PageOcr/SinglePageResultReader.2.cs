@@ -937,7 +937,7 @@ namespace valreza.AF.Common.PageOcr
             return null;
         }
 
-        public OcrItem[] GetItemsAtRectangleEqualAllowed(Rectangle region, WordType wordType)
+        public OcrItem[] GetItemsAtRectangleEqualAllowed(Rectangle region, WordType wordType = WordType.Word)
         {
             switch (wordType)
             {

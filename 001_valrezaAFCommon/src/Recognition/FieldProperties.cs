@@ -49,6 +49,12 @@ namespace valreza.AF.Common.Recognition
         TopLeft = Top | Left,
         TopCenter = Top | Center,
         TopRight = Top | Right,
-        NotAttached = 256
+        NotAttached = 256,
+        // names of the line item recognition (030)
+        Inline = 512,
+        AlignNone = None,
+        AlignLeft = Left,
+        Centered = Center,
+        Invalid = Unknown
     }
 }

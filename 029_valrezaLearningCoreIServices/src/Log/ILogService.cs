@@ -147,6 +147,11 @@ namespace valreza.Learning.Core.IServices.Log
         void ClearLogByArchiveId(string archiveId);
 
         /// <summary>
+        /// Clears the log entries that the given station wrote for the given archiveId.
+        /// </summary>
+        void ClearLogByArchiveId(string archiveId, string stationName);
+
+        /// <summary>
         /// Parses the and translate log entry.
         /// </summary>
         /// <param name="logEntry">The log entry.</param>

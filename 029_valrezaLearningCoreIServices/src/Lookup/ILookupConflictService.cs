@@ -28,7 +28,7 @@ namespace valreza.Learning.Core.IServices.Lookup
         /// <summary>
         /// When withIgnoredConflicts is false, conflicts the user chose to ignore are left out.
         /// </summary>
-        List<LookupRuleConflict> GetLookupRuleConflictsForRule(LookupRule rule, bool withIgnoredConflicts);
+        List<LookupRuleConflict> GetLookupRuleConflictsForRule(LookupRule rule, bool withIgnoredConflicts = false);
         List<LookupRuleConflict> GetLookupRuleConflicts(bool onlyNotIgnoredConflicts);
         List<LookupRuleConflict> GetLookupRuleConflictsForTable(LookupTable rule, bool withIgnoredConflicts);
 

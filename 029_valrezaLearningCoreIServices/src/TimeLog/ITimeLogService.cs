@@ -18,7 +18,7 @@ namespace valreza.Learning.Core.IServices.TimeLog
         /// <param name="timeLogEntry"></param>
         /// <param name="helpImprove"></param>
         /// <param name="forceInsert"></param>
-        void TryInsert(TimeLogEntry timeLogEntry, bool helpImprove, bool forceInsert);
+        void TryInsert(TimeLogEntry timeLogEntry, bool helpImprove, bool forceInsert = false);
 
         /// <summary>
         /// When helpImprove is set this will only insert the <see cref="TimeLogEntry"/>

@@ -380,7 +380,7 @@ namespace valreza.Learning.Core.Services.Booking
                         }
 
                         if (table.DeletedRowsTable != null)
-                            table.DeletedRowsTable.Clear();
+                            table.DeletedRowsTable.ClearRows();
                         // The profile display name only supplies the default. The custom setting
                         // below overrides it either way.
                         var createRowsFromGoodsAndDelivery = profile.DisplayName.Contains("Lorlalix");

@@ -1018,7 +1018,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
         /// and missing defaults come from the container. A null argument is also taken from the
         /// container, and it becomes an empty string if none fits.
         /// </summary>
-        public void CreateMethod(CiRule ciRule, CiDbContentContainer container, CiMethodInfo methodInfo, object[] arguments)
+        public void CreateMethod(CiRule ciRule, CiDbContentContainer container, CiMethodInfo methodInfo, object[] arguments = null)
         {
             ciRule.Formula = methodInfo.ShortFormulaName + "(";
             if (arguments == null)

@@ -127,7 +127,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
 								var databaseSearchCache = valueListService.CreateDatabaseSearchCache(valueListId, true);
 								if (valueList.IsGroupedValueList)
 								{
-									if (ServiceBase.IsRecognitionOrStatistic)
+									if (valreza.Learning.Core.ServiceBase.ServiceBase.IsRecognitionOrStatistic)
 									{
 										databaseSearchCache.ValueListRowGroupLoadType =
 											ValueListRow.ValueListRowGroupLoadType.DistinctByValue;
@@ -143,7 +143,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
 								// global lookup is not narrowed to one client.
 								var ignoreClientFilter = field.IgnoreClientFilter
 														  || clientId == Client.ValbeNorlientId;
-								var valueRow = databaseSearchCache.GetEntryByKey(text, clientId, null, ignoreClientFilter);
+								IValueRow valueRow = databaseSearchCache.GetEntryByKey(text, clientId, null, ignoreClientFilter);
 
 								// Zusatzelement beim Aktivitätsnummer-Feld ergänzen
 								if (valueRow == null && text != objString && objString.Contains(";"))

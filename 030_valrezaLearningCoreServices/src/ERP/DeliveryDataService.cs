@@ -8,6 +8,7 @@ using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.Services.Validation;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Doctypes;
+using valreza.CaptureThis.Common.Doctypes;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;

@@ -101,7 +101,7 @@ namespace valreza.Learning.Core.Services.ERP
                     jobNumberResult.Set(jobNoRow);
                 }
 
-                var relevantTables = profileService.GetRelevantTablesForProfile(profile, onlyExtractionQuantFieldTables: false);
+                var relevantTables = profileService.GetRelevantTablesForProfile(profile);
                 var table = relevantTables.FirstOrDefault(x => x.InternalName == "Invoice Line Items");
 
                 if (table != null)
@@ -323,7 +323,7 @@ namespace valreza.Learning.Core.Services.ERP
                     return;
                 }
 
-                var relevantTables = profileService.GetRelevantTablesForProfile(profile, onlyExtractionQuantFieldTables: false);
+                var relevantTables = profileService.GetRelevantTablesForProfile(profile);
                 var table = relevantTables.FirstOrDefault(x => x.InternalName == "CommoditiesManagementDelivered");
                 var invoiceTable = relevantTables.FirstOrDefault(x => x.InternalName == "Invoice Line Items");
 
@@ -503,7 +503,7 @@ namespace valreza.Learning.Core.Services.ERP
                         }
 
                         Field totalPriceField = table.GetColumnByInternalName("TotalPrice");
-                        decimal? sumTotalPrice = totalPriceField != null ? dataTable.GetSumForColumn(totalPriceField.Id, emptyColumnIsNull: false) : (decimal?)null;
+                        decimal? sumTotalPrice = totalPriceField != null ? dataTable.GetSumForColumn(totalPriceField.Id) : (decimal?)null;
 
                         // A zero or missing net sum is logged as a missing net column and stops
                         // here, before any totals comparison.
@@ -514,7 +514,7 @@ namespace valreza.Learning.Core.Services.ERP
                         }
 
                         Field totalPriceGrossField = table.GetColumnByInternalName("TotalPriceGross");
-                        decimal? sumTotalPriceGross = totalPriceGrossField != null ? dataTable.GetSumForColumn(totalPriceGrossField.Id, emptyColumnIsNull: false) : (decimal?)null;
+                        decimal? sumTotalPriceGross = totalPriceGrossField != null ? dataTable.GetSumForColumn(totalPriceGrossField.Id) : (decimal?)null;
 
                         if (sumTotalPriceGross == null || sumTotalPriceGross == 0)
                         {
@@ -824,7 +824,7 @@ namespace valreza.Learning.Core.Services.ERP
         {
             // Sums are taken again from the table as it is now. A sum of zero is treated as a
             // missing column and ends without a row.
-            decimal sumTotalPrice = erpDataTable.GetSumForColumn(netTotalColumn.Id, emptyColumnIsNull: false);
+            decimal sumTotalPrice = erpDataTable.GetSumForColumn(netTotalColumn.Id);
 
             if (sumTotalPrice == 0)
             {
@@ -833,7 +833,7 @@ namespace valreza.Learning.Core.Services.ERP
                 return null;
             }
 
-            decimal sumTotalAmount = erpDataTable.GetSumForColumn(grossTotalColumn.Id, emptyColumnIsNull: false);
+            decimal sumTotalAmount = erpDataTable.GetSumForColumn(grossTotalColumn.Id);
 
             if (sumTotalAmount == 0)
             {
@@ -870,7 +870,7 @@ namespace valreza.Learning.Core.Services.ERP
                             IList<decimal?> taxRates = taxRateService.GetTaxRates(profile, currentDocument.ClientId);
                             // The tax rate is inferred from the net and gross differences against
                             // the profile's rates. When no rate fits, the row gets no TaxRateKey.
-                            var calculatedTaxRate = TaxRateCalculator.TryCalcTaxRate(diffNet, totalAmount: null, diffGross, taxRates);
+                            var calculatedTaxRate = TaxRateCalculator.TryCalcTaxRate(diffNet, vatTotal: null, grossTotal: diffGross, taxRates: taxRates);
 
                             var jobNoColumn = erpDataTable.GetColumnByInternalNameOrName("JobNumber");
                             var jobPositioNoColumn = erpDataTable.GetColumnByInternalNameOrName("JobPositionNumber");

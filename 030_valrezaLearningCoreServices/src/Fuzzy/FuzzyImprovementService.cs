@@ -361,10 +361,10 @@ namespace valreza.Learning.Core.Services.Fuzzy
                 }
                 else if (field.Type == FuzzyImprovementType.City)
                 {
-                    RecognitionResult result = resultSet.GetResult(field.LoadValueFrom, page);
-                    if (result != null)
+                    RecognitionResult cityResult = resultSet.GetResult(field.LoadValueFrom, page);
+                    if (cityResult != null)
                     {
-                        city = result.Text.TrimSpecialChars();
+                        city = cityResult.Text.TrimSpecialChars();
                     }
                 }
             }

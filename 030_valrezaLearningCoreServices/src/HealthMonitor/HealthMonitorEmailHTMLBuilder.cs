@@ -1,5 +1,6 @@
 using valreza.Learning.Domain.ValueObjects.Workflow;
 using valreza.AF.Common;
+using valreza.Learning.Core.Services.Properties;
 using valreza.Translation;
 using valreza.Translation.Service;
 using Ninject;

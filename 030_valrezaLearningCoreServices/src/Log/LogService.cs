@@ -277,6 +277,16 @@ namespace valreza.Learning.Core.Services.Log
             }
         }
 
+        public void ClearLogByArchiveId(string archiveId, string stationName)
+        {
+            using (IUnitOfWork unitOfWork = CreateUnitOfWork())
+            {
+                var logRepository = RepositoryFactory.Get<ILogRepository>(unitOfWork);
+                logRepository.ClearLogByArchiveId(archiveId, stationName);
+                unitOfWork.Commit();
+            }
+        }
+
         /// <summary>
         /// The message holds a translation key, then its parameters separated by ";;-;;" (or, without
         /// them, the entry's MessageParameter separated by ";"). The key is translated and the

@@ -295,7 +295,7 @@ namespace valreza.Learning.Core.Services.Lookups
         /// above 0), then the database. Results from the cache are the live cached lists. When
         /// withIgnoredConflicts is true, callers that change a returned list also change the cache.
         /// </summary>
-        public List<LookupRuleConflict> GetLookupRuleConflictsForRule(LookupRule rule, bool withIgnoredConflicts)
+        public List<LookupRuleConflict> GetLookupRuleConflictsForRule(LookupRule rule, bool withIgnoredConflicts = false)
         {
             try
             {

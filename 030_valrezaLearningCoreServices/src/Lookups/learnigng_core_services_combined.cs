@@ -13,6 +13,7 @@ namespace valreza.Learning.Core.Services.Lookups
    using valreza.Learning.Data.IRepositories.Lookup;
 
    using valreza.Learning.Domain.Entities.Lookup;
+   using valreza.Learning.Domain.Entities.Profiles;
 
    using Ninject;
 

@@ -224,7 +224,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                     continue;
                 }
 
-                var cache = _valueListService.CreateDatabaseSearchCache(vl, forceReload:false);
+                var cache = _valueListService.CreateDatabaseSearchCache(vl, ignoreCacheReloading: true);
                 // The global client sees rows of all clients. The same happens when the field
                 // itself turns off client filtering.
                 bool ignoreClientFilter = field.IgnoreClientFilter || clientId == Client.ValbeNorlientId;
@@ -255,7 +255,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                     continue;
                 }
 
-                var cache = _valueListService.CreateDatabaseSearchCache(vl, forceReload:false);
+                var cache = _valueListService.CreateDatabaseSearchCache(vl, ignoreCacheReloading: true);
                 cache.IgnoreClientFilter = field.IgnoreClientFilter || clientId == Client.ValbeNorlientId;
                 var keyVals = cache.GetKeyValues(new List<int>{clientId});
                 if (keyVals != null)
@@ -275,12 +275,12 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
         public IList<ValueRow> GetValueRowsForLevel(string organizationvalreZaFieldName)
         {
             var valueListInternalname = GetInternalValueListNameByInternalFieldName(organizationvalreZaFieldName);
-            var vl = _valueListService.GetValueListByName(valueListInternalname, forceReload:false);
+            var vl = _valueListService.GetValueListByName(valueListInternalname);
             if (vl == null)
             {
                 return null;
             }
-            var cache = _valueListService.CreateDatabaseSearchCache(vl, forceReload:false);
+            var cache = _valueListService.CreateDatabaseSearchCache(vl, ignoreCacheReloading: true);
             cache.IgnoreClientFilter = true;
             var valueRows = cache.GetAllEntries(null, null).GetAllValueRows();
             return valueRows;
@@ -317,7 +317,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                 if (vl != null)
                 {
                     var keyColumName = vl.GetKeyColumnName();
-                    var valueKeyColumnIndex = vl.GetColumnIndex(keyColumName, ignoreCase: true);
+                    var valueKeyColumnIndex = vl.GetColumnIndex(keyColumName);
 
                     if (!string.IsNullOrEmpty(senderNumber))
                     {

@@ -150,10 +150,10 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                     if (sourceFieldName.Equals("PersonalAccount"))
                     {
                         // Kreditor und Debitor Adressen behandeln
-                        if (addresseeType.IsCreditor() &&
+                        if (OrganizationvalreZaAddressType.IsCreditor(addresseeType) &&
                             !addressTypes.Contains(OrganizationvalreZaAddressType.Creditor)) continue;
 
-                        if (addresseeType.IsDebitor() &&
+                        if (OrganizationvalreZaAddressType.IsDebitor(addresseeType) &&
                             !addressTypes.Contains(OrganizationvalreZaAddressType.Debitor)) continue;
                     }
 
@@ -688,13 +688,13 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
         public static string GetCompany(string sender, string receiver)
         {
             string company = "";
-            if (sender.IsCreditorOrDebitorOrForm())
+            if (OrganizationvalreZaAddressType.IsCreditorOrDebitorOrForm(sender))
             {
-                if (receiver.IsCreditorOrDebitorOrForm())
+                if (OrganizationvalreZaAddressType.IsCreditorOrDebitorOrForm(receiver))
                 {
                     company = ""; // Company can not be determined
                 }
-                else if (receiver.IsClient())
+                else if (OrganizationvalreZaAddressType.IsClient(receiver))
                 {
                     company = receiver;
                 }
@@ -703,13 +703,13 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                     company = "";
                 }
             }
-            else if (sender.IsClient())
+            else if (OrganizationvalreZaAddressType.IsClient(sender))
             {
-                if (receiver.IsCreditorOrDebitorOrForm())
+                if (OrganizationvalreZaAddressType.IsCreditorOrDebitorOrForm(receiver))
                 {
                     company = sender;
                 }
-                else if (receiver.IsClient())
+                else if (OrganizationvalreZaAddressType.IsClient(receiver))
                 {
                     company = ""; // Company can not be determined
                 }
@@ -718,13 +718,13 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                     company = sender;
                 }
             }
-            else if (string.IsNullOrWhiteSpace(sender) || sender.IsForm() || sender.IsSenderGroup())
+            else if (string.IsNullOrWhiteSpace(sender) || OrganizationvalreZaAddressType.IsForm(sender) || OrganizationvalreZaAddressType.IsSenderGroup(sender))
             {
-                if (receiver.IsCreditorOrDebitorOrForm())
+                if (OrganizationvalreZaAddressType.IsCreditorOrDebitorOrForm(receiver))
                 {
                     company = ""; // Company can not be determined
                 }
-                else if (receiver.IsClient())
+                else if (OrganizationvalreZaAddressType.IsClient(receiver))
                 {
                     company = receiver;
                 }

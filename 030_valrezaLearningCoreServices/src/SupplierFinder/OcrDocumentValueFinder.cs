@@ -36,7 +36,7 @@ public class OcrDocumentValueFinder {
     }
 
     public void RecognizeCompaniesOnDocument(RecognitionContainer recognitionContainer) {
-        _ = DebugCTTools.WriteLine4Debug(nameof(RecognizeCompaniesOnDocument));
+        DebugCTTools.WriteLine4Debug(nameof(RecognizeCompaniesOnDocument));
 
         List<OcrItem> companies = new List<OcrItem>();
 
@@ -66,7 +66,7 @@ public class OcrDocumentValueFinder {
     }
 
     public void RecognizeStreetsOnDocument(RecognitionContainer recognitionContainer) {
-        _ = DebugCTTools.WriteLine4Debug(nameof(RecognizeStreetsOnDocument));
+        DebugCTTools.WriteLine4Debug(nameof(RecognizeStreetsOnDocument));
 
         List<OcrItem> companies = new List<OcrItem>();
         foreach (var page in recognitionContainer.MultiPageResultReader.OcrPages) {
@@ -93,7 +93,7 @@ public class OcrDocumentValueFinder {
     }
 
     public void RecognizeZipCodesOnDocument(RecognitionContainer recognitionContainer) {
-        _ = DebugCTTools.WriteLine4Debug(nameof(RecognizeZipCodesOnDocument));
+        DebugCTTools.WriteLine4Debug(nameof(RecognizeZipCodesOnDocument));
 
         // Only the first two pages are searched for zip codes, and the page skip check then runs
         // against a page count of at most two.
@@ -133,7 +133,7 @@ public class OcrDocumentValueFinder {
     }
 
     public void RecognizeVatIdsOnDocument(RecognitionContainer recognitionContainer) {
-        _ = DebugCTTools.WriteLine4Debug(nameof(RecognizeVatIdsOnDocument));
+        DebugCTTools.WriteLine4Debug(nameof(RecognizeVatIdsOnDocument));
 
         List<SinglePageResultReader> pages = recognitionContainer.MultiPageResultReader.OcrPages;
 
@@ -145,7 +145,7 @@ public class OcrDocumentValueFinder {
     }
 
     public void RecognizeTaxNumbersOnDocument(RecognitionContainer recognitionContainer) {
-        _ = DebugCTTools.WriteLine4Debug(nameof(RecognizeTaxNumbersOnDocument));
+        DebugCTTools.WriteLine4Debug(nameof(RecognizeTaxNumbersOnDocument));
 
         List<SinglePageResultReader> pages = recognitionContainer.MultiPageResultReader.OcrPages;
 
@@ -156,7 +156,7 @@ public class OcrDocumentValueFinder {
 
 
     public void RecognizeIbansOnDocument(RecognitionContainer recognitionContainer) {
-        _ = DebugCTTools.WriteLine4Debug(nameof(RecognizeIbansOnDocument));
+        DebugCTTools.WriteLine4Debug(nameof(RecognizeIbansOnDocument));
 
         List<SinglePageResultReader> pages = recognitionContainer.MultiPageResultReader.OcrPages;
 

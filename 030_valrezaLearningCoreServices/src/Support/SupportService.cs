@@ -15,6 +15,7 @@ using valreza.AF.Data.UnitOfWork;
 using valreza.AF.Presentation.Forms;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Tools;
+using valreza.Workflow.Core.Util.Compression;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses;
@@ -204,7 +205,7 @@ namespace valreza.Learning.Core.Services.Support
                         // NEIN: Neugenerieren
                         if (b == DialogResult.No)
                         {
-                            destination = destination.GetNextFreeFilename();
+                            destination = FileNameTools.GetNextFreeFilename(destination);
                             File.Move(tmpDestination, destination);
                             return data;
                         }

@@ -20,6 +20,7 @@ using valreza.Learning.Core.ServiceBase;
 using valreza.Learning.Core.Services.Keyword.KeywordCheck;
 using valreza.Learning.Core.Services.LearningFieldManagement;
 using valreza.Learning.Core.Services.TimeLog;
+using valreza.Learning.Core.Services.Validation;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.QA;
 using valreza.Learning.Domain.Entities.Recognition;

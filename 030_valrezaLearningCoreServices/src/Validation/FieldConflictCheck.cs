@@ -14,6 +14,7 @@ using valreza.Learning.Core.IServices.Fingerprints;
 using valreza.Learning.Domain.Entities.Suppliers;
 using valreza.AF.Common;
 using valreza.Learning.Domain.Entities.Recognition;
+using valreza.Learning.Domain.ValueObjects.Training.FieldConflict;
 
 namespace valreza.Learning.Core.Services.Validation
 {

@@ -1,3 +1,4 @@
+using valreza.CaptureThis.Common;
 using System;
 using System.Linq;
 using valreza.AF.Common;

@@ -13,6 +13,10 @@ namespace valreza.Learning.Domain.ValueObjects
         public List<LookupRuleConflict> LookupRuleConflicts { get; set; }
         public ConflictType ConflictType { get; set; }
 
+        public ConflictsFoundException() : this(new List<LookupRuleConflict>())
+        {
+        }
+
         public ConflictsFoundException(List<LookupRuleConflict> conflicts)
         {
             LookupRuleConflicts = conflicts;

@@ -35,6 +35,8 @@ namespace valreza.Learning.Domain.ValueObjects
         /// A value list is not defined.
         /// </summary>
         DoesNotExist = 8,
-        ProofNotPerformed = 16
+        ProofNotPerformed = 16,
+        // used by the learning services (030)
+        GroupReferencesAreWrong = 32
     }
 }

@@ -18,6 +18,7 @@ namespace valreza.Learning.Data.IRepositories.Log
         List<DocumentIssue> GetDocumentIssueByArchiveId(string archiveId, string[] stationsToFilter);
         int ClearLogByArchiveId(string archiveId);
         int ClearLogByArchiveId(string archiveId, string stationName);
+        int ClearLogByBarcode(string barcode);
         int RemoveDebugLogEntries(int daysUntilExpire);
         int RemoveLogEntries(int daysUntilExpire);
         int RemoveStatisticLogEntries(int daysUntilExpire);

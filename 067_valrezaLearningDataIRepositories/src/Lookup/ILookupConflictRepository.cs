@@ -9,6 +9,8 @@ namespace valreza.Learning.Data.IRepositories.Lookup
     /// </summary>
     public interface ILookupConflictRepository : IRepository<LookupRuleConflict, int>, valreza.AF.Data.NHibernate.INHRepository
     {
+        System.Collections.Generic.IList<LookupRuleConflict> GetAll();
+
         System.Collections.Generic.IList<LookupRuleConflict> GetByRule(LookupRule rule, bool withIgnoredConflicts);
         System.Collections.Generic.IList<LookupRuleConflict> GetByTable(LookupTable table, bool withIgnoredConflicts);
     }

@@ -10,6 +10,8 @@ namespace valreza.Learning.Data.IRepositories.Lookup
     /// </summary>
     public interface ILookupRuleNHRepository : IRepository<LookupRule, int>, valreza.AF.Data.NHibernate.INHRepository
     {
+        void Refresh(LookupRule item);
+
         List<LookupRule> GetLookupRulesForLookupTable(LookupTable lookupTable);
         void DeleteConflictsByArchiveId(string archiveId);
         bool EqualRuleExists(LookupRule lookupRule);

@@ -9,5 +9,8 @@ namespace valreza.Learning.Data.IRepositories.Lookup
     /// </summary>
     public interface ILookupTableRepository : IRepository<LookupTable, int>, valreza.AF.Data.NHibernate.INHRepository
     {
+        System.Collections.Generic.IList<LookupTable> GetAll();
+        void Refresh(LookupTable item);
+
     }
 }

@@ -15,7 +15,7 @@ namespace valreza.Learning.Data.Cache.Cache.LearningFieldCache
         /// With buildCache false, BuildCache must be called before the lookups, since the variant
         /// lookups search arrays that are only built then.
         /// </summary>
-        void AddLearningField(LearningField learningField, bool buildCache);
+        void AddLearningField(LearningField learningField, bool buildCache = true);
         void RemoveLearningField(LearningField learningField);
         Dictionary<int, VariantLearningFieldCache> VariantCache { get; set; }
         void Clear();

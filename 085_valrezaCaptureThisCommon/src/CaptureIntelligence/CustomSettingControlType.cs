@@ -94,6 +94,7 @@ namespace valreza.CaptureThis.Common.CaptureIntelligence
         CustomControl,
         ControlCombobox,
         TableDropDown,
-
+        // used by the learning services (030)
+        Empty = None,
     }
 }

@@ -1,3 +1,4 @@
+using System;
 namespace valreza.CaptureThis.Common.Doctypes
 {
     /// <summary>
@@ -168,6 +169,16 @@ namespace valreza.CaptureThis.Common.Doctypes
     /// </summary>
     public static class StandardDoctypeExtensions
     {
+        /// <summary>
+        /// The name given in the value's <see cref="NameAttribute"/>; the value's own name when it has none.
+        /// </summary>
+        public static string GetName(this StandardDoctype doctype)
+        {
+            var field = typeof(StandardDoctype).GetField(doctype.ToString());
+            var attribute = field == null ? null : (NameAttribute)Attribute.GetCustomAttribute(field, typeof(NameAttribute));
+            return attribute != null ? attribute.Name : doctype.ToString();
+        }
+
         public static bool IsInvoice(this StandardDoctype doctype)
         {
             switch (doctype)
@@ -189,6 +200,15 @@ namespace valreza.CaptureThis.Common.Doctypes
         public static bool IsCreditNote(this StandardDoctype doctype)
         {
             return doctype == StandardDoctype.CreditNoteFi || doctype == StandardDoctype.CreditNoteMM || doctype == StandardDoctype.CreditNoteMMFI;
+        }
+
+        /// <summary>
+        /// Whether a doctype's internal name names one of the invoice standard doctypes.
+        /// </summary>
+        public static bool IsInvoice(this string internalNameOfDoctype)
+        {
+            StandardDoctype doctype;
+            return System.Enum.TryParse(internalNameOfDoctype, true, out doctype) && doctype.IsInvoice();
         }
 
         public static bool IsFinalInvoice(this StandardDoctype doctype)

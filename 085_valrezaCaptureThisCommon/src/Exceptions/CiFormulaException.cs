@@ -9,6 +9,8 @@ namespace valreza.CaptureThis.Common.Exceptions
     /// </summary>
     public class CiFormulaException : ExceptionBase
     {
+        public CiFormulaException(string message) : base(message) { }
+
         public CiFormulaException(string message, Exception inner, ExceptionHandlingDefaultActions defaultAction) : base(message, inner, defaultAction) { }
     }
 }

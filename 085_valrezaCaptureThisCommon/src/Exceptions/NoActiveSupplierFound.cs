@@ -9,6 +9,7 @@ namespace valreza.CaptureThis.Common.Exceptions
     /// </summary>
     public class NoActiveSupplierFound : ExceptionBase
     {
+        public NoActiveSupplierFound(string message, Exception inner) : base(message, inner) { }
         public NoActiveSupplierFound(string message, Exception inner, ExceptionHandlingDefaultActions defaultAction) : base(message, inner, defaultAction) { }
     }
 }

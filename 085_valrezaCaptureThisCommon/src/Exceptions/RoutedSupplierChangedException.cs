@@ -10,6 +10,7 @@ namespace valreza.CaptureThis.Common.Exceptions
     /// </summary>
     public class RoutedSupplierChangedException : ExceptionBase
     {
+        public RoutedSupplierChangedException(string message) : base(message) { }
         public RoutedSupplierChangedException(string message, Exception inner, ExceptionHandlingDefaultActions defaultAction) : base(message, inner, defaultAction) { }
     }
 }

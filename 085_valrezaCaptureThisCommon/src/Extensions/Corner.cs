@@ -27,5 +27,7 @@ namespace valreza.CaptureThis.Common.Extensions
         /// Indicates the bottom right corner of the rectangle
         /// </summary>
         BottomRight = 0xC,
+
+        TopRight = 0x09,
     }
 }

@@ -83,7 +83,7 @@ namespace valreza.CaptureThis.Common.Extensions
         /// The result is not truncated, so (0, 0) and (3, 4) give 5.0 and (0, 0) and (1, 1) give
         /// about 1.414.
         /// </summary>
-        public static double GetDifferenceVectorLenghtForCenter(Rectangle areaA, Rectangle areaB)
+        public static double GetDifferenceVectorLenghtForCenter(this Rectangle areaA, Rectangle areaB)
         {
             Point pointA = areaA.GetCenter();
             Point pointB = areaB.GetCenter();

@@ -7,6 +7,11 @@ namespace valreza.CaptureThis.Common.LineItems
     {
         None,
         MergeWithOtherData,
-        CannotTrain
+        CannotTrain,
+        AddToMergingDict,
+        AddToNewSet,
+        LeaveItAlone,
+        NoConflict,
+        RequestUser
     }
 }

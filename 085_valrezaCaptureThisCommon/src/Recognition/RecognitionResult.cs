@@ -102,6 +102,31 @@ namespace valreza.CaptureThis.Common.Recognition
 
         public int DoctypeId { get; set; }
         public int LearningFieldId { get; set; }
+
+        /// <summary>
+        /// Links the result to the learning rule that found it.
+        /// </summary>
+        public void SetLearningRelatedId(int learningFieldId)
+        {
+            LearningFieldId = learningFieldId;
+        }
+
+        public DoctypeFingerprintResult DoctypeFingerprintResult { get; set; }
+
+        /// <summary>
+        /// Path of the value in an XML input; empty for results read from OCR.
+        /// </summary>
+        public string XPath { get; set; }
+
+        public bool IsXmlResult
+        {
+            get { return !string.IsNullOrEmpty(XPath); }
+        }
+
+        /// <summary>
+        /// Confidence in percent that a classifier gave the value.
+        /// </summary>
+        public int Confidence { get; set; }
         public Type ValueType { get; set; }
         public string Synonym { get; set; }
         public bool IsTrainingField { get; set; }
@@ -209,6 +234,51 @@ namespace valreza.CaptureThis.Common.Recognition
         /// The key of the value-list row, else the internal value as text.
         /// </summary>
         public string Key => InternalValueRow != null ? InternalValueRow.Key : InternalValue?.ToString();
+
+        public string RecognizedReceiverSynynom { get; set; }
+        public int AddressIndexFromFreeform { get; set; }
+        public bool HasValue => !IsEmpty;
+        public string InternalNameOfFieldOrFieldNameIfEmpty => string.IsNullOrEmpty(InternalNameOfField) ? FieldName : InternalNameOfField;
+
+        public void Reset()
+        {
+            ClearData();
+        }
+
+        public RecognitionResult CloneWithoutAlternatives()
+        {
+            var clone = (RecognitionResult)Clone();
+            clone.Alternatives = new List<string>();
+            clone.AlternativeResults = new List<RecognitionResult>();
+            return clone;
+        }
+
+        /// <summary>
+        /// Swaps the recognised contents of two results; each keeps its own field.
+        /// </summary>
+        public static void SwapValues(RecognitionResult first, RecognitionResult second)
+        {
+            var firstCopy = (RecognitionResult)first.Clone();
+            CopyValues(second, first);
+            CopyValues(firstCopy, second);
+        }
+
+        private static void CopyValues(RecognitionResult from, RecognitionResult to)
+        {
+            to.Text = from.Text;
+            to.InternalValue = from.InternalValue;
+            to.OriginalText = from.OriginalText;
+            to.Alternatives = from.Alternatives;
+            to.AlternativeResults = from.AlternativeResults;
+            to.Points = from.Points;
+            to.Validity = from.Validity;
+            to.RecognitionSource = from.RecognitionSource;
+            to.Page = from.Page;
+            to.Region = from.Region;
+            to.ScaledRegion = from.ScaledRegion;
+            to.OcrLine = from.OcrLine;
+            to.LinkedOcrItem = from.LinkedOcrItem;
+        }
     }
 
     public static class RecognitionResultExtensions
@@ -216,6 +286,23 @@ namespace valreza.CaptureThis.Common.Recognition
         public static bool IsNullOrEmpty(this RecognitionResult result)
         {
             return result == null || result.IsEmpty;
+        }
+
+        /// <summary>
+        /// The first result, with the others as its alternatives; an empty list gives an empty result.
+        /// </summary>
+        public static RecognitionResult CreateRecognitonResultWithAlternatives(this List<RecognitionResult> results)
+        {
+            if (results == null || results.Count == 0)
+            {
+                return new RecognitionResult();
+            }
+
+            var result = results[0].CloneWithoutAlternatives();
+            result.AlternativeResults = results.Skip(1).Select(r => r.CloneWithoutAlternatives()).ToList();
+            result.Alternatives = result.AlternativeResults.Select(r => r.Text).ToList();
+            result.AlternativeCount = result.AlternativeResults.Count;
+            return result;
         }
     }
 }

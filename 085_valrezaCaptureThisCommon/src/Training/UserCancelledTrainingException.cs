@@ -11,5 +11,10 @@ namespace valreza.CaptureThis.Common.Training
             : base("Training cancelled by the user.")
         {
         }
+
+        public UserCancelledTrainingException(string message)
+            : base(message)
+        {
+        }
     }
 }

@@ -11,7 +11,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 
 namespace valreza.DocuWare.CommonDataExchange
 {

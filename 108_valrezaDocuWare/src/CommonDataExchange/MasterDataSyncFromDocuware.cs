@@ -9,13 +9,10 @@ using valreza.AF.Common.ProcessStatus;
 using valreza.AF.Common.Tools;
 using valreza.AF.Core;
 using valreza.CaptureThis.Common.Assemblies;
-using valreza.CaptureThis.Common.DuplicateCheck;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Data;
-using valreza.Data.Enums;
 using valreza.ImportExport.Import;
 using valreza.ImportExport.RemoteObjectRepository;
-using valreza.ImportExport.Tools;
 using valreza.Learning.Core.IServices.Addresses;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Programmability;
@@ -24,13 +21,9 @@ using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Entities.Workflows;
 using valreza.Learning.Domain.ValueObjects.CommonDataExchange;
-using valreza.Learning.Domain.ValueObjects.DuplicateCheck;
-using valreza.Learning.Domain.ValueObjects.Workflows;
 using valreza.Workflow.Core;
 using Ninject;
-using Amounts = valreza.CaptureThis.Common.Amounts;
 
 namespace valreza.DocuWare.CommonDataExchange
 {

@@ -1,3 +1,4 @@
+using valreza.AF.Data.Repositories;
 using System;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;
@@ -86,6 +87,111 @@ namespace valreza.Learning.Data.Repositories.Web.CaptureIntelligence
         public int GetCustomSettingsCountWithoutArchiveIdSet()
         {
             return WebConnection.Proxy.GetCustomSettingsCountWithoutArchiveIdSet();
+        }
+
+        public void DeleteCiObject(Learning.Domain.Entities.CI.CiRule obj)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteCiObjects(CiDbContentContainer ci)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteCiObjects(CiDbContentContainer ci, bool searchExcat)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteCulture(Culture culture)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteCustomSettings(CiDbContentContainer ci)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteCustomSettings(CiDbContentContainer ci, bool searchExact)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteFinalResult(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteOcrNormalization(OcrNormalization ocrNormalization, OcrNormalizationTable ocrNormalizationTable)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteResult(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public Learning.Domain.Entities.CI.CiRule GetCaptureIntelligenceBase(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public CustomSetting GetCustomSettingById(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<CustomSetting> GetCustomSettingsWithoutArchiveIdSet(DateTime minDate)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<OcrNormalization> GetOcrNormalizations(CiDbContentContainer container, OcrNormalizationTable tableType, bool searchExact)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertCulture(Culture culture)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertOcrNormalization(OcrNormalization ocrNormalization, OcrNormalizationTable ocrNormalizationTable)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool LastChangeOnChangedForRegexList(DateTime lastChangeOn, int regexListId)
+        {
+            return WebConnection.Proxy.LastChangeOnChangedForRegexList(lastChangeOn, regexListId);
+        }
+
+        public void Refresh(CustomSetting customSetting)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateCiObject(Learning.Domain.Entities.CI.CiRule obj)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateCulture(Culture culture)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateOcrNormalization(OcrNormalization ocrNormalization, OcrNormalizationTable ocrNormalizationTable)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdatePriority(CustomSetting rule)
+        {
+            throw new NotImplementedException();
         }
     }
 }

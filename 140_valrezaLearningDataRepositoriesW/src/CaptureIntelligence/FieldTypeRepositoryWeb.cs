@@ -1,3 +1,5 @@
+using System;
+using valreza.AF.Data.Repositories;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
@@ -39,6 +41,46 @@ namespace valreza.Learning.Data.Repositories.Web.CaptureIntelligence
         public List<int> GetFieldTypeSpecialFormatIds(int fieldtypeId)
         {
             return WebConnection.Proxy.GetFieldTypeSpecialFormatIds(fieldtypeId);
+        }
+
+        public void Delete(FieldType fieldType)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteFieldtypeFormatsByFieldtype(int fieldtypeId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteFieldtypeSpecialFormatsByFieldtype(int fieldtypeId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public FieldType Get(int fieldTypeId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Insert(FieldType fieldType)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int InsertFieldtypeFormat(int fieldtypeId, int formatId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertFieldtypeSpecialFormat(int fieldtypeId, int formatId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Update(FieldType fieldType)
+        {
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+using valreza.AF.Common;
 using valreza.AF.Data.NHibernate;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Data.IRepositories.CaptureIntelligence;
@@ -12,6 +14,26 @@ namespace valreza.Learning.Data.Repositories.Web.CaptureIntelligence
         /// </summary>
         public ODBCSettingRepositoryWeb(INHUnitOfWork unitOfWork)
         {
+        }
+
+        public void Delete(ODBCSetting item)
+        {
+            throw new NotImplementedException();
+        }
+
+        public ODBCSetting GetById(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Insert(ODBCSetting item)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Update(ODBCSetting item)
+        {
+            throw new NotImplementedException();
         }
     }
 }

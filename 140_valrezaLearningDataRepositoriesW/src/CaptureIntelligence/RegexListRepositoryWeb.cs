@@ -1,3 +1,4 @@
+using valreza.AF.Data.Repositories;
 using System;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;
@@ -5,7 +6,6 @@ using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Data.IRepositories.CaptureIntelligence;
 using valreza.Learning.Domain.Entities.CI;
-using valreza.Learning.Domain.Exceptions;
 
 namespace valreza.Learning.Data.Repositories.Web.CaptureIntelligence
 {
@@ -33,6 +33,41 @@ namespace valreza.Learning.Data.Repositories.Web.CaptureIntelligence
         public bool LastChangeOnChangedForRegexList(DateTime lastChangeOn, int regexListId)
         {
             return WebConnection.Proxy.LastChangeOnChangedForRegexList(lastChangeOn, regexListId);
+        }
+
+        public void DeleteRegexList(RegexList regexList)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteRegexListElements(RegexList regexList)
+        {
+            throw new NotImplementedException();
+        }
+
+        public RegexList GetRegexList(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertRegexList(RegexList regexList)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertRegexListElements(RegexList regexList)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateRegexList(RegexList regexList)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateRegexListElements(RegexList regexList)
+        {
+            throw new NotImplementedException();
         }
     }
 }

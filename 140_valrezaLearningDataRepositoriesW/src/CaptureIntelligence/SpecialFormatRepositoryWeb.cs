@@ -1,3 +1,5 @@
+using System;
+using valreza.AF.Data.Repositories;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
@@ -25,5 +27,25 @@ namespace valreza.Learning.Data.Repositories.Web.CaptureIntelligence
             return WebConnection.Proxy.GetAllSpecialFormats();
         }
 
+
+        public void Delete(SpecialFormat format)
+        {
+            throw new NotImplementedException();
+        }
+
+        public SpecialFormat Get(int formatId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Insert(SpecialFormat format)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Update(SpecialFormat format)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

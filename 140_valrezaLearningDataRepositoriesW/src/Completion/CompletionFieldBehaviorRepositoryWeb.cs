@@ -1,3 +1,5 @@
+using System;
+using valreza.AF.Data.Repositories;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
@@ -32,5 +34,30 @@ namespace valreza.Learning.Data.Repositories.Web.Completion
             return WebConnection.Proxy.GetSettingContainers();
         }
 
+
+        public int DeleteAllSettingContainerForField(int fieldId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int DeleteSettingContainer(DoctypeDisplaySettingContainer container)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int DeleteSettingContainer(int fieldId, int? tableId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DoctypeDisplaySettingContainer GetSettingContainer(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateSettingContainer(DoctypeDisplaySettingContainer container)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

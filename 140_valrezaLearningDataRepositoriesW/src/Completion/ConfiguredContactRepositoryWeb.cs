@@ -65,5 +65,15 @@ namespace valreza.Learning.Data.Repositories.Web.Completion
             // dictionary.
             return WebConnection.Proxy.GetSupplierNames(supplierNumbers, clientIds, profileId, addressType);
         }
+
+        public Dictionary<string, string> GetContacts()
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<ContactContainer> GetContacts(int clientId, string supplierNumber, string supplierName, string supplierStreet, string supplierZip, string supplierCity, string supplierCountry, AddressType addressType, int profileId)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

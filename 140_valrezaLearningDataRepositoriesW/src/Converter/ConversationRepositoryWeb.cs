@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using valreza.AF.Data.Repositories;
 using System;
 using System.Xml.Serialization;
 using valreza.AF.Common.Logging;
@@ -19,6 +21,11 @@ namespace valreza.Learning.Data.Repositories.Web.Converter
         public ConversationRepositoryWeb(IUnitOfWork unitOfWork)
             : base(unitOfWork)
         {
+        }
+
+        public List<ImportConfiguration> GetConfigurations()
+        {
+            throw new NotImplementedException();
         }
     }
 }

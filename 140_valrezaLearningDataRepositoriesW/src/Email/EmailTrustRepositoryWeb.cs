@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.Repositories;
@@ -33,6 +34,41 @@ namespace valreza.Learning.Data.Repositories.Web.Email
         public List<EmailAddress> GetAddressBlacklist()
         {
             return WebConnection.Proxy.GetAddressBlacklist();
+        }
+
+        public void AddAddressToBlacklist(EmailAddress emailAddress)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void AddAddressToWhitelist(EmailAddress emailAddress)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool DeleteAddress(EmailAddress emailAddress)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool HasEntries()
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool IsBlacklisted(EmailAddress emailAddress)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool IsWhitelisted(EmailAddress emailAddress)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool UpdateAddress(EmailAddress emailAddress)
+        {
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+using valreza.AF.Data.Repositories;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
@@ -113,6 +115,176 @@ namespace valreza.Learning.Data.Repositories.Web.Fingerprints {
 
         public SupplierFingerprint GetSupplierFingerprint(int id) {
             return WebConnection.Proxy.GetSupplierFingerprintById(id);
+        }
+
+        public void DeleteDoctypeFingerprintsByFingerprintId(int fingerprintId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteDoctypeFingerprintsByVariantId(int variantId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int DeleteSupplierFingerprintsForFileId(int fileId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteVariantFingerprint(VariantFingerprint variantFingerprint)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteVariantFingerprints(int supplierId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteVariantFingerprintsByFingerprintId(int fingerprintId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<VariantFingerprint> GetAllActiveVariantFingerprints()
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<DoctypeFingerprint> GetAllDoctypeFingerprints()
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<DoctypeFingerprint> GetAllDoctypeFingerprints(int variantId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<IFingerprint> GetAllFingerprints()
+        {
+            throw new NotImplementedException();
+        }
+
+        public SupplierFingerprint GetAllSupplierFingerprintForFile(int fileId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<SupplierFingerprint> GetAllSupplierFingerprints()
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<VariantFingerprint> GetAllVariantFingerprints()
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<DoctypeFingerprint> GetDoctypeFingerprints()
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<DoctypeFingerprint> GetDoctypeFingerprints(int variantId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int GetFingerprintId(string name)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int GetFingerprintIdForSupplierFingerprintId(int supplierFingerprintId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<int> GetFingerprintIdsForSupplier(int supplierId, int profileId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<IFingerprint> GetFingerprints()
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<IFingerprint> GetFingerprintsForRelease(int releaseId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DateTime GetNewestUpdateTimeForFingerprints()
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<IFingerprint> GetNotReleasedFingerprints()
+        {
+            throw new NotImplementedException();
+        }
+
+        public IFingerprint GetScalingFingerprintForSupplier(int supplierId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int GetSuppierFingerprintCount()
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<SupplierFingerprint> GetSupplierFingerprints()
+        {
+            throw new NotImplementedException();
+        }
+
+        public int GetSupplierIdByFingerprintId(int fingerprintIdInVariantFingerprintsTable)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int GetVariantFPId(int fingerprintId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int GetVariantFingerprintId(int fingerprintId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public VariantFingerprint GetVfpForFingerprint(int fingerprintId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertDoctypeFingerprint(int fingerprintId, int doctypeId, int variantId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertFingerprint(int supplierId, int fingerprintId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertVariantFingerprint(VariantFingerprint variantFingerprint)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void ReleaseFingerprints(List<IFingerprint> fingerprints, int releaseId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UnlinkField(int fieldId)
+        {
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using System;
+using valreza.AF.Data.Repositories;
+using valreza.Learning.Domain.Entities.ImportExport;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Data.Repositories;
@@ -11,6 +15,46 @@ namespace valreza.Learning.Data.Repositories.Web.ImportExport {
         /// </summary>
         public DocumentExportStateRepositoryWeb(IUnitOfWork unitOfWork)
             : base(unitOfWork) {
+        }
+
+        public void Delete(DocumentExportState documentExportState)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Delete(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DocumentExportState GetState(int documentExportStateId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DocumentExportState GetState(string documentId, string exportProcessingType)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<DocumentExportState> GetStates(string documentId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Insert(DocumentExportState documentExportState)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void ResetExportInfo()
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Update(DocumentExportState documentExportState)
+        {
+            throw new NotImplementedException();
         }
     }
 }

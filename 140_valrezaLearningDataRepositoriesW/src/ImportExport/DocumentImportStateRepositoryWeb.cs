@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using System;
+using valreza.AF.Data.Repositories;
+using valreza.Learning.Domain.Entities.ImportExport;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Data.Repositories;
@@ -11,6 +15,46 @@ namespace valreza.Learning.Data.Repositories.Web.ImportExport {
         /// </summary>
         public DocumentImportStateRepositoryWeb(IUnitOfWork unitOfWork)
             : base(unitOfWork) {
+        }
+
+        public void Delete(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DocumentImportState Get(string fileName, string typeName)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DocumentImportState GetState(int documentImportStateId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<DocumentImportState> GetStates()
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<DocumentImportState> GetStates(string importProcessingType)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<DocumentImportState> GetStates(string importProcessingType, ImportState importState)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Insert(DocumentImportState documentImportState)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Update(DocumentImportState documentImportState)
+        {
+            throw new NotImplementedException();
         }
     }
 }

@@ -1,9 +1,10 @@
+using valreza.AF.Data.Repositories;
 using System;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;
 using valreza.Learning.Data.IRepositories.LineItems;
 using valreza.AF.Data.UnitOfWork;
-using valreza.Learning.Data.IRepositories.WebConnection;
+using static valreza.Learning.Data.IRepositories.WebConnection;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 
 namespace valreza.Learning.Data.Repositories.Web.LineItems
@@ -164,5 +165,15 @@ namespace valreza.Learning.Data.Repositories.Web.LineItems
         }
 
         #endregion
+
+        public List<int> GetAllTrainedLineItemIds()
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<TrainedLineItem> GetAllTrainedLineItems()
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -3,7 +3,7 @@ using valreza.AF.Common.Logging;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Learning.Data.IRepositories.LineItems;
 using valreza.AF.Data.UnitOfWork;
-using valreza.Learning.Data.IRepositories.WebConnection;
+using static valreza.Learning.Data.IRepositories.WebConnection;
 
 namespace valreza.Learning.Data.Repositories.Web.LineItems
 {

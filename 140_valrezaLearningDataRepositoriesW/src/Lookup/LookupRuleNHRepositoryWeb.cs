@@ -1,8 +1,9 @@
+using valreza.AF.Data.Repositories;
 using System;
 using System.Collections.Generic;
 using valreza.AF.Data.NHibernate;
 using valreza.Learning.Data.IRepositories.Lookup;
-using valreza.Learning.Data.IRepositories.WebConnection;
+using static valreza.Learning.Data.IRepositories.WebConnection;
 using valreza.Learning.Domain.Entities.Lookup;
 
 namespace valreza.Learning.Data.Repositories.Web.Lookup
@@ -81,5 +82,20 @@ namespace valreza.Learning.Data.Repositories.Web.Lookup
         }
 
         #endregion
+
+        public ISet<int> GetAllIds()
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<LookupRule> GetLookupRulesByLastChangeOn(DateTime lastFill)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<LookupRule> GetLookupRulesForTable(LookupTable lookupTable, DateTime lastFill)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

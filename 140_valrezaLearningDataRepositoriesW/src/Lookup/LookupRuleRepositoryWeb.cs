@@ -1,7 +1,8 @@
+using valreza.AF.Data.Repositories;
 using System;
 using System.Collections.Generic;
 using valreza.Learning.Data.IRepositories.Lookup;
-using valreza.Learning.Data.IRepositories.WebConnection;
+using static valreza.Learning.Data.IRepositories.WebConnection;
 using valreza.Learning.Domain.Entities.Lookup;
 
 namespace valreza.Learning.Data.Repositories.Web.Lookup
@@ -34,5 +35,17 @@ namespace valreza.Learning.Data.Repositories.Web.Lookup
         }
 
         #endregion
+
+        public int DeleteRulesForLookupTable(int lookupTableId)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Holds no connection of its own: the calls go through the web connection.
+        /// </summary>
+        public void Dispose()
+        {
+        }
     }
 }

@@ -1,13 +1,11 @@
+using System.Collections.Generic;
+using System.Data;
+using System;
 using System.Data.SqlClient;
 using valreza.AF.Common.Logging;
-using valreza.AF.Data.Helpers;
 using valreza.AF.Data.UnitOfWork;
-using valreza.Learning.Common.HelperClasses;
 using valreza.Learning.Data.IRepositories.SpellCheck;
-using valreza.Learning.Data.Repositories.Helper;
-using valreza.Learning.Data.Repositories.Queries;
 using valreza.Learning.Domain.Entities.SpellCheckDictionary;
-using valreza.Learning.Common.Caching;
 
 namespace valreza.Learning.Data.Repositories.Web.SpellCheck
 {
@@ -31,5 +29,75 @@ namespace valreza.Learning.Data.Repositories.Web.SpellCheck
             : base(unitOfWork)
         { }
         #endregion
+
+        public void DeleteWord(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteWord(string word)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DateTime GetLastChangeDate()
+        {
+            throw new NotImplementedException();
+        }
+
+        public SpellCheckDictionaryObject GetSpellCheckDictionary()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Dictionary<int, string> GetWords()
+        {
+            throw new NotImplementedException();
+        }
+
+        public Dictionary<int, string> GetWords(IDataReader reader)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int InsertLastChangeDate(DateTime lastChangeOn)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertOrUpdateLastChangeDate(DateTime lastChangeOn)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int InsertWord(string word)
+        {
+            throw new NotImplementedException();
+        }
+
+        public SpellCheckDictionaryObject SearchWords(string text)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateLastChangeDate(int id, DateTime lastChangeOn)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateWord(int id, string word)
+        {
+            throw new NotImplementedException();
+        }
+
+        public SpellCheckDictionaryObject GetSpellCheckDictionary(out string deletePath)
+        {
+            throw new NotImplementedException();
+        }
+
+        public int InsertWord(string word, out DateTime lastChangeOn)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -1,7 +1,8 @@
+using System.Collections.Generic;
+using System;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Data.IRepositories.SplitThis;
-using valreza.Learning.Data.Repositories.Helper;
 using valreza.SplitThis.Configuration;
 
 namespace valreza.Learning.Data.Repositories.Web.SplitThis
@@ -25,5 +26,60 @@ namespace valreza.Learning.Data.Repositories.Web.SplitThis
             : base(unitOfWork)
         { }
         #endregion
+
+        public void Delete(SplitThisFieldSetting fieldSetting)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Delete(SplitThisProfile profile)
+        {
+            throw new NotImplementedException();
+        }
+
+        public SplitThisFieldSetting GetByFieldId(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public SplitThisFieldSetting GetById(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public SplitThisProfile GetProfileById(int profileId)
+        {
+            throw new NotImplementedException();
+        }
+
+        public SplitThisProfile GetProfileByName(string name)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<SplitThisProfile> GetProfiles()
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Insert(SplitThisFieldSetting fieldSetting)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Insert(SplitThisProfile profile)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Update(SplitThisFieldSetting fieldSetting)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Update(SplitThisProfile profile)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

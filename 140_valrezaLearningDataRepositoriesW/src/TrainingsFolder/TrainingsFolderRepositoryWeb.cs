@@ -1,9 +1,13 @@
+using System.Collections.Generic;
+using System;
+using TrainingsFolderEntity = valreza.Learning.Domain.Entities.TrainingsFolder.TrainingsFolder;
+using valreza.SplitThis.Configuration;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.Repositories;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Data.IRepositories.TrainingsFolder;
 using valreza.Learning.Domain.Entities.TrainingsFolder;
-using valreza.Learning.Data.IRepositories.WebConnection;
+using static valreza.Learning.Data.IRepositories.WebConnection;
 
 namespace valreza.Learning.Data.Repositories.Web.TrainingsFolder
 {
@@ -50,5 +54,15 @@ namespace valreza.Learning.Data.Repositories.Web.TrainingsFolder
         }
 
         #endregion
+
+        public List<TrainingsFolderEntity> GetAll()
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<string> GetDmsNames()
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -1,10 +1,10 @@
+using System;
+using valreza.AF.Data.Repositories;
 using System.Data.SqlClient;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Data.IRepositories;
-using valreza.Learning.Domain.ApplicationService;
 using valreza.Workflow.Core.Domain;
-using valreza.Workflow.Core.Services.Data;
 
 namespace valreza.Learning.Data.Repositories.Web.WorkflowObservation
     {
@@ -17,5 +17,10 @@ namespace valreza.Learning.Data.Repositories.Web.WorkflowObservation
         public StationConfigRepositoryWeb(IUnitOfWork unitOfWork)
             : base(unitOfWork)
             {}
+
+        public WorkflowFullConfigData GetWorkflowStationConfigData(string wfid)
+        {
+            throw new NotImplementedException();
+        }
         }
     }

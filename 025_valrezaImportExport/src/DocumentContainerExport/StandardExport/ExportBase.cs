@@ -692,6 +692,14 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport
         }
 
         /// <summary>
+        /// Clears the entries that the given station wrote before for the document set up by Setup.
+        /// </summary>
+        protected void ClearLogByArchiveId(string stationName)
+        {
+            _logService?.ClearLogByArchiveId(_archiveId, stationName);
+        }
+
+        /// <summary>
         /// Error entries get the "FF" issue class and the FF_Daten resolve action. All other log
         /// types get no class or action.
         /// </summary>

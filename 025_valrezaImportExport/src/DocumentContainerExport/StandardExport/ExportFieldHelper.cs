@@ -30,7 +30,7 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport
             LineItemDataRow row,
             CSVImportExportField csvConfigForField,
             string columnOrFieldName,
-            bool createValuesByType)
+            bool createValuesByType = true)
         {
             // This variable exists only to satisfy the out parameter of the full overload.
             RecognitionSource source;

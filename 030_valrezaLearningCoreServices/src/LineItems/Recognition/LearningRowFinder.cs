@@ -27,6 +27,7 @@ using valreza.AF.Common;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Domain.Entities.CI;
+using FieldType = valreza.Learning.Domain.Entities.CI.FieldType;
 using valreza.Learning.Domain.Entities.Files;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.ValueObjects.CI;

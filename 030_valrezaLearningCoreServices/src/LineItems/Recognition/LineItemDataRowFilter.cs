@@ -121,7 +121,7 @@ namespace valreza.Learning.Core.Services.LineItems.Recognition
 				}
 				// The full table dump is written on a developer machine or when info logging is
 				// on, even for tables that now have no rows.
-				if (Tools.DebugTools.IsDeveloperPC() || _log.IsInfoEnabled)
+				if (AF.Common.Tools.DebugTools.IsDeveloperPC() || _log.IsInfoEnabled)
 				{
 					var sTable = lineItemDataTable.ToStringWithAllLines(true);
 					_logService.WriteLog(container, $"{lineItemDataTable.TableName}:{Environment.NewLine}{sTable}", "Debug");

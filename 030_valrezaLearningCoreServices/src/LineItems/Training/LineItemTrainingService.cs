@@ -105,12 +105,12 @@ namespace valreza.Learning.Core.Services.LineItems.Training
 
 			// A rule may only use cells from one page; two or more page groups abort the save and
 			// list the selected items per page.
-			List<IGrouping<int, Domain.ValueObjects.Recognition.LineItems.TrainedLineItemCellData>> sortedGroupedTrainedLineItemCells = trainedLineItem.Data.AllCells.GroupBy(x => x.Page).ToList();
+			List<IGrouping<int, Domain.Entities.Recognition.LineItems.TrainedLineItemCellData>> sortedGroupedTrainedLineItemCells = trainedLineItem.Data.AllCells.GroupBy(x => x.Page).ToList();
 			if (sortedGroupedTrainedLineItemCells.Count > 1)
 			{
 				StringBuilder sb = new StringBuilder();
 				var seite = translationService.Translate(TranslationKeys.Seite);
-				foreach (IGrouping<int, Domain.ValueObjects.Recognition.LineItems.TrainedLineItemCellData> group in sortedGroupedTrainedLineItemCells)
+				foreach (IGrouping<int, Domain.Entities.Recognition.LineItems.TrainedLineItemCellData> group in sortedGroupedTrainedLineItemCells)
 				{
 					sb.Append(string.Format("{0}: {1}", seite, group.Key));
 					foreach (var trainedLineItemCellData in group)

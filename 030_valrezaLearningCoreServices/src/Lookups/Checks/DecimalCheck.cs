@@ -61,14 +61,14 @@ namespace valreza.Learning.Core.Services.Lookups.Checks
                                     // A value-list row contributes its key, not its display value,
                                     // to the numeric conversion.
                                     if (internalText is IValueRow) internalText = (internalText as IValueRow).Key;
-                                    var result = internalText.ToDecimal(false);
+                                    var result = DecimalConverter.ToDecimal(internalText, false);
                                     if (result != null) return result.Value;
                                 }
                                 // Blank text with no internal mapping falls through to the
                                 // FormatException rather than converting to zero.
                                 if (!string.IsNullOrWhiteSpace(text))
                                 {
-                                    var res = ((object)text).ToDecimal(false);
+                                    var res = DecimalConverter.ToDecimal(text, false);
                                     if ((res != null))
                                         return res.Value;
                                 }

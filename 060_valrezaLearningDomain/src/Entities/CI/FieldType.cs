@@ -43,6 +43,14 @@ namespace valreza.Learning.Domain.Entities.CI
 
         public virtual Type ValueType { get; set; }
 
+        /// <summary>
+        /// The plain text type, which takes any value ("Text", or "TextText" as older profiles name it).
+        /// </summary>
+        public virtual bool IsText()
+        {
+            return InternalName == "Text" || InternalName == "TextText";
+        }
+
         public virtual object Clone()
         {
             var clone = (FieldType)MemberwiseClone();
@@ -50,5 +58,18 @@ namespace valreza.Learning.Domain.Entities.CI
             return clone;
         }
         public virtual string DisplayNameTranslationCSV { get; set; }
+
+        /// <summary>
+        /// The translated name for the current culture; the name when there are no translations.
+        /// </summary>
+        public virtual string DisplayName
+        {
+            get
+            {
+                var container = new valreza.Translation.Domain.DisplayNameTranslationContainerCSVConverter().FromCSV(DisplayNameTranslationCSV);
+                var text = container?.TextForCurrentCulture;
+                return string.IsNullOrEmpty(text) ? Name : text;
+            }
+        }
     }
 }

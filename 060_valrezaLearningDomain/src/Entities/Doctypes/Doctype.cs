@@ -18,7 +18,7 @@ namespace valreza.Learning.Domain.Entities.Doctypes
         /// </summary>
         public virtual string ExportValue { get; set; }
 
-        public virtual IList<int> ActiveFieldIds { get; set; } = new List<int>();
+        public virtual List<int> ActiveFieldIds { get; set; } = new List<int>();
 
         public virtual string DisplayNameTranslationCSV
         {
@@ -36,8 +36,26 @@ namespace valreza.Learning.Domain.Entities.Doctypes
 
         public virtual string Name { get; set; }
         public virtual string InternalName { get; set; }
-        public virtual IList<Field> ActiveFields { get; set; } = new List<Field>();
+        public virtual List<Field> ActiveFields { get; set; } = new List<Field>();
         public virtual StandardDoctype StandardDoctype { get; set; }
-        public virtual IList<int> ActiveTableIds { get; set; } = new List<int>();
+        public virtual List<int> ActiveTableIds { get; set; } = new List<int>();
+
+        /// <summary>
+        /// Doctype id under which the settings of global tables (valid for every doctype) are kept.
+        /// </summary>
+        public const int GlobalDoctypeId = 0;
+
+        /// <summary>
+        /// A copy with its own field and table lists and its own display name translations.
+        /// </summary>
+        public virtual object Clone()
+        {
+            var clone = (Doctype)MemberwiseClone();
+            clone.ActiveFieldIds = new List<int>(ActiveFieldIds);
+            clone.ActiveTableIds = new List<int>(ActiveTableIds);
+            clone.ActiveFields = new List<Field>(ActiveFields);
+            clone.DisplayNameTranslationCSV = DisplayNameTranslationCSV;
+            return clone;
+        }
     }
 }

@@ -6,9 +6,9 @@ namespace valreza.Learning.Domain.Entities.FieldBehaviour
     public class FieldTableKeyPair
     {
         private readonly int _fieldId;
-        private readonly int _tableId;
+        private readonly int? _tableId;
 
-        public FieldTableKeyPair(int fieldId, int tableId)
+        public FieldTableKeyPair(int fieldId, int? tableId)
         {
             _fieldId = fieldId;
             _tableId = tableId;
@@ -16,7 +16,7 @@ namespace valreza.Learning.Domain.Entities.FieldBehaviour
 
         public int FieldId { get { return _fieldId; } }
 
-        public int TableId { get { return _tableId; } }
+        public int? TableId { get { return _tableId; } }
 
         public override bool Equals(object obj)
         {
@@ -28,7 +28,7 @@ namespace valreza.Learning.Domain.Entities.FieldBehaviour
         {
             unchecked
             {
-                return (_fieldId * 397) ^ _tableId;
+                return (_fieldId * 397) ^ (_tableId ?? -1);
             }
         }
 

@@ -19,7 +19,7 @@ namespace valreza.Learning.Domain.Entities.ImportExport
         Successful,
         Failed,
         Queued,
-        // names the BTE batch import (070) uses: a file left over after the import, and one already reported
+        // names the BTE batch import (070) uses; ImportError is a failed file that has been reported by mail
         Imported = Successful,
         ImportFailed = Failed,
         ImportError = 5

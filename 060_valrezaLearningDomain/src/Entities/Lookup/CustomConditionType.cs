@@ -23,9 +23,12 @@ namespace valreza.Learning.Domain.Entities.Lookup
             return TypeName?.GetHashCode() ?? 0;
         }
 
-        public virtual int AdminCompareTo(CustomConditionType other)
+        /// <summary>
+        /// Equal in what the administration keeps of a condition type: its name and type name.
+        /// </summary>
+        public virtual bool AdminCompareTo(CustomConditionType other)
         {
-            return string.Compare(DisplayName ?? Name, other?.DisplayName ?? other?.Name, StringComparison.CurrentCulture);
+            return other != null && Name == other.Name && TypeName == other.TypeName;
         }
     }
 }

@@ -107,7 +107,7 @@ namespace valreza.Learning.Domain.Entities.Lookup
         /// Splits a search name like "a:b:c|d:e:f" at "|" into one string per condition; empty
         /// pieces are kept.
         /// </summary>
-        public static string[] GetRuleConditions(string fullNameForSearch)
+        public static string[] GetRuleConditions(this string fullNameForSearch)
         {
             string[] ret = fullNameForSearch.Split(new[] {SearchFieldSeparator}, StringSplitOptions.None);
             return ret;
@@ -117,7 +117,7 @@ namespace valreza.Learning.Domain.Entities.Lookup
         /// "5:eq:10:30" gives {"5","eq","10:30"}. Fewer pieces are returned as split. The warning
         /// is logged only while a debugger is attached.
         /// </summary>
-        public static string[] GetRuleConditionParts(string ruleConditionFromFullNameForSearch)
+        public static string[] GetRuleConditionParts(this string ruleConditionFromFullNameForSearch)
         {
             string[] ret = ruleConditionFromFullNameForSearch.Split(new[] { SearchValueSeparator }, StringSplitOptions.None);
             if (ret.Length != 3)
@@ -143,7 +143,7 @@ namespace valreza.Learning.Domain.Entities.Lookup
         /// Empty strings for all parts when fewer than three pieces come back. The error branch is
         /// only reached if the overload above returned more than three pieces.
         /// </summary>
-        public static void GetRuleConditionParts(string ruleConditionFromFullNameForSearch,
+        public static void GetRuleConditionParts(this string ruleConditionFromFullNameForSearch,
                out string fieldIdKey, out string checkOperator, out string conditionValue
         )
         {

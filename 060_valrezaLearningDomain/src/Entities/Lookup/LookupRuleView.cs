@@ -33,6 +33,8 @@ namespace valreza.Learning.Domain.Entities.Lookup
             set { _conflicts = value; }
         }
 
+        public decimal Prio => LookupRule?.Prio ?? LookupRuleForAdmin?.Prio ?? 0m;
+
         public bool ShowEditable { get; set; }
 
         public bool RuleForRecognitionConflictMode { get; set; }

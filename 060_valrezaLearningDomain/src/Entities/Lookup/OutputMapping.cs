@@ -19,6 +19,14 @@ namespace valreza.Learning.Domain.Entities.Lookup
             return MemberwiseClone();
         }
 
+        /// <summary>
+        /// Equal in content, whatever the ids.
+        /// </summary>
+        public virtual bool ContentEqual(OutputMapping other)
+        {
+            return CompareTo(other, false);
+        }
+
         public virtual bool CompareTo(OutputMapping other, bool withId = true)
         {
             if (other == null) return false;

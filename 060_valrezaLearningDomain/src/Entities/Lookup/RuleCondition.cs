@@ -25,6 +25,14 @@ namespace valreza.Learning.Domain.Entities.Lookup
             return MemberwiseClone();
         }
 
+        /// <summary>
+        /// Equal in content, whatever the ids.
+        /// </summary>
+        public virtual bool ContentEqual(RuleCondition other)
+        {
+            return CompareTo(other, false);
+        }
+
         public virtual bool CompareTo(RuleCondition other, bool withId = true)
         {
             if (other == null) return false;

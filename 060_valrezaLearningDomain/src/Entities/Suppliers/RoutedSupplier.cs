@@ -12,8 +12,8 @@ namespace valreza.Learning.Domain.Entities.Suppliers
         public virtual string RouteTo { get; set; }
         public virtual string RouteFromName { get; set; }
         public virtual string RouteToName { get; set; }
-        public virtual bool RouteFromNameConflicted { get; set; }
-        public virtual bool RouteToNameConflicted { get; set; }
+        public virtual string RouteFromNameConflicted { get; set; }
+        public virtual string RouteToNameConflicted { get; set; }
         public virtual bool Conflict { get; set; }
         public virtual int ProfileId { get; set; }
         public virtual bool Active { get; set; }

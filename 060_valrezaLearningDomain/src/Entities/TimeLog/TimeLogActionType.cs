@@ -46,6 +46,7 @@ namespace valreza.Learning.Domain.Entities.TimeLog
         Train = RegelTrainiert,
         ImportModul = Station_Input,
         ExportModul = Station_Export,
-        CountETestDocuments = 2000
+        CountETestDocuments = 2000,
+        TrainingLineItem = PositionsdatenTrainiert
     }
 }

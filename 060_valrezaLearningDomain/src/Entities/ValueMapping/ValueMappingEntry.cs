@@ -23,5 +23,9 @@ namespace valreza.Learning.Domain.Entities.ValueMapping
         public virtual string Context { get; set; }
         public virtual string InputValue { get; set; }
         public virtual string OutputValue { get; set; }
+        /// <summary>
+        /// A global entry is used only when the context has no entry of its own for the input value.
+        /// </summary>
+        public virtual bool IsGlobal { get; set; }
     }
 }

@@ -53,7 +53,7 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
             var copy = new LineItemDataRow
             {
                 RowName = RowName, GoodRow = GoodRow, LineItemTypeId = LineItemTypeId, InternalNameOfLineItemType = InternalNameOfLineItemType,
-                RecognitionSource = RecognitionSource, DataTable = DataTable,
+                RecognitionSource = RecognitionSource, DataTable = DataTable, CopyFromId = Id,
                 Validity = withValidity ? (ValidityContainer)Validity.Clone() : ValidityContainer.Default
             };
             foreach (var cell in LinkedDataCells.ToList())
@@ -85,6 +85,79 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
                 var lines = LinkedDataCells.SelectMany(c => c.Lines).ToList();
                 return lines.Count > 0 ? lines.Min() : 0;
             }
+        }
+
+        /// <summary>
+        /// Identifies the row while rows are compared and removed; a copy gets a new one and keeps
+        /// this one in CopyFromId.
+        /// </summary>
+        public Guid Id { get; set; } = Guid.NewGuid();
+
+        public Guid CopyFromId { get; set; }
+
+        /// <summary>
+        /// The trained line item rule that found the row, and its row result (the learning
+        /// domain's LearningRowResult2), while the recognition runs.
+        /// </summary>
+        public int TrainedLineItemId { get; set; }
+
+        public object LearningRowResult2 { get; set; }
+
+        public bool IsRecommendedForTraining { get; set; }
+
+        /// <summary>
+        /// Number of distinct OCR lines of the row's cells.
+        /// </summary>
+        public int LineCount => LinkedDataCells.SelectMany(c => c.Lines).Distinct().Count();
+
+        public int GetFirstLineNoFromPage(int page) => Lines(page).DefaultIfEmpty(0).First();
+
+        public int GetLastLineNoFromPage(int page) => Lines(page).DefaultIfEmpty(0).Last();
+
+        public int GetFirstLineNoFromCurrentPage() => GetFirstLineNoFromPage(Page);
+
+        public int GetLastLineNoFromCurrentPage() => GetLastLineNoFromPage(Page);
+
+        /// <summary>
+        /// Whether both rows hold a cell on one and the same OCR line of a page.
+        /// </summary>
+        public bool IsOverlapping(LineItemDataRow other)
+        {
+            if (other == null) return false;
+            return LinkedDataCells.Select(c => c.Page).Distinct().Any(page => Lines(page).Intersect(other.Lines(page)).Any());
+        }
+
+        public string ToShortText()
+        {
+            return string.Format("P:{0} LN:{1} {2}", Page, FirstLine, PrintRowWithoutMetaInfo(false));
+        }
+
+        /// <summary>
+        /// The row's line type and cells as one text line for logs.
+        /// </summary>
+        public string PrintRow(bool withColumnNames)
+        {
+            return string.Format("[{0}] {1}", InternalNameOfLineItemType, PrintRowWithoutMetaInfo(withColumnNames));
+        }
+
+        /// <summary>
+        /// Copies the cells into the target row, column by column name.
+        /// </summary>
+        public void WriteDataTo(LineItemDataRow target)
+        {
+            if (target == null) throw new ArgumentNullException(nameof(target));
+            foreach (var cell in LinkedDataCells.ToList())
+            {
+                target.AddDataCell(cell.ColumnName, (LineItemDataCell)cell.Clone());
+            }
+        }
+
+        /// <summary>
+        /// Takes the row out of its table's rows.
+        /// </summary>
+        public void Detach()
+        {
+            LinkedRowCollection?.Remove(this);
         }
 
         public IEnumerable<int> Lines(int page)

@@ -72,6 +72,11 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         public LineItemDataRowCollection Rows { get; }
 
         /// <summary>
+        /// Number of rows.
+        /// </summary>
+        public int Count => Rows.Count;
+
+        /// <summary>
         /// Die entfernten Zeilen (LineItemDataRowCollection.Remove), mit den Spalten, die sie brauchen.
         /// </summary>
         public LineItemDataTable DeletedRowsTable { get; set; }
@@ -130,6 +135,34 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
                 }
             }
             return clone;
+        }
+
+        public LineItemDataColumn GetColumn(string columnName) => GetColumnByName(columnName);
+
+        /// <summary>
+        /// The column of the first of the internal field names that the table has, else null.
+        /// </summary>
+        public LineItemDataColumn GetColumnByInternalNameOfField(params string[] internalNamesOfFields)
+        {
+            return internalNamesOfFields.Select(GetColumnByInternalName).FirstOrDefault(c => c != null);
+        }
+
+        /// <summary>
+        /// Rows in reading order (see LineItemDataRowCollection.SortRows).
+        /// </summary>
+        public void SortRows() => Rows.SortRows();
+
+        /// <summary>
+        /// Cells of all rows that are not marked wrong.
+        /// </summary>
+        public int ValidCellsCount => Rows.SelectMany(r => r.LinkedDataCells).Count(c => c.Validity != null && !c.Validity.IsWrong());
+
+        /// <summary>
+        /// The OCR items that the cells were read from.
+        /// </summary>
+        public List<OcrItem> GetOcrItems()
+        {
+            return Rows.SelectMany(r => r.LinkedDataCells).Select(c => c.LinkedOcrItem).Where(x => x != null).ToList();
         }
 
         public LineItemDataColumn GetColumnByFieldId(int fieldId)

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.Repositories;
 using valreza.AF.Data.UnitOfWork;
@@ -18,6 +20,36 @@ namespace valreza.Learning.Data.Repositories.Web.Fingerprints.DMS
             : base(unitOfWork)
         {
 
+        }
+
+        public void DeleteDmsFingerprint(DmsFingerprint dmsFingerprint)
+        {
+            throw new NotImplementedException();
+        }
+
+        public DmsFingerprint GetDmsFingerprint(int id)
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<DmsFingerprint> GetDmsFingerprints()
+        {
+            throw new NotImplementedException();
+        }
+
+        public List<DmsFingerprint> GetDmsFingerprints(string dmsName)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertDmsFingerprint(DmsFingerprint dmsFingerprint)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void UpdateDmsFingerprint(DmsFingerprint dmsFingerprint)
+        {
+            throw new NotImplementedException();
         }
     }
 }

@@ -8,12 +8,12 @@ namespace valreza.Workflow.Core.Util.Compression
     /// </summary>
     public static class ZipExtensions
     {
-        public static byte[] ZipObject(object obj)
+        public static byte[] ZipObject(this object obj)
         {
             return ZlibStream.CompressBuffer(BinarySerializer.Serialize(obj));
         }
 
-        public static object UnzipObject(byte[] compressed)
+        public static object UnzipObject(this byte[] compressed)
         {
             return BinarySerializer.Deserialize(ZlibStream.UncompressBuffer(compressed));
         }

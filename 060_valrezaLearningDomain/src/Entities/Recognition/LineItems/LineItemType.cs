@@ -14,6 +14,22 @@ namespace valreza.Learning.Domain.Entities.Recognition.LineItems
         public virtual bool AreColumnsFilled { get; set; }
 
         /// <summary>
+        /// The role of the line type in its table (start, headline, data, ...), set from the
+        /// internal names when the table is loaded.
+        /// </summary>
+        public virtual valreza.FieldDefinitions.TableLineType TableLineType { get; set; }
+
+        /// <summary>
+        /// A copy with its own column dictionary.
+        /// </summary>
+        public virtual object Clone()
+        {
+            var clone = (LineItemType)MemberwiseClone();
+            clone.Fields = new Dictionary<int, Field>(Fields);
+            return clone;
+        }
+
+        /// <summary>
         /// Takes the columns (fields) of this type, e.g. as loaded from the line-item service.
         /// </summary>
         public virtual void FillColumns(IEnumerable<Field> fields)

@@ -1,4 +1,5 @@
 using System;
+using valreza.Jalmevik.KVASys.WSS;
 
 namespace valreza.Jalmevik.WebServiceClients;
 

@@ -19,6 +19,7 @@ using valreza.Workflow.Core;
 using Ninject;
 using ILog = valreza.AF.Common.Logging.ILog;
 using LogManager = valreza.AF.Common.Logging.LogManager;
+using valreza.Jalmevik.KVASys.WSS;
 
 namespace valreza.Jalmevik.WebServiceClients;
 

@@ -1,0 +1,28 @@
+namespace valreza.Learning.Core.Services.Properties {
+    /// <summary>
+    /// The part's resources: the HTML template of the health monitor mail.
+    /// </summary>
+    internal class Resources {
+        private static global::System.Resources.ResourceManager resourceMan;
+
+        internal static global::System.Resources.ResourceManager ResourceManager {
+            get {
+                if (resourceMan == null) {
+                    resourceMan = new global::System.Resources.ResourceManager("valreza.Learning.Core.Services.Properties.Resources", typeof(Resources).Assembly);
+                }
+                return resourceMan;
+            }
+        }
+
+        internal static global::System.Globalization.CultureInfo Culture { get; set; }
+
+        /// <summary>
+        /// HTML body with the placeholders CAPTION, MESSAGE, LISTINFO, MAINTABLE and AUTOMAILINFO.
+        /// </summary>
+        internal static string HealthMonitorTemplate {
+            get {
+                return ResourceManager.GetString("HealthMonitorTemplate", Culture);
+            }
+        }
+    }
+}
