@@ -9,5 +9,10 @@ namespace valreza.CaptureThis.Common
         /// Shows a message in the learning tool's status area.
         /// </summary>
         void ShowMessage(string message, bool showStayOnTop = false, bool useLogger = false);
+
+        /// <summary>
+        /// Id of the logged-in user, -1 when no user is logged in.
+        /// </summary>
+        int UserId { get; }
     }
 }

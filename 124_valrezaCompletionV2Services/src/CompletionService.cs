@@ -15,6 +15,7 @@ using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.IServices.Lookup;
 using valreza.Learning.Core.IServices.TimeLog;
+using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.FieldBehaviour;

@@ -79,7 +79,7 @@ namespace valreza.CompletionV2.Services
                 foreach (var cacheKvp in databaseSearchCacheList.DatabaseSearchCaches)
                 {
                     var column = cacheKvp.GetAllEntries(clientIds)["Nummer"];
-                    var identList = column.ToArray();
+                    var identList = column.Select(x => x?.ToString() ?? "").ToArray();
 
                     if (!identList.Any())
                         continue;

@@ -1,5 +1,4 @@
 using System;
-using valreza.AF.Data.Repositories;
 using valreza.AF.Data.UnitOfWork;
 
 namespace valreza.Learning.Data.Repositories.Web {

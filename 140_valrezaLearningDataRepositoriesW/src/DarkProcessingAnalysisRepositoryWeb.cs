@@ -1,6 +1,5 @@
-using System;
-using valreza.AF.Data.Repositories;
 using valreza.Learning.Domain.ValueObjects.Support;
+using System;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Data.IRepositories;

@@ -1,7 +1,7 @@
+using valreza.Workflow.Core;
 using System;
 using valreza.CaptureThis.Common.Doctypes;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Workflow.Core;
 using System.Collections.Generic;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Logging;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using System;
 using valreza.Learning.Domain.ValueObjects.DublicateChecker;
+using System;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.Repositories;
 using valreza.AF.Data.UnitOfWork;

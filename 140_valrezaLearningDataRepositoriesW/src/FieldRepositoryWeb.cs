@@ -1,6 +1,5 @@
 using System.Data;
 using System;
-using valreza.Learning.Domain.Entities.Suppliers;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.Repositories;

@@ -1,5 +1,4 @@
 using System;
-using valreza.Learning.Domain.Entities.Profiles;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.Repositories;

@@ -1,4 +1,3 @@
-using valreza.Data;
 using valreza.Learning.Domain.Entities.Addresses;
 using System;
 using System.Threading;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
 using System;
-using valreza.AF.Data.Repositories;
 using valreza.Learning.Domain.Entities.Forms;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Data.Repositories;

@@ -1,4 +1,3 @@
-using valreza.AF.Data.Repositories;
 using System;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;

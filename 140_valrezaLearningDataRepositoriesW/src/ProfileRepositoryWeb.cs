@@ -1,5 +1,3 @@
-using valreza.AF.Data.Repositories;
-using valreza.Learning.Domain.Entities.Doctypes;
 using System;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;

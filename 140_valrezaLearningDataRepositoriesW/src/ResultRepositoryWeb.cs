@@ -1,5 +1,4 @@
 using System;
-using valreza.AF.Data.Repositories;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using valreza.AF.Data.Repositories;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Data.IRepositories;

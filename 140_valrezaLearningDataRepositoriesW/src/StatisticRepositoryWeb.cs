@@ -1,6 +1,6 @@
+using valreza.Workflow.Core;
 using System.Data;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.Workflow.Core;
 using System;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;

@@ -1,7 +1,4 @@
-using valreza.AF.Data.Repositories;
-using valreza.CaptureThis.Common.DocumentMonitor;
 using valreza.CaptureThis.Common;
-using valreza.Data;
 using System;
 using System.Collections.Generic;
 using valreza.AF.Common.Logging;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using valreza.Learning.Domain.ValueObjects.Cache;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.Repositories;
 using valreza.AF.Data.UnitOfWork;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using System;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.Repositories;

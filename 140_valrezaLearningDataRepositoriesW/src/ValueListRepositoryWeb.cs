@@ -1,6 +1,5 @@
-using valreza.AF.Data.Repositories;
-using valreza.Learning.Domain.ValueObjects.Cache;
 using valreza.Learning.Domain.ValueObjects;
+using valreza.Learning.Domain.ValueObjects.Cache;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;

@@ -138,6 +138,9 @@ namespace valreza.Workflow.Core
         Halt = ManualInput,
         Finish = DoneSuccessfully,
         OcrProblem = 20,
+        // used by the learning services (030)
+        Matching = 23,
+        Waitung = Wait,
         D_INVALID = Invalid,
         D_MANUALREPEAT = ManualInput,
         D_SOURCED = Valid,
@@ -150,6 +153,8 @@ namespace valreza.Workflow.Core
         Locked = InProcessing,
         Code1 = Ready,
         ExportPostponed = Wait,
+        // the documents in completion, as the completion services (124) count them
+        Processing = InProcessing,
 
         /// <summary>
         /// The status whose setting by the observation layer also unlocks the documents, as the recover actions do.

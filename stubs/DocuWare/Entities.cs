@@ -68,8 +68,10 @@ namespace DocuWare.Platform.ServerClient
             return document;
         }
 
+        public string AnnotationRelationLink => $"FileCabinets/{FileCabinetId}/Documents/{Id}/Annotation";
+
         public DocumentAnnotations PostToAnnotationRelationForDocumentAnnotations(DocumentAnnotationsPlacement placement)
-            => Connection.Post<DocumentAnnotations>($"FileCabinets/{FileCabinetId}/Documents/{Id}/Annotation", ServiceConnection.Json(placement));
+            => Connection.Post<DocumentAnnotations>(AnnotationRelationLink, ServiceConnection.Json(placement));
     }
 
     public class DocumentIndexField

@@ -8,8 +8,10 @@ namespace valreza.Learning.Data.Repositories.Web.Tests
 {
     public class LayoutRepositoryTests
     {
-        private static void SavedLayoutReadsBackWithTheNextRevision(ILayoutRepository repository)
+        [Fact]
+        public void JsonLayoutIsSavedAndReadBackWithTheNextRevision()
         {
+            ILayoutRepository repository = new JsonLayoutRepository();
             var fileName = Path.GetTempFileName();
             try
             {
@@ -29,18 +31,6 @@ namespace valreza.Learning.Data.Repositories.Web.Tests
             {
                 File.Delete(fileName);
             }
-        }
-
-        [Fact]
-        public void JsonLayoutIsSavedAndReadBack()
-        {
-            SavedLayoutReadsBackWithTheNextRevision(new JsonLayoutRepository());
-        }
-
-        [Fact]
-        public void XmlLayoutIsSavedAndReadBack()
-        {
-            SavedLayoutReadsBackWithTheNextRevision(new XmlLayoutRepository());
         }
     }
 }

@@ -442,7 +442,7 @@ namespace valreza.AF.Common.PageOcr
         /// Returns null, never an empty array, when nothing overlaps, as the other region queries
         /// also do.
         /// </summary>
-        public OcrItem[] GetItemsIntersect(Rectangle region, WordType wordType)
+        public OcrItem[] GetItemsIntersect(Rectangle region, WordType wordType = WordType.Word)
         {
             switch (wordType)
             {

@@ -10,6 +10,8 @@ namespace valreza.Learning.Data.IRepositories.KnowledgeLookup
     public interface IKnowledgeLookupRepository : IRepository, IDisposable
     {
         bool IsKnownZipCode(string value);
+        bool IsKnownOrganizationvalreZaValue(string value, int valueListId, int valueListColumnId);
+        bool IsKnownOrganizationvalreZaValueBySoundEx(string value, int valueListId, int valueListColumnId);
         bool IsKnownCountryCode(string value);
         bool IsKnownCountryName(string value);
         bool IsKnownCity(string value, List<string> possibleCountries);

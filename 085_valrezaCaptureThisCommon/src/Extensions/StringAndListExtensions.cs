@@ -11,6 +11,31 @@ namespace valreza.CaptureThis.Common.Extensions
     public static class StringAndListExtensions
     {
         /// <summary>
+        /// Bytes the text takes in the encoding (UTF-16 when none is given).
+        /// </summary>
+        public static int GetByteLength(this string text, System.Text.Encoding encoding = null)
+        {
+            return (encoding ?? System.Text.Encoding.Unicode).GetByteCount(text ?? string.Empty);
+        }
+
+        /// <summary>
+        /// The longest start of the text that fits into maxBytes in the encoding (UTF-16 when none is given).
+        /// </summary>
+        public static string TrimToMaxBytes(this string text, int maxBytes, System.Text.Encoding encoding = null)
+        {
+            if (string.IsNullOrEmpty(text) || maxBytes <= 0)
+            {
+                return string.Empty;
+            }
+            var length = text.Length;
+            while (length > 0 && text.Substring(0, length).GetByteLength(encoding) > maxBytes)
+            {
+                length--;
+            }
+            return text.Substring(0, length);
+        }
+
+        /// <summary>
         /// An archive id is a document id: a Guid.
         /// </summary>
         public static bool IsArchiveId(this string text)

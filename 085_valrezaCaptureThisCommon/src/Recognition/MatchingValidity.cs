@@ -66,6 +66,8 @@ namespace valreza.CaptureThis.Common.Recognition
         Unsafe = 8192,
         Valid = 16384,
         ValueListShouln14Check = 32768,
-        Yes = 65536
+        Yes = 65536,
+        // used by the completion services (124)
+        FlexContent = 131072
     }
 }

@@ -173,6 +173,11 @@ namespace valreza.CaptureThis.Common.Recognition
         SkippedByConfiguration = 57,
         SpecialFormat = 58,
         SupplierId = 59,
-        UnsafeManuallySet = 60
+        UnsafeManuallySet = 60,
+        // used by the completion services (124)
+        Copy = 61,
+        TrusteeCalculation = 62,
+        FieldContextSnippet = 63,
+        Ocr = 64
     }
 }

@@ -104,6 +104,10 @@ namespace valreza.CaptureThis.Common.Recognition
         TotallyUnknown = 33554432,
         ValueListPlausible = 67108864,
         Verified = 134217728,
-        WellChosen = 268435456
+        WellChosen = 268435456,
+        // used by the completion services (124)
+        Suggest = 536870912,
+        Certified = 1073741824,
+        Confirmed = int.MinValue
     }
 }

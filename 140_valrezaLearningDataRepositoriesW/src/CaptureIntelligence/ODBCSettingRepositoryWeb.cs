@@ -1,5 +1,4 @@
 using System;
-using valreza.AF.Common;
 using valreza.AF.Data.NHibernate;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Data.IRepositories.CaptureIntelligence;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using valreza.AF.Data.Repositories;
 using System;
 using System.Xml.Serialization;
 using valreza.AF.Common.Logging;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using System;
-using valreza.AF.Data.Repositories;
 using valreza.Learning.Domain.Entities.ImportExport;
+using System;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Data.Repositories;

@@ -1,6 +1,6 @@
-using System;
 using System.Collections.Generic;
 using System.Data;
+using System;
 using System.Data.SqlClient;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;

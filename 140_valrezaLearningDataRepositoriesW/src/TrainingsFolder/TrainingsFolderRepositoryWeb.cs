@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using TrainingsFolderEntity = valreza.Learning.Domain.Entities.TrainingsFolder.TrainingsFolder;
-using valreza.SplitThis.Configuration;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.Repositories;
 using valreza.AF.Data.UnitOfWork;

@@ -695,7 +695,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                 {
                     if (SupplierId != null)
                     {
-                        return SupplierId.TresholdPoints;
+                        return (int)SupplierId.TresholdPoints;
                     }
                  
 

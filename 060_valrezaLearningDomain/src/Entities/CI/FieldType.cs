@@ -60,6 +60,25 @@ namespace valreza.Learning.Domain.Entities.CI
         public virtual string DisplayNameTranslationCSV { get; set; }
 
         /// <summary>
+        /// How fields of this type were recognised in older versions.
+        /// </summary>
+#pragma warning disable 618
+        public virtual valreza.CaptureThis.Common.Recognition.FieldRecognitionType FieldRecognitionType { get; set; }
+#pragma warning restore 618
+
+        /// <summary>
+        /// True for a special format field type with special formats assigned.
+        /// </summary>
+        public virtual bool HasSpecialFormats
+        {
+            get
+            {
+                var specialFormatFieldType = this as SpecialFormatFieldType;
+                return specialFormatFieldType != null && specialFormatFieldType.AssignedSpecialFormats != null && specialFormatFieldType.AssignedSpecialFormats.Count > 0;
+            }
+        }
+
+        /// <summary>
         /// The translated name for the current culture; the name when there are no translations.
         /// </summary>
         public virtual string DisplayName

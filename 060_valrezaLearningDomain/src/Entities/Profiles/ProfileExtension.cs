@@ -843,6 +843,15 @@ namespace valreza.Learning.Domain.Entities.Profiles
             return isGlobal;
         }
 
+        /// <summary>
+        /// Gibt true zurück, wenn das Profil zum Fahrzeugprodukt gehört, also keines der Assistentenprodukte
+        /// (Buchhaltung, Postverteiler) ist, die GetTranslatedAssistentType unterscheidet.
+        /// </summary>
+        public static bool IsVehicleProfile(this Profile profile)
+        {
+            return profile != null && !IsBookingProduct(profile) && !IsPostDistributorProduct(profile);
+        }
+
         public static string GetTranslatedAssistentType(this Profile profile, ITranslationService translationService)
         {
             if (IsBookingProduct(profile))

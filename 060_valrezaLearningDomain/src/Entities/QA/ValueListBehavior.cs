@@ -14,6 +14,8 @@ namespace valreza.Learning.Domain.Entities.QA
        None = 0,
        CanAddValue = 1,  // value can be added to the data 'Vs'
        // used by the learning services (030)
-       Tablestructure = 2
+       Tablestructure = 2,
+       // used by the completion services (124)
+       All = CanAddValue | Tablestructure
     }
 }

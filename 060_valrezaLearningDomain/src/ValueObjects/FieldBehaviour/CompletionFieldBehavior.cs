@@ -12,6 +12,8 @@ namespace valreza.Learning.Domain.ValueObjects.FieldBehaviour
         // names used by the CI conditions (136)
         Optional = OptionalField,
         Mandatory = MandatoryField,
-        TrainingOnly = MustBeSafe
+        TrainingOnly = MustBeSafe,
+        // name used by the completion services (124) and screens (130)
+        Hidden = HiddenField
     }
 }

@@ -17,6 +17,8 @@ namespace valreza.Learning.Domain.Entities.Addresses.AddressConnections
         Custom = 2,
         // used by the learning services (030)
         None = 3,
-        ValrezaADRESS = 4
+        ValrezaADRESS = 4,
+        // used by the completion services (124)
+        Global = 5
     }
 }

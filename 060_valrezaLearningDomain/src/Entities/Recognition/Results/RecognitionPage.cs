@@ -35,6 +35,7 @@ namespace valreza.Learning.Domain.Entities.Recognition.Results
         public IFingerprintPageResult IFingerprintPageResult { get; set; }
         public string ArchiveId { get; set; }
         public string CustomerSupplierNumber { get; set; }
+        public Suppliers.Supplier Supplier { get; set; }
         public int DoctypeId { get; set; }
         public DateTime RecognitionDate { get; set; }
         public int Id { get; set; }

@@ -42,6 +42,8 @@ namespace valreza.Learning.Domain.Entities.Addresses.AddressConnections
         SenderBundle = 17,
         Invoice = 18,
         Contact = 19,
-        SenderNumber = 20
+        SenderNumber = 20,
+        // used by the completion services (124) and 030's DatabaseSearchCacheHelper
+        Global = 21
     }
 }
