@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Diagnostics;
+using System.Linq;
 using valreza.AF.Common.Logging;
 using brivaria.VistaDB;
 
@@ -64,6 +66,22 @@ namespace valreza.Data
         /// </summary>
         /// <param name="conn"></param>
         /// <returns></returns>
+        /// <summary>
+        /// The table names of the connection's database (the connection must be open).
+        /// </summary>
+        public static List<string> GetTableNames(this IDBConnection connection)
+        {
+            return ((DbConnection)connection.Connection).GetSchema("Tables").Rows.Cast<DataRow>().Select(r => (string)r["TABLE_NAME"]).ToList();
+        }
+
+        /// <summary>
+        /// The column names of the table (the connection must be open).
+        /// </summary>
+        public static List<string> GetColumnNames(this IDbConnection connection, string tableName)
+        {
+            return ((DbConnection)connection).GetSchema("Columns", new[] { null, null, tableName, null }).Rows.Cast<DataRow>().Select(r => (string)r["COLUMN_NAME"]).ToList();
+        }
+
         public static DbParameter GetParameter(this IDbConnection conn)
         {
             if (conn == null)

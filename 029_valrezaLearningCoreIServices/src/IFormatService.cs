@@ -23,7 +23,7 @@ namespace valreza.Learning.Core.IServices
     /// <summary>
     /// searchExact decides whether only exact matches for the container are deleted.
     /// </summary>
-    void DeleteAttachedFormats(CiDbContentContainer ciContainer, bool searchExact);
+    void DeleteAttachedFormats(CiDbContentContainer ciContainer, bool searchExact = false);
     void UpdateAttachedFormat(FormatAttached formatAttached);
     void DeleteAttachedFormats(int relatedFormatId);
 

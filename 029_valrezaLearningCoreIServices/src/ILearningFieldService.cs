@@ -58,7 +58,7 @@ namespace valreza.Learning.Core.IServices
 
         List<LearningField> GetLearningFields(FieldtableType tableType);
         List<LearningField> GetLearningFields(int fingerprintId, FieldtableType tableType);
-        List<LearningField> GetAllLearningFields(int fingerprintId, FieldtableType tableType);
+        List<LearningField> GetAllLearningFields(int fingerprintId, FieldtableType tableType = FieldtableType.Keyword);
 
         List<LearningField> GetLearningFields(int fingerprintId, int fieldId, FieldtableType tableType);
         /// <summary>

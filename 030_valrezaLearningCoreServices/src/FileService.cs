@@ -513,7 +513,9 @@ namespace valreza.Learning.Core.Services
 
                     // One sender group, if found, is used as supplier for every file. Only without
                     // one is the supplier looked up per archive id.
-                    Supplier senderGroup = supplierService.GetSupplier(filterCollection.SupplierId, senderIsSenderGroupForFilesIfAvailable: true);
+                    Supplier senderGroup = supplierService.GetSupplier(filterCollection.SupplierId);
+                    if (senderGroup != null && !senderGroup.IsSenderGroup)
+                        senderGroup = null;
 
                     bool resetTankToTrained = false;
                     bool resetedTankToTrained = false;

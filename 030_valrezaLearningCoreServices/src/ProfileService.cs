@@ -1166,7 +1166,7 @@ namespace valreza.Learning.Core.Services
             {
                 foreach (LineItemTable table in tables)
                 {
-                    ColumnField colField = table.GetColumn(field.Id);
+                    var colField = table.GetColumn(field.Id);
                     if (colField != null)
                     {
                         ret.Add(table);

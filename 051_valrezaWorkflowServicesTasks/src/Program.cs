@@ -3,7 +3,6 @@ using System.Diagnostics;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common.Tools;
-using log4net;
 using System.ServiceProcess;
 
 namespace valreza.Workflow.Services.Tasks

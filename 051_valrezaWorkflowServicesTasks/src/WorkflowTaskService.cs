@@ -38,7 +38,8 @@ namespace valreza.Workflow.Services.Tasks
         }
 
         /// <summary>
-        /// Failures here are only logged, so the service still reports as started.
+        /// Failures here are only logged, so the service still reports as started and its task loop
+        /// runs.
         /// </summary>
         protected override void OnStart(string[] args)
         {
@@ -67,6 +68,8 @@ namespace valreza.Workflow.Services.Tasks
             {
                 if (_log.IsErrorEnabled) _log.Error("'WorkflowTaskService' konnte nicht erzeugt werden.", exception);
             }
+
+            Start();
         }
 
         public virtual bool Paused

@@ -28,6 +28,15 @@ namespace valreza.CaptureThis.Common
             return GetAppSettingValue(key, default(T));
         }
 
+        /// <summary>
+        /// Puts the setting in place of the one with the same key, or adds it when there is none.
+        /// </summary>
+        public void InsertOrUpdate(AppSetting appSetting)
+        {
+            AppSettingsList.RemoveAll(s => s.Key == appSetting.Key);
+            AppSettingsList.Add(appSetting);
+        }
+
         public T GetAppSettingValue<T>(string key, T defaultValue)
         {
             var setting = this[key];

@@ -9,8 +9,8 @@ using valreza.Learning.Domain.Entities.CustomObjects;
 namespace valreza.Learning.Data.Repositories.Web
 {
     /// <summary>
-    /// Holds only the unit of work; it declares no members of its own, so anything it offers comes
-    /// from the base class.
+    /// Holds only the unit of work; the web connection offers none of its calls, so every member
+    /// throws.
     /// </summary>
     public class CustomObjectRepositoryWeb : RepositoryBase, ICustomObjectRepository
     {

@@ -9,7 +9,7 @@ namespace valreza.Learning.Data.Repositories.Web {
         private static readonly ILog _log = LogManager.GetLogger(typeof (DarkProcessingAnalysisRepositoryWeb));
 
         /// <summary>
-        /// The unit of work is only handed on to RepositoryBase; this file adds no members.
+        /// The unit of work is only handed on to RepositoryBase.
         /// </summary>
         public DarkProcessingAnalysisRepositoryWeb(IUnitOfWork unitOfWork)
             : base(unitOfWork) {

@@ -10,8 +10,8 @@ using static valreza.Learning.Data.IRepositories.WebConnection;
 namespace valreza.Learning.Data.Repositories.Web
 {
     /// <summary>
-    /// Declares no members of its own; the constructor only hands the unit of work to
-    /// RepositoryBase.
+    /// The web connection offers no test-set calls, so every member throws; the constructor
+    /// only hands the unit of work to RepositoryBase.
     /// </summary>
     public class TestsetRepositoryWeb : RepositoryBase, ITestsetRepository
     {

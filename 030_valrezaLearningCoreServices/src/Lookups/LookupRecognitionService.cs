@@ -1681,7 +1681,7 @@ namespace valreza.Learning.Core.Services.Lookups
                         {
                             // Position is taken from the first input that has an OCR item. The
                             // first matched item is preferred over the input's own item.
-                            ConditionToCheckInput checkInput = result.LookupViewResult.Inputs.FirstOrDefault(x => x.OcrItem != null);
+                            var checkInput = result.LookupViewResult.Inputs.FirstOrDefault(x => x.OcrItem != null);
                             if (checkInput != null)
                             {
                                 if(checkInput.MatchedOcrItems.Any())

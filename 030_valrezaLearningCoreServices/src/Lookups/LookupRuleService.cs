@@ -9,6 +9,7 @@ using valreza.AF.Common;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
+using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.CaptureIntelligence;
 using valreza.CaptureThis.Common.Doctypes;
 using valreza.CaptureThis.Common.Lookup;

@@ -96,7 +96,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
             var cache = this._valueListService.CreateDatabaseSearchCache(result.FieldRecognitionConfiguration.ColumnConfigurations.ValueList,false);
             // Looks up the row by its organisational unit key across all columns (index -1) with
             // no filter; the cache is built fresh on every call.
-            var valueRow = cache.GetEntryByKey(result.CompanyOrganizationalUnitKey, columnIdx: -1, filter: null);
+            var valueRow = cache.GetEntryByKey(result.CompanyOrganizationalUnitKey);
             return valueRow;
         }
 

@@ -124,7 +124,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                 // Company levels only map to client-type addressees and personal accounts only to
                 // creditor or debitor addressees. When the profile allows neither, the whole batch
                 // is skipped before any row is read.
-                if (sourceFieldName.IsCompanyOrganizationvalreZaField() &&
+                if (InternalNameFieldMapper.IsCompanyOrganizationvalreZaField(sourceFieldName) &&
                     !addressTypes.Contains(OrganizationvalreZaAddressType.Client)) return;
 
                 if (sourceFieldName.Equals("PersonalAccount") &&
@@ -189,7 +189,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
             if (sourceRow == null)
                 throw new ArgumentNullException(nameof(sourceRow));
 
-            if (sourceFieldName.IsCompanyOrganizationvalreZaField())
+            if (InternalNameFieldMapper.IsCompanyOrganizationvalreZaField(sourceFieldName))
             {
                 // Company entries are stored in the target under the client address-type prefix
                 // followed by the source key, which keeps them apart from personal-account keys

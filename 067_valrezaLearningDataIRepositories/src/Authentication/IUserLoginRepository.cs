@@ -12,6 +12,7 @@ namespace valreza.Learning.Data.IRepositories.Authentication
     public interface IUserLoginRepository : IRepository, IDisposable
     {
         void InsertUser(User user);
+        List<string> GetAllUserNames(bool onlyActiveAndNotDeleted = true);
         void GrantUserPermission(int permissionId, User user);
         void GrantUserPermission(int permissionId, User user, int clientId);
         void GrantUserPermission(Permissions permission, User user);

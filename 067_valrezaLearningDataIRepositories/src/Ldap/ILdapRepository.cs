@@ -8,6 +8,7 @@ namespace valreza.Learning.Data.IRepositories.Ldap
     /// </summary>
     public interface ILdapRepository
     {
+        valreza.Data.ILdapConnectionFactory LdapConnectionFactory { get; }
         SearchResponse SendSearchRequest(string baseDn, string filter, SearchScope seachScope);
     }
 }

@@ -1,5 +1,6 @@
 using System.Data;
 using System.IO;
+using System.Linq;
 using ClosedXML.Excel;
 
 namespace valreza.CaptureThis.Common.Tools
@@ -10,7 +11,7 @@ namespace valreza.CaptureThis.Common.Tools
     /// </summary>
     public class DataTableToXLSXHelper
     {
-        public static void ExportToXLSX(DataTable dataTable, string fileFullname, string templateFile = null, bool writeEmtpyFile = false)
+        public static void ExportToXLSX(DataTable dataTable, string fileFullname, string templateFile = null, bool writeEmtpyFile = false, bool showHiddenColumns = false)
         {
             // An empty table writes no file unless writeEmtpyFile is set, so a file left from an
             // earlier run stays unchanged.
@@ -19,7 +20,7 @@ namespace valreza.CaptureThis.Common.Tools
                 var workbook = LoadOrCreateWorkbook(templateFile);
                 var worksheet = LoadOrCreateWorksheet(workbook);
 
-                WriteTableToWorksheet(dataTable, worksheet);
+                WriteTableToWorksheet(dataTable, worksheet, showHiddenColumns);
 
                 // Formulas are not evaluated on save, so template formulas keep their cached
                 // results until Excel recalculates them.
@@ -44,14 +45,18 @@ namespace valreza.CaptureThis.Common.Tools
             return workbook;
         }
 
-        private static void WriteTableToWorksheet(DataTable dataTable, IXLWorksheet workSheet)
+        /// <summary>
+        /// Columns mapped as hidden (MappingType.Hidden) are written only with showHiddenColumns.
+        /// </summary>
+        private static void WriteTableToWorksheet(DataTable dataTable, IXLWorksheet workSheet, bool showHiddenColumns)
         {
-            for (int i = 0; i < dataTable.Columns.Count; i++)
+            var columns = dataTable.Columns.Cast<DataColumn>().Where(c => showHiddenColumns || c.ColumnMapping != MappingType.Hidden).ToList();
+            for (int i = 0; i < columns.Count; i++)
             {
                 // ClosedXML cells are 1-based; row 1 holds the column names, so table row 0 lands
                 // in sheet row 2.
                 var excelCell = workSheet.Cell(1, i + 1);
-                var dtCell = dataTable.Columns[i];
+                var dtCell = columns[i];
 
                 excelCell.Value = dtCell.ColumnName;
             }
@@ -59,10 +64,10 @@ namespace valreza.CaptureThis.Common.Tools
             for (int row = 0; row < dataTable.Rows.Count; row++)
             {
                 var dtRow = dataTable.Rows[row];
-                for (int column = 0; column < dataTable.Columns.Count; column++)
+                for (int column = 0; column < columns.Count; column++)
                 {
                     var excelCell = workSheet.Cell(row + 2, column + 1);
-                    var dtCell = dataTable.Columns[column];
+                    var dtCell = columns[column];
                     var value = dtRow[dtCell];
                     excelCell.Value = XLCellValue.FromObject(value);
                 }

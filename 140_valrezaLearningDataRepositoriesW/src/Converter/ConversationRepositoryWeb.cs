@@ -14,8 +14,7 @@ namespace valreza.Learning.Data.Repositories.Web.Converter
         private static readonly ILog _log = LogManager.GetLogger(typeof(ConversationRepositoryWeb));
 
         /// <summary>
-        /// The unit of work goes only to RepositoryBase; this part of the class adds no members of
-        /// its own.
+        /// The unit of work goes only to RepositoryBase.
         /// </summary>
         public ConversationRepositoryWeb(IUnitOfWork unitOfWork)
             : base(unitOfWork)

@@ -10,7 +10,7 @@ namespace valreza.Learning.Data.Repositories.Web.ImportExport {
         private static readonly ILog _log = LogManager.GetLogger(typeof(DocumentExportStateRepositoryWeb));
 
         /// <summary>
-        /// The unit of work is only handed on to RepositoryBase; this file adds no members.
+        /// The unit of work is only handed on to RepositoryBase.
         /// </summary>
         public DocumentExportStateRepositoryWeb(IUnitOfWork unitOfWork)
             : base(unitOfWork) {

@@ -32,5 +32,26 @@ namespace valreza.Workflow.Core
             if (createDirectory) Directory.CreateDirectory(documentPath);
             return Path.Combine(documentPath, fileName);
         }
+
+        /// <summary>
+        /// Looks for the storage path (without its drive) on every ready drive; a folder that holds
+        /// a folder named as the profile is taken first, else the first one with subfolders. Without
+        /// a find the path comes back unchanged.
+        /// </summary>
+        public static string SearchStoragePath(string storagePath, string profileDisplayName)
+        {
+            var relativePath = storagePath.Substring(Path.GetPathRoot(storagePath).Length);
+            string firstFound = null;
+            foreach (var drive in DriveInfo.GetDrives())
+            {
+                if (!drive.IsReady) continue;
+                var candidate = Path.Combine(drive.RootDirectory.FullName, relativePath);
+                if (!Directory.Exists(candidate) || Directory.GetDirectories(candidate).Length == 0) continue;
+                if (!string.IsNullOrEmpty(profileDisplayName) && Directory.Exists(Path.Combine(candidate, profileDisplayName)))
+                    return candidate;
+                firstFound = firstFound ?? candidate;
+            }
+            return firstFound ?? storagePath;
+        }
     }
 }

@@ -694,7 +694,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                                 // per-word catch below then logs it and goes on to the next word.
                                 dbClientId = int.Parse(clientIdAsString);
                             }
-                            var multipleResults = cache.GetEntryByKey(dbKey, dbClientId, force: false);
+                            var multipleResults = cache.GetEntryByKey(dbKey, dbClientId);
 
                             var resultResult = objectField.CreateRecognitionResult();
                             resultResult.Page = each.Page;

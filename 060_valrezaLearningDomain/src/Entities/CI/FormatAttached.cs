@@ -7,6 +7,20 @@ namespace valreza.Learning.Domain.Entities.CI
     [Serializable]
     public class FormatAttached : EntityBase
     {
+        public FormatAttached()
+        {
+        }
+
+        /// <summary>
+        /// Attaches the format to the rule, field or field type that the container names.
+        /// </summary>
+        public FormatAttached(Format format, CiDbContentContainer container)
+        {
+            RelatedFormat = format;
+            RelatedFormatId = format.Id;
+            CiContentContainer = container;
+        }
+
         /// <summary>
         /// The format attached to the learning field or cell.
         /// </summary>

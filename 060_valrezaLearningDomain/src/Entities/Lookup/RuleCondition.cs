@@ -18,6 +18,11 @@ namespace valreza.Learning.Domain.Entities.Lookup
 
         public virtual string CheckValue { get; set; }
 
+        /// <summary>
+        /// The check value as it is shown (a value-list key as its display text).
+        /// </summary>
+        public virtual string CheckDisplayValue { get; set; }
+
         public virtual bool IsActive { get; set; }
 
         public virtual object Clone()

@@ -51,6 +51,11 @@ namespace valreza.Learning.Domain.Entities.Recognition
         public int MustMatchCount { get; set; }
 
         /// <summary>
+        /// The most combinations that can match: all of them.
+        /// </summary>
+        public int MaxMatchCount => Combinations?.Count ?? 0;
+
+        /// <summary>
         /// With fuzzy matching, combinations not found exactly are searched by similar words once
         /// MatchingFuzzyPercent of them has been found.
         /// </summary>

@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using valreza.AF.Core.Services;
+using valreza.AF.Data.UnitOfWork;
+using valreza.Learning.Core.IServices.Tasks;
+using valreza.Learning.Domain.Entities.Tasks;
+using Xunit;
+using Task = valreza.Learning.Domain.Entities.Tasks.Task;
+
+namespace valreza.Workflow.Services.Tasks.Tests
+{
+    /// <summary>
+    /// The stored tasks and their protocols, in place of the task tables in SQL Server.
+    /// </summary>
+    public class StoredTasks : ITaskService
+    {
+        public readonly List<Task> Tasks = new List<Task>();
+        public readonly Dictionary<int, TaskProtokoll> LastRuns = new Dictionary<int, TaskProtokoll>();
+        public readonly List<TaskProtokoll> Inserted = new List<TaskProtokoll>();
+        public readonly ManualResetEventSlim Saved = new ManualResetEventSlim();
+
+        public List<Task> GetAll() => Tasks;
+        public TaskProtokoll GetLastTaskProtokoll(int taskId) => LastRuns.TryGetValue(taskId, out var run) ? run : null;
+        public void InsertTaskProtokoll(TaskProtokoll taskProtokoll) { Inserted.Add(taskProtokoll); Saved.Set(); }
+        public void Insert(Task task) => throw new NotSupportedException();
+        public void Update(Task task) => throw new NotSupportedException();
+        public void InsertOrUpdate(Task task) => throw new NotSupportedException();
+        public void Delete(Task task) => throw new NotSupportedException();
+        public Task Get(int taskId) => throw new NotSupportedException();
+        public IService ReuseUnitOfWork(IUnitOfWork unitOfWork) => this;
+    }
+
+    public class RecordingTaskRunner : ITaskRunner
+    {
+        public TaskProtokoll RunTask(Task task) => new TaskProtokoll(0) { TaskId = task.Id, StartDate = DateTime.Now, StopDate = DateTime.Now };
+        public IList<TaskProtokoll> RunTasks(IList<Task> tasks) => throw new NotSupportedException();
+    }
+
+    public class WorkflowTaskServiceTests
+    {
+        [Fact]
+        public void OnlyTasksDueWithinTheirMaxDelayAreRunAndRecorded()
+        {
+            var stored = new StoredTasks();
+            // Ran a moment ago: its next minute lies ahead.
+            stored.Tasks.Add(new Task(1) { Name = "justRun", Intervall = "* * * * *", MaxDelay = TimeSpan.FromMinutes(10) });
+            stored.LastRuns[1] = new TaskProtokoll(11) { TaskId = 1, StartDate = DateTime.Now };
+            // Due at 3 o'clock after its last run two days ago, which is further back than its MaxDelay.
+            stored.Tasks.Add(new Task(2) { Name = "missed", Intervall = "0 3 * * *", MaxDelay = TimeSpan.FromMinutes(1) });
+            stored.LastRuns[2] = new TaskProtokoll(12) { TaskId = 2, StartDate = DateTime.Now.AddDays(-2) };
+            // An interval that cannot be read is never due.
+            stored.Tasks.Add(new Task(3) { Name = "unreadable", Intervall = "jede Stunde", MaxDelay = TimeSpan.FromHours(1) });
+            // Never ran: due within the MaxDelay before now.
+            stored.Tasks.Add(new Task(4) { Name = "due", Intervall = "* * * * *", MaxDelay = TimeSpan.FromMinutes(10) });
+
+            IoC_Kernel.Kernel.Instance.Rebind<ITaskService>().ToConstant(stored);
+            IoC_Kernel.Kernel.Instance.Rebind<ITaskRunner>().ToConstant(new RecordingTaskRunner());
+
+            var service = new WorkflowTaskService();
+            service.StartAsConsole(new[] { "/debugconsole" });
+            try
+            {
+                // The last task is saved after the others were looked at.
+                Assert.True(stored.Saved.Wait(TimeSpan.FromSeconds(20)));
+                Assert.Equal(4, Assert.Single(stored.Inserted).TaskId);
+            }
+            finally
+            {
+                service.Running = false;
+            }
+        }
+    }
+}
