@@ -182,8 +182,7 @@ namespace valreza.Learning.Core.Services
 
 
             if (barcodeConfig == null) { 
-                barcodeConfig = barcodeRepository.GetByExternalClientNumberAndScope(externalClientNumber, scope,
-                    disableHashing: true);
+                barcodeConfig = barcodeRepository.GetByExternalClientNumberAndScope(externalClientNumber, scope);
             }
 
             // Fallback order: (client, scope), then (client, Global), then ("", scope), then ("",
@@ -192,19 +191,18 @@ namespace valreza.Learning.Core.Services
             {
                 //check the scope Global with actual ClientNumber
                 barcodeConfig = barcodeRepository.GetByExternalClientNumberAndScope(externalClientNumber,
-                                                                                    "Global", disableHashing: true
+                                                                                    "Global"
                                                                                     );
                 //If given ClientNumber is null, we should use the given Scope
                 if ((barcodeConfig == null || !barcodeConfig.IsActive) && externalClientNumber != string.Empty)
                 {
-                    barcodeConfig = barcodeRepository.GetByExternalClientNumberAndScope(string.Empty, scope,
-                                                                                        disableHashing: true);
+                    barcodeConfig = barcodeRepository.GetByExternalClientNumberAndScope(string.Empty, scope);
 
                     //at least the barcode Global with Global externalClientnumber
                     if ((barcodeConfig == null || !barcodeConfig.IsActive)&& scope!="Global")
                     {
                         barcodeConfig = barcodeRepository.GetByExternalClientNumberAndScope(string.Empty,
-                                                                                            "Global", disableHashing: true);
+                                                                                            "Global");
                         if (barcodeConfig == null || !barcodeConfig.IsActive)
                         {
                             _log.ErrorFormatOrConsole("No active Barcode Config found!");
@@ -232,7 +230,7 @@ namespace valreza.Learning.Core.Services
             {
                 var barcodeRepository = RepositoryFactory.Get<IBarcodeRepository>(uow);
 
-                BarcodeConfig config = barcodeRepository.GetByExternalClientNumberAndScope(externalClientNumber, scope, disableHashing: true);
+                BarcodeConfig config = barcodeRepository.GetByExternalClientNumberAndScope(externalClientNumber, scope);
                 if (config == null)
                 {
                     throw new OperationCanceledException("Es wurde keine BarcodeConfiguration gefunden!");

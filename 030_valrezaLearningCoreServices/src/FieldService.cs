@@ -269,7 +269,7 @@ namespace valreza.Learning.Core.Services
 
         public void InsertOrUpdate(Field field)
         {
-            if (field.ValueType.ValueType == FieldValueType.Value)
+            if (field.ValueType.ValueType == FieldValueType.Value.ValueList)
             {
             }
             if (field.Id <= 0)
@@ -462,9 +462,8 @@ namespace valreza.Learning.Core.Services
 
                 CiDbContentContainer container = new CiDbContentContainer { FieldId = field.Id };
                 ciService.DeleteCiObjects(container);
-                // CI objects are deleted twice for the field, once with the default value mode and
-                // once with forValue false.
-                ciService.DeleteCiObjects(container, forValue: false);
+                // CI objects are deleted twice for the field, once searching exactly and once not.
+                ciService.DeleteCiObjects(container, searchExact: false);
 
                 UnsetQaLevel(field.Id);
 

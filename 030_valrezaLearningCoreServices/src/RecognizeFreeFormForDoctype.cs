@@ -676,7 +676,7 @@ namespace valreza.Learning.Core.Services
                             if (lineOfMatch != null)
                             {
                                 // Zeile prüfen
-                                var lineText = lineOfMatch.Text.ToUpper().RemoveSpecialChars(keepWhitespace: false).Trim();
+                                var lineText = lineOfMatch.Text.ToUpper().RemoveSpecialChars(removeWhiteSpaces: true).Trim();
                                 if (lineText == wordWithoutBlanks)
                                 {
                                     return true;

@@ -60,21 +60,22 @@ namespace valreza.Learning.Core.Services
         /// Clears both the XML and the OCR input types, and so may rerun the statistics twice. A
         /// null supplier is ignored without an error.
         /// </summary>
-        public void DeleteAllRulesForSender(Supplier supplier, int clientId, int profileId, bool rerunStatistic = true)
+        public void DeleteAllRulesForSender(Supplier supplier, int clientId, int profileId, bool rerunStatistic = true, bool deleteFieldRules = true)
         {
             if (supplier != null)
             {
-                DeleteAllRulesForSender(supplier, clientId, profileId, DocumentInputType.XmlFile, rerunStatistic);
-                DeleteAllRulesForSender(supplier, clientId, profileId, DocumentInputType.Ocr, rerunStatistic);
+                DeleteAllRulesForSender(supplier, clientId, profileId, DocumentInputType.XmlFile, rerunStatistic, deleteFieldRules);
+                DeleteAllRulesForSender(supplier, clientId, profileId, DocumentInputType.Ocr, rerunStatistic, deleteFieldRules);
             }
         }
 
         /// <summary>
         /// Deletes everything learned for one supplier and input type: line items, learning fields,
         /// fingerprints, page results, fixed values and cache fields. Then it can rerun the
-        /// statistics and marks the documents as untrained.
+        /// statistics and marks the documents as untrained. Without deleteFieldRules the learning
+        /// fields (field rules) stay.
         /// </summary>
-        public void DeleteAllRulesForSender(Supplier supplier, int clientId, int profileId, DocumentInputType documentInputType, bool rerunStatistic = true)
+        public void DeleteAllRulesForSender(Supplier supplier, int clientId, int profileId, DocumentInputType documentInputType, bool rerunStatistic = true, bool deleteFieldRules = true)
         {
             var fingerprintService = IoC_Kernel.Kernel.Instance.Get<IFingerprintService>();
             // The fingerprint list is read once here and used again after the variant fingerprints
@@ -115,7 +116,7 @@ namespace valreza.Learning.Core.Services
             // The outer loop runs over fields and the inner one over fingerprints, so the learning
             // fields of each fingerprint are read again for every relevant field. With 10 fields
             // and 3 fingerprints that is 30 reads.
-            foreach (var field in relevantFields)
+            foreach (var field in relevantFields.Where(x => deleteFieldRules))
             {
                 foreach (IFingerprint fp in fingerprints)
                 {
@@ -154,7 +155,7 @@ namespace valreza.Learning.Core.Services
             foreach (var fp in fingerprints)
             {
                 var learnedFiles = learningFieldService.GetAllLearningFields(fp.Id);
-                if (learnedFiles != null && learnedFiles.Count > 0)
+                if (deleteFieldRules && learnedFiles != null && learnedFiles.Count > 0)
                 {
                     foreach (var learnedFile in learnedFiles)
                     {

@@ -2623,7 +2623,7 @@ namespace valreza.Learning.Core.Services
                 using (var uow = CreateUnitOfWork(UnitOfWorkType.Update))
                 {
                     var valueListRepository = RepositoryFactory.Get<IValueListRepository>(uow);
-                    valueListRepository.DeleteRowsForValueListByKeysAndClientId(valueListId, keysToDelete, keyColumnName, clientId, deleteOnlyLastRowWithKey: true);
+                    valueListRepository.DeleteRowsForValueListByKeysAndClientId(valueListId, keysToDelete, keyColumnName, clientId, butNotLastRow: true);
                     uow.Commit();
                 }
             }

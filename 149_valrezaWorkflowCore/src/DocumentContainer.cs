@@ -236,6 +236,11 @@ namespace valreza.Workflow.Core
         /// </summary>
         public string PropOriginHint => DocumentFiles.FirstOrDefault()?.OriginHint;
 
+        /// <summary>
+        /// Die Seiten aller Dokumentdateien (page-based licence accounting).
+        /// </summary>
+        public int PropPageCount => DocumentFiles.Sum(file => file.PageCount);
+
 		/// <summary>
 		/// Die Prio1
 		/// </summary>

@@ -21,5 +21,6 @@ namespace valreza.AF.Common.CSVImportExport
       , AccountsAscii = AccountAsciiAddresses
       , AsciiWithoutNumber = AsciiAddressesWithoutNumber
       , AsciiWithNumber = AsciiAddressesWithNumber
+      , Debitor = CustomerOrSupplier
     }
 }

@@ -53,7 +53,7 @@ namespace valreza.AF.Common.Extensions
         /// Returns true when any pattern matches. Patterns that throw (invalid syntax or a null
         /// text) are skipped, and a null list gives false.
         /// </summary>
-        public static bool IsMatch(this string text, IEnumerable<string> regexes, RegexOptions options)
+        public static bool IsMatch(this string text, IEnumerable<string> regexes, RegexOptions options = RegexOptions.None)
         {
             bool rv = false;
             if (regexes != null)

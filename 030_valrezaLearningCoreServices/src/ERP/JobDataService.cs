@@ -801,7 +801,7 @@ namespace valreza.Learning.Core.Services.ERP
             if (serivceCodeColumn != null) row.AddDataCell(serivceCodeColumn.ColumnName, jobPositionData.Servicecode);
             if (serviceDescriptionColumn != null) row.AddDataCell(serviceDescriptionColumn.ColumnName, jobPositionData.Servicedescription);
 
-            WriteValueRowValuesToLineItemDataRow(erpDataTable, jobPositionData.ValueRow, row, currentDocument.ClientId, fillTableRowsByInternalNameMapping: profile.GetCustomSettingValue(ProfileCustomSettingConstants.ERP_FILL_TABLE_ROWS_BY_INTERNAL_NAME_MAPPING, true));
+            WriteValueRowValuesToLineItemDataRow(erpDataTable, jobPositionData.ValueRow, row, currentDocument.ClientId, fillRowsByInternalNameOfField: profile.GetCustomSettingValue(ProfileCustomSettingConstants.ERP_FILL_TABLE_ROWS_BY_INTERNAL_NAME_MAPPING, true));
 
             SetRowOrFieldValue(currentDocument, jobCheckStatusValue, jobNumberCheckStatusField, row, recognitionSource);
             row.RecognitionSource = recognitionSource;
@@ -928,8 +928,7 @@ namespace valreza.Learning.Core.Services.ERP
 
                             lineCategoryField = fieldService.GetFieldByInternalName("LineCategory");
                             var vlDatabaseSearchCache =
-                                valueListService.CreateDatabaseSearchCache(lineCategoryField.ValueLists,
-                                                                            useProfileValueListsOnly: true);
+                                valueListService.CreateDatabaseSearchCache(lineCategoryField.ValueLists);
                             // The row is tagged with the "DifferenceRow" line category so it can
                             // be told apart from rows loaded from the reference system.
                             lineCategoryValueRow = vlDatabaseSearchCache.GetEntryByKey("DifferenceRow", currentDocument.ClientId);

@@ -436,6 +436,29 @@ namespace valreza.Learning.Core.Services.Formate
         }
 
 
+        /// <summary>
+        /// A text with a forbidden character of the special format fails with a message naming them;
+        /// else it matches when a regex of the list matches it whole.
+        /// </summary>
+        private static ParseResult CheckSpecialFormat(RegexListRecognitionService regexListRecognitionService, string text, SpecialFormat specialFormat, RegexList regexList)
+        {
+            var result = new ParseResult();
+            var forbidden = (specialFormat.ForbiddenCharacters ?? new List<char>()).Where(c => text != null && text.IndexOf(c) >= 0).ToList();
+            if (forbidden.Any())
+            {
+                var message = Kernel.Instance.Get<ITranslationService>().Translate("Sonderformat_p0_unerlaubte_Zeichen_p1", "Sonderformat {0}: unerlaubte Zeichen {1}");
+                result.Message = string.Format(message, specialFormat.Name, GetConnectedChars(forbidden));
+                return result;
+            }
+            result.Matched = regexListRecognitionService.Recognize(text, regexList);
+            if (result.Matched)
+            {
+                result.ParsedText = text;
+                result.ParsedValue = text;
+            }
+            return result;
+        }
+
         private static string GetConnectedChars(IEnumerable<char> vorbiddenChars)
         {
             string allChars = string.Empty;

@@ -70,12 +70,12 @@ namespace valreza.Learning.Core.Services.Licensing
                         // Example: local counter 50, DB client count 30, global 80. The delta is
                         // 20, so global becomes max(100, the local copy of the global counter).
                         var deltaToNullinLocal = recognizedDocumentCounterFromRegistry.LocalDocumentCounter - actualLicenseDataForClient.Count;
-                        actualLicenseDataForGlobal.Count = Math.Max(valbeNorount + deltaToNullinLocal, recognizedDocumentCounterFromRegistry.GlobalDocumentCounter);
+                        actualLicenseDataForGlobal.Count = (int)Math.Max(valbeNorount + deltaToNullinLocal, recognizedDocumentCounterFromRegistry.GlobalDocumentCounter);
                     }
                     actualLicenseDataForGlobal.Count += count;
                     // After a restore, the local counter wins over the stale DB value for this
                     // client.
-                    actualLicenseDataForClient.Count = recognizedDocumentCounterFromRegistry.LocalDocumentCounter + count;
+                    actualLicenseDataForClient.Count = (int)(recognizedDocumentCounterFromRegistry.LocalDocumentCounter + count);
                 }
 
                 UpdateDataBase(actualLicenseDataForGlobal, actualLicenseDataForClient);

@@ -411,7 +411,7 @@ namespace valreza.Learning.Core.Services.Lookups
                 foreach (var recognitionResult in recognitionResults)
                 {
                     var field =
-                        documentContainer.GetOrCreateField(recognitionResult.FieldName);
+                        documentContainer.GetOrCreateDocumentField(recognitionResult.FieldName);
 
                     field.Validity = recognitionResult.Validity;
                     field.RecognitionSource = recognitionResult.RecognitionSource;

@@ -519,7 +519,7 @@ namespace valreza.Learning.Core.Services.Lookups
         private void RemoveConflictFromRule(LookupRule rule, LookupRuleConflict conflict)
         {
             //remove from conflict object
-            conflict.LookupRuleConflictEntries.RemoveAll(conflict.LookupRuleConflictEntries.Where(x => x.LookupRule == rule).ToList());
+            conflict.LookupRuleConflictEntries.ExceptWith(conflict.LookupRuleConflictEntries.Where(x => x.LookupRule == rule).ToList());
             //remove the whole conflict from cache of the rule
             if (EntityCache.LookupRuleConflictsForRules.ContainsKey(rule))
             {

@@ -1036,7 +1036,7 @@ namespace valreza.Learning.Core.Services.Lookups
                             {
                                 var copiedRow = row.Copy(true);
                                 currentRows.Add(copiedRow);
-                                table.Insert(row.Index, copiedRow);
+                                table.Rows.InsertAt(copiedRow, row.Index);
                             }
 
                             changed = true;

@@ -69,7 +69,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                         if(normalizedValueSearchValues.Count>0)
                         {
                         var valueListNormalizedValueRepository=RepositoryFactory.Get<IValueListNormalizedValuesRepository>(unitOfWork);
-                        var valueListNormalizedValueList = valueListNormalizedValueRepository.SelectMatchResults(normalizedValueSearchValues, valueList);
+                        var valueListNormalizedValueList = valueListNormalizedValueRepository.SelectMatchResults(normalizedValueSearchValues, valueList, OrganizationvalreZaRecognitionTarget.Receiver, -1); // no target of its own, all clients
                         var matchColumnResultList = GetMatchColumnResultList(valueListNormalizedValueList, classificationItemsById, fieldRecognitionConfiguration.ColumnConfigurations);
                         var matchResultList = GetMatchOeResultList(matchColumnResultList);
                         FillCompanyOrganizationalUnitKey(matchResultList);

@@ -256,7 +256,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
             {
                 // These targets accept creditor, form, debitor and client prefixes regardless of
                 // SupplierRefId.
-                prefixToSelect.AddRange(new[]
+                prefixToSelect.AddRange(new string[]
                 {
                     OrganizationvalreZaAddressType.Creditor,
                     OrganizationvalreZaAddressType.Formular,

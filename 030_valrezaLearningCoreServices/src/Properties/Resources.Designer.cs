@@ -1,6 +1,6 @@
 namespace valreza.Learning.Core.Services.Properties {
     /// <summary>
-    /// The part's resources: the HTML template of the health monitor mail.
+    /// The part's resources: the HTML template of the health monitor mail and the fuzzy configuration of the sender recognition.
     /// </summary>
     internal class Resources {
         private static global::System.Resources.ResourceManager resourceMan;
@@ -22,6 +22,16 @@ namespace valreza.Learning.Core.Services.Properties {
         internal static string HealthMonitorTemplate {
             get {
                 return ResourceManager.GetString("HealthMonitorTemplate", Culture);
+            }
+        }
+
+        /// <summary>
+        /// The fuzzy configuration of the sender recognition: the supplier columns as fields and one set
+        /// (its thresholds, query and columns are set up from the address configuration).
+        /// </summary>
+        internal static string FuzzyConfig {
+            get {
+                return ResourceManager.GetString("FuzzyConfig", Culture);
             }
         }
     }

@@ -629,7 +629,7 @@ namespace valreza.Learning.Core.Services.SupplierFinder
             AddressConfig addressConfigLearningDB = dblayer.GetAddressConfig(clientId, profile.Id,
                 AddressType.SUPPLIER);
             var cache = dblayer.GetDatabaseSearchCacheForAddressConfig(addressConfigLearningDB.Id,
-                AddressType.SUPPLIER, clientId, saveLocal: false, profile.Id);
+                AddressType.SUPPLIER, clientId, false, profile.Id);
 
             foreach (var ibandSupplierNumberPair in ibanBySupplierNumberDict)
             {
@@ -707,7 +707,7 @@ namespace valreza.Learning.Core.Services.SupplierFinder
             AddressConfig addressConfigLearningDB = dblayer.GetAddressConfig(clientId, profile.Id,
                 AddressType.SUPPLIER);
             var cache = dblayer.GetDatabaseSearchCacheForAddressConfig(addressConfigLearningDB.Id,
-                AddressType.SUPPLIER, clientId, saveLocal: false, profile.Id);
+                AddressType.SUPPLIER, clientId, false, profile.Id);
 
 
             var companyOcr = document.DocumentValues.Companies;
@@ -821,7 +821,7 @@ namespace valreza.Learning.Core.Services.SupplierFinder
             {
                 if (ocrItem != null)
                 {
-                    var result = ocrItem.ToRecognitionResult(fieldName);
+                    var result = ocrItem.ToRecognitionResult(fieldName, 0);
                     document.SupplierResults.AddResult(result);
                 }
             }

@@ -1039,7 +1039,7 @@ namespace valreza.Learning.Core.Services.Suppliers
                         {
                             //DID 12503 be even more cautious
                             LearningIServices.Log.ILogService logService = IoC_Kernel.Kernel.Instance.Get<LearningIServices.Log.ILogService>();
-                            logService.Insert("", TranslationKeys.KeinAbsender_p0p1_ermittelt, "", "Warning", Environment.UserName, "", "SupplierRefId", customerSupplierNumber);
+                            logService.Insert("", TranslationKeys.KeinAbsender_p0p1_ermittelt, "", "Warning", Environment.UserName, "", new[] { "SupplierRefId", customerSupplierNumber });
 
                             newSupplier = null;
                         }

@@ -280,7 +280,7 @@ namespace valreza.Learning.Core.Services.Support
             // document.
             documentContainerToOpen.Header.ItemizedMemberList = SupportDataMemberList; //Load only the support data to save time an memory.
             documentContainerToOpen.Header.CurrentAction = DocumentControlAction.dcaUnlock;
-            var openResult = documentManager.OpenDocument(documentContainerToOpen);
+            var openResult = documentManager.OpenDocument(documentContainerToOpen, null);
 
             if (openResult.Success)
             {

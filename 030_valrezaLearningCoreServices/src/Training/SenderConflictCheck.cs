@@ -166,7 +166,7 @@ namespace valreza.Learning.Core.Services.Training
                 _log.Warn(string.Format("Can not find SupplierId for FingerprintId: {0} -> Deleted?", fp.FingerprintId));
                 continue;
               }
-              var supplierForCompareFingerprint = supplierService.GetSupplier(fingerprintSupplierIdForCompare, forceDefaultWhenNotFound: true);
+              var supplierForCompareFingerprint = supplierService.GetSupplier(fingerprintSupplierIdForCompare);
               if (supplierForCompareFingerprint == null)
               {
                 _log.Warn(string.Format("Supplier for SupplierId {0} / FingerprintId: {1} not found", fingerprintSupplierIdForCompare, fp.FingerprintId));

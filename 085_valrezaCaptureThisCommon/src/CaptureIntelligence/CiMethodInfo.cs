@@ -16,7 +16,7 @@ namespace valreza.CaptureThis.Common.CaptureIntelligence
         private Type returnType;
         private Type classType;
         private CiType ciType;
-        private CiMethodValidity validity;
+        private CiMethodValidity[] validity = new CiMethodValidity[0];
         private List<CiArgumentInfo> argumentInfos = new List<CiArgumentInfo>();
 
         public string ShortFormulaName
@@ -64,7 +64,10 @@ namespace valreza.CaptureThis.Common.CaptureIntelligence
             set { ciType = value; }
         }
 
-        public CiMethodValidity Validity
+        /// <summary>
+        /// Where the method may be used (CiMethodValidityAttribute); a method may be valid in several places.
+        /// </summary>
+        public CiMethodValidity[] Validity
         {
             get { return validity; }
             set { validity = value; }
@@ -82,11 +85,11 @@ namespace valreza.CaptureThis.Common.CaptureIntelligence
         }
 
         /// <summary>
-        /// Eine Anforderung passt, wenn Typ und Gültigkeit der Methode übereinstimmen.
+        /// Eine Anforderung passt, wenn der Typ übereinstimmt und die Methode für ihre Gültigkeit zugelassen ist.
         /// </summary>
         public bool Equals(CiMethodRequestSetting other)
         {
-            return other != null && other.CiType == ciType && other.MethodValidity == validity;
+            return other != null && other.CiType == ciType && validity != null && Array.IndexOf(validity, other.MethodValidity) >= 0;
         }
     }
 }

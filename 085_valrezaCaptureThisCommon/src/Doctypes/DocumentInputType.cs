@@ -57,7 +57,42 @@ namespace valreza.CaptureThis.Common.Doctypes
         SelfCreationBookings = 13,
         // imported booking file (070's BTE import)
         [DisplayName("PM-Datei")]
-        PmFile = 14
+        PmFile = 14,
+        // the input kinds that sender rules are kept under (030's RuleDeleteHelper)
+        [DisplayName("Unbekannt")]
+        None = Unknown,
+        [DisplayName("XML-Datei")]
+        XmlFile = 15,
+        [DisplayName("OCR")]
+        Ocr = 16,
+        // input channels and sender kinds used by the address and supplier services (030)
+        [DisplayName("Eingangsdokument")]
+        Input = Incoming,
+        [DisplayName("Unbekannt")]
+        Default = Unknown,
+        [DisplayName("Fax")]
+        Fax = 17,
+        [DisplayName("E-Mail")]
+        Email = 18,
+        [DisplayName("Scanner")]
+        Scanner = 19,
+        [DisplayName("2D-Import")]
+        Import2D = 20,
+        [DisplayName("Offline-Stapel")]
+        OfflineBatch = 21,
+        [DisplayName("CaptureThis")]
+        CaptureThis = 22,
+        [DisplayName("Optimale Erkennung")]
+        OptimalRecognition4Values = 23,
+        [DisplayName("Dokumenttyp")]
+        DocumentType = 24,
+        [DisplayName("Kreditor")]
+        Kreditor = 25,
+        [DisplayName("Debitor")]
+        Debitor = 26,
+        // accounts payable: the sender names of the custom settings (030's CustomSettingService)
+        [DisplayName("Kreditor")]
+        AP = Kreditor
     }
 
     public static class DocumentInputTypeExtension
@@ -75,6 +110,14 @@ namespace valreza.CaptureThis.Common.Doctypes
                 if (string.Equals(value.GetName(), text.Trim(), System.StringComparison.OrdinalIgnoreCase)) return value;
             }
             return DocumentInputType.Unknown;
+        }
+
+        /// <summary>
+        /// Whether the document comes in (from a creditor), as opposed to outgoing documents.
+        /// </summary>
+        public static bool IsIncoming(this DocumentInputType documentInputType)
+        {
+            return documentInputType == DocumentInputType.Incoming || documentInputType == DocumentInputType.Kreditor;
         }
     }
 

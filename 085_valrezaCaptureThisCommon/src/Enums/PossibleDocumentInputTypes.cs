@@ -19,5 +19,9 @@ namespace valreza.CaptureThis.Common.Enums
         /// document input type is incoming and outgoing
         /// </summary>
         IncomingAndOutgoing = 3,
+
+        // names of the document input type recognition (030)
+        BillInput = Incoming,
+        BillSalesInvoice = Outgoing,
     }
 }

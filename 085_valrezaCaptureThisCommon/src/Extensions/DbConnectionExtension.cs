@@ -20,7 +20,7 @@ namespace valreza.CaptureThis.Common.Extensions
 		/// </summary>
 		/// <param name="sqlServerInstance"></param>
 		/// <returns></returns>
-		public static string GetHostNameBySqlInstance(string sqlServerInstance)
+		public static string GetHostNameBySqlInstance(this string sqlServerInstance)
 		{
 			// The host is the text before the first backslash, slash or comma. For example,
 			// "HOST01\SQLEXPRESS" gives "HOST01" and "srv,1433" gives "srv".

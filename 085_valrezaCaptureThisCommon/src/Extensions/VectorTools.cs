@@ -211,7 +211,7 @@ namespace valreza.CaptureThis.Common.Extensions
         /// An empty collection returns 0, not null, so "no neighbours" cannot be told apart from an
         /// exact overlap. A null collection throws.
         /// </summary>
-        public static double? GetMinVector(Rectangle region, ICollection<Rectangle> existingRegions)
+        public static double? GetMinVector(this Rectangle region, ICollection<Rectangle> existingRegions)
         {
             if (!existingRegions.Any())
                 return 0;

@@ -175,5 +175,41 @@ namespace valreza.CaptureThis.Common.Lookup
         COMPLEX_CONDITION_TRUE = 31,
         [CheckTypeAttribute("Bedingung nicht erfüllt")]
         COMPLEX_CONDITION_FALSE = 32,
+
+        // the names of the value checks (030 ValueService)
+        LessThan = Less,
+        LessEqual = LessOrEqual,
+        StartWith = StartsWith,
+        RegexMatch = Regex,
+
+        // the operators of the custom setting conditions (030 CIService, CustomSettingService), compared by name
+        [CheckTypeAttribute("gleich")]
+        equal = 33,
+        [CheckTypeAttribute("genau")]
+        exactly = 34,
+        [CheckTypeAttribute("ungleich")]
+        unequal = 35,
+        [CheckTypeAttribute("außer")]
+        except = 36,
+        [CheckTypeAttribute("enthält Wert")]
+        contains = 37,
+        [CheckTypeAttribute("enthält Wert nicht")]
+        doesnotcontain = 38,
+        [CheckTypeAttribute("existiert")]
+        exist = 39,
+        [CheckTypeAttribute("existiert nicht")]
+        notexist = 40,
+        [CheckTypeAttribute("in Liste")]
+        InList = 41,
+        [CheckTypeAttribute("nicht in Liste")]
+        NotInList = 42,
+        [CheckTypeAttribute("ist gleich Wert")]
+        EqualTo = 43,
+        [CheckTypeAttribute("ist ungleich Wert")]
+        NotEqualTo = 44,
+        [CheckTypeAttribute("enthält nicht Wert")]
+        DoesNotContain = 45,
+        [CheckTypeAttribute("Regulärer Ausdruck (Prüfwert übersetzt)")]
+        RegularExpression = 46,
     }
 }

@@ -47,6 +47,11 @@ namespace valreza.CaptureThis.Common.Recognition
         /// </summary>
         DocumentInputType,
 
-        FixedValue
+        FixedValue,
+
+        /// <summary>
+        /// A plain field type without format: a table cell must match the trained value exactly.
+        /// </summary>
+        Default
     }
 }

@@ -16,7 +16,7 @@ namespace valreza.CaptureThis.Common.Recognition
         KeywordOtherPos = 4,
         NoKeyword = 5,
         Normal = 6,
-        Ok = 7,
+        Ok = Normal,
         PossiblyUpdated = 8
     }
 }

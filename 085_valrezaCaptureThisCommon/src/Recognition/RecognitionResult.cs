@@ -91,6 +91,14 @@ namespace valreza.CaptureThis.Common.Recognition
         public object CheckInternalValue { get; set; }
 
         public OcrItem LinkedOcrItem { get; set; }
+        /// <summary>
+        /// The OCR lines the result was found in (organisational-level recognition, 106's LineAttacher).
+        /// </summary>
+        public List<OcrLine> LinkedLines { get; set; }
+        /// <summary>
+        /// The classifier's result for the page the result was found on (sender free-form recognition).
+        /// </summary>
+        public string Classification { get; set; }
         public OcrItem LinkedKeywordItem { get; set; }
         public string Keyword { get; set; }
         public Rectangle KeywordRegion { get; set; }
@@ -243,6 +251,45 @@ namespace valreza.CaptureThis.Common.Recognition
         public void Reset()
         {
             ClearData();
+        }
+
+        /// <summary>
+        /// The value of a further fuzzy argument that matched the same row (030's FuzzyImprovementService).
+        /// </summary>
+        public string ArgumentAlternative { get; set; }
+
+        /// <summary>
+        /// Links the OCR item and takes its place on the page; the text stays as it is.
+        /// </summary>
+        public void SetOcrItemWithoutText(OcrItem ocrItem)
+        {
+            LinkedOcrItem = ocrItem;
+            if (ocrItem == null) return;
+            Region = ocrItem.Region;
+            Page = ocrItem.Page;
+            OcrLine = ocrItem.Line;
+        }
+
+        /// <summary>
+        /// Takes the OCR item of the fuzzy match: the one of this field, else the best one that has an item.
+        /// </summary>
+        public void UpdateOcrItemAndRegionByMatchResult()
+        {
+            var withItem = MatchResult?.Results.Where(r => r.OcrItem != null).ToList();
+            if (withItem == null || withItem.Count == 0) return;
+            var match = withItem.FirstOrDefault(r => r.Name == FieldName || r.OldFieldName == FieldName || r.LoadValueFrom == FieldName);
+            SetOcrItemWithoutText((match.OcrItem != null ? match : withItem.OrderByDescending(r => r.Treshold).First()).OcrItem);
+        }
+
+        /// <summary>
+        /// With alternatives switched off (the profile setting DISABLE_ALTERNATIVES) the result keeps none.
+        /// </summary>
+        public void AdjustResultIfAlternativesExist(bool disableAlternatives)
+        {
+            if (!disableAlternatives) return;
+            AlternativeResults = new List<RecognitionResult>();
+            Alternatives = new List<string>();
+            AlternativeCount = 0;
         }
 
         public RecognitionResult CloneWithoutAlternatives()

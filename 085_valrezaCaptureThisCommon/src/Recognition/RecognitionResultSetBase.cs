@@ -289,7 +289,7 @@ namespace valreza.CaptureThis.Common.Recognition
 		/// Builds a Script result and files it on its page only. It is not added to Fields, because
 		/// AddResult is called without addToFinal.
 		/// </summary>
-		public RecognitionResult CreateRecognitionResult(string text, string fieldname, RecognitionType recognitiontype, OcrItem innerItem, int page, Guid identifier)
+		public RecognitionResult CreateRecognitionResult(string text, string fieldname, RecognitionType recognitiontype, OcrItem innerItem, int page, Guid identifier = default(Guid))
 		{
 			RecognitionResult result = new RecognitionResult(RecognitionSource.Script, -1, fieldname, null);
 			result.LinkedOcrItem = innerItem;

@@ -338,7 +338,7 @@ namespace valreza.CaptureThis.Common.Recognition
         /// </summary>
         /// <param name="priorityOrder"></param>
         /// <returns></returns>
-		public static RecognitionSource[] GetSources(string[] priorityOrder)
+		public static RecognitionSource[] GetSources(this string[] priorityOrder)
         {
             var sources = new RecognitionSource[priorityOrder.Length];
             for (int i = 0; i < priorityOrder.Length; i++)

@@ -10,5 +10,6 @@ namespace valreza.Workflow.Core.Util
         QuickLZ = 0,
         Ionic = 1,
         GZipStream = 2,
+        BZip2 = 3,
     }
 }

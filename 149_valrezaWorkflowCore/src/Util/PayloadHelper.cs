@@ -49,6 +49,17 @@ namespace valreza.Workflow.Core.Util
                     case CompressionEngine.GZipStream:
                         compressedBytes = obj.ToZipByteArray();
                         break;
+                    case CompressionEngine.BZip2:
+                        using (var output = new System.IO.MemoryStream())
+                        {
+                            var serialized = BinarySerializer.Serialize(obj);
+                            using (var bzip2 = new Ionic.BZip2.BZip2OutputStream(output, true))
+                            {
+                                bzip2.Write(serialized, 0, serialized.Length);
+                            }
+                            compressedBytes = output.ToArray();
+                        }
+                        break;
                     case CompressionEngine.None:
                         compressedBytes = BinarySerializer.Serialize(obj);
                         break;
@@ -143,6 +154,14 @@ namespace valreza.Workflow.Core.Util
                         break;
                     case CompressionEngine.GZipStream:
                         obj = compressedBytes.ToObjectFromZipByteArray();
+                        break;
+                    case CompressionEngine.BZip2:
+                        using (var bzip2 = new Ionic.BZip2.BZip2InputStream(new System.IO.MemoryStream(compressedBytes)))
+                        using (var output = new System.IO.MemoryStream())
+                        {
+                            bzip2.CopyTo(output);
+                            obj = BinarySerializer.Deserialize(output.ToArray());
+                        }
                         break;
                     case CompressionEngine.None:
                         obj = BinarySerializer.Deserialize(compressedBytes);

@@ -159,7 +159,7 @@ namespace valreza.Learning.Core.Services.Addresses.Clients
                     IValueListRepository listRepo = RepositoryFactory.Get<IValueListRepository>(uoW);
                     foreach (IValueList list in valueLists)
                     {
-                        if (list.ListType != ValueListType.Value)
+                        if (list.ListType != ValueListType.Value.Value)
                         {
                             listRepo.DeleteListValuesForClient(list.Id, client.Id);
                         }

@@ -687,14 +687,14 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
         private static List<OcrItem> GetAllOcrItemCombinationsInSameLine(List<OcrItem> remainingOcrItems)
         {
             // Define settings for OCR item combination, specifying no multiline combinations or new line separators.
-            var combinationSettings = new GetOcrItemCombinationHelper.OcrItemCombinationSettings();
+            var combinationSettings = new CaptureThis.Common.Extensions.GetOcrItemCombinationHelper.OcrItemCombinationSettings();
             // Combinations stay within one line, so a zip or country is never built from words on
             // two lines.
             combinationSettings.AllowMultiline = false;
             combinationSettings.UseNewLineForMultiline = false;
 
             // Obtain a list of OCR items with combinations based on the specified settings.
-            var remainingOcrCombinations = GetOcrItemCombinationHelper.GetOcrItemCombinations(remainingOcrItems, combinationSettings);
+            var remainingOcrCombinations = CaptureThis.Common.Extensions.GetOcrItemCombinationHelper.GetOcrItemCombinations(remainingOcrItems, combinationSettings);
 
             // Return the list of remaining OCR item combinations.
             return remainingOcrCombinations;

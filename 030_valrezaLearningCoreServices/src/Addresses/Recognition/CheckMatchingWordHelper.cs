@@ -502,7 +502,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
             wordsFromOtherLines = wordsFromOtherLines.Where(x => x.Region.Bottom < ocrItem.Region.Bottom + (height * 8)).ToList();
 
 
-            wordsFromOtherLines = wordsFromOtherLines.Where(y => y.Region.Left.IsSimilar(ocrItem.Region.Left, width: 250) || (y.Region.Left > ocrItem.Region.Left && y.Region.Right < ocrItem.Region.Right + (height * 5))).ToList();
+            wordsFromOtherLines = wordsFromOtherLines.Where(y => y.Region.Left.IsSimilar(ocrItem.Region.Left, 250) || (y.Region.Left > ocrItem.Region.Left && y.Region.Right < ocrItem.Region.Right + (height * 5))).ToList();
 
             if (adressOcrItemWordsFromFirstLine.Any())
                 ocrItems.AddRange(adressOcrItemWordsFromFirstLine);

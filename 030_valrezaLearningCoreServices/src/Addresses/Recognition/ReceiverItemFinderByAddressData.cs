@@ -241,7 +241,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
         var zipItems = new List<OcrItem>();
         var zipResults = new List<OcrItem>();
 
-        var ocrCombinationSettings = new GetOcrItemCombinationHelper.OcrItemCombinationSettings(); //#151105-13-6117
+        var ocrCombinationSettings = new CaptureThis.Common.Extensions.GetOcrItemCombinationHelper.OcrItemCombinationSettings(); //#151105-13-6117
         ocrCombinationSettings.AllowMultiline = false;
         ocrCombinationSettings.UseNewLineForMultiline = false;
         var ocrCombination = remainingOcrItems.GetOcrItemCombinations(ocrCombinationSettings);

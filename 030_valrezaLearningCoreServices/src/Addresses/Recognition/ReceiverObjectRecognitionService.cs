@@ -65,7 +65,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                 var manualKey = LogServiceStationNames.GetStationNameByManagerMode(recognitionContainer.Mode);
                 string barcode = recognitionContainer.RecognitionDocument.GetBarcode();
                 var logService = IoC_Kernel.Kernel.Instance.Get<ILogService>();
-                logService.Insert(recognitionContainer.RecognitionDocument.ArchiveId, TranslationKeys.Objekt_durch_p0_p1, barcode, LogStates.Info, EnvironmentTools.UserName, manualKey, new[] { objectResult.RecognitionSource.ToString(), objectResult.Text }, TranslationKeys.Empfaengererkennung);
+                logService.Insert(recognitionContainer.RecognitionDocument.ArchiveId, TranslationKeys.Objekt_durch_p0_p1, barcode, LogStates.Info, EnvironmentTools.UserName, manualKey, new[] { objectResult.RecognitionSource.ToString(), objectResult.Text }, TranslationKeys.Empfaengererkennung, null);
                 return container;
             }
 
@@ -803,7 +803,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
             if (textToCheckFromDocument.Contains(streetFromDatabase)) return 100;
             if (!disableFuzzy)
             {
-                return fuzzySearch.GetPercentMatching(streetFromDatabase, textToCheckFromDocument, false);
+                return fuzzySearch.GetPercentMatching(streetFromDatabase, textToCheckFromDocument, AF.Common.Recognition.FieldType.Street);
             }
             return 0;
         }

@@ -232,7 +232,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
         private void InitializeFuzzy(Profile profile)
         {
             _fuzzyImprovement =
-                FuzzyImprovementConfiguration.LoadConfigFromString(Resources.FuzzyConfig);
+                FuzzyImprovementConfiguration.LoadConfigFromString(Properties.Resources.FuzzyConfig);
 
             //set up set
             _fuzzyImprovement.Initialize();

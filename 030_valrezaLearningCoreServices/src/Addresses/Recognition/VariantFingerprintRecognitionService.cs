@@ -50,12 +50,13 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
 				{
 					// Compared by reference; any page whose variant changed forces training to run
 					// again.
-					if (recognitionPage.FingerprintByVariantFingerprint != variantFp)
+					if (recognitionPage.FingerprintByVariantFingerprint?.Fingerprint != variantFp)
 					{
 						processedAnyPageWithoutTraining = true;
 					}
 
-					recognitionPage.FingerprintByVariantFingerprint = variantFp;
+					recognitionPage.FingerprintByVariantFingerprint = variantFp == null ? null
+						: new Learning.Domain.Entities.Recognition.VariantFingerprint { Id = variantFp.Id, FingerprintId = variantFp.Id, SupplierId = supplier.Id, Fingerprint = variantFp };
 					if (_log.IsDebugEnabled)
 					{
 						var variantFpID = variantFp != null ? variantFp.Id : -1;

@@ -371,21 +371,6 @@ namespace valreza.Learning.Core.Services.LineItems.Recognition
             }
         }
 
-        private static IList<LineItemDataRow> SortRowByCellsLinesAndSize(IList<LineItemDataRow> rows)
-        {
-            // Rows are ordered by more linked cells, then more lines, then more static cells, then
-            // more undefined cells, and then by total cell width.
-            var ret =
-                rows.OrderByDescending(row => row.LinkedDataCells.Count)
-                    .ThenByDescending(row => row.LineCount)
-                    .ThenByDescending(row => row.LinkedDataCells.Count(x => x.IsStaticText))
-                    .ThenByDescending(row => row.LinkedDataCells.Count(x => x.IsUndefinedText))
-                    .ThenByDescending(row => row.CompleteCellWidth)
-                    .ToList();
-
-            return ret;
-        }
-
         private static IList<LearningRowResult2> SortLines(List<LearningRowResult2> completeRows)
         {
             var ret =

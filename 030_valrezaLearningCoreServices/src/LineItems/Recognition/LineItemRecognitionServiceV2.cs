@@ -245,16 +245,6 @@ namespace valreza.Learning.Core.Services.LineItems.Recognition
             }
         }
 
-        private static IList<LineItemDataRow> SortRowByCellsLinesAndSize(IList<LineItemDataRow> rows)
-        {
-            // The table row with more linked cells wins an overlap first, then the one with more
-            // lines, more static cells, more undefined cells, and finally the greater total cell
-            // width.
-            var sorted = rows.OrderByDescending(row => row.LinkedDataCells.Count).ThenByDescending(row => row.LineCount).ThenByDescending(row => row.LinkedDataCells.Count(x => x.IsStaticText)).ThenByDescending(row => row.LinkedDataCells.Count(x => x.IsUndefinedText)).ThenByDescending(row => row.CompleteCellWidth).ToList();
-
-            return sorted;
-        }
-
         private static IList<LearningRowResult2> SortRowByCellsLinesAndSize(List<LearningRowResult2> completeRows)
         {
             List<LearningRowResult2> sorted;
@@ -638,88 +628,6 @@ namespace valreza.Learning.Core.Services.LineItems.Recognition
             swFillInternalFormatsAndValueListCellsAndAssignThem.WriteToLogger(_log, "FillInternalFormatsAndValueListCellsAndAssignThem", 60000L, 30000L, 15000L, 1000L);
 
             WriteLog("Finished LineItem-ProcessRecognition V2", "Debug");
-        }
-
-        private void RemoveOverlappingRows(LineItemDataTable dataTable)
-        {
-            var rm = new Stopwatch();
-            rm.Start();
-
-            var removedRows = new Dictionary<Guid, LineItemDataRow>(dataTable.Rows.Count);
-            //remove intersecting rows from result (priorizing the wider row)
-            IList<LineItemDataRow> rowsSorted = SortRowByCellsLinesAndSize(dataTable.Rows.ToList());
-
-            // leftOver holds the rows that have not yet been used as the keeper. Each keeper takes
-            // itself out first, so it is never compared with itself or with rows ranked above it.
-            IList<LineItemDataRow> leftOver = rowsSorted.ToList();
-
-            foreach (LineItemDataRow lineItemDataRow in rowsSorted)
-            {
-                if (removedRows.ContainsKey(lineItemDataRow.Id)) //already removed by another row
-                {
-                    continue;
-                }
-
-                leftOver.Remove(lineItemDataRow);
-
-                // Only rows of the same line-item type can push each other out. The lower-ranked
-                // row of an overlapping pair is removed.
-                List<LineItemDataRow> overlappingRows = leftOver
-                    .Where(x => x.InternalNameOfLineItemType == lineItemDataRow.InternalNameOfLineItemType && x.Id != lineItemDataRow.Id
-                                && x.IsOverlapping(lineItemDataRow))
-                    .ToList();
-
-                foreach (LineItemDataRow overlappingRow in overlappingRows)
-                {
-                    if(_writeDebugLog)
-                    {
-                        CheckForTrainedRowRemoval(overlappingRow, lineItemDataRow);
-
-                        string s = "Remove '" + overlappingRow.ToShortText() + "' by '" + lineItemDataRow.ToShortText() + "'";
-                        _log.Debug(s);
-                        WriteLog(s, "Debug");
-                    }
-                    
-                    leftOver.Remove(overlappingRow);
-                    removedRows.Add(overlappingRow.Id, overlappingRow);
-                }
-            }
-
-            // Rows are removed from the table only after the loop, so the loop never changes the
-            // collection it is running over.
-            foreach (LineItemDataRow lineItemDataRow in removedRows.Values)
-            {
-                dataTable.Rows.Remove(lineItemDataRow);
-            }
-
-            rm.Stop();
-
-            if (rm.ElapsedMilliseconds > 20)
-            {
-                string performance = $"RemoveOverlappingRows: {rm.ElapsedMilliseconds} ms'";
-                _log.Debug(performance);
-                _logService.WriteLog(_document, performance, "Debug");
-            }
-        }
-
-        /// <summary>
-        /// This runs only in DEBUG builds. It logs as an error when a row that was trained on this
-        /// exact line is about to be removed.
-        /// </summary>
-        [Conditional("DEBUG")]
-        private void CheckForTrainedRowRemoval(LineItemDataRow toRemove, LineItemDataRow lineItemDataRow)
-        {
-            if (DebugTools.IsDeveloperPC())
-            {
-                LearningRowResult2 learningRowResult2 = (toRemove.LearningRowResult2 as LearningRowResult2);
-
-                if (learningRowResult2?.IsTrainedOnThisLine??false)
-                {
-                    string s1 = "Remove TRAINDED '" + toRemove + "' by '" + lineItemDataRow + "'";
-                    _log.Error(s1);
-                    _logService.WriteLog(_document, s1, "Error");
-                }
-            }
         }
 
         private List<LearningRowResult2> RemoveLinesWithMissingCellsOnSameLine(List<LearningRowResult2> possibleNotCompleteMultipageRows, List<TrainedLineItem> trainedLineItems, ToleranceSettings toleranceSettings, List<SinglePageResultReader> ocrPages)

@@ -1377,7 +1377,7 @@ namespace valreza.Learning.Core.Services.Recognition.FullText
       var synField = fieldsForColumns.FirstOrDefault(c => c.Name == "Synonym");
       if (synField != null)
       {
-        resultTable.Columns.Add("Synonym", "Custom");
+        resultTable.Columns.Add("Synonym", valreza.AF.Common.Recognition.FieldType.Custom);
       }
 
       // When the row prices already add up to the net total, the table counts as complete, and

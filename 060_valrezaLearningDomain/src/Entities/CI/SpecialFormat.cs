@@ -21,5 +21,14 @@ namespace valreza.Learning.Domain.Entities.CI
         public virtual int RegexListId { get; set; }
         public virtual int AllowedValuesListId { get; set; }
         public virtual AllowedValuesList AllowedValuesList { get; set; }
+
+        /// <summary>
+        /// The text as the regexes of the format see it: a special format has no OCR normalizations
+        /// of its own, so only the surrounding white space goes.
+        /// </summary>
+        public virtual string RunNormalizations(string text)
+        {
+            return text?.Trim();
+        }
     }
 }

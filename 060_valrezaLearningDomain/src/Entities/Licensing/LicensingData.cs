@@ -37,5 +37,16 @@ namespace valreza.Learning.Domain.Entities.Licensing
         public int KeyCount { get; set; }
         public string KeyDat { get; set; }
         public string SecurityKey { get; set; }
+
+        /// <summary>
+        /// The client id of the row that counts the documents of all clients together.
+        /// </summary>
+        public static readonly Guid ValbeNorlientId = Guid.Empty;
+
+        /// <summary>
+        /// The recognized documents counted for this client, and when the row was last written.
+        /// </summary>
+        public int Count { get; set; }
+        public DateTime Date { get; set; }
     }
 }

@@ -32,6 +32,11 @@ namespace valreza.Learning.Domain.Entities.Lookup
 
         public virtual bool IsActive { get; set; } = true;
 
+        /// <summary>
+        /// The execution areas (<c>ExecutionArea</c> names) in which the table's rules run; none means the default area.
+        /// </summary>
+        public virtual List<string> ExecutionAreas { get; set; } = new List<string>();
+
         public virtual string DisplayName => DisplayNameTranslationContainer.TextForCurrentCulture;
 
         public virtual bool CompareTo(LookupTable other, bool withId = true)

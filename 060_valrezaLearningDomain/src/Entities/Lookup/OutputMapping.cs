@@ -20,6 +20,14 @@ namespace valreza.Learning.Domain.Entities.Lookup
         }
 
         /// <summary>
+        /// Removes the characters that the stored rule can't hold (XML 1.0) from the output value.
+        /// </summary>
+        public virtual void FixWrongChars()
+        {
+            OutputValue = valreza.AF.Common.Tools.XmlValidCharHelper.RemoveInvalidXmlChars(OutputValue);
+        }
+
+        /// <summary>
         /// Equal in content, whatever the ids.
         /// </summary>
         public virtual bool ContentEqual(OutputMapping other)

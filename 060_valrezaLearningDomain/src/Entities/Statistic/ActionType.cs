@@ -56,7 +56,14 @@ namespace valreza.Learning.Domain.Entities.Statistic
 
         EarlyUnloadTraining,
 
-        EarlyUnloadTrainingForSenderGroup
+        EarlyUnloadTrainingForSenderGroup,
+
+        // a supplier statistic queued after an edit (030's SenderGroupFactory)
+        Edit,
+
+        // early training of a sender group (full) or of a single supplier (visible set)
+        SupplierFull = EarlyUnloadTrainingForSenderGroup,
+        SupplierVisible = EarlyUnloadTraining
     }
 
     public static class ActionTypeExtensions

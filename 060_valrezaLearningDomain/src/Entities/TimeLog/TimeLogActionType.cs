@@ -47,6 +47,13 @@ namespace valreza.Learning.Domain.Entities.TimeLog
         ImportModul = Station_Input,
         ExportModul = Station_Export,
         CountETestDocuments = 2000,
-        TrainingLineItem = PositionsdatenTrainiert
+        TrainingLineItem = PositionsdatenTrainiert,
+
+        // Namen des Trainings (030's TrainingService, LearningFieldService)
+        Undefined = Unknown,
+        TrainField = RegelTrainiert,
+        RemoveTraining = RegelGelöscht,
+        TrainOnKeyword = DmsTrainingFürDokumentAbgeschlossen,
+        TrainOnSender = SupplierTrainingFürDokumentAbgeschlossen
     }
 }

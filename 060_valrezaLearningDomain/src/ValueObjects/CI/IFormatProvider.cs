@@ -20,5 +20,10 @@ namespace valreza.Learning.Domain.ValueObjects.CI
         bool CompareTo(IFormatProvider other);
 
         IFormatProviderBase Translate();
+
+        /// <summary>
+        /// The [CiFormat] attribute of the format class, null without one.
+        /// </summary>
+        valreza.CaptureThis.Common.CaptureIntelligence.CiFormatAttribute GetAttribute();
     }
 }

@@ -54,5 +54,16 @@ namespace valreza.Learning.Domain.ValueObjects.Suppliers
         public bool Visible { get; set; }
         public string AdditionalSearchText { get; set; }
         public valreza.Learning.Domain.Entities.Suppliers.Supplier Supplier { get; set; }
+
+        /// <summary>
+        /// Copies every value of this entry onto the target (SupplierStatisticService.Refresh).
+        /// </summary>
+        public void WriteDataTo(StatisticMonitorResult target)
+        {
+            foreach (var property in typeof(StatisticMonitorResult).GetProperties())
+            {
+                property.SetValue(target, property.GetValue(this));
+            }
+        }
     }
 }

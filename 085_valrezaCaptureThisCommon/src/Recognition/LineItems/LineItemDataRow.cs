@@ -10,9 +10,19 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
     /// Eine Zeile einer <see cref="LineItemDataTable"/>; ihre Zellen hängen zugleich an ihren Spalten.
     /// </summary>
     [Serializable]
-    public class LineItemDataRow : IDisposable, IEnumerable<LineItemDataCell>
+    public class LineItemDataRow : IDisposable, IEnumerable<LineItemDataCell>, ISimpleRecognitionRowResult
     {
         public string RowName { get; set; }
+
+        /// <summary>
+        /// The row's cells, e.g. for the row matching of a table row.
+        /// </summary>
+        public List<ISimpleRecognitionResult> GetCellResults() => LinkedDataCells.Cast<ISimpleRecognitionResult>().ToList();
+
+        /// <summary>
+        /// The summed width of the row's cells (the wider row wins an overlap).
+        /// </summary>
+        public int CompleteCellWidth => LinkedDataCells.Sum(c => c.Region.Width);
 
         public ValidityContainer Validity { get; set; } = ValidityContainer.Default;
 

@@ -74,7 +74,22 @@ namespace valreza.Licensing
         Chdc = Recognition,
         Classification = DoctypeRecognition,
         Demo = DemoVersion,
-        Expert = FileBasedAccounting
+        Expert = FileBasedAccounting,
+
+        // the features of the unlicensed build-date trial (030's LicensingHelper.UseNonLicense)
+        RunLearningService = 1 << 19,
+        CloudCt = 1 << 20,
+        UseSeparation = 1 << 21,
+        WriteTimeValues = 1 << 22,
+        PhysicalFileDeletion = 1 << 23,
+        CommunicationPlatform = 1 << 24,
+        ContoRobot = 1 << 25,
+        OutlookIntegration = 1 << 26,
+        GdPictureOnline = 1 << 27,
+        EnterpriseQueryMaximumNumberOfHidsExceeded = 1 << 28,
+        DocumentClassifier = 1 << 29,
+        ImportExport = 1 << 30,
+        OrderRobot = 1 << 31
     }
 
     public enum LicenseVersionEnum
@@ -99,6 +114,8 @@ namespace valreza.Licensing
         FullPrePaynemt = 2,
         Trial = 3,
         Expert_License = 4,
+        // the licence type of the unlicensed trial (030's LicensingHelper.UseNonLicense)
+        Complete = 5,
 
         // Namen der Lizenzarten in der Datenbank ("Monatlich", "Vorauszahlung", "Projeklizenz")
         Monthly = MonthlyPayment,

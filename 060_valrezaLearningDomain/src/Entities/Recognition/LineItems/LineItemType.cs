@@ -38,6 +38,14 @@ namespace valreza.Learning.Domain.Entities.Recognition.LineItems
             AreColumnsFilled = true;
         }
 
+        /// <summary>
+        /// The column (field) of this type with the given name; null when the type has none.
+        /// </summary>
+        public virtual Field GetColumn(string columnName)
+        {
+            return Fields.Values.FirstOrDefault(x => x.Name == columnName);
+        }
+
         private DisplayNameTranslationContainer _displayNameTranslationContainer;
 
         public virtual string Name { get; set; }

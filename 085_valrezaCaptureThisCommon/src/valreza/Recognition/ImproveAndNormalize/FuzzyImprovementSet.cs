@@ -68,6 +68,14 @@ namespace valreza.Recognition.ImproveAndNormalize
             return !string.IsNullOrEmpty(supplierId) && BadSuppliers != null && BadSuppliers.Contains(supplierId);
         }
 
+        /// <summary>
+        /// A company whose supplier id or company number is a bad supplier, or whose address holds a bad text.
+        /// </summary>
+        public bool IsBadCompany(string supplierId, string street, string companyNumber, string city, string zip)
+        {
+            return IsBadSupplier(supplierId) || IsBadSupplier(companyNumber) || new[] { street, city, zip }.Any(IsBadText);
+        }
+
         public bool Equals(FuzzyImprovementSet other)
         {
             return other != null && Name == other.Name && UpdateData == other.UpdateData

@@ -44,6 +44,18 @@ namespace valreza.Learning.Domain.Entities.Addresses.AddressConnections
         Contact = 19,
         SenderNumber = 20,
         // used by the completion services (124) and 030's DatabaseSearchCacheHelper
-        Global = 21
+        Global = 21,
+        // names of the supplier services (030)
+        SUPPLIER = Sender,
+        SupplierAddress = Sender,
+        SupplierRef = Sender,
+        Creditor = Sender,
+        /// <summary>
+        /// Mappings of sender e-mail addresses to suppliers.
+        /// </summary>
+        Email = 22,
+        // 030's DatabaseSearchCacheHelper; the further arguments of a fuzzy improvement (030's FuzzyImprovementService)
+        Debtor = Customer,
+        TmpPo = 23
     }
 }
