@@ -32,6 +32,13 @@ namespace valreza.Data
             DBConnectionObservation.RegisterAndCheckCreatedConnections(this);
         }
 
+        /// <summary>
+        /// An empty connection whose parts are set one by one (used by the QA, 037).
+        /// </summary>
+        public DBConnection() : this(string.Empty)
+        {
+        }
+
         [OnDeserialized]
         private void OnDeserialized(StreamingContext context)
         {
@@ -78,11 +85,12 @@ namespace valreza.Data
             get { return _lastUsage; }
         }
 
-        public string Server { get { return _builder.DataSource; } }
-        public string Catalog { get { return _builder.InitialCatalog; } }
+        public string Server { get { return _builder.DataSource; } set { _builder.DataSource = value; _connectionString = _builder.ConnectionString; } }
+        public string Catalog { get { return _builder.InitialCatalog; } set { _builder.InitialCatalog = value; _connectionString = _builder.ConnectionString; } }
         public string User { get { return _builder.UserID; } }
         public string Password { get { return _builder.Password; } }
-        public bool IntegratedSecurity { get { return _builder.IntegratedSecurity; } }
+        public bool IntegratedSecurity { get { return _builder.IntegratedSecurity; } set { _builder.IntegratedSecurity = value; _connectionString = _builder.ConnectionString; } }
+        public DatabaseProvider Provider { get; set; } = DatabaseProvider.SqlServer;
         public int Timeout
         {
             get { return _builder.ConnectTimeout; }

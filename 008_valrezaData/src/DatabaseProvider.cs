@@ -12,6 +12,8 @@ namespace valreza.Data
         Oracle,
         Odbc,
         valreza_Database_Engine = VistaDB,
-        SqlServer = MsSql
+        SqlServer = MsSql,
+        // used by the QA (037)
+        SQLServer = MsSql
     }
 }

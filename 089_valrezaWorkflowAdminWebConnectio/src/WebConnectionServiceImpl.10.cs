@@ -7,68 +7,32 @@ namespace valreza.Workflow.Admin.WebConnection
     using System.ServiceModel.Activation;
 #region NameSpaces added by code migration
 using valreza.CaptureThis.Common.Tools;
-using valreza.AF.Common.Request;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
-using valreza.Learning.Domain.Entities.Billing;
-using valreza.Learning.Domain.Entities.Clients;
 using valreza.Learning.Domain.Entities.Email;
-using valreza.Learning.Domain.Entities.Export.Xml.AdditionalLookups;
-using valreza.Learning.Domain.Entities.Export.Xml.Description;
-using valreza.Learning.Domain.Entities.Export.Xml.Items;
 using valreza.Learning.Domain.Entities.Files;
-using valreza.Learning.Domain.Entities.Files.WatermarkFiles;
-using valreza.Learning.Domain.Entities.General;
 using valreza.Learning.Domain.Entities.Lookup;
 using valreza.Learning.Domain.Entities.Login;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Learning.Domain.Entities.Statistic;
-using valreza.Learning.Domain.Entities.Trainees;
-using valreza.Learning.Domain.Entities.Trainees.Recognitions.Description;
 using valreza.Learning.Domain.ValueObjects.Addresses;
-using valreza.Learning.Domain.ValueObjects.Export;
 using valreza.Learning.Domain.ValueObjects.Files;
-using valreza.Learning.Domain.ValueObjects.Statistics;
-using valreza.Learning.Domain.ValueObjects.Templates;
-using valreza.Learning.Domain.ValueObjects.UnrecognizedDocuments;
-using valreza.AF.Data.DataSet;
 using valreza.Learning.Data.IRepositories.Addresses;
 using valreza.Learning.Data.IRepositories.Authentication;
-using valreza.Learning.Data.IRepositories.Clients;
 using valreza.Learning.Data.IRepositories.Email;
-using valreza.Learning.Data.IRepositories.Files;
-using valreza.Learning.Data.IRepositories.Files.TrainingSlip;
-using valreza.Learning.Data.IRepositories.Files.WatermarkFiles;
 using valreza.Learning.Data.IRepositories.LineItems;
 using valreza.Learning.Data.IRepositories.Lookup;
 using valreza.AF.Data.NHibernate;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Data.IRepositories;
-using valreza.Learning.Data.IRepositories.Profiles;
-using valreza.Learning.Data.IRepositories.Superimpose;
-using valreza.Learning.Data.IRepositories.Template;
-using valreza.Learning.Data.IRepositories.Trainee;
-using valreza.Learning.Data.IRepositories.Trainee.RecDescriptions;
-using valreza.Learning.Data.IRepositories.Trainee.RecDescriptions.Confirmation.ConfirmationRules;
-using valreza.Learning.Data.IRepositories.Trainee.RecDescriptions.Confirmation.ValueLists;
-using valreza.Learning.Data.IRepositories.Trainees.Recognitions.Description;
-using valreza.Learning.Data.IRepositories.UnrecognizedDocuments;
-using valreza.Learning.Domain.Data.GenericEntity;
 using valreza.Learning.Domain.Entities;
-using valreza.Learning.Domain.ValueObjects.Paging;
-using valreza.Learning.Domain.ValueObjects.Recognition.DocumentDataExport;
-using valreza.Learning.Domain.ValueObjects.Trainees;
-using valreza.Learning.Domain.ValueObjects.TrainingSlip;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
 using valreza.Workflow.Core.Util;
 using valreza.Learning.Core.ServiceBase;
 #endregion
 
-    public class WebConnectionServiceImpl : ServiceBase, IWebConnectionService
+    public partial class WebConnectionServiceImpl : ServiceBase, IWebConnectionService
     {
-        private static readonly AutoStopwatchFactory _autoStopwatchFactory =
-
-       new AutoStopwatchFactory();
         public byte[] GetAllPermissions()
         {
             try
@@ -99,7 +63,7 @@ using valreza.Learning.Core.ServiceBase;
                 {
                 using (IUnitOfWork uow = CreateUnitOfWork(UnitOfWorkType.UserRead))
                 {
-                var perm = (Permissions)PayloadHelper.CompressedBytesToObject(permission, CompressionEngine.SharpZipLib);
+                var perm = (Permissions)PayloadHelper.CompressedBytesToObject(permission, GetCompressionType());
 	            IPermissionLoginRepository repo = RepositoryFactory.Get<IPermissionLoginRepository>(uow);
 
                 var values = repo.GetPermissionId(perm);

@@ -105,7 +105,7 @@ namespace valreza.Workflow.Admin.WebConnection
         /// The dictionary form takes any number of column/word pairs. Because it is an IDictionary,
         /// each column can appear at most once.
         /// </summary>
-        public List<int> CheckColumnForTextCompleteMatchFromValueList(int valueListId, int clientId, IDictionary<string, string> columnWordPairDictionary)
+        public List<int> CheckColumnForTextCompleteMatchFromValueList(int valueListId, int clientId, Dictionary<string, string> columnWordPairDictionary)
         {
             try
             {
@@ -419,7 +419,7 @@ namespace valreza.Workflow.Admin.WebConnection
             }
         }
 
-        public List<int> CheckColumnForTextCompleteMatchFromAddresses(int addressConfigId, AddressType addressType, int profileId, int clientId, IDictionary<string, string> columnWordPairDictionary)
+        public List<int> CheckColumnForTextCompleteMatchFromAddresses(int addressConfigId, AddressType addressType, int profileId, int clientId, Dictionary<string, string> columnWordPairDictionary)
         {
             try
             {

@@ -7,7 +7,6 @@ using valreza.CaptureThis.Common.Tools;
 using valreza.CaptureThis.Common.Training;
 using valreza.Learning.Core.ServiceBase;
 using valreza.Learning.Domain;
-using valreza.Learning.Domain.Doctypes;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
@@ -19,17 +18,12 @@ using valreza.Workflow.Core;
 using valreza.Workflow.Core.Util;
 
 using valreza.AF.Data.UnitOfWork;
-using valreza.AF.Core.RepositoryFactory;
-using valreza.AF.Core.ServiceFactory;
-using valreza.CaptureThis.Common.Tools.EventLog;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Data.IRepositories.Fingerprints;
 using valreza.Learning.Data.IRepositories.LineItems;
 using valreza.Learning.Data.IRepositories.Log;
-using valreza.Learning.Data.IRepositories.Releases;
 using valreza.Learning.Data.Repositories;
-using valreza.CompletionV2.Common.Documents;
 
 
 namespace valreza.Workflow.Admin.WebConnection

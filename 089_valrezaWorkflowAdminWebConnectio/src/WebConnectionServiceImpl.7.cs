@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using valreza.AF.Data.UnitOfWork;
-using valreza.CaptureThis.Common.Enum;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Core.IServices.Addresses;

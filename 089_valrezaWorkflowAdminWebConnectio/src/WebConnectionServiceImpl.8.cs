@@ -17,7 +17,6 @@ using valreza.Learning.Data.IRepositories.Lookup;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
-using valreza.Learning.Domain.Entities.Status;
 using valreza.Learning.Domain.ValueObjects;
 using valreza.Learning.Domain.ValueObjects.Workflow;
 using valreza.Learning.Core.ServiceBase;

@@ -10,6 +10,8 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Workflow.Core;
@@ -62,6 +64,11 @@ namespace valreza.AMS.Tests
             return directory;
         }
 
+        private static IPreExportFileProcessing CreateExport()
+        {
+            return new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.AMS.AmsExport, valreza.AMS");
+        }
+
         [Fact]
         public void ExportWritesTheDocumentAndItsAmsXmlIntoTheMetafileDirectory()
         {
@@ -71,8 +78,8 @@ namespace valreza.AMS.Tests
             var profile = new Profile();
             profile.CustomSettings[ProfileCustomSettingConstants.AMS_EXPORT_METAFILE_DIRECTORY] = metafileDirectory;
 
-            // The export station creates the plug-in and calls it before its normal export.
-            new AmsExport().Process(Path.Combine(directory, "export"), profile, CreateInvoice(), out var skipNormalExport);
+            // The export station creates the plug-in by its type name and calls it before its normal export.
+            CreateExport().Process(Path.Combine(directory, "export"), profile, CreateInvoice(), out var skipNormalExport);
 
             Assert.True(skipNormalExport);
             var pdf = Assert.Single(Directory.GetFiles(Path.Combine(directory, "export"), "*.pdf", SearchOption.AllDirectories));
@@ -100,7 +107,7 @@ namespace valreza.AMS.Tests
             var container = CreateInvoice();
             container.GetOrCreateDocumentField("InvoiceNumber").Set("", "");
 
-            var e = Assert.Throws<InvalidDataException>(() => new AmsExport().Process(directory, new Profile(), container, out _));
+            var e = Assert.Throws<InvalidDataException>(() => CreateExport().Process(directory, new Profile(), container, out _));
 
             Assert.Contains("'RE_NR'", e.Message);
             Assert.Empty(Directory.GetFiles(directory, "*.xml", SearchOption.AllDirectories));

@@ -11,9 +11,10 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.TorderelDesktopApi.Export;
 using valreza.Workflow.Core;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -93,13 +94,18 @@ namespace valreza.TorderelDesktopApi.Tests
             return container;
         }
 
+        private static IPreExportFileProcessing CreateExport()
+        {
+            return new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.TorderelDesktopApi.Export.TorderelDesktopApiExport, valreza.TorderelDesktopApi.Api");
+        }
+
         [Fact]
         public void ExportPostsTheInvoiceAsOneAccountingSequenceOfItsFiscalYear()
         {
             using (var server = new AccountingServer(200, "{}"))
             {
-                // The export station creates the plug-in and calls it before its normal export.
-                new TorderelDesktopApiExport().Process(Path.GetTempPath(), CreateProfile(server.Url), CreateInvoice(), out var skipNormalExport);
+                // The export station creates the plug-in by its type name and calls it before its normal export.
+                CreateExport().Process(Path.GetTempPath(), CreateProfile(server.Url), CreateInvoice(), out var skipNormalExport);
 
                 Assert.False(skipNormalExport);
                 var request = server.Request.Result;
@@ -129,7 +135,7 @@ namespace valreza.TorderelDesktopApi.Tests
                 ServiceFake<ILogService>.Bind((m, a) => { if (m == "Insert") logged.Add(a[3] + ": " + a[1]); return null; });
 
                 Assert.Throws<AggregateException>(() =>
-                    new TorderelDesktopApiExport().Process(Path.GetTempPath(), CreateProfile(server.Url), invoice, out _));
+                    CreateExport().Process(Path.GetTempPath(), CreateProfile(server.Url), invoice, out _));
 
                 Assert.Contains(logged, l => l.StartsWith("Error: ########### TORDEREL Export fehlgeschlagen!"));
                 Assert.Contains(logged, l => l.StartsWith("Error: Response:") && l.Contains("Geschäftsjahr fehlt"));

@@ -13,11 +13,12 @@ using Ninject;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Recognition.ValueLists;
-using valreza.DatexAmadeus.CommonDataExchange;
 using valreza.ImportExport.Import;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses;
 using valreza.Learning.Core.IServices.Addresses.Clients;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Data.Cache.Cache;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Profiles;
@@ -158,7 +159,7 @@ namespace valreza.DatexAmadeus.Tests
         {
             var config = new ImportMasterDataConfig { DataToSync = new DataToSyncList(), ClientNumbersToSync = new List<string> { "1000" } };
             config.DataToSync.Add("Project");
-            return new MasterDataSyncFromAmadeus().Run(profile, config);
+            return new AssemblyService().GetInterfaceObject<ISyncMasterData>("valreza.DatexAmadeus.CommonDataExchange.MasterDataSyncFromAmadeus, valreza.DatexAmadeus.Shared").Run(profile, config);
         }
 
         [Fact]

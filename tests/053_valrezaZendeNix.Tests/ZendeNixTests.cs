@@ -9,6 +9,8 @@ using valreza.AF.Common.IoC_Kernel;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Learning.Domain.ValueObjects.Recognition;
@@ -67,7 +69,7 @@ namespace valreza.ZendeNix.Tests
             var document = new RecognitionDocument { ClientId = 3 };
             document.PossibleDataTables[1] = new List<LineItemDataTable> { table };
 
-            new ZendeNixPostRecognition().Process(new RecognitionContainer(document));
+            new AssemblyService().GetInterfaceObject<IPostRecognition>("valreza.ZendeNix.ZendeNixPostRecognition, valreza.ZendeNix").Process(new RecognitionContainer(document));
 
             Assert.Equal("PO10070538-LO10063079", read.GetOrCreateCell("Hauptauftrag2").Text);
             Assert.Equal("ALT-1", kept.GetOrCreateCell("Hauptauftrag2").Text);
@@ -82,7 +84,7 @@ namespace valreza.ZendeNix.Tests
                 : m == "GetRelevantFieldsForProfile" ? new List<valreza.Learning.Domain.Entities.Recognition.Field>() : null);
             var document = new RecognitionDocument { ClientId = 3 };
 
-            new ZendeNixReferenceSystemTableCreation().Process(document, new Profile());
+            new AssemblyService().GetInterfaceObject<IRecognitionModule>("valreza.ZendeNix.ZendeNixReferenceSystemTableCreation, valreza.ZendeNix").Process(document, new Profile());
 
             Assert.Contains("Warning: ERP Tabelle nicht auf Profil vorhanden", _log);
             Assert.Empty(document.GetFinalTables());

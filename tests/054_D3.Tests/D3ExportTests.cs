@@ -7,6 +7,7 @@ using valreza.AF.Common.IoC_Kernel;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Workflow.Core;
 using Xunit;
@@ -17,7 +18,7 @@ namespace D3.Tests
 {
     /// <summary>
     /// The export station creates the plug-in by the type name that the profile stores (through 030's
-    /// AssemblyService, not yet in the build: here by the same type name directly) and calls its hook.
+    /// AssemblyService, as here) and calls its hook.
     /// The mapping file D3Mapping.csv is read from the station's working directory.
     /// </summary>
     public class D3ExportTests
@@ -45,7 +46,7 @@ namespace D3.Tests
 
         private string Export(DocumentContainer document)
         {
-            var export = (IPreExportFileProcessing)Activator.CreateInstance(Type.GetType("D3.D3Export, D3", true));
+            var export = new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("D3.D3Export, D3");
             var output = Path.Combine(_directory, "out");
             Directory.CreateDirectory(output);
             export.Process(output, new Profile(), document, out var skipNormalExport);

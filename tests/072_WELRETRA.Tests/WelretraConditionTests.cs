@@ -8,6 +8,7 @@ using valreza.AF.Common.IoC_Kernel;
 using valreza.ImportExport.Conditions;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Workflow.Core;
 using Xunit;
@@ -48,9 +49,8 @@ namespace WELRETRA.Tests
 
         public WelretraConditionTests()
         {
-            // The export station's checker creates the condition by its type name through 030's
-            // AssemblyService (not yet in the build): here it is created with new.
-            ServiceFake<IAssemblyService>.Bind((m, a) => new PreExportFileProcessingConditionForWELRETRA());
+            // The export station's checker creates the condition by its type name through 030's AssemblyService.
+            Kernel.Instance.Rebind<IAssemblyService>().ToConstant(new AssemblyService());
             ServiceFake<IValueListService>.Bind((m, a) =>
                 m == "GetColumnValuesFromValueList" && (string)a[2] == "KreditorGlnNummer" && (string)a[3] == "GLN"
                     ? new List<object>((string)a[0] == "70001" ? new object[] { "4012345000009" } : (string)a[0] == "70002" ? new object[] { "0" } : new object[0])

@@ -9,6 +9,7 @@ using valreza.AF.Common.IoC_Kernel;
 using valreza.CaptureThis.Common.Enums;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Workflow.Core;
 using valreza.Workflow.Core.Document;
@@ -18,7 +19,7 @@ namespace valreza.Fibunet.Tests
 {
     /// <summary>
     /// The export station creates the plug-in by the type name that the profile stores (through 030's
-    /// AssemblyService, not yet in the build: here by the same type name directly) and calls its hook.
+    /// AssemblyService, as here) and calls its hook.
     /// </summary>
     public class XmlExportTests
     {
@@ -29,7 +30,7 @@ namespace valreza.Fibunet.Tests
 
         private static IPreExportFileProcessing CreateExport()
         {
-            return (IPreExportFileProcessing)Activator.CreateInstance(Type.GetType("valreza.Fibunet.XmlExport, valreza.Fibunet", true));
+            return new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.Fibunet.XmlExport, valreza.Fibunet");
         }
 
         private static DocumentContainer CreateDocument(string clientNumber)

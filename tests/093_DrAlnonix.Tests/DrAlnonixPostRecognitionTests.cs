@@ -8,6 +8,8 @@ using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Suppliers;
 using valreza.Learning.Domain.ValueObjects.Addresses;
@@ -58,7 +60,7 @@ namespace DrAlnonix.Tests
             var document = new RecognitionDocument { ClientId = 3 };
             document.PossibleDataTables[1] = new List<LineItemDataTable> { table };
 
-            new DrAlnonixPostRecognition().Process(new RecognitionContainer(document) { Supplier = new Supplier { CustomerSupplierNumber = "K100" } });
+            new AssemblyService().GetInterfaceObject<IPostRecognition>("DrAlnonix.DrAlnonixPostRecognition, DrAlnonix").Process(new RecognitionContainer(document) { Supplier = new Supplier { CustomerSupplierNumber = "K100" } });
 
             var cells = new List<LineItemDataCell>();
             foreach (var row in table.Rows) cells.Add(row.GetOrCreateCell("Kostenstelle"));

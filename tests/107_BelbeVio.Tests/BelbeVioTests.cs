@@ -8,6 +8,8 @@ using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.Recognition;
@@ -52,7 +54,7 @@ namespace BelbeVio.Tests
             byPartial.GetOrCreateCell("PartialQuantity").Set("3", 3m);
             document.AddFinalTable(table);
 
-            new BelbeVioPostProcessing().Process(document, new Profile());
+            new AssemblyService().GetInterfaceObject<IRecognitionModule>("BelbeVio.BelbeVioPostProcessing, BelbeVio").Process(document, new Profile());
 
             Assert.Equal(10m, byQuantity.GetOrCreateCell("TotalPrice").InternalValue);
             Assert.Equal(7.5m, byPartial.GetOrCreateCell("TotalPrice").InternalValue);

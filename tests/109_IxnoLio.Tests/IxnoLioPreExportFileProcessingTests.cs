@@ -6,6 +6,8 @@ using valreza.AF.Common.IoC_Kernel;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
@@ -30,6 +32,11 @@ namespace IxnoLio.Tests
 
     public class IxnoLioPreExportFileProcessingTests
     {
+        private static IPreExportFileProcessing CreateExport()
+        {
+            return new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("IxnoLio.IxnoLioPreExportFileProcessing, IxnoLio");
+        }
+
         [Fact]
         public void CopiesValueRowTextsToUserDefined4And5WithNaForBlankAndSkipsNormalExport()
         {
@@ -44,7 +51,7 @@ namespace IxnoLio.Tests
             container.GetOrCreateDocumentField("UserDefined1", "Kundennummer", 1).Set("4711", new ValueRow("Kunden", "4711", 3));
             container.GetOrCreateDocumentField("UserDefined2", "Lieferadresse", 2).Set(" ", new ValueRow("Lieferadressen", " ", 3));
 
-            new IxnoLioPreExportFileProcessing().Process("out", new Profile(), container, out bool skip);
+            CreateExport().Process("out", new Profile(), container, out bool skip);
 
             Assert.True(skip);
             var knr = container.GetResultByInternalName("UserDefined4");
@@ -57,7 +64,7 @@ namespace IxnoLio.Tests
         public void RejectsContainerOfAnotherType()
         {
             Kernel.Instance.Rebind<ILogService>().ToConstant(new ServiceFake<ILogService>((m, a) => null).Service);
-            Assert.Throws<ArgumentException>(() => new IxnoLioPreExportFileProcessing().Process("out", new Profile(), "kein Container", out bool skip));
+            Assert.Throws<ArgumentException>(() => CreateExport().Process("out", new Profile(), "kein Container", out bool skip));
         }
     }
 }

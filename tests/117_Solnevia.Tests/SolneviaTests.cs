@@ -14,6 +14,8 @@ using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
@@ -48,6 +50,12 @@ namespace Solnevia.Tests
 
     public class SolneviaTests
     {
+        // The stations create the plug-ins by the type name that the profile stores, through 030's AssemblyService.
+        private static T Create<T>(string typeName)
+        {
+            return new AssemblyService().GetInterfaceObject<T>(typeName);
+        }
+
         private static string NewDirectory()
         {
             var directory = Path.Combine(Path.GetTempPath(), "117_" + Guid.NewGuid().ToString("N"));
@@ -73,7 +81,7 @@ namespace Solnevia.Tests
             var profile = new Profile();
             profile.CustomSettings[ProfileCustomSettingConstants.ImportBatchDirectory] = scans;
 
-            new SolneviaScanMonitorBatch().Process(input, profile);
+            Create<IPreInputBatchProcessing>("Solnevia.SolneviaScanMonitorBatch, Solnevia").Process(input, profile);
 
             Assert.True(File.Exists(Path.Combine(input, "Bau", "4711.pdf")));
             Assert.True(File.Exists(Path.Combine(input, "Bau", "4712.pdf")));
@@ -91,7 +99,7 @@ namespace Solnevia.Tests
             var profile = new Profile();
             profile.CustomSettings[ProfileCustomSettingConstants.ImportBatchDirectory] = scans;
 
-            new SolneviaScanMonitorBatch().Process(input, profile);
+            Create<IPreInputBatchProcessing>("Solnevia.SolneviaScanMonitorBatch, Solnevia").Process(input, profile);
 
             Assert.True(File.Exists(fresh));
             Assert.Empty(Directory.GetFiles(input, "*", SearchOption.AllDirectories));
@@ -115,8 +123,8 @@ namespace Solnevia.Tests
             ServiceFake<IClientService>.Bind((m, a) => m == "Get" && Equals(a[0], 3) ? new Client { Id = 3, ExternalNumber = "4711" } : null);
             var export = NewDirectory();
 
-            new SolneviaExportToD3().Process(export, new Profile(), Invoice("PV123"), out var skipProvision);
-            new SolneviaExportToD3().Process(export, new Profile(), Invoice("RE9"), out var skipInvoice);
+            Create<IPreExportFileProcessing>("Solnevia.SolneviaExportToD3, Solnevia").Process(export, new Profile(), Invoice("PV123"), out var skipProvision);
+            Create<IPreExportFileProcessing>("Solnevia.SolneviaExportToD3, Solnevia").Process(export, new Profile(), Invoice("RE9"), out var skipInvoice);
 
             Assert.True(skipProvision && skipInvoice);
             Assert.Equal("%PDF-1.4 test", File.ReadAllText(Path.Combine(export, "PROV", "4711_PV123.pdf")));
@@ -146,7 +154,7 @@ namespace Solnevia.Tests
             table.Rows[0].GetOrCreateCell("Bestellnr").Text = "4500/20 ";
             document.PossibleDataTables[1] = new List<LineItemDataTable> { table };
 
-            new SolneviaPostRecognition().Process(new RecognitionContainer(document));
+            Create<IPostRecognition>("Solnevia.SolneviaPostRecognition, Solnevia").Process(new RecognitionContainer(document));
 
             var order = document.GetPossibleResults(orderNo).Single();
             Assert.Equal("4500", order.Text);

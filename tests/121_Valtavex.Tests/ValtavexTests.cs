@@ -7,6 +7,8 @@ using valreza.AF.Common.IoC_Kernel;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Learning.Core.IServices;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Suppliers;
@@ -79,7 +81,7 @@ namespace Valtavex.Tests
             own.GetOrCreateCell("UserDefined1").Set("2016-2366465", "2016-2366465");
             document.AddFinalTable(table);
 
-            new ValtavexPostProcessing().Process(document, new Profile());
+            new AssemblyService().GetInterfaceObject<IRecognitionModule>("Valtavex.ValtavexPostProcessing, Valtavex").Process(document, new Profile());
 
             Assert.Equal("2017-23701234", blank.GetOrCreateCell("UserDefined1").Text);
             Assert.Equal(date, blank.GetOrCreateCell("UserDefined2").InternalValue);
@@ -99,7 +101,7 @@ namespace Valtavex.Tests
             var document = new RecognitionDocument();
             document.PossibleDataTables[1] = new List<LineItemDataTable> { table };
 
-            new ValtavexPostRecognition().Process(new RecognitionContainer(document) { Supplier = new Supplier { CustomerSupplierNumber = "10005" } });
+            new AssemblyService().GetInterfaceObject<IPostRecognition>("Valtavex.ValtavexPostRecognition, Valtavex").Process(new RecognitionContainer(document) { Supplier = new Supplier { CustomerSupplierNumber = "10005" } });
 
             Assert.Equal("2015-2334567", row.GetOrCreateCell("UserDefined1").Text);
             Assert.Equal(95m, row.GetOrCreateCell("TotalPrice").InternalValue);

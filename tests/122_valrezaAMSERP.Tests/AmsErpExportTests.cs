@@ -12,6 +12,8 @@ using valreza.CaptureThis.Common.Enums;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Workflow.Core;
@@ -71,9 +73,8 @@ namespace valreza.AMS.ERP.Tests
             bool skipNormalExport;
             try
             {
-                // The export station creates the plug-in by its type name through 030's AssemblyService
-                // (not yet in the build): here it is created with new.
-                new AmsErpExport().Process(Path.Combine(work, "out"), new Profile(), container, out skipNormalExport);
+                // The export station creates the plug-in by its type name through 030's AssemblyService.
+                new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.AMS.ERP.AmsErpExport, valreza.AMS.ERP").Process(Path.Combine(work, "out"), new Profile(), container, out skipNormalExport);
             }
             finally
             {

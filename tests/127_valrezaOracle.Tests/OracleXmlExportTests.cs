@@ -8,6 +8,8 @@ using Ninject;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Workflow.Core;
@@ -58,7 +60,7 @@ namespace valreza.Oracle.Tests
             var doc = Container(("Barcode", "4711"), ("SapFilename", "INV-4711"), ("Doctype", "1"), ("Gross", "119,00"));
             doc.ExternalArchiveKey = "H-1";
 
-            new PreExportFileProcessing().Process(dir, new Profile(), doc, out _);
+            new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.Oracle.PreExportFileProcessing, valreza.Oracle").Process(dir, new Profile(), doc, out _);
 
             var fields = XDocument.Load(Path.Combine(dir, "INV-4711.xml")).Root.Element("Fields");
             Assert.Equal("1000", fields.Element("BUKRS").Attribute("contents").Value);
@@ -73,7 +75,7 @@ namespace valreza.Oracle.Tests
         {
             var doc = Container(("Barcode", "4711"));
 
-            Assert.Throws<OperationCanceledException>(() => new PreExportFileProcessing().Process(Path.GetTempPath(), new Profile(), doc, out _));
+            Assert.Throws<OperationCanceledException>(() => new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.Oracle.PreExportFileProcessing, valreza.Oracle").Process(Path.GetTempPath(), new Profile(), doc, out _));
         }
     }
 }

@@ -3,8 +3,9 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Xml.Linq;
-using NORRETIA;
 using valreza.CaptureThis.Common.Profiles;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Profiles;
 using Xunit;
 
@@ -61,7 +62,7 @@ namespace NORRETIA.Tests
             profile.SetCustomSettingValue(ProfileCustomSettingConstants.BankBookingXmlExport_Path, export);
             profile.SetCustomSettingValue(ProfileCustomSettingConstants.BankBookingMandant_Path, "APR_1363,KRD_NULL,FP_1264");
 
-            new PreInputProcessing().Process(input, profile);
+            new AssemblyService().GetInterfaceObject<IPreInputBatchProcessing>("NORRETIA.PreInputProcessing, NORRETIA.Export").Process(input, profile);
 
             var statements = Path.Combine(export, "Kontoauszüge");
             var mt940 = XElement.Load(Path.Combine(statements, "Exportiert", "APR", "Bankbuchungen_mt940_contoso.xml"));
@@ -101,7 +102,7 @@ namespace NORRETIA.Tests
             profile.SetCustomSettingValue(ProfileCustomSettingConstants.BankBookingXmlExport_Path, Path.Combine(root, "out"));
             profile.SetCustomSettingValue(ProfileCustomSettingConstants.BankBookingMandant_Path, "APR_1363");
 
-            new PreInputProcessing().Process(Path.Combine(root, "in"), profile);
+            new AssemblyService().GetInterfaceObject<IPreInputBatchProcessing>("NORRETIA.PreInputProcessing, NORRETIA.Export").Process(Path.Combine(root, "in"), profile);
 
             Assert.False(File.Exists(Path.Combine(root, "in", "APR", "auszug.txt")));
             Assert.True(File.Exists(Path.Combine(root, "out", "Kontoauszüge", "Error", "APR", "auszug.txt")));

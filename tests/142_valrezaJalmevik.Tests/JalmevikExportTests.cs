@@ -17,6 +17,8 @@ using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Workflow.Core;
@@ -157,9 +159,8 @@ namespace valreza.Jalmevik.Tests
             {
                 var profile = BindHostServices(server);
 
-                // The export station creates the plug-in by its type name through 030's AssemblyService
-                // (not yet in the build): here it is created with new.
-                new PreExportFileProcessing().Process("out", profile, CreateInvoice(), out var skipNormalExport);
+                // The export station creates the plug-in by its type name through 030's AssemblyService.
+                new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.Jalmevik.PreExportFileProcessing, valreza.Jalmevik.142").Process("out", profile, CreateInvoice(), out var skipNormalExport);
 
                 Assert.True(skipNormalExport);
                 Assert.Equal(new[] { "setEingangRechnungElement", "setBuchungenEingangRechngElement" }, server.Calls.Select(c => c.Name.LocalName));
@@ -191,7 +192,7 @@ namespace valreza.Jalmevik.Tests
                 var profile = BindHostServices(server);
 
                 var error = Assert.Throws<OperationCanceledException>(() =>
-                    new PreExportFileProcessing().Process("out", profile, CreateInvoice(), out _));
+                    new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.Jalmevik.PreExportFileProcessing, valreza.Jalmevik.142").Process("out", profile, CreateInvoice(), out _));
 
                 Assert.Equal("Fehler im Export: Kreditor unbekannt", error.Message);
                 Assert.Single(server.Calls);
@@ -207,7 +208,7 @@ namespace valreza.Jalmevik.Tests
                 var profile = BindHostServices(server);
 
                 var error = Assert.Throws<OperationCanceledException>(() =>
-                    new PreExportFileProcessing().Process("out", profile, CreateInvoice(taxKey: ""), out _));
+                    new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.Jalmevik.PreExportFileProcessing, valreza.Jalmevik.142").Process("out", profile, CreateInvoice(taxKey: ""), out _));
 
                 Assert.Equal("Das Steuerkennzeichen/Steuerschlüssel ist pflicht", error.Message);
                 Assert.Equal(new[] { "setEingangRechnungElement" }, server.Calls.Select(c => c.Name.LocalName));

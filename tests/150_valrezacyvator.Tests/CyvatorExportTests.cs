@@ -18,6 +18,7 @@ using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
@@ -89,10 +90,10 @@ namespace valreza.cyvator.Tests
             return container;
         }
 
-        // The export station creates the plug-in by its type name through 030's AssemblyService
-        // (not yet in the build): here it is created with new.
-        private string Export(IPreExportFileProcessing export, Profile profile, string extension)
+        // The export station creates the plug-in by its type name through 030's AssemblyService.
+        private string Export(string typeName, Profile profile, string extension)
         {
+            var export = new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>(typeName);
             export.Process(Path.Combine(_directory, "out"), profile, Invoice(), out var skipNormalExport);
 
             Assert.True(skipNormalExport);
@@ -106,7 +107,7 @@ namespace valreza.cyvator.Tests
             var profile = new Profile();
             profile.CustomSettings[ProfileCustomSettingConstants.CYVATOR_XSD_FILE_PATH] = Path.Combine(_directory, "cyvator.xsd");
 
-            var root = XDocument.Parse(Export(new YAMBSXMLExport(), profile, "xml")).Root;
+            var root = XDocument.Parse(Export("valreza.cyvator.YAMBSXMLExport, valreza.cyvator", profile, "xml")).Root;
 
             Assert.Equal(XName.Get("cyvator", "http://cyvator.eu/xsd/cyvator"), root.Name);
             var invo = root.Element("invo");
@@ -126,7 +127,7 @@ namespace valreza.cyvator.Tests
             var profile = new Profile();
             profile.CustomSettings[ProfileCustomSettingConstants.CUSTOM_CYVATOR_XML_EXPORT_CONFIG_FILE] = config;
 
-            var invo = XDocument.Parse(Export(new XML.CYVATORCustomXMLExport(), profile, "xml")).Root.Element("invo");
+            var invo = XDocument.Parse(Export("valreza.cyvator.XML.CYVATORCustomXMLExport, valreza.cyvator", profile, "xml")).Root.Element("invo");
 
             Assert.Equal("RE-4711", invo.Element("renum").Value);
             Assert.Equal("DE", invo.Element("lifaddr").Element("land").Value);
@@ -142,7 +143,7 @@ namespace valreza.cyvator.Tests
             var profile = new Profile();
             profile.CustomSettings[ProfileCustomSettingConstants.CUSTOM_CYVATOR_CSV_EXPORT_CONFIG_FILE] = config;
 
-            var line = Export(new CustomYAMBSCSVExport(), profile, "txt");
+            var line = Export("valreza.cyvator.CustomYAMBSCSVExport, valreza.cyvator", profile, "txt");
 
             Assert.StartsWith("\"Rechnungsnummer\",\"RE-4711\",", line);
             Assert.EndsWith("BC4711.pdf", line);

@@ -9,6 +9,8 @@ using Ninject;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Core.IServices;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
@@ -57,7 +59,7 @@ namespace Garsatix.Tests
             var profile = new Profile();
             profile.SetCustomSettingValue(Repository.ConnectionStringSetting, ClosedPortConnectionString());
 
-            Assert.ThrowsAny<SqlException>(() => new PostProcessing().Process(document, profile));
+            Assert.ThrowsAny<SqlException>(() => new AssemblyService().GetInterfaceObject<IRecognitionModule>("Garsatix.PostProcessing, Garsatix").Process(document, profile));
             Assert.False(document.AllSafe);
         }
 
@@ -65,13 +67,13 @@ namespace Garsatix.Tests
         public void EndsSilentlyWithoutLookupDatabaseOrModelNumberField()
         {
             var document = new RecognitionDocument();
-            new PostProcessing().Process(document, new Profile());
+            new AssemblyService().GetInterfaceObject<IRecognitionModule>("Garsatix.PostProcessing, Garsatix").Process(document, new Profile());
             Assert.False(document.AllSafe);
 
             BindDoctype(new Field { Id = 2, Name = "VIN", InternalName = "VIN" });
             var profile = new Profile();
             profile.SetCustomSettingValue(Repository.ConnectionStringSetting, ClosedPortConnectionString());
-            new PostProcessing().Process(document, profile);
+            new AssemblyService().GetInterfaceObject<IRecognitionModule>("Garsatix.PostProcessing, Garsatix").Process(document, profile);
             Assert.False(document.AllSafe);
         }
 

@@ -14,6 +14,8 @@ using valreza.CaptureThis.Common.Profiles;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.WinForms.ProfileCustomSettings;
@@ -86,9 +88,8 @@ namespace valreza.ELO.Tests
             var profile = BindHostServices();
             var directory = NewDirectory();
 
-            // The export station creates the plug-in by its type name through 030's AssemblyService
-            // (not yet in the build): here it is created with new.
-            new XmlExportToELO().Process(directory, profile, CreateInvoice(), out var skipNormalExport);
+            // The export station creates the plug-in by its type name through 030's AssemblyService.
+            new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.ELO.XmlExportToELO, valreza.ELO").Process(directory, profile, CreateInvoice(), out var skipNormalExport);
 
             Assert.True(skipNormalExport);
             Assert.Equal(Pdf, File.ReadAllBytes(Path.Combine(directory, EloKey + ".pdf")));
@@ -116,7 +117,7 @@ namespace valreza.ELO.Tests
             profile.SetCustomSettingValue(ProfileCustomSettingConstants.ELO_Export_Configfile_for_XML_Importer_Layout, config);
             var container = CreateInvoice();
 
-            new XmlExportToXmlImporter().Process(directory, profile, container, out var skipNormalExport);
+            new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.ELO.XmlExportToXmlImporter, valreza.ELO").Process(directory, profile, container, out var skipNormalExport);
 
             Assert.True(skipNormalExport);
             var obj = XElement.Load(Path.Combine(directory, container.ArchiveId + ".xml")).Element("obj");
@@ -135,7 +136,7 @@ namespace valreza.ELO.Tests
             profile.SetCustomSettingValue(ProfileCustomSettingConstants.ELO_Export_Configfile_for_XML_Importer_Layout, "");
 
             var error = Assert.Throws<OperationCanceledException>(() =>
-                new XmlExportToXmlImporter().Process(NewDirectory(), profile, CreateInvoice("4711"), out _));
+                new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.ELO.XmlExportToXmlImporter, valreza.ELO").Process(NewDirectory(), profile, CreateInvoice("4711"), out _));
 
             Assert.Equal("ExterneId hat das falsche Format: 4711", error.Message);
         }
@@ -147,7 +148,7 @@ namespace valreza.ELO.Tests
             profile.SetCustomSettingValue(ProfileCustomSettingConstants.ELO_EXPORT_WORKFLOW_TEMPLATE, "eigener.workflow");
 
             // The profile administration creates the tab by its type name and hands it the profile.
-            using (var tab = new ProfileConfigurationControl())
+            using (var tab = (ProfileConfigurationControl)new AssemblyService().GetInterfaceObject<IAdminTab>("valreza.ELO.ProfileConfigurationControl, valreza.ELO"))
             {
                 tab.Initialize(profile);
 

@@ -15,6 +15,7 @@ using valreza.CaptureThis.Common.Profiles;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Core.IServices.Recognition;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Saperion.WebServiceClients;
 using valreza.Workflow.Core;
@@ -132,7 +133,7 @@ namespace valreza.Saperion.Tests
             {
                 var container = CreateContainer();
 
-                new PreExportFileProcessing().Process("out", CreateProfile(server, "geheim"), container, out _);
+                new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.Saperion.PreExportFileProcessing, valreza.Saperion").Process("out", CreateProfile(server, "geheim"), container, out _);
 
                 Assert.Equal(new[] { "loginUser", "archive", "logOff" }, server.Calls.Select(c => c.Name.LocalName));
                 var archive = server.Calls[1];
@@ -156,7 +157,7 @@ namespace valreza.Saperion.Tests
                 var container = CreateContainer();
 
                 var error = Assert.Throws<OperationCanceledException>(() =>
-                    new PreExportFileProcessing().Process("out", CreateProfile(server, "falsch"), container, out _));
+                    new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.Saperion.PreExportFileProcessing, valreza.Saperion").Process("out", CreateProfile(server, "falsch"), container, out _));
 
                 Assert.Equal("Login failed.", error.Message);
                 Assert.Equal(new[] { "loginUser" }, server.Calls.Select(c => c.Name.LocalName));
@@ -173,7 +174,7 @@ namespace valreza.Saperion.Tests
                 var container = CreateContainer();
 
                 var error = Assert.Throws<InvalidOperationException>(() =>
-                    new PreExportFileProcessing().Process("out", CreateProfile(server, "geheim"), container, out _));
+                    new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.Saperion.PreExportFileProcessing, valreza.Saperion").Process("out", CreateProfile(server, "geheim"), container, out _));
 
                 Assert.Contains("DDC RECHNUNG unbekannt", error.Message);
                 Assert.False(container.FieldCollection.ContainsKey("SapDocId"));

@@ -7,6 +7,8 @@ using System.Xml.Linq;
 using Ninject;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Workflow.Core;
 using Xunit;
@@ -52,7 +54,7 @@ namespace valreza.DeliveryNotesExport.Tests
             var dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             var doc = Container(("Barcode", "4711"), ("ExternalClientNumber", "12"), ("DeliveryNoteNumber", "LS-99"));
 
-            new PreExportFileProcessing().Process(dir, new Profile(), doc, out var skip);
+            new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.DeliveryNotesExport.PreExportFileProcessing, valreza.DeliveryNotesExport").Process(dir, new Profile(), doc, out var skip);
 
             Assert.False(skip);
             var file = Assert.Single(Directory.GetFiles(dir));
@@ -69,7 +71,7 @@ namespace valreza.DeliveryNotesExport.Tests
             var doc = Container(("Barcode", "4711"));
 
             Assert.Throws<OperationCanceledException>(() =>
-                new PreExportFileProcessing().Process(Path.GetTempPath(), new Profile(), doc, out _));
+                new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.DeliveryNotesExport.PreExportFileProcessing, valreza.DeliveryNotesExport").Process(Path.GetTempPath(), new Profile(), doc, out _));
         }
     }
 }

@@ -20,6 +20,8 @@ using valreza.CaptureThis.Common.Profiles;
 using valreza.Data;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
@@ -92,7 +94,7 @@ namespace Bookkeepers.Tests
             ServiceFake<IUnitOfWorkFactory>.Bind((m, a) => new UnitOfWorkForWeb());
             var doc = CreateInvoice();
 
-            new ExportToPortal().Process("out", new Profile(), doc, out bool skip);
+            new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("Bookkeepers.Export.ExportToPortal, Bookkeepers").Process("out", new Profile(), doc, out bool skip);
 
             Assert.True(skip);
             Assert.Equal(new[] { "GetByArchiveId", "Insert" }, repositories.Calls);
@@ -122,7 +124,7 @@ namespace Bookkeepers.Tests
             Kernel.Instance.Rebind<IUnitOfWorkFactory>().To<UnitOfWorkFactory>();
             Kernel.Instance.Rebind<IRepositoryFactory>().To<RepositoryFactory>();
 
-            var error = Assert.Throws<OperationCanceledException>(() => new ExportToPortal().Process("out", new Profile(), CreateInvoice(), out bool skip));
+            var error = Assert.Throws<OperationCanceledException>(() => new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("Bookkeepers.Export.ExportToPortal, Bookkeepers").Process("out", new Profile(), CreateInvoice(), out bool skip));
             Assert.IsAssignableFrom<SqlException>(error.InnerException);
         }
 
@@ -140,7 +142,7 @@ namespace Bookkeepers.Tests
             doc.Header.DocumentFileName = "4711_scan.pdf";
             doc.CreateDocumentFile("4711_scan.pdf", new byte[] { 1 }, Path.Combine(folder, "4711_scan.pdf"));
 
-            new FileImport().Process("4711_scan.pdf", new Profile(), doc, false);
+            new AssemblyService().GetInterfaceObject<IPreInputFileProcessing>("Bookkeepers.Input.FileImport, Bookkeepers").Process("4711_scan.pdf", new Profile(), doc, false);
 
             Assert.Equal("ER", doc.FieldCollection["Belegart"].Text);
             Assert.Equal("2024", doc.FieldCollection["Buchungsjahr"].Text);
@@ -162,7 +164,7 @@ namespace Bookkeepers.Tests
             var profile = new Profile();
             profile.SetCustomSettingValue(ProfileCustomSettingConstants.EMAIL_INPUT_DIR, Path.Combine(root, "mails"));
 
-            new FileImportForEmail().Process(target, profile);
+            new AssemblyService().GetInterfaceObject<IPreInputBatchProcessing>("Bookkeepers.Input.FileImportForEmail, Bookkeepers").Process(target, profile);
 
             var welvorio = Assert.Single(Directory.GetFiles(target, "*.welvorio"));
             Assert.Equal("<welvorio/>", File.ReadAllText(welvorio));

@@ -16,6 +16,8 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Workflow.Core;
@@ -80,9 +82,8 @@ namespace valreza.TallaDex.Tests
             container.LineItemData.Add(1, table);
 
             var directory = Path.Combine(Path.GetTempPath(), "162_" + Guid.NewGuid().ToString("N"));
-            // The export station creates the plug-in by its type name through 030's AssemblyService
-            // (not yet in the build): here it is created with new.
-            new XmlExport().Process(directory, new Profile(), container, out var skipNormalExport);
+            // The export station creates the plug-in by its type name through 030's AssemblyService.
+            new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.TallaDex.XmlExport, valreza.TallaDex").Process(directory, new Profile(), container, out var skipNormalExport);
 
             Assert.True(skipNormalExport);
             Assert.Equal("%PDF-1.4 test", File.ReadAllText(Path.Combine(directory, "BC4711.pdf")));

@@ -5,6 +5,8 @@ using System.Runtime.Remoting.Proxies;
 using Ninject;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Workflow.Core;
 using Xunit;
@@ -33,7 +35,7 @@ namespace valreza.Pelvotor.Tests
             doc.Header.DocumentId = Guid.NewGuid();
 
             var e = Assert.ThrowsAny<Exception>(() =>
-                new PreExportFileProcessing().Process(Path.GetTempPath(), new Profile(), doc, out _));
+                new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.Pelvotor.PreExportFileProcessing, Pelvotor").Process(Path.GetTempPath(), new Profile(), doc, out _));
             Assert.StartsWith("Keine Tabelle vorhanden", e.Message);
         }
     }

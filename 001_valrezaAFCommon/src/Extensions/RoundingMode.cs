@@ -31,6 +31,8 @@ namespace valreza.AF.Common.Extensions
     MidPointFarFromRoundingValue = Mercantile,
     Truncate = Down,
     // used by the d.3 export (054): symmetric arithmetic rounding, half away from zero
-    Symmetric = Mercantile
+    Symmetric = Mercantile,
+    // used by the QA (037): to even
+    MidpointToEven = Normal
   }
 }

@@ -114,7 +114,9 @@ namespace valreza.AF.Common.PageOcr
         Default = 1000,
         Learning = 1001,
         MachineOCR = 1002,
-        no = 1003
+        no = 1003,
+        // used by the QA (037)
+        NoOcr = None
     }
 
     /// <summary>

@@ -60,6 +60,16 @@ namespace valreza.AF.Data.UnitOfWork
         Write = Transaction,
         WriteOnly = Transaction,
         // used by the SplitThis services (038)
-        Atomic = Transaction
+        Atomic = Transaction,
+        // used by the WebConnection service (089)
+        AdditionalLookups = Default,
+        EmailTrustLists = Default,
+        LearnData = Default,
+        LearnDataStatisticConfigurationRepositories = Default,
+        LearnDataTemplateMasterDataRead = NoTransaction,
+        Recognition = Default,
+        RepositoryFactory = Default,
+        Statistics = Default,
+        UserRead = NoTransaction
     }
 }

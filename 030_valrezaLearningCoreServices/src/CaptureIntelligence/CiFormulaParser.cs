@@ -89,7 +89,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
                     rest = rest.Substring(1);
                     CiParsingElement func = new CiParsingElement();
                     func.Formula = foundFunction;
-                    func.ElementType = ParsingElementType.Function;
+                    func.ElementType = ParsingElementType.Method;
                     parent.Arguments.Add(func);
 
                     List<CiArgumentInfo> argumentInfos = CiTypeManager.GetArgumentInfos(foundFunction);

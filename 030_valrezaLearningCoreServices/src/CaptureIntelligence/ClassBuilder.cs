@@ -35,7 +35,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
                 compilterParameters.TempFiles.KeepFiles = true;
             }
 
-            compilterParameters.ReferencedAssemblies.Add("system.dll");
+            compilterParameters.ReferencedAssemblies.Add("System.dll");
             compilterParameters.ReferencedAssemblies.Add("mscorlib.dll");
             compilterParameters.ReferencedAssemblies.Add("System.Data.dll");
             compilterParameters.ReferencedAssemblies.Add("System.Drawing.dll");

@@ -5,6 +5,7 @@ using valreza.AF.Core.Services;
 using valreza.Learning.Core.IServices.Lookup;
 using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Domain.Entities.Lookup;
+using valreza.Learning.Domain.Entities.Profiles;
 
 namespace valreza.Learning.Core.Services.Web.Lookups
 {
@@ -12,7 +13,7 @@ namespace valreza.Learning.Core.Services.Web.Lookups
     /// Read-only client for lookup tables: only the two getters reach the server, every other
     /// member throws NotImplementedException.
     /// </summary>
-    public class LookupTableServiceWeb : ServiceBase, ILookupTableService
+    public class LookupTableServiceWeb : ServiceBase.ServiceBase, ILookupTableService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(LookupTableServiceWeb));
 
@@ -119,6 +120,26 @@ namespace valreza.Learning.Core.Services.Web.Lookups
                 _log.Error(ex);
                 throw;
             }
+        }
+
+        public LookupTable GetLookupTable(string lookupTableInternalName)
+        {
+            throw new NotImplementedException();
+        }
+
+        public bool IsBusinessRuleAreaActive(string lookupTableInternalName)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void SetIsActiveForLookupTable(string lookupTableInternalName, bool isActive, bool keepActive = false)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void HandleSelectedTasks(Profile profile, bool keepActive = false)
+        {
+            throw new NotImplementedException();
         }
     }
 }

@@ -5,9 +5,9 @@ using System.IO;
 using System.Windows.Forms;
 using valreza.AF.Common.Extensions;
 using valreza.Learning.Domain.ValueObjects.Profiles;
-using valreza.Learning.Domain.ValueObjects.ScanProcess;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.AF.Presentation.Forms;
+using valreza.QualityAssurance.LineItems.Manager;
 
 namespace valreza.LineItemQs
 {
@@ -69,6 +69,8 @@ namespace valreza.LineItemQs
                 _currentLineItemConfig = lineItemQsConfiguration1.LineItemConfig;
                 CurrentManager = new LineItemQsManager();
                 CurrentManager.LineItemConfig = _currentLineItemConfig;
+                CurrentManager.TableQs = new InvoiceTableQs();
+                CurrentManager.TableCreator = new DBTableCreator();
                 
 
                 CurrentManager.CreateCeGoldenFileConfig(); 

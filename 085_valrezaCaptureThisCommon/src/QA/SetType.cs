@@ -14,6 +14,12 @@ namespace valreza.CaptureThis.Common.QA
         /// <summary>
         /// Letter paper
         /// </summary>
-        Recognition = 1
+        Recognition = 1,
+
+        /// <summary>
+        /// The line-item QS's names: the completed table (completion) and the recognized one (hot).
+        /// </summary>
+        completion = Completion,
+        hot = Recognition
     }
 }

@@ -268,6 +268,11 @@ namespace valreza.CaptureThis.Common.Recognition
         Learning = SenderTraining,
         [DisplayName("Absendertraining")]
         PillowMatching = SenderTraining,
+        // used by the QA (037): a learned value, and the stored (merged) recognition result
+        [DisplayName("Absendertraining")]
+        Learned = SenderTraining,
+        [DisplayName("Mehrere Quellen")]
+        RecognitionResult = Merged,
         [DisplayName("Absendertraining")]
         ERP = SenderTraining,
         [DisplayName("Absendertraining")]

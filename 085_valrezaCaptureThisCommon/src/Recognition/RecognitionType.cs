@@ -144,6 +144,8 @@ namespace valreza.CaptureThis.Common.Recognition
         Fuzzy = 47,
         OCR_lf = 48,
         Raw = 49,
-        UserSpecific = 50
+        UserSpecific = 50,
+        // used by the QA (037)
+        DatabaseValues = Database
     }
 }

@@ -108,6 +108,10 @@ namespace valreza.CaptureThis.Common.Recognition
         // used by the completion services (124)
         Suggest = 536870912,
         Certified = 1073741824,
-        Confirmed = int.MinValue
+        Confirmed = int.MinValue,
+        // used by the QA (037): safe, safe by the user, dark-processed (safe)
+        True = Safe,
+        ManualOk = SafeByUser,
+        Dark = Safe
     }
 }

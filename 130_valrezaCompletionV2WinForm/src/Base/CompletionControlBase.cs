@@ -1,5 +1,6 @@
 namespace valreza.CompletionV2.WinForm.Base
 {
+    using LayoutContainer = valreza.CaptureThis.Common.Presentation.LayoutContainer;
     using System;
     using System.ComponentModel;
     using System.Windows.Forms;

@@ -9,24 +9,20 @@ using valreza.AF.Common;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
 using valreza.AF.Presentation;
-using valreza.CaptureThis.Common.Models.Fields.PositionalField;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Tools;
-using valreza.CaptureThis.InputFramework.Models.Recognition;
-using valreza.CompletionV2.Common.Languages;
 using valreza.CompletionV2.Services;
-using valreza.CompletionV2.Services.Tabs;
 using valreza.CompletionV2.WinForm.Base;
-using valreza.CompletionV2.WinForm.Data;
 using valreza.CompletionV2.WinForm.Layout;
-using valreza.CompletionV2.WinForm.Models.Items.Group;
 using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Domain.ValueObjects.FieldBehaviour;
 using Ninject;
+using valreza.CompletionV2.WinForm.Base.BaseControls;
 
 namespace valreza.CompletionV2.WinForm.BaseControls
 {
+    using LayoutContainer = valreza.CaptureThis.Common.Presentation.LayoutContainer;
     /// <summary>
     /// CompletionTabControl class
     /// 

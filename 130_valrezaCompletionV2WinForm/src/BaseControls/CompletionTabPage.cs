@@ -7,13 +7,9 @@ using valreza.AF.Common;
 using valreza.AF.Common.Tools;
 using valreza.AF.Presentation;
 using valreza.CaptureThis.Common.Presentation;
-using valreza.CaptureThis.Common.ProcessHandling;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Tools;
-using valreza.CompletionV2.Common.Languages;
-using valreza.CompletionV2.Common.Tools;
 using valreza.CompletionV2.Services;
-using valreza.CompletionV2.Services.Tabs;
 using valreza.CompletionV2.WinForm.Base;
 using valreza.CompletionV2.WinForm.Base.BaseControls;
 using valreza.CompletionV2.WinForm.Controls;
@@ -25,6 +21,7 @@ using Ninject;
 
 namespace valreza.CompletionV2.WinForm.BaseControls
 {
+    using LayoutContainer = valreza.CaptureThis.Common.Presentation.LayoutContainer;
     /// <summary>
     /// CompletionTabPage 
     /// </summary>

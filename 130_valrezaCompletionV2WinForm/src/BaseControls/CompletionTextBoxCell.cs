@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Recognition = valreza.CaptureThis.Common.Recognition;
 using LearningValueOject = valreza.Learning.Domain.ValueObjects.ValueLists;
 
 namespace valreza.CompletionV2.WinForm.BaseControls
 {
+    using Recognition = valreza.CaptureThis.Common.Recognition;
     /// <summary>
     /// Zellen in Classic-Completion die vom Typ TextBox sind.
     /// </summary>

@@ -9,7 +9,6 @@ using valreza.AF.Common;
 using valreza.AF.Common.Logging;
 using valreza.AF.Presentation;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.CompletionV2.Common.Extensions;
 using valreza.CompletionV2.Services;
 using valreza.CompletionV2.WinForm.Base;
 using valreza.CompletionV2.WinForm.Base.BaseControls;

@@ -14,7 +14,6 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Domain.Entities.Login;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Extensions;
 using valreza.Translation;
 using valreza.Translation.Service;
 using valreza.Workflow.Core;

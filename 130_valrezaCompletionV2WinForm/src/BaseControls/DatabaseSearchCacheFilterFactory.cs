@@ -5,6 +5,7 @@ using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 using System.Linq;
+using valreza.CompletionV2.WinForm.Base.BaseControls;
 
 namespace valreza.CompletionV2.WinForm.BaseControls
 {

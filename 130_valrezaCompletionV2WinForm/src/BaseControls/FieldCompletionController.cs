@@ -18,6 +18,7 @@ using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
 using valreza.CompletionV2.Services;
 using Ninject;
+using valreza.Workflow.Core;
 
 namespace valreza.CompletionV2.WinForm.BaseControls
 {

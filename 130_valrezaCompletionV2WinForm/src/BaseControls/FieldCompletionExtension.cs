@@ -1,4 +1,5 @@
 using System;
+using valreza.CompletionV2.WinForm.Base.BaseControls;
 
 namespace valreza.CompletionV2.WinForm.BaseControls
 {

@@ -16,6 +16,7 @@ using Ninject;
 
 namespace valreza.CompletionV2.WinForm.BaseControls
 {
+    using LayoutContainer = valreza.CaptureThis.Common.Presentation.LayoutContainer;
     /// <summary>
     /// Label that shows an icon and tooltip for where a field's value came from, and hides itself
     /// when there is no valid source.

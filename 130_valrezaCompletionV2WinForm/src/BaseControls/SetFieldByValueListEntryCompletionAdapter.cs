@@ -16,12 +16,13 @@ using valreza.Learning.Core.Services;
 using valreza.Learning.Core.Services.ValueLists;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Extensions;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 
 using valreza.AF.Presentation;
 
 using Ninject;
+using valreza.CompletionV2.WinForm.Base.BaseControls;
+using DatabaseSearchCacheHelper = valreza.Learning.Core.Services.DatabaseSearchCacheHelper;
 
 namespace valreza.CompletionV2.WinForm.BaseControls
 {

@@ -13,7 +13,6 @@ using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.ValueObjects.Addresses;
-using valreza.Learning.Domain.Extensions;
 using valreza.Learning.Domain.ValueObjects.CI;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
 using valreza.CaptureThis.Common.Profiles;
@@ -28,6 +27,7 @@ using System.Windows.Forms;
 using valreza.AF.Presentation;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using Ninject;
+using DatabaseSearchCacheHelper = valreza.Learning.Core.Services.DatabaseSearchCacheHelper;
 
 namespace valreza.CompletionV2.WinForm.BaseControls
 {

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using valreza.CaptureThis.Common.Presentation;
-using valreza.CaptureThis.Common.Utility;
 using valreza.CompletionV2.WinForm.Layout;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;

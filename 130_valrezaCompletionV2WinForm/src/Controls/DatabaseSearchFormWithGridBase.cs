@@ -29,6 +29,7 @@ using System.Windows.Forms;
 
 namespace valreza.CompletionV2.WinForm.Controls
 {
+    using LayoutContainer = valreza.CaptureThis.Common.Presentation.LayoutContainer;
     /// <summary>
     /// Lookup pop-up base: lays out result columns, persists column widths and form bounds per
     /// table, and exposes key, id and client id of the chosen row. Derived forms must set

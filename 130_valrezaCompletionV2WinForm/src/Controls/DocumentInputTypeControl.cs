@@ -22,7 +22,6 @@ using valreza.Learning.Domain.Entities.FieldBehaviour;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Translation;
 using valreza.Workflow.Core;
-using valreza.Workflow.Core.XmlHandler;
 using Field = valreza.Learning.Domain.Entities.Recognition.Field;
 
 namespace valreza.CompletionV2.WinForm.Controls

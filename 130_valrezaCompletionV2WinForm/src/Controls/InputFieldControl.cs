@@ -18,7 +18,6 @@ using valreza.Learning.Domain.ValueObjects.FieldBehaviour;
 using valreza.Workflow.Core;
 using DevExpress.Utils;
 using Ninject;
-using valreza.CompletionV2.Common.Props;
 using valreza.CompletionV2.Services;
 using valreza.CompletionV2.WinForm.Base;
 using valreza.CompletionV2.WinForm.Base.BaseControls;

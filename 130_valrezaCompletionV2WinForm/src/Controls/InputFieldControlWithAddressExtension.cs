@@ -11,7 +11,6 @@ using valreza.CompletionV2.Services;
 using valreza.CompletionV2.WinForm.BaseControls;
 using valreza.CompletionV2.WinForm.Base.BaseControls;
 using valreza.CompletionV2.WinForm.Base.Validations;
-using valreza.CompletionV2.WinForm.ContactControls;
 using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.FieldBehaviour;
@@ -35,6 +34,7 @@ using UserControl = System.Windows.Forms.UserControl;
 
 namespace valreza.CompletionV2.WinForm.Controls
 {
+    using LayoutContainer = valreza.CaptureThis.Common.Presentation.LayoutContainer;
     /// <summary>
     /// Entry control that wraps a CompletionTextbox and delegates almost every member to it. It
     /// adds a caption label and a collapsible address panel whose visibility and column choice are

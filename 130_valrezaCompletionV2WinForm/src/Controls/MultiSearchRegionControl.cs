@@ -9,12 +9,10 @@ using valreza.AF.Common.ImageViewer;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
 using valreza.AF.Presentation;
-using valreza.AF.Presentation.Interfaces;
 using valreza.AF.Presentation.SplashScreen;
 using valreza.CaptureThis.Common.Lookup.Completion;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.CaptureThis.Common.Tools.Extensions;
 using valreza.CompletionV2.WinForm.BaseControls;
 using valreza.CompletionV2.WinForm.Base.BaseControls;
 using valreza.CompletionV2.Common;
@@ -27,9 +25,9 @@ using valreza.Core.Events;
 using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Core.IServices.Completion.Validation;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Extensions;
 using valreza.Learning.Domain.ValueObjects.FieldBehaviour;
 using Ninject;
+using valreza.Workflow.Core;
 using IoC = valreza.AF.Common.IoC_Kernel.Kernel;
 
 namespace valreza.CompletionV2.WinForm.Controls

@@ -1,11 +1,8 @@
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.Presentation;
-using valreza.Validation.Core.Entities;
 using System.Text;
 using valreza.AF.Common;
 using valreza.AF.Common.Tools;
-using valreza.CaptureThis.Common.Captiva;
-using valreza.CaptureThis.Common.IServices;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 
 namespace valreza.CompletionV2.WinForm.Controls
 {
+    using LayoutContainer = valreza.CaptureThis.Common.Presentation.LayoutContainer;
     public partial class SearchRegionControl : UserControl
     {
         public event ButtonClickedEventHandler RemoveButtonClicked;

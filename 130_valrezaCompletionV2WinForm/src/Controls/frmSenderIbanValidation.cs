@@ -8,7 +8,6 @@ using valreza.CompletionV2.WinForm.Validations;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Extensions;
 using valreza.Translation;
 using valreza.Translation.Service;
 using valreza.Workflow.Core;

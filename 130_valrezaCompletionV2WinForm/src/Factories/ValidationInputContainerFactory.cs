@@ -4,7 +4,6 @@ using valreza.AF.Common;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
 using valreza.AF.Presentation;
-using valreza.AF.Presentation.ViewModel;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Tools;

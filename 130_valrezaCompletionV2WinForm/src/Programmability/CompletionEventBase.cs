@@ -3,9 +3,6 @@ using valreza.AF.Presentation.ShortCuts;
 using valreza.CaptureThis.Common;
 using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Core.IServices.Programmability;
-using valreza.Learning.Domain.Entities.Completion;
-using valreza.Learning.Domain.Types;
-using valreza.Learning.Core.Services.Utils;
 namespace valreza.CompletionV2.WinForm.Programmability
 {
     public abstract class CompletionEventBase : CompletionProgrammabilityBase, ICompletionEvents

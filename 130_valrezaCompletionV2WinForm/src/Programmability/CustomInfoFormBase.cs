@@ -441,6 +441,48 @@ namespace valreza.CompletionV2.WinForm.Programmability
             return _programmabilityBase.GetTable(tableId);
         }
 
+        public int ClientId { get { return _programmabilityBase == null ? 0 : _programmabilityBase.ClientId; } }
+
+        public string GetBarcode()
+        {
+            return _programmabilityBase?.GetBarcode();
+        }
+
+        public string GetArchiveId()
+        {
+            return _programmabilityBase?.GetArchiveId();
+        }
+
+        public int GetDoctypeId()
+        {
+            return _programmabilityBase == null ? 0 : _programmabilityBase.GetDoctypeId();
+        }
+
+        public ManagerMode GetManagerMode()
+        {
+            return _programmabilityBase == null ? default(ManagerMode) : _programmabilityBase.GetManagerMode();
+        }
+
+        public DocumentField GetOrCreateFieldResult(string internalName)
+        {
+            return _programmabilityBase?.GetOrCreateFieldResult(internalName);
+        }
+
+        public ISimpleRecognitionResult GetSimpleRecognitionResult(string internalName)
+        {
+            return _programmabilityBase?.GetSimpleRecognitionResult(internalName);
+        }
+
+        public void SetFieldValue(int fieldId, object internalValue, ValidityContainer state = null, int rowId = -1, int tableId = -1, RecognitionSource recognitionSource = RecognitionSource.Unknown)
+        {
+            _programmabilityBase?.SetFieldValue(fieldId, internalValue, state, rowId, tableId, recognitionSource);
+        }
+
+        public void SetFieldValue(Field field, string text, object internalValue = null, bool onlyIfNotCompleted = false, ValidityContainer validity = null, int rowId = -1, int tableId = -1, RecognitionSource recognitionSource = RecognitionSource.Unknown)
+        {
+            _programmabilityBase?.SetFieldValue(field, text, internalValue, onlyIfNotCompleted, validity, rowId, tableId, recognitionSource);
+        }
+
         #endregion
         
         private void Translate()

@@ -33,6 +33,7 @@ using valreza.Translation.Service;
 using DevExpress.Utils;
 using valreza.Workflow.Core;
 using Ninject;
+using DatabaseSearchCacheHelper = valreza.Learning.Core.Services.DatabaseSearchCacheHelper;
 
 namespace valreza.CompletionV2.WinForm.Supplier
 {

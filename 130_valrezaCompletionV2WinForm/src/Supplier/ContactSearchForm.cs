@@ -6,9 +6,7 @@ using valreza.AF.Common.Tools;
 using valreza.AF.Presentation.Forms;
 using valreza.CaptureThis.Common.Addresses;
 using valreza.CaptureThis.Common.Presentation;
-using valreza.CompletionV2.Common.DataContainer;
 using valreza.CompletionV2.Services;
-using valreza.CompletionV2.Services.DataAccess;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses;
 using valreza.Learning.Domain.Entities.Addresses;
@@ -20,6 +18,7 @@ using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 
 namespace valreza.CompletionV2.WinForm.Supplier
 {
+    using LayoutContainer = valreza.CaptureThis.Common.Presentation.LayoutContainer;
 	/// <summary>
 	/// Im Assistenten über die AddressAuswahlStep aufgerufen um Adressen zu finden.
 	/// Public methoden sind zum setzen der Suchkriterien und zum Suchstarten.

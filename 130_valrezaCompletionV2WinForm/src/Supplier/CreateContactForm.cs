@@ -35,9 +35,11 @@ using System.Drawing;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using valreza.Learning.Core.IServices.ValueLists;
 
 namespace valreza.CompletionV2.WinForm.Supplier
 {
+    using LayoutContainer = valreza.CaptureThis.Common.Presentation.LayoutContainer;
 	public class CreateContactForm : FormBaseWithServices
 	{
 		private readonly bool _useAutoRecognition;

@@ -13,8 +13,6 @@ using valreza.Learning.Core.IServices.Addresses;
 using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Extensions;
-using valreza.Learning.Domain.Interfaces;
 using valreza.Translation;
 using valreza.Translation.Service;
 using valreza.Workflow.Core;

@@ -7,9 +7,7 @@ using valreza.AF.Common.Logging;
 using valreza.AF.Common.Serialization;
 using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common.Files;
-using valreza.Learning.Core.IServices.Documents.Enums;
 using valreza.Learning.Core.IServices.Programmability;
-using valreza.Workflow.Supervisor.BpClientService;
 
 namespace valreza.QualityAssurance.GetBatches
 {

@@ -9,7 +9,6 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Fingerprints;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
-using valreza.Workflow.Supervisor;
 
 using Ninject;
 

@@ -17,6 +17,11 @@ namespace valreza.Learning.Domain.Entities.Recognition
 
         public IFingerprint Fingerprint { get; set; }
 
+        /// <summary>
+        /// The name of the variant's fingerprint (used by the QA, 037).
+        /// </summary>
+        public string Name => Fingerprint?.Name;
+
         public List<DoctypeFingerprint> DoctypeFingerprints { get; set; } = new List<DoctypeFingerprint>();
     }
 }

@@ -18,6 +18,9 @@ namespace valreza.Learning.Domain.ValueObjects.QA
 
         public Dictionary<string, List<AnalyzingResult>> ResultsByField { get; } = new Dictionary<string, List<AnalyzingResult>>();
 
+        // used by the QA's field analysis (037)
+        public Dictionary<string, List<AnalyzingResult>> Results => ResultsByField;
+
         public void AddResult(AnalyzingResult result, string fieldName)
         {
             if (!ResultsByField.TryGetValue(fieldName, out var results))

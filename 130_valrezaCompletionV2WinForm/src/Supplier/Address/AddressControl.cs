@@ -25,7 +25,6 @@ using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Extensions;
 using valreza.Translation;
 using valreza.Translation.Service;
 using valreza.Workflow.Core;

@@ -11,7 +11,8 @@ using LineItemDataRow = valreza.CaptureThis.Common.Recognition.LineItems.LineIte
 
 namespace valreza.QualityAssurance.LineItems.Manager
 {
-    public class DBTableCreator
+    [System.Serializable]
+    public class DBTableCreator : ITableCreator
     {
         public LineItemDataTable CreateTable(string tableName, string fileName, LineItemConfig lineItemConfig, SetType type)
         {

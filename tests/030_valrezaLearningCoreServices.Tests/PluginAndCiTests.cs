@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using valreza.AF.Common.IoC_Kernel;
+using valreza.Learning.Core.IServices;
+using valreza.Learning.Core.IServices.CaptureIntelligence;
+using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services.CaptureIntelligence;
+using valreza.Learning.Core.Services.Log;
+using valreza.Learning.Domain.Entities.CI;
+using Moq;
+using valreza.Learning.Domain.Entities.Profiles;
+using Xunit;
+
+namespace valreza.Learning.Core.Services.Tests
+{
+    [Collection("Kernel")]
+    public class PluginAndCiTests
+    {
+        public PluginAndCiTests()
+        {
+            // Bound as 028's ServiceModule binds them; plug-ins and CI conditions take the log service from the kernel.
+            Kernel.Instance.Rebind<IProfileService>().To<ProfileService>();
+            Kernel.Instance.Rebind<ILogService>().To<LogService>();
+        }
+
+        [Fact]
+        public void AssemblyServiceCreatesAPluginByItsTypeName()
+        {
+            var service = new AssemblyService();
+
+            var plugin = service.GetInterfaceObject<IPreExportFileProcessing>(typeof(valreza.Fibunet.XmlExport).AssemblyQualifiedName);
+            Assert.IsType<valreza.Fibunet.XmlExport>(plugin);
+            Assert.Throws<System.TypeLoadException>(() => service.GetInterfaceObject<IPreExportFileProcessing>("valreza.Fibunet.Missing, valreza.Fibunet"));
+        }
+
+        [Fact]
+        public void ClassBuilderWritesTheCiRuleMethodFromTheParsedFormula()
+        {
+            // The generated CiRuleProcessor itself compiles only beside 028 (valreza.Learning.dll and its
+            // valreza.Learning.CI/MainManagement namespaces), which is not in the build.
+            // The rule types read the active profiles' field names, which are in SQL Server; no profile here.
+            var profiles = new Mock<IProfileService>();
+            profiles.Setup(p => p.GetAllActiveProfiles()).Returns(new List<Profile>());
+            Kernel.Instance.Rebind<IProfileService>().ToConstant(profiles.Object);
+            Kernel.Instance.Rebind<ICustomSettingService>().ToConstant(new Mock<ICustomSettingService>().Object);
+
+            var classes = new List<System.Type>();
+            var method = new ClassBuilder(null, false).CreateMethod(new CiRule { Id = 7, Formula = "GLÄTTEN2(\"a b\")" }, classes);
+            Assert.Contains("public void ProcessCi7(RecognitionDocument document, CiRule ciRule)", method);
+            Assert.Contains("removeblanks.GLÄTTEN2(\"a b\");", method);
+            Assert.Equal("RemoveBlanks", Assert.Single(classes).Name);
+        }
+    }
+}

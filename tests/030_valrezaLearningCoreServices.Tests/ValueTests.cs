@@ -1,0 +1,82 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Moq;
+using valreza.AF.Common.IoC_Kernel;
+using valreza.CaptureThis.Common.Lookup;
+using valreza.Learning.Core.IServices;
+using valreza.Learning.Core.Services.Lookups;
+using valreza.Learning.Domain.Entities.Lookup;
+using valreza.Learning.Domain.Entities.Profiles;
+using valreza.Learning.Domain.Entities.Recognition;
+using valreza.Learning.Domain.Entities.Recognition.Normalization;
+using valreza.Learning.Domain.Entities.Recognition.Normalization.Steps;
+using Xunit;
+
+namespace valreza.Learning.Core.Services.Tests
+{
+    [Collection("Kernel")]
+    public class ValueTests
+    {
+        private static NormalizationStep Step(NormalizationStep step, int priority)
+        {
+            step.Initialize(new Dictionary<string, string>(), new Dictionary<string, string>());
+            step.Priority = priority;
+            return step;
+        }
+
+        [Fact]
+        public void NormalizationRunsTheStepsByPriorityUnderTheirConditions()
+        {
+            var removeBlanks = Step(new RemoveWhitespacesNormalizationStep(), 2);
+            removeBlanks.Conditions[NormalizationConditionTypeKey.InputStartsWith] = "DE";
+            var container = new NormalizationContainer { Input = "de 12 34", Steps = new List<NormalizationStep> { removeBlanks, Step(new UpperCaseNormalizationStep(), 1) } };
+
+            Assert.Equal("DE1234", new NormalizationService().ApplyNormalizationSteps(container).Result);
+            container.Input = "at 12 34";
+            Assert.Equal("AT 12 34", new NormalizationService().ApplyNormalizationSteps(container).Result);
+        }
+
+        [Fact]
+        public void ValueMappingReadsTheContextsMappingFile()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            var file = Path.Combine(dir, "Waehrung.mapping");
+            File.WriteAllText(file, "Context;InputValue;OutputValue\nWaehrung;eur;978\nWaehrung;USD;840\nLand;DE;276\n");
+            var service = new ValueMappingService();
+
+            var entries = service.GetAllForContext(file, "Waehrung");
+            Assert.Equal(2, entries.Count);
+            Assert.Equal("978", service.GetMappedValue(entries, "waehrung", "EUR"));
+            Assert.Equal("", service.GetMappedValue(entries, "Waehrung", "DE"));
+            Directory.Delete(dir, true);
+        }
+    
+        [Fact]
+        public void LookupRulesComeBackFromTheirCsvExport()
+        {
+            var profiles = new Mock<IProfileService>();
+            profiles.Setup(p => p.GetDefaultProfile()).Returns(new Profile());
+            Kernel.Instance.Rebind<IProfileService>().ToConstant(profiles.Object);
+            var table = new LookupTable();
+            table.Fields.Add(new FieldForLookup { Id = 1, Name = "Lieferant" });
+            table.VirtualFields.Add(new FieldForLookup { Id = 2, Name = "Kostenstelle" });
+            var rule = new LookupRule();
+            rule.RuleConditions.Add(new RuleCondition { FieldId = 1, CheckValue = "Müller", CheckType = CheckType.StartsWith, IsActive = true });
+            var outputs = new OutputMappingGroup();
+            outputs.OutputMappings.Add(new OutputMapping { FieldId = 2, OutputValue = "4711", IsActive = true });
+            rule.OutputMappingGroups.Add(outputs);
+            var file = Path.GetTempFileName();
+            var csv = new LookupCsvImportExport();
+
+            csv.ExportLookups(file, new List<LookupRule> { rule }, table);
+            var imported = csv.ImportLookups(file, table).Single();
+            File.Delete(file);
+
+            var condition = imported.RuleConditions.Single();
+            Assert.Equal(new object[] { 1, "Müller", CheckType.StartsWith }, new object[] { condition.FieldId, condition.CheckValue, condition.CheckType });
+            Assert.Equal("4711", imported.OutputMappingGroups.Single().OutputMappings.Single(o => o.FieldId == 2).OutputValue);
+        }
+    }
+}

@@ -1,0 +1,86 @@
+using System.IO;
+using System.Linq;
+using valreza.CaptureThis.Common.Extensions;
+using valreza.CaptureThis.Common.Recognition;
+using valreza.CaptureThis.Common.Recognition.LineItems;
+using valreza.LineItemQs.Manager;
+using valreza.QualityAssurance.LineItems.Manager;
+using valreza.QualityAssurance.RecognitionRate;
+using Xunit;
+
+namespace valreza.QualityAssurance.Tests
+{
+    public class LineItemQsTests
+    {
+        private static readonly string[] GlasColumns = { "Artikelnummer", "Anzahl", "Gesamtpreis" };
+        private static readonly string[] MaintenanceColumns = { "Artikelnummer", "Quantity", "TotalPrice" };
+
+        internal static LineItemDataTable Table(string[] names, params string[][] rows)
+        {
+            var table = new LineItemDataTable("Invoice Line Items");
+            foreach (var name in names)
+                table.Columns.Add(name);
+            foreach (var values in rows)
+            {
+                var row = new LineItemDataRow();
+                table.Rows.Add(row);
+                for (int i = 0; i < names.Length; i++)
+                {
+                    var cell = values[i].CreateDataCell(1, RecognitionType.DatabaseValues, RecognitionSource.Learned);
+                    cell.Validity = new ValidityContainer(ValidityState.Safe);
+                    row.AddDataCell(names[i], cell);
+                }
+            }
+            return table;
+        }
+
+        [Fact]
+        public void RunQsForArchiveId_links_rows_and_counts_correct_and_wrong_files()
+        {
+            var manager = new LineItemQsManager { TableQs = new InvoiceTableQs() };
+            manager.CreateGlasConfig();
+            manager.ReInitialize();
+
+            var completion = Table(GlasColumns, new[] { "A-1", "2", "10,00" }, new[] { "B-2", "1", "5,00" });
+            Assert.True(manager.RunQsForArchiveId("DOC1", completion, Table(GlasColumns, new[] { "B-2", "1", "5,00" }, new[] { "a-1", "2", "10,00" })));
+            // The second row is linked by its article number, but its total price was misread.
+            Assert.False(manager.RunQsForArchiveId("DOC2", completion, Table(GlasColumns, new[] { "A-1", "2", "10,00" }, new[] { "B-2", "1", "8,00" })));
+
+            var result = manager.QsResult;
+            Assert.Equal(new[] { "DOC1" }, result.CorrectFiles);
+            Assert.Equal(new[] { "DOC2" }, result.WrongFiles);
+            Assert.Equal(4, result.CompletionRowsCount);
+            Assert.Equal(3, result.CorrectRowsCount);
+            var price = result.ColumnResults["Gesamtpreis"];
+            Assert.Equal(4, price.RelatedCells);
+            Assert.Equal(3, price.CorrectRelatedCells);
+            Assert.Equal(new[] { "DOC2" }, price.WrongFiles);
+            Assert.Equal(2, result.ColumnResults["Artikelnummer"].CompleteFileCorrect);
+
+            // The QS is saved with its manager by binary serialization ("Aktuelle Qs ... speichern").
+            var saved = AF.Common.Serialization.BinarySerializer.Deserialize<LineItemQsManager>(AF.Common.Serialization.BinarySerializer.Serialize(manager));
+            Assert.Equal(3, saved.QsResult.CorrectRowsCount);
+            Assert.IsType<InvoiceTableQs>(saved.TableQs);
+        }
+
+        [Fact]
+        public void Recognition_rate_of_a_document_is_exported_to_csv()
+        {
+            var rows = new LineItemRecRateAnalyzer().Run("DOC3",
+                Table(MaintenanceColumns, new[] { "A-1", "2", "10,00" }), Table(MaintenanceColumns, new[] { "A-1", "3", "10,00" }));
+            var file = Path.Combine(Path.GetTempPath(), "qa-" + System.Guid.NewGuid().ToString("N") + ".csv");
+            try
+            {
+                new StatisticRowItemCSVExport().Export(rows, file);
+                var lines = File.ReadAllLines(file);
+                Assert.Equal(4, lines.Length);
+                Assert.Contains(lines, l => l.StartsWith("\"DOC3\";") && l.Contains("\"Quantity\"") && l.Contains("\"3\";\"2\";\"Erkennung falsch\""));
+                Assert.Equal(2, rows.Count(r => r.RecEqualsCompl));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+    }
+}
