@@ -30,6 +30,8 @@ namespace valreza.Learning.Data.IRepositories {
         /// <param name="fileId">identifier of the relation to remove from database</param>
         void DeleteFileFieldStateByFile(int fileId);
 
+        Dictionary<int, FileFieldState> GetFileFieldStates(int fileId);
+
         /// <summary>
         /// Removes a relation between a file and a fieldstate associated with it in database
         /// </summary>

@@ -7,6 +7,9 @@ namespace valreza.CaptureThis.Common
     {
         NotInitialized,
         Initializing,
-        Initialized
+        Initialized,
+        // used by the completion screens (130)
+        Prepared,
+        Ready = Initialized
     }
 }

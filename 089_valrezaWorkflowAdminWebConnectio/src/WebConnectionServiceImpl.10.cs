@@ -155,7 +155,7 @@ using valreza.Learning.Core.ServiceBase;
                 var group = (UserGroup)PayloadHelper.CompressedBytesToObject(userGroup);
 	            IGroupLoginRepository repo = RepositoryFactory.Get<IGroupLoginRepository>(uow);
 
-                repo.GetPermissionsForGroup(group);
+                repo.GetPermissionsForGroup(group, RepositoryFactory.Get<IPermissionLoginRepository>(uow).GetAllPermissions());
                 var res = PayloadHelper.ObjectToCompressedBytes(group, PayloadHelper.GetDefault());
                 uow.Commit();
                 return res;
@@ -499,7 +499,8 @@ using valreza.Learning.Core.ServiceBase;
                 {
                     IStatisticRepository repo = RepositoryFactory.Get<IStatisticRepository>(uow);
 
-                    var files = repo.GetTrainedFiles(clientId, addressType, profileId, supplierNumber);
+                    var supplier = ServiceFactory.Get<valreza.Learning.Core.IServices.ISupplierService>().GetSupplier(supplierNumber, profileId, clientId, addressType);
+                    var files = supplier == null ? new List<valreza.Learning.Domain.ValueObjects.Files.FileLoading.FileLoadFile>() : repo.GetTrainedFiles(supplier.Id, clientId);
 
                     var res = PayloadHelper.ObjectToCompressedBytes(files, PayloadHelper.GetDefault());
                     uow.Commit();

@@ -29,7 +29,7 @@ namespace valreza.Workflow.Admin.WebConnection
    {
       private static readonly ILog _log = LogManager.GetLogger(typeof(WebConnectionServiceImpl));
       private static readonly AutoStopwatchFactory _autoStopwatchFactory = new AutoStopwatchFactory();
-      private static readonly SimpleCacheV2<ValueListClientKeyPair, byte[]> _databaseSearchCacheForWebCacheContainer = new SimpleCacheV2<ValueListClientKeyPair, byte[]>(Convert.ToUInt32(15 * 60));
+      private static readonly SimpleCacheV2<ValueListClientKeyPair, byte[]> _databaseSearchCacheForWebCacheContainer = new SimpleCacheV2<ValueListClientKeyPair, byte[]>(15 * 60);
 
       public void EnableAllSupplierWarnings()
       {

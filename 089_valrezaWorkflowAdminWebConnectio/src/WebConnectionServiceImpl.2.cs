@@ -228,7 +228,7 @@ namespace valreza.Workflow.Admin.WebConnection
 
                         var valueListRepository = RepositoryFactory.Get<IValueListRepository>(uow);
                         var result = valueListRepository.MustReloadValueList(lastChangeOn, valueListId, descObject,
-                                                                                rowsInCache, clientId);
+                                                                                rowsInCache);
                         uow.Commit();
                         return result;
                     }
@@ -566,7 +566,7 @@ namespace valreza.Workflow.Admin.WebConnection
                     using (var uow = CreateUnitOfWork(UnitOfWorkType.Recognition))
                     {
 
-                        var client = ServiceFactory.Get<IClientService>(uow).GetById(id);
+                        var client = ServiceFactory.Get<IClientService>(uow).Get(id);
                         var bytes = PayloadHelper.ObjectToCompressedBytes(client, GetCompressionType());
                         uow.Commit();
                         return bytes;
@@ -669,7 +669,9 @@ namespace valreza.Workflow.Admin.WebConnection
                         var user = userLoginService.GetUser(userId);
 
                         var fillService = new FillDocumentMonitorByDocumentsTable();
-                        var table = fillService.FillMonitor(profile, user, userNameFilter, docmonFilter, clientIds, true);
+                        var clientService = ServiceFactory.Get<IClientService>(uow);
+                        var clientNumbers = clientIds == null ? null : clientIds.Select(id => clientService.Get(id).ExternalNumber).ToList();
+                        var table = fillService.FillMonitor(profile, user, userNameFilter, docmonFilter, clientNumbers, true);
 
                         var bytes = PayloadHelper.ObjectToCompressedBytes(table, GetCompressionType());
 

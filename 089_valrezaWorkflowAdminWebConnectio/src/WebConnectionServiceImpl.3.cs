@@ -2,6 +2,7 @@ namespace valreza.Workflow.Admin.WebConnection
 {
 	using System;
 	using System.Collections.Generic;
+	using System.Linq;
 	using valreza.AF.Data.NHibernate;
 	using valreza.AF.Data.UnitOfWork;
 	using valreza.CaptureThis.Common.Addresses;
@@ -711,20 +712,20 @@ namespace valreza.Workflow.Admin.WebConnection
 					}
 
 					var valuesListService = ServiceFactory.Get<IValueListService>();
-					var databaseSearchCache = valuesListService.CreateDatabaseSearchCache(valueListId, clientId, false);
+					var databaseSearchCache = valuesListService.CreateDatabaseSearchCache(valueListId, false);
 					var databaseSearchCacheForWeb = new DatabaseSearchCacheForWeb();
 					databaseSearchCacheForWeb.ValueListId = valueListId;
 					databaseSearchCacheForWeb.AreAllValuesBooleanLike = databaseSearchCache.AreAllValuesBooleanLike;
-					databaseSearchCacheForWeb.ClientIds = databaseSearchCache.ClientIds;
+					databaseSearchCacheForWeb.ClientIds = new List<int> { clientId };
 					databaseSearchCacheForWeb.ColumnDisplaySettings = databaseSearchCache.ColumnDisplaySettings;
 					databaseSearchCacheForWeb.DateOfCache = databaseSearchCache.DateOfCache;
 					databaseSearchCacheForWeb.DbCheckCoolDownInSeconds = databaseSearchCache.DbCheckCoolDownInSeconds;
 					databaseSearchCacheForWeb.InternalNameOfValueList = databaseSearchCache.InternalNameOfValueList;
 					databaseSearchCacheForWeb.KeyColumnName = databaseSearchCache.KeyColumnName;
 					databaseSearchCacheForWeb.LastChangeOn = databaseSearchCache.LastChangeOn;
-					databaseSearchCacheForWeb.MaxColumnWidth = databaseSearchCache.MaxColumnWidth;
-					databaseSearchCacheForWeb.NumberOfValues = databaseSearchCache.NumberOfValues;
-					databaseSearchCacheForWeb.RowCount = databaseSearchCache.RowCount;
+					databaseSearchCacheForWeb.MaxColumnWidth = databaseSearchCache.ColumnDisplaySettings.Values.Select(c => c.MaxColumnWidth).DefaultIfEmpty().Max();
+					databaseSearchCacheForWeb.NumberOfValues = databaseSearchCache.RowCount(databaseSearchCacheForWeb.ClientIds);
+					databaseSearchCacheForWeb.RowCount = databaseSearchCacheForWeb.NumberOfValues;
 					databaseSearchCacheForWeb.AllowNonListValues = databaseSearchCache.AllowNonListValues;
 
 					var arrayOfContainers = PayloadHelper.ObjectToCompressedBytes(databaseSearchCacheForWeb, GetCompressionType());

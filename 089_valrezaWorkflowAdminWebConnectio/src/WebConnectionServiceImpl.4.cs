@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using valreza.AF.Data;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Core.IServices;
@@ -33,10 +35,10 @@ namespace valreza.Workflow.Admin.WebConnection
                 using (_autoStopwatchFactory.Create("-"))
                 {
                     var valueListService = ServiceFactory.Get<IValueListService>();
-                    // Value list caches are always created with false as the third argument here.
+                    // Value list caches are always created with false as the last argument here.
                     // The address methods below always pass true, so the two sources are not built
                     // the same way.
-                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, clientId, false);
+                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, false);
                     var result = cache.GetValues(searchText, null);
                     // The result goes back as compressed bytes rather than as a typed list. The
                     // client has to decompress and deserialize it with the same compression type
@@ -66,8 +68,8 @@ namespace valreza.Workflow.Admin.WebConnection
                 using (_autoStopwatchFactory.Create("-"))
                 {
                     var valueListService = ServiceFactory.Get<IValueListService>();
-                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, clientId, false);
-                    cache.CheckColumnForTextCompleteMatch(word, column, out List<int> result);
+                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, false);
+                    var result = CompleteMatchIndices(cache, clientId, new Dictionary<string, string> { { column, word } });
                     return result;
                 }
             }
@@ -89,8 +91,8 @@ namespace valreza.Workflow.Admin.WebConnection
                 using (_autoStopwatchFactory.Create("-"))
                 {
                     var valueListService = ServiceFactory.Get<IValueListService>();
-                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, clientId, false);
-                    cache.CheckColumnForTextCompleteMatch(word, column, word2, column2, out List<int> result);
+                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, false);
+                    var result = CompleteMatchIndices(cache, clientId, new Dictionary<string, string> { { column, word }, { column2, word2 } });
                     return result;
                 }
             }
@@ -112,10 +114,10 @@ namespace valreza.Workflow.Admin.WebConnection
                 using (_autoStopwatchFactory.Create("-"))
                 {
                     var valueListService = ServiceFactory.Get<IValueListService>();
-                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, clientId, false);
+                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, false);
                     // The null initializer is overwritten by the out argument before it is read.
                     List<int> result = null;
-                    cache.CheckColumnForTextCompleteMatch(columnWordPairDictionary, out result);
+                    result = CompleteMatchIndices(cache, clientId, columnWordPairDictionary);
                     return result;
                 }
             }
@@ -137,8 +139,9 @@ namespace valreza.Workflow.Admin.WebConnection
                 using (_autoStopwatchFactory.Create("-"))
                 {
                     var valueListService = ServiceFactory.Get<IValueListService>();
-                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, clientId, false);
-                    var result = cache.GetValuesByKeys(keys);
+                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, false);
+                    var result = cache.GetValuesByKeys(keys, new List<int> { clientId })
+                        .ToDictionary(p => p.Key, p => p.Value.Select(Convert.ToString).ToList());
                     return result;
                 }
             }
@@ -156,8 +159,8 @@ namespace valreza.Workflow.Admin.WebConnection
                 using (_autoStopwatchFactory.Create("-"))
                 {
                     var valueListService = ServiceFactory.Get<IValueListService>();
-                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, clientId, false);
-                    var result = cache.ContainsKey(key);
+                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, false);
+                    var result = cache.ContainsKey(key, clientId);
                     return result;
                 }
             }
@@ -175,8 +178,8 @@ namespace valreza.Workflow.Admin.WebConnection
                 using (_autoStopwatchFactory.Create("-"))
                 {
                     var valueListService = ServiceFactory.Get<IValueListService>();
-                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, clientId, false);
-                    var result = cache.GetColumnValues(columnName);
+                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, false);
+                    var result = cache.GetColumnValues(columnName, new List<int> { clientId }).Select(Convert.ToString).ToList();
                     return result;
                 }
             }
@@ -198,7 +201,7 @@ namespace valreza.Workflow.Admin.WebConnection
                 using (_autoStopwatchFactory.Create("-"))
                 {
                     var valueListService = ServiceFactory.Get<IValueListService>();
-                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, clientId, false);
+                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, false);
                     var item = cache.GetEntryByKey(key);
                     // Returning before PayloadHelper is called means no empty or compressed-null
                     // payload is ever produced for a missing key.
@@ -222,8 +225,8 @@ namespace valreza.Workflow.Admin.WebConnection
                 using (_autoStopwatchFactory.Create("-"))
                 {
                     var valueListService = ServiceFactory.Get<IValueListService>();
-                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, clientId, false);
-                    cache.CheckColumnForContainingWord(word, column, out List<int> result);
+                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, false);
+                    cache.CheckColumnForContainingWord(word, column, new List<int> { clientId }, out List<int> result, false);
                     return result;
                 }
             }
@@ -245,8 +248,8 @@ namespace valreza.Workflow.Admin.WebConnection
                 using (_autoStopwatchFactory.Create("-"))
                 {
                     var valueListService = ServiceFactory.Get<IValueListService>();
-                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, clientId, false);
-                    var result = cache.GetEntriesByKeys(keys);
+                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, false);
+                    var result = cache.GetEntriesByKeys(keys, new List<int> { clientId });
                     var payloadBytes = PayloadHelper.ObjectToCompressedBytes(result, GetCompressionType());
                     return payloadBytes;
                 }
@@ -268,10 +271,10 @@ namespace valreza.Workflow.Admin.WebConnection
                 using (_autoStopwatchFactory.Create(string.Format("ValueListId:{0} ClientId:{1} Column:{2} Index:{3}", valueListId, clientId, column, index)))
                 {
                     var valueListService = ServiceFactory.Get<IValueListService>();
-                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, clientId, false);
+                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, false);
                     // Checking that index is in range is left to the cache. An out-of-range index
                     // surfaces through the catch block.
-                    var result = cache.GetValue(column, index);
+                    var result = Convert.ToString(cache.GetColumnValues(column, new List<int> { clientId })[index]);
                     return result;
                 }
             }
@@ -289,8 +292,8 @@ namespace valreza.Workflow.Admin.WebConnection
                 using (_autoStopwatchFactory.Create("-"))
                 {
                     var valueListService = ServiceFactory.Get<IValueListService>();
-                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, clientId, false);
-                    var result = cache.GetValuesAsList(column);
+                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, false);
+                    var result = cache.GetValuesAsList(column, clientId);
                     return result;
                 }
             }
@@ -312,8 +315,8 @@ namespace valreza.Workflow.Admin.WebConnection
                 using (_autoStopwatchFactory.Create("-"))
                 {
                     var valueListService = ServiceFactory.Get<IValueListService>();
-                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, clientId, false);
-                    var result = cache.GetAllEntries();
+                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, false);
+                    var result = cache.GetAllEntries(new List<int> { clientId });
                     var payloadBytes = PayloadHelper.ObjectToCompressedBytes(result, GetCompressionType());
                     return payloadBytes;
                 }
@@ -336,8 +339,8 @@ namespace valreza.Workflow.Admin.WebConnection
                 using (_autoStopwatchFactory.Create("-"))
                 {
                     var valueListService = ServiceFactory.Get<IValueListService>();
-                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, clientId, false);
-                    var result = cache.ContainsKeyValue(keyValue);
+                    var cache = valueListService.CreateDatabaseSearchCache(valueListId, false);
+                    var result = cache.ContainsKey(keyValue, clientId);
                     return result;
                 }
             }
@@ -388,7 +391,7 @@ namespace valreza.Workflow.Admin.WebConnection
                     var addressService = ServiceFactory.Get<IAddressService>();
                     var cache = addressService.GetDatabaseSearchCacheForAddressConfig(addressConfigId, addressType, clientId, true, profileId);
                     List<int> result = null;
-                    cache.CheckColumnForTextCompleteMatch(word, column, out result);
+                    result = CompleteMatchIndices(cache, clientId, new Dictionary<string, string> { { column, word } });
                     return result;
                 }
             }
@@ -408,7 +411,7 @@ namespace valreza.Workflow.Admin.WebConnection
                     var addressService = ServiceFactory.Get<IAddressService>();
                     var cache = addressService.GetDatabaseSearchCacheForAddressConfig(addressConfigId, addressType, clientId, true, profileId);
                     List<int> result = null;
-                    cache.CheckColumnForTextCompleteMatch(word, column, word2, column2, out result);
+                    result = CompleteMatchIndices(cache, clientId, new Dictionary<string, string> { { column, word }, { column2, word2 } });
                     return result;
                 }
             }
@@ -428,7 +431,7 @@ namespace valreza.Workflow.Admin.WebConnection
                     var addressService = ServiceFactory.Get<IAddressService>();
                     var cache = addressService.GetDatabaseSearchCacheForAddressConfig(addressConfigId, addressType, clientId, true, profileId);
                     List<int> result = null;
-                    cache.CheckColumnForTextCompleteMatch(columnWordPairDictionary, out result);
+                    result = CompleteMatchIndices(cache, clientId, columnWordPairDictionary);
                     return result;
                 }
             }
@@ -447,7 +450,8 @@ namespace valreza.Workflow.Admin.WebConnection
                 {
                     var addressService = ServiceFactory.Get<IAddressService>();
                     var cache = addressService.GetDatabaseSearchCacheForAddressConfig(addressConfigId, addressType, clientId, true, profileId);
-                    var result = cache.GetValuesByKeys(keys);
+                    var result = cache.GetValuesByKeys(keys, new List<int> { clientId })
+                        .ToDictionary(p => p.Key, p => p.Value.Select(Convert.ToString).ToList());
                     return result;
                 }
             }
@@ -466,7 +470,7 @@ namespace valreza.Workflow.Admin.WebConnection
                 {
                     var addressService = ServiceFactory.Get<IAddressService>();
                     var cache = addressService.GetDatabaseSearchCacheForAddressConfig(addressConfigId, addressType, clientId, true, profileId);
-                    var result = cache.ContainsKey(key);
+                    var result = cache.ContainsKey(key, clientId);
                     return result;
                 }
             }
@@ -485,7 +489,7 @@ namespace valreza.Workflow.Admin.WebConnection
                 {
                     var addressService = ServiceFactory.Get<IAddressService>();
                     var cache = addressService.GetDatabaseSearchCacheForAddressConfig(addressConfigId, addressType, clientId, true, profileId);
-                    var result = cache.GetColumnValues(columnName);
+                    var result = cache.GetColumnValues(columnName, new List<int> { clientId }).Select(Convert.ToString).ToList();
                     return result;
                 }
             }
@@ -530,7 +534,7 @@ namespace valreza.Workflow.Admin.WebConnection
                     // The extra semicolon is an empty statement and has no effect.
                     var cache = addressService.GetDatabaseSearchCacheForAddressConfig(addressConfigId, addressType, clientId, true, profileId); ;
                     List<int> result = null;
-                    cache.CheckColumnForContainingWord(word, column, out result);
+                    cache.CheckColumnForContainingWord(word, column, new List<int> { clientId }, out result, false);
                     return result;
                 }
             }
@@ -553,7 +557,7 @@ namespace valreza.Workflow.Admin.WebConnection
                 {
                     var addressService = ServiceFactory.Get<IAddressService>();
                     var cache = addressService.GetDatabaseSearchCacheForAddressConfig(addressConfigId, addressType, clientId, true, profileId);
-                    var result = cache.GetEntriesByKeys(keys);
+                    var result = cache.GetEntriesByKeys(keys, new List<int> { clientId });
                     var payloadBytes = PayloadHelper.ObjectToCompressedBytes(result, GetCompressionType());
                     return payloadBytes;
                 }
@@ -573,7 +577,7 @@ namespace valreza.Workflow.Admin.WebConnection
                 {
                     var addressService = ServiceFactory.Get<IAddressService>();
                     var cache = addressService.GetDatabaseSearchCacheForAddressConfig(addressConfigId, addressType, clientId, true, profileId);
-                    var result = cache.GetValue(column, index);
+                    var result = Convert.ToString(cache.GetColumnValues(column, new List<int> { clientId })[index]);
                     return result;
                 }
             }
@@ -591,7 +595,7 @@ namespace valreza.Workflow.Admin.WebConnection
                 {
                     var addressService = ServiceFactory.Get<IAddressService>();
                     var cache = addressService.GetDatabaseSearchCacheForAddressConfig(addressConfigId, addressType, clientId, true, profileId);
-                    var result = cache.GetValuesAsList(column);
+                    var result = cache.GetValuesAsList(column, clientId);
                     return result;
                 }
             }
@@ -610,7 +614,7 @@ namespace valreza.Workflow.Admin.WebConnection
                 {
                     var addressService = ServiceFactory.Get<IAddressService>();
                     var cache = addressService.GetDatabaseSearchCacheForAddressConfig(addressConfigId, addressType, clientId, true, profileId);
-                    var result = cache.GetAllEntries();
+                    var result = cache.GetAllEntries(new List<int> { clientId });
                     var payloadBytes = PayloadHelper.ObjectToCompressedBytes(result, GetCompressionType());
                     return payloadBytes;
                 }
@@ -630,7 +634,7 @@ namespace valreza.Workflow.Admin.WebConnection
                 {
                     var addressService = ServiceFactory.Get<IAddressService>();
                     var cache = addressService.GetDatabaseSearchCacheForAddressConfig(addressConfigId, addressType, clientId, true, profileId);
-                    var result = cache.ContainsKeyValue(keyValue);
+                    var result = cache.ContainsKey(keyValue, clientId);
                     return result;
                 }
             }
@@ -658,7 +662,7 @@ namespace valreza.Workflow.Admin.WebConnection
                     // The conversion needs the config id, profile id and address type in addition
                     // to the cache itself. Those values are passed through exactly as the caller
                     // supplied them.
-                    var cacheWeb = ToDatabaseSearchCacheForWeb(addressConfigId, cache, profileId, addressType);
+                    var cacheWeb = ToDatabaseSearchCacheForWeb(addressConfigId, cache, profileId, addressType, clientId);
                     // Because the payload holds the entire converted cache, it is usually the
                     // largest response in this group.
                     var payloadBytes = PayloadHelper.ObjectToCompressedBytes(cacheWeb, GetCompressionType());
@@ -694,5 +698,104 @@ namespace valreza.Workflow.Admin.WebConnection
                 throw;
             }
         }
-    }
+
+        public byte[] GetValuesFromValueList(int valueListId, int clientId, string searchText, string[] categories)
+        {
+            if (categories == null)
+                return GetValuesFromValueList(valueListId, clientId, searchText);
+            try
+            {
+                using (_autoStopwatchFactory.Create("-"))
+                {
+                    var cache = ServiceFactory.Get<IValueListService>().CreateDatabaseSearchCache(valueListId, false);
+                    var result = cache.GetValues(searchText, categories.ToList(), new List<int> { clientId });
+                    return PayloadHelper.ObjectToCompressedBytes(result, GetCompressionType());
+                }
+            }
+            catch (System.Exception ex)
+            {
+                HandleException(ex);
+                throw;
+            }
+        }
+
+        public byte[] GetEntriesByKeys(int valueListId, int clientId, List<string> keys, List<string> categories)
+        {
+            try
+            {
+                using (_autoStopwatchFactory.Create("-"))
+                {
+                    var cache = ServiceFactory.Get<IValueListService>().CreateDatabaseSearchCache(valueListId, false);
+                    var result = cache.GetEntriesByKeys(keys, categories, new List<int> { clientId });
+                    return PayloadHelper.ObjectToCompressedBytes(result, GetCompressionType());
+                }
+            }
+            catch (System.Exception ex)
+            {
+                HandleException(ex);
+                throw;
+            }
+        }
+
+        public byte[] GetEntryBySynonym(int valueListId, int clientId, string synonym)
+        {
+            try
+            {
+                using (_autoStopwatchFactory.Create("-"))
+                {
+                    var cache = ServiceFactory.Get<IValueListService>().CreateDatabaseSearchCache(valueListId, false);
+                    var item = cache.GetEntryBySynonym(synonym, clientId);
+                    if (item == null)
+                        return null;
+                    return PayloadHelper.ObjectToCompressedBytes(item, GetCompressionType());
+                }
+            }
+            catch (System.Exception ex)
+            {
+                HandleException(ex);
+                throw;
+            }
+        }
+
+        public string GetManufacturer(int addressId)
+        {
+            try
+            {
+                using (_autoStopwatchFactory.Create("-"))
+                    return ServiceFactory.Get<IAddressService>().GetManufacturer(addressId);
+            }
+            catch (System.Exception ex)
+            {
+                HandleException(ex);
+                throw;
+            }
+        }
+
+        public string GetPartners(int addressId)
+        {
+            try
+            {
+                using (_autoStopwatchFactory.Create("-"))
+                    return ServiceFactory.Get<IAddressService>().GetPartners(addressId);
+            }
+            catch (System.Exception ex)
+            {
+                HandleException(ex);
+                throw;
+            }
+        }
+
+        /// <summary>
+        /// Row indices, in the order of the cache's column values for the client, whose columns all hold exactly the given words.
+        /// </summary>
+        private static List<int> CompleteMatchIndices(IDatabaseSearchCache cache, int clientId, IDictionary<string, string> columnWords)
+        {
+            var clientIds = new List<int> { clientId };
+            var columns = columnWords.Select(p => new { Word = p.Value, Values = cache.GetColumnValues(p.Key, clientIds) }).ToList();
+            int count = columns.Count == 0 ? 0 : columns.Min(c => c.Values.Count);
+            return Enumerable.Range(0, count)
+                .Where(i => columns.All(c => string.Equals(Convert.ToString(c.Values[i]), c.Word, StringComparison.OrdinalIgnoreCase)))
+                .ToList();
+        }
+}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using valreza.AF.Data.UnitOfWork;
 using valreza.CaptureThis.Common.Files;
 using valreza.CaptureThis.Common.Fingerprints;
@@ -143,7 +144,11 @@ namespace valreza.Workflow.Admin.WebConnection {
       try {
         using AutoStopwatch autoStopwatch = _autoStopwatchFactory.Create();
 
-        ServiceFactory.Get<IStatisticService>().UpdateSenderNumber(archiveId, senderNumber);
+        using (IUnitOfWork unitOfWork = CreateUnitOfWork(UnitOfWorkType.Transaction)) {
+          IDocumentRepository documentRepository = RepositoryFactory.Get<IDocumentRepository>(unitOfWork);
+          documentRepository.UpdateSenderNumber(archiveId, senderNumber, documentRepository.GetSupplierIdByArchiveId(archiveId));
+          unitOfWork.Commit();
+        }
       }
       catch (Exception exception) {
         HandleException(exception);
@@ -289,7 +294,9 @@ namespace valreza.Workflow.Admin.WebConnection {
         using (IUnitOfWork unitOfWork = CreateUnitOfWork(UnitOfWorkType.Transaction)) {
           IStatisticRepository statisticRepository = RepositoryFactory.Get<IStatisticRepository>(unitOfWork);
 
-          List<FileLoadFile> queue = statisticRepository.GetFilesToTrain(clientId, addressType, profileId, addressNumber, maxCount, loadProcessedDark);
+          Supplier supplier = ServiceFactory.Get<ISupplierService>().GetSupplier(addressNumber, profileId, clientId, addressType);
+          List<FileLoadFile> queue = supplier == null ? new List<FileLoadFile>()
+            : statisticRepository.GetFilesToTrain(supplier.GetSupplierIdForStatisticIfNotSenderGroup(), supplier.GetParentSenderGroupIdForStatistic(), maxCount, loadProcessedDark, clientId);
           byte[] returnValue = PayloadHelper.ObjectToCompressedBytes(queue, GetCompressionType());
 
           unitOfWork.Commit();
@@ -402,7 +409,7 @@ namespace valreza.Workflow.Admin.WebConnection {
         using (IUnitOfWork unitOfWork = CreateUnitOfWork(UnitOfWorkType.Transaction)) {
           IFileRepository fileRepository = RepositoryFactory.Get<IFileRepository>(unitOfWork);
 
-          var value = fileRepository.GetFileByArchiveId(archiveId);
+          var value = fileRepository.GetFilesByArchiveId(archiveId).FirstOrDefault();
 
           byte[] returnValue = PayloadHelper.ObjectToCompressedBytes(value, GetCompressionType());
 
@@ -565,7 +572,7 @@ namespace valreza.Workflow.Admin.WebConnection {
         using (IUnitOfWork unitOfWork = CreateUnitOfWork(UnitOfWorkType.Transaction)) {
           IResultRepository recognitionResultRepository = RepositoryFactory.Get<IResultRepository>(unitOfWork);
 
-          List<RecognitionResult> value = recognitionResultRepository.GetResults(archiveId);
+          List<RecognitionResult> value = recognitionResultRepository.GetRecognitionFieldResults(archiveId);
 
           byte[] returnValue = PayloadHelper.ObjectToCompressedBytes(value, GetCompressionType());
 

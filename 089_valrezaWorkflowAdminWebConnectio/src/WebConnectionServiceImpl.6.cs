@@ -41,10 +41,9 @@ namespace valreza.Workflow.Admin.WebConnection
                 {
                     var repo = RepositoryFactory.Get<IStatisticRepository>(unitOfWork);
 
-                    List<FieldOverviewData> items; 
+                    List<StatisticOverviewData> items; 
                     
-                        items = repo.GetStatisticOverviewDatasForFields(externalNumber,
-                                                                    profileId,
+                        items = repo.GetStatisticOverviewDatasForFields(profileId,
                                                                     clientId,
                                                                     archiveIds,
                                                                     allFieldsForProfile,
@@ -53,8 +52,7 @@ namespace valreza.Workflow.Admin.WebConnection
                                                                     removeIgnoredFields,
                                                                     useFreeFormAndTrainingInStat,
                                                                     groupFields,
-                                                                    isDoctype,
-                                    false);
+                                                                    isDoctype);
 
                     unitOfWork.Commit();
 
@@ -162,7 +160,7 @@ namespace valreza.Workflow.Admin.WebConnection
                     }
 
                     var repo = RepositoryFactory.Get<ITableStatisticRepository>(unitOfWork);
-                    var items = repo.GetStatisticOverviewDatasForTables(tableList, archiveIds, -1);
+                    var items = ServiceFactory.Get<ITableStatisticService>().GetStatisticOverviewDatasForTables(tableList, archiveIds, -1);
 
                     var compressedDocument = PayloadHelper.ObjectToCompressedBytes(items, GetCompressionType());
 
@@ -298,7 +296,7 @@ namespace valreza.Workflow.Admin.WebConnection
                 using (var unitOfWork = CreateUnitOfWork(UnitOfWorkType.RepositoryFactory))
                 {
                     var repo = RepositoryFactory.Get<ITablesStatisticConfigurationRepository>(unitOfWork);
-                    TablesStatisticConfiguration config = repo.GetTablesStatisticConfiguration(tableId, supplierId);
+                    TablesStatisticConfiguration config = repo.GetTablesStatisticConfiguration(tableId, supplierId, null);
 
                     unitOfWork.Commit();
 
@@ -533,7 +531,9 @@ namespace valreza.Workflow.Admin.WebConnection
                 using (var unitOfWork = CreateUnitOfWork(UnitOfWorkType.RepositoryFactory))
                 {
                     var repo = RepositoryFactory.Get<IStatisticRepository>(unitOfWork);
-                    List<string> archiveIds = repo.GetDocumentsForSupplierStatistic(externalNumber, clientId, documentInputType, profileId, docCount);
+                    var supplier = ServiceFactory.Get<ISupplierService>().GetSupplier(externalNumber, profileId, clientId, AddressType.Sender);
+                    List<string> archiveIds = supplier == null ? new List<string>()
+                        : repo.GetDocumentsForSupplierStatistic(supplier.GetSupplierIdForStatisticIfNotSenderGroup(), supplier.GetParentSenderGroupIdForStatistic(), docCount);
 
                     unitOfWork.Commit();
 

@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using valreza.AF.Data.UnitOfWork;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Tools;
@@ -87,7 +88,8 @@ namespace valreza.Workflow.Admin.WebConnection
                     using (IUnitOfWork unitOfWork = CreateUnitOfWork(UnitOfWorkType.AdoNet))
                     {
                         RecognitionResult learningField =
-                            RepositoryFactory.Get<IResultRepository>(unitOfWork).GetFinalResult(archiveId, fieldName, fieldId);
+                            RepositoryFactory.Get<IResultRepository>(unitOfWork).GetFinalResults(archiveId)
+                                .FirstOrDefault(r => r.FieldId == fieldId && r.FieldName == fieldName);
 
                         Byte[] preProcResult = PayloadHelper.ObjectToCompressedBytes(learningField, GetCompressionType());
 
@@ -176,7 +178,8 @@ namespace valreza.Workflow.Admin.WebConnection
                     DatabaseSearchCacheForWeb databaseSearchCacheForWeb = ToDatabaseSearchCacheForWeb(config.Id,
                                                                                                       databaseSearchCache,
                                                                                                       profileId,
-                                                                                                      addressType);
+                                                                                                      addressType,
+                                                                                                      clientId);
                     Byte[] searchCacheCompressed2 =
                         PayloadHelper.ObjectToCompressedBytes(databaseSearchCacheForWeb, GetCompressionType());
                     return searchCacheCompressed2;
@@ -193,7 +196,8 @@ namespace valreza.Workflow.Admin.WebConnection
                                                                              IDatabaseSearchCache
                                                                                  databaseSearchCache,
                                                                              Int32 profileId,
-                                                                             AddressType addressType)
+                                                                             AddressType addressType,
+                                                                             Int32 clientId)
         {
             var result = new DatabaseSearchCacheForWeb();
 
@@ -202,16 +206,16 @@ namespace valreza.Workflow.Admin.WebConnection
             result.AddressType = addressType;
             result.AddressConfigId = addressConfigId;
             result.AreAllValuesBooleanLike = databaseSearchCache.AreAllValuesBooleanLike;
-            result.ClientIds = databaseSearchCache.ClientIds;
+            result.ClientIds = new List<int> { clientId };
             result.ColumnDisplaySettings = databaseSearchCache.ColumnDisplaySettings;
             result.DateOfCache = databaseSearchCache.DateOfCache;
             result.DbCheckCoolDownInSeconds = databaseSearchCache.DbCheckCoolDownInSeconds;
             result.InternalNameOfValueList = databaseSearchCache.InternalNameOfValueList;
             result.KeyColumnName = databaseSearchCache.KeyColumnName;
             result.LastChangeOn = databaseSearchCache.LastChangeOn;
-            result.MaxColumnWidth = databaseSearchCache.MaxColumnWidth;
-            result.NumberOfValues = databaseSearchCache.NumberOfValues;
-            result.RowCount = databaseSearchCache.RowCount;
+            result.MaxColumnWidth = databaseSearchCache.ColumnDisplaySettings.Values.Select(c => c.MaxColumnWidth).DefaultIfEmpty().Max();
+            result.NumberOfValues = databaseSearchCache.RowCount(result.ClientIds);
+            result.RowCount = result.NumberOfValues;
 
             return result;
         }
@@ -582,7 +586,7 @@ namespace valreza.Workflow.Admin.WebConnection
                         ILearningFieldRepository learningFieldRepository =
                             RepositoryFactory.Get<ILearningFieldRepository>(unitOfWork);
 
-                        CacheField cachedField = learningFieldRepository.GetCacheField(fileId, fieldId);
+                        CacheField cachedField = learningFieldRepository.GetCacheField(fileId, fieldId, new List<int>());
                         unitOfWork.Commit();
                         if (cachedField != null)
                         {

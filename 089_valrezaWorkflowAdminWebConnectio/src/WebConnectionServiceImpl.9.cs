@@ -123,7 +123,7 @@ namespace valreza.Workflow.Admin.WebConnection
                         // Do update and set supplier profile to trained
 
                         var rep = RepositoryFactory.Get<IDocumentRepository>(uow);
-                        rep.UpdateTrained(supplierNumber, clientId, profile, documentInputType);
+                        rep.SetTrainedStateToFalse(supplierNumber, clientId, profile, documentInputType);
                         uow.Commit();
                     }
                 }
@@ -259,7 +259,8 @@ namespace valreza.Workflow.Admin.WebConnection
                     using (var uow = CreateUnitOfWork(UnitOfWorkType.ReadUncommitted))
                     {
                         var rep = RepositoryFactory.Get<ISupplierRepository>(uow);
-                        var result = rep.GetCustomerSupplierNumberForArchiveId(archiveId, profileId);
+                        int supplierId = RepositoryFactory.Get<IDocumentRepository>(uow).GetSupplierIdByArchiveId(archiveId);
+                        var result = supplierId > 0 ? rep.GetSupplier(supplierId)?.CustomerSupplierNumber : null;
                         uow.Commit();
 
                         return result;

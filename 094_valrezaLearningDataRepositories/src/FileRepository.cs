@@ -186,6 +186,38 @@ namespace valreza.Learning.Data.Repositories
             }
         }
 
+        /// <summary>
+        /// The stored field states of a file, keyed by field id.
+        /// </summary>
+        public Dictionary<int, FileFieldState> GetFileFieldStates(int fileId)
+        {
+            var result = new Dictionary<int, FileFieldState>();
+            try
+            {
+                string cmdText = "SELECT FieldId, OcrError, NotOnDocument, CompletionWrong, CannotTrain FROM FileFieldStatus WHERE FileId=@fileid;";
+                cmdText = Database.AdjustSqlCommandForOracle(cmdText, DBConnection.Connection);
+                using (IDbCommand cmd = Statics.GetCommand(cmdText, DBConnection))
+                {
+                    cmd.Parameters.Add(Database.GetDbParameter("fileid", fileId, DBConnection.Connection));
+                    using (IDataReader reader = cmd.ExecuteReaderWithRetry())
+                    {
+                        while (reader.Read())
+                        {
+                            int fieldId = Convert.ToInt32(reader["FieldId"]);
+                            result[fieldId] = new FileFieldState(Convert.ToBoolean(reader["OcrError"]), Convert.ToBoolean(reader["NotOnDocument"]),
+                                Convert.ToBoolean(reader["CompletionWrong"]), Convert.ToBoolean(reader["CannotTrain"]), fieldId);
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                _log.Error(ex);
+                throw;
+            }
+            return result;
+        }
+
         public void DeleteFileFieldStateByField(int fieldId)
         {
             if (!(fieldId > 0))

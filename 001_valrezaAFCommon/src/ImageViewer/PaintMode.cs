@@ -15,6 +15,9 @@ namespace valreza.AF.Common.ImageViewer
         Normal = ClearExistingRegions,
         Draw = ClearExistingRegions,
         Erase = AddToExistingRegions,
-        Persistent = AddToExistingRegions
+        Persistent = AddToExistingRegions,
+        // used by the completion screens (130)
+        ShowTheOne = ClearExistingRegions,
+        SingleRectangle = ClearExistingRegions
     }
 }

@@ -7,7 +7,6 @@ using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Data;
 using valreza.Fingerprints.Services;
-using valreza.Imaging.OCR;
 using valreza.ImportExport.DocumentContainerExport;
 using valreza.ImportExport.DocumentContainerExport.StandardExport;
 using valreza.ImportExport.ExternalDataImport;
@@ -15,7 +14,6 @@ using valreza.ImportExport.ExternalDataImport.DataManipulation;
 using valreza.ImportExport.RemoteObjectRepository;
 using valreza.ElectronicDataInterchange.Validation;
 using valreza.Learning.Core.IServices;
-using valreza.Learning.Core.IServices.Add_Ons;
 using valreza.Learning.Core.IServices.Addresses;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Addresses.Recognition;
@@ -24,10 +22,8 @@ using valreza.Learning.Core.IServices.Booking;
 using valreza.Learning.Core.IServices.CaptureIntelligence;
 using valreza.Learning.Core.IServices.Classification;
 using valreza.Learning.Core.IServices.Completion;
-using valreza.Learning.Core.IServices.Connection;
 using valreza.Learning.Core.IServices.Converter;
 using valreza.Learning.Core.IServices.CSVImportExport;
-using valreza.Learning.Core.IServices.DataBaseSize;
 using valreza.Learning.Core.IServices.Email;
 using valreza.Learning.Core.IServices.Fingerprints;
 using valreza.Learning.Core.IServices.Formats;
@@ -42,19 +38,14 @@ using valreza.Learning.Core.IServices.MT940;
 using valreza.Learning.Core.IServices.OrganizationLevel;
 using valreza.Learning.Core.IServices.PersonalAccount;
 using valreza.Learning.Core.IServices.Recognition;
-using valreza.Learning.Core.IServices.Recognition.Results;
 using valreza.Learning.Core.IServices.Reports;
 using valreza.Learning.Core.IServices.RegexLists;
-using valreza.Learning.Core.IServices.Results;
 using valreza.Learning.Core.IServices.Scaling;
 using valreza.Learning.Core.IServices.SLA;
 using valreza.Learning.Core.IServices.SpellCheck;
-using valreza.Learning.Core.IServices.StationConfig;
-using valreza.Learning.Core.IServices.Statistic;
 using valreza.Learning.Core.IServices.Tasks;
 using valreza.Learning.Core.IServices.TimeLog;
 using valreza.Learning.Core.IServices.Training;
-using valreza.Learning.Core.IServices.Training.TrainingSync;
 using valreza.Learning.Core.IServices.TrainingsFolder;
 using valreza.Learning.Core.IServices.ValueLists;
 using valreza.Learning.Core.IServices.Version;
@@ -68,7 +59,6 @@ using valreza.Learning.Core.Services.Booking;
 using valreza.Learning.Core.Services.CaptureIntelligence;
 using valreza.Learning.Core.Services.Classification;
 using valreza.Learning.Core.Services.Converter;
-using valreza.Learning.Core.Services.ConverterServices;
 using valreza.Learning.Core.Services.CSVImportExport;
 using valreza.Learning.Core.Services.Email;
 using valreza.Learning.Core.Services.ERP;
@@ -76,13 +66,13 @@ using valreza.Learning.Core.Services.FileNameDataConverter;
 using valreza.Learning.Core.Services.Formate;
 using valreza.Learning.Core.Services.Fuzzy;
 using valreza.Learning.Core.Services.HealthMonitor;
-using valreza.Learning.Core.Services.ImportExport;
 using valreza.Learning.Core.Services.Keyword.KeywordCheck;
 using valreza.Learning.Core.Services.Keyword.KeywordRecognition;
 using valreza.Learning.Core.Services.KnowledgeLookup;
 using valreza.Learning.Core.Services.Ldap;
 using valreza.Learning.Core.Services.Licensing;
 using valreza.Learning.Core.Services.Log;
+using valreza.Learning.Core.Services.Lookup;
 using valreza.Learning.Core.Services.Lookups;
 using valreza.Learning.Core.Services.LearningFieldManagement;
 using valreza.Learning.Core.Services.LineItems;
@@ -92,53 +82,29 @@ using valreza.Learning.Core.Services.Mail;
 using valreza.Learning.Core.Services.MT940;
 using valreza.Learning.Core.Services.OrganizationLevel;
 using valreza.Learning.Core.Services.PersonalAccount;
-using valreza.Learning.Core.Services.RecogitionDocuments;
 using valreza.Learning.Core.Services.Recognition;
 using valreza.Learning.Core.Services.Recognition.FullText;
-using valreza.Learning.Core.Services.Recognition.Results;
-using valreza.Learning.Core.Services.RegexLists;
 using valreza.Learning.Core.Services.Reports;
-using valreza.Learning.Core.Services.Scaling;
 using valreza.Learning.Core.Services.SLA;
 using valreza.Learning.Core.Services.Statistic;
-using valreza.Learning.Core.Services.StationConfig;
 using valreza.Learning.Core.Services.Suppliers;
-using valreza.Learning.Core.Services.Tasks;
 using valreza.Learning.Core.Services.TimeLog;
 using valreza.Learning.Core.Services.Training;
 using valreza.Learning.Core.Services.TrainingsFolder;
 using valreza.Learning.Core.Services.ValueLists;
 using valreza.Learning.Core.Services.ValueListNormalizedValues;
 using valreza.Learning.Core.Services.Validation;
-using valreza.Learning.Core.Services.CaptureIntelligence.Object;
-using valreza.Learning.Core.Services.CaptureIntelligence.Articles;
 using valreza.Learning.Core.Services.SpellCheck;
 using valreza.Learning.Data.Cache;
 using valreza.Learning.MainManagement;
 using valreza.Learning.Core.Services.Support;
-using valreza.Learning.Core.IServices.Support;
-using valreza.Learning.Core.IServices.SplitThis;
-using valreza.Learning.Core.IServices.DataBaseMaintenance;
-using valreza.Learning.Core.IServices.Temp;
 using valreza.SplitThis.Core.IServices;
 using valreza.SplitThis.Core.Services;
 using valreza.VectorFingerprints.Services;
-using valreza.Learning.Core.IServices.Common;
-using valreza.Learning.Core.Services.Common;
 using valreza.Translation.Service;
-using valreza.Learning.Core.Services.Maintenance;
-using valreza.Learning.Core.Services.Logins;
-using valreza.CaptureIntelligence.Services.Validation;
 using valreza.Fingerprints.DMS.Services;
 using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Data.Repositories;
-using valreza.Learning.Core.Services.LineItems.Conflicts;
-using valreza.Learning.Core.Services.Tasks.Jobs;
-using valreza.Learning.Core.Services.ValueListNormalizedValues.Scoring;
-using valreza.Learning.Core.Services.ValueListNormalizedValues.Candidates;
-using valreza.Learning.Core.Services.Tasks.JobExecutors;
-using valreza.Learning.Core.Services.Suppliers.Import;
-using valreza.Learning.Core.Services.ODBC;
 
 namespace valreza.Learning
 {
@@ -319,6 +285,7 @@ namespace valreza.Learning
 
             #region DmsVectorFingerprintV2Service
             this.Bind<IDmsVectorFingerprintV2Service>().To<DmsVectorFingerprintV2Service>();
+            this.Bind<IVectorFingerprintRecognitionService>().To<DmsVectorFingerprintV2Service>();
             this.Bind<IDmsVectorSupplierFingerprintV2Service>().To<DmsVectorSupplierFingerprintV2Service>();
 
             #endregion
@@ -430,7 +397,7 @@ namespace valreza.Learning
 
             #region CompanyOrganizationvalreZaService
 
-            this.Bind<ICompanyOrganizationvalreZaService>().To<CompanyOrganizationvalreZaService>();
+            this.Bind<ICompanyOrganizationvalreZaService>().To<valreza.Learning.Core.Services.OrganizationLevel.CompanyOrganizationvalreZaService>();
 
 
             #endregion

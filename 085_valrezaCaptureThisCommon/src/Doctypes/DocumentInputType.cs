@@ -92,7 +92,9 @@ namespace valreza.CaptureThis.Common.Doctypes
         Debitor = 26,
         // accounts payable: the sender names of the custom settings (030's CustomSettingService)
         [DisplayName("Kreditor")]
-        AP = Kreditor
+        AP = Kreditor,
+        // used by the completion screens (130)
+        UNDEFINED = Unknown
     }
 
     public static class DocumentInputTypeExtension

@@ -11,6 +11,11 @@ namespace valreza.CaptureThis.Common.Presentation
 
         Join,
 
-        Hide
+        Hide,
+        // used by the completion screens (130)
+        None = Hide,
+        First = ShowFirst,
+        DistinctWithKomma = Join,
+        AlternativeList = 4
     }
 }

@@ -7,12 +7,12 @@ namespace valreza.CaptureThis.Common.Presentation
     /// Maps Checked to true, Unchecked to false and Indeterminate to null, and back. An undefined
     /// CheckState value maps to null.
     /// </summary>
-    public class CheckStateHelper
+    public static class CheckStateHelper
     {
         /// <summary>
         /// Konvertiert CheckState in Boolean, oder null wenn CheckState.Indeterminate
         /// </summary>
-        public static Boolean? ToBoolean(CheckState checkState)
+        public static Boolean? ToBoolean(this CheckState checkState)
         {
             if (checkState == CheckState.Checked) return true;
             else
@@ -22,7 +22,7 @@ namespace valreza.CaptureThis.Common.Presentation
             else return null;
         }
 
-        public static CheckState ToCheckState(Boolean? useForColumnValueForRecognition)
+        public static CheckState ToCheckState(this Boolean? useForColumnValueForRecognition)
         {
             // A lifted comparison: null == true is false, so null falls through to Indeterminate.
             if ( useForColumnValueForRecognition == true) return CheckState.Checked;

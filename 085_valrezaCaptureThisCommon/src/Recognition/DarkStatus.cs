@@ -16,6 +16,14 @@ namespace valreza.CaptureThis.Common.Recognition
         Empty,
         Dark,
         Off = Black,
-        Unkown = 4
+        Unkown = 4,
+        // used by the completion screens (130)
+        NoDark = Off,
+        HardDark = Dark,
+        SoftDark = 5,
+        PreSetAlways = 6,
+        RecognizeAlways = 7,
+        RecognizeIfPreFilled = 8,
+        RecognizeNever = 9
     }
 }

@@ -68,6 +68,10 @@ namespace valreza.CaptureThis.Common.Recognition
         ValueListShouln14Check = 32768,
         Yes = 65536,
         // used by the completion services (124)
-        FlexContent = 131072
+        FlexContent = 131072,
+        // used by the completion screens (130)
+        Match = 262144,
+        RestartValidation = 524288,
+        no = None
     }
 }

@@ -392,6 +392,29 @@ namespace valreza.CaptureThis.Common.Recognition
         UserValidated = 1095,
         V2Completion = 1096,
         Validator = 1097,
-        Virtual = 1098
+        Virtual = 1098,
+        // used by the completion screens (130)
+        AI = 1099,
+        AddressDbService = 1100,
+        ByDoctypeContext = 1101,
+        CompletionDatabase = 1102,
+        CompletionDatabase2 = 1103,
+        Database2 = 1104,
+        INVALID_Conflict = 1105,
+        INVALID_NotFound = 1106,
+        INVALID_SetFromForm = 1107,
+        NINJAOCR = 1108,
+        VALID_Calculation_Additional = 1109,
+        VALID_Calculation_Required = 1110,
+        VALID_Form = 1111,
+        VALID_Freeform_PU3 = 1112,
+        VALID_IfThenLookupRule_Automatic = 1113,
+        VALID_IfThenLookupRule_Internal = 1114,
+        VALID_IfThenLookupRule_Manual = 1115,
+        VALID_Training_automatic = 1116,
+        VALID_Training_manual = 1117,
+        VALID_XmlFreeform = 1118,
+        VALID_XmlTraining = 1119,
+        NONE = NoSource
     }
 }

@@ -178,6 +178,18 @@ namespace valreza.CaptureThis.Common.Recognition
         Copy = 61,
         TrusteeCalculation = 62,
         FieldContextSnippet = 63,
-        Ocr = 64
+        Ocr = 64,
+        // used by the completion screens (130)
+        CompletionCode = 65,
+        CompletionProcessExpert = 66,
+        DataEntry = 67,
+        DataGrid_TextChanged = 68,
+        FC_LookupValidator = 69,
+        Init = 70,
+        Manual = 71,
+        RecognitionCode = 72,
+        Reset = 73,
+        TextChanged = 74,
+        Validation = 75
     }
 }

@@ -112,6 +112,12 @@ namespace valreza.CaptureThis.Common.Recognition
         // used by the QA (037): safe, safe by the user, dark-processed (safe)
         True = Safe,
         ManualOk = SafeByUser,
-        Dark = Safe
+        Dark = Safe,
+        // used by the completion screens (130)
+        Ignore = 2048,
+        Neutral = Undefined,
+        Default = Unknown,
+        CompletionFound = Safe,
+        TakeOver_Manual_ok = ManuallyAdopted
     }
 }

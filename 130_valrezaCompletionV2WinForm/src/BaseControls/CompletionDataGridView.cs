@@ -381,9 +381,9 @@ namespace valreza.CompletionV2.WinForm.BaseControls
 
                     foreach (var type in linkedTable.Types)
                     {
-                        foreach (var field in type.Fields.Values)
+                        foreach (var @field in type.Fields.Values)
                         {
-                            var fieldBehavior = _completionFieldBehaviorService.Get(field.Id, doctypeId, LineItemTableId);
+                            var fieldBehavior = _completionFieldBehaviorService.Get(@field.Id, doctypeId, LineItemTableId);
 
                             if (fieldBehavior != CompletionFieldBehavior.Undefined && fieldBehavior < behavior)
                             {
@@ -391,7 +391,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
 
                                 if (fieldBehavior == CompletionFieldBehavior.Mandatory)
                                 {
-                                    _log.InfoFormatOrConsole(string.Format("CompletionFieldBehavior for {0} in {1}/{2} is Mandatory", field, linkedTable, type));
+                                    _log.InfoFormatOrConsole(string.Format("CompletionFieldBehavior for {0} in {1}/{2} is Mandatory", @field, linkedTable, type));
                                     return fieldBehavior;
                                 }
                             }

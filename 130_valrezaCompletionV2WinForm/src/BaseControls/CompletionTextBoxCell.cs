@@ -342,6 +342,8 @@ namespace valreza.CompletionV2.WinForm.BaseControls
             Set(null, null, Recognition.ValidityContainer.Default, Rectangle.Empty, new List<string>());
         }
 
+        public bool Set(string text, object internalValue, Recognition.ValidityContainer validity) => Set(text, internalValue, new List<string>(), validity);
+
         public bool Set(string text, object internalValue, List<string> alternatives, Recognition.ValidityContainer validity = null)
         {
             var changed = false;

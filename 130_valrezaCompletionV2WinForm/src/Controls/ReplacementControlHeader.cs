@@ -3,6 +3,7 @@ using Ninject;
 using valreza.AF.Common;
 using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common.Presentation;
+using valreza.Translation;
 using valreza.Translation.Service;
 
 namespace valreza.CompletionV2.WinForm.Controls

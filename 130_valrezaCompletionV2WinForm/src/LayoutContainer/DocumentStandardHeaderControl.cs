@@ -2,6 +2,7 @@ using System;
 using valreza.AF.Common;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Recognition;
+using valreza.Translation;
 using valreza.Translation.Service;
 using System.Linq;
 using Ninject;

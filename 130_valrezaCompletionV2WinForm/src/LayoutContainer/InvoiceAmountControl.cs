@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using valreza.AF.Common;
 using valreza.Learning.Domain.Entities.Doctypes;
+using valreza.Translation;
 using valreza.Translation.Service;
 using Ninject;
 

@@ -4,6 +4,7 @@ using valreza.AF.Common;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
+using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Lookup;
 using valreza.CaptureThis.Common.Lookup.Completion;
 using valreza.CaptureThis.Common.Recognition;
@@ -16,6 +17,7 @@ using valreza.Learning.Core.IServices.Addresses;
 using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Core.IServices.Completion.Validation;
 using valreza.Learning.Domain.Entities.Addresses;
+using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Validation;
@@ -24,6 +26,7 @@ using valreza.Workflow.Core;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using Ninject;
+using FieldBehaviour = valreza.Learning.Domain.ValueObjects.FieldBehaviour;
 
 namespace valreza.CompletionV2.WinForm.Tools
 {

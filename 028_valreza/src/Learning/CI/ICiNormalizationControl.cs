@@ -1,6 +1,4 @@
 using valreza.Learning.Domain.Entities.CI;
-using valreza.Learning.Resources;
-using valreza.Learning.UserControls;
 
 namespace valreza.Learning.CI
 {

@@ -14,7 +14,6 @@ using valreza.Learning.Domain.Entities.Lookup;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.Training;
-using valreza.Learning.Core.IServices.Events.Crm;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Domain.Entities.Statistic;
 

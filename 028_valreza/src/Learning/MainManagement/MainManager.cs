@@ -321,7 +321,7 @@ namespace valreza.Learning.MainManagement
             // This reads from _ciService, which is set in Initialize, so InitializeCi must not run
             // before Initialize. The separately resolved ciService only triggers InitializeCi.
             var universalDataPoints = this._ciService.GetCaptureIntelligenceBase();
-            var builder = new ClassBuilder();
+            var builder = new ClassBuilder(null, false);
             // Each call replaces CiClass with rules built from the current capture-intelligence
             // base.
             CiClass = builder.CreateCiClass(universalDataPoints);

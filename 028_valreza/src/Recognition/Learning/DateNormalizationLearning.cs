@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using valreza.AF.Core;
 using valreza.Learning.Domain;
 using valreza.Learning.Core.Services;
-using valreza.CaptureThis.Common.Configuration;
 
 namespace valreza.Recognition.Learning
 {

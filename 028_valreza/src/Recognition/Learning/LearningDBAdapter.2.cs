@@ -15,6 +15,11 @@ namespace valreza.Recognition.Learning
     /// </summary>
     public static partial class LearningDBAdapter
     {
+        private static IDbCommand GetCommand(this IDbConnection connection, string query)
+        {
+            return Statics.GetCommand(query, connection);
+        }
+
         /// <summary>
         /// Deletes the learning data of a single field from the database.
         /// </summary>

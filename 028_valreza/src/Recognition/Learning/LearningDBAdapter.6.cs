@@ -8,7 +8,6 @@ using System.Data.OracleClient;
 using valreza.Data;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Recognition;
-using valreza.AF.Core.DataLayer;
 using System.Linq;
 using System.Text.RegularExpressions;
 namespace valreza.Recognition.Learning

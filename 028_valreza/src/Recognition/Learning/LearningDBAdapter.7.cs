@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
 using valreza.Data;
-using valreza.Data.Interfaces;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Data.IRepositories;
 using Ninject;
@@ -18,7 +17,7 @@ namespace valreza.Recognition.Learning
 	/// Copies tables between Oracle, SQL Server and VistaDB. Triggers and identity columns are
 	/// worked around during the copy, and the Id counters are reset afterwards.
 	/// </summary>
-	public static class LearningDBAdapter
+	public static partial class LearningDBAdapter
 	{
 		private static List<string> GetAllOracleTables(IDbConnection connection)
 		{

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using valreza.Data.Repositories;
 using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
-using valreza.CaptureThis.Common.Core;
-using valreza.AF.Common.Core;
 using valreza.AF.Common.Recognition;
 using valreza.Data;
 using valreza.CaptureThis.Common.Recognition;

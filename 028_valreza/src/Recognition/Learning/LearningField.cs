@@ -6,16 +6,7 @@ using valreza.AF.Common.Recognition;
 using valreza.Data;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Data.Cache;
-using valreza.Learning.Data.Cache.SynchronizationRules.LearningField;
-using valreza.Learning.Data.IRepositories.Repos;
-using valreza.Learning.Domain.ComplexEntities;
 using valreza.Learning.Domain.Entities;
-using valreza.Learning.Domain.Entities.Fields;
-using valreza.Learning.Domain.Entities.Frs;
-using valreza.Learning.Domain.Entities.Frs.FRsField;
-using valreza.Learning.Domain.EntityUpdateInfos;
-using valreza.Learning.Domain.Repositories;
-using valreza.Recognition.Learning.validation;
 using Aligment = valreza.AF.Common.Recognition.Alignment;
 
 namespace valreza.Recognition.Learning

@@ -40,7 +40,7 @@ namespace valreza.Learning.Core.Services.LineItems.Recognition
     /// table through ProcessRecognition. Instance fields hold state for one Process call at a time,
     /// and Cleanup resets them at the end.
     /// </summary>
-    public abstract class LineItemRecognitionService : ServiceBase.ServiceBase
+    public abstract class LineItemRecognitionService : ServiceBase.ServiceBase, ILineItemRecognitionService
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof (LineItemRecognitionService));
 

@@ -21,6 +21,12 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
 
         DateTime DateOfCache { get; }
 
+        DateTime LastChangeOn { get; }
+
+        bool AreAllValuesBooleanLike { get; }
+
+        bool AllowNonListValues { get; set; }
+
         int DbCheckCoolDownInSeconds { get; set; }
 
         bool CheckedForUpdateFromRecognition { get; set; }

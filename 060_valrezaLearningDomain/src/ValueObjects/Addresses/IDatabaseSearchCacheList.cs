@@ -27,5 +27,14 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
         ValueRow GetEntryById(string idForCurrentRow, List<int> clientIds, DatabaseSearchCacheFilter filter = null);
 
         IValueRow[] GetByValueRowSearchContainer(ValueRowSearchContainer columnValuesPairsToSearch, IList<int> clientIds);
+
+        // members of DatabaseSearchCacheList that the completion search forms (130) use
+        string TableName { get; }
+        string KeyColumnName { get; }
+        string IdColumnName { get; }
+        string ClientIdColumnName { get; }
+        Dictionary<string, ColumnDisplaySettings> ColumnDisplaySettings { get; }
+        void RefreshIndices();
+        object Clone();
     }
 }

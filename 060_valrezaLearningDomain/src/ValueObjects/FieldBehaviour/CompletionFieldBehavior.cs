@@ -14,6 +14,16 @@ namespace valreza.Learning.Domain.ValueObjects.FieldBehaviour
         Mandatory = MandatoryField,
         TrainingOnly = MustBeSafe,
         // name used by the completion services (124) and screens (130)
-        Hidden = HiddenField
+        Hidden = HiddenField,
+        // used by the completion screens (130)
+        Regular = OptionalField,
+        Necessary = MandatoryField,
+        ReadOnly = DisplayField,
+        None = 7,
+        Nothing = None,
+        Undefined = None,
+        CopyType = 8,
+        SelectAlwaysIfNotSafe = 9,
+        OnlySelectableFromList = 10
     }
 }

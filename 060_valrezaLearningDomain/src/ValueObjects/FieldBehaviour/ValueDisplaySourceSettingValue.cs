@@ -113,7 +113,9 @@ namespace valreza.Learning.Domain.ValueObjects.FieldBehaviour
 		{
 			Unknown       = 0,
 			Display       = 1,
-			DoNotDisplay  = 2
+			DoNotDisplay  = 2,
+			// used by the completion screens (130)
+			AlwaysShowValue = 3
 		}
 	}
 }

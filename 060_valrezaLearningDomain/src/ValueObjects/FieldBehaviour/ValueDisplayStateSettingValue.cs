@@ -112,6 +112,12 @@ namespace valreza.Learning.Domain.ValueObjects.FieldBehaviour
 			ShowDark = 3,
 			CorrectCompletion = 4,
 			HighlightOnly = 5,
+			// used by the completion screens (130)
+			NeverShowValue = DoNotShow,
+			CorrectValue = CorrectCompletion,
+			HighlightValue = HighlightOnly,
+			AlwaysShowValue = 6,
+			HideValue = 7
 		}
 	}
 }

@@ -60,7 +60,9 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition
             NormalSynonyms = ListWithSynonyms,
             Standard = 13,
             ExternalDB = Database,
-            GroupedList = Group
+            GroupedList = Group,
+            // used by the completion screens (130)
+            Column = 14
         }
         #region ICloneable Members
 

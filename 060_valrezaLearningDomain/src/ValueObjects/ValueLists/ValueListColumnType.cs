@@ -59,7 +59,11 @@ namespace valreza.Learning.Domain.ValueObjects.ValueLists
         PrimarySynonyms = 28,
         ReturnValue = 29,
         SearchValue = 30,
-        ValueText = 31
+        ValueText = 31,
+        // used by the completion screens (130)
+        FormValue = 45,
+        FormValueGenericNameGroup = 46,
+        ReferenceToSourceField = 47
     }
 
     public static class ValueListColumnTypeExtensions

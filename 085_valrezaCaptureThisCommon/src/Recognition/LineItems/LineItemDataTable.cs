@@ -210,5 +210,10 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
             return $"{TableName}: {Columns.Count} Spalten, {Rows.Count} Zeilen";
         }
         public DateTime LastChangeOn { get; set; }
+
+        // change counters and row lookup used by the completion grid (130)
+        public int Revision { get; set; }
+        public int ValidationRevision { get; set; }
+        public LineItemDataRow GetRowByLinkedId(Guid id) => Rows.FirstOrDefault(r => r.Id == id);
     }
 }

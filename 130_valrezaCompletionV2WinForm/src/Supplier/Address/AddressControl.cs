@@ -28,6 +28,7 @@ using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Translation;
 using valreza.Translation.Service;
 using valreza.Workflow.Core;
+using valreza.Workflow.Core.Util;
 using Ninject;
 
 namespace valreza.CompletionV2.WinForm.Supplier.Address

@@ -56,6 +56,10 @@ namespace valreza.Learning.Domain.Entities.Addresses.AddressConnections
         Email = 22,
         // 030's DatabaseSearchCacheHelper; the further arguments of a fuzzy improvement (030's FuzzyImprovementService)
         Debtor = Customer,
-        TmpPo = 23
+        TmpPo = 23,
+        // address data read from a directory service; its search cache goes to a web client whole (089)
+        Ldap = 24,
+        // used by the completion screens (130)
+        ExternalClient = 25
     }
 }

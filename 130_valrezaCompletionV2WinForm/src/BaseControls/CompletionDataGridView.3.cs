@@ -1,0 +1,255 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using valreza.AF.Common.Logging;
+using valreza.AF.Presentation;
+using valreza.CaptureThis.Common.Recognition;
+using valreza.CaptureThis.Common.Recognition.LineItems;
+using valreza.CaptureThis.Common.Doctypes;
+using valreza.CaptureThis.Common.Lookup.Completion;
+using valreza.CompletionV2.Common;
+using valreza.CompletionV2.WinForm.Base.Validations;
+using valreza.Workflow.Core;
+using valreza.CompletionV2.WinForm.Base.BaseControls;
+using valreza.CompletionV2.WinForm.Programmability;
+using valreza.Learning.Core.IServices.Completion;
+using valreza.Translation.Service;
+using valreza.CompletionV2.Services;
+using valreza.Learning.Domain.Entities.Recognition;
+
+namespace valreza.CompletionV2.WinForm.BaseControls
+{
+    /// <summary>
+    /// State of the line-item grid and the members of its completion interfaces that the other
+    /// two parts of this class use: the grid shows one LineItemDataTable of the loaded document.
+    /// </summary>
+    public partial class CompletionDataGridView
+    {
+        private static readonly ILog _log = LogManager.GetLogger(typeof(CompletionDataGridView));
+        private readonly IEventController _eventController;
+        private readonly object _lock = new object();
+        private List<ICompletionEvents> _completionEvents = new List<ICompletionEvents>();
+        private LineItemDataTable _lineItemTable;
+        private ValidityContainer _validity;
+        private int _revisionForValidityState = -1;
+        private bool _isInitialized;
+        private bool _setValueFromOCRSelect;
+        private bool _needsValidation;
+        private ITranslationService _translationService;
+        private ICompletionFieldBehaviorService _completionFieldBehaviorService;
+
+        public CompletionDataGridView()
+        {
+            _eventController = new EventController(this);
+        }
+
+        private bool NeedsValidationEventsEnabled { get; set; } = true;
+        private CompletionSession Session => CompletionSession.Instance;
+
+        private Field GetColumn(string name) => LinkedTable?.GetColumn(name);
+
+        private Field GetFieldOfCell(ICompletionCell cell) =>
+            (cell as DataGridViewCell)?.OwningColumn is IDataGridViewCompletionColumn column ? GetColumn(column.FieldName) : null;
+
+        private Field GetFieldOfCurrentCell() => GetFieldOfCell(CurrentCompletionCell);
+
+        private bool IsNonFieldColumn(string columnName) => !(Columns[columnName] is IDataGridViewCompletionColumn);
+
+        private static Guid GetLinkedIdForRow(DataGridViewRow row) => row.Tag is Guid id ? id : Guid.Empty;
+
+        private LineItemDataRow GetRowByLinkedId(Guid linkedId) => _lineItemTable?.GetRowByLinkedId(linkedId);
+
+        private int GetCurrentPage() => CurrentCompletionCell?.Page ?? 0;
+
+        private void SetText(string text, object internalValue, Rectangle region, int page)
+        {
+            var cell = CurrentCompletionCell;
+            if (cell == null) return;
+            cell = SetTextInCell(cell, text, internalValue);
+            cell.Region = region;
+            cell.Page = page;
+        }
+
+        private static string GetText(CompletionTextBoxCell cell) => cell?.FormattedValue as string;
+
+        private void AddMissingColumns(LineItemDataTable table)
+        {
+            foreach (var column in Columns.OfType<DataGridViewValidatedTextColumn>().Where(c => !table.Columns.Contains(c.FieldName)))
+                table.Columns.Add(new LineItemDataColumn { FieldName = column.FieldName, DataTable = table });
+        }
+
+        private void HandleException(Exception ex) => _log.Error(ex);
+
+        /// <summary>A row typed into the placeholder row gets its id, its debit/credit sign and its row in the table.</summary>
+        private void InitializeNewRow(DataGridViewRow row, LineItemDataRow dataRow, IValueRow sign)
+        {
+            row.Tag = dataRow?.Id ?? Guid.NewGuid();
+            SetDebitAndCreditForNewRow(row, sign);
+            if (dataRow == null && _lineItemTable != null)
+                AddRow(_lineItemTable, row, GetCurrentPage());
+        }
+
+        private void AddRow(LineItemDataTable table, DataGridViewRow row, int page)
+        {
+            var dataRow = table.CreateNewRow();
+            if (row.Tag is Guid id) dataRow.Id = id; else row.Tag = dataRow.Id;
+            foreach (var cell in row.Cells.OfType<CompletionTextBoxCell>())
+            {
+                var dataCell = dataRow.LinkedDataCells.FirstOrDefault(c => c.FieldId == (cell.OwningColumn as DataGridViewValidatedTextColumn)?.FieldId);
+                dataCell?.Set(cell.FormattedValue as string, cell.InternalValue);
+            }
+            table.Revision++;
+        }
+
+        /// <summary>The diff row holds what the rows lack against the document's net total; it is rebuilt from the sums.</summary>
+        private void CreateAndAddDiffRow() => _validity = null;
+
+        private void SetDebitCreditColumnValue(DataGridViewColumn column, DataGridViewRow row, object value) =>
+            (row.Cells[column.Name] as CompletionTextBoxCell)?.Set(Convert.ToString(value), value, new List<string>(),
+                new ValidityContainer(ValidityState.Ignore, ValiditySource.CompletionCode));
+
+        private void SetTaxRateCell(DataGridViewRow row)
+        {
+            var column = GetColumnByInternalNameOfField("TaxRate");
+            var rate = GetTaxRateValue(row, this, out _);
+            if (column != null && rate != null)
+                (row.Cells[column.Name] as CompletionTextBoxCell)?.Set(rate.Value.ToString(), rate, new List<string>(),
+                    new ValidityContainer(ValidityState.Ignore, ValiditySource.CompletionCode));
+        }
+
+        private void SelectFirstInvalidCell(bool onlyMandatory)
+        {
+            var cell = Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).SelectMany(r => r.Cells.OfType<CompletionTextBoxCell>())
+                .FirstOrDefault(c => c.Visible && c.Validity != null && c.Validity.State != ValidityState.Safe && c.Validity.State != ValidityState.Ignore);
+            if (cell != null) CurrentCell = cell;
+        }
+
+        private void ValidateCell(DataGridViewCellValidatingEventArgs e, DataGridViewValidatedTextColumn column, CompletionTextBoxCell cell,
+            ValidationExecutionReason reason = ValidationExecutionReason.Unknown)
+        {
+            if (column == null || cell == null) return;
+            if (_lineItemTable != null) _lineItemTable.ValidationRevision++;
+            if (NeedsValidationEventsEnabled) NeedsValidation = true;
+        }
+
+        public string Context => Name;
+        public bool DocumentLoaded { get; set; }
+        public bool OcrSelectEnabled => true;
+        public DocumentInputType DocumentInputType { get; set; }
+        public int LineItemTableId { get; set; }
+        public LineItemDataTable LineItemTable => _lineItemTable;
+        public Learning.Domain.Entities.Recognition.LineItems.LineItemTable LinkedTable { get; set; }
+        public CompletionTextBoxCell CurrentCompletionCell { get => CurrentCell as CompletionTextBoxCell; set => CurrentCell = value; }
+
+        public event NeedsValidationChangedEventHandler NeedsValidationChanged;
+        public event ValidityChangedEventHandler ValidityChanged;
+
+        public bool NeedsValidation
+        {
+            get { return _needsValidation; }
+            set
+            {
+                if (_needsValidation == value) return;
+                _needsValidation = value;
+                NeedsValidationChanged?.Invoke(this, new NeedsValidationChangedEventHandlerArgs(value));
+            }
+        }
+
+        public void PostValidation() => NeedsValidation = false;
+
+        public void ValidateInput(bool force = false)
+        {
+            if (force || NeedsValidation)
+                _validity = null;
+        }
+
+        public ValidationResult ValidateContent(ValidationExecutionReason validationExecutionReason)
+        {
+            _validity = null;
+            return new ValidationResult(Context, MustBeSafe, Validity, Validity?.Message);
+        }
+
+        public void LoadData(DocumentContainer container, ErrorProvider errorProvider)
+        {
+            _lineItemTable = container.LineItemData?.Values.FirstOrDefault(t => t.TableId == LineItemTableId) ?? CreateDataTable();
+            ModelToRows();
+            _isInitialized = true;
+            DocumentLoaded = true;
+        }
+
+        public void Reset()
+        {
+            Rows.Clear();
+            _lineItemTable = null;
+            _validity = null;
+            DocumentLoaded = false;
+        }
+
+        public void SetText(SetTextContainer c) =>
+            SetText(c.Text, c.Alternatives, c.InternalValue, c.Region, c.Page, c.Validity, c.DisableEvents, c.DisableValidation, c.FromOcrSelect);
+
+        public void SetText(string text, object internalValue, LookupViewResultForCompletion lookupViewResult = null) =>
+            SetText(text, new List<string>(), internalValue);
+
+        public void SetValueInCurrentCell(object value, string columnName)
+        {
+            var cell = CurrentRow?.Cells[columnName] as CompletionTextBoxCell;
+            cell?.SetValue(value);
+        }
+
+        public ICompletionCell GetCell(int fieldId, int rowId = -1)
+        {
+            var column = Columns.OfType<DataGridViewValidatedTextColumn>().FirstOrDefault(c => c.FieldId == fieldId);
+            var row = rowId >= 0 ? Rows[rowId] : CurrentRow;
+            return column == null || row == null ? null : row.Cells[column.Index] as ICompletionCell;
+        }
+
+        public object GetFieldValue(int fieldId, int rowId = -1) => GetCell(fieldId, rowId)?.InternalValue;
+
+        public void SetFieldValue(int fieldId, object internalValue, ValidityContainer state = null, int rowId = -1,
+            LookupViewResultForCompletion lookupViewResult = null)
+        {
+            (GetCell(fieldId, rowId) as CompletionTextBoxCell)?.Set(internalValue, new List<string>(), state);
+        }
+
+        public int GetRowCount() => Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow);
+
+        public Guid CurrentSelectedRowGuid() => CurrentRow == null ? Guid.Empty : GetLinkedIdForRow(CurrentRow);
+
+        public bool AllColumnValuesEqual(string name, bool ignoreNewRow = true) =>
+            Rows.Cast<DataGridViewRow>().Where(r => !ignoreNewRow || !r.IsNewRow)
+                .Select(r => Convert.ToString((r.Cells[name] as ICompletionCell)?.InternalValue)).Distinct().Count() <= 1;
+
+        public LineItemDataTable CreateDataTable() =>
+            new LineItemDataTable(LinkedTable?.TableName, LineItemTableId) { LinkedLineItemTable = LinkedTable };
+
+        public LineItemDataTable Save() => _lineItemTable;
+
+        public void ModelToRows(bool disableValidations = false)
+        {
+            _eventController.DisableEvents();
+            try
+            {
+                Rows.Clear();
+                if (_lineItemTable == null) return;
+                foreach (var dataRow in _lineItemTable.Rows)
+                {
+                    var row = Rows[Rows.Add()];
+                    row.Tag = dataRow.Id;
+                    foreach (var column in Columns.OfType<DataGridViewValidatedTextColumn>())
+                    {
+                        var dataCell = dataRow.LinkedDataCells.FirstOrDefault(c => c.FieldId == column.FieldId);
+                        if (dataCell != null)
+                            ((CompletionTextBoxCell)row.Cells[column.Index]).Set(dataCell.Text, dataCell.InternalValue, dataCell.Alternatives, dataCell.Validity);
+                    }
+                }
+            }
+            finally
+            {
+                _eventController.EnableEvents();
+            }
+        }
+    }
+}
