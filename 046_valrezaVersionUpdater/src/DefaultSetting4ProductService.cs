@@ -327,7 +327,7 @@ namespace valreza.VersionUpdater
             ValueListHelper.AddOrUpdateValueListColumn(valueList,
                 "Synonyms",
                 "Synonyme", false, true, false,
-                ValueListColumnType.SYNONYMCOLUMN);
+                ValueListColumnType.Synonyms);
 
             // The list is saved first and the field afterwards, so the field points to a list that
             // is already stored.
@@ -346,7 +346,7 @@ namespace valreza.VersionUpdater
             // The indexes are looked up by column type, not by position, for the reason given in
             // the comment above.
             var descriptionColumnIdx = valueList.GetColumnIndex(ValueListColumnType.WORDFINDERDESCRIPTIONCOLUMN);
-            var synonymColumnIdx = valueList.GetColumnIndex(ValueListColumnType.SYNONYMCOLUMN);
+            var synonymColumnIdx = valueList.GetColumnIndex(ValueListColumnType.Synonyms);
 
 
             // Sichern

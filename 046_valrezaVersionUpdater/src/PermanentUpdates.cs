@@ -1,6 +1,5 @@
 using valreza.AF.Common.Logging;
 using valreza.AF.Core.Services;
-using valreza.CaptureIntelligence.Services.Extensions;
 using valreza.CaptureThis.Common.Enums;
 using valreza.CaptureThis.Common.SQL;
 using valreza.FieldDefinitions;

@@ -28,13 +28,6 @@ namespace valreza.VersionUpdater
 {
     public partial class StandardBookingSettings : StandardSettingsBase
     {
-        #region FIELDS
-
-        private WriteLog _writeInfoToUi;
-        private Profile _defaultProfile;
-
-        #endregion
-
         #region Analyse
 
         /// <summary>

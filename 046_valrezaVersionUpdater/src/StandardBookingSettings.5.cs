@@ -12,7 +12,6 @@ using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Recognition.ValueLists;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Core.IServices;
-using valreza.Learning.Core.IServices.Enums;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
 using valreza.Learning.Domain.ValueObjects.Recognition;
@@ -23,7 +22,6 @@ using Ninject;
 using System.Windows.Forms;
 using valreza.AF.Core.Services;
 using valreza.Learning.Domain.Entities.CI;
-using valreza.AF.Core.Services.IO;
 using System.Xml.Linq;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
 using valreza.VersionUpdater.VersionUpdates;
@@ -105,7 +103,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         // exists. Elsewhere an existing field is left as it is.
         if (fieldForValueList == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            fieldForValueList = CreateFieldHelper.GetOrCreateFieldByInternalName(textType, fieldService, "PaymentConditionDocument", "Zahlungskondition Dokument", isHidden: false
+            fieldForValueList = CreateFieldHelper.GetOrCreateFieldByInternalName(textType, fieldService, "PaymentConditionDocument", "Zahlungskondition Dokument"
                 , isRequired: true, FieldValueType.Value.ValueList, null
                 );
         }
@@ -126,7 +124,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         // percentType.
         if (PaymentValueDate == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentValueDate = CreateFieldHelper.GetOrCreateFieldByInternalName(dateType, fieldService, "PaymentValueDate", "Valutadatum", isHidden: false
+            PaymentValueDate = CreateFieldHelper.GetOrCreateFieldByInternalName(dateType, fieldService, "PaymentValueDate", "Valutadatum"
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -135,7 +133,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var PaymentDueDays = fieldService.GetFieldByInternalName("PaymentDueDays");
         if (PaymentDueDays == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentDueDays = CreateFieldHelper.GetOrCreateFieldByInternalName(numberType, fieldService, "PaymentDueDays", "Fälligkeitstage", isHidden: false
+            PaymentDueDays = CreateFieldHelper.GetOrCreateFieldByInternalName(numberType, fieldService, "PaymentDueDays", "Fälligkeitstage"
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -144,7 +142,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var PaymentDueDate = fieldService.GetFieldByInternalName("PaymentDueDate");
         if (PaymentDueDate == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentDueDate = CreateFieldHelper.GetOrCreateFieldByInternalName(dateType, fieldService, "PaymentDueDate", "Fälligkeitsdatum", isHidden: false
+            PaymentDueDate = CreateFieldHelper.GetOrCreateFieldByInternalName(dateType, fieldService, "PaymentDueDate", "Fälligkeitsdatum"
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -153,7 +151,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var PaymentCDiscount1ToDate = fieldService.GetFieldByInternalName("PaymentCDiscount1ToDate");
         if (PaymentCDiscount1ToDate == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentCDiscount1ToDate = CreateFieldHelper.GetOrCreateFieldByInternalName(dateType, fieldService, "PaymentCDiscount1ToDate", "Skontodatum 1", isHidden: false
+            PaymentCDiscount1ToDate = CreateFieldHelper.GetOrCreateFieldByInternalName(dateType, fieldService, "PaymentCDiscount1ToDate", "Skontodatum 1"
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -162,7 +160,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var PaymentCDiscount1Percent = fieldService.GetFieldByInternalName("PaymentCDiscount1Percent");
         if (PaymentCDiscount1Percent == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentCDiscount1Percent = CreateFieldHelper.GetOrCreateFieldByInternalName(percentType, fieldService, "PaymentCDiscount1Percent", "Skonto % 1", isHidden: false
+            PaymentCDiscount1Percent = CreateFieldHelper.GetOrCreateFieldByInternalName(percentType, fieldService, "PaymentCDiscount1Percent", "Skonto % 1"
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -171,7 +169,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var PaymentCDiscount1InDays = fieldService.GetFieldByInternalName("PaymentCDiscount1InDays");
         if (PaymentCDiscount1InDays == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentCDiscount1InDays = CreateFieldHelper.GetOrCreateFieldByInternalName(numberType, fieldService, "PaymentCDiscount1InDays", "Skontotage 1", isHidden: false
+            PaymentCDiscount1InDays = CreateFieldHelper.GetOrCreateFieldByInternalName(numberType, fieldService, "PaymentCDiscount1InDays", "Skontotage 1"
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -180,7 +178,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var PaymentCDiscount2ToDate = fieldService.GetFieldByInternalName("PaymentCDiscount2ToDate");
         if (PaymentCDiscount2ToDate == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentCDiscount2ToDate = CreateFieldHelper.GetOrCreateFieldByInternalName(dateType, fieldService, "PaymentCDiscount2ToDate", "Skontodatum 2", isHidden: false
+            PaymentCDiscount2ToDate = CreateFieldHelper.GetOrCreateFieldByInternalName(dateType, fieldService, "PaymentCDiscount2ToDate", "Skontodatum 2"
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -189,7 +187,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var PaymentCDiscount2Percent = fieldService.GetFieldByInternalName("PaymentCDiscount2Percent");
         if (PaymentCDiscount2Percent == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentCDiscount2Percent = CreateFieldHelper.GetOrCreateFieldByInternalName(percentType, fieldService, "PaymentCDiscount2Percent", "Skonto % 2", isHidden: false
+            PaymentCDiscount2Percent = CreateFieldHelper.GetOrCreateFieldByInternalName(percentType, fieldService, "PaymentCDiscount2Percent", "Skonto % 2"
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -198,7 +196,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var PaymentCDiscount2InDays = fieldService.GetFieldByInternalName("PaymentCDiscount2InDays");
         if (PaymentCDiscount2InDays == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentCDiscount2InDays = CreateFieldHelper.GetOrCreateFieldByInternalName(numberType, fieldService, "PaymentCDiscount2InDays", "Skontotage 2", isHidden: false
+            PaymentCDiscount2InDays = CreateFieldHelper.GetOrCreateFieldByInternalName(numberType, fieldService, "PaymentCDiscount2InDays", "Skontotage 2"
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -207,7 +205,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var PaymentCDiscount3ToDate = fieldService.GetFieldByInternalName("PaymentCDiscount3ToDate");
         if (PaymentCDiscount3ToDate == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentCDiscount3ToDate = CreateFieldHelper.GetOrCreateFieldByInternalName(dateType, fieldService, "PaymentCDiscount3ToDate", "Skontodatum 3", isHidden: false
+            PaymentCDiscount3ToDate = CreateFieldHelper.GetOrCreateFieldByInternalName(dateType, fieldService, "PaymentCDiscount3ToDate", "Skontodatum 3"
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -216,7 +214,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var PaymentCDiscount3Percent = fieldService.GetFieldByInternalName("PaymentCDiscount3Percent");
         if (PaymentCDiscount3Percent == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentCDiscount3Percent = CreateFieldHelper.GetOrCreateFieldByInternalName(percentType, fieldService, "PaymentCDiscount3Percent", "Skonto % 3", isHidden: false
+            PaymentCDiscount3Percent = CreateFieldHelper.GetOrCreateFieldByInternalName(percentType, fieldService, "PaymentCDiscount3Percent", "Skonto % 3"
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -225,7 +223,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var PaymentCDiscount3InDays = fieldService.GetFieldByInternalName("PaymentCDiscount3InDays");
         if (PaymentCDiscount3InDays == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentCDiscount3InDays = CreateFieldHelper.GetOrCreateFieldByInternalName(numberType, fieldService, "PaymentCDiscount3InDays", "Skontotage 3", isHidden: false
+            PaymentCDiscount3InDays = CreateFieldHelper.GetOrCreateFieldByInternalName(numberType, fieldService, "PaymentCDiscount3InDays", "Skontotage 3"
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -234,7 +232,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var TotalEarlyPaymentDiscountRate = fieldService.GetFieldByInternalName("TotalEarlyPaymentDiscountRate");
         if (TotalEarlyPaymentDiscountRate == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            TotalEarlyPaymentDiscountRate = CreateFieldHelper.GetOrCreateFieldByInternalName(percentType, fieldService, "TotalEarlyPaymentDiscountRate", "Gesamt Skonto %", isHidden: false
+            TotalEarlyPaymentDiscountRate = CreateFieldHelper.GetOrCreateFieldByInternalName(percentType, fieldService, "TotalEarlyPaymentDiscountRate", "Gesamt Skonto %"
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -244,7 +242,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         if (TotalEarlyPaymentDiscountNet == null || databaseIsEmptyOrIsDeveloperDB)
         {
             // The total discount amount is the only field here created with currencyType.
-            TotalEarlyPaymentDiscountNet = CreateFieldHelper.GetOrCreateFieldByInternalName(currencyType, fieldService, "TotalEarlyPaymentDiscountNet", "Gesamt Skonto Betrag", isHidden: false
+            TotalEarlyPaymentDiscountNet = CreateFieldHelper.GetOrCreateFieldByInternalName(currencyType, fieldService, "TotalEarlyPaymentDiscountNet", "Gesamt Skonto Betrag"
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }

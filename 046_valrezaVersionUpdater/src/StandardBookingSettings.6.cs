@@ -2,26 +2,13 @@
 
 using valreza.AF.Common.Logging;
 using valreza.AF.Core.Services;
-using valreza.AF.Core.Transaction;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.FieldDefinitions;
-using valreza.FieldDefinitions.Book;
-using valreza.Learning.Connectors;
-using valreza.Learning.Connectors.Internals;
 using valreza.Learning.Core.IServices;
-using valreza.Learning.Core.IServices.Export;
 using valreza.Learning.Core.IServices.Lookup;
-using valreza.Learning.Core.IServices.Mails;
-using valreza.Learning.Core.IServices.WorkflowAction;
-using valreza.Learning.Domain.Entities.Clients;
-using valreza.Learning.Domain.Entities.Custom.Synchro;
 using valreza.Learning.Domain.Entities.Lookup;
-using valreza.Learning.Domain.Entities.Messaging;
-using valreza.Learning.Domain.Entities.Messaging.Content;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.TranslationEntries;
 using valreza.Workflow.Core;
-using valreza.Workflow.Core.ActionJob;
 using System;
 using System.Linq;
 

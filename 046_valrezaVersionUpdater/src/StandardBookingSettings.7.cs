@@ -23,8 +23,6 @@ namespace valreza.VersionUpdater
 {
   public partial class StandardBookingSettings : StandardSettingsBase
   {
-    private WriteLog _writeInfoToUi;
-
     private void PrepareForBankStatement(IServiceFactory serviceFactory)
     {
       IDoctypeService service1 = serviceFactory.Get<IDoctypeService>();

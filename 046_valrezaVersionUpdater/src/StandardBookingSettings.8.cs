@@ -1,7 +1,6 @@
 using System.Linq;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
-using valreza.AF.Common.Utils;
 using valreza.CaptureThis.Common.Constants;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Core.IServices.Completion;
@@ -9,23 +8,15 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.FieldBehaviour;
-using valreza.Learning.Domain.Entities.Import;
 using valreza.Learning.Domain.Entities.Lookup;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Entities.Workflows;
-using valreza.Learning.Domain.ValueObjects.Completion;
 using valreza.Learning.Domain.ValueObjects.FieldBehaviour;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
 using valreza.Learning.Domain.Entities;
 using System.Windows.Forms;
-using valreza.AF.Common.Utils.Helpers;
-using valreza.Learning.Core.IServices.Workflow;
-using valreza.Learning.Domain.Entities.Users;
-using valreza.Learning.Domain.ValueObjects.Foldering;
 using Ninject;
-using valreza.Learning.Core.IServices.LineItems;
 using valreza.VersionUpdater.Standard;
 
 namespace valreza.VersionUpdater

@@ -11,7 +11,6 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Workflow.Core;
-using valreza.Workflow.Core.Resources;
 using Ninject;
 
 namespace valreza.Workflow.Supervisor

@@ -20,7 +20,7 @@ namespace valreza.Workflow.Supervisor
             try
             {
                 using (IUnitOfWork unitOfWork =
-                       CreateUnitOfWork(UnitOfWorkType.READ_COMMITTED))
+                       CreateUnitOfWork(UnitOfWorkType.ReadCommitted))
                 {
                     var repository =
                         new DocumentsRepository(unitOfWork);

@@ -25,23 +25,23 @@ namespace valreza.Workflow.Supervisor
             
             switch (stationData.Type)
             {
-                case StationType2.ScanningStation:
-                    result = TimeLogActionType.Scanning;
+                case StationType2.Input:
+                    result = TimeLogActionType.Station_Input;
                     break;
-                case StationType2.IndexingStation:
-                    result = TimeLogActionType.Indexing;
+                case StationType2.RemoteIndexing:
+                    result = TimeLogActionType.Station_CustomInput;
                     break;
-                case StationType2.ExtractionStation:
-                    result = TimeLogActionType.Extraction;
+                case StationType2.Recognition:
+                    result = TimeLogActionType.Station_Recognition;
                     break;
-                case StationType2.VerificationStation:
-                    result = TimeLogActionType.Verification;
+                case StationType2.Completion:
+                    result = TimeLogActionType.Station_Completion;
                     break;
-                case StationType2.ExportStation:
-                    result = TimeLogActionType.Export;
+                case StationType2.Export:
+                    result = TimeLogActionType.Station_Export;
                     break;
-                case StationType2.QuickIndicationStation:
-                    result = TimeLogActionType.QuickIndication;
+                case StationType2.Prüfung:
+                    result = TimeLogActionType.Station_ExpertCompletion;
                     break;
 
                 default:

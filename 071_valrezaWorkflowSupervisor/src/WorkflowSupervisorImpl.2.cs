@@ -66,7 +66,7 @@ namespace valreza.Workflow.Supervisor
             try
             {
                 if (ShouldClientReset(identityDescIn))
-                    return new RemoteCallResult(CallReturnValue.ServerNeedsReset, "ResetRequired");
+                    return new RemoteCallResult(CallReturnValue.ResetClient, "ResetRequired");
 
                 int rev;
 
@@ -105,7 +105,7 @@ namespace valreza.Workflow.Supervisor
                         stationIsExportStationAndActiveButtonStatusExist = true;
 
                         checkForActiveButtonStatuses.Add(DocumentStatus.Pending);
-                        checkForActiveButtonStatuses.Add(DocumentStatus.ReadyFix);
+                        checkForActiveButtonStatuses.Add(DocumentStatus.CompleteAndValid);
 
                         isProfileForPreExportTypeActive = usedProfile.IsPreExportTypeActive(setupCode);
                     }
@@ -126,7 +126,7 @@ namespace valreza.Workflow.Supervisor
                                     processingStep, profileName);
                             }
 
-                            return new RemoteCallResult(CallReturnValue.DocumentNotExisting,
+                            return new RemoteCallResult(CallReturnValue.NoWaitingDocuments,
                                 "There is no documents for this processing step and profile.", idString);
                         }
                     }
@@ -141,7 +141,7 @@ namespace valreza.Workflow.Supervisor
                 else
                 {
                     if (!docInOut.Park
-                        || !supervisorSqlQueries.DocumentCanOpen(idString, processingStep, DocumentStatus.Parked,
+                        || !supervisorSqlQueries.DocumentCanOpen(idString, processingStep, DocumentStatus.Park,
                             maxConcurrentlyLoadedDocumentInstances, "OpenDocument", out rev))
                     {
                         if (!supervisorSqlQueries.DocumentCanOpen(idString, processingStep, DocumentStatus.Ready,
@@ -152,11 +152,11 @@ namespace valreza.Workflow.Supervisor
                             {
                                 if (!String.IsNullOrWhiteSpace(docInOut.ImportBatchNumber) &&
                                     !supervisorSqlQueries.DocumentCanOpen(idString, processingStep,
-                                        DocumentStatus.Import,
+                                        DocumentStatus.Created,
                                         maxConcurrentlyLoadedDocumentInstances, "OpenDocument", out rev))
                                 {
                                     // operation is forbidden - so return an error
-                                    return new RemoteCallResult(CallReturnValue.OperationIsForbidden,
+                                    return new RemoteCallResult(CallReturnValue.AnyOfTheOperationConditonsIsNotMet,
                                         "Document can not be opened.", idString);
                                 }
                             }
@@ -204,21 +204,21 @@ namespace valreza.Workflow.Supervisor
 
                     WriteLog(idString, errMsg, docInOut.Barcode, stationname, "Error");
 
-                    if (identityDescIn.Type == StationType2.OcrStation
-                        || identityDescIn.Type == StationType2.RecognitionStation
+                    if (identityDescIn.Type == StationType2.Ocr
+                        || identityDescIn.Type == StationType2.Recognition
                         || identityDescIn.Type == StationType2.Export)
                     {
                         supervisorSqlQueries.SetStatusAndLockValue(idString, 0,
-                            DocumentStatus.InError);
+                            DocumentStatus.Error);
                     }
-                    return new RemoteCallResult(CallReturnValue.OperationIsForbidden, errMsg, idString);
+                    return new RemoteCallResult(CallReturnValue.AnyOfTheOperationConditonsIsNotMet, errMsg, idString);
                 }
 
                 var documentService = IoC_Kernel.Kernel.Instance.Get<IDocumentService>();
                 var revision = documentService.GetRevision(idString);
                 docInOut.Header.Revison = revision;
 
-                supervisorSqlQueries.SetStatusAndLockValue(idString, 1, DocumentStatus.Open);
+                supervisorSqlQueries.SetStatusAndLockValue(idString, 1, DocumentStatus.InProcessing);
                 docInOut.Header.TrackingId = Guid.NewGuid();
                 CreateTrackingEntry(docInOut.Header.TrackingId.ToString(), idString, identityDescIn.WorkflowId, identityDescIn.User,
                     DateTime.Now, "OpenDocument");
@@ -258,7 +258,7 @@ namespace valreza.Workflow.Supervisor
                 CleanUp(idString, docInOut.Header.TrackingId.ToString()); // null or empty guid
 
                 var errMsg = "Document can not be opened because of unexpected error: " + ex.Message + ".";
-                return new RemoteCallResult(CallReturnValue.OperationIsForbidden, errMsg, idString);
+                return new RemoteCallResult(CallReturnValue.AnyOfTheOperationConditonsIsNotMet, errMsg, idString);
             }
             #region Finish
 
@@ -278,13 +278,13 @@ namespace valreza.Workflow.Supervisor
                 case StationType2.Export:
                     stationname = "Export";
                     break;
-                case StationType2.LearningStation:
+                case StationType2.Completion:
                     stationname = "Nacherfassung";
                     break;
-                case StationType2.RecognitionStation:
+                case StationType2.Recognition:
                     stationname = "Erkennung";
                     break;
-                case StationType2.OcrStation:
+                case StationType2.Ocr:
                     stationname = "OCR";
                     break;
             }
@@ -427,7 +427,7 @@ namespace valreza.Workflow.Supervisor
                         }
 
                         const string errMessage = "There is no documents for this processing step.";
-                        return new RemoteCallResult(CallReturnValue.DocumentNotExisting, errMessage, idString);
+                        return new RemoteCallResult(CallReturnValue.NoWaitingDocuments, errMessage, idString);
                     }
 
                     docInOut.Header.DocumentId = docThatWasPickedUp;
@@ -482,7 +482,7 @@ namespace valreza.Workflow.Supervisor
                           _storage.LastError + "."
                         : "Document can not be read from server side storage.";
 
-                    return new RemoteCallResult(CallReturnValue.OperationIsForbidden, changeErrorMessage, idString);
+                    return new RemoteCallResult(CallReturnValue.AnyOfTheOperationConditonsIsNotMet, changeErrorMessage, idString);
                 }
 
                 docInOut.Header.TrackingId = trackingId;
@@ -496,7 +496,7 @@ namespace valreza.Workflow.Supervisor
                     "OpenDocumentLearning", ""));
                 CleanUp(idString, trackingId.ToString());
                 var errMsg = "Document can not be opened because of unexpected error: " + ex.Message + ".";
-                return new RemoteCallResult(CallReturnValue.OperationIsForbidden, errMsg, idString);
+                return new RemoteCallResult(CallReturnValue.AnyOfTheOperationConditonsIsNotMet, errMsg, idString);
             }
 
             #endregion
@@ -532,7 +532,7 @@ namespace valreza.Workflow.Supervisor
 #pragma warning restore 1591
 
             if (ShouldClientReset(identityDescIn))
-                return new RemoteCallResult(CallReturnValue.ServerNeedsReset, "ResetRequired");
+                return new RemoteCallResult(CallReturnValue.ResetClient, "ResetRequired");
 
             var idString = docInOut.Header.DocumentId.ToString();
             var trackingId = Guid.NewGuid();
@@ -546,13 +546,13 @@ namespace valreza.Workflow.Supervisor
                 if (docInOut.Header.DocumentIdIsEmpty)
                 {
                     if (_log.IsInfoEnabled) _log.Info("Dokument Id ist leer.");
-                    return new RemoteCallResult(CallReturnValue.InvalidDocumentId, "Document can not be reopened: document id is empty.", idString);
+                    return new RemoteCallResult(CallReturnValue.SpecifiedDocumentNotFound, "Document can not be reopened: document id is empty.", idString);
                 }
 
                 var supervisorSqlQueries = CreateSupervisorSqlQueries();
 
                 var returnValue = -1;
-                supervisorSqlQueries.DocumentCanReopen(idString, processingStep, DocumentStatus.Open,
+                supervisorSqlQueries.DocumentCanReopen(idString, processingStep, DocumentStatus.InProcessing,
                     "ReopenDocument", out returnValue);
                 CreateTimeLogEntry(docInOut, identityDescIn, "Reopen");
 
@@ -600,7 +600,7 @@ namespace valreza.Workflow.Supervisor
                 CleanUp(idString, trackingId.ToString()); // null or empty guid
 
                 var errMsg = "Document can not be opened because of unexpected error: " + ex.Message + ".";
-                return new RemoteCallResult(CallReturnValue.OperationIsForbidden, errMsg, idString);
+                return new RemoteCallResult(CallReturnValue.AnyOfTheOperationConditonsIsNotMet, errMsg, idString);
             }
 
             #endregion

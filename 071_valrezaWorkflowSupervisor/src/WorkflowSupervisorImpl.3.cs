@@ -8,13 +8,10 @@ namespace valreza.Workflow.Supervisor
     using System.Linq;
     using AF.Common;
     using AF.Common.Logging;
-    using AF.Core.Exceptions;
-    using WorkflowDispatcher;
     using Core;
     using Core.Document;
     using Core.Domain;
     using Core.Logging;
-    using Core.Repositories;
     using Core.Supervisor;
     using Learning.Core.IServices;
     using Learning.Domain;
@@ -46,7 +43,7 @@ namespace valreza.Workflow.Supervisor
 
             // The reset check runs before the try block, so a null docIn header fails here as an
             // unhandled exception instead of returning an error result.
-            if (CheckForClientReset(docIn) && ShouldClientReset(identityDescIn)) return new RemoteCallResult(CallReturnValue.ResetRequired, "ResetRequired", "");
+            if (CheckForClientReset(docIn) && ShouldClientReset(identityDescIn)) return new RemoteCallResult(CallReturnValue.ResetClient, "ResetRequired", "");
 
             docIn.LastChangedBy = identityDescIn.User;
 
@@ -80,7 +77,7 @@ namespace valreza.Workflow.Supervisor
                 }
                 else
                 {
-                    if ((_relevantData & RelevantDocumentData.DocumentInformation) == RelevantDocumentData.DocumentInformation)
+                    if ((_relevantData & RelevantDocumentData.DocHeader) == RelevantDocumentData.DocHeader)
                     {
                         sqlQueries.SaveDocument(_propertiesList.ToArray(), _valuesList.ToArray(), _documentId);
                     }
@@ -98,7 +95,7 @@ namespace valreza.Workflow.Supervisor
                 _time1 = WriteTimeLog(_time1, _sw, "Update DocType");
 
                 //check if some custom infofields are updated
-                if ((_relevantData & RelevantDocumentData.CustomInformation) == RelevantDocumentData.CustomInformation)
+                if ((_relevantData & RelevantDocumentData.Properties) == RelevantDocumentData.Properties)
                 {
                     var customInfoFiedlUpdater = new CustomInfoFieldUpdater();
                     customInfoFiedlUpdater.UpdateCustomInfoFields(sqlQueries, docIn);
@@ -347,7 +344,7 @@ namespace valreza.Workflow.Supervisor
             if (_log.IsDebugEnabled)
                 _log.DebugFormat("CloseDocument");
 
-            if (CheckForClientReset(docIn) && ShouldClientReset(identityDescIn)) return new RemoteCallResult(CallReturnValue.ResetRequired, "ResetRequired", "");
+            if (CheckForClientReset(docIn) && ShouldClientReset(identityDescIn)) return new RemoteCallResult(CallReturnValue.ResetClient, "ResetRequired", "");
 
             _time1 = WriteTimeLog(_time1, _sw, "CheckForClientReset");
 
@@ -387,8 +384,8 @@ namespace valreza.Workflow.Supervisor
 
                     var _relevantData = docIn.Header.ItemizedMemberList;
 
-                    if ((_relevantData & RelevantDocumentData.DocumentInformation) ==
-                        RelevantDocumentData.DocumentInformation)
+                    if ((_relevantData & RelevantDocumentData.DocHeader) ==
+                        RelevantDocumentData.DocHeader)
                     {
                         sqlQueries.SaveDocument(_propertiesList.ToArray(), _valuesList.ToArray(), _documentId);
                     }
@@ -592,7 +589,7 @@ namespace valreza.Workflow.Supervisor
             if (_log.IsDebugEnabled)
                 _log.DebugFormat("DeleteDocument");
 
-            if (CheckForClientReset(docIn) && ShouldClientReset(identityDescIn)) return new RemoteCallResult(CallReturnValue.ResetRequired, "ResetRequired", "");
+            if (CheckForClientReset(docIn) && ShouldClientReset(identityDescIn)) return new RemoteCallResult(CallReturnValue.ResetClient, "ResetRequired", "");
 
 
             String _documentId = docIn.Header.DocumentId.ToString();
@@ -641,7 +638,7 @@ namespace valreza.Workflow.Supervisor
             if (_log.IsDebugEnabled)
                 _log.DebugFormat("InvalidateDocument");
 
-            if (CheckForClientReset(docIn) && ShouldClientReset(identityDescIn)) return new RemoteCallResult(CallReturnValue.ResetRequired, "ResetRequired", "");
+            if (CheckForClientReset(docIn) && ShouldClientReset(identityDescIn)) return new RemoteCallResult(CallReturnValue.ResetClient, "ResetRequired", "");
 
             String _documentId = docIn.Header.DocumentId.ToString();
 
@@ -649,7 +646,7 @@ namespace valreza.Workflow.Supervisor
             {
 
                 ISupervisorSqlQueries sqlQueries = CreateSupervisorSqlQueries();
-                sqlQueries.SetStatus(_documentId, DocumentStatus.Aborted, "InvalidateDocument");
+                sqlQueries.SetStatus(_documentId, DocumentStatus.Invalid, "InvalidateDocument");
 
                 String _trakingId = docIn.Header.TrackingId.ToString();
                 // A Guid-like id never turns into an empty string, so this guard is effectively
@@ -689,7 +686,7 @@ namespace valreza.Workflow.Supervisor
             if (_log.IsDebugEnabled)
                 _log.DebugFormat("SuspendDocument");
 
-            if (CheckForClientReset(docIn) && ShouldClientReset(identityDescIn)) return new RemoteCallResult(CallReturnValue.ResetRequired, "ResetRequired", "");
+            if (CheckForClientReset(docIn) && ShouldClientReset(identityDescIn)) return new RemoteCallResult(CallReturnValue.ResetClient, "ResetRequired", "");
 
 
             String _documentId = docIn.Header.DocumentId.ToString();
@@ -731,7 +728,7 @@ namespace valreza.Workflow.Supervisor
             if (_log.IsDebugEnabled)
                 _log.DebugFormat("PresaveDocument");
 
-            if (CheckForClientReset(docIn) && ShouldClientReset(identityDescIn)) return new RemoteCallResult(CallReturnValue.ResetRequired, "ResetRequired", "");
+            if (CheckForClientReset(docIn) && ShouldClientReset(identityDescIn)) return new RemoteCallResult(CallReturnValue.ResetClient, "ResetRequired", "");
 
 
             String _documentId = docIn.Header.DocumentId.ToString();

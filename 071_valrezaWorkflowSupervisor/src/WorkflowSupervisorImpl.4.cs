@@ -46,7 +46,7 @@ namespace valreza.Workflow.Supervisor
       // This only happens when CheckForClientReset accepts the document.
       if (CheckForClientReset(docIn) && ShouldClientReset(identityDescIn))
       {
-        var remoteCallResult = new RemoteCallResult(CallReturnValue.ResetRequired, "ResetRequired", "");
+        var remoteCallResult = new RemoteCallResult(CallReturnValue.ResetClient, "ResetRequired", "");
         return remoteCallResult;
       }
 
@@ -63,7 +63,7 @@ namespace valreza.Workflow.Supervisor
         if (lockValue > 1)
         {
           string msg = "Document can not be sank: it's locked at more as one stations";
-          return new RemoteCallResult(CallReturnValue.Fail, msg, docId);
+          return new RemoteCallResult(CallReturnValue.Error, msg, docId);
         }
 
         int prio1; // Workflow-Priorität
@@ -75,7 +75,7 @@ namespace valreza.Workflow.Supervisor
         if ((prio1 >= DocumentContainer.PRIO1_MAX) && (prio2 >= DocumentContainer.PRIO2_MAX))
         {
           string msg = "Document can not be sank: it has already the lowest priority.";
-          return new RemoteCallResult(CallReturnValue.Fail, msg, docId);
+          return new RemoteCallResult(CallReturnValue.Error, msg, docId);
         }
 
         // The document is placed behind every other document in the step, at one past the highest
@@ -89,7 +89,7 @@ namespace valreza.Workflow.Supervisor
           if (prio1 >= DocumentContainer.PRIO2_MAX)
           {
             string msg = "Document can not be sank: it has already the lowest priority.";
-            return new RemoteCallResult(CallReturnValue.Fail, msg, docId);
+            return new RemoteCallResult(CallReturnValue.Error, msg, docId);
           }
 
           prio1++;
@@ -102,7 +102,7 @@ namespace valreza.Workflow.Supervisor
         // Writes the lock, the status ToSelect, the station's processing step and the new
         // priorities in a single call, so the document is offered for selection again.
         sqlQueries.SetAllDispatcherValuesAndPrios(docId, lockValue,
-                                                  valreza.Workflow.Core.DocumentStatus.ToSelect,
+                                                  valreza.Workflow.Core.DocumentStatus.Ready,
                                                   identityDescIn.ProcessingStep, prio1, prio2, "SinkDocument");
         return new RemoteCallResult();
       }
@@ -124,7 +124,7 @@ namespace valreza.Workflow.Supervisor
         string msg = "Document can not be sank because of unexpected error.";
         // Failures are returned to the caller as ImportantError rather than thrown, so a remote
         // client always receives a result.
-        return new RemoteCallResult(CallReturnValue.ImportantError, msg, docId);
+        return new RemoteCallResult(CallReturnValue.Error, msg, docId);
       }
     }
 
@@ -164,7 +164,7 @@ namespace valreza.Workflow.Supervisor
         }
 
         string msg = "Document can not be moved because of unexpected error.";
-        return new RemoteCallResult(CallReturnValue.ImportantError, msg, docId);
+        return new RemoteCallResult(CallReturnValue.Error, msg, docId);
       }
     }
 
@@ -198,7 +198,7 @@ namespace valreza.Workflow.Supervisor
         RemoteCallResult remoteCallResult;
         if (ShouldClientReset(identityDescIn))
         {
-          remoteCallResult = new RemoteCallResult(CallReturnValue.ResetRequired, "ResetRequired", "");
+          remoteCallResult = new RemoteCallResult(CallReturnValue.ResetClient, "ResetRequired", "");
         }
         else
         {
@@ -276,6 +276,27 @@ namespace valreza.Workflow.Supervisor
     private void CleanUp(string docIdIn)
     {
       CleanUp(docIdIn, string.Empty);
+    }
+
+    /// <summary>
+    /// After a failed action: gives the document free again (lock 0, status unchanged) and ends
+    /// its tracking entry, when there is one. Runs inside the callers' catch blocks, so it logs
+    /// and swallows its own errors.
+    /// </summary>
+    private void CleanUp(string docIdIn, string trackingIdIn)
+    {
+      try
+      {
+        if (!string.IsNullOrEmpty(docIdIn))
+          CreateSupervisorSqlQueries().SetLockValue(docIdIn, 0, "CleanUp");
+
+        if (!string.IsNullOrEmpty(trackingIdIn) && trackingIdIn != Guid.Empty.ToString())
+          UpdateTrackingEntry(trackingIdIn, docIdIn, string.Empty, string.Empty, DateTime.Now, "CleanUp");
+      }
+      catch (Exception ex)
+      {
+        _log.Error("CleanUp " + docIdIn, ex);
+      }
     }
 
     private bool ShouldClientReset(WorkstationConfigData identityDescriptor)
@@ -622,14 +643,14 @@ namespace valreza.Workflow.Supervisor
 
         IoC.Instance.Get<IDocumentService>().UpdateLastChangeOn(documentId, DateTime.Now);
 
-        var remoteCallResult = new RemoteCallResult(CallReturnValue.OK, "", retVal);
+        var remoteCallResult = new RemoteCallResult(CallReturnValue.Success, "", retVal);
         return remoteCallResult;
       }
       catch (Exception e)
       {
         // Any failure after the document was loaded is reported as ImportantError with the
         // exception message. The finally block still restores the lock.
-        RemoteCallResult remoteCallResult = new RemoteCallResult(CallReturnValue.ImportantError, e.Message, "");
+        RemoteCallResult remoteCallResult = new RemoteCallResult(CallReturnValue.Error, e.Message, "");
         return remoteCallResult;
       }
       finally
@@ -646,8 +667,8 @@ namespace valreza.Workflow.Supervisor
     /// </summary>
     private void ClearClientDependendValueListResultsForAllSteps(string documentId, valreza.Learning.Domain.ValueObjects.Support.Document doc, Dictionary<string, string> messageDetailFields, Dictionary<valreza.Learning.Domain.Entities.Recognition.Field, string> newFieldValues, IFieldService fieldService)
     {
-      WorkstationConfigData dataEntryStation = WorkflowFullConfigData.GetConfigData(StationType2.DataEntry);
-      WorkstationConfigData preassortStation = WorkflowFullConfigData.GetConfigData(StationType2.Preassort);
+      WorkstationConfigData dataEntryStation = WorkflowFullConfigData.GetConfigData(StationType2.Completion);
+      WorkstationConfigData preassortStation = WorkflowFullConfigData.GetConfigData(StationType2.Input);
 
       int startStep = preassortStation.ProcessingStep;
       int endStep = dataEntryStation.ProcessingStep;

@@ -33,7 +33,7 @@ namespace valreza.Workflow.Supervisor
         private void ClearClientDependendValueListResults(string documentId, Document doc, int step, Dictionary<string, string> messageDetailFields, Dictionary<Field, string> newFieldValues, IFieldService fieldService)
         {
             DocumentContainer dc = new DocumentContainer();
-            dc.Header.ItemizedMemberList = RelevantDocumentData.KeepAll;
+            dc.Header.ItemizedMemberList = RelevantDocumentData.All;
             dc.Header.DocumentId = Guid.Parse(documentId);
             dc.Header.StorageLocation = doc.StorageLocation;
 
@@ -123,14 +123,14 @@ namespace valreza.Workflow.Supervisor
                         // If the profile has no setting, SupplierAndCustomer is assumed, which
                         // yields Incoming. Any other setting besides Customer leaves the type
                         // null.
-                        PossibleDocumentInputTypes possibleDocumentInputTypes = _profile.GetCustomSettingValue(ProfileCustomSettingConstants.PossibleDocumentInputTypes, PossibleDocumentInputTypes.SupplierAndCustomer);
+                        PossibleDocumentInputTypes possibleDocumentInputTypes = _profile.GetCustomSettingValue(ProfileCustomSettingConstants.PossibleDocumentInputTypes, PossibleDocumentInputTypes.IncomingAndOutgoing);
 
                         string documentInputType = null;
-                        if (possibleDocumentInputTypes == PossibleDocumentInputTypes.SupplierAndCustomer)
+                        if (possibleDocumentInputTypes == PossibleDocumentInputTypes.IncomingAndOutgoing)
                         {
                             documentInputType = DocumentInputType.Incoming.ToString();
                         }
-                        else if (possibleDocumentInputTypes == PossibleDocumentInputTypes.Customer)
+                        else if (possibleDocumentInputTypes == PossibleDocumentInputTypes.Outgoing)
                         {
                             documentInputType = DocumentInputType.Outgoing.ToString();
                         }

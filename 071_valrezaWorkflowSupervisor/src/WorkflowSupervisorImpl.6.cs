@@ -151,7 +151,7 @@ namespace valreza.Workflow.Supervisor
                     throw new OperationCanceledException("Can not find Document with ID= " + documentId);
                 }
 
-                RemoteCallResult remoteCallResult = new RemoteCallResult(CallReturnValue.Info, "", "");
+                RemoteCallResult remoteCallResult = new RemoteCallResult(CallReturnValue.Success, "", "");
                 Supplier newSupplier = null;
 
                 if (supplierId > 0)
@@ -322,7 +322,7 @@ namespace valreza.Workflow.Supervisor
         /// </summary>
         private void SetFieldValueInDocumentContainerForAllSteps(string documentId, ISupervisorSqlQueries sqlQueries, IDictionary<Field, string> newFieldValues, int newClientId, Document doc, bool writeForAllStations = true, IDictionary<Field, IValueRow> newValueRows = null)
         {
-            var processingStepConfig = WorkflowFullConfigData.GetConfigData(StationType2.Processing);
+            var processingStepConfig = WorkflowFullConfigData.GetConfigData(StationType2.Completion);
 
             if (!sqlQueries.DocumentCanOpenForDocumentMonitorChange(documentId, doc.NextStep, processingStepConfig.ProcessingStep))
             {
@@ -331,12 +331,12 @@ namespace valreza.Workflow.Supervisor
 
             // Edited documents keep their status; all others are locked (1) and set to InProcess
             // while the write runs.
-            if (doc.DocumentStatus != DocumentStatus.Edited)
+            if (doc.DocumentStatus != DocumentStatus.InProcessing)
             {
-                sqlQueries.SetStatusAndLockValue(documentId, 1, DocumentStatus.InProcess);
+                sqlQueries.SetStatusAndLockValue(documentId, 1, DocumentStatus.InProcessing);
             }
 
-            WorkstationConfigData scanInData = WorkflowFullConfigData.GetConfigData(StationType2.Virtual);
+            WorkstationConfigData scanInData = WorkflowFullConfigData.GetConfigData(StationType2.Input);
             int lastStep = writeForAllStations ? processingStepConfig.ProcessingStep : doc.NextStep;
 
             for (int i = scanInData.ProcessingStep; i <= lastStep; i++)
@@ -364,7 +364,7 @@ namespace valreza.Workflow.Supervisor
             DocumentContainer tempDocumentContainer = new DocumentContainer();
 
             // Only the result data is loaded and written.
-            tempDocumentContainer.Header.ItemizedMemberList = RelevantDocumentData.Results;
+            tempDocumentContainer.Header.ItemizedMemberList = RelevantDocumentData.Fields | RelevantDocumentData.LineItems;
 
             tempDocumentContainer.Header.DocumentId = Guid.Parse(documentId);
             tempDocumentContainer.Header.StorageLocation = doc.StorageLocation;

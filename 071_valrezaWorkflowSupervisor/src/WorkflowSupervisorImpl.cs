@@ -11,7 +11,6 @@ using valreza.Learning;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.HealthMonitor;
 using valreza.Learning.Core.Services.Licensing;
-using valreza.Learning.Core.Services.Profiles;
 using valreza.Learning.Data.Cache;
 using valreza.Learning.Data.Cache.Cache;
 using valreza.Learning.Domain;
@@ -22,10 +21,8 @@ using valreza.Workflow.Core;
 using valreza.Workflow.Core.Data;
 using valreza.Workflow.Core.Domain;
 using valreza.Workflow.Core.Logging;
-using valreza.Workflow.Core.Remoting;
 using valreza.Workflow.Core.Supervisor;
 using valreza.Workflow.Dispatcher;
-using valreza.Workflow.Supervisor.Configuration;
 using valreza.Workflow.Supervisor.SqlQueries;
 using Ninject;
 using System;
@@ -374,11 +371,11 @@ namespace valreza.Workflow.Supervisor
                     _log.Warn("Station Id ist nicht gefunden");
                 var message = ex.Message;
 
-                _logger?.OnLoggingEvent(new LoggingEventArgs(message, LogMessageType.Information,
+                _logger?.OnLoggingEvent(new LoggingEventArgs(message, LogMessageType.Info,
                     "Read Config settings.", nameof(LoadConfigSettings),
                     "Workstation: " + identityDescIn.Name));
 
-                return new RemoteCallResult(CallReturnValue.GeneralError, message,
+                return new RemoteCallResult(CallReturnValue.Error, message,
                     string.Empty);
             }
 
@@ -409,7 +406,7 @@ namespace valreza.Workflow.Supervisor
                         if (_log.IsWarnEnabled)
                             _log.Warn("Profile können nicht geladen werden.");
 
-                        return new RemoteCallResult(CallReturnValue.GeneralError, "Can not load profiles: " + ex.Message,
+                        return new RemoteCallResult(CallReturnValue.Error, "Can not load profiles: " + ex.Message,
                             "Main manager error");
                     }
                 }
@@ -447,7 +444,7 @@ namespace valreza.Workflow.Supervisor
                     {
                         if (_log.IsWarnEnabled)
                             _log.Warn("Workflowkonfiguration bei dem Profil '" + profile.Name + "' ist nicht gefunden.");
-                        return new RemoteCallResult(CallReturnValue.GeneralError,
+                        return new RemoteCallResult(CallReturnValue.Error,
                             "Can not load config for profile " + profile.Name, "Load config settings error");
                     }
                 }
@@ -460,7 +457,7 @@ namespace valreza.Workflow.Supervisor
                 if (_log.IsErrorEnabled)
                     _log.Error("Allgemeiner Fehler beim Auslesen der Workflowkonfiguration.", ex);
 
-                return new RemoteCallResult(CallReturnValue.GeneralError,
+                return new RemoteCallResult(CallReturnValue.Error,
                     "Allgemeiner Fehler beim Auslesen der Workflowkonfiguration.", "");
             }
 
@@ -511,7 +508,7 @@ namespace valreza.Workflow.Supervisor
         private static StationDBConnection GetStationDBConnection(WorkstationConfigData identityDescIn)
         {
             StationDBConnection stationDBConnection;
-            if (identityDescIn.Type == StationType2.Normalization)
+            if (identityDescIn.Type == StationType2.Input)
             {
                 stationDBConnection = new StationDBConnection("input", "ManagerDbConnectionString");
             }
@@ -581,7 +578,7 @@ namespace valreza.Workflow.Supervisor
             if (CheckForClientReset(docIn))
                 if (ShouldClientReset(identityDescIn))
                 {
-                    return new RemoteCallResult(CallReturnValue.ResetRequired, "ResetRequired", "");
+                    return new RemoteCallResult(CallReturnValue.ResetClient, "ResetRequired", "");
                 }
 
             var docId = string.Empty;
@@ -596,7 +593,7 @@ namespace valreza.Workflow.Supervisor
                 if (supervisorQueries.DocumentExists(docId, "CreateDocument"))
                 {
                     // DocId already exists
-                    return new RemoteCallResult(CallReturnValue.GeneralError, "Document already exists.", docId);
+                    return new RemoteCallResult(CallReturnValue.Error, "Document already exists.", docId);
                 }
 
                 var decision = _dispatcher.DecisionMaker.Decide(docIn, identityDescIn.ProcessingStep);
@@ -616,7 +613,7 @@ namespace valreza.Workflow.Supervisor
                         errorMessage = "Document can not be saved to server side storage because of following error: " + _storage.LastError.Message + ".";
                     else
                         errorMessage = "Document can not be saved to server side storage.";
-                    return new RemoteCallResult(CallReturnValue.GeneralError, errorMessage, docId);
+                    return new RemoteCallResult(CallReturnValue.Error, errorMessage, docId);
                 }
                 
                 SetProcessedDark(docIn, routingResult);
@@ -625,7 +622,7 @@ namespace valreza.Workflow.Supervisor
                 if (created == 0)
                 {
                     _logger?.OnLoggingEvent(new LoggingEventArgs("No properties to save",
-                        LogMessageType.Information, "Document property save.", "CreateDocument", "Docid: " + docId));
+                        LogMessageType.Info, "Document property save.", "CreateDocument", "Docid: " + docId));
                 } 
 
                 // the status is always overwritten
@@ -666,7 +663,7 @@ namespace valreza.Workflow.Supervisor
                 // docId is still empty when reading the header throws, so CleanUp may receive an
                 // empty id.
                 CleanUp(docId);
-                return new RemoteCallResult(CallReturnValue.GeneralError,
+                return new RemoteCallResult(CallReturnValue.Error,
                     "Document can not be created because of unexpected error.", docId);
             }
 
@@ -689,7 +686,7 @@ namespace valreza.Workflow.Supervisor
             if (CheckForClientReset(docInOut))
                 if (ShouldClientReset(identityDescIn))
                 {
-                    return new RemoteCallResult(CallReturnValue.ResetRequired, "ResetRequired", "");
+                    return new RemoteCallResult(CallReturnValue.ResetClient, "ResetRequired", "");
                 }
 
             var docId = docInOut.Header.DocumentId.ToString();
@@ -708,7 +705,7 @@ namespace valreza.Workflow.Supervisor
                 if (!supervisorQueries.DocumentExists(docId, "RecoverDocument"))
                 {
                     // DocId does not exist
-                    return new RemoteCallResult(CallReturnValue.GeneralError,
+                    return new RemoteCallResult(CallReturnValue.Error,
                         "Document can not be recoverd: it does not exist.", docId);
                 }
 
@@ -718,7 +715,7 @@ namespace valreza.Workflow.Supervisor
                     // Unlike the other paths, _logger is used here without a null check; the
                     // exception is caught below and reported as a failed recovery.
                     _logger.OnLoggingEvent(new LoggingEventArgs("No properties to save.",
-                        LogMessageType.Information, "Document property save.", nameof(RecoverDocument), "Docid: " + docId));
+                        LogMessageType.Info, "Document property save.", nameof(RecoverDocument), "Docid: " + docId));
                 }
                 else
                 {
@@ -739,7 +736,7 @@ namespace valreza.Workflow.Supervisor
                 _logger?.OnLoggingEvent(new LoggingEventArgs("Unexpected error: " + ex.Message, LogMessageType.Error, "", nameof(RecoverDocument), ""));
 
                 var errorMessage = "Document can not be recovered because of unexpected error: " + ex.Message + ".";
-                return new RemoteCallResult(CallReturnValue.GeneralError, errorMessage, docId);
+                return new RemoteCallResult(CallReturnValue.Error, errorMessage, docId);
             }
             return RemoteCallResult.SuccessfulCall;
         }
@@ -764,7 +761,7 @@ namespace valreza.Workflow.Supervisor
                 if (!supervisorQueries.DocumentExists(docId,"RecoverDocument"))
                 {
                     // DocId does not exist
-                    return new RemoteCallResult(CallReturnValue.GeneralError,
+                    return new RemoteCallResult(CallReturnValue.Error,
                         "Document can not be recoverd: it does not exist.", docId);
                 }
                 
@@ -779,7 +776,7 @@ namespace valreza.Workflow.Supervisor
                 _logger?.OnLoggingEvent(new LoggingEventArgs("Unexpected error: " + ex.Message, LogMessageType.Error, "", nameof(RecoverDocument), ""));
 
                 var errorMessage = "Document can not be recovered because of unexpected error: " + ex.Message + ".";
-                return new RemoteCallResult(CallReturnValue.GeneralError, errorMessage, docId);
+                return new RemoteCallResult(CallReturnValue.Error, errorMessage, docId);
             }
 
             return RemoteCallResult.SuccessfulCall;

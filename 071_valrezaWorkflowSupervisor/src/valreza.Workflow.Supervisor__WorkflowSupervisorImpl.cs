@@ -24,7 +24,6 @@ using valreza.Translation;
 using valreza.VersionUpdater;
 using valreza.Workflow.Core;
 using valreza.Workflow.Core.Document;
-using valreza.Workflow.Core.Files;
 using valreza.Workflow.Core.Supervisor;
 using valreza.Workflow.Dispatcher;
 using Ninject;
@@ -108,7 +107,7 @@ namespace valreza.Workflow.Supervisor
                 {
                     // A request without a ClientId entry is rejected. The document is put into the
                     // error status with lock value 0, so it does not stay locked.
-                    CreateSupervisorSqlQueries().SetStatusAndLockValue(doc.Id, 0, DocumentStatus.Fehler);
+                    CreateSupervisorSqlQueries().SetStatusAndLockValue(doc.Id, 0, DocumentStatus.Error);
                     returnValue = "ClientId wurde nicht im Dictionary übergeben.";
 
                     var result = new RemoteCallResult(CallReturnValue.Error, returnValue);
@@ -162,14 +161,14 @@ namespace valreza.Workflow.Supervisor
 
                 IoC_Kernel.Kernel.Instance.Get<IDocumentService>().UpdateLastChangeOn(documentId, DateTime.Now);
 
-                var rcr = new RemoteCallResult(CallReturnValue.OK, returnValue, fieldsAsString);
+                var rcr = new RemoteCallResult(CallReturnValue.Success, returnValue, fieldsAsString);
                 return rcr;
             }
             catch (Exception ex)
             {
                 // Any failure puts the document into the error status and unlocks it, whatever
                 // step was reached.
-                CreateSupervisorSqlQueries().SetStatusAndLockValue(documentId, 0, DocumentStatus.Fehler);
+                CreateSupervisorSqlQueries().SetStatusAndLockValue(documentId, 0, DocumentStatus.Error);
                 return new RemoteCallResult(CallReturnValue.Error, returnValue, ex.Message);
             }
         }
@@ -190,7 +189,7 @@ namespace valreza.Workflow.Supervisor
                 if (document == null)
                     throw new OperationCanceledException("Can not find Document with ID= " + archiveId);
 
-                var rcr = new RemoteCallResult(CallReturnValue.OK);
+                var rcr = new RemoteCallResult(CallReturnValue.Success);
 
                 var newFieldValues = new Dictionary<Field, string>();
                 var newValueRows = new Dictionary<Field, CaptureThis.Common.Recognition.IValueRow>();
@@ -229,7 +228,7 @@ namespace valreza.Workflow.Supervisor
 
 
 
-                Dictionary<string, CompletionValue> completionValues = this.GetCompletionValues(newFieldValues, newValueRows);
+                Dictionary<string, CompletionValue> completionValues = GetCompletionValues(newFieldValues, newValueRows);
                 resultService.SetCompletionValues(archiveId, completionValues, defaultProfile.Id, clientId, true);
 
                 var sqlExecuter = this.CreateSupervisorSqlQueries();
@@ -277,7 +276,7 @@ namespace valreza.Workflow.Supervisor
                     if (!tryHardLock.TrySetLock(30000, 500, true))
                     {
                         returnText = $"DuplikateCheck ProfileId '{this._profile.Id}': It is not possible to request a lock for duplicate checking of the barcode '{duplicateRecordDto.Barcode}'";
-                        return new RemoteCallResult(CallReturnValue.Error_Timeout, returnText);
+                        return new RemoteCallResult(CallReturnValue.TimeoutError, returnText);
                     }
 
                     //###############################################
@@ -297,7 +296,7 @@ namespace valreza.Workflow.Supervisor
                     if (duplicateRecordCheckResult.HasAnyDuplicate == false)
                     {
                         returnText = $"DuplikateCheck ProfileId '{this._profile.Id}': No duplicate barcode found for '{duplicateRecordDto.Barcode}'";
-                        return new RemoteCallResult(CallReturnValue.OK, returnText);
+                        return new RemoteCallResult(CallReturnValue.Success, returnText);
                     }
 
                     returnText = $"DuplikateCheck ProfileId '{this._profile.Id}': Duplicate barcode found for '{duplicateRecordDto.Barcode}'";

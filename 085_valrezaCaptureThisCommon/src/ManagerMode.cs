@@ -33,5 +33,26 @@ namespace valreza.CaptureThis.Common
         COMPANY = 15,
         BdeProcessing = 16,
         Scan = Capture,
+        // used by the recognition engine (106)
+        Batch = 1300,
+        DMS = 1301,
+        EDocument5 = 1302,
+        EDocumentSorter = 1303,
+        FreeForm = 1304,
+        FreeFormWithPositional = 1305,
+        Full = 1306,
+        Manual = 1307,
+        MultiDocument = 1308,
+        Picture = 1309,
+        PreAssigned = 1310,
+        ScriptTraining = 1311,
+        Scripting = 1312,
+        Standard = 1313,
+        TrainMode = 1314,
+        _LearningOrCI = 1315,
+        Undefined = Unknown,
+        LearningTool = LearningPlugin,
+        completion = Completion,
+        realtime = Recognition
     }
 }

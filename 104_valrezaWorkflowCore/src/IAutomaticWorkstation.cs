@@ -1,6 +1,5 @@
 using valreza.Workflow.Core.Stations.Events;
 using valreza.Workflow.Core.Domain;
-using valreza.Workflow.Core.Domain.Invoices;
 
 namespace valreza.Workflow.Core
 {

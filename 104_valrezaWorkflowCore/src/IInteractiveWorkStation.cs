@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using valreza.Workflow.Core.Stations.Events;
 using valreza.Workflow.Core.Domain;
-using valreza.Workflow.Core.Domain.Invoices;
 
 namespace valreza.Workflow.Core
 {

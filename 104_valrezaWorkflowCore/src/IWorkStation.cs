@@ -1,5 +1,4 @@
 using valreza.Workflow.Core.Domain;
-using valreza.Workflow.Core.Domain.Invoices;
 
 namespace valreza.Workflow.Core
 {

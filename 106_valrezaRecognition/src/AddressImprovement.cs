@@ -8,7 +8,6 @@ using valreza.Core.DataConnection;
 using System.Windows.Forms;
 using valreza_Recognition = global::valreza.Recognition.valreza_Recognition;
 using valreza.AF.Common.PageOcr;
-using py = valreza.CaptureThis.Common.StringExtensions;
 using pyStr = valreza.AF.Common.Extensions.StringNormalizationAndCorrectionExtensions;
 using pyOcr = valreza.CaptureThis.Common.Extensions.OcrExtensions;
 using System.Linq;

@@ -10,9 +10,7 @@ namespace valreza.Recognition
     using System.Drawing;
 
     using valreza.AF.Common.PageOcr;
-    using valreza.AF.Common.PageOcr.Response.Result;
     using valreza.AF.Common.Extensions;
-    using valreza.Recognition.ExtractionDefinition;
 
     public static partial class Extensions
     {

@@ -10,20 +10,14 @@ using System.Xml.Serialization;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.Recognition;
-using valreza.AF.Data.MasterData.KeyWord;
-using valreza.Common.TimingService;
-using valreza.CompletionV2.Services;
 using valreza.Data;
 using valreza.Data.MasterData;
-using valreza.Data.RTM;
 using valreza.Data.ScriptDB;
-using valreza.Data.ScriptDB.Entities;
 using valreza.Learning.Data.Cache;
 using valreza.Learning.Domain;
 using valreza.Learning.Keyword;
 using valreza.Recognition.Recognition;
 
-using Field = valreza.Data.ScriptDB.Entities.Field;
 using PreCorrectionProvider = valreza.Recognition.Recognition.PreCorrectionProvider;
 
 namespace valreza.Recognition
@@ -182,11 +176,11 @@ namespace valreza.Recognition
             return null;
         }
 
-        private static PreCorrectionProvider.SimpleCorrections amountCorrections;
+        private static Recognition.PreCorrectionProvider.SimpleCorrections amountCorrections;
         /// <summary>
         /// these are the default corrections, which are valid while no other rule was stored in the settings. Inspite of the simple corrections engine, this string consits of pairs of values:t he first in each pair is replaced by the second.
         /// </summary>
-        public static PreCorrectionProvider.SimpleCorrections AmountCorrections
+        public static Recognition.PreCorrectionProvider.SimpleCorrections AmountCorrections
         {
             get
             {
@@ -194,7 +188,7 @@ namespace valreza.Recognition
                 // concurrent first calls may each build their own instance.
                 if (amountCorrections == null)
                 {
-                    amountCorrections = new PreCorrectionProvider.SimpleCorrections();
+                    amountCorrections = new Recognition.PreCorrectionProvider.SimpleCorrections();
                     // the following strings are the default replacements, which are valid while no other rules were stored in the settings.
                     // the first in each pair is replaced by the second
                     amountCorrections.Replaces = " =|,.=,|.,=,|,0C=,00|()=0|O=0|o=0|I=1|z=2";

@@ -3,11 +3,9 @@ using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Levensthein;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.Recognition;
-using valreza.CaptureThis.Common.Attributes;
-using valreza.AF.Common.Extensions.Attributes;
-using valreza.AF.Common.Extensions.RegularExpressionExtensions;
 using valreza.Data.Logging;
 using valreza.Learning.Keyword;
+using valreza.Learning.Core.Services.Keyword.KeywordRecognition;
 using valreza.Recognition.LineItems.LineItemRules;
 using System;
 using System.Collections.Generic;
@@ -23,7 +21,6 @@ namespace valreza.Recognition
     {
         internal static string badSentence = "zwischensu...?.?e|summe|(u|ü)bertrag|nettobetrag|subtotal|umsatzsteuer|mwst|rechnung beinhaltet|euro nachlass|in(0|c|o)l.?( )?us(t|l)|zusammenzug|nebenkosten|zusatzkosten|spengler|lackierkosten|sous-total|maler ?total|zwischentotal|lackarbeiten";
         private static string stufenRegex = "^(ST(UFE)?|KAT|KLASSE|CLASS)$";
-        private static Recognition.PreCorrectionProvider.SimpleCorrections amountCorrections = null;
         public static System.Drawing.Rectangle GetSiteSpanningRegion(this MultiPageResultReader multiPage, OcrItem topItem, OcrItem bottomItem, int page)
         {
             // Page numbers are 1-based; any page outside 1..PageCount, a missing item or a top

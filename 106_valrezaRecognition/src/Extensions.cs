@@ -22,7 +22,7 @@ using System;
 
 namespace valreza.Recognition
 {
-    public static class Extensions
+    public static partial class Extensions
     {
         /// <summary>
         /// Applies the supplier configuration to the fuzzy improvement configuration and its linked set

@@ -8,9 +8,6 @@ using valreza.Recognition.ResultMerger;
 
 namespace valreza.Recognition
 {
-    using valreza.CaptureThis.Common.FormatProvider;
-using valreza.CaptureThis.Common.UI;
-    using valreza.AF.CaptureIT.Resources.Resource;
     using valreza.AF.Common.Attributes;
     using valreza.AF.Common.Recognition;
 

@@ -11,7 +11,6 @@ using valreza.Recognition.ResultMerger;
 namespace valreza.Recognition
 {
     using System.IO;
-    using CaptureThis.Common.FormatProvider;
 using System.Xml.Serialization;
     using valreza.AF.Common.Attributes;
     using valreza.AF.Common.Recognition;

@@ -5,7 +5,6 @@ namespace valreza.Recognition
 
 	using valreza.AF.Common.PageOcr;
 	using valreza.CaptureThis.Common.Classification;
-	using valreza.Learning.Data.LearningSolution.Interfaces;
 	using valreza.Learning.Domain.ValueObjects.Recognition;
 	using valreza.Recognition.Analyzer;
 	using valreza.Recognition.Configuration;

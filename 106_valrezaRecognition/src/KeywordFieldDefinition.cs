@@ -2,7 +2,6 @@ using System;
 using valreza.AF.Common.Attributes;
 using valreza.AF.Common;
 using valreza.AF.Common.Recognition;
-using valreza.Recognition.Essentials;
 using valreza.CaptureThis.Common.Validation;
 using valreza.Recognition.Attributes;
 

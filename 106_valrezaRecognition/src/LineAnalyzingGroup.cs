@@ -1,6 +1,5 @@
 using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
-using valreza.Recognition.Essentials;
 using valreza.Recognition.Regions;
 using valreza.Recognition.LineAnalyzer;
 using valreza.CaptureThis.Common.Recognition;

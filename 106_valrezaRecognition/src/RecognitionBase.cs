@@ -5,7 +5,6 @@ using valreza.AF.Common;
 using valreza.AF.Common.Exceptionhandling.ExceptionHandlers;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.PageOcr;
-using valreza.AF.Common.Recognition.Rules;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Core;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using valreza.Recognition.Operations;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.Fuzzy;
 using System.Drawing;
@@ -10,14 +9,11 @@ using valreza.Recognition.Attributes;
 using valreza.Recognition.Regions;
 using valreza.AF.Common.Recognition;
 using System.Diagnostics;
-using valreza.Recognition.Recognition.DataProvider;
 using valreza.AF.Common;
-using valreza.AF.Common.RecognitionEngine;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Validation;
 using valreza.Recognition.Recognition.RuleProvider;
-using valreza.Data.Entities;
 
 namespace valreza.Recognition
 {

@@ -4,6 +4,7 @@ using System.Data;
 using System.Drawing;
 using System.Diagnostics;
 
+using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
 using valreza.AF.Common.Exceptionhandling;
 using valreza.AF.Common.Exceptionhandling.ExceptionHandlers;
@@ -13,7 +14,6 @@ using valreza.Recognition.Attributes;
 using valreza.Recognition.Regions;
 using valreza.Recognition.CodeAnalyzer;
 using System.Linq;
-using valreza.AF.Common.Formatting;
 using System.ComponentModel;
 
 namespace valreza.Recognition

@@ -13,7 +13,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using valreza.AF.Common;
-using valreza.AF.Common.Localization;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Recognition.ConfigurationForms;
 using valreza.Recognition.Recognition.RuleProvider;

@@ -277,8 +277,8 @@ namespace valreza.Recognition
             }
         }
 
-        private Recognition.Logging.TraceOptions traceOptions;
-        public Recognition.Logging.TraceOptions TraceOptions
+        private valreza.Recognition.Logging.TraceOptions traceOptions;
+        public valreza.Recognition.Logging.TraceOptions TraceOptions
         {
             get
             {

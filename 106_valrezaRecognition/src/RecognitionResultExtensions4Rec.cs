@@ -1,6 +1,7 @@
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Data.Logging;
 using valreza.Learning.Domain.Entities.Recognition;
+using Field = valreza.Learning.Domain.Entities.Recognition.Field;
 using valreza.Recognition.Learning;
 using System;
 using System.Collections.Generic;

@@ -17,6 +17,7 @@ using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Data.Logging;
 using valreza.Recognition.Configuration;
+using ScriptConfiguration = valreza.Recognition.Configuration.ScriptConfiguration;
 using valreza.Recognition.Recognition.Analyzer;
 using valreza.Recognition.ResultMerger;
 using valreza.Recognition.Static;

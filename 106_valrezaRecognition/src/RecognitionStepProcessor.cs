@@ -1,9 +1,7 @@
 using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
 using valreza.AF.Common.PageOcr;
-using valreza.AF.Core.Script;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.Recognition.Interfaces;
 using valreza.Recognition.ResultSorter;
 using System;
 using System.Collections.Generic;

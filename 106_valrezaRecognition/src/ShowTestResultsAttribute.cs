@@ -16,7 +16,7 @@ namespace valreza.Recognition
         /// tabText names the tab the results are shown under; first marks the member that should
         /// appear first in its window.
         /// </summary>
-        public ShowTestResultsAttribute(string tabText, bool first)
+        public ShowTestResultsAttribute(string tabText, bool first = false)
         {
             this.tabText = tabText;
             this.firstInWindow = first;

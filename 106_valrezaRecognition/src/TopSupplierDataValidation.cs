@@ -16,14 +16,9 @@ using valreza.Recognition.Configuration;
 using valreza.Recognition.ConfigurationForms;
 using valreza.Recognition.Recognition.ScriptDataConnection;
 using valreza.Recognition.ScriptDataConnection;
-using valreza.Translation.ConfigurationForms;
 using valreza.Resources;
 using valreza.AF.Common.Exceptionhandling.ExceptionHandlers;
-using valreza.AF.Common.Interface;
 using valreza.CaptureThis.Common.Data;
-using valreza.Core.Capture;
-using valreza.Core.DataConnection.Contracts;
-using valreza.Core.DataConnection.ScriptDataConnection;
 using valreza.CaptureThis.Common.Tools;
 
 namespace valreza.Recognition

@@ -1,13 +1,8 @@
 using System;
 using valreza.AF.Common.Attributes;
 using valreza.AF.Common;
-using valreza.AF.Data.Contracts;
 using valreza.AF.Data;
 using Ninject;
-using valreza.AF.Core.Configuration;
-using valreza.Learning.AF.Addons.Outputs;
-using valreza.Core.ValidationScript;
-using valreza.Core.ValidationScript.Validation;
 
 namespace valreza.Recognition
 {

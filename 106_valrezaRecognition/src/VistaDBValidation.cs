@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using valreza.Recognition.ConfigurationForms;
 using valreza.Resources;
-using valreza.Translation.ConfigurationForms;
 using valreza.Data.Logging;
 using valreza.CaptureThis.Common.Data;
 using valreza.CaptureThis.Common.Extensions;

@@ -5,21 +5,21 @@ namespace valreza.Recognition
     public static class WordTypeExtension
     {
         /// <summary>
-        /// Maps the CaptureThis word type onto the AF.Common word type of the same name. Any value
+        /// Maps the recognition word type onto the AF.Common word type of the same name. Any value
         /// not listed falls back to Word.
         /// </summary>
-        public static WordType ToWordType(this valreza.CaptureThis.Common.PageOcr.WordType wordType)
+        public static valreza.AF.Common.PageOcr.WordType ToWordType(this WordType wordType)
         {
             switch (wordType)
             {
-                case valreza.CaptureThis.Common.PageOcr.WordType.Word:
-                    return WordType.Word;
-                case valreza.CaptureThis.Common.PageOcr.WordType.ShortGroup:
-                    return WordType.ShortGroup;
-                case valreza.CaptureThis.Common.PageOcr.WordType.LongGroup:
-                    return WordType.LongGroup;
+                case WordType.Word:
+                    return valreza.AF.Common.PageOcr.WordType.Word;
+                case WordType.ShortGroup:
+                    return valreza.AF.Common.PageOcr.WordType.ShortGroup;
+                case WordType.LongGroup:
+                    return valreza.AF.Common.PageOcr.WordType.LongGroup;
                 default:
-                    return WordType.Word;
+                    return valreza.AF.Common.PageOcr.WordType.Word;
             }
         }
     }

@@ -1,6 +1,5 @@
 using valreza.CaptureThis.Common.Assemblies;
 using valreza.CompletionV2.WinForm.Programmability;
-using valreza.Learning.Domain.ValueObjects.Completion;
 
 namespace BelbeVio
 {

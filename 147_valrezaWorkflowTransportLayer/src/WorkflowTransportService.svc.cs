@@ -63,7 +63,7 @@ namespace valreza.Workflow.TransportLayer
       {
         WorkflowTransportServiceImpl._log.Error((object) nameof (LoadConfigSettings), ex);
         settingsInOut = (byte[]) null;
-        return new RemoteCallResult(CallReturnValue.ERROR, "An error in method LoadConfigSettings is occurred: " + ex.Message, "");
+        return new RemoteCallResult(CallReturnValue.Error, "An error in method LoadConfigSettings is occurred: " + ex.Message, "");
       }
       return remoteCallResult;
     }
@@ -71,7 +71,7 @@ namespace valreza.Workflow.TransportLayer
     public RemoteCallResult CarryOutAnActionAndGetResult(RemoteCallRequest remoteCallRequest, ref byte[] containerInOut, byte[] identityDescIn)
     {
       if (containerInOut == null || containerInOut.Length == 0)
-        return new RemoteCallResult(CallReturnValue.ERROR, "Data container is empty.", "");
+        return new RemoteCallResult(CallReturnValue.Error, "Data container is empty.", "");
       DocumentContainer doc = (DocumentContainer) null;
       WorkstationConfigData idesc = (WorkstationConfigData) null;
       try
@@ -84,7 +84,7 @@ namespace valreza.Workflow.TransportLayer
       catch (Exception ex)
       {
         WorkflowTransportServiceImpl._log.Error((object) ex);
-        return new RemoteCallResult(CallReturnValue.ERROR, "Data container could not be deserialized: " + ex.Message, "");
+        return new RemoteCallResult(CallReturnValue.Error, "Data container could not be deserialized: " + ex.Message, "");
       }
       RemoteCallResult remoteCallResult = this.CarryOutAnActionAndGetResult(ref containerInOut, remoteCallRequest, idesc, doc);
       return remoteCallResult;
@@ -93,7 +93,7 @@ namespace valreza.Workflow.TransportLayer
     public RemoteCallResult MoveDocumentToStation(RemoteCallRequest remoteCallRequest, byte[] containerIn, byte[] identityDescIn, StationType2 targetStation)
     {
       if (containerIn == null || containerIn.Length == 0)
-        return new RemoteCallResult(CallReturnValue.ERROR, "Data container is empty.", "");
+        return new RemoteCallResult(CallReturnValue.Error, "Data container is empty.", "");
       DocumentContainer doc = (DocumentContainer) null;
       WorkstationConfigData idesc = (WorkstationConfigData) null;
       try
@@ -106,7 +106,7 @@ namespace valreza.Workflow.TransportLayer
       catch (Exception ex)
       {
         WorkflowTransportServiceImpl._log.Error((object) ex);
-        return new RemoteCallResult(CallReturnValue.ERROR, "Data container could not be deserialized: " + ex.Message, "");
+        return new RemoteCallResult(CallReturnValue.Error, "Data container could not be deserialized: " + ex.Message, "");
       }
       return WorkflowTransportServiceImpl._workflowSupervisor.MoveDocumentToStation(doc, idesc, targetStation);
     }
@@ -114,12 +114,12 @@ namespace valreza.Workflow.TransportLayer
     private RemoteCallResult CarryOutAnActionAndGetResult(ref byte[] containerInOut, RemoteCallRequest remoteCallRequest, WorkstationConfigData idesc, DocumentContainer doc)
     {
       DocumentControlAction action = doc.Header.CurrentAction;
-      if (DocumentControlAction.CREATE == action)
-        return new RemoteCallResult(CallReturnValue.ERROR, "In order to create document call method 'CarryOutAnAction()' instead.", "");
-      if (DocumentControlAction.DELETE == action)
-        return new RemoteCallResult(CallReturnValue.ERROR, "In order to delete document call method 'CarryOutAnAction()' instead.", "");
-      CompressionEngine outputEngine = CompressionEngine.NONE;
-      if (DocumentControlAction.OPEN_NEXT == action)
+      if (DocumentControlAction.CreateDocument == action)
+        return new RemoteCallResult(CallReturnValue.Error, "In order to create document call method 'CarryOutAnAction()' instead.", "");
+      if (DocumentControlAction.DeleteDocument == action)
+        return new RemoteCallResult(CallReturnValue.Error, "In order to delete document call method 'CarryOutAnAction()' instead.", "");
+      CompressionEngine outputEngine = CompressionEngine.None;
+      if (DocumentControlAction.OpenNewestExistingDocument == action)
       {
         RemoteCallResult anActionAndGetResult = WorkflowTransportServiceImpl._workflowSupervisor.OpenDocument(ref doc, idesc);
         if (anActionAndGetResult.Success)
@@ -132,7 +132,7 @@ namespace valreza.Workflow.TransportLayer
           anActionAndGetResult.CompressionEngine = remoteCallRequest.CompressionEngine;
         return anActionAndGetResult;
       }
-      if (DocumentControlAction.OPEN == action)
+      if (DocumentControlAction.OpenDocument == action)
       {
         RemoteCallResult anActionAndGetResult = !((object) idesc != null) ? WorkflowTransportServiceImpl._workflowSupervisor.OpenDocument(ref doc) : WorkflowTransportServiceImpl._workflowSupervisor.OpenDocument(ref doc, idesc);
         if (anActionAndGetResult.Success)
@@ -145,7 +145,7 @@ namespace valreza.Workflow.TransportLayer
           anActionAndGetResult.CompressionEngine = remoteCallRequest.CompressionEngine;
         return anActionAndGetResult;
       }
-      if (DocumentControlAction.REOPEN == action)
+      if (DocumentControlAction.ReopenDocument == action)
       {
         RemoteCallResult remoteCallResult = WorkflowTransportServiceImpl._workflowSupervisor.ReopenDocument(ref doc, idesc);
         if (remoteCallResult.Success)
@@ -158,27 +158,27 @@ namespace valreza.Workflow.TransportLayer
           remoteCallResult.CompressionEngine = remoteCallRequest.CompressionEngine;
         return remoteCallResult;
       }
-      if (DocumentControlAction.RECOVER == action)
-        return new RemoteCallResult(CallReturnValue.ERROR, "In order to recover document call method 'CarryOutAnAction()' instead.", "");
-      if (DocumentControlAction.SAVE == action)
-        return new RemoteCallResult(CallReturnValue.ERROR, "In order to save document call method 'CarryOutAnAction()' instead.", "");
-      if (DocumentControlAction.INVALIDATE == action)
-        return new RemoteCallResult(CallReturnValue.ERROR, "In order to set document status call method 'CarryOutAnAction()' instead.", "");
-      if (DocumentControlAction.PRESAVE == action)
-        return new RemoteCallResult(CallReturnValue.ERROR, "In order to set document exported status call method 'CarryOutAnAction()' instead.", "");
-      if (DocumentControlAction.SUSPEND == action)
-        return new RemoteCallResult(CallReturnValue.ERROR, "In order to susspend document call method 'CarryOutAnAction()' instead.", "");
-      if (DocumentControlAction.SINK == action)
-        return new RemoteCallResult(CallReturnValue.ERROR, "In order to susspend document call method 'CarryOutAnAction()' instead.", "");
-      if (DocumentControlAction.VALIDATE == action)
-        return new RemoteCallResult(CallReturnValue.ERROR, "Not implemented yet.", "");
+      if (DocumentControlAction.RecoverDocument == action)
+        return new RemoteCallResult(CallReturnValue.Error, "In order to recover document call method 'CarryOutAnAction()' instead.", "");
+      if (DocumentControlAction.SaveDocument == action)
+        return new RemoteCallResult(CallReturnValue.Error, "In order to save document call method 'CarryOutAnAction()' instead.", "");
+      if (DocumentControlAction.SetDocumentErrorStatus == action)
+        return new RemoteCallResult(CallReturnValue.Error, "In order to set document status call method 'CarryOutAnAction()' instead.", "");
+      if (DocumentControlAction.PresaveDocument == action)
+        return new RemoteCallResult(CallReturnValue.Error, "In order to set document exported status call method 'CarryOutAnAction()' instead.", "");
+      if (DocumentControlAction.SuspendDocument == action)
+        return new RemoteCallResult(CallReturnValue.Error, "In order to susspend document call method 'CarryOutAnAction()' instead.", "");
+      if (DocumentControlAction.SinkDocument == action)
+        return new RemoteCallResult(CallReturnValue.Error, "In order to susspend document call method 'CarryOutAnAction()' instead.", "");
+      if (DocumentControlAction.ValidateDocument == action)
+        return new RemoteCallResult(CallReturnValue.Error, "Not implemented yet.", "");
       return RemoteCallResult.SuccessfulCall;
     }
 
     public RemoteCallResult CarryOutAnAction(RemoteCallRequest remoteCallRequest, byte[] containerIn, byte[] identityDescIn)
     {
       if (containerIn == null || containerIn.Length == 0)
-        return new RemoteCallResult(CallReturnValue.ERROR, "Data container is empty.", "");
+        return new RemoteCallResult(CallReturnValue.Error, "Data container is empty.", "");
       try
       {
         CompressionEngine engine = remoteCallRequest.CompressionEngine;
@@ -193,14 +193,14 @@ namespace valreza.Workflow.TransportLayer
       catch (Exception ex)
       {
         WorkflowTransportServiceImpl._log.Error((object) ex);
-        return new RemoteCallResult(CallReturnValue.ERROR, "Data container could not be deserialized: " + ex.Message, "");
+        return new RemoteCallResult(CallReturnValue.Error, "Data container could not be deserialized: " + ex.Message, "");
       }
     }
 
     public RemoteCallResult CheckForReset(RemoteCallRequest remoteCallRequest, byte[] identityDescIn)
     {
       if (identityDescIn == null || identityDescIn.Length == 0)
-        return new RemoteCallResult(CallReturnValue.ERROR, "identityDesc is empty.", "");
+        return new RemoteCallResult(CallReturnValue.Error, "identityDesc is empty.", "");
       try
       {
         CompressionEngine engine = remoteCallRequest.CompressionEngine;
@@ -210,14 +210,14 @@ namespace valreza.Workflow.TransportLayer
       catch (Exception ex)
       {
         WorkflowTransportServiceImpl._log.Error((object) ex);
-        return new RemoteCallResult(CallReturnValue.ERROR, "Data container could not be deserialized: " + ex.Message, "");
+        return new RemoteCallResult(CallReturnValue.Error, "Data container could not be deserialized: " + ex.Message, "");
       }
     }
 
     public RemoteCallResult ResetInProcessingDocuments(RemoteCallRequest remoteCallRequest, byte[] identityDescIn)
     {
       if (identityDescIn == null || identityDescIn.Length == 0)
-        return new RemoteCallResult(CallReturnValue.ERROR, "identityDesc is empty.", "");
+        return new RemoteCallResult(CallReturnValue.Error, "identityDesc is empty.", "");
       try
       {
         CompressionEngine engine = remoteCallRequest.CompressionEngine;
@@ -227,41 +227,41 @@ namespace valreza.Workflow.TransportLayer
       catch (Exception ex)
       {
         WorkflowTransportServiceImpl._log.Error((object) ex);
-        return new RemoteCallResult(CallReturnValue.ERROR, "Data container could not be deserialized: " + ex.Message, "");
+        return new RemoteCallResult(CallReturnValue.Error, "Data container could not be deserialized: " + ex.Message, "");
       }
     }
 
     private RemoteCallResult CarryOutAnAction(WorkstationConfigData idesc, DocumentContainer doc)
     {
       DocumentControlAction action = doc.Header.CurrentAction;
-      if (DocumentControlAction.CREATE == action)
+      if (DocumentControlAction.CreateDocument == action)
         return WorkflowTransportServiceImpl._workflowSupervisor.CreateDocument(doc, idesc);
-      if (DocumentControlAction.DELETE == action)
+      if (DocumentControlAction.DeleteDocument == action)
         return WorkflowTransportServiceImpl._workflowSupervisor.DeleteDocument(doc, idesc);
-      if (DocumentControlAction.OPEN == action || DocumentControlAction.OPEN_NEXT == action)
-        return new RemoteCallResult(CallReturnValue.ERROR, "In order to open document call method 'CarryOutAnActionAndGetResult()' instead.", "");
-      if (DocumentControlAction.REOPEN == action)
-        return new RemoteCallResult(CallReturnValue.ERROR, "In order to reopen document call method 'CarryOutAnActionAndGetResult()' instead.", "");
-      if (DocumentControlAction.RECOVER == action)
+      if (DocumentControlAction.OpenDocument == action || DocumentControlAction.OpenNewestExistingDocument == action)
+        return new RemoteCallResult(CallReturnValue.Error, "In order to open document call method 'CarryOutAnActionAndGetResult()' instead.", "");
+      if (DocumentControlAction.ReopenDocument == action)
+        return new RemoteCallResult(CallReturnValue.Error, "In order to reopen document call method 'CarryOutAnActionAndGetResult()' instead.", "");
+      if (DocumentControlAction.RecoverDocument == action)
         return (object) idesc != null ? WorkflowTransportServiceImpl._workflowSupervisor.RecoverDocument(doc, idesc) : WorkflowTransportServiceImpl._workflowSupervisor.RecoverDocument(doc);
-      if (DocumentControlAction.SUSPEND == action)
+      if (DocumentControlAction.SuspendDocument == action)
         return WorkflowTransportServiceImpl._workflowSupervisor.SuspendDocument(doc, idesc);
       if (DocumentControlAction.AUTOREOPEN == action)
         return (RemoteCallResult) null;
-      if (DocumentControlAction.SAVE == action)
+      if (DocumentControlAction.SaveDocument == action)
         return WorkflowTransportServiceImpl._workflowSupervisor.SaveDocument(doc, idesc);
-      if (DocumentControlAction.REPLACE == action)
+      if (DocumentControlAction.ReplaceDocumentInStorage == action)
         return WorkflowTransportServiceImpl._workflowSupervisor.ReplaceDocumentInStorage(doc, idesc);
-      if (DocumentControlAction.CLOSE == action)
+      if (DocumentControlAction.CloseDocument == action)
         return WorkflowTransportServiceImpl._workflowSupervisor.CloseDocument(doc, idesc);
-      if (DocumentControlAction.INVALIDATE == action)
+      if (DocumentControlAction.SetDocumentErrorStatus == action)
         return WorkflowTransportServiceImpl._workflowSupervisor.InvalidateDocument(doc, idesc);
-      if (DocumentControlAction.PRESAVE == action)
+      if (DocumentControlAction.PresaveDocument == action)
         return WorkflowTransportServiceImpl._workflowSupervisor.PresaveDocument(doc, idesc);
-      if (DocumentControlAction.SINK == action)
+      if (DocumentControlAction.SinkDocument == action)
         return WorkflowTransportServiceImpl._workflowSupervisor.SinkDocument(doc, idesc);
-      if (DocumentControlAction.VALIDATE == action)
-        return new RemoteCallResult(CallReturnValue.ERROR, "In order to validate document call method 'CarryOutAnActionAndGetResult()' instead.", "");
+      if (DocumentControlAction.ValidateDocument == action)
+        return new RemoteCallResult(CallReturnValue.Error, "In order to validate document call method 'CarryOutAnActionAndGetResult()' instead.", "");
       return RemoteCallResult.SuccessfulCall;
     }
 
@@ -280,7 +280,7 @@ namespace valreza.Workflow.TransportLayer
       {
         WorkflowTransportServiceImpl._log.Error((object) nameof (LoadConfigSettings), ex);
         stationSettings = (byte[]) null;
-        return new RemoteCallResult(CallReturnValue.ERROR, "An error in method LoadConfigSettings is occurred: " + ex.Message, "");
+        return new RemoteCallResult(CallReturnValue.Error, "An error in method LoadConfigSettings is occurred: " + ex.Message, "");
       }
       return remoteCallResult;
     }
@@ -296,7 +296,7 @@ namespace valreza.Workflow.TransportLayer
       {
         WorkflowTransportServiceImpl._log.Error((object) nameof (GetAssemblies), ex);
         assemblies = new List<string>();
-        return new RemoteCallResult(CallReturnValue.ERROR, "An error in method GetAssemblies is occurred: " + ex.Message, "");
+        return new RemoteCallResult(CallReturnValue.Error, "An error in method GetAssemblies is occurred: " + ex.Message, "");
       }
       return remoteCallResult;
     }
@@ -304,7 +304,7 @@ namespace valreza.Workflow.TransportLayer
     public RemoteCallResult ShutDown(RemoteCallRequest remoteCallRequest, byte[] identityDescIn)
     {
       if (identityDescIn == null || identityDescIn.Length == 0)
-        return new RemoteCallResult(CallReturnValue.ERROR, "identityDesc is empty.", "");
+        return new RemoteCallResult(CallReturnValue.Error, "identityDesc is empty.", "");
       try
       {
         CompressionEngine engine = remoteCallRequest.CompressionEngine;
@@ -314,7 +314,7 @@ namespace valreza.Workflow.TransportLayer
       catch (Exception ex)
       {
         WorkflowTransportServiceImpl._log.Error((object) ex);
-        return new RemoteCallResult(CallReturnValue.ERROR, "Data container could not be deserialized: " + ex.Message, "");
+        return new RemoteCallResult(CallReturnValue.Error, "Data container could not be deserialized: " + ex.Message, "");
       }
     }
 
@@ -332,7 +332,7 @@ namespace valreza.Workflow.TransportLayer
       {
         WorkflowTransportServiceImpl._log.Error((object) nameof (LoadFullConfigData), ex);
         fullConfigData = (byte[]) null;
-        return new RemoteCallResult(CallReturnValue.ERROR, "An error in method LoadConfigSettings is occurred: " + ex.Message, "");
+        return new RemoteCallResult(CallReturnValue.Error, "An error in method LoadConfigSettings is occurred: " + ex.Message, "");
       }
       return remoteCallResult;
     }
@@ -347,7 +347,7 @@ namespace valreza.Workflow.TransportLayer
       catch (Exception ex)
       {
         WorkflowTransportServiceImpl._log.Error((object) "SetSupplierToDocuments", ex);
-        return new RemoteCallResult(CallReturnValue.ERROR, "An error in method SetSupplierToDocuments is occurred: " + ex.Message, "");
+        return new RemoteCallResult(CallReturnValue.Error, "An error in method SetSupplierToDocuments is occurred: " + ex.Message, "");
       }
       return remoteCallResult;
     }
@@ -362,7 +362,7 @@ namespace valreza.Workflow.TransportLayer
       catch (Exception ex)
       {
         WorkflowTransportServiceImpl._log.Error((object) nameof (SetClientToDocument), ex);
-        return new RemoteCallResult(CallReturnValue.ERROR, "An error in method SetClientToDocument is occurred: " + ex.Message, "");
+        return new RemoteCallResult(CallReturnValue.Error, "An error in method SetClientToDocument is occurred: " + ex.Message, "");
       }
       return remoteCallResult;
     }
@@ -377,7 +377,7 @@ namespace valreza.Workflow.TransportLayer
       catch (Exception ex)
       {
         WorkflowTransportServiceImpl._log.Error((object) nameof (SetReceiverOrganizationvalreZasToDocument), ex);
-        return new RemoteCallResult(CallReturnValue.ERROR, "An error in method SetReceiverOrganizationvalreZasToDocument is occurred: " + ex.Message, "");
+        return new RemoteCallResult(CallReturnValue.Error, "An error in method SetReceiverOrganizationvalreZasToDocument is occurred: " + ex.Message, "");
       }
       return remoteCallResult;
     }
@@ -392,7 +392,7 @@ namespace valreza.Workflow.TransportLayer
       catch (Exception ex)
       {
         WorkflowTransportServiceImpl._log.Error((object) nameof (SetCompanyOrganizationvalreZasToDocument), ex);
-        return new RemoteCallResult(CallReturnValue.ERROR, "An error in method SetCompanyOrganizationvalreZasToDocument is occurred: " + ex.Message, "");
+        return new RemoteCallResult(CallReturnValue.Error, "An error in method SetCompanyOrganizationvalreZasToDocument is occurred: " + ex.Message, "");
       }
       return remoteCallResult;
     }
@@ -407,7 +407,7 @@ namespace valreza.Workflow.TransportLayer
       catch (Exception ex)
       {
         WorkflowTransportServiceImpl._log.Error((object) nameof (SetPersonalAccountToDocument), ex);
-        return new RemoteCallResult(CallReturnValue.ERROR, "An error in method SetPersonalAccountToDocument is occurred: " + ex.Message, "");
+        return new RemoteCallResult(CallReturnValue.Error, "An error in method SetPersonalAccountToDocument is occurred: " + ex.Message, "");
       }
       return remoteCallResult;
     }
@@ -422,7 +422,7 @@ namespace valreza.Workflow.TransportLayer
       catch (Exception ex)
       {
         WorkflowTransportServiceImpl._log.Error((object) nameof (SetDocumentInputTypeToDocument), ex);
-        return new RemoteCallResult(CallReturnValue.ERROR, "An error in method SetDocumentInputTypeToDocument is occurred: " + ex.Message, "");
+        return new RemoteCallResult(CallReturnValue.Error, "An error in method SetDocumentInputTypeToDocument is occurred: " + ex.Message, "");
       }
       return remoteCallResult;
     }
@@ -437,7 +437,7 @@ namespace valreza.Workflow.TransportLayer
       catch (Exception ex)
       {
         WorkflowTransportServiceImpl._log.Error((object) nameof (SetDocumentInputTypeToDocument), ex);
-        return new RemoteCallResult(CallReturnValue.ERROR, "An error in method SetDocumentInputTypeToDocument is occurred: " + ex.Message, "");
+        return new RemoteCallResult(CallReturnValue.Error, "An error in method SetDocumentInputTypeToDocument is occurred: " + ex.Message, "");
       }
       return remoteCallResult;
     }
@@ -445,7 +445,7 @@ namespace valreza.Workflow.TransportLayer
     public RemoteCallResult RunDuplicateCheck(DuplicateRecordDto duplicateRecordDto)
     {
       if ((object) duplicateRecordDto == null)
-        return new RemoteCallResult(CallReturnValue.ERROR, "DuplicateRecordDto container is empty.", "");
+        return new RemoteCallResult(CallReturnValue.Error, "DuplicateRecordDto container is empty.", "");
       RemoteCallResult remoteCallResult = WorkflowTransportServiceImpl._workflowSupervisor.RunDuplicateCheck(duplicateRecordDto);
       return remoteCallResult;
     }

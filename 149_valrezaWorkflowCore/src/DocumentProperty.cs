@@ -64,5 +64,12 @@ namespace valreza.Workflow.Core
         public const int Deleted = 10;
         public const int Rejected = 12; // in case a user rejects a document due to authorization
         public const int Wait = 13; // in case a document was set aside for later processing
+        // used by the recognition engine (106)
+        public const int Completed = 1300;
+        public const int ToClassified = 1301;
+        public const int ToIndexed = 1302;
+        public const int ToArchive = 1303;
+        public const int OCROA = 1304;
+        public const int OCROK = 1305;
     }
 }

@@ -14,7 +14,13 @@ namespace valreza.Workflow.Core
         MissigData = 6,
         ConnectionError = 7,
         ResetClient = 8,
-        Maintenence = 9
+        Maintenence = 9,
+
+        /// <summary>
+        /// Results that the station loop (104) reads and no action of this workflow sets.
+        /// </summary>
+        Skip = 10,
+        NoDocumentTypeFoundAndNotSetToError = 11
     }
 
     [Serializable]
@@ -43,6 +49,11 @@ namespace valreza.Workflow.Core
         CommunicationError = 10,
         CommunicationUnexpectedError = 11,
         LicenseExpired = 12,
-        ResetClient = 13
+        ResetClient = 13,
+
+        /// <summary>
+        /// The server in maintenance, which the stations (104) read; no service of this workflow sends it.
+        /// </summary>
+        Maintanance = 14
     }
 }

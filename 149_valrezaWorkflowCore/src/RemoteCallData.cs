@@ -46,7 +46,7 @@ namespace valreza.Workflow.Core
 
         private CompressionEngine _compressionEngine = CompressionEngine.GZipStream;
 
-        public RemoteCallResult(CallReturnValue retValIn, string messageIn, string detailsIn = "")
+        public RemoteCallResult(CallReturnValue retValIn, string messageIn = "", string detailsIn = "")
         {
             ReturnValue = retValIn;
             Message = messageIn;

@@ -30,6 +30,10 @@ namespace valreza.Workflow.Core
         RemoteIndexing = 89,
         Validation = 90,
         Verification = 91,
-        Archiv = 92
+        Archiv = 92,
+        /// <summary>
+        /// The document monitor, which the supervisor (071) never tells to reload its settings.
+        /// </summary>
+        Monitor = 93
     }
 }

@@ -42,7 +42,24 @@ namespace valreza.Workflow.Core
         /// </summary>
         Open = OpenDocument,
         Unlock = CloseDocument,
-        dcaUnlock = CloseDocument
+        dcaUnlock = CloseDocument,
+
+        /// <summary>
+        /// Actions that the supervisor (071) and the transport service (147) name and that no
+        /// client of this workflow sends.
+        /// </summary>
+        SortIntoCollection = 17,
+        InsertIntoCollection = 18,
+        Control = 19,
+        Query = 20,
+        ProofReconcile = 21,
+        CloseForImport = 22,
+        CloseForPosting = 23,
+        CloseForRepository = 24,
+        CloseForMemberDocumentation = 25,
+        AUTOREOPEN = 26,
+        // used by the recognition engine (106)
+        Nothing = None
     }
 
     /// <summary>

@@ -48,6 +48,8 @@ namespace DevExpress.XtraGrid
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel(null);
 
         public new object DataSource { get => base.DataSource; set { base.DataSource = value; (_mainView as ColumnView)?.Sync(); } }
+        public void BeginUpdate() => SuspendLayout();
+        public void EndUpdate() { ResumeLayout(); (_mainView as ColumnView)?.Sync(); }
         public void RefreshDataSource()
         {
             if (base.DataSource != null && BindingContext != null && !(base.DataSource is IBindingList)) (BindingContext[base.DataSource, DataMember] as CurrencyManager)?.Refresh();
@@ -204,6 +206,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool IsValidRowHandle(int rowHandle) => rowHandle >= 0 && rowHandle < RowCount;
         public virtual bool UpdateCurrentRow() => true;
         public virtual void CloseEditor() { }
+        public object DataSource => _grid?.DataSource;
         public void BeginUpdate() => _grid?.SuspendLayout();
         public void EndUpdate() { _grid?.ResumeLayout(); (this as ColumnView)?.Sync(); }
         public void LayoutChanged() => (this as ColumnView)?.Sync();

@@ -109,6 +109,7 @@ namespace DevExpress.XtraTab
         public CustomHeaderButtonCollection CustomHeaderButtons { get; } = new CustomHeaderButtonCollection();
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel(null);
         public ClosePageButtonShowMode ClosePageButtonShowMode { get; set; }
+        public string PaintStyleName { get; set; }
         public TabHeaderLocation HeaderLocation { get => (TabHeaderLocation)(int)Alignment; set => Alignment = (TabAlignment)(int)value; }
         public DefaultBoolean ShowTabHeader { get => _showHeader; set { _showHeader = value; if (value == DefaultBoolean.False) { SizeMode = TabSizeMode.Fixed; ItemSize = new Size(0, 1); } } }
         DefaultBoolean _showHeader;

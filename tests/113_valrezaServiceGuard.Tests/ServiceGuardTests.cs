@@ -65,14 +65,22 @@ public class ServiceGuardTests
             var error = guard.StandardError.ReadToEndAsync();
             var output = guard.StandardOutput.ReadToEndAsync();
             // The first check runs after one second; Mono has no service manager, so the guard logs an error.
-            Thread.Sleep(3000);
+            var expected = "Dienst '" + serviceName + "' konnte nicht geprüft oder gestartet werden.";
+            var log = Path.Combine(Path.GetDirectoryName(exe), "log", "ServiceGuard.log");
+            for (var waited = 0; waited < 30000 && !(File.Exists(log) && ReadShared(log).Contains(expected)); waited += 250)
+                Thread.Sleep(250);
             guard.StandardInput.WriteLine();
             if (!guard.WaitForExit(30000))
                 guard.Kill();
 
-            var expected = "Dienst '" + serviceName + "' konnte nicht geprüft oder gestartet werden.";
             Assert.Contains(expected, output.Result + error.Result);
-            Assert.Contains(expected, File.ReadAllText(Path.Combine(Path.GetDirectoryName(exe), "log", "ServiceGuard.log")));
+            Assert.Contains(expected, ReadShared(log));
         }
+    }
+
+    private static string ReadShared(string path)
+    {
+        using (var reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+            return reader.ReadToEnd();
     }
 }

@@ -82,6 +82,24 @@ namespace valreza.AF.Common.Attributes
         }
 
         /// <summary>
+        /// Konstruktor ohne Angabe, ob die Klasse Properties hat.
+        /// </summary>
+        /// <param name="SerializeTo">Klasse die serialisert werden soll.</param>
+        public SerializeToScriptAttribute(Type SerializeTo)
+            : this(SerializeTo, false)
+        {
+        }
+
+        /// <summary>
+        /// Konstruktor ohne Zielklasse
+        /// </summary>
+        /// <param name="HasProperties">Boolscher Wert, der angibt, ob die Klasse Properties hat.</param>
+        public SerializeToScriptAttribute(bool HasProperties)
+            : this(null, HasProperties)
+        {
+        }
+
+        /// <summary>
         /// Konstruktor ohne Zielklasse
         /// </summary>
         public SerializeToScriptAttribute()

@@ -33,6 +33,13 @@ namespace valreza.AF.Common.Extensions
     // used by the d.3 export (054): symmetric arithmetic rounding, half away from zero
     Symmetric = Mercantile,
     // used by the QA (037): to even
-    MidpointToEven = Normal
-  }
+    MidpointToEven = Normal,
+    // used by the learning files' progress (028)
+    AlwaysRoundUp = Up,
+        // used by the recognition engine (106): line items, amounts, validations
+        Kaufmann = Mercantile,
+        Floor = Down,
+        Ceiling = Up,
+        Mathematically = Normal
+    }
 }

@@ -13,6 +13,8 @@ namespace valreza.AF.Common.Fuzzy
         /// <summary>
         /// Value 3 combines both flags, so Safe and Unsafe must stay distinct bits.
         /// </summary>
-        All = Safe | Unsafe
+        All = Safe | Unsafe,
+        // used by the recognition engine (106): line items, amounts, validations
+        Word = 4
     }
 }

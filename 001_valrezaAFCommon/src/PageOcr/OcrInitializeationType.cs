@@ -21,6 +21,8 @@ namespace valreza.AF.Common.PageOcr
         /// <summary>
         /// Noch nicht initialisiert
         /// </summary>
-        None
+        None,
+        // used by the recognition engine (106)
+        Get2 = 1300
     }
 }

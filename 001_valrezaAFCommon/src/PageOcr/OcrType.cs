@@ -116,7 +116,15 @@ namespace valreza.AF.Common.PageOcr
         MachineOCR = 1002,
         no = 1003,
         // used by the QA (037)
-        NoOcr = None
+        NoOcr = None,
+        // used by the learning files (028): no OCR plugin
+        Nothing = None,
+        // used by the recognition engine (106)
+        FallbackWhenFileExists = 1300,
+        OcrMd = 1301,
+        Text = 1302,
+        Thundermind = 1303,
+        Undefined = Unknown
     }
 
     /// <summary>

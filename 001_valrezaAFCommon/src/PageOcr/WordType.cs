@@ -22,6 +22,8 @@ namespace valreza.AF.Common.PageOcr
         All,
         // used by the learning services (030)
         Ocr = 4,
-        Small = 5
+        Small = 5,
+        // used by the recognition engine (106)
+        Text = Word
     }
 }

@@ -27,7 +27,52 @@ namespace valreza.AF.Common.Recognition
         AnyCharacter = 16,
         Block = 17,
         BlockSubField = 18,
-        String = 19
+        String = 19,
+        // used by the learning fields (028)
+        Text = 20,
+        GridField = 21,
+        Header = 22,
+        ZipCode = Zip,
+        // used by the recognition engine (106): line item columns and field types of its validators
+        AccountNumber = 1400,
+        Address = 1401,
+        ArticleNumber = 1402,
+        BankName = 1403,
+        BuyerItemNumber = 1404,
+        Character = 1405,
+        Decimal = 1406,
+        DecimalWithoutZero = 1407,
+        Description = 1408,
+        DocumentType = 1409,
+        DynamicField = 1410,
+        FileMakerIdNumber = 1411,
+        FreeNatural = 1412,
+        Hidden = 1413,
+        IBAN = 1414,
+        BIC = 1415,
+        Identifier = 1416,
+        Int = 1417,
+        MatchCode = 1418,
+        MeasurementOne = 1419,
+        Notes = 1420,
+        OCR = 1421,
+        OnlyNumber = 1422,
+        Other = 1423,
+        PartyName = 1424,
+        Person = 1425,
+        Price = 1426,
+        Quantity = 1427,
+        Rest = 1428,
+        SpecialField = 1429,
+        VatNumber = 1430,
+        Weight = 1431,
+        Zip_City = 1432,
+        Article = ArticleNumber,
+        ArticleField = ArticleNumber,
+        PONumber = PoNumber,
+        EMailAddress = Email,
+        PhoneFax = TelNo,
+        Numerical = Number
     }
 
     /// <summary>
@@ -55,6 +100,13 @@ namespace valreza.AF.Common.Recognition
         AlignNone = None,
         AlignLeft = Left,
         Centered = Center,
-        Invalid = Unknown
+        Invalid = Unknown,
+        // used by the recognition engine (106)
+        LeftRight = Left | Right,
+        HLeft = Left,
+        HRight = Right,
+        HCenter = Center,
+        VTop = Top,
+        VBottom = Bottom
     }
 }

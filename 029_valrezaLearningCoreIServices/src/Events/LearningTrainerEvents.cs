@@ -218,6 +218,9 @@ namespace valreza.Learning.Core.IServices.Events
         Ocr = 0,
         TrainingFields = 1,
         TrainingLineItems = 2,
+        // used by the recognition engine (106)
+        Main = TrainingFields,
+        LineItems = TrainingLineItems
     }
 
     //**************

@@ -17,7 +17,7 @@ namespace valreza.Learning.Core.IServices.Events
 
         public bool IsDelayed { get; } = false;
 
-        public TrainingDocumentFlowEventArgs(Guid documentId, int status, int nextStep, bool isDelayed)
+        public TrainingDocumentFlowEventArgs(Guid documentId, int status, int nextStep, bool isDelayed = false)
         {
             DocumentId = documentId;
             Status = status;

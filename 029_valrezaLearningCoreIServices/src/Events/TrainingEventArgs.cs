@@ -15,7 +15,7 @@ namespace valreza.Learning.Core.IServices.Events
         public List<string> ArchiveIds { get; set; }
         public Supplier Supplier { get; set; }
 
-        public TrainingEventArgs(List<string> archiveIds, Supplier supplier, int clientId, AddressType addressType, int queueId)
+        public TrainingEventArgs(List<string> archiveIds, Supplier supplier, int clientId, AddressType addressType, int queueId = 0)
         {
             ArchiveIds = archiveIds;
             Supplier = supplier;

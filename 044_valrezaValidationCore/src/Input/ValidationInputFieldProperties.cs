@@ -53,6 +53,26 @@ namespace valreza.Validation.Core.Input
         /// <summary>
         /// identification fieldname for the type model
         /// </summary>
-        TSN
+        TSN,
+        // used by the recognition engine (106)
+        BodyType = 1300,
+        CarBasicType1 = 1301,
+        CarBodyType = 1302,
+        CarDoors = 1303,
+        CarEngineDisp = 1304,
+        CarFuelType = 1305,
+        CarKeyNumberManufacturer = 1306,
+        CarManufacturer = 1307,
+        CarModelPower = 1308,
+        CarSubType = 1309,
+        CarTypeKeyNumber = 1310,
+        DATECode = 1311,
+        DateCode = 1312,
+        EngineDisplacement = 1313,
+        EnginePerformance = 1314,
+        ManufacturerKeyNo = 1315,
+        ManufacturerModel = 1316,
+        SenderNumber2 = 1317,
+        TypeKeyNo = 1318
     }
 }

@@ -72,6 +72,15 @@ namespace valreza.VersionUpdater.Attributes
         }
 
         /// <summary>
+        /// The form of the older steps: index 0, not in development, not hidden. The two flags of
+        /// that form are not kept.
+        /// </summary>
+        public VersionAttribute(int major, int minor, int build, int revision = 0, bool defaultProfileOnly = false, bool needsToBeInstalled = false)
+            : this(major, minor, build, revision, 0)
+        {
+        }
+
+        /// <summary>
         /// Initialisiert eine neue Instanz von <see cref="VersionAttribute"/> mit einem Versions-String.
         /// </summary>
         /// <param name="version">Versionsnummer als String (z.?B. "1.2.3").</param>

@@ -6,28 +6,18 @@ using valreza.AF.Core.Services;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.ValueLists;
 using valreza.CaptureThis.Common.Workflow;
-using valreza.Data.EF;
 using valreza.Learning.Core.IServices;
-using valreza.Learning.Data.Queries;
-using valreza.Learning.Data.Queries.DataView;
-using valreza.Learning.Data.Queries.ValueLists;
 using valreza.Learning.Domain.Entities.CI;
-using valreza.Learning.Domain.Entities.PreCaptureness;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
 using valreza.Learning.Domain.Entities.Workflow;
 using valreza.Learning.Domain.ValueObjects;
-using valreza.Learning.Domain.ValueObjects.DataView;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
-using valreza.Learning.Domain.ValueObjects.WorkflowProduct;
 using valreza.Translation;
 using valreza.VersionUpdater.Interfaces;
 using valreza.VersionUpdater.VersionUpdates;
-using valreza.VersionUpdater.VersionUpdates.ValueListUpdate;
 using Ninject;
-using ExpressionExtensions = valreza.AF.Common.ExpressionExtensions;
-using NodeObject = valreza.Learning.Domain.Entities.Workflow.NodeObject;
 
 namespace valreza.VersionUpdater.Helper
 {

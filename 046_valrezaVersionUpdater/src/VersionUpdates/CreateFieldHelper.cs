@@ -16,7 +16,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using valreza.CaptureIntelligence.Services;
 using valreza.Translation.Domain;
-using DefaultValue = valreza.Learning.Domain.ValueObjects.Recognition.FieldDefaultValue.DefaultValue;
 using DisplayBehaviour = valreza.Learning.Domain.ValueObjects.FieldBehaviour.FieldDisplayBehaviour;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
 using valreza.Learning.Domain.Entities.FieldBehaviour;

@@ -35,7 +35,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                     fieldService,
                     "BankDataCheckStatus",
                     "Status des Bankdatenabgleichs",
-                    ignoreForStatistic: true,
+                    ignoreInStatistic: true,
                     valueType: FieldValueType.Value.Font
                 );
 

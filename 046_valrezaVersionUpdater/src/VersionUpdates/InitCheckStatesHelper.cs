@@ -1,5 +1,4 @@
 using valreza.AF.Core.Services;
-using valreza.Learning.Common.Recognition.DTO;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain;
 using valreza.Learning.Domain.Entities.Addresses.Clients;

@@ -36,7 +36,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                     fieldService,
                     internalFieldName,
                     translationKey,
-                    ignoreForStatistic: true,
+                    ignoreInStatistic: true,
                     valueType: FieldValueType.Value.Font
                 );
                 // Set only on a newly created field; an existing field keeps its current setting.

@@ -4,17 +4,12 @@ using valreza.AF.Presentation.Forms;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.SQL;
 using valreza.CaptureThis.Common.Tools;
-using valreza.Data.DAL;
-using valreza.Data.DAL.NHibernateFiles;
-using valreza.Learning.Core.Extensions.FieldBehaviour;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Completion;
-using valreza.Learning.Core.Repositories;
 using valreza.Learning.Core.Services.Lookups;
-using valreza.Learning.Domain.Dao;
+using valreza.Learning.Core.Services.Lookup;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
-using valreza.Learning.Service.Recognition.Server.Workers;
 using valreza.Translation;
 using valreza.Translation.Domain;
 using valreza.Translation.Service;
@@ -27,7 +22,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using valreza.Learning.Domain.Values;
 
 namespace valreza.VersionUpdater.VersionUpdates
 {

@@ -1,8 +1,6 @@
 using valreza.AF.Common.Logging;
 using valreza.AF.Core.Services;
 using valreza.AF.Data;
-using valreza.AF.Data.Context;
-using valreza.AF.Data.UnitsOfWork;
 using valreza.VersionUpdater.Attributes;
 using valreza.VersionUpdater.Interfaces;
 

@@ -4,8 +4,6 @@ using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
 using valreza.AF.Core.Services;
 using valreza.AF.Data;
-using valreza.AF.Data.Context;
-using valreza.AF.Data.UnitsOfWork;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;

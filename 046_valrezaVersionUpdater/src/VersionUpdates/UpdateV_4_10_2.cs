@@ -2,7 +2,6 @@ using valreza.AF.Core.Services;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Translation.UI;
 using valreza.VersionUpdater.Attributes;
 using valreza.VersionUpdater.Interfaces;
 using valreza.VersionUpdater.Properties;

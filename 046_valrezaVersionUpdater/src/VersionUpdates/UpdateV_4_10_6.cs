@@ -17,7 +17,6 @@ using System.Text;
 using System.Collections.Generic;
 using valreza.Learning.Core.Services.Training;
 using Ninject;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 
 namespace valreza.VersionUpdater.VersionUpdates
 {

@@ -10,7 +10,6 @@ using valreza.VersionUpdater.Attributes;
 using valreza.VersionUpdater.Interfaces;
 using valreza.VersionUpdater.Properties;
 using Ninject;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 
 namespace valreza.VersionUpdater.VersionUpdates
 {

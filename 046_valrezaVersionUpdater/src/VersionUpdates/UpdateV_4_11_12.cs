@@ -1,9 +1,6 @@
 using valreza.AF.Common.Logging;
-using valreza.AF.Common.Update.SqlScriptRunner;
 using valreza.AF.Core.Services;
-using valreza.AF.Presentation.Settings;
 using valreza.CaptureThis.Common.Profiles;
-using valreza.Learning.Core.Exceptions;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.VersionUpdater.Attributes;

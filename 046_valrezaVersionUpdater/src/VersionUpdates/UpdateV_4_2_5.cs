@@ -1,6 +1,5 @@
 using valreza.AF.Common.Logging;
 using valreza.AF.Core.Services;
-using valreza.Learning.Common;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Lookup;
 using valreza.Learning.Domain.Entities.Addresses.Clients;

@@ -11,23 +11,14 @@ using valreza.AF.Core.Services;
 using valreza.AF.Data;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Core.IServices;
-using valreza.Learning.Core.Services.Overview;
 using valreza.Learning.Core.Services.Recognition;
 using valreza.VersionUpdater.Attributes;
 using valreza.VersionUpdater.Interfaces;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Entities.Queue;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Entities.Recognition.Bookings;
-using valreza.Learning.Domain.Entities.Recognition.Fieldgroups;
-using valreza.Learning.Domain.Entities.Recognition.Fields;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
-using valreza.Learning.Domain.Entities.Users;
 using valreza.Learning.Domain.ValueObjects.CI;
-using valreza.Learning.Domain.ValueObjects.Queue;
-using valreza.Learning.Domain.ValueObjects.Recognition.Bookings;
-using valreza.VersionUpdater.Extensions;
 using valreza.VersionUpdater.Properties;
 
 namespace valreza.VersionUpdater.VersionUpdates

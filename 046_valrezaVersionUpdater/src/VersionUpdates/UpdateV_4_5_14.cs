@@ -1,9 +1,7 @@
 using valreza.AF.Common.Logging;
 using valreza.AF.Core.Services;
 using valreza.Learning.Core.IServices;
-using valreza.Learning.Domain.Entities.Migration;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Entities.Rights;
 using valreza.VersionUpdater.Attributes;
 using valreza.VersionUpdater.Interfaces;
 using valreza.VersionUpdater.Properties;

@@ -1,16 +1,11 @@
 using valreza.AF.Common.Logging;
 using valreza.AF.Core.Services;
-using valreza.AF.Data.INhibernateUnitOfWork;
 using valreza.CaptureThis.Constants;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.CI;
-using valreza.Learning.Domain.Entities.Source.Email;
-using valreza.Learning.Domain.ValueObjects.Source.Mail;
-using valreza.Learning.Extensions;
 using valreza.VersionUpdater.Attributes;
 using valreza.VersionUpdater.Interfaces;
 using valreza.VersionUpdater.Properties;
-using valreza.VersionUpdater.VersionUpdates.UpdateHelpers;
 using System;
 
 namespace valreza.VersionUpdater.VersionUpdates

@@ -1,6 +1,5 @@
 using valreza.AF.Common.Logging;
 using valreza.AF.Core.Services;
-using valreza.CaptureThis.Common.Appearance;
 using valreza.Learning.Core.IServices;
 using valreza.VersionUpdater.Attributes;
 using valreza.VersionUpdater.Interfaces;

@@ -2,11 +2,9 @@ using valreza.AF.Common.Logging;
 using valreza.AF.Core.Services;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.CI;
-using valreza.Learning.Domain.ValueObjects.Recognition.FieldValueType;
 using valreza.VersionUpdater.Attributes;
 using valreza.VersionUpdater.Interfaces;
 using valreza.VersionUpdater.Properties;
-using valreza.VersionUpdater.VersionUpdates.UpdateHelpers;
 
 namespace valreza.VersionUpdater.VersionUpdates
 {

@@ -3,11 +3,9 @@ using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Core.Services;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.CI;
-using valreza.Learning.Domain.ValueObjects.Recognition.FieldValueType;
 using valreza.VersionUpdater.Attributes;
 using valreza.VersionUpdater.Interfaces;
 using valreza.VersionUpdater.Properties;
-using valreza.VersionUpdater.VersionUpdates.UpdateHelpers;
 using Ninject;
 
 namespace valreza.VersionUpdater.VersionUpdates

@@ -1,6 +1,5 @@
 using valreza.AF.Common.Logging;
 using valreza.AF.Core.Services;
-using valreza.CaptureThis.Common.Appearance;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.ValueObjects.Recognition;

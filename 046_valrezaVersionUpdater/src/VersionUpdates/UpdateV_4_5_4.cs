@@ -1,5 +1,4 @@
 using valreza.AF.Common.Logging;
-using valreza.CaptureThis.Common.Appearance;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.VersionUpdater.Attributes;

@@ -3,14 +3,11 @@ using System;
 using valreza.AF.Common;
 using valreza.AF.Common.Logging;
 using valreza.AF.Core.Services;
-using valreza.AF.Data.NhibernateUnitOfWork;
 
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
-using valreza.Learning.Domain.ValueObjects.Recognition.ValueListType;
-using valreza.Learning.Domain.Extensions;
 
 using valreza.VersionUpdater.Attributes;
 using valreza.VersionUpdater.Interfaces;

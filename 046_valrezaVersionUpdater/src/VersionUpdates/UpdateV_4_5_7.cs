@@ -5,7 +5,6 @@ using System.Linq;
 using valreza.AF.Common;
 using valreza.AF.Common.Logging;
 using valreza.AF.Core.Services;
-using valreza.AF.Data.NhibernateUnitOfWork;
 
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.CI;

@@ -2,7 +2,6 @@ using System.Diagnostics;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Core.Services;
 using valreza.CaptureThis.Common;
-using valreza.CaptureThis.Common.Ioc;
 using valreza.Data;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Lookup;

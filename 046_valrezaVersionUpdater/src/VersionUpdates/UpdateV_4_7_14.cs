@@ -5,7 +5,6 @@ namespace valreza.VersionUpdater.VersionUpdates
     using valreza.AF.Common.Logging;
     using valreza.AF.Common.Tools;
     using valreza.AF.Core.Services;
-    using valreza.AF.Models;
     using valreza.CaptureThis.Common.Profiles;
     using valreza.Learning.Core.IServices;
     using valreza.Learning.Core.IServices.Lookup;

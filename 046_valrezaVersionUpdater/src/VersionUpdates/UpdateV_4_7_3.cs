@@ -10,12 +10,8 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
-using valreza.Learning.Domain.ValueObjects.ContextMenu;
-using valreza.Learning.Domain.ValueObjects.Security;
 using valreza.Learning.Domain.ValueObjects.Workflow;
-using valreza.Learning.Language.Qualifier;
 using Ninject;
-using valreza.Learning.Domain.Entities.Search;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
 using valreza.VersionUpdater.Properties;
 

@@ -7,7 +7,6 @@ using valreza.AF.Common.Logging;
 using valreza.AF.Common.ProcessStatus;
 using valreza.AF.Common.Tools;
 using valreza.AF.Core.Services;
-using valreza.CaptureThis.Services;
 using valreza.CaptureThis.Common;
 using valreza.Data;
 using valreza.Learning.Core.IServices;
@@ -16,24 +15,14 @@ using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Entities.Research;
 using valreza.Learning.Domain.Entities.Statistic;
 using valreza.Learning.Domain.Entities.Suppliers;
 using valreza.Learning.Domain.ValueObjects;
-using valreza.Learning.Domain.ValueObjects.MasterData.Company;
-using valreza.Learning.Domain.ValueObjects.MasterData.Order;
-using valreza.Learning.Domain.ValueObjects.MasterData.Order.Position;
-using valreza.Learning.Domain.ValueObjects.MasterData.Suppliers.SupplierContact;
-using valreza.Learning.Domain.ValueObjects.MasterData.Suppliers.SupplierModels;
 using valreza.Learning.Domain.ValueObjects.Recognition;
-using valreza.Learning.Domain.ValueObjects.Recognition.FieldValueType;
-using valreza.Learning.RecognitionTraining.SupplierHelper;
-using valreza.Translation.Services;
 using valreza.VersionUpdater.Attributes;
 using valreza.VersionUpdater.Interfaces;
 using valreza.VersionUpdater.Properties;
 using valreza.VersionUpdater.VersionUpdates;
-using valreza.Workflow.Core.BusinessRules;
 using Ninject;
 
 namespace valreza.VersionUpdater.VersionUpdates
@@ -48,7 +37,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         public override IVersionUpdateResult ExecuteUpdate(IServiceFactory serviceFactory)
         {
             // With ignoreErrors false, script errors are not ignored.
-            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_7_5,ignoreErrors:false);
+            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_7_5,false);
             return new StandardVersionUpdateResult {Success = true};
         }
 
@@ -70,7 +59,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         public override IVersionUpdateResult ExecuteUpdate(IServiceFactory serviceFactory)
         {
             // The script runs first, then the earlier steps run in ascending version order.
-            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_7_13, ignoreErrors: false);
+            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_7_13, false);
 
             ExecuteUpdate(serviceFactory, new UpdateV_4_7_11());     
             ExecuteUpdate(serviceFactory, new UpdateV_4_7_12());
@@ -124,7 +113,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         {
             // With ignoreErrors false, script errors are not ignored. The description warns that
             // this script can run for twenty minutes or more.
-            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_8_4, ignoreErrors: false);            
+            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_8_4, false);            
             return new StandardVersionUpdateResult { Success = true };
         }
 
@@ -149,8 +138,8 @@ namespace valreza.VersionUpdater.VersionUpdates
             // This step runs the 4.7.14 step and the 4.8.4 script again before applying its own
             // script.
             ExecuteUpdate(serviceFactory, new UpdateV_4_7_14());
-            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_8_4, ignoreErrors: false);
-            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_8_5, ignoreErrors: false);
+            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_8_4, false);
+            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_8_5, false);
             
             var sService = serviceFactory.Get<IFieldService>();
             var vService = serviceFactory.Get<IValueListService>();
@@ -179,7 +168,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         #region Override from VersionUpdaterBase
         public override IVersionUpdateResult ExecuteUpdate(IServiceFactory serviceFactory)
         {
-            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_8_6, ignoreErrors: false);
+            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_8_6, false);
             
             var supplierService = IoC_Kernel.Kernel.Instance.Get<ISupplierService>();
             var statisticService = IoC_Kernel.Kernel.Instance.Get<IStatisticService>();

@@ -186,7 +186,7 @@ namespace valreza.VersionUpdater.VersionUpdates
             valueList.ValueListDescription.UseInternalConnection = true;
 
             // ValueList setzen, damit die IDE versteht, dass die Columns entfernt werden müssen
-            ValueListHelper.AddOrUpdateValueListColumn(valueList, "Name", "Name", true, true, true, ValueListColumnType.KEY, 0, false, false);
+            ValueListHelper.AddOrUpdateValueListColumn(valueList, "Name", "Name", true, true, true, ValueListColumnType.Key, 0, false, false);
 
             fieldForValueList.ValueLists.Add(valueList);
             valueListService.InsertOrUpdate(valueList);
@@ -217,8 +217,8 @@ namespace valreza.VersionUpdater.VersionUpdates
                 valueListService, ValueListType.Value.List);
 
             // ValueList setzen, damit die IDE versteht, dass die Columns entfernt werden müssen
-            ValueListHelper.AddOrUpdateValueListColumn(valueList, "Key", "Schlüssel", false, true, false, ValueListColumnType.KEY, 0, false, false);
-            ValueListHelper.AddOrUpdateValueListColumn(valueList, "Description", "Bezeichnung", true, true, true, ValueListColumnType.DESCRIPTION, 0, false, false);
+            ValueListHelper.AddOrUpdateValueListColumn(valueList, "Key", "Schlüssel", false, true, false, ValueListColumnType.Key, 0, false, false);
+            ValueListHelper.AddOrUpdateValueListColumn(valueList, "Description", "Bezeichnung", true, true, true, ValueListColumnType.Description, 0, false, false);
 
             fieldForValueList.ValueLists.Add(valueList);
             valueListService.InsertOrUpdate(valueList);
@@ -229,8 +229,8 @@ namespace valreza.VersionUpdater.VersionUpdates
 
             // The column indexes are read from the reloaded list, because the stored column order
             // can differ from the order in which the columns were added.
-            int columnIndexKey = valueList.GetColumnIndex(ValueListColumnType.KEY);
-            int columnIndexDescription = valueList.GetColumnIndex(ValueListColumnType.DESCRIPTION);
+            int columnIndexKey = valueList.GetColumnIndex(ValueListColumnType.Key);
+            int columnIndexDescription = valueList.GetColumnIndex(ValueListColumnType.Description);
 
             // Rows are matched by key, so running this again adds no duplicates. The key and the
             // display text are the same here.

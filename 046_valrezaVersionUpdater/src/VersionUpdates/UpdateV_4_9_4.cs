@@ -20,7 +20,6 @@ using valreza.Learning.Domain.Entities.Lookup;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.VersionUpdater.Attributes;
-using valreza.VersionUpdater.Data.Repositories;
 using valreza.VersionUpdater.Interfaces;
 using valreza.Workflow.Core;
 using Ninject;
@@ -45,14 +44,14 @@ namespace valreza.VersionUpdater.VersionUpdates
             // Both scripts run before any profile check, so every profile gets the schema changes.
             // With suppressExceptions false, a script error aborts the update before any rule is
             // touched.
-            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_9_4, suppressExceptions: false, outputHandling: false);
+            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_9_4, false, false);
 
              
             // missing columns for sender 
             WriteInfoToUI("Erstelle/Prüfe Normalisierungsspalten für Absender");
             // The sender normalization columns are created or checked here, again for every
             // profile, ahead of the early returns below.
-            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_9_3_NormalizedColumns, suppressExceptions: false, outputHandling: false);
+            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_9_3_NormalizedColumns, false, false);
 
             // The rule migration runs only for the Buchhaltung profile. The comparison lowercases
             // both names, so letter case is ignored. Every other profile returns success after the

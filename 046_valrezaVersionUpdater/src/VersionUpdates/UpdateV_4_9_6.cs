@@ -8,7 +8,6 @@ using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
-using valreza.Learning.Translation.UI;
 using valreza.VersionUpdater.Attributes;
 using valreza.VersionUpdater.Interfaces;
 using valreza.VersionUpdater.Properties;
@@ -16,10 +15,10 @@ using valreza.VersionUpdater.Properties;
 namespace valreza.VersionUpdater.VersionUpdates
 {
     /// <summary>
-    /// Update step for version 4.9.6. It is flagged with breakUpdate and warnUpdate, and its field
+    /// Update step for version 4.9.6. Its field
     /// work applies only to booking products.
     /// </summary>
-    [Version(4, 9, 6, 0, 0, breakUpdate: true, warnUpdate: true)]
+    [Version(4, 9, 6, 0, 0)]
     [VersionDescription("ToDo")]
     public class UpdateV_4_9_6 : VersionUpdaterBase
     {

@@ -6,12 +6,12 @@ using System;
 namespace valreza.VersionUpdater.VersionUpdates
 {
 	/// <summary>
-	/// Template for a later update. abortIfFails makes a failure stop the whole run, and 9.9.9 is
+	/// Template for a later update (abstract, so the updater does not pick it up); 9.9.9 is
 	/// higher than any real version.
 	/// </summary>
-	[Version(9, 9, 9, 0, 0, abortIfFails: true)]
+	[Version(9, 9, 9, 0, 0)]
 	[VersionDescription("TODO Betreff des Updates")]
-	public class UpdateV_9_9_9 : VersionUpdaterBase
+	public abstract class UpdateV_9_9_9 : VersionUpdaterBase
 	{
 		private static readonly ILog _log = LogManager.GetLogger(typeof(UpdateV_9_9_9));
 

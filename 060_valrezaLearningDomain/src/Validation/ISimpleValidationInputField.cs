@@ -27,7 +27,11 @@ namespace valreza.Learning.Domain.Validation
         /// <summary>
         /// needs data of Essen Motor
         /// </summary>
-        Postverteiler
+        Postverteiler,
+        // used by the recognition engine (106)
+        Bookkeeping = Buchhaltung,
+        Ach = Zahlungsavis,
+        ComputerCommunications = Postverteiler
     }
 
     /// <summary>

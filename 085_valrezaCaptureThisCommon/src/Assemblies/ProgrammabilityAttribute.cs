@@ -47,6 +47,20 @@ namespace valreza.CaptureThis.Common.Assemblies
         }
 
         /// <summary>
+        /// Erzeugt ein neues Attribut mit der Lebensdauer der Programmierbarkeit (Garnerix, 125).
+        /// </summary>
+        public ProgrammabilityAttribute(string description, CaptureThisProgrammabilityLife programmabilityLife, int sortIndex = 999999)
+            : this(description, sortIndex)
+        {
+            ProgrammabilityLife = programmabilityLife;
+        }
+
+        /// <summary>
+        /// Wie lange die Programmierbarkeit gilt.
+        /// </summary>
+        public CaptureThisProgrammabilityLife ProgrammabilityLife { get; }
+
+        /// <summary>
         /// Dieser Sortierungsindex kann etwas von der Sortierung in der Datenbank abweichen um abhängige CiMethoden zu gruppieren.
         /// </summary>
         public int SortIndex { get { return _sortIndex; } }           

@@ -94,7 +94,10 @@ namespace valreza.CaptureThis.Common.Doctypes
         [DisplayName("Kreditor")]
         AP = Kreditor,
         // used by the completion screens (130)
-        UNDEFINED = Unknown
+        UNDEFINED = Unknown,
+        // used by the recognition engine (106)
+        DocumentInputTypeNotSet = Unknown,
+        OCR = Ocr
     }
 
     public static class DocumentInputTypeExtension
@@ -120,6 +123,14 @@ namespace valreza.CaptureThis.Common.Doctypes
         public static bool IsIncoming(this DocumentInputType documentInputType)
         {
             return documentInputType == DocumentInputType.Incoming || documentInputType == DocumentInputType.Kreditor;
+        }
+
+        /// <summary>
+        /// The display names that the completion screen offers for a document's direction.
+        /// </summary>
+        public static System.Collections.Generic.List<string> GetSelectableValues()
+        {
+            return new System.Collections.Generic.List<string> { DocumentInputType.Unknown.GetName(), DocumentInputType.Incoming.GetName(), DocumentInputType.Outgoing.GetName() };
         }
     }
 

@@ -165,6 +165,12 @@ namespace valreza.CaptureThis.Common.Enums
         ZugferdCii = ZugferdPdf,
         ZugferdCiiHumanReadableRepresentation = ZugferdHumanReadableRepresentation,
         XRechnungUbl = XrechnungXml,
-        XRechnungCii = HumanReadableRepresentationPdf
+        XRechnungCii = HumanReadableRepresentationPdf,
+        // used by the recognition engine (106)
+        Txt = 1300,
+        Html = 1301,
+        ReportXml = 1302,
+        Cii = 1303,
+        Ubl = 1304
     }
 }

@@ -23,5 +23,12 @@ namespace valreza.CaptureThis.Common.Enums
         // names of the document input type recognition (030)
         BillInput = Incoming,
         BillSalesInvoice = Outgoing,
+        // used by the recognition engine (106)
+        IncomingOnly = Incoming,
+        OutgoingOnly = Outgoing,
+        Both = IncomingAndOutgoing,
+        SenderOnly = Incoming,
+        ReceiverOnly = Outgoing,
+        ReceiverOrSender = IncomingAndOutgoing
     }
 }

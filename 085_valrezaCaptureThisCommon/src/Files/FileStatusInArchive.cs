@@ -43,6 +43,24 @@ namespace valreza.CaptureThis.Common.Files
         /// <summary>
         /// The files were fetched, but writing them failed.
         /// </summary>
-        UnknownError = 6
+        UnknownError = 6,
+
+        /// <summary>
+        /// All files were fetched (learning files, 028).
+        /// </summary>
+        Available = Ok,
+        AllFilesOk = Ok,
+
+        /// <summary>
+        /// Only the PDF was fetched (learning files, 028).
+        /// </summary>
+        OnlyPdfExists = 7,
+
+        /// <summary>
+        /// The files can't be fetched yet (learning files, 028).
+        /// </summary>
+        Locked = TemporaryNoAccess,
+        // used by the recognition engine (106)
+        Present = Ok
     }
 }

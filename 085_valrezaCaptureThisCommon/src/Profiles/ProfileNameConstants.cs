@@ -7,5 +7,7 @@ namespace valreza.CaptureThis.Common.Profiles
     {
         public const string BUCHHALTUNG = "BUCHHALTUNG";
         public const string POSTVERTEILER = "POSTVERTEILER";
+        // used by the recognition engine (106)
+        public const string ZAHLUNGSAVIS = "ZAHLUNGSAVIS";
     }
 }

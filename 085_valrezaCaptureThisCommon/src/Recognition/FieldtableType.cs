@@ -47,6 +47,10 @@ namespace valreza.CaptureThis.Common.Recognition
         LearningCloud = 12,
         LineItem = 13,
         StandardFormat = 14,
-        Text = 15
+        Text = 15,
+        // used by the recognition engine (106)
+        Field = 1300,
+        Preview_Capture = 1301,
+        Preview_Learning = 1302
     }
 }

@@ -25,6 +25,11 @@ namespace valreza.CaptureThis.Common.Recognition
         /// <example IMHO="true">
         /// A field, whose value demands other fields, since it is "computed" from other fields. This grouptype definition adds the check possibilities against other fields.
         /// </example>
-        GrossNetTax
+        GrossNetTax,
+
+        /// <summary>
+        /// The top group of the learning fields (028): a new group and a group without type.
+        /// </summary>
+        Root
     }
 }

@@ -17,6 +17,8 @@ namespace valreza.CaptureThis.Common.Recognition
         NoKeyword = 5,
         Normal = 6,
         Ok = Normal,
-        PossiblyUpdated = 8
+        PossiblyUpdated = 8,
+        // used by the recognition engine (106)
+        Multiple = 1300
     }
 }

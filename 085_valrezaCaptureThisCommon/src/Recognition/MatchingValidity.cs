@@ -72,6 +72,16 @@ namespace valreza.CaptureThis.Common.Recognition
         // used by the completion screens (130)
         Match = 262144,
         RestartValidation = 524288,
-        no = None
+        no = None,
+        // used by the recognition engine (106)
+        Exact = CompleteMatch,
+        NotCompared = Unknown,
+        // used by the recognition engine (106): line items, amounts, validations
+        ExactMatch = CompleteMatch,
+        First = Format,
+        NonExisting = None,
+        Null = None,
+        none = None,
+        Unvalidated = Unknown
     }
 }

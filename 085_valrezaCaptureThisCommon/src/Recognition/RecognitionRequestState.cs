@@ -11,6 +11,7 @@ namespace valreza.CaptureThis.Common.Recognition
         OcrAndRecognitionIfNotRecognized,
         Fingerprint,
         NotRequested = Nothing,
-
+        // used by the recognition engine (106)
+        None = Nothing
     }
 }

@@ -38,6 +38,7 @@ namespace valreza.CaptureThis.Common.Recognition
         public DateTime RecognitionDate { get; set; } = DateTime.Now;
 
         public string FieldName { get; set; }
+        public string ItemName { get => FieldName; set => FieldName = value; }
         public int FieldId { get; set; }
         public string InternalNameOfField { get; set; }
         public string InternalFieldName { get => InternalNameOfField; set => InternalNameOfField = value; }
@@ -91,6 +92,10 @@ namespace valreza.CaptureThis.Common.Recognition
         public object CheckInternalValue { get; set; }
 
         public OcrItem LinkedOcrItem { get; set; }
+        /// <summary>
+        /// The OCR items that a result typed over several regions carries (130's MultiSearchRegionControl).
+        /// </summary>
+        public List<OcrItem> Attributes { get; set; }
         /// <summary>
         /// The OCR lines the result was found in (organisational-level recognition, 106's LineAttacher).
         /// </summary>
@@ -152,7 +157,14 @@ namespace valreza.CaptureThis.Common.Recognition
         /// </summary>
         public bool IsDoctypeResult => InternalNameOfField == "Doctype";
 
-        public bool Valid => Validity != null && !Validity.IsWrong();
+        /// <summary>
+        /// Setzen gibt dem Ergebnis den Zustand Safe oder Wrong; die Quelle der Gültigkeit bleibt.
+        /// </summary>
+        public bool Valid
+        {
+            get => Validity != null && !Validity.IsWrong();
+            set => Validity = new ValidityContainer(value ? ValidityState.Safe : ValidityState.Wrong, Validity?.Source ?? ValiditySource.Unknown, Validity?.MatchingValidity ?? MatchingValidity.Unknown, Validity?.Message);
+        }
         public bool IsEmpty => string.IsNullOrEmpty(Text) && InternalValue == null;
 
         /// <summary>

@@ -9,5 +9,7 @@ namespace valreza.CaptureThis.Common.Recognition
         Nothing, 
         Ocr,
         OcrAndRecognition,
+        // used by the recognition engine (106)
+        Finished = 1300
     }
 }

@@ -118,6 +118,27 @@ namespace valreza.CaptureThis.Common.Recognition
         Neutral = Undefined,
         Default = Unknown,
         CompletionFound = Safe,
-        TakeOver_Manual_ok = ManuallyAdopted
+        TakeOver_Manual_ok = ManuallyAdopted,
+        // used by the recognition engine (106)
+        ConfirmedCorrect = Confirmed,
+        Good = Safe,
+        Implausible = Wrong,
+        NotConfirmed = Unsafe,
+        NotSafe = Unsafe,
+        NotValidatedYet = NotValidated,
+        // used by the recognition engine (106): line items, amounts, validations
+        Complete = Safe,
+        CurrencyDiscovered = Plausible,
+        Excluded = Ignore,
+        ExternalSet = Safe,
+        ManuallyChanged = ManuallyAdopted,
+        MetricCheck = Plausible,
+        OK = Safe,
+        Possibly = Unsafe,
+        Reviewd = Verified,
+        SourceValidity = Unknown,
+        Success = Safe,
+        ValidBasedOnMasterData = SafeByLookup,
+        WarningIfActive = Unsafe
     }
 }

@@ -23,6 +23,11 @@ namespace valreza.CaptureThis.Common.Training
         LearningCloud = 7,
         Sender = 8,
         StandardFormat = 9,
-        Validation = 10
+        Validation = 10,
+        // used by the recognition engine (106)
+        CadoBox = 1300,
+        ForRelease = 1301,
+        Normal = 1302,
+        TrainDms = DmsTraining
     }
 }

@@ -187,17 +187,17 @@ namespace valreza.Workflow.Core.Stations
 
         #endregion
 
-        protected DocumentCommand cmdDocOpen = new DocumentCommand(DocumentControlAction.OPEN);
-        protected DocumentCommand cmdDocClose = new DocumentCommand(DocumentControlAction.CLOSE);
-        protected DocumentCommand cmdDocCreate = new DocumentCommand(DocumentControlAction.CREATE);
-        protected DocumentCommand cmdDocDelete = new DocumentCommand(DocumentControlAction.DELETE);
-        protected DocumentCommand cmdDocInvalidate = new DocumentCommand(DocumentControlAction.INVALIDATE);
-        protected DocumentCommand cmdDocSink = new DocumentCommand(DocumentControlAction.SINK);
-        protected DocumentCommand cmdDocRecover = new DocumentCommand(DocumentControlAction.RECOVER);
-        protected DocumentCommand cmdDocSuspend = new DocumentCommand(DocumentControlAction.SUSPEND);
-        protected DocumentCommand cmdDocSave = new DocumentCommand(DocumentControlAction.SAVE);
-        protected DocumentCommand cmdDocReopen = new DocumentCommand(DocumentControlAction.REOPEN);
-        protected DocumentCommand cmdDocPresave = new DocumentCommand(DocumentControlAction.PRESAVE);
+        protected DocumentCommand cmdDocOpen = new DocumentCommand(DocumentControlAction.OpenDocument);
+        protected DocumentCommand cmdDocClose = new DocumentCommand(DocumentControlAction.CloseDocument);
+        protected DocumentCommand cmdDocCreate = new DocumentCommand(DocumentControlAction.CreateDocument);
+        protected DocumentCommand cmdDocDelete = new DocumentCommand(DocumentControlAction.DeleteDocument);
+        protected DocumentCommand cmdDocInvalidate = new DocumentCommand(DocumentControlAction.SetDocumentErrorStatus);
+        protected DocumentCommand cmdDocSink = new DocumentCommand(DocumentControlAction.SinkDocument);
+        protected DocumentCommand cmdDocRecover = new DocumentCommand(DocumentControlAction.RecoverDocument);
+        protected DocumentCommand cmdDocSuspend = new DocumentCommand(DocumentControlAction.SuspendDocument);
+        protected DocumentCommand cmdDocSave = new DocumentCommand(DocumentControlAction.SaveDocument);
+        protected DocumentCommand cmdDocReopen = new DocumentCommand(DocumentControlAction.ReopenDocument);
+        protected DocumentCommand cmdDocPresave = new DocumentCommand(DocumentControlAction.PresaveDocument);
 
         protected virtual void InitializeDocCommands()
         {
@@ -229,7 +229,7 @@ namespace valreza.Workflow.Core.Stations
             {
                 // Events are created before this check so the error can still be reported when no
                 // document manager is set.
-                if (this.RtStationError != null) this.RtStationError.FireEvent(new StationRuntimeErrorEventArgs(this.Identity, new DocumentProcesingState(CommandOrActionResult.ERROR, new Exception("Docmanager nicht vorhanden")), "Document Manager"));
+                if (this.RtStationError != null) this.RtStationError.FireEvent(new StationRuntimeErrorEventArgs(this.Identity, new DocumentProcesingState(CommandOrActionResult.Error, new Exception("Docmanager nicht vorhanden")), "Document Manager"));
                 return false;
             }
 
@@ -262,7 +262,7 @@ namespace valreza.Workflow.Core.Stations
             if (!r.Success)
             {
                 _log.ErrorFormat("Load settings failed: {0}", r.Message);
-                if (this.RtStationError != null) this.RtStationError.FireEvent(new StationRuntimeErrorEventArgs(this.Identity, new DocumentProcesingState(CommandOrActionResult.ERROR, new Exception(r.Message)), "Load settings"));
+                if (this.RtStationError != null) this.RtStationError.FireEvent(new StationRuntimeErrorEventArgs(this.Identity, new DocumentProcesingState(CommandOrActionResult.Error, new Exception(r.Message)), "Load settings"));
                 return false;
             }
             // Commands are wired only after settings load successfully. On any earlier return

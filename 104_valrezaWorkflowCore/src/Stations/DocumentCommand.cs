@@ -10,9 +10,9 @@ namespace valreza.Workflow.Core.Stations
     {
         public Func<DocumentContainer, RemoteCallResult> Execute;
 
-        private readonly DocumentControlAction _action = DocumentControlAction.Undefiniert;
+        private readonly DocumentControlAction _action = DocumentControlAction.None;
 
-        private RelevantDocumentData _standardRequestData = RelevantDocumentData.Undefiniert;
+        private RelevantDocumentData _standardRequestData = RelevantDocumentData.None;
         public RelevantDocumentData StandardRequestData
         {
             get { return _standardRequestData; }
@@ -63,7 +63,7 @@ namespace valreza.Workflow.Core.Stations
                 _log.Warn("No 'Execute' Function appended");
                 // A missing Execute delegate is reported as NetworkError, so callers cannot tell
                 // it from a real network failure.
-                return new RemoteCallResult(CallReturnValue.NetworkError, string.Empty, "");
+                return new RemoteCallResult(CallReturnValue.CommunicationError, string.Empty, "");
             }
         }
 

@@ -250,7 +250,7 @@ namespace valreza.Workflow.Core.Stations
                     {
                         if (CurrentDocument == null)
                             CurrentDocument = new DocumentContainer();
-                        CurrentDocument.Header.CurrentAction = DocumentControlAction.Create;
+                        CurrentDocument.Header.CurrentAction = DocumentControlAction.CreateDocument;
                         CurrentDocument.Header.ItemizedMemberList = requested;
                     };
             cmdCREATE.Execute =
@@ -274,7 +274,7 @@ namespace valreza.Workflow.Core.Stations
                     {
                         if (CurrentDocument == null)
                             CurrentDocument = new DocumentContainer();
-                        CurrentDocument.Header.CurrentAction = DocumentControlAction.Load;
+                        CurrentDocument.Header.CurrentAction = DocumentControlAction.OpenDocument;
                         CurrentDocument.Header.ItemizedMemberList = requested;
                     };
             cmdOPEN.Execute =
@@ -334,7 +334,7 @@ namespace valreza.Workflow.Core.Stations
                     {
                         if (CurrentDocument == null)
                             CurrentDocument = new DocumentContainer();
-                        CurrentDocument.Header.CurrentAction = DocumentControlAction.LoadWithLastResult;
+                        CurrentDocument.Header.CurrentAction = DocumentControlAction.OpenNewestExistingDocument;
                         CurrentDocument.Header.ItemizedMemberList = requested;
                     };
             cmdOPEN_WITH_LAST_RESULT.Execute =
@@ -377,7 +377,7 @@ namespace valreza.Workflow.Core.Stations
                     {
                         // Prepare writes to CurrentDocument, but CanExecute below only allows
                         // reopening when CurrentDocument is null.
-                        CurrentDocument.Header.CurrentAction = DocumentControlAction.ReLoad;
+                        CurrentDocument.Header.CurrentAction = DocumentControlAction.ReopenDocument;
                         CurrentDocument.Header.ItemizedMemberList = requested;
                     };
             cmdREOPEN.Execute =
@@ -404,7 +404,7 @@ namespace valreza.Workflow.Core.Stations
             cmdCLOSE.Prepare =
                 delegate (RelevantDocumentData requested)
                     {
-                        CurrentDocument.Header.CurrentAction = DocumentControlAction.Unload;
+                        CurrentDocument.Header.CurrentAction = DocumentControlAction.CloseDocument;
                         CurrentDocument.Header.ItemizedMemberList = requested;
                     };
             cmdCLOSE.Execute =
@@ -446,7 +446,7 @@ namespace valreza.Workflow.Core.Stations
             cmdSAVE.Prepare =
                 delegate (RelevantDocumentData requested)
                     {
-                        CurrentDocument.Header.CurrentAction = DocumentControlAction.Save;
+                        CurrentDocument.Header.CurrentAction = DocumentControlAction.SaveDocument;
                         CurrentDocument.Header.ItemizedMemberList = requested;
                     };
             cmdSAVE.Execute =
@@ -476,7 +476,7 @@ namespace valreza.Workflow.Core.Stations
             cmdSUSPEND.Prepare =
                 delegate (RelevantDocumentData requested)
                     {
-                        CurrentDocument.Header.CurrentAction = DocumentControlAction.Suspend;
+                        CurrentDocument.Header.CurrentAction = DocumentControlAction.SuspendDocument;
                         CurrentDocument.Header.ItemizedMemberList = requested;
                     };
 
@@ -495,7 +495,7 @@ namespace valreza.Workflow.Core.Stations
             cmdDISCARD.Prepare =
                 delegate (RelevantDocumentData requested)
                     {
-                        CurrentDocument.Header.CurrentAction = DocumentControlAction.Recover;
+                        CurrentDocument.Header.CurrentAction = DocumentControlAction.RecoverDocument;
                         CurrentDocument.Header.ItemizedMemberList = requested;
                     };
             cmdDISCARD.Execute =
@@ -523,8 +523,8 @@ namespace valreza.Workflow.Core.Stations
                         // The container overload sets the action and the requested data itself,
                         // because no Prepare step runs for a container that is not
                         // CurrentDocument.
-                        container.Header.CurrentAction = DocumentControlAction.Recover;
-                        container.Header.ItemizedMemberList = RelevantDocumentData.LCMData;
+                        container.Header.CurrentAction = DocumentControlAction.RecoverDocument;
+                        container.Header.ItemizedMemberList = RelevantDocumentData.DocHeader;
                         container.DocumentFiles.Clear();
                         container.FieldCollection = null;
                         container.LineItemData = null;
@@ -540,7 +540,7 @@ namespace valreza.Workflow.Core.Stations
             cmdDELETE.Prepare =
                 delegate (RelevantDocumentData requested)
                     {
-                        CurrentDocument.Header.CurrentAction = DocumentControlAction.Delete;
+                        CurrentDocument.Header.CurrentAction = DocumentControlAction.DeleteDocument;
                         CurrentDocument.Header.ItemizedMemberList = requested;
                     };
             cmdDELETE.Execute =
@@ -560,8 +560,8 @@ namespace valreza.Workflow.Core.Stations
                     {
                         OnDocumentManagerCallBefore();
 
-                        container.Header.CurrentAction = DocumentControlAction.Delete;
-                        container.Header.ItemizedMemberList = RelevantDocumentData.LCMData;
+                        container.Header.CurrentAction = DocumentControlAction.DeleteDocument;
+                        container.Header.ItemizedMemberList = RelevantDocumentData.DocHeader;
                         container.LastChangedBy = Identity.User;
                         container.ClearEvents();
 
@@ -576,7 +576,7 @@ namespace valreza.Workflow.Core.Stations
             cmdINVALIDATE.Prepare =
                 delegate (RelevantDocumentData requested)
                     {
-                        CurrentDocument.Header.CurrentAction = DocumentControlAction.Invalidate;
+                        CurrentDocument.Header.CurrentAction = DocumentControlAction.SetDocumentErrorStatus;
                         CurrentDocument.Header.ItemizedMemberList = requested;
                     };
 
@@ -598,7 +598,7 @@ namespace valreza.Workflow.Core.Stations
             cmdSINK.Prepare =
                 delegate (RelevantDocumentData requested)
                     {
-                        CurrentDocument.Header.CurrentAction = DocumentControlAction.Sink;
+                        CurrentDocument.Header.CurrentAction = DocumentControlAction.SinkDocument;
                         CurrentDocument.Header.ItemizedMemberList = requested;
                     };
             cmdSINK.Execute =
@@ -615,7 +615,7 @@ namespace valreza.Workflow.Core.Stations
             cmdMoveToStation.Prepare =
                 delegate (RelevantDocumentData requested)
                     {
-                        CurrentDocument.Header.CurrentAction = DocumentControlAction.TransferToStation;
+                        CurrentDocument.Header.CurrentAction = DocumentControlAction.MoveDocument;
                         CurrentDocument.Header.ItemizedMemberList = requested;
                     };
             cmdMoveToStation.ExecuteWithParam =
@@ -703,7 +703,7 @@ namespace valreza.Workflow.Core.Stations
             {
                 DocumentContainer container =
                     new DocumentContainer();
-                container.Header.CurrentAction = DocumentControlAction.Load;
+                container.Header.CurrentAction = DocumentControlAction.OpenDocument;
                 container.Header.ItemizedMemberList = completionDataGet;
                 container.Header.AssignedProfileName = profilename;
                 container.ClientIds = clientIds;
@@ -821,7 +821,7 @@ namespace valreza.Workflow.Core.Stations
             {
                 // Suspend, discard, delete, invalidate, sink and move always request the LCMData
                 // part, whatever the caller asks for.
-                cmdSUSPEND.Prepare(RelevantDocumentData.LCMData);
+                cmdSUSPEND.Prepare(RelevantDocumentData.DocHeader);
                 return cmdSUSPEND.Execute();
             }
             return false;
@@ -831,7 +831,7 @@ namespace valreza.Workflow.Core.Stations
         {
             if (cmdDISCARD.CanExecute())
             {
-                cmdDISCARD.Prepare(RelevantDocumentData.LCMData);
+                cmdDISCARD.Prepare(RelevantDocumentData.DocHeader);
                 return cmdDISCARD.Execute();
             }
             return false;
@@ -841,7 +841,7 @@ namespace valreza.Workflow.Core.Stations
         {
             if (cmdDELETE.CanExecute())
             {
-                cmdDELETE.Prepare(RelevantDocumentData.LCMData);
+                cmdDELETE.Prepare(RelevantDocumentData.DocHeader);
                 return cmdDELETE.Execute();
             }
             return false;
@@ -851,7 +851,7 @@ namespace valreza.Workflow.Core.Stations
         {
             if (cmdINVALIDATE.CanExecute())
             {
-                cmdINVALIDATE.Prepare(RelevantDocumentData.LCMData);
+                cmdINVALIDATE.Prepare(RelevantDocumentData.DocHeader);
                 return cmdINVALIDATE.Execute();
             }
             return false;
@@ -860,7 +860,7 @@ namespace valreza.Workflow.Core.Stations
         {
             if (cmdINVALIDATE.CanExecute())
             {
-                cmdINVALIDATE.Prepare(RelevantDocumentData.LCMData);
+                cmdINVALIDATE.Prepare(RelevantDocumentData.DocHeader);
                 if (!cmdINVALIDATE.Execute())
                     return false;
             }
@@ -880,7 +880,7 @@ namespace valreza.Workflow.Core.Stations
         {
             if (cmdSINK.CanExecute())
             {
-                cmdSINK.Prepare(RelevantDocumentData.LCMData);
+                cmdSINK.Prepare(RelevantDocumentData.DocHeader);
                 return cmdSINK.Execute();
             }
             return false;
@@ -894,7 +894,7 @@ namespace valreza.Workflow.Core.Stations
         {
             if (cmdSINK.CanExecute())
             {
-                cmdSINK.Prepare(RelevantDocumentData.LCMData);
+                cmdSINK.Prepare(RelevantDocumentData.DocHeader);
                 if (!cmdSINK.Execute())
                     return false;
             }
@@ -914,7 +914,7 @@ namespace valreza.Workflow.Core.Stations
         {
             if (cmdMoveToStation.CanExecute())
             {
-                cmdMoveToStation.Prepare(RelevantDocumentData.LCMData);
+                cmdMoveToStation.Prepare(RelevantDocumentData.DocHeader);
                 return cmdMoveToStation.ExecuteWithParam(targetStation);
             }
             return false;
@@ -957,7 +957,7 @@ namespace valreza.Workflow.Core.Stations
             // that the thread started. A failed or throwing save is reported later through
             // ErrorWhileHandlingDocument, never through this return value.
             Thread th = new Thread(SaveDocumetInThread);
-            container.Header.CurrentAction = DocumentControlAction.Save;
+            container.Header.CurrentAction = DocumentControlAction.SaveDocument;
             container.Header.ItemizedMemberList = reqestedSaveIn;
             th.Start(container);
             return true;
@@ -1012,7 +1012,7 @@ namespace valreza.Workflow.Core.Stations
             // Like DocumentSaveAsync: it returns true as soon as the thread starts, and errors
             // come back only through ErrorWhileHandlingDocument.
             Thread th = new Thread(SendDocumetInThread);
-            container.Header.CurrentAction = DocumentControlAction.Unload;
+            container.Header.CurrentAction = DocumentControlAction.CloseDocument;
             container.Header.ItemizedMemberList = reqestedIn;
             th.Start(container);
             return true;
@@ -1054,7 +1054,7 @@ namespace valreza.Workflow.Core.Stations
             {
                 DocumentContainer container =
                     new DocumentContainer();
-                container.Header.CurrentAction = DocumentControlAction.Load;
+                container.Header.CurrentAction = DocumentControlAction.OpenDocument;
                 container.Header.ItemizedMemberList = reqestedReadIn;
                 container.Header.DocumentId = docIdIn;
                 container.Park = openSuspended;

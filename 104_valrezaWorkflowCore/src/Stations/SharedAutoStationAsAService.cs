@@ -798,7 +798,7 @@ namespace valreza.Workflow.Core.Stations
         {
             // Maintenance sleeps 60 s here and then goes on to the else branch at the end, which
             // resets idle mode.
-            if (ret == CommandOrActionResult.Maintenance)
+            if (ret == CommandOrActionResult.Maintenence)
             {
                 string hweText = "Wartungsmodus aktiv. Nächster Versuch um " +
                                  DateTime.Now.AddSeconds(60).ToString(CultureInfo.CurrentCulture);
@@ -810,21 +810,21 @@ namespace valreza.Workflow.Core.Stations
                 Thread.Sleep(TimeSpan.FromSeconds(60));
             }
 
-            if (ret == CommandOrActionResult.NoDocumentToHandle ||
+            if (ret == CommandOrActionResult.EmptyQueue ||
                 ret == CommandOrActionResult.NoDocumentTypeFoundAndNotSetToError ||
-                ret == CommandOrActionResult.ActionFailed || ret == CommandOrActionResult.ResetRequested ||
-                ret == CommandOrActionResult.ErrorHandled)
+                ret == CommandOrActionResult.Error || ret == CommandOrActionResult.ResetClient ||
+                ret == CommandOrActionResult.Error)
             {
                 CommandOrActionResult computedRet = ret;
                 // ResetRequested from the action needs no further check. For the other listed
                 // results the server decides whether a reset is due.
-                if (computedRet != CommandOrActionResult.ResetRequested)
+                if (computedRet != CommandOrActionResult.ResetClient)
                 {
                     var resetResult = CheckForReset();
                     computedRet = resetResult.CurrentProcessingState;
                 }
 
-                if (computedRet == CommandOrActionResult.ResetRequested)
+                if (computedRet == CommandOrActionResult.ResetClient)
                 {
                     IsInIdleMode = false;
                     if (_log.IsInfoEnabled)
@@ -835,7 +835,7 @@ namespace valreza.Workflow.Core.Stations
 
                     ResetAndInitialize();
                 }
-                else if (ret == CommandOrActionResult.NoDocumentToHandle)
+                else if (ret == CommandOrActionResult.EmptyQueue)
                 {
                     int sleepTimeMs = this._idleTimeForEmtyQueueInMS;
 
@@ -863,7 +863,7 @@ namespace valreza.Workflow.Core.Stations
                     }
                 }
             }
-            else if (ret == CommandOrActionResult.NoNetworkService)
+            else if (ret == CommandOrActionResult.ConnectionError)
             {
                 ActionTimeout(15000);
             }
@@ -895,12 +895,12 @@ namespace valreza.Workflow.Core.Stations
             MaintenanceEntry maintanance = maintenanceService.GetCurrentMaintenanceIfAny();
             if (maintanance != null && maintanance.Active)
             {
-                return CommandOrActionResult.Maintenance;
+                return CommandOrActionResult.Maintenence;
             }
 
             DocumentProcesingState state = new DocumentProcesingState
             {
-                CurrentProcessingState = CommandOrActionResult.ActionReady
+                CurrentProcessingState = CommandOrActionResult.Success
             };
 
             try
@@ -948,9 +948,9 @@ namespace valreza.Workflow.Core.Stations
                     state = ActionGetDoc(state);
 
                     // Only ActionReady continues; every other fetch result returns at once.
-                    if (state.CurrentProcessingState != CommandOrActionResult.ActionReady)
+                    if (state.CurrentProcessingState != CommandOrActionResult.Success)
                     {
-                        if (state.CurrentProcessingState == CommandOrActionResult.ErrorHandled)
+                        if (state.CurrentProcessingState == CommandOrActionResult.Error)
                         {
                             RtDocumentError.FireEvent(new DocumentProcessingErrorEventArgs(Identity, state,
                                 "Dokument konnte nicht geladen werden"));
@@ -958,7 +958,7 @@ namespace valreza.Workflow.Core.Stations
                                 string.Format("Dokument konnte nicht geladen werden: {0}, {1}.", Identity.ProcessingStep,
                                     Identity.Name + "."), state.LastError);
                         }
-                        else if (state.CurrentProcessingState == CommandOrActionResult.NoNetworkService)
+                        else if (state.CurrentProcessingState == CommandOrActionResult.ConnectionError)
                         {
                             RtDocumentError.FireEvent(new DocumentProcessingErrorEventArgs(Identity, state,
                                 "Keine Verbindung zum Workflow"));
@@ -966,12 +966,12 @@ namespace valreza.Workflow.Core.Stations
                                 string.Format("Keine Verbindung zum Workflow von: {0}, {1}.", Identity.ProcessingStep,
                                     Identity.Name + "."), state.LastError);
                         }
-                        else if (state.CurrentProcessingState == CommandOrActionResult.NoDocumentToHandle)
+                        else if (state.CurrentProcessingState == CommandOrActionResult.EmptyQueue)
                         {
                             AliveSignExtensions.WriteAliveSign();
                             _log.Debug("Queue is empty");
                         }
-                        else if (state.CurrentProcessingState == CommandOrActionResult.ResetRequested)
+                        else if (state.CurrentProcessingState == CommandOrActionResult.ResetClient)
                         {
                             // Noting to do here! The Error Message and Reset mesage was already created by the get action
                             // error log would occur twice with an error!
@@ -1005,17 +1005,17 @@ namespace valreza.Workflow.Core.Stations
                         state.CurrentDocument.PropLastLoadOn = DateTime.Now;
 
                         //Dokument wurde erfolgreich geladen => hier kann man jetzt zusätzlich noch das dataset manipulieren.
-                        if (state.CurrentProcessingState == CommandOrActionResult.ActionReady)
+                        if (state.CurrentProcessingState == CommandOrActionResult.Success)
                         {
                             _log.Debug("ActionTransformDocAfterGet");
                             state = ActionTransformDocAfterGet(state);
 
-                            if (state.CurrentProcessingState == CommandOrActionResult.ActionReady)
+                            if (state.CurrentProcessingState == CommandOrActionResult.Success)
                             {
                                 // Dann weiter machen
                                 // und in den weiteren Schritten, dann immer testen ob die Dokumentenanalyse schon fehlerhaft ist!
                             }
-                            else if (state.CurrentProcessingState == CommandOrActionResult.ErrorHandled)
+                            else if (state.CurrentProcessingState == CommandOrActionResult.Error)
                             {
                                 RtDocumentError.FireEvent(new DocumentProcessingErrorEventArgs(Identity, state,
                                     "Dokument konnte nach dem Laden nicht umgewandelt werden"));
@@ -1030,17 +1030,17 @@ namespace valreza.Workflow.Core.Stations
                             }
                         }
 
-                        if (state.CurrentProcessingState == CommandOrActionResult.ActionReady)
+                        if (state.CurrentProcessingState == CommandOrActionResult.Success)
                         {
                             _log.Debug("ActionValidateDocAfterGet");
                             state = ActionValidateDocAfterGet(state);
 
-                            if (state.CurrentProcessingState == CommandOrActionResult.ActionReady)
+                            if (state.CurrentProcessingState == CommandOrActionResult.Success)
                             {
                                 // Dann weiter machen
                                 // und in den weiteren Schritten, dann immer testen ob die Dokumentenanalyse schon fehlerhaft ist!
                             }
-                            else if (state.CurrentProcessingState == CommandOrActionResult.ErrorHandled)
+                            else if (state.CurrentProcessingState == CommandOrActionResult.Error)
                             {
                                 string message = "Dokument konnte nach dem Laden nicht geprüft werden: " +
                                                  (state.CurrentDocument != null
@@ -1057,7 +1057,7 @@ namespace valreza.Workflow.Core.Stations
                                         message, state.LastError);
                                 }
                             }
-                            else if (state.CurrentProcessingState == CommandOrActionResult.DataIncomplete)
+                            else if (state.CurrentProcessingState == CommandOrActionResult.MissigData)
                             {
                                 string message = "Dokument ist nicht vollständig: " +
                                                  (state.CurrentDocument != null
@@ -1071,7 +1071,7 @@ namespace valreza.Workflow.Core.Stations
                                 // Incomplete data is turned into ErrorHandled, so the later stages
                                 // are skipped but the document is still stored with an error
                                 // state.
-                                state.CurrentProcessingState = CommandOrActionResult.ErrorHandled;
+                                state.CurrentProcessingState = CommandOrActionResult.Error;
                                 if (_log.IsErrorEnabled)
                                 {
                                     _log.Error(
@@ -1081,12 +1081,12 @@ namespace valreza.Workflow.Core.Stations
                             }
                         }
 
-                        if (state.CurrentProcessingState == CommandOrActionResult.ActionReady)
+                        if (state.CurrentProcessingState == CommandOrActionResult.Success)
                         {
                             _log.Debug("ActionProcessDoc");
                             state = ActionProcessDoc(state);
 
-                            if (state.CurrentProcessingState == CommandOrActionResult.ErrorHandled)
+                            if (state.CurrentProcessingState == CommandOrActionResult.Error)
                             {
                                 string message = "Dokument konnte nicht bearbeitet werden!";
                                 string title = message + " " +
@@ -1111,16 +1111,16 @@ namespace valreza.Workflow.Core.Stations
                             }
                         }
 
-                        if (state.CurrentProcessingState == CommandOrActionResult.ActionReady)
+                        if (state.CurrentProcessingState == CommandOrActionResult.Success)
                         {
                             _log.Debug("ActionValidateDocBeforPut");
                             state = ActionValidateDocBeforPut(state);
-                            if (state.CurrentProcessingState == CommandOrActionResult.ActionReady)
+                            if (state.CurrentProcessingState == CommandOrActionResult.Success)
                             {
                                 // Dann weiter machen
                                 // und in den weiteren Schritten, dann immer testen ob die Dokumentenanalyse schon fehlerhaft ist!
                             }
-                            else if (state.CurrentProcessingState == CommandOrActionResult.ErrorHandled)
+                            else if (state.CurrentProcessingState == CommandOrActionResult.Error)
                             {
                                 string message = "Dokument konnte vor dem Speichern nicht geprüft werden: " +
                                                  (state.CurrentDocument != null
@@ -1137,7 +1137,7 @@ namespace valreza.Workflow.Core.Stations
                                         message, state.LastError);
                                 }
                             }
-                            else if (state.CurrentProcessingState == CommandOrActionResult.DataIncomplete)
+                            else if (state.CurrentProcessingState == CommandOrActionResult.MissigData)
                             {
                                 string message = "Dokument ist nicht vollständig: " +
                                                  (state.CurrentDocument != null
@@ -1148,7 +1148,7 @@ namespace valreza.Workflow.Core.Stations
                                                  Identity.Name + ".";
                                 RtDocumentError.FireEvent(new DocumentProcessingErrorEventArgs(Identity, state,
                                     message));
-                                state.CurrentProcessingState = CommandOrActionResult.ErrorHandled;
+                                state.CurrentProcessingState = CommandOrActionResult.Error;
                                 if (_log.IsErrorEnabled)
                                 {
                                     _log.Error(
@@ -1158,17 +1158,17 @@ namespace valreza.Workflow.Core.Stations
                             }
                         }
 
-                        if (state.CurrentProcessingState == CommandOrActionResult.ActionReady)
+                        if (state.CurrentProcessingState == CommandOrActionResult.Success)
                         {
                             _log.Debug("ActionTransformDocBeforPut");
                             state = ActionTransformDocBeforPut(state);
 
-                            if (state.CurrentProcessingState == CommandOrActionResult.ActionReady)
+                            if (state.CurrentProcessingState == CommandOrActionResult.Success)
                             {
                                 // Dann weiter machen
                                 // und in den weiteren Schritten, dann immer testen ob die Dokumentenanalyse schon fehlerhaft ist!
                             }
-                            else if (state.CurrentProcessingState == CommandOrActionResult.ErrorHandled)
+                            else if (state.CurrentProcessingState == CommandOrActionResult.Error)
                             {
                                 string message = "Dokument konnte vor dem Speichern nicht umgewandelt werden: " +
                                                  (state.CurrentDocument != null
@@ -1191,7 +1191,7 @@ namespace valreza.Workflow.Core.Stations
                         // The document is stored even after a failed stage (ErrorHandled).
                         // processingState keeps the state from before the store, so a successful
                         // store can be reported as "marked faulty".
-                        if (state.CurrentProcessingState != CommandOrActionResult.NoNetworkService)
+                        if (state.CurrentProcessingState != CommandOrActionResult.ConnectionError)
                         {
                             if (state.CurrentDocument != null)
                             {
@@ -1203,9 +1203,9 @@ namespace valreza.Workflow.Core.Stations
                             _log.Debug("ActionPutDoc");
                             state = ActionPutDoc(state);
 
-                            if (state.CurrentProcessingState == CommandOrActionResult.ActionReady)
+                            if (state.CurrentProcessingState == CommandOrActionResult.Success)
                             {
-                                if (processingState == CommandOrActionResult.ErrorHandled)
+                                if (processingState == CommandOrActionResult.Error)
                                 {
                                     RtDocumentActivity.FireEvent(new DocumentProcessingActivityEventArgs(Identity, state,
                                         "Dokumentenstatus wurde auf 'Fehlerhaft' geändert"));
@@ -1231,7 +1231,7 @@ namespace valreza.Workflow.Core.Stations
                                             Identity.Name + ".");
                                 }
                             }
-                            else if (state.CurrentProcessingState == CommandOrActionResult.ErrorHandled)
+                            else if (state.CurrentProcessingState == CommandOrActionResult.Error)
                             {
                                 RtDocumentActivity.FireEvent(new DocumentProcessingActivityEventArgs(Identity, state,
                                     "Dokument konnte nicht gespeichert werden"));

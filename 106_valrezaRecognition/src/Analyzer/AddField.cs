@@ -1,8 +1,6 @@
 namespace valreza.Recognition.Analyzer
 {
-    using valreza.CaptureThis.Recognition;
     using valreza.AF.Common;
-    using valreza.AF.Common.Configuration;
     using System;
     using valreza.AF.Common.Attributes;
     using valreza.CaptureThis.Common.Recognition;

@@ -2,19 +2,15 @@ using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Logging;
-using valreza.AF.Common.OCR.ResultCache;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.Fuzzy;
-using valreza.AF.Core.Guids;
 using valreza.CaptureIntelligence.Services;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.ValbeNor.Recognition.RegionProvider;
 using valreza.ValbeNor.Recognition.RuleProvider;
 using valreza.Recognition.ConfigurationForms;
 using valreza.Recognition.InvoiceAmounts;
 using valreza.Recognition.Recognition.LineItems;
 using valreza.Recognition.Recognition.Regions;
-using valreza.Recognition.Registration;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -23,7 +19,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using valreza.Recognition.Recognition.GlobalKeywordAnalyzerHelper;
 
 namespace valreza.Recognition.Analyzer
 {

@@ -3,7 +3,6 @@ using valreza.CaptureThis.Common.Recognition;
 using valreza.AF.Common.Extensions;
 using System;
 using valreza.AF.Common.PageOcr;
-using valreza.AF.Common.Global;
 using valreza.AF.Common.Logging;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.PageOcr;
-using valreza.AF.Core.Extensions;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.FormatProvider;

@@ -5,12 +5,9 @@ using System.Drawing;
 using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common.Recognition;
 using Core = valreza.Recognition.Recognition;
-using Engine = valreza.AF.Common.Pagerecognition.PageRecognitionEngine;
 using valreza.CaptureThis.Common.Extensions;
 using System.Linq;
-using valreza.Learning.Common.BatchProcess;
 using valreza.Learning.Core.Services;
-using valreza.CaptureThis.Common.Page.Region;
 using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
 using Ninject;
@@ -27,8 +24,8 @@ namespace valreza.Recognition.Analyzer
         #region members
 
         private LeftFromField leftFromField = new LeftFromField();
-        private Core.Regions.AboveField aboveField = new Core.Regions.AboveField();
-        private Core.Regions.BelowField belowField = new Core.Regions.BelowField();
+        private Recognition.Regions.AboveField aboveField = new Recognition.Regions.AboveField();
+        private Recognition.Regions.BelowField belowField = new Recognition.Regions.BelowField();
         private List<OcrItem> amounts = null;
         private List<decimal> convertedAmounts = null;
         private decimal[] taxRates = null;

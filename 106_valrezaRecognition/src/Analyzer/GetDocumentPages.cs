@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.AF.Common.Pagerecognition;
 
 namespace valreza.Recognition.Analyzer
 {

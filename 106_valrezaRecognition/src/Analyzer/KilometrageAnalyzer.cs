@@ -1,8 +1,6 @@
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.Recognition;
-using valreza.AF.Common.Recognition.RecognitionTemplates.Groupings;
 using valreza.Recognition.Recognition.Regions;
-using valreza.Validation.Core.IServices;
 
 namespace valreza.Recognition.Analyzer
 {

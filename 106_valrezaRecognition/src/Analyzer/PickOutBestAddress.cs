@@ -8,7 +8,6 @@ namespace valreza.Recognition.Analyzer
 	using CaptureThis.Common.Classification;
 	using CaptureThis.Common.Recognition;
 
-	using Recognition.Static;
 
 	using AF.Common;
 	using AF.Common.Extensions;

@@ -11,25 +11,8 @@ using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Validation;
 using valreza.BankAccount.Verification;
-using valreza.Recognition.Recognition.BoundingBox;
-using valreza.Recognition.Recognition.Units;
-using valreza.Recognition.Recognition.Keywords;
 using valreza.Recognition.Recognition.LineItems;
-using valreza.Recognition.Recognition.Descriptive;
-using valreza.Recognition.Recognition.VoteCalculation;
-using valreza.Recognition.Recognition.MatchCreation;
-using valreza.Recognition.Recognition.MatchAdaption;
-using valreza.Recognition.Recognition.TesseractAdaption;
-using valreza.Recognition.Recognition.KeywordAnalyzer;
-using valreza.Recognition.Recognition.OutsideRecognition;
-using valreza.Learning.Recognition.BoundingBox;
 using valreza.Recognition.Configuration;
-using valreza.Recognition.Recognition.LineItemRecognition;
-using valreza.Recognition.Recognition.OutsideRecognition.DocumentSplit;
-using valreza.Recognition.Recognition.ConnectToDatabase;
-using valreza.Recognition.Recognition.Cover;
-using valreza.Recognition.Recognition.DataRepresentationRecognition;
-using valreza.Recognition.Recognition.OutsideRecognition.CAM;
 using valreza.Learning;
 
 namespace valreza.Recognition.Analyzer

@@ -1,6 +1,5 @@
 using valreza.AF.Common.Attributes;
 using valreza.Recognition.ConfigurationForms;
-using valreza.Recognition.Core;
 using System;
 
 namespace valreza.Recognition.Analyzer

@@ -4,15 +4,11 @@ using valreza.Recognition.Recognition.FieldValidator;
 using System.Text.RegularExpressions;
 using valreza.AF.Common;
 using valreza.AF.Common.Extensions;
-using valreza.Recognition.Correction;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.Attributes;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.AF.Common.Tracing;
-using valreza.Core.CodeUnitLog;
 using valreza.Recognition.ConfigurationForms;
 using valreza.Recognition.Attributes;
-using valreza.CaptureThis.FormatProvider.Tools;
 using valreza.CaptureThis.Common.Validation;
 
 namespace valreza.Recognition.CodeAnalyzer

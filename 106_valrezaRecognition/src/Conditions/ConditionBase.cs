@@ -6,8 +6,6 @@ using valreza.CaptureThis.Common.Recognition;
 using valreza.AF.Common;
 using valreza.Recognition.Validation;
 using valreza.Recognition.Static;
-using valreza.Recognition.OCR;
-using valreza.HumanReadableRepresentation.Formats;
 using valreza.Recognition.Attributes;
 
 

@@ -102,7 +102,7 @@ namespace valreza.Recognition.Configuration
 		private bool useExportNames = false;
 		private string[] args;
 		private FuzzyImprovementConfiguration fuzzyConfig;
-		private FuzzyImprovement.DBComparisonConfigurations subConfigurations;
+		private ImproveAndNormalize.FuzzyImprovement.DBComparisonConfigurations subConfigurations;
 		private bool sortColumns = false;
 		private bool removeZeroPositions = true;
 		/// <summary>
@@ -799,7 +799,7 @@ namespace valreza.Recognition.Configuration
 			}
 		}
 
-		public FuzzyImprovement.DBComparisonConfigurations SubConfigurations
+		public ImproveAndNormalize.FuzzyImprovement.DBComparisonConfigurations SubConfigurations
 		{
 			get
 			{

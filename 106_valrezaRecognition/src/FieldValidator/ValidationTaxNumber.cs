@@ -4,12 +4,10 @@ using System.Xml.Serialization;
 using valreza.CaptureThis.Common.Extensions;
 
 using valreza.Recognition.FieldValidator;
-using valreza.Recognition.MasterData;
 
 using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
 using valreza.AF.Common.PageOcr;
-using valreza.Workflow.Core.Services;
 using System.Text.RegularExpressions;
 
 using valreza.CaptureThis.Common.Recognition;

@@ -8,7 +8,7 @@ namespace valreza.Recognition.Improvements
     /// Base class for all Improvements
     /// </summary>
     [Serializable()]
-    public abstract class ImprovementBase : RecognitionObjectBase, valreza.Recognition.IImprove
+    public abstract class ImprovementBase : RecognitionObjectBase, IImprove
     {
         /// <summary>
         /// Implements CaptureThis.Recognition.IImprove#Improve()

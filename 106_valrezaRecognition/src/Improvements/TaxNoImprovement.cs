@@ -1,5 +1,4 @@
 using System.Text.RegularExpressions;
-using valreza.AF.Common.Interfaces;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.FormatProvider;
 using valreza.Learning;

@@ -2,14 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using valreza.AF.Common.AnalysisTools;
 using valreza.Recognition.FieldValidator;
-using valreza.Recognition.InvoiceLanguages;
 using valreza.Recognition.PostScriptActions.AOTemp;
 using valreza.Recognition.InvoiceAmounts;
-using valreza.Recognition.InvoiceAmounts.PageOcr;
 using valreza.AF.Common;
-using valreza.Recognition.InvoiceAmounts.NumberFormat;
 using valreza.AF.Common.Extensions;
 
 namespace valreza.Recognition.InvoiceAmounts

@@ -4,9 +4,7 @@ namespace valreza.Recognition.Learning
 	using valreza.Learning.Domain.ValueObjects.Recognition;
 	using valreza.AF.Common.Extensions;
 	using valreza.AF.Common.PageOcr;
-	using valreza.AF.Common.Image;
 	using System.Drawing.Imaging;
-	using valreza.Learning.Domain.ValueObjects.Recognition.Base;
 	using System.IO;
 
 	/// <summary>

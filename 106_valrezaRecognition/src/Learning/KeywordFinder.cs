@@ -11,7 +11,7 @@ using valreza.AF.Common.Extensions;
 using valreza.AF.Common.PageOcr;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Keyword.KeywordSearch;
-using static valreza.Learning.Keyword.KeywordSearch.KeywordOcrItemQualityStorage;
+using valreza.Learning.Keyword.KeywordSearch.KeywordOcrItemQualityStorage;
 
 namespace valreza.Recognition.Learning
 {

@@ -2,7 +2,6 @@ using System;
 using Ninject;
 using valreza.AF.Common;
 using valreza.AF.Common.Logging;
-using valreza.AF.Common.ServiceLocator;
 using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.CaptureIntelligence;
@@ -10,16 +9,10 @@ using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Tools;
 using valreza.CaptureThis.FormatProvider;
 using valreza.Learning.Core.IServices;
-using valreza.Learning.Domain.Entities.Documents;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Translation;
 using valreza.Workflow.Core;
-using valreza.Workflow.Core.Constants;
-using valreza.Workflow.Core.DocumentFields;
-using valreza.Workflow.Core.Entities;
-using valreza.Workflow.Core.HumanRepresentationServices.TileGeneration.TileGenerators;
-using valreza.Workflow.Core.Workflow.Events;
 
 namespace valreza.Recognition.LearningSolution
 {

@@ -5,26 +5,20 @@ using valreza.AF.Common.Tools;
 using valreza.AF.Core.Services;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Constants;
-using valreza.CaptureThis.Common.Migration;
 using valreza.CaptureThis.Common.Tools;
 using valreza.CaptureThis.Common.Workflow;
-using valreza.CaptureThis.Common.Workflow.Outputs;
 using valreza.Learning;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.ServiceBase;
-using valreza.Learning.Domain.Entities.Learning;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.Files;
 using valreza.Learning.Domain.ValueObjects.Recognition;
-using valreza.Learning.Domain.ValueObjects.HelperCollections;
 using valreza.CaptureThis.Common.Recognition;
 using Ninject;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.AF.Data;
-using valreza.CaptureThis.Common.Documents;
 using valreza.Learning.Core.Services;
-using valreza.CaptureThis.Common.Constants.Documents;
 using valreza.Workflow.Core;
 
 
@@ -34,7 +28,7 @@ namespace valreza.Recognition.LearningSolution
     /// Wraps a ManagerForTraining for the learning tool and passes its start and completion events
     /// on to subscribers. Initialize must be called before any other member.
     /// </summary>
-    public class DocumentLoaderForLearningTool : ServiceBase, IDocumentLoaderForLearningTool
+    public class DocumentLoaderForLearningTool : valreza.Learning.Core.ServiceBase.ServiceBase, IDocumentLoaderForLearningTool
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(DocumentLoaderForLearningTool));
 

@@ -9,13 +9,9 @@ using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.Results;
 using valreza.Recognition.LearningSolution.PrototypeMergingAndValidation;
-using valreza.CaptureThis.Common.Recognition.QualityChecker;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Core.IServices.PDFExtraction;
 using valreza.Learning.Domain.ValueObjects;
-using valreza.Learning.Domain.Faksimile.Pdf;
 using valreza.CaptureThis.Common.Tools;
-using valreza.AF.Core.Services.Data;
 using valreza.Learning.Domain.Entities;
 
 namespace valreza.Recognition.LearningSolution

@@ -5,7 +5,6 @@ using valreza.AF.Common.PageOcr;
 using valreza.AF.Core.Services;
 using valreza.AF.Data.UnitOfWork;
 using valreza.CaptureThis.Common;
-using valreza.CaptureThis.Common.Base.FormatProvider;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.CaptureThis.Common.Workflow;
 using valreza.Learning;

@@ -1,8 +1,5 @@
-using valreza.Learning.Data.Cache.Entities;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Extensions;
 using valreza.Learning.Domain.ValueObjects.Recognition;
-using valreza.Learning.Domain.ValueObjects.Verification;
 using valreza.AF.Common.PageOcr;
 using valreza.Learning.Core.IServices.Events;
 using valreza.CaptureThis.Common;

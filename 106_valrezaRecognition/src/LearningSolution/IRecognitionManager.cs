@@ -5,7 +5,6 @@ using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common;
 using valreza.Recognition.Configuration;
 using valreza.Learning;
-using valreza.Learning.Domain.Entities.Fields;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Core.IServices;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using valreza.CaptureThis.Common.Recognition.PixelLocationData;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.CaptureThis.Common.Recognition;

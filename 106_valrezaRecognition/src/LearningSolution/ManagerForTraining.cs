@@ -9,19 +9,15 @@ using valreza.AF.Common.Comparer;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
-using valreza.Completion.Learning.DataAccess.Addresses;
 using valreza.Data;
-using valreza.Data.MasterData;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Training;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition.Results;
 using valreza.Learning.Domain.Entities.Suppliers;
-using valreza.Learning.Domain.Repositories;
 using valreza.Learning.Domain.ValueObjects.Files;
 using valreza.Learning.Domain.ValueObjects.Recognition;
-using valreza.Learning.Domain.ValueObjects.Recognition.Results;
 using valreza.Learning.Domain.ValueObjects.UIClasses;
 using Ninject;
 using valreza.Translation.Service;
@@ -30,24 +26,18 @@ using valreza.CaptureThis.Common.Workflow;
 using valreza.CaptureThis.Common.Tools;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common;
-using valreza.CaptureThis.Common.Jobs;
 using valreza.CaptureThis.Common.Files;
-using valreza.CaptureThis.Common.History;
 using valreza.CaptureThis.Common.Training;
 using valreza.Translation;
 using valreza.Learning.Domain.Entities;
 using valreza.AF.Common.PageOcr;
-using valreza.Learning.Domain.Entities.Statistics;
 using valreza.Learning.Domain.ValueObjects;
 using valreza.Learning.Domain.Entities.Doctypes;
-using valreza.Learning.Domain.Entities.Clients;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
-using valreza.Learning.Domain.DataTransferObjects;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Core.IServices.Fingerprints;
-using valreza.Learning.Data.Xsd;
 using valreza.CaptureThis.Common.Fingerprints;
 using valreza.AF.Common.Exceptionhandling.Exceptions;
 
@@ -112,7 +102,7 @@ namespace valreza.Recognition.LearningSolution
                 "FillLearningFilePages & InitializeRelevantFields", sw.ElapsedMilliseconds, false);
             DebugCTTools.WriteLine4Debug("FillLearningFilePages & InitializeRelevantFields for " + learningFile.ArchiveId + " in " + HumanReadableTimeDuration.ConvertToHumanReadableTimeDuration(sw.Elapsed)); //for debugging
 
-            learningFile.RecognitionState = RecognitionState.Finished;
+            learningFile.RecognitionState = CaptureThis.Common.Recognition.RecognitionState.Finished;
             learningFile.RecognitionRequestState = RecognitionRequestState.None;
 
             return document;

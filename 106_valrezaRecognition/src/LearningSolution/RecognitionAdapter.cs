@@ -37,7 +37,6 @@ using valreza.Translation.Service;
 using valreza.Workflow.Core;
 using valreza.Workflow.Core.Document;
 using Ninject;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 
 namespace valreza.Recognition.LearningSolution
 {

@@ -26,7 +26,6 @@ using valreza.Learning.Domain.Entities.Statistic;
 
 using valreza.Recognition.Recognition.FreeFormService;
 
-using valreza.Recognition.Recognition.PrepareDictionaries.KeywordDictionary;
 
 using valreza.Translation;
 

@@ -11,7 +11,6 @@ using valreza.AF.Common.Logging;
 using valreza.AF.Common.PageOcr;
 using valreza.Data;
 using valreza.Data.Logging;
-using valreza.Data.MasterData;
 using valreza.Data.ScriptDB;
 using valreza.HumanReadableRepresentation;
 using valreza.Learning.Core.IServices;
@@ -21,17 +20,13 @@ using valreza.Learning.Core.Services;
 using valreza.Learning.Data.Cache;
 using valreza.Learning.Domain;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
-using valreza.Learning.Domain.Entities.Fingerprints.Fingerprints;
 using valreza.Learning.Domain.Entities.FieldBehaviour;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition.Results;
 using valreza.Learning.Domain.Entities.Release;
 using valreza.Learning.Domain.Entities.Suppliers;
-using valreza.Learning.Domain.ValueObjects.Fingerprint;
 using valreza.Learning.Domain.ValueObjects.FieldBehaviour;
 using valreza.Learning.Domain.ValueObjects.Recognition;
-using valreza.Learning.Repositories.Interfaces;
-using valreza.Translation.Builder;
 using valreza.Workflow.Core;
 using valreza.CaptureThis.Common.Data;
 using valreza.CaptureThis.Common.Fingerprints;
@@ -64,7 +59,7 @@ namespace valreza.Recognition.LearningSolution
                 recognitionDocument.OcrResults = OcrResults;
             }
             // Current and total are both the page count, so this reports the OCR step as complete.
-            EventManager.OnReportRecognitionProgress(OcrResults.PageCount, Learning.Core.IServices.Events.RecognitionStep.Ocr, OcrResults.PageCount, _currentDocument);
+            EventManager.OnReportRecognitionProgress(OcrResults.PageCount, valreza.Learning.Core.IServices.Events.RecognitionStep.Ocr, OcrResults.PageCount, _currentDocument);
             sw.Stop();
             OnOcrBuildCompleted(archiveId, sw.ElapsedMilliseconds, OcrResults.PageCount);
         }
@@ -87,7 +82,7 @@ namespace valreza.Recognition.LearningSolution
             {
                 recognitionDocument.OcrResults = OcrResults;
             }
-            EventManager.OnReportRecognitionProgress(OcrResults.PageCount, Learning.Core.IServices.Events.RecognitionStep.Ocr, OcrResults.PageCount, _currentDocument);
+            EventManager.OnReportRecognitionProgress(OcrResults.PageCount, valreza.Learning.Core.IServices.Events.RecognitionStep.Ocr, OcrResults.PageCount, _currentDocument);
             sw.Stop();
             OnOcrBuildCompleted(archiveId, sw.ElapsedMilliseconds, OcrResults.PageCount);
         }
@@ -102,7 +97,7 @@ namespace valreza.Recognition.LearningSolution
             OcrResults.AddPages(ocrFileName, _maxWordsForOcrPerPage);
             CheckOCR(OcrResults);
             SaveOCR(ocrFileName, archiveId);
-            EventManager.OnReportRecognitionProgress(OcrResults.PageCount, Learning.Core.IServices.Events.RecognitionStep.Ocr, OcrResults.PageCount, _currentDocument);
+            EventManager.OnReportRecognitionProgress(OcrResults.PageCount, valreza.Learning.Core.IServices.Events.RecognitionStep.Ocr, OcrResults.PageCount, _currentDocument);
             sw.Stop();
             OnOcrBuildCompleted(archiveId, sw.ElapsedMilliseconds, OcrResults.PageCount);
         }
@@ -386,7 +381,7 @@ namespace valreza.Recognition.LearningSolution
             if (_currentDocument != null)
             {
                 var doctypeId = GetDoctypeId(_currentDocument);
-                var fieldBehaviorService = IoC_Kernel.Kernel.Instance.Get<Learning.Core.IServices.Completion.ICompletionFieldBehaviorService>();
+                var fieldBehaviorService = IoC_Kernel.Kernel.Instance.Get<valreza.Learning.Core.IServices.Completion.ICompletionFieldBehaviorService>();
                 if (_currentDocument.Results != null)
                 {
                     foreach (var result in _currentDocument.Results.Values)
@@ -504,7 +499,7 @@ namespace valreza.Recognition.LearningSolution
             _log.InfoFormat("Rec completed for Image:{0} Page {1}/{2} in {3}ms", image, page, pageCount, elapsedMilliseconds);
             if (PageRecognitionCompleted != null)
             {
-                PageRecognitionCompleted(this, new Learning.Core.IServices.Events.PageRecognitionCompletedEventArgs(page, image, pageCount, elapsedMilliseconds));
+                PageRecognitionCompleted(this, new valreza.Learning.Core.IServices.Events.PageRecognitionCompletedEventArgs(page, image, pageCount, elapsedMilliseconds));
             }
         }
 
@@ -513,7 +508,7 @@ namespace valreza.Recognition.LearningSolution
             _log.InfoFormat("Rec started for Image:{0} Page {1}/{2}", image, page, pageCount);
             if (PageRecognitionStarted != null)
             {
-                PageRecognitionStarted(this, new Learning.Core.IServices.Events.PageRecognitionStartedEventArgs(page, image, pageCount));
+                PageRecognitionStarted(this, new valreza.Learning.Core.IServices.Events.PageRecognitionStartedEventArgs(page, image, pageCount));
             }
         }
 
@@ -687,7 +682,7 @@ namespace valreza.Recognition.LearningSolution
                 {
                     if (page.Value.FingerprintByVariantFingerprint != null)
                     {
-                        scriptProcessor.Configuration.VariantFingerprint = page.Value.FingerprintByVariantFingerprint;
+                        scriptProcessor.Configuration.VariantFingerprint = page.Value.FingerprintByVariantFingerprint.Fingerprint;
                     }
 
                     if (page.Value.DmsFingerprint != null)
@@ -700,7 +695,7 @@ namespace valreza.Recognition.LearningSolution
             OnLineItemsStarted(e.FilePath, e.PageCount);
         }
 
-        private void scriptProcessor_PageRecognitionStarted(object sender, Learning.Core.IServices.Events.PageRecognitionStartedEventArgs e)
+        private void scriptProcessor_PageRecognitionStarted(object sender, valreza.Learning.Core.IServices.Events.PageRecognitionStartedEventArgs e)
         {
             // All per-page settings are reset first, so a page without its own supplier or
             // fingerprints never keeps those of the previous page.
@@ -719,7 +714,7 @@ namespace valreza.Recognition.LearningSolution
                 _scriptProcessor.Configuration.DmsFingerprint = page.DmsFingerprint;
                 _scriptProcessor.Configuration.Supplier = page.Supplier;
                 _scriptProcessor.Configuration.VariantFingerprint =
-                    page.FingerprintByVariantFingerprint;
+                    page.FingerprintByVariantFingerprint?.Fingerprint;
                 _scriptProcessor.Configuration.DoctypeFingerprint = page.DoctypeFingerprint;
             }
 

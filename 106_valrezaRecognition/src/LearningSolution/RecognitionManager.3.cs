@@ -10,88 +10,52 @@ using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
 using valreza.AF.Data.UnitOfWork;
-using valreza.AF.Shared.Common.Converter;
 using valreza.BankAccount.Verification;
-using valreza.CaptureIntelligence.Scripting.FreeForm;
 using valreza.CaptureIntelligence.Services;
 using valreza.CaptureIntelligence.Services.OcrNormalizations;
 using valreza.CaptureIntelligence.Services.OcrNormalizations.NormalizationProvider;
-using valreza.CaptureIntelligence.Services.Utils;
 using valreza.CaptureIntelligence.Services.Validations;
+using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Classification;
 using valreza.CaptureThis.Common.Doctypes;
 using valreza.CaptureThis.Common.Extensions;
-using valreza.CaptureThis.Common.Fields;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.CaptureThis.Common.Tables;
 using valreza.CaptureThis.Common.Tools;
-using valreza.Data.Catalogs;
-using valreza.Data.FieldValueTimeSeries;
-using valreza.Data.MasterClient.Repositories.ClientSupplier;
-using valreza.Data.MasterClient.Repositories.OSType;
-using valreza.Data.MasterClient.Repositories.User;
-using valreza.Data.MasterData;
-using valreza.Data.MasterData.Repositories.Supplier;
-using valreza.Data.MasterData.Repositories.Suppliers;
-using valreza.Data.MasterData.Repositories.ValueList;
-using valreza.Data.SQLite;
-using valreza.Image.DetectionLegacy;
-using valreza.Learning.Algorithms.Currency;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses;
 using valreza.Learning.Core.IServices.Anonymization;
-using valreza.Learning.Core.IServices.Application;
 using valreza.Learning.Core.IServices.Booking;
 using valreza.Learning.Core.IServices.Classification;
-using valreza.Learning.Core.IServices.Contacts;
-using valreza.Learning.Core.IServices.Data.ERP;
-using valreza.Learning.Core.IServices.EmailDocumentTags;
-using valreza.Learning.Core.IServices.FactualCheck;
 using valreza.Learning.Core.IServices.Log;
-using valreza.Learning.Core.IServices.PaymentTerms;
 using valreza.Learning.Core.IServices.Recognition;
 using valreza.Learning.Core.IServices.Reports;
 using valreza.Learning.Core.IServices.ValueLists;
 using valreza.Learning.Core.ServiceBase;
 using valreza.Learning.Core.Services;
 using valreza.Learning.Core.Services.Addresses;
-using valreza.Learning.Core.Services.Addresses.Predelivery;
-using valreza.Learning.Core.Services.Addresses.VatId;
 using valreza.Learning.Core.Services.Booking;
-using valreza.Learning.Core.Services.Booking.PaymentTerms;
 using valreza.Learning.Core.Services.LineItems.Recognition;
 using valreza.Learning.Core.Services.Licensing;
-using valreza.Learning.Core.Services.Recognition.Addresses;
 using valreza.Learning.Core.Services.ValueLists;
 using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
-using valreza.Learning.Domain.Entities.Catalog;
-using valreza.Learning.Domain.Entities.Data;
-using valreza.Learning.Domain.Entities.EmailDocumentTags;
 using valreza.Learning.Domain.Entities.Fingerprints;
 using valreza.Learning.Domain.Entities.Log;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Entities.Supplier;
 using valreza.Learning.Domain.Entities.Suppliers;
 using valreza.Learning.Domain.ValueObjects;
-using valreza.Learning.Domain.ValueObjects.OCR;
 using valreza.Learning.Domain.ValueObjects.Recognition;
-using valreza.Logging.File;
-using valreza.Recognition.Algorithms;
 using valreza.Recognition.Recognition;
-using valreza.Recognition.Recognition.Addresses;
 using valreza.Recognition.Recognition.FreeFormService;
 using valreza.Recognition.Recognition.FreeFormService.FindAmounts;
 using valreza.Recognition.Recognition.LineItems;
-using valreza.Training.Web.Services;
 using valreza.Translation.Service;
 using valreza.Validation.Core.Input;
 using valreza.Workflow.Core;
 using Ninject;
-using ServiceFactory = valreza.Learning.Core.ServiceBase.ServiceFactory;
 
 namespace valreza.Recognition.LearningSolution
 {
@@ -169,7 +133,7 @@ namespace valreza.Recognition.LearningSolution
             catch (Exception e)
             {
                 this.WriteLog(e.Message, "Error");
-                this._log.Error(e);
+                _log.Error(e);
             }
 
 
@@ -201,7 +165,7 @@ namespace valreza.Recognition.LearningSolution
                 bool enableTestSetLogic = this._currentProfile.CustomSettings.GetBooleanForKey("EnableTestSetLogic") == true;
                 if (enableTestSetLogic)
                 {
-                    this._testSetLogic.OnStartDocument(this._currentProfile, this._currentDocument);
+                    _testSetLogic.OnStartDocument(this._currentProfile, this._currentDocument);
                     archiveId = this._currentDocument.Results["MessageId"].Text;
                 }
 
@@ -245,12 +209,12 @@ namespace valreza.Recognition.LearningSolution
                     Console.WriteLine("########## Starte Erkenunng ##########");
                 }
 
-                this._log.InfoFormat("Erkennung wird gestartet: {0} ", archiveId);
+                _log.InfoFormat("Erkennung wird gestartet: {0} ", archiveId);
 
-                if (string.IsNullOrWhiteSpace(archiveId)) this._log.WarnFormat("ArchiveId ist gleich null!");
-                else this._log.DebugFormat("ArchiveId: {0}", archiveId);
+                if (string.IsNullOrWhiteSpace(archiveId)) _log.WarnFormat("ArchiveId ist gleich null!");
+                else _log.DebugFormat("ArchiveId: {0}", archiveId);
 
-                if (supplier != null) this._log.DebugFormat("Supplier ist {0}", supplier.Id);
+                if (supplier != null) _log.DebugFormat("Supplier ist {0}", supplier.Id);
 
                 // The supplier takes the document's client id, so lookups made through the
                 // supplier are scoped to that client.
@@ -267,7 +231,7 @@ namespace valreza.Recognition.LearningSolution
                     WriteLog("No OCR-RESULTS found!", null, "Error", "OCR", ResolveAction.OCR_Empty);
                 }
                 else
-                    this._log.InfoFormatOrConsole("OCR Plugin: {0}", OcrResults.OcrPlugin);
+                    _log.InfoFormatOrConsole("OCR Plugin: {0}", OcrResults.OcrPlugin);
 
 
                 if (OcrResults != null && !OcrResults.HasAnyWords) WriteLog($"OCR-RESULTS has no Words found!", "Warning");
@@ -308,7 +272,7 @@ namespace valreza.Recognition.LearningSolution
                             if (_mode == ManagerMode.DirectRecognition || _mode == ManagerMode.Reprocessing)
                                 this._scriptProcessor.Configuration.EnableFreeForm = rcs.EnableFreeFormRecognition;
                         }
-                        else this._log.ErrorFormat("Configuration der FF nicht gesetzt!");
+                        else _log.ErrorFormat("Configuration der FF nicht gesetzt!");
                     }
 
                     this.InitRecognitionPages(this._currentDocument);
@@ -374,7 +338,7 @@ namespace valreza.Recognition.LearningSolution
 
                     // Order matters
                     this.SetDefaultDocumentInputType(rc);
-                    this.SetReceiverOrSenderByCompanyAndDocumentInputType(rc);
+                    SetReceiverOrSenderByCompanyAndDocumentInputType(rc);
 
                     // The DMS fingerprint may fill in the sender, but must not overwrite one that
                     // is already set. It runs after the input type has set receiver or sender.
@@ -444,7 +408,7 @@ namespace valreza.Recognition.LearningSolution
                     }
                     catch (Exception e)
                     {
-                        this._log.Error(e);
+                        _log.Error(e);
                     }
 
                     // The amount-combination search runs only in direct recognition with free-form
@@ -465,7 +429,7 @@ namespace valreza.Recognition.LearningSolution
                             }
                             catch (Exception e)
                             {
-                                this._log.Warn(e);
+                                _log.Warn(e);
                             }
                         }
                     }
@@ -523,7 +487,7 @@ namespace valreza.Recognition.LearningSolution
 
                     RecognitionDocumentDevCheck.CheckRecognitionDocumentForDeveloperIssues(this._currentDocument);
 
-                    this.ClearResultsThatAreNotForThisDoctype(rc);
+                    ClearResultsThatAreNotForThisDoctype(rc);
                     this.SetCreditDebitColumn(rc);
 
 
@@ -583,7 +547,7 @@ namespace valreza.Recognition.LearningSolution
 
                     // Cells and field values are synced several times below, because each step in
                     // between can change one of them without the other.
-                    this.SyncCellsAndFieldValuesIfUnique(rc);
+                    SyncCellsAndFieldValuesIfUnique(rc);
 
                     if (this.Mode != ManagerMode.OnlyFreeForm)
                     {
@@ -604,7 +568,7 @@ namespace valreza.Recognition.LearningSolution
                     ServicePeriodParser servicePeriodParser = new ServicePeriodParser();
                     servicePeriodParser.ParseServicePeriod(this._currentDocument, this._currentProfile);
 
-                    this.SyncCellsAndFieldValuesIfUnique(rc);
+                    SyncCellsAndFieldValuesIfUnique(rc);
 
                     this.ProcessLinkedField(this._currentDocument, this._currentProfile);
 
@@ -630,7 +594,7 @@ namespace valreza.Recognition.LearningSolution
                         }
                         catch (Exception e)
                         {
-                            this._log.Error(e);
+                            _log.Error(e);
                         }
                     }
 
@@ -745,12 +709,12 @@ namespace valreza.Recognition.LearningSolution
 
                     this.SetWorkflowUsers();
 
-                    this.SyncCellsAndFieldValuesIfUnique(rc);
+                    SyncCellsAndFieldValuesIfUnique(rc);
 
                     this.RunLookups(ExecutionArea.RecognitionPrePostProcessing, performanceLogger, rc);
 
                     mergeAndValidateTable.MergeRowsByLineItemTypes(rc, this._currentProfile, true);
-                    this.SyncCellsAndFieldValuesIfUnique(rc);
+                    SyncCellsAndFieldValuesIfUnique(rc);
 
                     if (rc.Mode != ManagerMode.OnlyFreeForm)
                     {
@@ -831,7 +795,7 @@ namespace valreza.Recognition.LearningSolution
                         {
                             this.PrepareResultsForStatistic(this._currentDocument, this._currentProfile);
 
-                            this._log.InfoFormat("Write Statistic Data");
+                            _log.InfoFormat("Write Statistic Data");
                             // The archive id is set again here because steps since the start may
                             // have changed it, and the statistics must use the id from this run.
                             this._currentDocument.ArchiveId = archiveId;
@@ -853,7 +817,7 @@ namespace valreza.Recognition.LearningSolution
                         }
                         catch (Exception ex)
                         {
-                            this._log.Error(ex);
+                            _log.Error(ex);
                             this.WriteLog(ex.ToString(), "Error");
                         }
 
@@ -879,8 +843,8 @@ namespace valreza.Recognition.LearningSolution
 
                     if (enableTestSetLogic)
                     {
-                        this._log.InfoFormat("Run TestSetLogic");
-                        this._testSetLogic.OnFinishedDocument(this._currentProfile, this._currentDocument);
+                        _log.InfoFormat("Run TestSetLogic");
+                        _testSetLogic.OnFinishedDocument(this._currentProfile, this._currentDocument);
                     }
 
                     sw.Stop();
@@ -918,7 +882,7 @@ namespace valreza.Recognition.LearningSolution
             {
                 this.WriteLog(ex.ToString(), "Error");
                 this.SendMail(this._currentDocument, ex);
-                this._log?.Error(ex.Message, ex);
+                _log?.Error(ex.Message, ex);
             }
             finally
             {

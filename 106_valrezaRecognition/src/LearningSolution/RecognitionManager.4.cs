@@ -10,7 +10,6 @@ using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Completion.Converter;
-using valreza.ElectronicDataInterchange.Lib.XmlTrainingDataExtensions;
 using valreza.ElectronicDataInterchange.Validation;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses;
@@ -18,7 +17,6 @@ using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Addresses.Recognition;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.IServices.Recognition;
-using valreza.Learning.Core.IServices.Users;
 using valreza.Learning.Core.IServices.ValueLists;
 using valreza.Learning.Core.Services;
 using valreza.Learning.Core.Services.Statistic;
@@ -31,7 +29,6 @@ using valreza.Learning.Domain.Entities.Log;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Suppliers;
-using valreza.Learning.Domain.Entities.Users;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
@@ -43,7 +40,7 @@ namespace valreza.Recognition.LearningSolution
     /// <summary>
     /// Eine Klasse, die die Erkennung eines Dokuments koordiniert
     /// </summary>
-    public partial class RecognitionManager : Learning.Core.ServiceBase.ServiceBase, IRecognitionManager
+    public partial class RecognitionManager : valreza.Learning.Core.ServiceBase.ServiceBase, IRecognitionManager
     {
         /// <summary>
         /// Prüft VL auf gültigkeit
@@ -678,7 +675,7 @@ namespace valreza.Recognition.LearningSolution
                 if (_currentProfile.GetCustomSettingValue(ProfileCustomSettingConstants.RECOGNITION_SOLVE_TEXT_PLACEHOLDERS, true))
                 {
                     _log.InfoFormat("SOLVE_TEXT_PLACEHOLDERS enabled");
-                    valreza.Learning.Core.Services.FieldTextBuilder fieldTextBuilder = new Learning.Core.Services.FieldTextBuilder();
+                    valreza.Learning.Core.Services.FieldTextBuilder fieldTextBuilder = new valreza.Learning.Core.Services.FieldTextBuilder();
                     fieldTextBuilder.SolveTextForPlaceholders(container.RecognitionDocument);
                 }
                 else

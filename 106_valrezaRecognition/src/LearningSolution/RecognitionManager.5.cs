@@ -23,7 +23,6 @@ using valreza.Learning.Core.IServices.Recognition;
 using valreza.Learning.Core.IServices.ValueLists;
 using valreza.Learning.Core.Services.Booking;
 using valreza.Learning.Core.Services.Recognition;
-using valreza.Learning.Core.Services.Recognition.LineItems;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Lookup;
@@ -38,7 +37,6 @@ using valreza.Workflow.Core;
 
 using Ninject;
 
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 
 namespace valreza.Recognition.LearningSolution
 {

@@ -2,11 +2,9 @@ using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Data.UnitOfWork;
-using valreza.BankAccount.Verification.Data;
 using valreza.Learning.Core.ServiceBase;
 using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.Log;
-using valreza.Learning.Domain.Entities.OrganizationLevels;
 using valreza.CaptureThis.Common;
 using Ninject;
 using System;
@@ -16,13 +14,10 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
-using valreza.Learning.Domain.Entities.Import;
-using valreza.Learning.Domain.Entities.OrganizationLevel;
 
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Suppliers;
-using valreza.Learning.Domain.ValueObjects.Backup;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Translation;
 using valreza.Translation.Service;
@@ -30,7 +25,6 @@ using valreza.CaptureThis.Common.Doctypes;
 using valreza.CaptureThis.Common.Enums;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.CaptureThis.Common.Recognition.Addresses;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses;
@@ -41,20 +35,10 @@ using valreza.Learning.Core.IServices.Fingerprints;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.IServices.Reports;
 using valreza.Recognition.Configuration;
-using valreza.Learning.Domain.Entities.Recognition.Documents;
-using valreza.Learning.Domain.Entities.Templates;
-using valreza.Learning.Domain.Entities.Templates.Fingerprints;
 using valreza.Learning.Domain.ValueObjects;
-using valreza.Recognition.Core;
 
-using valreza.Recognition.Core.TextOcrEngine;
-using valreza.Recognition.Core.TextProvider;
 using valreza.Learning.Core.IServices.PersonalAccount;
 using valreza.CaptureThis.Common.Data;
-using valreza.Learning.Domain.Factories;
-using valreza.Learning.Domain.Options;
-using valreza.Learning.Domain.Enumerables;
-using valreza.Learning.Domain.Entities.Categories;
 namespace valreza.Recognition.LearningSolution
 {
     public partial class RecognitionManager : ServiceBase, IRecognitionManager
@@ -145,7 +129,7 @@ namespace valreza.Recognition.LearningSolution
                 
             }
     }
-        public Learning.Domain.Entities.Suppliers.Supplier RunAddressRecognition(string ocrFileName, RecognitionSettings recognitionSettings, IUnitOfWork uow, RecognitionContainer recognitionContainer, IAddressesRecognitionService addressRecognitionService, Profile profile, bool final)
+        public valreza.Learning.Domain.Entities.Suppliers.Supplier RunAddressRecognition(string ocrFileName, RecognitionSettings recognitionSettings, IUnitOfWork uow, RecognitionContainer recognitionContainer, IAddressesRecognitionService addressRecognitionService, Profile profile, bool final)
         {
             OnSupplierRecognitionStarted();
 

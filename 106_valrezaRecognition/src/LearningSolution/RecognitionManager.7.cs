@@ -5,12 +5,7 @@ using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Core.ServiceBase;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.Results;
-using valreza.Learning.Domain.Entities.Suppliers.Results;
-using valreza.Learning.Recognition;
-using valreza.Recognition.Documents.Recognition.LearningSolution;
 using valreza.Learning.Domain.ValueObjects.Recognition;
-using valreza.Learning.Core.Services.Profiles;
-using valreza.Learning.Core.Services.Recognition.ExtractionTemplates;
 using valreza.Recognition.Configuration;
 using valreza.AF.Common;
 using valreza.AF.Common.Tools;
@@ -18,13 +13,10 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Recognition;
 using valreza.Learning.Core.IServices.ValueLists;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.ValueObjects.Desktop;
 using valreza.Learning.Core.IServices.OrganizationLevel;
 using valreza.Learning.Core.IServices.Addresses;
 using System.Diagnostics;
 using valreza.Learning.Core.IServices.Addresses.Clients;
-using valreza.Learning.Core.Services.Profiles.Decorator;
-using valreza.Recognition.Engine.Complete;
 using Ninject;
 
 using System.Drawing;
@@ -36,7 +28,7 @@ namespace valreza.Recognition.LearningSolution
         /// <summary>
         /// Erkennung von Firma
         /// </summary>
-        private void AddressRecognitionForCompany(RecognitionContainer container, valreza.Learning.Core.IServices.Reports.IFieldValueTimeSeriesDataService fieldValueTimeSeriesDataService, Learning.Core.IServices.Addresses.IAddressesRecognitionService addressRecognition, Learning.Domain.Entities.Recognition.Field senderField)
+        private void AddressRecognitionForCompany(RecognitionContainer container, valreza.Learning.Core.IServices.Reports.IFieldValueTimeSeriesDataService fieldValueTimeSeriesDataService, valreza.Learning.Core.IServices.Addresses.IAddressesRecognitionService addressRecognition, valreza.Learning.Domain.Entities.Recognition.Field senderField)
         {
             WriteLog("Starte Erkennung der Firma.", "Info");
             var watchReceiver = new Stopwatch(); watchReceiver.Start();
@@ -45,14 +37,14 @@ namespace valreza.Recognition.LearningSolution
             var writerFactory = valreza.AF.Common.IoC_Kernel.Kernel.Instance.Get<IResultsToDocumentWriterFactory>();
             var resultWriter = writerFactory.CreateWriter(container);
 
-            var recognitionLevels = new List<Learning.Domain.ValueObjects.Recognition.OrganizationvalreZaAddressType>();
-            recognitionLevels.Add(Learning.Domain.ValueObjects.Recognition.OrganizationvalreZaAddressType.Client);
+            var recognitionLevels = new List<valreza.Learning.Domain.ValueObjects.Recognition.OrganizationvalreZaAddressType>();
+            recognitionLevels.Add(valreza.Learning.Domain.ValueObjects.Recognition.OrganizationvalreZaAddressType.Client);
             // With no profile setting, only the receiver is recognised.
             var inputType = container.Profile.GetCustomSettingValue(CaptureThis.Common.Profiles.ProfileCustomSettingConstants.PossibleDocumentInputTypes, CaptureThis.Common.Enums.PossibleDocumentInputTypes.ReceiverOnly);
             if (inputType == CaptureThis.Common.Enums.PossibleDocumentInputTypes.ReceiverOnly || inputType == CaptureThis.Common.Enums.PossibleDocumentInputTypes.ReceiverOrSender)
             {
                 RunReceiverRecognition(container, addressRecognition, recognitionLevels);
-                resultWriter.WriteCompanyOrganizationvalreZas(Learning.Domain.ValueObjects.Recognition.OrganizationvalreZaRecognitionTarget.Receiver);
+                resultWriter.WriteCompanyOrganizationvalreZas(valreza.Learning.Domain.ValueObjects.Recognition.OrganizationvalreZaRecognitionTarget.Receiver);
             }
             if (inputType == CaptureThis.Common.Enums.PossibleDocumentInputTypes.SenderOnly || inputType == CaptureThis.Common.Enums.PossibleDocumentInputTypes.ReceiverOrSender)
             {
@@ -62,7 +54,7 @@ namespace valreza.Recognition.LearningSolution
                 if (isReceiverACompany != true)
                 {
                     RunSenderRecognition(container, senderField, addressRecognition, recognitionLevels);
-                    resultWriter.WriteCompanyOrganizationvalreZas(Learning.Domain.ValueObjects.Recognition.OrganizationvalreZaRecognitionTarget.Sender);
+                    resultWriter.WriteCompanyOrganizationvalreZas(valreza.Learning.Domain.ValueObjects.Recognition.OrganizationvalreZaRecognitionTarget.Sender);
                 }
             }
 
@@ -162,8 +154,8 @@ namespace valreza.Recognition.LearningSolution
         /// goes on.
         /// </summary>
         private void RunSenderRecognition(RecognitionContainer container,
-           Learning.Domain.Entities.Recognition.Field senderField, Learning.Core.IServices.Addresses.IAddressesRecognitionService addressRecognition,
-           List<Learning.Domain.ValueObjects.Recognition.OrganizationvalreZaAddressType> senderRecognitionAddressTypes)
+           valreza.Learning.Domain.Entities.Recognition.Field senderField, valreza.Learning.Core.IServices.Addresses.IAddressesRecognitionService addressRecognition,
+           List<valreza.Learning.Domain.ValueObjects.Recognition.OrganizationvalreZaAddressType> senderRecognitionAddressTypes)
         {
             try
             {
@@ -179,7 +171,7 @@ namespace valreza.Recognition.LearningSolution
         /// Receiver location recognition runs only after the receiver itself has been recognised.
         /// An exception in either is logged and swallowed.
         /// </summary>
-        private void RunReceiverRecognition(RecognitionContainer container, Learning.Core.IServices.Addresses.IAddressesRecognitionService addressRecognition, List<Learning.Domain.ValueObjects.Recognition.OrganizationvalreZaAddressType> receiverRecognitionAddressTypes)
+        private void RunReceiverRecognition(RecognitionContainer container, valreza.Learning.Core.IServices.Addresses.IAddressesRecognitionService addressRecognition, List<valreza.Learning.Domain.ValueObjects.Recognition.OrganizationvalreZaAddressType> receiverRecognitionAddressTypes)
         {
             try
             {
@@ -221,7 +213,7 @@ namespace valreza.Recognition.LearningSolution
                         var clientAddress = addresses.FirstOrDefault();
 
                         // Sender holen
-                        var senderAddress = addressService.GetAddressByExternalNumber(senderResult.Text, Learning.Domain.Entities.Addresses.AddressConnections.AddressType.Sender, ocrResult, clientId, profileId);
+                        var senderAddress = addressService.GetAddressByExternalNumber(senderResult.Text, valreza.Learning.Domain.Entities.Addresses.AddressConnections.AddressType.Sender, ocrResult, clientId, profileId);
 
                         if (AreSame(clientAddress, senderAddress))
                         {

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 
 using valreza.AF.Common;
-using valreza.AF.Common.Caching;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Serialization;
-using valreza.AF.Common.Trace;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.CaptureThis.Common.Workflow;
@@ -15,13 +13,10 @@ using valreza.Learning.Data;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.Results;
-using valreza.Learning.Domain.Entities.Recognition.Results.Fields;
 using valreza.Learning.Domain.ValueObjects.CI;
 using valreza.Learning.Domain.ValueObjects.Recognition;
-using valreza.Learning.DomainServices;
 using valreza.Learning.Core.ServiceBase;
 using valreza.Learning.Core.IServices;
-using valreza.Learning.Core.Services.Recognition.Learning;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 
@@ -102,7 +97,7 @@ namespace valreza.Recognition.LearningSolution
     /// <param name="possibleFormats">The possible formats.</param>
     /// <param name="fieldTypes">The field types.</param>
     /// <param name="exportFormats">The export formats.</param>
-    private void FormatScriptResults(RecognitionResultSetBase freeformResults, Dictionary<string, int> fieldnameMapping, Dictionary<int, IList<Format>> possibleFormats, Dictionary<int, Learning.Domain.Entities.CI.FieldType> fieldTypes, Dictionary<int, Format> exportFormats, Dictionary<int, IList<SpecialFormat>> specialFormats)
+    private void FormatScriptResults(RecognitionResultSetBase freeformResults, Dictionary<string, int> fieldnameMapping, Dictionary<int, IList<Format>> possibleFormats, Dictionary<int, valreza.Learning.Domain.Entities.CI.FieldType> fieldTypes, Dictionary<int, Format> exportFormats, Dictionary<int, IList<SpecialFormat>> specialFormats)
     {
       try
       {
@@ -134,7 +129,7 @@ namespace valreza.Recognition.LearningSolution
                       continue;
 
                     int fieldId = fieldnameMapping[currentItem.Key];
-                    Learning.Domain.Entities.Recognition.Field relatedField = _manager.FieldService.GetField(fieldId);
+                    valreza.Learning.Domain.Entities.Recognition.Field relatedField = _manager.FieldService.GetField(fieldId);
                     if (possibleFormats.ContainsKey(relatedField.Id))
                     {
                       // The special formats are looked up by indexer, not TryGetValue. A field
@@ -187,7 +182,7 @@ namespace valreza.Recognition.LearningSolution
             {
               if (fieldnameMapping.ContainsKey(freeformResult.Key))
               {
-                Learning.Domain.Entities.Recognition.Field relatedField = _manager.FieldService.GetField(fieldnameMapping[freeformResult.Key]);
+                valreza.Learning.Domain.Entities.Recognition.Field relatedField = _manager.FieldService.GetField(fieldnameMapping[freeformResult.Key]);
                 if (possibleFormats.ContainsKey(relatedField.Id))
                 {
                   RecognitionResult freeformRecognitionResult = freeformResult.Value;
@@ -249,8 +244,8 @@ namespace valreza.Recognition.LearningSolution
     }
 
     private void CreateTsnFieldIfHsnExists(Dictionary<string, int> fieldnameMapping, Dictionary<int, IList<Format>> possibleFormats,
-      Dictionary<int, Learning.Domain.Entities.CI.FieldType> fieldTypes, Dictionary<int, Format> exportFormats, StandardFormatMatchResult matchResult,
-      List<RecognitionResult> resultsToAdd, Learning.Domain.Entities.Recognition.Field hsnField, RecognitionResult hsnResult)
+      Dictionary<int, valreza.Learning.Domain.Entities.CI.FieldType> fieldTypes, Dictionary<int, Format> exportFormats, StandardFormatMatchResult matchResult,
+      List<RecognitionResult> resultsToAdd, valreza.Learning.Domain.Entities.Recognition.Field hsnField, RecognitionResult hsnResult)
     {
       try
       {
@@ -258,13 +253,13 @@ namespace valreza.Recognition.LearningSolution
         if (hsnField.InternalName == "HSN")
         {
 
-          Learning.Domain.Entities.Recognition.Field tsnField = null;
+          valreza.Learning.Domain.Entities.Recognition.Field tsnField = null;
 
           // The TSN field is looked up only if one of the configured field types has the internal
           // name "TSN". If no field carries that internal name, no TSN result is added.
           if (fieldTypes.Any(fieldType => fieldType.Value.InternalName == "TSN"))
           {
-            IList<Learning.Domain.Entities.Recognition.Field> availableFields = _manager.FieldService.GetFields();
+            IList<valreza.Learning.Domain.Entities.Recognition.Field> availableFields = _manager.FieldService.GetFields();
             tsnField = availableFields.FirstOrDefault(c => c.InternalName == "TSN");
           }
 
@@ -296,7 +291,7 @@ namespace valreza.Recognition.LearningSolution
       catch (Exception ex) { _log.Error(ex); }
     }
 
-    private void WriteFormatResultToRecognitionResult(Dictionary<int, Format> exportFormats, StandardFormatMatchResult matchResult, RecognitionResult result, Learning.Domain.Entities.Recognition.Field relatedField, bool toPositiveValue)
+    private void WriteFormatResultToRecognitionResult(Dictionary<int, Format> exportFormats, StandardFormatMatchResult matchResult, RecognitionResult result, valreza.Learning.Domain.Entities.Recognition.Field relatedField, bool toPositiveValue)
     {
       result.FieldId = relatedField.Id;
       result.DoctypeId = relatedField.DoctypeId;

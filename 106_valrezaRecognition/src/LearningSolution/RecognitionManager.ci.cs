@@ -4,11 +4,9 @@ using System.Linq;
 using valreza.AF.Common.PageOcr;
 using valreza.Learning.Domain.Entities.Recognition;
 using Ninject;
-using valreza.AF.Common.Tools.StringTools;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Fingerprints;
-using valreza.Learning.Core.Services.FingerprintServices;
 using valreza.Learning.Data;
 using valreza.Learning.Data.Cache.Cache;
 using valreza.Learning.Domain;
@@ -19,10 +17,8 @@ using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Files;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
-using valreza.Learning.Domain.Entities.Repositories;
 using valreza.Learning.Domain.Entities.Statistic;
 using valreza.Learning.Domain.Entities.Suppliers;
-using valreza.Learning.Domain.Entities.Suppliers.Filter;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
@@ -34,12 +30,10 @@ using valreza.CaptureThis.Common.Doctypes;
 using valreza.AF.Data.UnitOfWork;
 using Ninject;
 using valreza.Learning.Data;
-using valreza.AF.Common.ImageTools.Pdf;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 
 namespace valreza.Recognition.LearningSolution
 {
-    public partial class RecognitionManager : Learning.Core.ServiceBase.ServiceBase, IRecognitionManager
+    public partial class RecognitionManager : valreza.Learning.Core.ServiceBase.ServiceBase, IRecognitionManager
     {
         #region Methods
         /// <summary>

@@ -666,13 +666,13 @@ namespace valreza.Recognition.LearningSolution
         {
             // The page count for the progress report comes from the loaded OCR results, so
             // OcrResults must be set while the learning processor runs.
-            base.EventManager.OnReportRecognitionProgress(e.CurrentPage, RecognitionStep.Main, OcrResults.PageCount, _currentDocument);
+            base.EventManager.OnReportRecognitionProgress(e.CurrentPage, valreza.Learning.Core.IServices.Events.RecognitionStep.Main, OcrResults.PageCount, _currentDocument);
             base.OnPageCompleted(e.CurrentPage, e.FilePath, e.PageCount, e.ElapsedMilliseconds);
         }
 
         private void _learningProcessor_LineItemPageRecognitionCompleted(object sender, valreza.Learning.Core.IServices.Events.PageRecognitionCompletedEventArgs e)
         {
-            base.EventManager.OnReportRecognitionProgress(e.CurrentPage, RecognitionStep.LineItems, OcrResults.PageCount, _currentDocument);
+            base.EventManager.OnReportRecognitionProgress(e.CurrentPage, valreza.Learning.Core.IServices.Events.RecognitionStep.LineItems, OcrResults.PageCount, _currentDocument);
             base.OnPageCompleted(e.CurrentPage, e.FilePath, e.PageCount, e.ElapsedMilliseconds);
         }
 

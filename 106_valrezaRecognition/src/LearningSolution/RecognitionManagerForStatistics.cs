@@ -22,7 +22,6 @@ using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Domain;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
-using valreza.Learning.Domain.Entities.Addresses.HeadAddresses;
 using valreza.Learning.Domain.Entities.Files;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Statistic;
@@ -41,7 +40,6 @@ using DocumentField = valreza.Workflow.Core.DocumentField;
 using File = valreza.Learning.Domain.Entities.Files.File;
 using IoCKernel = valreza.AF.Common.IoC_Kernel.Kernel;
 using Ninject;
-using valreza.Learning.Domain.Entities.Statistic.Criterias;
 
 namespace valreza.Recognition.LearningSolution
 {

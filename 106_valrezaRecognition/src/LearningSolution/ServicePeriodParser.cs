@@ -4,7 +4,6 @@ using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
-using valreza.Learning.Common;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.Services.CI;
 using valreza.Learning.Core.Services.Formate;
@@ -12,7 +11,6 @@ using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.CI;
-using valreza.Learning.Domain.ValueObjects.Enums;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using System;
 using System.Collections.Generic;
@@ -36,7 +34,7 @@ namespace valreza.Recognition.LearningSolution
         /// builds the period text from existing dates. Both directions are used so that the period,
         /// start and end fields agree. Without all three fields defined it does nothing.
         /// </summary>
-        public void ParseServicePeriod(RecognitionDocument currentDocument, Learning.Domain.Entities.Profiles.Profile currentProfile)
+        public void ParseServicePeriod(RecognitionDocument currentDocument, valreza.Learning.Domain.Entities.Profiles.Profile currentProfile)
         {
             var fieldSvc = IoC_Kernel.Kernel.Instance.Get<IFieldService>();
             Field serviceDateField = fieldSvc.GetFieldByInternalName("ServiceDate");

@@ -5,7 +5,6 @@ using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Entities.Recognition.FingerPrints;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
 using valreza.Learning.Domain.ValueObjects.CI;

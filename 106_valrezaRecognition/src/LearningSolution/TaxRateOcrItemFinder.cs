@@ -29,7 +29,7 @@ namespace valreza.Recognition.LearningSolution
         // Searching TaxRate in OCR-Field, Searches in Free-Mode:
         //  1) TaxRate for whole doc
         //  2) TaxRate for each co-ordinate
-        public void FindTaxRateValues(RecognitionDocument currentDocument, Learning.Domain.Entities.Profiles.Profile currentProfile, bool usePossibleResults = false)
+        public void FindTaxRateValues(RecognitionDocument currentDocument, valreza.Learning.Domain.Entities.Profiles.Profile currentProfile, bool usePossibleResults = false)
         {
             try
             {

@@ -11,14 +11,9 @@ using valreza.Recognition.Analyzer;
 using System.Linq;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Recognition.Validations;
-using valreza.Recognition.Evaluation;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.Attributes;
-using valreza.CaptureThis.Common.FileNames;
 using valreza.Recognition.ConfigurationForms;
-using valreza.Data.CaptureDocument;
-using valreza.Data.CaptureBatch;
-using valreza.AF.Core.DataAccess;
 
 namespace valreza.Recognition.LineAnalyzer
 {

@@ -1,8 +1,5 @@
 using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
-using valreza.AF.Common.Configuration;
-using valreza.AF.Common.CrossPlatform;
-using valreza.AF.Common.Data;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.Recognition;

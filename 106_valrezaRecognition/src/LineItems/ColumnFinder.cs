@@ -2,13 +2,9 @@ using System;
 using Afca = valreza.AF.Common.Attributes;
 using valreza.AF.Common.Extensions;
 using valreza.CaptureThis.Common.Extensions;
-using valreza.CaptureThis.Common.Logging;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Validation;
-using valreza.CompletionV2.Common.Modeling;
 using valreza.Data;
-using valreza.ValbeNor.CaptureDB;
-using valreza.ValbeNor.Logging.Exceptions;
 
 
 namespace valreza.Recognition.LineItems

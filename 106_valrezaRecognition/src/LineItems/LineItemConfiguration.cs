@@ -6,13 +6,11 @@ using Afca = valreza.AF.Common.Attributes;
 using valreza.AF.Common;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Recognition;
-using valreza.CaptureThis.Common.Attributes;
 using valreza.CaptureThis.Common.Validation;
-using static valreza.ValbeNor.Recognition.RuleProvider;
+using valreza.ValbeNor.Recognition.RuleProvider;
 using valreza.Learning.Keyword;
 using valreza.Recognition.Attributes;
 using valreza.Recognition.ConfigurationForms;
-using valreza.Recognition.KeywordSearch;
 using System.Linq.Expressions;
 
 namespace valreza.Recognition.LineItems

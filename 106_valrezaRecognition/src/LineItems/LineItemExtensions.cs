@@ -5,7 +5,6 @@ using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.CaptureThis.Common.Validation;
-using valreza.ValbeNor.Recognition.LineItems.Attributes;
 using valreza.ValbeNor.Recognition.RuleProvider;
 using valreza.Recognition.Configuration;
 using valreza.Recognition.FieldValidator;

@@ -1,16 +1,11 @@
 using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
 using valreza.AF.Common.Extensions;
-using valreza.AF.Common.Extensions.StringExtensions;
-using valreza.AF.Common.Geometry;
-using valreza.AF.Common.Imaging.PdfLib;
-using valreza.AF.Common.Interfaces.Translation;
+using static valreza.AF.Common.Extensions.StringExtensions;
 using valreza.AF.Common.Logging;
-using valreza.AF.Common.Threading;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Learning.Core.Services;
-using valreza.Learning.DataProvider;
 using valreza.Learning.Keyword;
 using valreza.Recognition.LineItems.LineItemRules;
 using valreza.Recognition.LineItems.Learning;
@@ -20,7 +15,6 @@ using System.Collections.Generic;
 using System.Diagnostics.Contracts;
 using System.Linq;
 using valreza.CaptureThis.Common.Extensions;
-using valreza.Recognition.Ocr;
 using System.Diagnostics;
 using valreza.AF.Common.PageOcr.QuickPdfLibrary;
 

@@ -9,11 +9,8 @@ namespace valreza.Recognition.LineItems
     using valreza.AF.Common.PageOcr;
     using valreza.AF.Common.Recognition;
     using valreza.CaptureThis.Common.Extensions;
-    using valreza.CaptureThis.Common.Patterns;
     using valreza.CaptureThis.Common.Recognition;
-    using valreza.CaptureThis.Common.Recognition.BasicRecognitions;
     using valreza.CaptureThis.Common.Recognition.LineItems;
-    using valreza.CaptureThis.Common.Recognition.Patterns;
     using valreza.ValbeNor.Recognition.RuleProvider;
     using valreza.Learning.Core.IServices;
     using valreza.Learning.Data.Cache;
@@ -21,7 +18,6 @@ namespace valreza.Recognition.LineItems
     using valreza.Recognition.LineItems.Learning;
     using valreza.Recognition.LineItems.LineItemRules;
     using valreza.Recognition.Recognition.LineItems.LearningInterfaces;
-    using valreza.Recognition.Recognition.LineItems.Structure;
 
     /// <summary>
     /// LineItemFinder

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 
 using valreza.AF.Common;
-using valreza.AF.Common.Ocr;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition;
@@ -14,7 +13,6 @@ using valreza.Learning.Core.IServices.Events;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Recognition.Learning;
 using valreza.Recognition.Recognition.LineItems;
-using valreza.Recognition.Special;
 
 namespace valreza.Recognition.LineItems
 {

@@ -6,15 +6,9 @@ using System.Text.RegularExpressions;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.PageOcr.QuickPdfLibrary;
 using valreza.AF.Common.Recognition;
-using valreza.AF.Core.Common;
-using valreza.BankAccount.Verification.Repository;
-using valreza.Completion.Converter.DTOs.Orders;
 using valreza.CompletionV2.Common;
-using valreza.CompletionV2.Services;
 using valreza.Data;
-using valreza.Data.SharedKernel;
 using valreza.ElectronicDataInterchange;
-using valreza.Learning.Core.IServices.Services;
 using valreza.Learning.Domain;
 using valreza.Learning.Keyword;
 using valreza.Recognition.Recognition.LineItems;
@@ -26,18 +20,9 @@ using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.HumanReadableRepresentation;
-using valreza.HumanReadableRepresentation.Html;
 using valreza.Learning.Core.ServiceBase;
 using valreza.Recognition.LineItems.LineItemRules;
-using valreza.Workflow.Core.DocumentInformation.DtoClasses;
-using valreza.Completion.Converter.DTOs.Invoices;
-using valreza.Completion.Converter.DTOs.Credits;
-using valreza.CaptureIntelligence.Services.Documents;
-using valreza.CaptureThis.FormatProvider.DataExport.Core;
-using valreza.CaptureIntelligence.Services.DocumentType;
 using valreza.Data.MasterData;
-using valreza.Data.MasterData.DataContexts;
-using valreza.Workflow.Core.Steps.Navigation;
 
 namespace valreza.Recognition.LineItems
 {

@@ -2,16 +2,12 @@
 
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Logging;
-using valreza.AF.Common.Misc;
-using valreza.AF.Common.OCR;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.Static;
-using valreza.CaptureThis.Common.Document;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.CaptureThis.Common.Validation;
-using valreza.Common.Core.Runtime.Cancellation;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,11 +1,9 @@
 namespace valreza.Recognition.LineItems {
     using valreza.AF.Common;
     using valreza.AF.Common.Extensions;
-    using valreza.AF.Common.Extensions.IEnumerableExtensions;
-    using valreza.AF.Common.Extensions.OcrItemExtensions;
+    using static valreza.AF.Common.Extensions.OcrItemExtensions;
     using valreza.AF.Common.PageOcr;
     using valreza.AF.Common.Recognition;
-    using valreza.AF.Common.Web;
     using valreza.CaptureThis.Common.Recognition.LineItems;
     using valreza.Recognition.LineItems.Learning;
     using valreza.Recognition.LineItems.LineItemRules;

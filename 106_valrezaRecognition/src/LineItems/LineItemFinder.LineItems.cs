@@ -2,23 +2,16 @@
 
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.PageOcr;
-using valreza.AF.Data.Professional;
 using valreza.CaptureThis.Common.Classification;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
-using valreza.CaptureThis.FormatProvider.Interfaces;
 using valreza.Data.MasterData;
 using valreza.Learning;
 using valreza.Learning.Domain;
 using valreza.Learning.Core.IServices;
-using valreza.Learning.Keyword.Domain;
-using valreza.Learning.Keyword.Interface;
-using valreza.Recognition.OCR;
 using valreza.Recognition.Recognition.LineItems;
 using valreza.Translation.Service;
-using valreza.Workflow.Data;
-using valreza.Workflow.Domain;
 using System;
 using System.Collections.Generic;
 using System.Data;

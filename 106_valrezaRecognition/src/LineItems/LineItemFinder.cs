@@ -1,20 +1,13 @@
 using System;
 using System.Collections.Generic;
-using valreza.Recognition.BankAccounts;
 using valreza.AF.Common.Recognition;
 using System.Data;
 using System.Drawing;
-using valreza.Recognition.LineItems.Domain;
-using valreza.Recognition.HumanReadableRepresentation;
-using valreza.Adviser.LineItems.ValidationCalculations;
-using valreza.Recognition.Learning.Table;
-using valreza.Recognition.Validators;
-using valreza.Learning.Keyword.NativeApi.Enums;
-using valreza.Recognition.Helper;
 using System.Linq;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Recognition.Recognition.LineItems.LearningInterfaces;
 using valreza.Recognition.LineItems.Learning;
+using valreza.Recognition.Learning.Table;
 
 namespace valreza.Recognition.LineItems
 {

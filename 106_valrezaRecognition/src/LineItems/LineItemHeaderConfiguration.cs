@@ -9,7 +9,7 @@ using valreza.AF.Common.Recognition;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.Recognition.Attributes;
 using valreza.Recognition.ConfigurationForms;
-using static valreza.ValbeNor.Recognition.RuleProvider;
+using valreza.ValbeNor.Recognition.RuleProvider;
 
 namespace valreza.Recognition.LineItems
 {

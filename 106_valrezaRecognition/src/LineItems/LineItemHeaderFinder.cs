@@ -1,16 +1,13 @@
 namespace valreza.Recognition.LineItems
 {
     using valreza.AF.Common;
-    using valreza.AF.Common.CaptureClassification;
     using valreza.AF.Common.Extensions;
     using valreza.AF.Common.Fuzzy;
     using valreza.AF.Common.PageOcr;
     using valreza.CaptureThis.Common.Extensions;
     using valreza.CaptureThis.Common.Recognition;
     using valreza.HumanReadableRepresentation;
-    using valreza.Recognition.AF.Common;
     using valreza.Recognition.Recognition.LineItems;
-    using valreza.Recognition.DroolsDecisionTables;
     using valreza.Recognition.Learning;
     using System;
     using System.Collections.Generic;
@@ -64,7 +61,7 @@ namespace valreza.Recognition.LineItems
         /// </summary>
         private int belowMultiplicator = 1;
         private bool allMandatoryMustExist = false;
-        private valreza.Recognition.Recognition.LineItems.RecognitionStep fuzzyType = RecognitionStep.SafeKeywords;
+        private valreza.Recognition.RecognitionStep fuzzyType = RecognitionStep.SafeKeywords;
         private string learningIdentifier;
         private bool foundHeaders = false;
         private BelowField regionBelow = new BelowField();
@@ -269,7 +266,7 @@ namespace valreza.Recognition.LineItems
 
         [SerializeToScript]
         [ShowConfiguration(typeof(valreza.Recognition.ConfigurationForms.EnumConfiguration), "", "", "Please choose the fuzzy algorithm (like not implemented):", 0)]
-        public valreza.Recognition.Recognition.LineItems.RecognitionStep FuzzySerachType
+        public valreza.Recognition.RecognitionStep FuzzySerachType
         {
             get { return fuzzyType; }
             set { fuzzyType = value; }
@@ -785,7 +782,7 @@ namespace valreza.Recognition.LineItems
         /// </summary>
         /// <param name="singlePage">The single page.</param>
         /// <returns></returns>
-        private bool FindHeaders(SinglePageResultReader singlePage, RegionDelegate regionDel, valreza.Recognition.Recognition.LineItems.RecognitionStep fuzzy)
+        private bool FindHeaders(SinglePageResultReader singlePage, RegionDelegate regionDel, valreza.Recognition.RecognitionStep fuzzy)
         {
             // Reset so CompleteRestOfItems can tell whether per-line candidate lists exist.
             tempResults = null;

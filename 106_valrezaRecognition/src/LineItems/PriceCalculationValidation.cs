@@ -6,13 +6,10 @@ using valreza.AF.Common;
 using valreza.AF.Common.Extensions;
 using valreza.Recognition.ConfigurationForms;
 using valreza.Recognition.LineItems;
-using valreza.Recognition.OcrProcessing.LineItemProcessor;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.AF.Common.Attributes;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.AF.Common.PageOcr;
-using valreza.AF.Common.Constants;
-using valreza.CaptureThis.Common.Taxonomy;
 using valreza.Recognition.LineItems.LineItemRules;
 using System.Drawing;
 

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using valreza.Data.ScriptDB;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.AF.Common.Recognition.Exceptions;
 using valreza.AF.Common.Logging;
 using valreza.Recognition.Attributes;
 

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using valreza.Data.ScriptDB;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Data.MasterData;
-using valreza.AF.Common.Util;
 
 namespace valreza.Recognition.PostScriptActions
 {

@@ -1,7 +1,6 @@
 using valreza.CaptureThis.Common.Recognition;
 using System;
 using valreza.Data.ScriptDB;
-using valreza.AF.Common.Localization;
 
 namespace valreza.Recognition.PostScriptActions
 {

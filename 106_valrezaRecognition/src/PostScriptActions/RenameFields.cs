@@ -6,7 +6,6 @@ using valreza.AF.Common.Logging;
 using valreza.AF.Common.Extensions;
 using valreza.Recognition.ConfigurationForms;
 using valreza.Data.ScriptDB;
-using valreza.AF.Common.CultureSelector;
 
 namespace valreza.Recognition.PostScriptActions
 {

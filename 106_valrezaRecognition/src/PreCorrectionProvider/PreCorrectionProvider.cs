@@ -1,7 +1,6 @@
 using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
 using valreza.CaptureThis.Common.Validation;
-using valreza.Core.BaseProvider;
 using valreza.ValbeNor;
 using valreza.ValbeNor.Recognition;
 using valreza.Recognition.ConfigurationForms;

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using valreza.AF.Common.PageOcr;
-using valreza.Data.ScriptDB.Models;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;

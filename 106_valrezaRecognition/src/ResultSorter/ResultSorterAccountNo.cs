@@ -5,8 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using valreza.CaptureThis.Common;
-using valreza.CaptureThis.Common.Recognition.MaskElements;
-using valreza.Learning.Compounding;
 
 namespace valreza.Recognition.ResultSorter
 {

@@ -4,7 +4,6 @@ using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Recognition.ConfigurationForms;
-using valreza.Recognition.Names;
 using valreza.Recognition.Recognition;
 using valreza.Recognition.Recognition.FieldValidator;
 using valreza.Recognition.Recognition.PreCorrectionProvider;

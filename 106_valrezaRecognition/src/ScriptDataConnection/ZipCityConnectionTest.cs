@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.ComponentModel;
 
 using ServiceValidation = valreza.Learning.Core.IServices;
-using LearnDomain = valreza.Learning.LearnDomain;
 
 using valreza.AF.Common.Attributes;
 using valreza.Core.DataConnection;
-using valreza.Learning.LearnDomain;
 using valreza.Learning.Keyword;
 using valreza.Learning.Domain;
 

@@ -3,19 +3,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using valreza.AF.Common;
 using valreza.Core.DataConnection;
-using valreza.Core.Messaging;
 using valreza.Recognition.Configuration;
 using valreza.Recognition.Static;
 using valreza.Data.MasterData;
 using valreza.AF.Common.Attributes;
 using valreza.Recognition.Attributes;
 using valreza.Recognition.ConfigurationForms;
-
-namespace valreza.Recognition.Static
-{
-    public delegate void ExceptionDelegate(object sender, Exception exception, String msg);
-
-}
 
 namespace valreza.Recognition.Recognition.ScriptDataConnection
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using valreza.Learning.Core.Services;
 using System.Text.RegularExpressions;
-using valreza.AF.Common.Configuration;
-using valreza.AF.Common.Encryption;
 using valreza.Learning.Core.IServices;
 using System.Reflection;
 using System.Diagnostics;

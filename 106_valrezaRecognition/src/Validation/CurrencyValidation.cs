@@ -2,13 +2,11 @@ using System;
 using System.Text.RegularExpressions;
 using valreza.AF.Common;
 using valreza.AF.Common.Serialization;
-using valreza.CaptureThis.Common.AdvancedPropertyObserver;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Core.Services;
 using valreza.Recognition.ConfigurationForms;
 using valreza.Recognition.InvoiceAmounts;
 using System.Collections.Generic;
-using valreza.CaptureThis.Common.OcrProviders.PageOcr;
 using valreza.AF.Common.Attributes;
 using valreza.Recognition.Attributes;
 

@@ -15,12 +15,9 @@ using valreza.Recognition.Attributes;
 using System.Data.SqlClient;
 using System.Data.Common;
 using System.Data.OleDb;
-using valreza.Recognition.Improvements.NormalizationInstructions;
 using valreza.AF.Common.Extensions;
-using valreza.Recognition.Improvements.Normalization;
 using System.Data.SqlTypes;
 using valreza.CaptureThis.Common;
-using valreza.Recognition.Improvements.NormalizationInstructions.Corrections;
 
 namespace valreza.Recognition.Validation
 {

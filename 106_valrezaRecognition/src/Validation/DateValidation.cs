@@ -2,15 +2,12 @@ using System;
 using System.Linq;
 using valreza.CaptureThis.Common.Recognition;
 using System.Xml.Serialization;
-using valreza.Recognition.Improvements.NormalizationInstructions;
-using valreza.AF.Common.Scripting;
 using System.Windows.Forms;
 using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
 using valreza.Recognition.Improvements;
 using valreza.Recognition.ConfigurationForms;
 using valreza.Recognition.Attributes;
-using valreza.Recognition.Improvements.NormalizationInstructions.Corrections;
 using System.Globalization;
 namespace valreza.Recognition.Validation
 {

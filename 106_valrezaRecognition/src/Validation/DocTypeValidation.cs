@@ -4,22 +4,11 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.PageOcr;
-using valreza.CaptureThis.Common.Cache;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.CaptureThis.Common.Server;
-using valreza.CaptureThis.Common.Translation;
-using valreza.Data.Extensions.CaptureThis.CaptureThis;
 using valreza.Data.MasterData;
 using valreza.Learning.Core;
 using valreza.Learning.Domain;
-using valreza.Learning.Domain.Common.Lists;
-using valreza.Learning.Domain.Common.Search;
-using valreza.Recognition.Core;
 using valreza.Recognition.Improvements;
-using valreza.Recognition.KeywordFactories;
-using valreza.Recognition.ValidationFactories;
-using valreza.ScriptDb;
-using FormatProvider = valreza.CaptureThis.FormatProvider.FormatProvider;
 
 namespace valreza.Recognition.Validation
 {

@@ -17,8 +17,6 @@ using valreza.Recognition.Recognition.LineItems;
 using valreza.Recognition.Validations;
 using System.Drawing;
 using System.Text.RegularExpressions;
-using valreza.Recognition.Analyzer.Tools;
-using valreza.CaptureThis.Common.Analyzer;
 
 namespace valreza.Recognition.Validation
 {

@@ -20,7 +20,7 @@ namespace valreza.Recognition.Validation
         /// Every bank code is marked valid; an account number is marked valid only when the entry
         /// with the same ArrayIndex passes CheckBankCode with LCID 1031.
         /// </summary>
-        public override valreza.Recognition.Validation.ValidationResult Validate()
+        public override ValidationResult Validate()
         {
 
             List<RecognitionResult> bankCodeResults = this.GetMultiRecognitionResults("BankCode");

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
-using valreza.CaptureThis.Common.Grab;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Recognition.ConfigurationForms;
 using valreza.Recognition.Improvements;

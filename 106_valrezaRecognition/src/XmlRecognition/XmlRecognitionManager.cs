@@ -648,8 +648,8 @@ public class XmlRecognitionManager : XmlRecognitionManagerBase, IXmlRecognitionM
                 {
                     Log.Warn("Das im Standardmapping angegebene Feld '" + resultPerFieldInternalName.Key + "' existiert nicht!");
 
-                    var informationOrDevelopmentLogStation = Learning.Core.IServices.Log.LogServiceStationNames.GetStationNameByManagerMode(recognitionDocument.Mode);
-                    _logService.Insert(recognitionDocument.ArchiveId, "Das im Standardmapping angegebene Feld '" + resultPerFieldInternalName.Key + "' existiert nicht!", string.Empty, LogServiceLogTypes.Warning, Environment.UserName, informationOrDevelopmentLogStation);
+                    var informationOrDevelopmentLogStation = valreza.Learning.Core.IServices.Log.LogServiceStationNames.GetStationNameByManagerMode(recognitionDocument.Mode);
+                    _logService.Insert(recognitionDocument.ArchiveId, "Das im Standardmapping angegebene Feld '" + resultPerFieldInternalName.Key + "' existiert nicht!", string.Empty, LogStates.Warning, Environment.UserName, informationOrDevelopmentLogStation);
                 }
                 else
                 {
@@ -1040,10 +1040,10 @@ public class XmlRecognitionManager : XmlRecognitionManagerBase, IXmlRecognitionM
         switch (validationResultIssue.Severity)
         {
             case ValidationResultItemSeverity.Error:
-                return LogServiceLogTypes.Error;
+                return LogStates.Error;
 
             case ValidationResultItemSeverity.Warning:
-                return LogServiceLogTypes.Warning;
+                return LogStates.Warning;
 
             default:
                 return "Info";
@@ -1055,7 +1055,7 @@ public class XmlRecognitionManager : XmlRecognitionManagerBase, IXmlRecognitionM
         if (recognitionDocument != null)
         {
             var barcode = recognitionDocument.GetBarcode();
-            var informationOrDevelopmentLogStation = Learning.Core.IServices.Log.LogServiceStationNames.GetStationNameByManagerMode(recognitionDocument.Mode);
+            var informationOrDevelopmentLogStation = valreza.Learning.Core.IServices.Log.LogServiceStationNames.GetStationNameByManagerMode(recognitionDocument.Mode);
             _logService.Insert(recognitionDocument.ArchiveId, message, barcode, logtype, EnvironmentTools.UserName, informationOrDevelopmentLogStation, messageParam);
         }
     }
@@ -1065,7 +1065,7 @@ public class XmlRecognitionManager : XmlRecognitionManagerBase, IXmlRecognitionM
         if (recognitionDocument != null)
         {
             var barcode = recognitionDocument.GetBarcode();
-            var informationOrDevelopmentLogStation = Learning.Core.IServices.Log.LogServiceStationNames.GetStationNameByManagerMode(recognitionDocument.Mode);
+            var informationOrDevelopmentLogStation = valreza.Learning.Core.IServices.Log.LogServiceStationNames.GetStationNameByManagerMode(recognitionDocument.Mode);
             const string Faultreporting_Description = "EDI";
             const string Issueparamter = "";
             _logService.Insert(recognitionDocument.ArchiveId, message, barcode, logtype, EnvironmentTools.UserName, informationOrDevelopmentLogStation, messageParam, Issueparamter, Faultreporting_Description, Issueparamter);

@@ -1,7 +1,6 @@
 using valreza.ElectronicDataInterchange.SchemaMapper;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.ServiceBase;
-using valreza.Learning.Services;
 using valreza.Learning.Data;
 using valreza.CaptureThis.Common;
 using valreza.AF.Common;

@@ -77,7 +77,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
         private void AddMissingColumns(LineItemDataTable table)
         {
             foreach (var column in Columns.OfType<DataGridViewValidatedTextColumn>().Where(c => !table.Columns.Contains(c.FieldName)))
-                table.Columns.Add(new LineItemDataColumn { FieldName = column.FieldName, DataTable = table });
+                table.Columns.Add(new LineItemDataColumn { FieldName = column.FieldName, FieldId = column.FieldId, DataTable = table });
         }
 
         private void HandleException(Exception ex) => _log.Error(ex);
@@ -97,14 +97,61 @@ namespace valreza.CompletionV2.WinForm.BaseControls
             if (row.Tag is Guid id) dataRow.Id = id; else row.Tag = dataRow.Id;
             foreach (var cell in row.Cells.OfType<CompletionTextBoxCell>())
             {
-                var dataCell = dataRow.LinkedDataCells.FirstOrDefault(c => c.FieldId == (cell.OwningColumn as DataGridViewValidatedTextColumn)?.FieldId);
-                dataCell?.Set(cell.FormattedValue as string, cell.InternalValue);
+                if (cell.OwningColumn is DataGridViewValidatedTextColumn column)
+                    GetOrCreateDataCell(dataRow, column)?.Set(cell.FormattedValue as string, cell.InternalValue);
             }
             table.Revision++;
         }
 
-        /// <summary>The diff row holds what the rows lack against the document's net total; it is rebuilt from the sums.</summary>
-        private void CreateAndAddDiffRow() => _validity = null;
+        private static LineItemDataCell GetDataCell(LineItemDataRow dataRow, DataGridViewValidatedTextColumn column) =>
+            dataRow.GetCellByFieldId(column.FieldId) ?? dataRow.LinkedDataCells.FirstOrDefault(c => c.FieldId == column.FieldId);
+
+        /// <summary>The row's cell of the grid column's field; a missing one is added under the table's column of that field.</summary>
+        private static LineItemDataCell GetOrCreateDataCell(LineItemDataRow dataRow, DataGridViewValidatedTextColumn column)
+        {
+            var cell = GetDataCell(dataRow, column);
+            if (cell != null) return cell;
+            cell = dataRow.GetOrCreateCell(dataRow.DataTable?.GetColumnByFieldId(column.FieldId));
+            if (cell != null) cell.FieldId = column.FieldId;
+            return cell;
+        }
+
+        /// <summary>
+        /// The difference row (line category "DifferenceRow", as the ERP services add it) holds what
+        /// the other rows lack against the document's net and gross totals: after a row is added
+        /// its amounts are set anew, and it goes when nothing is missing any more.
+        /// </summary>
+        private void CreateAndAddDiffRow()
+        {
+            _validity = null;
+            var table = _lineItemTable;
+            var document = Session.CurrentDocument;
+            var categoryColumn = table?.GetColumnByInternalNameOrName("LineCategory");
+            if (categoryColumn == null || document == null) return;
+
+            var diffRow = table.Rows.FirstOrDefault(r => (r[categoryColumn.ColumnName]?.InternalValue as IValueRow)?.Key == "DifferenceRow");
+            if (diffRow == null) return;
+
+            var diffNet = SetDifference(table, diffRow, document.GetResultByInternalName("NetTotal")?.InternalValue, "TotalPrice", "PostingNet");
+            var diffGross = SetDifference(table, diffRow, document.GetResultByInternalName("GrossTotal")?.InternalValue, "TotalPriceGross", "PostingGross");
+            if ((diffNet ?? 0) == 0 && (diffGross ?? 0) == 0)
+                table.Rows.Remove(diffRow);
+            table.Revision++;
+            ModelToRows();
+        }
+
+        /// <summary>Sets the difference row's cell of the amount column to the total less the other rows; null without total or column.</summary>
+        private static decimal? SetDifference(LineItemDataTable table, LineItemDataRow diffRow, object total, params string[] internalNamesOfColumn)
+        {
+            var column = table.GetColumnByInternalNameOfField(internalNamesOfColumn);
+            if (column == null || total == null || !decimal.TryParse(total.ToString(), out var totalValue)) return null;
+
+            var cell = diffRow.GetOrCreateCell(column);
+            decimal.TryParse(Convert.ToString(cell.InternalValue), out var current);
+            var difference = totalValue - (table.GetSumForColumn(column.FieldId, true) - current);
+            cell.Set(difference.ToString("N2"), difference);
+            return difference;
+        }
 
         private void SetDebitCreditColumnValue(DataGridViewColumn column, DataGridViewRow row, object value) =>
             (row.Cells[column.Name] as CompletionTextBoxCell)?.Set(Convert.ToString(value), value, new List<string>(),
@@ -126,12 +173,71 @@ namespace valreza.CompletionV2.WinForm.BaseControls
             if (cell != null) CurrentCell = cell;
         }
 
+        /// <summary>
+        /// A cell that is left (e given) or computed (e null) goes into the line-item table; a cell
+        /// the user leaves also recomputes the amounts that follow from it (gross from net, net from
+        /// gross, unit price from total and quantity or from the price before discount) and tells
+        /// the script hooks that the field is left.
+        /// </summary>
         private void ValidateCell(DataGridViewCellValidatingEventArgs e, DataGridViewValidatedTextColumn column, CompletionTextBoxCell cell,
             ValidationExecutionReason reason = ValidationExecutionReason.Unknown)
         {
-            if (column == null || cell == null) return;
+            if (column == null || cell == null || cell.RowIndex < 0) return;
+            var row = Rows[cell.RowIndex];
+            if (row.IsNewRow) return;
+
+            CellToModel(row, column, cell);
+
+            if (e != null)
+            {
+                switch (column.InternalNameOfField)
+                {
+                    case "TotalPrice":
+                    case "PostingNet":
+                    case "TaxRateKey":
+                    case "TaxRate":
+                        BerechneBruttoSpalte(row);
+                        BerechneEPNettoSpalte(row);
+                        break;
+                    case "TotalPriceGross":
+                    case "PostingGross":
+                        BerechneNettoSpalte(row);
+                        break;
+                    case "Quantity":
+                    case "PartialQuantity":
+                        BerechneEPNettoSpalte(row);
+                        break;
+                    case "UnitPriceNetBeforeDiscount":
+                    case "Discount":
+                        BerechneEPNettoSpalteDurchEPNettoVorRabattAndDiscount(row);
+                        break;
+                    case "DiscountRate":
+                        BerechneEPNettoSpalteDurchEPNettoVorRabattAndDiscountRate(row);
+                        break;
+                }
+
+                var args = new FieldLeavingEventArgs(GetFieldOfCell(cell), cell.InternalValue, GetText(cell), reason == ValidationExecutionReason.FieldLeaving,
+                    false, Session.User?.Name, null, row, LinkedTable) { Validity = cell.Validity };
+                foreach (var completionEvent in _completionEvents)
+                    completionEvent.OnFieldLeaving(this, args);
+                // A hook can keep the user in the cell; its message stands at the cell.
+                e.Cancel = args.Cancel;
+                cell.ErrorText = args.Message ?? "";
+            }
+
             if (_lineItemTable != null) _lineItemTable.ValidationRevision++;
             if (NeedsValidationEventsEnabled) NeedsValidation = true;
+        }
+
+        /// <summary>Writes the grid cell's text, value and validity into its cell of the row's line-item row.</summary>
+        private void CellToModel(DataGridViewRow row, DataGridViewValidatedTextColumn column, CompletionTextBoxCell cell)
+        {
+            var dataRow = GetRowByLinkedId(GetLinkedIdForRow(row));
+            var dataCell = dataRow == null ? null : GetOrCreateDataCell(dataRow, column);
+            if (dataCell == null) return;
+            dataCell.Set(GetText(cell), cell.InternalValue);
+            if (cell.Validity != null) dataCell.Validity = cell.Validity;
+            _lineItemTable.Revision++;
         }
 
         public string Context => Name;
@@ -171,9 +277,16 @@ namespace valreza.CompletionV2.WinForm.BaseControls
             return new ValidationResult(Context, MustBeSafe, Validity, Validity?.Message);
         }
 
+        /// <summary>
+        /// Shows the document's table of this grid's table id; a document without one gets an
+        /// empty table, which joins the document so that what is typed is saved with it.
+        /// </summary>
         public void LoadData(DocumentContainer container, ErrorProvider errorProvider)
         {
-            _lineItemTable = container.LineItemData?.Values.FirstOrDefault(t => t.TableId == LineItemTableId) ?? CreateDataTable();
+            if (!container.LineItemData.TryGetValue(LineItemTableId, out _lineItemTable) || _lineItemTable == null)
+                container.LineItemData[LineItemTableId] = _lineItemTable = CreateDataTable();
+            if (_lineItemTable.LinkedLineItemTable == null) _lineItemTable.LinkedLineItemTable = LinkedTable;
+            AddMissingColumns(_lineItemTable);
             ModelToRows();
             _isInitialized = true;
             DocumentLoaded = true;
@@ -240,7 +353,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
                     row.Tag = dataRow.Id;
                     foreach (var column in Columns.OfType<DataGridViewValidatedTextColumn>())
                     {
-                        var dataCell = dataRow.LinkedDataCells.FirstOrDefault(c => c.FieldId == column.FieldId);
+                        var dataCell = GetDataCell(dataRow, column);
                         if (dataCell != null)
                             ((CompletionTextBoxCell)row.Cells[column.Index]).Set(dataCell.Text, dataCell.InternalValue, dataCell.Alternatives, dataCell.Validity);
                     }

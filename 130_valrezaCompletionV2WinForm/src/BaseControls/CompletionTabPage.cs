@@ -242,12 +242,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
                 // CT-729
                 ValidityCollector validityCollector = IoC_Kernel.Kernel.Instance.Get<ValidityCollector>();
                 ValidityState worstValidityState = validityCollector.GetWorstValidityStateOfAllMustBeValidControls(this);
-                this.Validity = new ValidityContainer(
-                    validity: worstValidityState,
-                    validitySource: ValiditySource.CompletionProcessExpert,
-                    matchingValidity: MatchingValidity.no,
-                    immobilizeBasedOn: null
-                );
+                this.Validity = new ValidityContainer(worstValidityState, ValiditySource.CompletionProcessExpert, MatchingValidity.no);
             }
         }
 

@@ -275,7 +275,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
 
                     // Stops at the first page where a field could be focused; otherwise the scan
                     // goes on to the next unsafe page.
-                    if (CompletionSession.Instance.SelectNextControlEngine.SelectNextControl())
+                    if (CompletionSession.Instance.SelectNextControlEngine.SelectNextControl(true))
                         return true;
                 }
             }

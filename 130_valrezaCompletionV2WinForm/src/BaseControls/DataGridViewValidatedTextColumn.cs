@@ -11,7 +11,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
     /// </summary>
     public class DataGridViewValidatedTextColumn : DataGridViewColumn, IDataGridViewCompletionColumn
     {
-        private ICompletionAndTrainingSettingContainer _completionSettings;
+        private CompletionAndTrainingSettingContainer _completionSettings;
 
         private string _internalNameOfField;
 
@@ -25,7 +25,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
         {
         }
 
-        public ICompletionAndTrainingSettingContainer CompletionSettings { get { return _completionSettings; } }
+        public CompletionAndTrainingSettingContainer CompletionSettings { get { return _completionSettings; } }
 
         public string InternalNameOfField
         {

@@ -223,7 +223,7 @@ public class SetFieldOrCellByValueListEntry
             static Client GetExternalNumberFromClientId(int clientId)
             {
                 IClientService clientService = IoC_Kernel.Kernel.Instance.Get<IClientService>();
-                Client client = clientService.GetById(clientId);
+                Client client = clientService.Get(clientId);
                 return client;
             }
         #endregion
@@ -272,7 +272,7 @@ public class SetFieldOrCellByValueListEntry
                 // Receiver Mapping for non-receiver GraphParser
                 if (InternalNameFieldMapper.IsReceiverField(internalFieldName))
                 {
-                    List<string> receiverFields = InternalNameFieldMapper.GetReceiverFields();
+                    List<string> receiverFields = InternalNameFieldMapper.GetReceiverDataFields();
                     foreach (string receiverFieldToSet in receiverFields)
                     {
                         if (!columnDisplaySettings.Any(x => x.ColumnName.Equals(receiverFieldToSet) && x.ReferenceTargetFieldName.Equals(receiverFieldToSet)))

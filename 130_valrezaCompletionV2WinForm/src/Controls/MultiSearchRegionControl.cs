@@ -32,9 +32,9 @@ using IoC = valreza.AF.Common.IoC_Kernel.Kernel;
 
 namespace valreza.CompletionV2.WinForm.Controls
 {
-  public class MultiSearchRegionControl : ControlBase, IFieldCompletionControl
+  public class MultiSearchRegionControl : ControlBase, IFieldCompletionControl, ICanBeHighlighted
   {
-    private static readonly valreza.AF.Common.Logging.ILog _log = LogManager.GetLogger(typeof(TextblockControl));
+    private static readonly valreza.AF.Common.Logging.ILog _log = LogManager.GetLogger(typeof(RichTextControlWPF));
     private readonly FieldCompletionController _fieldCompletionController = new FieldCompletionController();
     private readonly TextWithRegionAndPageList _textWithRegionAndPageList = new TextWithRegionAndPageList();
 
@@ -728,7 +728,7 @@ namespace valreza.CompletionV2.WinForm.Controls
             List<HighlightRegion> regions = new List<HighlightRegion>();
             HighlightRegion highlightRegion = new HighlightRegion(_selectedSearchRegionControl.TextWithRegionAndPage.Region, _selectedSearchRegionControl.TextWithRegionAndPage.Page);
             regions.Add(highlightRegion);
-            viewer.DrawRectangle(regions, PaintMode.ShowTheOne);
+            viewer.DrawRectangle(regions, PaintMode.ShowTheOne, false);
           }
         }
 

@@ -85,7 +85,7 @@ namespace valreza.CompletionV2.WinForm.Controls
                 if (rectangles.Any())
                 {
                     CompletionSession.Instance.Viewer.ClearRegions();
-                    CompletionSession.Instance.Viewer.DrawRectangle(rectangles, PaintMode.SingleRectangle, clearAfterDraw: false, showButtonTooltip: true);
+                    CompletionSession.Instance.Viewer.DrawRectangle(rectangles, PaintMode.SingleRectangle, false, true);
                 }
             }
         }

@@ -162,6 +162,15 @@ namespace valreza.CompletionV2.WinForm.Layout
         public static System.Drawing.Color Info = White;
         public static System.Drawing.Color Debug = DarkGray;
 
+        /// <summary>
+        /// The line-item entry inside the FileDirector host shows its rows on the plain background;
+        /// only the cells keep their validity colours.
+        /// </summary>
+        public static void SetupForFD()
+        {
+            NormalRowColor = NormalBackgroundForTextControls;
+        }
+
         public static System.Drawing.Color ThumbnailViewerNOK = System.Drawing.ColorTranslator.FromHtml("#E8384D");
         public static System.Drawing.Color ThumbnailViewerOK = System.Drawing.Color.Green;
     }

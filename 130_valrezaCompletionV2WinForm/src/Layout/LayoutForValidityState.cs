@@ -30,6 +30,11 @@ public class LayoutForValidityState
 
     public Color Color { get; set; }
 
+    /// <summary>
+    /// Display and hidden fields take no part in the tab order.
+    /// </summary>
+    public bool TabStop => CompletionFieldBehavior != CompletionFieldBehavior.DisplayField && CompletionFieldBehavior != CompletionFieldBehavior.HiddenField;
+
     private static Color GetColor(ValidityContainer validity)
     {
         if (validity == null)

@@ -252,7 +252,7 @@ namespace valreza.CompletionV2.WinForm.Programmability
             SetFieldValue(GetField(fieldId), internalValue?.ToString(), internalValue, false, state, rowId, tableId, lookupViewResult);
         }
 
-        public void SetFieldValue(int fieldId, object internalValue, ValidityContainer state = null, int rowId = -1, int tableId = -1, RecognitionSource recognitionSource = RecognitionSource.Unknown)
+        public void SetFieldValue(int fieldId, object internalValue, ValidityContainer state, int rowId, int tableId, RecognitionSource recognitionSource)
         {
             SetFieldValue(GetField(fieldId), internalValue?.ToString(), internalValue, false, state, rowId, tableId, recognitionSource);
         }
@@ -262,7 +262,7 @@ namespace valreza.CompletionV2.WinForm.Programmability
             SetFieldValue(field, text, internalValue, onlyIfNotCompleted, validity, rowId, tableId, RecognitionSource.Unknown, lookupViewResult);
         }
 
-        public void SetFieldValue(Field field, string text, object internalValue = null, bool onlyIfNotCompleted = false, ValidityContainer validity = null, int rowId = -1, int tableId = -1, RecognitionSource recognitionSource = RecognitionSource.Unknown)
+        public void SetFieldValue(Field field, string text, object internalValue, bool onlyIfNotCompleted, ValidityContainer validity, int rowId, int tableId, RecognitionSource recognitionSource)
         {
             SetFieldValue(field, text, internalValue, onlyIfNotCompleted, validity, rowId, tableId, recognitionSource, null);
         }

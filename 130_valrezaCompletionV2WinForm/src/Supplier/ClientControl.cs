@@ -37,7 +37,7 @@ using DatabaseSearchCacheHelper = valreza.Learning.Core.Services.DatabaseSearchC
 
 namespace valreza.CompletionV2.WinForm.Supplier
 {
-    public partial class ClientControl : valreza.CompletionV2.WinForm.Base.CompletionControlBase, IClientControl
+    public partial class ClientControl : valreza.CompletionV2.WinForm.Base.CompletionControlBase, IClientControl, ICanBeHighlighted
     {
         #region Fields und Kram
 

@@ -252,7 +252,7 @@ namespace valreza.CompletionV2.WinForm.Supplier
                             var hRegion = new HighlightRegion(_documentField.Region, _documentField.Page);
                             _viewer.DrawRectangle(hRegion);
                         }
-                        if (ZoomView != null) ZoomView.ShowRectangle(_documentField.Region, _documentField.Page);
+                        if (ZoomView != null) ZoomView.ShowRectangle(_documentField.Region, _documentField.Page, false);
                     }
                 }
             }

@@ -1049,7 +1049,7 @@ namespace valreza.CompletionV2.WinForm.Tools
                             string joinnedValue = String.Join(",", _input.SenderBankDataFoundOnDocument.Where(x => x != null).Select(x => x.Value).Distinct());
                             // The joined field takes its recognition source and status from the
                             // first non-null entry. It is marked as not autocompleted.
-                            valiAsObj = new ValidationInputField<string>("SenderBankDataFoundOnDocument", joinnedValue, autocompletedField: false, source: first.RecognitionSource)
+                            valiAsObj = new ValidationInputField<string>("SenderBankDataFoundOnDocument", joinnedValue, isUserInput: false, recognitionSource: first.RecognitionSource)
                                 {
                                     Validity = first.Validity
                                 }.GetAsObjectField();
@@ -1413,7 +1413,7 @@ namespace valreza.CompletionV2.WinForm.Tools
                             // The verdict's status is passed along with the text, and other parts
                             // are told the completion changed. When the field is cleared, they are
                             // not told.
-                            control.SetText(value.ToString(), null, value, cStatus: valiAsObj.Validity, informCompletionChanged: true);
+                            control.SetText(value.ToString(), null, value, validity: valiAsObj.Validity, disableEvents: false);
                         }
                         else
                         {

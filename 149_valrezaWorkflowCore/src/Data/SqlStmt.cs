@@ -20,11 +20,45 @@ namespace valreza.Workflow.Core.Data
         protected string WhereText => string.IsNullOrWhiteSpace(_where_clause) ? "" : " WHERE " + _where_clause;
     }
 
+    /// <summary>
+    /// _orderby, when set, gives an ORDER BY.
+    /// </summary>
     public class SqlStmtSELECT : SqlStmt
+    {
+        protected string _orderby;
+
+        public override SqlCommand BuildSqlCommand()
+        {
+            return new SqlCommand("SELECT " + SelectText + OrderByText);
+        }
+
+        protected virtual string SelectText => string.Join(",", _field_list) + " FROM " + _table_name + WhereText;
+
+        protected string OrderByText => string.IsNullOrWhiteSpace(_orderby) ? "" : " ORDER BY " + _orderby;
+    }
+
+    /// <summary>
+    /// A SELECT in SQL Server's dialect: _top_count (when above 0) gives TOP n.
+    /// </summary>
+    public class SqlStmtSELECTMsSql : SqlStmtSELECT
+    {
+        protected int _top_count;
+
+        protected override string SelectText => (_top_count > 0 ? "TOP " + _top_count + " " : "") + base.SelectText;
+    }
+
+    /// <summary>
+    /// The values of _value_list go to the fields of _field_list as parameters @p0, @p1, ...
+    /// </summary>
+    public class SqlStmtINSERT : SqlStmt
     {
         public override SqlCommand BuildSqlCommand()
         {
-            return new SqlCommand("SELECT " + string.Join(",", _field_list) + " FROM " + _table_name + WhereText);
+            var cmd = new SqlCommand("INSERT INTO " + _table_name + " (" + string.Join(", ", _field_list.Select(f => f.Trim())) + ") VALUES ("
+                + string.Join(", ", _field_list.Select((f, i) => "@p" + i)) + ")");
+            for (int i = 0; i < _field_list.Length; i++)
+                cmd.Parameters.AddWithValue("@p" + i, _value_list[i] ?? DBNull.Value);
+            return cmd;
         }
     }
 

@@ -31,5 +31,14 @@ namespace valreza.Workflow.Core.Domain
             if (ProcessingConfigDataByStep == null) return null;
             return ProcessingConfigDataByStep.Values.SelectMany(x => x).FirstOrDefault(x => x.Type == stationType);
         }
+
+        /// <summary>
+        /// The station of the given name, or null.
+        /// </summary>
+        public WorkstationConfigData GetConfigData(string stationName)
+        {
+            if (ProcessingConfigDataByStep == null) return null;
+            return ProcessingConfigDataByStep.Values.SelectMany(x => x).FirstOrDefault(x => x.Name == stationName);
+        }
     }
 }

@@ -6,7 +6,7 @@ namespace valreza.Learning.Core.Services.Keyword.KeywordRecognition
     /// <summary>
     /// A keyword candidate of <see cref="LearningKeywordSearch"/> with its scores.
     /// </summary>
-    internal class MatchItem
+    public class MatchItem
     {
         public OcrItem Item { get; set; }
 

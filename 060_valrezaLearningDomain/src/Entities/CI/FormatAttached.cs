@@ -14,7 +14,7 @@ namespace valreza.Learning.Domain.Entities.CI
         /// <summary>
         /// Attaches the format to the rule, field or field type that the container names.
         /// </summary>
-        public FormatAttached(Format format, CiDbContentContainer container)
+        public FormatAttached(Format format, CiDbContentContainer container = null)
         {
             RelatedFormat = format;
             RelatedFormatId = format.Id;

@@ -46,6 +46,16 @@ namespace valreza.Learning.Domain.ValueObjects.UIClasses
         public int RuleFieldValueCountToRecognize { get; private set; }
 
         /// <summary>
+        /// True when every indexing field value to recognize was recognized (also with none to recognize).
+        /// </summary>
+        public bool AllDocumentFieldsAreOK => DocumentFieldValueCountRecognized >= DocumentFieldValueCountToRecognize;
+
+        /// <summary>
+        /// True when every line item field value to recognize was recognized (also with none to recognize).
+        /// </summary>
+        public bool AllRuleFieldsAreOK => RuleFieldValueCountRecognized >= RuleFieldValueCountToRecognize;
+
+        /// <summary>
         /// All entries: sender, doctype, fields and tables.
         /// </summary>
         public List<StatisticOverviewData> GetTotalOverViewData()

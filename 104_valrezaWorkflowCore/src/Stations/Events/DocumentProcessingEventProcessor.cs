@@ -30,7 +30,7 @@ namespace valreza.Workflow.Core.Stations.Events
                 {
                     // Only Ok counts as "OK"; Skip and every other state are reported as "Nicht
                     // OK", even though Skip still keeps Information severity below.
-                    string statusData = evtParams.EventArgs.StatusData.CurrentProcessingState == CommandOrActionResult.Ok ? "OK" : "Nicht OK";
+                    string statusData = evtParams.EventArgs.StatusData.CurrentProcessingState == CommandOrActionResult.Success ? "OK" : "Nicht OK";
                     var evtData = new AuxEventData(
                         evtParams.EventArgs.StationData.Id, 
                         evtParams.EventArgs.StationData.Name,
@@ -50,7 +50,7 @@ namespace valreza.Workflow.Core.Stations.Events
                     TraceEventType evtSeverity = TraceEventType.Information;
 
                     // status data not ok??
-                    if (evtParams.EventArgs.StatusData.CurrentProcessingState != CommandOrActionResult.Ok &&
+                    if (evtParams.EventArgs.StatusData.CurrentProcessingState != CommandOrActionResult.Success &&
                         evtParams.EventArgs.StatusData.CurrentProcessingState != CommandOrActionResult.Skip)
                     {
                         evtSeverity = TraceEventType.Warning;

@@ -8,7 +8,6 @@ using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Completion;
-using valreza.Learning.Domain.Criteria.Recognition;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
@@ -467,9 +466,9 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
 
                     // A ValueRow stored in the cell overrides whatever the parser produced, so the
                     // list entry itself is kept as the parsed value.
-                    if (cell.InternalValue is Learning.Domain.ValueObjects.ValueLists.ValueRow)
+                    if (cell.InternalValue is valreza.Learning.Domain.ValueObjects.ValueLists.ValueRow)
                     {
-                        parseResult.ParsedValue = (cell.InternalValue as Learning.Domain.ValueObjects.ValueLists.ValueRow);
+                        parseResult.ParsedValue = (cell.InternalValue as valreza.Learning.Domain.ValueObjects.ValueLists.ValueRow);
                     }
 
                     if (parseResult.Matched)

@@ -5,7 +5,6 @@ using valreza.Learning.Domain.Validation;
 using System;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Extensions;
-using valreza.AF.Presentation.Interaction;
 using valreza.AF.Common.Tools;
 using valreza.AF.Common;
 using System.Windows.Forms;
@@ -15,8 +14,6 @@ using valreza.Learning.Domain.Entities.CI;
 using valreza.Validation.Core.Input;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Learning.Domain.ValueObjects.CI;
-using valreza.Learning.Domain.Rules;
-using valreza.Learning.Domain.Rules.RuleValues;
 
 namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
 {

@@ -1,7 +1,6 @@
 using valreza.AF.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
-using valreza.Learning.Domain.ValueObjects.Mq;
 using valreza.Recognition.Configuration;
 using System;
 using System.Collections.Generic;

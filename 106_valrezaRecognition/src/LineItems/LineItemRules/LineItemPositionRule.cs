@@ -1,7 +1,6 @@
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.PageOcr;
 using valreza.CaptureIntelligence.Services;
-using valreza.CaptureIntelligence.Services.Rules;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using System;

@@ -2,14 +2,12 @@ using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.PageOcr;
-using valreza.Validation.Core.ValidationResult;
 using valreza.Recognition.Configuration;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Text.RegularExpressions;
-using valreza.AF.Common.Attributes.ValueConverters;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.CaptureThis.Common.Recognition;
 

@@ -14,7 +14,7 @@ using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Recognition.Analyzer;
-using valreza.Recognition.Extensions;
+using static valreza.Recognition.Extensions;
 using valreza.Recognition.Attributes;
 using valreza.AF.Common.Attributes;
 using valreza.Recognition.Recognition.Regions;

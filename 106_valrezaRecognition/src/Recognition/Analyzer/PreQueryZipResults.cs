@@ -2,14 +2,8 @@ namespace valreza.Recognition.Recognition.Analyzer
 {
   using valreza.AF.Common;
   using valreza.AF.Common.PageOcr;
-  using valreza.Completion.Store.Interfaces;
   using valreza.CompletionV2.Common;
-  using valreza.CompletionV2.Common.Validation;
-  using valreza.CompletionV2.Services;
-  using valreza.Core.Configuration.BaseClasses;
   using valreza.Core.DataConnection;
-  using valreza.Core.ScriptDatabase.ScriptDb;
-  using valreza.CaptureThis.Draw;
   using valreza.CaptureThis.Common.Recognition;
   using valreza.Learning.Domain;
   using valreza.Recognition.Analyzer;
@@ -21,13 +15,8 @@ namespace valreza.Recognition.Recognition.Analyzer
   using System.Data;
   using System.Data.SqlClient;
   using System.Drawing;
-  using valreza.Core.Configuration;
-  using valreza.CaptureThis.Process;
-  using valreza.Core.Utilities;
-  using valreza.ValidationSet.Data;
   using System.Configuration;
   using Ninject;
-  using valreza.AF.Common.IoC;
   using valreza.Recognition.ConfigurationForms;
   
     public class ValueItemname

@@ -1,13 +1,11 @@
 using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
 using valreza.AF.Common.PageOcr;
-using valreza.AF.Data.Presets;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Recognition.Attributes;
 using valreza.Recognition.CodeAnalyzer;
 using valreza.Recognition.ConfigurationForms;
 using valreza.Recognition.ScriptDataConnection;
-using valreza.Recognition.ScriptDataConnection.Address;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,7 +4,6 @@ using valreza.AF.Common.Attributes;
 using valreza.Recognition.Conditions;
 using valreza.Recognition.ConfigurationForms;
 using valreza.CaptureThis.Common.Extensions;
-using valreza.CaptureThis.Common.LcidData;
 using System.ComponentModel;
 
 namespace valreza.Recognition.Recognition.Conditions

@@ -1,7 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
 using valreza.AF.Common.PageOcr;
-using valreza.AF.Common.StringManipulation;
 using valreza.AF.Common;
 using valreza.AF.Common.Extensions;
 using valreza.CaptureThis.Common.Extensions;

@@ -1,6 +1,5 @@
 using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
-using valreza.CaptureThis.Common.Interfaces;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Recognition.ConfigurationForms;

@@ -1,6 +1,5 @@
 using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
-using valreza.AF.Common.Data;
 using valreza.AF.Common.Fuzzy;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.Recognition;

@@ -1,5 +1,4 @@
 using valreza.AF.Common.Attributes;
-using valreza.AF.Common.Data;
 using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;

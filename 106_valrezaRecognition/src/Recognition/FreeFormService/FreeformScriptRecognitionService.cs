@@ -373,7 +373,7 @@ namespace valreza.Recognition.Recognition.FreeFormService
         /// enough. Only results from CapturingSkript are cleared, so results from other sources are
         /// kept even when the field matches.
         /// </summary>
-        private static void ClearIfFieldMatchesAndSourceIsScript(RecognitionResult recognitionResult, Learning.Domain.Entities.Recognition.Field field)
+        private static void ClearIfFieldMatchesAndSourceIsScript(RecognitionResult recognitionResult, valreza.Learning.Domain.Entities.Recognition.Field field)
         {
             if (recognitionResult == null) return;
             if (

@@ -6,17 +6,11 @@ using valreza.AF.Common.Extensions;
 using System.Windows.Forms;
 using valreza.AF.Common;
 using Ninject;
-using valreza.Completion.Core.Model.Categories;
-using valreza.Completion.Core.Model.Results;
 using valreza.Learning.Core.Services;
 using valreza.Learning.Data;
 using valreza.Learning.Data.Cache;
-using valreza.Learning.Enumerations;
-using valreza.Learning.KeywordExtension;
 using valreza.Learning.Domain;
 using valreza.Learning.Core.IServices;
-using valreza.Learning.Core.Modules;
-using valreza.Learning.Core.RuleModules;
 
 namespace valreza.Recognition.Recognition.ImproveAndNormalize
 {

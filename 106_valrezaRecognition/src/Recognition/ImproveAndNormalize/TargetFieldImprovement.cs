@@ -4,7 +4,6 @@ using System.Linq;
 using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
 using valreza.AF.Common.Extensions;
-using valreza.AF.Document;
 using valreza.Recognition.Attributes;
 using valreza.Recognition.ConfigurationForms;
 
@@ -35,7 +34,7 @@ namespace valreza.Recognition.Recognition.ImproveAndNormalize
         }
 
         [SerializeToScript(typeof(string))]
-        [ShowConfiguration(Configuration.TYPE_KEYWORD, "Main", "Keyword Files", "Specify the keyword file:", 1, Control ="Keyword")]
+        [ShowConfiguration(null, "Main", "Keyword Files", "Specify the keyword file:", 1, Control ="Keyword")]
         public string KeywordFilename
         {
             get { return keywordAnalyzerName; }

@@ -28,7 +28,7 @@ namespace valreza.Recognition.Recognition.LineItems
 			return pages;
 		}
 
-		private static bool IsAllowedPage(Learning.Domain.Entities.Recognition.Results.RecognitionPage recognitionPage, string type)
+		private static bool IsAllowedPage(valreza.Learning.Domain.Entities.Recognition.Results.RecognitionPage recognitionPage, string type)
 		{
 			if (recognitionPage.ClassifierResults == null || recognitionPage.ClassifierResults.Count == 0)
 			{

@@ -5,7 +5,6 @@ using System.Linq;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.CaptureThis.Common.Recognition.Configuration;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Recognition.LineItems;
 

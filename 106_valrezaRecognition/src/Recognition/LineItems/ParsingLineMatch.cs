@@ -1,8 +1,5 @@
-using valreza.AF.Common.Converters;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.PageOcr;
-using valreza.AF.Core.Extensions;
-using valreza.Learning.Core.Interfaces;
 
 namespace valreza.Recognition.Recognition.LineItems
 {

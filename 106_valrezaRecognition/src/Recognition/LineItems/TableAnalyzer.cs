@@ -1,7 +1,5 @@
-using valreza.AF.Common.Expressions;
 using valreza.AF.Common.PageOcr;
 using valreza.Data.MasterData;
-using valreza.Learning.Core.Interfaces;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Data.Cache;
 using valreza.Recognition.LineItems;

@@ -2,10 +2,8 @@ using valreza.AF.Common.Extensions;
 using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Extensions;
-using valreza.CaptureThis.Common.Extensions.Documents;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
-using valreza.CaptureThis.Common.Recognition.Extensions;
 using valreza.Learning.Data.Cache;
 using Ninject;
 using System;
@@ -14,9 +12,6 @@ using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
-using valreza.AF.Common.Converters;
-using valreza.AF.Common.Extensions.File;
-using valreza.AF.Common.Extensions.MethodResult;
 using valreza.AF.Presentation.Forms;
 
 namespace valreza.Recognition.Recognition.LineItems

@@ -1,5 +1,4 @@
 using valreza.AF.Common.Attributes;
-using valreza.AF.Data.Presets;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Recognition.Attributes;
 using valreza.Recognition.PostScriptActions;

@@ -1,6 +1,5 @@
 using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
-using valreza.AF.Data.Presets;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Recognition.Attributes;
 using valreza.Recognition.ConfigurationForms;

@@ -1,25 +1,14 @@
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.PageOcr;
-using valreza.AF.Core.Logging;
-using valreza.CaptureThis.Common.Enum;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.Learning.Core.Services.Templates;
 using valreza.Recognition.Names;
-using valreza.Recognition.Recognition.Indicators;
 using valreza.Recognition.Recognition.PostScriptActions.AOTemp;
-using valreza.Recognition.Recognition.RecognitionMain.AcceptWithoutReview;
-using valreza.Recognition.Readers;
-using valreza.Recognition.Vendors;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using valreza.AF.Common.Extensions.CollectionExtensions;
 using valreza.CaptureThis.Common.Extensions;
-using valreza.Recognition.Recognition.PostScriptActions.General.Invoice;
-using valreza.Recognition.Recognition.PreAndPostScript.VanOrgVehiclePart;
-using valreza.Recognition.Recognition.Types.AOTemp;
 using valreza.Translation;
 
 

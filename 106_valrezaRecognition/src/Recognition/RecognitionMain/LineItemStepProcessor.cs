@@ -4,9 +4,7 @@ using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Recognition.Recognition.PostScriptActions.AOTemp;
-using valreza.Recognition.Recognition.Steps;
 using valreza.Recognition.Recognition.LineItems;
-using valreza.Recognition.LineItems.Scripting;
 using valreza.Recognition.LineItems;
 using System;
 

@@ -1,15 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using valreza.Learning.Domain.Collections.ValueObjects.Recognition;
-using valreza.Learning.Domain.Entities.Learning;
-using valreza.Learning.Domain.Extensions;
-using valreza.Learning.Domain.Interfaces.Recognition;
-using valreza.Learning.Domain.Interfaces.Recognition.Plausibility;
-using valreza.Learning.Domain.Interfaces.Systems;
-using valreza.Learning.Domain.Specifications.Recognition;
 using valreza.Learning.Domain.ValueObjects.Recognition;
-using valreza.Learning.Domain.ValueObjects.Systems;
 
 namespace valreza.Recognition.Recognition.ResultMerger
 {

@@ -11,7 +11,6 @@ using valreza.AF.Common.Exceptionhandling.Exceptions;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Exceptions;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.Translation.Front;
 using valreza.Recognition.Attributes;
 using valreza.AF.Common.Attributes;
 using valreza.Recognition.ResultSorter;

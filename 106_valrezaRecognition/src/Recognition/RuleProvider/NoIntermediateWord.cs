@@ -8,7 +8,6 @@ using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.Exceptionhandling.Exceptions;
-using valreza.Translation.Front;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Core.DataConnection;
 using valreza.Recognition.Attributes;

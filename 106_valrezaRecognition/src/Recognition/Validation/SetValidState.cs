@@ -4,9 +4,7 @@ using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
 using valreza.Recognition.Validation;
 using valreza.Recognition.Static;
-using valreza.Recognition.OCR;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.HumanReadableRepresentation.Formats;
 using valreza.Recognition.Attributes;
 
 namespace valreza.Recognition.Recognition.Validation

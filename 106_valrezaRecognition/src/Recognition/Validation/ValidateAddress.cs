@@ -2,16 +2,11 @@ using System;
 
 using valreza.Recognition.Validation;
 using valreza.Recognition.Static;
-using valreza.Recognition.OCR;
-using valreza.Recognition.ImageAnalysis;
-using valreza.Recognition.UserInterface;
 using valreza.Recognition.Improvements;
 using valreza.Learning.Core.Services;
 using valreza.Learning.Data.Cache;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.HumanReadableRepresentation.Formats;
 using valreza.Data.MasterData;
-using valreza.Translation.Interfaces;
 using valreza.Recognition.Attributes;
 
 namespace valreza.Recognition.Recognition.Validation

@@ -119,6 +119,19 @@ namespace valreza.Learning.Domain.Entities.Recognition.LineItems
         /// </summary>
         public List<TrainedLineItemCellData> UndefinedCells { get; set; } = new List<TrainedLineItemCellData>();
 
+        public void AddStaticText(TrainedLineItemCellData cell)
+        {
+            StaticTexts.Add(cell);
+        }
+
+        /// <summary>
+        /// Adds a cell that is linked to no column (undefined content).
+        /// </summary>
+        public void AddUnlinkedCell(TrainedLineItemCellData cell)
+        {
+            UndefinedCells.Add(cell);
+        }
+
         /// <summary>
         /// Name of the line item column that holds the static text with this id.
         /// </summary>

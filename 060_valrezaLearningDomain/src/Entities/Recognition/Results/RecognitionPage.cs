@@ -28,6 +28,11 @@ namespace valreza.Learning.Domain.Entities.Recognition.Results
 
         public DmsFingerprint DmsFingerprint { get; set; }
 
+        /// <summary>
+        /// The fingerprint of the page's doctype (used by the recognition engine, 106).
+        /// </summary>
+        public IFingerprint DoctypeFingerprint { get; set; }
+
         public int RecognizedDmsFingerprintId { get; set; }
 
         public int CompletedDmsFingerprintId { get; set; }

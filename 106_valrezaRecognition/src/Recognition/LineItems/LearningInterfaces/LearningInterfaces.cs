@@ -1,4 +1,3 @@
-using valreza.WorkflowCore.WorkflowSteps.RecognitionSteps.Recognition.LineItems;
 using System.Collections.Generic;
 
 namespace valreza.Recognition.Recognition.LineItems.LearningInterfaces

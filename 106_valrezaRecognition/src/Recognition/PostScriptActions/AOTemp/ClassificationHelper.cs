@@ -1,5 +1,4 @@
-using valreza.AF.Common.Extensions.LinqExtensions;
-using valreza.AF.Common.Extensions.StringNormalizationAndCorrectionExtensions;
+using static valreza.AF.Common.Extensions.StringNormalizationAndCorrectionExtensions;
 using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common.Classification;
 using valreza.CaptureThis.Common.Fingerprints;

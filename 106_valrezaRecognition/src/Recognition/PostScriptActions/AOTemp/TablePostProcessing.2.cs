@@ -8,7 +8,6 @@ using System.Drawing;
 using System.Linq;
 using valreza.AF.Common.Extensions;
 using valreza.Recognition.LineItems;
-using valreza.Recognition.LineItems.Configuration;
 using System.Text.RegularExpressions;
 using valreza.AF.Common;
 using valreza.AF.Common.PageOcr;

@@ -1,7 +1,6 @@
 using valreza.AF.Common;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.PageOcr;
-using valreza.Data.Extensions;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Recognition.LineItems;
 using valreza.CaptureThis.Common.Recognition;
@@ -11,8 +10,6 @@ using System;
 using System.Data;
 using System.Drawing;
 using System.Linq;
-using valreza.CaptureThis.Common.Processing.DocFormats;
-using valreza.Recognition.Recognition.Extensions;
 
 namespace valreza.Recognition.Recognition.PostScriptActions.AOTemp
 {

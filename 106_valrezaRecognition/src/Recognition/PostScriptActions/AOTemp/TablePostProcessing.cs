@@ -8,7 +8,6 @@ using System.Drawing;
 using System.Text.RegularExpressions;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Recognition.LineItems.LineItemRules;
-using valreza.Common.Extensions.Validation.Checks;
 
 namespace valreza.Recognition.Recognition.PostScriptActions.AOTemp
 {

@@ -1,6 +1,6 @@
 using valreza.AF.Common;
+using valreza.Data;
 using valreza.CaptureThis.Common.ObjectBuilder;
-using valreza.Core.Data;
 using System.Windows.Forms;
 
 namespace valreza.Core.DataConnection

@@ -1,5 +1,4 @@
 using valreza.CaptureThis.Common.ObjectBuilder;
-using valreza.Core.Data;
 using valreza.Core.Exceptionhandling.Exceptions;
 using valreza.AF.Common;
 using valreza.AF.Common.Attributes;

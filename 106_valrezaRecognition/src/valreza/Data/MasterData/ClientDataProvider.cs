@@ -6,6 +6,7 @@ using valreza.CaptureThis.Common.Addresses;
 using valreza.Data.Logging;
 using valreza.Data.MasterData.Contracts;
 using valreza.Recognition.Configuration;
+using ScriptConfiguration = valreza.Recognition.Configuration.ScriptConfiguration;
 
 namespace valreza.Data.MasterData
 {
@@ -123,6 +124,19 @@ namespace valreza.Data.MasterData
         /// Clients carry no validation rules here: every provider path returns null, not an empty
         /// sequence, so callers must check for null.
         /// </summary>
+        /// <summary>
+        /// As the overload with a field name, for all fields.
+        /// </summary>
+        public IEnumerable<ValidationData> GetValidation(Receiver data, int type)
+        {
+            return GetValidation(data, type, null);
+        }
+
+        public IEnumerable<ValidationData> GetValidation(Receiver data)
+        {
+            return GetValidation(data, 0, null);
+        }
+
         public IEnumerable<ValidationData> GetValidation(Receiver data, int type, string fieldName)
         {
 			if (this.Configuration.Provider == DatabaseProvider.SqlServerCeDotNet35)

@@ -68,6 +68,19 @@ namespace valreza.Data.MasterData
         /// <summary>
         /// Always null, never an empty sequence.
         /// </summary>
+        /// <summary>
+        /// As the overload with a field name, for all fields.
+        /// </summary>
+        public IEnumerable<ValidationData> GetValidation(Receiver data, int type)
+        {
+            return GetValidation(data, type, null);
+        }
+
+        public IEnumerable<ValidationData> GetValidation(Receiver data)
+        {
+            return GetValidation(data, 0, null);
+        }
+
         public IEnumerable<ValidationData> GetValidation(Receiver data, int type, string fieldName)
         {
             return null;

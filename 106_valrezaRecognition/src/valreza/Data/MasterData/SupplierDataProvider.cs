@@ -7,6 +7,7 @@ using valreza.CaptureThis.Common.Addresses;
 using valreza.Data.Logging;
 using valreza.Data.MasterData.Contracts;
 using valreza.Recognition.Configuration;
+using ScriptConfiguration = valreza.Recognition.Configuration.ScriptConfiguration;
 using valreza.Recognition.Exceptions;
 
 namespace valreza.Data.MasterData

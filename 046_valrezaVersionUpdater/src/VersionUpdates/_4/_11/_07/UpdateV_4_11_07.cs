@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using valreza.AF.Common.Logging;
 using valreza.AF.Core.Services;
-using valreza.CaptureThis.Common.Authentication;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Recognition.ValueLists;
 using valreza.Learning.Core.IServices;

@@ -5,7 +5,6 @@ using valreza.AF.Common;
 using valreza.AF.Core.Services;
 using valreza.CaptureThis.Common.Doctypes;
 using valreza.CaptureThis.Common.Lookup;
-using valreza.CaptureThis.Common.Messages;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Core.IServices.Lookup;
@@ -618,7 +617,7 @@ namespace valreza.VersionUpdater.VersionUpdates._4._11._16
             }
         }
 
-        private void AddPersonalAccountToLookupTableFields(Iesi.Collections.Generic.ISet<FieldForLookup> fieldsForLookup)
+        private void AddPersonalAccountToLookupTableFields(ICollection<FieldForLookup> fieldsForLookup)
         {
             // PersonalAccount is added only to tables that already contain SupplierRefId. Whether
             // a repeat run adds it twice depends on how the set compares FieldForLookup entries.

@@ -6,7 +6,6 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Lookup;
 using valreza.Learning.Core.Services.Lookups;
 using valreza.Learning.Domain.Entities.Lookup;
-using valreza.Learning.Domain.Entities.OverallSettings;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.VersionUpdater.Attributes;

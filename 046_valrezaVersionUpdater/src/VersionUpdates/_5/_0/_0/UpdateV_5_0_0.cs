@@ -5,12 +5,10 @@ using valreza.CaptureThis.Common.Profiles;
 using valreza.Learning;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Extensions;
 using valreza.Learning.Domain.ValueObjects;
 using valreza.VersionUpdater.Attributes;
 using valreza.VersionUpdater.Interfaces;
 using valreza.VersionUpdater.Properties;
-using valreza.CaptureThis.Common.ValueLists;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Recognition;
@@ -20,7 +18,6 @@ using valreza.Translation.Service;
 using valreza.CaptureThis.Common.Recognition.ValueLists;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
 using System;
-using valreza.Learning.Core.IServices.Mandants;
 using valreza.Learning.Domain.Entities;
 using Ninject;
 
@@ -53,9 +50,9 @@ namespace valreza.VersionUpdater.VersionUpdates._5._0._0
 
             // Document files must be copied out of the documents table before the unused columns
             // are dropped in the next script; swapping them would lose the data.
-            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_5_0_0_CreateDocumentFilesTableFromDocumentsTable, ignoreScriptExceptions: false, showProgress: true);
+            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_5_0_0_CreateDocumentFilesTableFromDocumentsTable, false);
 
-            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_5_0_0_Documents_Remove_Unused_Columns, ignoreScriptExceptions: false, showProgress: true);
+            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_5_0_0_Documents_Remove_Unused_Columns, false);
 
             AddXmlAsInputFileType();
 

@@ -2,7 +2,6 @@ using System.Reflection;
 
 using valreza.AF.Common.Logging;
 using valreza.AF.Core.Services;
-using valreza.AF.Service.Core.Services;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.Lookup;

@@ -1,32 +1,15 @@
 using System.Reflection;
 
 using valreza.AF.Common.Logging;
-using valreza.AF.Core.DataAccess;
 using valreza.AF.Core.Services;
-using valreza.AF.Service.Core.Services;
 using valreza.CaptureThis.Common.Profiles;
-using valreza.CaptureThis.Core.DataAccess;
-using valreza.DataAccess;
-using valreza.Learning.Core.Helpers;
-using valreza.Learning.Core.Integration.Repositories.CI;
 using valreza.Learning.Core.IServices;
-using valreza.Learning.Core.IServices.Documents;
 using valreza.Learning.Core.Services;
-using valreza.Learning.Core.Services.Documents;
-using valreza.Learning.Core.Services.IntelligentIndexing;
-using valreza.Learning.Core.Services.IntelligentIndexing.Trainer;
 using valreza.Learning.Domain;
 using valreza.Learning.Domain.Entities;
-using valreza.Learning.Domain.Entities.CIAdministration;
-using valreza.Learning.Domain.Entities.Documents;
 using valreza.Learning.Domain.Entities.Lookup;
-using valreza.Learning.Domain.Entities.Preferences;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Entities.Users;
-using valreza.Learning.Domain.Helpers.LoadBalancing;
-using valreza.Learning.Domain.Interfaces;
-using valreza.Learning.Domain.Models.IntelligentIndexing;
 using valreza.VersionUpdater.Attributes;
 using valreza.VersionUpdater.Interfaces;
 

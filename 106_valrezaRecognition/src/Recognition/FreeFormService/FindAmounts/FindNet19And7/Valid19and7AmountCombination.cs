@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using valreza.Data.Logging.Log;
-using valreza.Learning.Core.Services.FreeForm;
 
 namespace valreza.Recognition.Recognition.FreeFormService.FindAmounts.FindNet19And7
 {
     using valreza.AF.Common.Logging;
-    using valreza.CaptureThis.Common.AI;
 
     /// <summary>
     /// One candidate split of an invoice total; net, tax and gross come from the wrapped

@@ -1,14 +1,11 @@
 using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
-using valreza.AF.Common.KeyWord;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Recognition;
 using valreza.Recognition.ConfigurationForms;
 using valreza.Recognition.Attributes;
 using valreza.Recognition.FieldValidator;
-using valreza.Recognition.KeyWords;
-using valreza.Recognition.Validator;
 using valreza.Translation;
 using System;
 using System.Text.RegularExpressions;

@@ -14,8 +14,6 @@ using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.VersionUpdater.Attributes;
 using valreza.VersionUpdater.Interfaces;
 using valreza.VersionUpdater.Properties;
-using valreza.VersionUpdater.Services;
-using valreza.VersionUpdater.VersionUpdates._4._9._29.V2;
 using Ninject;
 
 namespace valreza.VersionUpdater.VersionUpdates._4._11._12.MT940

@@ -14,7 +14,6 @@ using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Workflow.Core;
 using valreza.Workflow.Core.Util;
 using Ninject;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 
 namespace valreza.Learning.Core.Services.Booking
 {

@@ -1,0 +1,176 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.IO;
+using Moq;
+using Ninject;
+using valreza.AF.Common.IoC_Kernel;
+using valreza.AF.Common.PageOcr;
+using valreza.CaptureThis.Common.Files;
+using valreza.CaptureThis.Common.Profiles;
+using valreza.Data;
+using valreza.Learning.Core.IServices;
+using valreza.Learning.Core.IServices.Events;
+using valreza.Learning.Core.IServices.HealthMonitor;
+using valreza.Learning.Core.IServices.Licensing;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
+using valreza.Learning.Core.Services.HealthMonitor;
+using valreza.Learning.Core.Services.Licensing;
+using valreza.Learning.Domain.Entities.Profiles;
+using valreza.Learning.Domain.Entities.Recognition;
+using valreza.Learning.Domain.ValueObjects.Files;
+using valreza.Learning.FileManagement;
+using valreza.Learning.MainManagement;
+using valreza.Learning.VersionManagement;
+using valreza.Recognition.Learning;
+using Xunit;
+using DomainFile = valreza.Learning.Domain.Entities.Files.File;
+
+namespace valreza.Learning.Tests
+{
+    [Collection("Kernel")]
+    public class LearningSystemTests
+    {
+        private const string ClosedSqlServer = "Data Source=127.0.0.1,1;User ID=qs;Password=qs;Connect Timeout=2";
+
+        /// <summary>
+        /// The kernel as the programs set it up: the three modules and the database connection.
+        /// </summary>
+        private static void RegisterModules()
+        {
+            Kernel.SearchModules = false;
+            Kernel.Reset();
+            Kernel.Instance.Register(new RepositoryModule());
+            Kernel.Instance.Register(new ServiceModule());
+            Kernel.Instance.Register(new LearningModule());
+            Kernel.Instance.Get<IDBConnectionFactory>().Setup(ClosedSqlServer);
+        }
+
+        private static void AssertStopsAtTheDatabase(Action job)
+        {
+            var exception = Record.Exception(job);
+            while (exception != null && !(exception is SqlException))
+                exception = exception.InnerException;
+            Assert.IsType<SqlException>(exception);
+        }
+
+        [Fact]
+        public void ModulesBindTheServicesOf030AndTheirJobsStopAtTheDatabase()
+        {
+            RegisterModules();
+
+            Assert.IsType<LicensingService>(Kernel.Instance.Get<ILicensingService>());
+            Assert.IsType<HealthMonitorService>(Kernel.Instance.Get<IHealthMonitorService>());
+            Assert.IsType<FileCommunicationV2>(Kernel.Instance.Get<IFileCommunication>());
+            AssertStopsAtTheDatabase(() => Kernel.Instance.Get<IReleaseService>().GetLastRelease());
+            AssertStopsAtTheDatabase(() => Kernel.Instance.Get<ILicensingService>().CheckLicense(true));
+        }
+
+        [Fact]
+        public void MainManagerChecksTheDatabaseVersionBeforeItWarmsTheCache()
+        {
+            RegisterModules();
+            var versionUpdater = new Mock<IVersionUpdater>();
+            Kernel.Instance.Bind<IVersionUpdater>().ToConstant(versionUpdater.Object);
+
+            AssertStopsAtTheDatabase(() => Kernel.Instance.Get<IMainManager>());
+        }
+
+        private class FolderArchive : IArchiveConnection
+        {
+            public string Folder;
+
+            public void GetBatch(ArchiveSettings settings)
+            {
+                foreach (var file in Directory.GetFiles(Folder))
+                {
+                    File.Copy(file, Path.Combine(settings.DestinationPath, Path.GetFileName(file)), true);
+                    settings.ShortFileNames.Add(Path.GetFileName(file));
+                }
+                settings.BatchId = Path.Combine(Folder, settings.BatchId);
+                settings.FileStatusInArchive = FileStatusInArchive.Available;
+            }
+
+            public void HandleException(Exception ex, ref bool stopLoading)
+            {
+            }
+        }
+
+        [Fact]
+        public void FileCommunicationLoadsTheArchivedFilesIntoTheCacheAndStoresTheirStatus()
+        {
+            RegisterModules();
+            var fileService = new Mock<IFileService>();
+            Kernel.Instance.Rebind<IFileService>().ToConstant(fileService.Object);
+            var archive = new FolderArchive { Folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()) };
+            Directory.CreateDirectory(archive.Folder);
+            File.WriteAllText(Path.Combine(archive.Folder, "invoice.tif"), "image");
+            var profile = new Profile { Name = "Default" };
+            profile.SetCustomSettingValue(ProfileCustomSettingConstants.NORMALIZE_PDF, false);
+            var archiveId = "A-" + Guid.NewGuid().ToString("N");
+            var document = new DomainFile { Filename = archiveId, Originalfilename = "invoice.tif", OcrType = OcrType.Nuance, Revision = 2 };
+            var learningFile = new LearningFile { ArchiveId = archiveId, Files = new List<DomainFile> { document } };
+
+            var container = Kernel.Instance.Get<IFileCommunication>().RequestLearningFiles(profile, new List<LearningFile> { learningFile }, archive, out var result);
+
+            Assert.Same(learningFile, Assert.Single(container.Files));
+            string cached = Path.Combine(CaptureThis.Common.Tools.CaptureThisPathHelper.GetFileCacheDirectoryForProcess(), archiveId, "2", "invoice.tif");
+            Assert.Equal("image", File.ReadAllText(cached));
+            Assert.Equal(FileStatusInArchive.Available, document.FileStatusInArchive);
+            fileService.Verify(s => s.InsertOrUpdate(document));
+        }
+
+        [Fact]
+        public void EventManagerTellsTheTrainingFlowWithoutDelay()
+        {
+            var eventManager = new EventManager();
+            TrainingDocumentFlowEventArgs raised = null;
+            eventManager.TrainingDocumentFlowCompleted += (sender, e) => raised = e;
+            var documentId = Guid.NewGuid();
+
+            eventManager.OnTrainingDocumentFlowCompleted(documentId, 3, 40);
+
+            Assert.Equal(documentId, raised.DocumentId);
+            Assert.Equal(40, raised.NextStep);
+            Assert.False(raised.IsDelayed);
+        }
+
+        [Fact]
+        public void FreeFormFieldMapperMapsTheGermanFieldNamesOfAnActiveProfile()
+        {
+            Kernel.SearchModules = false;
+            Kernel.Reset();
+            var profile = new Profile { Id = 7 };
+            var profiles = new Mock<IProfileService>();
+            profiles.Setup(p => p.GetAllActiveProfiles()).Returns(new List<Profile> { profile });
+            profiles.Setup(p => p.GetRelevantFieldIdsForProfile(profile)).Returns(new List<int> { 1, 2 });
+            var fields = new Mock<IFieldService>();
+            fields.Setup(f => f.GetField(1)).Returns(new Field { Name = "Rechnungsnummer" });
+            fields.Setup(f => f.GetField(2)).Returns(new Field { Name = "Lieferschein" });
+            Kernel.Instance.Bind<IProfileService>().ToConstant(profiles.Object);
+            Kernel.Instance.Bind<IFieldService>().ToConstant(fields.Object);
+            var mapper = new FreeFormFieldMapper();
+
+            mapper.InitializeMapping();
+
+            Assert.Equal("InvoiceNo", mapper.GetFreeFormFieldNameByUserDefiniedName("Rechnungsnummer", profile));
+            Assert.Equal("Lieferschein", mapper.GetFreeFormFieldNameByUserDefiniedName("Lieferschein", profile));
+        }
+
+        [Fact]
+        public void LearningDatabaseJobsStopAtTheClosedSqlServerPort()
+        {
+            AssertStopsAtTheDatabase(() => LearningDBAdapter.CreateNewField("Kostenstelle", AF.Common.Recognition.FieldType.Text, new SqlConnection(ClosedSqlServer)));
+            AssertStopsAtTheDatabase(() => new ScriptCreator(new SqlConnection(ClosedSqlServer)).CreateScript());
+        }
+
+        [Fact]
+        public void DateNormalizationReadsDayMonthYearWithAnySeparator()
+        {
+            Assert.Equal(DateNormalizationLearning.Normalize("12.03.2020"), DateNormalizationLearning.Normalize("12 / 03 - 2020"));
+            Assert.NotNull(DateNormalizationLearning.Normalize("12.03.2020"));
+            Assert.Null(DateNormalizationLearning.Normalize("32.03.2020"));
+        }
+    }
+}
