@@ -14,6 +14,12 @@ namespace valreza.Data
         valreza_Database_Engine = VistaDB,
         SqlServer = MsSql,
         // used by the QA (037)
-        SQLServer = MsSql
+        SQLServer = MsSql,
+        // used by the recognition engine (106): the script master data in SQL Server Compact (all versions), Access and SQLite
+        SqlServerCeDotNet35 = SqlCompactEdition,
+        SqlServerCe40 = SqlCompactEdition,
+        MicrosoftSqlCe = SqlCompactEdition,
+        MsAccess = 5,
+        SqlLite = 6
     }
 }

@@ -9,6 +9,8 @@ namespace valreza.Data
         Logging,
         Masterdata,
         ScriptDB,
-        ScriptDatabase = ScriptDB
+        ScriptDatabase = ScriptDB,
+        // used by the recognition engine (106): the master data of a script in SQL Server Compact
+        SqlCe = Masterdata
     }
 }

@@ -90,7 +90,7 @@ namespace valreza.VersionUpdater
 
             // Config files are split and rewritten only in the step before the schema update, so
             // this runs once per update rather than on every call.
-            if (updateStep == UpdateStep.BeforeUpdateDatabaseToCurrentVersion)
+            if (updateStep == UpdateStep.PreUpdate)
             {
                 SplittAndChangeApplicationConfigs(_writeLog);
             }

@@ -107,7 +107,7 @@ namespace valreza.VersionUpdater
             {
                 Name = typeName,
                 InternalName = typeInternalName,
-                Category = FieldTypeCategory.GetCategory(FieldTypeCategory.FieldTypeCategoryEnum.BasicFormat),
+                Category = FieldTypeCategory.GetCategory(FieldTypeCategory.FieldTypeCategoryEnum.Format),
             };
             return fieldType;
         }
@@ -193,7 +193,7 @@ namespace valreza.VersionUpdater
             {
                 Name = typeName,
                 InternalName = typeInternalName,
-                Category = FieldTypeCategory.GetCategory(FieldTypeCategory.FieldTypeCategoryEnum.BasicFormat),
+                Category = FieldTypeCategory.GetCategory(FieldTypeCategory.FieldTypeCategoryEnum.Format),
                 ValueTypeName = typeValueTypeName
             };
 

@@ -1058,7 +1058,7 @@ namespace valreza.VersionUpdater
                     "WorkflowStep5User",
                 });
             // Prices are not used for grouping. Rows grouped by another field are summed.
-            SetGroupingFields(fieldService, isUsed: false, GroupingAction.Total, writeInfoToUi,
+            SetGroupingFields(fieldService, isUsed: false, GroupingAction.Add, writeInfoToUi,
                 new[]
                 {
                     "UnitPrice",

@@ -267,7 +267,7 @@ namespace valreza.VersionUpdater
                 attachmentDoctype = new Doctype();
                 attachmentDoctype.Name = "Beleganhang";
                 attachmentDoctype.InternalName = "Beleganhang";
-                attachmentDoctype.StandardDoctype = StandardDoctype.Attachment;
+                attachmentDoctype.StandardDoctype = StandardDoctype.InvoiceAttachment;
                 doctypeService.Insert(attachmentDoctype);
                 doctypeService.CreateDoctypeFieldForDoctype(attachmentDoctype);
             }

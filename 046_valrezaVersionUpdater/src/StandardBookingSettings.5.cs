@@ -295,7 +295,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
                         column.ColumnName = oldToNewColumnName.Value;
                         // The Edited state marks the renamed column, so the update handles it as a
                         // change.
-                        column.State = ValueListElementDataState.Edited;
+                        column.State = ValueListElementDataState.Update;
                         somethingTyped = true;
                     }
                     //die Description-Columns umbenennen

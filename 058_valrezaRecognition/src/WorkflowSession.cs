@@ -1,7 +1,7 @@
 using System;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
-using valreza.CaptureThis.Common.Tools;
+using valreza.CaptureThis.Common.Extensions;
 using valreza.Learning.Core.IServices;
 using valreza.Workflow.Admin;
 using JetBrains.Annotations;
@@ -63,7 +63,7 @@ namespace valreza.Recognition
             return false;
           }
 
-          _isWorkflowLocal = MachineNameCheck.IsLocal(_workFlowHost);
+          _isWorkflowLocal = _workFlowHost.IsLocal();
         }
 
         return _isWorkflowLocal == true;

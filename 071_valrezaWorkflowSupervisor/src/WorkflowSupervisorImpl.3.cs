@@ -23,7 +23,7 @@ namespace valreza.Workflow.Supervisor
         /// <summary>
         /// Saves the client's document state without requiring the document to be fully closed.
         /// Database fields are written first, then storage, and the workflow only advances when the
-        /// lock count falls to zero. The result is ResetRequired when the client must reset, Error
+        /// lock count falls to zero. The result is ResetClient when the client must reset, Error
         /// with the document id on any failure, and SuccessfulCall otherwise.
         /// </summary>
         public override RemoteCallResult SaveDocument(DocumentContainer docIn, WorkstationConfigData identityDescIn)

@@ -99,7 +99,7 @@ namespace valreza.Workflow.Supervisor
         lockValue = 0;
         if (lockValue > 0) lockValue--;
 
-        // Writes the lock, the status ToSelect, the station's processing step and the new
+        // Writes the lock, the status Ready, the station's processing step and the new
         // priorities in a single call, so the document is offered for selection again.
         sqlQueries.SetAllDispatcherValuesAndPrios(docId, lockValue,
                                                   valreza.Workflow.Core.DocumentStatus.Ready,

@@ -120,8 +120,8 @@ namespace valreza.Workflow.Supervisor
                         break;
 
                     case "DocumentInputType":
-                        // If the profile has no setting, SupplierAndCustomer is assumed, which
-                        // yields Incoming. Any other setting besides Customer leaves the type
+                        // If the profile has no setting, IncomingAndOutgoing is assumed, which
+                        // yields Incoming. Any other setting besides Outgoing leaves the type
                         // null.
                         PossibleDocumentInputTypes possibleDocumentInputTypes = _profile.GetCustomSettingValue(ProfileCustomSettingConstants.PossibleDocumentInputTypes, PossibleDocumentInputTypes.IncomingAndOutgoing);
 

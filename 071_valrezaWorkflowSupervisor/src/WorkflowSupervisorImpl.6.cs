@@ -190,7 +190,7 @@ namespace valreza.Workflow.Supervisor
 
                 // The document row is saved before the step containers are written, and status and
                 // lock are set back only at the end, after
-                // SetFieldValueInDocumentContainerForAllSteps may have switched them to InProcess.
+                // SetFieldValueInDocumentContainerForAllSteps may have switched them to InProcessing.
                 documentService.Update(doc);
 
                 ISupervisorSqlQueries sqlQueries = CreateSupervisorSqlQueries();
@@ -329,7 +329,7 @@ namespace valreza.Workflow.Supervisor
                 throw new OperationCanceledException("Dokument ist nicht für die Bearbeitung freigegeben.");
             }
 
-            // Edited documents keep their status; all others are locked (1) and set to InProcess
+            // Documents in processing keep their status; all others are locked (1) and set to InProcessing
             // while the write runs.
             if (doc.DocumentStatus != DocumentStatus.InProcessing)
             {

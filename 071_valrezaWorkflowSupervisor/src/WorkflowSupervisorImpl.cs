@@ -347,7 +347,7 @@ namespace valreza.Workflow.Supervisor
         /// <summary>
         /// Fills profileSettingsOut with a "Global" section plus one entry per profile holding that
         /// station type's settings. It marks the station active first, then resolves the
-        /// workstation id; an unknown station ends the call with GeneralError.
+        /// workstation id; an unknown station ends the call with Error.
         /// </summary>
         public override RemoteCallResult LoadConfigSettings(ref Dictionary<string, Dictionary<string, string>> profileSettingsOut, WorkstationConfigData identityDescIn)
         {
@@ -564,7 +564,7 @@ namespace valreza.Workflow.Supervisor
         /// <summary>
         /// Rejects a document id that already exists. Otherwise it routes the document, saves it to
         /// storage, and writes the permanent log, the database row and the file records. On failure
-        /// it calls CleanUp and returns GeneralError.
+        /// it calls CleanUp and returns Error.
         /// </summary>
         public override RemoteCallResult CreateDocument(DocumentContainer docIn, WorkstationConfigData identityDescIn)
         {
@@ -574,7 +574,7 @@ namespace valreza.Workflow.Supervisor
                 _log.DebugFormat("CreateDocument");
 
             // The reset check runs before any database work, so a client that must reset gets
-            // ResetRequired without a document being created.
+            // ResetClient without a document being created.
             if (CheckForClientReset(docIn))
                 if (ShouldClientReset(identityDescIn))
                 {

@@ -271,7 +271,7 @@ namespace valreza.Workflow.Supervisor
                 using (var tryHardLock = new MutexTaskLock(mutexName))
                 {
                     string returnText;
-                    // If the lock cannot be obtained, the call returns Error_Timeout instead of
+                    // If the lock cannot be obtained, the call returns TimeoutError instead of
                     // running the check without the lock.
                     if (!tryHardLock.TrySetLock(30000, 500, true))
                     {

@@ -2,7 +2,6 @@ using valreza.CaptureThis.Common.Assemblies;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Entities.Projects;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 
 namespace valreza.Buchhaltung

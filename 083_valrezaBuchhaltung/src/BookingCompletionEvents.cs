@@ -3,28 +3,18 @@ using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common.Assemblies;
-using valreza.CaptureThis.Common.Env;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
-using valreza.CaptureThis.Common.Recognition.Reference;
 using valreza.CompletionV2.WinForm;
 using valreza.CompletionV2.WinForm.Programmability;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Programmability;
-using valreza.Learning.Domain.Entities.Messaging;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Entities.Projects;
 using valreza.Learning.Domain.ValueObjects;
-using valreza.Learning.Domain.ValueObjects.Bookkeeping;
-using valreza.Learning.Domain.ValueObjects.Paths;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using Ninject;
-using valreza.CompletionV2.WinForm.Views.Data.New;
 using valreza.Learning.Core.IServices.Log;
-using valreza.Learning.Domain.Entities.Geometry;
-using valreza.Learning.Domain.ValueObjects.Constants;
 using valreza.Translation.Service;
-using valreza.AF.Common.Extensions.StringEx;
 
 namespace valreza.Buchhaltung
 {

@@ -8,7 +8,6 @@ using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Extensions;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Workflow.Core;
 using Ninject;
@@ -151,7 +150,7 @@ namespace valreza.Buchhaltung
             if (clientId > 0)
             {
                 IClientService clientService = Kernel.Instance.Get<IClientService>();
-                Client client = clientService.GetById(clientId);
+                Client client = clientService.Get(clientId);
                 if (client != null) clientNummer = client.ExternalNumber;
             }
 

@@ -370,7 +370,7 @@ namespace valreza.Buchhaltung
             public bool IsNearRounding(decimal modifyValue)
             {
                 var modifiedValue = DecimalValue + modifyValue;
-                var roundedUpValue = modifiedValue.Round(_decimalsToRoundTo, RoundingMode.RoundUp);
+                var roundedUpValue = modifiedValue.Round(_decimalsToRoundTo, RoundingMode.Up);
                 return roundedUpValue != modifiedValue;
             }
         }

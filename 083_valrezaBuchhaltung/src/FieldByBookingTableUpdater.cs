@@ -8,7 +8,6 @@ using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Entities.Projects;
 using valreza.Learning.Domain.ValueObjects;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using valreza.AF.Common.Extensions;
-using valreza.AF.Common.Extensions.StringEx;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common.Assemblies;

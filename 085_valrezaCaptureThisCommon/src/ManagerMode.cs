@@ -53,6 +53,12 @@ namespace valreza.CaptureThis.Common
         Undefined = Unknown,
         LearningTool = LearningPlugin,
         completion = Completion,
-        realtime = Recognition
+        realtime = Recognition,
+        // used by the recognition engine (106): the recognition station of the server
+        ServerRecognition = Recognition,
+        // used by the recognition engine (106)
+        DirectRecognition = 1316,
+        OnlyFreeForm = 1317,
+        Reprocessing = 1318
     }
 }

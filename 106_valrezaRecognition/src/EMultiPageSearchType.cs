@@ -13,7 +13,9 @@ namespace valreza.Recognition
 
 		LastPage    = 1<<1,
 		AllPages    = 1<<2,
-		AllButFirst = 1<<3
+		AllButFirst = 1<<3,
+		// no page restriction
+		normal = 0
 	}
 
 }

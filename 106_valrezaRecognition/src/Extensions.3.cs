@@ -37,7 +37,7 @@ namespace valreza.Recognition
         /// longest one reached.
         /// </summary>
         public static OcrItem FillRight(this OcrItem item, SinglePageResultReader reader,
-            int rightBorder, string[] regexes, bool useItemText)
+            int rightBorder, string[] regexes, bool useItemText = false)
         {
             OcrLine line = reader.GetLine(item.Line);
             if (line != null)

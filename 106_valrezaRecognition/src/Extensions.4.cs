@@ -211,7 +211,7 @@ namespace valreza.Recognition
                 return false;
             }
 
-            if (valreza.Recognition.FieldValidator.ValidationAmount.IsAmount(input))
+            if (valreza.Recognition.ValidationAmount.IsAmount(input))
             {
                 return true;
             }
@@ -503,7 +503,7 @@ namespace valreza.Recognition
         /// <param name="reader">Ergebnis von OCR</param>
         /// <param name="wordType">Festgelegte worttypes</param>
         /// <returns></returns>
-        public static OcrItem[] GetRightWords(this OcrItem item, SinglePageResultReader reader, WordType wordType)
+        public static OcrItem[] GetRightWords(this OcrItem item, SinglePageResultReader reader, WordType wordType = WordType.ShortGroup)
         {
             if (reader == null)
             {

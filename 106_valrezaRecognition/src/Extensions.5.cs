@@ -284,7 +284,7 @@ namespace valreza.Recognition
         /// an invalid pattern or a null text. CleanText, Text and LookEx are tried in that order,
         /// and a later one is used only when the earlier ones gave no match.
         /// </summary>
-        public static OcrItem FindItem(this SinglePageResultReader reader, string regex, Rectangle region, WordType wordType, SortingType sorting, TextType textType)
+        public static OcrItem FindItem(this SinglePageResultReader reader, string regex, Rectangle region, WordType wordType = WordType.ShortGroup, SortingType sorting = SortingType.MaxWidth, TextType textType = TextType.CleanText | TextType.Text | TextType.LookEx)
         {
             try
             {

@@ -33,7 +33,7 @@ namespace valreza.Recognition
         {
             try
             {
-                var checkItems = reader.GetItemsAtRectangle(region, wordType);
+                var checkItems = reader.GetItemsAtRectangle(region, wordType.ToWordType());
 
                 var lookExRegex = "";
                 if ((textType & TextType.LookEx) == TextType.LookEx)

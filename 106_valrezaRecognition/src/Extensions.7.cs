@@ -385,7 +385,7 @@ namespace valreza.Recognition
         /// <summary>
         /// Same search with no bad-pattern filter.
         /// </summary>
-        public static OcrItem FindItem(this SinglePageResultReader reader, FieldType fieldType, Rectangle region, WordType wordType, SortingType sorting, TextType textType)
+        public static OcrItem FindItem(this SinglePageResultReader reader, FieldType fieldType, Rectangle region, WordType wordType = WordType.ShortGroup, SortingType sorting = SortingType.MaxWidth, TextType textType = TextType.CleanText | TextType.Text | TextType.LookEx)
         {
             return FindItem(reader, fieldType, region, wordType, sorting, textType, badRegexes: null);
         }

@@ -73,6 +73,14 @@ namespace valreza.Recognition
         /// The region always covers the full page width; only the vertical extent depends on the
         /// orientation.
         /// </summary>
+        /// <summary>
+        /// As below, called on the item.
+        /// </summary>
+        public static System.Drawing.Rectangle GetRestOfPage(this OcrItem item, MultiPageResultReader multiPage, Oriantation oriantation)
+        {
+            return multiPage.GetRestOfPage(item, oriantation);
+        }
+
         public static System.Drawing.Rectangle GetRestOfPage(this MultiPageResultReader multiPage, OcrItem item, Oriantation oriantation)
         {
             if (item == null) return System.Drawing.Rectangle.Empty;

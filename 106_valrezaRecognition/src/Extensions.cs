@@ -54,9 +54,9 @@ namespace valreza.Recognition
                     linkedSet.BadCompanies.Add(company);
 
 
-                linkedSet.BadTexts = manager.SupplierManagement.ReadFromSupplierTable(profileId, Supplier.SupplierTableType.BadText);
-                linkedSet.PriorizeSuppliers = manager.SupplierManagement.ReadFromSupplierTable(profileId, Supplier.SupplierTableType.Prioritize);
-                linkedSet.BadSuppliers = manager.SupplierManagement.ReadFromSupplierTable(profileId, Supplier.SupplierTableType.Bad);
+                linkedSet.BadTexts = manager.SupplierManagement.ReadFromSupplierTable(profileId, valreza.CaptureThis.Common.Supplier.SupplierTableType.BadTexts);
+                linkedSet.PriorizeSuppliers = manager.SupplierManagement.ReadFromSupplierTable(profileId, valreza.CaptureThis.Common.Supplier.SupplierTableType.PriorizedSupplier);
+                linkedSet.BadSuppliers = manager.SupplierManagement.ReadFromSupplierTable(profileId, valreza.CaptureThis.Common.Supplier.SupplierTableType.BadSupplier);
             }
 
 
@@ -292,7 +292,7 @@ namespace valreza.Recognition
                 {
                     if (reader != null)
                     {
-                        OcrItem[] words = brutResult.LinkedOcrItem.GetLeftWords(reader);
+                        OcrItem[] words = brutResult.LinkedOcrItem.GetLeftWords(reader, AF.Common.PageOcr.WordType.Word);
                         if (words != null && words.Any())
                         {
                             city = words.ElementAt(0).Text;

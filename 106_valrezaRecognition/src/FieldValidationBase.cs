@@ -33,7 +33,7 @@ namespace valreza.Recognition
             return flag;
         }
 
-        public virtual RecognitionResult Validate(OcrItem Item, string Fieldname, bool RemoveStartingChar)
+        public virtual RecognitionResult Validate(OcrItem Item, string Fieldname = null, bool RemoveStartingChar = false)
         {
             return null;
         }

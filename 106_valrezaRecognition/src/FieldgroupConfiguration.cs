@@ -239,10 +239,10 @@ namespace valreza.Recognition
                 exportForDoctypes = value;
                 if (fields != null)
                 {
-                    foreach (FieldConfiguration field in fields)
+                    foreach (FieldConfiguration @field in fields)
                     {
                         if (value != null)
-                            field.ExportForDoctypes = exportForDoctypes;
+                            @field.ExportForDoctypes = exportForDoctypes;
                     }
                 }
             }

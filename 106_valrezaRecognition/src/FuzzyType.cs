@@ -10,6 +10,8 @@ namespace valreza.Recognition
 		/// </summary>
 		Like					= 1<<0,
 		Soundex					= 1<<1,
-		Levenshtein				= 1<<2
+		Levenshtein				= 1<<2,
+		// no fuzzy search
+		None = 0
 	}
 }

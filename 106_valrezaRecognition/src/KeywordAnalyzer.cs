@@ -77,7 +77,7 @@ namespace valreza.Recognition
 		/// </summary>
 		/// <param name="ocrItems"></param>
 		/// <returns></returns>
-		public List<OcrItem> QuerySafe(OcrItem[] ocrItems, IPreCorrectionProvider preCorrection, KeywordType type)
+		public List<OcrItem> QuerySafe(OcrItem[] ocrItems, IPreCorrectionProvider preCorrection = null, KeywordType type = KeywordType.Positive)
 		{
 			// Items whose text equals a keyword after the same cleanup the container applies:
 			// characters matching SoundexReplacement are removed and the text is upper-cased, so
@@ -224,7 +224,7 @@ namespace valreza.Recognition
 		/// Narrows by soundex first, then keeps only those items that also pass the fixed
 		/// edit-distance threshold, so both tests must hold.
 		/// </summary>
-		public List<OcrItem> QuerySoundexLevensthein(OcrItem[] Items, KeywordType type)
+		public List<OcrItem> QuerySoundexLevensthein(OcrItem[] Items, KeywordType type = KeywordType.Positive)
 		{
 			if (Items == null) throw new ArgumentNullException("Items");
 			OcrItem[] items = QuerySoundex(Items, type).ToArray();

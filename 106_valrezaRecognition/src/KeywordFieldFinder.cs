@@ -1156,7 +1156,7 @@ namespace valreza.Recognition
                     // The bad-keyword dictionary is matched against the item together with its
                     // left and right neighbours and the word groups it intersects on its line. A
                     // bad word next to the item rejects it as well.
-                    OcrItem[] items = item1.GetLeftWords(reader, WordType.ShortGroup);
+                    OcrItem[] items = item1.GetLeftWords(reader, AF.Common.PageOcr.WordType.ShortGroup);
                     OcrItem[] itemsFound = null;
                     if (items != null)
                     {
@@ -1258,7 +1258,7 @@ namespace valreza.Recognition
                 }
                 if (secondBadKeywordAnalyer != null)
                 {
-                    OcrItem[] items = item2.GetLeftWords(reader, WordType.ShortGroup);
+                    OcrItem[] items = item2.GetLeftWords(reader, AF.Common.PageOcr.WordType.ShortGroup);
                     OcrItem[] itemsFound = null;
                     if (items != null)
                     {
@@ -1923,7 +1923,7 @@ namespace valreza.Recognition
         /// <returns>OcrResult</returns>
         private OcrItem[] GetItems(SinglePageResultReader singleReader, Rectangle region, FieldType fieldType)
         {
-            OcrItem[] items = singleReader.GetItemsAtRectangle(region, WordType.ShortGroup);
+            OcrItem[] items = singleReader.GetItemsAtRectangle(region, AF.Common.PageOcr.WordType.ShortGroup);
             // Only for first fields named "Label Summe…" are the region's items filtered by the
             // second field's minimum length. If nothing remains, the region is retried 10 pixels
             // larger above and below.
@@ -1944,7 +1944,7 @@ namespace valreza.Recognition
                 {
 
                     Rectangle rec = new Rectangle(region.X, region.Y - 10, region.Width, region.Height + 20);
-                    items = singleReader.GetItemsAtRectangle(rec, WordType.ShortGroup);
+                    items = singleReader.GetItemsAtRectangle(rec, AF.Common.PageOcr.WordType.ShortGroup);
                 }
             }
 
@@ -2420,7 +2420,7 @@ namespace valreza.Recognition
                         newDetail2 = AddDetail("Checking region for like keywords", rectangle, newDetail);
                     }
 
-                    OcrItem[] arrItems = singleReader.GetItemsAtRectangle(rectangle, WordType.ShortGroup);
+                    OcrItem[] arrItems = singleReader.GetItemsAtRectangle(rectangle, AF.Common.PageOcr.WordType.ShortGroup);
 
                     if (arrItems != null)
                     {

@@ -197,6 +197,11 @@ namespace valreza.Recognition
     /// Exceptions thrown by the feedback handler are swallowed so that reporting never stops
     /// recognition.
     /// </summary>
+    public void StartCallback(bool complete)
+    {
+      StartCallback(complete, RecognitionState.Unknown);
+    }
+
     public void StartCallback(bool complete, RecognitionState state)
     {
       if (feedback != null)

@@ -67,7 +67,7 @@ namespace valreza.Recognition
         /// </summary>
         public System.Globalization.CultureInfo GetCulture()
         {
-            culture = Static.StaticFunctions.GetCulture(LCID);
+            culture = StaticFunctions.GetCulture(LCID);
             return culture;
         }
 
@@ -238,6 +238,14 @@ namespace valreza.Recognition
         /// so the callback still gets the file name. If the callback handles the error, the method
         /// returns normally. Otherwise it always throws.
         /// </summary>
+        /// <summary>
+        /// As below without cleaning up.
+        /// </summary>
+        public void HandleException(System.Exception ex, string policy = "")
+        {
+            HandleException(ex, policy, false);
+        }
+
         public virtual void HandleException(System.Exception ex, string policy, bool cleanUp)
         {
             WriteTrace(ex.Message);
@@ -421,9 +429,25 @@ namespace valreza.Recognition
         [NonSerialized]
         private IRecognitionObject parent;
 
-        public RecognitionObjectProcessingDetail AddDetail(string message, Rectangle region, RecognitionObjectProcessingDetail attachTo, int page)
+        public RecognitionObjectProcessingDetail AddDetail(string message, Rectangle region, RecognitionObjectProcessingDetail attachTo, int pageIndex)
         {
-            return AddDetail(message, "", region, attachTo, page);
+            return AddDetail(message, "", region, attachTo, pageIndex);
+        }
+
+        // The forms without attachTo (here and the defaults below) add the detail to this object's detail root of the current page.
+        public RecognitionObjectProcessingDetail AddDetail(string message)
+        {
+            return AddDetail(message, (RecognitionObjectProcessingDetail)null);
+        }
+
+        public RecognitionObjectProcessingDetail AddDetail(string message, Rectangle region)
+        {
+            return AddDetail(message, region, (RecognitionObjectProcessingDetail)null);
+        }
+
+        public RecognitionObjectProcessingDetail AddDetail(string message, System.Drawing.Point point)
+        {
+            return AddDetail(message, point, (RecognitionObjectProcessingDetail)null);
         }
 
         public RecognitionObjectProcessingDetail AddDetail(string message, Rectangle region, RecognitionObjectProcessingDetail attachTo)
@@ -448,7 +472,7 @@ namespace valreza.Recognition
         /// recorded. Null rows and null entries stay null at their positions, because i advances
         /// for every row.
         /// </summary>
-        public RecognitionObjectProcessingDetail AddDetail(string message, valreza.CaptureThis.Common.Recognition.RecognitionResult[][] resultsArray, RecognitionObjectProcessingDetail attachTo)
+        public RecognitionObjectProcessingDetail AddDetail(string message, valreza.CaptureThis.Common.Recognition.RecognitionResult[][] resultsArray, RecognitionObjectProcessingDetail attachTo = null)
         {
             if (testmode)
             {
@@ -482,7 +506,7 @@ namespace valreza.Recognition
             return null;
         }
 
-        public RecognitionObjectProcessingDetail AddDetail(string message, string name, Dictionary<string, Rectangle> regions, RecognitionObjectProcessingDetail attachTo)
+        public RecognitionObjectProcessingDetail AddDetail(string message, string name, Dictionary<string, Rectangle> regions, RecognitionObjectProcessingDetail attachTo = null)
         {
             return AddDetail(message, name, regions, attachTo, this.page);
         }
@@ -499,7 +523,7 @@ namespace valreza.Recognition
             return null;
         }
 
-        public RecognitionObjectProcessingDetail AddDetail(string message, Dictionary<string, string[]> dict, RecognitionObjectProcessingDetail attachTo)
+        public RecognitionObjectProcessingDetail AddDetail(string message, Dictionary<string, string[]> dict, RecognitionObjectProcessingDetail attachTo = null)
         {
             return AddDetail(message, dict, "", attachTo);
         }
@@ -545,7 +569,7 @@ namespace valreza.Recognition
         /// <summary>
         /// The array is stored by reference, so later changes to its entries show up in the detail.
         /// </summary>
-        public RecognitionObjectProcessingDetail AddDetail(string message, valreza.CaptureThis.Common.Recognition.RecognitionResult[] results, RecognitionObjectProcessingDetail attachTo)
+        public RecognitionObjectProcessingDetail AddDetail(string message, valreza.CaptureThis.Common.Recognition.RecognitionResult[] results, RecognitionObjectProcessingDetail attachTo = null)
         {
             if (testmode)
             {
@@ -574,7 +598,7 @@ namespace valreza.Recognition
         /// <summary>
         /// ToArray takes a snapshot of the sequence now. items must not be null.
         /// </summary>
-        public RecognitionObjectProcessingDetail AddDetail(string message, System.Collections.Generic.IEnumerable<AF.Common.PageOcr.OcrItem> items, RecognitionObjectProcessingDetail attachTo)
+        public RecognitionObjectProcessingDetail AddDetail(string message, System.Collections.Generic.IEnumerable<AF.Common.PageOcr.OcrItem> items, RecognitionObjectProcessingDetail attachTo = null)
         {
             if (testmode)
             {
@@ -586,7 +610,7 @@ namespace valreza.Recognition
             return null;
         }
 
-        public RecognitionObjectProcessingDetail AddDetail(string message, AF.Common.PageOcr.OcrItem[] items, RecognitionObjectProcessingDetail attachTo)
+        public RecognitionObjectProcessingDetail AddDetail(string message, AF.Common.PageOcr.OcrItem[] items, RecognitionObjectProcessingDetail attachTo = null)
         {
             if (testmode)
             {
@@ -598,7 +622,7 @@ namespace valreza.Recognition
             return null;
         }
 
-        public RecognitionObjectProcessingDetail AddDetail(string message, AF.Common.PageOcr.OcrItem item, RecognitionObjectProcessingDetail attachTo)
+        public RecognitionObjectProcessingDetail AddDetail(string message, AF.Common.PageOcr.OcrItem item, RecognitionObjectProcessingDetail attachTo = null)
         {
             if (testmode)
             {
@@ -632,7 +656,7 @@ namespace valreza.Recognition
             return null;
         }
 
-        public RecognitionObjectProcessingDetail AddDetail(string message, valreza.CaptureThis.Common.Recognition.RecognitionResult result, RecognitionObjectProcessingDetail attachTo)
+        public RecognitionObjectProcessingDetail AddDetail(string message, valreza.CaptureThis.Common.Recognition.RecognitionResult result, RecognitionObjectProcessingDetail attachTo = null)
         {
             return AddDetail(message, result, attachTo, this.page);
         }
@@ -659,7 +683,7 @@ namespace valreza.Recognition
             return null;
         }
 
-        public RecognitionObjectProcessingDetail AddDetail(string message, string name, RecognitionObjectProcessingDetail attachTo)
+        public RecognitionObjectProcessingDetail AddDetail(string message, string name, RecognitionObjectProcessingDetail attachTo = null)
         {
             if (testmode)
             {
@@ -701,7 +725,7 @@ namespace valreza.Recognition
         {
             if (trace)
             {
-                if ((this.traceOptions & TraceOptions.Details) == TraceOptions.Details)
+                if ((this.traceOptions & valreza.Recognition.Logging.TraceOptions.Details) == valreza.Recognition.Logging.TraceOptions.Details)
                 {
                     WriteTrace(message);
                 }
@@ -988,7 +1012,7 @@ namespace valreza.Recognition
             return result;
         }
 
-        public valreza.CaptureThis.Common.Recognition.RecognitionResult CreateRecognitionResult(string text, Rectangle region, string fieldname, valreza.CaptureThis.Common.Recognition.RecognitionType recognitiontype)
+        public valreza.CaptureThis.Common.Recognition.RecognitionResult CreateRecognitionResult(string text, Rectangle region, string fieldname, valreza.CaptureThis.Common.Recognition.RecognitionType recognitiontype = valreza.CaptureThis.Common.Recognition.RecognitionType.Unknown)
         {
             var result = new valreza.CaptureThis.Common.Recognition.RecognitionResult(valreza.CaptureThis.Common.Recognition.RecognitionSource.User);
             result.Text = text;

@@ -5,7 +5,9 @@ namespace valreza.Recognition
     using System.Diagnostics;
     using System.IO;
     using System.Xml;
+    using valreza.AF.Common.Exceptionhandling.ExceptionHandlers;
     using valreza.AF.Common.PageOcr;
+    using valreza.CaptureThis.Common.Addresses;
     using valreza.CaptureThis.Common.ObjectBuilder;
     using valreza.Data.MasterData;
     using valreza.Data.ScriptDB;
@@ -176,7 +178,7 @@ namespace valreza.Recognition
 
             var scriptElement = doc.SelectSingleNode(ScriptNode) as XmlElement;
             if (scriptElement == null)
-                throw new InitializeScriptException("No ScriptProcessor in " + scriptFile);
+                throw new InitializeScriptException("No ScriptProcessor in " + scriptFile, null, ExceptionHandlingDefaultActions.Cancel);
             ObjectBuilderBaseFactory.BuildUp<ScriptProcessor>(scriptElement, typeof(ScriptProcessor), this);
 
             if (string.IsNullOrEmpty(ScriptName))
@@ -223,7 +225,7 @@ namespace valreza.Recognition
             {
                 if (!KeywordDBManagerFactory.ManagerExists(item, Scriptpath))
                 {
-                    throw new InitializeScriptException("Cannot load Keywords. Keywordmanager does not exist " + KeywordDBManagerFactory.GetFilename(item, Scriptpath));
+                    throw new InitializeScriptException("Cannot load Keywords. Keywordmanager does not exist " + KeywordDBManagerFactory.GetFilename(item, Scriptpath), null, ExceptionHandlingDefaultActions.Cancel);
                 }
                 var mgr = KeywordDBManagerFactory.GetManager(item, Scriptpath);
                 foreach (var shortcut in mgr.GetKeywordContainer())
@@ -281,9 +283,10 @@ namespace valreza.Recognition
             Testmode = testRun;
             OcrFile = ocrFileName;
             if (OcrResults == null)
-                OcrResults = new MultiPageResultReader(ocrFileName);
+                OcrResults = new MultiPageResultReaderFactory().Create(ocrFileName);
             if (Results == null)
                 Results = new RecognitionResultSet();
+            finalResult = new List<valreza.CaptureThis.Common.Recognition.RecognitionResult[]>();
             if (Results.FieldConfigurationSet == null)
                 Results.FieldConfigurationSet = FieldConfiguration;
 
@@ -355,6 +358,7 @@ namespace valreza.Recognition
                         var stepTime = new ScriptTimeResult();
                         timeResults.GroupTimeResults.Add(stepTime);
                         step.Process(stepTime);
+                        TakeResults(step.FinalResults);
                     }
                 }
                 finally
@@ -362,6 +366,27 @@ namespace valreza.Recognition
                     step.PostSetRecognitionObjects(this);
                 }
                 index++;
+            }
+        }
+
+        /// <summary>
+        /// The results of a step become results of the script: they are kept in FinalResults, marked as
+        /// recognized and written into the result set (one per field and page), where later steps read them.
+        /// </summary>
+        private void TakeResults(List<valreza.CaptureThis.Common.Recognition.RecognitionResult[]> stepResults)
+        {
+            if (stepResults == null)
+                return;
+            if (finalResult == null)
+                finalResult = new List<valreza.CaptureThis.Common.Recognition.RecognitionResult[]>();
+            finalResult.AddRange(stepResults);
+            SetToRecognized(stepResults);
+            foreach (var results in stepResults)
+            {
+                if (results == null)
+                    continue;
+                foreach (var result in results)
+                    Results.AddResult(result);
             }
         }
 

@@ -238,7 +238,7 @@ namespace valreza.Recognition
         /// Only returns the first match!
         /// </summary>
         /// <param name="type">Defines if only safe/unsafe or both (default) keywords shall be found</param>
-        public static string FindMatchingKeyword(RecognitionType RecognitionType, KeywordAnalyzer analyzer, OcrItem item, KeywordType type)
+        public static string FindMatchingKeyword(RecognitionType RecognitionType, KeywordAnalyzer analyzer, OcrItem item, KeywordType type = KeywordType.Both)
         {
             // A null analyzer or item, and the FixedText type, all return "" just like no match,
             // so callers cannot tell these cases apart.
@@ -353,7 +353,7 @@ namespace valreza.Recognition
                             {
                                 // Exact equality after the SoundexReplacement pattern is removed
                                 // and the text is upper-cased.
-                                if (Regex.Replace(item.Text, Statics.SoundexReplacement, "").ToUpper() == key)
+                                if (Regex.Replace(item.Text, valreza.AF.Common.Static.Statics.SoundexReplacement, "").ToUpper() == key)
                                 {
                                     return key;
                                 }
@@ -363,7 +363,7 @@ namespace valreza.Recognition
                         {
                             foreach (string key in container.UnsafeKeywords)
                             {
-                                if (Regex.Replace(item.Text, Statics.SoundexReplacement, "").ToUpper() == key)
+                                if (Regex.Replace(item.Text, valreza.AF.Common.Static.Statics.SoundexReplacement, "").ToUpper() == key)
                                 {
                                     return key;
                                 }

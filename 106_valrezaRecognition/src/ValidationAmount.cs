@@ -211,7 +211,7 @@ namespace valreza.Recognition
             {
                 if (Regex.IsMatch(text, "^((\\d( )?('|\\.)?( )?\\d{3})|(\\d{1,6}))[,.]\\d{2}$"))
                 {
-                    return item.ToRecognitionResult(fieldname, text.Replace(" ", ""));
+                    return item.ToRecognitionResult(fieldname, text.Replace(" ", ""), RecognitionType.Unknown);
                 }
 
                 return null;
@@ -221,7 +221,7 @@ namespace valreza.Recognition
             if (Regex.IsMatch(text, "^\\d{1,5}[,.]-?-$"))
             {
                 text = Regex.Replace(text, "[,.]-?-", ",00");
-                return item.ToRecognitionResult(fieldname, text);
+                return item.ToRecognitionResult(fieldname, text, RecognitionType.Unknown);
             }
 
             if (Regex.IsMatch(text, "^\\d{1,4}[,.]{2}\\d{2,3}"))
@@ -239,7 +239,7 @@ namespace valreza.Recognition
             // is returned as "123,45".
             if (Regex.IsMatch(text, "^\\d{1,4} ?[,.] ?\\d{2,3}$"))
             {
-                return item.ToRecognitionResult(fieldname, text.Replace(" ", ""));
+                return item.ToRecognitionResult(fieldname, text.Replace(" ", ""), RecognitionType.Unknown);
             }
 
             // Trailing lowercase letters are cut off, but endings in "o" are kept because they may

@@ -274,7 +274,7 @@ namespace valreza.Recognition
                 List<string> city = new List<string>();
                 foreach (valreza.CaptureThis.Common.Addresses.Receiver address in data)
                 {
-                    supplierGuids.Add(address.Id);
+                    supplierGuids.Add(address.Id.ToString());
                     name1.Add(address.Name == null ? "" : address.Name);
                     street.Add(address.Street == null ? "" : address.Street);
                     country.Add(address.Country == null ? "" : address.Country);

@@ -107,6 +107,8 @@ namespace valreza.Workflow.Core
         /// <summary>
         /// Sets every bit, including bits no part defines yet.
         /// </summary>
-        All = ~None
+        All = ~None,
+        // the whole content of a stored document that the recognition statistics load (106)
+        Content = DocHeader | HumanReadableFiles | OcrXmlFiles | Properties | Pages | Fields | LineItems
     }
 }

@@ -16,13 +16,13 @@ namespace DebenuPDFLibraryDLL1511
 {
     public class PDFLibrary
     {
-        class Doc { public PdfDocument Pdf; public int Page = 1; public string FileName; }
+        class Doc { public PdfDocument Pdf; public int Page = 1; public string FileName; public byte[] Bytes; }
 
         readonly Dictionary<int, Doc> _docs = new Dictionary<int, Doc>();
         readonly Dictionary<int, Bitmap> _images = new Dictionary<int, Bitmap>();
         readonly Dictionary<int, string> _daFiles = new Dictionary<int, string>();
         readonly Dictionary<string, List<string>> _fileLists = new Dictionary<string, List<string>>();
-        int _next, _selected, _image, _origin, _lastError;
+        int _next, _selected, _image, _origin, _lastError, _units, _font, _imageList;
 
         public PDFLibrary(string dllFileName)
         {
@@ -76,13 +76,121 @@ namespace DebenuPDFLibraryDLL1511
         /// <summary>Loads a PDF as a new document and selects it; 1 on success.</summary>
         public int LoadFromFile(string path, string password)
         {
-            try { Add(new Doc { Pdf = Open(path, PdfDocumentOpenMode.Modify), FileName = path }); return 1; }
+            try { var bytes = File.ReadAllBytes(Local(path)); Add(new Doc { Pdf = PdfReader.Open(new MemoryStream(bytes), PdfDocumentOpenMode.Modify), FileName = path, Bytes = bytes }); return 1; }
             catch (FileNotFoundException) { return Fail(411); }
             catch (PdfReaderException) { return Fail(404); }
             catch (Exception) { return Fail(409); }
         }
 
+        /// <summary>Loads a PDF from its bytes as a new document and selects it; 1 on success.</summary>
+        public int LoadFromString(byte[] bytes, string password)
+        {
+            try { Add(new Doc { Pdf = PdfReader.Open(new MemoryStream(bytes), PdfDocumentOpenMode.Modify), Bytes = bytes }); return 1; }
+            catch (PdfReaderException) { return Fail(404); }
+            catch (Exception) { return Fail(409); }
+        }
+
         public int PageCount() { return Selected?.Pdf.PageCount ?? 0; }
+
+        public int SelectPage(int page)
+        {
+            if (Selected == null || page < 1 || page > Selected.Pdf.PageCount) return Fail(412);
+            Selected.Page = page;
+            return 1;
+        }
+
+        /// <summary>0 points, 1 millimetres, 2 inches: the unit of sizes and positions given out.</summary>
+        public int SetMeasurementUnits(int units) { _units = units; return 1; }
+
+        double ToUnits(double points) { return _units == 2 ? points / 72 : _units == 1 ? points / 72 * 25.4 : points; }
+
+        public double PageWidth() { return ToUnits(Page.Width.Point); }
+        public double PageHeight() { return ToUnits(Page.Height.Point); }
+        public int PageRotation() { return Page.Rotate; }
+
+        UglyToad.PdfPig.PdfDocument Text()
+        {
+            if (Selected.Bytes == null) using (var stream = new MemoryStream()) { Selected.Pdf.Save(stream, false); Selected.Bytes = stream.ToArray(); }
+            return UglyToad.PdfPig.PdfDocument.Open(Selected.Bytes);
+        }
+
+        /// <summary>
+        /// The words of the selected page, one a line: "font",colour,size, the x,y of the four corners
+        /// (from the bottom left, in the measurement units) and "text". Other options give the plain text.
+        /// </summary>
+        public string GetPageText(int options)
+        {
+            using (var doc = Text())
+            {
+                var page = doc.GetPage(Selected.Page);
+                if (options != 4) return page.Text;
+                var text = new System.Text.StringBuilder();
+                var n = System.Globalization.CultureInfo.InvariantCulture;
+                foreach (var word in page.GetWords())
+                {
+                    var box = word.BoundingBox;
+                    var letter = word.Letters.FirstOrDefault();
+                    var corners = new[] { box.BottomLeft, box.BottomRight, box.TopRight, box.TopLeft }
+                        .Select(c => ToUnits(c.X).ToString("0.####", n) + "," + ToUnits(c.Y).ToString("0.####", n));
+                    text.AppendLine("\"" + (letter?.FontName ?? "") + "\",000000," + (letter?.PointSize ?? 0).ToString("0.##", n) + "," + string.Join(",", corners) + ",\"" + word.Text + "\"");
+                }
+                return text.ToString();
+            }
+        }
+
+        List<string> _fonts = new List<string>();
+
+        /// <summary>The fonts used on the pages of the selected document; gives their number.</summary>
+        public int FindFonts()
+        {
+            using (var doc = Text())
+                _fonts = doc.GetPages().SelectMany(p => p.Letters).Select(l => l.FontName).Distinct().ToList();
+            return _fonts.Count;
+        }
+
+        public int GetFontID(int index) { return index >= 1 && index <= _fonts.Count ? index : 0; }
+        public int SelectFont(int fontId) { if (fontId < 1 || fontId > _fonts.Count) return 0; _font = fontId; return 1; }
+        public string FontName() { return _font >= 1 && _font <= _fonts.Count ? _fonts[_font - 1] : ""; }
+
+        readonly Dictionary<int, List<UglyToad.PdfPig.Content.IPdfImage>> _imageLists = new Dictionary<int, List<UglyToad.PdfPig.Content.IPdfImage>>();
+
+        /// <summary>The images placed on the selected page; gives the id of the list.</summary>
+        public int GetPageImageList(int options)
+        {
+            using (var doc = Text()) _imageLists[++_next] = doc.GetPage(Selected.Page).GetImages().ToList();
+            return _imageList = _next;
+        }
+
+        public int GetImageListCount(int listId) { return _imageLists.TryGetValue(listId, out var list) ? list.Count : 0; }
+
+        /// <summary>401 width, 402 height in pixels (index from 1).</summary>
+        public int GetImageListItemIntProperty(int listId, int index, int property)
+        {
+            if (!_imageLists.TryGetValue(listId, out var list) || index < 1 || index > list.Count) return 0;
+            return property == 401 ? list[index - 1].WidthInSamples : property == 402 ? list[index - 1].HeightInSamples : 0;
+        }
+
+        /// <summary>501 left, 502 bottom, 503 right, 508 top of the placed image, in the measurement units.</summary>
+        public double GetImageListItemDblProperty(int listId, int index, int property)
+        {
+            if (!_imageLists.TryGetValue(listId, out var list) || index < 1 || index > list.Count) return 0;
+            var bounds = list[index - 1].Bounds;
+            switch (property)
+            {
+                case 501: return ToUnits(bounds.Left);
+                case 502: return ToUnits(bounds.Bottom);
+                case 503: return ToUnits(bounds.Right);
+                case 508: return ToUnits(bounds.Top);
+                default: return 0;
+            }
+        }
+
+        /// <summary>Drops every document and image; the library stays usable with a new empty document.</summary>
+        public void ReleaseLibrary()
+        {
+            _docs.Clear(); _images.Clear(); _imageLists.Clear();
+            NewDocument();
+        }
 
         public int NewPage()
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using Ninject;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Data.UnitOfWork;
@@ -16,6 +17,9 @@ using System.Text;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Core.Services;
+using valreza.Learning.Core.Services.CSVImportExport;
+using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.CaptureThis.Common.Enums;
@@ -28,11 +32,10 @@ namespace valreza.ImportExport.Tests
 {
     public class FileExportTests
     {
-        // The export station creates a plug-in by the type name that the profile stores.
+        // The export station creates a plug-in by the type name that the profile stores, through 030's AssemblyService.
         private static IPreExportFileProcessing CreateExport(string typeName)
         {
-            var type = Type.GetType(typeName + ", valreza.ImportExport", true);
-            return (IPreExportFileProcessing)Activator.CreateInstance(type);
+            return new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>(typeName + ", valreza.ImportExport");
         }
 
         private static DocumentContainer CreateDocument()
@@ -209,6 +212,60 @@ namespace valreza.ImportExport.Tests
             Assert.Equal(new[] { ready }, updated);
             Assert.Equal((int)DocumentStatus.Export_Waiting, ready.Status);
             Assert.Equal(DocumentStatus.Export_Waiting, container.PropertyCollection[DocumentPropertyConstants.DocumentStatus].Value);
+        }
+
+        // An invoice with a position table and no booking table, as the standard exports get it.
+        private static DocumentContainer CreateInvoiceWithPositions()
+        {
+            var container = CreateDocument();
+            container.GetOrCreateDocumentField("Gross", "Brutto").Set("119,00", 119m);
+            var positions = new LineItemDataTable("Invoice Line Items", 1) { InternalName = "Invoice Line Items" };
+            foreach (var column in new[] { "ArticleNo", "TotalPrice" })
+                positions.Columns.Add(column, column, new string[0], 0);
+            var row = positions.CreateNewRow();
+            row.AddDataCell("ArticleNo", "A-1", "A-1");
+            row.AddDataCell("TotalPrice", "100,00", 100m);
+            container.LineItemData.Add(1, positions);
+            ServiceFake<ILineItemService>.Bind((m, a) => m == "GetTables" ? new List<LineItemTable>() : null);
+            return container;
+        }
+
+        [Fact]
+        public void StandardCsvExportWritesHeaderBookingAndPositionRowsByTheShippedConfiguration()
+        {
+            BindServices();
+            Kernel.Instance.Rebind<ICSVImportExportService>().To<CSVImportExportService>();
+            var directory = NewDirectory();
+
+            CreateExport("valreza.ImportExport.DocumentContainerExport.StandardExport.StandardCSVExportLatestVersion")
+                .Process(directory, new Profile(), CreateInvoiceWithPositions(), out _);
+
+            var lines = File.ReadAllLines(Assert.Single(Directory.GetFiles(directory, "*.csv", SearchOption.AllDirectories)));
+            // One header for the rows of every configuration file; files without data (delivery notes,
+            // order confirmations) write no rows, the booking data falls back to the header amounts.
+            Assert.StartsWith("Zeilentyp;Barcode;ExternalArchiveKey;Dokumenttyp;Kreditor;Rechnungsnummer", lines[0]);
+            Assert.Equal(new[] { "Kopfdaten", "Buchungsdaten", "Positionsdaten" }, lines.Skip(1).Select(l => l.Split(';')[0].Trim('"')));
+            Assert.All(lines.Skip(1), l => Assert.Contains("RE-4711", l));
+            Assert.EndsWith("119,00", lines[2].TrimEnd('"'));
+            Assert.Contains("A-1", lines[3]);
+            Assert.EndsWith("100,00", lines[3].Split(';')[21].TrimEnd('"'));
+        }
+
+        [Fact]
+        public void StandardXmlExportWritesFieldsAndPositionTableByTheShippedConfiguration()
+        {
+            BindServices();
+            var directory = NewDirectory();
+
+            CreateExport("valreza.ImportExport.DocumentContainerExport.StandardExport.XML.StandardXMLExportLatestVersion")
+                .Process(directory, new Profile(), CreateInvoiceWithPositions(), out _);
+
+            var xml = System.Xml.Linq.XDocument.Load(Path.Combine(directory, "Rechnung.xml"));
+            Assert.Contains(xml.Descendants("Field"), e => (string)e.Attribute("Name") == "Rechnungsnummer" && e.Value == "RE-4711");
+            var table = Assert.Single(xml.Descendants("Table"));
+            Assert.Equal("Positionsdaten", (string)table.Attribute("Name"));
+            Assert.Contains(table.Descendants("LineItem"), e => (string)e.Attribute("ColumnName") == "Artikelnummer" && e.Value == "A-1");
+            Assert.True(File.Exists(Path.Combine(directory, "Rechnung.pdf")));
         }
     }
 }

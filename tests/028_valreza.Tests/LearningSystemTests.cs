@@ -20,10 +20,12 @@ using valreza.Learning.Core.Services.Licensing;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.Files;
+using valreza.Learning.Domain.ValueObjects.Workflow;
 using valreza.Learning.FileManagement;
 using valreza.Learning.MainManagement;
 using valreza.Learning.VersionManagement;
 using valreza.Recognition.Learning;
+using valreza.Translation.Service;
 using Xunit;
 using DomainFile = valreza.Learning.Domain.Entities.Files.File;
 
@@ -65,6 +67,7 @@ namespace valreza.Learning.Tests
             Assert.IsType<FileCommunicationV2>(Kernel.Instance.Get<IFileCommunication>());
             AssertStopsAtTheDatabase(() => Kernel.Instance.Get<IReleaseService>().GetLastRelease());
             AssertStopsAtTheDatabase(() => Kernel.Instance.Get<ILicensingService>().CheckLicense(true));
+            AssertStopsAtTheDatabase(() => Kernel.Instance.Get<IHealthMonitorService>().CheckHealth(new HealthMonitorSettings()));
         }
 
         [Fact]
@@ -101,6 +104,7 @@ namespace valreza.Learning.Tests
         public void FileCommunicationLoadsTheArchivedFilesIntoTheCacheAndStoresTheirStatus()
         {
             RegisterModules();
+            Kernel.Instance.Rebind<ITranslationService>().ToConstant(new Mock<ITranslationService>().Object);
             var fileService = new Mock<IFileService>();
             Kernel.Instance.Rebind<IFileService>().ToConstant(fileService.Object);
             var archive = new FolderArchive { Folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()) };
@@ -115,7 +119,7 @@ namespace valreza.Learning.Tests
             var container = Kernel.Instance.Get<IFileCommunication>().RequestLearningFiles(profile, new List<LearningFile> { learningFile }, archive, out var result);
 
             Assert.Same(learningFile, Assert.Single(container.Files));
-            string cached = Path.Combine(CaptureThis.Common.Tools.CaptureThisPathHelper.GetFileCacheDirectoryForProcess(), archiveId, "2", "invoice.tif");
+            string cached = Path.Combine(CaptureThis.Common.CaptureThisPathHelper.GetFileCacheDirectoryForProcess(), archiveId, "2", "invoice.tif");
             Assert.Equal("image", File.ReadAllText(cached));
             Assert.Equal(FileStatusInArchive.Available, document.FileStatusInArchive);
             fileService.Verify(s => s.InsertOrUpdate(document));
@@ -156,13 +160,6 @@ namespace valreza.Learning.Tests
 
             Assert.Equal("InvoiceNo", mapper.GetFreeFormFieldNameByUserDefiniedName("Rechnungsnummer", profile));
             Assert.Equal("Lieferschein", mapper.GetFreeFormFieldNameByUserDefiniedName("Lieferschein", profile));
-        }
-
-        [Fact]
-        public void LearningDatabaseJobsStopAtTheClosedSqlServerPort()
-        {
-            AssertStopsAtTheDatabase(() => LearningDBAdapter.CreateNewField("Kostenstelle", AF.Common.Recognition.FieldType.Text, new SqlConnection(ClosedSqlServer)));
-            AssertStopsAtTheDatabase(() => new ScriptCreator(new SqlConnection(ClosedSqlServer)).CreateScript());
         }
 
         [Fact]

@@ -273,7 +273,7 @@ namespace valreza.AF.Common.Extensions
         /// <returns>
         ///   <c>true</c> if [is similar] [the specified b]; otherwise, <c>false</c>.
         /// </returns>
-        public static bool IsSimilar(this int b, int a, int tolerance)
+        public static bool IsSimilar(this int b, int a, int tolerance = 0)
         {
             return (Math.Abs(a - b) <= tolerance);
         }

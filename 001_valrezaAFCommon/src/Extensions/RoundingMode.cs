@@ -40,6 +40,8 @@ namespace valreza.AF.Common.Extensions
         Kaufmann = Mercantile,
         Floor = Down,
         Ceiling = Up,
-        Mathematically = Normal
+        Mathematically = Normal,
+    // used by the recognition engine (106)
+    AlwaysUp = Up
     }
 }

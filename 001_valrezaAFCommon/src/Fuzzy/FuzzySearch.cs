@@ -1014,7 +1014,7 @@ namespace valreza.AF.Common.Fuzzy
         /// Searches Words, which KeywordType selects. Those words are not uppercased here, so
         /// keyword lists must be uppercase to match.
         /// </summary>
-        public long RunLevenshtein(string wordToCheck, int Index)
+        public long RunLevenshtein(string wordToCheck, int Index = 0)
         {
             if (wordToCheck.Length == 0)
             {

@@ -15,6 +15,15 @@ namespace valreza.AF.Common.Fuzzy
         /// </summary>
         All = Safe | Unsafe,
         // used by the recognition engine (106): line items, amounts, validations
-        Word = 4
+        Word = 4,
+        // used by the recognition engine (106): exact-text keyword
+        SimpleKeyword = 8,
+        // used by the recognition engine (106), core classes
+        Positive = Safe,
+        Negative = Unsafe,
+        Both = All,
+        Mixed = All,
+        FirstPatternHit = 16,
+        EntireField = 32
     }
 }

@@ -12,7 +12,7 @@ namespace valreza.AF.Common.Levensthein
         /// übersteigt schon das Minimum einer Zeile diesen Wert, wird abgebrochen und dieses Minimum
         /// (also ein Wert größer maxDistanceToBreak) zurückgegeben.
         /// </summary>
-        public static int VectorLevenshtein(string source, string target, int maxDistanceToBreak = -1)
+        public static int VectorLevenshtein(this string source, string target, int maxDistanceToBreak = -1)
         {
             source = source ?? string.Empty;
             target = target ?? string.Empty;

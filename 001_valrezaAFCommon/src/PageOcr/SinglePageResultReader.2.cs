@@ -444,6 +444,8 @@ namespace valreza.AF.Common.PageOcr
         /// </summary>
         public OcrItem[] GetItemsIntersect(Rectangle region, WordType wordType = WordType.Word)
         {
+            if (IsFilteredWordType(wordType))
+                return FilterByWordType(GetItemsIntersect(region, BaseOfFilteredWordType(wordType)), wordType);
             switch (wordType)
             {
                 case WordType.LongGroup:
@@ -753,8 +755,10 @@ namespace valreza.AF.Common.PageOcr
             return null;
         }
 
-        public OcrItem[] GetItemsAtRectangle(Rectangle region, WordType wordType, bool ignoreRecognized)
+        public OcrItem[] GetItemsAtRectangle(Rectangle region, WordType wordType = WordType.Word, bool ignoreRecognized = false)
         {
+            if (IsFilteredWordType(wordType))
+                return FilterByWordType(GetItemsAtRectangle(region, BaseOfFilteredWordType(wordType), ignoreRecognized), wordType);
             if (wordType == WordType.All)
             {
                 var all = new[] { WordType.Word, WordType.ShortGroup, WordType.LongGroup }.SelectMany(t => GetItemsAtRectangle(region, t, ignoreRecognized) ?? new OcrItem[0]).ToArray();
@@ -843,8 +847,42 @@ namespace valreza.AF.Common.PageOcr
             return null;
         }
 
+        private static bool IsFilteredWordType(WordType wordType)
+        {
+            return wordType == WordType.DigitWord || wordType == WordType.AlphaNumericWord || wordType == WordType.Number;
+        }
+
+        /// <summary>
+        /// DigitWord filters short groups, the other filtered kinds filter words.
+        /// </summary>
+        private static WordType BaseOfFilteredWordType(WordType wordType)
+        {
+            return wordType == WordType.DigitWord ? WordType.ShortGroup : WordType.Word;
+        }
+
+        /// <summary>
+        /// DigitWord: text with a digit; AlphaNumericWord: text with a letter or digit; Number: digits
+        /// with separators and signs only. Null when nothing is left, as the region queries return.
+        /// </summary>
+        private static OcrItem[] FilterByWordType(OcrItem[] items, WordType wordType)
+        {
+            if (items == null)
+                return null;
+            Func<string, bool> keep;
+            if (wordType == WordType.DigitWord)
+                keep = text => text.Any(char.IsDigit);
+            else if (wordType == WordType.AlphaNumericWord)
+                keep = text => text.Any(char.IsLetterOrDigit);
+            else
+                keep = text => text.Any(char.IsDigit) && text.All(ch => char.IsDigit(ch) || ch == ',' || ch == '.' || ch == '-' || ch == '+');
+            var result = items.Where(i => i.Text != null && keep(i.Text)).ToArray();
+            return result.Length == 0 ? null : result;
+        }
+
         public OcrItem[] GetItemsAtRectangle(Rectangle region, WordType wordType)
         {
+            if (IsFilteredWordType(wordType))
+                return FilterByWordType(GetItemsAtRectangle(region, BaseOfFilteredWordType(wordType)), wordType);
             switch (wordType)
             {
                 case WordType.LongGroup:

@@ -24,6 +24,17 @@ namespace valreza.AF.Common.PageOcr
         Ocr = 4,
         Small = 5,
         // used by the recognition engine (106)
-        Text = Word
+        Text = Word,
+        // used by the learning (106): a whole OCR line
+        Row = LongGroup,
+        // used by the line items and amounts (106): plural names, words inside lines, and kinds
+        // that the reader filters from words or short groups by their text
+        ShortGroups = ShortGroup,
+        Groups = ShortGroup,
+        InnerItem = Word,
+        Before = Word,
+        DigitWord = 1400,
+        AlphaNumericWord = 1401,
+        Number = 1402
     }
 }

@@ -72,7 +72,11 @@ namespace valreza.AF.Common.Recognition
         PONumber = PoNumber,
         EMailAddress = Email,
         PhoneFax = TelNo,
-        Numerical = Number
+        Numerical = Number,
+        // a single address line (street and number), used by 106's street and company finder
+        _SingleAddressLine = Street,
+        // used by the recognition engine (106), core classes: no special field type
+        None = Custom
     }
 
     /// <summary>

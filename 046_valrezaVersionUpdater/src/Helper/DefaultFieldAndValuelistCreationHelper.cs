@@ -294,7 +294,7 @@ namespace valreza.VersionUpdater.Helper
             var localMandants = valueList.Columns.Where(x => x.ColumnName == "Mandant").ToList();
             foreach (ValueListColumn valueListColumn in localMandants)
             {
-                valueListColumn.State = ValueListElementDataState.Remove;
+                valueListColumn.State = ValueListElementDataState.Delete;
             }
         }
     }

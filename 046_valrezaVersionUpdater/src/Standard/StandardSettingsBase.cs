@@ -134,12 +134,12 @@ namespace valreza.VersionUpdater.Standard
                     var valueListChanged = false;
                     switch (valueList.ListType)
                     {
+                        case ValueListType.Value.ValueZuordnung:
+                        case ValueListType.Value.ReferenceText:
+                        case ValueListType.Value.ReferenceValue:
                         case ValueListType.Value.Domain:
                         case ValueListType.Value.Datum:
-                        case ValueListType.Value.Datum:
-                        case ValueListType.Value.Datum:
-                        case ValueListType.Value.Datum:
-                        case ValueListType.Value.Datum:
+                        case ValueListType.Value.Vendor:
                             FixKeyColumnOnValuelist(valueList, ref valueListChanged, valueListService, "Key");
                             break;
                         // Lists of this type are left untouched here, and they are also skipped

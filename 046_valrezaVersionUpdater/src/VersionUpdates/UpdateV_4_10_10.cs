@@ -59,7 +59,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                     {
                         desc = desc.Replace("!", "");
                         row.Values[descIndex] = desc;
-                        row.State = ValueListElementDataState.Edited;
+                        row.State = ValueListElementDataState.Update;
                     }
                     // Every loaded row is handed back, but only rows marked Edited have changed
                     // content. Example: "Geprüft!" is saved as "Geprüft".

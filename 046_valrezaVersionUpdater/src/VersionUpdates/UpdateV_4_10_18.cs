@@ -278,7 +278,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                     {
                         FieldId = clientField.Id,
                         CustomSettingImpl = null,
-                        CheckType = CheckType.Identical,
+                        CheckType = CheckType.Equal,
                         IsActive = true
                     };
                     rule.RuleConditions.Add(equalSenderCondition);
@@ -287,7 +287,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                     {
                         FieldId = senderField.Id,
                         CustomSettingImpl = null,
-                        CheckType = CheckType.Identical,
+                        CheckType = CheckType.Equal,
                         IsActive = true
                     };
                     rule.RuleConditions.Add(equalSupplierCondition);
@@ -640,7 +640,7 @@ namespace valreza.VersionUpdater.VersionUpdates
             if (fieldForValueList.Id <= 0) throw new OperationCanceledException("Das Feld " + fieldForValueList.Name + " muss vorher gespeichert werden!");
 
             var valueListService = serviceFactory.Get<IValueListService>();
-            var valueList = ValueListHelper.GetOrCreateValueList(fieldService, fieldForValueList, valueListService, ValueListType.DirectValueList, true);
+            var valueList = ValueListHelper.GetOrCreateValueList(fieldService, fieldForValueList, valueListService, ValueListType.Value.DirectValueList, true);
             // Old column names are renamed first, so the add-or-update calls below change the
             // existing columns instead of adding duplicates.
             if (valueList.Columns.Any(x => x.ColumnName.Equals("Key")))

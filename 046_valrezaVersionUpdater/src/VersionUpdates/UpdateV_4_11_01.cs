@@ -124,7 +124,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                 {
                     // Every created field, ReceiverRegion included, is made required on each
                     // invoice doctype, whether or not it is observed.
-                    CreateFieldHelper.SetDoctypeDisplaySetting(completionFieldBehaviorService, f.Id, doctype.Id, f.DisplayName, CompletionFieldBehavior.RequiredFilled);
+                    CreateFieldHelper.SetDoctypeDisplaySetting(completionFieldBehaviorService, f.Id, doctype.Id, f.DisplayName, CompletionFieldBehavior.MandatoryField);
                 }
             }
 
@@ -167,7 +167,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                 }
                 foreach(var doctype in invoiceDoctypes)
                 {
-                    CreateFieldHelper.SetDoctypeDisplaySetting(completionFieldBehaviorService, f.Id, doctype.Id, f.DisplayName, CompletionFieldBehavior.NotEditable);
+                    CreateFieldHelper.SetDoctypeDisplaySetting(completionFieldBehaviorService, f.Id, doctype.Id, f.DisplayName, CompletionFieldBehavior.DisplayField);
                 }
             }
         }

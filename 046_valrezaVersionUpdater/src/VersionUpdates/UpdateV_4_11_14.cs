@@ -372,8 +372,8 @@ namespace valreza.VersionUpdater.VersionUpdates
 
             // Rows are matched on the key column. The keys are the DocumentInputType enum names,
             // and the rows belong to no client (Client.NonClientId).
-            ValueListHelper.AddRowIfNotExists(vl, keyColIndex, ValueListHelper.CreateValueListRow(keyColIndex, DocumentInputType.IncomingInvoice.ToString(), descColIndex, "Eingangsdokument", Client.NonClientId));
-            ValueListHelper.AddRowIfNotExists(vl, keyColIndex, ValueListHelper.CreateValueListRow(keyColIndex, DocumentInputType.OutgoingInvoice.ToString(), descColIndex, "Ausgangsdokument", Client.NonClientId));
+            ValueListHelper.AddRowIfNotExists(vl, keyColIndex, ValueListHelper.CreateValueListRow(keyColIndex, DocumentInputType.Incoming.ToString(), descColIndex, "Eingangsdokument", Client.NonClientId));
+            ValueListHelper.AddRowIfNotExists(vl, keyColIndex, ValueListHelper.CreateValueListRow(keyColIndex, DocumentInputType.Outgoing.ToString(), descColIndex, "Ausgangsdokument", Client.NonClientId));
             ValueListHelper.AddRowIfNotExists(vl, keyColIndex, ValueListHelper.CreateValueListRow(keyColIndex, DocumentInputType.Unknown.ToString(), descColIndex, "Unbekannt", Client.NonClientId));
 
             valueListService.InsertOrUpdate(vl);

@@ -47,7 +47,7 @@ namespace valreza.VersionUpdater.VersionUpdates
           {
             // Loaded with the non-client id, so only lists not tied to a client are looked at.
             var valueList = (ValueList)valueListService.GetValueList(valueListId, Client.NonClientId);
-            if (valueList.ListType == ValueListType.CIArticlesWithSearchText)
+            if (valueList.ListType == ValueListType.Value.CIArticlesWithSearchText)
               AddSearchTextColumn(valueListService, valueList);
           }
         }

@@ -53,7 +53,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                         if (trained)
                         {
                             // A trained document is also updated as input of type Machine.
-                            documentService.Update(archiveId, true, DocumentInputType.Machine.ToString());
+                            documentService.Update(archiveId, true, DocumentInputType.ExtractedByMachine.ToString());
                             var document = documentService.GetById(archiveId);
                             // A sender number is filled from the supplier only when the document
                             // has none, the file has a supplier id above zero and that supplier

@@ -86,7 +86,7 @@ namespace valreza.VersionUpdater.VersionUpdates
             {
                 otherDoctype = new Doctype();
                 otherDoctype.Name = "Sonstige";
-                otherDoctype.StandardDoctype = StandardDoctype.Other;
+                otherDoctype.StandardDoctype = StandardDoctype.Miscellaneous;
                 doctypesService.Insert(otherDoctype);
             }
 

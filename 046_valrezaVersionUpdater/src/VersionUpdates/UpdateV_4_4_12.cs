@@ -85,7 +85,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                 doctype = new Doctype
                 {
                     Name = "Zahlungsavis",
-                    StandardDoctype = CaptureThis.Common.Doctypes.StandardDoctype.PaymentAdvice
+                    StandardDoctype = CaptureThis.Common.Doctypes.StandardDoctype.RemittanceAdvice
                 };
                 doctypeService.Insert(doctype);
             }

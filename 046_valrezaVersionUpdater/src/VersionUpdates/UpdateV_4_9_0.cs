@@ -49,7 +49,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                 {
                     var doctypeService = Kernel.Instance.Get<IDoctypeService>();
                     // Only invoice and credit-note doctypes get the booking fields.
-                    var doctypes = doctypeService.GetDoctypes().Where(x => CaptureThis.Common.Doctypes.DoctypeExtensions.IsInvoice(x.StandardDoctype) || CaptureThis.Common.Doctypes.DoctypeExtensions.IsCreditNote(x.StandardDoctype)).ToList();
+                    var doctypes = doctypeService.GetDoctypes().Where(x => CaptureThis.Common.Doctypes.StandardDoctypeExtensions.IsInvoice(x.StandardDoctype) || CaptureThis.Common.Doctypes.StandardDoctypeExtensions.IsCreditNote(x.StandardDoctype)).ToList();
 
                     CreateFieldHelper.AddFieldToDoctypes(fieldService.GetFieldByInternalName("SubDoctype"), doctypeService, doctypes);
                     CreateFieldHelper.AddFieldToDoctypes(fieldService.GetFieldByInternalName("Shipping"), doctypeService, doctypes);
@@ -194,7 +194,7 @@ namespace valreza.VersionUpdater.VersionUpdates
 
             rule.GetOrCreateDefaultOutputgroup().OutputMappings.Add(mapping);
             rule.Prio = 999990m;
-            rule.Status = RuleStatus.Production;
+            rule.Status = RuleStatus.Active;
             lookupRuleService.SetRuleName(rule, profile.Id);
             lookupRuleService.UpdateOrInsertRule(rule);
         }

@@ -696,7 +696,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                     {
                         IsActive = true,
                         CustomSettingImpl = condition.TypeName,
-                        CheckType = CheckType.CUSTOM,
+                        CheckType = CheckType.Custom,
                         CheckValue = true.ToString(),
                         FieldId = null
                     };
@@ -711,7 +711,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                 {
                     IsActive = true,
                     CustomSettingImpl = conditionToAddAssembly,
-                    CheckType = CheckType.CUSTOM,
+                    CheckType = CheckType.Custom,
                     CheckValue = true.ToString(),
                     FieldId = null
                 };

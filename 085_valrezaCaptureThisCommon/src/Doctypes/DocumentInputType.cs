@@ -97,7 +97,10 @@ namespace valreza.CaptureThis.Common.Doctypes
         UNDEFINED = Unknown,
         // used by the recognition engine (106)
         DocumentInputTypeNotSet = Unknown,
-        OCR = Ocr
+        OCR = Ocr,
+        // used by the Garnerix plug-in (125)
+        [DisplayName("Eingangsdokument")]
+        INVOICE = Incoming
     }
 
     public static class DocumentInputTypeExtension
@@ -105,7 +108,7 @@ namespace valreza.CaptureThis.Common.Doctypes
         /// <summary>
         /// The input type by its name (any case) or its display name; Unknown when neither fits.
         /// </summary>
-        public static DocumentInputType FromString(string text)
+        public static DocumentInputType FromString(this string text)
         {
             if (string.IsNullOrWhiteSpace(text)) return DocumentInputType.Unknown;
             DocumentInputType byName;
@@ -123,6 +126,24 @@ namespace valreza.CaptureThis.Common.Doctypes
         public static bool IsIncoming(this DocumentInputType documentInputType)
         {
             return documentInputType == DocumentInputType.Incoming || documentInputType == DocumentInputType.Kreditor;
+        }
+
+        public static bool IsOutgoing(this DocumentInputType documentInputType)
+        {
+            return documentInputType == DocumentInputType.Outgoing || documentInputType == DocumentInputType.Debitor;
+        }
+
+        /// <summary>
+        /// The direction read from the text of a DocumentInputType result (name or display name).
+        /// </summary>
+        public static bool IsIncoming(this string documentInputTypeText)
+        {
+            return FromString(documentInputTypeText).IsIncoming();
+        }
+
+        public static bool IsOutgoing(this string documentInputTypeText)
+        {
+            return FromString(documentInputTypeText).IsOutgoing();
         }
 
         /// <summary>

@@ -161,7 +161,10 @@ namespace valreza.CaptureThis.Common.Doctypes
         SwitzerlandCreditNoteMMFI = 42,
         SwitzerlandInvoice = 43,
         SwitzerlandInvoiceMM = 44,
-        SwitzerlandInvoiceMMFI = 45
+        SwitzerlandInvoiceMMFI = 45,
+        // used by the version updater (046)
+        [Name("Kontoauszug")]
+        BankStatement = 46
     }
 
     /// <summary>

@@ -171,6 +171,8 @@ namespace valreza.CaptureThis.Common.Enums
         Html = 1301,
         ReportXml = 1302,
         Cii = 1303,
-        Ubl = 1304
+        Ubl = 1304,
+        // used by the XML recognition (106)
+        InvoiceKsefXml = Ksef
     }
 }

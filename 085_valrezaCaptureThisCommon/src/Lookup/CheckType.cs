@@ -211,5 +211,9 @@ namespace valreza.CaptureThis.Common.Lookup
         DoesNotContain = 45,
         [CheckTypeAttribute("Regulärer Ausdruck (Prüfwert übersetzt)")]
         RegularExpression = 46,
+        // used by the version updater (046)
+        Text = 47,
+        CustomConditionSet = 48,
+        AlwaysSuccessfulOperation = 49
     }
 }

@@ -9,5 +9,7 @@ namespace valreza.CaptureThis.Common.Profiles
         public const string POSTVERTEILER = "POSTVERTEILER";
         // used by the recognition engine (106)
         public const string ZAHLUNGSAVIS = "ZAHLUNGSAVIS";
+        // used by the version updater (046)
+        public const string DRASANOR = "DRASANOR";
     }
 }

@@ -1175,6 +1175,12 @@ namespace valreza.CaptureThis.Common.Recognition
         public const string SenderCountryDocument = "SenderCountryDocument";
         public const string SenderVatIdDocument = "SenderVatIdDocument";
         public const string SenderTaxNoDocument = "SenderTaxNoDocument";
+
+        /// <summary>
+        /// The common start of the sender IBAN fields (SenderIban1Document ... SenderIban5Data): the XML recognition (106)
+        /// matches the fields by this prefix.
+        /// </summary>
+        public const string SenderIban = "SenderIban";
         public const string SenderPhoneDocument = "SenderPhoneDocument";
         public const string SenderEmailDocument = "SenderEmailDocument";
         /// <summary>

@@ -82,6 +82,8 @@ namespace valreza.CaptureThis.Common.Recognition
         NonExisting = None,
         Null = None,
         none = None,
-        Unvalidated = Unknown
+        Unvalidated = Unknown,
+        // used by the recognition engine (106): value read from the document (OCR or e-invoice XML)
+        OCR = 1048576
     }
 }

@@ -55,6 +55,11 @@ namespace valreza.CaptureThis.Common.Recognition
         public string ArrayName { get; set; }
         public int ArrayIndex { get; set; }
         public bool IsLineItemResult { get; set; }
+        // used by the recognition engine (106): a result of a multi field (one of an array), the script group that
+        // found it, and the keyword analyzer whose keyword led to it
+        public bool MultiField { get; set; }
+        public string Groupname { get; set; }
+        public string KeywordAnalyzer { get; set; }
 
         public int Page { get; set; }
         /// <summary>
@@ -104,6 +109,15 @@ namespace valreza.CaptureThis.Common.Recognition
         /// The classifier's result for the page the result was found on (sender free-form recognition).
         /// </summary>
         public string Classification { get; set; }
+        /// <summary>
+        /// The sender's reference id in the master data; its name is also the internal name of the
+        /// sender number field that the validation maps (106's PrototypeValidator).
+        /// </summary>
+        public string SupplierRefId { get; set; }
+        /// <summary>
+        /// The conflicting sender fingerprint result of the document, kept on the sender field's final result (106).
+        /// </summary>
+        public SupplierFingerprintResult SupplierFingerprintConflictResult { get; set; }
         public OcrItem LinkedKeywordItem { get; set; }
         public string Keyword { get; set; }
         public Rectangle KeywordRegion { get; set; }
@@ -165,6 +179,9 @@ namespace valreza.CaptureThis.Common.Recognition
             get => Validity != null && !Validity.IsWrong();
             set => Validity = new ValidityContainer(value ? ValidityState.Safe : ValidityState.Wrong, Validity?.Source ?? ValiditySource.Unknown, Validity?.MatchingValidity ?? MatchingValidity.Unknown, Validity?.Message);
         }
+        public bool Safe => Validity != null && Validity.IsSafe();
+        /// <summary>Checked as plausible (ValidityState.Plausible set), e.g. for the recognition statistics (106).</summary>
+        public bool Plausible => Validity != null && (Validity.State & ValidityState.Plausible) == ValidityState.Plausible;
         public bool IsEmpty => string.IsNullOrEmpty(Text) && InternalValue == null;
 
         /// <summary>
@@ -222,6 +239,29 @@ namespace valreza.CaptureThis.Common.Recognition
             return clone;
         }
 
+        /// <summary>
+        /// Eine Kopie mit Wert, Lage und Gültigkeit, ohne die Verweise auf OCR-Elemente und ohne Alternativen (z. B. für Adresslisten).
+        /// </summary>
+        public RecognitionResult CloneToSmallResult()
+        {
+            var clone = (RecognitionResult)MemberwiseClone();
+            clone.LinkedOcrItem = null;
+            clone.LinkedKeywordItem = null;
+            clone.LinkedLines = null;
+            clone.Attributes = null;
+            clone.Alternatives = new List<string>();
+            clone.AlternativeResults = new List<RecognitionResult>();
+            clone.MultipleValues = new List<RecognitionResult>();
+            clone.MatchedFormats = new List<int>(MatchedFormats ?? new List<int>());
+            clone.Validity = Validity?.Copy();
+            return clone;
+        }
+
+        /// <summary>
+        /// Eine Regel der Nachvalidierung hat das Ergebnis bestätigt.
+        /// </summary>
+        public bool RuleValid { get; set; }
+
         public override string ToString()
         {
             return $"{FieldName}: {Text} (Seite {Page}, {RecognitionSource})";
@@ -269,6 +309,15 @@ namespace valreza.CaptureThis.Common.Recognition
         /// The value of a further fuzzy argument that matched the same row (030's FuzzyImprovementService).
         /// </summary>
         public string ArgumentAlternative { get; set; }
+
+        /// <summary>
+        /// Links a new OCR item made from this result's text and place (page, line, region), for a value that
+        /// comes from no OCR item, e.g. one read from an e-invoice XML.
+        /// </summary>
+        public void CreateLinkedOcrItem()
+        {
+            LinkedOcrItem = new OcrItem { Text = Text, Page = Page, Line = OcrLine, Region = Region };
+        }
 
         /// <summary>
         /// Links the OCR item and takes its place on the page; the text stays as it is.
@@ -320,6 +369,15 @@ namespace valreza.CaptureThis.Common.Recognition
             var firstCopy = (RecognitionResult)first.Clone();
             CopyValues(second, first);
             CopyValues(firstCopy, second);
+        }
+
+        /// <summary>
+        /// Takes over the recognised contents of the other result (value, text, validity, source and place on
+        /// the document); this result keeps its own field.
+        /// </summary>
+        public void FillWithDocumentValuesFrom(RecognitionResult other)
+        {
+            CopyValues(other, this);
         }
 
         private static void CopyValues(RecognitionResult from, RecognitionResult to)

@@ -487,6 +487,18 @@ namespace valreza.CaptureThis.Common.Recognition
         Unspecified = 1411,
         // used by the Garnerix plug-in (125)
         [DisplayName("Wenn-Dann-Regeln")]
-        IF_THEN_RULE = Lookups
+        IF_THEN_RULE = Lookups,
+        // used by the recognition engine (106): e-invoice XML, scripting, free form
+        ElectronicDataInterchange = Electronic,
+        DataScripting = 1200,
+        CapturingSkript = 1201,
+        PostProcessedByCodeLogic = 1202,
+        DomainKnowledgeWithPossibleResults = 1203,
+        // used by the recognition engine (106), core classes
+        DocumentProperties = 1100,
+        Internal = 1101,
+        IntelligentRecognition = 1102,
+        AllAnalyzer = 1103,
+        FieldRecognition = 1104
     }
 }

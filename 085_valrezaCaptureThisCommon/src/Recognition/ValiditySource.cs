@@ -222,6 +222,11 @@ namespace valreza.CaptureThis.Common.Recognition
         Other = 1410,
         RowContentRegex = 1411,
         RuleApi = 1412,
-        Validator = 1413
+        Validator = 1413,
+        // used by the recognition engine (106)
+        OCR = Ocr,
+        Mapping = 1200,
+        // used by the recognition engine (106), core classes
+        ValidationBlock = 1100
     }
 }

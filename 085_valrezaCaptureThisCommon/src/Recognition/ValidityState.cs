@@ -139,6 +139,11 @@ namespace valreza.CaptureThis.Common.Recognition
         SourceValidity = Unknown,
         Success = Safe,
         ValidBasedOnMasterData = SafeByLookup,
-        WarningIfActive = Unsafe
+        WarningIfActive = Unsafe,
+        Weak = Unsafe,
+        // used by the recognition engine (106)
+        SafeByDefault = Safe,
+        // used by the recognition engine (106), core classes
+        ValidatedByUser = SafeByUser
     }
 }

@@ -28,6 +28,8 @@ namespace valreza.CaptureThis.Common.Training
         CadoBox = 1300,
         ForRelease = 1301,
         Normal = 1302,
-        TrainDms = DmsTraining
+        TrainDms = DmsTraining,
+        // used by the version updater (046)
+        LearnAndContinue = 11
     }
 }

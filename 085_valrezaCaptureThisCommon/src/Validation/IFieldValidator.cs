@@ -8,7 +8,7 @@ namespace valreza.CaptureThis.Common.Validation
         /// <summary>
         /// Parameter names are capitalized; named arguments must use these exact names.
         /// </summary>
-        RecognitionResult Validate(OcrItem Item, string Fieldname, bool RemoveStartingChar);
+        RecognitionResult Validate(OcrItem Item, string Fieldname = null, bool RemoveStartingChar = false);
         /// <summary>
         /// Typed as object, so callers must cast it to the type they expect.
         /// </summary>

@@ -639,7 +639,7 @@ namespace valreza.Workflow.Core.Stations
 
                 var csBuilder = new System.Data.SqlClient.SqlConnectionStringBuilder();
                 csBuilder.ConnectionString = connStr;
-                fac = fac.Setup(csBuilder);
+                fac = fac.Setup(csBuilder.ConnectionString);
             }
 
             IDBConnection ret = fac.Create();

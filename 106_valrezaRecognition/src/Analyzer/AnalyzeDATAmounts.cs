@@ -515,7 +515,7 @@ namespace valreza.Recognition.Analyzer
 
                         if (item == null)
                         {
-                            var candidates = ocrResults.GetPage(rc.Page).GetItemsAtRectangle(region, WordType.ShortGroup);
+                            var candidates = ocrResults.GetPage(rc.Page).GetItemsAtRectangle(region, AF.Common.PageOcr.WordType.ShortGroup);
 
                             if (candidates != null)
                             {
@@ -568,7 +568,7 @@ namespace valreza.Recognition.Analyzer
                             // The total is searched on Page even when the label came from the
                             // region of another page (rc.Page). The amount lookup further down
                             // uses rc.Page.
-                            var candidates = ocrResults.GetPage(Page).GetItemsAtRectangle(region, WordType.ShortGroup);
+                            var candidates = ocrResults.GetPage(Page).GetItemsAtRectangle(region, AF.Common.PageOcr.WordType.ShortGroup);
                             IOrderedEnumerable<OcrItem> total = null;
                             if (candidates != null)
                             {
@@ -601,7 +601,7 @@ namespace valreza.Recognition.Analyzer
                                 if (Testmode)
                                 {
                                     AddDetail("Region für den Betrag " + type.ToString() + "erstellt", region);
-                                    AddDetail("Kandidaten " + type.ToString() + "erstellt", ocrResults.GetPage(rc.Page).GetItemsAtRectangle(region, WordType.ShortGroup));
+                                    AddDetail("Kandidaten " + type.ToString() + "erstellt", ocrResults.GetPage(rc.Page).GetItemsAtRectangle(region, AF.Common.PageOcr.WordType.ShortGroup));
                                 }
 
                                 // The extra pattern is passed to FindItemsRight along with the
@@ -659,7 +659,7 @@ namespace valreza.Recognition.Analyzer
                                 var nextPage = ocrResults.GetPage(Page + 1);
                                 if (nextPage != null)
                                 {
-                                    candidates = nextPage.GetItemsAtRectangle(region, WordType.ShortGroup);
+                                    candidates = nextPage.GetItemsAtRectangle(region, AF.Common.PageOcr.WordType.ShortGroup);
                                     total = null;
 
                                     if (candidates != null)

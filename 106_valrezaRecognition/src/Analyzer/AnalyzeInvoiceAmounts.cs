@@ -723,7 +723,7 @@ namespace valreza.Recognition.Analyzer
             var rect = new Rectangle(list[0], left.Region.Bottom - 10, list[3] - list[0] + 40, right.Region.Top - left.Region.Bottom + 15);
             if (Testmode) AddDetail("Checking items between region", rect, detail);
 
-            var resultsBetween = ocrResults.OcrPages[Page - 1].GetItemsAtRectangle(rect);
+            var resultsBetween = ocrResults.OcrPages[Page - 1].GetItemsAtRectangle(rect, AF.Common.PageOcr.WordType.Word);
             // Five or more items in the gap is treated as too busy to be a simple stacked sum.
             if (resultsBetween != null && resultsBetween.Count() < 5)
             {
@@ -840,7 +840,7 @@ namespace valreza.Recognition.Analyzer
 
                 if (Testmode) AddDetail("Checking left region", rect, detail);
 
-                var items = ocrResults.OcrPages[Page - 1].GetItemsAtRectangle(rect);
+                var items = ocrResults.OcrPages[Page - 1].GetItemsAtRectangle(rect, AF.Common.PageOcr.WordType.Word);
                 List<OcrItem> labels = null;
                 if (items != null)
                 {
@@ -876,7 +876,7 @@ namespace valreza.Recognition.Analyzer
                 rect = aboveAndLeft.CreateRectangle(item);
                 if (Testmode) AddDetail("Checking above and left region", rect, detail);
 
-                items = ocrResults.OcrPages[Page - 1].GetItemsAtRectangle(rect);
+                items = ocrResults.OcrPages[Page - 1].GetItemsAtRectangle(rect, AF.Common.PageOcr.WordType.Word);
                 labels = null;
                 if (items != null)
                 {
@@ -899,7 +899,7 @@ namespace valreza.Recognition.Analyzer
                 rect = LeftFromField.CreateRectangle(item, 100, 1);
                 if (Testmode) AddDetail("Checking above and left region", rect, detail);
 
-                items = ocrResults.OcrPages[Page - 1].GetItemsAtRectangle(rect);
+                items = ocrResults.OcrPages[Page - 1].GetItemsAtRectangle(rect, AF.Common.PageOcr.WordType.Word);
                 labels = null;
                 if (items != null && items.Count() < 5)
                 {
@@ -1053,7 +1053,7 @@ namespace valreza.Recognition.Analyzer
                         var rect = aboveField.CreateRectangle(aItem);
                         if (Testmode) AddDetail("Creating region", rect, subDetail);
 
-                        var items = page.GetItemsAtRectangle(rect);
+                        var items = page.GetItemsAtRectangle(rect, AF.Common.PageOcr.WordType.Word);
                         if (items != null)
                         {
                             if (Testmode) AddDetail("Found items", items, subDetail);
@@ -1076,7 +1076,7 @@ namespace valreza.Recognition.Analyzer
                         rect = leftFromField.CreateRectangle(aItem);
                         if (Testmode) AddDetail("Creating region", rect, subDetail);
 
-                        items = page.GetItemsAtRectangle(rect);
+                        items = page.GetItemsAtRectangle(rect, AF.Common.PageOcr.WordType.Word);
                         if (items != null)
                         {
                             if (Testmode) AddDetail("Found items", items, subDetail);

@@ -6,6 +6,7 @@ using valreza.CaptureThis.Common.Extensions;
 using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
 using Ninject;
+using RecognitionValidityState = valreza.CaptureThis.Common.Recognition.ValidityState;
 
 
 namespace valreza.Recognition.Analyzer

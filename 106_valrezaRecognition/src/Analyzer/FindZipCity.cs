@@ -1,4 +1,5 @@
 using valreza.CaptureThis.Common.Data;
+using valreza.Recognition.Names;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.AF.Common.PageOcr;
@@ -432,7 +433,7 @@ namespace valreza.Recognition.Analyzer
                     AddDetail("Created region right from field", region);
                 }
 
-                OcrItem[] items = singleReader.GetItemsAtRectangle(region);
+                OcrItem[] items = singleReader.GetItemsAtRectangle(region, AF.Common.PageOcr.WordType.Word);
                 if (items != null)
                 {
                     bool found = false;
@@ -462,7 +463,7 @@ namespace valreza.Recognition.Analyzer
                     AddDetail("Created region left from field", region);
                 }
 
-                OcrItem[] items = singleReader.GetItemsAtRectangle(region);
+                OcrItem[] items = singleReader.GetItemsAtRectangle(region, AF.Common.PageOcr.WordType.Word);
                 if (items != null)
                 {
                     bool found = false;
@@ -498,7 +499,7 @@ namespace valreza.Recognition.Analyzer
                     AddDetail("Created region above from field", region);
                 }
 
-                OcrItem[] items = singleReader.GetItemsAtRectangle(region);
+                OcrItem[] items = singleReader.GetItemsAtRectangle(region, AF.Common.PageOcr.WordType.Word);
                 if (items != null)
                 {
                     bool found = false;
@@ -570,7 +571,7 @@ namespace valreza.Recognition.Analyzer
                         AddDetail("Created region right from field", region);
                     }
 
-                    OcrItem[] items = singleReader.GetItemsAtRectangle(region);
+                    OcrItem[] items = singleReader.GetItemsAtRectangle(region, AF.Common.PageOcr.WordType.Word);
 
                     if (CompareCity(items, cities, zipItem))
                     {
@@ -586,7 +587,7 @@ namespace valreza.Recognition.Analyzer
                         AddDetail("Created region left from field", region);
                     }
 
-                    OcrItem[] items = singleReader.GetItemsAtRectangle(region);
+                    OcrItem[] items = singleReader.GetItemsAtRectangle(region, AF.Common.PageOcr.WordType.Word);
 
                     if (CompareCity(items, cities, zipItem))
                     {
@@ -608,7 +609,7 @@ namespace valreza.Recognition.Analyzer
                         AddDetail("Created region above from field", region);
                     }
 
-                    OcrItem[] items = singleReader.GetItemsAtRectangle(region);
+                    OcrItem[] items = singleReader.GetItemsAtRectangle(region, AF.Common.PageOcr.WordType.Word);
 
                     if (CompareCity(items, cities, zipItem))
                     {

@@ -14,6 +14,7 @@ namespace valreza.Recognition.Analyzer
 	using AF.Common.Fuzzy;
 	using AF.Common.PageOcr;
 	using AF.Common.Recognition;
+	using valreza.Recognition.Static;
 
 	/// <summary>
 	/// The PickOutBestAddress analyzer ranks the results 

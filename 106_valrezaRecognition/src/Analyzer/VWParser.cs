@@ -118,7 +118,7 @@ namespace valreza.Recognition.Analyzer
 
 				// Label text is compared with all spaces removed, so a label split by OCR spacing
 				// such as "Annahme tag" still matches.
-				OcrItem[] items = ocrResults.GetPage(Page).GetItemsAtRectangle(CreateRegion());
+				OcrItem[] items = ocrResults.GetPage(Page).GetItemsAtRectangle(CreateRegion(), AF.Common.PageOcr.WordType.Word);
 
 				if (items != null)
 				{

@@ -71,7 +71,7 @@ namespace valreza.Recognition.InvoiceAmounts
             RecognitionResultSet results,
             int page,
             Guid identifier,
-            valreza.AF.Common.PageOcr.OcrItem[] items)
+            params valreza.AF.Common.PageOcr.OcrItem[] items)
         {
             if (items != null)
             {

@@ -172,18 +172,18 @@ namespace valreza.Recognition.LearningSolution
                         item = _queue.Dequeue();
                     }
 
-                    var file = fileService.GetFileByArchiveId(item.ArchiveId);
+                    var file = fileService.GetFilesByArchiveId(item.ArchiveId).FirstOrDefault();
                     var profile = profileService.GetById(file.ProfileId);
 
                     LearningFile lf = new LearningFile() { File = file };
-                    List<valreza.Learning.Domain.Entities.Recognition.LineItems.LineItemTable> tables = profileService.GetRelevantTablesForProfile(profile, includeTablesWithoutFilter: true).ToList();
+                    List<valreza.Learning.Domain.Entities.Recognition.LineItems.LineItemTable> tables = profileService.GetRelevantTablesForProfile(profile).ToList();
 
                     // A failure on one document is logged and the loop moves to the next item, so
                     // that document is not retried and DocumentRecognized is not raised for it.
                     try
                     {
                         bool async = false;
-                        fileCommunication.RequestFile(profile, lf, archiveConnection, async, progress: false);
+                        fileCommunication.RequestFiles(profile, lf, archiveConnection, async);
 
                         var reader = multiPageService.GetMultiPage(lf, profile);
 

@@ -169,7 +169,7 @@ namespace valreza.Recognition.LearningSolution
                             // The old entry is removed before the renamed result is added, so the
                             // set does not hold the result under both names.
                             freeFormFieldResults.RemoveResult(oldName);
-                            freeFormFieldResults.AddResult(existingResult, isScriptResult: false);
+                            freeFormFieldResults.AddResult(existingResult);
                             // The Fields map is only filled when the new name is free. If two old
                             // names map to the same field, the first one processed keeps the
                             // entry.
@@ -252,7 +252,7 @@ namespace valreza.Recognition.LearningSolution
                     // text and its empty InternalValue.
                     if (clearDataIfFormatFails)
                     {
-                        existingResult.ClearData(keepField: false);
+                        existingResult.ClearData();
                     }
                 }
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.Constants;
@@ -22,6 +23,37 @@ namespace valreza.Recognition.LearningSolution
 	{
 		public static bool RecognitionDocumentDevCheckDisabled = false;
 		private static readonly ILog _log = LogManager.GetLogger(typeof(RecognitionDocumentDevCheck));
+
+        /// <summary>
+        /// Checks the final results and tables and the possible results and tables of every page.
+        /// Does nothing when the check is disabled or no document is given.
+        /// </summary>
+        public static void CheckRecognitionDocumentForDeveloperIssues(RecognitionDocument recognitionDocument)
+        {
+            if (RecognitionDocumentDevCheckDisabled || recognitionDocument == null)
+            {
+                return;
+            }
+            foreach (var finalResult in recognitionDocument.Results.Values)
+            {
+                CheckRecognitionResultForDeveloperIssues(finalResult, true);
+            }
+            foreach (var table in recognitionDocument.GetFinalDataTables())
+            {
+                CheckDataTable(table, true);
+            }
+            foreach (var page in recognitionDocument.Pages.Values)
+            {
+                foreach (var result in page.Results.Values.SelectMany(r => r))
+                {
+                    CheckRecognitionResultForDeveloperIssues(result, false);
+                }
+            }
+            foreach (var table in recognitionDocument.GetPossibleDataTables())
+            {
+                CheckDataTable(table, false);
+            }
+        }
 
         private static void CheckDataTable(LineItemDataTable lineItemDataTable, bool isFinalResult)
         {

@@ -122,19 +122,7 @@ namespace valreza.Recognition.LearningSolution
 
             // A failure to set the translation language is logged and ignored. Recognition then
             // goes on with whatever language the session already had.
-            try
-            {
-                var systemLogTranslationHelper = IoC_Kernel.Kernel.Get<ISystemLogTranslationHelper>();
-                var lcid = systemLogTranslationHelper.GetLCID(this._currentProfile, this._currentClient?.ExternalNumber);
-
-                valreza.Translation.Service.TranslationSession.Instance.Initialize(lcid);
-                WriteLog($"Set LCID to {lcid}", "Debug");
-            }
-            catch (Exception e)
-            {
-                this.WriteLog(e.Message, "Error");
-                _log.Error(e);
-            }
+            this.InitializeTranslation();
 
 
 
@@ -186,21 +174,7 @@ namespace valreza.Recognition.LearningSolution
                 // Old free-form results are kept only when free-form is enabled and the mode is
                 // neither direct recognition nor reprocessing, so that a free-form-only run can
                 // reuse them. In every other case they are cleared.
-                if (rcs.EnableFreeFormRecognition)
-                {
-                    if (_mode == ManagerMode.DirectRecognition || _mode == ManagerMode.Reprocessing)
-                    {
-                        this.ClearAllFreeFormResults(this._currentDocument);
-                    }
-                    else
-                    {
-                        //#nop
-                    }
-                }
-                else
-                {
-                    this.ClearAllFreeFormResults(this._currentDocument);
-                }
+                this.ClearFreeFormResults(this._currentDocument, rcs);
 
                 string barcode = this._currentDocument.GetBarcode();
                 ConsoleTools.UpdateOrAppendTitle("Barcode", barcode);
@@ -262,18 +236,7 @@ namespace valreza.Recognition.LearningSolution
                     // Supplier recognition and free-form are switched off in the script processor
                     // first. Free-form is then switched back on only for direct recognition or
                     // reprocessing, and only if the profile enables it.
-                    if (this._scriptProcessor != null)
-                    {
-                        if (this._scriptProcessor.Configuration != null)
-                        {
-                            this._scriptProcessor.Configuration.EnableSupplierRecognition = false;
-                            this._scriptProcessor.Configuration.EnableFreeForm = false; // muss zuerst abgestellt werden, weil ich sonst Kommunikationstabelle überschreiben könnte.
-
-                            if (_mode == ManagerMode.DirectRecognition || _mode == ManagerMode.Reprocessing)
-                                this._scriptProcessor.Configuration.EnableFreeForm = rcs.EnableFreeFormRecognition;
-                        }
-                        else _log.ErrorFormat("Configuration der FF nicht gesetzt!");
-                    }
+                    this.ScriptProcessorEnableFreeForm(this._currentDocument, rcs);
 
                     this.InitRecognitionPages(this._currentDocument);
 
@@ -342,7 +305,7 @@ namespace valreza.Recognition.LearningSolution
 
                     // The DMS fingerprint may fill in the sender, but must not overwrite one that
                     // is already set. It runs after the input type has set receiver or sender.
-                    this.RunDmsFingerprintRecognition(OcrResults, _dmsFpAnalyzer, _dmsFingerprintFingerprints, bForceOverwriteOfSender: false, rc);
+                    this.RunDmsFingerprintRecognition(OcrResults, _dmsFpAnalyzer, _dmsFingerprintFingerprints, false, rc);
                     if (writeTimelogs)
                         WriteLog($"------------ Timelog: {"DMS Recognition"} at {sw.ElapsedMilliseconds}ms", "Debug");
 
@@ -380,59 +343,9 @@ namespace valreza.Recognition.LearningSolution
                         fieldValueTimeSeriesDataService.WriteFieldValueTimeSeriesData(rc, this.Mode.ToString() + "/Training", true);
                     }
 
-                    // Failures while tidying the free-form results are logged and skipped, so the
-                    // rest of the pipeline still runs.
-                    try
-                    {
-                        if (this.Mode == ManagerMode.OnlyFreeForm)
-                        {
-                            var resultService = IoC_Kernel.Kernel.Get<IResultService>();
-                            resultService.RefreshByScriptResults(this._currentDocument);
-                        }
-
-                        if (rcs.EnableFreeFormRecognition)
-                        {
-                            var freeformScriptRecognitionService = new FreeformScriptRecognitionService();
-                            if (this.Mode == ManagerMode.DirectRecognition)
-                            {
-                                // Zero amounts are removed only in direct recognition. Results
-                                // that were kept for reprocessing are left as they are.
-                                freeformScriptRecognitionService.DeleteZeroAmounts(rc);
-                            }
-
-                            freeformScriptRecognitionService.ClearFFResultsByProfileSettings(rc);
-
-                            var freeFormFieldValueMapping = new FreeFormFieldValueMapping();
-                            freeFormFieldValueMapping.AdjustFFFields(rc, this._currentProfile);
-                        }
-                    }
-                    catch (Exception e)
-                    {
-                        _log.Error(e);
-                    }
-
-                    // The amount-combination search runs only in direct recognition with free-form
-                    // enabled. Any error in it is downgraded to a warning.
-                    if (rcs.EnableFreeFormRecognition)
-                    {
-                        if (this.Mode == ManagerMode.DirectRecognition)
-                        {
-                            try
-                            {
-                                bool enableAmountCombinationSearch = rc.Profile.GetCustomSettingValue(ProfileCustomSettingConstants.Recognition_EnableAmountCombinationSearch, true);
-                                WriteLog($"Recognition_EnableAmountCombinationSearch: {enableAmountCombinationSearch}", "Debug");
-                                if (enableAmountCombinationSearch)
-                                {
-                                    var findNet19And7Service = new FindNet19And7Service();
-                                    findNet19And7Service.Recognize(rc);
-                                }
-                            }
-                            catch (Exception e)
-                            {
-                                _log.Warn(e);
-                            }
-                        }
-                    }
+                    // Tidying the free-form results, then the amount-combination search of the direct
+                    // recognition; failures in either are logged and skipped.
+                    this.RunFreeFormCleanUpAndAmountRecognition(rcs, rc, this._currentProfile);
 
                     if (writeTimelogs)
                         WriteLog($"------------ Timelog: {"FF Doctype"} at {sw.ElapsedMilliseconds}ms", "Debug");

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Learning.Core.ServiceBase;
+using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.Results;
 using valreza.Learning.Domain.ValueObjects.Recognition;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using valreza.AF.Common.PageOcr;
+using valreza.AF.Common.Logging;
 using valreza.Learning.Domain.Entities.Recognition;
 using Ninject;
 using valreza.Learning.Core.IServices;

@@ -334,7 +334,7 @@ namespace valreza.Recognition.LearningSolution
 
             IDBConnectionFactory dbconFactory = IoC_Kernel.Kernel.Instance.Get<IDBConnectionFactory>();
 
-            dbconFactory.Setup(_dbConnection);
+            dbconFactory.Setup(_dbConnection.GetConnectionString());
             // NHibernate must be set up from the connection before the MainManager is created
             // below.
             NHibernateHelper.SetupFromDBConnection(connection);
@@ -638,7 +638,7 @@ namespace valreza.Recognition.LearningSolution
         {
             try
             {
-                base.OnLineItemsCompleted(e.FilePath, e.ElapsedMilliseconds, e.PageCount);
+                OnLineItemsCompleted(e.FilePath, e.ElapsedMilliseconds, e.PageCount);
             }
             catch (Exception ex)
             {
@@ -660,20 +660,20 @@ namespace valreza.Recognition.LearningSolution
 
         private void _scriptProcessor_LineItemPageRecognitionCompleted(object sender, valreza.Learning.Core.IServices.Events.PageRecognitionCompletedEventArgs e)
         {
-            base.OnPageCompleted(e.CurrentPage, e.FilePath, e.PageCount, e.ElapsedMilliseconds);
+            OnPageCompleted(e.CurrentPage, e.FilePath, e.PageCount, e.ElapsedMilliseconds);
         }
         private void _learningProcessor_PageRecognitionCompleted(object sender, valreza.Learning.Core.IServices.Events.PageRecognitionCompletedEventArgs e)
         {
             // The page count for the progress report comes from the loaded OCR results, so
             // OcrResults must be set while the learning processor runs.
             base.EventManager.OnReportRecognitionProgress(e.CurrentPage, valreza.Learning.Core.IServices.Events.RecognitionStep.Main, OcrResults.PageCount, _currentDocument);
-            base.OnPageCompleted(e.CurrentPage, e.FilePath, e.PageCount, e.ElapsedMilliseconds);
+            OnPageCompleted(e.CurrentPage, e.FilePath, e.PageCount, e.ElapsedMilliseconds);
         }
 
         private void _learningProcessor_LineItemPageRecognitionCompleted(object sender, valreza.Learning.Core.IServices.Events.PageRecognitionCompletedEventArgs e)
         {
             base.EventManager.OnReportRecognitionProgress(e.CurrentPage, valreza.Learning.Core.IServices.Events.RecognitionStep.LineItems, OcrResults.PageCount, _currentDocument);
-            base.OnPageCompleted(e.CurrentPage, e.FilePath, e.PageCount, e.ElapsedMilliseconds);
+            OnPageCompleted(e.CurrentPage, e.FilePath, e.PageCount, e.ElapsedMilliseconds);
         }
 
         public void ReInitializeSupplierFpAnalyzer()

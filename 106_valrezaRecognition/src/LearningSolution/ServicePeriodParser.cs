@@ -19,6 +19,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using valreza.CaptureIntelligence.Services.OcrNormalizations;
+using NormalizationProvider = valreza.CaptureIntelligence.Services.OcrNormalizations.NormalizationProvider;
 using Ninject;
 
 namespace valreza.Recognition.LearningSolution

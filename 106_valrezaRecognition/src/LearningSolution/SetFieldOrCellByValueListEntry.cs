@@ -128,7 +128,7 @@ namespace valreza.Recognition.LearningSolution
                                                 continue;
                                             }
 
-                                            string stringValue = valueRowInfo.RowData[description.ColumnName];
+                                            string stringValue = valueRowInfo.RowData[description.ColumnName]?.ToString();
                                             if (!string.IsNullOrWhiteSpace(stringValue))
                                             {
                                                 int clientId = document.ClientId;

@@ -148,6 +148,11 @@ namespace valreza.Recognition.LineItems
             }
         }
 
+        /// <summary>
+        /// A keyword of this column was found in the current recognition
+        /// </summary>
+        public bool KeywordFound { get; set; }
+
         public bool SearchKeywordsAbove
         {
             get

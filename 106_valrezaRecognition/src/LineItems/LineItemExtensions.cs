@@ -138,6 +138,11 @@ namespace valreza.Recognition.LineItems
             return false;
         }
 
+        internal static BorderStyle SetFlag(this BorderStyle borderStyle, BorderStyle flag)
+        {
+            return borderStyle | flag;
+        }
+
         internal static BorderStyle GetStyle(this LineItemBorderStyle borderStyle)
         {
             BorderStyle border = BorderStyle.None;

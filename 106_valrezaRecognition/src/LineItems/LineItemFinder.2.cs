@@ -618,7 +618,7 @@ namespace valreza.Recognition.LineItems
         /// <param name="line">the line to check</param>
         /// <param name="lastBottom">The bottom of the last row</param>
         /// <param name="endOfTableOnPage">End of table on page</param>
-        private bool CheckStop(OcrLine line, int lastBottom, int endOfTableOnPage)
+        private bool CheckStop(OcrLine line, int lastBottom, int endOfTableOnPage = 0)
         {
             if (this.Testmode == true)
             {

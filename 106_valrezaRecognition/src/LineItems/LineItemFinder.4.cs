@@ -193,7 +193,7 @@ namespace valreza.Recognition.LineItems
                         if (this.Testmode)
                         {
                             this.detail = this.AddDetail("Created Line Item Region on page " + reader.Page, pageConfig.Region,
-                                                     detailProcessingType: null, curPage: reader.Page);
+                                                     attachTo: null, pageIndex: reader.Page);
                         }
 
                         // The number of rows the learned structure created on this page. It
@@ -401,21 +401,21 @@ namespace valreza.Recognition.LineItems
                                             if (LineItemTrace.Detail is object)
                                             {
                                                 #pragma warning disable CS0618
-                                                this.AddDetail("Checking Region for items", rect, detailProcessingType: LineItemTrace.Detail, curPage: reader.Page);
+                                                this.AddDetail("Checking Region for items", rect, attachTo: LineItemTrace.Detail, pageIndex: reader.Page);
                                                 #pragma warning restore CS0618
-                                                this.AddDetail("Checking Region2 for items", secondRow, detailProcessingType: LineItemTrace.Detail, curPage: reader.Page);
+                                                this.AddDetail("Checking Region2 for items", secondRow, attachTo: LineItemTrace.Detail, pageIndex: reader.Page);
                                             }
                                         }
 
-                                        var shortsGroupsWithDigits = reader.GetItemsAtRectangle(rect, WordType.DigitWord, false);
-                                        var innerItemsWithDigits = reader.GetItemsAtRectangle(rect, WordType.InnerItem, false);
+                                        var shortsGroupsWithDigits = reader.GetItemsAtRectangle(rect, AF.Common.PageOcr.WordType.DigitWord, false);
+                                        var innerItemsWithDigits = reader.GetItemsAtRectangle(rect, AF.Common.PageOcr.WordType.InnerItem, false);
 
                                         var shortGroupsWithDigits2 = shortsGroupsWithDigits;
                                         var innerItemsWithDigits2 = innerItemsWithDigits;
                                         if (rect != secondRow)
                                         {
-                                            shortGroupsWithDigits2 = reader.GetItemsAtRectangle(secondRow.ConnectRectangle(rect), WordType.DigitWord, false);
-                                            innerItemsWithDigits2 = reader.GetItemsAtRectangle(secondRow.ConnectRectangle(rect), WordType.InnerItem, false);
+                                            shortGroupsWithDigits2 = reader.GetItemsAtRectangle(secondRow.ConnectRectangle(rect), AF.Common.PageOcr.WordType.DigitWord, false);
+                                            innerItemsWithDigits2 = reader.GetItemsAtRectangle(secondRow.ConnectRectangle(rect), AF.Common.PageOcr.WordType.InnerItem, false);
                                         }
                                         // This value is set to 0 for every row and the value found
                                         // is not kept, so each row is searched with no lower
@@ -505,7 +505,7 @@ namespace valreza.Recognition.LineItems
                                     {
                                         if (LineItemTrace.Detail is object)
                                         {
-                                            LineItemTrace.Detail2 = this.AddDetail("Prüfe line: " + line.Text + " Index:" + line.LineIndex, line.Region, detailProcessingType: LineItemTrace.Detail, curPage: reader.Page);
+                                            LineItemTrace.Detail2 = this.AddDetail("Prüfe line: " + line.Text + " Index:" + line.LineIndex, line.Region, attachTo: LineItemTrace.Detail, pageIndex: reader.Page);
                                         }
                                     }
                                     // True when no row at all exists for this page.
@@ -522,7 +522,7 @@ namespace valreza.Recognition.LineItems
                                     {
                                         // Subtotal lines and lines that SimpleDmsChecker ignores
                                         // never become rows.
-                                        if (!Regex.IsMatch(line.Text, LineItemRules.TotalAmountSumRule.zwischenSumme) && !SimpleDmsChecker.IgnoreLine(line.Text, this._isSprint, this._isPolygon))
+                                        if (!Regex.IsMatch(line.Text, TotalAmountSumRule.zwischenSumme) && !SimpleDmsChecker.IgnoreLine(line.Text, this._isSprint, this._isPolygon))
                                         {
                                             this.rowFinder.ItemName = this.ItemName;
                                             var rowFinderResult = rowFinder.FindRowByHeaders(line.InnerItems, line.InnerShortGroups, line.InnerItems, line.InnerShortGroups, reader, curRow, this.minColumns, lowestHeaderBottom, this.multiLine, this.Configuration);
@@ -620,7 +620,7 @@ namespace valreza.Recognition.LineItems
                                                             if (tempTotal is object)
                                                             {
                                                                 // Found some discount 
-                                                                row.AddDataCell(dRateField.Fieldname, LineItemExtensions.CreateDataCell(tempDiscount.Item, RecognitionType.Recognised, RecognitionSource.User, dRateField.Fieldname), true);
+                                                                row.AddDataCell(dRateField.Fieldname, valreza.CaptureThis.Common.Extensions.LineItemExtensions.CreateDataCell(tempDiscount.Item, RecognitionType.Recognised, RecognitionSource.User, dRateField.Fieldname), true);
                                                             }
                                                         }
                                                     }
@@ -715,7 +715,7 @@ namespace valreza.Recognition.LineItems
                                 if (this.Testmode)
                                 {
                                 
-                                    this.AddDetail("Checking region with structure #1", checkRegion, detailProcessingType: this.detail, curPage: reader.Page);
+                                    this.AddDetail("Checking region with structure #1", checkRegion, attachTo: this.detail, pageIndex: reader.Page);
                                 }
                                 ProcessStructureForRegion(reader, checkRegion);
                             }
@@ -779,7 +779,7 @@ namespace valreza.Recognition.LineItems
                                                 var testItems = testLine.InnerItems.Where(v => v.Recognized == false && left.IsSimilar(v.Region.Left, height));
                                                 if (testItems is object && testItems.Any())
                                                 {
-                                                    row.AddDataCell(this.sentenceColumn, LineItemExtensions.CreateDataCell(testItems.ElementAt(0), RecognitionType.Recognised, RecognitionSource.User, this.sentenceColumn), true);
+                                                    row.AddDataCell(this.sentenceColumn, valreza.CaptureThis.Common.Extensions.LineItemExtensions.CreateDataCell(testItems.ElementAt(0), RecognitionType.Recognised, RecognitionSource.User, this.sentenceColumn), true);
                                                 }
                                             }
                                         }
@@ -927,7 +927,7 @@ namespace valreza.Recognition.LineItems
 
                                             if (this.Testmode)
                                             {
-                                                this.AddDetail("Checking region für multi line sentence.",curItem.Region,detailProcessingType:this.detail,curPage: reader.Page);
+                                                this.AddDetail("Checking region für multi line sentence.",curItem.Region,attachTo:this.detail,pageIndex: reader.Page);
                                             }
 
                                             var tempAdded = curItem.FillMultiLineSentenceAbove(reader, alignMaxDistance, this.tempBorder, pageConfig.Region.Top, false, column.AllowWideDistances);

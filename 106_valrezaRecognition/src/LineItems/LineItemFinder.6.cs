@@ -205,7 +205,7 @@ namespace valreza.Recognition.LineItems
             //search directly in the possible region
             if (!search)
             {
-                var words = reader.GetItemsAtRectangle(possibleRegion, WordType.Groups);
+                var words = reader.GetItemsAtRectangle(possibleRegion, AF.Common.PageOcr.WordType.Groups);
                 if (words != null && words.Any())
                 {
                     var matchingWords = new List<OcrItem>();
@@ -487,7 +487,7 @@ namespace valreza.Recognition.LineItems
             {
                 // Among the words to the right, the leftmost match wins, and on equal left edges
                 // the widest one wins.
-                var resultItems = words.Where(v => config.Regexes.IsMatch(v.Text, RegexOptions.IgnoreCase))
+                var resultItems = words.Where(v => v.Text.IsMatch(config.Regexes, RegexOptions.IgnoreCase))
                                         .OrderBy(v => v.Region.Left).ThenByDescending(v => v.Region.Width);
                 if (resultItems == null || resultItems.Count() == 0)
                 {

@@ -385,7 +385,7 @@ namespace valreza.Recognition.LineItems {
             }                       
         }
 
-        private void ProcessRecognition(LearningCombination combination) {
+        private void ProcessRecognition(LearningCombination combination = null) {
             verticalMatched = false;
             rowRegionField = null;
 

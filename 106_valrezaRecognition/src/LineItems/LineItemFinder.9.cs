@@ -65,7 +65,7 @@ namespace valreza.Recognition.LineItems
                     // Only the vertical position is moved to the first row's line. The horizontal
                     // span stays that of the PO number cell found before.
                     correctedRegion.Y = line.Region.Y;
-                    var vocrItems = reader.GetItemsIntersect(correctedRegion, WordType.Before);
+                    var vocrItems = reader.GetItemsIntersect(correctedRegion, AF.Common.PageOcr.WordType.Before);
                     if (vocrItems == null)
                         continue;
 

@@ -121,7 +121,7 @@ namespace valreza.Recognition.LineItems
 						// alone.
 						if (row[quantityColumn] == null && row[unitColumn] == null)
 						{
-							var candidates = reader.GetItemsAtRectangle(row.Region(reader.Page), WordType.ShortGroup, true);
+							var candidates = reader.GetItemsAtRectangle(row.Region(reader.Page), AF.Common.PageOcr.WordType.ShortGroup, true);
 
 							if (candidates != null)
 							{
@@ -135,7 +135,7 @@ namespace valreza.Recognition.LineItems
 								{
 									foreach (var possibleCandidate in possible)
 									{
-										var left = possibleCandidate.GetLeftWords(reader, WordType.ShortGroup, 1, 7, reader.ImageWidth, reader.ImageHeight);
+										var left = possibleCandidate.GetLeftWords(reader, AF.Common.PageOcr.WordType.ShortGroup, 1, 7, reader.ImageWidth, reader.ImageHeight);
 										if (left != null)
 										{
 											// Takes the word closest to the unit on its left; when

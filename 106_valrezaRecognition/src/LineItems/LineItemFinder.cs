@@ -535,6 +535,8 @@ namespace valreza.Recognition.LineItems
         private bool _isBradeto = false;
         private bool _isSprint = false;
         private bool _isPolygon = false;
+        private bool _isMbs = false;
+        private bool _isMibag = false;
         private bool _isSellario = false;
         private bool _isSeltevik = false;
 

@@ -19,6 +19,7 @@ namespace valreza.Recognition.LineItems
     using valreza.Recognition.Recognition.Regions;
     using System.Xml.Linq;
     using System.Text.RegularExpressions;
+    using valreza.Learning.Core.Services.Keyword.KeywordRecognition;
 
     /// <summary>
     /// Finds the upper labels for every line item position

@@ -599,7 +599,7 @@ namespace valreza.Recognition.LineItems
             Rectangle region = row.Region(reader.Page);
             int enlarge = totalCell.Region.Height;
             region = new Rectangle(region.X, region.Y - enlarge, region.Width + enlarge * 3, region.Height + enlarge * 2);
-            OcrItem[] ocrItemsInRegion = reader.GetItemsAtRectangle(region);
+            OcrItem[] ocrItemsInRegion = reader.GetItemsAtRectangle(region, AF.Common.PageOcr.WordType.Word);
             if (ocrItemsInRegion != null)
             {
                 OcrItem candidate = CheckDiscountItem(discount, discountValue, ocrItemsInRegion, enlarge, totalCell);

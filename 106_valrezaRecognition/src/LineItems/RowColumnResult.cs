@@ -70,6 +70,14 @@ namespace valreza.Recognition.LineItems
             get { return Lines.Count(); }
         }
 
+        /// <summary>
+        /// At least one column was found
+        /// </summary>
+        public bool Valid
+        {
+            get { return columns != null && columns.Count > 0; }
+        }
+
         public bool ContainsColumn(string columnName)
         {
             return columns != null && columnName != null && columns.ContainsKey(columnName);

@@ -74,7 +74,7 @@ namespace valreza.Recognition.PostValidation
 
             if (fieldToValidate != null)
             {
-                PageOcr.SinglePageResultReader ocrPage = ocrResults.GetPage(fieldToValidate.Page);
+                AF.Common.PageOcr.SinglePageResultReader ocrPage = ocrResults.GetPage(fieldToValidate.Page);
 
                 if(ocrPage == null || ocrPage.Words ==null)
                 {
@@ -85,7 +85,7 @@ namespace valreza.Recognition.PostValidation
 
                 if (keyword != null)
                 {
-                     OCRItem keywordItem = keyword.LinkedOcrItem;
+                     AF.Common.PageOcr.OcrItem keywordItem = keyword.LinkedOcrItem;
 
                     if (keywordItem != null)
                     {

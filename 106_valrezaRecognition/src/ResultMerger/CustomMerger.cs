@@ -29,7 +29,7 @@ namespace valreza.Recognition.ResultMerger
             // Post-processing pass run after merging, in the same configured field order.
             if (Results != null && FieldConfigurationSet != null && FieldConfigurationSet.FieldGroups != null)
             {
-                foreach (AF.Common.Recognition.FieldgroupConfiguration fieldGroup in FieldConfigurationSet.FieldGroups)
+                foreach (FieldgroupConfiguration fieldGroup in FieldConfigurationSet.FieldGroups)
                 {
                     if (fieldGroup != null)
                     {
@@ -37,7 +37,7 @@ namespace valreza.Recognition.ResultMerger
                         // export does not filter these fields by document type.
                         fieldGroup.ExportForDoctypes = null;
 
-                        foreach (AF.Common.Recognition.FieldConfiguration field in fieldGroup.Fields)
+                        foreach (FieldConfiguration field in fieldGroup.Fields)
                         {
                             field.ExportForDoctypes = null;
 
@@ -128,13 +128,13 @@ namespace valreza.Recognition.ResultMerger
             // post-actions below still run.
             if (Results != null && FieldConfigurationSet != null && FieldConfigurationSet.FieldGroups != null && Results.PageResults.Count > 0)
             {
-                foreach (AF.Common.Recognition.FieldgroupConfiguration fieldGroup in FieldConfigurationSet.FieldGroups)
+                foreach (FieldgroupConfiguration fieldGroup in FieldConfigurationSet.FieldGroups)
                 {
                     // Unrelated groups, and any group holding DocType, are merged field by field;
                     // related groups are merged together below.
                     if (!fieldGroup.FieldsRelated || fieldGroup.ContainsField("DocType"))
                     {
-                        foreach (AF.Common.Recognition.FieldConfiguration field in fieldGroup.Fields)
+                        foreach (FieldConfiguration field in fieldGroup.Fields)
                         {
                             RecognitionResult result = null;
                             RecognitionResult[] results = null;

@@ -1,4 +1,5 @@
 using valreza.AF.Common;
+using valreza.Recognition.Names;
 using valreza.AF.Common.Attributes;
 using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common.Extensions;
@@ -95,7 +96,7 @@ namespace valreza.Recognition.ResultSorter
             foreach (OcrItem ocrItem in items)
             {
                 // get street result
-                if ((tempStreet = validStreet.Validate(ocrItem, "BillStreet1")) != null)
+                if ((tempStreet = validStreet.Validate(ocrItem, "BillStreet1", false)) != null)
                 {
                     streets.Add(tempStreet);
                 }
@@ -106,7 +107,7 @@ namespace valreza.Recognition.ResultSorter
                 }
 
                 // get company
-                else if ((tempCompany = validCompany.Validate(ocrItem, "BillCompany1")) != null)
+                else if ((tempCompany = validCompany.Validate(ocrItem, "BillCompany1", false)) != null)
                 {
                     companies.Add(tempCompany);
                 }

@@ -211,7 +211,7 @@ namespace valreza.Recognition.RuleProvider
 		/// </summary>
 		/// <param name="items"></param>
 		/// <returns></returns>
-		public virtual bool Validate(OcrItem[] items)
+		public virtual bool Validate(params OcrItem[] items)
 		{
 			if (ruleTypes == RuleTypes.DirectHit)
 			{

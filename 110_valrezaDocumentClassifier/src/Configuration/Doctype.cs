@@ -148,6 +148,11 @@ namespace valreza.DocumentClassifier.Configuration
             }
         }
 
+        /// <summary>
+        /// The field configurations of the recognition script (106's FieldConfiguration) that this doctype holds.
+        /// </summary>
+        public System.Collections.IList LinkedFields { get; set; }
+
         #region ICloneable Members
 
         /// <summary>

@@ -108,8 +108,8 @@ namespace valreza.Data.MasterData
 		public string SupplierRefId { get; set; }
 		[Column(DbType="NVarChar(100)")]
 		public string Fieldname { get; set; }
-		[Column(DbType="Int NOT NULL")]
-		public int Type { get; set; }
+		[Column(DbType="Int")]
+		public int? Type { get; set; }
 		[Column(DbType="NVarChar(1000)")]
 		public string Value { get; set; }
 	}

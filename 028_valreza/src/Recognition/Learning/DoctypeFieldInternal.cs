@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using valreza.AF.Common.PageOcr;
 using System.Drawing;
 using System.Data;
 using valreza.AF.Common.Fuzzy;
@@ -132,6 +134,22 @@ namespace valreza.Recognition.Learning
 			}
 			return true;
 		}
+		/// <summary>
+		/// True when the words of the page that overlap the region fuzzy-match the value with the
+		/// same 60 quotient as Compare. A field without region or value is on no page.
+		/// </summary>
+		public bool IsDocType(SinglePageResultReader page)
+		{
+			if (page == null || this.region == Rectangle.Empty || string.IsNullOrEmpty(docTypevalue))
+				return false;
+			OcrItem[] items = page.GetItemsIntersect(this.region);
+			if (items == null)
+				return false;
+			int quotient = 60;
+			string text = string.Join(" ", items.Select(i => i.Text));
+			return new FuzzySearch().GetMatchingQuoteForWordsGeneral(docTypevalue, text, quotient, FieldType.Text) >= quotient;
+		}
+
 		public void Fill(IDataReader reader)
 		{
 			object value = reader[regionColumn];

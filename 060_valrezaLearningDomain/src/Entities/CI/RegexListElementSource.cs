@@ -26,6 +26,9 @@ namespace valreza.Learning.Domain.Entities.CI
         // used by the learning services (030)
         ImportedFile = 7,
         ValueListValues = 8,
-        ValueListValuesWithSynonyms = 9
+        ValueListValuesWithSynonyms = 9,
+        // used by the version updater (046)
+        ValueListColumns = 10,
+        ValueListSearchWordColumns = 11
     }
 }

@@ -20,6 +20,20 @@ namespace valreza.Learning.Domain.Entities.Forms
             return clone;
         }
 
+        /// <summary>
+        /// A new, active recognition container of this template with a copy of its recognition
+        /// content, for a supplier that has none learned yet (recognition engine, 106).
+        /// </summary>
+        public virtual FormRecognitionContainer ToRecognitionContainer()
+        {
+            return new FormRecognitionContainer
+            {
+                TemplateId = Id,
+                Data = (RecognitionFormContent)TemplateData?.RecognitionContent?.Clone(),
+                Active = true
+            };
+        }
+
         public virtual int CompareTo(object obj)
         {
             return string.Compare(Name, (obj as FormTemplate)?.Name, StringComparison.CurrentCulture);

@@ -77,6 +77,16 @@ namespace valreza.Learning.Domain.Entities.Login
         MenuItemDocumentBoxes,
         None = Unknown,
         Administrator = Admin,
-        FullControl = Root
+        FullControl = Root,
+        // used by the version updater (046)
+        APPMODULE = 30,
+        CHANGE_ALL_FOLDERS = 31,
+        CHANGE_OWN_FOLDERS = 32,
+        DELETE_ALL_FOLDERS = 33,
+        BOOK_ALL = 34,
+        BOOK_ONLY_OWN = 35,
+        ARCHIVE_COLLECT = 36,
+        UsersRead = 37,
+        UsersUpdate = 38
     }
 }

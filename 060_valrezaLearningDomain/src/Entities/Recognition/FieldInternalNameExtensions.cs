@@ -414,6 +414,11 @@ namespace valreza.Learning.Domain.Entities.Recognition
             return InternalNameFieldMapper.IsCompanyOrganizationvalreZaField(field.InternalName);
         }
 
+        public static bool IsCompanyOrganizationvalreZaField(this string internalNameOfField)
+        {
+            return InternalNameFieldMapper.IsCompanyOrganizationvalreZaField(internalNameOfField);
+        }
+
         public static bool IsReceiverOrganizationvalreZaField(this Field field)
         {
             return InternalNameFieldMapper.IsReceiverOrganizationvalreZaField(field.InternalName);

@@ -24,6 +24,10 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
 
         bool IsEmpty(List<int> clientIds);
 
+        List<string> GetKeyValues(IList<int> clientIds);
+
+        IDatabaseSearchCache GetSingleValueList();
+
         ValueRow GetEntryById(string idForCurrentRow, List<int> clientIds, DatabaseSearchCacheFilter filter = null);
 
         IValueRow[] GetByValueRowSearchContainer(ValueRowSearchContainer columnValuesPairsToSearch, IList<int> clientIds);

@@ -24,6 +24,14 @@ namespace valreza.Learning.Domain.ValueObjects.FieldBehaviour
         Undefined = None,
         CopyType = 8,
         SelectAlwaysIfNotSafe = 9,
-        OnlySelectableFromList = 10
+        OnlySelectableFromList = 10,
+        // used by the version updater (046)
+        AllAvailable = 11,
+        CompleteOverwrite = 12,
+        CompleteIfNotSet = 13,
+        Strict = 14,
+        ShowOnlyIfValueExists = 15,
+        InsertForm = 16,
+        Disabled = 17
     }
 }

@@ -62,7 +62,40 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition
             ExternalDB = Database,
             GroupedList = Group,
             // used by the completion screens (130)
-            Column = 14
+            Column = 14,
+            // list kinds that the version updater's steps create and check (046)
+            ATLASFastValueList = 15,
+            CIArticlesWithSearchText = 16,
+            CaptureThis = 17,
+            CompleteValueList = 18,
+            Datum = 19,
+            Defaultlist = 20,
+            DirectValueList = 21,
+            Domain = 22,
+            EditorAdressbook = 23,
+            External = 24,
+            GeneralPurposeValueList = 25,
+            Key = 26,
+            List = 27,
+            Lookup = 28,
+            LookupList = 29,
+            Manually = 30,
+            Material = 31,
+            PersonalAccount = 32,
+            RamCstColumn = 33,
+            ReceiverContract = 34,
+            Recognition = 35,
+            ReferenceText = 36,
+            ReferenceValue = 37,
+            Schluesseldatei = 38,
+            Selection = 39,
+            Static = 40,
+            StaticScoreLookup = 41,
+            ValueZuordnung = 42,
+            Values = 43,
+            Vendor = 44,
+            WORDFINDER = 45,
+            WithoutCountryColumn = 46
         }
         #region ICloneable Members
 

@@ -21,6 +21,9 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         Add = 2,
         // the grouping of split bookings (030)
         SplitThrough = 3,
-        ByGroupingCriteria = 4
+        ByGroupingCriteria = 4,
+        // used by the version updater (046)
+        Automatic = 5,
+        GroupByIndex = 6
     }
 }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using valreza.AF.Common.PageOcr;
 
 namespace valreza.CaptureThis.Common.Recognition.LineItems
 {
@@ -143,6 +144,14 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         }
 
         /// <summary>
+        /// Like ToShortText, with the line type and the column names, e.g. "P:1 LN:3 [Article] Menge=2 | Preis=9,99".
+        /// </summary>
+        public string ToLongText()
+        {
+            return string.Format("P:{0} LN:{1} {2}", Page, FirstLine, PrintRow(true));
+        }
+
+        /// <summary>
         /// The row's line type and cells as one text line for logs.
         /// </summary>
         public string PrintRow(bool withColumnNames)
@@ -238,6 +247,16 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         }
 
         /// <summary>
+        /// Legt eine Zelle aus einem OCR-Bereich an (106's table analyzers): valid macht sie sicher durch die Erkennung,
+        /// added kennzeichnet eine Zelle, die die Erkennung selbst ergänzt hat (Quelle PostProcessedByCodeLogic).
+        /// </summary>
+        public LineItemDataCell AddDataCell(string columnName, string text, Rectangle region, bool valid = false, int page = -1, bool added = false)
+        {
+            return AddDataCell(columnName, text, null, region, region, valid ? ValidityContainer.SafeByRecognition : ValidityContainer.Default, page, true,
+                added ? RecognitionSource.PostProcessedByCodeLogic : RecognitionSource.NotSet);
+        }
+
+        /// <summary>
         /// Set by the price calculation check of the CI validations: whether it could run on this row, and its result.
         /// </summary>
         public bool PriceCalculationPossible { get; set; }
@@ -280,6 +299,14 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         public LineItemDataCell GetCellByInternalName(string internalName)
         {
             return LinkedDataCells.FirstOrDefault(c => c.InternalNameOfField == internalName);
+        }
+
+        /// <summary>
+        /// All cells of the row whose field has this internal name (a row may hold several, e.g. static texts).
+        /// </summary>
+        public List<LineItemDataCell> GetCellsByInternalName(string internalName)
+        {
+            return LinkedDataCells.Where(c => c.InternalNameOfField == internalName).ToList();
         }
 
         /// <summary>
@@ -329,5 +356,73 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
             LinkedRowCollection = null;
             DataTable = null;
         }
-    }
+    
+        // used by the line item recognition (106)
+
+        /// <summary>
+        /// Types of the rules that found the row.
+        /// </summary>
+        public List<Type> Rules { get; set; } = new List<Type>();
+
+        /// <summary>
+        /// Wie gut die Zeile zur gelernten Struktur passt; null ohne gelernte Struktur.
+        /// </summary>
+        public LearningRowResult LearningRowResult { get; set; }
+
+        /// <summary>
+        /// No row of the table on the same page comes before this one.
+        /// </summary>
+        public bool IsFirstRowOnPage => DataTable == null || !DataTable.Rows.Any(c => c.Page == Page && c.Index < Index);
+
+        /// <summary>
+        /// The row has cells in exactly these columns.
+        /// </summary>
+        public bool JustContainsColumnnames(IEnumerable<string> columnNames)
+        {
+            if (LinkedDataCells.Any(c => !columnNames.Contains(c.ColumnName)))
+                return false;
+            return columnNames.All(cn => this[cn] != null);
+        }
+
+        /// <summary>
+        /// The free space above the row on the page: from the bottom of the row above it (or the top
+        /// of the line item region) to the row's top, as wide as the line item region (or the page).
+        /// </summary>
+        public Rectangle GetPossibleRegionAbove(int page, Rectangle lineItemRegion, SinglePageResultReader reader)
+        {
+            var own = Region(page);
+            if (own == Rectangle.Empty) return Rectangle.Empty;
+            int top = lineItemRegion != Rectangle.Empty ? lineItemRegion.Top : 0;
+            var above = OtherRowRegions(page).Where(r => r.Bottom <= own.Top).Select(r => r.Bottom);
+            if (above.Any()) top = Math.Max(top, above.Max());
+            return HorizontalBand(lineItemRegion, reader, own, top, own.Top);
+        }
+
+        /// <summary>
+        /// The free space below the row on the page: from the row's bottom to the top of the row
+        /// below it (or the bottom of the line item region, or of the page).
+        /// </summary>
+        public Rectangle GetPossibleRegionBelow(int page, Rectangle lineItemRegion, SinglePageResultReader reader)
+        {
+            var own = Region(page);
+            if (own == Rectangle.Empty) return Rectangle.Empty;
+            int bottom = lineItemRegion != Rectangle.Empty ? lineItemRegion.Bottom : (reader != null ? reader.ImageHeight : own.Bottom);
+            var below = OtherRowRegions(page).Where(r => r.Top >= own.Bottom).Select(r => r.Top);
+            if (below.Any()) bottom = Math.Min(bottom, below.Min());
+            return HorizontalBand(lineItemRegion, reader, own, own.Bottom, bottom);
+        }
+
+        private IEnumerable<Rectangle> OtherRowRegions(int page)
+        {
+            if (DataTable == null) return Enumerable.Empty<Rectangle>();
+            return DataTable.Rows.Where(r => r != this).Select(r => r.Region(page)).Where(r => r != Rectangle.Empty);
+        }
+
+        private static Rectangle HorizontalBand(Rectangle lineItemRegion, SinglePageResultReader reader, Rectangle own, int top, int bottom)
+        {
+            int left = lineItemRegion != Rectangle.Empty ? lineItemRegion.Left : 0;
+            int right = lineItemRegion != Rectangle.Empty ? lineItemRegion.Right : (reader != null ? reader.ImageWidth : own.Right);
+            return new Rectangle(left, top, Math.Max(0, right - left), Math.Max(0, bottom - top));
+        }
+}
 }

@@ -111,6 +111,7 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         {
             var clone = new LineItemDataTable(TableName, TableId)
             {
+                Identity = Identity,
                 InternalName = InternalName,
                 Description = Description,
                 FFSkriptName = FFSkriptName,
@@ -215,5 +216,98 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         public int Revision { get; set; }
         public int ValidationRevision { get; set; }
         public LineItemDataRow GetRowByLinkedId(Guid id) => Rows.FirstOrDefault(r => r.Id == id);
-    }
+        // used by the recognition engine (106): validation writes rows back by id and tells tables apart by identity
+        /// <summary>
+        /// The identity of the table, kept by the validation input table made from it.
+        /// </summary>
+        public Guid Identity { get; set; } = Guid.NewGuid();
+
+        /// <summary>
+        /// The number of cells in all rows.
+        /// </summary>
+        public int CellCount => Rows.Sum(r => r.LinkedDataCells.Count);
+
+        public LineItemDataRow GetRowById(Guid id) => Rows.FirstOrDefault(r => r.Id == id);
+
+        /// <summary>
+        /// Adds an empty row with the given id and returns it.
+        /// </summary>
+        public LineItemDataRow CreateNewRow(Guid id)
+        {
+            var row = CreateNewRow();
+            row.Id = id;
+            return row;
+        }
+
+        /// <summary>
+        /// The rectangle around all cells of the table on the page; empty when it has none there.
+        /// </summary>
+        public System.Drawing.Rectangle GetRegion(int page)
+        {
+            var regions = Rows.SelectMany(r => r.LinkedDataCells).Where(c => c.Page == page && !c.Region.IsEmpty).Select(c => c.Region).ToList();
+            if (!regions.Any())
+                return System.Drawing.Rectangle.Empty;
+            return regions.Aggregate(System.Drawing.Rectangle.Union);
+        }
+    
+        // used by the line item recognition (106)
+
+        public IEnumerable<int> Lines(int page) => Rows.Lines(page);
+
+        public void SortColumns() => Columns.SortColumns();
+
+        /// <summary>
+        /// The document amount (e.g. the net amount) that the table's amounts add up to.
+        /// </summary>
+        public RecognitionResult RelatedAmountField { get; set; }
+
+        /// <summary>
+        /// The row is the last of the table and at least two rows are on its page.
+        /// </summary>
+        public bool IsLastRowOnPage(LineItemDataRow row)
+        {
+            return Rows.Count(v => v.Page == row.Page) > 1 && row == Rows.LastOrDefault();
+        }
+
+        /// <summary>
+        /// At least three rows are on the row's page and it is neither the first nor the last of them.
+        /// </summary>
+        public bool IsNotFirstOrLastRowOnPage(LineItemDataRow row)
+        {
+            var rowsOnPage = Rows.Where(v => v.Page == row.Page).ToList();
+            return rowsOnPage.Count > 2 && row != rowsOnPage.First() && row != rowsOnPage.Last();
+        }
+
+        /// <summary>
+        /// The left edge of the nearest column right of the cell of the row in this column (or of
+        /// the column); 0 when no column lies further right.
+        /// </summary>
+        public int GetRightBorderFrom(LineItemDataColumn column, int page, LineItemDataRow row = null)
+        {
+            var region = BorderReference(column, page, row);
+            var lefts = Columns.Select(c => c.Region(page)).Where(r => r.Left > region.Right).Select(r => r.Left);
+            return lefts.Any() ? lefts.Min() : 0;
+        }
+
+        /// <summary>
+        /// The right edge of the nearest column left of the cell of the row in this column (or of
+        /// the column); 0 when no column lies further left.
+        /// </summary>
+        public int GetLeftBorderFrom(LineItemDataColumn column, int page, LineItemDataRow row = null)
+        {
+            var region = BorderReference(column, page, row);
+            var rights = Columns.Select(c => c.Region(page)).Where(r => r.Right < region.Left && r.Right != 0).Select(r => r.Right);
+            return rights.Any() ? rights.Max() : 0;
+        }
+
+        private static System.Drawing.Rectangle BorderReference(LineItemDataColumn column, int page, LineItemDataRow row)
+        {
+            var region = System.Drawing.Rectangle.Empty;
+            if (row != null && column != null && row[column.ColumnName] != null)
+                region = row[column.ColumnName].Region;
+            if (region == System.Drawing.Rectangle.Empty && column != null)
+                region = column.Region(page);
+            return region;
+        }
+}
 }

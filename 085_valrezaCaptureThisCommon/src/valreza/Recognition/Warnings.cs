@@ -20,5 +20,16 @@ namespace valreza.Recognition
         GrossOnFirstPageButNotSupplier, // gross, -> indicates non bill
         DeliveryDateNotFound,
         MultipleSupplierIds,        // several values found
+        // used by the recognition engine (106), core classes
+        BankCodeAccountNumberCombinationsMultiple,
+        BankDataVagueAccurracy,
+        BillEndAmountsMultipleValues,
+        CashDocument,
+        CustomerNumberNotFound,
+        InvoicePagesInvalid,
+        MultipleValidSuppliers,
+        ServiceDateNotFound,
+        // used by the post-script actions (106)
+        FailedDeliveryDateSearch
     }
 }

@@ -89,7 +89,24 @@ namespace valreza.Licensing
         EnterpriseQueryMaximumNumberOfHidsExceeded = 1 << 28,
         DocumentClassifier = 1 << 29,
         ImportExport = 1 << 30,
-        OrderRobot = 1 << 31
+        OrderRobot = 1 << 31,
+
+        // Names of the features that an automatic station (104) takes for its own run
+        AlwaysEnabled = None,
+        Capture_Single_Cloud = CloudCt,
+        Capture_Pro = Fullversion,
+        Capture_Plus = Completion,
+        Capture_Basic = Recognition,
+        Import_Additional_Pdf_Text_Position_Infos = ImportExport,
+        Import_Xml = ImportExport,
+        Import_Pdf = ImportExport,
+        Export_Files = ImportExport,
+        Learning_Tool = LearningTool,
+        Performance_Tuner = Recognition,
+        Expert_Mode = Expert,
+        Document_Type_Check = DoctypeRecognition,
+        Document_Type_Work_Station = DocumentClassifier,
+        Export_Global_Spread_Sheet = Reports
     }
 
     public enum LicenseVersionEnum

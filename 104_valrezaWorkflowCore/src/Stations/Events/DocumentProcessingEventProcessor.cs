@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Reactive.Linq;
 using System.Linq;
 using valreza.Workflow.Core;
 using valreza.Workflow.Core.EventTracing;
@@ -19,7 +20,7 @@ namespace valreza.Workflow.Core.Stations.Events
         public DocumentProcessingEventProcessor(DocumentProcessingActivity activityEvent, DocumentProcessingError errorEvent)
         {
             // subscribe for document processing events
-            var activityListener = Observable.FromEvent<DocumentProcessingActivityEventArgs>(
+            var activityListener = Observable.FromEventPattern<DocumentProcessingActivityEventArgs>(
                 ev => activityEvent.DocumentProcessingActivityEventToNotify += ev,
                 ev => activityEvent.DocumentProcessingActivityEventToNotify -= ev);
 
@@ -69,7 +70,7 @@ namespace valreza.Workflow.Core.Stations.Events
 
             // Errors use a separate subscription so they are logged at Error severity
             // independently of activity events.
-            var errorListener = Observable.FromEvent<DocumentProcessingErrorEventArgs>(
+            var errorListener = Observable.FromEventPattern<DocumentProcessingErrorEventArgs>(
                 ev => errorEvent.DocumentProcessingErrorEventToNotify += ev,
                 ev => errorEvent.DocumentProcessingErrorEventToNotify -= ev);
 

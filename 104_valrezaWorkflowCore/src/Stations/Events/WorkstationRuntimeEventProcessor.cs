@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Reactive.Linq;
 using valreza.Workflow.Core;
 using valreza.Workflow.Core.EventTracing;
 
@@ -18,7 +19,7 @@ namespace valreza.Workflow.Core.Stations.Events
         public WorkstationRuntimeEventProcessor(WorkstationRuntimeActivity activityEvent, WorkstationRuntimeError errorEvent)
         {
             // subscribe for station runtime events
-            var activityListener = Observable.FromEvent<StationRuntimeActivityEventArgs>(
+            var activityListener = Observable.FromEventPattern<StationRuntimeActivityEventArgs>(
                 ev => activityEvent.StationRuntimeActivityEventToNotify += ev,
                 ev => activityEvent.StationRuntimeActivityEventToNotify -= ev);
 
@@ -33,7 +34,7 @@ namespace valreza.Workflow.Core.Stations.Events
                 }
                 );
 
-            var errorListener = Observable.FromEvent<StationRuntimeErrorEventArgs>(
+            var errorListener = Observable.FromEventPattern<StationRuntimeErrorEventArgs>(
                 ev => errorEvent.StationRuntimeErrorEventToNotify += ev,
                 ev => errorEvent.StationRuntimeErrorEventToNotify -= ev);
 

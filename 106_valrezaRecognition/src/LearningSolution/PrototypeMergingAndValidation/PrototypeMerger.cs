@@ -1284,7 +1284,7 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
                 RecognitionResult rr = recognitionDocument.GetFinalResult(field);
                 if (rr == null)
                 {
-                    rr = field.CreateResult(String.Empty, -1, Rectangle.Empty, recognitionDocument.ClientId);
+                    rr = field.CreateResult(String.Empty, -1, Rectangle.Empty, recognitionDocument.ClientId, null);
                     rr.RecognitionSource = RecognitionSource.NoSource;
                     rr.AddressNumber = recognitionResult != null ? recognitionResult.Text : "";
                     recognitionDocument.AddFinalResult(rr);

@@ -371,10 +371,10 @@ namespace valreza.Recognition.Recognition.Analyzer
                   {
                      minLine = lackierungLabel.Line;
                   }
-                  int page = lineGroup.First().InnerItems.First().Page;
+                  int linePage = lineGroup.First().InnerItems.First().Page;
 
-                  string text = GetTextBetweenLines(minLine, maxLine, page, page, page);
-                  Rectangle region = GetRegionBetweenLines(minLine, maxLine, page, page, page);
+                  string text = GetTextBetweenLines(minLine, maxLine, linePage, linePage, linePage);
+                  Rectangle region = GetRegionBetweenLines(minLine, maxLine, linePage, linePage, linePage);
 
                   if (result == null)
                   {

@@ -172,29 +172,29 @@ namespace valreza.Recognition.Recognition.Analyzer
             // "(m|rn)" accepts "Summenblock" with the "m" read as "rn".
             amountContainers.Add(VehicleAmountType.Lackkosten, new AmountDefinitionContainer(
                 labelRegex: @"^Su(m|rn)(m|rn)enblock (LA(C|c)K(I)?ERUNG$|^KIERUNG)$",
-                fieldname: this.fieldSummeLack,
-                label: "Summenblock Lackierung",
-                amountLabel: "Summe Lackierung"));
+                fieldName: this.fieldSummeLack,
+                labelText: "Summenblock Lackierung",
+                amountLabelText: "Summe Lackierung"));
 
             amountContainers.Add(VehicleAmountType.Lohnkosten, new AmountDefinitionContainer(
                 labelRegex: @"^Su(m|rn)(m|rn)enblock (.?RBEITSLOHN$|A.{4}TSLOHN|A.BEITSLO.N|^BEISTLOHN$|^TSIOHN)$",
-                fieldname: this.fieldSummeArbeitslohn,
-                label: "Summenblock Arbeitslohn",
-                amountLabel: "Summe aller Arbeitslöhne"));
+                fieldName: this.fieldSummeArbeitslohn,
+                labelText: "Summenblock Arbeitslohn",
+                amountLabelText: "Summe aller Arbeitslöhne"));
 
             // Spare parts and ancillary costs both look for "Gesamtsumme". The foundItems filter
             // in findAmount keeps them from claiming the same line on the same page.
             amountContainers.Add(VehicleAmountType.Ersatzteile, new AmountDefinitionContainer(
                 labelRegex: @"^Su(m|rn)(m|rn)enblock (.{2}?SATZTEILE.?$|^SATZTEILE.?)$",
-                fieldname: this.fieldSummeErsatzteile,
-                label: "Summenblock Ersatzteile",
-                amountLabel: "Gesamtsumme"));
+                fieldName: this.fieldSummeErsatzteile,
+                labelText: "Summenblock Ersatzteile",
+                amountLabelText: "Gesamtsumme"));
 
             amountContainers.Add(VehicleAmountType.Nebenkosten, new AmountDefinitionContainer(
                 labelRegex: @"^Su(m|rn)(m|rn)enblock (.{2}?EBENKOST.N.?)$",
-                fieldname: this.fieldSummeNebenkosten,
-                label: "Summenblock Nebenkosten",
-                amountLabel: "Gesamtsumme"));
+                fieldName: this.fieldSummeNebenkosten,
+                labelText: "Summenblock Nebenkosten",
+                amountLabelText: "Gesamtsumme"));
 
             this.initialized = true;
 
@@ -517,7 +517,7 @@ namespace valreza.Recognition.Recognition.Analyzer
                                     AddDetail("Kandidaten " + type.ToString() + "erstellt", ocrResults.GetPage(regionPageCombination.Page).GetItemsAtRectangle(region, WordType.ShortGroup.ToWordType()));
                                 }
 
-                                List<OcrItem> list = ocrResults.GetPage(regionPageCombination.Page).FindItemsRight(FieldType.MeasurementOne, region, WordType.ShortGroup, TextType.CleanText, "^-?(\\.|\\,)?\\d(\\.|\\,)?-?$");
+                                List<OcrItem> list = ocrResults.GetPage(regionPageCombination.Page).FindItemsRight(FieldType.MeasurementOne, region, WordType.ShortGroup, TextType.CleanText, new string[] { "^-?(\\.|\\,)?\\d(\\.|\\,)?-?$" });
                                 OcrItem amountItem = null;
                                 if (list != null && list.Any())
                                 {
@@ -585,7 +585,7 @@ namespace valreza.Recognition.Recognition.Analyzer
                                                 Results.AddResult(labelItem.ToRecognitionResult(GetTopFieldname(type), 100, RecognitionType.Guessed, Identifier), false);
                                                 this.SetDat3ToVariables();
                                                 region = this.CreateRegionRight(totalItem);
-                                                List<OcrItem> list = ocrResults.GetPage(regionPageCombination.Page + 1).FindItemsRight(FieldType.MeasurementOne, region, WordType.ShortGroup, TextType.CleanText, "^-?(\\.|\\,)?\\d(\\.|\\,)?-?$");
+                                                List<OcrItem> list = ocrResults.GetPage(regionPageCombination.Page + 1).FindItemsRight(FieldType.MeasurementOne, region, WordType.ShortGroup, TextType.CleanText, new string[] { "^-?(\\.|\\,)?\\d(\\.|\\,)?-?$" });
                                                 OcrItem amountItem = null;
                                                 if (list != null && list.Any())
                                                 {

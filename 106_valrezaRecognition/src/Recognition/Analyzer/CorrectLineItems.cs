@@ -26,7 +26,7 @@ namespace valreza.Recognition.Recognition.Analyzer
 
         private static bool HeaderExsists(KeyValuePair<int, Dictionary<string, RecognitionResult>> pr,string name, string value)
         {
-            return  pr.Value.ContainsKey(name) && pr.Value[name].Text.IsSimilar(value);
+            return  pr.Value.ContainsKey(name) && pr.Value[name].Text.IsSimilar(value, 80);
         }
 
         public override void Process()

@@ -204,7 +204,7 @@ namespace valreza.Recognition.Recognition.Analyzer
                         if (item.InnerShortGroups != null)
                         {
                             // Culture 1031 is German, so amounts are read with a decimal comma.
-                            var innerItem = valreza.Recognition.Recognition.Analyzer.Extensions.ExtractAmounts(item.InnerShortGroups, new CultureInfo(1031), null);
+                            var innerItem = valreza.Recognition.Extensions.ExtractAmounts(item.InnerShortGroups, new CultureInfo(1031), null);
                             if (innerItem != null)
                             {
                                 // The signs are flipped only when the line shows both the units

@@ -62,7 +62,7 @@ namespace valreza.Recognition.Recognition.Fieldfinder
                 }
                 if (region != Rectangle.Empty)
                 {
-                    OcrItem[] items = result.GetItemsAtRectangle(region, WordType.Word);
+                    OcrItem[] items = result.GetItemsAtRectangle(region, WordType.Word.ToWordType());
                     OcrItem streetItem = FindStreet(items);
                     if (streetItem != null)
                     {
@@ -86,7 +86,7 @@ namespace valreza.Recognition.Recognition.Fieldfinder
                 }
                 if (region != Rectangle.Empty)
                 {
-                    OcrItem[] items = result.GetItemsAtRectangle(region, WordType.Word);
+                    OcrItem[] items = result.GetItemsAtRectangle(region, WordType.Word.ToWordType());
                     OcrItem companyItem = FindCompany(items);
                     if (companyItem != null)
                     {
@@ -104,7 +104,7 @@ namespace valreza.Recognition.Recognition.Fieldfinder
                     {
                         AddDetail("Region erstellt", region);
                     }
-                    OcrItem[] items = result.GetItemsAtRectangle(region, WordType.Word);
+                    OcrItem[] items = result.GetItemsAtRectangle(region, WordType.Word.ToWordType());
                     OcrItem companyItem = FindCompany(items);
                     if (companyItem != null)
                     {
@@ -323,7 +323,7 @@ namespace valreza.Recognition.Recognition.Fieldfinder
             OcrItem streetItem = null;
             OcrItem companyItem = null;
             var region = HorizontalLayer.CreateRegion(0, 25, result);
-            OcrItem[] items = result.GetItemsAtRectangle(region, WordType.Word);
+            OcrItem[] items = result.GetItemsAtRectangle(region, WordType.Word.ToWordType());
             // Drops bank, register, contact and web lines and any word with three digits in a row,
             // so house numbers and postal codes are never picked as street or company.
             items = GetUsefulItems(items);
@@ -370,7 +370,7 @@ namespace valreza.Recognition.Recognition.Fieldfinder
             OcrItem streetItem = null;
             OcrItem companyItem = null;
             var region = HorizontalLayer.CreateRegion(85, 100, result);
-            OcrItem[] items = result.GetItemsAtRectangle(region, WordType.Word);
+            OcrItem[] items = result.GetItemsAtRectangle(region, WordType.Word.ToWordType());
 
             items = GetUsefulItems(items);
             companyItem = FindCompany(items);
@@ -390,7 +390,7 @@ namespace valreza.Recognition.Recognition.Fieldfinder
             else
             {
                 region = HorizontalLayer.CreateRegion(0, 25, result);
-                 items = result.GetItemsAtRectangle(region, WordType.Word);
+                 items = result.GetItemsAtRectangle(region, WordType.Word.ToWordType());
                 items = GetUsefulItems(items);
                 if (companyItem == null)
                 {
@@ -439,7 +439,7 @@ namespace valreza.Recognition.Recognition.Fieldfinder
             OcrItem faxItem = null;
             OcrItem phoneItem = null;
             var region = HorizontalLayer.CreateRegion(85, 100, result);
-            OcrItem[] items = result.GetItemsAtRectangle(region, WordType.Word);
+            OcrItem[] items = result.GetItemsAtRectangle(region, WordType.Word.ToWordType());
 
             phoneItem = FindPhone(items);
             if (phoneItem != null)
@@ -458,7 +458,7 @@ namespace valreza.Recognition.Recognition.Fieldfinder
             else
             {
                 region = HorizontalLayer.CreateRegion(0, 25, result);
-                items = result.GetItemsAtRectangle(region, WordType.Word);
+                items = result.GetItemsAtRectangle(region, WordType.Word.ToWordType());
                 if (phoneItem == null)
                 {
                     phoneItem = FindPhone(items);

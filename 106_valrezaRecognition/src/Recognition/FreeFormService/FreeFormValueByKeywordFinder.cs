@@ -338,7 +338,7 @@ namespace valreza.Recognition.Recognition.FreeFormService
 
             var listOfKeywords = CreateKeywordList(keywords, field);
 
-            var keywordContainer = new KeywordContainer(listOfKeywords, "");
+            var keywordContainer = new KeywordContainer(listOfKeywords, "", null);
             var keywordAnalyzer = new KeywordAnalyzer(keywordContainer, "keywords");
             keywordFieldFinder.KeywordDefinition.KeywordFilename = keywordAnalyzer.Name;
             keywordFieldFinder.KeywordAnalyzer.Add(keywordAnalyzer.Name, keywordAnalyzer);

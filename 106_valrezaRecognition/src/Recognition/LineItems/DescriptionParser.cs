@@ -113,8 +113,8 @@ namespace valreza.Recognition.Recognition.LineItems
 
 					if (posItem != null && descItem != null)
 					{
-						var description = descItem.FillSentenceRight(page, descMaxX)
-							.FillMultiLineSentence(page, maxY, 2, descMaxX);
+						var description = descItem.FillSentenceRight(page, descMaxX, descConfig.AllowWideDistances)
+							.FillMultiLineSentence(page, maxY, 2, descMaxX, 0, 0, descConfig.AllowWideDistances);
 						row.AddDataCell("Pos", posItem.Text, posItem.Region, page: posItem.Page, added: true);
 						row.AddDataCell("Description", description.Text, description.Region, page: description.Page, added: true);
 						// The first line yielding both values is used; later lines of the same

@@ -96,7 +96,7 @@ namespace valreza.Recognition.Recognition.LineItems
                                     // 1_2,3" turns into "1.2.3" once Normalize strips "Position".
                                     var normalizedText = Normalize(outputText.Replace(" ", "").Replace("_",".").Replace(",","."));
                                     row.AddDataCell("ArticleNumber", normalizedText, normalizedText, outputRegion,
-                                        outputRegion, ValidityContainer.Default, descriptionCell.Page, useAsSuggestion: true, source: RecognitionSource.PostProcessedByCodeLogic);
+                                        outputRegion, ValidityContainer.Default, descriptionCell.Page, overwrite: true, source: RecognitionSource.PostProcessedByCodeLogic);
                                     break;
                                 }
                             }

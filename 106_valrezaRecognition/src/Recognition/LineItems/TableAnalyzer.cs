@@ -54,8 +54,8 @@ namespace valreza.Recognition.Recognition.LineItems
                             var fe = ends.OrderBy(c => c.Key).FirstOrDefault();
                             if (fe.Value != null && fe.Value["AW"] != null)
                             {
-                                if (!zeitbasisRights.ContainsKey(fe.Value.MinPageGreaterZero) && fe.Value["AW"].Region.Right > 0)
-                                    zeitbasisRights.Add(fe.Value.MinPageGreaterZero, fe.Value["AW"].Region.Right);
+                                if (!zeitbasisRights.ContainsKey(fe.Value.Page) && fe.Value["AW"].Region.Right > 0)
+                                    zeitbasisRights.Add(fe.Value.Page, fe.Value["AW"].Region.Right);
                             }
 
                             GetRows(ocrResults, results, table, this.RowRegexes, matchedLines, startat: start.Value, endat: fe.Value, startAtLine: start.Key, endAtLine: fe.Key);
@@ -109,13 +109,13 @@ namespace valreza.Recognition.Recognition.LineItems
                 }
                 if (startat != null)
                 {
-                    if (reader.Page < startat.MinPageGreaterZero)
+                    if (reader.Page < startat.Page)
                         continue;
                 }
 
                 if (endat != null)
                 {
-                    if (reader.Page > endat.MinPageGreaterZero)
+                    if (reader.Page > endat.Page)
                         continue;
                 }
                 foreach (var regex in regexes)
@@ -124,13 +124,13 @@ namespace valreza.Recognition.Recognition.LineItems
                     {
                         if (startAtLine > -1)
                         {
-                            if ((startat == null || reader.Page == startat.MinPageGreaterZero) && line.LineIndex <= startAtLine)
+                            if ((startat == null || reader.Page == startat.Page) && line.LineIndex <= startAtLine)
                                 continue;
                         }
 
                         if (endAtLine > -1)
                         {
-                            if ((endat == null || reader.Page == endat.MinPageGreaterZero) && line.LineIndex >= endAtLine)
+                            if ((endat == null || reader.Page == endat.Page) && line.LineIndex >= endAtLine)
                                 continue;
                         }
                         if (Regex.IsMatch(line.Text, BadLine, RegexOptions.IgnoreCase) && !this.ProcessBadLines)

@@ -150,7 +150,7 @@ namespace valreza.Data
 			{
 				if (database != null)
 				{
-					return database.State;
+					return database.Connection == null ? ConnectionState.Closed : database.Connection.State;
 				}
 				return ConnectionState.Closed;
 			}

@@ -651,7 +651,7 @@ namespace valreza.Gutachten
                                 var amount = totalPriceCell.Text.ConvertAmount(new CultureInfo(1031));
                                 if (amount != null && amount < ((decimal)netResultGutachter.InternalValue) && amount >= 100)
                                 {
-                                    RecognitionResult rr = totalPriceCell.LinkedOcrItem.ToRecognitionResult("Gutachter Honorar");
+                                    RecognitionResult rr = totalPriceCell.LinkedOcrItem.ToRecognitionResult("Gutachter Honorar", 100);
                                     AddResult(resultSt, rr, "Gutachter Honorar");
                                     return;
                                 }

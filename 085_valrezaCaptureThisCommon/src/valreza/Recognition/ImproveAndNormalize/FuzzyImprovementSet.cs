@@ -25,6 +25,10 @@ namespace valreza.Recognition.ImproveAndNormalize
         public List<string> BadTexts { get; set; } = new List<string>();
         public List<string> BadSuppliers { get; set; } = new List<string>();
         public List<string> PriorizeSuppliers { get; set; } = new List<string>();
+        /// <summary>
+        /// The profile's bad company (e.g. the own company), set by the recognition engine (106) with the lists above.
+        /// </summary>
+        public List<valreza.CaptureThis.Common.BadCompany> BadCompanies { get; set; } = new List<valreza.CaptureThis.Common.BadCompany>();
 
         public IDbConnection Connection
         {
@@ -69,11 +73,14 @@ namespace valreza.Recognition.ImproveAndNormalize
         }
 
         /// <summary>
-        /// A company whose supplier id or company number is a bad supplier, or whose address holds a bad text.
+        /// A company whose supplier id or company number is a bad supplier, whose address holds a bad text, or
+        /// whose street, zip and city are those of a bad company.
         /// </summary>
         public bool IsBadCompany(string supplierId, string street, string companyNumber, string city, string zip)
         {
-            return IsBadSupplier(supplierId) || IsBadSupplier(companyNumber) || new[] { street, city, zip }.Any(IsBadText);
+            return IsBadSupplier(supplierId) || IsBadSupplier(companyNumber) || new[] { street, city, zip }.Any(IsBadText)
+                   || (BadCompanies != null && BadCompanies.Any(b => b != null && !string.IsNullOrEmpty(b.Street) && string.Equals(b.Street, street, StringComparison.OrdinalIgnoreCase)
+                                                                   && b.Zip == zip && string.Equals(b.City, city, StringComparison.OrdinalIgnoreCase)));
         }
 
         public bool Equals(FuzzyImprovementSet other)

@@ -32,6 +32,8 @@ namespace valreza.Recognition.ImproveAndNormalize
         OrderNo = 20,
         Phone = 21,
         String = 22,
-        SupId = 23
+        SupId = 23,
+        // used by the recognition engine (106), core classes
+        HouseNumber = HouseNum
     }
 }

@@ -393,8 +393,8 @@ namespace valreza.Recognition.Recognition.PostScriptActions.AOTemp
             {
                 // The cell list is detached before the row is removed, so the moved cells belong
                 // to the target row only.
-                var cellsToMove = removedRow.Key.LinkedDataCells;
-                removedRow.Key.LinkedDataCells = new List<LineItemDataCell>();
+                var cellsToMove = removedRow.Key.LinkedDataCells.ToList();
+                removedRow.Key.LinkedDataCells.Clear();
                 table.Rows.Remove(removedRow.Key);
                 foreach (var currentCellL in cellsToMove)
                 {

@@ -63,8 +63,8 @@ namespace valreza.Data.MasterData
 					if (!sql.DatabaseExists())
 						sql.CreateDatabase();
 
-					IQueryable<valreza.Data.Client> elements = from v in sql.Clients select v;
-					foreach (valreza.Data.Client item in elements)
+					IQueryable<valreza.Data.MasterData.Client> elements = from v in sql.Clients select v;
+					foreach (valreza.Data.MasterData.Client item in elements)
 					{
 						Receiver client = new Receiver();
 						client.Name = item.Name;
@@ -72,7 +72,7 @@ namespace valreza.Data.MasterData
 						client.Zip = item.Zip;
 						client.City = item.City;
 						client.Country = item.Country;
-						client.Id = item.ClientId;
+						client.Id = Convert.ToInt32(item.ClientId);
 						clients.Add(client);
 					}
 				}
@@ -94,7 +94,7 @@ namespace valreza.Data.MasterData
 							// DBNull and null both become an empty string, so callers never see
 							// null fields from this branch, unlike the Compact branch, which
 							// copies values as they are.
-							client.Id = ((obj != null) && (obj.GetType() != typeof(DBNull))) ? obj.ToString() : "";
+							client.Id = ((obj != null) && (obj.GetType() != typeof(DBNull))) ? Convert.ToInt32(obj) : 0;
 
 							obj = recClients["Name"];
 							client.Name = ((obj != null) && (obj.GetType() != typeof(DBNull))) ? obj.ToString() : "";

@@ -40,7 +40,7 @@ namespace valreza.Data.MasterData
                         obj = recClients["ClientId"];
                         // Missing values are mapped to an empty string so every Receiver field is
                         // non-null.
-                        client.Id = ((obj != null) && (obj.GetType() != typeof(DBNull))) ? obj.ToString() : "";
+                        client.Id = ((obj != null) && (obj.GetType() != typeof(DBNull))) ? Convert.ToInt32(obj) : 0;
 
                         obj = recClients["Name"];
                         client.Name= ((obj != null) && (obj.GetType() != typeof(DBNull))) ? obj.ToString():"" ;

@@ -63,7 +63,7 @@ namespace valreza.Data.MasterData
 			// Only GetData guards against a missing configuration; the GetValidation overloads
 			// dereference it directly and throw a NullReferenceException instead.
 			if(configuration == null)
-				throw new InitializeScriptException("Configuration ist null");
+				throw new InitializeScriptException("Configuration ist null", null, valreza.AF.Common.Exceptionhandling.ExceptionHandlers.ExceptionHandlingDefaultActions.Cancel);
 
 			// An unrecognised provider falls through both branches and returns an empty list.
 			if (Configuration.Provider == DatabaseProvider.SqlServerCeDotNet35)
@@ -75,8 +75,8 @@ namespace valreza.Data.MasterData
 					if (!sql.DatabaseExists())
 						sql.CreateDatabase();
 
-					IQueryable<valreza.Data.Supplier> elements = from v in sql.Suppliers select v;
-					foreach (valreza.Data.Supplier item in elements)
+					IQueryable<valreza.Data.MasterData.Supplier> elements = from v in sql.Suppliers select v;
+					foreach (valreza.Data.MasterData.Supplier item in elements)
 					{
 						Sender supplier = new Sender();
 						// Only the first bank account and bank code columns are carried over to
@@ -180,11 +180,11 @@ namespace valreza.Data.MasterData
 				{
 					// Unlike GetData, the GetValidation overloads do not create a missing Compact
 					// database before querying it.
-					IQueryable<valreza.Data.Validation> elements =
+					IQueryable<valreza.Data.MasterData.Validation> elements =
 						from v in sql.Validations
 						where v.Type == type && v.Fieldname == fieldName && v.SupplierRefId == data.SupplierRefId
 						select v;
-					foreach (valreza.Data.Validation item in elements)
+					foreach (valreza.Data.MasterData.Validation item in elements)
 					{
 						// Type is nullable in the table; rows without one are skipped, and the
 						// equality test repeats the query filter.
@@ -247,11 +247,11 @@ namespace valreza.Data.MasterData
 			{
 				using (Valreza_Invoice_masterdata sql = new Valreza_Invoice_masterdata(MasterdataSqlCe.CreateConnectionString(ScriptPath, "invoice")))
 				{
-					IQueryable<valreza.Data.Validation> elements =
+					IQueryable<valreza.Data.MasterData.Validation> elements =
 						from v in sql.Validations
 						where v.Type == type && v.SupplierRefId == data.SupplierRefId
 						select v;
-					foreach (valreza.Data.Validation item in elements)
+					foreach (valreza.Data.MasterData.Validation item in elements)
 					{
 						if (item.Type != null && item.Type.Value == type)
 						{
@@ -306,11 +306,11 @@ namespace valreza.Data.MasterData
 			{
 				using (Valreza_Invoice_masterdata sql = new Valreza_Invoice_masterdata(MasterdataSqlCe.CreateConnectionString(ScriptPath, "invoice")))
 				{
-					IQueryable<valreza.Data.Validation> elements =
+					IQueryable<valreza.Data.MasterData.Validation> elements =
 						from v in sql.Validations
 						where v.SupplierRefId == data.SupplierRefId
 						select v;
-					foreach (valreza.Data.Validation item in elements)
+					foreach (valreza.Data.MasterData.Validation item in elements)
 					{
 						// Rows without a type are dropped here, but in the Access branch they come
 						// back with ValidationType 0.

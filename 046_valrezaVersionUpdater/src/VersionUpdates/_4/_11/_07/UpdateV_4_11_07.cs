@@ -176,10 +176,10 @@ namespace valreza.VersionUpdater.VersionUpdates._4._11._07
                         {
                             WriteInfoToUI.Invoke("Aktualisiere Normalisierungen für Werteliste '" + fieldOE.DisplayName + "' ...");
 
-                            valueList.RowsForDb = valueListServiceTemp.LoadRows(valueList, ValueListRow.ValueListRowGroupLoadType.WithAssociatedFields);
+                            valueList.RowsForDb = valueListServiceTemp.LoadRows(valueList, ValueListRow.ValueListRowGroupLoadType.AllRows);
                             foreach (var valueListRow in valueList.RowsForDb)
                             {
-                                valueListRow.State = ValueListElementDataState.UpdateThis;
+                                valueListRow.State = ValueListElementDataState.Update;
                             }
 
                             valueListService.Update(valueList);

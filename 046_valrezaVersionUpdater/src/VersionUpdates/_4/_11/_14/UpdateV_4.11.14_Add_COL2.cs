@@ -110,11 +110,11 @@ namespace valreza.VersionUpdater.VersionUpdates._4._11._14
                 {
                     try
                     {
-                        var orgaLevel = ValueListHelper.GetOrCreateValueList(fieldService, fieldForValueList, vlService, ValueListType.Normal, true);
+                        var orgaLevel = ValueListHelper.GetOrCreateValueList(fieldService, fieldForValueList, vlService, ValueListType.Value.Normal, true);
 
                         // Only lists of type Normal get the new column. A list that already exists
                         // with another type is left unchanged.
-                        if (orgaLevel.ListType == ValueListType.Normal)
+                        if (orgaLevel.ListType == ValueListType.Value.Normal)
                         {
                             ValueListHelper.AddOrUpdateValueListColumn(orgaLevel, "CompanyOrganizationalUnit2", TranslationKeys.CompanyOrganizationalUnit2,
                             false, true, true, ValueListColumnType.CompanyOrganizationalUnit2, 0, false, false);
@@ -148,8 +148,8 @@ namespace valreza.VersionUpdater.VersionUpdates._4._11._14
                 if (fieldForValueList != null && fieldForValueList.IsValueList)
                 {
                     // no try catch to show errors for the fields above
-                    var orgaLevel = ValueListHelper.GetOrCreateValueList(fieldService, fieldForValueList, vlService, ValueListType.Normal, true);
-                    if (orgaLevel.ListType == ValueListType.Normal)
+                    var orgaLevel = ValueListHelper.GetOrCreateValueList(fieldService, fieldForValueList, vlService, ValueListType.Value.Normal, true);
+                    if (orgaLevel.ListType == ValueListType.Value.Normal)
                     {
                         ValueListHelper.AddOrUpdateValueListColumn(orgaLevel, "CompanyOrganizationalUnit3", TranslationKeys.CompanyOrganizationalUnit3,
                             false, true, true, ValueListColumnType.CompanyOrganizationalUnit3, 0, false, false);
@@ -201,7 +201,7 @@ namespace valreza.VersionUpdater.VersionUpdates._4._11._14
             IValueListService valueListService = serviceFactory.Get<IValueListService>();
 
             ValueList orgaLevel2 = ValueListHelper.GetOrCreateValueList(fieldService: fieldService, fieldForValueList: fieldForValueList,
-                                                valueListService: valueListService, columnType: ValueListType.Normal, addDefaultColumns: true);
+                                                valueListService: valueListService, columnType: ValueListType.Value.Normal, addDefaultColumns: true);
             AddOrUpdateValueListColumn(orgaLevel2, serviceFactory);
 
             // The list is attached only if the field has none yet. A field that already has a

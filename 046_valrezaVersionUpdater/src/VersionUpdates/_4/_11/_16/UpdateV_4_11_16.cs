@@ -275,13 +275,13 @@ namespace valreza.VersionUpdater.VersionUpdates._4._11._16
                 foreach (var doctypeDisplaySetting in completionSettingContainer.DoctypeSettings)
                 {
                     var behavior = doctypeDisplaySetting.DisplayBehaviour.DisplayBehaviour;
-                    if (behavior == CompletionFieldBehavior.Show ||
-                        behavior == CompletionFieldBehavior.ShowOnlyForLearning ||
+                    if (behavior == CompletionFieldBehavior.OptionalField ||
+                        behavior == CompletionFieldBehavior.MustBeSafe ||
                         behavior == CompletionFieldBehavior.ShowOnlyIfValueExists)
                     {
                         // A new behaviour object is assigned instead of changing the existing one,
                         // because the behaviour is read through DisplayBehaviour.DisplayBehaviour.
-                        doctypeDisplaySetting.DisplayBehaviour = FieldDisplayBehaviour.GetFieldBehaviour(CompletionFieldBehavior.Hide);
+                        doctypeDisplaySetting.DisplayBehaviour = FieldDisplayBehaviour.GetFieldBehaviour(CompletionFieldBehavior.HiddenField);
                     }
                 }
 
@@ -308,11 +308,11 @@ namespace valreza.VersionUpdater.VersionUpdates._4._11._16
                 foreach (var doctypeDisplaySetting in completionSettingContainer2.DoctypeSettings)
                 {
                     var behavior = doctypeDisplaySetting.DisplayBehaviour.DisplayBehaviour;
-                    if (behavior == CompletionFieldBehavior.Hide ||
-                        behavior == CompletionFieldBehavior.ShowOnlyForLearning)
+                    if (behavior == CompletionFieldBehavior.HiddenField ||
+                        behavior == CompletionFieldBehavior.MustBeSafe)
                     {
                         doctypeDisplaySetting.DisplayBehaviour =
-                            FieldDisplayBehaviour.GetFieldBehaviour(CompletionFieldBehavior.Show);
+                            FieldDisplayBehaviour.GetFieldBehaviour(CompletionFieldBehavior.OptionalField);
                     }
                 }
 
@@ -395,7 +395,7 @@ namespace valreza.VersionUpdater.VersionUpdates._4._11._16
                     field.Id,
                     doctype.Id,
                     field.DisplayName,
-                    CompletionFieldBehavior.Show);
+                    CompletionFieldBehavior.OptionalField);
             }
         }
 

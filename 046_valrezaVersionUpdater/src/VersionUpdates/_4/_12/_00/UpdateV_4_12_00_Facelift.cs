@@ -11,6 +11,7 @@ using valreza.Learning.Domain.Entities.Recognition;
 using valreza.VersionUpdater.Attributes;
 using valreza.VersionUpdater.Interfaces;
 using valreza.VersionUpdater.Properties;
+using valreza.Learning.Core.Services.Lookup;
 using System.Collections.Generic;
 using System.Linq;
 

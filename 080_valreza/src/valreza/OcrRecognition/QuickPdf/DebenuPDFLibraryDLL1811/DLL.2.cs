@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace valreza.OcrRecognition.QuickPdf.DebenuPDFLibraryDLL1811
 {
-    internal class DLL
+    internal partial class DLL
     {
         private List<int> shutDownList;
 

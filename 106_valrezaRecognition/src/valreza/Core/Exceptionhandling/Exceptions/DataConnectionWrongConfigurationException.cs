@@ -13,5 +13,9 @@ namespace valreza.Core.Exceptionhandling.Exceptions
 		public DataConnectionWrongConfigurationException(string message, Exception inner, ExceptionHandlingDefaultActions defaultAction) : base(message, inner, defaultAction)
 		{
 		}
+
+		public DataConnectionWrongConfigurationException(string message, Exception inner) : base(message, inner)
+		{
+		}
 	}
 }

@@ -39,7 +39,7 @@ namespace valreza.ValbeNor.Recognition.FieldValidator
       DateTime date;
       if (!TryParse(text, out date))
         return null;
-      return Item.ToRecognitionResult(Fieldname, 100, date.ToString("dd.MM.yyyy", german), RecognitionType.Text);
+      return Item.ToRecognitionResult(Fieldname, date.ToString("dd.MM.yyyy", german), RecognitionType.Text);
     }
 
     private static bool TryParse(string text, out DateTime date)

@@ -9,6 +9,8 @@ namespace valreza.ValbeNor.Recognition.RuleProvider
 	[Serializable]
 	public enum BorderStyle
 	{
+		// no border
+		None = 0,
 		Right = 1,
 		Left = 2,
 		Top = 4,

@@ -295,7 +295,7 @@ namespace valreza.ValbeNor.Recognition.RuleProvider
     /// </summary>
     public object Clone()
     {
-      CloneObject o = new CloneObject();
+      valreza.Recognition.CloneObject o = new valreza.Recognition.CloneObject();
       return o.Clone(this);
     }
 

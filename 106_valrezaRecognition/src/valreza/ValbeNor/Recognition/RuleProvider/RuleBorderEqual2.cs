@@ -227,7 +227,7 @@ namespace valreza.ValbeNor.Recognition.RuleProvider
 
     public object Clone()
     {
-      CloneObject o = new CloneObject();
+      valreza.Recognition.CloneObject o = new valreza.Recognition.CloneObject();
       return o.Clone(this);
     }
 

@@ -1,0 +1,208 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Windows.Forms;
+using Ninject;
+using valreza.AF.Common.IoC_Kernel;
+using valreza.CaptureThis.Common.Recognition;
+using valreza.CaptureThis.Common.Recognition.LineItems;
+using valreza.CompletionV2.Services;
+using valreza.CompletionV2.WinForm.BaseControls;
+using valreza.CompletionV2.WinForm.Controls;
+using valreza.CompletionV2.WinForm.Programmability;
+using valreza.CompletionV2.WinForm.Tools;
+using valreza.Learning.Core.IServices;
+using valreza.Learning.Core.Services;
+using valreza.Learning.Domain.Entities.Profiles;
+using valreza.Learning.Domain.Entities.Recognition;
+using valreza.Learning.Domain.Entities.Recognition.LineItems;
+using valreza.Learning.Domain.Validation;
+using valreza.Learning.Domain.ValueObjects.Addresses;
+using valreza.Learning.Domain.ValueObjects.ValueLists;
+using valreza.Workflow.Core;
+using Xunit;
+
+namespace valreza.CompletionV2.WinForm.Tests
+{
+    // Answers the calls of an interface through one delegate (services of the database layer, a value list).
+    internal class Fake<T> : RealProxy
+    {
+        private readonly Func<string, object[], object> _answer;
+        public Fake(Func<string, object[], object> answer) : base(typeof(T)) { _answer = answer; }
+        public T Object => (T)GetTransparentProxy();
+        public override IMessage Invoke(IMessage msg)
+        {
+            var call = (IMethodCallMessage)msg;
+            var returnType = ((MethodInfo)call.MethodBase).ReturnType;
+            var result = _answer(call.MethodName, call.Args);
+            if (result == null && returnType.IsValueType && returnType != typeof(void)) result = Activator.CreateInstance(returnType);
+            return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+        }
+        public static T Bind(Func<string, object[], object> answer)
+        {
+            var service = new Fake<T>(answer).Object;
+            Kernel.Instance.Rebind<T>().ToConstant(service);
+            return service;
+        }
+    }
+
+    // A customer script as a plug-in writes it: the plate typed into "Kennzeichen" is stored without blanks, in capitals.
+    public class PlateScript : CompletionEventBase
+    {
+        public override void OnFieldLeaving(object sender, FieldLeavingEventArgs e)
+        {
+            if (e.Field.InternalName == "LicensePlate")
+                SetFieldValue("LicensePlate", e.Value.Replace(" ", "").ToUpperInvariant());
+        }
+    }
+
+    public class CompletionWinFormTests
+    {
+        private static readonly Field Plate = new Field { Id = 7, Name = "Kennzeichen", InternalName = "LicensePlate" };
+        private static readonly Field Net = new Field { Id = 1, Name = "Netto", InternalName = "TotalPrice" };
+        private static readonly Field Gross = new Field { Id = 2, Name = "Brutto", InternalName = "Gross" };
+        private static readonly Field TaxRate = new Field { Id = 3, Name = "Steuersatz", InternalName = "TaxRate" };
+        private static readonly Field TaxRateKey = new Field { Id = 4, Name = "Steuerschluessel", InternalName = "TaxRateKey" };
+
+        public CompletionWinFormTests()
+        {
+            var fields = new[] { Plate, Net, Gross, TaxRate, TaxRateKey };
+            Fake<IFieldService>.Bind((m, a) => m == "GetFieldByInternalName" || m == "GetField"
+                ? fields.FirstOrDefault(f => Equals(f.InternalName, a[0]) || Equals(f.Name, a[0]) || Equals(f.Id, a[0])) ?? new Field { Name = a[0]?.ToString() }
+                : null);
+            Fake<IValueListService>.Bind((m, a) => null);
+            CompletionSession.Instance.ChosenProfile = new Profile();
+        }
+
+        [Fact]
+        public void PlugInScriptCreatedByTypeNameSetsTheFieldItLeaves()
+        {
+            var document = new DocumentContainer();
+            var script = new AssemblyService().GetInterfaceObject<ICompletionEvents>(typeof(PlateScript).FullName + ", " + typeof(PlateScript).Assembly.GetName().Name);
+            ((CompletionProgrammabilityBase)script).Initialize(document, (CompletionControlContainer)null, CompletionSession.Instance);
+
+            script.OnFieldLeaving(this, new FieldLeavingEventArgs(Plate, null, "b ab 123", true, false, "user"));
+
+            Assert.Equal("BAB123", document.GetResultByInternalName("LicensePlate").Text);
+        }
+
+        private static CompletionDataGridView CreateGrid(params Field[] columns)
+        {
+            var type = new LineItemType();
+            foreach (var field in columns) type.Fields.Add(field.Id, field);
+            var linked = new LineItemTable { TableName = "Positionen", InternalName = "Invoice Line Items" };
+            linked.Types.Add(type);
+            var grid = new CompletionDataGridView { LinkedTable = linked, LineItemTableId = 5 };
+            foreach (var field in columns)
+                grid.Columns.Add(new DataGridViewValidatedTextColumn { FieldName = field.Name, InternalNameOfField = field.InternalName, FieldId = field.Id });
+            return grid;
+        }
+
+        private static DataGridViewRow AddRow(CompletionDataGridView grid, LineItemDataTable table, params object[] values)
+        {
+            var dataRow = table.CreateNewRow();
+            var columns = grid.Columns.OfType<DataGridViewValidatedTextColumn>().ToList();
+            for (var i = 0; i < values.Length; i++)
+            {
+                var cell = dataRow.GetOrCreateCell(columns[i].FieldName);
+                cell.Set(Convert.ToString(values[i]), values[i]);
+                cell.FieldId = columns[i].FieldId;
+            }
+            return null;
+        }
+
+        private static LineItemDataTable LoadTable(CompletionDataGridView grid, params object[][] rows)
+        {
+            var document = new DocumentContainer();
+            var table = grid.CreateDataTable();
+            foreach (var column in grid.Columns.OfType<DataGridViewValidatedTextColumn>())
+                table.Columns.Add(column.FieldName, column.InternalNameOfField, null, column.FieldId);
+            foreach (var values in rows) AddRow(grid, table, values);
+            document.LineItemData[grid.LineItemTableId] = table;
+            grid.LoadData(document, new ErrorProvider());
+            return table;
+        }
+
+        [Fact]
+        public void LineItemGridComputesGrossFromNetAndTaxRate()
+        {
+            using (var grid = CreateGrid(Net, Gross, TaxRate, TaxRateKey))
+            using (var form = new Form())
+            {
+                form.Controls.Add(grid);
+                LoadTable(grid, new object[] { 100m, null, 19m });
+
+                grid.BerechneBruttoSpalte(grid.Rows[0]);
+
+                Assert.Equal(119m, ((CompletionTextBoxCell)grid.Rows[0].Cells["Brutto"]).InternalDecimal);
+            }
+        }
+
+        [Fact]
+        public void ValidationMappingCarriesGridRowsIntoTheInputAndVerdictsBack()
+        {
+            using (var grid = CreateGrid(Net))
+            using (var form = new Form())
+            {
+                form.Controls.Add(grid);
+                var table = LoadTable(grid, new object[] { 250m });
+                var input = new ValidationInputContainer();
+                var mapper = new ValidationInputContainerTableMapper(input);
+
+                mapper.UiToValidation(grid);
+                var row = input.GetLineItemTable("Invoice Line Items").Rows.Single();
+                Assert.Equal(250m, row.GetCells().Single(c => c.Name == "TotalPrice").Value);
+
+                row.GetCells().Single(c => c.Name == "TotalPrice").Validity = new ValidityContainer(ValidityState.Wrong);
+                mapper.ValidationToUi(grid);
+
+                Assert.Equal(ValidityState.Wrong, table.Rows[0]["Netto"].Validity.State);
+            }
+        }
+
+        [Fact]
+        public void SearchFormFindsTheTypedTextAndTakesKeyAndRowOfTheChosenLine()
+        {
+            var values = new ValuesPerColumnList("Lieferanten", "Nummer")
+            {
+                { "Nummer", new List<object> { "70001", "70002" } },
+                { "Name", new List<object> { "Müller GmbH", "Schulz AG" } }
+            };
+            var cache = new Fake<IDatabaseSearchCache>((m, a) =>
+            {
+                switch (m)
+                {
+                    case "get_InternalNameOfValueList": return "Lieferanten";
+                    case "get_TableName": return "Lieferanten";
+                    case "get_KeyColumnName": return "Nummer";
+                    case "get_ColumnDisplaySettings": return new Dictionary<string, ColumnDisplaySettings>();
+                    case "GetAllEntries": return values;
+                    case "GetValues":
+                        var hits = values.CreateEmptyCopy();
+                        for (var i = 0; i < values["Name"].Count; i++)
+                            if (values["Name"][i].ToString().Contains((string)a[0]))
+                                foreach (var column in values.Keys) hits[column].Add(values[column][i]);
+                        return hits;
+                    case "GetEntryByKey": return new ValueRow("Lieferanten", (string)a[0], (int)a[1]);
+                    default: return null;
+                }
+            }).Object;
+            var list = new DatabaseSearchCacheList().Add(cache);
+
+            using (var form = DatabaseSearchFormWithGrid.Create(list, new List<int> { 1 }, null))
+            {
+                form.Show();
+                form.SearchText = "Schulz";
+
+                Assert.Equal(1, form.ResultGrid.RowCount);
+                form.ResultGrid.CurrentCell = form.ResultGrid.Rows[0].Cells["Nummer"];
+                form.TakeCurrentRow();
+                Assert.Equal("70002", form.Key);
+                Assert.Equal("70002", form.ValueListItem.Key);
+            }
+        }
+    }
+}
