@@ -39,6 +39,10 @@ namespace valreza.AF.Presentation
             cancel = 0x08,
             delete = 0x10,
             refresh = 0x20,
+            // the same buttons as the admin tabs name them (084)
+            Save = save,
+            Cancel = cancel,
+            Refresh = refresh,
             /// <summary>
             /// Because every bit is set, ViewButtons(Action.all) shows every button, refresh
             /// included.

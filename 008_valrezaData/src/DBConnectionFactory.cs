@@ -18,6 +18,8 @@ namespace valreza.Data
         public IDBConnectionFactory Setup(string connectionString)
         {
             _connectionString = connectionString;
+            // the connection of the last setup, which callers read right after Setup (034, 046, 051)
+            LastSetupDbConnection = IsSetup ? new DBConnection(connectionString) { Provider = _provider } : null;
             return this;
         }
 

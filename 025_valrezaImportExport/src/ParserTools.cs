@@ -17,7 +17,7 @@ namespace valreza.ImportExport
         /// A field that is not found, or a lookup error, reports WrongByCalculation rather than
         /// null.
         /// </summary>
-        public static ValidityContainer GetValidityContainer(DocumentContainer doc, string fieldName)
+        public static ValidityContainer GetValidityContainer(this DocumentContainer doc, string fieldName)
         {
             try
             {
@@ -39,7 +39,7 @@ namespace valreza.ImportExport
         /// - gets internalValue or text from document-field
         /// - tries to convert the internalValue to a given type
         /// </summary>
-        public static T GetFieldValueForExport<T>(DocumentContainer doc, string fieldName)
+        public static T GetFieldValueForExport<T>(this DocumentContainer doc, string fieldName)
         {
             try
             {
@@ -64,7 +64,7 @@ namespace valreza.ImportExport
         /// - gets internalValue or text from document-field
         /// - tries to convert the internalValue to a given type
         /// </summary>
-        public static T GetFieldValueForExport<T>(DocumentField documentField)
+        public static T GetFieldValueForExport<T>(this DocumentField documentField)
         {
             var internalValue = documentField.InternalValue;
             try
@@ -92,7 +92,7 @@ namespace valreza.ImportExport
         /// - gets internalValue or text from document-cell
         /// - tries to convert the internalValue to a given type
         /// </summary>
-        public static T GetCellValue4Export<T>(LineItemDataRow row, string columnName)
+        public static T GetCellValue4Export<T>(this LineItemDataRow row, string columnName)
         {
             object internalValue = null;
             try

@@ -23,6 +23,7 @@ using valreza.Recognition;
 using valreza.Recognition.FieldValidator;
 using Keyword = valreza.Recognition.Keyword;
 using KeywordType = valreza.AF.Common.Fuzzy.KeywordType;
+using RecognitionField = valreza.Syrinia.Config.RecognitionField;
 
 namespace valreza.Syrinia
 {
@@ -770,7 +771,7 @@ namespace valreza.Syrinia
           keywordFinder.KeywordDefinition.FieldName = "Label_" + internalFieldName;
           keywordFinder.KeywordAnalyzer = new Dictionary<string, KeywordAnalyzer>();
           var keywordList = CreateKeywordList(keywords);
-          var keywordContainer = new KeywordContainer(keywordList, "");
+          var keywordContainer = new KeywordContainer(keywordList, "", null);
           var keywordAnalyzer = new KeywordAnalyzer(keywordContainer, "keywords");
           keywordFinder.KeywordDefinition.KeywordFilename = keywordAnalyzer.Name;
           keywordFinder.KeywordAnalyzer.Add(keywordAnalyzer.Name, keywordAnalyzer);

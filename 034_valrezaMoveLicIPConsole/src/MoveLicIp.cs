@@ -40,9 +40,9 @@ using valreza.AF.Core.Services;
 
 using valreza.Recognition.LearningSolution;
 
+using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Tools;
 using valreza.CaptureThis.Common.Extensions;
-using valreza.CaptureThis.Common.Security.Password;
 
 namespace valreza.MoveLicIPConsole
 {   

@@ -4,7 +4,6 @@ using valreza.AF.Common.Logging;
 using valreza.AF.Common.Extensions;
 using valreza.CaptureThis.Common.Tools;
 using valreza.CaptureThis.Common.Extensions;
-using valreza.CaptureThis.Common.Security.Password;
 
 namespace valreza.MoveLicIPConsole
 {

@@ -33,11 +33,11 @@ namespace valreza.Validation.Core
         protected ValidationConfigContainer Config { get; set; }
 
         /// <summary>
-        /// Repository to load additional calculation information - resolved from the kernel
+        /// Repository to load additional calculation information - the config's, else resolved from the kernel
         /// </summary>
         public IValidationRepository ValidationRepository
         {
-            get { return Kernel.Instance.Get<IValidationRepository>(); }
+            get { return Config?.ValidationRepository as IValidationRepository ?? Kernel.Instance.Get<IValidationRepository>(); }
         }
 
         /// <summary>

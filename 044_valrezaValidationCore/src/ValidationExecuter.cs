@@ -407,6 +407,23 @@ namespace valreza.Validation.Core
             return validatedInput;
         }
 
+        public ValidationInputContainer ValidateVehicleData(ValidationInputContainer input)
+        {
+            if (!_initialized)
+                throw new InvalidOperationException("Call Initialize first");
+
+            Log.InfoFormat("ValidateVehicleData");
+
+            if (input == null)
+                throw new ArgumentNullException("input");
+
+            var validations = CreateVehicleValidators();
+
+            ValidationInputContainer validatedInput = ExecuteValidations(input, validations, true);
+
+            return validatedInput;
+        }
+
         /// <summary>
         /// Runs the checks for remittance advices. Amount checks come first, then line item
         /// discount and total checks, then the payment amount checks. The total time is written

@@ -53,7 +53,7 @@ namespace valreza.Workflow.PostProcessing.Example
                 File.WriteAllBytes(dstFile, docFile.FileContent);
                 // The XML is named after the original file and sits beside it, e.g. scan.pdf gives
                 // scan.xml.
-                _exportLogic.Export(documentContainer, profile, (List<string>)null, exportLocation, Path.GetFileNameWithoutExtension(document.OriginalFileName) + ".xml", false, true, (List<string>)null);
+                _exportLogic.Export(documentContainer, profile, (List<string>)null, exportLocation, Path.Combine(exportLocation, Path.GetFileNameWithoutExtension(document.OriginalFileName) + ".xml"), false, true, (List<string>)null);
             }
         }
     }

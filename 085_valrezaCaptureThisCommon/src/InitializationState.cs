@@ -10,6 +10,9 @@ namespace valreza.CaptureThis.Common
         Initialized,
         // used by the completion screens (130)
         Prepared,
-        Ready = Initialized
+        Ready = Initialized,
+        // used by the Jalretor clients (084)
+        NormalInitialization = Initializing,
+        InitializeOk = Initialized
     }
 }

@@ -59,6 +59,11 @@ namespace valreza.CaptureThis.Common
         // used by the recognition engine (106)
         DirectRecognition = 1316,
         OnlyFreeForm = 1317,
-        Reprocessing = 1318
+        Reprocessing = 1318,
+        // used by the Jalretor clients (084)
+        Watchfolder = 1319,
+        Reimport = 1320,
+        Migration = 1321,
+        MaskRecognition = 1322
     }
 }

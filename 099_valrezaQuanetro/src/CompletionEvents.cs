@@ -12,7 +12,6 @@ using valreza.Learning.Domain.Entities.Recognition.ValueLists;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
 using valreza.Workflow.Core;
-using valreza.Workflow.Core.Modifiers;
 using Ninject;
 using System;
 

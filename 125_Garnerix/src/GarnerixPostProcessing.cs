@@ -55,7 +55,7 @@ namespace Garnerix
                     var finalResult = recognitionDocument.GetOrCreateFinalResult(postingField);
                     // Values set by the if-then rules take priority, so the header field is left
                     // alone and only a warning is written.
-                    if (finalResult.RecognitionSource == RecognitionSource.IF_THEN_RULE)
+                    if (finalResult.RecognitionSource == RecognitionSource.Lookups)
                     {
                         _log.WarnFormat("'{0}' wird nicht mit '{1}' überschrieben da der vorhandene Wert aus den Wenn-Dann-Regeln stammt.", finalResult.Text, newPostingText);
                     }
@@ -79,7 +79,7 @@ namespace Garnerix
                                 // Each cell is checked on its own, so a row whose value came from
                                 // the if-then rules keeps it while the other rows get the new
                                 // text.
-                                if (cell.RecognitionSource != RecognitionSource.IF_THEN_RULE)
+                                if (cell.RecognitionSource != RecognitionSource.Lookups)
                                 {
                                     cell.Set(newPostingText);
                                 }
@@ -142,8 +142,8 @@ namespace Garnerix
                     // document's client and the given profile.
                     var address = addressService.GetAddressByExternalNumber(
                         supplierRefId.Text, 
-                        AddressType.SENDER, 
-                        DocumentInputType.INVOICE, 
+                        AddressType.Sender, 
+                        DocumentInputType.Incoming, 
                         document.ClientId, 
                         profile.Id);
                     if (address != null)

@@ -18,7 +18,6 @@ using Ninject;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain;
-using valreza.Learning.Domain.Resources;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.AF.Common.CSV;

@@ -46,7 +46,7 @@ namespace valreza.Gutachten
             if (document == null) throw new ArgumentNullException("document");
 
             // Sonderzeichenableitung
-            _valueList = Kernel.Kernel.Instance.Get<IValueListService>().GetValueListByName("Sonderzeichen", document.ClientId, false);               
+            _valueList = (ValueList)Kernel.Kernel.Instance.Get<IValueListService>().GetValueListByName("Sonderzeichen", false);               
             _synonymColumn = _valueList.GetColumnIndex("Synonyms");
             _valueColumn = _valueList.GetColumnIndex("Value");
 

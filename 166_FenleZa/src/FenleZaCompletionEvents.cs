@@ -9,7 +9,6 @@ using valreza.AF.Common;
 using valreza.AF.Common.Exceptionhandling.ExceptionHandlers;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.IoC_Kernel;
-using valreza.AF.Common.Language.Extensions;
 using valreza.AF.Common.Logging;
 using valreza.AF.Presentation.Forms;
 using valreza.AF.Presentation.ShortCuts;
@@ -17,15 +16,14 @@ using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Assemblies;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
-using valreza.CompletionV2.ProgrammabilityTools;
 using valreza.CompletionV2.Services;
 using valreza.CompletionV2.WinForm;
+using valreza.CompletionV2.WinForm.Base.BaseControls;
 using valreza.CompletionV2.WinForm.BaseControls;
 using valreza.CompletionV2.WinForm.Programmability;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Completion;
-using valreza.Learning.Domain.Extensions;
 using valreza.Learning.Domain.Validation;
 using valreza.Learning.Domain.ValueObjects.CI;
 using valreza.Recognition.LearningSolution.PrototypeMergingAndValidation;
@@ -283,13 +281,13 @@ namespace FenleZa
                         return;
                     }
                     var clientService = Kernel.Instance.Get<IClientService>();
-                    var client = clientService.GetById(session.ClientId);
+                    var client = clientService.Get(session.ClientId);
 
                     String clientNumber = client.ExternalNumber;
                     var row = results.ParsedValue as IValueRow;
                     var inputContainer = new ValidationInputContainer()
                         {
-                            Mode = ManagerMode.View,
+                            Mode = ManagerMode.Completion,
                             DocumentId = session.CurrentDocument.Header.DocumentId,
                             Barcode = session.CurrentDocument.Barcode,
                             ClientId = session.CurrentDocument.Header.ClientId,
@@ -390,7 +388,7 @@ namespace FenleZa
                 }
                 if (string.IsNullOrWhiteSpace(result) & useHeaderField)
                 {
-                    var orderNoDocFld = DocumentContainer.GetOrCreateDocumentField(field);
+                    var orderNoDocFld = DocumentContainer.GetOrCreateDocumentField(field.InternalName, field.Name, field.Id);
                     if (orderNoDocFld != null) result = orderNoDocFld.Text;
                 }
             }

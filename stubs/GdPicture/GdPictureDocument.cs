@@ -5,6 +5,7 @@
 // is on this machine.
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -138,6 +139,14 @@ namespace GdPicture14
         public string ResourceFolder { get; set; }
         public GdPictureStatus AddLanguage(OCRLanguage language) { _languages.Add(language); return GdPictureStatus.OK; }
         public GdPictureStatus ResetSelectedDictionaries() { _languages.Clear(); return GdPictureStatus.OK; }
+        int _image;
+        readonly List<string> _results = new List<string>();
+        public GdPictureStatus SetImage(int imageId) { _image = imageId; return GdPictureStatus.OK; }
+        /// <summary>Runs the OCR of the image set; no engine is here, so every result holds no words.</summary>
+        public string RunOCR() { var id = Guid.NewGuid().ToString(); _results.Add(id); return id; }
+        public int GetWordCount(string resultId) { return 0; }
+        public string GetWordValue(string resultId, int wordIdx) { throw new ArgumentOutOfRangeException(nameof(wordIdx)); }
+        public Rectangle GetWordBoundingBox(string resultId, int wordIdx) { throw new ArgumentOutOfRangeException(nameof(wordIdx)); }
         public void Dispose() { }
     }
 }

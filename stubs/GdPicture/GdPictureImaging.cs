@@ -134,6 +134,8 @@ namespace GdPicture14
 
         public int GetPageCount(int id) { return Get(id, i => i.Frames.Count); }
         public int TiffGetPageCount(int id) { return GetPageCount(id); }
+        public int GetWidth(int id) { return Get(id, i => i.Current.Width); }
+        public int GetHeight(int id) { return Get(id, i => i.Current.Height); }
         public GdPictureStatus SelectPage(int id, int page) { return Do(id, i => i.Selected = page - 1 < i.Frames.Count ? page - 1 : throw new ArgumentOutOfRangeException()); }
         public GdPictureStatus TiffSelectPage(int id, int page) { return SelectPage(id, page); }
 

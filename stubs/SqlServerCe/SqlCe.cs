@@ -60,9 +60,22 @@ namespace System.Data.SqlServerCe
             return (SqlCeDataReader)ExecuteDbDataReader(CommandBehavior.Default);
         }
 
+        private SqlCeDataReader _reader;
+        private bool _disposeWhenReaderCloses;
+
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
         {
-            return new SqlCeDataReader(base.ExecuteDbDataReader(behavior));
+            return _reader = new SqlCeDataReader(base.ExecuteDbDataReader(behavior), () =>
+            {
+                if (_disposeWhenReaderCloses) { _disposeWhenReaderCloses = false; base.Dispose(true); }
+            });
+        }
+
+        /// <summary>SQL CE keeps a reader open after its command is disposed, SQLite closes it: the command waits for its reader.</summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _reader != null && !_reader.IsClosed) { _disposeWhenReaderCloses = true; return; }
+            base.Dispose(disposing);
         }
     }
 
@@ -70,8 +83,9 @@ namespace System.Data.SqlServerCe
     public class SqlCeDataReader : DbDataReader
     {
         private readonly DbDataReader r;
+        private readonly Action closed;
 
-        internal SqlCeDataReader(DbDataReader reader) { r = reader; }
+        internal SqlCeDataReader(DbDataReader reader, Action closed = null) { r = reader; this.closed = closed; }
 
         public override int Depth => r.Depth;
         public override int FieldCount => r.FieldCount;
@@ -104,8 +118,8 @@ namespace System.Data.SqlServerCe
         public override bool IsDBNull(int i) => r.IsDBNull(i);
         public override bool NextResult() => r.NextResult();
         public override bool Read() => r.Read();
-        public override void Close() => r.Close();
-        protected override void Dispose(bool disposing) { if (disposing) r.Dispose(); base.Dispose(disposing); }
+        public override void Close() { r.Close(); closed?.Invoke(); }
+        protected override void Dispose(bool disposing) { if (disposing) { r.Dispose(); closed?.Invoke(); } base.Dispose(disposing); }
     }
 
     public class SqlCeParameter : SqliteParameter

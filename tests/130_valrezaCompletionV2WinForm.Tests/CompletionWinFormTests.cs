@@ -61,6 +61,7 @@ namespace valreza.CompletionV2.WinForm.Tests
 
     public class CompletionWinFormTests
     {
+        private static readonly List<Exception> Errors = new List<Exception>();
         private static readonly Field Plate = new Field { Id = 7, Name = "Kennzeichen", InternalName = "LicensePlate" };
         private static readonly Field Net = new Field { Id = 1, Name = "Netto", InternalName = "TotalPrice" };
         private static readonly Field Gross = new Field { Id = 2, Name = "Brutto", InternalName = "Gross" };
@@ -71,9 +72,11 @@ namespace valreza.CompletionV2.WinForm.Tests
         {
             var fields = new[] { Plate, Net, Gross, TaxRate, TaxRateKey };
             Fake<IFieldService>.Bind((m, a) => m == "GetFieldByInternalName" || m == "GetField"
-                ? fields.FirstOrDefault(f => Equals(f.InternalName, a[0]) || Equals(f.Name, a[0]) || Equals(f.Id, a[0])) ?? new Field { Name = a[0]?.ToString() }
+                ? fields.FirstOrDefault(f => Equals(f.InternalName, a[0]) || Equals(f.Name, a[0]) || Equals(f.Id, a[0])) ?? new Field { Name = a[0]?.ToString(), InternalName = a[0]?.ToString() }
                 : null);
             Fake<IValueListService>.Bind((m, a) => null);
+            Fake<valreza.Translation.Service.ITranslationService>.Bind((m, a) => m == "Translate" ? a.OfType<string>().FirstOrDefault() : null);
+            Fake<valreza.AF.Common.Exceptionhandling.ExceptionHandlers.IExceptionHandler>.Bind((m, a) => { Errors.Add(a.OfType<Exception>().FirstOrDefault()); return null; });
             CompletionSession.Instance.ChosenProfile = new Profile();
         }
 
@@ -101,7 +104,7 @@ namespace valreza.CompletionV2.WinForm.Tests
             return grid;
         }
 
-        private static DataGridViewRow AddRow(CompletionDataGridView grid, LineItemDataTable table, params object[] values)
+        private static void AddRow(CompletionDataGridView grid, LineItemDataTable table, params object[] values)
         {
             var dataRow = table.CreateNewRow();
             var columns = grid.Columns.OfType<DataGridViewValidatedTextColumn>().ToList();
@@ -111,7 +114,6 @@ namespace valreza.CompletionV2.WinForm.Tests
                 cell.Set(Convert.ToString(values[i]), values[i]);
                 cell.FieldId = columns[i].FieldId;
             }
-            return null;
         }
 
         private static LineItemDataTable LoadTable(CompletionDataGridView grid, params object[][] rows)
@@ -163,8 +165,8 @@ namespace valreza.CompletionV2.WinForm.Tests
             }
         }
 
-        [Fact]
-        public void SearchFormFindsTheTypedTextAndTakesKeyAndRowOfTheChosenLine()
+        // Two suppliers as the value-list cache of the learning services serves them (search by name).
+        private static IDatabaseSearchCacheList SupplierList()
         {
             var values = new ValuesPerColumnList("Lieferanten", "Nummer")
             {
@@ -178,7 +180,11 @@ namespace valreza.CompletionV2.WinForm.Tests
                     case "get_InternalNameOfValueList": return "Lieferanten";
                     case "get_TableName": return "Lieferanten";
                     case "get_KeyColumnName": return "Nummer";
-                    case "get_ColumnDisplaySettings": return new Dictionary<string, ColumnDisplaySettings>();
+                    case "get_ColumnDisplaySettings": return new Dictionary<string, ColumnDisplaySettings>
+                    {
+                        { "Nummer", new ColumnDisplaySettings("Nummer", "Nummer", true, true, 0, ValueListColumnType.Key) },
+                        { "Name", new ColumnDisplaySettings("Name", "Name", true, true, 1, ValueListColumnType.Text) }
+                    };
                     case "GetAllEntries": return values;
                     case "GetValues":
                         var hits = values.CreateEmptyCopy();
@@ -190,12 +196,18 @@ namespace valreza.CompletionV2.WinForm.Tests
                     default: return null;
                 }
             }).Object;
-            var list = new DatabaseSearchCacheList().Add(cache);
+            return new DatabaseSearchCacheList().Add(cache);
+        }
+
+        [Fact]
+        public void SearchFormFindsTheTypedTextAndTakesKeyAndRowOfTheChosenLine()
+        {
+            var list = SupplierList();
 
             using (var form = DatabaseSearchFormWithGrid.Create(list, new List<int> { 1 }, null))
             {
-                form.Show();
                 form.SearchText = "Schulz";
+                Assert.Equal("", string.Join("\n", Errors.Where(e => e != null).Select(e => e.ToString())));
 
                 Assert.Equal(1, form.ResultGrid.RowCount);
                 form.ResultGrid.CurrentCell = form.ResultGrid.Rows[0].Cells["Nummer"];
@@ -203,6 +215,106 @@ namespace valreza.CompletionV2.WinForm.Tests
                 Assert.Equal("70002", form.Key);
                 Assert.Equal("70002", form.ValueListItem.Key);
             }
+        }
+        [Fact]
+        public void SenderIbanValidationShowsTheStoredPrefixAndAcceptsTheRightLastCharacters()
+        {
+            var document = new DocumentContainer();
+            document.GetOrCreateDocumentField("SenderIbanFromDatabase", "SenderIbanFromDatabase", 11).Set("DE89370400440532013000", null);
+            document.GetOrCreateDocumentField("SenderIbansFromDatabase", "SenderIbansFromDatabase", 12).Set("AT611904300234573201;DE89370400440532013000", null);
+            CompletionSession.Instance.CurrentDocument = document;
+            CompletionSession.Instance.ChosenProfile = new Profile();
+            CompletionSession.Instance.ChosenProfile.CustomSettings["SENDER_DATABASE_VALIDATION_IBAN_LASTCHARS_TO_CHECK"] = "4";
+
+            using (var form = new frmSenderIbanValidation())
+            {
+                var succeeded = false;
+                form.ValidationInCheckFormSuccessful += (s, e) => succeeded = true;
+                form.Show();
+                form.Initialize();
+                Assert.Equal("DE8937040044053201", form.Controls.Find("lblFirstIbanChars", true)[0].Text);
+
+                form.Controls.Find("txtIban", true)[0].Text = "9999";
+                ((Button)form.Controls.Find("btnOK", true)[0]).PerformClick();
+                Assert.False(succeeded);
+
+                form.Controls.Find("txtIban", true)[0].Text = "3000";
+                ((Button)form.Controls.Find("btnOK", true)[0]).PerformClick();
+                Assert.True(succeeded);
+                Assert.Equal("3000", document.GetResult("SenderCheckedIbanChars").Text);
+            }
+        }
+        [Fact]
+        public void ValueListFormShowsTheFieldsListWithTheCurrentRowSelectedAndNarrowsBySearch()
+        {
+            Fake<IValueListService>.Bind((m, a) => m == "CreateDatabaseSearchCache" ? SupplierList() : null);
+            CompletionSession.Instance.ValueListForm = null;
+            using (var form = new valreza.CompletionV2.WinForm.Controls.ValueLists.frmValueList())
+            {
+                form.Initialize(new Field { Name = "Lieferant" }, new ValueRow("Lieferanten", "70002", 1), "Lieferant");
+                form.Show();
+                Assert.Equal(2, form.Grid.RowCount);
+                Assert.Equal("70002", form.Grid.SelectedRows[0].Cells["Nummer"].Value);
+                Assert.Same(form, CompletionSession.Instance.ValueListForm);
+
+                form.SetText("Müller", System.Drawing.Rectangle.Empty, 1);
+                Assert.Equal(1, form.Grid.RowCount);
+                Assert.Equal("70001", form.Grid.Rows[0].Cells["Nummer"].Value);
+                form.Close();
+            }
+            Assert.Null(CompletionSession.Instance.ValueListForm);
+        }
+        [Fact]
+        public void FieldControlShowsTheDocumentValueAndWritesTypedValueAndVerdictBack()
+        {
+            var document = new DocumentContainer();
+            document.GetOrCreateDocumentField("LicensePlate", "Kennzeichen", 7).Set("B-AB 12", "B-AB 12");
+            using (var form = new Form())
+            using (var control = new InputFieldControl { LinkedField = Plate })
+            {
+                form.Controls.Add(control);
+                control.LoadData(document, new ErrorProvider());
+                Assert.Equal("B-AB 12", control.GetText());
+
+                control.SetText(new SetTextContainer { Text = "M-XY 1", InternalValue = "M-XY 1", Validity = new ValidityContainer(ValidityState.Safe), DisableEvents = false });
+
+                Assert.Equal("M-XY 1", document.GetResultByInternalName("LicensePlate").Text);
+                Assert.Equal(ValidityState.Safe, control.Validity.State);
+            }
+        }
+        [Fact]
+        public void LookupMenuOffersTheTablesOfTheFieldAndOpensTheChosenOneForTraining()
+        {
+            var orders = new valreza.Learning.Domain.Entities.Lookup.LookupTable { Id = 3 };
+            orders.Fields.Add(new FieldForLookup { Id = Plate.Id });
+            var others = new valreza.Learning.Domain.Entities.Lookup.LookupTable { Id = 4 };
+            Fake<valreza.Learning.Core.IServices.Lookup.ILookupTableService>.Bind((m, a) => m == "GetLookupTables"
+                ? new List<valreza.Learning.Domain.Entities.Lookup.LookupTable> { orders, others } : null);
+            var chosen = new List<object[]>();
+            var lookups = new Fake<valreza.Learning.Core.IServices.Completion.ILookupCompletionService>((m, a) =>
+            {
+                if (m == "GetLookupTables") return new List<valreza.Learning.Domain.Entities.Lookup.LookupTable> { orders };
+                if (m == "ChooseTableForLookupTraining") chosen.Add(a);
+                return null;
+            }).Object;
+            CompletionSession.Instance.LookupCompletionService = lookups;
+
+            using (var strip = new ContextMenuStrip())
+            using (var control = new Control())
+            {
+                LookupContextMenuService.ShowContextMenu(null, Plate, System.Drawing.Point.Empty, "B AB 12", control, lookups, strip, false);
+
+                Assert.Equal(2, strip.Items.Count);
+                // the click of the user on the second entry ("new rule" in the field's table)
+                typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(strip, new object[] { new ToolStripItemClickedEventArgs(strip.Items[1]) });
+            }
+
+            var args = chosen.Single();
+            Assert.Same(orders, args[0]);
+            Assert.Equal(Plate.Id, args[1]);
+            Assert.Equal("B AB 12", ((List<valreza.Learning.Core.IServices.Completion.LookupFormSearchContainer>)args[6]).Single().Value);
+            Assert.Equal(false, args[7]);
         }
     }
 }

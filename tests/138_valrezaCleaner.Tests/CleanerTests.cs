@@ -40,14 +40,14 @@ namespace valreza.Cleaner.Tests
         }
 
         [Fact]
-        public void Start_EndsAtKernel_WhenNoServicesAreBound()
+        public void Start_RunsThroughTheKernelIntoTheServicesUpToTheSqlServerConnection()
         {
-            var result = ProgramRunner.Run(Program, null);
+            // No SQL Server here: a closed port on this machine.
+            var result = ProgramRunner.Run(Program, null, "Data Source=127.0.0.1,1;Initial Catalog=Learning;User ID=sa;Password=x;Connect Timeout=3");
 
             string logDir = Path.Combine(Path.GetDirectoryName(new Uri(Program.Assembly.CodeBase).LocalPath), "log");
             string log = Directory.GetFiles(logDir, "*Cleaner*.log").OrderBy(File.GetLastWriteTime).Select(File.ReadAllText).Last();
-            Assert.Contains("FATAL", log);
-            Assert.Contains("Error activating valreza.Data.IDBConnectionFactory", log);
+            Assert.Contains("Cann't open connection", log + result.Output);
             Assert.Contains("finished!", result.Output);
         }
     }

@@ -42,6 +42,10 @@ namespace valreza.AF.Common.Extensions
         Ceiling = Up,
         Mathematically = Normal,
     // used by the recognition engine (106)
-    AlwaysUp = Up
+    AlwaysUp = Up,
+    // used by the damage assessments (153): to even, floor, half away from zero
+    Mathematisch = Normal,
+    Abrunden = Down,
+    FinanziellUp = Mercantile
     }
 }

@@ -18,6 +18,8 @@ namespace valreza.AF.Common.Fuzzy
         Word = 4,
         // used by the recognition engine (106): exact-text keyword
         SimpleKeyword = 8,
+        // used by the portal split (027)
+        Simple = SimpleKeyword,
         // used by the recognition engine (106), core classes
         Positive = Safe,
         Negative = Unsafe,

@@ -8,8 +8,6 @@ using valreza.Imaging;
 using valreza.Learning.Domain.Entities.Email;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Workflow;
-using valreza.Learning.Domain.Services.Clients;
-using valreza.Learning.Domain.Services.Workflow;
 using valreza.Translation;
 using MimeKit;
 using System;

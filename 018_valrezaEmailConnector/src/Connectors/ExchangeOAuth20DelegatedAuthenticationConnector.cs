@@ -11,6 +11,7 @@ using valreza.Learning.Core.IServices.Mail;
 using valreza.Learning.Domain.Entities.Email;
 using Microsoft.Exchange.WebServices.Data;
 using Microsoft.Identity.Client;
+using LogLevel = Microsoft.Identity.Client.LogLevel;
 using Ninject;
 
 using Application = System.Windows.Forms.Application;

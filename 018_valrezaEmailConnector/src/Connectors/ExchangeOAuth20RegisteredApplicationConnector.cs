@@ -9,6 +9,7 @@ using valreza.Learning.Core.Services.Mail;
 using valreza.Learning.Domain.Entities.Email;
 using Microsoft.Exchange.WebServices.Data;
 using Microsoft.Identity.Client;
+using LogLevel = Microsoft.Identity.Client.LogLevel;
 using Ninject;
 using valreza.CaptureThis.Common.Tools;
 

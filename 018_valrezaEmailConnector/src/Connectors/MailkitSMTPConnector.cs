@@ -1,14 +1,10 @@
 using AE.Net.Mail;
 using valreza.AF.Common;
-using valreza.AF.Common.Configuration;
-using valreza.AF.Common.Files;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common.Files;
-using valreza.CaptureThis.Common.Mailing;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Domain.Entities.Email;
-using valreza.Learning.Domain.ValueObjects.Email;
 using valreza.Learning.Domain.ValueObjects.Mail;
 using MailKit;
 using MailKit.Net.Smtp;
@@ -40,6 +36,29 @@ namespace valreza.EmailConnector.Connectors
       public MailkitSMTPConnector(ISMTPConfiguration config)
       {
          _config = config ?? throw new ArgumentNullException(nameof(config));
+      }
+
+      /// <summary>
+      /// Sends a mail from the configured mailbox; each file becomes an attachment, and a missing file throws
+      /// before anything is sent.
+      /// </summary>
+      public bool SendEmail(string senderName, List<string> receiverList, string headerText, string mailText, List<string> fullFileNames, bool isHtml)
+      {
+            var mailMessage = new MimeMessage();
+            mailMessage.From.Add(new MailboxAddress(senderName ?? string.Empty, _config.EmailaddressOfMailbox));
+            receiverList.ForEach(receiver => mailMessage.To.Add(MailboxAddress.Parse(receiver)));
+            mailMessage.Subject = headerText;
+            var bodyBuilder = new BodyBuilder();
+            if (isHtml) bodyBuilder.HtmlBody = mailText; else bodyBuilder.TextBody = mailText;
+            fullFileNames.ForEach(fileName => bodyBuilder.Attachments.Add(fileName));
+            mailMessage.Body = bodyBuilder.ToMessageBody();
+
+            using (var client = CreateSmtpClient())
+            {
+                client.Send(mailMessage);
+                client.Disconnect(true);
+            }
+            return true;
       }
 
       public bool SendClearingMail(MimeMessage mailMessage, string clearingEmailaddress, Exception reasonEx = null)

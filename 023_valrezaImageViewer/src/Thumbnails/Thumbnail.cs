@@ -725,7 +725,7 @@ namespace valreza.ImageViewer.Thumbnails
 
             if (valid)
             {
-                pnlValidity.BackgroundImage = Resources._1291824208_check;
+                pnlValidity.BackgroundImage = Properties.Resources._1291824208_check;
 
             }
             else

@@ -649,7 +649,7 @@ namespace valreza.ImageViewer.Thumbnails
                 _currentGdPictureImageNamePdf = imagePage.ParentFile.Filename;
             }
             _currentGdPictureThumbnailIdPdf = -1;
-            var image = Resources.thumbnail_white;
+            var image = Properties.Resources.thumbnail_white;
             if (image != null)
             {
                 // The placeholder has the same 250 by 350 size as real thumbnails.

@@ -1732,12 +1732,12 @@ namespace valreza.ImageViewer.Thumbnails
             if (validCount == allCount)
             {
                 lblValidityText.Text = "Alle Seiten validiert";
-                pnlValidity.BackgroundImage = Resources._1291824208_check;
+                pnlValidity.BackgroundImage = Properties.Resources._1291824208_check;
             }
             else
             {
                 lblValidityText.Text = String.Format("{0} von {1} Seiten validiert", validCount, allCount);
-                pnlValidity.BackgroundImage = Resources._109_AllAnnotations_Error_24x24_72;
+                pnlValidity.BackgroundImage = Properties.Resources._109_AllAnnotations_Error_24x24_72;
             }
             OnClassificationValidityChanged();
         }

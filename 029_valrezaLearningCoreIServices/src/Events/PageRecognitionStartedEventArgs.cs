@@ -47,5 +47,8 @@ namespace valreza.Learning.Core.IServices.Events
             get { return _time; }
             set { _time = value; }
         }
+
+        /// <summary>Set by a handler to leave the page out of the recognition.</summary>
+        public bool SkipPage { get; set; }
     }
 }

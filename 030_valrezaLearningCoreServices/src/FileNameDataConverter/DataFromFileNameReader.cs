@@ -393,7 +393,8 @@ namespace valreza.Learning.Core.Services.FileNameDataConverter
             for (var i = substring.Length - 1; i >= 0; i--)
             {
                 var charInResult = substring[i];
-                if (PossibleSeparators.Contains(charInResult))
+                // '\0' marks the start of the file name (see the first field of the config).
+                if (PossibleSeparators.Contains(charInResult) || charInResult == '\0')
                 {
                     result.Add(charInResult);
                 }

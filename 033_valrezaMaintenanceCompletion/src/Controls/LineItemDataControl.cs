@@ -60,6 +60,10 @@ namespace valreza.Maintenance.Completion.Controls
             get { return RecognitionSource.PostCompletionLineItems; }
         }
 
+        public bool AllColumnValuesEqual(string name, bool ignoreNewRow = true) => gridView.AllColumnValuesEqual(name, ignoreNewRow);
+
+        public LineItemDataTable CreateDataTable() => gridView.CreateDataTable();
+
         #endregion
 
         #region IShortCutControl Implementation

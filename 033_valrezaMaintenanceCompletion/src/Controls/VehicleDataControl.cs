@@ -15,6 +15,7 @@ using IValidityCollector = valreza.Learning.Core.IServices.Completion.IValidityC
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CompletionV2.Services;
 using valreza.Validation.Core.Input;
+using valreza.Learning.Domain.Validation;
 
 namespace valreza.Maintenance.Completion.Controls
 {

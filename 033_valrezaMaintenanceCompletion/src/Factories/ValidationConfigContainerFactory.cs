@@ -1,6 +1,6 @@
 using valreza.Learning.Core.IServices.Validation;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Validation.Core;
+using valreza.Learning.Domain.Validation;
 using System.Collections.Generic;
 using valreza.Translation;
 using System;
@@ -48,13 +48,12 @@ namespace valreza.Maintenance.Completion.Factories
 
         /// <summary>
         /// Builds a new repository on every call. The four connection strings are passed in the
-        /// order vehicle, article, booking code, DAT, and swapping two of them sends lookups to the
-        /// wrong catalog.
+        /// order Initialize takes them: article, booking code, vehicle, DAT.
         /// </summary>
         private IValidationRepository CreateRepository()
         {
             var validationRepository = new PrototypeRepositoryForCE_Demo();
-            validationRepository.Initialize(GetVehicleConnectionString(), GetArticleConnectionString(), GetBookingCodeConnectionString(), GetDATConnectionString());
+            validationRepository.Initialize(GetArticleConnectionString(), GetBookingCodeConnectionString(), GetVehicleConnectionString(), GetDATConnectionString());
             return validationRepository;
         }
 

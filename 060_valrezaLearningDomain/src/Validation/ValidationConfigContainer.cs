@@ -69,6 +69,11 @@ namespace valreza.Learning.Domain.Validation
 
         public int MaximumMillisecondsForSumCalculation { get; set; }
 
+        /// <summary>
+        /// The IValidationRepository (075, above this part) that a plug-in's factory sets up; the validations (044) prefer it to the kernel's.
+        /// </summary>
+        public object ValidationRepository { get; set; }
+
         public IEnumerable<string> InvalidBookingCodes { get; set; }
 
         /// <summary>

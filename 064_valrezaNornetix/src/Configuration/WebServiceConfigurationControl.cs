@@ -31,7 +31,7 @@ namespace valreza.Nornetix.Configuration
             {
                 // Only save, reload and cancel are offered; the designer also disables new, copy
                 // and delete.
-                contentManagementControl1.ViewButtons(ContentManagementControl.Action.SAVE | ContentManagementControl.Action.RELOAD | ContentManagementControl.Action.CANCEL);
+                contentManagementControl1.ViewButtons(ContentManagementControl.Action.save | ContentManagementControl.Action.refresh | ContentManagementControl.Action.cancel);
                 Translate();
             }
         }
@@ -70,7 +70,7 @@ namespace valreza.Nornetix.Configuration
 
             // Every ICustomSettingControl child is found here, so a new setting control added in
             // the designer takes part in init, load and save with no further wiring.
-            ICustomSettingControl[] _customSettingControl = ControlTools.GetListOfControls<ICustomSettingControl>(this);
+            var _customSettingControl = ControlTools.GetListOfControls<ICustomSettingControl>(this);
             foreach (ICustomSettingControl _customSettingControlTmp in _customSettingControl)
             {
                 _customSettingControlTmp.Initialize(_profile);
@@ -87,14 +87,14 @@ namespace valreza.Nornetix.Configuration
         {
             switch (e.clickedButton)
             {
-                case ContentManagementControl.Action.SAVE:
+                case ContentManagementControl.Action.save:
                     Save();
                     break;
 
-                case ContentManagementControl.Action.RELOAD:
+                case ContentManagementControl.Action.refresh:
                 // Cancel and reload both discard unsaved edits by re-reading the values stored in
                 // the profile.
-                case ContentManagementControl.Action.CANCEL:
+                case ContentManagementControl.Action.cancel:
                     Load();
                     break;
             }
@@ -102,7 +102,7 @@ namespace valreza.Nornetix.Configuration
 
         private void Load()
         {
-            ICustomSettingControl[] _customSettingControl = ControlTools.GetListOfControls<ICustomSettingControl>(this);
+            var _customSettingControl = ControlTools.GetListOfControls<ICustomSettingControl>(this);
             foreach (ICustomSettingControl _customSettingControlTmp in _customSettingControl)
             {
                 _customSettingControlTmp.Load();
@@ -115,7 +115,7 @@ namespace valreza.Nornetix.Configuration
         /// </summary>
         private void Save()
         {
-            ICustomSettingControl[] _customSettingControl = ControlTools.GetListOfControls<ICustomSettingControl>(this);
+            var _customSettingControl = ControlTools.GetListOfControls<ICustomSettingControl>(this);
             foreach (ICustomSettingControl _customSettingControlTmp in _customSettingControl)
             {
                 _customSettingControlTmp.Save();

@@ -5,8 +5,6 @@ using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Workflow.Core.Document;
-using valreza.Workflow.Core.Document.FieldCollections;
-using valreza.Workflow.Core.Recognition.ControlWorks;
 using valreza.Workflow.Core;
 using System;
 using System.Collections.Generic;

@@ -46,6 +46,15 @@ namespace valreza.Nornetix.Export
         {
         }
 
+        /// <summary>
+        /// The var file is built by the StandardCSVExport of each version, which reads its own
+        /// configuration files; this export itself has none.
+        /// </summary>
+        protected override ICollection<string> GetConfigFiles(Profile profile)
+        {
+            return new List<string>();
+        }
+
         protected abstract void CreateIniFile(Profile profile, string fullVarFileName, DocumentContainer dc,
             DocumentContainerFile documentContainerFile, string fullImageFileName, List<Field> fields,
             string externalClientNumber);

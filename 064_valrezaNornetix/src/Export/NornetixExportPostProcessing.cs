@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using valreza.AF.Common.Logging;
-using valreza.CaptureThis.Common.Files;
+using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.Learning.Domain.Entities.Profiles;
 

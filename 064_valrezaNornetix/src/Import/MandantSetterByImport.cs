@@ -9,8 +9,6 @@ using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Entities.Router;
-using valreza.Learning.Domain.Extensions;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.Learning.Domain.ValueObjects;
 using valreza.Workflow.Core;
@@ -35,7 +33,7 @@ namespace valreza.Nornetix.Import
         /// <summary>
         /// Doc Table->Field->'Barcode' befüllen anhand des Dateinamens.
         /// </summary>
-        public void Process(string fileName, Profile profile, object documentContainer)
+        public void Process(string fileName, Profile profile, object documentContainer, bool isAttatchment = false)
         {
             // Any container that is not a DocumentContainer becomes null and fails in
             // CreateBarcode.

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.Services.Log;
@@ -107,6 +108,19 @@ namespace Nornetix
             else if (_recognitionBase != null)
                 return _recognitionBase.GetColumnValuesFromValueList(checkValue1, columnName1, checkValue2, columnName2, valueListName, returnColumn);
             return list;
+        }
+
+        /// <summary>
+        /// The arguments after the check value are those of the two forms above: column, value
+        /// list and return column, or column, second check value, second column, value list and
+        /// return column. The values come back as text.
+        /// </summary>
+        public List<string> GetColumnValuesFromValueList(string checkValue, string[] arguments)
+        {
+            var values = arguments.Length == 3
+                ? GetColumnValuesFromValueList(checkValue, arguments[0], arguments[1], arguments[2])
+                : GetColumnValuesFromValueList(checkValue, arguments[0], arguments[1], arguments[2], arguments[3], arguments[4]);
+            return values?.Select(v => v?.ToString()).ToList();
         }
 
         /// <summary>

@@ -118,7 +118,7 @@ namespace valreza.Nornetix.Recognition
                 else
                 {
                     WriteLog(null, null, Constants.NormalizationFailed, new[] { completionField.InternalName },
-                        ProcessState.Error);
+                        LogStates.Error);
                 }
             }
         }
@@ -129,7 +129,7 @@ namespace valreza.Nornetix.Recognition
         /// <summary>
         /// Nothing is logged while the barcode is empty.
         /// </summary>
-        private void WriteLog(string message, string logtype = ProcessState.Info)
+        private void WriteLog(string message, string logtype = LogStates.Info)
 	    {
 	        if (!string.IsNullOrEmpty(_barcode))
 	        {
@@ -155,11 +155,11 @@ namespace valreza.Nornetix.Recognition
 
             if (success)
             {
-                WriteLog(TranslationKeys.DocumentSuccess, ProcessState.Success);
+                WriteLog(TranslationKeys.DocumentSuccess, LogStates.Success);
             }
             else
             {
-                WriteLog(TranslationKeys.DocumentFailed, ProcessState.Error);
+                WriteLog(TranslationKeys.DocumentFailed, LogStates.Error);
             }
 	    }
 
@@ -179,15 +179,15 @@ namespace valreza.Nornetix.Recognition
                 {
                     invoiceDate.Validity = new ValidityContainer(ValidityState.SafeRed,
                         ValiditySource.ImplicitSafetyCheck, MatchingValidity.NotMatch);
-                    WriteLog(null, null, TranslationKeys.p0p1_uber_Training_erkannt_sicher, translationParameter, ProcessState.Success, null);
+                    WriteLog(null, null, TranslationKeys.p0p1_uber_Training_erkannt_sicher, translationParameter, LogStates.Success, null);
 	                return true;
                 }
-                WriteLog(ProcessState.Error, null, TranslationKeys.p0p1_nicht_uber_Training_erkannt, translationParameter, "TU", 
+                WriteLog(LogStates.Error, null, TranslationKeys.p0p1_nicht_uber_Training_erkannt, translationParameter, "TU", 
                     ResolveAction.TU_Absender_Feldertraining_pruefen);
             }
             else
             {
-                WriteLog(ProcessState.Error, null, TranslationKeys.Feld_p0_nicht_erkannt, new []{invoiceDateField.InternalName}, null, null);
+                WriteLog(LogStates.Error, null, TranslationKeys.Feld_p0_nicht_erkannt, new []{invoiceDateField.InternalName}, null, null);
             }
             return false;
         }
@@ -205,14 +205,14 @@ namespace valreza.Nornetix.Recognition
 	            string[] translationParameter = new[] {invoiceNumberField.InternalName, invoiceNumber.InternalValue.ToString()};
                 if (invoiceNumber.RecognitionSource == RecognitionSource.None)
                 {
-                    WriteLog(null, null, TranslationKeys.p0p1_uber_Training_erkannt_sicher, translationParameter, ProcessState.Success, null);
+                    WriteLog(null, null, TranslationKeys.p0p1_uber_Training_erkannt_sicher, translationParameter, LogStates.Success, null);
                     return true;
                 }
-                WriteLog(null, null, TranslationKeys.p0p1_nicht_uber_Training_erkannt, translationParameter, ProcessState.Error, null);
+                WriteLog(null, null, TranslationKeys.p0p1_nicht_uber_Training_erkannt, translationParameter, LogStates.Error, null);
             }
             else
             {
-                WriteLog(ProcessState.Error, null, TranslationKeys.Feld_p0_nicht_erkannt, new[] { invoiceNumberField.InternalName }, null, null);
+                WriteLog(LogStates.Error, null, TranslationKeys.Feld_p0_nicht_erkannt, new[] { invoiceNumberField.InternalName }, null, null);
             }
             return false;
         }

@@ -1,5 +1,4 @@
 using valreza.AF.Common;
-using valreza.AF.Common.Exceptions;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common.Assemblies;
@@ -7,13 +6,9 @@ using valreza.CaptureThis.Common.Constants;
 using valreza.CaptureThis.Common.Exceptions;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Profiles;
-using valreza.CaptureThis.Common.Storage;
 using valreza.CaptureThis.Common.Tools;
-using valreza.CaptureThisConverter.Converter.Interfaces;
 using valreza.Completion.Converter;
 using valreza.Jalretor.WebServiceClients.Domain;
-using valreza.Jalretor.WebServiceClients.Domain.Internal;
-using valreza.Jalretor.WebServiceClients.Models;
 using valreza.Jalretor.WebServiceClients.Tools;
 using valreza.ImportExport.DocumentContainerExport.StandardExport;
 using valreza.Learning.Core.IServices;
@@ -32,16 +27,13 @@ using valreza.Translation;
 using valreza.Translation.Service;
 using valreza.Workflow.Core;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Workflow.Core.Converter;
 using Ninject;
 using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using valreza.CaptureThisConverter.Converter.Ducuments;
 using valreza.Workflow.Core.Document;
 using valreza.Workflow.Core.Util;
-using valreza.Workflow.Core.Document.Extensions;
 
 namespace valreza.Jalretor.WebServiceClients.Archive
 {

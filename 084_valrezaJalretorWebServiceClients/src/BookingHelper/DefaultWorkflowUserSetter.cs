@@ -4,7 +4,6 @@ using valreza.CaptureThis.Common.Constants;
 using valreza.CaptureThis.Common.Exceptions;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.CaptureThis.Common.Recognition.DocumentResult;
 using valreza.Jalretor.WebServiceClients.BookingHelper;
 using valreza.Learning.Core.Services.Booking;
 using valreza.Learning.Core.IServices;
@@ -16,9 +15,7 @@ using valreza.Workflow.Core;
 using Ninject;
 using System;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
-using valreza.CaptureThisConverter.Converter.Interfaces;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Entities.Booking;
 using valreza.CaptureThis.Common;
 using valreza.Workflow.Core.Validation;
 

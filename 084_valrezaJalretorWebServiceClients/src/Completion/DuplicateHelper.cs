@@ -1,7 +1,5 @@
-using valreza.AF.Common.XMLSchemaExtraction;
 using valreza.Learning.Core.Services;
 using valreza.Learning.Domain;
-using valreza.Learning.Domain.Collections;
 
 namespace valreza.Jalretor.WebServiceClients.Completion
 {

@@ -17,11 +17,11 @@ using System.Text;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.CaptureThis.Common.VerificationMainView;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 using valreza.Learning.Core.Services.Booking;
 using valreza.Workflow.Core;
+using valreza.Buchhaltung;
 using Ninject;
 
 namespace valreza.Jalretor.WebServiceClients.Completion

@@ -1,4 +1,3 @@
-using valreza.Jalretor.WebServiceClients.JalretorFIdoc;
 
 namespace valreza.Jalretor.WebServiceClients.Domain
 {

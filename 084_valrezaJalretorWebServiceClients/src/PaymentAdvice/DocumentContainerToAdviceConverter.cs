@@ -3,7 +3,6 @@ using valreza.AF.Common.Logging;
 using valreza.Jalretor.WebServiceClients.JalretorAdvice;
 using valreza.Jalretor.WebServiceClients.TransactionExchange;
 using valreza.Learning.Core.IServices;
-using valreza.Learning.Domain.Entities.Administration;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Workflow.Core;
 using System;

@@ -1,4 +1,3 @@
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Lock;
 using valreza.AF.Common.Logging;

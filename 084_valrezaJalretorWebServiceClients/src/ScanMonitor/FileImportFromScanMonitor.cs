@@ -6,17 +6,13 @@ using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.Assemblies;
 using valreza.CaptureThis.Common.Profiles;
-using valreza.Jalretor.ProcessingTemplate;
-using valreza.Learning.Core.Entities.Addresses.Clients.Responses;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Programmability;
-using valreza.Learning.Core.Services.Addresses.Clients.Entries.ClientEntries;
 using valreza.Learning.Data.Cache;
 using valreza.Learning.Domain;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Extensions;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 using valreza.Workflow.Core;
 
@@ -32,7 +28,7 @@ namespace valreza.Jalretor.WebServiceClients.ScanMonitor
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(FileImportFromScanMonitor));
 
-        public void Process(string fileName, Profile profile, object documentContainer)
+        public void Process(string fileName, Profile profile, object documentContainer, bool isAttatchment = false)
         {
             var dcInput = documentContainer as DocumentContainer;
             CreateBarcode(dcInput);

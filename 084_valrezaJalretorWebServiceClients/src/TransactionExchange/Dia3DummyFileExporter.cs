@@ -3,16 +3,12 @@ using System.IO;
 using System.Text;
 using Ninject;
 using valreza.AF.Common;
-using valreza.AF.Common.IoC;
 using valreza.Jalretor.WebServiceClients.Domain;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Services.Extensions;
 using valreza.Translation;
 using valreza.Learning.Data.Cache;
-using valreza.Learning.Domain.Entities.FileMonitoring.Import;
 using valreza.Translation.Service;
-using valreza.Location;
 
 namespace valreza.Jalretor.WebServiceClients.TransactionExchange
 {

@@ -23,7 +23,6 @@ using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Extensions;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
 using valreza.Workflow.Core;

@@ -8,7 +8,6 @@ using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Jalretor.WebServiceClients.Domain;
 using valreza.Jalretor.WebServiceClients.JalretorIIBTransactionService;
-using valreza.Jalretor.WebServiceClients.Log;
 using valreza.Jalretor.WebServiceClients.Tools;
 using valreza.Jalretor.WebServiceClients.TransactionExchange.CustomExport;
 using valreza.Jalretor.WebServiceClients.Workflow;
@@ -18,6 +17,7 @@ using valreza.Learning.Domain.Entities.Log;
 using valreza.Learning.Domain.Entities.Profiles;
 using Ninject;
 using valreza.Jalretor.WebServiceClients.WebServiceClients;
+using IIBTransactionService = valreza.Jalretor.WebServiceClients.JalretorIIBTransactionService.IIBTransactionService;
 using System.IO;
 using System.Diagnostics;
 
@@ -68,7 +68,7 @@ namespace valreza.Jalretor.WebServiceClients.TransactionExchange
                 }
                 else
                 {
-                    data.GeneralStatus = GeneralStatus.IntegrativErfasst;
+                    data.GeneralStatus = (int)GeneralStatus.IntegrativErfasst;
                     data.GeneralStatusSpecified = true;
                     _log.InfoFormat("Existierender Beleg mit dem Barcode " + doc.Barcode + " wurde gefunden!");
                 }

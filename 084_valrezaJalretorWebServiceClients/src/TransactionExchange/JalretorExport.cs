@@ -17,7 +17,6 @@ using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.Mail;
-using valreza.Learning.Domain.Extensions;
 using valreza.Learning.Domain.Entities.Log;
 using valreza.Translation;
 using valreza.Translation.Service;
@@ -336,7 +335,7 @@ namespace valreza.Jalretor.WebServiceClients.TransactionExchange
                     IFieldService fieldService = IoC_Kernel.Kernel.Instance.Get<IFieldService>();
 
                     Field interneBelegnummerField = fieldService.GetFieldByInternalName("InternalInvoiceNumber");
-                    DocumentField docField = DocumentContainerExtensions.GetOrCreateDocumentField(doc, interneBelegnummerField);
+                    DocumentField docField = FieldExtensions.GetOrCreateDocumentField(doc, interneBelegnummerField);
 
                     // The field is set only when the value differs, which avoids needless log
                     // entries and changes.

@@ -97,10 +97,7 @@ namespace valreza.CaptureThis.Common.Doctypes
         UNDEFINED = Unknown,
         // used by the recognition engine (106)
         DocumentInputTypeNotSet = Unknown,
-        OCR = Ocr,
-        // used by the Garnerix plug-in (125)
-        [DisplayName("Eingangsdokument")]
-        INVOICE = Incoming
+        OCR = Ocr
     }
 
     public static class DocumentInputTypeExtension

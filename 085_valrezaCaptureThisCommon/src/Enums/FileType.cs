@@ -173,6 +173,17 @@ namespace valreza.CaptureThis.Common.Enums
         Cii = 1303,
         Ubl = 1304,
         // used by the XML recognition (106)
-        InvoiceKsefXml = Ksef
+        InvoiceKsefXml = Ksef,
+        // used by the nscale export (064)
+        OriginalReplacement = 1305,
+        OriginalTransformedPdfA = 1306,
+        RevisedTransformedPdfA = 1307,
+        ExtractedZugferdXml = ZugferdXml,
+        ExtractedXinvoice = XrechnungXml,
+        ExtractedOther = UnspecifiedElectronicInvoiceXml,
+        // sent with a document by the mail export (018)
+        ExternalOrigin = 1308,
+        InvoiceImage = 1309,
+        InvoiceStructureFiles = 1310
     }
 }

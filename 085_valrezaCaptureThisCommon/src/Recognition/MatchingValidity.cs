@@ -84,6 +84,8 @@ namespace valreza.CaptureThis.Common.Recognition
         none = None,
         Unvalidated = Unknown,
         // used by the recognition engine (106): value read from the document (OCR or e-invoice XML)
-        OCR = 1048576
+        OCR = 1048576,
+        // used by the nscale plug-in (064)
+        NotMatch = None
     }
 }

@@ -98,6 +98,10 @@ namespace valreza.CaptureThis.Common.Recognition
 
         public OcrItem LinkedOcrItem { get; set; }
         /// <summary>
+        /// The letters of the result's region as the OCR engine read them again (080's ResultConfidenceValidationRule).
+        /// </summary>
+        public OcrLetter[] Letters { get; set; }
+        /// <summary>
         /// The OCR items that a result typed over several regions carries (130's MultiSearchRegionControl).
         /// </summary>
         public List<OcrItem> Attributes { get; set; }

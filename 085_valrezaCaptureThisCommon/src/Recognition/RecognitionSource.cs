@@ -138,6 +138,9 @@ namespace valreza.CaptureThis.Common.Recognition
 
         [DisplayName("Nicht gesetzt")]
         NotSet = 40,
+        // line items entered on the maintenance screen (033)
+        [DisplayName("Manuelle Eingabe")]
+        PostCompletionLineItems = InputScreen,
         [DisplayName("Nicht gesetzt")]
         NOTSET = NotSet,
         [DisplayName("Leer")]
@@ -294,6 +297,12 @@ namespace valreza.CaptureThis.Common.Recognition
         Cloud = FormTraining,
         Confirmed = 85,
         LearningDbFinding = 86,
+        // used by the document translation (154): a value that the web connection's client corrected
+        [DisplayName("Manuelle Korrektur (Web)")]
+        WebCorrection = 87,
+        // used by the damage assessments (153)
+        [DisplayName("Freiform / Programmierte Logik")]
+        Freeform = FreeForm,
         // used by the learning services (030)
         Add_AddressDBAsynchronous = 1000,
         AddressDB = 1001,
@@ -485,9 +494,6 @@ namespace valreza.CaptureThis.Common.Recognition
         RecognitionObject = 1409,
         Test = 1410,
         Unspecified = 1411,
-        // used by the Garnerix plug-in (125)
-        [DisplayName("Wenn-Dann-Regeln")]
-        IF_THEN_RULE = Lookups,
         // used by the recognition engine (106): e-invoice XML, scripting, free form
         ElectronicDataInterchange = Electronic,
         DataScripting = 1200,
@@ -499,6 +505,14 @@ namespace valreza.CaptureThis.Common.Recognition
         Internal = 1101,
         IntelligentRecognition = 1102,
         AllAnalyzer = 1103,
-        FieldRecognition = 1104
+        FieldRecognition = 1104,
+        // used by the Jalretor clients (084)
+        ProgrammabilityDerived = 1500,
+        ByBusinessLogicUnsafe = 1501,
+        ByBusinessLogicSafe = 1502,
+        SystemValue = 1503,
+        Reset = 1504,
+        Matchcode = 1505,
+        Datalookup = 1506
     }
 }

@@ -227,6 +227,17 @@ namespace valreza.CaptureThis.Common.Recognition
         OCR = Ocr,
         Mapping = 1200,
         // used by the recognition engine (106), core classes
-        ValidationBlock = 1100
+        ValidationBlock = 1100,
+        // used by the nscale plug-in (064)
+        ImplicitSafetyCheck = 1414,
+        SourceCode = 1415,
+        // used by the Jalretor clients (084)
+        DatabaseValue = 1500,
+        DatabaseValueProcessed = 1501,
+        SystemValue = 1502,
+        SelectedFromDropdown = 1503,
+        ResolvedBySelectionByRules = 1504,
+        OcrWithDatabaseSearch = 1505,
+        UserVerifiedAndCorrected = 1506
     }
 }

@@ -144,6 +144,9 @@ namespace valreza.CaptureThis.Common.Recognition
         // used by the recognition engine (106)
         SafeByDefault = Safe,
         // used by the recognition engine (106), core classes
-        ValidatedByUser = SafeByUser
+        ValidatedByUser = SafeByUser,
+        // used by the nscale plug-in (064)
+        SafeRed = Safe,
+        Undecided = Unsafe
     }
 }

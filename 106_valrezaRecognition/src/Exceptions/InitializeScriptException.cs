@@ -11,7 +11,7 @@ namespace valreza.Recognition.Exceptions
     public class InitializeScriptException : ExceptionBase
     {
 
-        public InitializeScriptException(string message, Exception inner, ExceptionHandlingDefaultActions defaultAction)
+        public InitializeScriptException(string message, Exception inner = null, ExceptionHandlingDefaultActions defaultAction = ExceptionHandlingDefaultActions.ThowCTScriptErrorAndStopAfterScriptExecution)
             : base(message, inner, defaultAction)
         {
 

@@ -9,6 +9,7 @@ namespace valreza.Recognition.Logging
 		/// Distinct bits, so Details | RecognitionResults = 3 enables both.
 		/// </summary>
 		Details = 1,
-		RecognitionResults = 2
+		RecognitionResults = 2,
+		Trace = 4
 	}
 }

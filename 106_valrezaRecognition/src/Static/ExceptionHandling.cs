@@ -9,7 +9,7 @@ namespace valreza.Recognition.Static
         /// If the callback handles the exception, it is swallowed. Otherwise it is rethrown
         /// whatever the policy is.
         /// </summary>
-        public static void HandleException(System.Exception ex, string policy, string file, ExceptionDelegate handle) 
+        public static void HandleException(System.Exception ex, string policy, string file, ExceptionDelegate handle = null) 
             {
 
                 //it may happen that an exception occurs, but no action is returned

@@ -53,8 +53,7 @@ namespace Evdenia.Mt940Import
                 string accountNumber = "";
                 decimal amount = default(decimal);
                 string archiveId = "";
-                // The account text is expected to be in the form "x/y", and the part after the
-                // slash is used.
+                // 144's parser keeps only the part after "BLZ/", so the last part is used.
                 accountNumber = FindAccountNumber(block.AccountNumber);
                 foreach (Mt940Transaction transaction in block.Transactions)
                 {
@@ -181,7 +180,7 @@ namespace Evdenia.Mt940Import
         {
             string[] accs = value.Split('/');
             string BNR = accs[0];
-            string ARFOX = accs[1];
+            string ARFOX = accs[accs.Length - 1];
             return ARFOX;
         }
 

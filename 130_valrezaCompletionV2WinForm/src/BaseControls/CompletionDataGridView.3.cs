@@ -45,7 +45,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
             _eventController = new EventController(this);
         }
 
-        private bool NeedsValidationEventsEnabled { get; set; } = true;
+        public bool NeedsValidationEventsEnabled { get; set; } = true;
         private CompletionSession Session => CompletionSession.Instance;
 
         private Field GetColumn(string name) => LinkedTable?.GetColumn(name);

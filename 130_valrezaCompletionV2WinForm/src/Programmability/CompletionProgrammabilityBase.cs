@@ -242,6 +242,11 @@ namespace valreza.CompletionV2.WinForm.Programmability
             SetFieldValue(GetField(fieldName), text, null, false, state);
         }
 
+        public void SetFieldValue(string fieldName, object internalValue, ValidityContainer state = null)
+        {
+            SetFieldValue(GetField(fieldName), internalValue?.ToString(), internalValue, false, state);
+        }
+
         public void SetFieldValueIfNotAlreadyCompleted(int fieldId, string value)
         {
             SetFieldValue(GetField(fieldId), value, null, true);

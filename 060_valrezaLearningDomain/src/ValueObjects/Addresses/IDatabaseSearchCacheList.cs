@@ -32,6 +32,9 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
 
         IValueRow[] GetByValueRowSearchContainer(ValueRowSearchContainer columnValuesPairsToSearch, IList<int> clientIds);
 
+        // used by the Quanetro scripts (099): every entry of each value list
+        List<ValuesPerColumnList> GetAllEntries(List<int> clientIds, DatabaseSearchCacheFilter filter = null);
+
         // members of DatabaseSearchCacheList that the completion search forms (130) use
         string TableName { get; }
         string KeyColumnName { get; }

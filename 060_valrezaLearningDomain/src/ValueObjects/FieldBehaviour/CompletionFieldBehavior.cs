@@ -32,6 +32,10 @@ namespace valreza.Learning.Domain.ValueObjects.FieldBehaviour
         Strict = 14,
         ShowOnlyIfValueExists = 15,
         InsertForm = 16,
-        Disabled = 17
+        Disabled = 17,
+        // used by the maintenance screen controls (033)
+        Default = OptionalField,
+        Required = MandatoryField,
+        Error = MustBeSafe
     }
 }

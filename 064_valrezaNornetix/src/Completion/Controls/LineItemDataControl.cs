@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using valreza.AF.Common;
-using valreza.AF.Common.Interface.Functions;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
 using valreza.AF.Presentation;
@@ -21,7 +20,6 @@ using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
-using valreza.Learning.Domain.Extensions;
 using valreza.Learning.Domain.ValueObjects.FieldBehaviour;
 using valreza.Translation;
 
@@ -29,7 +27,6 @@ using DevExpress.XtraEditors.DXErrorProvider;
 
 using Ninject;
 using System.Windows.Forms;
-using ReadOnlyAttribute = valreza.CaptureThis.Common.Interface.Attributes.ReadOnlyAttribute;
 using valreza.CompletionV2.Services;
 
 
@@ -57,7 +54,7 @@ namespace valreza.Nornetix.Completion.Controls
             return lineItemDataGridView.FocusInputControl();
         }
 
-        public RecognitionSource RecognitionSource => RecognitionSource.InternalTable;
+        public RecognitionSource RecognitionSource => RecognitionSource.Table;
 
         public bool CanHandleKey(KeyEventArgs keyEventArgs)
         {
@@ -83,12 +80,12 @@ namespace valreza.Nornetix.Completion.Controls
             components = null;
 
             InitializeComponent();
-            InitializationState = InitializationState.BasicallyInitialized;
+            InitializationState = InitializationState.Initializing;
 
             // Overrides the designer size of 826x631. MinimumSize 600x333 still applies.
             Size = new System.Drawing.Size(752, 344);
 
-            // In the designer only the layout is built. The state stays BasicallyInitialized, and
+            // In the designer only the layout is built. The state stays Initializing, and
             // no shortcuts or completion behaviour are set up.
             if (!DesignMode && !DebugTools.IsVisualStudio)
             {
@@ -228,7 +225,7 @@ namespace valreza.Nornetix.Completion.Controls
 
                 // Reached only if InitSumDiffFields did not throw. On failure the error is logged
                 // and the state stays Prepared.
-                InitializationState = InitializationState.CompletelyInitialized;
+                InitializationState = InitializationState.Initialized;
             }
             catch (Exception exc)
             {
@@ -381,8 +378,8 @@ namespace valreza.Nornetix.Completion.Controls
         public bool ShouldBeSelected()
         {
             // The table needs attention only when its validity is not safe and its behaviour is
-            // MustBeCompleted or ShouldBeCompleted.
-            return !this.Validity.IsSafe() && (Behavior == CompletionFieldBehavior.MustBeCompleted || Behavior == CompletionFieldBehavior.ShouldBeCompleted);
+            // MandatoryField or CheckField.
+            return !this.Validity.IsSafe() && (Behavior == CompletionFieldBehavior.MandatoryField || Behavior == CompletionFieldBehavior.CheckField);
         }
 
 
@@ -403,7 +400,7 @@ namespace valreza.Nornetix.Completion.Controls
             // A read-only linked table is hidden whatever the profile says.
             if (InternalNameTableMapper.IsReadOnly(lineItemDataGridView?.LinkedTable?.InternalName))
             {
-                Behavior = CompletionFieldBehavior.DoNotShow;
+                Behavior = CompletionFieldBehavior.HiddenField;
                 return;
             }
 
@@ -426,7 +423,7 @@ namespace valreza.Nornetix.Completion.Controls
             }
 
             // With no usable profile setting the table is not shown.
-            Behavior = CompletionFieldBehavior.DoNotShow;
+            Behavior = CompletionFieldBehavior.HiddenField;
         }
 
 

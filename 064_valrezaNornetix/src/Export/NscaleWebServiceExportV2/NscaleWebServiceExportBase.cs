@@ -7,15 +7,12 @@ using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common.Enums;
-using valreza.CaptureThis.Common.Helper;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Tools;
-using valreza.Nornetix.Export.NscaleWebServiceExportV2.NscaleJson;
 using valreza.ImportExport.DocumentContainerExport;
 using valreza.ImportExport.DocumentContainerExport.StandardExport;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.IServices.Programmability;
-using valreza.Learning.Domain.Entities.Images;
 using valreza.Learning.Domain.Entities.Log;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Workflow.Core;
@@ -29,7 +26,7 @@ namespace valreza.Nornetix.Export.NscaleWebServiceExportV2
     /// Takes over the whole export of a document container: Process always sets skipNormalExport to
     /// true, and subclasses only decide which CSV mapping templates build the metadata.
     /// </summary>
-    public abstract class NscaleWebServiceExportBase : ExportBase, IPreExportFileProcessing
+    public abstract class NscaleWebServiceExportBase : valreza.ImportExport.DocumentContainerExport.StandardExport.ExportBase, IPreExportFileProcessing
     {
         // ReSharper disable once InconsistentNaming
         /// <summary>

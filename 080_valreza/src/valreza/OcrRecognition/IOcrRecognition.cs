@@ -3,6 +3,7 @@ using valreza.Learning.Domain.Entities.Log;
 using System;
 using System.Collections.Generic;
 using valreza.AF.Common.PageOcr.Quick;
+using valreza.Learning.Core.IServices.Events;
 
 
 namespace valreza.OcrRecognition

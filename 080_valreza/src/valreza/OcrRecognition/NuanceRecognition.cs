@@ -1,7 +1,7 @@
 namespace valreza.OcrRecognition
 {
     using valreza.AF.Common.PageOcr.Quick;
-    using Nuance.OmniPage.CSDK.ArgTypes;
+    using global::Nuance.OmniPage.CSDK.ArgTypes;
     using System;
     using System.Collections.Generic;
 

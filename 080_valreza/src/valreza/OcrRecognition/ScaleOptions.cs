@@ -8,7 +8,8 @@ namespace valreza.OcrRecognition
         ToLeft = 0x01,
         ToRight = 0x02,
         ToTop = 0x04,
-        ToBottom = 0x08
+        ToBottom = 0x08,
+        ScaleAll = ToLeft | ToRight | ToTop | ToBottom
        
     };
 

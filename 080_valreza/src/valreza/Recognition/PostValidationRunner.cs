@@ -12,7 +12,6 @@ namespace valreza.Recognition
     using valreza.Data.ScriptDB;
     using valreza.Recognition.Configuration;
     using valreza.Recognition.Conditions;
-    using valreza.Recognition.Domain;
     using valreza.Recognition.Exceptions;
     using valreza.Recognition.Logging;
     using valreza.Recognition.PostValidation;
@@ -236,7 +235,7 @@ namespace valreza.Recognition
                 {
                     this.Trace = true;
                     this.Testmode = true;
-                    this.TraceOptions |= Recognition.Logging.TraceOptions.Trace;
+                    this.TraceOptions |= TraceOptions.Trace;
                     if (!string.IsNullOrEmpty(this.traceFile))
                     {
                         foreach (TraceListener trace in System.Diagnostics.Trace.Listeners)

@@ -443,7 +443,10 @@ namespace valreza.CaptureThis.Common.Recognition.ValueLists {
             DistinctByValue = AllRows,
             GroupedRowsOnly = OnlyGroupRows,
             ReplaceGrouped = AllRows,
-            SkipFirstRow = AllRows
+            SkipFirstRow = AllRows,
+            // used by the Quanetro scripts (099): the group rows alone, and the group rows with their own rows
+            Self = OnlyGroupRows,
+            GroupSelfRows = AllRows
         }
 
         #endregion

@@ -18,7 +18,7 @@ namespace valreza.Gutachten.Gutachten.SQL
             cnn.OpenConnection();
 
             SqlScriptRunner sc = new SqlScriptRunner(cnn.Connection);
-            sc.RunScriptFile(Resources.CreateGutachterables);
+            sc.RunScriptFile(Properties.Resources.CreateGutachterables);
             cnn.Close();
         }
 

@@ -22,7 +22,7 @@ namespace valreza.OcrRecognition.GdPicture
         private bool _isInitialized = false;
         private static readonly ILog _log = valreza.AF.Common.Logging.LogManager.GetLogger(typeof(GdPictureOCRAdapter));
 
-        public OcrType OcrType => OcrType.GdPictureOcr;
+        public OcrType OcrType => OcrType.GdPictureOCR;
 
         /// <summary>
         /// Sets up the GdPicture license. Recognize calls this on first use if it has not run yet.

@@ -8,7 +8,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Threading;
-using EntitiesCommon = valreza.Learning.Domain.Entities.Common;
 
 namespace valreza.OcrRecognition.Nuance
 {
@@ -324,7 +323,7 @@ namespace valreza.OcrRecognition.Nuance
         /// License and corrupted-file errors end the whole process after a five-second pause, using
         /// the error code as the exit code.
         /// </summary>
-        private static bool CheckForErrorAndHandle(RECERR recErr, bool throwExOnError = false)
+        internal static bool CheckForErrorAndHandle(RECERR recErr, bool throwExOnError = false)
         {
             if (recErr != RECERR.OCR_OK)
             {

@@ -1,9 +1,7 @@
 using valreza.AF.Common;
 using valreza.AF.Common.Attributes;
 using valreza.AF.Common.Extensions;
-using valreza.AF.Common.Interfaces;
 using valreza.AF.Common.PageOcr;
-using valreza.AF.Common.Serializer;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Recognition;
 using valreza.Recognition.Attributes;
@@ -13,6 +11,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using ConfigurationForms = valreza.Recognition.ConfigurationForms;
 
 namespace valreza.OcrRecognition.PostValidation
 {
@@ -31,7 +30,7 @@ namespace valreza.OcrRecognition.PostValidation
         private string fieldName;
         [SerializeToScript]
         [ShowConfiguration(typeof(ConfigurationForms.FieldnameConfiguration), "", "", "The Fieldname:", 0)]
-        [Configurable(ConfigurationType.WithFieldname)]
+        [Configurable(ConfigurationType.Fieldname)]
         public string FieldName { get { return fieldName; } set { fieldName = value; } }
 
         /// <summary>

@@ -9,7 +9,7 @@ using valreza.AF.Common;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.PageOcr.Quick;
-using valreza.AF.Common.PageOcr.Xml;
+using valreza.Learning.Core.IServices.Events;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Learning.Core.IServices.Recognition;
 using Ninject;

@@ -10,11 +10,23 @@ using valreza.Recognition.PostScriptActions;
 namespace valreza.Recognition.Recognition.PostScriptActions.AOTemp
 {
     /// <summary>
-    /// The helpers of the table post-processing that its other parts call: labels from any page, the stop page,
-    /// amount and star corrections, and part numbers written into the text column.
+    /// The run of the table post-processing and the helpers its other parts call: labels from any page, the stop
+    /// page, amount and star corrections, and part numbers written into the text column.
     /// </summary>
     public partial class TablePostProcessing : PostScriptActionBase
     {
+        /// <summary>
+        /// Runs after the script: cleans the painting (Lackierung) and ancillary-cost (Nebenkosten) tables of the report.
+        /// </summary>
+        public override void Process()
+        {
+            if (Results?.DataTables == null || OcrResults == null)
+                return;
+
+            ProcessLackierung();
+            ProcessNebenkosten();
+        }
+
         /// <summary>
         /// The result of the field on the first page (in page order) that has one, else null.
         /// </summary>

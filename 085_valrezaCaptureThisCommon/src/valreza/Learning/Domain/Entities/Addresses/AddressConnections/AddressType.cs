@@ -60,8 +60,6 @@ namespace valreza.Learning.Domain.Entities.Addresses.AddressConnections
         // address data read from a directory service; its search cache goes to a web client whole (089)
         Ldap = 24,
         // used by the completion screens (130)
-        ExternalClient = 25,
-        // used by the Garnerix plug-in (125)
-        SENDER = Sender
+        ExternalClient = 25
     }
 }

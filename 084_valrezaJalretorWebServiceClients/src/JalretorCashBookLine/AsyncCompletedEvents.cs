@@ -1,0 +1,7 @@
+// The completion events of the asynchronous calls of the service proxy beside this file.
+namespace valreza.Jalretor.WebServiceClients.JalretorCashBookLine {
+
+    public delegate void LoadTabCompletedEventHandler(object sender, LoadTabCompletedEventArgs e);
+
+    public delegate void SaveTabCompletedEventHandler(object sender, SaveTabCompletedEventArgs e);
+}

@@ -1,0 +1,15 @@
+// The completion events of the asynchronous calls of the service proxy beside this file.
+namespace valreza.Jalretor.WebServiceClients.JalretorOI {
+
+    public delegate void DeleteAllSettlementsCompletedEventHandler(object sender, DeleteAllSettlementsCompletedEventArgs e);
+
+    public delegate void LoadCompletedEventHandler(object sender, LoadCompletedEventArgs e);
+
+    public delegate void LoadTabCompletedEventHandler(object sender, LoadTabCompletedEventArgs e);
+
+    public delegate void LoadTabTestCompletedEventHandler(object sender, LoadTabTestCompletedEventArgs e);
+
+    public delegate void SaveCompletedEventHandler(object sender, SaveCompletedEventArgs e);
+
+    public delegate void SaveTabCompletedEventHandler(object sender, SaveTabCompletedEventArgs e);
+}
