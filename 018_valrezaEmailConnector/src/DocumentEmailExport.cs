@@ -201,7 +201,7 @@ namespace valreza.EmailConnector
                         // active for the send.
                         ServicePointManagerValidationCallback.Initialize();
                         var af = new Connectors.EmailConnectorRunner();
-                        af.SendEmail(clientEmailConfiguration, profile, receiverEmailAdresses, mailHeader, mailBody, filesToSend, true);
+                        af.SendEmail(clientEmailConfiguration, profile, receiverEmailAdresses, mailHeader, mailBody, filesToSend, true).Wait();
                     }
                     catch (System.Exception ex)
                     {

@@ -30,8 +30,8 @@ namespace valreza.Validation.Core
         {
             get
             {
-                // Resolved from the container on every access. The instance is not cached here.
-                return Kernel.Instance.Get<IValidationRepository>();
+                // The config's repository (set by a plug-in's factory), else resolved from the container on every access.
+                return Config?.ValidationRepository as IValidationRepository ?? Kernel.Instance.Get<IValidationRepository>();
             }
         }
 

@@ -4,15 +4,24 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using MimeKit;
+using valreza.CaptureThis.Common.Enums;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.EmailConnector.Configuration;
 using valreza.EmailConnector.Connectors;
 using valreza.ImportExport.Tests;
+using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
+using valreza.Learning.Core.IServices.Email;
+using valreza.Learning.Core.IServices.HealthMonitor;
+using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Email;
 using valreza.Learning.Domain.Entities.Profiles;
+using valreza.Learning.Domain.Entities.Recognition;
+using valreza.Translation.Service;
+using valreza.Workflow.Core;
+using valreza.Workflow.Core.Document;
 using Xunit;
 
 namespace valreza.EmailConnector.Tests
@@ -138,17 +147,38 @@ namespace valreza.EmailConnector.Tests
         }
 
         [Fact]
-        public void TheMailExportSendsTheDocumentFilesThroughSmtp()
+        public void TheMailExportSendsTheDocumentFilesThroughSmtpToTheAddressInTheDocument()
         {
             using (var imap = new ImapServer())
             using (var smtp = new SmtpServer())
             {
-                var file = Path.Combine(NewDirectory(), "Rechnung.pdf");
-                File.WriteAllText(file, "%PDF-1.4 export");
-                var clientConfiguration = new ClientEmailConfiguration { ClientId = 1, ClientName = "Mandant 1", EmailConfigurations = new List<IEmailConfiguration> { ImapConfig(imap, smtp) } };
+                var storage = NewDirectory();
+                var container = new DocumentContainer { Barcode = "BC4711" };
+                container.Header.DocumentId = Guid.NewGuid();
+                container.Header.StorageLocation = "2025";
+                var file = new DocumentContainerFile("Rechnung.pdf", Encoding.ASCII.GetBytes("%PDF-1.4 export"));
+                file.WriteFileType(FileType.Pdf);
+                container.DocumentFiles.Add(file);
+                var documentPath = Path.Combine(storage, "2025", container.Header.DocumentId.ToString());
+                Directory.CreateDirectory(documentPath);
+                File.WriteAllText(Path.Combine(documentPath, "Rechnung.pdf"), "%PDF-1.4 export");
+                container.GetOrCreateDocumentField("WorkflowStep1User").Set("empfaenger@127.0.0.1", "empfaenger@127.0.0.1");
+                container.GetOrCreateDocumentField("ExportEmailSubject").Set("Ihre Rechnung", "Ihre Rechnung");
 
-                new EmailConnectorRunner().SendEmail(clientConfiguration, CreateProfile(), new List<string> { "empfaenger@127.0.0.1" }, "Ihre Rechnung", "<p>Hallo</p>", new List<string> { file }, true).Wait();
+                // The services of the database layer (part 030) that the export asks.
+                ServiceFake<IClientService>.Bind();
+                ServiceFake<ILogService>.Bind();
+                ServiceFake<ITranslationService>.Bind((m, a) => m == "Translate" ? (a.Length > 1 && a[a.Length - 1] is string text ? text : a[0]) : null);
+                ServiceFake<IEmailTrustService>.Bind((m, a) => m == "IsValidEmailString" ? (object)((string)a[0]).Contains("@") : null);
+                ServiceFake<IFieldService>.Bind((m, a) => m == "GetFieldByInternalName" ? new Field { Name = (string)a[0] } : null);
+                ServiceFake<IClientEmailService>.Bind((m, a) => m == "List" || m == "GetConfigs" ? new List<IEmailConfiguration> { ImapConfig(imap, smtp) } : null);
+                ServiceFake<IHealthMonitorService>.Bind((m, a) => m == "GetStoragePath" ? storage : null);
 
+                // The export station creates the plug-in by its type name and calls it before its normal export.
+                new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.EmailConnector.DocumentEmailExport, valreza.EmailConnector")
+                    .Process(NewDirectory(), CreateProfile(), container, out var skipNormalExport);
+
+                Assert.True(skipNormalExport);
                 var mail = Assert.Single(smtp.Mails);
                 Assert.Contains("Subject: Ihre Rechnung", mail);
                 Assert.Contains("Rechnung.pdf", mail);

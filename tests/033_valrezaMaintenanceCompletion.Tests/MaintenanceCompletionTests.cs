@@ -55,18 +55,17 @@ namespace valreza.Maintenance.Completion.Tests
         {
             // VehicleDataControl validates through ValidateVehicleData; the plug-in's factory puts its repository into the config.
             ServiceFake<IValidationRepository>.Bind((m, a) => m == "get_Initialized" ? (object)true : null);
-            var calls = new System.Collections.Generic.List<string>();
-            var repository = new ServiceFake<IValidationRepository>((m, a) => { calls.Add(m); return
-                m == "get_Initialized" ? true : m == "IsMileageOfVehicle" ? (object)((string)a[0] == "HH-AB 123" && (int)a[1] == 45000) : null; }).Service;
+            var repository = new ServiceFake<IValidationRepository>((m, a) =>
+                m == "get_Initialized" || m == "LicensePlateExists" ? true
+                : m == "IsMileageOfVehicle" ? (object)((string)a[0] == "HH-AB 123" && (int)a[1] == 45000) : null).Service;
             var executer = new ValidationExecuter();
             executer.Initialize(new ValidationConfigContainer { ValidationRepository = repository });
             var input = new ValidationInputContainer();
-            input.LicensePlateNo = new ValidationInputField<string>("LicensePlateNo", "HH;AB;123") { Validity = ValidityContainer.SafeByDatabase };
+            input.LicensePlateNo = new ValidationInputField<string>("LicensePlateNo", "HH;AB;123");
             input.Mileage = new ValidationInputField<decimal?>("Mileage", 45000m);
 
             var output = executer.ValidateVehicleData(input);
 
-            Assert.Equal("", string.Join(",", calls) + output.Mileage.Validity + output.LicensePlateNo.Validity);
             Assert.Equal(ValidityContainer.SafeByDatabase, output.Mileage.Validity);
         }
     }

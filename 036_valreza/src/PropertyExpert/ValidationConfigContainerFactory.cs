@@ -1,4 +1,4 @@
-using valreza.Validation.Core;
+using valreza.Learning.Domain.Validation;
 using valreza.Learning.Core.IServices.Validation;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Validation.IRepositories;
