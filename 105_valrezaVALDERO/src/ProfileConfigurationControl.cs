@@ -7,6 +7,7 @@ using valreza.CaptureThis.Common.Assemblies;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Domain.Entities.Profiles;
+using valreza.Learning.WinForms.ProfileCustomSettings;
 
 namespace valreza.VALDERO
 {

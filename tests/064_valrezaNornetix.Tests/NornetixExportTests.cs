@@ -90,6 +90,22 @@ namespace valreza.Nornetix.Tests
         }
 
         [Fact]
+        public void CustomExportWritesTheVarFileFromTheConfiguredColumns()
+        {
+            BindServices();
+            var directory = NewDirectory();
+            var config = Path.Combine(directory, "Nscale.csv");
+            File.WriteAllText(config, "Spaltenname;Feldtyp;Länge;InternalName\r\nBelegnummer;Text;20;InvoiceNumber\r\n", Encoding.Default);
+            var profile = new Profile();
+            profile.CustomSettings[ProfileCustomSettingConstants.CUSTOM_NSCALE_EXPORT_CONFIG_FILES] = config;
+            profile.CustomSettings[ProfileCustomSettingConstants.XtCon_BIN_Path] = directory;
+
+            Assert.Throws<Win32Exception>(() => CreateExport("valreza.Nornetix.Export.NornetixCustomExport").Process(directory, profile, CreateInvoice(), out _));
+
+            Assert.Contains("Belegnummer=RE-4711", File.ReadAllText(Path.Combine(directory, "BC4711.txt.err"), Encoding.Unicode));
+        }
+
+        [Fact]
         public void WebServiceExportPostsTheCimFieldsAndTheDocumentToTheNscaleService()
         {
             BindServices();

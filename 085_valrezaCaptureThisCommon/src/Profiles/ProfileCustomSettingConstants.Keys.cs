@@ -880,6 +880,7 @@ namespace valreza.CaptureThis.Common.Profiles
         public const string VALDERO_InvoiceXmlExport_RootNode = "VALDERO_InvoiceXmlExport_RootNode";
         public const string VALDERO_WriteSideInfoPerElement = "VALDERO_WriteSideInfoPerElement";
         public const string VALDERO_XML_EXPORT_FDATA_CONFIG = "VALDERO_XML_EXPORT_FDATA_CONFIG";
+        public const string VALDERO_XML_EXPORT_FDATA_CONFIG_IN_SIDEINFO = "VALDERO_XML_EXPORT_FDATA_CONFIG_IN_SIDEINFO";
         public const string VALDERO_XML_EXPORT_PGAPPEND_PGCHEAD_CONFIG = "VALDERO_XML_EXPORT_PGAPPEND_PGCHEAD_CONFIG";
         public const string VALDERO_XML_EXPORT_RGAPPEND_RGHEAD_CONFIG = "VALDERO_XML_EXPORT_RGAPPEND_RGHEAD_CONFIG";
         public const string VALIDATION_RESET_WRONG_NON_LEARNING_RESULTS_IF_GROSS_IS_SAFE = "VALIDATION_RESET_WRONG_NON_LEARNING_RESULTS_IF_GROSS_IS_SAFE";

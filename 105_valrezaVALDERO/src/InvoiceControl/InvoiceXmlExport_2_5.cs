@@ -357,5 +357,80 @@ namespace valreza.VALDERO.InvoiceControl
                 _log.Error(ex);
             }
         }
+            /// <summary>
+        /// Assembles the Direct Invoice Control XML from the field mappings: the control nodes
+        /// (ArchiveFile, Scan, Status, RGCONTROL), the invoice head RGHEAD with its VAT, bank,
+        /// side-info and append nodes, then one RGPOS per row of the invoice line items.
+        /// </summary>
+        protected override XDocument WriteXDocument()
+        {
+            var clientExternalNumber = GetClientExternalNumber(_documentContainer);
+            var dataTableForCsvImportExportCreator = new DataTableForCsvImportExportCreator();
+
+            var doc = new XDocument();
+            doc.SetVALDERODeclaration();
+            var rootNode = new XElement(_fieldMappings.First(x => x.ValderoParentNode.Equals("ROOT")).ValderoNode);
+            doc.Add(rootNode);
+
+            foreach (var controlNodeName in new[] { ValderoConstants.ARCHIVEFILE_ELEMENTNAME, ValderoConstants.SCAN_ELEMENTNAME, ValderoConstants.STATUS_ELEMENTNAME, "RGCONTROL" })
+            {
+                rootNode.Add(WriteMappedNode(controlNodeName, name => _documentContainer.GetResultByInternalName(name)?.Text));
+            }
+
+            var rgHeadNode = WriteMappedNode(ValderoConstants.RGHEAD_ELEMENTNAME, name => _documentContainer.GetResultByInternalName(name)?.Text);
+            rgHeadNode.Add(WriteMappedNode(ValderoConstants.RGVAT_ELEMENTNAME, name => _documentContainer.GetResultByInternalName(name)?.Text));
+            WriteNodeForRGBANK(rgHeadNode);
+            WriteFDataNode(_profile, clientExternalNumber, rgHeadNode, _documentContainer, dataTableForCsvImportExportCreator);
+            WriteRGAPPENDNode(_profile, clientExternalNumber, rgHeadNode, _documentContainer, dataTableForCsvImportExportCreator);
+            rootNode.Add(rgHeadNode);
+
+            foreach (var lineItemTable in _documentContainer.LineItemData.Values.Where(x => string.Equals("Invoice Line Items", x.TableName)))
+            {
+                foreach (var row in lineItemTable)
+                {
+                    rootNode.Add(WriteMappedNode(ValderoConstants.RGPOS_ELEMENTNAME,
+                        name => row.LinkedDataCells.FirstOrDefault(c => c.InternalNameOfField == name && !string.IsNullOrWhiteSpace(c.Text))?.Text));
+                }
+            }
+
+            return doc;
+        }
+
+        /// <summary>
+        /// One element for a parent node with a child per mapping: values the code computes
+        /// (NODE_PERCODE), virtual values, or the text of the mapped field; empty values are left out.
+        /// </summary>
+        private XElement WriteMappedNode(string parentValderoNode, Func<string, string> getFieldText)
+        {
+            var parentNode = new XElement(parentValderoNode);
+            foreach (var mapping in GetMappingsForValderoNode(parentValderoNode))
+            {
+                var node = new XElement(mapping.ValderoNode);
+                switch (mapping.ValrezaField)
+                {
+                    case "NODE_PERCODE":
+                        if (mapping.ValderoNode == ValderoConstants.EXTID_ELEMENTNAME) SetExtId(node);
+                        else if (mapping.ValderoNode == ValderoConstants.FILENAME_ELEMENTNAME) SetFileName(node, _lastProcessedFilename);
+                        else if (mapping.ValderoNode == ValderoConstants.FILEDOKTYP_ELEMENTNAME) SetFiletype(node, _lastProcessedFilename);
+                        else if (mapping.ValderoNode == "ID") node.Value = ArchiveId;
+                        break;
+                    case "NODE_VIRTUAL":
+                        node.Value = ResolveVirtualNodeValues(mapping) ?? "";
+                        break;
+                    default:
+                        var text = getFieldText(mapping.ValrezaField);
+                        if (!string.IsNullOrWhiteSpace(text))
+                        {
+                            node.Value = IsAmountNode(mapping) ? ParseAmountValues(text) : IsDiscountNode(mapping) ? ParseDiscountValues(text) : text;
+                        }
+                        break;
+                }
+                if (!string.IsNullOrEmpty(node.Value))
+                {
+                    parentNode.Add(node);
+                }
+            }
+            return parentNode;
+        }
     }
 }

@@ -279,7 +279,7 @@ namespace valreza.VALDERO.InvoiceControl
 
                 foreach (var split in splits)
                 {
-                    var sender = new Learning.Core.Services.Sepa.IbanValidator();
+                    var sender = new Learning.Core.Services.SupplierFinder.IbanValidator();
 
                     if (!sender.IsMatch(split))
                     {
@@ -356,9 +356,14 @@ namespace valreza.VALDERO.InvoiceControl
         /// PD nodes, mapped fields, virtual nodes, bank, extra data, then one element per mapped
         /// line-item cell.
         /// </summary>
+        protected override List<ValrezaValderoMapping> InitFieldMappings(Profile profile, string clientExternalNumber)
+        {
+            return new ValrezaValderoConfirmationMappingFactory().InitFieldMappings(profile, clientExternalNumber);
+        }
+
         protected override XDocument WriteXDocument()
         {
-            var clientExternalNumber = this._documentContainer.GetSenderExtNumberOrCC();
+            var clientExternalNumber = GetClientExternalNumber(this._documentContainer);
 
             XDocument doc = new XDocument();
             doc.SetVALDERODeclaration();
@@ -398,8 +403,8 @@ namespace valreza.VALDERO.InvoiceControl
                 // Search for Purchase Order Table and order based on recognition source.
                 Lazy<string> orderNrOnDocument = new Lazy<string>(() =>
                 {
-                    var tables = _documentContainer.LineItemData.Where(x => string.Equals("Order Confirmation Line Items", x.TableName)).OrderBy(x => x.Rows.Count);
-                    var manualTable = _documentContainer.LineItemData.Where(x => string.Equals("AccountingTable", x.TableName));
+                    var tables = _documentContainer.LineItemData.Values.Where(x => string.Equals("Order Confirmation Line Items", x.TableName)).OrderBy(x => x.Rows.Count);
+                    var manualTable = _documentContainer.LineItemData.Values.Where(x => string.Equals("AccountingTable", x.TableName));
 
                     var manRes = manualTable.ToList();
                     var tableRes = tables.ToList();
@@ -407,7 +412,7 @@ namespace valreza.VALDERO.InvoiceControl
                     var results = new List<LineItemDataTable>();
                     results.AddRange(manRes);
                     results.AddRange(tableRes);
-                    string[] orderedRecognitionSourcesByPriority = RecognitionSourceExtension.GetOrderedRecognitionSourcesByPriority();
+                    string[] orderedRecognitionSourcesByPriority = RecognitionSourceExtension.GetDefaultOrderedRecognitionSource();
                     // Tables are ranked by recognition-source priority, so the first order number
                     // found in the best-ranked source wins. Manual tables are listed first only so
                     // that ties keep that order, because OrderBy is stable.
@@ -459,7 +464,7 @@ namespace valreza.VALDERO.InvoiceControl
                 });
 
                 // For every row on the invoice table.
-                foreach (var rowItem in _documentContainer.LineItemData.Where(x => string.Equals("Invoice Line Items", x.TableName)).OrderBy(x => x.Rows.Count))
+                foreach (var rowItem in _documentContainer.LineItemData.Values.Where(x => string.Equals("Invoice Line Items", x.TableName)).OrderBy(x => x.Rows.Count))
                 {
                     var firstRow = rowItem.OrderBy(x => x.Page).ThenBy(x => x.FirstLine).FirstOrDefault();
 
@@ -501,7 +506,7 @@ namespace valreza.VALDERO.InvoiceControl
 
                                 if (unitCol != null)
                                 {
-                                    var unitCell = row.GetCellAtColumn(unitCol);
+                                    var unitCell = row.GetCellByColumn(unitCol);
 
                                     if (unitCell != null && !string.IsNullOrEmpty(unitCell.Text))
                                     {

@@ -11,6 +11,8 @@ using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.ValueObjects.Mail;
 using valreza.ImportExport.DocumentContainerExport.StandardExport;
 using valreza.Workflow.Core;
+using valreza.Workflow.Core.Document;
+using valreza.Workflow.Core.Util;
 using Ninject;
 using System;
 using System.IO;
@@ -389,9 +391,74 @@ public abstract class VALDEROExportBase : StandardExportBase
         }
     }
 
+    /// <summary>
+    /// Exports the document files of a supported doctype and writes the VALDERO XML beside the first
+    /// of them, under the same name with the extension "xml".
+    /// </summary>
+    public void Process(string directoryName, Profile profile, object documentContainer, out bool skipNormalExport)
+    {
+        skipNormalExport = true;
+        var document = documentContainer as DocumentContainer;
+        if (document == null)
+            throw new ArgumentException($"Parameter {nameof(documentContainer)} is no {nameof(DocumentContainer)}");
+        if (!IsDocumentDoctypeSupportedByThisExport(document))
+            return;
+
+        Setup(document, "Standard VALDERO Export");
+        _documentContainer = document;
+        _profile = profile;
+        _client = GetClient(document);
+        _fieldMappings = InitFieldMappings(profile, GetClientExternalNumber(document));
+
+        directoryName = PrepareOutputDirectory(directoryName, profile, document);
+        PrepareContainer(document, profile);
+
+        var documentFileExportHelper = new DocumentFileExportHelper(profile, document);
+        ResetFieldNames(document);
+        foreach (DocumentContainerFile documentFile in document.DocumentFiles)
+        {
+            if (documentFile.IgnoreInExport())
+                continue;
+            var documentFilePath = documentFileExportHelper.WriteDocument(directoryName, WriteLog, documentFile);
+            SetFileNameByFileType(document, documentFilePath, documentFile.GetFileType());
+            if (string.IsNullOrEmpty(_lastProcessedFilename))
+            {
+                SetFileName(document, documentFilePath);
+                _lastProcessedFilename = documentFilePath;
+            }
+        }
+
+        var xmlFileName = Path.ChangeExtension(_lastProcessedFilename, "xml");
+        WriteXDocument().Save(xmlFileName);
+        WriteLog(string.Format("Dokument wurde exportiert nach: {0}", xmlFileName));
+    }
+
+    /// <summary>The field mappings of this export, from the invoice mapping factory unless overridden.</summary>
+    protected virtual List<ValrezaValderoMapping> InitFieldMappings(Profile profile, string clientExternalNumber)
+    {
+        return new ValrezaValderoMappingFactory().InitFieldMappings(profile, clientExternalNumber);
+    }
+
+    internal List<ValrezaValderoMapping> ValrezaValderoMappings => _fieldMappings;
+
+    /// <summary>Builds the VALDERO XML of the current document.</summary>
+    protected virtual XDocument WriteXDocument()
+    {
+        throw new NotSupportedException();
+    }
+
     protected override ICollection<string> GetConfigFiles(Profile profile)
     {
         throw new NotSupportedException();
+    }
+}
+
+internal static class VALDEROXDocumentExtensions
+{
+    /// <summary>The declaration every VALDERO XML starts with.</summary>
+    internal static void SetVALDERODeclaration(this XDocument document)
+    {
+        document.Declaration = new XDeclaration("1.0", "UTF-8", null);
     }
 }
 
