@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Net.Mail;
+using AE.Net.Mail.Imap;
 
 namespace AE.Net.Mail
 {
@@ -44,11 +45,6 @@ namespace AE.Net.Mail
 		public string Name { get; set; }
 	}
 
-	public class Mailbox
-	{
-		public string Name { get; set; }
-	}
-
 	public class SearchCondition
 	{
 		public string Value { get; private set; }
@@ -77,6 +73,8 @@ namespace AE.Net.Mail
 
 namespace AE.Net.Mail.Imap
 {
-	// The namespace that the library's IMAP types come from; the connector imports it.
-	internal static class NamespaceMarker { }
+	public class Mailbox
+	{
+		public string Name { get; set; }
+	}
 }
