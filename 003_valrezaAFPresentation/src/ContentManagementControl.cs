@@ -43,6 +43,14 @@ namespace valreza.AF.Presentation
             Save = save,
             Cancel = cancel,
             Refresh = refresh,
+            // discarding the edits, as the Torderel settings tab names it (118)
+            Undo = cancel,
+            // the names of the admin and data-source screens (032): BackToSource undoes the edits, Reset reloads
+            New = createNew,
+            Copy = copy,
+            Delete = delete,
+            BackToSource = cancel,
+            Reset = refresh,
             /// <summary>
             /// Because every bit is set, ViewButtons(Action.all) shows every button, refresh
             /// included.

@@ -54,7 +54,7 @@ public interface IValueListService : IService
     /// <summary>
     /// forceRefresh reloads the cache even when it is already filled.
     /// </summary>
-    void InitCache(bool forceRefresh);
+    void InitCache(bool forceRefresh = false);
 
     int GetRowCount(IValueList valueList);
     /// <summary>

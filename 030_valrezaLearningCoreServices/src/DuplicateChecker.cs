@@ -199,6 +199,35 @@ namespace valreza.Learning.Core.Services
             return found;
         }
 
+        /// <summary>
+        /// The call form of the customer completion and post-processing scripts (164): the record
+        /// is built as above, with invoice number, sender, date and gross amount taken from the
+        /// named fields where names are given. The stored duplicate records are the one store that
+        /// is searched, so both passes (newVersion, storedProcedure) search them. Returns the
+        /// barcode of the first duplicate, or null.
+        /// </summary>
+        public string GetDuplicate(bool fromCompletion, string barcode, string archiveId, string userName, bool newVersion, bool storedProcedure,
+            string invoiceNumberFieldName, string senderFieldName, string invoiceDateFieldName, string grossFieldName,
+            out DuplicateRecordAction action, bool logVerbose = false, bool ignoreOwnArchiveId = true)
+        {
+            DuplicateRecord record = CreateDuplicateRecordContainer(barcode, archiveId);
+            if (!string.IsNullOrEmpty(invoiceNumberFieldName))
+                record.DocumentNumber = GetFieldValue(invoiceNumberFieldName)?.ToString() ?? "";
+            if (!string.IsNullOrEmpty(senderFieldName))
+            {
+                var sender = GetFieldValue(senderFieldName);
+                record.Sender = (sender as valreza.CaptureThis.Common.Recognition.IValueRow)?.Key ?? sender?.ToString() ?? "";
+            }
+            if (!string.IsNullOrEmpty(invoiceDateFieldName) && GetFieldValue(invoiceDateFieldName) is DateTime invoiceDate)
+                record.DocumentDate = invoiceDate;
+            if (!string.IsNullOrEmpty(grossFieldName) && GetFieldValue(grossFieldName) is decimal gross)
+                record.TotalAmount = gross;
+
+            DuplicateRecordCheckResult found = GetDuplicate(fromCompletion, userName, record, logVerbose, ignoreOwnArchiveId);
+            action = found?.DuplicateRecordAction ?? DuplicateRecordAction.None;
+            return found?.FirstDuplicateBarcode;
+        }
+
         private DuplicateRecord CreateDuplicateRecordContainer(string barcode, string archiveId)
         {
             // CompanyOrganizationvalreZa3

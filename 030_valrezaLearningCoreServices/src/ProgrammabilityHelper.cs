@@ -23,7 +23,7 @@ namespace valreza.Learning.Core.Services
     /// Either argument may be null; completion always takes precedence over recognition when both
     /// are set.
     /// </summary>
-    public void Intialize(ICompletionProgrammability completionBase, ProgrammabilityBase recognitionBase)
+    public void Intialize(ICompletionProgrammability completionBase, ProgrammabilityBase recognitionBase = null)
     {
       _completionBase = completionBase;
       _recognitionBase = recognitionBase;

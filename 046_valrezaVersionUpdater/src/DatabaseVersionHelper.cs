@@ -35,7 +35,7 @@ namespace valreza.VersionUpdater
             }
         }
 
-        public static bool IsDatabaseVersionOKWithTimeoutInSeconds(int maxTimeOutInSeconds)
+        public static bool IsDatabaseVersionOKWithTimeoutInSeconds(int maxTimeOutInSeconds = 0)
         {
             Stopwatch stopwatch = Stopwatch.StartNew();
             int secondsToWait;

@@ -154,11 +154,11 @@ namespace valreza.VersionUpdater
                 bool changed = false;
 
                 AppConfigBindingRedirectUpdater.CreateOrUpdateAssemblyBinding(
-                    AppConfigBindingRedirectUpdater.BindingRedirects.ProxyTestVersion,
+                    AppConfigBindingRedirectUpdater.BindingRedirects.MicrosoftIdentityModelAbstractions,
                     configName, ref changed);
 
                 AppConfigBindingRedirectUpdater.CreateOrUpdateAssemblyBinding(
-                    AppConfigBindingRedirectUpdater.BindingRedirects.SystemRunTime,
+                    AppConfigBindingRedirectUpdater.BindingRedirects.SystemRuntimeCompilerServicesUnsafe,
                     configName, ref changed);
 
                 if (changed)

@@ -879,7 +879,7 @@ namespace valreza.VersionUpdater
 
             // The row-match defaults come from the helpers that use them, so both share the same
             // default value.
-            profile.GetCustomSettingAndCreateIfNotSet(ProfileCustomSettingConstants.ROWMATCH_ARTICLE, Validations.Recognition4ArticlePositionDataByValidationInputRow.GET_ROWMATCH_ARTICLE_DEFAULT());
+            profile.GetCustomSettingAndCreateIfNotSet(ProfileCustomSettingConstants.ROWMATCH_ARTICLE, Recognition4ArticlePositionDataByValidationInputRow.GET_ROWMATCH_ARTICLE_DEFAULT());
             profile.GetCustomSettingAndCreateIfNotSet(ProfileCustomSettingConstants.ROWMATCH_ORDERS, OrderCheckHelper.GET_ROWMATCH_ORDER_DEFAULT());
             profile.GetCustomSettingAndCreateIfNotSet(ProfileCustomSettingConstants.ROWMATCH_ORDERPOSITIONS, OrderCheckHelper.GET_ROWMATCH_ORDERPOSITIONS_DEFAULT());
             profile.GetCustomSettingAndCreateIfNotSet(ProfileCustomSettingConstants.ROWMATCH_DELIVERIES, DeliveryCheckHelper.GET_ROWMATCH_DELIVERY_DEFAULT());
@@ -1148,9 +1148,9 @@ namespace valreza.VersionUpdater
 
             // bissle umbenennen
             profile.RenameCustomSetting("Recognition_Enable_TopDownFilter_On_OeResults", ProfileCustomSettingConstants.Recognition_EnableTopDownFilterOnOeResults);
-            // On an empty database the tasks are handled without saving, and the profile is saved
-            // right after this.
-            profileService.HandleSelectedTasks(profile, save: !UpdaterSession.Instance.IsDatabaseEmpty);
+            // On an existing database active lookup tables stay active; on an empty one they follow
+            // the tasks. The profile is saved right after this.
+            profileService.HandleSelectedTasks(profile, keepActive: !UpdaterSession.Instance.IsDatabaseEmpty);
 
             // noch einmal abspeicherng für die Customsetting!
             profileService.Update(profile);
@@ -1206,9 +1206,9 @@ namespace valreza.VersionUpdater
             // them. The custom setting shows a wrong value in the lookup otherwise.
             fieldService.SetUseColumnForExport("PayLock", true, x => x.ValueListColumnType == ValueListColumnType.ExportSource); // wird im PayLock Feld in der Rule verwendet... WICHTIG ANDERS SIEHTS CUSTOMSETTING FALSCH AUS IM LOOKUP!
 
-            // The statistic migration runs only during the execute step, never in other update
-            // steps.
-            if (updateStep == UpdateStep.Step2Execute)
+            // The statistic migration runs only in the step after the update of the components
+            // (PostUpdate), never before it.
+            if (updateStep == UpdateStep.PostUpdate)
             {
                 // neue einheitliche statistiken!
                 var newTablesStatisticConfigurationService = serviceFactory.Get<ITablesStatisticConfigurationService>();

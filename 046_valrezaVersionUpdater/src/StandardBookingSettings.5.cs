@@ -26,6 +26,7 @@ using System.Xml.Linq;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
 using valreza.VersionUpdater.VersionUpdates;
 using valreza.Learning.Domain.ValueObjects;
+using valreza.Learning.Domain.Entities.ValueListEntities;
 using System.Data.SqlClient;
 #endregion using directives
 

@@ -1,26 +1,16 @@
 using valreza.AF.Common.Logging;
-using valreza.CompletionV2.Services.Document;
 using valreza.CompletionV2.WinForm.Layout;
 using valreza.Data;
 using valreza.Learning.Core.IServices;
 using Ninject;
 using Ninject.Modules;
-using valreza.AF.Common.Messages;
 using valreza.AF.Presentation.Commands;
 using valreza.CompletionV2.WinForm.Factories;
-using valreza.CompletionV2.Common.Statistic;
 using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Core.IServices.Completion.Validation;
 using valreza.CompletionV2.Services.Validation;
 using valreza.CompletionV2.WinForm.Validations;
-using valreza.Learning.Core.IServices.File;
-using valreza.CompletionV2.WinForm.AutomaticCommands;
-using valreza.SplitThis.API;
-using valreza.CompletionV2.WinForm.Statistic;
-using valreza.CompletionV2.Commands;
-using valreza.CompletionV2.Common.Commands;
 using valreza.Learning.Domain.Entities;
-using valreza.CompletionV2.WinForm.DockingFormComponents;
 
 namespace valreza.Completion
 {

@@ -1,5 +1,3 @@
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
-using valreza.CompletionV2.WinForm.Statistic;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Domain.Entities.Login;

@@ -3,7 +3,6 @@ using System;
 using Microsoft.Win32;
 using Ninject;
 
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 using valreza.Translation.Service;
 using valreza.Translation;
 

@@ -5,7 +5,6 @@ using valreza.CaptureThis.Common.Profiles;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Repositories;
 using valreza.Workflow.Core;
 using Torderel.Torderel.Repositories;
 using Torderel.Torderel.Services;

@@ -4,6 +4,7 @@ using System.Linq;
 using valreza.AF.Common;
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.Assemblies;
+using valreza.Imaging.Tools;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Core.IServices.Programmability;
 

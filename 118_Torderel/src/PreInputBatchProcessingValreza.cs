@@ -8,7 +8,6 @@ using System;
 using System.IO;
 using System.Linq;
 using valreza.AF.Common.Extensions;
-using valreza.Learning.Domain.Repositories;
 using valreza.Workflow.Core;
 
 namespace Torderel

@@ -13,7 +13,7 @@ namespace Torderel
     [System.Obsolete("Kann nach Merge 4.11 entfernt werden")]
     public class PreInputFileProcessing : IPreInputFileProcessing
     {
-        public void Process(string fileName, Profile profile, object documentContainer)
+        public void Process(string fileName, Profile profile, object documentContainer, bool isAttatchment = false)
         {
             var container = documentContainer as DocumentContainer;
 

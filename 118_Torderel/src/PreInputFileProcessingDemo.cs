@@ -4,7 +4,6 @@ using valreza.CaptureThis.Common.Assemblies;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Repositories;
 using valreza.Workflow.Core;
 
 namespace Torderel

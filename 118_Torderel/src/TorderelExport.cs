@@ -212,10 +212,10 @@ namespace Torderel
             string konto;
             switch (documentInputType)
             {
-                case DocumentInputType.In:
+                case DocumentInputType.Incoming:
                     konto = kred;
                     break;
-                case DocumentInputType.Out:
+                case DocumentInputType.Outgoing:
                     konto = deb;
                     break;
                 default:
@@ -357,9 +357,9 @@ namespace Torderel
                     // "E" means incoming and "A" outgoing; any other value must be an enum name,
                     // and a value Enum.Parse cannot read lands in the catch and also becomes In.
                     if (resultFromContainer.Text == "E") 
-                        type = DocumentInputType.In;
+                        type = DocumentInputType.Incoming;
                     else if (resultFromContainer.Text == "A")
-                        type = DocumentInputType.Out;
+                        type = DocumentInputType.Outgoing;
                     else
                     {
                         var result = resultFromContainer.InternalValue?.ToString() ?? "";
@@ -373,7 +373,7 @@ namespace Torderel
                 // incoming, with a warning in the log.
                 if (type == DocumentInputType.Unknown)
                 {
-                    type = DocumentInputType.In;
+                    type = DocumentInputType.Incoming;
                     _log.WarnFormat("Use default DocumentInputType: {0}", type);
                 }
                 return type;
@@ -381,7 +381,7 @@ namespace Torderel
             catch (Exception ex)
             {
                 _log.Error(ex);
-                return DocumentInputType.In;
+                return DocumentInputType.Incoming;
             }
         }
 
@@ -531,13 +531,13 @@ namespace Torderel
             {
                 throw new Exception("Dokumenteingangstyp Feld nicht gefüllt");
             }
-            // The field text is compared with the enum names "In" and "Out", not the "E"/"A" codes
-            // accepted by the table export.
-            if (resultDocInputText.Text == DocumentInputType.In.ToString())
+            // The field text is read as a name or display name of the direction, not as the "E"/"A"
+            // codes accepted by the table export.
+            if (resultDocInputText.Text.IsIncoming())
             {
                 dokumenttyp = "Eingangsrechnung";
             }
-            else if (resultDocInputText.Text == DocumentInputType.Out.ToString())
+            else if (resultDocInputText.Text.IsOutgoing())
             {
                 dokumenttyp = "Ausgangsrechnung";
             }

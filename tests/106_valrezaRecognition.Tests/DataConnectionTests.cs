@@ -119,6 +119,48 @@ namespace valreza.Recognition.Tests
             Assert.Equal(FuzzyType.Like, result.FuzzyType);
             Assert.Equal("KÖLN", city.Text.ToUpper());
         }
+
+        // The invoice-number check of a SQL CE source (its stand-in): the Validations table holds the number's pattern
+        // for the supplier found on the page; a number read with a trailing separator is trimmed until it fits.
+        [Fact]
+        public void InvoiceNumberIsTrimmedToThePatternOfTheSqlCeSource()
+        {
+            using (var connection = new System.Data.SqlServerCe.SqlCeConnection("Data Source=" + Path.Combine(folder, "validations.sdf")))
+            {
+                connection.Open();
+                var command = connection.CreateCommand();
+                command.CommandText = "CREATE TABLE Validations (SupplierRefId NVARCHAR(20), Fieldname NVARCHAR(50), Type NVARCHAR(5), Value NVARCHAR(100)); " +
+                    "INSERT INTO Validations VALUES ('lief-1001', 'InvoiceNo', '1', '^RE-\\d{4}$')";
+                command.ExecuteNonQuery();
+            }
+            string field(string name, string pattern) =>
+                "<Property Name=\"ItemName\" Type=\"System.String\" Value=\"" + name + "\" />\n" +
+                "<Property Name=\"FieldValidator\" Type=\"valreza.Recognition.Recognition.FieldValidator.ValidationRegex, valreza.Recognition\">\n" +
+                "<Property Name=\"Regexes\" Type=\"System.String[]\"><Key Type=\"System.Int32\" Value=\"0\" /><Value Type=\"System.String\" Value=\"" + pattern + "\" /></Property>\n</Property>\n";
+            File.WriteAllText(Path.Combine(folder, "supplier.xml"),
+                "<Valreza.RecognitionScript><Script>\n" +
+                "<Property Name=\"ScriptProcessor\" Type=\"valreza.Recognition.ScriptProcessor, valreza.Recognition\"><Value>\n" +
+                "<Property Name=\"DatabaseConfigurationFile\" Type=\"System.String\" Value=\"connections.xml\" />\n" +
+                Step(0, "valreza.Recognition.RecognitionField", field("SupplierRefId", "^lief-1\\d+$")) +
+                Step(1, "valreza.Recognition.RecognitionField", field("InvoiceNo", "^RE-")) +
+                Step(2, "valreza.Recognition.ValidationGroup",
+                    "<Property Name=\"Validation\" Type=\"valreza.Recognition.Validation.DatabaseFormatValidation, valreza.Recognition\">\n" +
+                    "<Property Name=\"FieldName\" Type=\"System.String\" Value=\"InvoiceNo\" />\n" +
+                    "<Property Name=\"ConnectionIdentifier\" Type=\"System.Guid\" Value=\"" + Identifier + "\" />\n</Property>\n") +
+                "</Value></Property>\n</Script></Valreza.RecognitionScript>");
+            File.WriteAllText(Path.Combine(folder, "connections.xml"), Connections("valreza.Recognition.ScriptDataConnection.SqlCeDatabaseConnection",
+                "<Property Name=\"Path\" Type=\"System.String\" Value=\"validations.sdf\" />\n"));
+            File.WriteAllText(Path.Combine(folder, "invoice.xml"), OcrXml.Replace("<wd l=\"100\" t=\"300\" r=\"400\" b=\"340\">Kreditor</wd>", "<wd l=\"100\" t=\"500\" r=\"400\" b=\"540\">RE-4712;</wd>"));
+            var processor = new ScriptProcessor();
+            processor.Initialize(Path.Combine(folder, "supplier.xml"), "", "");
+            processor.EnableClassification = false;
+
+            processor.ProcessScript(Path.Combine(folder, "invoice.xml"), null, 0, false);
+
+            var invoiceNo = processor.Results.GetResult("InvoiceNo", 1);
+            Assert.Equal("RE-4712", invoiceNo.Text);
+            Assert.True(invoiceNo.Valid);
+        }
     
         private static string Step(int index, string type, string properties)
         {

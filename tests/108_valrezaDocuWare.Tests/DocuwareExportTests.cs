@@ -12,11 +12,24 @@ using System.Threading;
 using Ninject;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.CaptureThis.Common.Enums;
+using valreza.AF.Data.UnitOfWork;
 using valreza.CaptureThis.Common.Profiles;
-using valreza.DocuWare.Export;
+using valreza.CaptureThis.Common.Recognition.ValueLists;
+using valreza.ImportExport.Import;
+using valreza.Learning.Core.IServices.Addresses;
+using valreza.Learning.Core.IServices.Addresses.Clients;
+using valreza.Learning.Data.Cache.Cache;
+using valreza.Learning.Domain.Entities.Addresses.Clients;
+using valreza.Learning.Domain.Entities.Recognition;
+using valreza.Learning.Domain.Entities.Recognition.ValueLists;
+using valreza.Learning.Domain.ValueObjects.CommonDataExchange;
+using valreza.Learning.Domain.ValueObjects.Recognition;
+using valreza.Learning.Domain.ValueObjects.ValueLists;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Workflow.Core;
 using valreza.Workflow.Core.Document;
@@ -30,7 +43,7 @@ namespace valreza.DocuWare.Tests
     internal class ServiceFake<T> : RealProxy
     {
         private readonly Func<string, object[], object> _answer;
-        private ServiceFake(Func<string, object[], object> answer) : base(typeof(T)) { _answer = answer; }
+        public ServiceFake(Func<string, object[], object> answer) : base(typeof(T)) { _answer = answer; }
         public override IMessage Invoke(IMessage msg)
         {
             var call = (IMethodCallMessage)msg;
@@ -84,6 +97,8 @@ namespace valreza.DocuWare.Tests
                     answer = "{\"Stamp\":[]}";
                 else if (path == "FileCabinets/fc-42/Documents" || path == "FileCabinets/fc-42/Documents/7")
                     answer = "{\"Id\":7}";
+                else if (path == "FileCabinets/fc-50/Documents")
+                    answer = "{\"Items\":[" + ArchivedDocument(7, "0001") + "," + ArchivedDocument(8, "0002") + "]}";
                 else if (path == "FileCabinets/fc-42/Documents/7/Annotation")
                     answer = "{}";
                 else
@@ -95,6 +110,9 @@ namespace valreza.DocuWare.Tests
                 context.Response.Close();
             }
         }
+
+        private static string ArchivedDocument(int id, string client) =>
+            "{\"Id\":" + id + ",\"CreatedAt\":\"2026-04-16T17:48:24\",\"Fields\":[{\"FieldName\":\"Barcode\",\"Item\":\"25040276" + id + "\"},{\"FieldName\":\"Mandant\",\"Item\":\"" + client + "\"}]}";
 
         public void Dispose() => _listener.Close();
     }
@@ -134,6 +152,36 @@ namespace valreza.DocuWare.Tests
             return container;
         }
 
+        private static IPreExportFileProcessing CreateExport() =>
+            new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.DocuWare.Export.DocuwareExport, valreza.DocuWare");
+
+        [Fact]
+        public void ImportCopiesTheArchivedPdfOfEachDocumentOfTheListedClientsIntoTheInputDirectory()
+        {
+            using (var server = new PlatformServer())
+            {
+                var root = Path.Combine(Path.GetTempPath(), "108_" + Guid.NewGuid().ToString("N"));
+                var archive = Path.Combine(root, "archive");
+                var input = Directory.CreateDirectory(Path.Combine(root, "input")).FullName;
+                foreach (var (client, id) in new[] { ("0001", "0000000007"), ("0002", "0000000008") })
+                {
+                    var folder = Directory.CreateDirectory(Path.Combine(archive, client, client + ".000001", "000", "000", "000", id)).FullName;
+                    File.WriteAllBytes(Path.Combine(folder, "f0.pdf"), Pdf);
+                }
+                var profile = CreateProfile(server, "geheim");
+                profile.SetCustomSettingValue(ProfileCustomSettingConstants.docuware_client_numbers, "0001");
+                profile.SetCustomSettingValue(ProfileCustomSettingConstants.ImportBatchDirectory, archive);
+
+                // The input station runs the batch processing types of the profile by their type names.
+                new AssemblyService().GetInterfaceObject<IPreInputBatchProcessing>("valreza.DocuWare.Import.BatchProcessingForDocuware, valreza.DocuWare")
+                    .Process(input, profile);
+
+                var imported = Assert.Single(Directory.GetFiles(input));
+                Assert.Equal("20260416174824_0001_250402767.pdf", Path.GetFileName(imported));
+                Assert.Equal(Pdf, File.ReadAllBytes(imported));
+            }
+        }
+
         [Fact]
         public void UploadsTheDocumentWithItsIndexFieldsIntoTheBasketAndStampsIt()
         {
@@ -142,9 +190,8 @@ namespace valreza.DocuWare.Tests
                 var directory = Path.Combine(Path.GetTempPath(), "108_" + Guid.NewGuid().ToString("N"));
                 var profile = CreateProfile(server, "geheim");
 
-                // The export station creates the plug-in by its type name through 030's AssemblyService
-                // (not yet in the build): here it is created with new.
-                new DocuwareExport().Process(directory, profile, CreateInvoice(), out var skipNormalExport);
+                // The export station creates the plug-in by its type name through 030's AssemblyService.
+                CreateExport().Process(directory, profile, CreateInvoice(), out var skipNormalExport);
 
                 Assert.True(skipNormalExport);
                 var upload = server.Requests.Single(r => r.Method == "POST" && r.Path == "FileCabinets/fc-42/Documents");
@@ -167,28 +214,71 @@ namespace valreza.DocuWare.Tests
             {
                 var profile = CreateProfile(server, "falsch");
 
-                Assert.ThrowsAny<Exception>(() => new DocuwareExport().Process(Path.GetTempPath(), profile, CreateInvoice(), out _));
+                Assert.ThrowsAny<Exception>(() => CreateExport().Process(Path.GetTempPath(), profile, CreateInvoice(), out _));
 
                 Assert.Equal(new[] { "Account/Logon" }, server.Requests.Select(r => r.Path));
             }
         }
 
         [Fact]
-        public void MasterDataSourceListsTheBasketsAsOrganisationalUnitsWithTheirMappedNames()
+        public void MasterDataSyncWritesTheBasketsWithTheirMappedNamesIntoTheOrganisationalUnitValueList()
         {
             using (var server = new PlatformServer())
             {
                 var profile = CreateProfile(server, "geheim");
+                profile.SetCustomSettingValue(ProfileCustomSettingConstants.MASTERDATA_GLOBAL_FIELDS, "CompanyOrganizationvalreZa6");
+                var saved = BindMasterDataServices(profile);
                 ServiceFake<IValueMappingService>.Bind((m, a) => m == "GetMappedValue" ? "Eingang " + a[2] : null);
+                var config = new ImportMasterDataConfig { DataToSync = new DataToSyncList(), ClientNumbersToSync = new List<string> { "12" } };
+                config.DataToSync.Add("CompanyOrganizationvalreZa6");
 
-                // The master-data sync (MasterDataSyncFromDocuware) reads the organisational units through this repository.
-                var table = new CommonDataExchange.DocuwareRepository(profile).GetData("FIRMAORGANISATIONSEBENE6", "12", DateTime.MinValue, true);
+                // The master-data sync host creates the sync by its type name.
+                var report = new AssemblyService().GetInterfaceObject<ISyncMasterData>("valreza.DocuWare.CommonDataExchange.MasterDataSyncFromDocuware, valreza.DocuWare").Run(profile, config);
 
-                var row = Assert.Single(table.Rows.Cast<System.Data.DataRow>());
-                Assert.Equal("fc-42", row["Nummer"]);
-                Assert.Equal("Eingang Eingangskorb", row["Firma Organisationseinheit 3"]);
-                Assert.Equal("fc-42", row[table.Columns.Count - 1]);
+                Assert.DoesNotContain(report.ReportEntries, e => e.ClientNumber == "12" && e.EntryType == ReportEntryType.Error);
+                var row = Assert.Single(saved);
+                Assert.Equal("fc-42", row.Values[0]);
+                Assert.Equal("Eingang Eingangskorb", row.Values[1]);
             }
+        }
+
+        // The services the master-data sync reaches (part 030 and the database): the client, the value list
+        // of the organisational unit field and a unit of work; returns the rows the sync saves.
+        private static List<ValueListRow> BindMasterDataServices(Profile profile)
+        {
+            var saved = new List<ValueListRow>();
+            var client = new Client { Id = 3, ExternalNumber = "12", Name = "Muster GmbH", IsActive = true };
+            ServiceFake<IClientService>.Bind((m, a) => m == "GetByExternalNumber" ? client : null);
+            ServiceFake<IAddressService>.Bind();
+            Kernel.Instance.Rebind<IEntityCache>().ToConstant(new EntityCache());
+            ServiceFake<IDataSyncHistoryService>.Bind();
+            ServiceFake<ISystemLogTranslationHelper>.Bind();
+            var valueList = new ValueList(6)
+            {
+                Name = "Briefkörbe",
+                ValueListDescription = new ValueListDescription(),
+                Columns = new List<ValueListColumn>
+                {
+                    new ValueListColumn { ColumnName = "Nummer", ColIndex = 0 },
+                    new ValueListColumn { ColumnName = "Firma Organisationseinheit 3", ColIndex = 1 }
+                }
+            };
+            valueList.ValueListDescription.ValueListColumnDescriptions.Add(new ValueListColumnDescription { ColumnName = "Nummer", ValueListColumnType = ValueListColumnType.Key });
+            valueList.ValueListDescription.ValueListColumnDescriptions.Add(new ValueListColumnDescription { ColumnName = "Firma Organisationseinheit 3", ValueListColumnType = ValueListColumnType.Text });
+            var field = new Field { Name = "Briefkorb", InternalName = "CompanyOrganizationvalreZa6", ValueType = FieldValueType.GetValueType(FieldValueType.Value.ValueList), ValueListIds = new List<int> { 6 } };
+            ServiceFake<IFieldService>.Bind((m, a) => m == "GetFieldByInternalName" && Equals(a[0], "CompanyOrganizationvalreZa6") ? field : null);
+            ServiceFake<IProfileService>.Bind((m, a) => m == "GetDefaultProfile" ? profile : null);
+            ServiceFake<IValueListService>.Bind((m, a) =>
+            {
+                if (m == "GetValueList") return valueList;
+                if (m == "GetKeysFromDatabaseForClient") return new List<string>();
+                if (m == "InsertOrUpdate") saved.AddRange(valueList.RowsForDb);
+                return null;
+            });
+            IUnitOfWork unitOfWork = null;
+            unitOfWork = (IUnitOfWork)new ServiceFake<IUnitOfWork>((m, a) => m == "Begin" ? unitOfWork : (object)(m == "get_IsActive" ? true : (bool?)null)).GetTransparentProxy();
+            ServiceFake<IUnitOfWorkFactory>.Bind((m, a) => unitOfWork);
+            return saved;
         }
     }
 }

@@ -18,6 +18,8 @@ namespace valreza.AF.Common.ImageViewer
         Persistent = AddToExistingRegions,
         // used by the completion screens (130)
         ShowTheOne = ClearExistingRegions,
-        SingleRectangle = ClearExistingRegions
+        SingleRectangle = ClearExistingRegions,
+        // used by the anonymisation control (032)
+        AddToActiveRegions = AddToExistingRegions
     }
 }

@@ -124,7 +124,9 @@ namespace valreza.AF.Common.PageOcr
         OcrMd = 1301,
         Text = 1302,
         Thundermind = 1303,
-        Undefined = Unknown
+        Undefined = Unknown,
+        // used by the version updater (046): the OCR type files of trained line items fall back to
+        ColorGapIDS = 1304
     }
 
     /// <summary>

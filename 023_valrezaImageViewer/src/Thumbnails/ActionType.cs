@@ -45,6 +45,8 @@ namespace valreza.ImageViewer.Thumbnails
         /// <summary>
         /// Selects an image with a specified color as Thumbnail.Image.
         /// </summary>
-        ChangeBackgroundImage
+        ChangeBackgroundImage,
+        // used by the anonymisation control (032)
+        ShowText = Text
     }
 }

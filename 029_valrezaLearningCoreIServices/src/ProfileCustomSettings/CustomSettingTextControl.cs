@@ -44,6 +44,8 @@ namespace valreza.Learning.WinForms.ProfileCustomSettings
 
         public int ValueTextboxWidth { get => _valueTextBox.Width; set => _valueTextBox.Width = value; }
 
+        public int TextboxWidth { get => ValueTextboxWidth; set => ValueTextboxWidth = value; }
+
         public void Initialize(Profile profile) => _profile = profile;
 
         public void Load()

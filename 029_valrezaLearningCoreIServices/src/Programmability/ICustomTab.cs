@@ -22,6 +22,11 @@ namespace valreza.Learning.Core.IServices.Programmability
         SuperUser = 16,
 
         /// <summary>
+        /// Only for operators (the booking profile configuration).
+        /// </summary>
+        OnlyOperators = 32,
+
+        /// <summary>
         /// All bits set, so this value contains every other flag, including ones added later.
         /// </summary>
         EveryWhere = -1

@@ -105,6 +105,16 @@ namespace valreza.Learning.Core.IServices.Programmability
             return r != null ? r.ToString() : string.Empty; 
         }
 
+        public List<string> GetFieldValuesAsString(string fieldNameOrInternalFieldName)
+        {
+            return GetFieldValues(TryGetFieldByNameOrInternalName(fieldNameOrInternalFieldName));
+        }
+
+        public List<string> GetFieldValuesAsStringWithoutDistinct(string fieldNameOrInternalFieldName)
+        {
+            return GetFieldValuesWithoutDestinct(TryGetFieldByNameOrInternalName(fieldNameOrInternalFieldName));
+        }
+
         /// <summary>
         /// Builds a bare Field by name without a field-service lookup, so no exception is thrown
         /// for unknown names. Its FieldTypes must not be null, because GetFieldValue enumerates
@@ -672,7 +682,7 @@ namespace valreza.Learning.Core.IServices.Programmability
         /// takes the current mode's source, and its internal value is reset to null except for text
         /// fields, where it is the text itself.
         /// </summary>
-        public virtual void AddResult(string fieldNameOrInternalFieldName, string value, string useRegionFromFieldName, List<string> alternatives = null, int index = -1)
+        public virtual void AddResult(string fieldNameOrInternalFieldName, string value, string useRegionFromFieldName = null, List<string> alternatives = null, int index = -1)
         {
             Field field = TryGetFieldByNameOrInternalName(fieldNameOrInternalFieldName);
             var recognitionResult = _document.GetFinalResult(field.Name);

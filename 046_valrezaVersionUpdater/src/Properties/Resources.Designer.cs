@@ -1,7 +1,7 @@
 namespace valreza.VersionUpdater.Properties {
     /// <summary>
-    /// The part's resources: the SQL scripts of the update steps and permanent steps (not in the source tree:
-    /// each holds a comment that names it), and the default field types.
+    /// The part's resources: the default field types, and the names of the SQL scripts of the update steps and
+    /// permanent steps (the scripts are not in the source tree: their properties return null).
     /// </summary>
     internal class Resources {
         private static global::System.Resources.ResourceManager resourceMan;

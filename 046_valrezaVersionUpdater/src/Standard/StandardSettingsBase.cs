@@ -111,7 +111,7 @@ namespace valreza.VersionUpdater.Standard
                 // Without the source column there is nothing to copy Key from, so the list is
                 // skipped rather than given an empty key column.
                 if(sourceColumn == null)continue;
-                keyColumn = valueList.AddOrUpdateValueListColumn("Key","Key",false,true,false,ValueListColumnType.TextKeyColumn);
+                keyColumn = ValueListHelper.AddOrUpdateValueListColumn(valueList,"Key","Key",false,true,false,ValueListColumnType.TextKeyColumn);
                 valueListService.Update(valueList);
                 // Update persists the new Key column, and the cache is rebuilt before the list is
                 // reloaded, so the copy runs on a list that already contains Key rather than on
@@ -120,7 +120,7 @@ namespace valreza.VersionUpdater.Standard
                 valueList = valueListService.GetValueList(valueList.Id);
                 // Fills Key from the source column. For "Brutto=Netto_ValueList" each row's Value
                 // is copied into Key.
-                valueList.CopyColumnValues(sourceColumn.ColumnName,keyColumn.ColumnName, valueListService);
+                ValueListHelper.CopyColumnValues(valueList,sourceColumn.ColumnName,keyColumn.ColumnName, valueListService);
                 valueList = valueListService.GetValueList(valueList.Id);
             }
         }

@@ -64,6 +64,11 @@ namespace valreza.VersionUpdater.VersionUpdates
 		/// </summary>
 		public bool? UseForRecognition { get; set; } = false;
 
+		/// <summary>
+		/// Writes the column to the export when set; null leaves it to the column type.
+		/// </summary>
+		public bool? WriteToExport { get; set; }
+
 		public IValueList ValueList => _valueList;
 
 		public bool? ShowValueInText

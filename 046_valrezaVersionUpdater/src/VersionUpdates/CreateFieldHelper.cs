@@ -38,7 +38,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         /// existing field is left alone except on a development database, where its display name is
         /// refreshed while its own virtual, statistic and value type settings are kept.
         /// </summary>
-        public static Field CreateFieldByInternalNameOnlyIfNotExists(FieldType textType, IFieldService fieldService, string internalFieldName, string displayname, bool isVirtual, bool ignoreInStatistic, FieldValueType.Value fieldValueType, Dictionary<int, string> translations = null)
+        public static Field CreateFieldByInternalNameOnlyIfNotExists(FieldType textType, IFieldService fieldService, string internalFieldName, string displayname, bool isVirtual, bool ignoreInStatistic, FieldValueType.Value? fieldValueType = null, Dictionary<int, string> translations = null)
         {
             var field = fieldService.GetFieldByInternalName(internalFieldName);
             if (field == null)
@@ -69,13 +69,41 @@ namespace valreza.VersionUpdater.VersionUpdates
         
         /// <summary>
         ///     Verwendet den internen Namen auch als Namen des Feldes.
+        ///     valueType is the older name of fieldValueType; repeatedField, repeatedRecognition, exported and
+        ///     valueListEditable name settings that Field does not hold and are not used.
         /// </summary>
         public static Field GetOrCreateFieldByInternalName(FieldType fieldType, IFieldService fieldService, string internalFieldName, string displayName,
                                                            bool? isVirtual = null, bool? ignoreInStatistic = null,
-                                                           FieldValueType.Value? fieldValueType = null, Dictionary<int, string> translations = null)
+                                                           FieldValueType.Value? fieldValueType = null, Dictionary<int, string> translations = null,
+                                                           FieldValueType.Value? valueType = null, bool? isActive = null, bool? doNotShowInTraining = null,
+                                                           bool? repeatedField = null, bool? repeatedRecognition = null, bool? exported = null, bool? valueListEditable = null)
         {
-            var field = GetOrCreateFieldByInternalName(fieldType, fieldService, internalFieldName, internalFieldName, displayName, 0, isVirtual, ignoreInStatistic, fieldValueType, translations);
+            var field = GetOrCreateFieldByInternalName(fieldType, fieldService, internalFieldName, internalFieldName, displayName, 0, isVirtual, ignoreInStatistic, fieldValueType ?? valueType, translations, isActive, doNotShowInTraining);
             return field;
+        }
+
+        /// <summary>
+        ///     Form without a display name: the internal name is also the display name.
+        /// </summary>
+        public static Field GetOrCreateFieldByInternalName(FieldType fieldType, IFieldService fieldService, string internalFieldName, bool isVirtual, bool ignoreInStatistic, FieldValueType.Value fieldValueType)
+        {
+            return GetOrCreateFieldByInternalName(fieldType, fieldService, internalFieldName, internalFieldName, isVirtual, ignoreInStatistic, fieldValueType);
+        }
+
+        /// <summary>
+        ///     Form naming the field and its display name; isRequired has no setting on Field and is not used.
+        /// </summary>
+        public static Field GetOrCreateFieldByInternalName(FieldType fieldType, IFieldService fieldService, string internalFieldName, string displayName, bool isRequired, FieldValueType.Value fieldValueType, Dictionary<int, string> translations)
+        {
+            return GetOrCreateFieldByInternalName(fieldType, fieldService, internalFieldName, displayName, fieldValueType: fieldValueType, translations: translations);
+        }
+
+        /// <summary>
+        ///     Form naming the field (its internal name) and its display name.
+        /// </summary>
+        public static Field GetOrCreateFieldByInternalName(FieldType fieldType, IFieldService fieldService, string fieldName, string fieldDisplayName, bool? isVirtual, FieldValueType.Value? fieldValueType)
+        {
+            return GetOrCreateFieldByInternalName(fieldType, fieldService, fieldName, fieldDisplayName, isVirtual, null, fieldValueType, null);
         }
 
         /// <summary>
@@ -84,9 +112,10 @@ namespace valreza.VersionUpdater.VersionUpdates
         /// </summary>
         public static Field GetOrCreateFieldByInternalName(FieldType fieldType, IFieldService fieldService, string internalFieldName, string fieldName,
                                                             string displayName, bool? isVirtual = null, bool? ignoreInStatistic = null,
-                                                            FieldValueType.Value? fieldValueType = null, Dictionary<int, string> translations = null)
+                                                            FieldValueType.Value? fieldValueType = null, Dictionary<int, string> translations = null,
+                                                            bool? isActive = null, bool? doNotShowInTraining = null)
         {
-            var field = GetOrCreateFieldByInternalName(fieldType, fieldService, internalFieldName, fieldName, displayName, 0, isVirtual, ignoreInStatistic, fieldValueType, translations);
+            var field = GetOrCreateFieldByInternalName(fieldType, fieldService, internalFieldName, fieldName, displayName, 0, isVirtual, ignoreInStatistic, fieldValueType, translations, isActive, doNotShowInTraining);
             return field;
         }
 
@@ -98,7 +127,8 @@ namespace valreza.VersionUpdater.VersionUpdates
         /// </summary>
         private static Field GetOrCreateFieldByInternalName(FieldType fieldType, IFieldService fieldService, string internalFieldName, string fieldName, string displayName,
                                                             int retry, bool? isVirtual = null, bool? ignoreInStatistic = null,
-                                                            FieldValueType.Value? fieldValueType = null, Dictionary<int, string> translations = null)
+                                                            FieldValueType.Value? fieldValueType = null, Dictionary<int, string> translations = null,
+                                                            bool? isActive = null, bool? doNotShowInTraining = null)
         {
             try
             {
@@ -265,6 +295,18 @@ namespace valreza.VersionUpdater.VersionUpdates
                     }
                 }
 
+                if (isActive != null && field.IsActive != isActive)
+                {
+                    field.IsActive = (bool) isActive;
+                    updateRequired = true;
+                }
+
+                if (doNotShowInTraining != null && field.DoNotShowInTraining != doNotShowInTraining)
+                {
+                    field.DoNotShowInTraining = (bool) doNotShowInTraining;
+                    updateRequired = true;
+                }
+
                 if (ignoreInStatistic != null)
                 {
                     if (field.IgnoreForStatistic != ignoreInStatistic)
@@ -320,7 +362,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                     fieldService.InitCache(true);
                     return GetOrCreateFieldByInternalName(fieldType, fieldService, internalFieldName,
                                                           fieldName, displayName, retry + 1, isVirtual,
-                                                          ignoreInStatistic, fieldValueType);
+                                                          ignoreInStatistic, fieldValueType, translations, isActive, doNotShowInTraining);
                 }
 
                 throw;
@@ -332,7 +374,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         /// updates no rows and raises no error. Single quotes are doubled so the name stays inside
         /// the string literal.
         /// </summary>
-        public static void SetVirtual(ISqlScriptRunner sqlScriptRunner, bool isVirtual, string[] internalNames)
+        public static void SetVirtual(ISqlScriptRunner sqlScriptRunner, bool isVirtual, params string[] internalNames)
         {
             if (isVirtual)
             {
@@ -358,7 +400,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         /// Same per-name UPDATE pattern as SetVirtual, for IgnoreForStatistic. This bypasses the
         /// field service, so any cached Field objects are not refreshed.
         /// </summary>
-        public static void SetIgnoreInStatistic(ISqlScriptRunner sqlScriptRunner, bool ignoreForStatistic, string[] internalNames)
+        public static void SetIgnoreInStatistic(ISqlScriptRunner sqlScriptRunner, bool ignoreForStatistic, params string[] internalNames)
         {
             if (ignoreForStatistic)
             {
@@ -384,7 +426,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         /// <summary>
         /// Same per-name UPDATE pattern as SetVirtual, for DoNotShowInTraining.
         /// </summary>
-        public static void SetDoNotShowInTraining(ISqlScriptRunner sqlScriptRunner, bool doNotShowInTraining, string[] internalNames)
+        public static void SetDoNotShowInTraining(ISqlScriptRunner sqlScriptRunner, bool doNotShowInTraining, params string[] internalNames)
         {
             if (doNotShowInTraining)
             {
@@ -455,13 +497,13 @@ namespace valreza.VersionUpdater.VersionUpdates
         /// Creates a virtual Text field that is ignored for statistics, then rebuilds its value
         /// list with the keys True/False and the descriptions Ja/Nein.
         /// </summary>
-        internal static Field GetOrCreateBooleanField(string internalName, string displayName, IServiceFactory serviceFactory, Dictionary<int, string> translations = null)
+        internal static Field GetOrCreateBooleanField(string fieldName, string displayName, IServiceFactory serviceFactory, Dictionary<int, string> translations = null)
         {
             var fieldService = serviceFactory.Get<IFieldService>();
             var fieldTypeService = serviceFactory.Get<IFieldTypeService>();
             var textType = fieldTypeService.GetFieldTypeByInternalName("Text");
 
-            var field = GetOrCreateFieldByInternalName(textType, fieldService, internalName, displayName, true,
+            var field = GetOrCreateFieldByInternalName(textType, fieldService, fieldName, displayName, true,
                                                            true, FieldValueType.Value.Text, translations: translations);
 
 

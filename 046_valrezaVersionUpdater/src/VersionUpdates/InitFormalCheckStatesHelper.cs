@@ -150,7 +150,7 @@ namespace valreza.VersionUpdater.VersionUpdates
             // The field is passed by ref because the helper may replace it. Every later use of
             // fieldForValueList sees the returned instance.
             var valueList = ValueListHelper.ClearOldValueListsAndCreateNew(
-                fieldService, ref fieldForValueList,  valueListService, Learning.Domain.ValueObjects.Recognition.ValueListType.Value.Static, setRequired:true);
+                fieldService, ref fieldForValueList,  valueListService, Learning.Domain.ValueObjects.Recognition.ValueListType.Value.Static);
 
             ValueListHelper.AddOrUpdateValueListColumn(valueList, "Key", TranslationKeys.Schluessel, false, true, false, Learning.Domain.ValueObjects.ValueLists.ValueListColumnType.Key);
             ValueListHelper.AddOrUpdateValueListColumn(valueList, "Description", TranslationKeys.Beschreibung, true, true, true, Learning.Domain.ValueObjects.ValueLists.ValueListColumnType.Description);
@@ -243,7 +243,7 @@ namespace valreza.VersionUpdater.VersionUpdates
 
                 // Only formal check status fields go into the lookup table's real fields, and only
                 // once per internal name.
-                if (checkField.InternalName.IsAnyFormalCheckStatusField() &&
+                if (InternalNameFieldMapper.IsAnyFormalCheckStatusField(checkField.InternalName) &&
                     !checkLookupTable.Fields.Any(f => f.InternalNameOfField == checkField.InternalName))
                 {
                     checkLookupTable.Fields.Add(FieldForLookup.Convert(checkField, ""));

@@ -128,7 +128,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                 var lookupTables = lookupTableService.GetLookupTables();
                 foreach (LookupTable lookupTable in lookupTables)
                 {
-                    var lookupRulesForLookupTable = lookupRuleService.GetLookupRulesForLookupTable(lookupTable, excludeSystemRules: true);
+                    var lookupRulesForLookupTable = lookupRuleService.GetLookupRulesForLookupTable(lookupTable);
                     foreach (Client client in clientsForProfile)
                     {
                         string creditorPrefix = profile.GetCustomSettingValueForClientOrGlobal<string>(ProfileCustomSettingConstants.CREDITOR_PREFIX, "", client.ExternalNumber);

@@ -57,7 +57,7 @@ namespace valreza.VersionUpdater.VersionUpdates
 
       // Forces a fresh doctype cache so the loop sees the doctypes as they stand after the scripts
       // above.
-      doctypeService.InitDoctypeCache(true);
+      doctypeService.InitCache(true);
 
       var doctypes = doctypeService.GetDoctypes();
 

@@ -49,7 +49,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                 }
                 descIndex = descColumn.ColumnIndex;
 
-                var loadedRows = valueListGet.LoadRowsForClient(valueList, -1, ValueListRow.ValueListRowGroupLoadType.Root);
+                var loadedRows = valueListGet.LoadRowsForClient(valueList, -1, ValueListRow.ValueListRowGroupLoadType.AllRows);
                 foreach (var row in loadedRows)
                 {
                     // A null description becomes "" so Contains does not throw; such rows are left

@@ -72,7 +72,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                 var modifiedRows = new List<ValueListRow>();
                 var synonymCols = currencyValueList.ValueListDescription.ValueListColumnDescriptions.Where(x => x.ValueListColumnType == Learning.Domain.ValueObjects.ValueLists.ValueListColumnType.Synonyms).ToList();
 
-                var valueListRows = currencyValueListService.LoadRowsForClient(currencyValueList);
+                var valueListRows = currencyValueListService.LoadRowsForClient(currencyValueList, -1);
 
 
                 foreach (var row in valueListRows)

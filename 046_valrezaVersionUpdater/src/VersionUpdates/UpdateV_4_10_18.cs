@@ -106,16 +106,16 @@ namespace valreza.VersionUpdater.VersionUpdates
                 if (checkLookupTable != null)
                 {
                     var executionAreasChanged = false;
-                    var executionAreas = checkLookupTable.ExecutionAreasCSV;
+                    var executionAreas = string.Join(";", checkLookupTable.ExecutionAreas);
                     // Missing execution areas are appended with a ";" separator. Example: "Export"
                     // becomes "Export;Completion;RecognitionPrePostProcessing". The table is saved
                     // only if something was appended.
-                    if (!checkLookupTable.ExecutionAreasCSV.Contains(ExecutionArea.Completion))
+                    if (!checkLookupTable.ExecutionAreas.Contains(ExecutionArea.Completion))
                     {
                         executionAreasChanged = true;
                         executionAreas += ";" + ExecutionArea.Completion;
                     }
-                    if (!checkLookupTable.ExecutionAreasCSV.Contains(ExecutionArea.RecognitionPrePostProcessing))
+                    if (!checkLookupTable.ExecutionAreas.Contains(ExecutionArea.RecognitionPrePostProcessing))
                     {
                         executionAreasChanged = true;
                         executionAreas += ";" + ExecutionArea.RecognitionPrePostProcessing;
@@ -123,7 +123,7 @@ namespace valreza.VersionUpdater.VersionUpdates
 
                     if (executionAreasChanged)
                     {
-                        checkLookupTable.ExecutionAreasCSV = executionAreas;
+                        checkLookupTable.ExecutionAreas = executionAreas.Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries).ToList();
                         lookupTableService.UpdateLookupTable(checkLookupTable);
                     }
                 }

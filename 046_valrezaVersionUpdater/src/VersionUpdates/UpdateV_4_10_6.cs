@@ -92,7 +92,7 @@ namespace valreza.VersionUpdater.VersionUpdates
 
             // Runs last, after every procedure script has been applied.
             var suppService = serviceFactory.Get<ISupplierService>();
-            suppService.CreateSuppliersForAddressMappings();
+            suppService.CreateSuppliersForAddressMappings(null, false);
          
 
             return new StandardVersionUpdateResult { Success = true };

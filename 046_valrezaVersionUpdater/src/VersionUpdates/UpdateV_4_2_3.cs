@@ -45,8 +45,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         {
           foreach (var valueListId in field.ValueListIds)
           {
-            // Loaded with the non-client id, so only lists not tied to a client are looked at.
-            var valueList = (ValueList)valueListService.GetValueList(valueListId, Client.NonClientId);
+            var valueList = (ValueList)valueListService.GetValueList(valueListId);
             if (valueList.ListType == ValueListType.Value.CIArticlesWithSearchText)
               AddSearchTextColumn(valueListService, valueList);
           }
@@ -71,7 +70,7 @@ namespace valreza.VersionUpdater.VersionUpdates
       {
         var columnDesc = new ValueListColumnDescription
         {
-          DisplayName = columnName,
+          Displayname = columnName,
           ColumnName = columnName,
           ShowValueInText = false,
           ShowInAdminConfig = true,

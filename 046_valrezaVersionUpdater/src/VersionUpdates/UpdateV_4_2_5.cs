@@ -33,11 +33,11 @@ namespace valreza.VersionUpdater.VersionUpdates
                 var textFieldType = fieldTypeService.GetFieldTypeByInternalName("Text");
 
                 IValueListService valueListService = serviceFactory.Get<IValueListService>();
-                // Each value list is loaded for the non-client id, changed in memory and saved
+                // Each value list is loaded, changed in memory and saved
                 // once after all four columns are set.
                 foreach (int valueListId in postingAccountField.ValueListIds)
                 {
-                    ValueList valueList = (ValueList) valueListService.GetValueList(valueListId, Client.NonClientId);
+                    ValueList valueList = (ValueList) valueListService.GetValueList(valueListId);
 
                     // AddOrUpdate lets the step run again on a list that already has these
                     // columns; each column is a string column backed by the Text field type.

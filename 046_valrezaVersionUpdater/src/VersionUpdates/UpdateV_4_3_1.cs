@@ -47,7 +47,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                     // Both names are built with the first active profile only; with no active
                     // profile ElementAt(0) throws and no rule is updated.
                     lookupRule.FullNameForSearch = lookupRuleService.GetLookupRuleSearchName(lookupRule, profiles.ElementAt(0).Id);
-                    lookupRule.FullNameForDisplay = lookupRuleService.GetLookupRuleName(profiles.ElementAt(0).Id, lookupRule, lookupTable);
+                    lookupRuleService.UpdateLookupRuleDisplayNames(lookupRule, profiles.ElementAt(0).Id);
                     lookupRuleService.UpdateRule(lookupRule);
                 }
             }

@@ -43,7 +43,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                 // the next archive.
                 try
                 {
-                    var file = fileService.GetFileByArchiveId(archiveId);
+                    var file = fileService.GetFilesByArchiveId(archiveId).FirstOrDefault();
                     if (file != null)
                     {
                         // The trained flag is written for every archive that has a file, false
@@ -53,16 +53,16 @@ namespace valreza.VersionUpdater.VersionUpdates
                         if (trained)
                         {
                             // A trained document is also updated as input of type Machine.
-                            documentService.Update(archiveId, true, DocumentInputType.ExtractedByMachine.ToString());
+                            documentService.UpdateColumnValue(archiveId, "DocumentInputType", DocumentInputType.ExtractedByMachine.ToString());
                             var document = documentService.GetById(archiveId);
                             // A sender number is filled from the supplier only when the document
-                            // has none, the file has a supplier id above zero and that supplier
+                            // has none, the document has a supplier id above zero and that supplier
                             // has a customer supplier number.
                             if (document != null && string.IsNullOrEmpty(document.SenderNumber))
                             {
-                                if (file.SupplierId > 0)
+                                if (document.SupplierId > 0)
                                 {
-                                    var supplier = supplierService.GetSupplier(file.SupplierId);
+                                    var supplier = supplierService.GetSupplier(document.SupplierId);
                                     if (supplier != null && !string.IsNullOrEmpty(supplier.CustomerSupplierNumber))
                                     {
                                         document.SenderNumber = supplier.CustomerSupplierNumber;
@@ -104,11 +104,15 @@ namespace valreza.VersionUpdater.VersionUpdates
 
             var statisticService = Kernel.Instance.Get<IStatisticService>();
             var supplers = supplierService.GetSuppliers();
+            var ignoringFields = Kernel.Instance.Get<IFieldService>().GetFields().Where(f => f.IgnoreForStatistic).ToList();
             foreach (var suppler in supplers)
             {
                 var s = suppler;
                 // Ignoring fields are added for every supplier returned, with no filter.
-                supplierService.AddIgnoringFieldsForSupplier(s);
+                foreach (var ignoringField in ignoringFields)
+                {
+                    statisticService.AddIgnoringField(ignoringField.Id, s.Id, -1, true);
+                }
             }
 
             return new StandardVersionUpdateResult

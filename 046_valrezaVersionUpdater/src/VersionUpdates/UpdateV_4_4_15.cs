@@ -139,9 +139,9 @@ namespace valreza.VersionUpdater.VersionUpdates
 
         private static ValueList ClearOldValueListsAndCreateNew(IFieldService fieldService, ref Field field, IValueListService valueListService)
         {
-            foreach (ValueList valueList in field.ValueLists)
+            foreach (ValueList oldValueList in field.ValueLists)
             {
-                valueListService.DeleteValueList(valueList);
+                valueListService.DeleteValueList(oldValueList);
             }
             // The field is reloaded after its lists are deleted so it does not hold stale list
             // state. The ref parameter gives the fresh instance back to the caller.

@@ -119,7 +119,7 @@ namespace valreza.VersionUpdater.VersionUpdates
 	        if (accountingTable != null)
 	        {
 	            var tablesStatisticConfigurationService = serviceFactory.Get<ITablesStatisticConfigurationService>();
-	            var tableConfig = tablesStatisticConfigurationService.GetOrCreateTablesStatisticConfiguration(accountingTable.Id);
+	            var tableConfig = tablesStatisticConfigurationService.GetOrCreateTablesStatisticConfiguration(accountingTable.Id, null, null);
 	            tableConfig.IgnoreForStatistic = true;
 	            tablesStatisticConfigurationService.InsertOrUpdate(tableConfig);
 	            tablesStatisticConfigurationService.SetGlobalIgnoreForStatistic(accountingTable.Id, true);

@@ -50,7 +50,7 @@ namespace valreza.VersionUpdater.VersionUpdates
 			using (var unitOfWork = unitOfWorkHelper.CreateUnitOfWork())
 			{
 				var lineItServ = serviceFactory.Get<ILineItemService>(unitOfWork);
-				var items = lineItServ.GetTrainedLineItems();
+				var items = lineItServ.GetAllTrainedLineItems();
 				if (items != null && items.Count > 0)
 				{
 					IFileService fileServ = serviceFactory.Get<IFileService>(unitOfWork);
@@ -61,7 +61,7 @@ namespace valreza.VersionUpdater.VersionUpdates
 					OcrType type = profile.GetOcrType();
 					// When the default profile has no usable OCR type, a fixed fallback is used so
 					// every file is read with the same type.
-					if (type == OcrType.None || type == OcrType.Uninitialized) type = OcrType.ColorGapIDS;
+					if (type == OcrType.None || type == OcrType.Unknown) type = OcrType.ColorGapIDS;
 					for (int i = 0; i < items.Count; i++)
 					{
 						var lineItem = items[i];

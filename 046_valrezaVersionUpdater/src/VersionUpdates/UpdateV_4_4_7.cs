@@ -39,7 +39,8 @@ namespace valreza.VersionUpdater.VersionUpdates
             {
                 foreach (var supplier in suppliers)
                 {
-                    dummyVariantChecker.CheckAndCreateDummyVariant(profile.Id, supplier.Id);
+                    var fingerprintId = 0;
+                    dummyVariantChecker.CheckAndCreateDummyVariant(true, CaptureThis.Common.Training.TrainControlMode.LearnAndContinue, supplier, profile, (Learning.Domain.ValueObjects.Files.LearningFile)null, ref fingerprintId);
                 }
             }
 

@@ -69,7 +69,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                 foreach (var dispContainer in dispSet.DoctypeSettings)
                 {
                     var displayNameTranslationContainer = new DisplayNameTranslationContainer();
-                    displayNameTranslationContainer = displayNameTranslationContainer.InitLanguages(availableLCID, dispContainer.OldDisplayName, false);
+                    displayNameTranslationContainer = displayNameTranslationContainer.InitLanguages(availableLCID, out _, dispContainer.OldDisplayName, false);
                     dispContainer.DisplayNameTranslationContainer = displayNameTranslationContainer;
                 }
                 displaySettingService.Update(dispSet);

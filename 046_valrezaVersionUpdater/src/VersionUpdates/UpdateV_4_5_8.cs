@@ -36,7 +36,7 @@ namespace valreza.VersionUpdater.VersionUpdates
 
 				// The field is flagged for completion only and marked as an Activity value. It
 				// must already be saved before the value-list setup below.
-				var userField = CreateFieldHelper.GetOrCreateFieldByInternalName(textType, fieldService, "AssignedUser", "Benutzer", onlyOnCompletion: true, isEnabled: true, valueTypeValue: Learning.Domain.ValueObjects.Recognition.FieldValueType.Value.Activity);
+				var userField = CreateFieldHelper.GetOrCreateFieldByInternalName(textType, fieldService, "AssignedUser", "Benutzer", doNotShowInTraining: true, isActive: true, fieldValueType: Learning.Domain.ValueObjects.Recognition.FieldValueType.Value.Activity);
 
 				InitAssignedUserForCompletionField(serviceFactory, fieldService, fieldTypeService, userField);
 				
@@ -58,7 +58,7 @@ namespace valreza.VersionUpdater.VersionUpdates
 				var valueListService = serviceFactory.Get<IValueListService>();
 				// Old value lists are cleared first, so the field ends up with exactly one list of
 				// users.
-				var valueList = ValueListHelper.ClearOldValueListsAndCreateNew(fieldService, ref userField, valueListService, Value.StandardList, true);
+				var valueList = ValueListHelper.ClearOldValueListsAndCreateNew(fieldService, ref userField, valueListService, Learning.Domain.ValueObjects.Recognition.ValueListType.Value.Standard, true);
 
 				// The list reads rows from the internal Users table on the app's own connection
 				// and caches them instead of storing fixed values.

@@ -48,7 +48,7 @@ namespace valreza.VersionUpdater.VersionUpdates
 
         private static void RemoveInvoiceDateAndInvoiceNumberFromBookingTable(AF.Core.Services.IServiceFactory serviceFactory, Learning.Domain.Entities.Profiles.Profile profile)
         {
-            if (string.Equals(profile.Name, Common.Profiles.ProfileNameConstants.BUCHHALTUNG, System.StringComparison.InvariantCultureIgnoreCase))
+            if (string.Equals(profile.Name, CaptureThis.Common.Profiles.ProfileNameConstants.BUCHHALTUNG, System.StringComparison.InvariantCultureIgnoreCase))
             {
                 var lineItemTypeService = serviceFactory.Get<ILineItemTypeService>();
                 List<LineItemType> bookingLineItemTypes = lineItemTypeService.GetLineItemTypes();
@@ -68,14 +68,14 @@ namespace valreza.VersionUpdater.VersionUpdates
                     var invoiceDateRecord = lineItemType.Fields.FirstOrDefault(x => x.Value.InternalName == "InvoiceDate");
                     // FirstOrDefault on a dictionary returns a default pair when nothing matches,
                     // which this check skips.
-                    if (!invoiceDateRecord.IsNullOrZero())
+                    if (invoiceDateRecord.Value != null)
                     {
                         lineItemType.Fields.Remove(invoiceDateRecord.Key);
                         changed = true;
                     }
 
                     var invoiceNumberRecord = lineItemType.Fields.FirstOrDefault(x => x.Value.InternalName == "InvoiceNumber");
-                    if (!invoiceNumberRecord.IsNullOrZero())
+                    if (invoiceNumberRecord.Value != null)
                     {
                         lineItemType.Fields.Remove(invoiceNumberRecord.Key);
                         changed = true;
@@ -87,7 +87,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                 }
 
                 // Forced reload so the cache stops serving the removed columns.
-                lineItemTypeService.LoadLineItemTypesIntoCache(force: true);
+                lineItemTypeService.LoadLineItemTypesIntoCache(forceRefresh: true);
             }
         }
     }

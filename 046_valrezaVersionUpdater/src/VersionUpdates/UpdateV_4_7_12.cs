@@ -66,9 +66,8 @@ namespace valreza.VersionUpdater.VersionUpdates
             CreateFieldHelper.GetOrCreateFieldByInternalName(
                 fieldType: fieldTypeText,
                 fieldService: fieldService,
-                fieldName: "SenderCheckedIbanChars",
-                displayName: "Manuell vom Benutzer erfasste IBANs",
-                isMainCondition: false);
+                internalFieldName: "SenderCheckedIbanChars",
+                displayName: "Manuell vom Benutzer erfasste IBANs");
 
 
             // Success is reported whenever no call above throws; no result of the field calls is

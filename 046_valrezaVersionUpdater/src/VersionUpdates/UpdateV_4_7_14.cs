@@ -48,7 +48,7 @@ namespace valreza.VersionUpdater.VersionUpdates
             CreateFieldHelper.GetOrCreateFieldByInternalName( textType, fieldService, "ReceiverVatId", "ReceiverVatId", false );
             CreateFieldHelper.GetOrCreateFieldByInternalName( textType, fieldService, "ExternalArchiveKey", "ExternalArchiveKey", true );
 
-            var activityCategory = CreateFieldHelper.GetOrCreateFieldByInternalName( textType, fieldService, "ActivityCategory", "ActivityCategory", "Aktivitätskategorie", true, false, Field.Dropdown );
+            var activityCategory = CreateFieldHelper.GetOrCreateFieldByInternalName( textType, fieldService, "ActivityCategory", "ActivityCategory", "Aktivitätskategorie", true, false, FieldValueType.Value.ValueList );
 
             // The choice list is seeded only while the field has no value list at all, so a rerun
             // never replaces a list that users have since edited or extended.
@@ -56,7 +56,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                 InitActivityCategory(serviceFactory, fieldService, activityCategory);
 
             var householdServiceAmount = CreateFieldHelper.GetOrCreateFieldByInternalName( currencyType, fieldService, "HouseholdServiceAmount", "HouseholdServiceAmount", "Betrag Haushaltsnahe Dienstleistung", false, true );
-            var householdServiceType = CreateFieldHelper.GetOrCreateFieldByInternalName( textType, fieldService, "HouseholdServiceType", "HouseholdServiceType", "Art Haushaltsnahe Dienstleistung", true, true, Field.Dropdown );
+            var householdServiceType = CreateFieldHelper.GetOrCreateFieldByInternalName( textType, fieldService, "HouseholdServiceType", "HouseholdServiceType", "Art Haushaltsnahe Dienstleistung", true, true, FieldValueType.Value.ValueList );
 
             if (!householdServiceType.ValueLists.Any())
                 InitHouseholdServiceType(serviceFactory, fieldService, householdServiceType);
@@ -81,7 +81,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                 }
             }
 
-            var paymentType = CreateFieldHelper.GetOrCreateFieldByInternalName( textType, fieldService, "PaymentType", "PaymentType", "Zahlart", true, false, Field.Dropdown );
+            var paymentType = CreateFieldHelper.GetOrCreateFieldByInternalName( textType, fieldService, "PaymentType", "PaymentType", "Zahlart", true, false, FieldValueType.Value.ValueList );
 
             if (!paymentType.ValueLists.Any())
                 InitPaymentType(serviceFactory, fieldService, paymentType);

@@ -47,14 +47,14 @@ namespace valreza.VersionUpdater.VersionUpdates
       {
         Field fieldActivityNumber = CreateFieldHelper.GetOrCreateFieldByInternalName(
                                                       fieldType, fieldService, name, "Aktivitätsnummer",
-                                                      false, true, FieldValueTypeValue.Single);
+                                                      false, true, FieldValueTypeValue.SingleValue);
       }
       name = "PostingText2";
       if (UpdaterSession.Instance.IsDatabaseEmpty || fieldService.GetFieldByInternalName(name) == null)
       {
         Field fieldPostingText2 = CreateFieldHelper.GetOrCreateFieldByInternalName(
                                                     fieldType, fieldService, name, "Buchungstext2",
-                                                    false, true, FieldValueTypeValue.Single);
+                                                    false, true, FieldValueTypeValue.SingleValue);
       }
 
       name = "AccountingArea";
@@ -64,7 +64,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         // true; both receive the same value list layout from InitAccountingArea.
         Field fieldAccountingArea = CreateFieldHelper.GetOrCreateFieldByInternalName(
                                                       fieldType, fieldService, name, "Buchungskreis",
-                                                      true, true, FieldValueTypeValue.Array);
+                                                      true, true, FieldValueTypeValue.ValueList);
         InitAccountingArea(serviceFactory, fieldService, fieldAccountingArea);
       }
 
@@ -73,7 +73,7 @@ namespace valreza.VersionUpdater.VersionUpdates
       {
         Field fieldAreaCode = CreateFieldHelper.GetOrCreateFieldByInternalName(
                                                 fieldType, fieldService, name, "Kreis",
-                                                true, true, FieldValueTypeValue.Array);
+                                                true, true, FieldValueTypeValue.ValueList);
         InitAccountingArea(serviceFactory, fieldService, fieldAreaCode);
       }
 
@@ -82,7 +82,7 @@ namespace valreza.VersionUpdater.VersionUpdates
       {
         Field fieldRentalUnit = CreateFieldHelper.GetOrCreateFieldByInternalName(
                                                   fieldType, fieldService, name, "Mieteinheit",
-                                                  false, true, FieldValueTypeValue.Array);
+                                                  false, true, FieldValueTypeValue.ValueList);
         InitMieteinheit(serviceFactory, fieldService, fieldRentalUnit);
       }
 
@@ -91,7 +91,7 @@ namespace valreza.VersionUpdater.VersionUpdates
       {
         Field fieldTenant = CreateFieldHelper.GetOrCreateFieldByInternalName(
                                               fieldType, fieldService, name, "Mieter",
-                                              false, true, FieldValueTypeValue.Array);
+                                              false, true, FieldValueTypeValue.ValueList);
         InitMieterEigentümer(serviceFactory, fieldService, fieldTenant);
       }
 
@@ -100,7 +100,7 @@ namespace valreza.VersionUpdater.VersionUpdates
       {
         Field fieldOwner = CreateFieldHelper.GetOrCreateFieldByInternalName(
                                              fieldType, fieldService, name, "Eigentümer",
-                                             false, true, FieldValueTypeValue.Array);
+                                             false, true, FieldValueTypeValue.ValueList);
         InitMieterEigentümer(serviceFactory, fieldService, fieldOwner);
       }
 
@@ -121,7 +121,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         // name, as an Array field.
         var fieldForExportWert = CreateFieldHelper.GetOrCreateFieldByInternalName(
                                                    fieldType, fieldService, fieldName, fieldName,
-                                                   false, true, FieldValueTypeValue.Array);
+                                                   false, true, FieldValueTypeValue.ValueList);
         AddExportWertColumn(serviceFactory, fieldService, fieldForExportWert);
       }
 

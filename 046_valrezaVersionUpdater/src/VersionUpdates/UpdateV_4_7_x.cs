@@ -332,7 +332,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                 "NoDecimalPlaceDiffValue",
                 "NoDecimalPlaceDiffValue",
                 "NoDecimalPlaceDiffValue",
-                ignore: false,
+                ignoreInStatistic: false,
                 doNotShowInTraining: true);
 
             var versionUpdateResult = new StandardVersionUpdateResult {Success = true};

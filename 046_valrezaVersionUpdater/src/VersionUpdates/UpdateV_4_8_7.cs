@@ -57,7 +57,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         /// Finds the lookup table with internal name "UserAssignment" or creates it. It then makes
         /// sure the table has its required fields.
         /// </summary>
-        private static void CreateOrUpdateUserAssignmentLookupTable(IServiceFactory serviceFactory,
+        internal static void CreateOrUpdateUserAssignmentLookupTable(IServiceFactory serviceFactory,
             IFieldService fieldService, Profile profile)
         {
             ILookupTableService lookupTableService = serviceFactory.Get<ILookupTableService>();
@@ -170,7 +170,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         /// Turns the field into a choice list read from the internal database table "Users", keyed
         /// by the Name column. The field must already be stored, meaning its Id is greater than 0.
         /// </summary>
-        private void InitAssignedUser(Field fieldForValueList, IServiceFactory serviceFactory, IFieldService fieldService)
+        internal static void InitAssignedUser(Field fieldForValueList, IServiceFactory serviceFactory, IFieldService fieldService)
         {
             if (fieldForValueList.Id <= 0)
                 throw new OperationCanceledException("Das Feld muss vorher gespeichert werden!");

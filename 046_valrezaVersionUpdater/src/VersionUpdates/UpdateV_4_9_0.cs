@@ -135,7 +135,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         }
 
         /// <summary>
-        /// Fallback rule: the always-true condition exports from the document invoice table. No
+        /// Fallback rule: the always-true condition exports from the booking table of the head data. No
         /// status is set, so it keeps whatever default CreateLookupRule gives.
         /// </summary>
         private static void CreateDefaultHeadValuesRule(Profile profile, LookupTable exportTable, Learning.Domain.Entities.Recognition.Field dataSourceForExportField, ILookupRuleService lookupRuleService)
@@ -153,10 +153,10 @@ namespace valreza.VersionUpdater.VersionUpdates
             var mapping = new OutputMapping();
             mapping.IsActive = true;
             mapping.FieldId = dataSourceForExportField.Id;
-            mapping.OutputValue = Workflow.Core.BookingTableToUse.DocumentInvoice.ToString();
+            mapping.OutputValue = Workflow.Core.BookingTableToUse.Amounts.ToString();
             rule.GetOrCreateDefaultOutputgroup().OutputMappings.Add(mapping);
             rule.Prio = 999995m;
-            lookupRuleService.SetRuleName(rule, profile.Id);
+            lookupRuleService.UpdateRuleSearchAndDisplayNames(rule, profile.Id);
             lookupRuleService.UpdateOrInsertRule(rule);
         }
 
@@ -185,17 +185,17 @@ namespace valreza.VersionUpdater.VersionUpdates
             var disableLineitemGrouping = profile.GetCustomSettingValue(ProfileCustomSettingConstants.COMPLETION_DISABLE_LINEITEM_GROUPING, false);
             if (disableLineitemGrouping)
             {
-                mapping.OutputValue = Workflow.Core.BookingTableToUse.InvoiceLines.ToString();
+                mapping.OutputValue = Workflow.Core.BookingTableToUse.LineItemsNotGrouped.ToString();
             }
             else
             {
-                mapping.OutputValue = Workflow.Core.BookingTableToUse.AllLineItems.ToString();
+                mapping.OutputValue = Workflow.Core.BookingTableToUse.LineItems.ToString();
             }
 
             rule.GetOrCreateDefaultOutputgroup().OutputMappings.Add(mapping);
             rule.Prio = 999990m;
             rule.Status = RuleStatus.Active;
-            lookupRuleService.SetRuleName(rule, profile.Id);
+            lookupRuleService.UpdateRuleSearchAndDisplayNames(rule, profile.Id);
             lookupRuleService.UpdateOrInsertRule(rule);
         }
 

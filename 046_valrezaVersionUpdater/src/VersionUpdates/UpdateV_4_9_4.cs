@@ -244,10 +244,10 @@ namespace valreza.VersionUpdater.VersionUpdates
                         if (!anyAmount && anyLineItem)
                         {
                             // When line item grouping is disabled in the profile, the booking
-                            // table is LineItemsPerDocument instead of LineItems.
+                            // table is LineItemsNotGrouped instead of LineItems.
                             if (profile.GetCustomSettingValue(ProfileCustomSettingConstants.COMPLETION_DISABLE_LINEITEM_GROUPING, false))
                             {
-                                dataSourceToExportValue = BookingTableToUse.LineItemsPerDocument.ToString() ?? "";
+                                dataSourceToExportValue = BookingTableToUse.LineItemsNotGrouped.ToString() ?? "";
                             }
                             else
                             {
@@ -261,7 +261,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                             {
                                 if (profile.GetCustomSettingValue(ProfileCustomSettingConstants.COMPLETION_DISABLE_LINEITEM_GROUPING, false))
                                 {
-                                    dataSourceToExportValue = BookingTableToUse.LineItemsPerDocument.ToString() ?? "";
+                                    dataSourceToExportValue = BookingTableToUse.LineItemsNotGrouped.ToString() ?? "";
                                 }
                                 else
                                 {
@@ -459,7 +459,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                             {
                                 // The service sets the rule name first. The stored Name is then
                                 // copied from FullNameForDisplay before saving.
-                                lookupRuleService.SetRuleName(newExportLookupRule, profile.Id);
+                                lookupRuleService.UpdateRuleSearchAndDisplayNames(newExportLookupRule, profile.Id);
                                 newExportLookupRule.Name = newExportLookupRule.FullNameForDisplay;
                                 lookupRuleService.UpdateOrInsertRule(newExportLookupRule);
                             }
@@ -571,7 +571,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         {
             string result = "";
 
-            if (dataSourceToExportValue.Equals(BookingTableToUse.LineItems.ToString()) || dataSourceToExportValue.Equals(BookingTableToUse.LineItemsPerDocument.ToString()))
+            if (dataSourceToExportValue.Equals(BookingTableToUse.LineItems.ToString()) || dataSourceToExportValue.Equals(BookingTableToUse.LineItemsNotGrouped.ToString()))
             {
                 result = typeof(LineItemsCompleteByReferenceAndFromTraining).AssemblyQualifiedName;
             }

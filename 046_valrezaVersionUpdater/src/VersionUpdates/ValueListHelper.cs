@@ -30,7 +30,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         /// <param name="internalFieldName">Name of the internal field.</param>
         /// <param name="useForColumnValueForRecognition">if set to <c>true</c> [use for column value for recognition].</param>
         /// <param name="colSelect">The col select.</param>
-        public static void SetUseColumnForRecognition(IFieldService fieldService, string internalFieldName, bool useForColumnValueForRecognition, Func<ValueListColumnDescription, bool> colSelect)
+        public static void SetUseColumnForRecognition(this IFieldService fieldService, string internalFieldName, bool useForColumnValueForRecognition, Func<ValueListColumnDescription, bool> colSelect)
         {
             Field field = fieldService.GetFieldByInternalName(internalFieldName);
 
@@ -51,7 +51,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         /// <param name="internalFieldName">Name of the internal field.</param>
         /// <param name="useColumnForExport">if set to <c>true</c> [use column for export].</param>
         /// <param name="colSelect">The col select.</param>
-        public static void SetUseColumnForExport(IFieldService fieldService, string internalFieldName, bool useColumnForExport, Func<ValueListColumnDescription, bool> colSelect)
+        public static void SetUseColumnForExport(this IFieldService fieldService, string internalFieldName, bool useColumnForExport, Func<ValueListColumnDescription, bool> colSelect)
         {
             Field field = fieldService.GetFieldByInternalName(internalFieldName);
 
@@ -204,14 +204,27 @@ namespace valreza.VersionUpdater.VersionUpdates
         /// <param name="includeNullValueInSearch">if set to <c>true</c> [include null value in search].</param>
         /// <param name="useForRecognition">if set to <c>true</c> [use for recognition].</param>
         /// <param name="oldNamesForUpdate">The old names for update.</param>
+        /// <param name="columnType">, <paramref name="type"/>: older names of valueListColumnType; useColumnValueForRecognition: of useForRecognition; languageFieldId: of fieldTypeId.</param>
+        /// <param name="controlColumn">, <paramref name="isDefaultColumn"/>: the column whose value the control shows (ShowValueInText).</param>
+        /// <param name="isVisible">, <paramref name="searchable"/>: the column is shown in the search (DisplayForSearch).</param>
+        /// <param name="exportColumn">the column is written to the export.</param>
+        /// <param name="length">, <paramref name="useSynchronization"/>, <paramref name="isActive"/>: no setting of the column description holds them; not used.</param>
         /// <returns></returns>
         public static ValueListColumnDescription AddOrUpdateValueListColumn(IValueList valueList, string columnName, string displayName, bool showValueInText = false, bool showInAdminConfig = true, 
-            bool displayForSearch = true, ValueListColumnType valueListColumnType = ValueListColumnType.String, int fieldTypeId = 0, bool includeNullValueInSearch = false, bool? useForRecognition = false, params string[] oldNamesForUpdate)
+            bool displayForSearch = true, ValueListColumnType valueListColumnType = ValueListColumnType.String, int fieldTypeId = 0, bool includeNullValueInSearch = false, bool? useForRecognition = false, string[] oldNamesForUpdate = null,
+            ValueListColumnType? columnType = null, ValueListColumnType? type = null, bool? useColumnValueForRecognition = null, int? languageFieldId = null, bool? controlColumn = null, bool? isDefaultColumn = null,
+            bool? isVisible = null, bool? searchable = null, bool? exportColumn = null, int length = 0, bool? useSynchronization = null, bool? isActive = null)
         {
             if (valueList == null)
             {
                 throw new ArgumentException("Valuelist cannot be null", "valueList");
             }
+            showValueInText = controlColumn ?? isDefaultColumn ?? showValueInText;
+            displayForSearch = searchable ?? isVisible ?? displayForSearch;
+            valueListColumnType = columnType ?? type ?? valueListColumnType;
+            fieldTypeId = languageFieldId ?? fieldTypeId;
+            useForRecognition = useColumnValueForRecognition ?? useForRecognition;
+            oldNamesForUpdate = oldNamesForUpdate ?? new string[0];
 
             // The assignments below repeat what the constructor receives, then set every option.
             // The bool arguments are assigned to nullable settings and are never null here, so an
@@ -226,6 +239,7 @@ namespace valreza.VersionUpdater.VersionUpdates
             settings.FieldTypeId = fieldTypeId;
             settings.IncludeNullValueInSearch = includeNullValueInSearch;
             settings.UseForRecognition = useForRecognition;
+            settings.WriteToExport = exportColumn;
 
             return AddOrUpdateValueListColumn(settings);
         }
@@ -393,9 +407,13 @@ namespace valreza.VersionUpdater.VersionUpdates
                 valueListColumnDescription.IncludeNullValueInSearch = columnSettings.IncludeNullValueInSearch.GetValueOrDefault();
             }
 
-            // A WriteToExport flag that is already set is never cleared here. It is only switched
-            // on, and only for Serialized columns.
-            if (!valueListColumnDescription.WriteToExport)
+            // A WriteToExport flag that is already set is never cleared here unless the settings ask
+            // for it. Otherwise it is only switched on, and only for Serialized columns.
+            if (columnSettings.WriteToExport.HasValue)
+            {
+                valueListColumnDescription.WriteToExport = columnSettings.WriteToExport.Value;
+            }
+            else if (!valueListColumnDescription.WriteToExport)
             {
                 valueListColumnDescription.WriteToExport = columnSettings.ValueListColumnType == ValueListColumnType.Serialized;
             }
@@ -455,6 +473,15 @@ namespace valreza.VersionUpdater.VersionUpdates
             }
 
             return valueListColumnDescription;
+        }
+
+        /// <summary>
+        /// Form with the older parameter names: columnType is the list type; the list's columns come
+        /// from CreateValueListForField, so addDefaultColumns is not used.
+        /// </summary>
+        public static ValueList GetOrCreateValueList(IFieldService fieldService, Field fieldForValueList, IValueListService valueListService, ValueListType.Value columnType, bool? addDefaultColumns)
+        {
+            return GetOrCreateValueList(fieldService, fieldForValueList, valueListService, columnType);
         }
 
         /// <summary>

@@ -53,4 +53,13 @@ namespace valreza.Learning.Domain.Annotations
         /// </summary>
         WithMembers = Itself | Members
     }
+
+    /// <summary>
+    /// Marks the method that raises PropertyChanged for the property whose name it is given (a
+    /// code-analysis hint; it has no effect at run time).
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class NotifyPropertyChangedInvocatorAttribute : Attribute
+    {
+    }
 }

@@ -46,6 +46,8 @@ namespace valreza.Learning.Domain.Entities
         Added = 1,
         Updated = 2,
         Deleted = 3,
-        Unchanged = Neutral
+        Unchanged = Neutral,
+        // the organisational-unit rows of the data-source dialogs (032)
+        Ok = Neutral
     }
 }

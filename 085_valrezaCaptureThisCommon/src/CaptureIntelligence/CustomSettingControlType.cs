@@ -96,5 +96,20 @@ namespace valreza.CaptureThis.Common.CaptureIntelligence
         TableDropDown,
         // used by the learning services (030)
         Empty = None,
+        // the names of the custom-setting value controls (032)
+        NotUsed = None,
+        SingleTextBox = Textbox,
+        MultiTextBox = MultilineTextbox,
+        ProfileSelect = Profile,
+        FieldSelect = Field,
+        FieldAndTextControl = FieldAndValue,
+        FieldAndCheckControl = FieldAndValueCheck,
+        CharacterControl = Combobox,
+        FieldValueControl = FieldValue,
+        DoctypeControl = Doctype,
+        CustomCheck = CustomCheckComboBox,
+        AddressWerk = TableDropDown + 1,
+        AddressErfasser,
+        AddressLebZahler,
     }
 }

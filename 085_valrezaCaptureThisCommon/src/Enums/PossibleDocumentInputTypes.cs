@@ -29,6 +29,10 @@ namespace valreza.CaptureThis.Common.Enums
         Both = IncomingAndOutgoing,
         SenderOnly = Incoming,
         ReceiverOnly = Outgoing,
-        ReceiverOrSender = IncomingAndOutgoing
+        ReceiverOrSender = IncomingAndOutgoing,
+        // names of the master data settings' document kinds (046)
+        Invoice = Incoming,
+        ArriveChange = Outgoing,
+        InvoiceAndArriveChange = IncomingAndOutgoing
     }
 }

@@ -214,6 +214,41 @@ namespace valreza.CaptureThis.Common.Lookup
         // used by the version updater (046)
         Text = 47,
         CustomConditionSet = 48,
-        AlwaysSuccessfulOperation = 49
+        AlwaysSuccessfulOperation = 49,
+
+        // the operators of the lookup rule editors (032)
+        Is = Equal,
+        LessThanOrEqual = LessOrEqual,
+        Null = IsEmpty,
+        NotNull = IsNotEmpty,
+        NotEmpty = IsNotEmpty,
+        NoCheck = Unused,
+        None = Unused,
+        [CheckTypeAttribute("ist gleich ohne Groß-/Kleinschreibung")]
+        IsIgnoreCase = 50,
+        [CheckTypeAttribute("in Werteliste")]
+        InValueList = 51,
+        [CheckTypeAttribute("nicht in Werteliste")]
+        NotInValueList = 52,
+        [CheckTypeAttribute("enthält eines von")]
+        ContainsSet = 53,
+        [CheckTypeAttribute("enthält keines von")]
+        NotContainsSet = 54,
+        [CheckTypeAttribute("enthält alle")]
+        ContainsAll = 55,
+        [CheckTypeAttribute("zwischen")]
+        Between = 56,
+        [CheckTypeAttribute("nicht zwischen")]
+        NotBetween = 57,
+        [CheckTypeAttribute("Liste (oder)")]
+        ListOROperator = 58,
+        [CheckTypeAttribute("Liste (und)")]
+        ListANDOperator = 59,
+        [CheckTypeAttribute("ist gleich (eindeutig)")]
+        EqualsUnique = 60,
+        [CheckTypeAttribute("ist gleich (Reihenfolge)")]
+        EqualsSequence = 61,
+        [CheckTypeAttribute("ist gleich Datenbankwert")]
+        DatabaseEqual = 62
     }
 }

@@ -11,6 +11,12 @@ namespace valreza.CaptureThis.Common.Lookup
         None,
         Field,
         Document,
-        CustomCheck
+        CustomCheck,
+        // the names of the lookup rule editors (032)
+        FieldWithCheckType = Field,
+        DocumentType = Document,
+        Doctype = Document,
+        Custom = CustomCheck,
+        CheckCustomSetting = CustomCheck
     }
 }

@@ -122,6 +122,8 @@ namespace valreza.CaptureThis.Common.Profiles
         public const string AmountFormat_DEFAULT_ORDER = "AmountFormat_DEFAULT_ORDER";
         public const string Approval_Workflow_FillEmptyStepsByPreviousUser = "Approval_Workflow_FillEmptyStepsByPreviousUser";
         public const string Approval_Workflow_Use_Current_User_For_First_Step = "Approval_Workflow_Use_Current_User_For_First_Step";
+        // regular expressions of the barcodes whose documents may run through dark (106's BarcodeProcessingHelper)
+        public const string BARCODE_RUN_THROUGH_PATTERNS = "BARCODE_RUN_THROUGH_PATTERNS";
         public const string BELEGLING_ENABLED = "BELEGLING_ENABLED";
         public const string BTEImportCheckInSeconds4Batches = "BTEImportCheckInSeconds4Batches";
         public const string BTEImportCreateBackups = "BTEImportCreateBackups";

@@ -52,6 +52,8 @@ namespace valreza.CaptureThis.Common.Recognition
         /// <summary>
         /// A plain field type without format: a table cell must match the trained value exactly.
         /// </summary>
-        Default
+        Default,
+        // used by the SplitThis field comparison (032)
+        NotSet
     }
 }

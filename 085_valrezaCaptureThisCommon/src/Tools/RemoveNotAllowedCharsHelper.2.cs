@@ -7,7 +7,7 @@ namespace valreza.CaptureThis.Common.Tools
         /// <summary>
         /// Behält nur die Zeichen aus allowedChars; null bleibt null.
         /// </summary>
-        public static string RemoveNotAllowedChars(string text, string allowedChars)
+        public static string RemoveNotAllowedChars(this string text, string allowedChars)
         {
             if (text == null) return null;
             return new string(text.Where(allowedChars.Contains).ToArray());

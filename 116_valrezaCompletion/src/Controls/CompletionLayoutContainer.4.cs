@@ -27,10 +27,8 @@ using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Extensions;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Workflow.Core;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 
 namespace valreza.Completion.Controls
 {

@@ -23,7 +23,6 @@ using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.WinForms.Lookups;
 using valreza.Recognition;
 using valreza.Translation;
-using valreza.Validation.Model.FixedValueValidations;
 using Ninject;
 using Control = System.Windows.Forms.Control;
 using Point = System.Drawing.Point;

@@ -1,7 +1,6 @@
 using System;
 using valreza.Completion.DocumentMonitor;
 using valreza.Learning.Domain.Entities.Workflow;
-using valreza.Learning.Domain.Entities.Workflow.Stamping;
 using valreza.Workflow.Core;
 
 namespace valreza.Completion.DocumentMonitor {

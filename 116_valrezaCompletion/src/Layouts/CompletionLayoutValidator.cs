@@ -24,7 +24,6 @@ using valreza.Learning.Core.Services.Validation;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Validation;
-using valreza.Learning.Domain.Validation.RecognitionResults;
 using valreza.Validation.Core;
 using ISumDiffControl = valreza.CompletionV2.WinForm.Controls.ISumDiffControl;
 using valreza.Learning.WinForms.CaptureIntelligence.Rules;

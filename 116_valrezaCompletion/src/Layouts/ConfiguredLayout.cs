@@ -1,13 +1,11 @@
-using valreza.AF.Common.Basement;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
 using valreza.AF.Presentation;
 using valreza.AF.Presentation.ShortCuts;
 using valreza.CaptureThis.Common.Constants;
 using valreza.CaptureThis.Common.Profiles;
-using valreza.CaptureThis.Common.Tools.DebugCTTools;
+using valreza.CaptureThis.Common.Tools;
 using valreza.Completion.Controls;
-using valreza.Completion.Controls.ControlLabel;
 using valreza.Completion.Layouts.Configured;
 using valreza.Completion.Layouts.PreConfigured;
 using valreza.Completion.SelectControlLogic;

@@ -1,22 +1,11 @@
 using valreza.AF.Presentation.Forms;
 using valreza.FieldDefinitions;
 using valreza.Imaging;
-using valreza.Workflow.Admin.ObservationManager;
 using valreza.Workflow.Core;
 using valreza.Workflow.Core.Document;
-using valreza.Workflow.Core.Station;
 using valreza.Workflow.Core.Stations;
-using valreza.Learning.Domain.Entities.ImportFormat;
-using valreza.CompletionV2.Common.Services;
-using valreza.CompletionV2.WinForm.Commands;
-using valreza.CompletionV2.WinForm.DockingFormComponents;
-using valreza.CompletionV2.WinForm.DockingFormComponents.InvoiceList;
-using valreza.CompletionV2.WinForm.Statistic;
-using valreza.CompletionV2.Commands;
 using System.Windows.Forms;
 using valreza.CaptureThis.Common;
-using valreza.Learning.Core.IRepositories.SplittingDefinition;
-using valreza.CompletionV2.Commands.DocumentDetailInformations;
 using valreza.Learning.Domain.Entities;
 
 namespace valreza.Completion.WorkstationImpl

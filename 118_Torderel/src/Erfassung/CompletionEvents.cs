@@ -11,7 +11,6 @@ namespace Torderel.Erfassung
     using valreza.CaptureThis.Common.Recognition.LineItems;
     using valreza.Completion.Tax.Forms;
     using valreza.CompletionV2.WinForm.Base;
-    using valreza.CompletionV2.WinForm.Managers;
     using valreza.CompletionV2.WinForm.Programmability;
     using valreza.CompletionV2.WinForm.Supplier;
     using valreza.Learning.Core.IServices;

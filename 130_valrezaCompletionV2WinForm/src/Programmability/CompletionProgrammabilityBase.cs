@@ -237,7 +237,7 @@ namespace valreza.CompletionV2.WinForm.Programmability
             SetFieldValue(GetField(fieldId), text, null, false, state);
         }
 
-        public void SetFieldValue(string fieldName, string text, ValidityContainer state = null)
+        public virtual void SetFieldValue(string fieldName, string text, ValidityContainer state = null)
         {
             SetFieldValue(GetField(fieldName), text, null, false, state);
         }
@@ -325,6 +325,11 @@ namespace valreza.CompletionV2.WinForm.Programmability
             SetFieldValidity(GetField(fieldId), validity, rowId, tableId);
         }
 
+        public void SetFieldValidity(string fieldName, ValidityContainer validity, int rowId = -1, int tableId = -1)
+        {
+            SetFieldValidity(GetField(fieldName), validity, rowId, tableId);
+        }
+
         /// <summary>
         /// Sets the validity of the tab page (by name or caption) that holds completion controls.
         /// </summary>
@@ -361,6 +366,24 @@ namespace valreza.CompletionV2.WinForm.Programmability
         {
             return CompletionControlContainer?.AllCompletionControls.OfType<Control>()
                 .FirstOrDefault(c => c.Name != null && c.Name.Contains(namePart));
+        }
+
+        /// <summary>
+        /// The line-item control of the accounting table ("AccountingTable"), which the tax completion shows.
+        /// </summary>
+        public object GetLineItemTaxControl()
+        {
+            return CompletionControlContainer?.AllCompletionControls.OfType<ILineItemCompletionControl>()
+                .FirstOrDefault(c => c.LinkedTable?.TableName == "AccountingTable");
+        }
+
+        /// <summary>
+        /// The sender's contact control, or null when the screen shows none.
+        /// </summary>
+        public object GetContactControl()
+        {
+            return CompletionControlContainer?.AllControlBaseControls.OfType<Supplier.IContactControl>()
+                .FirstOrDefault(c => c.AddressType == AddressType.Sender);
         }
 
         public int GetRowCount(int tableIdFromCondition)

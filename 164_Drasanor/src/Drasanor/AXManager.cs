@@ -2,15 +2,7 @@ using System;
 using System.Linq;
 using valreza.AF.Common;
 using valreza.AF.Presentation.Forms;
-using valreza.CompletionV2.WinForm.Common;
-using valreza.Learning.Core.Programmability;
-using valreza.CaptureThis.Common.Utility.Extensions;
-using valreza.CompletionV2.WinForm.Data;
-using valreza.CompletionV2.WinForm.Data.Extensions;
-using valreza.CompletionV2.WinForm.Images;
-using valreza.CompletionV2.WinForm.Utilities;
 using valreza.Learning.Core.Services;
-using valreza.Learning.Domain.Entities.Values;
 
 namespace Drasanor
 {

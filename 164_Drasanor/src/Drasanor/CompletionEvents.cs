@@ -193,7 +193,7 @@ namespace Drasanor
                     {
                         // gefundenen Ansprechpartner als Ansrechpartner setzen
                         string fvAnsprechpartner = GetFieldValue("Ansprechpartner")?.ToString() ?? "";
-                        ValidityContainer vcAnsprechpartner = GetValidity("Ansprechpartner");
+                        ValidityContainer vcAnsprechpartner = GetValidityAndValue("Ansprechpartner", out _);
                         // A found contact replaces the current value only when it differs and the
                         // current value did not come from the database, so a database-confirmed
                         // contact is kept.
@@ -428,7 +428,7 @@ namespace Drasanor
             SenderDatabaseValidationHelper senderValidation = new SenderDatabaseValidationHelper();
             Profile pr = CompletionSession.Instance.ChosenProfile;
             senderValidation.FillDatabaseValuesOnDocumnent(same, supplierNumber);
-            senderValidation.RunSenderDatabaseValidationClass(same, supplierNumber);
+            senderValidation.ShowValidationForm(same);
             string errorMsg = string.Empty;
             // The sender form is closed when no manual input is needed or the data validates;
             // otherwise it is brought to the front so the user can correct the bank data.
@@ -438,7 +438,7 @@ namespace Drasanor
             }
             else
             {
-                senderValidation.BringFormToFrontIfNotActive();
+                senderValidation.ShowValidationForm(same);
             }
         }
 
@@ -469,11 +469,11 @@ namespace Drasanor
                 {
                     var validity = ValidityContainer.WrongByDatabase;
                     validity.Message = TranslationService.Translate(result.Message);
-                    SetFieldValue(fieldDateOfEnd, result.DateOfExpiration.ToString(), result.DateOfExpiration, state: validity);
+                    SetFieldValue(fieldDateOfEnd, result.DateOfExpiration.ToString(), result.DateOfExpiration, validity: validity);
                 }
                 else
                 {
-                    SetFieldValue(fieldDateOfEnd, result.DateOfExpiration.ToString(), result.DateOfExpiration, state: ValidityContainer.SafeByDatabase);
+                    SetFieldValue(fieldDateOfEnd, result.DateOfExpiration.ToString(), result.DateOfExpiration, validity: ValidityContainer.SafeByDatabase);
                 }
             }
         }
@@ -505,7 +505,7 @@ namespace Drasanor
                 {
                     if (taxTable.ToString() != "")
                     {
-                        string taxValue = taxTable.RowData["taxValue"];
+                        string taxValue = taxTable.RowData["taxValue"]?.ToString();
                         decimal tax;
                         if (decimal.TryParse(taxValue, out tax))
                         {
@@ -619,7 +619,7 @@ namespace Drasanor
                     case DuplicateRecordAction.None:
                         break;
                     // Freigabe
-                    case DuplicateRecordAction.Indexing:
+                    case DuplicateRecordAction.ShowMessage:
                         string message = string.Format(TranslationService.Translate(TranslationKeys.Dokument_duplikat_p0), barcode) + string.Format(TranslationService.Translate(TranslationKeys.p0_Dokument_absenden), Environment.NewLine);
                         string caption = TranslationService.Translate(TranslationKeys.Duplikat_gefunden);
 
@@ -632,7 +632,7 @@ namespace Drasanor
                         }
                         break;
                     // Passwort
-                    case DuplicateRecordAction.PasswordNeeded:
+                    case DuplicateRecordAction.RequestAdminLogin:
                         var frmLogin = new frmLogin();
                         if (frmLogin.ShowDialog() != DialogResult.OK)
                         {
@@ -641,7 +641,7 @@ namespace Drasanor
                         }
                         break;
                     // Kann nicht absenden, es muss passend markiert werden.
-                    case DuplicateRecordAction.CantSave:
+                    case DuplicateRecordAction.Abort:
                         string message2 = string.Format(TranslationService.Translate(TranslationKeys.Dokument_duplikat_p0), barcode) + string.Format(TranslationService.Translate(TranslationKeys.p0_Absenden_nicht_erlaubt), Environment.NewLine);
                         string caption2 = TranslationService.Translate(TranslationKeys.Achtung);
                         MessageBoxAdapter.Show(message2, caption2, MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);

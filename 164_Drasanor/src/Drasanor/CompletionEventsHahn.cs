@@ -3,10 +3,7 @@ using valreza.AF.Common.Logging;
 using valreza.AF.Presentation.Forms;
 using valreza.CaptureThis.Common.Assemblies;
 using valreza.CompletionV2.Services;
-using valreza.CompletionV2.WinForm.Common;
 using valreza.CompletionV2.WinForm.Programmability;
-using valreza.CompletionV2.WinForm.Utilities;
-using valreza.Learning.Core.Programmability;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.Services;
@@ -21,12 +18,7 @@ using Ninject;
 using Ninject.Parameters;
 using Ninject.Syntax;
 using Drasanor.Erfassung;
-using valreza.CompletionV2.WinForm.Images;
-using valreza.CaptureThis.Common.DAL;
-using valreza.CompletionV2.WinForm.Data;
 using valreza.VersionUpdater.VersionUpdates;
-using valreza.CompletionV2.WinForm.DataComposer;
-using valreza.CompletionV2.WinForm.Data.Extensions;
 
 using System.Windows.Forms;
 
@@ -160,7 +152,7 @@ namespace Drasanor
                     WriteLog("Starte Dubletten check während der Erfassung");
                     DuplicateChecker dupCheck = new DuplicateChecker();
                     dupCheck.Intialize(this);
-                    DuplicateRecordAction aktion = DuplicateRecordAction.Zeige;
+                    DuplicateRecordAction aktion = DuplicateRecordAction.None;
 
                     string barcode = dupCheck.GetDuplicate(true,
                         GetFieldValueUnsafe("Barcode").ToString(),
@@ -211,7 +203,7 @@ namespace Drasanor
             {
                 DuplicateChecker dupCheck = new DuplicateChecker();
                 dupCheck.Intialize(this);
-                DuplicateRecordAction aktion = DuplicateRecordAction.Zeige;
+                DuplicateRecordAction aktion = DuplicateRecordAction.None;
 
                 string barcode = dupCheck.GetDuplicate(true,
                     GetFieldValueUnsafe("Barcode").ToString(),
@@ -259,7 +251,7 @@ namespace Drasanor
             WriteLog("Starte Dubletten check nach der Erfassung");
 
 
-            DuplicateRecordAction aktion = DuplicateRecordAction.Zeige;
+            DuplicateRecordAction aktion = DuplicateRecordAction.None;
 
             string barcode = dupCheck.GetDuplicate(true,
                 GetFieldValueUnsafe("Barcode").ToString(),
@@ -287,14 +279,14 @@ namespace Drasanor
                     WriteLog(stackTrace);
                 }
 
-                // Zeige saves without asking. SpeichereTrotzdem needs a Yes. BestätigeDublette
-                // needs the login dialog to return OK. Ablehnen always cancels. Any other value
+                // None saves without asking. ShowMessage needs a Yes. RequestAdminLogin
+                // needs the login dialog to return OK. Abort always cancels. Any other value
                 // throws.
                 switch (aktion)
                 {
-                    case DuplicateRecordAction.Zeige:
+                    case DuplicateRecordAction.None:
                         break;
-                    case DuplicateRecordAction.SpeichereTrotzdem:
+                    case DuplicateRecordAction.ShowMessage:
                         // Button2 makes No the default, so pressing Enter does not send the
                         // document.
                         if (MessageBoxAdapter.Show("Für diese Rechnungsnummer existiert bereits ein Eintrag in der Datenbank. Sind Sie sicher, dass Sie das Dokument absenden möchten?", "Duplikat gefunden", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2, MessageBoxOptions.DefaultDesktopOnly) == DialogResult.No)
@@ -303,7 +295,7 @@ namespace Drasanor
                             return;
                         }
                         break;
-                    case DuplicateRecordAction.BestätigeDublette:
+                    case DuplicateRecordAction.RequestAdminLogin:
                         Drasanor.Erfassung.frmLogin form = new Drasanor.Erfassung.frmLogin();
                         if (form.ShowDialog() != DialogResult.OK)
                         {
@@ -311,7 +303,7 @@ namespace Drasanor
                             return;
                         }
                         break;
-                    case DuplicateRecordAction.Ablehnen:
+                    case DuplicateRecordAction.Abort:
                         MessageBoxAdapter.Show("Dieses Dokument muss aufgrund einer gefundenen Dublette gelöscht werden!", null, MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
                         e.Cancel = true;
                         return;   

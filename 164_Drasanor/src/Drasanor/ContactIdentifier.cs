@@ -66,10 +66,10 @@ namespace Drasanor
                     }
                     if (!fromCompletion)
                     {
-                        // A DbKey source with an empty Projektnummer keeps the earlier value; once
+                        // A Lookup source with an empty Projektnummer keeps the earlier value; once
                         // Projektnummer is set, the lookup below may replace it, now that the
                         // project is known.
-                        if (vc.Source == ValiditySource.DbKey)
+                        if (vc.Source == ValiditySource.Lookup)
                         {  //d. h. die Ansprechpartnerregel wurde einmal durchlaufen und es wurde ein Wert ermittelt. Beim Aufruf einer Ansprechpartnerregel ist der Projektlookup noch nicht gelaufen - beim ersten Durchlauf wurde der Wert also per Ansprechpartnerregel ermittelt. Beim zweiten Durchlauf (OCR) werden die Lookup-Regeln erneut ausgeführt. Damit der Ansprechpartner nun nicht wieder mit dem 'falschen' Projekt per Ansprechpartnerregel überschrieben wird, wird vor dem Überschreiben genau dies geprüft.
                             var pn = GetFieldValueAsString("Projektnummer");
                             if (string.IsNullOrEmpty(pn))

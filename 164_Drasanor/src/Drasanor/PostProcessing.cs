@@ -23,8 +23,6 @@ namespace Drasanor
     using valreza.Learning.Core.IServices.Log;
     using valreza.Learning.Core.IServices.Programmability;
     using valreza.Learning.Core.Services;
-    using valreza.Learning.Core.Services.Addresses.Databases;
-    using valreza.Learning.Domain.Entities.ValueLists;
     using valreza.Learning.Domain.ValueObjects.Recognition;
     using valreza.Workflow.Core;
     using valreza.Learning.Data.IRepositories;
@@ -40,6 +38,7 @@ namespace Drasanor
     using valreza.Learning.Domain.Entities.Profiles;
     using Drasanor.Services;
     using Drasanor.Normalization;
+    using ManagerMessage = valreza.Learning.Domain.Entities.Log.LogEntryType;
 
     /// <summary>
     /// Validates fields, calculates VAT and runs the custom settings.
@@ -202,7 +201,7 @@ namespace Drasanor
                     {
                         RecognitionDocumentToDocumentContainer translator = new RecognitionDocumentToDocumentContainer();
 
-                        DocumentContainer container = translator.Translate(recognitionDocument, recognitionDocument.ArchiveId, profile);
+                        DocumentContainer container = translator.Translate(recognitionDocument, profile);
                         // notwendig für LV-3164 oder 3178
                         ICustomSettingProcessor customSettingProcessor = Kernel.Instance.Get<ICustomSettingProcessor>();
                         valreza.CaptureThis.Common.CaptureIntelligence.CustomSettingReaction reaction = customSettingProcessor.RunCustomSettings("PostRecognition", 4, container);
@@ -406,8 +405,8 @@ namespace Drasanor
                 }
                 else
                 {
-                    // In Insert mode a missing receiver is not logged, but it still fails.
-                    if (!(_document.Mode == ManagerMode.Insert))
+                    // In Completion mode a missing receiver is not logged, but it still fails.
+                    if (!(_document.Mode == ManagerMode.Completion))
                     {
                         this.WriteLog("Empfänger nicht erkannt!", ManagerMessage.Error);
                     }
@@ -476,7 +475,7 @@ namespace Drasanor
                 docTypeRecognitionResult.InternalValue = null;
                 docTypeRecognitionResult.Page = -1;
                 docTypeRecognitionResult.Region = System.Drawing.Rectangle.Empty;
-                docTypeRecognitionResult.RecognitionSource = RecognitionSource.Scripted;
+                docTypeRecognitionResult.RecognitionSource = RecognitionSource.Script;
             }
 
             return isCorrect;
@@ -510,7 +509,7 @@ namespace Drasanor
                 IDatabaseSearchCache axPoCache = addressService.GetDatabaseSearchCacheForAddressConfig(axDatabaseConfig.Id, AddressType.AXPurchOrder, this.ClientId, true, profile.Id);
 
                 var seekClients = new List<int>() { this.ClientId };
-                List<string> keyValues = axPoCache.GetColumnValues(axPoCache.KeyColumnName, seekClients, false);
+                List<string> keyValues = axPoCache.GetColumnValues(axPoCache.KeyColumnName, seekClients, false).ConvertAll(v => v?.ToString());
 
                 int index = 0;
                 // Duplicates are removed after the cleanup, so the index below counts distinct
@@ -956,7 +955,7 @@ namespace Drasanor
                                     projectNoSafe = true;
                                     apNoSafe = true;
                                     returnValue = apNoSafe | projectNoSafe;
-                                    validProjectCandidate = selectedProjects.ElementAt(0);
+                                    validProjectCandidate = selectedProjects.ElementAt(0).ToString();
                                 }
                                 else if (selectedProjects.Any() && !type_is_invoice) //ungleich eins und nicht Rechnung
                                 {
@@ -1007,7 +1006,7 @@ namespace Drasanor
                                 var selectedProjects = valuesFromPurchOrderDatabase.Where(c => projectNumbers.Contains(c)).Distinct().ToList();
                                 if (selectedProjects.Count == 1)
                                 {
-                                    validProjectCandidate = selectedProjects.ElementAt(0);
+                                    validProjectCandidate = selectedProjects.ElementAt(0).ToString();
                                     projectNoSafe = true;
                                     purchaseOrderAxNumberIsSafe = true;
                                     returnValue = true;
@@ -1131,7 +1130,7 @@ namespace Drasanor
             {
                 // Only trained or scripted dates can become safe. A date from any other source
                 // fails.
-                if (rechnungsDatum.RecognitionSource == RecognitionSource.Learning || rechnungsDatum.RecognitionSource == RecognitionSource.Scripted)
+                if (rechnungsDatum.RecognitionSource == RecognitionSource.Learning || rechnungsDatum.RecognitionSource == RecognitionSource.Script)
                 {
                     int days_allowed = this._profile.GetCustomSettingValue(valreza.CaptureThis.Common.Profiles.ProfileCustomSettingConstants.MAX_INVOICEDATE_AGE_IN_DAYS, 90);
                     // For example, an invoice dated 1 January with the default of 90 days is safe
@@ -1178,8 +1177,8 @@ namespace Drasanor
                     invoiceNumberField.InternalValue = invoiceNumberField.Text;
                 }
 
-                // This passes for the sources Learning, Scripted and Completion only.
-                if (!(invoiceNumberField.RecognitionSource != RecognitionSource.Learning && invoiceNumberField.RecognitionSource != RecognitionSource.Scripted) || invoiceNumberField.RecognitionSource == RecognitionSource.Completion)
+                // This passes for the sources Learning, Script and Completion only.
+                if (!(invoiceNumberField.RecognitionSource != RecognitionSource.Learning && invoiceNumberField.RecognitionSource != RecognitionSource.Script) || invoiceNumberField.RecognitionSource == RecognitionSource.Completion)
                 {
                     var kreditorField = this._document.GetFinalResult("Kreditor");
                     // The duplicate check needs a safe Kreditor, so ValidateSupplier has to run
@@ -1399,7 +1398,7 @@ namespace Drasanor
 
                                     if (steuersatzSchluessel != null && steuersatzSchluessel.Count > 0)
                                     {
-                                        this.AddResult("SteuersatzSchluessel", steuersatzSchluessel.ElementAt(0), "Steuersatz1");
+                                        this.AddResult("SteuersatzSchluessel", steuersatzSchluessel.ElementAt(0).ToString(), "Steuersatz1");
                                         this.SetFieldPlausible("SteuersatzSchluessel");
                                         this.WriteLog(string.Format("Für die Umsatzsteuer wurde folgender Umsatzsteuerschlüssel ermittelt: {0}", steuersatzSchluessel.ElementAt(0)), ManagerMessage.Success);
                                     }
@@ -1427,9 +1426,9 @@ namespace Drasanor
                                         return true;
                                     }
 
-                                    // A scripted or NA net amount passes only without reverse
+                                    // A Script or NotSet net amount passes only without reverse
                                     // charge, and only when net and gross are both safe.
-                                    if ((netAmountField.RecognitionSource == RecognitionSource.Scripted || netAmountField.RecognitionSource == RecognitionSource.NA) && !isReverseCharge && netAmountField.Safe && brutoAmountField != null && brutoAmountField.Safe)
+                                    if ((netAmountField.RecognitionSource == RecognitionSource.Script || netAmountField.RecognitionSource == RecognitionSource.NotSet) && !isReverseCharge && netAmountField.Safe && brutoAmountField != null && brutoAmountField.Safe)
                                     {
                                         return true;
                                     }
@@ -1511,8 +1510,8 @@ namespace Drasanor
                     netAmountItem.Validity = valreza.CaptureThis.Common.Recognition.ValidityContainer.SafeByCalculation;
                     grossAmountItem.Validity = valreza.CaptureThis.Common.Recognition.ValidityContainer.SafeByCalculation;
 
-                    Field umsatzSteuerBetrag = Kernel.Instance.Get<IFieldService>().GetFieldByInternalName("VAT");
-                    this.SetFieldValue(umsatzSteuerBetrag, "0,00", 0, false, ValidityContainer.SafeByCalculation);
+                    Field umsatzSteuerBetragField = Kernel.Instance.Get<IFieldService>().GetFieldByInternalName("VAT");
+                    this.SetFieldValue(umsatzSteuerBetragField, "0,00", 0, false, ValidityContainer.SafeByCalculation);
                 }
             }
 
@@ -2130,13 +2129,13 @@ namespace Drasanor
             {
                 // An AX order number takes precedence. The Avanti number is only used when no AX
                 // number is set.
-                return GetColumnValuesFromValueList(val.ToString(), "PurchNum", "BestellnummerAX", "Supplier");
+                return GetColumnValuesFromValueList(val.ToString(), "PurchNum", "BestellnummerAX", "Supplier").ConvertAll(v => v?.ToString());
             }
 
             object bestellnummerVal = GetFieldValue("Bestellnummer");
             if ((bestellnummerVal != null) && (!string.IsNullOrEmpty(bestellnummerVal.ToString())))
             {
-                return GetColumnValuesFromValueList(bestellnummerVal.ToString(), "PurchOrder", "Bestellnummer", "Supplier");
+                return GetColumnValuesFromValueList(bestellnummerVal.ToString(), "PurchOrder", "Bestellnummer", "Supplier").ConvertAll(v => v?.ToString());
             }
 
             return new List<string>();
@@ -2170,7 +2169,7 @@ namespace Drasanor
                 var val3 = GetColumnValuesFromValueList(taxGroupFromSupplier, "ACCOUNTNUM", "v_Supplier", "TAXGROUP");
                 if (val3 != null && val3.Count > 0)
                 {
-                    taxGroupCode = val3.ElementAt(0);
+                    taxGroupCode = val3.ElementAt(0)?.ToString();
                 }
             }
 
@@ -2185,7 +2184,7 @@ namespace Drasanor
                 var names = GetColumnValuesFromValueList(supplierNo, "ACCOUNTNUM", "v_Supplier", "NAME");
                 if (names?.Count>0)
                 {
-                    return names.ElementAt(0);
+                    return names.ElementAt(0)?.ToString();
                 }
             }
 

@@ -9,10 +9,8 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Extensions;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Workflow.Core;
-using valreza.Workflow.Core.Extensions;
 
 using System;
 using System.Collections.Generic;
@@ -21,7 +19,6 @@ using System.Linq;
 using System.Data.SqlClient;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.CaptureThis.Common.Profiles;
-using valreza.Learning.Domain.Entities.Lookups;
 using System.Xml.Linq;
 
 namespace Drasanor
@@ -80,7 +77,7 @@ namespace Drasanor
         /// Expects documentContainer to be a Workflow DocumentContainer, and throws
         /// ArgumentException for any other type or for null.
         /// </summary>
-        public void Process(string fileName, Profile profile, object documentContainer)
+        public void Process(string fileName, Profile profile, object documentContainer, bool isAttatchment = false)
         {
             DocumentContainer container = documentContainer as DocumentContainer;
 
@@ -128,10 +125,10 @@ namespace Drasanor
                         FieldName = item.Key,
                         Text = item.Value,
                         Page = -1,
-                        RecognitionSource = RecognitionSource.Other
+                        RecognitionSource = RecognitionSource.Import
                     };
 
-                    container.FieldCollection.Add(item.Key, newField);
+                    container.FieldCollection[item.Key] = newField;
                     // MandantID drives two separate writes: the resolved client number via
                     // CreateClientNumber, and the raw MandantID value in the ExternalClientNumber
                     // script field.
@@ -163,7 +160,7 @@ namespace Drasanor
                                 script.InternalNameOfField = script.InternalNameOfField;
                                 script.InternalValue = item.Value;
                                 script.Text = item.Value;
-                                script.RecognitionSource = RecognitionSource.Other;
+                                script.RecognitionSource = RecognitionSource.Import;
                                 // AddOrReplace keeps a single ExternalClientNumber field per
                                 // document when this hook runs on a container that already has
                                 // one.
@@ -363,7 +360,7 @@ namespace Drasanor
 
             documentField.InternalValue = externalNumber;
             documentField.Text = externalNumber;
-            documentField.RecognitionSource = RecognitionSource.Other;
+            documentField.RecognitionSource = RecognitionSource.Import;
             documentContainer.AddOrReplaceDocumentField(documentField);
         }
     }

@@ -29,12 +29,13 @@ namespace valreza.Learning.Domain.Entities.CI
         public virtual List<CiRule> Validations { get; set; } = new List<CiRule>();
 
         /// <summary>
-        /// ValueType by its assembly-qualified name, as profile files store it.
+        /// ValueType by its assembly-qualified name, as profile files store it, or by the name of a
+        /// SimpleDotNetType of the System namespace.
         /// </summary>
         public virtual string ValueTypeName
         {
             get => ValueType?.AssemblyQualifiedName;
-            set => ValueType = string.IsNullOrEmpty(value) ? null : Type.GetType(value);
+            set => ValueType = string.IsNullOrEmpty(value) ? null : Type.GetType(value) ?? Type.GetType("System." + value);
         }
 
         public virtual string InternalName { get; set; }

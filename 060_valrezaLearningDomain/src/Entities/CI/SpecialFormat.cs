@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using valreza.Learning.Domain.ValueObjects.CI;
 
 namespace valreza.Learning.Domain.Entities.CI
 {
@@ -23,12 +24,23 @@ namespace valreza.Learning.Domain.Entities.CI
         public virtual AllowedValuesList AllowedValuesList { get; set; }
 
         /// <summary>
-        /// The text as the regexes of the format see it: a special format has no OCR normalizations
-        /// of its own, so only the surrounding white space goes.
+        /// The OCR normalizations of this format (e.g. its default normalization), run in order.
+        /// </summary>
+        public virtual List<OcrNormalizationBase> OcrNormalizations { get; set; } = new List<OcrNormalizationBase>();
+
+        /// <summary>
+        /// The text as the regexes of the format see it: trimmed, then through each of its OCR
+        /// normalizations that normalizes it.
         /// </summary>
         public virtual string RunNormalizations(string text)
         {
-            return text?.Trim();
+            text = text?.Trim();
+            foreach (var normalization in OcrNormalizations ?? new List<OcrNormalizationBase>())
+            {
+                if (text != null && normalization != null && normalization.TryNormalize(text, null, out string output))
+                    text = output;
+            }
+            return text;
         }
     }
 }

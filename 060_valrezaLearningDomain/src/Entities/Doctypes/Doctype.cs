@@ -46,6 +46,24 @@ namespace valreza.Learning.Domain.Entities.Doctypes
         public const int GlobalDoctypeId = 0;
 
         /// <summary>
+        /// Makes the field active on this document type (once).
+        /// </summary>
+        public virtual void AddField(Field field)
+        {
+            if (!ActiveFields.Contains(field)) ActiveFields.Add(field);
+            if (!ActiveFieldIds.Contains(field.Id)) ActiveFieldIds.Add(field.Id);
+        }
+
+        /// <summary>
+        /// Takes the field off the active fields of this document type.
+        /// </summary>
+        public virtual void RemoveField(Field field)
+        {
+            ActiveFields.Remove(field);
+            ActiveFieldIds.Remove(field.Id);
+        }
+
+        /// <summary>
         /// A copy with its own field and table lists and its own display name translations.
         /// </summary>
         public virtual object Clone()

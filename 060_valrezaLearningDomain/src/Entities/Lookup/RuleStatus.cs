@@ -19,6 +19,8 @@ namespace valreza.Learning.Domain.Entities.Lookup
         /// <summary>
         /// Active for the learning of rules only.
         /// </summary>
-        ActiveForLearning = 4
+        ActiveForLearning = 4,
+        // used by the lookup rule editors (032)
+        Invalid = Error
     }
 }

@@ -35,6 +35,9 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
         // used by the Quanetro scripts (099): every entry of each value list
         List<ValuesPerColumnList> GetAllEntries(List<int> clientIds, DatabaseSearchCacheFilter filter = null);
 
+        // used by the data-source dialogs (032): the entries of the given keys, one result per value list (DatabaseSearchCacheList holds it)
+        List<ValuesPerColumnList> GetEntriesByKeys(List<string> keys, List<int> clientIds, DatabaseSearchCacheFilter filter = null);
+
         // members of DatabaseSearchCacheList that the completion search forms (130) use
         string TableName { get; }
         string KeyColumnName { get; }

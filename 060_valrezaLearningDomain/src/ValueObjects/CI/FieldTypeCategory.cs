@@ -44,7 +44,11 @@ namespace valreza.Learning.Domain.ValueObjects.CI
             SpecialFormat,
             SonderformatType = SpecialFormat,
             General,
-            Default = General
+            Default = General,
+            // the category of organisational field types such as Department (046)
+            Orgunit,
+            // the category of the user defined field type "Custom" (046)
+            Text
         }
 
         public FieldTypeCategoryEnum Category { get; set; }
@@ -78,6 +82,18 @@ namespace valreza.Learning.Domain.ValueObjects.CI
                                {
                                     DisplayName = "Sonderformat",
                                     Category = FieldTypeCategoryEnum.SpecialFormat
+                               },
+
+                           new FieldTypeCategory
+                               {
+                                    DisplayName = "Organisationseinheit",
+                                    Category = FieldTypeCategoryEnum.Orgunit
+                               },
+
+                           new FieldTypeCategory
+                               {
+                                    DisplayName = "Text",
+                                    Category = FieldTypeCategoryEnum.Text
                                }
                        };
         }

@@ -36,6 +36,8 @@ namespace valreza.Learning.Domain.ValueObjects.FieldBehaviour
         // used by the maintenance screen controls (033)
         Default = OptionalField,
         Required = MandatoryField,
-        Error = MustBeSafe
+        Error = MustBeSafe,
+        // the anonymisation control (032)
+        Anonymisierung = 18
     }
 }

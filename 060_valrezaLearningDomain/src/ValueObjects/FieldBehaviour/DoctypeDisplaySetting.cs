@@ -54,6 +54,11 @@ namespace valreza.Learning.Domain.ValueObjects.FieldBehaviour
         public string DisplayName => DisplayNameTranslationContainer.TextForCurrentCulture;
 
         /// <summary>
+        /// The display name stored before the translation container; the version updater (046) moves it into the container.
+        /// </summary>
+        public string OldDisplayName => _displayName;
+
+        /// <summary>
         /// The ExportName is the name, that is used as the tagname for the exported XML File.
         /// the name is read-only for an AddIn-developer
         /// </summary>

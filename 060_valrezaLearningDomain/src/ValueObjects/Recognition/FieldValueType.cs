@@ -85,6 +85,9 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition
       return types.First(v => v.ValueType == typeEnum);
     }
 
+    // the kinds of the version updater's steps (046): GetValueType needs an entry for each
+    private static readonly Value[] UpdaterKinds = { Value.Value, Value.Auto, Value.SingleValue, Value.User, Value.None, Value.Text, Value.MultiValueRepeating, Value.Kombibox, Value.SupplierList, Value.Font, Value.Number, Value.UserInput, Value.Undefined, Value.Posting, Value.Activity };
+
     /// <summary>
     /// Liefert alle zur Verfügung stehenden Art Objekte 
     /// </summary>
@@ -97,7 +100,7 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition
       {
          new FieldValueType { DisplayName = "Eingabefeld",  ValueType = Value.SimpleField },
          new FieldValueType  { DisplayName = "Auswahlfeld",  ValueType = Value.ValueList }
-      };
+      }.Concat(UpdaterKinds.Select(v => new FieldValueType { DisplayName = v.ToString(), ValueType = v })).ToList();
     }
 
     /// <summary>
@@ -171,7 +174,23 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition
       ValueList,
       // used by the learning services (030)
       Object = 2,
-      String = 3
+      String = 3,
+      // field kinds that the version updater's steps create fields with (046)
+      Value = 4,
+      Auto = 5,
+      SingleValue = 6,
+      User = 7,
+      None = 8,
+      Text = 9,
+      MultiValueRepeating = 10,
+      Kombibox = 11,
+      SupplierList = 12,
+      Font = 13,
+      Number = 14,
+      UserInput = 15,
+      Undefined = 16,
+      Posting = 17,
+      Activity = 18
     }
 
   }

@@ -120,7 +120,10 @@ namespace valreza.Learning.Domain.ValueObjects.ValueLists
         ValueListCategoryBased = 100,
         Varchar = 101,
         WORDFINDERDESCRIPTIONCOLUMN = 102,
-        WORDFINDERKEYCOLUMN = 103
+        WORDFINDERKEYCOLUMN = 103,
+        // used by the synonym editor (032)
+        VALUE_ID = Id,
+        VALUE_SYNONYM = Synonyms
     }
 
     public static class ValueListColumnTypeExtensions

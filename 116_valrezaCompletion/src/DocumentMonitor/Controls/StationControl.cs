@@ -6,10 +6,8 @@ using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using valreza.AF.Common.Tools;
 using valreza.AF.Presentation.Forms;
-using valreza.Completion.DocumentMonitor.Services;
 using valreza.CaptureThis.Common.DocumentMonitor;
 using valreza.CaptureThis.Common.Presentation;
-using valreza.CaptureThis.Common.Services;
 using valreza.CaptureThis.FormatProvider;
 using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Login;
@@ -19,7 +17,6 @@ using valreza.Workflow.Admin;
 using valreza.Workflow.Admin.ObservationProxy;
 using valreza.Workflow.Core;
 using valreza.Workflow.Core.Domain;
-using valreza.Workflow.Core.Domain.RemoteObjects;
 
 namespace valreza.Completion.DocumentMonitor.Controls
 {

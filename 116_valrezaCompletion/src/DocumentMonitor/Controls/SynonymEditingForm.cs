@@ -6,8 +6,6 @@ using Ninject;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
 using valreza.AF.Presentation;
-using valreza.AF.Presentation.Messages;
-using valreza.AF.Presentation.Utils.Extensions;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Recognition;

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using valreza.AF.Common.IoC_Kernel;
-using valreza.AF.Common.Tools.DebugTools;
+using valreza.AF.Common.Tools;
 using valreza.AF.Presentation;
 using valreza.AF.Presentation.Forms;
 using valreza.CaptureThis.Common.Presentation;

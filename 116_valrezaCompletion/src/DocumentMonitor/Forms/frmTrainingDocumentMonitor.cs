@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using valreza.AF.Common.Exceptionhandling.ExceptionHandlers;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.DocumentMonitor;
 using valreza.CaptureThis.Common.Profiles;

@@ -1,15 +1,8 @@
 using valreza.AF.Common;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Tools;
-using valreza.CaptureThis.Common.UI;
-using valreza.Completion.Events;
-using valreza.Completion.Validation;
 using valreza.CompletionV2.Common;
 using valreza.CompletionV2.WinForm;
-using valreza.CompletionV2.WinForm.Entry;
-using valreza.CompletionV2.WinForm.Entry.Grid;
-using valreza.CompletionV2.WinForm.Search;
-using valreza.CompletionV2.WinForm.Statistic;
 using valreza.ImageViewer;
 using valreza.Learning.Domain.Entities.Suppliers;
 using DevExpress.XtraEditors;

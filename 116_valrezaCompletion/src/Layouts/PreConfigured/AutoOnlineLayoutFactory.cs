@@ -5,7 +5,6 @@ using valreza.AF.Common.Tools;
 using valreza.Completion.Layouts.Configured;
 using valreza.CompletionV2.Common.ConfiguredLayout;
 using valreza.CompletionV2.Common.HighLighting.Jumps;
-using valreza.CompletionV2.WinForm.Layout.Factories;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.SplitThis.Configuration;
 

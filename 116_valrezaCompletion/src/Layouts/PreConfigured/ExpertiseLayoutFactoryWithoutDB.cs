@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using valreza.Completion.Layouts.Configured;
 using valreza.AF.Common.Tools;
-using valreza.Completion.Classification;
 using valreza.CompletionV2.Common.ConfiguredLayout;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Translation;

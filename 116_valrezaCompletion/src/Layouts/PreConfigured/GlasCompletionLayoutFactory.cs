@@ -1,13 +1,10 @@
 using System;
 using System.Windows.Forms;
 using valreza.AF.Common.Tools;
-using valreza.Completion.Controls.ImagePanel;
 using valreza.CompletionV2.Common.ConfiguredLayout;
 using valreza.CompletionV2.Common.HighLighting.Jumps;
 using valreza.Completion.Layouts.Configured;
 using valreza.Completion.Converter;
-using valreza.CompletionV2.WinForm.Controls.ProofingControl;
-using valreza.CompletionV2.WinForm.LayoutFactory;
 using valreza.Learning.Domain.Entities.Profiles;
 using System.Drawing;
 

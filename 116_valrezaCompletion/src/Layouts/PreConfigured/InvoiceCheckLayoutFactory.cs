@@ -2,7 +2,6 @@ using System;
 using valreza.Completion.Layouts.Configured;
 using valreza.CompletionV2.Common.ConfiguredLayout;
 using valreza.CompletionV2.Common.HighLighting.Jumps;
-using valreza.CompletionV2.Common.Layout;
 using valreza.Learning.Domain.Entities.Profiles;
 
 namespace valreza.Completion.Layouts.PreConfigured

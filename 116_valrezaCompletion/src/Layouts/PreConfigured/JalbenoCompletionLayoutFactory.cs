@@ -5,7 +5,6 @@ using valreza.CaptureThis.Common.Profiles;
 using valreza.Completion.Layouts.Configured;
 using valreza.CompletionV2.Common.ConfiguredLayout;
 using valreza.CompletionV2.Common.HighLighting.Jumps;
-using valreza.CompletionV2.Common.Layout;
 using valreza.Learning.Domain.Entities.Profiles;
 
 namespace valreza.Completion.Layouts.PreConfigured

@@ -1,14 +1,8 @@
 using valreza.Completion.Layouts.Configured;
-using valreza.Completion.Layouts.PreConfigured.LayoutHelper;
 using valreza.CompletionV2.Common.ConfiguredLayout;
-using valreza.CompletionV2.Common.ConfiguredLayout.SettingsProvider;
 using valreza.CompletionV2.Common.HighLighting.Jumps;
-using valreza.CompletionV2.Common.Interfaces;
-using valreza.CompletionV2.Common.WorkflowStation;
 using valreza.Learning;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.WinForms.Controls.InputPanels;
-using valreza.Learning.WinForms.FormService;
 using Ninject;
 
 namespace valreza.Completion.Layouts.PreConfigured
@@ -18,11 +12,8 @@ namespace valreza.Completion.Layouts.PreConfigured
 	using System.Windows.Forms;
 
 	using AF.Common.Tools;
-	using AF.Presentation.Controls.Splitter;
-	using AF.Presentation.DevExpress.Controls;
 
 	using ImageViewer;
-	using ImageViewer.UI.Control;
 
 	public class MaintenanceCompletionLayoutFactoryV2 : WinFormLayoutFactoryBase
 	{

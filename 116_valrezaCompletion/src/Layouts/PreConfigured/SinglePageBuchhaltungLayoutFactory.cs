@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Ninject;
 using valreza.AF.Common;
 using valreza.AF.Common.Tools;
-using valreza.AF.Presentation.Base.Interfaces;
 using valreza.CompletionV2.Common.ConfiguredLayout;
 using valreza.CompletionV2.Common.HighLighting;
 using valreza.CompletionV2.Common.HighLighting.Jumps;

@@ -5,32 +5,14 @@ using System.Linq;
 using System.Windows.Forms;
 using valreza.AF.Common.Extensions;
 using valreza.CaptureThis.Common.Profiles;
-using valreza.Completion.BL.CommandManagement.ClassicCompletion;
-using valreza.Completion.BL.Utils;
-using valreza.Completion.Interfaces.ConfiguredContainers.NamesAndValues;
 using valreza.Completion.Layouts.Configured;
-using valreza.Completion.Layouts.Configured.Controls.Displays;
-using valreza.Completion.Layouts.Configured.Controls.ToolStrip;
-using valreza.Completion.Properties;
-using valreza.Completion.ResultSetDefinitions.Common.ResultFields;
-using valreza.Completion.ResultSetDefinitions.Common.ResultTables;
-using valreza.Completion.ResultSetDefinitions.Common.ResultTables.AccountingTable;
-using valreza.Completion.ResultSetDefinitions.Common.ResultTables.ErpTables;
-using valreza.Completion.ResultSetDefinitions.Common.ResultTables.LineItemData;
-using valreza.Completion.ResultSetDefinitions.MetadataBuchhaltung;
-using valreza.Completion.ResultSetDefinitions.MetadataBuchhaltung.ResultFields.ClassicCompletion;
-using valreza.Completion.ResultSetDefinitions.MetadataBuchhaltung.ResultFields.ClassicCompletion.CorrespondingParties;
-using valreza.Completion.ResultSetDefinitions.Resulttables.ClassicCompletion;
-using valreza.Completion.ResultSetDefinitions.Resulttables.ClassicCompletion.ProductTable;
 using valreza.CompletionV2.Common.ConfiguredLayout;
 using valreza.CompletionV2.Common.HighLighting.Jumps;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Entities.Recognition.RecognizerIndexVariables;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Doctypes;
 using Ninject;
-using RTFResult.FieldProcessingProcesses.Constants;
 
 namespace valreza.Completion.Layouts.PreConfigured
 {

@@ -6,7 +6,6 @@ using System.Drawing;
 using valreza.AF.Common.Tools;
 using valreza.Completion.Layouts.Configured;
 using valreza.CompletionV2.Common.HighLighting.Jumps;
-using valreza.Learning.Domain.Definitions.DomainTypes;
 using valreza.Learning.Domain.Entities.Profiles;
 
 namespace valreza.Completion.Layouts.PreConfigured

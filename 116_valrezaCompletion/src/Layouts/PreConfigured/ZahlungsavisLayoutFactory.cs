@@ -1,14 +1,11 @@
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CompletionV2.Common;
 using valreza.CompletionV2.Common.ConfiguredLayout;
-using valreza.CompletionV2.Common.FieldConfiguration;
 using valreza.CompletionV2.Common.HighLighting;
 using valreza.CompletionV2.Common.HighLighting.Jumps;
 using valreza.Completion.Layouts.Configured;
 using valreza.Learning.Domain.Entities.Doctypes;
-using valreza.Learning.Domain.Entities.Enums;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Model.Enum;
 using valreza.Translation;
 using Ninject;
 using System.Drawing;

@@ -15,7 +15,6 @@ using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Assemblies;
 using valreza.CaptureThis.Common.CaptureIntelligence;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.Data.Repositories;
 using valreza.AF.Common.Tools;
 using valreza.Workflow.Core;
 using Ninject;
@@ -47,6 +46,7 @@ namespace Drasanor.Erkennung
 		public void Process(RecognitionDocument recognitionDocument, Profile profile)
 		{
 			_document = recognitionDocument;
+			Initialize(recognitionDocument);
 			_barcode = GetFieldValueUnsafe("Barcode").ToString();
 			_archiveId = recognitionDocument.ArchiveId;
 			// The log is cleared first, so it holds only the entries from this run.
@@ -126,7 +126,7 @@ namespace Drasanor.Erkennung
 			try
             {
 				RecognitionDocumentToDocumentContainer translator = new RecognitionDocumentToDocumentContainer();
-				documentContainer = translator.Translate(document, document.ArchiveId, profile);
+				documentContainer = translator.Translate(document, profile);
 				//Run Customsettings
 				var iCustomSettingProcessor = Kernel.Instance.Get<ICustomSettingProcessor>();
                 CustomSettingReaction reaction = iCustomSettingProcessor.RunCustomSettings("PostRecognition", 4, documentContainer);
@@ -283,9 +283,9 @@ namespace Drasanor.Erkennung
 			// A missing result or a null value skips this check and counts as passed.
 			if (invoiceDateResultFromInvoice != null && invoiceDateResultFromInvoice.InternalValue != null)
 			{
-				// Only Training or ScriptExtern sources are accepted. Any other source fails the
+				// Only Training or Script sources are accepted. Any other source fails the
 				// check.
-				if (invoiceDateResultFromInvoice.RecognitionSource == RecognitionSource.Training || invoiceDateResultFromInvoice.RecognitionSource == RecognitionSource.ScriptExtern)
+				if (invoiceDateResultFromInvoice.RecognitionSource == RecognitionSource.Training || invoiceDateResultFromInvoice.RecognitionSource == RecognitionSource.Script)
 				{
 					int days = 60;
 					// On these machines the window widens to 10000 days, about 27 years.
@@ -337,9 +337,9 @@ namespace Drasanor.Erkennung
 			// equal to "" and so enters the source check.
 			if (invoiceNumberResultFromInvoice != null && invoiceNumberResultFromInvoice.Text != "")
 			{
-				// Only Training or ScriptExtern sources pass. The number is not marked
+				// Only Training or Script sources pass. The number is not marked
 				// ValidatedByUser.
-				if (invoiceNumberResultFromInvoice.RecognitionSource == RecognitionSource.Training || invoiceNumberResultFromInvoice.RecognitionSource == RecognitionSource.ScriptExtern)
+				if (invoiceNumberResultFromInvoice.RecognitionSource == RecognitionSource.Training || invoiceNumberResultFromInvoice.RecognitionSource == RecognitionSource.Script)
 				{
 					WriteLog(String.Format("Rechnungsnummer erkannt", invoiceNumberResultFromInvoice.Text), "Success", "Erkennung");
 					return true;

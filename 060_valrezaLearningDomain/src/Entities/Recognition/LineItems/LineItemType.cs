@@ -46,6 +46,19 @@ namespace valreza.Learning.Domain.Entities.Recognition.LineItems
             return Fields.Values.FirstOrDefault(x => x.Name == columnName);
         }
 
+        /// <summary>
+        /// Adds the field as a column of this type, keyed by its id (once).
+        /// </summary>
+        public virtual void AddField(Field field)
+        {
+            Fields[field.Id] = field;
+        }
+
+        /// <summary>
+        /// Adds the field as a column of this type (the same as AddField).
+        /// </summary>
+        public virtual void AddColumn(Field field) => AddField(field);
+
         private DisplayNameTranslationContainer _displayNameTranslationContainer;
 
         public virtual string Name { get; set; }

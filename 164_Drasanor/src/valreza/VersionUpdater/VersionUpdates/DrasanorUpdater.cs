@@ -24,7 +24,7 @@ namespace valreza.VersionUpdater.VersionUpdates
             var connection = connectionFactory.Create();
             connection.OpenConnection();
             var scripter = new SqlScriptRunner(connection.Connection);
-            scripter.RunScriptFile(Resources.CreateDrasanorTables, false, false);
+            scripter.RunScriptFile(Drasanor.Properties.Resources.CreateDrasanorTables, false, false);
             connection.Close();
 
             _updateExecuted = true;

@@ -93,7 +93,7 @@ namespace valreza.VersionUpdater.VersionUpdates._4._11._07
             var fieldService = AF.Common.IoC_Kernel.Kernel.Instance.Get<IFieldService>();
             var fieldTypeService = AF.Common.IoC_Kernel.Kernel.Instance.Get<IFieldTypeService>();
             var fieldTypeText = fieldTypeService.GetFieldTypeByInternalName("Text");
-            var field = StandardBookingSettings.CreateField(fieldService, fieldTypeText, "ExportEmailSubject", "Betreff Ausgangsmail", Learning.Domain.ValueObjects.Recognition.FieldValueType.Value);
+            var field = StandardBookingSettings.CreateField(fieldService, fieldTypeText, "ExportEmailSubject", "Betreff Ausgangsmail", Learning.Domain.ValueObjects.Recognition.FieldValueType.Value.Value);
 
             return new StandardVersionUpdateResult { Success = true };
         }

@@ -45,8 +45,8 @@ namespace valreza.VersionUpdater.VersionUpdates._4._11._08
 
             // Both fields need the Text and Number field types to exist; nothing here checks them
             // for null.
-            StandardBookingSettings.CreateField(_fieldService, fieldTypeText, "ImportBatchNumber", "Stapelnummer", Learning.Domain.ValueObjects.Recognition.FieldValueType.Value);
-            StandardBookingSettings.CreateField(_fieldService, fieldTypeNumber, "PageNumber", "Seitennummer", Learning.Domain.ValueObjects.Recognition.FieldValueType.Value);
+            StandardBookingSettings.CreateField(_fieldService, fieldTypeText, "ImportBatchNumber", "Stapelnummer", Learning.Domain.ValueObjects.Recognition.FieldValueType.Value.Value);
+            StandardBookingSettings.CreateField(_fieldService, fieldTypeNumber, "PageNumber", "Seitennummer", Learning.Domain.ValueObjects.Recognition.FieldValueType.Value.Value);
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace valreza.VersionUpdater.VersionUpdates._4._11._11
             FieldType fieldtype = fieldTypeService.GetFieldTypeByInternalName("Text");
 
             var field = StandardBookingSettings.CreateField(fieldService,
-                fieldtype, "TaxNoOfSender", "Steuernummer des Absenders", FieldValueType.Value);
+                fieldtype, "TaxNoOfSender", "Steuernummer des Absenders", FieldValueType.Value.Value);
 
             // The field returned by CreateField is saved again explicitly.
             fieldService.Update(field);

@@ -176,7 +176,7 @@ namespace valreza.VersionUpdater.VersionUpdates._4._11._14
                 fieldService,
                 fieldType, "CompanyOrganizationvalreZa2",
                 TranslationKeys.CompanyOrganizationvalreZa2, 
-                FieldValueType.DropDown, insertOrUpdateValueLists: InitCompanyOrganizationvalreZa);
+                FieldValueType.Value.ValueList, insertOrUpdateValueLists: InitCompanyOrganizationvalreZa);
             fieldsToSet.Add(orgaLevel2Field);
 
             // The field is saved again after creation so that changes made by the callback, such

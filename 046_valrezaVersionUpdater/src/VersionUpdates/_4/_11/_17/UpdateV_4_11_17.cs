@@ -87,8 +87,8 @@ public class UpdateV_4_11_17 : VersionUpdaterBase
         // decides which of the bank fields below are added to fieldsAndTranslations.
         var showMultipleBankAccounts = profile.GetCustomSettingValue(ProfileCustomSettingConstants.Completion_ShowExtendedSenderBankData, false);
         // The dictionary holds the fields whose completion behaviour is set below, keyed by Field.
-        // Add throws if the same field is added twice. The translation value travels along, but
-        // the loop below uses only the key.
+        // Add throws if the same field is added twice. The translation value is the display name
+        // that the loop below sets on each doctype.
         var fieldsAndTranslations = new Dictionary<Field, string>();
 
         // Each document field is created with the same text as both its internal name and its
@@ -177,18 +177,9 @@ public class UpdateV_4_11_17 : VersionUpdaterBase
         {
             foreach (var doctype in doctypes)
             {
-                // The returned behaviour is edited in place and then saved through
-                // doctype.CompletionFieldBehaviors. It is assumed to be an element of that same
-                // collection, so the change reaches the update call.
-                var completionFieldBehavior = _completionFieldBehaviorService.GetCompletionFieldBehaviorForField(doctype.CompletionFieldBehaviors, fieldAndTranslation.Key);
-                completionFieldBehavior.Visible = true;
-                completionFieldBehavior.DeleteableByOperator = true;
-                completionFieldBehavior.EditableByOperator = true;
-                completionFieldBehavior.EditableAfterRecognition = true;
-                // The doctype's whole behaviour collection is written back after each single
-                // change. Each field and doctype pair therefore costs one update call rather than
-                // one per doctype.
-                _completionFieldBehaviorService.UpdateCompletionFieldBehaviors(doctype.CompletionFieldBehaviors);
+                // The field is set visible and editable (an optional field) on the doctype, under
+                // the short translation kept in the dictionary.
+                CreateFieldHelper.SetDoctypeDisplaySetting(_completionFieldBehaviorService, fieldAndTranslation.Key.Id, doctype.Id, fieldAndTranslation.Value, Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.OptionalField);
             }
         }
     }

@@ -245,18 +245,18 @@ namespace valreza.VersionUpdater.VersionUpdates._4._12._00
         {
             // The matches are copied with ToArray before removal. Removing from the collection
             // while a LINQ query enumerates it would throw.
-            FieldForLookup[] ffeldsToRemove = formalCheckLookupTable.Conditions.Where(x => InternalNameFieldMapper.IsFactualField(x.InternalNameOfField)).ToArray();
+            FieldForLookup[] ffeldsToRemove = formalCheckLookupTable.Fields.Where(x => InternalNameFieldMapper.IsFactualField(x.InternalNameOfField)).ToArray();
             foreach (FieldForLookup field in ffeldsToRemove)
             {
                 DebugCTTools.WriteLine4Debug("Remove " + field.InternalNameOfField + " from " + formalCheckLookupTable.InternalName + " Conditions");
-                formalCheckLookupTable.Conditions.Remove(field);
+                formalCheckLookupTable.Fields.Remove(field);
             }
 
-            FieldForLookup[] fieldsToRemove = formalCheckLookupTable.Output.Where(x => InternalNameFieldMapper.IsFactualField(x.InternalNameOfField)).ToArray();
+            FieldForLookup[] fieldsToRemove = formalCheckLookupTable.VirtualFields.Where(x => InternalNameFieldMapper.IsFactualField(x.InternalNameOfField)).ToArray();
             foreach (FieldForLookup field in fieldsToRemove)
             {
                 DebugCTTools.WriteLine4Debug("Remove " + field.InternalNameOfField + " from " + formalCheckLookupTable.InternalName + " Output");
-                formalCheckLookupTable.Output.Remove(field);
+                formalCheckLookupTable.VirtualFields.Remove(field);
             }
         }
 
@@ -267,18 +267,18 @@ namespace valreza.VersionUpdater.VersionUpdates._4._12._00
         /// </summary>
         private void RemoveFormalCheckFields(LookupTable factualCheckLookupTable)
         {
-            FieldForLookup[] ffeldsToRemove = factualCheckLookupTable.Conditions.Where(x => InternalNameFieldMapper.IsFormalCheck(x.InternalNameOfField) || InternalNameFieldMapper.IsBankDataCheck(x.InternalNameOfField)).ToArray();
+            FieldForLookup[] ffeldsToRemove = factualCheckLookupTable.Fields.Where(x => InternalNameFieldMapper.IsFormalCheck(x.InternalNameOfField) || InternalNameFieldMapper.IsBankDataCheck(x.InternalNameOfField)).ToArray();
             foreach (FieldForLookup field in ffeldsToRemove)
             {
                 DebugCTTools.WriteLine4Debug("Remove " + field.InternalNameOfField + " from " + factualCheckLookupTable.InternalName + " Conditions");
-                factualCheckLookupTable.Conditions.Remove(field);
+                factualCheckLookupTable.Fields.Remove(field);
             }
 
-            FieldForLookup[] fieldsToRemove = factualCheckLookupTable.Output.Where(x => InternalNameFieldMapper.IsFormalCheck(x.InternalNameOfField) || InternalNameFieldMapper.IsBankDataCheck(x.InternalNameOfField)).ToArray();
+            FieldForLookup[] fieldsToRemove = factualCheckLookupTable.VirtualFields.Where(x => InternalNameFieldMapper.IsFormalCheck(x.InternalNameOfField) || InternalNameFieldMapper.IsBankDataCheck(x.InternalNameOfField)).ToArray();
             foreach (FieldForLookup field in fieldsToRemove)
             {
                 DebugCTTools.WriteLine4Debug("Remove " + field.InternalNameOfField + " from " + factualCheckLookupTable.InternalName + " Output");
-                factualCheckLookupTable.Output.Remove(field);
+                factualCheckLookupTable.VirtualFields.Remove(field);
             }
         }
 

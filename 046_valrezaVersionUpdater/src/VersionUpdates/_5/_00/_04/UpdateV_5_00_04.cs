@@ -19,6 +19,7 @@ using System.Linq;
 using Field = valreza.Learning.Domain.Entities.Recognition.Field;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.ValueObjects;
+using FieldTypes = valreza.CaptureThis.Common.Recognition.InternalNameFieldtypeMapper;
 
 namespace valreza.VersionUpdater.VersionUpdates._5._00._04;
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 
 using valreza.AF.Common.Logging;
@@ -139,9 +140,9 @@ public class UpdateV_5_00_07 : VersionUpdaterBase
 			if (hasExternalClientNumberField)
 			{
 				var newFieldList = lookupTable.Fields.Where(field => field.InternalNameOfField != "ExternalClientNumber").ToList();
-				// The field set is replaced by a new set that holds the remaining fields, and then
+				// The field list is replaced by a new list that holds the remaining fields, and then
 				// the table is saved.
-				lookupTable.Fields = new HashedSet<valreza.Learning.Domain.Entities.Recognition.FieldForLookup>(newFieldList);
+				lookupTable.Fields = newFieldList;
 				_lookupTableService.UpdateLookupTable(lookupTable);
 			}
 		}

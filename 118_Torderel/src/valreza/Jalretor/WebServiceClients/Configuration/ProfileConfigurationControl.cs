@@ -70,6 +70,8 @@ namespace valreza.Jalretor.WebServiceClients.Configuration
         }
         #endregion
 
+        public CustomTabVisibility CustomTabVisibility => CustomTabVisibility.ProfileAdmin;
+
         public string TabPageName
         {
             get { return _tabPageName; }
@@ -117,7 +119,6 @@ namespace valreza.Jalretor.WebServiceClients.Configuration
                     break;
                 // Reset and Refresh both reload values from the bound profile and discard edits
                 // that have not been saved.
-                case ContentManagementControl.Action.Reset:
                 case ContentManagementControl.Action.Refresh:
                     Load();
                     break;

@@ -64,7 +64,7 @@ namespace valreza.VersionUpdater.VersionUpdates._4._11._12.MT940
 
             FieldType fieldtype = fieldTypeService.GetFieldTypeByInternalName("Text");
             var field = StandardBookingSettings.CreateField(fieldService,
-                fieldtype, internalName, displayName, Learning.Domain.ValueObjects.Recognition.FieldValueType.Value);
+                fieldtype, internalName, displayName, Learning.Domain.ValueObjects.Recognition.FieldValueType.Value.Value);
 
             return field;
         }

@@ -60,6 +60,12 @@ namespace valreza.Learning.Domain.Entities.Addresses.AddressConnections
         // address data read from a directory service; its search cache goes to a web client whole (089)
         Ldap = 24,
         // used by the completion screens (130)
-        ExternalClient = 25
+        ExternalClient = 25,
+        // the AX purchase orders as an address database (164)
+        AXPurchOrder = 26,
+        // the address selections of the custom settings (032): plant, recorder, life-insurer payer
+        Werk = 27,
+        Erfasser = 28,
+        LebensversichererZahler = 29
     }
 }
