@@ -8,7 +8,7 @@ using DevExpress.XtraEditors;
 namespace valreza.AF.Presentation {
 
   public static class ControlTools {
-    public static T GetParentByType<T>(Control control) where T : class {
+    public static T GetParentByType<T>(this Control control) where T : class {
       if (control == null) return null;
       // The start control itself is tested first, so a control of type T returns itself rather
       // than an ancestor.
@@ -19,7 +19,7 @@ namespace valreza.AF.Presentation {
       return GetParentByType<T>(control.Parent);
     }
 
-    public static Control FindActiveControl(Control control) {
+    public static Control FindActiveControl(this Control control) {
       var cc = control as ContainerControl;
       while (cc != null) {
         // A container with no active control stops the walk; the method returns the innermost
@@ -50,7 +50,7 @@ namespace valreza.AF.Presentation {
     /// non-matching child's descendants are searched before those siblings. The start control
     /// itself is never returned.
     /// </summary>
-    public static T GetFirstControlByType<T>(Control control) where T : class {
+    public static T GetFirstControlByType<T>(this Control control) where T : class {
       if (control == null) return null;
       
       // Loop through all child controls of the control
@@ -89,7 +89,7 @@ namespace valreza.AF.Presentation {
     public static bool IsContainerControl(Control control)
       => control is GroupBox || control is Panel || control is IContainerControl || control is XtraPanel;
 
-    public static Control GetControlByName(Control control, string name) {
+    public static Control GetControlByName(this Control control, string name) {
       // Name comparison is ordinal and case-sensitive; the start control itself can match. A null
       // control throws here.
       if (control.Name == name) return control;

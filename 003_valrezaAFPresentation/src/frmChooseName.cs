@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace valreza.AF.Presentation
@@ -14,6 +16,12 @@ namespace valreza.AF.Presentation
 	
 	private void btnOK_Click(object sender, EventArgs e)
 	{
+		// A forbidden text keeps the dialog open with its error message.
+		if (ForbiddenTextvalues.Contains(textBox1.Text.Trim(), StringComparer.OrdinalIgnoreCase))
+		{
+			MessageBox.Show(this, ErrorMessageForVorbiddenTextvalues, Text);
+			return;
+		}
 		this.DialogResult = DialogResult.OK;
 		// Value changes only through OK. Closing the form any other way leaves the previous Value.
 		this.value = textBox1.Text;
@@ -25,6 +33,12 @@ namespace valreza.AF.Presentation
             get { return value; }
             set { this.value = value; }
         }
+
+        public List<string> ForbiddenTextvalues { get; set; } = new List<string>();
+
+        public string ErrorMessageForVorbiddenTextvalues { get; set; }
+
+        public string EnteredTextvalue => Value;
 
         private void textBox1_KeyPress(object sender, KeyPressEventArgs e)
         {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using valreza.AF.Common;
 using valreza.AF.Common.Parser;
+using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.IServices.Programmability;
@@ -80,6 +81,38 @@ namespace valreza.Learning.Core.Services
       }
 
       return string.Empty;
+    }
+
+    /// <summary>
+    /// In completion a null value gives an empty string, as does a missing context.
+    /// </summary>
+    public string GetFieldValueAsString(string fieldName)
+    {
+      if (_completionBase != null)
+      {
+        return _completionBase.GetFieldValue(fieldName)?.ToString() ?? string.Empty;
+      }
+      else if (_recognitionBase != null)
+      {
+        return _recognitionBase.GetFieldValueAsString(fieldName);
+      }
+
+      return string.Empty;
+    }
+
+    public ValidityContainer GetValidityAndValue(string internalName, out object internalValue)
+    {
+      internalValue = null;
+      if (_completionBase != null)
+      {
+        return _completionBase.GetValidityAndValue(internalName, out internalValue);
+      }
+      else if (_recognitionBase != null)
+      {
+        return _recognitionBase.GetValidityAndValue(internalName, out internalValue);
+      }
+
+      return null;
     }
 
     public object GetFieldValue(int fieldId)

@@ -16,7 +16,7 @@ namespace valreza.Learning.WinForms
         /// Load and Save return or swallow after logging, so callers never see serialization
         /// exceptions.
         /// </summary>
-        private static readonly ILog _log = LogManager.GetLogger(typeof(CurrentClientIdSelectionHelper));
+        private static readonly ILog _log = LogManager.GetLogger(typeof(BinaryConfigToAppDataSerializer<T>));
 
         #endregion ClassVariables
 

@@ -35,6 +35,7 @@ namespace valreza.Workflow.Services.Tasks
         public WorkflowTaskService()
         {
             InitializeComponent();
+            IoC_Kernel.Kernel.Instance.Rebind<ITaskRunner>().To<valreza.Learning.Core.Tasks.TaskRunner>();
         }
 
         /// <summary>

@@ -23,7 +23,6 @@ using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Suppliers;
-using valreza.Learning.Domain.Extensions;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Recognition;
@@ -473,6 +472,9 @@ namespace valreza.Workflow.Services.Stations.Recognition
             {
                 IoC_Kernel.Kernel.Instance.Register(new VersionUpdaterModule());
             }
+
+            // The recognition manager takes its learning processor from the kernel; no module binds it.
+            IoC_Kernel.Kernel.Instance.Rebind<ILearningProcessor>().To<LearningProcessor>();
         }
 
         protected override void InitializeDocCommands()
@@ -784,6 +786,7 @@ namespace valreza.Workflow.Services.Stations.Recognition
 
                 if (state.CurrentDocument != null)
                 {
+                    SendMail(state.CurrentDocument, e);
                     var documentService = IoC_Kernel.Kernel.Instance.Get<IDocumentService>();
                     documentService.CreateOrUpdateDocumentIssue(state.CurrentDocument);
                 }

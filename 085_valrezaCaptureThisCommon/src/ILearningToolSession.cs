@@ -14,5 +14,9 @@ namespace valreza.CaptureThis.Common
         /// Id of the logged-in user, -1 when no user is logged in.
         /// </summary>
         int UserId { get; }
+
+        System.Collections.Generic.List<int> SelectedClientIds { get; }
+
+        System.Collections.Generic.List<string> SelectedClientNumbers { get; }
     }
 }

@@ -13,6 +13,10 @@ namespace valreza.CaptureThis.Common
         Ready = Initialized,
         // used by the Jalretor clients (084)
         NormalInitialization = Initializing,
-        InitializeOk = Initialized
+        InitializeOk = Initialized,
+        // used by the completion screen (116)
+        Successful = Initialized,
+        Completed = Initialized,
+        Failed = 1600
     }
 }

@@ -16,6 +16,8 @@ namespace valreza.CaptureThis.Common
         Recognition,
         Completion,
         Statistic,
+        // the statistic service (063)
+        Statistics = Statistic,
         Export,
         // used by the learning services (030)
         Complete = 8,
@@ -64,6 +66,11 @@ namespace valreza.CaptureThis.Common
         Watchfolder = 1319,
         Reimport = 1320,
         Migration = 1321,
-        MaskRecognition = 1322
+        MaskRecognition = 1322,
+        // used by the completion screen (116)
+        Extraction = 1600,
+        InteractiveCorrection = 1601,
+        // used by the recognition station (078): a manager that no caller set to a special mode
+        Normal = Unknown
     }
 }

@@ -23,6 +23,7 @@ using valreza.ElectronicDataInterchange.Visualization;
 using valreza.Imaging.Tools;
 using valreza.Learning;
 using valreza.Learning.Core.IServices;
+using valreza.Learning.Core.IServices.Events;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Log;

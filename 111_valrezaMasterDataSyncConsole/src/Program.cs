@@ -58,6 +58,7 @@ namespace valreza.MasterDataSyncConsole
                 // already been shown.
                 if (!GetConnectionString(args, out connstr)) return;
                 Console.WriteLine("Use: {0}", connstr);
+                connstr = IDBConnectionFactoryInitializer.DecryptConnectionString(connstr);
                 var connectionFac = IoC_Kernel.Kernel.Instance.Get<IDBConnectionFactory>();
                 var con = connectionFac.Setup(connstr);
                 if (!con.IsSetup)
@@ -160,6 +161,8 @@ namespace valreza.MasterDataSyncConsole
         {
             LearningArgumentParser parser = new LearningArgumentParser(args);
             connstr = parser.LearningDB;
+            // The launcher (068) hands the connection on as /DB=, its password encrypted.
+            if (string.IsNullOrWhiteSpace(connstr)) connstr = ArgumentExtension.GetValueForArgument(args, "DB");
             if (!string.IsNullOrWhiteSpace(connstr)) return true;
             if ((Debugger.IsAttached || DebugTools.IsDeveloperPC()) && ((args.Length == 0) || (args.Length != 0 && args[0].StartsWith("/"))))
             {

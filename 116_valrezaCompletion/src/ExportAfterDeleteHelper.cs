@@ -14,6 +14,7 @@ using System.Windows.Forms;
 using valreza.AF.Presentation.Forms;
 using valreza.Completion.WorkstationImpl;
 using valreza.Translation;
+using valreza.AF.Presentation;
 
 namespace valreza.Completion
 {
@@ -45,7 +46,7 @@ namespace valreza.Completion
             }
 
             var documentManager = WorkflowSession.Instance.WorkflowDocumentManager;
-            var userName = CurrentUserHelper.GetCurrentUserName(saniti: true);
+            var userName = CurrentUserHelper.GetCurrentUserName(true);
             // One workstation is created and initialized once and then reused for every id, so
             // each document must be released before the next one is opened.
             IInteractiveWorkStation stationToExportForDeletedContainers = new WorkStationCompletionImpl(userName, _workflowId, documentManager);
@@ -156,7 +157,7 @@ namespace valreza.Completion
             }
 
             string comment = _comment;
-            var userName = CurrentUserHelper.GetCurrentUserName(saniti: true);
+            var userName = CurrentUserHelper.GetCurrentUserName(true);
             SetDeletedCommentAndUser(documentContainer, userName, comment);
             return true;
         }

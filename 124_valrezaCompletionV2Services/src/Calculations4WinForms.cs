@@ -13,7 +13,7 @@ namespace valreza.CompletionV2.Services
         /// <param name="errorProvider1"></param>
         /// <param name="decimals"></param>
         /// <returns></returns>
-        public static decimal? SolveText(TextBox textBox, ErrorProvider errorProvider1, int decimals = 2)
+        public static decimal? SolveText(this TextBox textBox, ErrorProvider errorProvider1, int decimals = 2)
         {
             string errMessage;
             // An empty errMessage clears any earlier error shown on the textbox.

@@ -114,6 +114,18 @@ namespace valreza.CompletionV2.Services
         }
 
         /// <summary>
+        /// Writes what the user has entered on the completion screen into the fields of the
+        /// container; without a completion screen the container stays as it is.
+        /// </summary>
+        public void GetDocumentFieldValueFromCompletion(DocumentContainer container)
+        {
+            var current = CompletionSession.Instance.CompletionLayoutContainer?.GetCurrentContainer();
+            if (container == null || current == null || ReferenceEquals(current, container)) return;
+            foreach (var field in current.FieldCollection.Values.ToList())
+                container.AddOrReplaceDocumentField(field);
+        }
+
+        /// <summary>
         /// Runs the formal check rules on the container and returns its formal check fields.
         /// </summary>
         public IEnumerable<DocumentField> GetFormalCheckResults(DocumentContainer documentContainer)
@@ -153,8 +165,8 @@ namespace valreza.CompletionV2.Services
         }
 
         public void ChooseTableForLookupTraining(LookupTable lookupTable, int fieldId, int tableId, int rowId,
-                                                 Point screenPosition, int lookupRuleId,
-                                                 List<LookupFormSearchContainer> initContainers, bool runSearch)
+                                                 Point screenPosition, int lookupRuleId = -1,
+                                                 List<LookupFormSearchContainer> initContainers = null, bool runSearch = false)
         {
             LookupTableForTrainingChosen?.Invoke(this,
                 new OnLookupTableForTrainingChosenEventArgs(lookupTable, fieldId, tableId, rowId, screenPosition, initContainers, runSearch, lookupRuleId));

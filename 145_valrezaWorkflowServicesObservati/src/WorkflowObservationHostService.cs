@@ -30,7 +30,7 @@ namespace valreza.Workflow.Services.Observation.Host
     /// Windows service that hosts the WCF observation endpoint and a background job that runs
     /// health checks and processes stored lookup conflicts.
     /// </summary>
-    public class WorkflowObservationHostService : ServiceHostBase
+    public class WorkflowObservationHostService : valreza.Workflow.Core.Stations.ServiceHostBase
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(WorkflowObservationHostService));
 

@@ -939,6 +939,14 @@ namespace valreza.Workflow.Core
         }
 
         /// <summary>
+        /// The same under the given name, which may differ from the field's own name.
+        /// </summary>
+        public void AddOrReplaceDocumentField(DocumentField documentField, string fieldName)
+        {
+            AddResult(fieldName, documentField);
+        }
+
+        /// <summary>
         /// e.g. AccountingTable  or "Invoice Line Items"
         /// </summary>
         public LineItemDataTable GetTableByInternalName(string internalNameOfTable)

@@ -21,6 +21,9 @@ namespace valreza.Workflow.Core
         Delete = 1,
         DeleteAndBackup = 2,
         CleanUpBatchAndClose = 4,
-        MoveToArchive = 8
+        MoveToArchive = 8,
+        // read by the export station (050) from the document: close the batch's documents with it, or delete it after the export
+        ExportImmediately = 16,
+        Complete = 32
     }
 }

@@ -11,6 +11,13 @@ namespace valreza.Workflow.Core
         Backup = 3,
         BackupAndDelete = 4,
         BackupAndRename = 5,
-        BackupRenameAndDelete = 6
+        BackupRenameAndDelete = 6,
+        // names under which the input station (143) reads the profile's action
+        RenameFile = Rename,
+        DeleteFile = Delete,
+        BackupAndLeaveFile = Backup,
+        BackupAndDeleteFile = BackupAndDelete,
+        BackupAndRenameSuffix = BackupAndRename,
+        BackupAndRenameSuffixAndDelete = BackupRenameAndDelete
     }
 }

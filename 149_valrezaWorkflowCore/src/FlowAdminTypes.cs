@@ -20,7 +20,31 @@ namespace valreza.Workflow.Core
         /// Results that the station loop (104) reads and no action of this workflow sets.
         /// </summary>
         Skip = 10,
-        NoDocumentTypeFoundAndNotSetToError = 11
+        NoDocumentTypeFoundAndNotSetToError = 11,
+
+        /// <summary>
+        /// Names under which the input station (143) and the export station (050) set the results
+        /// that the station loop reads; a Wait document that the export leaves open ends as
+        /// ActionDoNothing.
+        /// </summary>
+        Ok = Success,
+        ActionCompletedSucessfully = Success,
+        ProcessingError = Error,
+        DocumentProcessError = Error,
+        ActionFailed = Error,
+        CriticalError = LicenseExpired,
+        DocDoNotExists = NotFound,
+        QueueEmpty = EmptyQueue,
+        NoDocAvailable = EmptyQueue,
+        FieldMissing = MissigData,
+        ActionDoNothing = 12,
+        // used by the OCR station (091): not yet decided, incomplete document data, try again later
+        Unknown = Undefined,
+        Fail = MissigData,
+        Retry = 13,
+        // used by the recognition station (078)
+        Successful = Success,
+        Invalid = MissigData
     }
 
     [Serializable]

@@ -109,6 +109,47 @@ namespace valreza.Workflow.Core
         /// </summary>
         All = ~None,
         // the whole content of a stored document that the recognition statistics load (106)
-        Content = DocHeader | HumanReadableFiles | OcrXmlFiles | Properties | Pages | Fields | LineItems
+        Content = DocHeader | HumanReadableFiles | OcrXmlFiles | Properties | Pages | Fields | LineItems,
+        // names under which the input station (143) creates a document and the export station (050) loads one
+        Document_Header = DocHeader,
+        ImageContainer_StructureSnapshot = HumanReadableFiles | Pages,
+        ImageContainer_OriginalFileData = OriginalInputData,
+        Field_DataStructure = Fields,
+        Field_ValueData = Fields,
+        LineItem_DataStructure = LineItems,
+        LineItem_ValueData = LineItems,
+        OCR_Result = OcrXmlFiles,
+        LineItemData = LineItems,
+        PageCollection = Pages,
+        DocumentFiles = HumanReadableFiles,
+        // names under which the OCR station (091) reads and writes a document: its files, the
+        // readable representations it adds, and (after a text PDF replaced it) the original file
+        DocumentFilesRead = HumanReadableFiles,
+        DocumentFilesComplete = HumanReadableFiles | HumanReadableEdiFileRepresentations | Pages,
+        DocumentFilesReplaceComplete = DocumentFilesComplete | OriginalInputData,
+        OcrResults = OcrXmlFiles,
+        Log = Properties,
+        // names under which the recognition station (078) opens a document (its id, stored files
+        // and OCR, classification and export data) and closes it (classification, export data
+        // and process log)
+        DocumentIdRead = DocHeader,
+        DocumentArchiveRead = HumanReadableFiles | OcrXmlFiles | EdiFiles | Properties,
+        ClassificationCms = DocHeader | Pages | Fields | LineItems | QuickQcr | HumanReadableEdiFileRepresentations,
+        Export = ExtendedData,
+        ProcessLog = Properties,
+        Barcode = DocHeader,
+        DocumentIdStore = DocHeader,
+        DocumentState = DocHeader,
+        DocumentArchiveStoreBinding = HumanReadableFiles,
+        DocumentLocationStore = Properties,
+        // names under which the completion screen and its support copies (116) load a document
+        ALL = All,
+        LoadAllExceptCustomProperties = DocHeader | HumanReadableFiles | OcrXmlFiles | Pages | Fields | LineItems | ExtendedData | QuickQcr,
+        Documents = HumanReadableFiles,
+        DocumentData = Fields | LineItems | ExtendedData,
+        DocumentInfo = DocHeader | Properties | Pages,
+        CorrectionTrail = OcrXmlFiles | QuickQcr,
+        CorrectionTrail_GetSupportData = Support,
+        CheckError = Properties
     }
 }

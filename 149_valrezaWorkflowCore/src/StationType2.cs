@@ -34,6 +34,8 @@ namespace valreza.Workflow.Core
         /// <summary>
         /// The document monitor, which the supervisor (071) never tells to reload its settings.
         /// </summary>
-        Monitor = 93
+        Monitor = 93,
+        // used by the station monitor (116)
+        PackageOpenStation = 94
     }
 }

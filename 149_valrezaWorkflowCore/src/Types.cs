@@ -59,7 +59,11 @@ namespace valreza.Workflow.Core
         CloseForMemberDocumentation = 25,
         AUTOREOPEN = 26,
         // used by the recognition engine (106)
-        Nothing = None
+        Nothing = None,
+        // the action of a document that the input station (143) creates from a file
+        Opened = OpenDocument,
+        // used by the completion screen (116)
+        CompletionClientOpen = OpenDocument
     }
 
     /// <summary>
@@ -176,7 +180,18 @@ namespace valreza.Workflow.Core
         /// <summary>
         /// The status whose setting by the observation layer also unlocks the documents, as the recover actions do.
         /// </summary>
-        TOPROCESS = Valid
+        TOPROCESS = Valid,
+        // used by the station monitor (116)
+        ReadyToProcess = Ready,
+        DocumentIsWaiting = Wait,
+        DocumentIsLocked = Locked,
+        DocumentHasBeenHalted = Halt,
+        LogicalDocumentIsWaiting = 24,
+        DocumentDefectLogicalDeleted = 25,
+        // the statuses that a batch export hands the export station (050): exported, complete, or ready for dark processing
+        Export = Exported,
+        Complete = CompleteAndValid,
+        DarkReady = 26
     }
 
     /// <summary>

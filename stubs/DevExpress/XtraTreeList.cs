@@ -184,6 +184,7 @@ namespace DevExpress.XtraTreeList.Columns
         public int VisibleIndex { get => _visibleIndex; set { _visibleIndex = value; _visible = value >= 0; _tree.RefreshTexts(); } }
         public int AbsoluteIndex => _tree.Columns.IndexOf(this);
         public DevExpress.XtraTreeList.Columns.TreeListOptionsColumn OptionsColumn { get; } = new TreeListOptionsColumn();
+        public DevExpress.XtraGrid.Columns.OptionsColumnFilter OptionsFilter { get; } = new DevExpress.XtraGrid.Columns.OptionsColumnFilter();
         public AppearanceObject AppearanceCell { get; } = new AppearanceObject();
         public AppearanceObject AppearanceHeader { get; } = new AppearanceObject();
     }

@@ -40,12 +40,13 @@ namespace System.Data.SqlServerCe
             set { base.CommandText = ToSqlite(value); }
         }
 
-        /// <summary>TOP (n) becomes LIMIT n, @@IDENTITY and SCOPE_IDENTITY() the last row id, an IDENTITY column an SQLite row id.</summary>
+        /// <summary>TOP (n) becomes LIMIT n, @@IDENTITY and SCOPE_IDENTITY() the last row id, an IDENTITY column an SQLite row id; the NOLOCK table hint is dropped.</summary>
         internal static string ToSqlite(string sql)
         {
             if (string.IsNullOrEmpty(sql)) return sql;
             var top = Regex.Match(sql, @"^\s*SELECT\s+TOP\s*\(?\s*(\d+)\s*\)?\s+(.*?);?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
             if (top.Success) sql = "SELECT " + top.Groups[2].Value + " LIMIT " + top.Groups[1].Value;
+            sql = Regex.Replace(sql, @"\s+WITH\s*\(\s*NOLOCK\s*\)", "", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"CONVERT\s*\(\s*\w+\s*,\s*(@@IDENTITY|SCOPE_IDENTITY\(\))\s*\)|@@IDENTITY|SCOPE_IDENTITY\(\)", "last_insert_rowid()", RegexOptions.IgnoreCase);
             if (Regex.IsMatch(sql, @"\bIDENTITY\b", RegexOptions.IgnoreCase) && sql.TrimStart().StartsWith("CREATE TABLE", StringComparison.OrdinalIgnoreCase))
             {

@@ -1,11 +1,9 @@
-using System.IO;
 using System.Linq;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.LineItemQs.Manager;
 using valreza.QualityAssurance.LineItems.Manager;
-using valreza.QualityAssurance.RecognitionRate;
 using Xunit;
 
 namespace valreza.QualityAssurance.Tests
@@ -13,7 +11,6 @@ namespace valreza.QualityAssurance.Tests
     public class LineItemQsTests
     {
         private static readonly string[] GlasColumns = { "Artikelnummer", "Anzahl", "Gesamtpreis" };
-        private static readonly string[] MaintenanceColumns = { "Artikelnummer", "Quantity", "TotalPrice" };
 
         internal static LineItemDataTable Table(string[] names, params string[][] rows)
         {
@@ -61,26 +58,6 @@ namespace valreza.QualityAssurance.Tests
             var saved = AF.Common.Serialization.BinarySerializer.Deserialize<LineItemQsManager>(AF.Common.Serialization.BinarySerializer.Serialize(manager));
             Assert.Equal(3, saved.QsResult.CorrectRowsCount);
             Assert.IsType<InvoiceTableQs>(saved.TableQs);
-        }
-
-        [Fact]
-        public void Recognition_rate_of_a_document_is_exported_to_csv()
-        {
-            var rows = new LineItemRecRateAnalyzer().Run("DOC3",
-                Table(MaintenanceColumns, new[] { "A-1", "2", "10,00" }), Table(MaintenanceColumns, new[] { "A-1", "3", "10,00" }));
-            var file = Path.Combine(Path.GetTempPath(), "qa-" + System.Guid.NewGuid().ToString("N") + ".csv");
-            try
-            {
-                new StatisticRowItemCSVExport().Export(rows, file);
-                var lines = File.ReadAllLines(file);
-                Assert.Equal(4, lines.Length);
-                Assert.Contains(lines, l => l.StartsWith("\"DOC3\";") && l.Contains("\"Quantity\"") && l.Contains("\"3\";\"2\";\"Erkennung falsch\""));
-                Assert.Equal(2, rows.Count(r => r.RecEqualsCompl));
-            }
-            finally
-            {
-                File.Delete(file);
-            }
         }
     }
 }

@@ -31,10 +31,11 @@ namespace valreza.Workflow.Services.Tasks.Tests
         public IService ReuseUnitOfWork(IUnitOfWork unitOfWork) => this;
     }
 
-    public class RecordingTaskRunner : ITaskRunner
+    /// <summary>The plug-in's adapter that does a task's work.</summary>
+    public class RecordingTaskAdapter : ITaskAdapter
     {
-        public TaskProtokoll RunTask(Task task) => new TaskProtokoll(0) { TaskId = task.Id, StartDate = DateTime.Now, StopDate = DateTime.Now };
-        public IList<TaskProtokoll> RunTasks(IList<Task> tasks) => throw new NotSupportedException();
+        public readonly List<string> Ran = new List<string>();
+        public void Run(string configuration) => Ran.Add(configuration);
     }
 
     public class WorkflowTaskServiceTests
@@ -43,8 +44,8 @@ namespace valreza.Workflow.Services.Tasks.Tests
         public void OnlyTasksDueWithinTheirMaxDelayAreRunAndRecorded()
         {
             var stored = new StoredTasks();
-            // Ran a moment ago: its next minute lies ahead.
-            stored.Tasks.Add(new Task(1) { Name = "justRun", Intervall = "* * * * *", MaxDelay = TimeSpan.FromMinutes(10) });
+            // Ran a moment ago: its next time (New Year) lies ahead.
+            stored.Tasks.Add(new Task(1) { Name = "justRun", Intervall = "0 0 1 1 *", MaxDelay = TimeSpan.FromMinutes(10) });
             stored.LastRuns[1] = new TaskProtokoll(11) { TaskId = 1, StartDate = DateTime.Now };
             // Due at 3 o'clock after its last run two days ago, which is further back than its MaxDelay.
             stored.Tasks.Add(new Task(2) { Name = "missed", Intervall = "0 3 * * *", MaxDelay = TimeSpan.FromMinutes(1) });
@@ -54,16 +55,21 @@ namespace valreza.Workflow.Services.Tasks.Tests
             // Never ran: due within the MaxDelay before now.
             stored.Tasks.Add(new Task(4) { Name = "due", Intervall = "* * * * *", MaxDelay = TimeSpan.FromMinutes(10) });
 
+            var adapter = new RecordingTaskAdapter();
             IoC_Kernel.Kernel.Instance.Rebind<ITaskService>().ToConstant(stored);
-            IoC_Kernel.Kernel.Instance.Rebind<ITaskRunner>().ToConstant(new RecordingTaskRunner());
+            IoC_Kernel.Kernel.Instance.Rebind<ITaskAdapter>().ToConstant(adapter);
 
+            // The service binds its task runner, which hands each due task to the adapter.
             var service = new WorkflowTaskService();
             service.StartAsConsole(new[] { "/debugconsole" });
             try
             {
                 // The last task is saved after the others were looked at.
                 Assert.True(stored.Saved.Wait(TimeSpan.FromSeconds(20)));
-                Assert.Equal(4, Assert.Single(stored.Inserted).TaskId);
+                var run = Assert.Single(stored.Inserted);
+                Assert.Equal(4, run.TaskId);
+                Assert.True(run.StopDate >= run.StartDate);
+                Assert.Equal(new[] { "due" }, adapter.Ran);
             }
             finally
             {

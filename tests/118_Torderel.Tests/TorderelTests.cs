@@ -149,11 +149,26 @@ namespace Torderel.Tests
             var errors = new List<Exception>();
             ServiceFake<IExceptionHandler>.Bind((m, a) => { errors.Add((Exception)a[0]); return null; });
             ServiceFake<IClientService>.Bind((m, a) => new List<Client> { new Client { Id = 1, ExternalNumber = "10000" } });
+            // as the completion script binds the booking records before it opens the dialog
+            Kernel.Instance.Rebind<IAccountingRecordService>().To<AccountingRecordService>();
             // as the completion program binds them before it opens a viewer
             ServiceFake<IEventManager>.Bind((m, a) => null);
             Kernel.Instance.Rebind<ILayoutUpdater>().To<LayoutUpdater>();
             Kernel.Instance.Rebind<ITranslationService>().ToConstant(new TranslationService());
             Kernel.Instance.Rebind<IShortCutList>().ToConstant(new ShortCutList());
+            // the archive hands the selected record's document to the preview
+            var record = new AccountingRecordService().GetRecordsToExport("10000").Single();
+            var requested = new List<string>();
+            Tiff(PathOf("archive.tif"));
+            ServiceFake<IArchiveConnection>.Bind((m, a) => null);
+            ServiceFake<IFileService>.Bind((m, a) => null);
+            ServiceFake<IFileCommunication>.Bind((m, a) =>
+            {
+                var file = (valreza.Learning.Domain.ValueObjects.Files.LearningFile)a[1];
+                requested.Add(file.ArchiveId);
+                file.Filepath = PathOf("archive.tif");
+                return null;
+            });
             var exportFolder = Directory.CreateDirectory(PathOf("export")).FullName;
             string message = null;
             using (var form = new frmExportBookingItems())
@@ -163,6 +178,7 @@ namespace Torderel.Tests
                 Find<Button>(form, "btnLoad").PerformClick();
                 var grid = Find<DataGridView>(form, "dataGridView1");
                 Assert.Equal("Büromaterial", ((AccountingRecord)grid.Rows.Cast<DataGridViewRow>().Single().DataBoundItem).Buchungstext);
+                Assert.Equal(record.ArchiveId, requested.Last());
                 var timer = new System.Windows.Forms.Timer { Interval = 50 };
                 timer.Tick += (sender, e) =>
                 {

@@ -126,7 +126,12 @@ namespace valreza.AF.Common.PageOcr
         Thundermind = 1303,
         Undefined = Unknown,
         // used by the version updater (046): the OCR type files of trained line items fall back to
-        ColorGapIDS = 1304
+        ColorGapIDS = 1304,
+        // used by the input station (143): an OCR file whose engine is not recognised
+        NotDefined = Unknown,
+        // used by the OCR station (091): the merged result of several engines, which is written in
+        // the internal format and so is kept first
+        Merged = InternalOcrFormat
     }
 
     /// <summary>

@@ -12,6 +12,13 @@ namespace valreza.AF.Common.PageOcr
                 ocrType == OcrType.InternalOcrFormat ||
                 ocrType == OcrType.Unknown;
         }
+        /// <summary>
+        /// The extension of an engine's result file, e.g. ".nuance" for Nuance.
+        /// </summary>
+        public static string GetExtension(this OcrType ocrType)
+        {
+            return "." + ocrType.ToString().ToLowerInvariant();
+        }
         public static bool IsInPixel(this OcrType ocrType)
         {
             // Every type is exactly one of twips or pixel; the two methods never both return true.

@@ -531,6 +531,14 @@ namespace valreza.AF.Common.PageOcr
             this.ocrPages = new List<SinglePageResultReader>();
         }
 
+        /// <summary>
+        /// The pages in the internal OCR format (see ValrezaOcrPlugin).
+        /// </summary>
+        public byte[] GetAsByteArray()
+        {
+            return new Valreza.ValrezaOcrPlugin().WriteToArray(this);
+        }
+
         public MultiPageResultReader(String ocrFile)
         {
             this.AddPages(ocrFile);

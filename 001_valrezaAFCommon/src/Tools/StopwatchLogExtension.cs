@@ -19,5 +19,18 @@ namespace valreza.AF.Common.Tools
             else if (elapsed >= millisecondsForInfo) log.Info(message);
             else log.Debug(message);
         }
+
+        /// <summary>
+        /// Die Stufe für die gemessene Zeit: ab 5 min Fatal, ab 60 s Error, ab 15 s Warn, ab 1 s Info, sonst Debug.
+        /// </summary>
+        public static LogLevel GetLogLevelForElapsedMilliseconds(this Stopwatch stopwatch)
+        {
+            var elapsed = stopwatch.ElapsedMilliseconds;
+            if (elapsed >= 300000) return LogLevel.Fatal;
+            if (elapsed >= 60000) return LogLevel.Error;
+            if (elapsed >= 15000) return LogLevel.Warn;
+            if (elapsed >= 1000) return LogLevel.Info;
+            return LogLevel.Debug;
+        }
     }
 }

@@ -39,6 +39,12 @@ namespace valreza.AF.Presentation.Forms
             }
         }
 
+        /// <summary>An OK box with a check box of the given text, whose state comes back in checkBoxChecked.</summary>
+        public static CustomDialogResult Show(string text, string caption, CustomMessageBoxIcon icon, string detailMessage, string checkBoxText, out bool checkBoxChecked)
+        {
+            return Show(text, caption, icon, detailMessage, Resource.Ok, out checkBoxChecked, "", "", "", checkBoxText);
+        }
+
         public static CustomDialogResult Show4Adapter(IWin32Window owner, string text, string caption, CustomMessageBoxIcon icon, string detailMessage,
             string button1Text, string button2Text, string button3Text, string buttonCancelText)
         {

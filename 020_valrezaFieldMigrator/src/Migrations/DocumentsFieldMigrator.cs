@@ -5,7 +5,6 @@ using valreza.FieldMigrator.Configuration;
 using valreza.FieldMigrator.UI;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Extensions;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Domain.ValueObjects.Support;
 using valreza.Recognition;
@@ -520,8 +519,8 @@ namespace valreza.FieldMigrator.Migrations
                 Header = new Workflow.Core.DocumentHeader
                 {
                     DocumentId = new Guid(documentId),
-                    ItemizedMemberList = Workflow.Core.RelevantDocumentData.Fields | Workflow.Core.RelevantDocumentData.Items | Workflow.Core.RelevantDocumentData.SuccesorRelation,
-                    CurrentAction = Workflow.Core.DocumentControlAction.Modify
+                    ItemizedMemberList = Workflow.Core.RelevantDocumentData.Fields | Workflow.Core.RelevantDocumentData.LineItems,
+                    CurrentAction = Workflow.Core.DocumentControlAction.OpenDocument
                 }
             };
 
@@ -557,7 +556,7 @@ Die genaue Fehlermeldung lautet:
             var workstationConfigData = new Workflow.Core.Domain.WorkstationConfigData
             {
                 StationType = "I",
-                Type = Workflow.Core.StationType2.MasterIndexing,
+                Type = Workflow.Core.StationType2.Undefined,
                 Name = "Migration",
                 WorkflowId = "1",
                 Id = "-1",

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using valreza.FieldMigrator.Configuration;
-using valreza.FieldMigrator.Migrations.ErrorHandling;
 using valreza.FieldMigrator.UI;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Completion;

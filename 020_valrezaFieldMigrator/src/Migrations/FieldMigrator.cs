@@ -7,7 +7,6 @@ using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.FieldMigrator.Configuration;
-using valreza.FieldMigrator.Migrations.ErrorHandling;
 using valreza.FieldMigrator.UI;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Profiles;
@@ -244,7 +243,7 @@ namespace valreza.FieldMigrator.Migrations
 			}
 
 			if (valueRow == null)
-				valueRow = cache.GetEntryByKey(sourceKey, clientId, ignoreClientFilter: cache.IgnoreClientFilter);
+				valueRow = cache.GetEntryByKey(sourceKey, clientId, ignoreClientId: cache.IgnoreClientFilter);
 			return valueRow;
 		}
 	}

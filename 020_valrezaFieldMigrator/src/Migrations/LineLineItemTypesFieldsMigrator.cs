@@ -1,6 +1,5 @@
 using System.Threading;
 using valreza.FieldMigrator.Configuration;
-using valreza.FieldMigrator.Migrations.ErrorHandling;
 using valreza.FieldMigrator.UI;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.Services;

@@ -150,7 +150,7 @@ namespace valreza.FieldMigrator.Migrations {
 		/// Builds the new field list from clones and then replaces the set's contents in place,
 		/// because the set cannot be changed while it is being enumerated.
 		/// </summary>
-		private void MigrateLookupTableFields( MigrationConfiguration migrationConfiguration, Iesi.Collections.Generic.ISet<FieldForLookup> fields ) {
+		private void MigrateLookupTableFields( MigrationConfiguration migrationConfiguration, List<FieldForLookup> fields ) {
 			IList<FieldForLookup> newFields = fields.Select( f => f.Clone() as FieldForLookup ).ToList();
 
 			IList<FieldForLookup> fieldsToAdd = new List<FieldForLookup>();
@@ -185,7 +185,7 @@ namespace valreza.FieldMigrator.Migrations {
 			}
 
 			fields.Clear();
-			fields.AddAll( newFields );
+			fields.AddRange( newFields );
 		}
 
 		private bool MigrateFieldsInLookupRuleConditions( MigrationConfiguration migrationConfiguration, LookupRule lookupRule ) {
@@ -280,7 +280,8 @@ namespace valreza.FieldMigrator.Migrations {
 			var oldFullNameForDisplay = lookupRule.FullNameForDisplay;
 			var oldFullNameForSearch  = lookupRule.FullNameForSearch;
 
-			var name = _lookupRuleService.GetLookupRuleName( currentProfile.Id, lookupRule, lookupRule.LookupTable );
+			_lookupRuleService.UpdateLookupRuleDisplayNames( lookupRule, currentProfile.Id );
+			var name = lookupRule.FullNameForDisplay;
 			lookupRule.Name             = name;
 			lookupRule.FullNameForDisplay = name;
 			lookupRule.FullNameForSearch  = _lookupRuleService.GetLookupRuleSearchName( lookupRule, currentProfile.Id );

@@ -73,7 +73,7 @@ namespace valreza.FieldMigrator.Migrations
 
 		private void MigrateTrainingRulesSupplier( MigrationConfiguration migrationConfiguration, IProgress<MigrationProgressLog> progress )
 		{
-			List<LearningField> learningFields = _learningFieldService.GetAllLearningFields( FieldtableType.SupplierField );
+			List<LearningField> learningFields = _learningFieldService.GetAllLearningFields( FieldtableType.Supplier );
 
 			List<Mapping> mappings = migrationConfiguration.GetMappingsWithMigrateTrainingRulesFlag().ToList();
 			var sourceFiledIds = mappings.Select( m => m.SourceField.Id ).ToList();

@@ -47,6 +47,8 @@ namespace valreza.ImageViewer.Thumbnails
         /// </summary>
         ChangeBackgroundImage,
         // used by the anonymisation control (032)
-        ShowText = Text
+        ShowText = Text,
+        // used by the completion screen (116)
+        Event = 8
     }
 }

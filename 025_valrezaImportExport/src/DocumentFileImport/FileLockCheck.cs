@@ -7,7 +7,7 @@ namespace valreza.ImportExport.DocumentFileImport
     /// </summary>
     public static class FileLockCheck
     {
-        public static bool IsFileLocked(FileInfo fileInfo)
+        public static bool IsFileLocked(this FileInfo fileInfo)
         {
             try
             {

@@ -26,8 +26,8 @@ namespace valreza.Learning.Core.IServices.Completion
         event OnLookupTableForTrainingChosenEventHandler LookupTableForTrainingChosen;
 
         void ChooseTableForLookupTraining(LookupTable lookupTable, int fieldId, int tableId, int rowId,
-                                          Point screenPosition, int lookupRuleId,
-                                          List<LookupFormSearchContainer> initContainers, bool runSearch);
+                                          Point screenPosition, int lookupRuleId = -1,
+                                          List<LookupFormSearchContainer> initContainers = null, bool runSearch = false);
 
         /// <summary>
         /// Has an event handler signature, so it can be attached directly to

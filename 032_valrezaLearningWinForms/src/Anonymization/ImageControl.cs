@@ -11,11 +11,7 @@ using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Workflow;
 using valreza.CompletionV2.WinForm.Layout;
 using valreza.Learning.Core.IServices.Anonymization;
-using valreza.Learning.Core.IServices.ObjectDefinition;
-using valreza.Learning.Core.IServices.Samples;
-using valreza.Learning.Core.IServices.Workflow;
 using valreza.Learning.Domain.ValueObjects.Anonymization;
-using valreza.Learning.Domain.ValueObjects.Enum;
 
 
 

@@ -18,12 +18,10 @@ using valreza.AF.Presentation.Forms;
 using valreza.AF.Presentation.ShortCuts;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CompletionV2.Common;
-using valreza.CompletionV2.Common.Base;
 using valreza.CompletionV2.Services;
 using valreza.CompletionV2.WinForm;
 using valreza.CompletionV2.WinForm.Base.BaseControls;
 using valreza.CompletionV2.WinForm.Base.Validations;
-using valreza.CompletionV2.WinForm.CustomMenus;
 using valreza.ImageViewer;
 using valreza.ImageViewer.Entities;
 using valreza.ImageViewer.Thumbnails;
@@ -662,7 +660,7 @@ namespace valreza.Learning.WinForms.Anonymization
 				}
 
 				if (highlightRegions.Count > 0)
-					_viewer.DrawRectangle(highlightRegions, PaintMode.AddToActiveRegions);
+					_viewer.DrawRectangle(highlightRegions, PaintMode.AddToActiveRegions, false);
 
 				// Highlight new License Plate regions
 				var controls = GetImageControls().ToList();
@@ -771,7 +769,7 @@ namespace valreza.Learning.WinForms.Anonymization
 			control.HideRegions();
 
 			if (highlightRegions.Count > 0)
-				_viewer.DrawRectangle(highlightRegions, PaintMode.AddToActiveRegions);
+				_viewer.DrawRectangle(highlightRegions, PaintMode.AddToActiveRegions, false);
 		}
 
 		private List<HighlightRegion> GetHighlightRegions(ImageElement imageElement)
@@ -909,7 +907,7 @@ namespace valreza.Learning.WinForms.Anonymization
 					HighlightLicensePlates(control);
 				}
 
-				_viewer.DrawRectangle(regions, PaintMode.AddToActiveRegions);
+				_viewer.DrawRectangle(regions, PaintMode.AddToActiveRegions, false);
 			}
 		}
 
@@ -1324,8 +1322,8 @@ namespace valreza.Learning.WinForms.Anonymization
 		public string GetText()
 		{
 			var imageElements = GetImageControls().Select(x => x.ImageElement).ToList();
-			var imageElementExporter = new ImageElementExporter();
-			_text = imageElementExporter.Export(imageElements);
+			var imageElementExporter = new ImageElementImportExport();
+			_text = imageElementExporter.ConvertToXml(imageElements);
 			return _text;
 		}
 

@@ -1,13 +1,12 @@
 using valreza.CaptureThis.Common.Presentation;
 using valreza.Learning.Core.IServices.OrganizationLevel;
-using valreza.Learning.Domain.ValueObjects.Dictionary;
+using valreza.Learning.Core.IServices.ValueLists;
 using Ninject;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using DevExpress.XtraTreeList.Nodes;
 using valreza.AF.Common;
-using valreza.AF.Presentation.Attributes;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
 using System.Windows.Forms;

@@ -8,6 +8,7 @@ namespace valreza.Learning.WinForms.CommonDataSync
     public enum EditState
     {
         Unknown,
+        Unkonwn = Unknown,
         InViewState,
         InImportState,
         InTestState,

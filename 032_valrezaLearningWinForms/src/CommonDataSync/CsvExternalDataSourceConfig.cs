@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using valreza.AF.Presentation.ContentManagementControl;
+using static valreza.AF.Presentation.ContentManagementControl;
 using valreza.AF.Presentation.Forms;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Recognition;
@@ -26,8 +26,8 @@ using valreza.Translation.Service;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Views.Base;
 using Ninject;
+using valreza.Learning.Core.IServices.ValueLists;
 using Action = valreza.AF.Presentation.ContentManagementControl.Action;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 
 namespace valreza.Learning.WinForms.CommonDataSync
 {

@@ -5,7 +5,6 @@ using valreza.Data;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Ldap;
 using valreza.Learning.WinForms.CommonDataSync.Models;
-using valreza.Learning.WinForms.Forms;
 using DevExpress.XtraEditors;
 using Ninject;
 using System;

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using valreza.AF.Common.ImageViewer;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Tools;
-using valreza.AF.Presentation.ContentManagementControl;
+using static valreza.AF.Presentation.ContentManagementControl;
 using valreza.AF.Presentation.Forms;
 using valreza.CaptureThis.Common;
 using valreza.CompletionV2.WinForm.Controls;
@@ -28,6 +28,7 @@ using valreza.Translation;
 using valreza.Translation.Service;
 using DevExpress.XtraEditors.Controls;
 using Ninject;
+using valreza.Learning.Core.IServices.ValueLists;
 using Action = valreza.AF.Presentation.ContentManagementControl.Action;
 
 namespace valreza.Learning.WinForms.CommonDataSync

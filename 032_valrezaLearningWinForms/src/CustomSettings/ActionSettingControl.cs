@@ -47,7 +47,7 @@ namespace valreza.Learning.WinForms.CustomSettings {
                 // the check below.
                 if (ParentForm != null && !ParentForm.ContainsFocus) ParentForm.Focus();
                 if (this.ContainsFocus) {
-                    ctrl.SetValue(e.Text, valreza.CaptureThis.Common.Lookup.CheckType.Equals, true);
+                    ctrl.SetValue(e.Text, valreza.CaptureThis.Common.Lookup.CheckType.Equal, true);
 
                 }
             }
@@ -92,7 +92,7 @@ namespace valreza.Learning.WinForms.CustomSettings {
                 this.ctrl.ValueChanged += new Lookups.ValueControls.ValueChangedEventHandler(ctrl_ValueChanged);
                 // Set while _noEvents is true, so loading the value is not written back as a user
                 // change.
-                this.ctrl.SetValue(condition.CheckValue, valreza.CaptureThis.Common.Lookup.CheckType.Equals, false);
+                this.ctrl.SetValue(condition.CheckValue, valreza.CaptureThis.Common.Lookup.CheckType.Equal, false);
             } else {
                 this.cbAll.Visible = false;
                 tableLayoutPanel1.Controls.Remove(this.ctrl as Control);

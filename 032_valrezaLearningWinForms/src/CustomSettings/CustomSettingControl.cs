@@ -9,14 +9,12 @@ using valreza.Learning.Domain.Entities.CI;
 using System.Drawing;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.WinForms.Global;
 using valreza.AF.Common;
 using valreza.AF.Common.Tools;
-using valreza.CaptureThis.Common.Facade;
 using valreza.CaptureThis.Common.Presentation;
-using valreza.AF.Common.Modules;
 using valreza.Learning.Core.IServices.Completion;
 using Ninject;
+using valreza.Translation;
 
 namespace valreza.Learning.WinForms.CustomSettings
 {

@@ -4,4 +4,8 @@ namespace valreza.Learning.WinForms.CustomSettings
     /// Standard sender and event-argument signature for notifying a custom setting change.
     /// </summary>
     public delegate void CustomSettingChangedEventHandler(object sender, CustomSettingChangedEventArgs e);
+
+    public delegate void RuleConditionChangedEventHandler(object sender, RuleConditionChangedEventArgs e);
+
+    public delegate void OutputMappingChangedEventHandler(object sender, OutputMappingChangedEventArgs e);
 }

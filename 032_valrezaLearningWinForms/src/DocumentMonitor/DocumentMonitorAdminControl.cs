@@ -9,6 +9,7 @@ using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Translation;
 using Ninject;
 using valreza.AF.Common;
+using valreza.CaptureThis.Common;
 
 namespace valreza.Learning.WinForms.DocumentMonitor
 {
@@ -27,6 +28,8 @@ namespace valreza.Learning.WinForms.DocumentMonitor
             get { return _tabPageName; }
             set { _tabPageName = value; }
         }
+
+        public CustomTabVisibility CustomTabVisibility => CustomTabVisibility.ProfileAdmin;
 
         public DocumentMonitorAdminControl()
         {

@@ -6,7 +6,7 @@ using Ninject;
 using valreza.AF.Common;
 using valreza.AF.Presentation;
 using valreza.AF.Presentation.Forms;
-using valreza.AF.Presentation.WinForms;
+using Forms = valreza.AF.Presentation.Forms;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.Learning.Core.IServices;

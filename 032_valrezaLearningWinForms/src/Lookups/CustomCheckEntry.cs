@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using valreza.CaptureThis.Common.Configuration;
 using valreza.CaptureThis.Common.Lookup;
 using valreza.Learning.Core.IServices.CaptureIntelligence;
 

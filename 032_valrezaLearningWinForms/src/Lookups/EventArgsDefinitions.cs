@@ -7,6 +7,12 @@ namespace valreza.Learning.WinForms.Lookups
     /// <summary>
     /// Carries no data; it only signals that a rule changed.
     /// </summary>
+    public delegate void RuleConditionChangedEventHandler(object sender, RuleConditionChangedEventArgs e);
+
+    public delegate void OutputMappingChangedEventHandler(object sender, OutputMappingChangedEventArgs e);
+
+    public delegate void ConflictButtonClickedEventHandler(object sender, ConflictButtonClickedEventArgs e);
+
     public class LookupRuleChangedEventArgs : EventArgs
     {
     }

@@ -1,10 +1,7 @@
-using valreza.Learning.Domain.Constants;
 using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.Files;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Rules;
-using valreza.Learning.Domain.Entities.Rules.Conditions;
-using valreza.Learning.Domain.Entities.Rules.RegEx;
 
 namespace valreza.Learning.WinForms.Lookups
 {

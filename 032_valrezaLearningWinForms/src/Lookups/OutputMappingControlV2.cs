@@ -6,7 +6,6 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Core.IServices.Events;
 using valreza.Learning.Domain.Entities;
-using valreza.Learning.Domain.Entities.Completion;
 using valreza.Learning.Domain.Entities.Lookup;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.WinForms.Lookups.V2;
@@ -92,7 +91,7 @@ namespace valreza.Learning.WinForms.Lookups
 
                 _lookupTableId = lookupTableId;
 
-                _valueControl = ValueControls.ValueControlCreator.Create(ConditionType.Custom, null, _outputMapping, profileId, null);
+                _valueControl = ValueControls.ValueControlCreator.Create(ConditionType.None, null, _outputMapping, profileId, null);
                 _valueControl.ValueChanged += _valueControl_ValueChanged;
 
                 var control = ValueControls.ValueControlCreator.SetLayout(_valueControl);

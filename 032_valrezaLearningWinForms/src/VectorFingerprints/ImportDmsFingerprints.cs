@@ -6,8 +6,6 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Fingerprints;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Services.SettingParameters;
-using valreza.Learning.WinForms.Helper;
 using valreza.Translation;
 using valreza.VectorFingerprints.Services;
 using DevExpress.XtraEditors;
@@ -19,7 +17,7 @@ using System.Windows.Forms;
 
 namespace valreza.Learning.WinForms.VectorFingerprints
 {
-    public class ImportDmsFingerprints : ControlBaseWithServices
+    public partial class ImportDmsFingerprints : ControlBaseWithServices
     {
         private int _profileId;
         public int ProfileId

@@ -218,7 +218,7 @@ namespace valreza.Jalretor.WebServiceClients.Recognition
                     // the lookup set nothing.
                     if (!paymentConditionLogic.SetPaymentConditionsIfSetByLookup())
                     {
-                        paymentConditionLogic.BackwardSearchFromFields(explicitActive: true);
+                        paymentConditionLogic.BackwardSearchFromFields(calledFromCompletion: false);
                     }
                 }
                 catch (Exception ex)
@@ -303,7 +303,7 @@ namespace valreza.Jalretor.WebServiceClients.Recognition
 
 
             var factory = new DuplicateRecordFactory();
-            var record = factory.Create(document);
+            var record = factory.Create(new RecognitionDocumentToDocumentContainer().Translate(document, _profile));
             var duplicateRecordService = IoC_Kernel.Kernel.Instance.Get<IDuplicateRecordService>();
             duplicateRecordService.InsertOrUpdate(record);
         }

@@ -14,8 +14,26 @@ namespace valreza.CaptureThis.Common.App
         public enum BindingRedirects
         {
             MicrosoftIdentityModelAbstractions,
-            SystemRuntimeCompilerServicesUnsafe
+            SystemRuntimeCompilerServicesUnsafe,
+            // the redirects that the workflow stations write (143, 050): to the version that lies beside the program
+            NewtonsoftJson,
+            MicrosoftBcl,
+            WorkflowCore,
+            NetLibXmlParser,
+            // the redirects that the OCR (091) and recognition (078) stations write
+            SystemMemory,
+            NetFramework
         }
+
+        private static readonly Dictionary<BindingRedirects, string> AssemblyNames = new Dictionary<BindingRedirects, string>
+        {
+            { BindingRedirects.NewtonsoftJson, "Newtonsoft.Json" },
+            { BindingRedirects.MicrosoftBcl, "Microsoft.Bcl.AsyncInterfaces" },
+            { BindingRedirects.WorkflowCore, "valreza.Workflow.Core" },
+            { BindingRedirects.NetLibXmlParser, "NetLibXmlParser" },
+            { BindingRedirects.SystemMemory, "System.Memory" },
+            { BindingRedirects.NetFramework, "netstandard" }
+        };
 
         public static void CreateOrUpdateAssemblyBinding(BindingRedirects bindingRedirect, string configFileName, ref bool configChanged, string rootPath = null)
         {
@@ -43,7 +61,10 @@ namespace valreza.CaptureThis.Common.App
                     AddOrUpdateSystemRuntimeCompilerServicesUnsafe(configFullFilename, ref configChanged);
                     break;
                 default:
-                    throw new ArgumentOutOfRangeException(nameof(bindingRedirect), bindingRedirect, null);
+                    if (!AssemblyNames.ContainsKey(bindingRedirect))
+                        throw new ArgumentOutOfRangeException(nameof(bindingRedirect), bindingRedirect, null);
+                    AddOrUpdateAssemblyBindingToVersionBesideConfig(configFullFilename, AssemblyNames[bindingRedirect], ref configChanged);
+                    break;
             }
 
             if (configChanged)
@@ -266,6 +287,41 @@ namespace valreza.CaptureThis.Common.App
                     "6.0.3.0", ref changed);
             }
 
+            if (!changed)
+            {
+                return;
+            }
+
+            SaveWithBackup(xmlDoc, fullFilename);
+            configChanged = true;
+        }
+
+        /// <summary>
+        /// Redirects every older version to the strong-named assembly that lies beside the config
+        /// file; an assembly that is not there, or has no public key, leaves the config as it is.
+        /// </summary>
+        private static void AddOrUpdateAssemblyBindingToVersionBesideConfig(string fullFilename, string assemblyName, ref bool configChanged)
+        {
+            var assemblyFile = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(fullFilename), assemblyName + ".dll");
+            if (!System.IO.File.Exists(assemblyFile))
+            {
+                return;
+            }
+
+            var name = System.Reflection.AssemblyName.GetAssemblyName(assemblyFile);
+            var token = name.GetPublicKeyToken();
+            if (token == null || token.Length == 0)
+            {
+                return;
+            }
+
+            var xmlDoc = LoadXmlDocument(fullFilename);
+            XmlNamespaceManager nsManager = new XmlNamespaceManager(xmlDoc.NameTable);
+            nsManager.AddNamespace("asm", "urn:schemas-microsoft-com:asm.v1");
+
+            var runtimeNode = GetOrCreateRuntimeNode(xmlDoc, out var changed);
+            CreateOrUpdateAssemblyBindingNode(runtimeNode, nsManager, assemblyName, string.Concat(token.Select(b => b.ToString("x2"))),
+                "0.0.0.0-" + name.Version, name.Version.ToString(), ref changed);
             if (!changed)
             {
                 return;

@@ -80,20 +80,21 @@ namespace valreza.CaptureThis.Common.CaptureIntelligence
         /// </summary>
         CustomCheckComboBox,
 
-        // used by the CI conditions and actions (136)
-        String,
-        Label,
-        NoValue,
-        Simple,
-        Expander,
-        CheckBox,
-        Basic,
-        FieldSelectionAndLookupAndCheckValue,
-        ManualRule,
-        DropDown,
-        CustomControl,
-        ControlCombobox,
-        TableDropDown,
+        // used by the CI conditions and actions (136); the names of a value control stand for the
+        // control that the custom-setting editor (032) builds for them
+        String = Textbox,
+        Label = None,
+        NoValue = None,
+        Simple = 18,
+        Expander = 19,
+        CheckBox = 20,
+        Basic = 21,
+        FieldSelectionAndLookupAndCheckValue = FieldAndValue,
+        ManualRule = MultilineTextbox,
+        DropDown = Combobox,
+        CustomControl = 25,
+        ControlCombobox = Combobox,
+        TableDropDown = 27,
         // used by the learning services (030)
         Empty = None,
         // the names of the custom-setting value controls (032)

@@ -97,7 +97,19 @@ namespace valreza.CaptureThis.Common.Doctypes
         UNDEFINED = Unknown,
         // used by the recognition engine (106)
         DocumentInputTypeNotSet = Unknown,
-        OCR = Ocr
+        OCR = Ocr,
+        // used by the completion screen (116)
+        Invoice = Incoming,
+        Rechnung = Incoming,
+        PlainDocument = 1600,
+        Other = 1601,
+        // the kinds whose sender the export station (050) takes from the personal account or the organisational level
+        [DisplayName("Persönlich")]
+        Personal = 1602,
+        [DisplayName("Gemischt")]
+        Mixed = 1603,
+        [DisplayName("Belege")]
+        Belege = 1604
     }
 
     public static class DocumentInputTypeExtension

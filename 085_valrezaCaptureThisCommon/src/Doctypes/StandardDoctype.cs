@@ -219,6 +219,11 @@ namespace valreza.CaptureThis.Common.Doctypes
             return doctype == StandardDoctype.FinalInvoiceFi || doctype == StandardDoctype.FinalInvoiceMM || doctype == StandardDoctype.FinalInvoiceMMFi;
         }
 
+        public static bool IsPartialInvoice(this StandardDoctype doctype)
+        {
+            return doctype == StandardDoctype.PartialInvoiceFi || doctype == StandardDoctype.PartialInvoiceMM || doctype == StandardDoctype.PartialInvoiceMMFi;
+        }
+
         /// <summary>
         /// An incoming invoice is booked on the debit side, an incoming credit note on the credit
         /// side; other doctypes are neither.

@@ -184,6 +184,20 @@ namespace valreza.CaptureThis.Common.Enums
         // sent with a document by the mail export (018)
         ExternalOrigin = 1308,
         InvoiceImage = 1309,
-        InvoiceStructureFiles = 1310
+        InvoiceStructureFiles = 1310,
+        // the sidecar files that the input station (143) imports with a document: an EML and a WELVORIO file
+        FileOther = 1311,
+        WELVORIOFile = Welvorio,
+        // used by the OCR station (091): files that the OCR makes itself (they may come without
+        // content), the embedded e-invoice and order files and their readable representations
+        Ocr = 1320,
+        EmbeddedTxtToOcr = 1321,
+        EmbeddedXmlToOcr = 1322,
+        EmbeddedEDIXRechnungToOcr = 1323,
+        EmbeddedEDIOrderToOcr = 1324,
+        EmbeddedEDIOrder = 1325,
+        EmbeddedEDIXRechnung = XrechnungXml,
+        EdiXRechnung = XrechnungXml,
+        HumanReadableEdiFileRepresentation = HumanReadableRepresentationPdf
     }
 }

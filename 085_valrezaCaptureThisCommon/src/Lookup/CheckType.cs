@@ -212,8 +212,11 @@ namespace valreza.CaptureThis.Common.Lookup
         [CheckTypeAttribute("Regulärer Ausdruck (Prüfwert übersetzt)")]
         RegularExpression = 46,
         // used by the version updater (046)
+        [CheckTypeAttribute("Text")]
         Text = 47,
+        [CheckTypeAttribute("Bedingungsgruppe")]
         CustomConditionSet = 48,
+        [CheckTypeAttribute("immer erfolgreich")]
         AlwaysSuccessfulOperation = 49,
 
         // the operators of the lookup rule editors (032)

@@ -83,17 +83,19 @@ namespace valreza.CaptureThis.Common.Lookup
 
         string memberName = checkType.ToString();
         Type enumType = checkType.GetType();
-        System.Reflection.MemberInfo[] memberInfo = enumType.GetMember(memberName);
-        System.Reflection.MemberInfo m = memberInfo[0];
+        // A value may stand under several names; the one that carries the attribute gives the key and text.
+        System.Reflection.MemberInfo m = enumType.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static)
+          .FirstOrDefault(field => Equals(field.GetValue(null), checkType) && field.IsDefined(typeof(CheckTypeAttribute), false))
+          ?? enumType.GetMember(memberName)[0];
         object[] attributes = m.GetCustomAttributes(typeof(CheckTypeAttribute), false);
         if (attributes.Any())
         {
           CheckTypeAttribute a = attributes[0] as CheckTypeAttribute;
-          string translatedName = Kernel.Instance.Get<ITranslationService>().Translate(memberName, a.Name);
+          string translatedName = Kernel.Instance.Get<ITranslationService>().Translate(m.Name, a.Name);
           _translatedChecktypes[checkType] = translatedName;
           return translatedName;
         }
-        // Every CheckType member must carry a CheckTypeAttribute; otherwise this throws.
+        // Every CheckType value must carry a CheckTypeAttribute under one of its names; otherwise this throws.
         throw new InvalidOperationException(Kernel.Instance.Get<ITranslationService>().Translate(TranslationKeys.Attribut_nicht_vorhanden, "Attribut nicht vorhanden:") + " " + memberName);
       }
     }

@@ -11,7 +11,7 @@ namespace valreza.CaptureThis.Common.Presentation
         /// <param name="fieldId">The field id.</param>
         /// <param name="tableId">The table id (optional).</param>
         /// <returns>The display name of the field, with the given Id and TableId or an error message</returns>
-        string GetDisplayName(int fieldId, int? tableId);
+        string GetDisplayName(int fieldId, int? tableId = null);
 
     }
 }

@@ -24,6 +24,7 @@ namespace valreza.CaptureThis.Common.Recognition
         PreSetAlways = 6,
         RecognizeAlways = 7,
         RecognizeIfPreFilled = 8,
-        RecognizeNever = 9
+        RecognizeNever = 9,
+        NotNeeded = 1600
     }
 }

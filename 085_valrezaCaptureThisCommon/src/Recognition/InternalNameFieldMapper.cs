@@ -1689,6 +1689,14 @@ namespace valreza.CaptureThis.Common.Recognition
         }
 
         /// <summary>
+        /// The fields of the company organisational levels 2 to 7, lowest level first.
+        /// </summary>
+        public static List<string> GetCompanyOrganizationvalreZaFields()
+        {
+            return new List<string> { CompanyOrganizationvalreZa2, CompanyOrganizationvalreZa3, CompanyOrganizationvalreZa4, CompanyOrganizationvalreZa5, CompanyOrganizationvalreZa6, CompanyOrganizationvalreZa7 };
+        }
+
+        /// <summary>
         /// Returns a new list on every call, so callers may change it freely.
         /// </summary>
         public static List<string> GetReceiverDataFields()

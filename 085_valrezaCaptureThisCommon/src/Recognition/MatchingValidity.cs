@@ -86,6 +86,7 @@ namespace valreza.CaptureThis.Common.Recognition
         // used by the recognition engine (106): value read from the document (OCR or e-invoice XML)
         OCR = 1048576,
         // used by the nscale plug-in (064)
-        NotMatch = None
+        NotMatch = None,
+        NoMatch = None
     }
 }

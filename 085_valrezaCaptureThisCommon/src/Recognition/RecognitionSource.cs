@@ -513,6 +513,37 @@ namespace valreza.CaptureThis.Common.Recognition
         SystemValue = 1503,
         Reset = 1504,
         Matchcode = 1505,
-        Datalookup = 1506
+        Datalookup = 1506,
+        // used by the input station (143): a value taken from the input folder's name, and an internal value of the workflow
+        [DisplayName("Ordner")]
+        Folder = 1507,
+        [DisplayName("Intern")]
+        InternalValue = 1508,
+        // used by the completion screen (116)
+        MANUAL = Manual,
+        ManualCompletion = InputScreen,
+        Rules = FixedRules,
+        ClientHint = 1600,
+        ClarificationDetermination = 1601,
+        UserFuzzySearch = 1602,
+        FormAnalyse = 1603,
+        FormatDefinition_Freeform = 1604,
+        FormatDefinition_FormID = 1605,
+        FormTechnology = 1606,
+        KeywordCoordinates_PartialCompare = 1607,
+        KeywordCoordinates_ExactCompare = 1608,
+        KeywordCoordinates_FireAlarm = 1609,
+        Amount_HardCoded = 1610,
+        Amount_RecalculateSum = 1611,
+        SimpleFreeformRecognition = 1612,
+        RemoteValidation = 1613,
+        // used by the recognition station (078): a value that the recognition set
+        [DisplayName("Erkennung")]
+        Recognized = 1700,
+        // used by the field migrator (020): the standard and the verified recognition documents
+        [DisplayName("Standard")]
+        Standard = 1701,
+        [DisplayName("Geprüft")]
+        Verified = 1702
     }
 }

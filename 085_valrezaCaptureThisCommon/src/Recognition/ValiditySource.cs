@@ -238,6 +238,13 @@ namespace valreza.CaptureThis.Common.Recognition
         SelectedFromDropdown = 1503,
         ResolvedBySelectionByRules = 1504,
         OcrWithDatabaseSearch = 1505,
-        UserVerifiedAndCorrected = 1506
+        UserVerifiedAndCorrected = 1506,
+        // used by the completion screen (116)
+        Amount = 1600,
+        ClearedManual = 1601,
+        ValidationCalculatedValue = 1602,
+        // used by the recognition station (078): a validity that the recognition has just set
+        [DisplayName("Neu")]
+        New = 1700
     }
 }

@@ -147,6 +147,7 @@ namespace valreza.CaptureThis.Common.Recognition
         ValidatedByUser = SafeByUser,
         // used by the nscale plug-in (064)
         SafeRed = Safe,
-        Undecided = Unsafe
+        Undecided = Unsafe,
+        SafeByCalculationFromSafeValues = ValidByCalculation
     }
 }

@@ -12,7 +12,7 @@ namespace valreza.CaptureThis.Common.Tools
     /// <summary>
     /// Dies ist eine Helislasse um Dateien zu analysieren.
     /// </summary>
-    public class FileNameTools
+    public static class FileNameTools
     {
         /// <summary>
         /// Prüft ob zu einer vorhandene Datei alternative Dateien mit Anderen Endungen existieren.
@@ -65,7 +65,7 @@ namespace valreza.CaptureThis.Common.Tools
         /// <summary>
         /// Liefere alle zu der angegebenen file gehörenden Files aus dem aktuellen Verzeichniss (ohne die Datei selbst)
         /// </summary>
-        public static IEnumerable<string> GetRelatedFiles(FileInfo fileInfo)
+        public static IEnumerable<string> GetRelatedFiles(this FileInfo fileInfo)
         {
             if (fileInfo == null)
                 throw new ArgumentNullException("fileInfo");

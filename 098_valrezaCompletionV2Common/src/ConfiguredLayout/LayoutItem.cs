@@ -213,14 +213,14 @@ namespace valreza.CompletionV2.Common.ConfiguredLayout
         /// The percent flags are ignored, so the values are taken as pixels. A null argument
         /// throws.
         /// </summary>
-        public void SetMinimumSize(ControlSize controlSize)
+        public LayoutItem SetMinimumSize(ControlSize controlSize)
         {
-            SetMinimumSize(controlSize.Width, controlSize.Height);
+            return SetMinimumSize(controlSize.Width, controlSize.Height);
         }
 
-        public void SetMaximumSize(ControlSize controlSize)
+        public LayoutItem SetMaximumSize(ControlSize controlSize)
         {
-            SetMaximumSize(controlSize.Width, controlSize.Height);
+            return SetMaximumSize(controlSize.Width, controlSize.Height);
         }
      
     }

@@ -39,7 +39,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using valreza.Learning.Core.IServices.Completion;
-using ControlInfo = valreza.Learning.Domain.ValueObjects.Completion.Application.UI.Base.ControlInfo;
 using valreza.Learning.Domain.ValueObjects.Profiles;
 using static valreza.Learning.Domain.Entities.Profiles.ProfileExtension;
 using System.IO;

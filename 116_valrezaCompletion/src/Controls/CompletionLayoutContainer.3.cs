@@ -20,7 +20,6 @@ using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 using valreza.Workflow.Core;
 using Ninject;
-using Result = valreza.Learning.Core.IServices.Result;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CompletionV2.Services;
 using valreza.CompletionV2.WinForm;

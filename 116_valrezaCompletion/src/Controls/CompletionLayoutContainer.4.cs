@@ -29,6 +29,8 @@ using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Workflow.Core;
+using valreza.Learning.Core.IServices.ValueLists;
+using DatabaseSearchCacheHelper = valreza.CompletionV2.Services.DatabaseSearchCacheHelper;
 
 namespace valreza.Completion.Controls
 {
@@ -203,7 +205,7 @@ namespace valreza.Completion.Controls
                      // underlying change, so their state matches the new organisational level.
                      if (valuesToSet.ContainsKey(control.FieldName))
                      {
-                        var valueToSet = valuesToSet.GetValueByKey(control.FieldName);
+                        var valueToSet = valuesToSet.GetValueByKey<string>(control.FieldName);
                         SetValueToControl(e, valueToSet, control);
 
                         control.ValidateContent(ValidationExecutionReason.Underlying);
@@ -508,7 +510,7 @@ namespace valreza.Completion.Controls
 
          // The lookup runs again only when the text differs or no row is attached, so a control
          // that is already consistent is left as it is.
-         if (!completionControl.Text.Equals(value) || completionControl.CompletionInternalValue == null)
+         if (!completionControl.CompletionText.Equals(value) || completionControl.CompletionInternalValue == null)
          {
             var field = completionControl.LinkedField;
 

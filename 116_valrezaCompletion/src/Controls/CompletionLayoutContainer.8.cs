@@ -24,6 +24,7 @@ using valreza.Learning.WinForms.Lookups;
 using valreza.Recognition;
 using valreza.Translation;
 using Ninject;
+using valreza.CompletionV2.WinForm.Base.BaseControls;
 using Control = System.Windows.Forms.Control;
 using Point = System.Drawing.Point;
 
@@ -244,7 +245,7 @@ namespace valreza.Completion.Controls {
             }
 
             Profile chosenProfile = CompletionSession.Instance.ChosenProfile;
-            CompletionProgrammabilityClass completionProgrammability = CompletionSession.Instance.CompletionProgrammability;
+            ICompletionProgrammability completionProgrammability = CompletionSession.Instance.CompletionProgrammability;
 
             frmLookups lookup = new frmLookups();
             // Manual start position makes the lookup form open at the screen position carried by
@@ -278,7 +279,7 @@ namespace valreza.Completion.Controls {
         }
 
         private void BindPersonalAccountContactDataDisplayControl() {
-            var personalAccountCompletionControl = GetControlByInternalName<IFieldCompletionControl>(RecognitionFieldName.PersonalAccount.FixedValue()) as InputFieldControl;
+            var personalAccountCompletionControl = GetControlByInternalName<IFieldCompletionControl>(InternalNameFieldMapper.PersonalAccount) as InputFieldControl;
             var contactDataDisplayControl = GetControlByInternalName<CompletionPersonalAccountContactDataDisplayControl>(CompletionPersonalAccountContactDataDisplayControl.InternalName);
 
             // apparently no personal account field, do nothing
@@ -317,7 +318,7 @@ namespace valreza.Completion.Controls {
         /// Does nothing when either control is missing.
         /// </summary>
         private void UnBindPersonalAccountContactDataDisplayControl() {
-            var personalAccountCompletionControl = GetControlByInternalName<IFieldCompletionControl>(RecognitionFieldName.PersonalAccount.FixedValue()) as InputFieldControl;
+            var personalAccountCompletionControl = GetControlByInternalName<IFieldCompletionControl>(InternalNameFieldMapper.PersonalAccount) as InputFieldControl;
             var contactDataDisplayControl = GetControlByInternalName<CompletionPersonalAccountContactDataDisplayControl>(CompletionPersonalAccountContactDataDisplayControl.InternalName);
 
             // apparently no personal account field, do nothing

@@ -36,6 +36,7 @@ using System.Drawing;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using valreza.CompletionV2.WinForm.Base.BaseControls;
 using static System.Environment;
 using TranslationKeys = valreza.Translation.TranslationKeys;
 
@@ -290,7 +291,7 @@ namespace valreza.Completion.Controls
 
         private bool ShowControlsAsTree()
         {
-            ControlHelper.ControlTreeForm.ShowControlsDetails(this, false);
+            AF.Presentation.ControlHelper.ControlTreeForm.ShowControlsDetails(this, false);
             return true;
         }
 

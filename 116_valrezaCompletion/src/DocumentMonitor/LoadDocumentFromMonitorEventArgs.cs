@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using valreza.Completion.DocumentMonitor;
 using valreza.Learning.Domain.Entities.Workflow;
 using valreza.Workflow.Core;
+using valreza.Workflow.Core.Domain;
 
 namespace valreza.Completion.DocumentMonitor {
 
@@ -14,7 +17,33 @@ namespace valreza.Completion.DocumentMonitor {
         private readonly DocumentContainer _document;
         #endregion
 
+        public LoadDocumentFromMonitorEventArgs()
+        {
+        }
+
+        public LoadDocumentFromMonitorEventArgs(List<Guid> documentIdsToLoad, DocumentLoadMode documentLoadMode, WorkstationConfigData identity)
+        {
+            DocumentIdsToLoad = documentIdsToLoad ?? new List<Guid>();
+            DocumentLoadMode = documentLoadMode;
+            Identity = identity;
+        }
+
         #region Properties
+        /// <summary>The documents chosen in the monitor, in the order they are to be loaded.</summary>
+        public List<Guid> DocumentIdsToLoad { get; set; } = new List<Guid>();
+
+        /// <summary>The first chosen document; Guid.Empty when none is chosen.</summary>
+        public Guid DocumentToLoad => DocumentIdsToLoad.FirstOrDefault();
+
+        /// <summary>The station the documents are loaded for.</summary>
+        public WorkstationConfigData Identity { get; set; }
+
+        /// <summary>Set by the subscriber that loads the documents.</summary>
+        public LoadDocumentResult Result { get; set; }
+
+        /// <summary>The subscriber's reason when the load failed.</summary>
+        public string Message { get; set; }
+
         /// <summary>The document container</summary>
         public DocumentContainer Document {
             get {

@@ -26,6 +26,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using valreza.CompletionV2.WinForm.Controls;
 
 namespace valreza.Completion.Layouts
 {
@@ -195,7 +196,7 @@ namespace valreza.Completion.Layouts
                       }
                     else
                       {
-                        returnVal = new BuchhaltungLayoutFactory();
+                        returnVal = new SinglePageBuchhaltungLayoutFactory();
                       }
                   }
                 else if (chosenProfileName == ProfileNameConstants.ZAHLUNGSAVIS)

@@ -18,6 +18,9 @@ using valreza.Learning.Core.IServices.Completion;
 using valreza.Translation.Service;
 using valreza.CompletionV2.Services;
 using valreza.Learning.Domain.Entities.Recognition;
+using valreza.AF.Common.IoC_Kernel;
+using Ninject;
+using valreza.Learning.Core.IServices.Booking;
 
 namespace valreza.CompletionV2.WinForm.BaseControls
 {
@@ -37,6 +40,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
         private bool _isInitialized;
         private bool _setValueFromOCRSelect;
         private bool _needsValidation;
+        private readonly HashSet<Guid> _rowsWithManualGross = new HashSet<Guid>();
         private ITranslationService _translationService;
         private ICompletionFieldBehaviorService _completionFieldBehaviorService;
 
@@ -83,7 +87,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
         private void HandleException(Exception ex) => _log.Error(ex);
 
         /// <summary>A row typed into the placeholder row gets its id, its debit/credit sign and its row in the table.</summary>
-        private void InitializeNewRow(DataGridViewRow row, LineItemDataRow dataRow, IValueRow sign)
+        public void InitializeNewRow(DataGridViewRow row, LineItemDataRow dataRow, IValueRow sign)
         {
             row.Tag = dataRow?.Id ?? Guid.NewGuid();
             SetDebitAndCreditForNewRow(row, sign);
@@ -157,7 +161,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
             (row.Cells[column.Name] as CompletionTextBoxCell)?.Set(Convert.ToString(value), value, new List<string>(),
                 new ValidityContainer(ValidityState.Ignore, ValiditySource.CompletionCode));
 
-        private void SetTaxRateCell(DataGridViewRow row)
+        public void SetTaxRateCell(DataGridViewRow row)
         {
             var column = GetColumnByInternalNameOfField("TaxRate");
             var rate = GetTaxRateValue(row, this, out _);
@@ -196,11 +200,14 @@ namespace valreza.CompletionV2.WinForm.BaseControls
                     case "PostingNet":
                     case "TaxRateKey":
                     case "TaxRate":
-                        BerechneBruttoSpalte(row);
+                        // a gross typed by hand stays, and the net follows it
+                        if (_rowsWithManualGross.Contains(GetLinkedIdForRow(row))) BerechneNettoSpalte(row);
+                        else BerechneBruttoSpalte(row);
                         BerechneEPNettoSpalte(row);
                         break;
                     case "TotalPriceGross":
                     case "PostingGross":
+                        _rowsWithManualGross.Add(GetLinkedIdForRow(row));
                         BerechneNettoSpalte(row);
                         break;
                     case "Quantity":
@@ -283,6 +290,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
         /// </summary>
         public void LoadData(DocumentContainer container, ErrorProvider errorProvider)
         {
+            ErrorProvider = errorProvider;
             if (!container.LineItemData.TryGetValue(LineItemTableId, out _lineItemTable) || _lineItemTable == null)
                 container.LineItemData[LineItemTableId] = _lineItemTable = CreateDataTable();
             if (_lineItemTable.LinkedLineItemTable == null) _lineItemTable.LinkedLineItemTable = LinkedTable;
@@ -343,6 +351,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
         public void ModelToRows(bool disableValidations = false)
         {
             _eventController.DisableEvents();
+            DataState = DataState.VisualisationFromData;
             try
             {
                 Rows.Clear();
@@ -361,8 +370,61 @@ namespace valreza.CompletionV2.WinForm.BaseControls
             }
             finally
             {
+                DataState = DataState.UserInput;
                 _eventController.EnableEvents();
             }
         }
+
+        public IEventController EventController => _eventController;
+        public ErrorProvider ErrorProvider { get; private set; }
+        /// <summary>VisualisationFromData while the rows are filled from the table, else UserInput.</summary>
+        public DataState DataState { get; private set; }
+        public bool IsEmpty => GetRowCount() == 0;
+        public IList<DataGridViewRow> ListOfRows => Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).ToList();
+
+        /// <summary>Raises NeedsValidationChanged even when the grid already needed validation.</summary>
+        public void ForceNeedsValidation()
+        {
+            _needsValidation = false;
+            NeedsValidation = true;
+        }
+
+        /// <summary>Forgets which rows got their gross by hand, so a changed tax rate recalculates their gross again.</summary>
+        public void ResetManualGrossHistory() => _rowsWithManualGross.Clear();
+
+        /// <summary>Shows the given table in place of the one loaded with the document.</summary>
+        public void SetLineItemTable(LineItemDataTable table)
+        {
+            _lineItemTable = table;
+            if (table != null) AddMissingColumns(table);
+            ModelToRows();
+        }
+
+        /// <summary>Gives every row the debit/credit sign that the doctype, input type and profile default to.</summary>
+        public void SetDebitCreditColumn()
+        {
+            foreach (var row in ListOfRows) SetDebitAndCreditForNewRow(row);
+        }
+
+        /// <summary>Sets the current row to credit (Keys.Add, "Haben": the sign of a credit note) or debit (Keys.Subtract, "Soll": the sign of an invoice).</summary>
+        public bool SetDebitCreditColumn(Keys key)
+        {
+            var column = GetColumnByInternalNameOfField("DebitAndCreditSign");
+            if (column == null || CurrentRow == null || CurrentRow.IsNewRow) return false;
+            var service = Kernel.Instance.Get<ICreditDebitSignService>();
+            var code = key == Keys.Add
+                ? service.GetCreditDebitSignForCreditNote(DocumentInputType, Session.ChosenProfile)
+                : service.GetCreditDebitSignForInvoice(DocumentInputType, Session.ChosenProfile);
+            SetDebitCreditColumnValue(column, CurrentRow, code);
+            ValidateCell(null, column as DataGridViewValidatedTextColumn, CurrentRow.Cells[column.Name] as CompletionTextBoxCell);
+            return true;
+        }
+    }
+
+    /// <summary>Whether the grid's rows are being filled from its table or typed by the user.</summary>
+    public enum DataState
+    {
+        UserInput,
+        VisualisationFromData
     }
 }

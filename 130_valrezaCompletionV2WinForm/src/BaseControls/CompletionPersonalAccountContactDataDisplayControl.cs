@@ -50,6 +50,8 @@ namespace valreza.CompletionV2.WinForm.BaseControls
         /// <summary>
         /// Intern benutzter Field-Name
         /// </summary>
+        public const string InternalName = nameof(CompletionPersonalAccountContactDataDisplayControl);
+
         public string InternalNameOfField { get; } = nameof(CompletionPersonalAccountContactDataDisplayControl);
 
         #region InternalValue

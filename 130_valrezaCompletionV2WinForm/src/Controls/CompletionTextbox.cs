@@ -70,6 +70,7 @@ namespace valreza.CompletionV2.WinForm.Controls
         public string CompletionText => _textBox.Text;
         public object CompletionInternalValue { get; private set; }
         public string TextFromRecognition => _documentField?.RecognitionText;
+        public bool Dark => _documentField?.Dark ?? false;
         public object RecognitionInternalValue => _documentField?.RecognitionInternalValue;
         public RecognitionSource RecognitionSource => _documentField?.RecognitionSource ?? RecognitionSource.AI;
         public Rectangle RegionOnImage => _documentField?.Region ?? Rectangle.Empty;

@@ -24,7 +24,7 @@ namespace Drasanor
                 // while ["S1","S2"] or no rows give "".
                 if (values != null && values.Count > 0 && values.Distinct().Count() == 1)
                 {
-                    return values.ElementAt(0);
+                    return values.ElementAt(0).ToString();
                 }
             }
             return string.Empty;
@@ -39,7 +39,7 @@ namespace Drasanor
 
                 if (values != null && values.Count > 0 && values.Distinct().Count() == 1)
                 {
-                    return values.ElementAt(0);
+                    return values.ElementAt(0).ToString();
                 }
             }
             return string.Empty;
@@ -54,7 +54,7 @@ namespace Drasanor
                 var debitorValue = GetFieldValue("Debitor");
                 if (values != null && values.Count > 0 && values.Distinct().Count() == 1)
                 {
-                    return values.ElementAt(0);
+                    return values.ElementAt(0).ToString();
                 }
                 // Wenn mehrere Mandanten vorhanden sind, wird der Mandant genommen, der übereinstimmt. 
                 // Bedingung: Debitor muss gesetzt sein

@@ -5,6 +5,7 @@ using System.Data.SqlClient;
 using valreza.AF.Common;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Data;
+using valreza.Learning.Core.Services;
 using Ninject;
 
 namespace Drasanor

@@ -2,14 +2,9 @@ using System;
 using System.ComponentModel;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.Learning.Common.Addressing;
-using valreza.Learning.Common.BlacklistWhitelist;
-using valreza.Learning.Common.SpecialKeywords;
 using valreza.Learning.Domain.Annotations;
-using valreza.Learning.Domain.Enums;
 using System.Runtime.CompilerServices;
 using valreza.Learning.Domain.Entities.ValueListEntities;
-using valreza.Learning.Domain.Interfaces;
 
 namespace valreza.Learning.WinForms.CommonDataSync.Models
 {

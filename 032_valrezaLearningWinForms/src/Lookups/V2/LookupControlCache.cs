@@ -4,7 +4,6 @@ using System.Linq;
 using valreza.AF.Common;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Lookup;
-using valreza.Learning.Core.Utils;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Lookup;
 using valreza.Learning.Domain.Entities.Profiles;

@@ -52,6 +52,7 @@ namespace valreza.Workflow.Services.Stations.Recognition
         /// </summary>
         private static void InitLogger()
         {
+            valreza.AF.Common.Logging.LogHelper.InitLogger("Workflow.Station.Recognition.log4net.config.xml");
         }
     }
 }

@@ -8,8 +8,8 @@ using valreza.Workflow.Admin.WebConnection;
 using valreza.Workflow.Core;
 using valreza.Workflow.Core.Stations;
 using System.ServiceModel;
-using valreza.CaptureThis.Common.Logging;
 using log4net;
+using valreza.AF.Common.Logging;
 using Ninject;
 
 namespace valreza.Workflow.Services.WebConnection.Host

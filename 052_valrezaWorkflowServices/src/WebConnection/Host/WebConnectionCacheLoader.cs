@@ -113,8 +113,9 @@ namespace valreza.Workflow.Services.WebConnection.Host
         }
 
         /// <summary>
-        /// Value-list caches are built per client. Address caches are built per client and profile,
-        /// and only for address types that have a config.
+        /// Value-list caches are built per value list (the value-list service keeps no cache per
+        /// client). Address caches are built per client and profile, and only for address types
+        /// that have a config.
         /// </summary>
         private static void InitClient(List<IValueList> valueLists, Client client, IValueListService valuelistService, IAddressService addressService, Profile profile)
         {
@@ -123,7 +124,7 @@ namespace valreza.Workflow.Services.WebConnection.Host
             {
                 WriteLog("Loading {0} {1} cache for client {2}", "valuelist", valueList.Name, client.Name);
                 // The returned cache is not used here; only the call matters.
-                res = valuelistService.CreateDatabaseSearchCache(valueList.Id, client.Id, false);
+                res = valuelistService.CreateDatabaseSearchCache(valueList.Id, false);
                 WriteLog("Loaded {0} {1} cache for client {2}", "valuelist", valueList.Name, client.Name);
             }
 

@@ -13,6 +13,15 @@ namespace valreza.Learning.Domain.Entities.ImportExport
             Id = id;
         }
 
+        /// <summary>
+        /// A new state of a document for one export type (050).
+        /// </summary>
+        public DocumentExportState(string documentId, string typeName)
+        {
+            DocumentId = documentId;
+            TypeName = typeName;
+        }
+
         public virtual string DocumentId { get; set; }
         public virtual string TypeName { get; set; }
         public virtual string Message { get; set; }

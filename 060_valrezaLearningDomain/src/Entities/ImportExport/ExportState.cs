@@ -9,7 +9,11 @@ namespace valreza.Learning.Domain.Entities.ImportExport
         InProgress,
         Successful,
         Failed,
-        Wait
+        Wait,
+        // names the export station (050) stores
+        Exported = Successful,
+        ExportFailed = Failed,
+        ReadyForNewExport = 5
     }
 
     public enum ImportState

@@ -87,6 +87,12 @@ namespace valreza.Learning.Domain.Entities.Login
         BOOK_ONLY_OWN = 35,
         ARCHIVE_COLLECT = 36,
         UsersRead = 37,
-        UsersUpdate = 38
+        UsersUpdate = 38,
+        // used by the document and station monitors (116)
+        SysAdmin = Root,
+        TechnicalAdmin = Admin,
+        RuleDeleting = DeleteRule,
+        AdminMonitorActivateStation = 39,
+        AdminMonitorDeleteDocuments = 40
     }
 }

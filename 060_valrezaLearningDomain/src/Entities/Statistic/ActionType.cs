@@ -61,9 +61,20 @@ namespace valreza.Learning.Domain.Entities.Statistic
         // a supplier statistic queued after an edit (030's SenderGroupFactory)
         Edit,
 
+        // the training recognition and supplier statistic queues that the statistic service (063) works through
+        ProcessedDocuments = 23,
+        ProcessedDocumentSuppliers = 24,
+        UnprocessedDocuments = 25,
+        UnprocessedDocumentSuppliers = 26,
+        FaultProcessedDocuments = 27,
+        FaultUnprocessedDocuments = 28,
+
         // early training of a sender group (full) or of a single supplier (visible set)
         SupplierFull = EarlyUnloadTrainingForSenderGroup,
-        SupplierVisible = EarlyUnloadTraining
+        SupplierVisible = EarlyUnloadTraining,
+        // used by the document monitor (116)
+        SingleMonitorDataChanged = EarlyUnloadTraining,
+        SendergroupMonitorDataChanged = EarlyUnloadTrainingForSenderGroup
     }
 
     public static class ActionTypeExtensions

@@ -54,6 +54,8 @@ namespace valreza.Learning.Domain.Entities.TimeLog
         TrainField = RegelTrainiert,
         RemoveTraining = RegelGelöscht,
         TrainOnKeyword = DmsTrainingFürDokumentAbgeschlossen,
-        TrainOnSender = SupplierTrainingFürDokumentAbgeschlossen
+        TrainOnSender = SupplierTrainingFürDokumentAbgeschlossen,
+        // used by the completion screen (116)
+        ArchiveDocumentToCompletionClient = 2001
     }
 }

@@ -38,6 +38,10 @@ namespace valreza.Learning.Domain.ValueObjects.FieldBehaviour
         Required = MandatoryField,
         Error = MustBeSafe,
         // the anonymisation control (032)
-        Anonymisierung = 18
+        Anonymisierung = 18,
+        // used by the document details (116)
+        Complete = 19,
+        IsMandatory = MandatoryField,
+        IsSafe = MustBeSafe
     }
 }

@@ -39,6 +39,8 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
             Rows.Clear();
         }
 
+        public void Clear() => ClearRows();
+
         public LineItemDataTable()
         {
             Columns = new LineItemDataColumnCollection { DataTable = this };

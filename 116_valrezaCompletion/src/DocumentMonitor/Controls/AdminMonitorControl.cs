@@ -111,7 +111,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
                 }
                 else
                 {
-                    this.trashIconPanel.BackgroundImage = Resources.ico_del_color;
+                    this.trashIconPanel.BackgroundImage = Properties.Resources.ico_del_color;
                 }
                 this.trashIconPanel.Cursor = Cursors.Hand;
 

@@ -36,7 +36,6 @@ using valreza.Workflow.Core.Stations;
 using DevExpress.Utils;
 using Ninject;
 using DevExpress.XtraEditors.Controls;
-using GridColumnSource = valreza.Learning.Domain.Entities.Addresses.OrganizationvalreZas.OrganizationvalreZaColumn.GridColumnSource;
 using TranslationKeys = valreza.Translation.TranslationKeys;
 using valreza.CaptureThis.FormatProvider;
 using valreza.CaptureThis.Common.Forms;
@@ -45,6 +44,7 @@ using valreza.Buchhaltung;
 using valreza.Data;
 using valreza.Learning.Data.Repositories;
 using valreza.Learning.Data.IRepositories;
+using valreza.Learning.Core.IServices.ValueLists;
 
 namespace valreza.Completion.DocumentMonitor.Controls
 {

@@ -31,6 +31,8 @@ using valreza.Workflow.Core;
 using valreza.CaptureThis.Common.Doctypes;
 using valreza.Translation;
 using valreza.Recognition;
+using valreza.Learning.Core.IServices.ValueLists;
+using DatabaseSearchCacheHelper = valreza.CompletionV2.Services.DatabaseSearchCacheHelper;
 
 namespace valreza.Completion.DocumentMonitor.Controls
 {

@@ -37,6 +37,8 @@ using valreza.Recognition;
 using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common;
 using Ninject;
+using valreza.Learning.Core.IServices.ValueLists;
+using DatabaseSearchCacheHelper = valreza.CompletionV2.Services.DatabaseSearchCacheHelper;
 
 namespace valreza.Completion.DocumentMonitor.Controls
 {
@@ -549,7 +551,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
             var workflowConfigData = new WorkstationConfigData()
             {
                 StationType = "I",
-                Type = StationType2.UndefinedStation,
+                Type = StationType2.Undefined,
                 Name = "LookupsByDocumentMonitor",
                 WorkflowId = "1",
                 Id = "-1",

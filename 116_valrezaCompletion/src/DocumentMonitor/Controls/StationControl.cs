@@ -121,7 +121,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
           if (stationConfigData != null)
           {
             // Import stations are never offered as a move target.
-            if (stationConfigData.Type == StationType2.Import)
+            if (stationConfigData.Type == StationType2.Input)
             {
               continue;
             }
@@ -140,7 +140,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
 
       // Import stations lose the show-documents entry entirely, not just hidden, so it cannot
       // reappear through the menu.
-      if (workstationConfigData.Type == StationType2.Import)
+      if (workstationConfigData.Type == StationType2.Input)
       {
         belegeAnzeigenToolStripMenuItem.Enabled = false;
         belegeAnzeigenToolStripMenuItem.Visible = false;

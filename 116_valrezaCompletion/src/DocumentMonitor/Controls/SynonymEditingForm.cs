@@ -378,7 +378,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
 				valreza.Learning.Domain.Entities.Recognition.ValueLists.IValueList valueList = this._currentField.ValueLists[0];
 				foreach (ValueListColumnDescription description in valueList.ValueListDescription.ValueListColumnDescriptions.Where(x => x.ValueListColumnType == ValueListColumnType.Synonyms).ToList())
 				{
-					if (description.UseForColumnValueForRecognition(valueList))
+					if (description.UseColumnValueForRecognition(valueList))
 					{
                         ColumnData columnData = new ColumnData
                         {

@@ -87,7 +87,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
 
                 // Rec stations are never offered. Without canChangeStation, only package-open
                 // stations are listed, and only when canMoveDocToRec is set.
-                if (stationData.Type != StationType2.RecStation
+                if (stationData.Type != StationType2.Recognition
                     && (canChangeStation || (stationData.Type == StationType2.PackageOpenStation & canMoveDocToRec)))
                 {
                     var item = new StationCheckbox();

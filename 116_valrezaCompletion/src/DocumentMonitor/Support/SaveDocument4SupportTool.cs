@@ -23,6 +23,7 @@ using valreza.Workflow.Core;
 using valreza.Learning.Domain.Entities.Suppliers;
 using valreza.Translation;
 using valreza.Translation.Service;
+using valreza.AF.Presentation;
 
 namespace valreza.Completion.DocumentMonitor.Support
 {

@@ -151,7 +151,7 @@ namespace valreza.Completion.DocumentMonitor.Support
                 }
                 // FieldValue is the usual recognition type and is left out; only the other types
                 // are listed.
-                if (dataCellResult.RecognitionType != valreza.CaptureThis.Common.Recognition.LineItems.DataCellRecognitionType.FieldValue)
+                if (dataCellResult.RecognitionType != valreza.CaptureThis.Common.Recognition.RecognitionType.FieldValue)
                 {
                     infos.AppendFormat("RecognitionType: {0}{1}", dataCellResult.RecognitionType, Environment.NewLine);
                 }

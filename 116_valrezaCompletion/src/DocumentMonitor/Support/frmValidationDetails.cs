@@ -30,6 +30,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
+using valreza.CaptureThis.Common;
 
 namespace valreza.Completion.DocumentMonitor.Support
 {

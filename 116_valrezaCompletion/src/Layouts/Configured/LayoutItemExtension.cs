@@ -168,9 +168,9 @@ namespace valreza.Completion.Layouts.Configured
         /// <param name="layoutItem"></param>
         /// <param name="dataSource"></param>
         /// <param name="addDefaultHighlight"></param>
-        /// <param name="tabIndex"></param>
+        /// <param name="jumpIndex"></param>
         /// <returns></returns>
-        public static LayoutItem CreateInputField(this LayoutItem layoutItem, string dataSource, bool addDefaultHighlight = false, int tabIndex = -1)
+        public static LayoutItem CreateInputField(this LayoutItem layoutItem, string dataSource, bool addDefaultHighlight = false, int jumpIndex = -1)
         {
             var input = new LayoutItem(CompletionControlTypeNames.InputControl, CreateControlName(dataSource, "Control"))
             {
@@ -178,8 +178,8 @@ namespace valreza.Completion.Layouts.Configured
                 ControlSize = new ControlSize(384, false, 36)
             };
 
-            if (tabIndex >= 0)
-                input.TabIndex = tabIndex;
+            if (jumpIndex >= 0)
+                input.TabIndex = jumpIndex;
 
             layoutItem.Childs.Add(input);
 
@@ -653,6 +653,20 @@ namespace valreza.Completion.Layouts.Configured
                 layoutItem.HighlightConfigContainer = new HighlightConfigContainer();
 
             layoutItem.HighlightConfigContainer.HighlightJumpActionList.AddRange(jumpActions);
+
+            return layoutItem;
+        }
+
+        /// <summary>
+        /// Adds data sources whose regions are highlighted with the control; creates the
+        /// <see cref="HighlightConfigContainer"/> when there is none yet.
+        /// </summary>
+        public static LayoutItem AddHighlighting(this LayoutItem layoutItem, params string[] dataSources)
+        {
+            if (layoutItem.HighlightConfigContainer == null)
+                layoutItem.HighlightConfigContainer = new HighlightConfigContainer();
+
+            layoutItem.HighlightConfigContainer.DataSources.AddRange(dataSources);
 
             return layoutItem;
         }

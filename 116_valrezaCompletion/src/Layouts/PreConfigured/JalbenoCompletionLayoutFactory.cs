@@ -112,7 +112,7 @@ namespace valreza.Completion.Layouts.PreConfigured
                 //Buchhaltung: LineItemTax control above LineItems control 
                 var lineItemTaxCompeltionControl = new LayoutItem(CompletionControlTypeNames.LineItemTaxCompletionControl, "LineItemTaxCompletionControl")
                 {
-                    DataSourceName = valreza.CaptureThis.Common.Constants.ConstantTableNames.AccountingTable,
+                    DataSourceName = valreza.CaptureThis.Common.Recognition.InternalNameTableMapper.AccountingTable,
                     Dock = System.Windows.Forms.DockStyle.Top,
                     ControlSize = new ControlSize(600, 350)
                 };
@@ -129,7 +129,7 @@ namespace valreza.Completion.Layouts.PreConfigured
                 .AddConfiguration("ToolTip", "Daten aus Positionsdaten übernehmen")
                 ;
 
-            var lineItemsControl = new LayoutItem("valreza.Nornetix.Completion.Controls.LineItemDataControl, valreza.Nornetix, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null", "LineItems") { Dock = System.Windows.Forms.DockStyle.Fill, DataSourceName = valreza.CaptureThis.Common.Constants.ConstantTableNames.Invoice_Line_Items };
+            var lineItemsControl = new LayoutItem("valreza.Nornetix.Completion.Controls.LineItemDataControl, valreza.Nornetix, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null", "LineItems") { Dock = System.Windows.Forms.DockStyle.Fill, DataSourceName = valreza.CaptureThis.Common.Recognition.InternalNameTableMapper.InvoiceLineItems };
             lineItemsControl.SetMinimumSize(600, 350);
             lineItemsControl.SetupJumpIndex(450);
             amountHeadPanel.Childs.Add(lineItemsControl);

@@ -57,7 +57,7 @@ namespace valreza.Completion.Layouts.PreConfigured
             transactionType1.SetupJumpIndex(jumpIndex++);
             // The sender field is given its own size and docked to the top. This keeps it out of
             // the 300x40 cell size set on headPanel.
-            var senderField = headPanel.CreateSenderField(isRequired: false, "SupplierRefId", false).SetMinimumSize(650, 250).SetupJumpIndex(jumpIndex++);
+            var senderField = headPanel.CreateSenderField(false, "SupplierRefId", false).SetMinimumSize(650, 250).SetupJumpIndex(jumpIndex++);
             senderField.ControlSize = new ControlSize(650, false, 250, false);
             senderField.Dock = DockStyle.Top;
             // The sender's child controls are registered with AlwaysJump so jumping also stops on

@@ -43,7 +43,7 @@ namespace valreza.Completion.Layouts.PreConfigured
             // Each tab's next-tab button gets an index above its own fields (fields 100, button
             // 199). This keeps the button's index after the fields of that tab.
             supplierTab.CreateNextTabButton().SetupJumpIndex(199);
-            supplierTab.CreateSenderField(isGlobalEntity: false, autofillTargetScanHash: "SupplierRefId")
+            supplierTab.CreateSenderField(false, "SupplierRefId")
                 .SetMinimumSize(680, 350).SetupJumpIndex(100);
             AddAllChildsForHighlighting(supplierTab, new AlwaysJump());
 

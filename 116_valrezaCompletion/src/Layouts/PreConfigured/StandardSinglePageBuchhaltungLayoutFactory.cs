@@ -21,6 +21,7 @@ namespace valreza.Completion.Layouts.PreConfigured
     /// </summary>
     public class StandardSinglePageBuchhaltungLayoutFactory : WinFormLayoutFactoryBase
     {
+        private const string ControlGroupIdentifierName = LayoutConfigurationConstants.ControlGroup;
         private const string ControlGroupNameClassificationSection = "ControlGroupNameClassificationSection";
         private const string ControlGroupNameAccountsSection = "ControlGroupNameAccountsSection";
         private const string ControlGroupNameSender = "ControlGroupNameSender";
@@ -309,7 +310,7 @@ namespace valreza.Completion.Layouts.PreConfigured
             buttonRefreshBottom.Anchor = AnchorStyles.None;
             buttonRefreshBottom.Dock = DockStyle.Top;
             buttonRefreshBottom.AddConfiguration("Image",
-                nameof(Resources.arrow_large_up));
+                nameof(Properties.Resources.arrow_large_up));
             var toolTip = _translationService.Translate(valreza.Translation.TranslationKeys.Daten_aus_Positionsdaten_uebernehmen);
             buttonRefreshBottom.AddConfiguration("ToolTip", toolTip);
 
@@ -345,7 +346,7 @@ namespace valreza.Completion.Layouts.PreConfigured
             buttonRefreshBottom.Anchor = AnchorStyles.None;
             buttonRefreshBottom.Dock = DockStyle.Top;
             buttonRefreshBottom.AddConfiguration("Image",
-                nameof(Resources.arrow_large_up));
+                nameof(Properties.Resources.arrow_large_up));
             var toolTip = _translationService.Translate(valreza.Translation.TranslationKeys.Daten_aus_ERP_uebernehmen);
             buttonRefreshBottom.AddConfiguration("ToolTip", toolTip);
 

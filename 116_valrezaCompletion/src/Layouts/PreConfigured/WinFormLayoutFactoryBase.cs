@@ -9,7 +9,6 @@ using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Translation;
 using System.Collections.Generic;
 using System.Linq;
-using CompletionStringProvider = valreza.CompletionV2.Common.CompletionStringProvider;
 
 namespace valreza.Completion.Layouts.PreConfigured;
 
@@ -33,7 +32,9 @@ public abstract class WinFormLayoutFactoryBase : ILayoutFactory
    protected ITranslationService _translationService = IoC_Kernel.Kernel.Instance.Get<ITranslationService>();
    private static readonly ILog _log = LogManager.GetLogger(typeof(WinFormLayoutFactoryBase));
 
-   public abstract ConfiguredLayoutContainer Create(Profile profile, Doctype doctype);
+   public virtual ConfiguredLayoutContainer Create(Profile profile, Doctype doctype) => Create(profile);
+
+   public virtual ConfiguredLayoutContainer Create(Profile profile) => throw new NotImplementedException(GetType().Name);
 
    protected void AddAllChildsForHighlighting(LayoutItem layoutItem, params HighlightJumpActionBase[] jumpActions)
    {

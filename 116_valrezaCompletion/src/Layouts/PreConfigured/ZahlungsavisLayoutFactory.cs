@@ -10,7 +10,6 @@ using valreza.Translation;
 using Ninject;
 using System.Drawing;
 using System.Windows.Forms;
-using CompletionStringProvider = valreza.CompletionV2.Common.CompletionStringProvider;
 
 namespace valreza.Completion.Layouts.PreConfigured
 {
@@ -86,7 +85,7 @@ namespace valreza.Completion.Layouts.PreConfigured
          if (showReceiverControl)
          {
             var receiverControl = tabPageAdressaten
-                       .CreateReceiverField(debitorNumber: "DebitorNumber")
+                       .CreateReceiverField(dataSource: "DebitorNumber")
                        .SetupJumpIndex(105);
             receiverControl.SetControlSize(new ControlSize(650, 180));
             // Minimum and maximum equal the preferred size, so the receiver block stays at 650 by
@@ -98,8 +97,8 @@ namespace valreza.Completion.Layouts.PreConfigured
          }
 
          var senderControl = tabPageAdressaten.CreateSenderField(
-                 supplierIdPropertyName: "SupplierRefId",
-                 multiInstance: false)
+                 dataSource: "SupplierRefId",
+                 fill: false)
             .SetupJumpIndex(100);
          AddAllChildsForHighlighting(senderControl, new AlwaysJump());
 
@@ -124,17 +123,17 @@ namespace valreza.Completion.Layouts.PreConfigured
 
          miscellaneousPanel.CreateInputField(
                  "TotalAvisGrossBeforeCashDiscount",
-                 mandatory: false)
+                 false)
             .SetupJumpIndex(jumpIndex++);
 
          miscellaneousPanel.CreateInputField(
                  "TotalAvisPositionCashDiscount",
-                 mandatory: false)
+                 false)
             .SetupJumpIndex(jumpIndex++);
 
          miscellaneousPanel.CreateInputField(
                  "TotalAvisGrossAfterCashDiscount",
-                 mandatory: false)
+                 false)
             .SetupJumpIndex(jumpIndex++);
 
          // Two fields per row at 36 pixels a row: five fields give 5 * 36 / 2 = 90 in integer

@@ -54,6 +54,7 @@ using valreza.Translation.Service;
 using valreza.Workflow.Core;
 using DevExpress.XtraEditors;
 using Ninject;
+using FieldBehaviour = valreza.Learning.Domain.ValueObjects.FieldBehaviour;
 
 namespace valreza.Completion.Tax.Forms
 {
@@ -1124,7 +1125,7 @@ namespace valreza.Completion.Tax.Forms
                     object cellNettoValue = sourceRow.Cells[_columnSettings.NettoUmsatzColumn.Name].Value;
                     txtAmounts.Text = cellNettoValue != null ? cellNettoValue.ToString() : "";
 
-                    lineItemDataGridView.InitializeNewRow(newRow, sourceRow, debitCreditDataTableRow);
+                    lineItemDataGridView.InitializeNewRow(newRow, null, debitCreditDataTableRow);
 
                     // VST und die andern Spalten muss mit den Daten der gesplitteten Row gefüllt werden
                     ValidityContainer validityContainer = ValidityContainer.ValidatedByUser;

@@ -22,6 +22,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using valreza.CaptureThis.Common.Recognition.LineItems;
 
 namespace valreza.Completion.Tax.Forms
 {

@@ -33,6 +33,7 @@ namespace valreza.Completion.Tax.Forms
     using DevExpress.XtraEditors;
 
     using Ninject;
+    using DatabaseSearchCacheHelper = valreza.CompletionV2.Services.DatabaseSearchCacheHelper;
 
     /// <summary>
     /// Dialog zum Splitten einer Buchung.

@@ -90,4 +90,7 @@ public enum ValidationExecutionReason
     /// document about to be saved
     /// </summary>
     DocumentSaving = 4,
+    // used by the completion screen (116)
+    BeforSaveDocument = DocumentSaving,
+    Underlying = 5
 }

@@ -144,6 +144,8 @@ namespace valreza.Jalretor.WebServiceClients.Configuration
 				this._tabPageName = value;
 			}
 		}
+
+		public CustomTabVisibility CustomTabVisibility => CustomTabVisibility.ProfileAdmin;
 		/// <summary>
 		/// Binds every setting control to the profile and fills it. InitializationState reads
 		/// initializing while this runs and initialized only after Load finishes. A null profile
@@ -153,7 +155,7 @@ namespace valreza.Jalretor.WebServiceClients.Configuration
 		{
 			if (profile == null) throw new ArgumentNullException("profile");
 
-			this._initializationState = InitializationState.initializing;
+			this._initializationState = InitializationState.Initializing;
 			this._profile = profile;
 
 			// Each child must receive the profile before Load, since Load reads from whatever
@@ -165,7 +167,7 @@ namespace valreza.Jalretor.WebServiceClients.Configuration
 
 			this.Load();
 
-			this._initializationState = InitializationState.initialized;
+			this._initializationState = InitializationState.Initialized;
 		}
 
 		#endregion

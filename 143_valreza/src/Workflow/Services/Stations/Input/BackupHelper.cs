@@ -180,7 +180,7 @@ namespace valreza.Workflow.Services.Stations.Input
                     }
                     // Example: input C:\in and file C:\in\a\b\x.tif give "a\b", so the backup root
                     // becomes root\a\b.
-                    subDirectory = subDirectory.Trim(new []{'\\'});
+                    subDirectory = subDirectory.Trim('\\', Path.DirectorySeparatorChar);
 
                     if (!string.IsNullOrWhiteSpace(subDirectory))
                     {

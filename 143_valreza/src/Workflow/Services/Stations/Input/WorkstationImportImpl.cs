@@ -382,12 +382,12 @@ namespace valreza.Workflow.Services.Stations.Input
         {
             string retVal = string.Empty;
             var inputPath = _inputDirectory.FullName;
-            if (!inputPath.EndsWith("\\")) inputPath += "\\";
+            if (!inputPath.EndsWith(Path.DirectorySeparatorChar.ToString())) inputPath += Path.DirectorySeparatorChar;
             if (path.StartsWith(inputPath))
             {
                 // The search starts one past the separator, so the first subfolder name must have
                 // at least one character.
-                var ix3 = path.IndexOf("\\", inputPath.Length + 1);
+                var ix3 = path.IndexOf(Path.DirectorySeparatorChar, inputPath.Length + 1);
                 if (ix3 > -1)
                 {
                     retVal = Path.GetFileName(path.Substring(0, ix3)); // Unterverzeichnis

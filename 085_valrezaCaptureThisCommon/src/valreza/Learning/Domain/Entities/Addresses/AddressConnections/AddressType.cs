@@ -66,6 +66,9 @@ namespace valreza.Learning.Domain.Entities.Addresses.AddressConnections
         // the address selections of the custom settings (032): plant, recorder, life-insurer payer
         Werk = 27,
         Erfasser = 28,
-        LebensversichererZahler = 29
+        LebensversichererZahler = 29,
+        // used by the completion screen (116)
+        CREDITOR_DEBITOR = 1600,
+        Company = 1601
     }
 }

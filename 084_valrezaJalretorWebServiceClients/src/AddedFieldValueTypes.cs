@@ -1,0 +1,23 @@
+// The type of an AddedField's value (which of StringValue, IntValue, DecimalValue, DateTimeValue holds it), in each
+// proxy namespace whose AddedField names it and that holds no copy of its own (without it, ValueType binds to System.ValueType,
+// which the XML serializer refuses).
+namespace valreza.Jalretor.WebServiceClients.JalretorAsset { [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://jalretor-software/webservices/")] public enum ValueType { String, Integer, Decimal, DateTime } }
+namespace valreza.Jalretor.WebServiceClients.JalretorBank { [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://jalretor-software/webservices/")] public enum ValueType { String, Integer, Decimal, DateTime } }
+namespace valreza.Jalretor.WebServiceClients.JalretorCaTransaction { [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://jalretor-software/webservices/")] public enum ValueType { String, Integer, Decimal, DateTime } }
+namespace valreza.Jalretor.WebServiceClients.JalretorCaValue { [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://jalretor-software/webservices/")] public enum ValueType { String, Integer, Decimal, DateTime } }
+namespace valreza.Jalretor.WebServiceClients.JalretorCostCenter { [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://jalretor-software/webservices/")] public enum ValueType { String, Integer, Decimal, DateTime } }
+namespace valreza.Jalretor.WebServiceClients.JalretorCostObject { [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://jalretor-software/webservices/")] public enum ValueType { String, Integer, Decimal, DateTime } }
+namespace valreza.Jalretor.WebServiceClients.JalretorCustomer { [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://jalretor-software/webservices/")] public enum ValueType { String, Integer, Decimal, DateTime } }
+namespace valreza.Jalretor.WebServiceClients.JalretorGenLedgAccount { [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://jalretor-software/webservices/")] public enum ValueType { String, Integer, Decimal, DateTime } }
+namespace valreza.Jalretor.WebServiceClients.JalretorIIBTransList { [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://jalretor-software/webservices/")] public enum ValueType { String, Integer, Decimal, DateTime } }
+namespace valreza.Jalretor.WebServiceClients.JalretorIIBTransactionService { [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://jalretor-software/webservices/")] public enum ValueType { String, Integer, Decimal, DateTime } }
+namespace valreza.Jalretor.WebServiceClients.JalretorPaymentCondition { [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://jalretor-software/webservices/")] public enum ValueType { String, Integer, Decimal, DateTime } }
+namespace valreza.Jalretor.WebServiceClients.JalretorPosting { [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://jalretor-software/webservices/")] public enum ValueType { String, Integer, Decimal, DateTime } }
+namespace valreza.Jalretor.WebServiceClients.JalretorReportBlockSimple { [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://jalretor-software/webservices/")] public enum ValueType { String, Integer, Decimal, DateTime } }
+namespace valreza.Jalretor.WebServiceClients.JalretorSBU1 { [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://jalretor-software/webservices/")] public enum ValueType { String, Integer, Decimal, DateTime } }
+namespace valreza.Jalretor.WebServiceClients.JalretorSBU2 { [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://jalretor-software/webservices/")] public enum ValueType { String, Integer, Decimal, DateTime } }
+namespace valreza.Jalretor.WebServiceClients.JalretorSession { [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://jalretor-software/webservices/")] public enum ValueType { String, Integer, Decimal, DateTime } }
+namespace valreza.Jalretor.WebServiceClients.JalretorUser { [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://jalretor-software/webservices/")] public enum ValueType { String, Integer, Decimal, DateTime } }
+namespace valreza.Jalretor.WebServiceClients.JalretorUserGroup { [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://jalretor-software/webservices/")] public enum ValueType { String, Integer, Decimal, DateTime } }
+namespace valreza.Jalretor.WebServiceClients.JalretorValueExchange { [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://jalretor-software/webservices/")] public enum ValueType { String, Integer, Decimal, DateTime } }
+namespace valreza.Jalretor.WebServiceClients.JalretorVendor { [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://jalretor-software/webservices/")] public enum ValueType { String, Integer, Decimal, DateTime } }

@@ -1,0 +1,167 @@
+using valreza.CompletionV2.Services;
+using valreza.CompletionV2.WinForm.Programmability;
+using valreza.Learning.Core.IServices.Completion;
+using valreza.Learning.Domain.Entities.TimeLog;
+using valreza.Completion.Layouts.Configured;
+using valreza.Workflow.Core;
+using System;
+using System.Windows.Forms;
+
+namespace valreza.Completion.Controls
+{
+    /// <summary>
+    /// The document lifecycle of the completion screen: a document is taken from the workstation,
+    /// shown, and then sent on, deleted, sunk or discarded at the workstation.
+    /// </summary>
+    public sealed partial class CompletionLayoutContainer
+    {
+        /// <summary>
+        /// Takes the profile chosen in the session and builds its layout when none of that type
+        /// stands yet.
+        /// </summary>
+        private void LoadProfile()
+        {
+            _currentProfile = Session.ChosenProfile;
+            if (_currentProfile == null) return;
+
+            var layoutType = GetLayoutType();
+            if (CurrentLayout != null && CurrentLayout.GetType() == layoutType) return;
+            if (CurrentLayout is Control oldLayout)
+            {
+                Controls.Remove(oldLayout);
+                oldLayout.Dispose();
+            }
+            CurrentLayout = (CompletionV2.WinForm.Base.ICompletionLayout)Activator.CreateInstance(layoutType);
+            if (CurrentLayout is Control layout)
+            {
+                layout.Dock = DockStyle.Fill;
+                Controls.Add(layout);
+            }
+        }
+
+        public bool LoadDocumentIfNotLoaded()
+        {
+            return !DocumentLoaded && LoadDocument();
+        }
+
+        /// <summary>
+        /// Opens the next document of the chosen profile at the workstation and shows it; false
+        /// when the station has none.
+        /// </summary>
+        public bool LoadDocument()
+        {
+            LoadProfile();
+            if (_workstation == null || _currentProfile == null) return false;
+
+            if (!_workstation.DocumentOpenNext(RelevantDocumentData.LoadAllExceptCustomProperties, _currentProfile.Name) || _workstation.CurrentDocument == null)
+                return false;
+
+            _lastDocumentLoaded = DateTime.Now;
+            DoDataExchange(false);
+            Session.CompletionService.CreateTimeLogEntry(_currentArchiveId, TimeLogActionType.ErfassungGestartet);
+            ResetTabsToFirstPages();
+            FocusFirstControl();
+            return true;
+        }
+
+        /// <summary>
+        /// Writes the entries into the document and closes it at the workstation, which hands it
+        /// on to the next station. A saving script can stop this with its message.
+        /// </summary>
+        public bool SendDocument()
+        {
+            if (!DocumentLoaded) return false;
+
+            DoDataExchange(true);
+            foreach (ICompletionEvents completionEvents in _preSavingDocumentEvents ?? new System.Collections.Generic.List<ICompletionEvents>())
+            {
+                var args = new PreDocumentSavingEventArgs(_documentContainer, CompletionSession.Instance.Username);
+                completionEvents.OnDocumentSaving(this, args);
+                if (args.Cancel)
+                {
+                    OnReportMessage(args.Message, true, true);
+                    return false;
+                }
+            }
+            SetDocumentProcessedDark();
+
+            if (!_workstation.DocumentClose(RelevantDocumentData.LoadAllExceptCustomProperties))
+            {
+                OnReportMessage(TranslationService.Translate(Translation.TranslationKeys.Dokument_nicht_abgesendet), true, true);
+                return false;
+            }
+            Session.CompletionService.CreateTimeLogEntry(_currentArchiveId, TimeLogActionType.ErfassungAbgeschlossen);
+            WriteLog(TranslationService.Translate(Translation.TranslationKeys.Dokument_wurde_abgesendet));
+            OnCompletedDocument();
+            CloseDocument();
+            return true;
+        }
+
+        /// <summary>
+        /// A permanent delete removes the document from the workflow; otherwise the user gives a
+        /// reason, and the document goes on marked as deleted.
+        /// </summary>
+        public bool DeleteDocument(bool deletePermanent)
+        {
+            if (!DocumentLoaded) return false;
+
+            bool deleted;
+            if (deletePermanent)
+            {
+                deleted = _workstation.DocumentDelete();
+            }
+            else
+            {
+                if (!new ExportAfterDeleteHelper().GetAndSetComment(_workstation.CurrentDocument)) return false;
+                deleted = _workstation.DocumentClose(RelevantDocumentData.ALL);
+            }
+            if (!deleted) return false;
+
+            WriteLog(deletePermanent ? "Dokument gelöscht" : "Dokument als gelöscht abgesendet");
+            CloseDocument();
+            return true;
+        }
+
+        /// <summary>
+        /// Sets the document aside at the station, without saving the entries.
+        /// </summary>
+        public bool SinkDocument()
+        {
+            if (!DocumentLoaded || !_workstation.DocumentSink()) return false;
+
+            Session.CompletionService.CreateTimeLogEntry(_currentArchiveId, TimeLogActionType.ErfassungVerschoben);
+            CloseDocument();
+            return true;
+        }
+
+        public bool DiscardDocumentIfLoaded()
+        {
+            return DocumentLoaded && DiscardDocument();
+        }
+
+        /// <summary>
+        /// Gives the document back to the station unchanged.
+        /// </summary>
+        public bool DiscardDocument()
+        {
+            if (!DocumentLoaded || !_workstation.DocumentDiscard()) return false;
+
+            Session.CompletionService.CreateTimeLogEntry(_currentArchiveId, TimeLogActionType.ErfassungAbgebrochen);
+            CloseDocument();
+            return true;
+        }
+
+        /// <summary>
+        /// Clears the screen after the document has left it.
+        /// </summary>
+        private void CloseDocument()
+        {
+            ResetICompletionEvents();
+            ControlGroupManager.Instance.Clear();
+            Session.Viewer?.CloseImage();
+            _workstation.CurrentDocument = null;
+            _documentContainer = null;
+            CompletionSession.Instance.CurrentDocument = null;
+        }
+    }
+}
