@@ -4,6 +4,7 @@ namespace valreza.Recognition
     using System.Collections.Generic;
     using System.Diagnostics;
     using System.IO;
+    using System.Linq;
     using System.Xml;
     using valreza.AF.Common.Exceptionhandling.ExceptionHandlers;
     using valreza.AF.Common.PageOcr;
@@ -286,6 +287,8 @@ namespace valreza.Recognition
                 OcrResults = new MultiPageResultReaderFactory().Create(ocrFileName);
             if (Results == null)
                 Results = new RecognitionResultSet();
+            if (Results.Variables == null)
+                Results.Variables = new Dictionary<string, object>();
             finalResult = new List<valreza.CaptureThis.Common.Recognition.RecognitionResult[]>();
             if (Results.FieldConfigurationSet == null)
                 Results.FieldConfigurationSet = FieldConfiguration;
@@ -372,6 +375,8 @@ namespace valreza.Recognition
         /// <summary>
         /// The results of a step become results of the script: they are kept in FinalResults, marked as
         /// recognized and written into the result set (one per field and page), where later steps read them.
+        /// A set may hold several candidates of one field (a RecognitionField's set); as the steps and
+        /// improvements read a set, its first result of each field is the one written.
         /// </summary>
         private void TakeResults(List<valreza.CaptureThis.Common.Recognition.RecognitionResult[]> stepResults)
         {
@@ -385,7 +390,7 @@ namespace valreza.Recognition
             {
                 if (results == null)
                     continue;
-                foreach (var result in results)
+                foreach (var result in results.GroupBy(r => r.FieldName).Select(g => g.First()))
                     Results.AddResult(result);
             }
         }

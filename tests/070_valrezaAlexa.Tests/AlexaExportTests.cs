@@ -12,6 +12,8 @@ using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Booking;
 using valreza.Learning.Core.IServices.CSVImportExport;
 using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Workflow.Core;
@@ -42,6 +44,10 @@ namespace valreza.Alexa.Tests
             return profile;
         }
 
+        // The export station creates the plug-in by the type name that the profile stores.
+        private static IPreExportFileProcessing Create() =>
+            new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.Alexa.AlexaExport, valreza.Alexa");
+
         private static string NewDirectory() => Path.Combine(Path.GetTempPath(), "070_" + Guid.NewGuid().ToString("N"));
 
         [Fact]
@@ -51,7 +57,7 @@ namespace valreza.Alexa.Tests
             var document = CreateImportedDocument();
 
             // The export station creates the plug-in and calls it before its normal export.
-            new AlexaExport().Process(Path.GetTempPath(), CreateProfile("Standard", directory), document, out var skipNormalExport);
+            Create().Process(Path.GetTempPath(), CreateProfile("Standard", directory), document, out var skipNormalExport);
 
             Assert.True(skipNormalExport);
             Assert.Equal(ImportedFile, File.ReadAllText(Path.Combine(directory, "BC4711.inv")));
@@ -63,7 +69,7 @@ namespace valreza.Alexa.Tests
             var directory = NewDirectory();
             var document = CreateImportedDocument();
 
-            new AlexaExport().Process(Path.GetTempPath(), CreateProfile("Lorlalix Eingang", directory), document, out _);
+            Create().Process(Path.GetTempPath(), CreateProfile("Lorlalix Eingang", directory), document, out _);
 
             var lines = File.ReadAllLines(Path.Combine(directory, "BC4711.inv"));
             Assert.Equal("INVKOP;380;RE-1", lines[1]);
@@ -94,7 +100,7 @@ namespace valreza.Alexa.Tests
             container.GetOrCreateDocumentField("InvoiceNumber").Set("RE-4712", "RE-4712");
             container.GetOrCreateDocumentField("InvoiceDate").Set(new DateTime(2025, 3, 14));
 
-            new AlexaExport().Process(Path.GetTempPath(), CreateProfile("Standard", directory), container, out _);
+            Create().Process(Path.GetTempPath(), CreateProfile("Standard", directory), container, out _);
 
             Assert.Equal(3, written.Count);
             Assert.Equal("BTEINV", written[0].Rows[0][0]);

@@ -6,6 +6,8 @@ using valreza.CaptureThis.Common.Profiles;
 using valreza.ImportExport.Tests;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Core.IServices.Programmability;
+using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.ImportExport;
 using valreza.Learning.Domain.Entities.Profiles;
 using Xunit;
@@ -40,6 +42,10 @@ namespace valreza.Alexa.Tests
             ServiceFake<ILogService>.Bind();
         }
 
+        // The input station creates the plug-in by the type name that the profile stores.
+        private static IPreInputBatchProcessing Create() =>
+            new AssemblyService().GetInterfaceObject<IPreInputBatchProcessing>("valreza.Alexa.BteBatchImport, valreza.Alexa");
+
         private static string Invkop(string image) =>
             "INVKOP;380;RE-1;20250314;20250314;LS-1;;" + image + ";" + string.Join(";", Enumerable.Repeat("", 40));
 
@@ -68,7 +74,7 @@ namespace valreza.Alexa.Tests
             var (importDirectory, inputDirectory, profile) = CreateBatch("scan01.tif", "scan02.tif");
 
             // The input station creates the plug-in and calls it before it reads its input folder.
-            new BteBatchImport().Process(inputDirectory, profile);
+            Create().Process(inputDirectory, profile);
 
             Assert.Equal(new[] { "BTE0001.inv", "BTE0001.tif", "BTE0002.inv", "BTE0002.tif" },
                 Directory.GetFiles(inputDirectory).Select(Path.GetFileName).OrderBy(f => f));
@@ -87,7 +93,7 @@ namespace valreza.Alexa.Tests
             BindServices();
             var (importDirectory, inputDirectory, profile) = CreateBatch("scan01.tif");
 
-            new BteBatchImport().Process(inputDirectory, profile);
+            Create().Process(inputDirectory, profile);
 
             Assert.Equal(new[] { "BTE0001.inv", "BTE0001.tif" }, Directory.GetFiles(inputDirectory).Select(Path.GetFileName).OrderBy(f => f));
             Assert.True(File.Exists(Path.Combine(importDirectory, "BTE0002.splitted")));

@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.Diagnostics;
 using System.Text;
 using Ninject;
@@ -31,8 +29,8 @@ namespace valreza.Workflow.Services.Stations.Recognition.Tests
         /// <summary>
         /// A document with the OCR XML of its image, as the OCR station leaves it, passes the check after opening and
         /// goes to the recognition of 106: the station sets up the recognition manager on its connection, which stops
-        /// at the learning database (a closed port); the station reports that, and the document ends in Error (to be
-        /// invalidated). A document without OCR result fails the check.
+        /// at the learning database (a closed port), so the document ends in Error (to be invalidated). A document
+        /// without OCR result fails the check.
         /// </summary>
         [Fact]
         public void TheDocumentGoesToTheRecognitionManagerWhichStopsAtTheLearningDatabase()

@@ -324,5 +324,21 @@ namespace valreza.Jalretor.WebServiceClients.Tests
                 Assert.Equal("/srv/jalretor/belege", profile.CustomSettings[ProfileCustomSettingConstants.Jalretor_WriteDocumentToPath]);
             }
         }
+
+        [Fact]
+        public void TeamsImporterReadsTheTeamsFromTheMasterDataCsv()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "teams-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "JALRETOR_TEAMS.csv"), "Schlüssel;Beschriftung\r\nT1; Team Nord \r\nT2;Team Süd\r\n", Encoding.UTF8);
+            var profile = new Profile { Id = 1 };
+            profile.CustomSettings[ProfileCustomSettingConstants.MasterDataSync_FilePrefix] = dir + Path.DirectorySeparatorChar;
+            profile.CustomSettings[ProfileCustomSettingConstants.MasterDataSync_FileEncoding] = "utf-8";
+
+            var teams = new CommonDataExchange.JalretorTeamsImporter().GetTeams(profile, "", true);
+
+            Assert.Equal(new[] { "T1=Team Nord", "T2=Team Süd" }, teams.Select(t => t.Key + "=" + t.Name));
+            Directory.Delete(dir, true);
+        }
     }
 }

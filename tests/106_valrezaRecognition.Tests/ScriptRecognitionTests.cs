@@ -77,6 +77,22 @@ namespace valreza.Recognition.Tests
         }
 
         [Fact]
+        public void FieldWithTwoCandidatesOnAPageGivesItsFirst()
+        {
+            string scriptFile = Path.Combine(folder, "supplier.xml");
+            string ocrFile = Path.Combine(folder, "invoice.xml");
+            File.WriteAllText(scriptFile, Script);
+            File.WriteAllText(ocrFile, OcrXml.Replace("<wd l=\"100\" t=\"600\"", "<wd l=\"600\" t=\"500\" r=\"820\" b=\"540\">RE-4712</wd>\n<wd l=\"100\" t=\"600\""));
+
+            var processor = new ScriptProcessor();
+            processor.Initialize(scriptFile, "", "");
+            processor.EnableClassification = false;
+            processor.ProcessScript(ocrFile, null, 0, false);
+
+            Assert.Equal("RE-4711", processor.Results.GetResult("InvoiceNo", 1).Text);
+        }
+
+        [Fact]
         public void FileWithoutScriptIsRejected()
         {
             string scriptFile = Path.Combine(folder, "empty.xml");

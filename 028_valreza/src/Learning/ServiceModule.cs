@@ -875,6 +875,7 @@ namespace valreza.Learning
 
             this.Bind<IVatIdSupplierService>().To<VatIdSupplierService>();
             this.Bind<ITaxNoSupplierService>().To<TaxNoSupplierService>();
+            this.Bind<IEmailSenderService>().To<EMailSenderService>();
 
 
             #endregion

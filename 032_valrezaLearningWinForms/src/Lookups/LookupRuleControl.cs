@@ -65,6 +65,16 @@ namespace valreza.Learning.WinForms.Lookups
                 && (control.RuleCondition.CustomSettingImpl == customSettingDisplayName || control.RuleCondition.CustomSettingImpl == impl));
         }
 
+        /// <summary>
+        /// Fills the values of the rule's conditions and outputs from the completed fields of the
+        /// document the training started from; entries without a field keep their value.
+        /// </summary>
+        internal void InitializeFromTraining(OnLookupTableForTrainingChosenEventArgs e)
+        {
+            foreach (var control in ConditionControls.Where(c => c.RuleCondition?.FieldId != null)) control.InitializeFromTraining(e);
+            foreach (var control in _outputMappingGroupControl.OutputMappingControls.Where(c => c.OutputMapping?.FieldId != null)) control.InitializeFromTraining(e);
+        }
+
         public bool IsLastCondition()
         {
             return ConditionControls.Count() <= 1;

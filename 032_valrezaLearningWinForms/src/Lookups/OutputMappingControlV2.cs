@@ -25,6 +25,8 @@ namespace valreza.Learning.WinForms.Lookups
         private valreza.Learning.WinForms.Lookups.ValueControls.IValueControl _valueControl;
         private readonly IEventController _eventController;
         private OutputMapping _outputMapping;
+
+        internal OutputMapping OutputMapping => _outputMapping;
         private int _lookupTableId;
 
         public ICompletionProgrammability CompletionProgrammability { get; set; }

@@ -229,7 +229,7 @@ namespace valreza.Maintenance.Completion.Controls
 
         /// <summary>
         /// Links each InputFieldControl in the collection to the active field whose InternalName
-        /// equals its Caption. It removes controls with no matching field or with NotVisible
+        /// equals its Caption. It removes controls with no matching field or with HiddenField
         /// behaviour. Kept controls get consecutive stops from indexForStop and are added to
         /// highlight navigation under the field's InternalName. Other child controls are left in
         /// place untouched.
@@ -258,7 +258,7 @@ namespace valreza.Maintenance.Completion.Controls
                 // for one document type and shown for another.
                 var behavior = behaviorService.Get(field.LinkedField.Id, doctype.Id);
 
-                if(behavior == CompletionFieldBehavior.NotVisible)
+                if(behavior == CompletionFieldBehavior.HiddenField)
                 {
                     removeItems.Add(field);
 
@@ -638,7 +638,7 @@ namespace valreza.Maintenance.Completion.Controls
             this.clientContactControl.Appearance.Options.UseBackColor = true;
             this.clientContactControl.AutoSize = true;
             this.clientContactControl.AutoSizeMode = AutoSizeMode.GrowAndShrink;
-            this.clientContactControl.Behavior = CompletionFieldBehavior.MustComplete;
+            this.clientContactControl.Behavior = CompletionFieldBehavior.MandatoryField;
             this.clientContactControl.Headline = "Mandant:";
             this.clientContactControl.Initialized = false;
             this.clientContactControl.Location = new Point(3, 3);
@@ -655,7 +655,7 @@ namespace valreza.Maintenance.Completion.Controls
             this.senderContactControl.Appearance.Options.UseBackColor = true;
             this.senderContactControl.AutoSize = true;
             this.senderContactControl.AutoSizeMode = AutoSizeMode.GrowAndShrink;
-            this.senderContactControl.Behavior = CompletionFieldBehavior.MustComplete;
+            this.senderContactControl.Behavior = CompletionFieldBehavior.MandatoryField;
             this.senderContactControl.Headline = "Absender1:";
             this.senderContactControl.Initialized = false;
             this.senderContactControl.Location = new Point(761, 3);
@@ -672,7 +672,7 @@ namespace valreza.Maintenance.Completion.Controls
             this.receiverContactControl.Appearance.Options.UseBackColor = true;
             this.receiverContactControl.AutoSize = true;
             this.receiverContactControl.AutoSizeMode = AutoSizeMode.GrowAndShrink;
-            this.receiverContactControl.Behavior = CompletionFieldBehavior.MustComplete;
+            this.receiverContactControl.Behavior = CompletionFieldBehavior.MandatoryField;
             this.receiverContactControl.Headline = "Empfänger:";
             this.receiverContactControl.Initialized = false;
             this.receiverContactControl.Location = new Point(3, 225);
@@ -1306,7 +1306,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             this.amountControl1.Appearance.BackColor = SystemColors.Control;
             this.amountControl1.Appearance.Options.UseBackColor = true;
-            this.amountControl1.Behavior = CompletionFieldBehavior.MustComplete;
+            this.amountControl1.Behavior = CompletionFieldBehavior.MandatoryField;
             this.amountControl1.Location = new Point(3, 3);
             this.amountControl1.Name = "amountControl1";
             this.amountControl1.NeedsValidation = false;
@@ -1326,7 +1326,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             this.lineItemTaxCompletionControl1.Appearance.BackColor = Color.FromArgb(230, 230, 230);
             this.lineItemTaxCompletionControl1.Appearance.Options.UseBackColor = true;
-            this.lineItemTaxCompletionControl1.Behavior = CompletionFieldBehavior.CanComplete;
+            this.lineItemTaxCompletionControl1.Behavior = CompletionFieldBehavior.OptionalField;
             this.lineItemTaxCompletionControl1.Dock = DockStyle.Fill;
             this.lineItemTaxCompletionControl1.DocumentLoaded = false;
             this.lineItemTaxCompletionControl1.LineItemTableId = -1;

@@ -69,7 +69,8 @@ namespace valreza.CaptureThis.Common.Recognition
         public Rectangle Region { get; set; }
         public Rectangle ScaledRegion { get; set; }
         public int OcrLine { get; set; }
-        public int Line { get => OcrLine; set => OcrLine = value; }
+        /// <summary>The OCR line of the linked word (the script's results are read by it); without one, OcrLine.</summary>
+        public int Line { get => LinkedOcrItem != null ? LinkedOcrItem.Line : OcrLine; set => OcrLine = value; }
 
         public string Text { get; set; }
         public object InternalValue { get; set; }

@@ -23,6 +23,10 @@ namespace valreza.Completion.Controls
         {
             _currentProfile = Session.ChosenProfile;
             if (_currentProfile == null) return;
+            PreLoadingDocumentEvents = CreateScripts<ICompletionEvents>(_currentProfile.CompletionDocumentLoadingEvents);
+            PostLoadingDocumentEvents = CreateScripts<ICompletionEvents>(_currentProfile.CompletionPostDocumentLoadingEvents);
+            PreSavingDocumentEvents = CreateScripts<ICompletionEvents>(_currentProfile.CompletionDocumentSavingEvents);
+            OnkeyPressEvents = CreateScripts<ICompletionShortcutEvents>(_currentProfile.CompletionOnKeyPressEvents);
 
             var layoutType = GetLayoutType();
             if (CurrentLayout != null && CurrentLayout.GetType() == layoutType) return;
@@ -37,6 +41,15 @@ namespace valreza.Completion.Controls
                 layout.Dock = DockStyle.Fill;
                 Controls.Add(layout);
             }
+        }
+
+        /// <summary>The profile's scripts of one list, created by their type names.</summary>
+        private System.Collections.Generic.List<T> CreateScripts<T>(System.Collections.Generic.List<string> typeNames) where T : class
+        {
+            var scripts = new System.Collections.Generic.List<T>();
+            foreach (var typeName in typeNames ?? new System.Collections.Generic.List<string>())
+                if (!string.IsNullOrWhiteSpace(typeName)) scripts.Add(Session.CompletionService.GetInterfaceObject<T>(typeName));
+            return scripts;
         }
 
         public bool LoadDocumentIfNotLoaded()

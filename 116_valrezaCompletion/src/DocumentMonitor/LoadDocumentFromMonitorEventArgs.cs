@@ -51,18 +51,10 @@ namespace valreza.Completion.DocumentMonitor {
             }
         }
 
-        /// <summary>The stamp container</summary>
-        public StampContainer StampContainer { get; set; }
-
         /// <summary>
         /// How the document should be loaded into the Completion GUI
         /// </summary>
         public DocumentLoadMode DocumentLoadMode { get; set; }
-
-        /// <summary>
-        /// The station which was chosen for this document
-        /// </summary>
-        public Station DocumentStation { get; set; }
         #endregion
     }
 }

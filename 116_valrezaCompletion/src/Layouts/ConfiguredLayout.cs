@@ -134,7 +134,7 @@ namespace valreza.Completion.Layouts
                         List<string> settingsThatMatchesForChosenScanppModuleAndDoctype = settingsThatMatchesForChosenScanppModule.Where(x => x.EndsWith(doctypeName)).ToList();
                         if (settingsThatMatchesForChosenScanppModuleAndDoctype.Any())
                         {
-                            string layoutFactoryTypeString = settingsThatMatchesForChosenScanppModuleAndDoctype.First();
+                            string layoutFactoryTypeString = profile.GetCustomSettingValue(settingsThatMatchesForChosenScanppModuleAndDoctype.First(), "");
 
                             if (!string.IsNullOrWhiteSpace(layoutFactoryTypeString))
                             {

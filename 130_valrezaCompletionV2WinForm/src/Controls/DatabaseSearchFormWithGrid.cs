@@ -59,6 +59,9 @@ namespace valreza.CompletionV2.WinForm.Controls
 
         public Field Field { get; set; }
 
+        /// <summary>Where the search was started from ("DropDown" when from a drop-down); the document monitor applies a drop-down search to the checked rows.</summary>
+        public string SourceOfSearch { get; set; }
+
         public IValueRow ValueListItem { get; set; }
 
         public object InternalValue => ValueListItem;

@@ -43,6 +43,8 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
         string KeyColumnName { get; }
         string IdColumnName { get; }
         string ClientIdColumnName { get; }
+        // used by the document monitor (116): whether any value list has the column
+        bool ContainsColumn(string columnName);
         Dictionary<string, ColumnDisplaySettings> ColumnDisplaySettings { get; }
         void RefreshIndices();
         object Clone();

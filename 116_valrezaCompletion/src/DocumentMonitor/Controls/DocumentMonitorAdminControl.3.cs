@@ -32,6 +32,7 @@ using valreza.CaptureThis.Common.Doctypes;
 using valreza.Translation;
 using valreza.Recognition;
 using valreza.Learning.Core.IServices.ValueLists;
+using valreza.CompletionV2.WinForm.ErrorHandler;
 using DatabaseSearchCacheHelper = valreza.CompletionV2.Services.DatabaseSearchCacheHelper;
 
 namespace valreza.Completion.DocumentMonitor.Controls

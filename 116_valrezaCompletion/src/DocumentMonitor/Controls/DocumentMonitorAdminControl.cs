@@ -91,7 +91,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
                     var dbCache = databaseSearchCacheHelper.GetDatabaseSearchCache(field1, ref clientIds, _profile.Id);
                     // The key lookup here is not limited to a client.
                     dbCache.IgnoreClientFilter = true;
-                    IValueRow entryByKey = dbCache.GetEntryByKey(cellValueString);
+                    IValueRow entryByKey = dbCache.GetEntryByKey(cellValueString, GetClientId(dataGridViewRow));
                     if (entryByKey != null)
                     {
                         filters.Add(field1.Name, entryByKey);

@@ -496,7 +496,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
 				// Only the first field type of each edited column is checked. Columns whose type
 				// is not a SpecialFormatFieldType are dropped.
 				SpecialFormatFieldType[] specialFormatFieldTypes = this._updatedColumns.Select(c => fieldTypeService.GetFieldtype(c.FieldTypeIds[0])).OfType<SpecialFormatFieldType>().Distinct().ToArray();
-				UcValueList.UpdateSpecialFormats(CompletionSession.Instance.ChosenProfile, specialFormatFieldTypes);
+				Kernel.Instance.Get<valreza.Learning.Core.IServices.Formats.ISpecialFormatCreationService>().CreateSpecialFormatsForOrganizationvalreZaRecognition(CompletionSession.Instance.ChosenProfile, specialFormatFieldTypes, true);
 				// Cleared so the next save refreshes only columns edited after this point.
 				_updatedColumns.Clear();
 			}
