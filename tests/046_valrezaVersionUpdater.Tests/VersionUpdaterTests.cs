@@ -19,6 +19,7 @@ using Xunit;
 
 namespace valreza.VersionUpdater.Tests
 {
+    [Collection("Kernel")]
     public class VersionUpdaterTests
     {
         private const string ClosedSqlServer = "Data Source=127.0.0.1,1;User ID=qs;Password=qs;Connect Timeout=2";

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Data;
+using System.IO;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Windows.Forms;
@@ -11,6 +13,7 @@ using valreza.AF.Common.Tools;
 using valreza.Completion;
 using valreza.Completion.DocumentMonitor;
 using valreza.Completion.DocumentMonitor.Controls;
+using valreza.Completion.DocumentMonitor.Support;
 using valreza.Completion.LookupAutoTraining;
 using valreza.Completion.Layouts;
 using valreza.Completion.Layouts.PreConfigured;
@@ -58,6 +61,18 @@ namespace valreza.Completion.Tests
     {
     }
 
+    // The program's layout hook (085's LayoutUpdater), which every details form runs when it is
+    // created; here it also takes the new-row line off the grids, as Mono's DataGridView throws when
+    // a DataTable is bound with AllCells sizing while that line is on (a plain grid does too).
+    internal class MonoGridLayoutUpdater : valreza.CaptureThis.Common.Presentation.Layout.LayoutUpdater, valreza.CaptureThis.Common.Presentation.Layout.ILayoutUpdater
+    {
+        void valreza.CaptureThis.Common.Presentation.Layout.ILayoutUpdater.Update(Form form)
+        {
+            Update(form);
+            foreach (var grid in form.Controls.Find("dgDetails", true).OfType<DataGridView>()) grid.AllowUserToAddRows = false;
+        }
+    }
+
     public class CompletionTests
     {
         private static readonly Document[] Documents =
@@ -78,6 +93,21 @@ namespace valreza.Completion.Tests
 
         private static T Member<T>(object owner, string name) =>
             (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+
+        // Answers a modal window of type T once it is open (as 003's tests answer its message boxes).
+        private static void WhenShown<T>(Action<T> answer) where T : Form
+        {
+            var before = Application.OpenForms.OfType<T>().ToList();
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                var form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && !before.Contains(f));
+                if (form == null) return;
+                timer.Dispose();
+                answer(form);
+            };
+            timer.Start();
+        }
 
         // CompletionModule: the completion's services come from the kernel as the module binds them.
         [Fact]
@@ -207,6 +237,119 @@ namespace valreza.Completion.Tests
             Assert.False(settings.IsCreationOfAutoLookupRulesEnabled(3, "1", "70001", null, 9));
             Assert.True(settings.IsCreationOfAutoLookupRulesEnabled(3, "1", "70002", null, 9));
             Assert.True(settings.IsCreationOfAutoLookupRulesEnabled(3, "1", "70001", null, 10));
+        }
+
+        // Support copies: the document is saved for support into the folder under its first file's
+        // name, with the problem description the user types; the success is reported.
+        [Fact]
+        public void SupportCopyIsSavedWithTheUsersProblemDescription()
+        {
+            var saved = new List<object[]>();
+            Fake<ISupportService>.Bind((m, a) => { if (m == "SaveData") saved.Add(a); return null; });
+            var container = new DocumentContainer();
+            container.DocumentFiles.Add(new valreza.Workflow.Core.Document.DocumentContainerFile("RE-4711.pdf"));
+            var dir = Path.Combine(Path.GetTempPath(), "support-" + Guid.NewGuid().ToString("N"));
+            string reported = null;
+            WhenShown<valreza.AF.Presentation.frmChooseText>(form =>
+            {
+                form.Value = "Betrag falsch erkannt";
+                WhenShown<valreza.AF.Presentation.Forms.frmMessageBox>(box =>
+                {
+                    reported = box.Controls.Find("messageLabel", true).Single().Text;
+                    ((DevExpress.XtraEditors.SimpleButton)box.Controls.Find("button1", true).Single()).PerformClick();
+                });
+                form.Controls.OfType<Button>().First().PerformClick();
+            });
+
+            Assert.True(SaveDocument4SupportTool.SaveDocumentForSupport(container, dir));
+            var call = Assert.Single(saved);
+            Assert.Equal(Path.Combine(dir, "RE-4711.ct-support"), call[1]);
+            Assert.Equal("Betrag falsch erkannt", call[3]);
+            Assert.Equal("Speichern_erfogreich", reported);
+            Assert.Equal(dir, SaveDocument4SupportTool.CurrentSupportPath);
+        }
+
+        // Document and validation details (one window): the monitor opens it for a barcode and
+        // station; it shows the document's log entries there at the chosen level (Warning and
+        // above), with the stations translated.
+        [Fact]
+        public void DocumentDetailsShowTheDocumentsLogAtTheChosenLevel()
+        {
+            string[] asked = null;
+            Fake<valreza.Learning.Core.IServices.Log.ILogService>.Bind((m, a) =>
+            {
+                if (m != "GetLogEntriesAsDataTable") return null;
+                asked = a.Cast<string>().ToArray();
+                var table = new DataTable();
+                foreach (var column in new[] { "ArchiveId", "Schlüssel", "Nachricht", "Hinweis", "Lösung", "Datum/Uhrzeit", "Stufe", "Benutzer", "Station" })
+                    table.Columns.Add(column);
+                table.Rows.Add("", "BC-2", "Lieferant unbekannt", "", "", "", "Warning", "anna", "Erkennung");
+                table.Rows.Add("", "BC-2", "Geladen", "", "", "", "Info", "anna", "Erkennung");
+                return table;
+            });
+            Fake<valreza.Translation.Service.ITranslationService>.Bind((m, a) => m == "Translate" ? "T:" + a.OfType<string>().FirstOrDefault()
+                : m == "CreateTranslatedKey" ? new valreza.Translation.TranslatedKey((string)a[0], (string)a[0]) : (object)null);
+            Kernel.Instance.Rebind<valreza.CaptureThis.Common.Presentation.Layout.ILayoutUpdater>().ToConstant(new MonoGridLayoutUpdater());
+            try
+            {
+                Assert.Equal(DialogResult.OK, frmDocumentDetailsController.ShowDialog("BC-2", "Erkennung"));
+                Assert.Equal(new[] { "BC-2", "Erkennung", "Neuste Revision" }, asked);
+                using (var form = Application.OpenForms.OfType<frmDocumentDetails>().Single(f => f.Visible))
+                {
+                    ((DevExpress.XtraEditors.ComboBoxEdit)form.Controls.Find("cbLogFilter", true).Single()).SelectedItem = "Warning";
+                    var grid = (DataGridView)form.Controls.Find("dgDetails", true).Single();
+                    var row = Assert.Single(grid.Rows.Cast<DataGridViewRow>());
+                    Assert.Equal("Lieferant unbekannt", row.Cells["Nachricht"].Value);
+                    Assert.Equal("T:Erkennung", row.Cells["Station"].Value);
+                }
+            }
+            finally
+            {
+                Kernel.Instance.Unbind<valreza.CaptureThis.Common.Presentation.Layout.ILayoutUpdater>();
+            }
+        }
+
+        // Completion layout validator: a forced run validates the screen's fields with the
+        // validation config of the profile and client (their tax rates) and shows each field's
+        // verdict; an empty field goes back to the default state.
+        [Fact]
+        public void LayoutValidatorShowsTheVerdictOnTheScreensFields()
+        {
+            var plate = new Field { Id = 7, Name = "Rechnungsnummer", InternalName = "InvoiceNumber" };
+            Fake<valreza.Validation.IRepositories.IValidationRepository>.Bind((m, a) => null);
+            Fake<IValueListService>.Bind((m, a) => null);
+            Fake<ITaxRateService>.Bind((m, a) => m == "GetTaxRateContainer" ? new valreza.Learning.Domain.ValueObjects.TaxRateContainer { TaxRate1 = 19m, TaxRate2 = 7m, TaxRate3 = 0m } : null);
+            Fake<IDoctypeService>.Bind((m, a) => m == "GetFieldsForDoctype" ? new List<Field> { plate } : null);
+            Kernel.Instance.Rebind<valreza.CompletionV2.WinForm.Factories.IValidationExecuterFactory>().To<valreza.CompletionV2.WinForm.Factories.ValidationExecuterFactory>();
+            var document = new DocumentContainer();
+            document.GetOrCreateDocumentField("InvoiceNumber", "Rechnungsnummer", 7).Set("", "");
+            CompletionSession.Instance.ChosenProfile = new Profile { Name = "Standard" };
+            CompletionSession.Instance.CurrentDocument = document;
+            CompletionSession.Instance.CompletionProgrammability = new valreza.CompletionV2.WinForm.Programmability.CompletionProgrammabilityBase();
+            try
+            {
+                var validator = new CompletionLayoutValidator();
+                using (var screen = new Panel())
+                using (var control = new valreza.CompletionV2.WinForm.Controls.InputFieldControl { LinkedField = plate })
+                {
+                    screen.Controls.Add(control);
+                    control.LoadData(document, new ErrorProvider());
+                    control.SetText(new valreza.CompletionV2.WinForm.SetTextContainer { Text = "", InternalValue = "", Validity = new valreza.CaptureThis.Common.Recognition.ValidityContainer(valreza.CaptureThis.Common.Recognition.ValidityState.Wrong), DisableEvents = true });
+                    CompletionSession.Instance.ChosenDoctype = new Doctype { Id = 4, Name = "Rechnung" };
+                    CompletionSession.Instance.LoadRelevantFieldsForDoctype();
+
+                    Assert.Equal(valreza.CaptureThis.Common.Recognition.ValidityState.Wrong, control.Validity.State);
+
+                    validator.Validate(screen, true);
+                    Assert.Equal(valreza.CaptureThis.Common.Recognition.ValidityState.Default, control.Validity.State);
+                }
+                Assert.NotEqual(DateTime.MinValue, validator.LastValidationRun);
+            }
+            finally
+            {
+                CompletionSession.Instance.CurrentDocument = null;
+                CompletionSession.Instance.ChosenDoctype = null;
+            }
         }
     }
 }

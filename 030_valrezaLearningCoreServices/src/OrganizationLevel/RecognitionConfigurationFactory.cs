@@ -35,16 +35,17 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
         }
 
         /// <summary>
-        /// Any target outside the four listed returns null rather than an empty list, so callers
+        /// Any target outside the five listed returns null rather than an empty list, so callers
         /// must handle null.
         /// </summary>
         public FieldRecognitionConfigurationList GetConfiguration(Profile profile, OrganizationvalreZaRecognitionTarget recognitionTarget)
         {
             switch (recognitionTarget)
             {
-                // The combined target covers all fields whose names start with the receiver prefix
+                // The receiver and combined targets cover all fields whose names start with the receiver prefix
                 // and derives the level from each name, while the single targets below take one
                 // named field and fix the level at 3.
+                case OrganizationvalreZaRecognitionTarget.Receiver:
                 case OrganizationvalreZaRecognitionTarget.ReceiverOfGoodsAndReceiverOfInvoice: return this.GetConfigurationForReceiverFields(profile);
                 case OrganizationvalreZaRecognitionTarget.ReceiverOfGoods: return this.GetConfigurationForAddressFields(profile, "ReceiverOfGoods");
                 case OrganizationvalreZaRecognitionTarget.SenderOfGoods: return this.GetConfigurationForAddressFields(profile, "SenderOfGoods");

@@ -118,7 +118,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                 // setting counts as enabled.
                 if (recognitionContainer.Profile.GetCustomSettingValue(ProfileCustomSettingConstants.EnableReceiverRecognition, true))
                 {
-                    this._organizationvalreZaRecognitionService.Recognize(recognitionContainer, OrganizationvalreZaRecognitionTarget.ReceiverOfDocument, recognitionAddressTypes);
+                    this._organizationvalreZaRecognitionService.Recognize(recognitionContainer, OrganizationvalreZaRecognitionTarget.Receiver, recognitionAddressTypes);
                 }
             }
             catch (Exception e)

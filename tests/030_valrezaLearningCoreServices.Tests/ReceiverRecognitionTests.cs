@@ -1,0 +1,90 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Moq;
+using valreza.AF.Common.IoC_Kernel;
+using valreza.AF.Common.PageOcr;
+using valreza.CaptureThis.Common.Recognition;
+using valreza.CaptureThis.Common.Recognition.ValueLists;
+using valreza.Learning.Core.IServices;
+using valreza.Learning.Core.IServices.Addresses;
+using valreza.Learning.Domain.Entities.CI;
+using valreza.Learning.Domain.Entities.Profiles;
+using valreza.Learning.Domain.Entities.Recognition;
+using valreza.Learning.Domain.Entities.Recognition.ValueLists;
+using valreza.Learning.Domain.ValueObjects.Recognition;
+using valreza.Learning.Domain.ValueObjects.ValueLists;
+using Xunit;
+
+namespace valreza.Learning.Core.Services.Tests
+{
+    [Collection("Kernel")]
+    public class ReceiverRecognitionTests
+    {
+        [Fact]
+        public void TheReceiverNamedInTheAddressRegionIsFoundInTheOrganisationList()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xml");
+            File.WriteAllText(file,
+                "<!--XML document generated using CaptureThis! Internal OCR FORMAT-->\n" +
+                "<document><version>1.0</version><source file=\"invoice.tif\" /><pages>\n" +
+                "<page page=\"1\" dpix=\"300\" dpiy=\"300\" width=\"2480\" height=\"3508\">\n" +
+                "<wd l=\"200\" t=\"400\" r=\"600\" b=\"440\">Stadtwerke</wd><wd l=\"620\" t=\"400\" r=\"1000\" b=\"440\">Musterstadt</wd>\n" +
+                "<wd l=\"200\" t=\"460\" r=\"600\" b=\"500\">Hauptstraße</wd><wd l=\"620\" t=\"460\" r=\"700\" b=\"500\">1</wd>\n" +
+                "</page></pages></document>");
+            var reader = new MultiPageResultReaderFactory().Create(file);
+            File.Delete(file);
+            Modules.Register();
+            // The organisation list of level 3 and its rows are in SQL Server: the test builds them.
+            var list = new ValueList(8) { InternalName = "ReceiverOrganizationvalreZa3", Columns = new List<ValueListColumn>(), ValueListDescription = new ValueListDescription() };
+            list.Columns.Add(new ValueListColumn { ColumnName = "Key", ColIndex = 0 });
+            list.Columns.Add(new ValueListColumn { ColumnName = "Company", ColIndex = 1 });
+            list.ValueListDescription.ValueListColumnDescriptions.Add(new ValueListColumnDescription { ColumnName = "Key", ValueListColumnType = ValueListColumnType.Pointbased });
+            list.ValueListDescription.ValueListColumnDescriptions.Add(new ValueListColumnDescription { ColumnName = "Company", ValueListColumnType = ValueListColumnType.SearchValue, FieldTypeIds = { 4 }, UseForColumnValueForRecognition = true });
+            var rows = new List<ValueListRow>();
+            foreach (var (key, company) in new[] { ("1000", "Stadtwerke Musterstadt"), ("2000", "Gaswerke Beispielheim") })
+                rows.Add(new ValueListRow { Id = rows.Count + 1, ClientId = 1, Values = { [0] = key, [1] = company } });
+            var rowService = new Mock<IValueListServiceTemp>();
+            rowService.Setup(r => r.LoadRows(It.IsAny<IValueList>(), It.IsAny<ValueListRow.ValueListRowGroupLoadType>())).Returns(rows);
+            Kernel.Instance.Rebind<IValueListServiceTemp>().ToConstant(rowService.Object);
+            var level3 = new Field(30) { Name = "ReceiverOrganizationvalreZa3", InternalName = "ReceiverOrganizationvalreZa3", UseForRecognition = true, ValueType = FieldValueType.GetValueType(FieldValueType.Value.ValueList) };
+            level3.ValueLists.Add(list);
+            var regionField = new Field(50) { Name = "ReceiverRegion", InternalName = "ReceiverRegion" };
+            var fields = new Mock<IFieldService>();
+            fields.Setup(f => f.GetFields()).Returns(new List<Field> { level3 });
+            fields.Setup(f => f.GetFieldByInternalName(It.IsAny<string>())).Returns((string name) => name == level3.InternalName ? level3 : name == regionField.InternalName ? regionField : new Field { Name = name, InternalName = name });
+            Kernel.Instance.Rebind<IFieldService>().ToConstant(fields.Object);
+            var fieldTypes = new Mock<IFieldTypeService>();
+            fieldTypes.Setup(t => t.GetFieldtype(4)).Returns(new SpecialFormatFieldType { Id = 4, Name = "Company", InternalName = "Company" });
+            Kernel.Instance.Rebind<IFieldTypeService>().ToConstant(fieldTypes.Object);
+            Kernel.Instance.Rebind<valreza.Learning.Core.IServices.Log.ILogService>().ToConstant(new Mock<valreza.Learning.Core.IServices.Log.ILogService>().Object);
+            var profile = new Profile();
+            var profiles = new Mock<IProfileService>();
+            profiles.Setup(p => p.GetDefaultProfile()).Returns(profile);
+            Kernel.Instance.Rebind<IProfileService>().ToConstant(profiles.Object);
+            // The host program binds its learning processor (as 034 does).
+            Kernel.Instance.Rebind<ILearningProcessor>().ToConstant(new Mock<ILearningProcessor>().Object);
+            // The writer takes the found key's row from the list's search cache (SQL Server as well).
+            var cache = new Mock<valreza.Learning.Domain.ValueObjects.Addresses.IDatabaseSearchCache>();
+            cache.Setup(c => c.GetEntryByKey("1000", 1, null, It.IsAny<bool>())).Returns(new ValueRow(list.InternalName, "1000", 1));
+            var valueLists = new Mock<IValueListService>();
+            valueLists.Setup(v => v.GetValueListByName("ReceiverOrganizationvalreZa3", false)).Returns(list);
+            valueLists.Setup(v => v.CreateDatabaseSearchCache(list, false)).Returns(cache.Object);
+            Kernel.Instance.Rebind<IValueListService>().ToConstant(valueLists.Object);
+            // The translations are in SQL Server: the keys stand for their texts.
+            var translations = new Mock<valreza.Translation.Service.ITranslationService>();
+            translations.Setup(t => t.Translate(It.IsAny<string>())).Returns((string key) => key);
+            Kernel.Instance.Rebind<valreza.Translation.Service.ITranslationService>().ToConstant(translations.Object);
+            // The receiver's address region, trained on the page: its words are the page's.
+            var region = new OcrItem { Region = new System.Drawing.Rectangle(200, 400, 800, 100), Page = 1 };
+            region.InnerItems.AddRange(reader.OcrPages[0].Words);
+            var document = new RecognitionDocument { ClientId = 1 };
+            document.Results["ReceiverRegion"] = new RecognitionResult(RecognitionSource.Learning, 50, "ReceiverRegion") { LinkedOcrItem = region, Page = 1, Region = region.Region };
+            var container = new RecognitionContainer(document) { MultiPageResultReader = reader, Profile = profile };
+
+            Kernel.Instance.Get<IAddressesRecognitionService>().RecognizeReceiver(container, new List<OrganizationvalreZaAddressType>());
+
+            Assert.Equal("1000", document.Results["ReceiverOrganizationvalreZa3"].Text);
+        }
+    }
+}
