@@ -39,6 +39,8 @@ namespace valreza.AF.Presentation
             cancel = 0x08,
             delete = 0x10,
             refresh = 0x20,
+            // closing the dialog that holds the control (156's normalisation editor); no button of its own
+            close = 0x40,
             // the same buttons as the admin tabs name them (084)
             Save = save,
             Cancel = cancel,

@@ -164,6 +164,18 @@ namespace valreza.Data
         }
 
         /// <summary>
+        /// The same database: server, catalog, user and kind of login agree (the password and the other options may differ).
+        /// </summary>
+        public bool IsSimilar(IDBConnection other)
+        {
+            return other != null
+                   && string.Equals(Server, other.Server, StringComparison.OrdinalIgnoreCase)
+                   && string.Equals(Catalog, other.Catalog, StringComparison.OrdinalIgnoreCase)
+                   && string.Equals(User ?? string.Empty, other.User ?? string.Empty, StringComparison.OrdinalIgnoreCase)
+                   && IntegratedSecurity == other.IntegratedSecurity;
+        }
+
+        /// <summary>
         /// A new, not yet opened connection of the same connection string.
         /// </summary>
         public object Clone()

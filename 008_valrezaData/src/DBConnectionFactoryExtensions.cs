@@ -11,5 +11,11 @@ namespace valreza.Data
         {
             return factory.Setup(builder.ConnectionString);
         }
+
+        /// <summary>Sets the factory up for the database of a connection (the login splash of 156).</summary>
+        public static IDBConnectionFactory Setup(this IDBConnectionFactory factory, IDBConnection connection)
+        {
+            return factory.Setup(connection.GetConnectionString());
+        }
     }
 }

@@ -13,6 +13,9 @@ namespace valreza.Data
 
         public static readonly LastSqlQueryLogger Instance = new LastSqlQueryLogger();
 
+        /// <summary>How many queries are kept.</summary>
+        public int QueueLimit { get; set; } = MaxQueries;
+
         public IEnumerable<string> Queries
         {
             get { return _queries.ToArray(); }
@@ -21,7 +24,7 @@ namespace valreza.Data
         public void Add(string query)
         {
             _queries.Enqueue(query);
-            while (_queries.Count > MaxQueries && _queries.TryDequeue(out _)) { }
+            while (_queries.Count > QueueLimit && _queries.TryDequeue(out _)) { }
         }
     }
 }

@@ -212,6 +212,36 @@ namespace valreza.ImageViewer
             OcrResults = file.OcrResults;
             OcrResultsQuick = file.OcrResultsQuick;
             ShowImage(file.FullFileName, file.TabName);
+            _selectedViewerFileData = file;
+        }
+
+        private ViewerFileData _selectedViewerFileData;
+
+        /// <summary>
+        /// Draws the lines (Linie.Line, with their colour and arrow) on the page shown. With
+        /// drawOnCurrentPage every line is drawn there, else only the lines of that page.
+        /// </summary>
+        public void DrawLine(List<Linie> lines, bool clearExistingArrows, bool drawOnCurrentPage)
+        {
+            if (lines == null || !IsDocumentLoaded()) return;
+            var clear = clearExistingArrows;
+            foreach (var line in lines.Where(l => l != null && (drawOnCurrentPage || l.Page == Page)))
+            {
+                viewer.DrawLine(new List<Rectangle> { line.Line }, _fileName, line, clear);
+                clear = false;
+            }
+        }
+
+        /// <summary>
+        /// The file data of the document shown (the stored file row and the file the viewer saves
+        /// into); null when no document is loaded.
+        /// </summary>
+        public ViewerFileData GetSelectedViewerFileData()
+        {
+            if (!IsDocumentLoaded()) return null;
+            var fileData = _selectedViewerFileData ?? new ViewerFileData { OcrResults = OcrResults, OcrResultsQuick = OcrResultsQuick };
+            fileData.FullFileName = _fileName;
+            return fileData;
         }
 
         /// <summary>

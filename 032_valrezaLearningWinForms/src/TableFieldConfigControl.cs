@@ -61,6 +61,18 @@ namespace valreza.Learning.WinForms
             FillGrid();
         }
 
+        /// <summary>
+        /// The table of a document type: shows the columns of its data lines, or, when the table
+        /// has no data line type, of its block headline or block sum lines.
+        /// </summary>
+        public void Initialize(valreza.Learning.Domain.Entities.Doctypes.Doctype doctype, LineItemTable table, TableLineType tableLineTypeBlockHeadline,
+            TableLineType tableLineTypeData, TableLineType tableLineTypeBlockSum, Profile profile)
+        {
+            var tableLineType = new[] { tableLineTypeData, tableLineTypeBlockHeadline, tableLineTypeBlockSum }
+                .FirstOrDefault(lineType => table != null && table.Types.Any(type => type.TableLineType == lineType));
+            Initialize(table, tableLineType, profile);
+        }
+
         public bool IsDefaultViewActive() => !_sortButtons.Visible;
 
         public void ActivateDefaultView() => _sortButtons.Visible = false;

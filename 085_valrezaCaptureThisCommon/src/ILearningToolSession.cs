@@ -15,8 +15,12 @@ namespace valreza.CaptureThis.Common
         /// </summary>
         int UserId { get; }
 
-        System.Collections.Generic.List<int> SelectedClientIds { get; }
+        System.Collections.Generic.List<int> SelectedClientIds { get; set; }
 
-        System.Collections.Generic.List<string> SelectedClientNumbers { get; }
+        System.Collections.Generic.List<string> SelectedClientNumbers { get; set; }
+
+        System.Collections.Generic.List<string> UserFilter { get; set; }
+
+        int ChosenProfileId { get; set; }
     }
 }

@@ -14,5 +14,10 @@ namespace valreza.ImageViewer
     public float Thickness { get; set; }
 
     public Color Color { get; set; }
+
+    /// <summary>
+    /// Where the line runs, in document coordinates: from (X, Y) to (X + Width, Y + Height).
+    /// </summary>
+    public Rectangle Line { get; set; }
   }
 }

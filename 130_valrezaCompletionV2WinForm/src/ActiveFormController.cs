@@ -53,5 +53,19 @@ namespace valreza.CompletionV2.WinForm
             foreach (var name in _forms.Keys.ToList())
                 CloseForm(name);
         }
+
+        /// <summary>Closes the registered forms of this type.</summary>
+        public void CloseForm(Type formType)
+        {
+            foreach (var name in _forms.Where(f => f.Value.GetType() == formType).Select(f => f.Key).ToList())
+                CloseForm(name);
+        }
+
+        /// <summary>Closes the registered forms except those of the given types.</summary>
+        public void CloseAllRegisteredForms(Type[] exceptFormTypes)
+        {
+            foreach (var name in _forms.Where(f => exceptFormTypes == null || !exceptFormTypes.Contains(f.Value.GetType())).Select(f => f.Key).ToList())
+                CloseForm(name);
+        }
     }
 }

@@ -5,16 +5,12 @@ using valreza.AF.Presentation;
 using valreza.AF.Presentation.Layout;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Files;
-using valreza.CaptureThis.Common.Files.PageManipulation;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Profiles;
-using valreza.CaptureThis.Common.Service;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.WinForms;
-using valreza.LearningTool.EventHandlers;
-using valreza.LearningTool.UI.Workflow;
 using valreza.Workflow.Admin.Overview.FormHost;
 using valreza.Workflow.Core;
 using Color = System.Drawing.Color;
@@ -22,9 +18,9 @@ using Image = System.Drawing.Image;
 using valreza.Recognition;
 using System.Collections.Generic;
 using Iesi.Collections.Generic;
-using valreza.Learning.Domain.Entities.Common;
-using valreza.CaptureThis.Common.Service.Logging;
 using Ninject;
+
+using LayoutFactory = valreza.AF.Presentation.LayoutFactory;
 
 namespace valreza.LearningTool
 {

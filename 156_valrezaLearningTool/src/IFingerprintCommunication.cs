@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using valreza.AF.Common.PageOcr;
-using valreza.CaptureThis.Common.Classes;
 
 namespace valreza.LearningTool
 {

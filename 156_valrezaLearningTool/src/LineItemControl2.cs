@@ -15,6 +15,7 @@ using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.CaptureThis.Common.Tools;
+using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Workflow;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Completion;
@@ -25,7 +26,6 @@ using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Learning.Domain.ValueObjects.Files;
 using valreza.LearningTool.LineItems;
 using valreza.LearningTool.LineItems.Normalization;
-using valreza.LearningTool.Properties;
 using valreza.LearningTool.UI.ToolControls.HeaderControls;
 using valreza.LearningTool.UI.Training;
 using valreza.Recognition;
@@ -44,7 +44,6 @@ using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Statistic;
 using valreza.Learning.Domain.Entities.Suppliers;
 using DevExpress.XtraEditors;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 
 namespace valreza.LearningTool
 {
@@ -160,7 +159,7 @@ namespace valreza.LearningTool
                 // Wenn LayoutContainer ohne SmallIcons es wird Default verwendet
                 else
                 {
-                    lblInfoMandatoryTable.Image = Resources._109_AllAnnotations_Info_16x16_72;
+                    lblInfoMandatoryTable.Image = Properties.Resources._109_AllAnnotations_Info_16x16_72;
                 }
 
                 var profile = WorkingObject.Instance.ChosenProfile;
@@ -332,14 +331,15 @@ namespace valreza.LearningTool
                         LineItemDataTable recognizedTable;
 
                         // The source lookup order for the selected table's data is fixed. Local
-                        // mode tries training, supplier and default mapping tables; cloud mode
+                        // training tries training, supplier and default mapping tables; cloud mode
                         // uses the cloud tables. After that come script tables (for script
                         // addresses outside cloud mode), database tables, script tables again, and
                         // finally the plain recognised tables. The first table whose TableId
                         // matches wins.
                         switch (TrainingSession.Instance.TrainControlMode)
                         {
-                            case TrainControlMode.Local:
+                            case TrainControlMode.SupplierTraining:
+                            case TrainControlMode.DmsSupplierTraining:
                                 recognizedTable = learningFile.XmlTrainingTables?.Values.FirstOrDefault(c => c != null && c.TableId == lineItemTable.Id);
                                 if (recognizedTable == null)
                                 {
@@ -350,7 +350,7 @@ namespace valreza.LearningTool
                                     recognizedTable = learningFile.XmlDefaultMappingTables?.Values.FirstOrDefault(c => c != null && c.TableId == lineItemTable.Id);
                                 }
                                 break;
-                            case TrainControlMode.Cloud:
+                            case TrainControlMode.LearningCloud:
                                 // In cloud mode there is no null guard on CloudTables, unlike the
                                 // local-mode sources.
                                 recognizedTable = learningFile.CloudTables.Values.FirstOrDefault(c => c != null && c.TableId == lineItemTable.Id);
@@ -359,7 +359,7 @@ namespace valreza.LearningTool
                                 throw new NotSupportedException(TrainingSession.Instance.TrainControlMode.ToString());
                         }
 
-                        if (recognizedTable == null && TrainingSession.Instance.AddressType == Learning.Domain.Entities.Addresses.AddressConnections.AddressType.Script && TrainingSession.Instance.TrainControlMode != TrainControlMode.Cloud)
+                        if (recognizedTable == null && TrainingSession.Instance.AddressType == Learning.Domain.Entities.Addresses.AddressConnections.AddressType.Script && TrainingSession.Instance.TrainControlMode != TrainControlMode.LearningCloud)
                         {
                             recognizedTable = learningFile.ScriptTables.Values.FirstOrDefault(c => c != null && c.TableId == lineItemTable.Id);
                         }
@@ -403,7 +403,7 @@ namespace valreza.LearningTool
             // For script addresses outside cloud mode, the upper panel shrinks to a strip. The
             // first time this happens, the designer min size and splitter distance are recorded,
             // and only while the recorded min size is still 0.
-            if (TrainingSession.Instance.AddressType == Learning.Domain.Entities.Addresses.AddressConnections.AddressType.Script && TrainingSession.Instance.TrainControlMode != TrainControlMode.Cloud)
+            if (TrainingSession.Instance.AddressType == Learning.Domain.Entities.Addresses.AddressConnections.AddressType.Script && TrainingSession.Instance.TrainControlMode != TrainControlMode.LearningCloud)
             {
                 // damit der Splitter-Balken erhalten bleibt, muss Min gesetzt werden
                 if (_originalMinSizePanel1 == 0)
@@ -700,9 +700,9 @@ namespace valreza.LearningTool
 
                 // Aktuelle geladene LineItem-Typen holen
                 ILineItemService lineItemService = IoC_Kernel.Kernel.Instance.Get<ILineItemService>();
-                // Only the first line item type whose category is "Data" sets the column order;
+                // Only the first line item type whose internal name is "Data" sets the column order;
                 // without one, columnOrder stays null and SortColumns receives null.
-                LineItemType dataLineItemType = LineItemTable.Types.Find(x => x.TypeCategory == "Data");
+                LineItemType dataLineItemType = LineItemTable.Types.Find(x => x.InternalName == "Data");
 
                 Dictionary<int, int> columnOrder = null;
 
@@ -934,7 +934,7 @@ namespace valreza.LearningTool
                         LearningFile learningFile = WorkingObject.Instance.LearningForm.SelectFile(trainedLineItem.FileId);
                         if (learningFile != null)
                         {
-                            int page = trainedLineItem.FirstPage;
+                            int page = trainedLineItem.Data.GetPage();
                             // The viewer jumps and highlights only for a positive first page;
                             // otherwise only the file is selected.
                             if (page > 0)
@@ -984,7 +984,7 @@ namespace valreza.LearningTool
 
                         var control = new TrainedLineItemDebugControl();
 
-                        FormBase form = new FormBase { StoreOrLoadSizeAndLocation = false, Text = "Positionsdatendetails", Icon = Resources.captureThis };
+                        FormBase form = new FormBase { StoreOrLoadSizeAndLocation = false, Text = "Positionsdatendetails", Icon = Properties.Resources.captureThis };
                         form.Controls.Add(control);
                         form.StartPosition = FormStartPosition.CenterScreen;
                         form.Size = new Size(1024, 768);
@@ -1417,7 +1417,7 @@ namespace valreza.LearningTool
             Supplier supplier = TrainingSession.Instance.CurrentSupplierInTraining;
             // Statistics are queued as a sender group change or a supplier change, depending on
             // the supplier in training.
-            ActionType actionType = supplier.IsSenderGroup ? ActionType.SenderGroupChanged : ActionType.SupplierChanged;
+            ActionType actionType = supplier.IsSenderGroup ? ActionType.SenderGroupStatistic : ActionType.SupplierStatistic;
 
             var srv = IoC_Kernel.Kernel.Instance.Get<IStatisticService>();
             srv.InsertStatisticServiceQueueForSupplierStatistic(supplier.CustomerSupplierNumber, supplier.ClientId, WorkingObject.Instance.ChosenProfileId, actionType);
@@ -1503,7 +1503,7 @@ namespace valreza.LearningTool
                 var table = recTableData.DataSource as LineItemDataTable;
                 if (table != null)
                 {
-                    var dt = table.ToDataTable(false);
+                    var dt = table.ToDataTable();
                     string barcode = TrainingSession.Instance.GetBarcodeOfCurrentFileInTraining();
                     DataTableToCSVHelper.ExportAsCSVWithFileDialog(dt, barcode + dt.TableName + "-Details");
                 }
@@ -1525,7 +1525,7 @@ namespace valreza.LearningTool
                 var table = recTableData.DataSource as LineItemDataTable;
                 if (table != null)
                 {
-                    var dt = table.ToDataTable(false);
+                    var dt = table.ToDataTable();
                     string barcode = TrainingSession.Instance.GetBarcodeOfCurrentFileInTraining();
                     DevExpressDataGridForm frm = new DevExpressDataGridForm();
                     frm.InitData(dt, barcode + dt.TableName + "-Details");

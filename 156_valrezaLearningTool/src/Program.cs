@@ -13,7 +13,6 @@ using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Data;
 using valreza.Learning.Core.Services.CaptureIntelligence;
-using valreza.Learning.Domain.Entities.Monitoring.Error;
 using valreza.Learning.RemotingServer;
 using valreza.LearningTool.LoginAndProfile;
 using System;
@@ -24,7 +23,6 @@ using System.Security.Permissions;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using valreza.CaptureIntelligence.Services.CaptureIntelligence;
 using valreza.Learning;
 using valreza.LearningTool.Properties;
 

@@ -3,10 +3,11 @@ using valreza.Translation;
 using valreza.AF.Common;
 using System.Drawing;
 using Ninject;
-using Resources = valreza.LearningTool.Properties.Resources;
 
 namespace valreza.LearningTool
 {
+    using Resources = valreza.LearningTool.Properties.Resources;
+
     /// <summary>
     /// Extension helper that turns a recognition result into the training view's highlight colour,
     /// source icon and two-line tooltip text.

@@ -19,18 +19,14 @@ using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Tools;
 using valreza.CaptureThis.Common.Training;
-using valreza.CaptureThis.Common.TrainingForSampleFile;
 using valreza.CaptureThis.Common.Workflow;
 using valreza.CaptureThis.FormatProvider;
 using valreza.CompletionV2.Services;
-using valreza.CompletionV2.Services.Completion;
 using valreza.CompletionV2.WinForm;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Core.IServices.Fingerprints;
 using valreza.Learning.Core.IServices.Log;
-using valreza.Learning.Core.IServices.Recognition.LearningFiles;
-using valreza.Learning.Core.IServices.Suppliers;
 using valreza.Learning.Core.IServices.TimeLog;
 using valreza.Learning.Core.IServices.Training;
 using valreza.Learning.Core.Services;
@@ -47,36 +43,29 @@ using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Suppliers;
 using valreza.Learning.Domain.Entities.TimeLog;
-using valreza.Learning.Domain.Entities.VariantSupplier;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 using valreza.Learning.Domain.ValueObjects.Files;
 using valreza.Learning.Domain.ValueObjects.Recognition;
-using valreza.Learning.Domain.ValueObjects.Search;
 using valreza.Learning.Domain.ValueObjects.Suppliers;
 using valreza.Learning.Domain.ValueObjects.Training;
-using valreza.Learning.Translation;
-using valreza.LearningTool.CompleteForms;
 using valreza.LearningTool.LineItems;
 using valreza.LearningTool.LineItems.V2;
 using valreza.LearningTool.Properties;
 using valreza.LearningTool.UI;
-using valreza.LearningTool.UI.Address.AddressFieldControls;
 using valreza.LearningTool.UI.ToolControls.HeaderControls;
-using valreza.LearningTool.UI.ToolControls.HeaderControls.AddressControls;
 using valreza.LearningTool.UI.ToolControls.HeaderControls.CompanyControls;
 using valreza.LearningTool.UI.ToolControls.HeaderControls.DoctypeControls;
 using valreza.LearningTool.UI.ToolControls.HeaderControls.SupplierControls;
-using valreza.LearningTool.UI.ToolControls.HeaderControls.SupplierControls.V2;
 using valreza.LearningTool.UI.Training;
-using valreza.LearningWinForms.WinformUI.CompleteForms;
 using valreza.Translation;
 using valreza.Translation.Service;
-using valreza.VectorFingerprints.Services.Fingerprints;
 using valreza.Workflow.Admin.Overview.FormHost;
 using Ninject;
 
 namespace valreza.LearningTool
 {
+    using Resources = valreza.LearningTool.Properties.Resources;
+
     /// <summary>
     /// Process-wide singleton holding one training at a time. It tracks the file and sender in
     /// training, the header and field editing controls and their change flags, and the fingerprint
@@ -644,6 +633,9 @@ namespace valreza.LearningTool
             {
                 case TrainControlMode.None:
                     break;
+                // the sender training of the training screen (TrainingControl) is an admin's training
+                case TrainControlMode.SupplierTraining:
+                case TrainControlMode.DmsSupplierTraining:
                 case TrainControlMode.AsTrainingAdmin:
                     newTimeLog = _timeLogFactory.Create(TimeLogActionType.TrainingSupplier);
                     break;
@@ -942,7 +934,7 @@ namespace valreza.LearningTool
             set { CurrentSupplierInTraining = value; }
         }
 
-        public Fingerprint DmsFingerprint { get; set; }
+        public valreza.Learning.Domain.Entities.Recognition.Fingerprint DmsFingerprint { get; set; }
 
         /// <summary>
         ///     The File which is in training at the moment.

@@ -9,6 +9,7 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using valreza.Translation;
 
 namespace valreza.LearningTool
 {

@@ -313,7 +313,7 @@ namespace valreza.LearningTool
                 CurrentUserFilterHelper.SetUserFilter(WorkingObject.Instance);
 
                 WorkingObject.Instance.FrmLearning = this;
-                WorkingObject.Instance.RecognitionRunner.Initialize(ManagerMode.Client);
+                WorkingObject.Instance.RecognitionRunner.Initialize(ManagerMode.LearningTool);
                 var fingerprintLockService = IoC_Kernel.Kernel.Instance.Get<IFingerprintLockService>();
                 fingerprintLockService.ReleaseOwnLocks();
 
@@ -640,6 +640,37 @@ namespace valreza.LearningTool
             base.Close();
         }
 
+
+        /// <summary>
+        /// The arguments of the remote caller (Remoteing/LTRemoteControl) that launched this window.
+        /// </summary>
+        internal RemotingArguments RemoteArgs { get; set; }
+
+        /// <summary>
+        /// A remote call, run on the window's thread: with LogOut the window closes; otherwise the user's
+        /// ManageAssistents permission follows the arguments and the document of the arguments is shown.
+        /// </summary>
+        internal void RemoteLearning(RemotingArguments args)
+        {
+            if (args == null) throw new ArgumentNullException(nameof(args));
+
+            RemoteArgs = args;
+            if (args.LogOut)
+            {
+                Close();
+                return;
+            }
+
+            CheckUserPermissions(args);
+            if (!string.IsNullOrWhiteSpace(args.ArchiveId))
+            {
+                var learningFile = mainLearningControl.LoadFile(args.ArchiveId);
+                if (learningFile?.File != null)
+                {
+                    mainLearningControl.ShowFile(learningFile.File.Id, 1);
+                }
+            }
+        }
 
         /// <summary>
         /// Syncs the ManageAssistents permission of the named user with args.IsAdmin, granting or

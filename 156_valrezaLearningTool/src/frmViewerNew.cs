@@ -94,7 +94,7 @@ namespace valreza.LearningTool
                     var shortCutList = Kernel.Instance.Get<IShortCutList>();
                     // The shortcut list decides whether the key is consumed; unmatched keys pass
                     // on to the control.
-                    e.Handled = shortCutList.Handle(e.KeyCode, e.Control, e.Alt, e.Shift, this, e);
+                    e.Handled = shortCutList.Handle(e, this);
                 }
             }
             catch (Exception ex)

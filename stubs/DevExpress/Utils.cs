@@ -84,6 +84,26 @@ namespace DevExpress.Utils
             if (Options.UseFont && _font != null) control.Font = _font; else control.ResetFont();
         }
         internal void Bind(Control control) => Changed += (s, e) => ApplyTo(control);
+
+        /// <summary>Draws the text in the bounds with this appearance's font (the control default when unset) and text alignment.</summary>
+        public void DrawString(GraphicsCache cache, string text, Rectangle bounds, Brush foreBrush)
+        {
+            var flags = TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix;
+            var align = TextOptions.HAlignment;
+            flags |= align == HorzAlignment.Center ? TextFormatFlags.HorizontalCenter : align == HorzAlignment.Far ? TextFormatFlags.Right : TextFormatFlags.Left;
+            var valign = TextOptions.VAlignment;
+            flags |= valign == VertAlignment.Top ? TextFormatFlags.Top : valign == VertAlignment.Bottom ? TextFormatFlags.Bottom : TextFormatFlags.VerticalCenter;
+            if (TextOptions.WordWrap == WordWrap.Wrap) flags |= TextFormatFlags.WordBreak;
+            Color color = foreBrush is SolidBrush solid ? solid.Color : (_fore.IsEmpty ? SystemColors.ControlText : _fore);
+            TextRenderer.DrawText(cache.Graphics, text ?? string.Empty, _font ?? Control.DefaultFont, bounds, color, flags);
+        }
+    }
+
+    /// <summary>The graphics that a custom draw event paints on.</summary>
+    public class GraphicsCache
+    {
+        public GraphicsCache(Graphics graphics) { Graphics = graphics; }
+        public Graphics Graphics { get; }
     }
 
     public class SerializableAppearanceObject : AppearanceObject { }

@@ -54,8 +54,10 @@ namespace DevExpress.XtraCharts
         public FillMode FillMode { get; set; }
     }
 
-    public class SeriesLabelBase
+    public class SeriesLabelBase : ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         public Color BackColor { get; set; }
         public Color TextColor { get; set; }
         public BorderOptions Border { get; } = new BorderOptions();
@@ -69,7 +71,11 @@ namespace DevExpress.XtraCharts
         public PieSeriesLabelPosition Position { get; set; }
     }
 
-    public class SeriesViewBase { }
+    public class SeriesViewBase : ISupportInitialize
+    {
+        public void BeginInit() { }
+        public void EndInit() { }
+    }
     public class PieSeriesView : SeriesViewBase
     {
         public int Rotation { get; set; }
@@ -87,8 +93,10 @@ namespace DevExpress.XtraCharts
 
     public class SeriesPointCollection : List<SeriesPoint> { }
 
-    public class Series
+    public class Series : ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         public Series() { }
         public Series(string name, ViewType viewType) { Name = name; }
         public string Name { get; set; }
@@ -103,8 +111,10 @@ namespace DevExpress.XtraCharts
     public class SeriesCollection : List<Series> { }
 
     /// <summary>Draws its series as pie charts, one beside the other, with the colours of the palette named PaletteName.</summary>
-    public class ChartControl : Control
+    public class ChartControl : Control, ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         public ChartControl() { SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint | ControlStyles.SupportsTransparentBackColor, true); }
         public SeriesCollection Series { get; } = new SeriesCollection();
         public Series[] SeriesSerializable { get => Series.ToArray(); set { Series.Clear(); if (value != null) Series.AddRange(value); Invalidate(); } }

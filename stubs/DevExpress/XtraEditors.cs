@@ -540,10 +540,14 @@ namespace DevExpress.XtraEditors
         }
     }
 
-    public class ListBoxControl : ListBox
+    public class ListBoxControl : ListBox, ISupportInitialize
     {
         public ListBoxControl() { Appearance.Bind(this); }
+        public void BeginInit() { }
+        public void EndInit() { }
         public int ItemCount => Items.Count;
+        /// <summary>An index outside the items clears the selection instead of throwing (e.g. index 0 of an empty list).</summary>
+        public override int SelectedIndex { get => base.SelectedIndex; set => base.SelectedIndex = value >= -1 && value < Items.Count ? value : -1; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel(null);
         public bool HotTrackItems { get; set; }
@@ -552,6 +556,17 @@ namespace DevExpress.XtraEditors
         public int IndexFromPoint(Point p, bool _) => IndexFromPoint(p);
         public object GetItem(int index) => Items[index];
         public string GetItemText(int index) => GetItemText(Items[index]);
+        public new ListBoxItemCollection Items => (ListBoxItemCollection)base.Items;
+        protected override ObjectCollection CreateItemCollection() => new ListBoxItemCollection(this);
+    }
+
+    /// <summary>The items of a ListBoxControl; BeginUpdate/EndUpdate hold the redrawing of the list while it is refilled.</summary>
+    public class ListBoxItemCollection : ListBox.ObjectCollection
+    {
+        readonly ListBox _owner;
+        public ListBoxItemCollection(ListBox owner) : base(owner) { _owner = owner; }
+        public void BeginUpdate() => _owner.BeginUpdate();
+        public void EndUpdate() => _owner.EndUpdate();
     }
 
     public class ImageListBoxControl : ListBoxControl { }
@@ -598,6 +613,8 @@ namespace DevExpress.XtraEditors
         internal CheckedListBoxItemCollection(CheckedListBoxControl owner) { _owner = owner; }
         public CheckedListBoxItem this[int index] { get => (CheckedListBoxItem)_owner.BaseItems[index]; set => _owner.BaseItems[index] = Wrap(value); }
         object IList.this[int index] { get => this[index]; set => this[index] = (CheckedListBoxItem)Wrap(value); }
+        /// <summary>The item that holds the value (or is it); null when none does.</summary>
+        public CheckedListBoxItem this[object value] { get { int index = IndexOf(value); return index >= 0 ? this[index] : null; } }
         public int Count => _owner.BaseItems.Count;
         CheckedListBoxItem Wrap(object value)
         {

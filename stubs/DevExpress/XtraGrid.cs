@@ -48,6 +48,19 @@ namespace DevExpress.XtraGrid
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel(null);
 
         public new object DataSource { get => base.DataSource; set { base.DataSource = value; (_mainView as ColumnView)?.Sync(); } }
+        // A view without columns takes one per property of the data source (GridOptionsBehavior.AutoPopulateColumns), named as the
+        // grid's own generated columns; columns taken so are taken again from a new data source.
+        protected override void OnDataSourceChanged(EventArgs e)
+        {
+            if (_mainView is ColumnView view && (view.Columns.Count == 0 || _autoColumns) && (view as DevExpress.XtraGrid.Views.Grid.GridView)?.OptionsBehavior.AutoPopulateColumns != false)
+            {
+                view.PopulateColumns();
+                foreach (var column in view.Columns) column.Name = column.FieldName;
+                _autoColumns = view.Columns.Count > 0;
+            }
+            base.OnDataSourceChanged(e);
+        }
+        bool _autoColumns;
         public void BeginUpdate() => SuspendLayout();
         public void EndUpdate() { ResumeLayout(); (_mainView as ColumnView)?.Sync(); }
         public void RefreshDataSource()
@@ -182,6 +195,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public string DisplayText { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public Graphics Graphics { get; internal set; }
+        public DevExpress.Utils.GraphicsCache Cache => new DevExpress.Utils.GraphicsCache(Graphics);
         public Rectangle Bounds { get; internal set; }
         public bool Handled { get; set; }
     }

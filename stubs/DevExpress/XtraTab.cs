@@ -115,6 +115,8 @@ namespace DevExpress.XtraTab
         DefaultBoolean _showHeader;
         public event TabPageChangedEventHandler SelectedPageChanged;
         public event TabPageChangingEventHandler SelectedPageChanging;
+        /// <summary>The page that was just selected (DevExpress passes the page, not the TabControl arguments).</summary>
+        public new event TabPageEventHandler Selected;
         public event CustomHeaderButtonEventHandler CustomHeaderButtonClick;
         public event EventHandler CloseButtonClick;
 
@@ -150,6 +152,11 @@ namespace DevExpress.XtraTab
             base.OnSelectedIndexChanged(e);
             var previous = _lastSelected; _lastSelected = SelectedTabPage;
             if (previous != _lastSelected) SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs(previous, _lastSelected));
+        }
+        protected override void OnSelected(TabControlEventArgs e)
+        {
+            base.OnSelected(e);
+            Selected?.Invoke(this, new TabPageEventArgs(e.TabPage as XtraTabPage));
         }
         protected override void OnHandleCreated(EventArgs e) { base.OnHandleCreated(e); _lastSelected = SelectedTabPage; }
 

@@ -68,8 +68,10 @@ namespace valreza.QualityAssurance.Tests
                 // The headline, a row for each line-item cell (Artikelnummer, Quantity, TotalPrice), then the header field.
                 Assert.Equal(5, lines.Length);
                 Assert.True(lines.Skip(1).All(l => l.StartsWith("\"DOC1\";\"rechnung1.pdf\";")));
-                Assert.StartsWith("\"DOC1\";\"rechnung1.pdf\";\"LineItem\";\"Quantity\";\"Undefined\";\"Learned\";\"richtig\";\"3\";\"2\";\"Erkennung falsch\";", lines[2]);
-                Assert.StartsWith("\"DOC1\";\"rechnung1.pdf\";\"Field\";\"Rechnungsnummer\";\"Undefined\";\"Learned\";\"richtig\";\"R-100\";\"R-100\";\"Erkennung richtig\";", lines[4]);
+                // The source column holds the runtime's name of value 0 of RecognitionSource, which has several names.
+                var learned = valreza.CaptureThis.Common.Recognition.RecognitionSource.SenderTraining.ToString();
+                Assert.StartsWith("\"DOC1\";\"rechnung1.pdf\";\"LineItem\";\"Quantity\";\"Undefined\";\"" + learned + "\";\"richtig\";\"3\";\"2\";\"Erkennung falsch\";", lines[2]);
+                Assert.StartsWith("\"DOC1\";\"rechnung1.pdf\";\"Field\";\"Rechnungsnummer\";\"Undefined\";\"" + learned + "\";\"richtig\";\"R-100\";\"R-100\";\"Erkennung richtig\";", lines[4]);
             }
             finally
             {

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Drawing;
 
 namespace valreza.AF.Common.ImageViewer
@@ -5,8 +6,10 @@ namespace valreza.AF.Common.ImageViewer
     /// <summary>
     /// Ein Rechteck, das ein Viewer auf einer Seite hervorhebt. RegionInTwips null heißt: nicht angegeben.
     /// </summary>
-    public class HighlightRegion
+    public class HighlightRegion : INotifyPropertyChanged
     {
+        private Rectangle _region;
+
         public HighlightRegion()
         {
         }
@@ -21,6 +24,13 @@ namespace valreza.AF.Common.ImageViewer
             Page = page;
         }
 
+        /// <summary>
+        /// A region in the given colour on the page the viewer shows (page 0).
+        /// </summary>
+        public HighlightRegion(Rectangle region, Color regionColor) : this(string.Empty, region, regionColor, 0)
+        {
+        }
+
         public HighlightRegion(string name, Rectangle region, Color regionColor, int page) : this(region, page)
         {
             Name = name;
@@ -28,7 +38,21 @@ namespace valreza.AF.Common.ImageViewer
         }
 
         public string Name { get; set; }
-        public Rectangle Region { get; set; }
+        /// <summary>
+        /// Raises PropertyChanged ("Region") when the viewer moves or resizes the region.
+        /// </summary>
+        public Rectangle Region
+        {
+            get { return _region; }
+            set
+            {
+                if (_region == value) return;
+                _region = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Region)));
+            }
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
         public Color RegionColor { get; set; }
         public int Page { get; set; }
         public bool? RegionInTwips { get; set; }

@@ -87,6 +87,15 @@ namespace valreza.AF.Presentation.SplashScreen
         }
 
         /// <summary>
+        /// The form of the status callbacks of long runs (085's SetStatus): noProgress shows the
+        /// running bar, null the progress in percent.
+        /// </summary>
+        public static void SetStatus(string status, int percent, bool? noProgress)
+        {
+            SetStatus(status, percent, noProgress ?? false);
+        }
+
+        /// <summary>
         /// Closes the window; waitUntilClosed returns only once its thread has ended.
         /// </summary>
         public static void CloseForm(bool waitUntilClosed = true)

@@ -15,6 +15,9 @@ namespace valreza.Data.Controls
         }
 
         public IDBConnection DbConnection { get; }
+
+        /// <summary>The ADO.NET connection of DbConnection, for the table and column pickers.</summary>
+        public System.Data.IDbConnection Connection => DbConnection?.Connection;
     }
 
     /// <summary>

@@ -68,6 +68,30 @@ namespace valreza.Learning.Core.Services.Licensing
         }
 
         /// <summary>
+        /// The licence file of this machine in the program folder (machine name with .lic); false when there is none.
+        /// </summary>
+        public static bool GetLicenceFile(out string fileName)
+        {
+            fileName = System.IO.Path.Combine(valreza.CaptureThis.Common.CaptureThisPathHelper.GetRootDir(), EnvironmentTools.MachineName + ".lic");
+            return System.IO.File.Exists(fileName);
+        }
+
+        /// <summary>
+        /// Writes the request that support needs to issue a licence for this machine: machine, user, time and program version.
+        /// It holds no licence data.
+        /// </summary>
+        public static void CreateLicDummyFile(string fileName)
+        {
+            System.IO.File.WriteAllLines(fileName, new[]
+            {
+                "ComputerName=" + EnvironmentTools.MachineName,
+                "User=" + Environment.UserName,
+                "Created=" + DateTime.Now.ToString("s"),
+                "Version=" + typeof(LicensingHelper).Assembly.GetName().Version
+            });
+        }
+
+        /// <summary>
         /// Es soll das Licensing nicht für Debug-Rechner und für den CI-Server verwendet, falls ein Sonderlicense für den Test vorhanden sein sollte, bitte prüfen.
         /// </summary>
         public static bool UseLicensing()

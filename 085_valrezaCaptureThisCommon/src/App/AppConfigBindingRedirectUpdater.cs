@@ -22,7 +22,10 @@ namespace valreza.CaptureThis.Common.App
             NetLibXmlParser,
             // the redirects that the OCR (091) and recognition (078) stations write
             SystemMemory,
-            NetFramework
+            NetFramework,
+            // the redirects that the learning tool (156) writes: its framework and its controls
+            AF,
+            DevExpress
         }
 
         private static readonly Dictionary<BindingRedirects, string> AssemblyNames = new Dictionary<BindingRedirects, string>
@@ -32,7 +35,9 @@ namespace valreza.CaptureThis.Common.App
             { BindingRedirects.WorkflowCore, "valreza.Workflow.Core" },
             { BindingRedirects.NetLibXmlParser, "NetLibXmlParser" },
             { BindingRedirects.SystemMemory, "System.Memory" },
-            { BindingRedirects.NetFramework, "netstandard" }
+            { BindingRedirects.NetFramework, "netstandard" },
+            { BindingRedirects.AF, "valreza.AF.Common" },
+            { BindingRedirects.DevExpress, "DevExpress.Utils" }
         };
 
         public static void CreateOrUpdateAssemblyBinding(BindingRedirects bindingRedirect, string configFileName, ref bool configChanged, string rootPath = null)

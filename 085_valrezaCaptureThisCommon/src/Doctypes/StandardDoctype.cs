@@ -214,6 +214,15 @@ namespace valreza.CaptureThis.Common.Doctypes
             return System.Enum.TryParse(internalNameOfDoctype, true, out doctype) && doctype.IsInvoice();
         }
 
+        /// <summary>
+        /// Whether a doctype's internal name names one of the credit note standard doctypes.
+        /// </summary>
+        public static bool IsCreditNote(this string internalNameOfDoctype)
+        {
+            StandardDoctype doctype;
+            return System.Enum.TryParse(internalNameOfDoctype, true, out doctype) && doctype.IsCreditNote();
+        }
+
         public static bool IsFinalInvoice(this StandardDoctype doctype)
         {
             return doctype == StandardDoctype.FinalInvoiceFi || doctype == StandardDoctype.FinalInvoiceMM || doctype == StandardDoctype.FinalInvoiceMMFi;

@@ -25,6 +25,11 @@ namespace valreza.CaptureThis.Common.Files
         /// </summary>
         Nothing,
 
-        NewFile = Nothing
+        NewFile = Nothing,
+
+        // the thumbnail states of the learning tool (156): newly inserted, to be reinforced, unknown
+        Inserted = 4,
+        Reinforce = 5,
+        Unknown = 6
     }
 }

@@ -53,9 +53,6 @@ namespace valreza.CaptureThis.Common.Presentation
 			DevExpressSkin = "TorraRo";
 
 			var white = Color.White;
-			var yellowLighter3 = BrandColorYellowLighter3;
-			var redLighter3 = BrandColorRedLighter3;
-			var greenLighter3 = BrandColorGreenLighter3;
 
 			#region Brand color palette
 
@@ -113,6 +110,11 @@ namespace valreza.CaptureThis.Common.Presentation
 			BrandColorGreyLighter3 = ColorTranslator.FromHtml("#ECECEC");
 
 			#endregion
+
+			// read once the palette above is set
+			var yellowLighter3 = BrandColorYellowLighter3;
+			var redLighter3 = BrandColorRedLighter3;
+			var greenLighter3 = BrandColorGreenLighter3;
 
 			// Primary, secondary and tertiary colours are assigned after the palette, because they
 			// copy its current values.

@@ -298,6 +298,10 @@ namespace valreza.CaptureThis.Common.Presentation
         /// Farbe, falls Wert gar nicht im Dokument, aber trotzdem in Daten 
         /// </summary>        
         public Color ColorsForTraining_None { get; set; }
+        /// <summary>
+        /// Farbe, falls Wert sicher erkannt oder vom Benutzer bestätigt wurde (hellgrün wie Admin_Green)
+        /// </summary>
+        public Color ColorsForTraining_Green { get; set; } = Color.FromArgb(200, 232, 181);
 
         #endregion
 

@@ -51,6 +51,8 @@ namespace valreza.CaptureThis.Common.Recognition
         // used by the recognition engine (106)
         Field = 1300,
         Preview_Capture = 1301,
-        Preview_Learning = 1302
+        Preview_Learning = 1302,
+        // used by the learning tool (156): fields the user created on a DMS layout for annotations
+        UserFieldsForAnnotation = 16
     }
 }

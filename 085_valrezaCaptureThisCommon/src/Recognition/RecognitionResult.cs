@@ -405,6 +405,16 @@ namespace valreza.CaptureThis.Common.Recognition
 
     public static class RecognitionResultExtensions
     {
+        /// <summary>
+        /// The recognized value for display: the interpreted value (a date without time) when there is one, else the text.
+        /// </summary>
+        public static string GetRecognizedValueAsText(this RecognitionResult result)
+        {
+            if (result == null) return string.Empty;
+            if (result.InternalValue is System.DateTime date) return date.ToShortDateString();
+            return result.InternalValue != null ? System.Convert.ToString(result.InternalValue, System.Globalization.CultureInfo.CurrentCulture) : result.Text;
+        }
+
         public static bool IsNullOrEmpty(this RecognitionResult result)
         {
             return result == null || result.IsEmpty;

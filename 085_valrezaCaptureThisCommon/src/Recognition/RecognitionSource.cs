@@ -544,6 +544,22 @@ namespace valreza.CaptureThis.Common.Recognition
         [DisplayName("Standard")]
         Standard = 1701,
         [DisplayName("Geprüft")]
-        Verified = 1702
+        Verified = 1702,
+        // used by the learning tool (156): values set by an interactive command or by the
+        // processing queue, which a training's results don't replace
+        [DisplayName("Interaktiver Befehl")]
+        InteractiveCommand = 1760,
+        [DisplayName("Verarbeitungswarteschlange")]
+        ProcessingQueue = 1761,
+        // used by the learning tool (156): values from an XML template (a field of it or the whole template),
+        // and values the user fixed or selected in training
+        [DisplayName("XML-Vorlagenfeld")]
+        WithXmlTemplateField = 1762,
+        [DisplayName("XML-Vorlage")]
+        WithXmlTemplate = 1763,
+        [DisplayName("Vom Benutzer festgelegt")]
+        UserFixed = 1764,
+        [DisplayName("Vom Benutzer ausgewählt")]
+        UserSelection = 1765
     }
 }

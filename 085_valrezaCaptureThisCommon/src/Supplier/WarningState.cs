@@ -11,5 +11,9 @@ namespace valreza.CaptureThis.Common.Supplier
         Critical,
         Warning,
         Information,
+        // the sender list whose entries show the warning (156's TrainingListControl)
+        Trained,
+        Untrained,
+        Waiting2Export,
     }
 }

@@ -222,12 +222,12 @@ namespace valreza.LearningTool.Fingerprint
                         {
                             // Only keywords missing from the exact pass are retried, each adding
                             // at most one, so the share never exceeds 1.
-                            var elements = reader.GetItemsAtRectangle(combi.Region, WordType.IsshortGroup);
+                            var elements = reader.GetItemsAtRectangle(combi.Region, valreza.AF.Common.PageOcr.WordType.ShortGroup);
                             if (elements != null)
                             {
                                 // Example: 5 keywords, 2 exact and 1 similar gives 3/5 = 0.6,
                                 // which reaches the default PercentMatching.
-                                if (elements.Where(c => c.Text.IsSimilar(combi.Keyword)).Any())
+                                if (elements.Where(c => c.Text.IsSimilar(combi.Keyword, 80)).Any())
                                 {
                                     countMatching++;
                                 }

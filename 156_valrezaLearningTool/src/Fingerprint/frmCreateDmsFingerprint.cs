@@ -63,7 +63,7 @@ namespace valreza.LearningTool.Fingerprint
 
 
 
-                var fieldDefinitions = WorkingObject.Instance.MainManager.LearningFieldService.GetAllLearningFields();
+                var fieldDefinitions = WorkingObject.Instance.MainManager.LearningFieldService.GetAllLearningFields(fp.Id);
 
                 // Only fields of the source layout are copied; they are re-linked to the copy
                 // below.

@@ -7,6 +7,7 @@ using valreza.CaptureThis.Common.Fingerprints;
 using valreza.VectorFingerprints.Services;
 using valreza.Translation.Service;
 using Ninject;
+using valreza.Translation;
 
 namespace valreza.LearningTool.Fingerprint
 {

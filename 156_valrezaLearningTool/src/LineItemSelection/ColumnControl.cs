@@ -7,6 +7,7 @@ using valreza.CaptureThis.Common.Tools;
 using System.Linq;
 using System.Drawing;
 using valreza.AF.Common.PageOcr;
+using valreza.Translation;
 
 namespace valreza.LearningTool.LineItemSelection
 {
@@ -135,7 +136,7 @@ namespace valreza.LearningTool.LineItemSelection
         {
             if (null != OcrItemSelected)
             {
-                OcrItemSelectedEventArgs e = new OcrItemSelectedEventArgs(this.columnName, this.selectedItem, lastSelectedRegion);
+                OcrItemSelectedEventArgs e = new OcrItemSelectedEventArgs(this.columnName, this.selectedItem, lastSelectedRegion, false);
                 OcrItemSelected(this, e);
                 if (e.AbortSelection)
                 {

@@ -1,3 +1,4 @@
+using valreza.Learning.Domain.Entities.Recognition.LineItems;
 namespace valreza.LearningTool.LineItemSelection
 {
     using valreza.AF.Common.Exceptionhandling.Exceptions;
@@ -10,19 +11,14 @@ namespace valreza.LearningTool.LineItemSelection
     using valreza.AF.Presentation;
     using valreza.AF.Presentation.Forms;
     using valreza.CaptureThis.Common.Presentation;
-    using valreza.CaptureThis.Common.Presentation.UserControls.Completion;
     using valreza.CaptureThis.Common.Recognition;
     using valreza.CaptureThis.Common.Recognition.LineItems;
     using valreza.CaptureThis.Common.Training;
-    using valreza.CaptureThis.FormatDefinition;
-    using valreza.CaptureThis.FormatProvider.Presentation.Formate;
-    using valreza.CaptureThis.FormatProvider.Presentation.Phonenumber;
-    using valreza.CaptureThis.FormatProvider.Presentation.Routingcode;
-    using valreza.CaptureThis.FormatProvider.Presentation.Validation;
     using valreza.CompletionV2.Services;
     using valreza.CompletionV2.WinForm.Controls;
     using valreza.Learning.Core.IServices;
     using valreza.Learning.Core.Services;
+    using DatabaseSearchCacheHelper = valreza.Learning.Core.Services.DatabaseSearchCacheHelper;
     using valreza.Learning.Core.Services.Formate;
     using valreza.Learning.Domain.Entities;
     using valreza.Learning.Domain.Entities.CI;
@@ -31,12 +27,8 @@ namespace valreza.LearningTool.LineItemSelection
     using valreza.Learning.Domain.ValueObjects.Addresses;
     using valreza.Learning.Domain.ValueObjects.CI;
     using valreza.Learning.Domain.ValueObjects.Recognition.LineItems;
-    using valreza.LearningTool.LineItemSelection.Dialogs;
     using valreza.LearningTool.LineItems.Normalization;
-    using valreza.LearningTool.Properties;
     using valreza.LearningTool.UI.CI.Format;
-    using valreza.LearningTool.UI.Preferences.Format;
-    using valreza.LearningTest.FormatKram;
     using valreza.Translation;
     using valreza.Translation.Service;
     using Ninject;
@@ -47,7 +39,6 @@ namespace valreza.LearningTool.LineItemSelection
     using System.Linq;
     using System.Reflection;
     using System.Windows.Forms;
-    using valreza.AF.Presentation.Validation;
 
     public sealed class LineItemCellControl : ControlBase
     {
@@ -657,7 +648,7 @@ namespace valreza.LearningTool.LineItemSelection
                     // format at all. The tooltip names which case applies.
                     if (standardFormatMatchResult.HasFormatConflict || standardFormatMatchResult.FormatResults.Count == 0)
                     {
-                        lblError.Image = Resources.icon_warning;
+                        lblError.Image = Properties.Resources.icon_warning;
                         if (standardFormatMatchResult.HasFormatConflict)
                         {
                             errorToolTip.SetToolTip(lblError, translationService.Translate(TranslationKeys.Format_Konflikt, "Es ist ein Format Konflikt vorhanden.") + Environment.NewLine + translationService.Translate(TranslationKeys.Mehrere_Formate, "Mehrere Formate mit einem unterschiedlichen Ergebnis haben getroffen."));
@@ -1056,7 +1047,7 @@ namespace valreza.LearningTool.LineItemSelection
             // 
             this.btnCancel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.btnCancel.ContextMenuStrip = this.contextMenuStrip;
-            this.btnCancel.ImageOptions.Image = Resources.Cancel;
+            this.btnCancel.ImageOptions.Image = Properties.Resources.Cancel;
             this.btnCancel.ImageOptions.Location = DevExpress.XtraEditors.ImageLocation.TopLeft;
             this.btnCancel.Location = new Point(106, 2);
             this.btnCancel.Name = "btnCancel";
@@ -1068,7 +1059,7 @@ namespace valreza.LearningTool.LineItemSelection
             // 
             this.lblError.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.lblError.ContextMenuStrip = this.contextMenuStrip;
-            this.lblError.Image = Resources.icon_warning;
+            this.lblError.Image = Properties.Resources.icon_warning;
             this.lblError.Location = new Point(106, 25);
             this.lblError.Name = "lblError";
             this.lblError.Size = new Size(21, 21);

@@ -1,3 +1,4 @@
+using valreza.Learning.Domain.Entities.Recognition.LineItems;
 namespace valreza.LearningTool.LineItemSelection
 {
     using valreza.AF.Common.Extensions;
@@ -5,16 +6,13 @@ namespace valreza.LearningTool.LineItemSelection
     using valreza.AF.Common.Tools;
     using valreza.CaptureThis.Common.Presentation;
     using valreza.CaptureThis.Common.Training;
-    using valreza.Learning.Core.Interfaces.CI.FormatExpression;
     using valreza.Learning.Core.Services.Formate;
     using valreza.Learning.Domain.Entities.CI;
     using valreza.Learning.Domain.Entities.Profiles;
     using valreza.Learning.Domain.Entities.Recognition;
     using valreza.Learning.Domain.ValueObjects.CI;
     using valreza.Learning.Domain.ValueObjects.Recognition.LineItems;
-    using valreza.LearningTool.Properties;
     using valreza.LearningTool.UI.CI.Format;
-    using valreza.LearningTest.FormatKram;
     using valreza.Translation;
     using DevExpress.XtraEditors;
     using System;
@@ -291,7 +289,7 @@ namespace valreza.LearningTool.LineItemSelection
                 // text.
                 if (standardFormatMatchResult.HasFormatConflict || standardFormatMatchResult.FormatResults.Count == 0)
                 {
-                    this.lblError.Image = Resources.icon_warning;
+                    this.lblError.Image = Properties.Resources.icon_warning;
                     if (standardFormatMatchResult.HasFormatConflict)
                     {
                         this.errorToolTip.SetToolTip(this.lblError, TranslationService.Translate(TranslationKeys.Format_Konflikt) + Environment.NewLine + TranslationService.Translate(TranslationKeys.Mehrere_Formate));
@@ -324,7 +322,7 @@ namespace valreza.LearningTool.LineItemSelection
                 {
                     if (specialFormatMatchResult.IsOK() != true)
                     {
-                        this.lblError.Image = Resources.icon_warning;
+                        this.lblError.Image = Properties.Resources.icon_warning;
                         this.errorToolTip.SetToolTip(this.lblError, TranslationService.Translate(TranslationKeys.Ungültiges_Format));
                     }
                     else

@@ -30,7 +30,6 @@ using valreza.Learning.Domain.ValueObjects.CI;
 using valreza.Learning.Domain.ValueObjects.FieldBehaviour;
 using valreza.Learning.Domain.ValueObjects.Recognition.LineItems;
 using valreza.LearningTool.LineItems.V2;
-using valreza.LearningTool.Properties;
 using valreza.LearningTool.UI;
 using valreza.Translation;
 using valreza.VectorFingerprints.Services;
@@ -145,8 +144,8 @@ namespace valreza.LearningTool.LineItemSelection
                 }
                 else
                 {
-                    _lblCanContainUndefined.Image = Resources._109_AllAnnotations_Info_16x16_72;
-                    _lblIgnoreLineCount.Image = Resources._109_AllAnnotations_Info_16x16_72;
+                    _lblCanContainUndefined.Image = Properties.Resources._109_AllAnnotations_Info_16x16_72;
+                    _lblIgnoreLineCount.Image = Properties.Resources._109_AllAnnotations_Info_16x16_72;
                 }
             }
         }
@@ -191,7 +190,7 @@ namespace valreza.LearningTool.LineItemSelection
 
                 // A trained row remembers the first page it was trained on, and the viewer jumps
                 // there. A new row (null) gives -1 and leaves the current page unchanged.
-                int page = trainedItem == null ? -1 : trainedItem.FirstPage;
+                int page = trainedItem == null ? -1 : trainedItem.Data.GetPage();
                 if (page > -1)
                 {
                     WorkingObject.Instance.Viewer.Page = page;
@@ -1111,7 +1110,7 @@ namespace valreza.LearningTool.LineItemSelection
                     // a single line gives 1.
                     var lineCount = toAdd.OcrItem.MaxLine - toAdd.OcrItem.MinLine + 1;
                     toAdd.LineCount = lineCount;
-                    if (lineCount > 0)
+                    if (lineCount > 1)
                     {
                         toAdd.IsMultiLine = true;
                     }

@@ -7,7 +7,6 @@ using valreza.AF.Common.ImageViewer;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Learning.Domain.Entities.CI;
-using valreza.Learning.RemotingServer;
 using valreza.Learning.WinForms;
 using valreza.LearningTool.UI.Training;
 using valreza.Translation;

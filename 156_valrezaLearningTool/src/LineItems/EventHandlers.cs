@@ -1,4 +1,3 @@
-using valreza.Learning.Domain.Entities.Recognition.TrainedLineItems;
 
 namespace valreza.LearningTool.LineItems
 {

@@ -120,19 +120,19 @@ namespace valreza.LearningTool.LineItems
     {
       trainingSession = TrainingSession.Instance;
       List<TrainedLineItem> retval;
-      // Exact mode reads by supplier, General by fingerprint, and Trial always yields an empty
-      // list; any other mode throws.
+      // Supplier training reads by supplier, DMS training by fingerprint, and no training always
+      // yields an empty list; any other mode throws.
       switch (trainingSession.TrainControlMode)
       {
-        case TrainControlMode.Exact:
+        case TrainControlMode.SupplierTraining:
           retval = lineItemService.GetTrainedLineItemsForSupplier(trainingSession.CurrentSupplierInTraining.Id);
           break;
-        case TrainControlMode.General:
+        case TrainControlMode.DmsSupplierTraining:
           {
             retval = lineItemService.GetAllTrainedLineItemsForFingerprint(trainingSession.DmsFingerprint.Id);
             break;
           }
-        case TrainControlMode.Trial:
+        case TrainControlMode.None:
           retval = new List<TrainedLineItem>();
           break;
         default:

@@ -10,8 +10,8 @@ using valreza.CaptureThis.Common.Presentation;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Learning.Domain.ValueObjects.Files;
-using valreza.LearningTool.Properties;
 using Ninject;
+using valreza.Translation;
 
 namespace valreza.LearningTool.LineItems
 {
@@ -61,9 +61,9 @@ namespace valreza.LearningTool.LineItems
                 // one falls back to its resource when the container leaves it null.
                 if (LayoutContainer.CurrentLayoutContainer != null)
                 {
-                    lblView.Image = LayoutContainer.CurrentLayoutContainer.ViewIcon ?? Resources.icon_eye;
-                    lblEdit.Image = LayoutContainer.CurrentLayoutContainer.EditIcon ?? Resources.ico_edit;
-                    lblDelete.Image = LayoutContainer.CurrentLayoutContainer.TrashIcon ?? Resources.ico_del;
+                    lblView.Image = LayoutContainer.CurrentLayoutContainer.ViewIcon ?? Properties.Resources.icon_eye;
+                    lblEdit.Image = LayoutContainer.CurrentLayoutContainer.EditIcon ?? Properties.Resources.ico_edit;
+                    lblDelete.Image = LayoutContainer.CurrentLayoutContainer.TrashIcon ?? Properties.Resources.ico_del;
                 }
             }
         }
@@ -221,7 +221,7 @@ namespace valreza.LearningTool.LineItems
             this.lblEdit.Cursor = Cursors.Hand;
             this.lblEdit.Font = new Font("Arial Rounded MT Bold", 12F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.lblEdit.ForeColor = Color.Red;
-            this.lblEdit.Image = Resources.ico_edit;
+            this.lblEdit.Image = Properties.Resources.ico_edit;
             this.lblEdit.Location = new Point(81, 14);
             this.lblEdit.Name = "lblEdit";
             this.lblEdit.Size = new Size(32, 29);
@@ -234,7 +234,7 @@ namespace valreza.LearningTool.LineItems
             this.lblView.Cursor = Cursors.Hand;
             this.lblView.Font = new Font("Arial Rounded MT Bold", 12F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.lblView.ForeColor = Color.Black;
-            this.lblView.Image = Resources.icon_eye;
+            this.lblView.Image = Properties.Resources.icon_eye;
             this.lblView.Location = new Point(39, 14);
             this.lblView.Name = "lblView";
             this.lblView.Size = new Size(32, 29);
@@ -248,7 +248,7 @@ namespace valreza.LearningTool.LineItems
             this.lblDelete.Cursor = Cursors.Hand;
             this.lblDelete.Font = new Font("Arial Rounded MT Bold", 12F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.lblDelete.ForeColor = Color.Red;
-            this.lblDelete.Image = Resources.ico_del;
+            this.lblDelete.Image = Properties.Resources.ico_del;
             this.lblDelete.Location = new Point(123, 14);
             this.lblDelete.Name = "lblDelete";
             this.lblDelete.Size = new Size(32, 29);

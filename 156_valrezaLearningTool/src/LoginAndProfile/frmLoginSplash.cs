@@ -163,7 +163,7 @@ namespace valreza.LearningTool.LoginAndProfile
                     _translationService.Translate(xtraTabPageDbConnection);
                     _translationService.Translate(currentDatabaseLabel);
                     _translationService.Translate(databaseHistoryLabel);
-                    dbConnectionControl1.Translate();
+                    _translationService.Translate(dbConnectionControl1);
 
                     _translationService.Translate(xtraTabPageWorkflow);
                     _translationService.Translate(activateWorkflowLabelControl);
@@ -1332,7 +1332,7 @@ namespace valreza.LearningTool.LoginAndProfile
 
                 if (!_allConnections.Any(c => c.IsSimilar(e.DbConnection)))
                 {
-                    _allConnections.Add(e.DbConnection);
+                    _allConnections.Add((DBConnection)e.DbConnection);
                     cbConnectionHistory.Properties.Items.Add(e.DbConnection);
                 }
             }
@@ -2084,7 +2084,7 @@ namespace valreza.LearningTool.LoginAndProfile
                 {
                     LicenseOveruseCheckResult licenseOveruseCheckResult = _licensingService.CheckLicenseForPossibleOverusage();
                     RecognizedDocumentCounter documentCounter = _licensingService.GetRecognizedDocumentCounterFromDB();
-                    int documentsLeftInLicense = licensePageCount - documentCounter.GlobalDocumentCounter;
+                    long documentsLeftInLicense = licensePageCount - documentCounter.GlobalDocumentCounter;
                     if (licenseOveruseCheckResult == null || (licensePageCount == documentCount || _licensingService.GetActualCountingLicense(now) == null) && string.IsNullOrWhiteSpace(licenseOveruseCheckResult.Message))
                     {
                         ShowLicenseEmpty(showOnly, null);
@@ -2210,7 +2210,7 @@ namespace valreza.LearningTool.LoginAndProfile
 
         private void cbxUseWeb_CheckedChanged(object sender, EventArgs e)
         {
-            Settings.Default.UseWebConnection = cbxUseWF.Checked;
+            Settings.Default.UseWebConnection = ((CheckEdit)sender).Checked;
             if (Settings.Default.UseWebConnection)
             {
                 var msg = _translationService.Translate(TranslationKeys.UseWebConnection_Message);

@@ -1,10 +1,8 @@
 using System;
 using System.Threading;
 using System.Windows.Forms;
-using valreza.AF.Core.Saving;
 using valreza.AF.Presentation;
 using valreza.AF.Presentation.Forms;
-using valreza.CaptureIntelligence.Services.Implementations;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Tools;
@@ -15,6 +13,8 @@ using valreza.Learning.RemotingServer;
 using Ninject;
 using DevExpress.UserSkins;
 using valreza.Learning.WinForms;
+
+using LayoutFactory = valreza.AF.Presentation.LayoutFactory;
 
 namespace valreza.LearningTool.Remoteing
 {

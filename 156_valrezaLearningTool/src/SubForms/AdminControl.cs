@@ -164,7 +164,7 @@ namespace valreza.LearningTool.SubForms
 			// Hiding these four tabs here also forces the later lines to keep them hidden. The
 			// lookup tab is combined with its current visibility, and the tables tab is hidden in
 			// both branches below unless line items are licensed.
-			if (!learningSettings.AvailableFeatures.FeatureAvailable(Features.Cadoseek))
+			if (!learningSettings.AvailableFeatures.FeatureAvailable(Features.Fullversion))
 			{
 				xtraTabPageFieldTypes.PageVisible = false;
 				xtraTabFelder.PageVisible = false;
@@ -179,7 +179,7 @@ namespace valreza.LearningTool.SubForms
 			lookupAdminControl1.Visible = isLookupEnabled;
 
 			xtraTabEmailTrust.PageVisible = isAlwaysVisible;
-			if (valreza.LearningTool.Properties.Settings.Default.LineItemsActive && learningSettings.AvailableFeatures.FeatureAvailable(Features.LineItems))
+			if (valreza.LearningTool.Properties.Settings.Default.LineItemsActive && learningSettings.AvailableFeatures.FeatureAvailable(Features.LineItemTraining))
 			{
 				// This overrides any earlier setting of the tables tab. With line items active and
 				// licensed, it is shown only to VALREZA users with developer features on the

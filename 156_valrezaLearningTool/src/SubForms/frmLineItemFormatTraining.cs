@@ -2,16 +2,11 @@ using valreza.AF.Common.ImageViewer;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.Tools;
 using valreza.AF.Presentation.Forms;
-using valreza.AF.Presentation.Forms.PresentationExceptionAdapters;
 using valreza.CaptureIntelligence.Services;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Learning.Domain.ValueObjects.Files;
-using valreza.NG.Data.Entities.Recognition.LineItems;
-using valreza.Recognition.Services.Contract.Manager.LineItems;
-using valreza.Recognition.Services.Contract.RecognitionManager;
-using valreza.AF.Common.IoC;
 using valreza.Translation;
 using System;
 using System.Collections.Generic;
@@ -21,8 +16,9 @@ using System.Windows.Forms;
 using System.Drawing;
 using valreza.CaptureThis.Common.Training;
 using Ninject;
-using valreza.NG.Data.CoreServices;
 using valreza.LearningTool.LineItemSelection;
+using valreza.LearningTool.LineItems;
+using valreza.LearningTool.UI;
 
 
 namespace valreza.LearningTool.SubForms
@@ -204,7 +200,7 @@ namespace valreza.LearningTool.SubForms
 						regions.Add(new HighlightRegion(columnControl.SelectedItem.Region, Color.GreenYellow));
 					}
 				}
-				_viewer.DrawRectangle(regions, PaintMode.RedEdges, true);
+				_viewer.DrawRectangle(regions, PaintMode.ClearExistingRegions, true);
 			}
 		}
 

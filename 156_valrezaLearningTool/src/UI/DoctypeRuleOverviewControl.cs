@@ -13,6 +13,7 @@ using valreza.Learning.Domain.ValueObjects.Files;
 using valreza.Learning.Domain.ValueObjects.UIClasses;
 using valreza.Translation;
 using Ninject;
+using valreza.LearningTool.UI.ToolControls.OverviewControlsNew;
 
 namespace valreza.LearningTool.UI
 {
@@ -25,7 +26,7 @@ namespace valreza.LearningTool.UI
     {
         #region Member
 
-        private FieldOverviewData _data;
+        private StatisticOverviewData _data;
 
         private List<DoctypeRuleOverviewElementControl> _elements;
 
@@ -41,7 +42,7 @@ namespace valreza.LearningTool.UI
 
         #region Properties
 
-        public FieldOverviewData Data
+        public StatisticOverviewData Data
         {
             get
             {
@@ -185,7 +186,7 @@ namespace valreza.LearningTool.UI
 
         #endregion
 
-        public void Initialize(FieldOverviewData data)
+        public void Initialize(StatisticOverviewData data)
         {
             // The delete-all menu item keeps its designer state when there is no login.
             if (WorkingObject.Instance.Login != null)
@@ -262,7 +263,7 @@ namespace valreza.LearningTool.UI
                 }
                 else
                 {
-                    navigationPanel1.Initialize(e.LearningRange, new [] {_data.Fieldname});
+                    navigationPanel1.Initialize(e.LearningRange, new [] {_data.DisplayName});
                 }
                 
                 

@@ -140,9 +140,8 @@ namespace valreza.LearningTool.UI
                 stationInitialisationContainer,
                 workingObject.Login.User,
                 workingObject.SelectedClientIds,
-                documentsCanBeSearched:true,
-                documentsCanBeOpenedOnlyAsPdf:false,
-                additionalFilter:null,
+                canOpen:true,
+                documentMonitorFilter:null,
                 selectedClientNumbers:workingObject.SelectedClientNumbers);
 
             // The monitor form is reused by GetOrCreate, so old handlers are cleared first.
@@ -233,11 +232,11 @@ namespace valreza.LearningTool.UI
                 {
                     FormStatusHelper.ShowAllForms();
                     CompletionSession.Instance.OpenDocumentMonitorOnClose = true;
-                    e.Result = LoadDocumentResult.Success;
+                    e.Result = LoadDocumentResult.Ok;
                 }
                 else
                 {
-                    e.Result = LoadDocumentResult.Canceled;
+                    e.Result = LoadDocumentResult.None;
                 }
             }
             catch (Exception ex)
@@ -255,7 +254,7 @@ namespace valreza.LearningTool.UI
                 // depends on the exception text matching the translation exactly.
                 if (e.Message == message)
                 {
-                    e.Result = LoadDocumentResult.Canceled;
+                    e.Result = LoadDocumentResult.None;
                 }
                 else
                 {
@@ -315,7 +314,7 @@ namespace valreza.LearningTool.UI
 
                 // Errors from Train are handled inside this inner block and only show a message,
                 // so e.Result keeps the value it had before. Only exceptions thrown before this
-                // block, such as from CloseCurrentTraining, set Canceled or Error through the
+                // block, such as from CloseCurrentTraining, set None or Error through the
                 // outer catch.
                 try
                 {
@@ -326,11 +325,11 @@ namespace valreza.LearningTool.UI
 
                     if (canTrain)
                     {
-                        e.Result = LoadDocumentResult.Success;
+                        e.Result = LoadDocumentResult.Ok;
                     }
                     else
                     {
-                        e.Result = LoadDocumentResult.Failed;
+                        e.Result = LoadDocumentResult.Error;
                         DebugCTTools.WriteLine4Debug(
                             $@"Can not Load Document {leadingArchiveId}", true);
                     }
@@ -440,7 +439,7 @@ namespace valreza.LearningTool.UI
                    e.Message == TranslationKeys.
                                   Zuerst_geladenes_Dokument_schließen)
                 {
-                    e.Result = LoadDocumentResult.Canceled;
+                    e.Result = LoadDocumentResult.None;
                 }
                 else
                 {

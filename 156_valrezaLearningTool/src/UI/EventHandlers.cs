@@ -2,7 +2,6 @@ using System;
 
 using valreza.Learning.Domain.ValueObjects.Files;
 using valreza.AF.Common.PageOcr;
-using valreza.Learning.Domain.Entities.Recognition.Fingerprints;
 
 namespace valreza.LearningTool.UI
 {

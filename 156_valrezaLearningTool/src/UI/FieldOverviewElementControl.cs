@@ -10,8 +10,6 @@ using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Suppliers;
 using valreza.Learning.Domain.ValueObjects.FieldBehaviour;
 using valreza.Learning.Domain.ValueObjects.UIClasses;
-using valreza.Learning.Presentation.FormsOld;
-using valreza.Learning.Presentation.UserControls;
 using valreza.Translation;
 using valreza.Translation.Service;
 using Ninject;

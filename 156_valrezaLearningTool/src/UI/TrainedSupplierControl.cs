@@ -9,7 +9,6 @@ using System.Windows.Forms;
 
 using Ninject;
 
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
 using valreza.AF.Presentation;
@@ -21,8 +20,6 @@ using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Completion.DocumentMonitor.Forms;
 using valreza.Completion.DocumentMonitor.Support;
-using valreza.CompletionV2.WinForm.Statistic;
-using valreza.LearningTool.Properties;
 using valreza.LearningTool.UI.ToolControls.HeaderControls.SupplierControls;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses;
@@ -137,7 +134,7 @@ namespace valreza.LearningTool.UI
                 }
                 else
                 {
-                    btnRemoveTrainedRulesForSender.BackgroundImage = Resources.ico_del;
+                    btnRemoveTrainedRulesForSender.BackgroundImage = Properties.Resources.ico_del;
                 }
                 _commentIconActive=layoutContainer.CommentIconActive;
                 _commentIconInactive = layoutContainer.CommentIconInactive;
@@ -201,7 +198,7 @@ namespace valreza.LearningTool.UI
             {
                 var svc = IoC_Kernel.Kernel.Instance.Get<ISupplierService>();
                 //supplier is not the same of the statistic result, get it
-                _statisticMonitorResult.Supplier = svc.GetSupplier(_statisticMonitorResult.SupplierId, useCache: false);
+                _statisticMonitorResult.Supplier = svc.GetSupplier(_statisticMonitorResult.SupplierId);
                 if (_statisticMonitorResult.Supplier == null)
                 {
                     return;
@@ -305,7 +302,7 @@ namespace valreza.LearningTool.UI
                 
                 _statisticMonitorResult = statisticMonitorResult;
 
-                if (_statisticMonitorResult.AddressType == AddressType.Supplier || _statisticMonitorResult.AddressType == AddressType.SupplierGroup)
+                if (_statisticMonitorResult.AddressType == AddressType.Supplier || _statisticMonitorResult.AddressType == AddressType.SenderGroup)
                 {
                     // Supplier and group rows need a positive SupplierId to load the sender.
                     // Without one, the comment icon, counts, labels and tooltips are not updated
@@ -385,8 +382,8 @@ namespace valreza.LearningTool.UI
                 // Priority of the training count: the overview row takes the number of archive ids
                 // in the open training session, a training folder takes its own FileCount, and a
                 // sender takes FileCountEarlyTraining.
-                if (IsOverViewControl && TrainingSession.Instance.FileContainer != null)
-                    lblCountTraining.Text = TrainingSession.Instance.FileContainer.ArchiveIds.Count.ToString(numberFormat);
+                if (IsOverViewControl && TrainingSession.Instance.LearningFileContainer != null)
+                    lblCountTraining.Text = TrainingSession.Instance.LearningFileContainer.ArchiveIds.Count.ToString(numberFormat);
                 else if (statisticMonitorResult.AddressType == AddressType.Doctype)
                     lblCountTraining.Text = statisticMonitorResult.FileCount.ToString(numberFormat);
                 else
@@ -418,7 +415,7 @@ namespace valreza.LearningTool.UI
                     if (showAddressNumber && supplier != null && supplier.ClientId > 0)
                     {
                         var clientService = this.ServiceFactory.Get<IClientService>();
-                        var client = clientService.GetById(supplier.ClientId);
+                        var client = clientService.Get(supplier.ClientId);
                         string number2 = AssignedSenderControlV2.GetAddressNumber2(client, supplier, this.ServiceFactory);
                         if (string.IsNullOrEmpty(number2))
                         {
@@ -432,7 +429,7 @@ namespace valreza.LearningTool.UI
 
                     lblSupplierNumber.Text = customerSupplierNumber;
                 }
-                else if (statisticMonitorResult.AddressType == AddressType.SupplierGroup)
+                else if (statisticMonitorResult.AddressType == AddressType.SenderGroup)
                 {
                     lblSupplierNumber.Text = TranslationService.Translate(TranslationKeys.Absendergruppe, "Diverse");
                 }
@@ -457,9 +454,9 @@ namespace valreza.LearningTool.UI
 
                 // NaN would break the chart and the tooltip text, so an undefined quota is stored
                 // as 0 on the result itself.
-                if (double.IsNaN(statisticMonitorResult.ProductionQuota) || statisticMonitorResult.ProductionQuota.ToString() == "n. def.")
+                if (double.IsNaN(statisticMonitorResult.RecognitionPercent) || statisticMonitorResult.RecognitionPercent.ToString() == "n. def.")
                 {
-                    statisticMonitorResult.ProductionQuota = 0;
+                    statisticMonitorResult.RecognitionPercent = 0;
                 }
 
                 // _prodQuota starts null, so the first Initialize always writes the chart. After
@@ -517,7 +514,7 @@ namespace valreza.LearningTool.UI
             StringBuilder sb = new StringBuilder();
             foreach (var sender in senders)
             {
-                var client = clientService.GetById(sender.ClientId);
+                var client = clientService.Get(sender.ClientId);
                 if (client != null)
                 {
                     if (addressNumber2Enabled)
@@ -944,7 +941,7 @@ namespace valreza.LearningTool.UI
             // Groups and single senders are queued with different action types. The key is the
             // supplier's CustomerSupplierNumber together with the result's client and profile.
             queueService.InsertStatisticServiceQueueForEarlyTraining(supplier.CustomerSupplierNumber,
-                _statisticMonitorResult.ClientId, _statisticMonitorResult.ProfileId, supplier.IsSenderGroup ? ActionType.ActiveSenderGroup : ActionType.ActiveSupplier);
+                _statisticMonitorResult.ClientId, _statisticMonitorResult.ProfileId, supplier.IsSenderGroup ? ActionType.EarlyUnloadTrainingForSenderGroup : ActionType.EarlyUnloadTraining);
         }
 
         private void AddComment()
@@ -970,7 +967,7 @@ namespace valreza.LearningTool.UI
         {
             // Only supplier and group rows have a sender. Calling this for a training folder
             // throws instead of returning null.
-            if (this._statisticMonitorResult.AddressType != AddressType.SupplierGroup && this._statisticMonitorResult.AddressType != AddressType.Supplier)
+            if (this._statisticMonitorResult.AddressType != AddressType.SenderGroup && this._statisticMonitorResult.AddressType != AddressType.Supplier)
             {
                 throw new NotSupportedException(_statisticMonitorResult.AddressType.ToString());
             }
@@ -982,7 +979,7 @@ namespace valreza.LearningTool.UI
             var svcSupplier = this.ServiceFactory.Get<ISupplierService>();
             // A missing SupplierId yields null, which is also cached on the result. Callers such
             // as chkIgnoreStat_CheckedChanged then dereference it.
-            Supplier supplier = _statisticMonitorResult.SupplierId > 0 ? svcSupplier.GetSupplier(_statisticMonitorResult.SupplierId, useCache: false)
+            Supplier supplier = _statisticMonitorResult.SupplierId > 0 ? svcSupplier.GetSupplier(_statisticMonitorResult.SupplierId)
                 : null;
             _statisticMonitorResult.Supplier = supplier;
 
@@ -1312,7 +1309,7 @@ namespace valreza.LearningTool.UI
                     _toolTip.SetToolTip(lblSupplierNumber, _toolTipText);
                 }
                     
-                else if (_statisticMonitorResult.AddressType == AddressType.SupplierGroup)
+                else if (_statisticMonitorResult.AddressType == AddressType.SenderGroup)
                 {
                     _toolTipText = CreateSenderGroupToolTip(_statisticMonitorResult, out int tooltipAutoPopDelay);
                     _toolTip.SetToolTip(lblSupplierNumber, _toolTipText);
@@ -1329,13 +1326,13 @@ namespace valreza.LearningTool.UI
             if ( _statisticMonitorResult.ClientId > 0)
             {
                 var clientService = ServiceFactory.Get<IClientService>();
-                var client = clientService.GetById(_statisticMonitorResult.ClientId);
+                var client = clientService.Get(_statisticMonitorResult.ClientId);
                 if ( client == null )
                 {
                     // A client missing from the cache triggers one reload of the working clients
                     // before the lookup is repeated.
-                    clientService.InitCache(onlyGetWorking: true);
-                    client = clientService.GetById(_statisticMonitorResult.ClientId);
+                    clientService.InitCache(force: true);
+                    client = clientService.Get(_statisticMonitorResult.ClientId);
                 }
                 var showAddressNumber = WorkingObject.Instance.ChosenProfile.GetCustomSettingValue(
                     ProfileCustomSettingConstants.AddressesShowExternalNumber2, false);
@@ -1362,7 +1359,7 @@ namespace valreza.LearningTool.UI
                 if (DebugTools.IsDeveloperPC())
                 {
                     var addressService = IoC_Kernel.Kernel.Instance.Get<IAddressService>();
-                    var debugAddress = addressService.GetAddressByExternalNumber(_statisticMonitorResult.Number, AddressType.Supplier, DocumentInputType.FreeForm, _statisticMonitorResult.ClientId, _statisticMonitorResult.ProfileId);
+                    var debugAddress = addressService.GetAddressByExternalNumber(_statisticMonitorResult.Number, AddressType.Supplier, DocumentInputType.Incoming, _statisticMonitorResult.ClientId, _statisticMonitorResult.ProfileId);
                     if (debugAddress != null)
                     {
                         toolTipText += Environment.NewLine + debugAddress.ToLongAddressString();
@@ -1391,7 +1388,7 @@ namespace valreza.LearningTool.UI
                 var supplier = _statisticMonitorResult?.Supplier;
                 
                 var sTranslated = IoC_Kernel.Kernel.Instance.TryGet<ITranslationService>().Translate(TranslationKeys.Bitte_Namen_eingeben);
-                var newShortName = InputBox.ShowDialog(supplier.Name, sTranslated, string.Empty, true, anzahlErlaubterZeichenpasteBox: false);
+                var newShortName = InputBox.ShowDialog(supplier.Name, sTranslated, string.Empty, true);
                 // Blank input or an unchanged name leaves everything as it is. Otherwise the
                 // label, the supplier and the monitor result are updated before the group
                 // statistic is queued.
@@ -1408,7 +1405,7 @@ namespace valreza.LearningTool.UI
                     _supplierStatisticService.InsertOrUpdateSupplierMonitorResult(_statisticMonitorResult);
 
                     var _statisticService = IoC_Kernel.Kernel.Instance.Get<IStatisticService>();
-                    _statisticService.InsertStatisticServiceQueueForSupplierStatistic(_statisticMonitorResult.Number, _statisticMonitorResult.ClientId, _statisticMonitorResult.ProfileId, ActionType.ActiveSenderGroup);
+                    _statisticService.InsertStatisticServiceQueueForSupplierStatistic(_statisticMonitorResult.Number, _statisticMonitorResult.ClientId, _statisticMonitorResult.ProfileId, ActionType.Edit);
                 }
             }
             catch (Exception ex)

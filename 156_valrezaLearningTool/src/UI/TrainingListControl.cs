@@ -12,7 +12,6 @@ using valreza.AF.Common.CSVImportExport;
 using valreza.AF.Common.Exceptionhandling;
 using valreza.AF.Common.Exceptionhandling.ExceptionHandlers;
 using valreza.AF.Common.IoC_Kernel;
-using valreza.AF.Common.Supplier;
 using valreza.AF.Presentation;
 using valreza.AF.Presentation.Forms;
 using valreza.AF.Presentation.SplashScreen;
@@ -27,8 +26,6 @@ using valreza.CaptureThis.Common.Workflow;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses;
 using valreza.Learning.Core.IServices.Events;
-using valreza.Learning.Core.IServices.Profiles;
-using valreza.Learning.Core.IServices.Suppliers;
 using valreza.Learning.Core.IServices.Training;
 using valreza.Learning.Domain;
 using valreza.Learning.Domain.Entities.Addresses;
@@ -48,7 +45,6 @@ using valreza.Data;
 using valreza.LearningTool.UI.Training;
 using valreza.SystemReport.Services;
 using Ninject;
-using valreza.LearningTool.SupplierForms;
 using System.Data;
 using System.Data.Common;
 
@@ -208,7 +204,7 @@ namespace valreza.LearningTool.UI
         private void SortStatisticMonitorResultList()
 		{
 			//Set Defaults
-			if (_sortColumn == SortElementsEventArgs.ColumnSort.None ||
+			if (_sortColumn == SortElementsEventArgs.ColumnSort.Undefined ||
 				_sortColumn == SortElementsEventArgs.ColumnSort.Default)
 			{
 				_sortColumn = SortElementsEventArgs.ColumnSort.OpenDocumentCount;
@@ -514,7 +510,7 @@ namespace valreza.LearningTool.UI
 				var addressService = Kernel.Instance.Get<IAddressService>();
 				// -1 is passed as the first argument together with the profile id and the central
 				// routing type.
-				AddressConnectionConfiguration acc = addressService.GetAddressConnectionConfiguration(-1, profile.Id, AddressType.CentralDatabaseRouting);
+				AddressConnectionConfiguration acc = addressService.GetAddressConnectionConfiguration(-1, profile.Id, AddressType.Supplier);
 
 				if (acc == null ) return;
 
@@ -754,7 +750,7 @@ namespace valreza.LearningTool.UI
 	            if (!learningSettings.UseWorkflow)
                 {
 					IStatisticService statisticService = Kernel.Instance.Get<IStatisticService>();
-					CompletionImportResult importResult = statisticService.ImportCompletionData(WorkingObject.Instance.ChosenProfile);
+					CompletionImportResult importResult = statisticService.ImportCompletionData(WorkingObject.Instance.ChosenProfile, false);
 
 					if (importResult.ArchiveIdsWithError != null &&
 						importResult.ArchiveIdsWithError.Count > 0)
@@ -855,7 +851,7 @@ namespace valreza.LearningTool.UI
                 var suppliersWithoutQs = supplierStatisticService.GetVisibleSuppliersWithoutQs(
                     chosenProfile, 
                     selectedClientIds,
-                    new List<AddressType>() {AddressType.ArchiveDb, AddressType.CentralDatabaseRouting, AddressType.CentralDatabase}, 
+                    new List<AddressType>() {AddressType.Inbasket, AddressType.Classification, AddressType.SenderWithinClassification}, 
                     2000000);
 
                 if (suppliersWithoutQs != null)
@@ -1447,7 +1443,7 @@ namespace valreza.LearningTool.UI
 				foreach (StatisticMonitorResult sm in _statisticMonitorResults)
 				{
 					sm.IgnoreSupplierWarning = false;
-					if (sm.HasSupplier)
+					if (sm.Supplier != null)
 					{
 						sm.Supplier.IgnoreWarning = false;
 					}
@@ -1489,7 +1485,7 @@ namespace valreza.LearningTool.UI
             var topSenderCaption = TranslationService.Translate(TranslationKeys.TOP_Sender_Statistic, "TOP Absender Statistik");
 
             // This line is only reached when no exception was thrown, so analyzed is set by then.
-            analyzed.ExportAsCSVWithFileDialog(topSenderCaption);
+            DataTableToCSVHelper.ExportAsCSVWithFileDialog(analyzed, topSenderCaption);
         }
 
 		private void ExportFieldStatisticOverviewPerDocument()
@@ -1515,7 +1511,7 @@ namespace valreza.LearningTool.UI
 				var table = service.GetFieldStatisticOverviewPerDocument(clientIds, chosenDate.Value);
 
 				string tableDescription = TranslationService.Translate(TranslationKeys.Feldinformation_pro_Dokument);
-				table.ExportAsCSVWithFileDialog(tableDescription);
+				DataTableToCSVHelper.ExportAsCSVWithFileDialog(table, tableDescription);
 			}
 			else
 			{
@@ -1562,7 +1558,7 @@ namespace valreza.LearningTool.UI
 					TranslationService.Translate(TranslationKeys.Dunkelschaltung_Quote_Absender) :
 					TranslationService.Translate(TranslationKeys.Dunkelschaltung_Quote_Dokument);
 
-				table.ExportAsCSVWithFileDialog(tableDescription);
+				DataTableToCSVHelper.ExportAsCSVWithFileDialog(table, tableDescription);
 			}
 			else
 			{
@@ -1668,7 +1664,7 @@ namespace valreza.LearningTool.UI
 
 				if (!String.IsNullOrWhiteSpace(targetFile))
 				{
-					csvWriter.WriteTableToFile(table2, targetFile);
+					csvWriter.WriteTableToFile(table2, targetFile, false);
 
 					string template = TranslationService.Translate(TranslationKeys.Erfogreich_exportiert);
 					string message = string.Format(template, targetFile);
@@ -1719,7 +1715,7 @@ namespace valreza.LearningTool.UI
 
 				if (!String.IsNullOrWhiteSpace(targetFile))
 				{
-					csvWriter.WriteTableToFile(table, targetFile);
+					csvWriter.WriteTableToFile(table, targetFile, false);
 
                     string template = TranslationService.Translate(TranslationKeys.Erfogreich_exportiert);
                     string message = string.Format(template, targetFile);
@@ -1767,7 +1763,7 @@ namespace valreza.LearningTool.UI
 
 				if (!String.IsNullOrWhiteSpace(targetFile))
 				{
-					csvWriter.WriteTableToFile(table, targetFile);
+					csvWriter.WriteTableToFile(table, targetFile, false);
 
                     string template = TranslationService.Translate(TranslationKeys.Erfogreich_exportiert);
                     string message = string.Format(template, targetFile);
@@ -1904,7 +1900,7 @@ namespace valreza.LearningTool.UI
                 LoadingSplashScreen.CloseForm(false);
 
 				string tableDescription = TranslationService.Translate(TranslationKeys.Klassifizierungs_Schluesselwoerter_pro_Absender);
-				table.ExportAsCSVWithFileDialog(tableDescription); 
+				DataTableToCSVHelper.ExportAsCSVWithFileDialog(table, tableDescription); 
 			}
 			catch (Exception ex)
 			{

@@ -18,12 +18,10 @@ using valreza.CaptureThis.Common.Presentation.Layout;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Completion.DocumentMonitor.Forms;
 using valreza.Completion.DocumentMonitor.Support;
-using valreza.CompletionV2.WinForm.Statistic;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Events;
 using valreza.Learning.Core.IServices.Login;
 using valreza.Learning.Core.Services;
-using valreza.Learning.Domain.AbstractEntities;
 using valreza.Learning.Domain.Entities.Statistic;
 using valreza.Learning.Domain.ValueObjects.Suppliers;
 using valreza.Translation;
@@ -34,7 +32,6 @@ using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Login;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Suppliers;
-using valreza.LearningTool.Properties;
 
 using valreza.LearningTool.UI.LearningMonitorControls;
 
@@ -209,10 +206,10 @@ namespace valreza.LearningTool.UI
 
             if (!UpdateControl(statisticMonitorResult))
             {
-                DebugCTTools.WriteLine4Debug("InitializeOrRefresh not required! " + statisticMonitorResult.FullName);
+                DebugCTTools.WriteLine4Debug("InitializeOrRefresh not required! " + statisticMonitorResult.Number + " " + statisticMonitorResult.Name);
                 return;
             }
-            DebugCTTools.WriteLine4Debug("InitializeOrRefresh for " + statisticMonitorResult.FullName);
+            DebugCTTools.WriteLine4Debug("InitializeOrRefresh for " + statisticMonitorResult.Number + " " + statisticMonitorResult.Name);
 
             try
             {
@@ -384,7 +381,7 @@ namespace valreza.LearningTool.UI
         private static void PrintStatisticMonitorResult(StatisticMonitorResult statisticMonitorResult)
         {
             var sb = new StringBuilder();
-            sb.Append(String.Format("{0} FileCountInHistory: {1:N0}", statisticMonitorResult.FullName, statisticMonitorResult.FileCountInHistory));
+            sb.Append(String.Format("{0} FileCountInHistory: {1:N0}", statisticMonitorResult.Number + " " + statisticMonitorResult.Name, statisticMonitorResult.FileCountInHistory));
             var statisticMonitorResultStr = sb.ToString();
             DebugCTTools.WriteLine4Debug("TrainedSupplierControl: " + statisticMonitorResultStr);
         }
@@ -946,7 +943,7 @@ namespace valreza.LearningTool.UI
                 var configParameterService = this.ServiceFactory.Get<IStatisticService>();
 
                 // Sender groups and single senders are queued with different action types.
-                ActionType actionType = sender2.IsSenderGroup ? ActionType.OverSizeOfSenderGroup : ActionType.OverSizeOfSender;
+                ActionType actionType = sender2.IsSenderGroup ? ActionType.EarlyUnloadTrainingForSenderGroup : ActionType.EarlyUnloadTraining;
                 configParameterService.InsertStatisticServiceQueueForEarlyTraining(sender2.CustomerSupplierNumber, _statisticMonitorResult.ClientId, _statisticMonitorResult.ProfileId, actionType);
             }
             catch (Exception ex)
@@ -963,7 +960,7 @@ namespace valreza.LearningTool.UI
             try
             {
                 var configParameterService = this.ServiceFactory.Get<IStatisticService>();
-                _statisticMonitorResult = configParameterService.FillAndUpdateStatisticMonitorResult(ActionType.RecTimeQueue, _statisticMonitorResult);
+                _statisticMonitorResult = configParameterService.FillAndUpdateStatisticMonitorResult(ActionType.ANALYZING, _statisticMonitorResult);
                 this.InitializeOrRefresh(_statisticMonitorResult);
             }
             catch (Exception ex)

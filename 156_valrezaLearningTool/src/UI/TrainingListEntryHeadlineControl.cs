@@ -4,11 +4,8 @@ using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Presentation.Layout;
 using valreza.Translation;
 using valreza.AF.Common.Tools;
-using valreza.Translation.Services;
 using valreza.Learning.WinForms;
 using valreza.Learning.Data;
-using valreza.Learning.Core.ViewModels;
-using valreza.LearningTool.Properties;
 
 namespace valreza.LearningTool.UI
 {

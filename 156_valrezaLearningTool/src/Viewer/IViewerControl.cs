@@ -3,7 +3,6 @@ using System.Drawing;
 
 using valreza.Learning.Domain.ValueObjects.Files;
 using valreza.Learning.Domain.Entities.Lookup;
-using valreza.Learning.Domain.Entities.Recognition.Fingerprints;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.ImageViewer;
 using System.Collections.Concurrent;

@@ -41,6 +41,8 @@ using Ninject;
 
 namespace valreza.LearningTool.Viewer
 {
+    using Resources = valreza.LearningTool.Properties.Resources;
+
     public partial class ThumbnailControl : ControlBase
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(ThumbnailControl));

@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using valreza.Learning.Domain.ValueObjects.CI;
 using System.Collections.Generic;
@@ -50,6 +51,18 @@ namespace valreza.Learning.Domain.Entities.CI
         public virtual bool IsText()
         {
             return InternalName == "Text" || InternalName == "TextText";
+        }
+
+        /// <summary>
+        /// Whether this type can be added to a field that has the chosen types: it is not among
+        /// them yet, and the values of all types of one field are of the same .NET type.
+        /// </summary>
+        public virtual bool CanBeChosenForField(IEnumerable<FieldType> chosenFieldTypes)
+        {
+            var chosen = chosenFieldTypes?.ToList() ?? new List<FieldType>();
+            if (chosen.Any(type => ReferenceEquals(type, this) || (Id > 0 && type.Id == Id)))
+                return false;
+            return chosen.All(type => type.ValueType == ValueType);
         }
 
         public virtual object Clone()

@@ -29,5 +29,14 @@ namespace valreza.Learning.Domain.Entities.CI
         public virtual bool Active { get; set; }
         public virtual int RelatedFormatId { get; set; }
         public virtual string Name { get; set; }
+
+        /// <summary>
+        /// True when the other attachment names the same format with the same state; the container
+        /// and the id of the attachment itself are left out.
+        /// </summary>
+        public virtual bool CompareToWithoutContainerAndId(FormatAttached other)
+        {
+            return other != null && RelatedFormatId == other.RelatedFormatId && Active == other.Active && Name == other.Name;
+        }
     }
 }

@@ -64,6 +64,44 @@ namespace valreza.Learning.Domain.Entities.Doctypes
         }
 
         /// <summary>
+        /// Whether the other document type holds the same values (names, description, export
+        /// value, display name translations, standard doctype); the field and table lists are
+        /// compared by their own editors.
+        /// </summary>
+        public virtual bool CompareTo(Doctype other)
+        {
+            if (other == null)
+                return false;
+            return Name == other.Name && InternalName == other.InternalName && Description == other.Description &&
+                   ExportValue == other.ExportValue && StandardDoctype == other.StandardDoctype &&
+                   DisplayNameTranslationCSV == other.DisplayNameTranslationCSV;
+        }
+
+        /// <summary>
+        /// Copies the values that CompareTo compares onto the target, not its field and table lists.
+        /// </summary>
+        public virtual void WriteDataToNoFields(Doctype target)
+        {
+            target.Name = Name;
+            target.InternalName = InternalName;
+            target.Description = Description;
+            target.ExportValue = ExportValue;
+            target.StandardDoctype = StandardDoctype;
+            target.DisplayNameTranslationCSV = DisplayNameTranslationCSV;
+        }
+
+        /// <summary>
+        /// Copies all values onto the target, with copies of the field and table lists.
+        /// </summary>
+        public virtual void WriteDataTo(Doctype target)
+        {
+            WriteDataToNoFields(target);
+            target.ActiveFieldIds = new List<int>(ActiveFieldIds);
+            target.ActiveFields = new List<Field>(ActiveFields);
+            target.ActiveTableIds = new List<int>(ActiveTableIds);
+        }
+
+        /// <summary>
         /// A copy with its own field and table lists and its own display name translations.
         /// </summary>
         public virtual object Clone()

@@ -34,6 +34,15 @@ namespace valreza.Learning.Domain.Entities.Forms
             };
         }
 
+        /// <summary>True when form, name and template data agree (the int overload orders by name).</summary>
+        public virtual bool CompareTo(FormTemplate other)
+        {
+            if (other == null) return false;
+            if (FormId != other.FormId || Name != other.Name) return false;
+            if (TemplateData == null || other.TemplateData == null) return TemplateData == other.TemplateData;
+            return TemplateData.CompareTo(other.TemplateData);
+        }
+
         public virtual int CompareTo(object obj)
         {
             return string.Compare(Name, (obj as FormTemplate)?.Name, StringComparison.CurrentCulture);

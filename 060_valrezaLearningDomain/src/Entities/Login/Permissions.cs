@@ -93,6 +93,30 @@ namespace valreza.Learning.Domain.Entities.Login
         TechnicalAdmin = Admin,
         RuleDeleting = DeleteRule,
         AdminMonitorActivateStation = 39,
-        AdminMonitorDeleteDocuments = 40
+        AdminMonitorDeleteDocuments = 40,
+        // may open the client and maintenance tabs of the admin area (156 AdminControl)
+        UserdesignerActivate = 41,
+        // used by the learning tool (156)
+        AdministratorView = 42,
+        ChangeState = 43,
+        CompleteDocument = 44,
+        DeleteTrainedData = 45,
+        Document_Completion = 46,
+        Document_DeleteDocument = 47,
+        Document_MoveDocument = 48,
+        Document_MoveToRecognition = 49,
+        ExtendedConfiguration = 50,
+        KANN_TRAINED_SENDER_REGELN_LOESCHEN = 51,
+        LayoutSplittingAndReorganizing = 52,
+        Learning = 53,
+        ManageAssistents = 54,
+        ManageRules = 55,
+        ManuellMaintainingWithoutSupportAppointment = 56,
+        ModifyRuleSet = 57,
+        Rulereset = 58,
+        Rules = 59,
+        TrainSupplier = 60,
+        Training_DeleteRules = 61,
+        WriteRules = 62
     }
 }

@@ -26,6 +26,17 @@ namespace valreza.Learning.Domain.Entities.QA
 
         public int QACountLvl2 { get; set; }
 
+        /// <summary>
+        /// Whether the other level holds the same settings (the values that WriteDataTo copies).
+        /// </summary>
+        public bool CompareTo(QALevel other)
+        {
+            if (other == null)
+                return false;
+            return Level == other.Level && MinPercent == other.MinPercent && QACount == other.QACount &&
+                   QaMustBeCorrectCount == other.QaMustBeCorrectCount && QACountLvl2 == other.QACountLvl2;
+        }
+
         public void WriteDataTo(QALevel target)
         {
             target.Level = Level;
@@ -33,6 +44,26 @@ namespace valreza.Learning.Domain.Entities.QA
             target.QACount = QACount;
             target.QaMustBeCorrectCount = QaMustBeCorrectCount;
             target.QACountLvl2 = QACountLvl2;
+        }
+
+        /// <summary>A copy with every setting, field and profile included.</summary>
+        public object Clone()
+        {
+            return MemberwiseClone();
+        }
+
+        /// <summary>
+        /// In percent mode: how many documents must be checked so that a single wrong one still
+        /// keeps MinPercent correct (97 % needs 34). 100 % or more can never be shown, so the
+        /// count is int.MaxValue; no percentage needs none.
+        /// </summary>
+        public int GetDocumentsNeeded()
+        {
+            if (MinPercent <= 0)
+                return 0;
+            if (MinPercent >= 100)
+                return int.MaxValue;
+            return (int)Math.Ceiling(100m / (100 - MinPercent));
         }
     }
 }

@@ -74,7 +74,11 @@ namespace valreza.Learning.Domain.Entities.Statistic
         SupplierVisible = EarlyUnloadTraining,
         // used by the document monitor (116)
         SingleMonitorDataChanged = EarlyUnloadTraining,
-        SendergroupMonitorDataChanged = EarlyUnloadTrainingForSenderGroup
+        SendergroupMonitorDataChanged = EarlyUnloadTrainingForSenderGroup,
+        // the recognition of the files of a storage location after its training (156)
+        LocationRecognition = 29,
+        // the monitor entry of a sender that left a dissolved sender group (156)
+        CreatedForSupplier = 30
     }
 
     public static class ActionTypeExtensions

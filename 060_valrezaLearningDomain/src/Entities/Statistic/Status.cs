@@ -39,7 +39,12 @@ namespace valreza.Learning.Domain.Entities.Statistic
         Unprocessed = 7,
         Running = 8,
         Processed = 9,
-        Error = 10
+        Error = 10,
+
+        /// <summary>
+        /// The statistic of the document is settled (the learning tool reloads the document then)
+        /// </summary>
+        Fixed = 11
 
 
     }

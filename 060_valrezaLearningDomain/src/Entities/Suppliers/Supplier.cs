@@ -51,6 +51,21 @@ namespace valreza.Learning.Domain.Entities.Suppliers
         public virtual Dictionary<int, List<RoutedSupplier>> RoutedSuppliersForProfiles { get; set; } = new Dictionary<int, List<RoutedSupplier>>();
 
         /// <summary>
+        /// The warnings found for the sender in the training list (not stored with the supplier).
+        /// </summary>
+        public virtual List<Warning> Warnings { get; set; } = new List<Warning>();
+
+        /// <summary>
+        /// Documents were recognised for this sender number but completed for another one, or the reverse.
+        /// </summary>
+        public virtual bool HasSupplierConflict { get; set; }
+
+        /// <summary>
+        /// The files completed for this sender, by the other sender number they were recognised as.
+        /// </summary>
+        public virtual Dictionary<string, List<string>> WrongSupplierFiles { get; set; } = new Dictionary<string, List<string>>();
+
+        /// <summary>
         /// The statistic selects the documents of a single sender by its id and those of a sender
         /// group by the group's id; the other id is -1.
         /// </summary>

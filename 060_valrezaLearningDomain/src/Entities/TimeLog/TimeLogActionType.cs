@@ -56,6 +56,10 @@ namespace valreza.Learning.Domain.Entities.TimeLog
         TrainOnKeyword = DmsTrainingFürDokumentAbgeschlossen,
         TrainOnSender = SupplierTrainingFürDokumentAbgeschlossen,
         // used by the completion screen (116)
-        ArchiveDocumentToCompletionClient = 2001
+        ArchiveDocumentToCompletionClient = 2001,
+        // used by the learning tool (156): a file opened in training, by mode
+        TrainingSupplier = 2002,
+        TrainingClient = 2003,
+        BacktrackingSupplier = 2004
     }
 }

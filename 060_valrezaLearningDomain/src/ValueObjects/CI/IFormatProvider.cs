@@ -25,5 +25,10 @@ namespace valreza.Learning.Domain.ValueObjects.CI
         /// The [CiFormat] attribute of the format class, null without one.
         /// </summary>
         valreza.CaptureThis.Common.CaptureIntelligence.CiFormatAttribute GetAttribute();
+
+        /// <summary>
+        /// False for helper formats that take no part in OCR training.
+        /// </summary>
+        bool IsFormatForTraining { get; }
     }
 }

@@ -42,6 +42,10 @@ namespace valreza.Learning.Domain.ValueObjects.FieldBehaviour
         // used by the document details (116)
         Complete = 19,
         IsMandatory = MandatoryField,
-        IsSafe = MustBeSafe
+        IsSafe = MustBeSafe,
+        // the default completion levels of the learning tool's field admin (156)
+        Full = 20,
+        Light = 21,
+        H2Completion = 22
     }
 }

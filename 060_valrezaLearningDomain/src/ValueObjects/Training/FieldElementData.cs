@@ -25,6 +25,10 @@ namespace valreza.Learning.Domain.ValueObjects.Training
         public bool DoTraining { get; set; }
         public bool NotTrainable { get; set; }
         public bool RecognitionError { get; set; }
+        public bool Recognized { get; set; }
+        public bool OcrError { get; set; }
+        public bool CompletionError { get; set; }
+        public bool ValueEqualsCompletion { get; set; }
         public bool NotOnDocument { get; set; }
         public bool TrainedOnDocument { get; set; }
         public bool IsSenderRule { get; set; }

@@ -194,6 +194,17 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
             return cells.Select(c => c.Region).Aggregate(Rectangle.Union);
         }
 
+        /// <summary>
+        /// The union of the cell regions on the page without the cells of the given columns,
+        /// else Rectangle.Empty.
+        /// </summary>
+        public Rectangle Region(int page, List<string> columnNamesToIgnore)
+        {
+            var cells = LinkedDataCells.Where(c => c.Page == page && c.Region != Rectangle.Empty && (columnNamesToIgnore == null || !columnNamesToIgnore.Contains(c.ColumnName))).ToList();
+            if (cells.Count == 0) return Rectangle.Empty;
+            return cells.Select(c => c.Region).Aggregate(Rectangle.Union);
+        }
+
         public IEnumerator<LineItemDataCell> GetEnumerator()
         {
             return LinkedDataCells.ToList().GetEnumerator();
@@ -205,6 +216,9 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         }
 
         public LineItemDataCell this[string columnName] => LinkedDataCells.FirstOrDefault(c => c.ColumnName == columnName);
+
+        /// <summary>The cell of the table's column at the given index; null when the row has none there.</summary>
+        public LineItemDataCell this[int columnIndex] => this[DataTable.Columns[columnIndex].ColumnName];
 
         public bool ContainsColumn(string columnName)
         {

@@ -241,6 +241,23 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
             return row;
         }
 
+        /// <summary>The row at the given index.</summary>
+        public LineItemDataRow this[int index] => Rows[index];
+
+        /// <summary>
+        /// The outline of the table on each page it has cells on, without the cells of the given
+        /// columns, so that their regions don't stretch it.
+        /// </summary>
+        public List<valreza.AF.Common.ImageViewer.HighlightRegion> GetRegions(List<string> columnNamesToIgnore)
+        {
+            var ignore = columnNamesToIgnore ?? new List<string>();
+            return Rows.SelectMany(r => r.LinkedDataCells)
+                .Where(c => c.Page > 0 && !c.Region.IsEmpty && !ignore.Contains(c.ColumnName))
+                .GroupBy(c => c.Page)
+                .Select(g => new valreza.AF.Common.ImageViewer.HighlightRegion(string.Empty, g.Select(c => c.Region).Aggregate(System.Drawing.Rectangle.Union), valreza.AF.Presentation.ColorLibrary.lineItem_rowRegionOnViewer, g.Key))
+                .ToList();
+        }
+
         /// <summary>
         /// The rectangle around all cells of the table on the page; empty when it has none there.
         /// </summary>

@@ -4,33 +4,23 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
 using valreza.AF.Common.Tools;
-using valreza.AF.Common.Translations;
-using valreza.AF.Data.ValueObjects.Results;
 using valreza.AF.Presentation.Forms;
 using valreza.CaptureThis.Common.Presentation;
-using valreza.CaptureThis.Common.Translation;
-using valreza.CompletionV2.WinForm.Data.Lookup;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.Services.Lookups;
 using valreza.Learning.Domain.Entities.Recognition.Normalization;
 using valreza.Learning.Domain.Entities.Recognition.Normalization.Steps;
-using valreza.Learning.Domain.Entities.Recognition.Templates;
 using valreza.LearningTool.LineItems.Normalization.StepControls;
 using valreza.LearningTool.UI.BaseClasses;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.LearningTool.LineItems.Normalization.StepControls;
 using System.Linq;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
-using valreza.AF.Presentation.MessageBoxCustomization;
-using valreza.CaptureThis.Common.Translation;
 using valreza.CaptureThis.Common.Presentation;
-using valreza.CompletionV2.WinForm.Data.Lookup;
 using valreza.Learning.Core.IServices;
 using valreza.CaptureThis.Common.Lookup;
 using valreza.CaptureThis.Common;
 using System.Xml.Linq;
 using valreza.AF.Presentation;
-using valreza.Learning.Data.IRepositories.Repositories;
 using valreza.Translation;
 using System.Security.Policy;
 using valreza.Translation.Service;
@@ -127,7 +117,7 @@ namespace valreza.LearningTool.LineItems.Normalization
             // In the designer no services are resolved, so the form stays empty there.
             if (DesignMode || DebugTools.IsVisualStudio)
             { return; }
-            contentManagementControlNormalizations.ViewButtons(ContentManagementControl.Action.SAVE | ContentManagementControl.Action.CANCEL | ContentManagementControl.Action.DELETE);
+            contentManagementControlNormalizations.ViewButtons(ContentManagementControl.Action.save | ContentManagementControl.Action.cancel | ContentManagementControl.Action.delete);
             _usedNormalizationNames = usedNormalizationNames;
             _translationService = IoC_Kernel.Kernel.Instance.Get<ITranslationService>();
             Translate();
@@ -528,7 +518,7 @@ namespace valreza.LearningTool.LineItems.Normalization
                 {
                     return;
                 }
-                UpdateSelectedNormalizationSteps(_currentNormalizationControlToDisplay, PriorizationType.UP);
+                UpdateSelectedNormalizationSteps(_currentNormalizationControlToDisplay, PriorizationType.Up);
             }
             catch (Exception ex)
             {
@@ -546,7 +536,7 @@ namespace valreza.LearningTool.LineItems.Normalization
                 {
                     return;
                 }
-                UpdateSelectedNormalizationSteps(_currentNormalizationControlToDisplay, PriorizationType.DOWN);
+                UpdateSelectedNormalizationSteps(_currentNormalizationControlToDisplay, PriorizationType.Down);
             }
             catch (Exception ex)
             {
@@ -564,7 +554,7 @@ namespace valreza.LearningTool.LineItems.Normalization
 
                 switch (e.clickedButton)
                 {
-                    case ContentManagementControl.Action.SAVE:
+                    case ContentManagementControl.Action.save:
                         if (CheckNormalization())
                         {
                             if (!SaveNormalizationContainer())
@@ -578,7 +568,7 @@ namespace valreza.LearningTool.LineItems.Normalization
                         _deleted = false;
                         break;
 
-                    case ContentManagementControl.Action.CANCEL:
+                    case ContentManagementControl.Action.cancel:
                         _deleted = false;
                         _saved = false;
                         lstSelectedNormalizationSteps.Items.Clear();
@@ -587,7 +577,7 @@ namespace valreza.LearningTool.LineItems.Normalization
                         // goes back to a blank chain that uses the current test text.
                         InitNormalizationControl(tbSelectedCellValue.Text, _normalisationContainer.Id);
                         break;
-                    case ContentManagementControl.Action.DELETE:
+                    case ContentManagementControl.Action.delete:
                         // A container that was never saved has no stored record, so Delete does
                         // nothing.
                         if (_normalisationContainer.Id > 0)
@@ -607,7 +597,7 @@ namespace valreza.LearningTool.LineItems.Normalization
                             }
                         }
                         break;
-                    case ContentManagementControl.Action.CLOSE:
+                    case ContentManagementControl.Action.close:
                         _deleted = _saved = false;
                         break;
                     default:

@@ -21,26 +21,22 @@ using valreza.Learning;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.Services.LineItems.Training;
 using valreza.Learning.Data.IRepositories.LineItems;
-using valreza.Learning.Domain.Entities.DataViewer;
 using valreza.Learning.Domain.Entities.Doctypes;
-using valreza.Learning.Domain.Entities.Fields;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.LearningTool.LineItemSelection;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Learning.Domain.ValueObjects.Files;
-using valreza.Learning.Presentation.Services;
 using valreza.LearningTool;
 using valreza.Learning.Data.IRepositories;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
-using valreza.LearningTool.Properties;
-using valreza.Learning.IServices;
 using Iesi.Collections.Generic;
 using valreza.AF.Data.UnitOfWork;
 using valreza.CaptureThis.Common.Workflow;
 using Ninject;
 using Ninject.Parameters;
+using valreza.Translation;
 
 namespace valreza.LearningTool.LineItems.V2
 {
@@ -767,7 +763,7 @@ namespace valreza.LearningTool.LineItems.V2
             {
                 // Only rules whose Source is Training count toward unsaved changes. Other sources
                 // are skipped even if they were modified.
-                if (trainedItems.Key.Source != Learning.Domain.Entities.Recognition.LineItems.LineItemsSource.Training)
+                if (trainedItems.Key.Source != valreza.CaptureThis.Common.Recognition.RecognitionSource.SenderTraining)
                     continue;
                 if (MustSafe(trainedItems.Key, trainedItems.Value))
                     return true;
@@ -1475,7 +1471,7 @@ namespace valreza.LearningTool.LineItems.V2
             finally
             {
                 Initialized = false;
-                InitializationState = CaptureThis.Common.InitializationState.Reset;
+                InitializationState = CaptureThis.Common.InitializationState.NotInitialized;
 
                 _eventController.EnableEvents();
                 _initializeControllEventController.EnableEvents();

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using valreza.AF.Common.Exceptions;
 using valreza.AF.Common.Extensions;
 
 namespace valreza.LearningTool.UI.Admin

@@ -30,7 +30,6 @@ using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Learning.Domain.Entities.Statistic;
 using valreza.Learning.WinForms.Lookups.V2;
-using valreza.LearningTool.Properties;
 using valreza.LearningTool.UI.Admin.Controls;
 using valreza.LearningTool.UI.Admin.Controls.FieldEditingControls;
 using valreza.Translation;
@@ -175,7 +174,7 @@ namespace valreza.LearningTool.UI.AdminControls
                     tableDataPanel.Visible = false;
                 }
 
-                TooltipLayoutUpdater.SetDefaultLayout(toolTip1);
+                ToolTipLayoutUpdater.SetDefaultLayout(toolTip1);
                 Translate();
             }
 
@@ -247,16 +246,16 @@ namespace valreza.LearningTool.UI.AdminControls
                 // check hides its check field and its status and text fields.
                 if (currentProfile.GetCustomSettingValue(ProfileCustomSettingConstants.FactualCheckEnabled, true) == false)
                 {
-                    _fields = _fields.Where(x => !x.InternalName.IsFactualCheck()
-                                                 && !x.InternalName.IsFactualCheckDetailStatusField()
-                                                 && !x.InternalName.IsFactualCheckHeaderStatusTextField()).ToList();
+                    _fields = _fields.Where(x => !InternalNameFieldMapper.IsFactualCheckField(x.InternalName)
+                                                 && !InternalNameFieldMapper.IsFactualCheckDetailStatusField(x.InternalName)
+                                                 && !InternalNameFieldMapper.IsFactualCheckHeaderStatusTextField(x.InternalName)).ToList();
                 }
 
                 if (currentProfile.GetCustomSettingValue(ProfileCustomSettingConstants.FormalCheckEnabled, true) == false)
                 {
-                    _fields = _fields.Where(x => !x.InternalName.IsFormalCheck()
-                                                 && !x.InternalName.IsAnyFormalCheckStatusField()
-                                                 && !x.InternalName.IsAnyFormalCheckTextField()).ToList();
+                    _fields = _fields.Where(x => !InternalNameFieldMapper.IsFormalCheck(x.InternalName)
+                                                 && !InternalNameFieldMapper.IsAnyFormalCheckStatusField(x.InternalName)
+                                                 && !InternalNameFieldMapper.IsAnyFormalCheckTextField(x.InternalName)).ToList();
                 }
 
                 _tables = lineItemService.GetTables();
@@ -1145,7 +1144,7 @@ namespace valreza.LearningTool.UI.AdminControls
                     case ContentManagementControl.Action.Delete:
                         Delete();
                         break;
-                    case ContentManagementControl.Action.Sync:
+                    case ContentManagementControl.Action.Refresh:
                         Initialize();
                         break;
 

@@ -164,7 +164,7 @@ namespace valreza.LearningTool.UI.AdminControls
 			{
 				level.Level = 3;
 				
-				level.StatusDark = radioDarkInCompletion.Checked ? DarkStatus.Black : DarkStatus.White;
+				level.StatusDark = radioDarkInCompletion.Checked ? DarkStatus.Black : DarkStatus.Green;
 
 				// QACountLvl2 is written only in count mode, and MinPercent only in percent mode.
 				// int.Parse throws on bad text, so this relies on ValidateControls having returned

@@ -14,8 +14,8 @@ using valreza.AF.Presentation.Controls.Helper;
 using valreza.AF.Presentation.Forms;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Presentation;
-using valreza.CaptureThis.Common.Toolkit;
 using Ninject;
+using SizeContainer = valreza.CompletionV2.WinForm.Programmability.SizeContainerCompletion;
 
 namespace valreza.LearningTool.UI.BaseClasses
 {

@@ -476,12 +476,12 @@ namespace valreza.LearningTool.UI.Classification
                 this.txtKeywordsCount.Text = par.MinCountForKeywordSearch.ToString();
                 this.chkRemoveBackVectors.Checked = par.RemoveBackVectors;
                 this.chkUseAngleForScaling.Checked = par.UseAnlgeForScaling;
-                this.chkPagesByVectors.Checked = (par.PageMatching == DmsParametersV2.PageMatchingMethod.ByVector);
+                this.chkPagesByVectors.Checked = (par.PageMatching == DmsParametersV2.PageMatchingMethod.GetPageByVectors);
                 // If KeywordSearch matches none of the three methods, all radio buttons end up
-                // unchecked. GetKeywordSearchMethod then falls back to OnAllDocuments.
-                this.rdOnAll.Checked = (par.KeywordSearch == DmsParametersV2.KeywordSearchMethod.OnAllDocuments);
-                this.rdMinCount.Checked = (par.KeywordSearch == DmsParametersV2.KeywordSearchMethod.OnMinCount);
-                this.rdPercent.Checked = (par.KeywordSearch == DmsParametersV2.KeywordSearchMethod.OnPercent);
+                // unchecked. GetKeywordSearchMethod then falls back to OnAll.
+                this.rdOnAll.Checked = (par.KeywordSearch == DmsParametersV2.KeywordSearchMethod.OnAll);
+                this.rdMinCount.Checked = (par.KeywordSearch == DmsParametersV2.KeywordSearchMethod.MinCount);
+                this.rdPercent.Checked = (par.KeywordSearch == DmsParametersV2.KeywordSearchMethod.Percent);
                 
                 // Werte für AM-Ende-entfernen bestimmen und setzen
                 String removeItems = "";
@@ -514,13 +514,13 @@ namespace valreza.LearningTool.UI.Classification
                 // OR, mean. CreateFromGui maps them back in the same order.
                 switch (par.RelationMatching)
                 {
-                    case DmsParametersV2.RelationMatchingMethod.All:
+                    case DmsParametersV2.RelationMatchingMethod.AND:
                         this.cmbRelationMatching.SelectedIndex = 0;
                         break;
-                    case DmsParametersV2.RelationMatchingMethod.Any:
+                    case DmsParametersV2.RelationMatchingMethod.OR:
                         this.cmbRelationMatching.SelectedIndex = 1;
                         break;
-                    case DmsParametersV2.RelationMatchingMethod.Mean:
+                    case DmsParametersV2.RelationMatchingMethod.MEDIAN:
                         this.cmbRelationMatching.SelectedIndex = 2;
                         break;
                     default:
@@ -807,13 +807,13 @@ namespace valreza.LearningTool.UI.Classification
                 switch (this.cmbRelationMatching.SelectedIndex)
                 {
                     case 0:
-                        param.RelationMatching = DmsParametersV2.RelationMatchingMethod.All;
+                        param.RelationMatching = DmsParametersV2.RelationMatchingMethod.AND;
                         break;
                     case 1:
-                        param.RelationMatching = DmsParametersV2.RelationMatchingMethod.Any;
+                        param.RelationMatching = DmsParametersV2.RelationMatchingMethod.OR;
                         break;
                     case 2:
-                        param.RelationMatching = DmsParametersV2.RelationMatchingMethod.Mean;
+                        param.RelationMatching = DmsParametersV2.RelationMatchingMethod.MEDIAN;
                         break;
                     default:
                         throw new NotImplementedException("Unbekannte Matchingmethode für 1D-Vektoren");
@@ -843,10 +843,10 @@ namespace valreza.LearningTool.UI.Classification
         private DmsParameters.PageMatchingMethod GetPageMatchingMethod()
         {
             // Page matching is by keyword unless chkPagesByVectors is checked.
-            DmsParameters.PageMatchingMethod result = DmsParameters.PageMatchingMethod.ByKeyword;
+            DmsParameters.PageMatchingMethod result = DmsParameters.PageMatchingMethod.GetPageByKeywords;
             if (chkPagesByVectors.Checked == true)
             {
-                result = DmsParameters.PageMatchingMethod.ByVector;
+                result = DmsParameters.PageMatchingMethod.GetPageByVectors;
             }
             return result;
         }
@@ -856,19 +856,19 @@ namespace valreza.LearningTool.UI.Classification
             DmsParameters.KeywordSearchMethod result;
             if (rdOnAll.Checked == true)
             {
-                result = DmsParameters.KeywordSearchMethod.OnAllDocuments;
+                result = DmsParameters.KeywordSearchMethod.OnAll;
             }
             else if (rdMinCount.Checked == true)
             {
-                result = DmsParameters.KeywordSearchMethod.OnMinCount;
+                result = DmsParameters.KeywordSearchMethod.MinCount;
             }
             else if (rdPercent.Checked == true)
             {
-                result = DmsParameters.KeywordSearchMethod.OnPercent;
+                result = DmsParameters.KeywordSearchMethod.Percent;
             }
             else
             {
-                result = DmsParameters.KeywordSearchMethod.OnAllDocuments;
+                result = DmsParameters.KeywordSearchMethod.OnAll;
             }
             return result;
         }

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using FieldDefinitions;
 
 namespace valreza.LearningTool.UI.FingerprintControls
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using valreza.AF.Common.PageOcr;
 using valreza.Learning.Domain.ValueObjects.Files;
 using valreza.Learning.Domain.Entities.Doctypes;
-using valreza.Learning.IServices;
 using valreza.Learning;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Domain.Entities.Recognition;
@@ -34,7 +33,7 @@ namespace valreza.LearningTool.UI.FingerprintControls
         /// Seeds the results with the fingerprint's own combinations, then adds each short group of
         /// the sample not matched by any result yet, so a keyword and region pair appears once.
         /// </summary>
-        private List<RegionKeywordCombinationResult> GetResultsForFiles(List<LearningFile> files, Fingerprint fpToCheck, IMainManager manager, List<Doctype> allDoctypes, Profile profile)
+        private List<RegionKeywordCombinationResult> GetResultsForFiles(List<LearningFile> files, valreza.Learning.Domain.Entities.Recognition.Fingerprint fpToCheck, IMainManager manager, List<Doctype> allDoctypes, Profile profile)
         {
             var results = new List<RegionKeywordCombinationResult>();
             // Distinct pages used by the fingerprint's combinations; an empty list means every

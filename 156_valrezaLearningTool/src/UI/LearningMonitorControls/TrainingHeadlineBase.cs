@@ -4,16 +4,12 @@ using valreza.AF.Presentation;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Tools;
-using valreza.CaptureThis.Common.UserInterface;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses;
 using valreza.Learning.Core.IServices.Addresses.Clients;
-using valreza.Learning.Core.IServices.Doctypes;
-using valreza.Learning.Core.IServices.DocumentProcessing;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Suppliers;
-using valreza.Learning.Domain.Entities.Trainings;
 using valreza.LearningTool.UI.ToolControls.HeaderControls.SupplierControls;
 using System;
 using System.Collections.Generic;
@@ -25,14 +21,10 @@ using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Translation;
 using valreza.Translation.Service;
 using valreza.CaptureThis.Common.Doctypes;
-using valreza.Workflow.Core.Stations.LearningProcessing;
 using DevExpress.XtraCharts;
-using valreza.Learning.Core.IServices.Statistic;
 using valreza.Learning.Domain.ValueObjects.Suppliers;
 using valreza.Learning.Domain.Entities.Statistic;
-using valreza.Learning.Core.IServices.Suppliers;
 using Ninject;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 
 namespace valreza.LearningTool.UI.LearningMonitorControls
 {
@@ -222,7 +214,7 @@ namespace valreza.LearningTool.UI.LearningMonitorControls
                         var statisticService = IoC_Kernel.Kernel.Instance.Get<IStatisticService>();
                         // Queues a modify action for this sender's statistics, keyed by number,
                         // client and profile.
-                        statisticService.InsertStatisticServiceQueueForSupplierStatistic(statisticMonitorResult.Number, statisticMonitorResult.ClientId, statisticMonitorResult.ProfileId, ActionType.ModifySupplierStatisticResult);
+                        statisticService.InsertStatisticServiceQueueForSupplierStatistic(statisticMonitorResult.Number, statisticMonitorResult.ClientId, statisticMonitorResult.ProfileId, ActionType.Edit);
                     }
                 }
             }
@@ -270,7 +262,7 @@ namespace valreza.LearningTool.UI.LearningMonitorControls
                 try
                 {
                     var addressService = IoC_Kernel.Kernel.Instance.Get<IAddressService>();
-                    var address = addressService.GetAddressByExternalNumber(statisticMonitorResult.Number, AddressType.Sender, DocumentInputType.Manual, statisticMonitorResult.ClientId, statisticMonitorResult.ProfileId);
+                    var address = addressService.GetAddressByExternalNumber(statisticMonitorResult.Number, AddressType.Sender, DocumentInputType.Incoming, statisticMonitorResult.ClientId, statisticMonitorResult.ProfileId);
                     if (address != null)
                     {
                         var shortAddress = address.ToLongAddressString();

@@ -177,7 +177,7 @@ namespace valreza.LearningTool.UI.LearningMonitorControls
                 // The list is replaced by a filtered copy rather than modified in place, so later
                 // locks take the new instance while a thread already inside lock(old list) still
                 // holds the old one.
-                _supplierWithRunningStatisticByClient = _supplierWithRunningStatisticByClient.Where(c => c.Supplier.Id != e.Supplier.Id && c.ClientId != e.ClientId && c.AddressType != e.AddressType).ToList();
+                _supplierWithRunningStatisticByClient = _supplierWithRunningStatisticByClient.Where(c => !(c.Supplier.Id == e.Supplier.Id && c.ClientId == e.ClientId && c.AddressType == e.AddressType)).ToList();
             }
 
             // Disposing the timer here ends the periodic runs whenever any entry completes, even

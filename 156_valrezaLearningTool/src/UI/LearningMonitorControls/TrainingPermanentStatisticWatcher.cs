@@ -208,14 +208,14 @@ namespace valreza.LearningTool.UI.LearningMonitorControls
                             supplierWithRunningStatisticByClient.Remove(removeable);
 
                             // Sender-group suppliers are refreshed with the Sender address type,
-                            // all others with Document.
+                            // all others with Doctype.
                             if (removeable.Supplier.IsSenderGroup)
                             {
                                 eventManager.OnSupplierStatisticRefreshNeeded(removeable.Supplier, removeable.Supplier.ClientId, AddressType.Sender);
                             }
                             else
                             {
-                                eventManager.OnSupplierStatisticRefreshNeeded(removeable.Supplier, removeable.Supplier.ClientId, AddressType.Document);
+                                eventManager.OnSupplierStatisticRefreshNeeded(removeable.Supplier, removeable.Supplier.ClientId, AddressType.Doctype);
                             }
                         }
                     }
@@ -230,7 +230,7 @@ namespace valreza.LearningTool.UI.LearningMonitorControls
                         }
                         else
                         {
-                            eventManager.OnSupplierStatisticRefreshNeeded(supplier, supplier.ClientId, AddressType.Document);
+                            eventManager.OnSupplierStatisticRefreshNeeded(supplier, supplier.ClientId, AddressType.Doctype);
                         }
                     }
 
@@ -243,7 +243,7 @@ namespace valreza.LearningTool.UI.LearningMonitorControls
                         }
                         else
                         {
-                            eventManager.OnSupplierStatisticRefreshNeeded(supplier, supplier.ClientId, AddressType.Document);
+                            eventManager.OnSupplierStatisticRefreshNeeded(supplier, supplier.ClientId, AddressType.Doctype);
                         }
                     }
 
@@ -270,7 +270,7 @@ namespace valreza.LearningTool.UI.LearningMonitorControls
 
                     // Runs only while the current action is Import, None or Statistic; RunTraining
                     // or any other action skips this tick.
-                    if (!(WorkingObject.Instance.LearningToolAction != CaptureThis.Common.Presentation.LearningToolAction.Import &&
+                    if ((WorkingObject.Instance.LearningToolAction != CaptureThis.Common.Presentation.LearningToolAction.Import &&
                         WorkingObject.Instance.LearningToolAction != CaptureThis.Common.Presentation.LearningToolAction.None &&
                         WorkingObject.Instance.LearningToolAction != CaptureThis.Common.Presentation.LearningToolAction.Statistic) ||
                         WorkingObject.Instance.LearningToolAction == CaptureThis.Common.Presentation.LearningToolAction.RunTraining)

@@ -14,7 +14,6 @@ using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Presentation.Layout;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Tools;
-using valreza.CompletionV2.WinForm.Statistic;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Profiles;
@@ -215,12 +214,12 @@ namespace valreza.LearningTool.UI.LearningMonitorControls
 
             if (!this.UpdateControl(statisticMonitorResult))
             {
-                DebugCTTools.WriteLine4Debug("TrainingStatisticHeadlineControl: InitializeOrRefresh not required! " + statisticMonitorResult.FullName);
+                DebugCTTools.WriteLine4Debug("TrainingStatisticHeadlineControl: InitializeOrRefresh not required! " + statisticMonitorResult.Number + " " + statisticMonitorResult.Name);
 
                 return;
             }
 
-            DebugCTTools.WriteLine4Debug("TrainingHeadlineControl.InitializeOrRefresh for " + statisticMonitorResult.FullName);
+            DebugCTTools.WriteLine4Debug("TrainingHeadlineControl.InitializeOrRefresh for " + statisticMonitorResult.Number + " " + statisticMonitorResult.Name);
 
             try
             {
@@ -230,8 +229,8 @@ namespace valreza.LearningTool.UI.LearningMonitorControls
 
                 this._statisticMonitorResult = statisticMonitorResult;
 
-                if (this._statisticMonitorResult.AddressType == AddressType.REmail ||
-                    this._statisticMonitorResult.AddressType == AddressType.RMailbox)
+                if (this._statisticMonitorResult.AddressType == AddressType.Sender ||
+                    this._statisticMonitorResult.AddressType == AddressType.SenderGroup)
                 {
                     // Mail senders need a supplier id to look up the sender; without one the
                     // method logs and returns before the labels and charts are touched. The
@@ -294,7 +293,7 @@ namespace valreza.LearningTool.UI.LearningMonitorControls
                 {
                     this.lblCountTrainingValue.Text = TrainingSession.Instance.LearningFileContainer.ArchiveIds.Count.ToString(n);
                 }
-                else if (statisticMonitorResult.AddressType == AddressType.GeneralUsage)
+                else if (statisticMonitorResult.AddressType == AddressType.Global)
                 {
                     this.lblCountTrainingValue.Text = statisticMonitorResultForTraining.FileCount.ToString(n);
                 }
@@ -309,7 +308,7 @@ namespace valreza.LearningTool.UI.LearningMonitorControls
                         var loadProcessedDarkDocuments = WorkingObject.Instance.ChosenProfile.GetCustomSettingValue<bool>(ProfileCustomSettingConstants.Training_LoadProcessedDarkDocuments, false);
                         var count = documentService.GetCountForTraining(statisticMonitorResultForTraining.Number,
                                                                         statisticMonitorResultForTraining.ClientId,
-                                                                        onlySupplierRelated: false,
+                                                                        onlyTrained: false,
                                                                         loadProcessedDarkDocuments);
                         this.lblCountTrainingValue.Text = count.ToString(n);
                     }
@@ -387,7 +386,7 @@ namespace valreza.LearningTool.UI.LearningMonitorControls
 
                 // General-usage entries have no export statistics, so the export count and two of
                 // the charts are hidden. This happens after the quota values have been written.
-                if (statisticMonitorResultForTraining.AddressType == AddressType.GeneralUsage)
+                if (statisticMonitorResultForTraining.AddressType == AddressType.Global)
                 {
                     this.lblAmountExportedDocuments.Visible = false;
                     this.chartProductionQuota.Visible = false;
@@ -642,7 +641,7 @@ namespace valreza.LearningTool.UI.LearningMonitorControls
         private Supplier GetSender()
         {
             // Only mail sender types have a supplier; any other address type throws.
-            if (this._statisticMonitorResult.AddressType != AddressType.RMailbox && this._statisticMonitorResult.AddressType != AddressType.REmail)
+            if (this._statisticMonitorResult.AddressType != AddressType.SenderGroup && this._statisticMonitorResult.AddressType != AddressType.Sender)
             {
                 throw new NotSupportedException(this._statisticMonitorResult.AddressType.ToString());
             }
@@ -787,12 +786,12 @@ namespace valreza.LearningTool.UI.LearningMonitorControls
             {
                 this._tooltipSupplierId = _statisticMonitorResult.SupplierId;
 
-                if (_statisticMonitorResult.AddressType == AddressType.REmail)
+                if (_statisticMonitorResult.AddressType == AddressType.Sender)
                 {
                     var supplierTooltip = this.CreateSenderToolTip(this._statisticMonitorResult);
                     this._toolTip.SetToolTip(this.lblSupplierNumber, supplierTooltip);
                 }
-                else if (_statisticMonitorResult.AddressType == AddressType.RMailbox)
+                else if (_statisticMonitorResult.AddressType == AddressType.SenderGroup)
                 {
                     var supplierTooltip = this.CreateSenderGroupToolTip(_statisticMonitorResult, out var toolTipDuration);
                     this._toolTip.SetToolTip(this.lblSupplierNumber, supplierTooltip);

@@ -80,17 +80,17 @@ namespace valreza.LearningTool.UI.LearningMonitorControls
 
             var statisticService = IoC_Kernel.Kernel.Instance.Get<IStatisticService>();
             var queueEntry = statisticService.GetStatisticServiceQueueForSupplier(supplierId);
-            // Only InStatistic, ClearStatistic and RetryStatistic count as updating; a missing
+            // Only InProgress, Preparing and Running count as updating; a missing
             // queue entry or any other status returns false.
             if (queueEntry != null && queueEntry.Status != Status.None)
             {
                 switch (queueEntry.Status)
                 {
-                    case Status.InStatistic:
-                    case Status.ClearStatistic:
-                    case Status.RetryStatistic: working = true; break;
-                    case Status.Completed: break;
-                    case Status.Completing: break;
+                    case Status.InProgress:
+                    case Status.Preparing:
+                    case Status.Running: working = true; break;
+                    case Status.Done: break;
+                    case Status.Processed: break;
                     case Status.None: break; ;
                 }
             }

@@ -5,38 +5,26 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using valreza.AF.Common;
 using valreza.AF.Common.Tools;
-using valreza.AF.Common.Tools.ExtensionMethods.StringExtensions;
 using valreza.AF.Data;
-using valreza.AF.Core.StlDomain.ExtensionMethods;
 using valreza.AF.Data.Repositories;
-using valreza.AF.Presentation.Enums;
 using valreza.AF.Presentation.Forms;
 using valreza.AF.Presentation.Tools;
-using valreza.AF.Presentation.ValueObjects;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Assemblies;
-using valreza.CaptureThis.Common.UI;
-using valreza.CompletionV2.WinForm.Services;
-using valreza.CompletionV2.WinForm.Views.Container;
 using valreza.DocumentTranslation;
-using valreza.DocumentTranslation.Mail;
 using valreza.EmailConnector;
 using valreza.Learning.Core;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Completion;
-using valreza.Learning.Core.IServices.Issues;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Core.Services;
-using valreza.Learning.Core.Services.Issues;
-using valreza.Learning.Core.Statistics;
 using valreza.Learning.Data;
 using valreza.Learning.Data.Cache;
 using valreza.Learning.Data.Repositories;
 using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
-using valreza.Learning.Domain.Entities.Data;
 using valreza.Learning.Domain.Entities.Lookup;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
@@ -44,79 +32,24 @@ using valreza.Learning.Domain.ValueObjects;
 using valreza.Learning.Domain.ValueObjects.CI;
 using valreza.Learning.Domain.ValueObjects.Files;
 using valreza.Learning.Domain.ValueObjects.Suppliers;
-using valreza.Learning.Infos;
-using valreza.Learning.RemotingServer;
-using valreza.Learning.UI.WinForms;
-using valreza.Learning.UI.WinForms.Controls;
-using valreza.Learning.WinForms.Controls;
-using valreza.Learning.WinForms.Controls.MetadataMapping;
-using valreza.Learning.WinForms.Dictionary;
 using valreza.Learning.WinForms.Lookups;
-using valreza.Learning.WinForms.Lookups.Controls;
-using valreza.Learning.WinForms.Lookups.CustomSetting;
-using valreza.Learning.WinForms.Lookups.Forms;
-using valreza.Learning.WinForms.Lookups.Forms.PartPriceChange;
-using valreza.Learning.WinForms.Lookups.Forms.PdfMarker;
-using valreza.Learning.WinForms.SamplesOfClients;
-using valreza.Learning.WinForms.Templates;
 using valreza.Learning.WinForms.Tools;
 using valreza.QualityAssurance;
 using valreza.Recognition;
-using valreza.Recognition.DocumentGenerator;
 using valreza.SplitThis.Core.Services;
 using valreza.Workflow.Core;
-using valreza.Workflow.Core.Extentions.FormsContainers;
-using valreza.Workflow.Core.Services.Navigation;
 using valreza.Workflow.Core.Stations;
 using DevExpress.Utils;
-using LearningPlugin.ValueObjects;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CompletionV2.WinForm;
 using valreza.Learning.Data.Repositories.Lookup;
-using valreza.Learning.Domain.Entities.CustomerStorage;
-using valreza.Learning.Domain.Entities.Differents;
-using valreza.Learning.Domain.ValueObjects.Dictionary;
-using valreza.Learning.Domain.ValueObjects.TrainingLogging;
-using valreza.Learning.Infos.Tools;
-using valreza.Learning.UI.WinForms.Forms;
-using valreza.Learning.UI.WinForms.Lookups;
-using valreza.Learning.UI.WinForms.Tools;
-using valreza.Learning.UI.WinForms.Tools.ValueObjects;
-using valreza.Learning.UI.WinForms.Training;
-using valreza.Learning.UI.WinForms.Training.CustomerSearch;
-using valreza.Learning.UI.WinForms.ValueObjects;
 using valreza.Learning.WinForms;
-using valreza.WorkingObjectBase;
-using CaptureIntelligence;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using valreza.Learning.BusinessLogic.Tools;
 using valreza.CaptureThis.Common.Extensions;
-using valreza.Learning.Core.IServices.Addresses.BookingCodes;
-using valreza.Learning.Core.IServices.Addresses.Suppliers;
-using valreza.Learning.Core.Product.ValueObjects;
 using valreza.Learning.Core.Services.Addresses;
-using valreza.Learning.Core.Services.Addresses.BookingCodes;
-using valreza.Learning.Core.Services.Addresses.Suppliers;
-using valreza.Learning.Data.Repositories.Suppliers;
-using valreza.Learning.Domain.ValueObjects.Addresses.Suppliers;
-using valreza.Learning.Infos.Customers;
-using valreza.Learning.RemotingServer.Model;
-using valreza.Learning.Storage;
-using valreza.Learning.Translation;
-using valreza.Learning.UI.WinForms.Extensions;
-using valreza.Learning.UI.WinForms.Lookups.Controls.Processes;
-using valreza.Learning.UI.WinForms.Lookups.Forms.PartPrice;
-using valreza.Learning.UI.WinForms.Service;
-using valreza.Learning.UI.WinForms.Tools.DataBindings;
-using valreza.Learning.UI.WinForms.Tools.WorkflowViewForm;
-using valreza.Learning.UI.WinForms.Training.Workflow;
-using valreza.Learning.WinForms.SplitCodes;
-using valreza.Learning.WinForms.Tools.DatAbb;
 using valreza.Translation;
 using valreza.Translation.Service;
-using CaptureThis.ServiceClient;
-using valreza.Learning.Translation.Entities;
 using DevExpress.XtraBars;
 using Ninject;
 using Ninject.Parameters;
@@ -124,10 +57,6 @@ using DevExpress.Data;
 using DevExpress.XtraTab;
 using DevExpress.XtraEditors.Repository;
 using valreza.Learning.Domain.Entities.CI;
-using valreza.Learning.Domain.ValueObjects.Screens;
-using valreza.Learning.Core.IServices.Servicing.SupplierCreationServices;
-using valreza.Learning.Core.IServices.Servicing;
-using valreza.Learning.UI.WinForms.Training.WagePartChangePrice;
 
 namespace valreza.LearningTool.UI.Training
 {
@@ -294,7 +223,7 @@ namespace valreza.LearningTool.UI.Training
         {
             get
             {
-                return CustomTabVisibility.ForSuppliersAndForClientsTraining;
+                return CustomTabVisibility.Training;
             }
         }
 
@@ -351,7 +280,7 @@ namespace valreza.LearningTool.UI.Training
                 var clientNumberField = clientService.GetClientNumberField(profileId);
                 // The client is looked up by the id held on the statistic result, and its
                 // ExternalNumber becomes the search value.
-                var client = clientService.GetById(supplierResult.ClientId);
+                var client = clientService.Get(supplierResult.ClientId);
                 var clientFormSearchContainer = new LookupFormSearchContainer();
                 clientFormSearchContainer.ShowIfConditionNotExists = (clientNumberField.InternalName == "SupplierRefId" || clientNumberField.InternalName == "ExternalClientNumber");
                 clientFormSearchContainer.FieldId = clientNumberField.Id;
@@ -390,7 +319,7 @@ namespace valreza.LearningTool.UI.Training
                 list.Add(supplierFormSearchContainer);
 
                 var clientNumberField = clientService.GetClientNumberField(profileId);
-                var client = clientService.GetById(supplierResult.ClientId);
+                var client = clientService.Get(supplierResult.ClientId);
                 var clientFormSearchContainer = new CustomSettingFormSearchContainer();
                 clientFormSearchContainer.FieldId = clientNumberField.Id;
                 clientFormSearchContainer.Value = client.ExternalNumber;

@@ -2,7 +2,6 @@ using valreza.AF.Common.Exceptionhandling.ExceptionHandlers;
 using valreza.AF.Common.Exceptionhandling.Exceptions;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.Learning.Core.Services.Recognition;
-using valreza.Learning.Data.Cache.CodeableEvents;
 using valreza.Translation;
 using valreza.Translation.Service;
 using DevExpress.XtraEditors;

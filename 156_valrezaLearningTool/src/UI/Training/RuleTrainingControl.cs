@@ -252,7 +252,7 @@ namespace valreza.LearningTool.UI.Training {
         ///     Ermittelt, ob der Reiter angezeigt wird.
         /// </summary>
         public override CustomTabVisibility CustomTabVisibility {
-            get { return CustomTabVisibility.ShowInTrainingAndAdminstration; }
+            get { return CustomTabVisibility.Training | CustomTabVisibility.Admin; }
         }
 
         /// <summary>

@@ -7,7 +7,6 @@ using valreza.AF.Common.Tools;
 using valreza.CaptureThis.Common.DocumentMonitor;
 using valreza.CaptureThis.Common.Presentation.Layout;
 using valreza.CaptureThis.Common.Tools;
-using valreza.Learning.Core.Services.Exceptions.Management;
 using valreza.Learning.Core.IServices.Training;
 using Ninject;
 using Ninject.Syntax;

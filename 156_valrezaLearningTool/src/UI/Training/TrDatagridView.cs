@@ -335,7 +335,7 @@ namespace valreza.LearningTool.UI.Training
                         // returns true; elsewhere columns keep their default layout.
                         if (psIsOnTop)
                         {
-                            var ali = lineItemDataColumn.GetAlignment();
+                            var ali = FieldInternalNameExtensions.GetAlignment(lineItemDataColumn);
                             if (ali != Alignment.Unknown)
                             {
                                 var alignment = ali.ConvertAlignment();
@@ -428,7 +428,7 @@ namespace valreza.LearningTool.UI.Training
         /// Draws the column region plus each of its cells that lie on the page the viewer currently
         /// shows; cells on other pages are skipped.
         /// </summary>
-        private void ShowColumn(LineItemDataColumn column, PaintMode paintMode = PaintMode.Default)
+        private void ShowColumn(LineItemDataColumn column, PaintMode paintMode = PaintMode.ClearExistingRegions)
         {
             if (DisableDraw) return;
             if (_viewer != null)
@@ -456,7 +456,7 @@ namespace valreza.LearningTool.UI.Training
         /// RowSelected is raised before any drawing, so listeners are told even when there is no
         /// viewer or the row is null; only DisableDraw suppresses it.
         /// </summary>
-        private void ShowRow(LineItemDataRow row, PaintMode paintMode = PaintMode.Default)
+        private void ShowRow(LineItemDataRow row, PaintMode paintMode = PaintMode.ClearExistingRegions)
         {
             if (DisableDraw) return;
             OnRowSelected(_linkedTable, row);
@@ -591,7 +591,7 @@ namespace valreza.LearningTool.UI.Training
                 return;
             }
 
-            var paintMode = PaintMode.Default;
+            var paintMode = PaintMode.ClearExistingRegions;
             if (rowIndex == -1 && columnIndex == -1)
             {
                 // Table
@@ -975,7 +975,7 @@ namespace valreza.LearningTool.UI.Training
         /// Unlike the other draw helpers, this does not check _viewer, so callers need a viewer set
         /// before calling it.
         /// </summary>
-        public void HighlightTableOnViewer(LineItemDataTable dataTable, PaintMode paintMode = PaintMode.Default)
+        public void HighlightTableOnViewer(LineItemDataTable dataTable, PaintMode paintMode = PaintMode.ClearExistingRegions)
         {
             if (DisableDraw) return;
             var fieldsToIgnoreInRegionCalculation = GetFieldsToIgnoreInRegionCalculation(dataTable);

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Ninject;
 using valreza.Learning.Core.IServices;
 using valreza.AF.Common;
-using valreza.AF.Common.ExceptionHandling;
 using valreza.AF.Common.Tools;
 using valreza.AF.Common.Logging;
 using valreza.CaptureThis.Common.Exceptions;
@@ -13,9 +12,7 @@ using valreza.CaptureThis.Common.Tools;
 using valreza.Translation;
 using valreza.CompletionV2.WinForm;
 using valreza.Learning.Domain.ValueObjects.Files;
-using valreza.LearningTool.UI.ToolControls.Form;
 using valreza.LearningTool.UI.ToolControls.HeaderControls;
-using valreza.LearningTool.UI.ToolControls.LearningToolBars;
 
 namespace valreza.LearningTool.UI.Training
 {

@@ -182,10 +182,10 @@ namespace valreza.LearningTool.UI.Training
             // change back to OCR.
             if (DictionaryValueByKeyLoader.GetValueByKey<bool>(chosenProfile.CustomSettings, ProfileCustomSettingConstants.ValrezaViewer_Document_To_Ocr_After_Change, true))
             {
-                // The first workflow step whose first station is of type Intelligence is the OCR
+                // The first workflow step whose first station is of type Ocr is the OCR
                 // target; if no step matches, FirstOrDefault yields a default pair and reading its
                 // Value throws.
-                var step = config.ProcessingConfigDataByStep.FirstOrDefault(cfg => cfg.Value.ElementAt(0).Type == StationType2.Intelligence).Value[0].ProcessingStep;
+                var step = config.ProcessingConfigDataByStep.FirstOrDefault(cfg => cfg.Value.ElementAt(0).Type == StationType2.Ocr).Value[0].ProcessingStep;
                 var moveResult = WorkflowSession.Instance.WorkflowMonitor.DocumentActionChangeProcessingStep(
                     new List<string>() { id.ToString() },
                     step);
@@ -376,7 +376,7 @@ namespace valreza.LearningTool.UI.Training
                                     {
                                         supplierNumber = learningFile.Supplier.CustomerSupplierNumber;
                                     }
-                                    statisticService.InsertStatisticQueueEntryForTrainingRecognition(new List<string>() { archiveId }, supplierNumber, learningFile.ClientId, WorkingObject.Instance.ChosenProfile.Id, ActionType.RecognitionInTraining);
+                                    statisticService.InsertStatisticQueueEntryForTrainingRecognition(new List<string>() { archiveId }, supplierNumber, learningFile.ClientId, WorkingObject.Instance.ChosenProfile.Id, ActionType.RecognitionFromLearningTool);
                                 }
                             }
                         }
@@ -384,7 +384,7 @@ namespace valreza.LearningTool.UI.Training
                         {
                             // For a sender all ids go in one entry under the session client and
                             // supplier.
-                            statisticService.InsertStatisticQueueEntryForTrainingRecognition(res, supplier.CustomerSupplierNumber, TrainingSession.Instance.ClientId, WorkingObject.Instance.ChosenProfile.Id, ActionType.RecognitionInTraining);
+                            statisticService.InsertStatisticQueueEntryForTrainingRecognition(res, supplier.CustomerSupplierNumber, TrainingSession.Instance.ClientId, WorkingObject.Instance.ChosenProfile.Id, ActionType.RecognitionFromLearningTool);
                         }
                     }
                 }
@@ -486,7 +486,7 @@ namespace valreza.LearningTool.UI.Training
             if (statisticMonitorResult.Supplier == null)
             {
                 ISupplierService supplierService = ServiceFactory.Get<ISupplierService>();
-                statisticMonitorResult.Supplier = supplierService.GetSupplier(statisticMonitorResult.SupplierId, loadAnalyzedData: false);
+                statisticMonitorResult.Supplier = supplierService.GetSupplier(statisticMonitorResult.SupplierId);
             }
             if (statisticMonitorResult.Supplier != null)
             {
@@ -499,7 +499,7 @@ namespace valreza.LearningTool.UI.Training
             }
             btnClose.Text = TranslationService.Translate(TranslationKeys.Zur_Trainingsübersicht);
             trainedSupplierControl1.IsOverViewControl = true;
-			trainedSupplierControl1.InitializeOrRefresh(statisticMonitorResult, reloadData: false);
+			trainedSupplierControl1.InitializeOrRefresh(statisticMonitorResult);
 
             var mainWindowTitelStart = TranslationService.Translate(TranslationKeys.Valreza_Learning);
 
@@ -514,7 +514,7 @@ namespace valreza.LearningTool.UI.Training
 				// not null for sender results.
 				Text = mainWindowTitelStart + ((!string.IsNullOrEmpty(supplier.Name) ? supplier.Name : supplier.CustomerSupplierNumber));
             }
-            else if (statisticMonitorResult.AddressType == AddressType.DocType)
+            else if (statisticMonitorResult.AddressType == AddressType.Doctype)
             {
                 // Document type titles have no product prefix.
                 Text = statisticMonitorResult.Name;

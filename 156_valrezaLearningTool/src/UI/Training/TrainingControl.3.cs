@@ -7,12 +7,9 @@ using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Doctypes;
-using valreza.CaptureThis.Common.FieldDefinition;
-using valreza.CaptureThis.Common.FieldDefinition.FieldTypes;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.CaptureThis.Common.Statistic;
 using valreza.CaptureThis.Common.Training;
 using valreza.CaptureThis.Common.Workflow;
 using valreza.LearningTool.LineItems;
@@ -28,15 +25,10 @@ using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Statistic;
 using valreza.Learning.Domain.Entities.Suppliers;
-using valreza.Learning.Domain.Mapping;
-using valreza.Learning.Domain.ValueObjects.FieldCreation;
 using valreza.Learning.Domain.ValueObjects.Files;
 using valreza.Learning.Domain.ValueObjects.Files.FileLoading;
-using valreza.Learning.Domain.ValueObjects.Learning;
-using valreza.Learning.Domain.ValueObjects.Learning.Templates;
 using valreza.Learning.Domain.ValueObjects.Suppliers;
 using valreza.Recognition;
-using valreza.Recognition.LearningSolution.FingerprintCreator;
 using valreza.Recognition.LearningSolution.LearningToolDocumentFlowWatcher;
 using valreza.Translation;
 using valreza.Workflow.ArchiveLink;
@@ -44,22 +36,11 @@ using valreza.Workflow.Core.Domain;
 
 namespace valreza.LearningTool.UI.Training
 {
-  using Common.FieldDefinition;
   using AF.Common.Logging;
   using AF.Common;
 
   using valreza.AF.Presentation.Forms;
-  using valreza.Completion.UI.FieldControls;
-  using valreza.LearningTool.Fieldcontrols;
-  using valreza.LearningTool.FieldControls;
-  using valreza.LearningTool.FieldControls.CompletionInput;
-  using valreza.SystemAction;
   using valreza.Workflow.Core.Data;
-  using valreza.Workflow.Core.Data.Statistic;
-  using valreza.Workflow.Core.Domain.Data;
-  using valreza.Workflow.Core.WorkflowInterfaces.Data;
-  using valreza.Workflow.Core.WorkflowInterfaces.Domain;
-  using valreza.Workflow.Fingerprints;
 
   using System;
   using System.Linq;
@@ -150,9 +131,9 @@ namespace valreza.LearningTool.UI.Training
                                             IoC_Kernel.Kernel.Instance.Get<IEntityCache>().OcrResults;
         learnigFieldCache.Clear();
         
-        // Mono is set before LoadBasicTrainingData so that the basic load sees the session in
-        // single-supplier mode; the DMS branch below may switch it to MonoDms.
-        TrainingSession.Instance.TrainControlMode = TrainControlMode.Mono;
+        // SupplierTraining is set before LoadBasicTrainingData so that the basic load sees the session in
+        // single-supplier mode; the DMS branch below may switch it to DmsSupplierTraining.
+        TrainingSession.Instance.TrainControlMode = TrainControlMode.SupplierTraining;
         LoadBasicTrainingData(statisticMonitorResult);
         
         // A ClientId of zero means no client, and ChosenClient is then reset so a client from an
@@ -205,10 +186,10 @@ namespace valreza.LearningTool.UI.Training
           TrainingSession.Instance.FieldTrainingsReadOnly = true;
           TrainingSession.Instance.TableTrainingsReadOnly = true;
 
-          // DmsName was reset to null at the start of this method, so MonoDms is set only if
+          // DmsName was reset to null at the start of this method, so DmsSupplierTraining is set only if
           // LoadBasicTrainingData or a later step filled it in.
           if (!string.IsNullOrWhiteSpace(TrainingSession.Instance.DmsName))
-            TrainingSession.Instance.TrainControlMode = TrainControlMode.MonoDms;
+            TrainingSession.Instance.TrainControlMode = TrainControlMode.DmsSupplierTraining;
         }
         else
         {
@@ -216,10 +197,10 @@ namespace valreza.LearningTool.UI.Training
           TrainingSession.Instance.TableTrainingsReadOnly = false;
         }
 
-        if (TrainingSession.Instance.TrainControlMode == TrainControlMode.MonoDms)
+        if (TrainingSession.Instance.TrainControlMode == TrainControlMode.DmsSupplierTraining)
         {
 
-          // The DMS main fingerprint is looked up only in MonoDms mode; in all other modes
+          // The DMS main fingerprint is looked up only in DmsSupplierTraining mode; in all other modes
           // DmsFingerprint stays null from the reset above.
           IDmsFingerprintService dmsFingerprintService = IoC_Kernel.Kernel.Instance.Get<IDmsFingerprintService>();
 
@@ -533,11 +514,11 @@ namespace valreza.LearningTool.UI.Training
             IStatisticService localStatisticService = statService;
 
             // Each loaded file gets a trained flag based on whether anything was trained on it in
-            // Mono mode.
+            // SupplierTraining mode.
             foreach (LearningFile lFile in initObj.ArchiveIds)
             {
               //Setzt Statistik Rec Learning Flag
-              bool result = fileService.SomethingTrainedOnFile(lFile, TrainControlMode.Mono);
+              bool result = fileService.SomethingTrainedOnFile(lFile, TrainControlMode.SupplierTraining);
               documentService.SetTrained(lFile.ArchiveId, result);
               localStatisticService.SetLastRecognizedForTrainingOn(lFile.ArchiveId);
             }
@@ -578,7 +559,7 @@ namespace valreza.LearningTool.UI.Training
                                                                       initObj.Supplier.CustomerSupplierNumber,
                                                                       initObj.ClientId,
                                                                       profile.Id,
-                                                                      ActionType.TrainingRecognition);
+                                                                      ActionType.RecognitionForTraining);
                   else if (TrainingSession.Instance.AddressType == AddressType.StorageLocation) 
                     localStatisticService.InsertStatisticQueueEntryForTrainingRecognition(fileIdsToAdd,
                                                                       initObj.Supplier.CustomerSupplierNumber,
@@ -606,7 +587,7 @@ namespace valreza.LearningTool.UI.Training
                     localStatisticService.InsertStatisticQueueEntryForTrainingRecognition(new List<string> {archiveId},
                                                                                           supplier, f.ClientId,
                                                                                           profile.Id,
-                                                                                          ActionType.TrainingRecognition);
+                                                                                          ActionType.RecognitionForTraining);
                   }
                 }
               }
@@ -614,8 +595,8 @@ namespace valreza.LearningTool.UI.Training
 
             // Sender groups and single senders trigger different supplier statistic actions.
             ActionType action = initObj.Supplier.IsSenderGroup
-                                  ? ActionType.TrainingReleaseSenderGroup
-                                  : ActionType.TrainingReleaseSender;
+                                  ? ActionType.SenderGroupStatisticFromLearningTool
+                                  : ActionType.SupplierStatisticFromLearningTool;
             localStatisticService.InsertStatisticServiceQueueForSupplierStatistic(initObj.Supplier.CustomerSupplierNumber,
                                                                                   initObj.ClientId,
                                                                                   initObj.ProfileId,
@@ -678,7 +659,7 @@ namespace valreza.LearningTool.UI.Training
           {
             int fpId = trainingSession.GetFingerprintId();
 
-            WorkingObject.Instance.RecognitionRunner.RefreshFiles(trainingSession.LearningFileContainer, profile, ManagerMode.Mono,
+            WorkingObject.Instance.RecognitionRunner.RefreshFiles(trainingSession.LearningFileContainer, profile, ManagerMode.LearningPlugin,
                                                                   fpId);
           }
           catch (Exception ex)

@@ -7,26 +7,21 @@ using System.Windows.Forms;
 using valreza.AF.Common;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
-using valreza.AF.Common.Types.DocumentConnections;
 using valreza.AF.Presentation.Forms;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Tools;
-using valreza.CaptureThis.Common.Tools.Performance;
 using valreza.CaptureThis.Common.Training;
 using valreza.CaptureThis.Common.Workflow;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Core.IServices.Events;
-using valreza.Learning.Core.IServices.LookupTables;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.Files;
-using valreza.Learning.WinForms.Classes;
-using valreza.Learning.WinForms.Classification;
 using valreza.LearningTool.UI.ToolControls.HeaderControls;
 using valreza.LearningTool.UI.ToolControls.HeaderControls.DoctypeControls;
 using valreza.LearningTool.UI.ToolControls.HeaderControls.SupplierControls;
@@ -62,6 +57,7 @@ namespace valreza.LearningTool.UI.Training
                 }
 
                 TrainingSession.Instance.SupplierFieldElementControl = supplierFieldElementControl1;
+                TrainingSession.Instance.LearningTrainControl = fieldTrainingControl;
                 TrainingSession.Instance.ReceiverRegionControl = receiverRegionControl;
                 TrainingSession.Instance.ReceiverOfGoodsRegionControl = receiverOfGoodsRegionControl;
                 TrainingSession.Instance.SenderOfGoodsRegionControl = senderOfGoodsRegionControl;
@@ -309,7 +305,7 @@ namespace valreza.LearningTool.UI.Training
 
                         // The visibility is a flag set. A tab is added only when its Training_Tab
                         // bit is set, so tabs meant only for other screens are skipped.
-                        if ((tabControl.CustomTabVisibility & TabVisibility.Training_Tab) != TabVisibility.Training_Tab)
+                        if ((tabControl.CustomTabVisibility & CustomTabVisibility.Training) != CustomTabVisibility.Training)
                         {
                             continue;
                         }

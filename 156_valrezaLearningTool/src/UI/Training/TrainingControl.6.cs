@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using valreza.AF.Common;
-using valreza.AF.Common.BusinessLogic;
 using valreza.AF.Common.Tools;
 using valreza.AF.Presentation.Forms;
 using valreza.CaptureThis.Common.Presentation;

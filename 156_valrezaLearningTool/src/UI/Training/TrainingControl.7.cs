@@ -7,7 +7,6 @@ using valreza.LearningTool.UI.LearningMonitorControls;
 
 namespace valreza.LearningTool.UI.Training
 {
-    [Guid("3561C3D7-1B93-4D82-8B0E-6E877413679D")]
     public partial class TrainingControl : ControlBaseWithServices
     {
         /// <summary>

@@ -18,9 +18,7 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Core.IServices.Training;
 using valreza.Learning.WinForms;
-using valreza.Learning.WinForms.FieldEditStartPointManagement;
 using valreza.AF.Presentation.Forms;
-using valreza.Learning.LineItems.Controls;
 using valreza.LearningTool.UI.ToolControls.HeaderControls;
 using valreza.LearningTool.UI.ToolControls.HeaderControls.DoctypeControls;
 using valreza.AF.Common.Tools;
@@ -28,7 +26,6 @@ using valreza.CaptureThis.Common.Workflow;
 using valreza.Translation;
 using DevExpress.XtraTab;
 using Ninject;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 
 #endregion
 
@@ -41,6 +38,11 @@ namespace valreza.LearningTool.UI.Training
     public partial class TrainingControl : ControlBaseWithServices
     {
         #region Fields
+
+        private static readonly ILog _log = LogManager.GetLogger(typeof(TrainingControl));
+
+        /// <summary>Keeps the background runs over the files in training (moves to recognition, refreshes) from overlapping.</summary>
+        private static readonly object _lock = new object();
 
         private XtraTabPage _tabPageLookups;
         private RuleTrainingControl _ruleTrainingControl;

@@ -93,7 +93,7 @@ namespace valreza.LearningTool.UI.Training
                 clientId = TrainingSession.Instance.ClientId;
             }
             var supplierService = Kernel.Instance.Get<ISupplierService>();                        
-            var supplier = supplierService.GetSupplier(senderNumberFromUser, clientId, AddressType.SenderRole);
+            var supplier = supplierService.GetSupplier(senderNumberFromUser, clientId, AddressType.Sender);
             if (supplier == null)
             {
                 string msg = "Sender with Number " + senderNumberFromUser + " not found";
@@ -336,8 +336,8 @@ namespace valreza.LearningTool.UI.Training
         {
             if (!(learningFieldId > 0)) throw new ArgumentOutOfRangeException("learningFieldId");
             var learningFieldService = Kernel.Instance.Get<ILearningFieldService>();
-            // Field rules are looked up in the TestData field table only.
-            var learningField = learningFieldService.GetLearningField(learningFieldId, FieldtableType.TestData);
+            // Field rules are looked up in the sender field table only.
+            var learningField = learningFieldService.GetLearningField(learningFieldId, FieldtableType.Supplier);
             // A missing rule is reported to the user by this exception instead of showing the
             // generic "not possible" message.
             if (learningField == null) throw new SimpleMessageException(String.Format("Regel mit der Nummer {0} existiert nicht", learningFieldId));

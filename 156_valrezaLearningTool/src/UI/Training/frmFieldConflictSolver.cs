@@ -5,11 +5,9 @@ namespace valreza.LearningTool.UI.Training {
     using valreza.Learning.Domain.ValueObjects.Training.FieldConflict;
     using valreza.Learning.Domain.Entities.Profiles;
     using DevExpress.XtraEditors;
-    using valreza.Learning.Core.Services.Exceptions.Management;
     using valreza.AF.Common.IoC_Kernel;
     using valreza.AF.Common.Tools;
     using valreza.AF.Common.Exceptionhandling.Exceptions;
-    using valreza.AF.Common.Exceptionhandling.Exceptions.Bof;
     using valreza.AF.Common.Logging;
     using Ninject;
     using valreza.CompletionV2.WinForm;

@@ -7,10 +7,8 @@ namespace valreza.LearningTool.UI.Training {
     using valreza.CompletionV2.WinForm;
     using valreza.AF.Common.IoC_Kernel;
     using valreza.AF.Common.Exceptionhandling.Exceptions;
-    using valreza.AF.Common.Exceptionhandling.Exceptions.Bof;
     using valreza.AF.Common.Tools;
     using valreza.CaptureThis.Common.Tools;
-    using valreza.Learning.Core.Services.Exceptions.Management;
     using valreza.Learning.Domain.Entities.Profiles;
     using valreza.Learning.Domain.Entities.Suppliers;
     using valreza.Learning.Domain.ValueObjects.Training.SenderConflict;

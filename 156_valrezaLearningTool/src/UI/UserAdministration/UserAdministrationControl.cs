@@ -16,7 +16,6 @@ using valreza.Learning.Data.Cache.Cache;
 using valreza.Learning.Domain;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Login;
-using valreza.LearningTool.Properties;
 using valreza.LearningTool.SubForms;
 using valreza.LearningTool.UI.Admin.Controls;
 using valreza.Translation;
@@ -451,7 +450,7 @@ namespace valreza.LearningTool.UI.UserAdministration
         private void chkCompletion_CheckedChanged(object sender, EventArgs e)
         {
             if (!_eventController.AreEventsEnabled) return;
-            if (_selectedUser != null) SetTargetPermission(chkUserCompletion.Checked, Permissions.Document_Completion, _selectedUser);
+            if (_selectedUser != null) SetTargetPermission(chkUserCompletion.Checked, Permissions.Completion, _selectedUser);
             SetButtonStatusUserCMC();
         }
 
@@ -465,28 +464,28 @@ namespace valreza.LearningTool.UI.UserAdministration
         private void chkUserCanChangeStateOfDocument_CheckedChanged(object sender, EventArgs e)
         {
             if (!_eventController.AreEventsEnabled) return;
-            if (_selectedUser != null) SetTargetPermission(chkUserCanChangeStateOfDocument.Checked, Permissions.ChangeState, _selectedUser);
+            if (_selectedUser != null) SetTargetPermission(chkUserCanChangeStateOfDocument.Checked, Permissions.CanChangeState, _selectedUser);
             SetButtonStatusUserCMC();
         }
 
         private void chkUserCanDeleteDocuments_CheckedChanged(object sender, EventArgs e)
         {
             if (!_eventController.AreEventsEnabled) return;
-            if (_selectedUser != null) SetTargetPermission(chkUserCanDeleteDocuments.Checked, Permissions.Document_DeleteDocument, _selectedUser); 
+            if (_selectedUser != null) SetTargetPermission(chkUserCanDeleteDocuments.Checked, Permissions.CanDelete, _selectedUser); 
             SetButtonStatusUserCMC();
         }
 
         private void chkUserCanMoveDocumentsToRec_CheckedChanged(object sender, EventArgs e)
         {
             if (!_eventController.AreEventsEnabled) return;
-            if (_selectedUser != null) SetTargetPermission(chkUserCanMoveDocumentsToRec.Checked, Permissions.Document_MoveToRecognition, _selectedUser); 
+            if (_selectedUser != null) SetTargetPermission(chkUserCanMoveDocumentsToRec.Checked, Permissions.CanMoveDocToRec, _selectedUser); 
             SetButtonStatusUserCMC();
         }
 
         private void chkUserCanMoveDocuments_CheckedChanged(object sender, EventArgs e)
         {
             if (!_eventController.AreEventsEnabled) return;
-            if (_selectedUser != null) SetTargetPermission(chkUserCanMoveDocuments.Checked, Permissions.Document_MoveDocument, _selectedUser);
+            if (_selectedUser != null) SetTargetPermission(chkUserCanMoveDocuments.Checked, Permissions.CanChangeStation, _selectedUser);
             SetButtonStatusUserCMC();
         }
 
@@ -542,7 +541,7 @@ namespace valreza.LearningTool.UI.UserAdministration
         private void chkGroupCompletion_CheckedChanged(object sender, EventArgs e)
         {
             if (!_eventController.AreEventsEnabled) return;
-            if (_selectedUserGroup != null)SetTargetPermission(chkGroupCompletion.Checked, Permissions.Document_Completion, _selectedUserGroup);
+            if (_selectedUserGroup != null)SetTargetPermission(chkGroupCompletion.Checked, Permissions.Completion, _selectedUserGroup);
             SetButtonStatusGroupCMC();
         }
         
@@ -563,28 +562,28 @@ namespace valreza.LearningTool.UI.UserAdministration
         private void chkGroupCanChangeStateOfDocument_CheckedChanged(object sender, EventArgs e)
         {
             if (!_eventController.AreEventsEnabled) return;
-            if (_selectedUserGroup != null) SetTargetPermission(chkGroupCanChangeStateOfDocument.Checked, Permissions.ChangeState, _selectedUserGroup);
+            if (_selectedUserGroup != null) SetTargetPermission(chkGroupCanChangeStateOfDocument.Checked, Permissions.CanChangeState, _selectedUserGroup);
             SetButtonStatusGroupCMC();
         }
 
         private void chkGroupCanDeleteDocuments_CheckedChanged(object sender, EventArgs e)
         {
             if (!_eventController.AreEventsEnabled) return;
-            if (_selectedUserGroup != null) SetTargetPermission(chkGroupCanDeleteDocuments.Checked, Permissions.Document_DeleteDocument, _selectedUserGroup);
+            if (_selectedUserGroup != null) SetTargetPermission(chkGroupCanDeleteDocuments.Checked, Permissions.CanDelete, _selectedUserGroup);
             SetButtonStatusGroupCMC();
         }
 
         private void chkGroupCanMoveDocumentsToRec_CheckedChanged(object sender, EventArgs e)
         {
             if (!_eventController.AreEventsEnabled) return;
-            if (_selectedUserGroup != null) SetTargetPermission(chkGroupCanMoveDocumentsToRec.Checked, Permissions.Document_MoveToRecognition, _selectedUserGroup);
+            if (_selectedUserGroup != null) SetTargetPermission(chkGroupCanMoveDocumentsToRec.Checked, Permissions.CanMoveDocToRec, _selectedUserGroup);
             SetButtonStatusGroupCMC();
         }
 
         private void chkGroupCanMoveDocuments_CheckedChanged(object sender, EventArgs e)
         {
             if (!_eventController.AreEventsEnabled) return;
-            if (_selectedUserGroup != null) SetTargetPermission(chkGroupCanMoveDocuments.Checked, Permissions.Document_MoveDocument, _selectedUserGroup);
+            if (_selectedUserGroup != null) SetTargetPermission(chkGroupCanMoveDocuments.Checked, Permissions.CanChangeStation, _selectedUserGroup);
             SetButtonStatusGroupCMC();
         }
 
@@ -1233,7 +1232,7 @@ namespace valreza.LearningTool.UI.UserAdministration
                             _userClientsKlon.Remove(_selectedUser.Id);
 
                             _selectedUser.ProhibitUserPermission(Permissions.Administrator, true);
-                            _selectedUser.ProhibitUserPermission(Permissions.Document_Completion, true);
+                            _selectedUser.ProhibitUserPermission(Permissions.Completion, true);
                             _selectedUser.ProhibitUserPermission(Permissions.DeleteRule, true);
                             _selectedUser.ProhibitUserPermission(Permissions.Learn, true);
                             foreach (var item in data.GetPermissionsList())
@@ -1965,12 +1964,12 @@ namespace valreza.LearningTool.UI.UserAdministration
 
                     var values = _permissionSettings.GetPermissions(_selectedUser);
                     chkUserIsAdmin.Checked = values.Contains(Permissions.Administrator);
-                    chkUserCompletion.Checked = values.Contains(Permissions.Document_Completion);
+                    chkUserCompletion.Checked = values.Contains(Permissions.Completion);
                     chkUserCanDeleteRule.Checked = values.Contains(Permissions.DeleteRule);
-                    chkUserCanChangeStateOfDocument.Checked = values.Contains(Permissions.ChangeState);
-                    chkUserCanDeleteDocuments.Checked = values.Contains(Permissions.Document_DeleteDocument);
-                    chkUserCanMoveDocumentsToRec.Checked = values.Contains(Permissions.Document_MoveToRecognition);
-                    chkUserCanMoveDocuments.Checked = values.Contains(Permissions.Document_MoveDocument);
+                    chkUserCanChangeStateOfDocument.Checked = values.Contains(Permissions.CanChangeState);
+                    chkUserCanDeleteDocuments.Checked = values.Contains(Permissions.CanDelete);
+                    chkUserCanMoveDocumentsToRec.Checked = values.Contains(Permissions.CanMoveDocToRec);
+                    chkUserCanMoveDocuments.Checked = values.Contains(Permissions.CanChangeStation);
 
                     var userService = IoC_Kernel.Kernel.Instance.Get<IUserLoginService>();
                     if (selectedUserClient != null)
@@ -1993,8 +1992,8 @@ namespace valreza.LearningTool.UI.UserAdministration
                         _permissionSettings.HasPermissionByGroup(_selectedUser, Permissions.Administrator,
                         workingobject))
                         chkUserIsAdmin.ForeColor = Color.ForestGreen;
-                    if (userService.HasPermission(_selectedUser, Permissions.Document_Completion) ||
-                        _permissionSettings.HasPermissionByGroup(_selectedUser, Permissions.Document_Completion,
+                    if (userService.HasPermission(_selectedUser, Permissions.Completion) ||
+                        _permissionSettings.HasPermissionByGroup(_selectedUser, Permissions.Completion,
                         workingobject)) chkUserCompletion.ForeColor = Color.ForestGreen;
                     if (userService.HasPermission(_selectedUser, Permissions.DeleteRule) ||
                         _permissionSettings.HasPermissionByGroup(_selectedUser, Permissions.DeleteRule,
@@ -2059,11 +2058,11 @@ namespace valreza.LearningTool.UI.UserAdministration
                     chkGroupAdmin.Checked = values.Contains(Permissions.Administrator);
                     chkGroupDeleteRule.Checked = values.Contains(Permissions.DeleteRule);
                     chkGroupLearn.Checked = values.Contains(Permissions.Learn);
-                    chkGroupCompletion.Checked = values.Contains(Permissions.Document_Completion);
-                    chkGroupCanChangeStateOfDocument.Checked = values.Contains(Permissions.ChangeState);
-                    chkGroupCanDeleteDocuments.Checked = values.Contains(Permissions.Document_DeleteDocument);
-                    chkGroupCanMoveDocumentsToRec.Checked = values.Contains(Permissions.Document_MoveToRecognition);
-                    chkGroupCanMoveDocuments.Checked = values.Contains(Permissions.Document_MoveDocument);
+                    chkGroupCompletion.Checked = values.Contains(Permissions.Completion);
+                    chkGroupCanChangeStateOfDocument.Checked = values.Contains(Permissions.CanChangeState);
+                    chkGroupCanDeleteDocuments.Checked = values.Contains(Permissions.CanDelete);
+                    chkGroupCanMoveDocumentsToRec.Checked = values.Contains(Permissions.CanMoveDocToRec);
+                    chkGroupCanMoveDocuments.Checked = values.Contains(Permissions.CanChangeStation);
                     if(!(selectedGroupClient is null))
                     {
                         List<ClientPermission> vliste = null;

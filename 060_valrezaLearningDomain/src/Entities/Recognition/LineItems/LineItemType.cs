@@ -83,5 +83,11 @@ namespace valreza.Learning.Domain.Entities.Recognition.LineItems
 
         public string DisplayName => DisplayNameTranslationContainer.TextForCurrentCulture;
         public virtual string InternalNameOfTable { get; set; }
+
+        /// <summary>
+        /// The internal name of the table and of the line type, as "Table.LineType" (the line type
+        /// alone when it belongs to no table).
+        /// </summary>
+        public virtual string FullInternalName => string.IsNullOrEmpty(InternalNameOfTable) ? InternalName : InternalNameOfTable + "." + InternalName;
     }
 }

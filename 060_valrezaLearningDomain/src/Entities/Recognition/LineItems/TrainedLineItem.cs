@@ -46,7 +46,15 @@ namespace valreza.Learning.Domain.Entities.Recognition.LineItems
         /// <summary>
         /// A rule without any trained cell can't recognize a row and is not stored.
         /// </summary>
-        public virtual bool HasErrors => Data == null || !Data.AllCells.Any();
+        public virtual bool HasErrors
+        {
+            get { return _hasErrors || Data == null || !Data.AllCells.Any(); }
+            // set by the training screen when cells of the rule are in error (e.g. an OCR item used twice)
+            set { _hasErrors = value; }
+        }
+
+        [NonSerialized]
+        private bool _hasErrors;
 
         /// <summary>
         /// The trained cells as "column: value" lines, for conflict descriptions.
@@ -69,6 +77,35 @@ namespace valreza.Learning.Domain.Entities.Recognition.LineItems
                     property.SetValue(target, property.GetValue(this));
                 }
             }
+        }
+
+        /// <summary>
+        /// A copy with its own data and cells, e.g. as the unchanged state of a rule being edited.
+        /// </summary>
+        public virtual object Clone()
+        {
+            var clone = new TrainedLineItem();
+            WriteDataTo(clone);
+            clone.Data = Data?.Clone();
+            clone.MaxLeftData = MaxLeftData?.Clone();
+            clone.MaxRightData = MaxRightData?.Clone();
+            return clone;
+        }
+
+        /// <summary>
+        /// True when the other rule holds the same stored values and the same cells.
+        /// </summary>
+        public virtual bool CompareTo(TrainedLineItem other)
+        {
+            if (other == null) return false;
+            return Id == other.Id && TableId == other.TableId && FileId == other.FileId && ReleaseId == other.ReleaseId
+                && FingerprintId == other.FingerprintId && LineItemTypeId == other.LineItemTypeId && Active == other.Active
+                && Deleted == other.Deleted && TrainedHeaderId == other.TrainedHeaderId && TrainedLineItemSetId == other.TrainedLineItemSetId
+                && IgnoreLineCount == other.IgnoreLineCount && AllowUndefinedCells == other.AllowUndefinedCells
+                && IgnoreColumnWidthCount == other.IgnoreColumnWidthCount && LineCount == other.LineCount
+                && LineItemRegion == other.LineItemRegion && Source == other.Source
+                && TrainedLineItemCellData.AreEqual(MaxLeftData, other.MaxLeftData) && TrainedLineItemCellData.AreEqual(MaxRightData, other.MaxRightData)
+                && (Data == null ? other.Data == null : Data.CompareTo(other.Data));
         }
     }
 
@@ -121,7 +158,8 @@ namespace valreza.Learning.Domain.Entities.Recognition.LineItems
 
         public void AddStaticText(TrainedLineItemCellData cell)
         {
-            StaticTexts.Add(cell);
+            // a cell that is in the list already stays once (the line-item editor hands on the kept cells too)
+            if (!StaticTexts.Contains(cell)) StaticTexts.Add(cell);
         }
 
         /// <summary>
@@ -129,7 +167,58 @@ namespace valreza.Learning.Domain.Entities.Recognition.LineItems
         /// </summary>
         public void AddUnlinkedCell(TrainedLineItemCellData cell)
         {
-            UndefinedCells.Add(cell);
+            if (!UndefinedCells.Contains(cell)) UndefinedCells.Add(cell);
+        }
+
+        public void RemoveStaticText(TrainedLineItemCellData cell)
+        {
+            StaticTexts.Remove(cell);
+        }
+
+        /// <summary>
+        /// Removes a cell that is linked to no column (undefined content).
+        /// </summary>
+        public void RemoveUnlinkedCell(TrainedLineItemCellData cell)
+        {
+            UndefinedCells.Remove(cell);
+        }
+
+        /// <summary>
+        /// A copy whose cells are copies too.
+        /// </summary>
+        public TrainedLineItemData Clone()
+        {
+            var clone = (TrainedLineItemData)MemberwiseClone();
+            clone.TrainedCells = TrainedCells.ToDictionary(c => c.Key, c => c.Value?.Clone());
+            clone.StaticTexts = StaticTexts.Select(c => c?.Clone()).ToList();
+            clone.UndefinedCells = UndefinedCells.Select(c => c?.Clone()).ToList();
+            clone.GoodCells = GoodCells?.Select(c => c?.Clone()).ToList();
+            clone.BadCells = BadCells?.Select(c => c?.Clone()).ToList();
+            return clone;
+        }
+
+        /// <summary>
+        /// True when both hold the same region and the same cells (trained cells by key, static and
+        /// undefined cells in order).
+        /// </summary>
+        public bool CompareTo(TrainedLineItemData other)
+        {
+            if (other == null) return false;
+            if (RegionFromViewer != other.RegionFromViewer) return false;
+            if (TrainedCells.Count != other.TrainedCells.Count) return false;
+            foreach (var cell in TrainedCells)
+            {
+                TrainedLineItemCellData otherCell;
+                if (!other.TrainedCells.TryGetValue(cell.Key, out otherCell) || !TrainedLineItemCellData.AreEqual(cell.Value, otherCell)) return false;
+            }
+            return AreEqual(StaticTexts, other.StaticTexts) && AreEqual(UndefinedCells, other.UndefinedCells);
+        }
+
+        private static bool AreEqual(List<TrainedLineItemCellData> cells, List<TrainedLineItemCellData> otherCells)
+        {
+            if (cells == null || otherCells == null) return cells == otherCells;
+            if (cells.Count != otherCells.Count) return false;
+            return !cells.Where((cell, i) => !TrainedLineItemCellData.AreEqual(cell, otherCells[i])).Any();
         }
 
         /// <summary>
@@ -187,7 +276,23 @@ namespace valreza.Learning.Domain.Entities.Recognition.LineItems
 
         public bool Mandatory { get; set; }
 
+        /// <summary>
+        /// Non-mandatory cells are offered for undefined cells only; the training screen shows its
+        /// mandatory switch for other cells only while this is false.
+        /// </summary>
+        public const bool DisableNonMandatoryCellFeature = true;
+
         public bool IsMultiLine { get; set; }
+
+        /// <summary>
+        /// Offset of the value inside the text of its OCR item (-1 when the whole text is not used).
+        /// </summary>
+        public int OffSet { get; set; }
+
+        /// <summary>
+        /// The number of OCR lines the cell spans.
+        /// </summary>
+        public int LineCount { get; set; }
 
         /// <summary>
         /// Whether the trained value fits the column's field and field type (set when the rule is loaded).
@@ -239,6 +344,36 @@ namespace valreza.Learning.Domain.Entities.Recognition.LineItems
             if (IsUndefined) return "Undefined";
             if (StaticTextId > 0) return "Static";
             return IsFixedValue ? "FixedValue" : "Value";
+        }
+
+        /// <summary>
+        /// A copy with its own list of attached formats.
+        /// </summary>
+        public TrainedLineItemCellData Clone()
+        {
+            var clone = (TrainedLineItemCellData)MemberwiseClone();
+            clone.AttachedFormats = AttachedFormats == null ? null : new List<valreza.Learning.Domain.Entities.CI.FormatAttached>(AttachedFormats);
+            return clone;
+        }
+
+        /// <summary>
+        /// True when both cells hold the same trained values and attached formats (or both are null).
+        /// </summary>
+        public static bool AreEqual(TrainedLineItemCellData cell, TrainedLineItemCellData other)
+        {
+            if (cell == null || other == null) return cell == other;
+            if (cell.FieldId != other.FieldId || cell.ColumnId != other.ColumnId || cell.IsUndefined != other.IsUndefined
+                || cell.IsFixedValue != other.IsFixedValue || cell.StaticTextId != other.StaticTextId || cell.UndefinedTextId != other.UndefinedTextId
+                || cell.Page != other.Page || cell.Value != other.Value || cell.Region != other.Region || cell.OriginalValue != other.OriginalValue
+                || cell.NormalizationContainerId != other.NormalizationContainerId || cell.FieldTypeId != other.FieldTypeId || cell.Regex != other.Regex
+                || cell.Mandatory != other.Mandatory || cell.IsMultiLine != other.IsMultiLine || cell.Alignment != other.Alignment
+                || cell.OffSet != other.OffSet || cell.LineCount != other.LineCount)
+                return false;
+            var formats = cell.AttachedFormats;
+            var otherFormats = other.AttachedFormats;
+            if (formats == null || otherFormats == null) return formats == otherFormats;
+            if (formats.Count != otherFormats.Count) return false;
+            return !formats.Where((format, i) => format == null ? otherFormats[i] != null : !format.CompareToWithoutContainerAndId(otherFormats[i])).Any();
         }
     }
 }

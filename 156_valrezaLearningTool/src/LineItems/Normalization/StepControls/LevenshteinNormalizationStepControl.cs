@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using valreza.AF.Common.Tools;
 using valreza.AF.Presentation;
 using valreza.Learning.Domain.Entities.Recognition.Normalization.Steps;
+using valreza.Translation;
 
 namespace valreza.LearningTool.LineItems.Normalization.StepControls
 {

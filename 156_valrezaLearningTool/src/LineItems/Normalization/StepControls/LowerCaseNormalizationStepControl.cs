@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using valreza.AF.Common.Tools;
 using valreza.Learning.Domain.Entities.Recognition.Normalization.Steps;
+using valreza.Translation;
 
 namespace valreza.LearningTool.LineItems.Normalization.StepControls
 {

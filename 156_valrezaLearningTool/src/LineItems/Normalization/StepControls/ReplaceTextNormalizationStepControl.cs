@@ -5,7 +5,6 @@ using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Tools;
 using valreza.AF.Presentation.Forms;
 using valreza.Learning.Domain.Entities.Recognition.Normalization.Steps;
-using valreza.LearningTool.Properties;
 using valreza.Translation;
 
 namespace valreza.LearningTool.LineItems.Normalization.StepControls

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using valreza.AF.Common.Extensions;
 using valreza.Learning.Domain.Entities.Recognition.Normalization.Steps;
-using valreza.Learning.Domain.Entities.Recognition.Normalization.Steps.Base;
 using valreza.Translation;
 
 namespace valreza.LearningTool.LineItems.Normalization.StepControls
@@ -28,9 +27,7 @@ namespace valreza.LearningTool.LineItems.Normalization.StepControls
                 { NormalizationStepKeys.MultipleUsageAllowed, "true" }
             };
 
-            // Given as a literal, while the step built below is TrimWhitespacesNormalizationStep
-            // with a lowercase "s", so the two names differ in case.
-            NormalizationStepType = "TrimWhiteSpacesNormalizationStep";
+            NormalizationStepType = typeof(TrimWhitespacesNormalizationStep).Name;
             Parameters = new Dictionary<string, string>();
 
             Translate();

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using valreza.AF.Common.Extensions;
 using valreza.Learning.Domain.Entities.Recognition.Normalization.Steps;
-using valreza.Learning.Domain.Entities.Recognition.Normalization.Steps.Base;
 using valreza.Translation;
 
 namespace valreza.LearningTool.LineItems.Normalization.StepControls

@@ -193,6 +193,7 @@ namespace valreza.LearningTool.UI.Admin.Controls
         {
             try
             {
+                _assemblyToAdd = null;
                 IAssemblyService _assemblyService = IoC_Kernel.Kernel.Instance.Get<IAssemblyService>();
                 if (_assemblyVorhanden)
                 {
@@ -215,8 +216,7 @@ namespace valreza.LearningTool.UI.Admin.Controls
 
                 }
                 // The old entries are deleted before the new file is added. If the add throws, the
-                // handler catches it here, so the worker still completes and _assemblyToAdd keeps
-                // its value from the previous upload, or null.
+                // handler catches it here, so the worker still completes and _assemblyToAdd stays null.
                 _assemblyToAdd = _assemblyService.AddAssemblyFromFile(_assemblyFile);
             }
             catch (Exception ex)
@@ -241,8 +241,9 @@ namespace valreza.LearningTool.UI.Admin.Controls
                     lstArchiveLinks.Items.Remove(item);
                 }
                 Cursor = Cursors.Default;
-                // This adds whatever _assemblyToAdd holds, even when the add in DoWork failed.
-                lstArchiveLinks.Items.Add(_assemblyToAdd);
+                // Only an assembly that the add in DoWork returned is listed.
+                if (_assemblyToAdd != null)
+                    lstArchiveLinks.Items.Add(_assemblyToAdd);
                 progressBarAssembly.Visible = false;
 
                 this.Enabled = true;

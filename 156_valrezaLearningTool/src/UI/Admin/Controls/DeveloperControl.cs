@@ -8,13 +8,13 @@ using valreza.AF.Presentation.Dialogs;
 using valreza.AF.Presentation.Forms;
 using valreza.AF.Presentation.SplashScreen;
 using valreza.Data;
+using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Completion.Tax.Forms;
 using valreza.CompletionV2.WinForm.Controls;
-using valreza.Jalretor.WebServiceClients.TransactionExchange;
 using valreza.ImportExport.DocumentContainerExport.StandardExport;
 using valreza.ImportExport.DocumentContainerExport.StandardExport.XML;
 using valreza.Learning.Core.IServices;
@@ -32,7 +32,6 @@ using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Lookup;
 using valreza.Learning.Domain.Entities.Profiles;
-using valreza.Learning.Domain.Entities.Profiles.WT;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.FingerprintConflictReport;
 using valreza.Learning.Domain.Entities.Recognition.ValueLists;
@@ -59,6 +58,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using valreza.CaptureIntelligence.Services.CustomSettings.Conditions;
+using valreza.Jalretor.WebServiceClients.TransactionExchange;
 
 namespace valreza.LearningTool.UI.Admin.Controls
 {

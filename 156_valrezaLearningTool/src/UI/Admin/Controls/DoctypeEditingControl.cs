@@ -893,7 +893,7 @@ namespace valreza.LearningTool.UI.Admin.Controls
                     case ContentManagementControl.Action.Delete:
                         Delete();
                         break;
-                    case ContentManagementControl.Action.Reload:
+                    case ContentManagementControl.Action.Refresh:
                         Initialize();
                         break;
                     default:

@@ -9,6 +9,7 @@ using valreza.AF.Common.Tools;
 using valreza.AF.Presentation;
 using valreza.AF.Presentation.Forms;
 
+using valreza.CaptureThis.Common.Doctypes;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Presentation.Layout;
 using valreza.CaptureThis.Common.Recognition;
@@ -79,7 +80,7 @@ namespace valreza.LearningTool.UI.Admin.Controls
 				checkDoctypesButton.Visible = isRootUser;
 				initDoctypesButton.Visible = isRootUser;
 
-				TooltipLayoutUpdater.SetDefaultLayout(toolTip);
+				ToolTipLayoutUpdater.SetDefaultLayout(toolTip);
 				
 				// Apply translations to the UI
 				Translate();

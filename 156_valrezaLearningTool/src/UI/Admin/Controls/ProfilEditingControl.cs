@@ -11,7 +11,6 @@ using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.SQL;
 using valreza.CaptureThis.Common.Tools;
 using valreza.CaptureThis.Common.Workflow;
-using valreza.CompletionV2.WinForm.Statistic;
 using valreza.Data;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses;
@@ -44,6 +43,7 @@ using System.Windows.Forms;
 
 namespace valreza.LearningTool.UI.Admin.Controls
 {
+    using Resources = valreza.LearningTool.Properties.Resources;
     public partial class ProfilEditingControl:
         ControlBaseWithServices
     {
@@ -135,7 +135,7 @@ namespace valreza.LearningTool.UI.Admin.Controls
             // appear.
             if (ConfigurationManagerHelper.IsShowProfileListTrue())
             {
-                contentManagementControl1.ViewButtons(ContentManagementControl.Action.All);
+                contentManagementControl1.ViewButtons(ContentManagementControl.Action.all);
                 infoShowProfileList.Visible = true;
                 this.lstSelectedProfiles.Visible = true;
             }

@@ -9,14 +9,11 @@ using valreza.AF.Common.Tools;
 using valreza.AF.Presentation.Forms;
 using valreza.CaptureThis.Common.CaptureIntelligence;
 using valreza.CaptureThis.Common.Presentation;
-using valreza.LearningTool.FormHost.Trainers.ImageReading;
 using valreza.Learning.CI.Formats;
 using valreza.Learning.Core.IServices.CaptureIntelligence;
 using valreza.Learning.Core.Services.CaptureIntelligence;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.ValueObjects.CI;
-using valreza.Learning.WinForms.CI;
-using valreza.Learning.WinForms.Processes.ManualStartingPoints;
 using valreza.Translation;
 using IFormatProvider = valreza.Learning.Domain.ValueObjects.CI.IFormatProvider;
 
@@ -25,7 +22,7 @@ namespace valreza.LearningTool.UI.CI.Format
     /// <summary>
     /// Das FormatEditor-Control
     /// </summary>
-    public partial class FormatEditor : ControlBaseWithServices, ICiControl
+    public partial class FormatEditor : ControlBaseWithServices, CaptureThis.Common.CaptureIntelligence.ICiControl
     {
         #region PRIVATE MEMBER
         /// <summary>

@@ -55,7 +55,7 @@ namespace valreza.LearningTool.UI.CI.Format
 
             // Only ICiControl implementations can close this form through their save event; other
             // controls leave closing to the user.
-            ICiControl ciControl = control as ICiControl;
+            CaptureThis.Common.CaptureIntelligence.ICiControl ciControl = control as CaptureThis.Common.CaptureIntelligence.ICiControl;
             if (ciControl != null)
             {
                 //FormatButtonClicked-EventHandler registrieren, um auf Klick des Speichern-Buttons reagieren zu können

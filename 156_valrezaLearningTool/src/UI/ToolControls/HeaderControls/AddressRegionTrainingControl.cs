@@ -460,7 +460,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls
 
 
                                 // An id of zero or less means the result has no learning field.
-                                LearningField lf = recognisedField.LearningFieldId > 0 ? service.GetLearningField(recognisedField.LearningFieldId, FieldtableType.LearningField) : null;
+                                LearningField lf = recognisedField.LearningFieldId > 0 ? service.GetLearningField(recognisedField.LearningFieldId, FieldtableType.Supplier) : null;
                                 // Visibility follows the last recognised result processed, not any
                                 // of them.
                                 this.zuTrainiertemDokumentWechselnToolStripMenuItem.Visible = lf != null;
@@ -601,7 +601,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls
                         // Liste aller bereits bestätigten Vorschläge aus learningFile übernehmen
                         this._regionCacheFields = learningFile.File.ExistingCacheFields[FieldId];
                     }
-                    this._trainedFields = this._learningFieldService.GetLearningFieldsByFile(learningFile.File.Id, RegionField.Id, FieldtableType.LearningField);
+                    this._trainedFields = this._learningFieldService.GetLearningFieldsByFile(learningFile.File.Id, RegionField.Id, FieldtableType.Supplier);
                     // Sorted by page, then by the top edge of the value region, so rows match the
                     // reading order of the document.
                     this._trainedFields = this._trainedFields.OrderBy(f => f.PageNo).ThenBy(f => f.ValueRegion.Top).ToList();
@@ -677,7 +677,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls
                 }
                 else
                 {
-                    this.LearningField = this._learningFieldService.GetLearningFieldByFile(learningFile.File.Id, RegionField.Id, FieldtableType.SearchRegion);
+                    this.LearningField = this._learningFieldService.GetLearningFieldByFile(learningFile.File.Id, RegionField.Id, FieldtableType.Supplier);
                 }
 
                 this.ContextMenuStrip = this.cmOrganisationLevel;
@@ -1138,10 +1138,10 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls
                         DebugCTTools.BreakIfOnDevelopmentPc("fieldElementData Training cases NOK");
 
                         if (control.RecognisedField != null
-                            && control.RecognisedField.RecognitionSource != RecognitionSource.FreeformRecognition
-                            && control.RecognisedField.RecognitionSource != RecognitionSource.FreeformRecognition
+                            && control.RecognisedField.RecognitionSource != RecognitionSource.FreeForm
+                            && control.RecognisedField.RecognitionSource != RecognitionSource.FreeForm
                             && this.FieldProcessingData.ExportedResult != null
-                            && this.FieldProcessingData.ExportedResult.RecognitionSource != RecognitionSource.FreeformRecognition)
+                            && this.FieldProcessingData.ExportedResult.RecognitionSource != RecognitionSource.FreeForm)
                         {
                             var region = control.RecognisedField.Region;
                             // An empty recognised region always counts as different, so training

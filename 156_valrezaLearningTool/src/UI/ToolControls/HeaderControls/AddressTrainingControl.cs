@@ -33,7 +33,6 @@ using valreza.Learning.WinForms.ValueLists;
 using valreza.Translation;
 using DevExpress.XtraEditors;
 using Ninject;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 
 namespace valreza.LearningTool.UI.ToolControls.HeaderControls
 {

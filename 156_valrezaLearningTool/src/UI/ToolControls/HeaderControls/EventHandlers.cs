@@ -13,4 +13,9 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls
     public delegate void LabelEditClickedEventHandler(object sender, LabelEditClickedEventArgs e);
 
     public delegate void LabelDeleteClickedEventHandler(object sender, LabelDeleteClickedEventArgs e);
+
+    /// <summary>
+    /// Raised by the doctype field element when the document type of the file in training changes.
+    /// </summary>
+    public delegate void DoctypeChangedEventHandler(object sender, valreza.Learning.Domain.ValueObjects.Files.DoctypeChangedEventArgs e);
 }

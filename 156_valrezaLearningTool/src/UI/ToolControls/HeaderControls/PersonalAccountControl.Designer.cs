@@ -228,7 +228,7 @@ public sealed class PersonalAccountControl : ControlBase, IFieldElementControl, 
         Color color;
         Image icon;
         string recognitionSource;
-        RecognitionSourceHelper.GetColorIconAndText(this._recognitionResult, out color, out icon, out recognitionSource, LayoutContainer.ImageSize.Small);
+        valreza.CaptureThis.Common.Recognition.RecognitionSourceHelper.GetColorIconAndText(this._recognitionResult, out color, out icon, out recognitionSource, LayoutContainer.ImageSize.S16X16);
         this.lblRecSourceIcon.Image = icon;
         this.toolTip1.SetToolTip(this.lblRecSourceIcon, recognitionSource);
         if (!string.IsNullOrEmpty(this.tbRecognizedValue.Text))

@@ -10,7 +10,6 @@ using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Presentation.Layout;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Events;
-using valreza.Learning.Domain.Entities.ReportingPackages;
 using valreza.Learning.Domain.Entities.Suppliers;
 using valreza.Translation;
 

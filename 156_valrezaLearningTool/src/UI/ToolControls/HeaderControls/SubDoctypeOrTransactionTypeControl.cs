@@ -12,7 +12,6 @@ using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.Tools;
 using valreza.AF.Presentation;
 using valreza.CaptureThis.Common.Files;
-using valreza.CaptureThis.Common.Files.Events;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Presentation.Layout;
 using valreza.CaptureThis.Common.Profiles;
@@ -22,11 +21,9 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Suppliers;
-using valreza.Learning.Domain.Enums;
 using valreza.Learning.Domain.ValueObjects.Files;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Domain.ValueObjects.Training;
-using valreza.Learning.UI.ToolsControls.CustomControls;
 using valreza.Translation;
 
 namespace valreza.LearningTool.UI.ToolControls.HeaderControls
@@ -190,7 +187,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls
             tbRecognizedValue.BackColor = cl.ColorsForTraining_None;
             tbCompletedValue.BackColor = cl.ColorsForTraining_None;
 
-            RecognitionSourceHelper.GetColorIconAndText(_recognitionResult, out var bgColor, out var img, out var text, LayoutContainer.ImageSize.Sml);
+            valreza.CaptureThis.Common.Recognition.RecognitionSourceHelper.GetColorIconAndText(_recognitionResult, out var bgColor, out var img, out var text, LayoutContainer.ImageSize.S16X16);
 
             lblRecSourceIcon.Image = img;
             toolTip1.SetToolTip(lblRecSourceIcon, text);

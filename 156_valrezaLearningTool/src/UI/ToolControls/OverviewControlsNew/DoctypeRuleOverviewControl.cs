@@ -6,7 +6,6 @@ using valreza.CaptureThis.Common.Presentation;
 using valreza.AF.Common.Tools;
 using valreza.Learning.Core.IServices.Login;
 using valreza.Learning.Domain.Entities.Login;
-using valreza.Learning.Domain.Entities.Regions;
 using valreza.Learning.Domain.ValueObjects.Files;
 using Ninject;
 using System;
@@ -17,10 +16,8 @@ using System.Linq;
 using System.Windows.Forms;
 using valreza.AF.Common;
 using valreza.AF.Presentation.Forms;
-using valreza.Learning.Domain.ValueObjects.EventArgs;
 using valreza.Learning.Core.IServices.Events;
 using valreza.AF.Common.Extensions;
-using valreza.Learning.Domain.Enums;
 using valreza.Translation;
 
 using DevExpress.XtraEditors;

@@ -16,7 +16,6 @@ using valreza.Learning.Core.IServices.Fingerprints;
 using valreza.Learning.Core.IServices.Login;
 using valreza.Learning.Domain.Entities.Files;
 using valreza.Learning.Domain.Entities.Login;
-using valreza.Learning.Domain.Ocr.ThumbnailPaint;
 using valreza.Learning.Domain.ValueObjects.UIClasses;
 using valreza.Translation.Service;
 using valreza.Translation;

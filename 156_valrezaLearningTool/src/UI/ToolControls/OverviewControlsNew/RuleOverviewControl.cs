@@ -16,7 +16,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 
-using valreza.Learning.Core.IServices.ViewableData;
 using valreza.Learning.Domain.Entities;
 using valreza.Learning.Domain.ValueObjects.Files;
 using Ninject;

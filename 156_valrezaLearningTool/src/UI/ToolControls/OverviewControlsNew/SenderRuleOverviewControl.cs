@@ -463,11 +463,11 @@ namespace valreza.LearningTool.UI.ToolControls.OverviewControlsNew
             this.alleRegelnLöschenToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             this.pnlfieldOverview = new System.Windows.Forms.Panel();
-            this.fieldOverviewElementControl1 = new valreza.LearningTool.UI.ToolControls.OverviewControlsNew.FieldOverviewElementControl();
+            this.fieldOverviewElementControl1 = new valreza.LearningTool.UI.FieldOverviewElementControl();
             this.pnlRuleOverview = new System.Windows.Forms.Panel();
             this.pnlNavigationHeader = new System.Windows.Forms.Panel();
             this.btnReturnToFields = new DevExpress.XtraEditors.SimpleButton();
-            this.navigationPanel1 = new valreza.LearningTool.UI.ToolControls.OverviewControlsNew.NavigationPanel();
+            this.navigationPanel1 = new valreza.LearningTool.UI.ToolControls.NavigationPanel();
             this.panel8 = new System.Windows.Forms.Panel();
             this.tableLayoutPanelSender = new System.Windows.Forms.TableLayoutPanel();
             this.panel1 = new System.Windows.Forms.Panel();

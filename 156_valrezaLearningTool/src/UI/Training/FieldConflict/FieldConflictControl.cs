@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using valreza.AF.Common.ImageViewer;
 using valreza.AF.Common.Tools;
 using valreza.AF.Presentation.Forms;
-using valreza.AF.Presentation.Forms.Messages;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Presentation.Layout;
 using valreza.CompletionV2.WinForm.Layout;
@@ -15,7 +14,6 @@ using valreza.ImageViewer;
 using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.Training.FieldConflict;
-using valreza.LearningTool.Properties;
 using valreza.Translation;
 using Field = valreza.Learning.Domain.Entities.Recognition.Field;
 
@@ -144,7 +142,7 @@ namespace valreza.LearningTool.UI.Training.FieldConflict
                 string question = TranslationService.Translate(TranslationKeys.Frage_alle_Regeln_loeschen);
                 // The translated question takes the field's display name as its format argument.
                 string questionWithFieldName = string.Format(question, field.DisplayName);
-                if (questionWithFieldName.Show(headline, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                if (MessageBoxAdapter.Show(questionWithFieldName, headline, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 {
                     var currentSession = TrainingSession.Instance;
                     RuleDeleteHelper.DeleteAllRulesForFieldOfCurrentFingerprint(field, currentSession);
@@ -319,7 +317,7 @@ namespace valreza.LearningTool.UI.Training.FieldConflict
             lblView.Dock = DockStyle.Fill;
             lblView.Font = new Font("Arial Rounded MT Bold", 12F, FontStyle.Regular, GraphicsUnit.Point, 0);
             lblView.ForeColor = Color.Black;
-            lblView.Image = Resources.icon_eye;
+            lblView.Image = Properties.Resources.icon_eye;
             lblView.Location = new Point(769, 20);
             lblView.Name = "lblView";
             lblView.Size = new Size(26, 36);
@@ -333,7 +331,7 @@ namespace valreza.LearningTool.UI.Training.FieldConflict
             lblDelete.Dock = DockStyle.Fill;
             lblDelete.Font = new Font("Arial Rounded MT Bold", 12F, FontStyle.Regular, GraphicsUnit.Point, 0);
             lblDelete.ForeColor = Color.Red;
-            lblDelete.Image = Resources.ico_del;
+            lblDelete.Image = Properties.Resources.ico_del;
             lblDelete.Location = new Point(833, 20);
             lblDelete.Name = "lblDelete";
             lblDelete.Size = new Size(26, 36);
@@ -374,7 +372,7 @@ namespace valreza.LearningTool.UI.Training.FieldConflict
             lblEdit.Dock = DockStyle.Fill;
             lblEdit.Font = new Font("Arial Rounded MT Bold", 12F, FontStyle.Regular, GraphicsUnit.Point, 0);
             lblEdit.ForeColor = Color.Red;
-            lblEdit.Image = Resources.ico_edit;
+            lblEdit.Image = Properties.Resources.ico_edit;
             lblEdit.Location = new Point(801, 20);
             lblEdit.Name = "lblEdit";
             lblEdit.Size = new Size(26, 36);

@@ -2,25 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
-using valreza.Data.TableDescription;
 using System.Data;
 using valreza.AF.Common.Exceptionhandling.Exceptions;
-using valreza.Data.Fields;
 using valreza.Learning.Domain.ValueObjects.Profiles;
-using valreza.Data.Interfaces;
 using valreza.LearningTool.UI;
-using valreza.WorkingObjectBase;
 using valreza.CaptureThis.Common.Profiles;
-using valreza.CaptureThis.Common.Documents;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.LearningTool;
 using System.ComponentModel;
 using valreza.Learning.Domain.Entities;
-using valreza.Data.Rules;
-using valreza.CaptureThis.Common.Rules;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.Data.Controls;
 using valreza.LearningTool.UI.Admin.Controls.ProfileControls;
+using valreza.Translation;
 
 namespace valreza.QualityAssurance.Header
 {

@@ -7,13 +7,11 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using valreza.AF.Common.Configuration;
 using valreza.AF.Common.Logging;
 using valreza.AF.Common.Tools;
 using valreza.AF.Data.UnitOfWork;
 using valreza.AF.Presentation;
 using valreza.AF.Presentation.Forms;
-using valreza.AF.Presentation.RestrictedTextBox;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Presentation.Layout;
 using valreza.CaptureThis.Common.Profiles;
@@ -38,8 +36,6 @@ using valreza.Learning.Domain.ValueObjects.CI;
 using valreza.Learning.Domain.ValueObjects.FieldBehaviour;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.WinForms.Lookups.V2;
-using valreza.LearningTest.FormatKram;
-using valreza.LearningTool.Domain.Commands.CI;
 using valreza.LearningTool.LineItems.Normalization;
 using valreza.LearningTool.UI.CI;
 using valreza.LearningTool.UI.CI.Format;
@@ -47,7 +43,6 @@ using valreza.Translation;
 using valreza.Translation.Domain;
 using Ninject;
 using InputBox = valreza.AF.Presentation.InputBox;
-using IoC_Kernel = valreza.AF.Common.IoC_Kernel;
 
 namespace valreza.LearningTool.UI.Admin.Controls.FieldEditingControls
 {
@@ -811,7 +806,7 @@ namespace valreza.LearningTool.UI.Admin.Controls.FieldEditingControls
                 case ContentManagementControl.Action.Delete:
                     Delete();
                     break;
-                case ContentManagementControl.Action.Load:
+                case ContentManagementControl.Action.Refresh:
                     break;
             }
         }
@@ -1551,14 +1546,14 @@ namespace valreza.LearningTool.UI.Admin.Controls.FieldEditingControls
         /// </summary>
         private void InitializeValueLists()
         {
-            if (SelectedField?.ValueType.ValueType == FieldValueType.Value.Simple)
+            if (SelectedField?.ValueType.ValueType == FieldValueType.Value.SimpleField)
             {
                 // Keine Import Table für Simple Fields möglich.
                 this._cbImportTable.SelectedItem = null;
             }
 
             // SelectedField must not be null here; only the first check uses a null-safe access.
-            var showValueList = SelectedField.ValueType.ValueType == FieldValueType.Value.Table;
+            var showValueList = SelectedField.ValueType.ValueType == FieldValueType.Value.ValueList;
 
             var showImportTable = showValueList && CanChooseImportTable(SelectedField);
             this.lblImportTable.Visible = showImportTable;
@@ -1720,8 +1715,8 @@ namespace valreza.LearningTool.UI.Admin.Controls.FieldEditingControls
                     }
 
                     var valueChangesFromTableToSimple =
-                        selectedFieldValueType.ValueType == FieldValueType.Value.Simple &&
-                        SelectedField.ValueType?.ValueType == FieldValueType.Value.Table;
+                        selectedFieldValueType.ValueType == FieldValueType.Value.SimpleField &&
+                        SelectedField.ValueType?.ValueType == FieldValueType.Value.ValueList;
 
                     if (valueChangesFromTableToSimple)
                     {
@@ -1733,7 +1728,7 @@ namespace valreza.LearningTool.UI.Admin.Controls.FieldEditingControls
                             MessageBoxDefaultButton.Button1);
                         if (result != DialogResult.Yes)
                         {
-                            this._cbType.SelectedItem = FieldValueType.Value.Simple;
+                            this._cbType.SelectedItem = FieldValueType.Value.SimpleField;
                             return;
                         }
                     }
@@ -2128,7 +2123,7 @@ namespace valreza.LearningTool.UI.Admin.Controls.FieldEditingControls
                 // Automatic grouping action selection
                 if (SelectedField.IsGroupingField)
                 {
-                    cboxGroupingAction.SelectedIndex = cboxGroupingAction.FindStringExact(GroupingAction.NEW.ToString());
+                    cboxGroupingAction.SelectedIndex = cboxGroupingAction.FindStringExact(GroupingAction.Automatic.ToString());
                 }
             }
             catch (Exception exception)
@@ -2138,14 +2133,14 @@ namespace valreza.LearningTool.UI.Admin.Controls.FieldEditingControls
         }
 
         /// <summary>
-        /// Any action other than NEW turns grouping off, which keeps the two inputs consistent.
+        /// Any action other than Automatic turns grouping off, which keeps the two inputs consistent.
         /// </summary>
         private void cboxGroupingAction_SelectedIndexChanged(object sender, EventArgs e)
         {
             try
             {
                 var selected = cboxGroupingAction.SelectedItem?.ToString() ?? "";
-                if (selected == GroupingAction.NEW.ToString())
+                if (selected == GroupingAction.Automatic.ToString())
                 {
                     // all fine
                 }
@@ -2174,10 +2169,10 @@ namespace valreza.LearningTool.UI.Admin.Controls.FieldEditingControls
                 SetControlVisibility(_nonVirtualControls, false);
             }
 
-            btnConfigValueList.Visible = SelectedField.ValueType.ValueType == FieldValueType.Value.Table;
+            btnConfigValueList.Visible = SelectedField.ValueType.ValueType == FieldValueType.Value.ValueList;
 
             // The value label and divider are hidden only for virtual simple fields.
-            var showValueSearchPanel = !SelectedField.IsVirtual || SelectedField.ValueType.ValueType != FieldValueType.Value.Simple;
+            var showValueSearchPanel = !SelectedField.IsVirtual || SelectedField.ValueType.ValueType != FieldValueType.Value.SimpleField;
             if (showValueSearchPanel)
             {
                 _lblValueDescriptor.Visible = true;
@@ -2250,11 +2245,11 @@ namespace valreza.LearningTool.UI.Admin.Controls.FieldEditingControls
                 if (fld == null)
                     return;
 
-                var hasValueList = fld.ValueType.ValueType == FieldValueType.Value.Table;
+                var hasValueList = fld.ValueType.ValueType == FieldValueType.Value.ValueList;
                 
                 if (hasValueList)
                 {
-                    if (fld.ValueType.ValueType == FieldValueType.Value.Table)
+                    if (fld.ValueType.ValueType == FieldValueType.Value.ValueList)
                     {
                         var frmValueList = new frmValueList();
 

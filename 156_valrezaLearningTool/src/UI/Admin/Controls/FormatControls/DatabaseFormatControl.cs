@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Presentation.Forms;
 using valreza.Data;
+using valreza.Translation;
 using valreza.Translation.Service;
 
 namespace valreza.LearningTool.UI.Admin.Controls.FormatControls

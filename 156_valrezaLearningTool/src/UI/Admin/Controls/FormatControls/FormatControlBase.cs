@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using valreza.AF.Common.IoC_Kernel;
+using valreza.Translation;
 using valreza.Translation.Service;
 
 namespace valreza.LearningTool.UI.Admin.Controls.FormatControls

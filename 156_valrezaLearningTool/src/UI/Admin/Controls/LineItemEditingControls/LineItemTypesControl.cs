@@ -426,7 +426,7 @@ namespace valreza.LearningTool.UI.Admin.Controls.LineItemEditingControls
             Delete();
             break;
           }
-        case ContentManagementControl.Action.Search:
+        case ContentManagementControl.Action.Refresh:
           {
             break;
           }

@@ -33,6 +33,7 @@ using valreza.LearningTool.UI.Admin.Recognition.Tables;
 
 namespace valreza.LearningTool.UI.Admin.Controls.LineItemEditingControls
 {
+  using Resources = valreza.LearningTool.Properties.Resources;
   public partial class TablesControl : ControlBaseWithWorkingObject
   {
     private const bool _canAllwaysSave = true;
@@ -491,7 +492,7 @@ namespace valreza.LearningTool.UI.Admin.Controls.LineItemEditingControls
       var cidb1 = new CiDbContentContainer();
       cidb1.TableId = table.Id;
       cidb1.CiType = CiType.Validation;
-      var rules1 = this.WorkingObject.MainManager.CIService.GetCiRules(cidb1);
+      var rules1 = this.WorkingObject.MainManager.CIService.GetCiRules(cidb1, false);
       foreach (var rule in rules1)
       {
         // Each rule is cloned, moved to the new table and given Id -1, so InsertOrUpdate stores a
@@ -507,7 +508,7 @@ namespace valreza.LearningTool.UI.Admin.Controls.LineItemEditingControls
       var cidb = new CiDbContentContainer();
       cidb.TableId = table.Id;
       cidb.CiType = CiType.Normalization;
-      var rules = this.WorkingObject.MainManager.CIService.GetCiRules(cidb);
+      var rules = this.WorkingObject.MainManager.CIService.GetCiRules(cidb, false);
       foreach (var rule in rules)
       {
         var cloneRule = (CiRule)rule.Clone();
@@ -542,7 +543,7 @@ namespace valreza.LearningTool.UI.Admin.Controls.LineItemEditingControls
                                   {
                                     new CiMethodRequestSetting
                                       {
-                                        CiType = CiType.Validation, MethodValidity = CiMethodValidity.InternalMethod
+                                        CiType = CiType.Validation, MethodValidity = CiMethodValidity.LineItems
                                       }
                                   };
           var activeRules = new List<CiValidity>();
@@ -588,7 +589,7 @@ namespace valreza.LearningTool.UI.Admin.Controls.LineItemEditingControls
                                   {
                                     new CiMethodRequestSetting
                                       {
-                                        CiType = CiType.Normalization, MethodValidity = CiMethodValidity.InternalMethod
+                                        CiType = CiType.Normalization, MethodValidity = CiMethodValidity.LineItems
                                       }
                                   };
           var activeRules = new List<CiValidity>();

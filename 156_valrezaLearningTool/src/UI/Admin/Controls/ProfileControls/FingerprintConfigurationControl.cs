@@ -145,7 +145,7 @@ public class FingerprintConfigurationControl : valreza.CaptureThis.Common.Presen
 				string text = base.TranslationService.Translate(TranslationKeys.Fehler_beim_laden_der_Parameter);
 				// The exception text is added to the message only when the vector-fingerprint
 				// feature is licensed; otherwise just the generic error is shown.
-				if (valreza.Licensing.Extensions.FeatureAvailable(valreza.AF.Common.IoC_Kernel.Kernel.Instance.Get<LearningSettings>().AvailableFeatures, Features.Learning_VectorFingerprints))
+				if (valreza.Licensing.Extensions.FeatureAvailable(valreza.AF.Common.IoC_Kernel.Kernel.Instance.Get<LearningSettings>().AvailableFeatures, Features.DmsTraining))
 				{
 					text = text + Environment.NewLine + Environment.NewLine + base.TranslationService.Translate(TranslationKeys.Fehlermeldung) + Environment.NewLine + ex.Message;
 				}

@@ -15,7 +15,7 @@ namespace valreza.LearningTool.UI.Admin.Controls.ProfileControls
     {
         #region Fields
 
-        private InitializationState _initializationState = InitializationState.Unknown;
+        private InitializationState _initializationState = InitializationState.NotInitialized;
 
         private Profile _profile;
 
@@ -65,11 +65,11 @@ namespace valreza.LearningTool.UI.Admin.Controls.ProfileControls
             // While the state is Loading, both Save and OnSettingsChanged do nothing. This keeps
             // the checkbox events raised by Load from writing to the profile or notifying
             // listeners.
-            _initializationState = InitializationState.Loading;
+            _initializationState = InitializationState.Initializing;
 
             Load();
 
-            _initializationState = InitializationState.Loaded;
+            _initializationState = InitializationState.Initialized;
         }
 
         #endregion Public Methods
@@ -84,7 +84,7 @@ namespace valreza.LearningTool.UI.Admin.Controls.ProfileControls
         private void OnSettingsChanged()
         {
             // Listeners are not told about values that only come from loading the profile.
-            if (_initializationState == InitializationState.Loading)
+            if (_initializationState == InitializationState.Initializing)
             {
                 return;
             }
@@ -126,7 +126,7 @@ namespace valreza.LearningTool.UI.Admin.Controls.ProfileControls
         {
             // Without this guard, loading would write a half-filled list back into the profile
             // before the other settings were read.
-            if (_initializationState == InitializationState.Loading)
+            if (_initializationState == InitializationState.Initializing)
             {
                 return;
             }

@@ -1,11 +1,9 @@
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Workflow;
-using valreza.Learning.Domain.Entities.Contacts.Addresses;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Translation;
-using valreza.WorkingObjectBase.Properties;
 using DevExpress.XtraPrinting;
 using Iesi.Collections.Generic;
 using Ninject;

@@ -27,8 +27,6 @@ using valreza.CompletionV2.WinForm.BaseControls;
 using valreza.CompletionV2.WinForm.Controls;
 using valreza.CompletionV2.WinForm.Programmability;
 using valreza.CompletionV2.WinForm.Supplier.ContactControls;
-using valreza.Jalretor.WebServiceClients.TransactionExchange.CustomExport;
-using valreza.Jalretor.WebServiceClients.Workflow;
 using valreza.ImportExport.Conditions;
 using valreza.ImportExport.Import;
 using valreza.Learning.Core.IServices;
@@ -50,6 +48,9 @@ using valreza.Translation.Service;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTab;
 using Ninject;
+using valreza.CompletionV2.WinForm.Base.BaseControls;
+using valreza.Jalretor.WebServiceClients.TransactionExchange.CustomExport;
+using valreza.Jalretor.WebServiceClients.Workflow;
 
 namespace valreza.LearningTool.UI.Admin.Controls.ProfileControls
 {

@@ -150,7 +150,7 @@ namespace valreza.LearningTool.UI.Admin.Controls.ProfileControls
 
         private void LoadFormProfile(Profile profile)
         {
-            _initializationState = InitializationState.IsInitializing;
+            _initializationState = InitializationState.Initializing;
             _profile = profile ?? throw new ArgumentNullException("profile");
             {
                 // A missing or disconnected monitor only warns and loading goes on. The workflow

@@ -10,46 +10,30 @@ using valreza.AF.Common.Logging;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Presentation;
 using valreza.AF.Presentation.Forms;
-using valreza.Learning.Data.IRepositories.Domain;
 using valreza.LearningTool.UI.Training;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Tools;
 using valreza.CaptureThis.Common.Training;
-using valreza.Common;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses;
 using valreza.Learning.Core.IServices.Fingerprints;
-using valreza.Learning.Core.IServices.RuleConfigurations;
-using valreza.Learning.Core.IServices.Workflow;
 using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Doctypes;
-using valreza.Learning.Domain.Entities.Formats;
-using valreza.Learning.Domain.Entities.Modules;
 using valreza.Learning.Domain.Entities.Login;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.QA;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Entities.RuleConfigurations;
-using valreza.Learning.Domain.Entities.Rules.ValueStatements;
 using valreza.Learning.Domain.Entities.Suppliers;
 using valreza.Learning.Domain.Entities.Workflow;
 using valreza.Learning.Domain.ValueObjects.Training;
 using valreza.Translation;
-using valreza.Translation.ExtensionMethods;
-using valreza.WinFormsElements.Translation;
-using valreza.LearningTool.UI.Training.Location;
 using valreza.AF.Common.Tools;
 using valreza.AF.Common;
 using valreza.AF.Common.Exceptionhandling.Exceptions;
-using valreza.Learning.Common.General;
 using valreza.Learning.Domain.ValueObjects.Files;
-using valreza.Learning.Core.IServices.Modules;
-using valreza.AF.Common.Extensions.MathExtensions;
-using valreza.CaptureThis.Common.LearningRules.Extensions;
+using valreza.AF.Common.Extensions;
 using valreza.Completion;
-using valreza.CaptureThis.Common.Training.Extensions;
-using valreza.Learning.Net4.Common.Files.Extensions;
 using valreza.Learning.Core.IServices.Login;
 using valreza.CaptureThis.Common.Files;
 using valreza.CaptureThis.Common.Presentation.Layout;
@@ -57,16 +41,14 @@ using Ninject;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using IContainer = System.ComponentModel.IContainer;
-using valreza.Translation.ToolSupplier;
 using valreza.Learning.Domain.Entities;
 using valreza.Learning.Data.IRepositories;
-using valreza.Learning.Domain.Entities.WebExtractors.Results.Doctypes;
-using valreza.Learning.Core.IServices.Users;
 using System.Runtime.InteropServices.ComTypes;
-using valreza.Learning.Domain.ValueObjects.Settings;
 
 namespace valreza.LearningTool.UI.ToolControls.HeaderControls.DoctypeControls
 {
+    using Fingerprint = valreza.Learning.Domain.Entities.Recognition.Fingerprint;
+
     public sealed class DoctypeFieldElementControl : ControlBase,
         valreza.Learning.Domain.ValueObjects.Training.IFieldElementControl,
         valreza.Learning.Domain.ValueObjects.IDataControl,
@@ -666,7 +648,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.DoctypeControls
                 SetColorForRecognitionSource(ColorsForTraining.TrainedOnThisDocument);
             }
             else if (Recognized 
-                        && learningFile.ExportedResultForDoctype.RecognitionSource == RecognitionSource.DocumentSearch
+                        && learningFile.ExportedResultForDoctype.RecognitionSource == RecognitionSource.SupplierLearning
                         && _fpFromRecognition != null)
             {
                 // Zeigt Erkennung
@@ -758,14 +740,14 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.DoctypeControls
             // The fields must be in this order: ExportedResult is checked before it is read. A
             // script result is shown only when there is no learned field.
             if (fpd != null && fpd.ExportedResult != null && fpd.ExportedResult.LinkedOcrItem != null &&
-                fpd.ExportedResult.RecognitionSource == RecognitionSource.DocumentSearch &&
+                fpd.ExportedResult.RecognitionSource == RecognitionSource.SupplierLearning &&
                 _fpFromRecognition != null)
             {
                 // Es gab ein Gelerntes mit Region -> Anzeige, daß dieser auf Dokument erkannt wurde:
                 fpd.ExportedResult.InternalNameOfField = "Doctype";
 
-                RecognitionSourceHelper.GetColorIconAndText(fpd.ExportedResult, out var recognitionSourceColor,
-                        out var icon, out var text, LayoutContainer.ImageSize.Small);
+                valreza.CaptureThis.Common.Recognition.RecognitionSourceHelper.GetColorIconAndText(fpd.ExportedResult, out var recognitionSourceColor,
+                        out var icon, out var text, LayoutContainer.ImageSize.S16X16);
 
                 toolTip1.SetToolTip(lblRecSourceIcon, text);
 
@@ -781,8 +763,8 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.DoctypeControls
             {
                 fpd.ScriptResult.InternalNameOfField = "Doctype";
 
-                RecognitionSourceHelper.GetColorIconAndText(fpd.ScriptResult, out var recognitionSourceColor,
-                        out var icon, out var text, LayoutContainer.ImageSize.Small);
+                valreza.CaptureThis.Common.Recognition.RecognitionSourceHelper.GetColorIconAndText(fpd.ScriptResult, out var recognitionSourceColor,
+                        out var icon, out var text, LayoutContainer.ImageSize.S16X16);
 
                 toolTip1.SetToolTip(lblRecSourceIcon, text);
 
@@ -1088,7 +1070,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.DoctypeControls
 
                     Initialize(fieldProcessingData);
 
-                    if (TrainingSession.Instance.AddressType != AddressConnections.AddressType.None)
+                    if (TrainingSession.Instance.AddressType != valreza.Learning.Domain.Entities.Addresses.AddressConnections.AddressType.None)
                     {
                         try
                         {
@@ -1291,14 +1273,14 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.DoctypeControls
                 if (ercr != null)
                 {
                     LearningField learningField = null;
-                    if (ercr.RecognitionSource == RecognitionSource.CloudSearch)
+                    if (ercr.RecognitionSource == RecognitionSource.CloudLearning)
                     {
                         if (ercr.FieldTableCloudId != 0)
                         {
                             learningField = _learningFieldService.GetLearningField(ercr.FieldTableCloudId, FieldtableType.Cloud);
                         }
                     }
-                    else if (ercr.RecognitionSource == RecognitionSource.DocumentSearch)
+                    else if (ercr.RecognitionSource == RecognitionSource.SupplierLearning)
                     {
                         if (ercr.LearningFieldId != 0)
                         {
@@ -1848,7 +1830,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.DoctypeControls
                     var learningFieldService = IoC_Kernel.Kernel.Instance.Get<ILearningFieldService>();
                     var learningFile = TrainingSession.Instance.LearningFile;
 
-                    var controlMode = (TrainingSession.Instance.TrainControlMode == TrainControlMode.Supplier) ?
+                    var controlMode = (TrainingSession.Instance.TrainControlMode == TrainControlMode.SupplierTraining) ?
                         FieldtableType.Supplier :
                         FieldtableType.Cloud;
 
@@ -1889,7 +1871,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.DoctypeControls
                     // Sonst bleibt die Registrierung im Dokument bestehen
                     learningFile.LearningFieldForDoctype = null;
 
-                    Initialize(learningFile, TrainControlMode.Undefined);
+                    Initialize(learningFile, TrainControlMode.None);
                 }
             }
             catch (Exception ex)
@@ -2512,7 +2494,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.DoctypeControls
             try
             {
                 var ercr = TrainingSession.Instance.LearningFile.ExportedResultForDoctype;
-                if (ercr != null && ercr.RecognitionSource == RecognitionSource.DocumentSearch
+                if (ercr != null && ercr.RecognitionSource == RecognitionSource.SupplierLearning
                     && ercr.LearningFieldId > 0)
                 {
                     var service = IoC_Kernel.Kernel.Instance.Get<ILearningFieldService>();

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using valreza.AF.Common.ComponentBase;
 using valreza.AF.Common.ImageViewer;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
@@ -82,9 +81,9 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.DoctypeControls
             {
                 { DocumentInputType.Unknown.ToString(), TranslationService.Translate("Unbekannt")},
                 { "Unbekannt", TranslationService.Translate("Unbekannt")},
-                { DocumentInputType.Outbound.ToString(), TranslationService.Translate("Ausgangsdokument")},
+                { DocumentInputType.Outgoing.ToString(), TranslationService.Translate("Ausgangsdokument")},
                 { "Ausgangsdokument", TranslationService.Translate("Ausgangsdokument")},
-                { DocumentInputType.Inbound.ToString(), TranslationService.Translate("Eingangsdokument")},
+                { DocumentInputType.Incoming.ToString(), TranslationService.Translate("Eingangsdokument")},
                 { "Eingangsdokument", TranslationService.Translate("Eingangsdokument")},
             };
         }   
@@ -216,7 +215,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.DoctypeControls
             tbCompletedDirection.BackColor = layoutContainer.ColorsForTraining_None;
 
             // source of the recognized value
-            RecognitionSourceHelper.GetColorIconAndText(_recognitionResult, out var color, out var image, out var message, LayoutContainer.ImageSize.Small);
+            valreza.CaptureThis.Common.Recognition.RecognitionSourceHelper.GetColorIconAndText(_recognitionResult, out var color, out var image, out var message, LayoutContainer.ImageSize.S16X16);
 
             tbRecognizedDirection.BackColor = color;
             lblRecSourceIcon.Image = image;

@@ -23,6 +23,8 @@ using valreza.Learning.Domain.Entities.Suppliers;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 using valreza.Learning.Domain.ValueObjects.Training;
 
+using DatabaseSearchCacheHelper = valreza.Learning.Core.Services.DatabaseSearchCacheHelper;
+
 namespace valreza.LearningTool.UI.ToolControls.HeaderControls.SupplierControls
 {
     /// <summary>
@@ -279,7 +281,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.SupplierControls
 
             // The dialog opens only when the cache has rows; otherwise the typed text stays as it
             // is, with no message.
-            if (databaseSearchCache != null && databaseSearchCache.RowCount(clientIds, null) > 0)
+            if (databaseSearchCache != null && !databaseSearchCache.IsEmpty(clientIds))
             {
                 Form fs = DatabaseSearchFormWithGrid.Create(databaseSearchCache, clientIds, CompletionSession.Instance.Viewer, null);
                 // The result is applied in Closing, while DialogResult and Key can still be read
@@ -339,7 +341,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.SupplierControls
                     int profileId = WorkingObject.Instance.ChosenProfile.Id;
                     ISupplierService supplierService = IoC_Kernel.Kernel.Instance.Get<ISupplierService>();
 
-                    Supplier = supplierService.GetOrCreateSupplier(key, profileId, clientId);
+                    Supplier = supplierService.GetOrCreateSupplier(key, profileId, clientId, valreza.Learning.Domain.Entities.Addresses.AddressConnections.AddressType.Supplier);
 
                     if (Supplier != null)
                     {

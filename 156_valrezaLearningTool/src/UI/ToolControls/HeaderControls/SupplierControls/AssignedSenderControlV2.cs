@@ -10,7 +10,6 @@ using valreza.AF.Presentation;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.Learning.Core.IServices;
-using valreza.Learning.Core.IServices.Addresses.Stations;
 using valreza.Learning.Core.Services;
 using valreza.Learning.Core.Services.Suppliers;
 using valreza.Learning.Domain;
@@ -36,10 +35,11 @@ using valreza.AF.Common.IoC_Kernel;
 using valreza.CompletionV2.WinForm.Controls;
 using valreza.Translation;
 using valreza.AF.Common.Tools;
-using valreza.LearningTool.UI.Controls.HeaderForms.Detail.ClientControls;
 using valreza.Translation.Service;
 using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.Addresses;
+
+using DatabaseSearchCacheHelper = valreza.Learning.Core.Services.DatabaseSearchCacheHelper;
 
 namespace valreza.LearningTool.UI.ToolControls.HeaderControls.SupplierControls
 {
@@ -163,7 +163,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.SupplierControls
             try
             {
                 var addressService = serviceFactory.Get<IAddressService>();
-                var addressConfigMapping = addressService.GetAddressConfigMapping(client.Id, client.ProfileId, AddressType.TCDatabase);
+                var addressConfigMapping = addressService.GetAddressConfigMapping(client.Id, client.ProfileId, AddressType.Supplier);
                 if (addressConfigMapping == null) { return string.Empty; }
 
                 var addressMapping = addressService.GetAddressMapping(supplier.CustomerSupplierNumber, addressConfigMapping.Id);
@@ -295,7 +295,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.SupplierControls
                                     var clientId = int.Parse(strClientId);
                                     if (clientId <= 0) { throw new ArgumentNullException($"ClientId is {clientId} for: {senderKey}"); }
 
-                                    Supplier supplier = supplierService.GetOrCreateSupplier(customerSupplierNumber, profileId, clientId, AddressType.TCDatabase);
+                                    Supplier supplier = supplierService.GetOrCreateSupplier(customerSupplierNumber, profileId, clientId, AddressType.Supplier);
 
                                     suppliers.Add(supplier);
                                 }
@@ -651,7 +651,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.SupplierControls
         public static string GetAddressNumber2(Client client, Supplier supplier, IServiceFactory serviceFactory)
         {
             var addressService = serviceFactory.Get<IAddressService>();
-            var addressConfigMapping = addressService.GetAddressConfigMapping(client.Id, client.ProfileId, AddressType.TCDatabase);
+            var addressConfigMapping = addressService.GetAddressConfigMapping(client.Id, client.ProfileId, AddressType.Supplier);
             if (addressConfigMapping == null) { return string.Empty; }
 
             var addressMapping = addressService.GetAddressMapping(supplier.CustomerSupplierNumber, addressConfigMapping.AddressConfigId);

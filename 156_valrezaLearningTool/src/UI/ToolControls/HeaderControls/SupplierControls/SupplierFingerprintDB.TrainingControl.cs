@@ -2,15 +2,10 @@ using DevExpress.Utils;
 using DevExpress.XtraEditors.ViewInfo;
 using System.Collections.Generic;
 using valreza.AF.Common.Tools;
-using valreza.AF.Common.Wrappers.Dal;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.Files;
-using valreza.Learning.IServices.Services;
-using valreza.LearningTool.Properties;
 using System.Windows.Forms;
-using valreza.CaptureThis.Common.Helper;
-using valreza.Learning.Domain.Enums;
 using DevExpress.XtraEditors;
 
 namespace valreza.LearningTool.UI.ToolControls.HeaderControls.SupplierControls
@@ -53,7 +48,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.SupplierControls
                 if (layoutContainer.AddIcon_Small != null)
                     btnAddVariantFp.BackgroundImage = layoutContainer.AddIcon_Small;
                 else
-                    btnAddVariantFp.BackgroundImage = Resources._1289225112_add_small;
+                    btnAddVariantFp.BackgroundImage = Properties.Resources._1289225112_add_small;
             }
         }
 
@@ -107,7 +102,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.SupplierControls
             // 
             this.btnAddVariantFp.Appearance.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.btnAddVariantFp.Appearance.Options.UseFont = true;
-            this.btnAddVariantFp.ImageOptions.Image = Resources._1289225112_add_small;
+            this.btnAddVariantFp.ImageOptions.Image = Properties.Resources._1289225112_add_small;
             this.btnAddVariantFp.ImageOptions.Location = DevExpress.XtraEditors.ImageLocation.MiddleCenter;
             this.btnAddVariantFp.Location = new System.Drawing.Point(39, 3);
             this.btnAddVariantFp.Name = "btnAddVariantFp";

@@ -5,7 +5,6 @@ using valreza.AF.Common;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.Translation;
 using valreza.Translation.Service;
-using valreza.LearningTool.UI.Controls.FormatProvider;
 using Ninject;
 
 namespace valreza.CaptureThis.Common.Recognition

@@ -1,6 +1,5 @@
 using valreza.AF.Common.Tools;
 using valreza.Data.Controls;
-using valreza.EmailConnector.Gui;
 using System;
 using System.Windows.Forms;
 
@@ -44,7 +43,7 @@ namespace valreza.QualityAssurance.Header.Configuration
             this.txtSuffix = new System.Windows.Forms.TextBox();
             this.label1 = new System.Windows.Forms.Label();
             this.dbConnectionControl1 = new valreza.Data.Controls.DBConnectionControl();
-            this.columnFieldReationControl1 = new valreza.QualityAssurance.Header.Configuration.ColumnFieldReactionControl();
+            this.columnFieldReationControl1 = new valreza.QualityAssurance.Header.ColumnFieldReactionControl();
             this.xtraTabControl1 = new DevExpress.XtraTab.XtraTabControl();
             this.xtraTabPageConnection = new DevExpress.XtraTab.XtraTabPage();
             this.xtraTabPage2 = new DevExpress.XtraTab.XtraTabPage();
@@ -195,7 +194,7 @@ namespace valreza.QualityAssurance.Header.Configuration
             this.dbConnectionControl1.Name = "dbConnectionControl1";
             this.dbConnectionControl1.OracleEnabled = false;
             this.dbConnectionControl1.Password = "";
-            this.dbConnectionControl1.Provider = valreza.Data.DatabaseProvider.MicrosoftSqlServer;
+            this.dbConnectionControl1.Provider = valreza.Data.DatabaseProvider.MsSql;
             this.dbConnectionControl1.Server = "";
             this.dbConnectionControl1.Size = new System.Drawing.Size(359, 256);
             this.dbConnectionControl1.SubControlsEnabled = false;

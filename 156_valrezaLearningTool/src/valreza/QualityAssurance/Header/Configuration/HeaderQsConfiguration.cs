@@ -1,10 +1,10 @@
 using System;
 using System.Windows.Forms;
-using valreza.AF.Common.Presentation;
 using valreza.Data;
 using valreza.Data.Controls;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.LearningTool;
+using valreza.Translation;
 
 namespace valreza.QualityAssurance.Header.Configuration
 {
@@ -140,7 +140,7 @@ namespace valreza.QualityAssurance.Header.Configuration
         /// </summary>
         private void dbConnectionControl1_ChangedDataConnection(object sender, DataConnectionChangedEventArgs e)
         {
-            this.headerConfig.Connection = e.DbConnection;
+            this.headerConfig.Connection = (DBConnection)e.DbConnection;
             if (this.headerConfig.Connection != null)
             {
                 if (this.headerConfig.Connection.Connection == null)

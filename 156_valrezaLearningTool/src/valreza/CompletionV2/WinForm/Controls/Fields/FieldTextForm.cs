@@ -6,8 +6,6 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Events;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Entities.Recognition.TextFormatting;
-using valreza.LearningTool.UI.Controls.FormatProvider;
 using valreza.Translation.Service;
 using Ninject;
 

@@ -69,6 +69,14 @@ namespace valreza.Learning.Domain.Entities.Addresses.AddressConnections
         LebensversichererZahler = 29,
         // used by the completion screen (116)
         CREDITOR_DEBITOR = 1600,
-        Company = 1601
+        Company = 1601,
+        // addresses that a script or an ERP system delivers (156's line-item controls)
+        Script = 1602,
+        ERP = 1603,
+        // the training screen (156): a DMS (document class) in training, a storage location,
+        // and the address of the document whose parts are trained
+        DMS = 1660,
+        StorageLocation = 1661,
+        DocumentAddress = 1662
     }
 }

@@ -1,0 +1,11 @@
+using System;
+
+namespace valreza.LearningTool.UI
+{
+    /// <summary>
+    /// Data of <see cref="SelectedDocumentChangedEventHandler"/>: raised when the selected document changes.
+    /// </summary>
+    public class SelectedDocumentChangedEventArgs : EventArgs
+    {
+    }
+}
