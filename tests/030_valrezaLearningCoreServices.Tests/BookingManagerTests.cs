@@ -31,7 +31,7 @@ namespace valreza.Learning.Core.Services.Tests
             fields.Setup(f => f.GetField(It.IsAny<int>())).Returns((int id) => known.Values.FirstOrDefault(f => f.Id == id));
             Kernel.Instance.Rebind<IFieldService>().ToConstant(fields.Object);
             var valueLists = new Mock<IValueListService>();
-            valueLists.Setup(v => v.CreateDatabaseSearchCache(It.IsAny<int>())).Returns(new Mock<IDatabaseSearchCache>().Object);
+            valueLists.Setup(v => v.CreateDatabaseSearchCache(It.IsAny<int>(), It.IsAny<bool>())).Returns(new Mock<IDatabaseSearchCache>().Object);
             Kernel.Instance.Rebind<IValueListService>().ToConstant(valueLists.Object);
             var clients = new Mock<IClientService>();
             clients.Setup(c => c.Get(1)).Returns(new valreza.Learning.Domain.Entities.Addresses.Clients.Client { ExternalNumber = "1000" });

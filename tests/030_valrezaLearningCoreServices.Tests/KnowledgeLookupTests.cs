@@ -30,7 +30,7 @@ namespace valreza.Learning.Core.Services.Tests
             list.ValueListDescription.ValueListColumnDescriptions.Add(new ValueListColumnDescription { ColumnName = "Zipcode", ValueListColumnType = ValueListColumnType.Text, FieldTypeIds = { 6 } });
             list.ValueListDescription.ValueListColumnDescriptions.Add(new ValueListColumnDescription { ColumnName = "CompanySynonyms", ValueListColumnType = ValueListColumnType.Synonyms, FieldTypeIds = { 4 } });
             var valueLists = new Mock<IValueListService>();
-            valueLists.Setup(v => v.GetValueListByName("ReceiverOrganizationvalreZa3")).Returns(list);
+            valueLists.Setup(v => v.GetValueListByName("ReceiverOrganizationvalreZa3", It.IsAny<bool>())).Returns(list);
             Kernel.Instance.Rebind<IValueListService>().ToConstant(valueLists.Object);
             // The list rows and the master data are in SQL Server: the repository answers for them.
             var repository = new Mock<IKnowledgeLookupRepository>();
