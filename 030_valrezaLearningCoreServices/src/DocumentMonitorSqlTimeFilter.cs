@@ -1,13 +1,12 @@
 using System;
-using System.Globalization;
 using valreza.CaptureThis.Common.DocumentMonitor;
 
 namespace valreza.Learning.Core.Services
 {
     /// <summary>
     /// Adds the monitor filter's time span to a WHERE condition of the document monitor view as a
-    /// range of CreationTime relative to a given now. "Any" (unlimited) and "Between", which
-    /// carries no dates in the filter, add nothing.
+    /// range of CreationTime. "Any" (unlimited) and "Between", which carries no dates in the
+    /// filter, add nothing.
     /// </summary>
     public class DocumentMonitorSqlTimeFilter
     {
@@ -17,37 +16,33 @@ namespace valreza.Learning.Core.Services
         {
             if (filter == null) throw new ArgumentNullException("filter");
 
-            DateTime? from = null;
-            DateTime? to = null;
-            DateTime today = now.Date;
-            DateTime startOfWeek = today.AddDays(-(((int)today.DayOfWeek + 6) % 7));
-            DateTime startOfMonth = new DateTime(today.Year, today.Month, 1);
-            DateTime startOfYear = new DateTime(today.Year, 1, 1);
+            // The condition goes on as text (also to the archive search) with no parameters of its own, so it
+            // holds no values: the server reckons the span from its time, not from now (day 0, 1900-01-01, a Monday).
+            string from = null;
+            string to = null;
             switch (filter.TimeSpan)
             {
-                case DocumentMonitorTimeFilter.Value.TwelfHours: from = now.AddHours(-12); break;
-                case DocumentMonitorTimeFilter.Value.Today: from = today; break;
-                case DocumentMonitorTimeFilter.Value.Current_Week: from = startOfWeek; break;
-                case DocumentMonitorTimeFilter.Value.Last_Week: from = startOfWeek.AddDays(-7); to = startOfWeek; break;
-                case DocumentMonitorTimeFilter.Value.Current_Month: from = startOfMonth; break;
-                case DocumentMonitorTimeFilter.Value.Last_Month: from = startOfMonth.AddMonths(-1); to = startOfMonth; break;
-                case DocumentMonitorTimeFilter.Value.Current_Year: from = startOfYear; break;
-                case DocumentMonitorTimeFilter.Value.Last_Year: from = startOfYear.AddYears(-1); to = startOfYear; break;
-                case DocumentMonitorTimeFilter.Value.Last_30_Days: from = today.AddDays(-30); break;
-                case DocumentMonitorTimeFilter.Value.Last_90_Days: from = today.AddDays(-90); break;
-                case DocumentMonitorTimeFilter.Value.Last_180_Days: from = today.AddDays(-180); break;
-                case DocumentMonitorTimeFilter.Value.Last_365_Days: from = today.AddDays(-365); break;
+                case DocumentMonitorTimeFilter.Value.TwelfHours: from = "DATEADD(HOUR, -12, GETDATE())"; break;
+                case DocumentMonitorTimeFilter.Value.Today: from = "DATEADD(DAY, DATEDIFF(DAY, 0, GETDATE()), 0)"; break;
+                case DocumentMonitorTimeFilter.Value.Current_Week: from = "DATEADD(DAY, DATEDIFF(DAY, 0, GETDATE()) / 7 * 7, 0)"; break;
+                case DocumentMonitorTimeFilter.Value.Last_Week: from = "DATEADD(DAY, DATEDIFF(DAY, 0, GETDATE()) / 7 * 7 - 7, 0)"; to = "DATEADD(DAY, DATEDIFF(DAY, 0, GETDATE()) / 7 * 7, 0)"; break;
+                case DocumentMonitorTimeFilter.Value.Current_Month: from = "DATEADD(MONTH, DATEDIFF(MONTH, 0, GETDATE()), 0)"; break;
+                case DocumentMonitorTimeFilter.Value.Last_Month: from = "DATEADD(MONTH, DATEDIFF(MONTH, 0, GETDATE()) - 1, 0)"; to = "DATEADD(MONTH, DATEDIFF(MONTH, 0, GETDATE()), 0)"; break;
+                case DocumentMonitorTimeFilter.Value.Current_Year: from = "DATEADD(YEAR, DATEDIFF(YEAR, 0, GETDATE()), 0)"; break;
+                case DocumentMonitorTimeFilter.Value.Last_Year: from = "DATEADD(YEAR, DATEDIFF(YEAR, 0, GETDATE()) - 1, 0)"; to = "DATEADD(YEAR, DATEDIFF(YEAR, 0, GETDATE()), 0)"; break;
+                case DocumentMonitorTimeFilter.Value.Last_30_Days: from = "DATEADD(DAY, DATEDIFF(DAY, 0, GETDATE()) - 30, 0)"; break;
+                case DocumentMonitorTimeFilter.Value.Last_90_Days: from = "DATEADD(DAY, DATEDIFF(DAY, 0, GETDATE()) - 90, 0)"; break;
+                case DocumentMonitorTimeFilter.Value.Last_180_Days: from = "DATEADD(DAY, DATEDIFF(DAY, 0, GETDATE()) - 180, 0)"; break;
+                case DocumentMonitorTimeFilter.Value.Last_365_Days: from = "DATEADD(DAY, DATEDIFF(DAY, 0, GETDATE()) - 365, 0)"; break;
             }
 
-            // The dates are computed here, never taken from user input; ISO 8601 literals read the
-            // same under every server language.
             if (from != null)
             {
-                where += " AND " + TimeColumn + " >= '" + from.Value.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                where += " AND " + TimeColumn + " >= " + from;
             }
             if (to != null)
             {
-                where += " AND " + TimeColumn + " < '" + to.Value.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                where += " AND " + TimeColumn + " < " + to;
             }
             return where;
         }

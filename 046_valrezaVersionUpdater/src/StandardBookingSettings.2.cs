@@ -223,38 +223,38 @@ namespace valreza.VersionUpdater
             var doctypeFieldTypeDataArticleNo = fieldTypeService.GetFieldTypeByInternalName(InternalNameFieldtypeMapper.ArticleNo);
             var doctypeFieldTypeAmount = fieldTypeService.GetFieldTypeByInternalName("Currency");
 
-            CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeText, fieldService, "FileName", "Dateiname", isVirtual: true);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeText, fieldService, "FileName", "Dateiname", isVirtual: true, isVisible: true);
 
-            CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeDate, fieldService, "CreationTime", "Erstelldatum", isVirtual: true);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeDate, fieldService, "CreationTime", "Erstelldatum", isVirtual: true, isVisible: true);
 
             // Checked first so an existing field is not touched. The helper is only called when
             // the field is missing.
             var totalPriceNetBeforeDiscountField = fieldService.GetFieldByInternalName("TotalPriceNetBeforeDiscount");
             if (totalPriceNetBeforeDiscountField == null)
             {
-                CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeAmount, fieldService, "TotalPriceNetBeforeDiscount", "TotalPriceNetBeforeDiscount", "Gesamtpreis Netto vor Rabatt", isVirtual: false, fieldValueType: FieldValueType.Value.Auto);
+                CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeAmount, fieldService, "TotalPriceNetBeforeDiscount", "TotalPriceNetBeforeDiscount", "Gesamtpreis Netto vor Rabatt", isVirtual: false, isVisible: true, value: FieldValueType.Value.Auto);
             }
 
             var totalQuantityField = fieldService.GetFieldByInternalName("TotalQuantity");
             if (totalQuantityField == null)
             {
-                CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeNumber, fieldService, "TotalQuantity", "TotalQuantity", "Gesamtmenge", isVirtual: false, fieldValueType: FieldValueType.Value.Auto);
+                CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeNumber, fieldService, "TotalQuantity", "TotalQuantity", "Gesamtmenge", isVirtual: false, isVisible: true, value: FieldValueType.Value.Auto);
             }
 
-            CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeAmount, fieldService, "UsedPartsTax", "UsedPartsTax", "Altteilesteuer", isVirtual: false, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeAmount, fieldService, "OldPartsTaxBaseAmount", "OldPartsTaxBaseAmount", "Altteilebasisbetrag", isVirtual: false, fieldValueType: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeAmount, fieldService, "UsedPartsTax", "UsedPartsTax", "Altteilesteuer", isVirtual: false, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeAmount, fieldService, "OldPartsTaxBaseAmount", "OldPartsTaxBaseAmount", "Altteilebasisbetrag", isVirtual: false, isVisible: true, value: FieldValueType.Value.Auto);
             // Holds one tenth of the old parts tax base amount, as the display name says.
-            CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeAmount, fieldService, "OldPartsTaxBaseAmountTenth", "OldPartsTaxBaseAmountTenth", "Altteilebasisbetrag / 10", isVirtual: false, fieldValueType: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeAmount, fieldService, "OldPartsTaxBaseAmountTenth", "OldPartsTaxBaseAmountTenth", "Altteilebasisbetrag / 10", isVirtual: false, isVisible: true, value: FieldValueType.Value.Auto);
 
-            CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeAmount, fieldService, "UnitPriceNetBeforeDiscount", "Einzelpreis Netto vor Rabatt", isVirtual: false, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypePercent, fieldService, "AdditionalChargeRate", "Zuschlag %", isVirtual: false, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypePercent, fieldService, "DiscountRate", "Rabatt %", isVirtual: false, fieldValueType: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeAmount, fieldService, "UnitPriceNetBeforeDiscount", "Einzelpreis Netto vor Rabatt", isVirtual: false, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypePercent, fieldService, "AdditionalChargeRate", "Zuschlag %", isVirtual: false, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypePercent, fieldService, "DiscountRate", "Rabatt %", isVirtual: false, isVisible: true, value: FieldValueType.Value.Auto);
 
             // Tax rate fields are created before they are added to every document type.
             CreateTaxRateFields(fieldService, isNewDbVersion, doctypeFieldTypePercent);
             AddTaxRateFieldsToAllDoctypes(fieldService);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeDataArticleNo, fieldService, "ArticleNo2", "Artikelnummer 2", isVirtual: false, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeDataArticleNo, fieldService, "ArticleNo3", "Artikelnummer 3", isVirtual: false, fieldValueType: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeDataArticleNo, fieldService, "ArticleNo2", "Artikelnummer 2", isVirtual: false, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeDataArticleNo, fieldService, "ArticleNo3", "Artikelnummer 3", isVirtual: false, isVisible: true, value: FieldValueType.Value.Auto);
             // Position number fields are stored. The "Id" variants below are virtual.
             CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "OrderPositionNumber", "Bestellpositionsnummer", isVirtual: false);
             CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "OrderPositionId", "Eindeutige Bestellpositionsnummer", isVirtual: true);
@@ -263,9 +263,9 @@ namespace valreza.VersionUpdater
             CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "JobPositionId", "Eindeutige Auftragspositionsnummer", isVirtual: true);
             ///Neu für 4.1
             InitBankDataCheckStatesHelper.Init(serviceFactory);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "SenderBankDataFromDbFoundOnDocument", "Bankdaten auf Dokument gefunden", isVirtual: true);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "BankDataCheckText", "Bankdaten Prüfung Text", isVirtual: true);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "VatIdOfSender", "UmsatzsteuerId des Absenders", isVirtual: false);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "SenderBankDataFromDbFoundOnDocument", "Bankdaten auf Dokument gefunden", isVirtual: true, isVisible: true);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "BankDataCheckText", "Bankdaten Prüfung Text", isVirtual: true, isVisible: true);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "VatIdOfSender", "UmsatzsteuerId des Absenders", isVirtual: false, isVisible: true);
             // Boolean fields are created through the service factory instead of a field type.
             CreateFieldHelper.GetOrCreateBooleanField("ReceiverVatIdFromDbFoundOnDocument", "UmsatzsteuerId des Empfängers auf Dokument gefunden", serviceFactory);
             CreateFieldHelper.GetOrCreateBooleanField("IgnoreInExport", "In Export ignorieren", serviceFactory);
@@ -287,7 +287,7 @@ namespace valreza.VersionUpdater
             CreateFieldHelper.CreateFieldByInternalNameOnlyIfNotExists(doctypeFieldTypeDate, fieldService, "ServiceDateEnd", "Leistungsdatum (Ende)", false, true);
 
             // Input date is virtual and filled automatically.
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, fieldName: "DocumentInputDate", fieldDisplayName: "Eingangsdatum", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, fieldName: "DocumentInputDate", fieldDisplayName: "Eingangsdatum", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
 
             CreateFieldHelper.CreateFieldByInternalNameOnlyIfNotExists(textFielType, fieldService, "UserDefined6", "Benutzerdefiniert 6", false, true);
             CreateFieldHelper.CreateFieldByInternalNameOnlyIfNotExists(textFielType, fieldService, "UserDefined7", "Benutzerdefiniert 7", false, true);
@@ -307,7 +307,7 @@ namespace valreza.VersionUpdater
             if (assignedUserField == null)
             {
                 writeInfoToUi("Erstelle Feld: Benutzerfilter");
-                var field = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "AssignedUser", "AssignedUser", "Zugewiesener Benutzer", isVirtual: true, fieldValueType: FieldValueType.Value.User);
+                var field = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "AssignedUser", "AssignedUser", "Zugewiesener Benutzer", isVirtual: true, isVisible: true, value: FieldValueType.Value.User);
                 InitAssignedUser(field, serviceFactory, fieldService);
             }
             // Benutzerfilter
@@ -319,7 +319,7 @@ namespace valreza.VersionUpdater
             if (subDoctypeField == null || isNewDbVersion)
             {
                 writeInfoToUi("Erstelle Feld: Unterdokumenttyp");
-                var field = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "SubDoctype", "SubDoctype", "Unterdokumenttyp", isVirtual: true);
+                var field = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "SubDoctype", "SubDoctype", "Unterdokumenttyp", isVirtual: true, isVisible: true);
 
                 // On a new database the default subtype values are saved, except for profiles
                 // matching the ZENRIZO name marker.
@@ -347,7 +347,7 @@ namespace valreza.VersionUpdater
             writeInfoToUi("Erstelle/Prüfe Feld: Exportquelle");
             // Created with a German display name. The translation container is then reset to
             // English as the base text and German is added for LCID 1031.
-            var exportSource = CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeText, fieldService, "DataSourceToExport", "Daten für Export", isVirtual: true, fieldValueType: FieldValueType.Value.User);
+            var exportSource = CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeText, fieldService, "DataSourceToExport", "Daten für Export", isVirtual: true, isVisible: true, value: FieldValueType.Value.User);
             exportSource.DisplayNameTranslationContainer.Init("Data for Export", false);
             exportSource.DisplayNameTranslationContainer.SetText(1031, "Daten für Export");
             // Value list for the export source field.
@@ -359,15 +359,15 @@ namespace valreza.VersionUpdater
             CreateOrUpdateAccountingLookupTable(serviceFactory, fieldService);
             writeInfoToUi("Erstelle/Prüfe Wenn-Dann-Regeln für 'Prüfung'");
             //'Steuergesetz'
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "TAX_LAW_VAT_VALUE_OK", "Steuergesetz_Steuerbetrag_OK", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "TAX_LAW_INVOICEDATE_OK", "Steuergesetz_Rechnungsdatum_OK", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "TAX_LAW_INVOICENO_OK", "Steuergesetz_Rechnungsnummer_OK", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "TAX_LAW_RECEIVER_OK", "Steuergesetz_Empfaenger_OK", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "TAX_LAW_SENDER_OK", "Steuergesetz_Absender_OK", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "TAX_LAW_SERVICEDATE_OK", "Steuergesetz_Leistungsdatum_OK", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "TAX_LAW_TAXRATE_OK", "Steuergesetz_Steuersatz_OK", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "TAX_LAW_TOTAL_AMOUNT_OK", "Steuergesetz_Gesamtbetrag_OK", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "TAX_LAW_VAT_OR_TAXNO_OK", "Steuergesetz_UstId_Steuernummer_OK", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "TAX_LAW_VAT_VALUE_OK", "Steuergesetz_Steuerbetrag_OK", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "TAX_LAW_INVOICEDATE_OK", "Steuergesetz_Rechnungsdatum_OK", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "TAX_LAW_INVOICENO_OK", "Steuergesetz_Rechnungsnummer_OK", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "TAX_LAW_RECEIVER_OK", "Steuergesetz_Empfaenger_OK", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "TAX_LAW_SENDER_OK", "Steuergesetz_Absender_OK", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "TAX_LAW_SERVICEDATE_OK", "Steuergesetz_Leistungsdatum_OK", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "TAX_LAW_TAXRATE_OK", "Steuergesetz_Steuersatz_OK", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "TAX_LAW_TOTAL_AMOUNT_OK", "Steuergesetz_Gesamtbetrag_OK", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "TAX_LAW_VAT_OR_TAXNO_OK", "Steuergesetz_UstId_Steuernummer_OK", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
 
             // Predefined databases bring their own factual check rules, so the default table is
             // not created for them.
@@ -385,13 +385,13 @@ namespace valreza.VersionUpdater
             // on every run.
             if (isNewDbVersion)
             {
-                CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "WorkflowStep1User", "WorkflowStep1User", "Workflowschritt 1 Benutzer", isVirtual: true, fieldValueType: FieldValueType.Value.User);
-                CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "WorkflowStep2User", "WorkflowStep2User", "Workflowschritt 2 Benutzer", isVirtual: true, fieldValueType: FieldValueType.Value.User);
-                CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "WorkflowStep3User", "WorkflowStep3User", "Workflowschritt 3 Benutzer", isVirtual: true, fieldValueType: FieldValueType.Value.User);
+                CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "WorkflowStep1User", "WorkflowStep1User", "Workflowschritt 1 Benutzer", isVirtual: true, isVisible: true, value: FieldValueType.Value.User);
+                CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "WorkflowStep2User", "WorkflowStep2User", "Workflowschritt 2 Benutzer", isVirtual: true, isVisible: true, value: FieldValueType.Value.User);
+                CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "WorkflowStep3User", "WorkflowStep3User", "Workflowschritt 3 Benutzer", isVirtual: true, isVisible: true, value: FieldValueType.Value.User);
             }
 
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "WorkflowStep4User", "WorkflowStep4User", "Workflowschritt 4 Benutzer", isVirtual: true, fieldValueType: FieldValueType.Value.User);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "WorkflowStep5User", "WorkflowStep5User", "Workflowschritt 5 Benutzer", isVirtual: true, fieldValueType: FieldValueType.Value.User);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "WorkflowStep4User", "WorkflowStep4User", "Workflowschritt 4 Benutzer", isVirtual: true, isVisible: true, value: FieldValueType.Value.User);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "WorkflowStep5User", "WorkflowStep5User", "Workflowschritt 5 Benutzer", isVirtual: true, isVisible: true, value: FieldValueType.Value.User);
 
             writeInfoToUi("Erstelle/Prüfe Wenn-Dann-Regeln für Genehmigungsworkflow");
             // Approval workflow fields must exist before the approval lookup table is built.
@@ -405,7 +405,7 @@ namespace valreza.VersionUpdater
 
             // Stored, not virtual, so the users assigned per supplier are persisted with the
             // document.
-            var workflowUsersBasedOnSender = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "SupplierWorkflowStepUsers", "KreditorenWorkflowUser", isVirtual: false, fieldValueType: FieldValueType.Value.User);
+            var workflowUsersBasedOnSender = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "SupplierWorkflowStepUsers", "KreditorenWorkflowUser", isVirtual: false, isVisible: true, value: FieldValueType.Value.User);
             InitUsersFromSender(workflowUsersBasedOnSender, serviceFactory, fieldService);
 
             //Empfängererkennung 'Buchhalter'
@@ -428,7 +428,7 @@ namespace valreza.VersionUpdater
             // Forced through the helper on a new database, otherwise only when missing.
             if (deliveryNoteNoField == null || isNewDbVersion)
             {
-                deliveryNoteNoField = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "DeliveryNoteNumber", "Lieferscheinnummer", isVirtual: false, fieldValueType: FieldValueType.Value.User);
+                deliveryNoteNoField = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "DeliveryNoteNumber", "Lieferscheinnummer", isVirtual: false, isVisible: true, value: FieldValueType.Value.User);
             }
 
             /// Neu für 4.1
@@ -465,7 +465,7 @@ namespace valreza.VersionUpdater
             var orderNoField = fieldService.GetFieldByInternalName("OrderNo");
             if (orderNoField == null || isNewDbVersion)
             {
-                orderNoField = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "OrderNo", "Bestellnummer", isVirtual: false, fieldValueType: FieldValueType.Value.User);
+                orderNoField = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "OrderNo", "Bestellnummer", isVirtual: false, isVisible: true, value: FieldValueType.Value.User);
             }
             // Same rule as the delivery note: the order lists and columns are only set up for a
             // user value type.
@@ -474,7 +474,7 @@ namespace valreza.VersionUpdater
                 writeInfoToUi("Erstelle/Prüfe Feld: Bestellnummer");
                 InitOrder(orderNoField, serviceFactory, fieldService);
 
-                var orderPositionDataField = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, fieldName: "OrderPositionData", fieldDisplayName: "Bestellpositionen", isVirtual: true, fieldValueType: FieldValueType.Value.User);
+                var orderPositionDataField = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, fieldName: "OrderPositionData", fieldDisplayName: "Bestellpositionen", isVirtual: true, isVisible: true, value: FieldValueType.Value.User);
                 if (orderPositionDataField != null)
                 {
                     writeInfoToUi("Erstelle/Prüfe Feld: Bestellpositionen");
@@ -491,19 +491,19 @@ namespace valreza.VersionUpdater
             // a new database.
             if (orderCheckText == null || isNewDbVersion)
             {
-                orderCheckText = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "OrderCheckText", "Bestellabgleich Ergebnis", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
+                orderCheckText = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "OrderCheckText", "Bestellabgleich Ergebnis", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
             }
             //Lieferabgleich
             var deliveryCheckText = fieldService.GetFieldByInternalName("DeliveryCheckText");
             if (deliveryCheckText == null || isNewDbVersion)
             {
-                deliveryCheckText = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "DeliveryCheckText", "Lieferabgleich Ergebnis", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
+                deliveryCheckText = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "DeliveryCheckText", "Lieferabgleich Ergebnis", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
             }
             //Job Abgleich
             var jobNoCheckText = fieldService.GetFieldByInternalName("JobNumberCheckText");
             if (jobNoCheckText == null || isNewDbVersion)
             {
-                jobNoCheckText = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "JobNumberCheckText", "Auftragsabgleich Ergebnis", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
+                jobNoCheckText = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "JobNumberCheckText", "Auftragsabgleich Ergebnis", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
             }
 
             // Job number fields and lists, then the organisational level text columns used by the
@@ -517,51 +517,51 @@ namespace valreza.VersionUpdater
             // restored.
             if (serviceCodeField == null || !serviceCodeField.IsValueList)
             {
-                serviceCodeField = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "Servicecode", "Leistungscode", isVirtual: true, fieldValueType: FieldValueType.Value.User);
+                serviceCodeField = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "Servicecode", "Leistungscode", isVirtual: true, isVisible: true, value: FieldValueType.Value.User);
                 InitServiceCodeReference(serviceCodeField, serviceFactory, fieldService);
             }
 
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "Servicedescription", "Leistungsbeschreibung", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "Servicedescription", "Leistungsbeschreibung", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
 
             writeInfoToUi(" Erstelle/Prüfe Feld: Artikel Preisprüfung (Sachliche Prüfung)");
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "ArticleCheckText", "Artikelabgleichs Text", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "ArticleCheckText", "Artikelabgleichs Text", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
 
             var articleReferenceDataField = fieldService.GetFieldByInternalName("ArticleReferenceData");
             // Same rule as the service code: a field without a value list is set up again.
             if (articleReferenceDataField == null || !articleReferenceDataField.IsValueList)
             {
-                articleReferenceDataField = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "ArticleReferenceData", "Artikeldaten", isVirtual: true, fieldValueType: FieldValueType.Value.User);
+                articleReferenceDataField = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "ArticleReferenceData", "Artikeldaten", isVirtual: true, isVisible: true, value: FieldValueType.Value.User);
                 InitArticleReferenceData(articleReferenceDataField, serviceFactory, fieldService);
             }
 
             // Master data display fields, virtual and filled automatically.
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "CompanyCityData", "Firma Ort", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "CompanyCountryData", "Firma Land", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "CompanyNameData", "Firma Name", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "CompanyStreetData", "Firma Strasse", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "CompanyZipData", "Firma PLZ", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "CompanyOrganizationvalreZa3Text", "Firma Beschreibung", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "CompanyOrganizationvalreZa4Text", "Firma OE4 Beschreibung", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "CompanyOrganizationvalreZa5Text", "Firma OE5 Beschreibung", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "CompanyOrganizationvalreZa6Text", "Firma OE6 Beschreibung", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "CompanyOrganizationvalreZa7Text", "Firma OE7 Beschreibung", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "PersonalAccountType", "Personenkontotyp", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "CompanyCityData", "Firma Ort", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "CompanyCountryData", "Firma Land", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "CompanyNameData", "Firma Name", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "CompanyStreetData", "Firma Strasse", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "CompanyZipData", "Firma PLZ", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "CompanyOrganizationvalreZa3Text", "Firma Beschreibung", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "CompanyOrganizationvalreZa4Text", "Firma OE4 Beschreibung", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "CompanyOrganizationvalreZa5Text", "Firma OE5 Beschreibung", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "CompanyOrganizationvalreZa6Text", "Firma OE6 Beschreibung", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "CompanyOrganizationvalreZa7Text", "Firma OE7 Beschreibung", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "PersonalAccountType", "Personenkontotyp", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
 
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "PersonalAccountNameData", "Personenkonto Name", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "PersonalAccountStreetData", "Personenkonto Strasse", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "PersonalAccountZipData", "Personenkonto PLZ", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "PersonalAccountCityData", "Personenkonto Ort", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "PersonalAccountCountryData", "Personenkonto Land", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "SenderCompanyData", "Absender Name Stammdaten", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "SenderStreetData", "Absender Strasse Stammdaten", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "SenderZipData", "Absender PLZ Stammdaten", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "SenderCityData", "Absender Ort Stammdaten", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "SenderCountryData", "Absender Land Stammdaten", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "ReceiverCompanyData", "Empfänger Name Stammdaten", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "ReceiverStreetData", "Empfänger Strasse Stammdaten", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "ReceiverZipData", "Empfänger PLZ Stammdaten", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "ReceiverCityData", "Empfänger Ort Stammdaten", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
-            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "ReceiverCountryData", "Empfänger Land Stammdaten", isVirtual: true, fieldValueType: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "PersonalAccountNameData", "Personenkonto Name", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "PersonalAccountStreetData", "Personenkonto Strasse", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "PersonalAccountZipData", "Personenkonto PLZ", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "PersonalAccountCityData", "Personenkonto Ort", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "PersonalAccountCountryData", "Personenkonto Land", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "SenderCompanyData", "Absender Name Stammdaten", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "SenderStreetData", "Absender Strasse Stammdaten", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "SenderZipData", "Absender PLZ Stammdaten", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "SenderCityData", "Absender Ort Stammdaten", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "SenderCountryData", "Absender Land Stammdaten", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "ReceiverCompanyData", "Empfänger Name Stammdaten", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "ReceiverStreetData", "Empfänger Strasse Stammdaten", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "ReceiverZipData", "Empfänger PLZ Stammdaten", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "ReceiverCityData", "Empfänger Ort Stammdaten", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
+            CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "ReceiverCountryData", "Empfänger Land Stammdaten", isVirtual: true, isVisible: true, value: FieldValueType.Value.Auto);
 
             // A failure while creating these value lists or adding workflow users is logged and
             // the update continues. Later steps must not assume the lists exist.
@@ -717,7 +717,7 @@ namespace valreza.VersionUpdater
 
             // Line category is a grouping field that is grouped automatically. Its own category is
             // empty.
-            var lineCategoryField = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "LineCategory", "Zeilenkategorie", isVirtual: true, fieldValueType: FieldValueType.Value.User);
+            var lineCategoryField = CreateFieldHelper.GetOrCreateFieldByInternalName(textFielType, fieldService, "LineCategory", "Zeilenkategorie", isVirtual: true, isVisible: true, value: FieldValueType.Value.User);
             lineCategoryField.GroupingAction = GroupingAction.Automatic;
             lineCategoryField.IsGroupingField = true;
             lineCategoryField.LineCategory = "";
@@ -729,29 +729,29 @@ namespace valreza.VersionUpdater
             var totalPriceNetCalculatedField = fieldService.GetFieldByInternalName("TotalPriceNetCalculated");
             if (totalPriceNetCalculatedField == null)
             {
-                totalPriceNetCalculatedField = CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeAmount, fieldService, "TotalPriceNetCalculated", "Gesamtpreis kalkuliert", isVirtual: false, fieldValueType: FieldValueType.Value.Auto);
+                totalPriceNetCalculatedField = CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeAmount, fieldService, "TotalPriceNetCalculated", "Gesamtpreis kalkuliert", isVirtual: false, isVisible: true, value: FieldValueType.Value.Auto);
             }
             var unitPriceNetCalculatedField = fieldService.GetFieldByInternalName("UnitPriceNetCalculated");
             if (unitPriceNetCalculatedField == null)
             {
-                unitPriceNetCalculatedField = CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeAmount, fieldService, "UnitPriceNetCalculated", "Einzelpreis kalkuliert", isVirtual: false, fieldValueType: FieldValueType.Value.Auto);
+                unitPriceNetCalculatedField = CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeAmount, fieldService, "UnitPriceNetCalculated", "Einzelpreis kalkuliert", isVirtual: false, isVisible: true, value: FieldValueType.Value.Auto);
             }
             var currencyUnitCalculatedField = fieldService.GetFieldByInternalName("CurrencyUnitCalculated");
             if (currencyUnitCalculatedField == null)
             {
-                currencyUnitCalculatedField = CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeText, fieldService, "CurrencyUnitCalculated", "WKZ kalkuliert", isVirtual: false, fieldValueType: FieldValueType.Value.User);
+                currencyUnitCalculatedField = CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeText, fieldService, "CurrencyUnitCalculated", "WKZ kalkuliert", isVirtual: false, isVisible: true, value: FieldValueType.Value.User);
                 InitCurrencyField(currencyUnitCalculatedField, serviceFactory, fieldService, doctypeFieldTypeText);
             }
             var currencyUnitField = fieldService.GetFieldByInternalName("CurrencyUnit");
             if (currencyUnitField == null)
             {
-                currencyUnitField = CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeText, fieldService, "CurrencyUnit", "WKZ", isVirtual: false, fieldValueType: FieldValueType.Value.User);
+                currencyUnitField = CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeText, fieldService, "CurrencyUnit", "WKZ", isVirtual: false, isVisible: true, value: FieldValueType.Value.User);
                 InitCurrencyField(currencyUnitField, serviceFactory, fieldService, doctypeFieldTypeText);
             }
             var exchangeRateField = fieldService.GetFieldByInternalName("ExchangeRate");
             if (exchangeRateField == null)
             {
-                exchangeRateField = CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeNumber, fieldService, "ExchangeRate", "Wechselkurs", isVirtual: false, fieldValueType: FieldValueType.Value.Auto);
+                exchangeRateField = CreateFieldHelper.GetOrCreateFieldByInternalName(doctypeFieldTypeNumber, fieldService, "ExchangeRate", "Wechselkurs", isVirtual: false, isVisible: true, value: FieldValueType.Value.Auto);
             }
             // The amount fields are created after the currency and exchange rate fields.
             CreateAmountFields(fieldService, doctypeFieldTypeAmount);

@@ -104,7 +104,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         // exists. Elsewhere an existing field is left as it is.
         if (fieldForValueList == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            fieldForValueList = CreateFieldHelper.GetOrCreateFieldByInternalName(textType, fieldService, "PaymentConditionDocument", "Zahlungskondition Dokument"
+            fieldForValueList = CreateFieldHelper.GetOrCreateFieldByInternalName(textType, fieldService, "PaymentConditionDocument", "Zahlungskondition Dokument", isHidden: false
                 , isRequired: true, FieldValueType.Value.ValueList, null
                 );
         }
@@ -125,7 +125,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         // percentType.
         if (PaymentValueDate == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentValueDate = CreateFieldHelper.GetOrCreateFieldByInternalName(dateType, fieldService, "PaymentValueDate", "Valutadatum"
+            PaymentValueDate = CreateFieldHelper.GetOrCreateFieldByInternalName(dateType, fieldService, "PaymentValueDate", "Valutadatum", isHidden: false
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -134,7 +134,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var PaymentDueDays = fieldService.GetFieldByInternalName("PaymentDueDays");
         if (PaymentDueDays == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentDueDays = CreateFieldHelper.GetOrCreateFieldByInternalName(numberType, fieldService, "PaymentDueDays", "Fälligkeitstage"
+            PaymentDueDays = CreateFieldHelper.GetOrCreateFieldByInternalName(numberType, fieldService, "PaymentDueDays", "Fälligkeitstage", isHidden: false
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -143,7 +143,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var PaymentDueDate = fieldService.GetFieldByInternalName("PaymentDueDate");
         if (PaymentDueDate == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentDueDate = CreateFieldHelper.GetOrCreateFieldByInternalName(dateType, fieldService, "PaymentDueDate", "Fälligkeitsdatum"
+            PaymentDueDate = CreateFieldHelper.GetOrCreateFieldByInternalName(dateType, fieldService, "PaymentDueDate", "Fälligkeitsdatum", isHidden: false
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -152,7 +152,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var PaymentCDiscount1ToDate = fieldService.GetFieldByInternalName("PaymentCDiscount1ToDate");
         if (PaymentCDiscount1ToDate == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentCDiscount1ToDate = CreateFieldHelper.GetOrCreateFieldByInternalName(dateType, fieldService, "PaymentCDiscount1ToDate", "Skontodatum 1"
+            PaymentCDiscount1ToDate = CreateFieldHelper.GetOrCreateFieldByInternalName(dateType, fieldService, "PaymentCDiscount1ToDate", "Skontodatum 1", isHidden: false
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -161,7 +161,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var PaymentCDiscount1Percent = fieldService.GetFieldByInternalName("PaymentCDiscount1Percent");
         if (PaymentCDiscount1Percent == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentCDiscount1Percent = CreateFieldHelper.GetOrCreateFieldByInternalName(percentType, fieldService, "PaymentCDiscount1Percent", "Skonto % 1"
+            PaymentCDiscount1Percent = CreateFieldHelper.GetOrCreateFieldByInternalName(percentType, fieldService, "PaymentCDiscount1Percent", "Skonto % 1", isHidden: false
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -170,7 +170,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var PaymentCDiscount1InDays = fieldService.GetFieldByInternalName("PaymentCDiscount1InDays");
         if (PaymentCDiscount1InDays == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentCDiscount1InDays = CreateFieldHelper.GetOrCreateFieldByInternalName(numberType, fieldService, "PaymentCDiscount1InDays", "Skontotage 1"
+            PaymentCDiscount1InDays = CreateFieldHelper.GetOrCreateFieldByInternalName(numberType, fieldService, "PaymentCDiscount1InDays", "Skontotage 1", isHidden: false
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -179,7 +179,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var PaymentCDiscount2ToDate = fieldService.GetFieldByInternalName("PaymentCDiscount2ToDate");
         if (PaymentCDiscount2ToDate == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentCDiscount2ToDate = CreateFieldHelper.GetOrCreateFieldByInternalName(dateType, fieldService, "PaymentCDiscount2ToDate", "Skontodatum 2"
+            PaymentCDiscount2ToDate = CreateFieldHelper.GetOrCreateFieldByInternalName(dateType, fieldService, "PaymentCDiscount2ToDate", "Skontodatum 2", isHidden: false
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -188,7 +188,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var PaymentCDiscount2Percent = fieldService.GetFieldByInternalName("PaymentCDiscount2Percent");
         if (PaymentCDiscount2Percent == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentCDiscount2Percent = CreateFieldHelper.GetOrCreateFieldByInternalName(percentType, fieldService, "PaymentCDiscount2Percent", "Skonto % 2"
+            PaymentCDiscount2Percent = CreateFieldHelper.GetOrCreateFieldByInternalName(percentType, fieldService, "PaymentCDiscount2Percent", "Skonto % 2", isHidden: false
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -197,7 +197,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var PaymentCDiscount2InDays = fieldService.GetFieldByInternalName("PaymentCDiscount2InDays");
         if (PaymentCDiscount2InDays == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentCDiscount2InDays = CreateFieldHelper.GetOrCreateFieldByInternalName(numberType, fieldService, "PaymentCDiscount2InDays", "Skontotage 2"
+            PaymentCDiscount2InDays = CreateFieldHelper.GetOrCreateFieldByInternalName(numberType, fieldService, "PaymentCDiscount2InDays", "Skontotage 2", isHidden: false
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -206,7 +206,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var PaymentCDiscount3ToDate = fieldService.GetFieldByInternalName("PaymentCDiscount3ToDate");
         if (PaymentCDiscount3ToDate == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentCDiscount3ToDate = CreateFieldHelper.GetOrCreateFieldByInternalName(dateType, fieldService, "PaymentCDiscount3ToDate", "Skontodatum 3"
+            PaymentCDiscount3ToDate = CreateFieldHelper.GetOrCreateFieldByInternalName(dateType, fieldService, "PaymentCDiscount3ToDate", "Skontodatum 3", isHidden: false
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -215,7 +215,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var PaymentCDiscount3Percent = fieldService.GetFieldByInternalName("PaymentCDiscount3Percent");
         if (PaymentCDiscount3Percent == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentCDiscount3Percent = CreateFieldHelper.GetOrCreateFieldByInternalName(percentType, fieldService, "PaymentCDiscount3Percent", "Skonto % 3"
+            PaymentCDiscount3Percent = CreateFieldHelper.GetOrCreateFieldByInternalName(percentType, fieldService, "PaymentCDiscount3Percent", "Skonto % 3", isHidden: false
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -224,7 +224,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var PaymentCDiscount3InDays = fieldService.GetFieldByInternalName("PaymentCDiscount3InDays");
         if (PaymentCDiscount3InDays == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            PaymentCDiscount3InDays = CreateFieldHelper.GetOrCreateFieldByInternalName(numberType, fieldService, "PaymentCDiscount3InDays", "Skontotage 3"
+            PaymentCDiscount3InDays = CreateFieldHelper.GetOrCreateFieldByInternalName(numberType, fieldService, "PaymentCDiscount3InDays", "Skontotage 3", isHidden: false
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -233,7 +233,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         var TotalEarlyPaymentDiscountRate = fieldService.GetFieldByInternalName("TotalEarlyPaymentDiscountRate");
         if (TotalEarlyPaymentDiscountRate == null || databaseIsEmptyOrIsDeveloperDB)
         {
-            TotalEarlyPaymentDiscountRate = CreateFieldHelper.GetOrCreateFieldByInternalName(percentType, fieldService, "TotalEarlyPaymentDiscountRate", "Gesamt Skonto %"
+            TotalEarlyPaymentDiscountRate = CreateFieldHelper.GetOrCreateFieldByInternalName(percentType, fieldService, "TotalEarlyPaymentDiscountRate", "Gesamt Skonto %", isHidden: false
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }
@@ -243,7 +243,7 @@ public partial class StandardBookingSettings : StandardSettingsBase
         if (TotalEarlyPaymentDiscountNet == null || databaseIsEmptyOrIsDeveloperDB)
         {
             // The total discount amount is the only field here created with currencyType.
-            TotalEarlyPaymentDiscountNet = CreateFieldHelper.GetOrCreateFieldByInternalName(currencyType, fieldService, "TotalEarlyPaymentDiscountNet", "Gesamt Skonto Betrag"
+            TotalEarlyPaymentDiscountNet = CreateFieldHelper.GetOrCreateFieldByInternalName(currencyType, fieldService, "TotalEarlyPaymentDiscountNet", "Gesamt Skonto Betrag", isHidden: false
                 , isRequired: true, FieldValueType.Value.Value, null
                 );
         }

@@ -16,7 +16,7 @@ using System.Linq;
 namespace WELRETRA
 {
     /// <inheritdoc />
-    [Programmability("Projekt spezifische Exportbedingungen für WELRETRA", sortIndex: 999999)]
+    [Programmability("Projekt spezifische Exportbedingungen für WELRETRA", priority: 999999)]
     public class PreExportFileProcessingConditionForWELRETRA : IPreExportFileProcessingCondition
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(PreExportFileProcessingConditionForWELRETRA));

@@ -216,7 +216,9 @@ namespace valreza.Learning.Data.Repositories
 
         public List<string> GetAllArchiveIds(int lastXDocuments = 0)
         {
-            return QueryStrings("SELECT " + (lastXDocuments > 0 ? "TOP " + lastXDocuments + " " : "") + "Id FROM Documents ORDER BY CreationTime DESC;");
+            return lastXDocuments > 0
+                ? QueryStrings("SELECT TOP (@n) Id FROM Documents ORDER BY CreationTime DESC;", "n", lastXDocuments)
+                : QueryStrings("SELECT Id FROM Documents ORDER BY CreationTime DESC;");
         }
 
         public List<string> GetArchiveIdsByClientId(int clientId)

@@ -9,7 +9,7 @@ namespace IxnoLio
     /// <summary>
     /// Registered with the highest priority but performs no work.
     /// </summary>
-    [Programmability(description: "Projekt spezifisches PostProcessing für IxnoLio (leer)", sortIndex: 999999)]
+    [Programmability(description: "Projekt spezifisches PostProcessing für IxnoLio (leer)", priority: 999999)]
     public class IxnoLioPostProcessing : IPostProcessing, IRecognitionModule
     {
         /// <summary>

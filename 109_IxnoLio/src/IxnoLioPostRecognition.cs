@@ -13,7 +13,7 @@ namespace IxnoLio
     /// <summary>
     /// Marked as outdated and empty; kept only so the hook stays registered.
     /// </summary>
-    [Programmability(description: "Projekt spezifisches PostRecognition für IxnoLio (Veraltet)(leer)", sortIndex: 999999)]
+    [Programmability(description: "Projekt spezifisches PostRecognition für IxnoLio (Veraltet)(leer)", priority: 999999)]
     public class IxnoLioPostRecognition : IPostRecognition
     {
         /// <summary>

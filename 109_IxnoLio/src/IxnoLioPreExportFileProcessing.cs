@@ -21,7 +21,7 @@ namespace IxnoLio
     /// Runs on every export with the highest shown priority, so the copied user fields exist before
     /// other pre-export hooks read them.
     /// </summary>
-    [Programmability(description: "Projekt spezifischer 'IPreExportFileProcessing' für IxnoLio -> Muss als erstes ausgeführt werden!", sortIndex: 999999)]
+    [Programmability(description: "Projekt spezifischer 'IPreExportFileProcessing' für IxnoLio -> Muss als erstes ausgeführt werden!", priority: 999999)]
     public class IxnoLioPreExportFileProcessing : IPreExportFileProcessing
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(IxnoLioPreExportFileProcessing));

@@ -271,7 +271,7 @@ namespace valreza.Cleaner {
             try {
                 var deleteFileByDateHelper = new DeleteFileByDateHelper();
                 // Report files are kept for 28 days, regardless of the document retention period.
-                deleteFileByDateHelper.DeleteFilesByDate(logDir, keepDays: 28, extension: "CleanupReport_*");
+                deleteFileByDateHelper.DeleteFilesByDate(logDir, toDaysToKeep: 28, filePattern: "CleanupReport_*");
             } catch (Exception ex) {
                 _log.Error(ex);
             }

@@ -11,8 +11,10 @@ using valreza.AF.Presentation.Forms;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Workflow;
 using valreza.Completion.Controls;
+using valreza.Completion.WorkstationImpl;
 using valreza.CompletionV2.Services;
 using valreza.Learning.Core.IServices;
+using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Domain.Entities.Addresses;
 using valreza.Learning.Domain.Entities.Forms;
 using valreza.Learning.Domain.Entities.Login;
@@ -147,8 +149,17 @@ namespace valreza.LearningTool
 
         private void ShowCompletion()
         {
+            bool created = _completionLayoutContainer == null || _completionLayoutContainer.IsDisposed;
             var container = ShowArea(ref _completionLayoutContainer, LearningToolAction.Completion, () => new CompletionLayoutContainer());
             CompletionSession.Instance.CompletionLayoutContainer = container;
+            if (!created) return;
+            // the completion works on the user's profile and shows its documents in the viewer window; its station is
+            // the one of the workflow and station that the app settings name, as for the tool's other completion workstations
+            var workingObject = WorkingObject.Instance;
+            if (_viewer == null || _viewer.IsDisposed) CreateViewer();
+            CompletionSession.Instance.Setup(Kernel.Instance.Get<ICompletionService>(), _viewer.ViewerControl.ValrezaViewerControl, null, workingObject.ChosenProfile, new LineItemCompletionService(), workingObject.Login.User);
+            container.WorkingObject = workingObject;
+            container.InitializeWorkstationEngine(new WorkStationCompletionImpl(workingObject.Login.User.Name, workingObject.ChosenProfile.WorkflowID, WorkflowSession.Instance.WorkflowDocumentManager), null);
         }
 
         private void ShowViewer()
@@ -306,12 +317,21 @@ namespace valreza.LearningTool
         {
             if (statisticMonitorResult == null) throw new ArgumentNullException(nameof(statisticMonitorResult));
 
-            // the training's header shows the doctype fields of the profile; TrainingControl needs it before it is created
+            // the training's header shows the doctype fields of the profile and its sub-doctype, direction (where the profile
+            // has the field) and personal account; TrainingControl needs them before it is created
             var session = TrainingSession.Instance;
             if (session.DoctypeFieldElementControl == null || session.DoctypeFieldElementControl.IsDisposed)
+            {
+                var profileFields = Kernel.Instance.Get<IProfileService>().GetRelevantFieldsForProfile(WorkingObject.Instance.ChosenProfile);
                 session.DoctypeFieldElementControl = UI.ToolControls.HeaderControls.DoctypeControls.DoctypeFieldElementControl.CreateDoctypeFieldElementControl(
-                    Kernel.Instance.Get<IProfileService>().GetRelevantFieldsForProfile(WorkingObject.Instance.ChosenProfile).Where(f => f.IsDoctypeField).ToList(), WorkingObject.Instance);
+                    profileFields.Where(f => f.IsDoctypeField).ToList(), WorkingObject.Instance);
+                session.SubDoctypeOrTransactionTypeControl = UI.ToolControls.HeaderControls.SubDoctypeOrTransactionTypeControl.CreateSubDoctypeAndTransactionTypeControl();
+                session.DocumentDirectionControl = profileFields.Any(f => f.InternalName == "DocumentInputType")
+                    ? UI.ToolControls.HeaderControls.DoctypeControls.DocumentDirectionControl.CreateDocumentDirectionControl() : null;
+                session.PersonalAccountControl = UI.ToolControls.HeaderControls.PersonalAccountControl.CreatePersonalAccountControl();
+            }
             var training = ShowArea(ref _trainingControl, LearningToolAction.Training, () => new TrainingControl());
+            training.Initialize();
             if (training.Train(statisticMonitorResult, fileFilterCollection, learingFileContainer, trainFromDocumentMonitor))
             {
                 ShowViewer();
@@ -489,6 +509,13 @@ namespace valreza.LearningTool
         {
             var control = new valreza.LearningTool.UI.ToolControls.OverviewControlsNew.DoctypeRuleOverviewControl();
             ShowOverview(control, LearningToolAction.DoctypeOverview);
+            control.Initialize(data);
+        }
+
+        public void ShowSenderRuleOverviewControl(StatisticOverviewData data)
+        {
+            var control = new SenderRuleOverviewControl();
+            ShowOverview(control, LearningToolAction.LearningToolPageRulesOverviewByField);
             control.Initialize(data);
         }
 

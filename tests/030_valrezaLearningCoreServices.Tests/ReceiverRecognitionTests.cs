@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -24,6 +25,21 @@ namespace valreza.Learning.Core.Services.Tests
         [Fact]
         public void TheReceiverNamedInTheAddressRegionIsFoundInTheOrganisationList()
         {
+            var document = Recognize("ReceiverOrganizationvalreZa3", "ReceiverRegion", (service, container) => service.RecognizeReceiver(container, new List<OrganizationvalreZaAddressType>()));
+
+            Assert.Equal("1000", document.Results["ReceiverOrganizationvalreZa3"].Text);
+        }
+
+        [Fact]
+        public void TheReceiverOfGoodsNamedInItsRegionIsWrittenToItsFields()
+        {
+            var document = Recognize("ReceiverOfGoods", "ReceiverOfGoodsRegion", (service, container) => service.RecognizeReceiverOfGoods(container));
+
+            Assert.Equal("1000", document.Results["ReceiverOfGoods"].Text);
+        }
+
+        private static RecognitionDocument Recognize(string levelFieldName, string regionFieldName, Action<IAddressesRecognitionService, RecognitionContainer> recognize)
+        {
             string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xml");
             File.WriteAllText(file,
                 "<!--XML document generated using CaptureThis! Internal OCR FORMAT-->\n" +
@@ -36,7 +52,7 @@ namespace valreza.Learning.Core.Services.Tests
             File.Delete(file);
             Modules.Register();
             // The organisation list of level 3 and its rows are in SQL Server: the test builds them.
-            var list = new ValueList(8) { InternalName = "ReceiverOrganizationvalreZa3", Columns = new List<ValueListColumn>(), ValueListDescription = new ValueListDescription() };
+            var list = new ValueList(8) { InternalName = levelFieldName, Columns = new List<ValueListColumn>(), ValueListDescription = new ValueListDescription() };
             list.Columns.Add(new ValueListColumn { ColumnName = "Key", ColIndex = 0 });
             list.Columns.Add(new ValueListColumn { ColumnName = "Company", ColIndex = 1 });
             list.ValueListDescription.ValueListColumnDescriptions.Add(new ValueListColumnDescription { ColumnName = "Key", ValueListColumnType = ValueListColumnType.Pointbased });
@@ -47,9 +63,9 @@ namespace valreza.Learning.Core.Services.Tests
             var rowService = new Mock<IValueListServiceTemp>();
             rowService.Setup(r => r.LoadRows(It.IsAny<IValueList>(), It.IsAny<ValueListRow.ValueListRowGroupLoadType>())).Returns(rows);
             Kernel.Instance.Rebind<IValueListServiceTemp>().ToConstant(rowService.Object);
-            var level3 = new Field(30) { Name = "ReceiverOrganizationvalreZa3", InternalName = "ReceiverOrganizationvalreZa3", UseForRecognition = true, ValueType = FieldValueType.GetValueType(FieldValueType.Value.ValueList) };
+            var level3 = new Field(30) { Name = levelFieldName, InternalName = levelFieldName, UseForRecognition = true, ValueType = FieldValueType.GetValueType(FieldValueType.Value.ValueList) };
             level3.ValueLists.Add(list);
-            var regionField = new Field(50) { Name = "ReceiverRegion", InternalName = "ReceiverRegion" };
+            var regionField = new Field(50) { Name = regionFieldName, InternalName = regionFieldName };
             var fields = new Mock<IFieldService>();
             fields.Setup(f => f.GetFields()).Returns(new List<Field> { level3 });
             fields.Setup(f => f.GetFieldByInternalName(It.IsAny<string>())).Returns((string name) => name == level3.InternalName ? level3 : name == regionField.InternalName ? regionField : new Field { Name = name, InternalName = name });
@@ -61,6 +77,8 @@ namespace valreza.Learning.Core.Services.Tests
             var profile = new Profile();
             var profiles = new Mock<IProfileService>();
             profiles.Setup(p => p.GetDefaultProfile()).Returns(profile);
+            profiles.Setup(p => p.GetRelevantFieldsForProfile(profile)).Returns(new List<Field> { level3 });
+            profiles.Setup(p => p.GetRelevantFieldIdsForProfile(profile)).Returns(new List<int> { level3.Id });
             Kernel.Instance.Rebind<IProfileService>().ToConstant(profiles.Object);
             // The host program binds its learning processor (as 034 does).
             Kernel.Instance.Rebind<ILearningProcessor>().ToConstant(new Mock<ILearningProcessor>().Object);
@@ -68,7 +86,7 @@ namespace valreza.Learning.Core.Services.Tests
             var cache = new Mock<valreza.Learning.Domain.ValueObjects.Addresses.IDatabaseSearchCache>();
             cache.Setup(c => c.GetEntryByKey("1000", 1, null, It.IsAny<bool>())).Returns(new ValueRow(list.InternalName, "1000", 1));
             var valueLists = new Mock<IValueListService>();
-            valueLists.Setup(v => v.GetValueListByName("ReceiverOrganizationvalreZa3", false)).Returns(list);
+            valueLists.Setup(v => v.GetValueListByName(levelFieldName, false)).Returns(list);
             valueLists.Setup(v => v.CreateDatabaseSearchCache(list, false)).Returns(cache.Object);
             Kernel.Instance.Rebind<IValueListService>().ToConstant(valueLists.Object);
             // The translations are in SQL Server: the keys stand for their texts.
@@ -79,12 +97,11 @@ namespace valreza.Learning.Core.Services.Tests
             var region = new OcrItem { Region = new System.Drawing.Rectangle(200, 400, 800, 100), Page = 1 };
             region.InnerItems.AddRange(reader.OcrPages[0].Words);
             var document = new RecognitionDocument { ClientId = 1 };
-            document.Results["ReceiverRegion"] = new RecognitionResult(RecognitionSource.Learning, 50, "ReceiverRegion") { LinkedOcrItem = region, Page = 1, Region = region.Region };
+            document.Results[regionFieldName] = new RecognitionResult(RecognitionSource.Learning, 50, regionFieldName) { LinkedOcrItem = region, Page = 1, Region = region.Region };
             var container = new RecognitionContainer(document) { MultiPageResultReader = reader, Profile = profile };
 
-            Kernel.Instance.Get<IAddressesRecognitionService>().RecognizeReceiver(container, new List<OrganizationvalreZaAddressType>());
-
-            Assert.Equal("1000", document.Results["ReceiverOrganizationvalreZa3"].Text);
+            recognize(Kernel.Instance.Get<IAddressesRecognitionService>(), container);
+            return document;
         }
     }
 }

@@ -50,10 +50,13 @@ namespace valreza.SplitThis.Core.Services.Tests
                     "CREATE TABLE SplitThisProfiles (Id INTEGER PRIMARY KEY AUTOINCREMENT, Name NVARCHAR(100), Data BLOB, Description NVARCHAR(255), LastChangeOn DATETIME, CreateExportFile BIT)",
                     "CREATE TABLE SplitThisFieldSettings (Id INTEGER PRIMARY KEY AUTOINCREMENT, FieldId INT, UseForExport BIT, TextChangedEventTypeName NVARCHAR(255), FieldValidity NVARCHAR(20), LastChangeOn DATETIME, Mandatory BIT, WriteToPageNode BIT, WriteToDocNode BIT, WriteToNextDocument BIT, ViewIndex INT)",
                     // SQL Server hands a bit column back as a boolean, the SQLite stand-in its text as it is stored.
-                    "INSERT INTO SplitThisFieldSettings (FieldId, UseForExport, FieldValidity, LastChangeOn, Mandatory, WriteToPageNode, WriteToDocNode, WriteToNextDocument, ViewIndex) VALUES (" + InvoiceNumberFieldId + ", 'True', 'Document', '2024-01-02', 'True', 'False', 'True', 'False', 1)"
+                    "INSERT INTO SplitThisFieldSettings (FieldId, UseForExport, FieldValidity, LastChangeOn, Mandatory, WriteToPageNode, WriteToDocNode, WriteToNextDocument, ViewIndex) VALUES (@fieldId, 'True', 'Document', '2024-01-02', 'True', 'False', 'True', 'False', 1)"
                 })
                     using (var command = sql.GetCommand(connection))
+                    {
+                        command.Parameters.Add(Database.GetDbParameter("fieldId", InvoiceNumberFieldId, connection.Connection));
                         command.ExecuteNonQuery();
+                    }
             }
             var kernel = Kernel.Instance;
             kernel.Rebind<IUnitOfWorkFactory>().ToConstant(new UnitOfWorkFactory(database));

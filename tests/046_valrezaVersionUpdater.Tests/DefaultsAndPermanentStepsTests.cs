@@ -1,8 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Moq;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Core.Services;
+using valreza.CaptureThis.Common.SQL;
 using valreza.Learning;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Lookup;
@@ -13,6 +15,7 @@ using valreza.Learning.Domain.Entities.Recognition.ValueLists;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Translation.Service;
 using valreza.VersionUpdater.Helper;
+using valreza.VersionUpdater.VersionUpdates._4._12._00;
 using Xunit;
 
 namespace valreza.VersionUpdater.Tests
@@ -56,6 +59,20 @@ namespace valreza.VersionUpdater.Tests
             lookupTables.Verify(x => x.UpdateLookupTable(It.IsAny<LookupTable>()), Times.Exactly(3));
             lookupTables.Verify(x => x.UpdateLookupTable(tables[3]), Times.Never);
             lookupTables.Verify(x => x.UpdateLookupTable(tables[4]), Times.Never);
+        }
+
+        [Fact]
+        public void AStepGoesOnPastAScriptWhoseErrorsItHandlesAsWarnings()
+        {
+            SetUpKernel();
+            Kernel.Instance.Rebind<IProfileService>().ToConstant(new Mock<IProfileService>().Object);
+            var runner = new Mock<ISqlScriptRunner>();
+            // The columns to drop are gone already: that script fails, the next one runs.
+            runner.SetupSequence(x => x.RunScriptFile(It.IsAny<string>(), false, false)).Throws(new InvalidOperationException("gone")).Returns(1);
+            var step = new UpdateV_4_12_00_20893_DocumentAndRuleField { SqlScriptRunner = runner.Object };
+
+            Assert.True(step.ExecuteUpdate(Kernel.Instance.Get<IServiceFactory>()).Success);
+            runner.Verify(x => x.RunScriptFile(It.IsAny<string>(), false, false), Times.Exactly(2));
         }
 
         [Fact]

@@ -26,14 +26,17 @@ namespace valreza.Learning.Data.IRepositories.Tests
                     "CREATE TABLE LdapDatasourceRows (Id INT, ObjectId NVARCHAR(40), LdapDatasourceId INT, FieldName NVARCHAR(100), IsActive BIT, BaseDn NVARCHAR(100), LdapFilter NVARCHAR(100), SearchScope NVARCHAR(20))",
                     "CREATE TABLE LdapFieldMappingConfigurations (Id INT, LdapDatasourceRowId INT, FieldName NVARCHAR(100), Value NVARCHAR(100))",
                     "INSERT INTO LdapDatasources VALUES (4, 'Verzeichnis', 'ldap.local', 636, 1, 'Negotiate', 3, 0, 'cn=reader', 'pw')",
-                    "INSERT INTO LdapDatasourceRows VALUES (7, NULL, 4, 'Employees', 1, 'ou=staff', '(objectClass=person)', '" + searchScope + "')",
+                    "INSERT INTO LdapDatasourceRows VALUES (7, NULL, 4, 'Employees', 1, 'ou=staff', '(objectClass=person)', @searchScope)",
                     "INSERT INTO LdapFieldMappingConfigurations VALUES (1, 7, 'Name', 'cn')",
                     "INSERT INTO LdapFieldMappingConfigurations VALUES (2, 7, 'Mail', 'mail')",
                     "INSERT INTO LdapFieldMappingConfigurations VALUES (3, 8, 'Other', 'x')",
                 })
                 {
                     using (var command = sql.GetCommand(connection))
+                    {
+                        command.Parameters.Add(Database.GetDbParameter("searchScope", searchScope, connection.Connection));
                         command.ExecuteNonQuery();
+                    }
                 }
             }
             return factory;

@@ -18,6 +18,7 @@ using valreza.Data;
 using valreza.Learning;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Core.Services.Licensing;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
@@ -155,12 +156,11 @@ namespace valreza.Recognition.Tests
         }
         /// <summary>
         /// The direct recognition of a scanned document as the recognition station runs it (RecognitionAdapter with
-        /// the manager, the learning system's modules on a closed database port): the document's OCR XML is read
-        /// into the manager, and the run goes up to the learning database, where the file's recognition and the
-        /// final steps stop.
+        /// the manager, the learning system's modules on a closed database port), with licensing on for this machine
+        /// and no licence loaded: the run ends at the licence check, before any file of the document is recognised.
         /// </summary>
         [Fact]
-        public void DirectRecognitionReadsTheOcrFileOfTheDocumentAndRunsUpToTheLearningDatabase()
+        public void DirectRecognitionWithoutAValidLicenceEndsAtTheLicenceCheck()
         {
             Kernel.SearchModules = false;
             Kernel.Reset();
@@ -188,9 +188,10 @@ namespace valreza.Recognition.Tests
                 new Client { Id = 1 }, profile, null, false, false, new DocumentContainer(), false, new RecognitionSettings(profile),
                 Kernel.Instance.Get<IFieldService>(), manager, null));
 
-            Assert.Equal(1, manager.OcrResults.PageCount);
-            Assert.IsType<SqlException>(Assert.Single(adapter.Exceptions).InnerException);
-            Assert.IsType<SqlException>(exception.InnerException);
+            Assert.True(LicensingHelper.UseLicensing());
+            Assert.IsType<OperationCanceledException>(exception);
+            Assert.Equal("Lizenzeinstellungen wurden nicht geladen!", exception.Message);
+            Assert.Empty(adapter.Exceptions);
         }
     }
 }

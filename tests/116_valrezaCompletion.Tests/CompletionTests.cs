@@ -25,10 +25,13 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Core.IServices.Completion.Validation;
 using valreza.Learning.Core.IServices.Login;
+using valreza.Learning.Core.IServices.Lookup;
+using valreza.Learning.Domain.Entities.Lookup;
 using valreza.Learning.Domain.Entities.Login;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.Support;
+using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Workflow.Core;
 using valreza.Workflow.Core.Domain;
 using Xunit;
@@ -60,6 +63,9 @@ namespace valreza.Completion.Tests
     public class SavingScript : valreza.CompletionV2.WinForm.Programmability.CompletionEventBase
     {
     }
+
+    // The user's session as a program hands it to the completion screen.
+    internal class UserSession : valreza.Recognition.WorkingObjectBase { }
 
     // The program's layout hook (085's LayoutUpdater), which every details form runs when it is
     // created; here it also takes the new-row line off the grids, as Mono's DataGridView throws when
@@ -204,7 +210,7 @@ namespace valreza.Completion.Tests
         public void CompletionScreenCreatesTheProfilesScripts()
         {
             CompletionSession.Instance.CompletionService = Fake<ICompletionService>.Bind((m, a) =>
-                m == "GetInterfaceObject" ? Activator.CreateInstance(Type.GetType((string)a[0], true)) : null);
+                m == "GetInterfaceObject" ? Activator.CreateInstance(Type.GetType((string)a[0], true)) : m == "GetLookupTableNamesForList" ? new Dictionary<string, int>() : null);
             var profile = new Profile { Name = "Standard" };
             profile.CompletionDocumentSavingEvents.Add(typeof(SavingScript).AssemblyQualifiedName);
             profile.CompletionDocumentLoadingEvents.Add(typeof(SavingScript).AssemblyQualifiedName);
@@ -237,6 +243,71 @@ namespace valreza.Completion.Tests
             Assert.False(settings.IsCreationOfAutoLookupRulesEnabled(3, "1", "70001", null, 9));
             Assert.True(settings.IsCreationOfAutoLookupRulesEnabled(3, "1", "70002", null, 9));
             Assert.True(settings.IsCreationOfAutoLookupRulesEnabled(3, "1", "70001", null, 10));
+        }
+
+        // Lookup auto-training: the sent document's value that a lookup gave teaches the table that
+        // trains itself; the completion's handler asks the user, and on "Ja" the rule is stored.
+        [Fact]
+        public void SendingADocumentAsksWhetherToStoreTheAutoTrainedLookupRule()
+        {
+            var costCentre = new Field { Id = 11, Name = "Kostenstelle", InternalName = "CostCenter" };
+            var fields = new[] { costCentre, new Field { Id = 12, Name = "Mandant", InternalName = "ClientNumber" }, new Field { Id = 13, Name = "Mandantenname", InternalName = "CompanyOrganizationvalreZa3", ValueType = FieldValueType.GetValueType(FieldValueType.Value.ValueList), ValueListIds = new List<int> { 1 } } };
+            var table = new LookupTable { Id = 9, Name = "Kostenstellen", IsActive = true, UseForAutoTraining = true };
+            table.VirtualFields.Add(FieldForLookup.Convert(costCentre));
+            var stored = new List<LookupRule>();
+            Fake<ILookupTableService>.Bind((m, a) => m == "GetLookupTables" ? new List<LookupTable> { table } : m == "GetLookupTable" ? table : null);
+            Fake<ILookupRuleService>.Bind((m, a) => { if (m == "InsertRuleWithConflictCheck") stored.Add((LookupRule)a[0]); return m.StartsWith("Get") ? new List<LookupRule>() : null; });
+            Fake<ILineItemService>.Bind((m, a) => m == "GetTables" ? new List<valreza.Learning.Domain.Entities.Recognition.LineItems.LineItemTable>() : null);
+            var invoice = new Doctype { Id = 4, Name = "Rechnung", InternalName = "Rechnung" };
+            Fake<IDoctypeService>.Bind((m, a) => m == "GetDoctypes" ? new List<Doctype> { invoice } : m == "GetDoctype" ? invoice : m.StartsWith("GetAll") ? new List<int>() : m == "GetFieldsForDoctype" ? fields.Take(2).ToList() : null);
+            Fake<IProfileService>.Bind((m, a) => m == "GetRelevantFieldsForProfile" ? new List<Field> { costCentre } : m == "GetById" ? (object)CompletionSession.Instance.ChosenProfile : null);
+            Fake<IFieldService>.Bind((m, a) => m.EndsWith("GetField") ? fields.FirstOrDefault(f => a[0].Equals(f.Id) || a[0].Equals(f.InternalName)) : null);
+            Fake<IValueListService>.Bind((m, a) => m == "CreateDatabaseSearchCache" ? Fake<valreza.Learning.Domain.ValueObjects.Addresses.IDatabaseSearchCache>.Bind((n, b) => null) : null);
+            Kernel.Instance.Rebind<valreza.AF.Core.Services.IServiceFactory>().To<valreza.AF.Core.Services.ServiceFactory>();
+            Kernel.Instance.Rebind<ILookupAutoLearningService>().To<valreza.Learning.Core.Services.Lookups.LookupAutoLearningService>();
+            Kernel.Instance.Rebind<valreza.AF.Presentation.ShortCuts.IShortCutList>().ToConstant(new valreza.AF.Presentation.ShortCuts.ShortCutList());
+            Fake<valreza.Learning.Core.IServices.Log.ILogService>.Bind((m, a) => null);
+            CompletionSession.Instance.CompletionService = Fake<ICompletionService>.Bind((m, a) =>
+                m == "GetLookupsTableIds" ? new List<int> { 9 } : m == "GetLookupTableNames" ? new Dictionary<int, string> { { 9, "Kostenstellen" } } : m == "GetLookupTableNamesForList" ? new Dictionary<string, int>() : null);
+            var profile = new Profile { Id = 5, Name = "Standard" };
+            profile.DoctypeIds.Add(4);
+            CompletionSession.Instance.ChosenProfile = profile;
+            CompletionSession.Instance.Viewer = Fake<valreza.AF.Common.ImageViewer.ISimpleImageviewer>.Bind((m, a) => null);
+            Fake<valreza.Learning.Core.IServices.Addresses.Clients.IClientService>.Bind((m, a) =>
+                m == "GetClientNumberField" ? fields[1] : m == "GetClients" ? new List<valreza.Learning.Domain.Entities.Addresses.Clients.Client>() : null);
+
+            var document = new DocumentContainer();
+            document.Header.DocumentId = Guid.NewGuid();
+            document.Header.AssignedProfileId = 5;
+            document.DocumentFiles.Add(new valreza.Workflow.Core.Document.DocumentContainerFile("RE-1.pdf"));
+            var field = document.GetOrCreateDocumentField("CostCenter", "Kostenstelle", 11);
+            field.Set("4711", "4711");
+            field.RecognitionSource = valreza.CaptureThis.Common.Recognition.RecognitionSource.Lookup;
+            document.GetOrCreateDocumentField("Dokumenttyp").Set("Rechnung", "Rechnung");
+            DocumentContainer open = null;
+            var station = Fake<IInteractiveWorkStation>.Bind((m, a) =>
+            {
+                if (m == "set_CurrentDocument") open = (DocumentContainer)a[0];
+                return m == "get_CurrentDocument" ? open : m.StartsWith("Document") ? (object)true : null;
+            });
+
+            string asked = null;
+            WhenShown<valreza.AF.Presentation.Forms.frmMessageBox>(box =>
+            {
+                asked = box.Controls.Find("messageLabel", true).Single().Text;
+                ((DevExpress.XtraEditors.SimpleButton)box.Controls.Find("button1", true).Single()).PerformClick();
+            });
+            using (var screen = new valreza.Completion.Controls.CompletionLayoutContainer())
+            {
+                screen.WorkingObject = new UserSession { ChosenProfile = profile };
+                screen.InitializeWorkstationEngine(station, "Prüfung");
+                CompletionSession.Instance.OpenDocument(document.Header.DocumentId.ToString(), document);
+                Assert.True(CompletionSession.Instance.DocumentLoaded);
+                Assert.True(screen.SendDocument());
+            }
+            Assert.Equal("Kostenstellen", asked);
+            Assert.Equal("4711", Assert.Single(Assert.Single(stored).CreateAndGetDefaultOutputgroup().OutputMappings).OutputValue);
+            Assert.False(CompletionSession.Instance.DocumentLoaded);
         }
 
         // Support copies: the document is saved for support into the folder under its first file's

@@ -6,6 +6,7 @@ using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using Ninject;
 using valreza.AF.Common.IoC_Kernel;
+using valreza.AF.Core.Services;
 using valreza.CaptureIntelligence.Services.CustomSettings.Actions;
 using valreza.CaptureIntelligence.Services.CustomSettings.Conditions;
 using valreza.CaptureIntelligence.Services.FormatProvider;
@@ -16,10 +17,12 @@ using valreza.CaptureIntelligence.Services.Validations;
 using valreza.CaptureThis.Common.CaptureIntelligence;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
+using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.CI.ODBC;
 using valreza.Learning.Domain.Entities.Profiles;
+using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Learning.Domain.Entities.Recognition.Results;
 using valreza.Learning.Domain.ValueObjects.Recognition;
@@ -203,6 +206,24 @@ namespace valreza.CaptureIntelligence.Services.Tests
             Assert.Equal(3, validation.ValidateRow(table.Rows[1], table).Count);
             Assert.Equal(15m, (decimal)table.Rows[1]["Quantity"].InternalValue);
             Assert.Empty(validation.ValidateRow(table.Rows[2], table));
+        }
+
+        [Fact]
+        public void Total_price_check_validates_the_column_that_adds_up_to_the_net_field()
+        {
+            Kernel.Instance.Rebind<IServiceFactory>().To<ServiceFactory>();
+            Kernel.Instance.Rebind<IFieldService>().ToConstant(new ServiceFake<IFieldService>((m, a) =>
+                new List<Field> { new Field { Name = "Netto", InternalName = "Net" } }).Service);
+            var type = new LineItemType();
+            type.AddField(new Field { Name = "TotalPrice", InternalName = "TotalPrice" });
+            var table = Table(("3", 20m, 60m), ("1", 30m, 30m));
+            table.LinkedLineItemTable = new LineItemTable { Types = { type } };
+            var classBase = new CiClassBaseService { Document = new RecognitionDocument() };
+            classBase.Document.Results["Netto"] = new RecognitionResult { Text = "90,00" };
+
+            new LineItemValidations(classBase).GESAMTPREIS(table);
+
+            Assert.All(table.Columns["TotalPrice"], c => Assert.Equal(ValidityState.Validated, c.Validity.State));
         }
 
         [Fact]

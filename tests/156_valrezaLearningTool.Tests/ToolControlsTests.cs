@@ -42,7 +42,7 @@ using File = valreza.Learning.Domain.Entities.Files.File;
 
 namespace valreza.LearningTool.Tests
 {
-    public class ToolControlsTests
+    public class ToolControlsTests : IDisposable
     {
         private readonly List<Exception> _errors = new List<Exception>();
 
@@ -55,6 +55,9 @@ namespace valreza.LearningTool.Tests
             session.ChosenProfile = new Profile { Id = 7, Name = "Eingangsrechnungen" };
             session.Login = new Login(new User { Name = "admin", Permissions = new List<Permissions> { Permissions.WriteRules } });
         }
+
+        // The training the tests put in the session (sender, document, chosen doctype) ends as the training's close ends it.
+        public void Dispose() => TrainingSession.Instance.CloseTraining(false, false);
 
         private static T Field<T>(object owner, string name) =>
             (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
@@ -122,6 +125,50 @@ namespace valreza.LearningTool.Tests
                 Assert.Equal(new[] { 1, 3 }, Rows(overview).Select(r => r.RuleData.LearningFieldId));
                 Assert.Equal("2", Field<Label>(header, "lblCountRules").Text);
                 Assert.True(_errors.Count == 0, string.Join("\n", _errors));
+            }
+        }
+
+        [Fact]
+        public void SenderRowOfTheRuleOverviewCountsTheSendersFingerprintsAndOpensTheSenderRuleOverview()
+        {
+            Fake<IUserLoginService>.Bind((m, a) => true);
+            Fake<IFieldService>.Bind((m, a) => m == "GetField" ? new Field(3) { Name = "Absender", InternalName = "SupplierRefId" } : null);
+            Fake<IStatisticService>.Bind((m, a) => null);
+            Fake<IFingerprintService>.Bind((m, a) => null);
+            Fake<ILoginLogService>.Bind((m, a) => null);
+            var sender = new StatisticOverviewData { FieldId = 3, DisplayName = "Absender", RuleCount = 2 };
+            sender.RuleDatas.Add(new OverviewRuleData(FieldtableType.Text) { SupplierFingerprintId = 11, FingerprintValues = new List<string> { "Muster GmbH" } });
+            sender.RuleDatas.Add(new OverviewRuleData(FieldtableType.Text) { SupplierFingerprintId = 12, FingerprintValues = new List<string> { "Köln" } });
+            Fake<IFieldStatisticService>.Bind((m, a) => m == "GetOverviewDatasForSupplier" ? new List<StatisticOverviewData> { sender } : null);
+            TrainingSession.Instance.CurrentSupplierInTraining = new Supplier { Id = 4 };
+            var main = new MainLearningControl { Dock = DockStyle.Fill };
+            WorkingObject.Instance.LearningForm = main;
+
+            try
+            {
+                using (var form = new Form())
+                using (var overview = new MainOverviewControl { SenderVisible = true, Dock = DockStyle.Left })
+                {
+                    form.Controls.Add(overview);
+                    form.Controls.Add(main);
+                    form.Show();
+                    overview.Initialize(WorkingObject.Instance);
+                    var row = overview.Controls[0].Controls.OfType<MainOverviewHeaderedElementsControl>().Single().ElementsPanel.Controls.OfType<FieldOverviewElementControl>().Single();
+                    Assert.Equal("2", Field<Label>(row, "lblCountRules").Text);
+
+                    typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(row, new object[] { EventArgs.Empty });
+
+                    var senderOverview = main.Controls.Find("content", true).Single().Controls.OfType<SenderRuleOverviewControl>().Single();
+                    Assert.Same(sender, senderOverview.Data);
+                    Assert.Equal(2, Field<Panel>(senderOverview, "pnlRuleOverview").Controls.OfType<RuleOverviewElementControl>().Count());
+                    Assert.Equal(LearningToolAction.LearningToolPageRulesOverviewByField, WorkingObject.Instance.LearningToolAction);
+                    Assert.True(_errors.Count == 0, string.Join("\n", _errors));
+                }
+            }
+            finally
+            {
+                WorkingObject.Instance.LearningForm = null;
+                main.Dispose();
             }
         }
 

@@ -24,7 +24,10 @@ using valreza.Learning.Domain.Entities.Login;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Suppliers;
 using valreza.Learning.Domain.Entities.Recognition;
+using valreza.Learning.Domain.ValueObjects.Files;
+using valreza.Learning.Domain.ValueObjects.Suppliers;
 using valreza.Learning.Domain.ValueObjects.Support;
+using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.ValueObjects.Training;
 using valreza.Learning.Domain.ValueObjects.Training.FieldConflict;
 using valreza.Learning.Domain.ValueObjects.Training.SenderConflict;
@@ -320,6 +323,74 @@ namespace valreza.LearningTool.Tests
                 SaveDocument4SupportTool.CurrentSupportPath = supportPath;
                 WorkflowSession.Instance.WorkFlowHost = host;
                 System.IO.Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void TrainingOfADocumentShowsTheHeaderControlsWhoseFieldsTheProfileUses()
+        {
+            var fields = new[] { "SubDoctype", "DocumentInputType", "PersonalAccount" }.Select((name, i) => new Field(20 + i) { Name = name, InternalName = name }).ToList();
+            WorkingObject.Instance.ChosenProfile = new Profile { Id = 7 };
+            WorkingObject.Instance.Login = new Login(new User { Id = 7, Name = "anna" });
+            // The login sets the lock time of the senders in training.
+            Kernel.Instance.Get<valreza.CaptureThis.Common.Workflow.LearningSettings>().FingerprintLockTimeOut = TimeSpan.FromMinutes(10);
+            // The profile uses the sub-doctype and the document direction, not the personal account; no doctype is chosen yet.
+            Bind<IProfileService>((m, a) => m == "GetRelevantFieldsForProfile" ? new List<Field> { new Field(10) { IsDoctypeField = true, DoctypeId = 1 }, fields[0], fields[1] } : null);
+            Bind<IFieldService>((m, a) => m.StartsWith("GetField") && a[0] is string name ? fields.FirstOrDefault(f => f.InternalName == name) : null);
+            Bind<ISupplierService>((m, a) => m == "TryGetSupplier" ? new Supplier { Id = 4, Name = "Muster GmbH", CustomerSupplierNumber = "70001" } : null);
+            Bind<valreza.Learning.Core.IServices.Fingerprints.IFingerprintService>((m, a) => m == "GetActiveVariantFingerprintsForSupplier" ? new List<valreza.CaptureThis.Common.Fingerprints.IFingerprint>()
+                : m == "GetAllVariantFingerprintsForSupplier" ? new List<valreza.CaptureThis.Common.Fingerprints.IFingerprint> { new valreza.Learning.Domain.Entities.Recognition.Fingerprint { Id = 40 } } : null);
+            var ocrResults = Bind<ICacheContainer<string, valreza.AF.Common.PageOcr.MultiPageResultReader>>((m, a) => null);
+            Bind<IEntityCache>((m, a) => m == "get_OcrResults" ? ocrResults : null);
+            Bind<IClientService>((m, a) => m == "Get" ? new valreza.Learning.Domain.Entities.Addresses.Clients.Client { Id = 1 } : null);
+            Bind<IStatisticService>((m, a) => null);
+            Bind<IResultService>((m, a) => null);
+            Bind<IFileService>((m, a) => null);
+            Bind<valreza.Learning.Core.IServices.TimeLog.ITimeLogService>((m, a) => null);
+            Bind<ILineItemService>((m, a) => null);
+            // The training reads in a unit of work of its own; SQL Server is not here.
+            valreza.AF.Data.UnitOfWork.IUnitOfWork unitOfWork = null;
+            unitOfWork = Bind<valreza.AF.Data.UnitOfWork.IUnitOfWork>((m, a) => m == "Begin" ? unitOfWork : null);
+            Bind<valreza.AF.Data.UnitOfWork.IUnitOfWorkFactory>((m, a) => m == "Create" ? unitOfWork : null);
+            Bind<valreza.Learning.Core.IServices.Training.ITrainingUserSettingsService>((m, a) => m == "Load" ? new valreza.CaptureThis.Common.DocumentMonitor.TrainingUserSettings { ShowRuleFields = true } : null);
+            var errors = new List<Exception>();
+            Bind<IExceptionHandler>((m, a) => { errors.AddRange(a.OfType<Exception>()); return null; });
+            var document = new LearningFile { ArchiveId = "A1" };
+            document.Files.Add(new valreza.Learning.Domain.Entities.Files.File { Id = 1, Filename = "A1.tif" });
+            var container = new LearingFileContainer();
+            container.Files.Add(document);
+
+            using (var form = new Form())
+            using (var main = new MainLearningControl { Dock = DockStyle.Fill })
+            {
+                form.Controls.Add(main);
+                form.Show();
+                WorkingObject.Instance.LearningForm = main;
+                try
+                {
+                    main.TrainSupplier(new StatisticMonitorResult(AddressType.Sender) { Number = "70001", ProfileId = 7, ClientId = 1 }, null, container);
+                    // The document is opened in the training, as the training's go-to helper opens it.
+                    main.SelectFile(1);
+
+                    Assert.True(errors.Count == 0, string.Join("\n", errors));
+                    var session = TrainingSession.Instance;
+                    Assert.Same(document, session.LearningFile);
+                    IEnumerable<Control> All(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => All(c).Prepend(c));
+                    var shown = All(main).Where(c => c.Visible).ToList();
+                    Assert.Contains(session.SubDoctypeOrTransactionTypeControl, shown);
+                    Assert.Contains(session.DocumentDirectionControl, shown);
+                    Assert.Contains(session.PersonalAccountControl, All(main));
+                    Assert.False(session.PersonalAccountControl.Visible);
+                }
+                finally
+                {
+                    // Closed as the training's close button closes it: the lock timer stops and the sender's locks are released.
+                    Bind<valreza.Learning.Core.Services.IFingerprintLockService>((m, a) => null);
+                    TrainingSession.Instance.CloseTraining(false, false);
+                    main.DisposeBackgroundControls();
+                    WorkingObject.Instance.LearningForm = null;
+                    WorkingObject.Instance.Login = null;
+                }
             }
         }
 

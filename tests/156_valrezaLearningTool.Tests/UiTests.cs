@@ -32,6 +32,14 @@ using valreza.LearningTool.UI.Classification;
 using valreza.LearningTool.UI.LearningMonitorControls;
 using valreza.Translation;
 using valreza.Translation.Service;
+using System.ServiceModel;
+using valreza.AF.Common.IoC_Kernel;
+using valreza.AF.Presentation.ShortCuts;
+using valreza.Completion;
+using valreza.CompletionV2.Services;
+using valreza.Recognition;
+using valreza.Workflow.Services.Stations.Tests;
+using Ninject;
 using Xunit;
 using Timer = System.Windows.Forms.Timer;
 
@@ -466,6 +474,36 @@ namespace valreza.LearningTool.Tests
             {
                 watcher.Clear();
             }
+        }
+
+        // A document of the document monitor opens in the completion area, whose loader is the area's screen, at the
+        // completion station of the app settings' workflow and station; that station reaches the supervisor host on
+        // 127.0.0.1, which fails at its SQL Server, so the station is not initialised and the document stays closed.
+        [Fact]
+        public void ADocumentOpenedInCompletionReachesTheSupervisorHost()
+        {
+            // bound at login
+            Kernel.Instance.Rebind<IShortCutList>().ToConstant(new ShortCutList());
+            SupervisorHost.Run(port =>
+            {
+                WorkflowSession.Instance.InitializeWorkflow("127.0.0.1", port, false);
+                using (var main = new MainLearningControl())
+                {
+                    try
+                    {
+                        var refused = Assert.Throws<WorkflowInitializationException>(() => main.LoadDocumentForCompletion(Guid.NewGuid()));
+                        Assert.IsType<FaultException>(refused.InnerException);
+                        Assert.False(main.CompletionDocumentLoaded);
+                        Assert.Same(CompletionSession.Instance.CompletionLayoutContainer, CompletionSession.Instance.DocumentLoader);
+                    }
+                    finally
+                    {
+                        main.Logout();
+                        main.DisposeBackgroundControls();
+                        CompletionSession.Instance.Clear();
+                    }
+                }
+            });
         }
     }
 }

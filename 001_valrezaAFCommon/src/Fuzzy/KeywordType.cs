@@ -26,6 +26,8 @@ namespace valreza.AF.Common.Fuzzy
         Both = All,
         Mixed = All,
         FirstPatternHit = 16,
-        EntireField = 32
+        EntireField = 32,
+        // used by the PropertyExpert plug-in (036): article-number keywords
+        Nearest = 64
     }
 }

@@ -18,5 +18,13 @@ namespace valreza.AF.Common.Tools
                 if (File.GetLastWriteTime(file) < keepNewerThan) File.Delete(file);
             }
         }
+
+        /// <summary>
+        /// The form that names the days to keep and the file pattern.
+        /// </summary>
+        public void DeleteFilesByDate(string dir, int toDaysToKeep, string filePattern)
+        {
+            DeleteFilesByDate(dir, toDaysToKeep, filePattern, SearchOption.TopDirectoryOnly);
+        }
     }
 }

@@ -10,8 +10,8 @@ namespace valreza.Learning.Core.Services.Licensing
 {
     /// <summary>
     /// The licence check and the document counter of <see cref="LicensingHelper"/> in the form that the stations,
-    /// services and programs call them: with throwOnError false a failed check is logged and reported instead of
-    /// thrown.
+    /// services and programs call them: with throwOnError false a failed licence or trial check is logged and reported
+    /// instead of thrown, except before an action, which a failed check always ends.
     /// </summary>
     public static class LicensingCounterHelper
     {
@@ -22,9 +22,20 @@ namespace valreza.Learning.Core.Services.Licensing
             return LicensingHelper.UseLicensing();
         }
 
+        /// <summary>
+        /// A failed check ends the action whatever the flag; with throwOnError false it is logged here too.
+        /// </summary>
         public static void CheckBeforeAction(DocumentContainer documentContainer, bool throwOnError)
         {
-            Run(() => LicensingHelper.CheckBeforeAction(documentContainer), throwOnError);
+            try
+            {
+                LicensingHelper.CheckBeforeAction(documentContainer);
+            }
+            catch (Exception ex) when (!throwOnError)
+            {
+                _log.Error(ex);
+                throw;
+            }
         }
 
         public static void IncreaseAfterAction(DocumentContainer documentContainer, bool throwOnError)

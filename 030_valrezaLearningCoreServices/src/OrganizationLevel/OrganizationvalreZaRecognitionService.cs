@@ -213,12 +213,15 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                         attributes.Add(TranslationKeys.Absender);
                         break;
                     case OrganizationvalreZaRecognitionTarget.ReceiverWareneingang:
+                    case OrganizationvalreZaRecognitionTarget.ReceiverOfGoods:
                         attributes.Add(TranslationKeys.Warenempfaenger);
                         break;
                     case OrganizationvalreZaRecognitionTarget.SenderWareneingang:
+                    case OrganizationvalreZaRecognitionTarget.SenderOfGoods:
                         attributes.Add(TranslationKeys.Warenabsender);
                         break;
                     case OrganizationvalreZaRecognitionTarget.ReceiverInvoice:
+                    case OrganizationvalreZaRecognitionTarget.ReceiverOfInvoice:
                         attributes.Add(TranslationKeys.Rechnungsempfaenger);
                         break;
                     default:
@@ -377,14 +380,17 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                     _logIssueClass = "ABS";
                     break;
                 case OrganizationvalreZaRecognitionTarget.ReceiverWareneingang:
+                case OrganizationvalreZaRecognitionTarget.ReceiverOfGoods:
                     _messagePrefix = "Warenempfänger";
                     _logIssueClass = "WEMP";
                     break;
                 case OrganizationvalreZaRecognitionTarget.SenderWareneingang:
+                case OrganizationvalreZaRecognitionTarget.SenderOfGoods:
                     _messagePrefix = "Warenabsender";
                     _logIssueClass = "WABS";
                     break;
                 case OrganizationvalreZaRecognitionTarget.ReceiverInvoice:
+                case OrganizationvalreZaRecognitionTarget.ReceiverOfInvoice:
                     _messagePrefix = "Rechnungsempfänger";
                     _logIssueClass = "REMP";
                     break;
@@ -492,7 +498,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                         LogRegions(regions, RegionName.ReceiverAddress);
                     }
                 }
-                else if (recognitionTarget == OrganizationvalreZaRecognitionTarget.ReceiverWareneingang)
+                else if (recognitionTarget == OrganizationvalreZaRecognitionTarget.ReceiverWareneingang || recognitionTarget == OrganizationvalreZaRecognitionTarget.ReceiverOfGoods)
                 {
                     WriteLog("Trainierte Warenempfängerregionen ermittlen.", "Info");
 
@@ -509,7 +515,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                         LogRegions(regions, RegionName.ReceiverGoodsReceiptAddress);
                     }
                 }
-                else if (recognitionTarget == OrganizationvalreZaRecognitionTarget.SenderWareneingang)
+                else if (recognitionTarget == OrganizationvalreZaRecognitionTarget.SenderWareneingang || recognitionTarget == OrganizationvalreZaRecognitionTarget.SenderOfGoods)
                 {
                     WriteLog("Trainierte Warenabsenderregionen ermittlen.", "Info");
 
@@ -524,7 +530,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                         LogRegions(regions, RegionName.SenderGoodsReceiptAddress);
                     }
                 }
-                else if (recognitionTarget == OrganizationvalreZaRecognitionTarget.ReceiverInvoice)
+                else if (recognitionTarget == OrganizationvalreZaRecognitionTarget.ReceiverInvoice || recognitionTarget == OrganizationvalreZaRecognitionTarget.ReceiverOfInvoice)
                 {
                     WriteLog("Trainierte Rechnungsempfängerregionen ermittlen.", "Info");
 

@@ -90,6 +90,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                     SetFieldResult("ReceiverSurname", surnameItem);
                     break;
                 case OrganizationvalreZaRecognitionTarget.DeliveryAddress:
+                case OrganizationvalreZaRecognitionTarget.ReceiverOfGoods:
                     SetFieldResult("ReceiverOfGoodsCompany", companyItem);
                     SetFieldResult("ReceiverOfGoodsStreet", streetItem);
                     SetFieldResult("ReceiverOfGoodsZip", zipItem);
@@ -103,6 +104,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                     SetFieldResult("ReceiverOfGoodsSurname", surnameItem);
                     break;
                 case OrganizationvalreZaRecognitionTarget.SenderAddress:
+                case OrganizationvalreZaRecognitionTarget.SenderOfGoods:
                     SetFieldResult("SenderOfGoodsCompany", companyItem);
                     SetFieldResult("SenderOfGoodsStreet", streetItem);
                     SetFieldResult("SenderOfGoodsZip", zipItem);
@@ -116,6 +118,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                     SetFieldResult("SenderOfGoodsSurname", surnameItem);
                     break;
                 case OrganizationvalreZaRecognitionTarget.InvoiceAddress:
+                case OrganizationvalreZaRecognitionTarget.ReceiverOfInvoice:
                     SetFieldResult("ReceiverOfInvoiceCompany", companyItem);
                     SetFieldResult("ReceiverOfInvoiceStreet", streetItem);
                     SetFieldResult("ReceiverOfInvoiceZip", zipItem);
@@ -189,15 +192,15 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                 oeKeyFieldNames.Add("ReceiverOrganizationvalreZa6");
                 oeKeyFieldNames.Add("ReceiverOrganizationvalreZa7");
             }
-            else if (recognitionTarget == OrganizationvalreZaRecognitionTarget.DeliveryAddress)
+            else if (recognitionTarget == OrganizationvalreZaRecognitionTarget.DeliveryAddress || recognitionTarget == OrganizationvalreZaRecognitionTarget.ReceiverOfGoods)
             {
                 levelOffset = 3;
                 oeKeyFieldNames.Add("ReceiverOfGoods");
-            } else if (recognitionTarget == OrganizationvalreZaRecognitionTarget.SenderAddress)
+            } else if (recognitionTarget == OrganizationvalreZaRecognitionTarget.SenderAddress || recognitionTarget == OrganizationvalreZaRecognitionTarget.SenderOfGoods)
             {
                 levelOffset = 3;
                 oeKeyFieldNames.Add("SenderOfGoods");
-            } else if (recognitionTarget == OrganizationvalreZaRecognitionTarget.InvoiceAddress)
+            } else if (recognitionTarget == OrganizationvalreZaRecognitionTarget.InvoiceAddress || recognitionTarget == OrganizationvalreZaRecognitionTarget.ReceiverOfInvoice)
             {
                 levelOffset = 3;
                 oeKeyFieldNames.Add("ReceiverOfInvoice");

@@ -60,7 +60,9 @@ namespace valreza.VersionUpdater.Attributes
         /// <param name="revision">Revision.</param>
         /// <param name="index">Index für Sortierung.</param>
         /// <param name="inDevelopment">Gibt an, ob die Version in Entwicklung ist.</param>
-        public VersionAttribute(int major, int minor, int build, int revision, int index, bool inDevelopment = false, bool isHidden = false)
+        /// <param name="abortIfFails">Not kept: a failing step stops the whole run anyway. breakUpdate and warnUpdate are not kept either; nothing reads them.</param>
+        public VersionAttribute(int major, int minor, int build, int revision, int index, bool inDevelopment = false, bool isHidden = false,
+            bool breakUpdate = false, bool warnUpdate = false, bool abortIfFails = false)
         {
             // The revision argument is always overwritten with 0. For example, (1, 2, 3, 9, ...)
             // yields version 1.2.3.0.

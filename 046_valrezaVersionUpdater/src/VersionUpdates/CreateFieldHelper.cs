@@ -69,16 +69,23 @@ namespace valreza.VersionUpdater.VersionUpdates
         
         /// <summary>
         ///     Verwendet den internen Namen auch als Namen des Feldes.
-        ///     valueType is the older name of fieldValueType; repeatedField, repeatedRecognition, exported and
-        ///     valueListEditable name settings that Field does not hold and are not used.
+        ///     valueType, value and valueTypeValue are older names of fieldValueType, isValueList asks for a value list and
+        ///     defaultValue is the value type else; isEnabled is an older name of isActive, onlyOnCompletion (not in the
+        ///     training) of doNotShowInTraining. isVisible, repeatedField, repeatedRecognition, exported, valueListEditable,
+        ///     loadDefaultValuesFromRemoteService, createInHaul and createInHaul10 name settings that Field does not hold and are not used.
         /// </summary>
         public static Field GetOrCreateFieldByInternalName(FieldType fieldType, IFieldService fieldService, string internalFieldName, string displayName,
                                                            bool? isVirtual = null, bool? ignoreInStatistic = null,
                                                            FieldValueType.Value? fieldValueType = null, Dictionary<int, string> translations = null,
                                                            FieldValueType.Value? valueType = null, bool? isActive = null, bool? doNotShowInTraining = null,
-                                                           bool? repeatedField = null, bool? repeatedRecognition = null, bool? exported = null, bool? valueListEditable = null)
+                                                           bool? repeatedField = null, bool? repeatedRecognition = null, bool? exported = null, bool? valueListEditable = null,
+                                                           bool? isVisible = null, FieldValueType.Value? value = null,
+                                                           FieldValueType.Value? valueTypeValue = null, bool? isEnabled = null, bool? onlyOnCompletion = null,
+                                                           bool? isValueList = null, FieldValueType.Value? defaultValue = null, bool? loadDefaultValuesFromRemoteService = null,
+                                                           bool? createInHaul = null, bool? createInHaul10 = null)
         {
-            var field = GetOrCreateFieldByInternalName(fieldType, fieldService, internalFieldName, internalFieldName, displayName, 0, isVirtual, ignoreInStatistic, fieldValueType ?? valueType, translations, isActive, doNotShowInTraining);
+            fieldValueType = fieldValueType ?? valueType ?? value ?? valueTypeValue ?? (isValueList == true ? FieldValueType.Value.ValueList : defaultValue);
+            var field = GetOrCreateFieldByInternalName(fieldType, fieldService, internalFieldName, internalFieldName, displayName, 0, isVirtual, ignoreInStatistic, fieldValueType, translations, isActive ?? isEnabled, doNotShowInTraining ?? onlyOnCompletion);
             return field;
         }
 
@@ -91,31 +98,31 @@ namespace valreza.VersionUpdater.VersionUpdates
         }
 
         /// <summary>
-        ///     Form naming the field and its display name; isRequired has no setting on Field and is not used.
+        ///     Form naming the field and its display name; isHidden and isRequired have no setting on Field and are not used.
         /// </summary>
-        public static Field GetOrCreateFieldByInternalName(FieldType fieldType, IFieldService fieldService, string internalFieldName, string displayName, bool isRequired, FieldValueType.Value fieldValueType, Dictionary<int, string> translations)
+        public static Field GetOrCreateFieldByInternalName(FieldType fieldType, IFieldService fieldService, string internalFieldName, string displayName, bool isHidden, bool isRequired, FieldValueType.Value fieldValueType, Dictionary<int, string> translations)
         {
             return GetOrCreateFieldByInternalName(fieldType, fieldService, internalFieldName, displayName, fieldValueType: fieldValueType, translations: translations);
         }
 
         /// <summary>
-        ///     Form naming the field (its internal name) and its display name.
+        ///     Form naming the field (its internal name) and its display name; isVisible has no setting on Field and is not used.
         /// </summary>
-        public static Field GetOrCreateFieldByInternalName(FieldType fieldType, IFieldService fieldService, string fieldName, string fieldDisplayName, bool? isVirtual, FieldValueType.Value? fieldValueType)
+        public static Field GetOrCreateFieldByInternalName(FieldType fieldType, IFieldService fieldService, string fieldName, string fieldDisplayName, bool? isVirtual, FieldValueType.Value? value, bool? isVisible)
         {
-            return GetOrCreateFieldByInternalName(fieldType, fieldService, fieldName, fieldDisplayName, isVirtual, null, fieldValueType, null);
+            return GetOrCreateFieldByInternalName(fieldType, fieldService, fieldName, fieldDisplayName, isVirtual, null, value, null);
         }
 
         /// <summary>
         /// Overload for fields whose stored name differs from the internal name; lookups try both
-        /// names.
+        /// names. value is an older name of fieldValueType; isVisible is not used.
         /// </summary>
         public static Field GetOrCreateFieldByInternalName(FieldType fieldType, IFieldService fieldService, string internalFieldName, string fieldName,
                                                             string displayName, bool? isVirtual = null, bool? ignoreInStatistic = null,
                                                             FieldValueType.Value? fieldValueType = null, Dictionary<int, string> translations = null,
-                                                            bool? isActive = null, bool? doNotShowInTraining = null)
+                                                            bool? isActive = null, bool? doNotShowInTraining = null, bool? isVisible = null, FieldValueType.Value? value = null)
         {
-            var field = GetOrCreateFieldByInternalName(fieldType, fieldService, internalFieldName, fieldName, displayName, 0, isVirtual, ignoreInStatistic, fieldValueType, translations, isActive, doNotShowInTraining);
+            var field = GetOrCreateFieldByInternalName(fieldType, fieldService, internalFieldName, fieldName, displayName, 0, isVirtual, ignoreInStatistic, fieldValueType ?? value, translations, isActive, doNotShowInTraining);
             return field;
         }
 
@@ -491,6 +498,14 @@ namespace valreza.VersionUpdater.VersionUpdates
             setting.DisplayBehaviour = DisplayBehaviour.GetFieldBehaviour(completionFieldBehavior);
             setting.DisplayNameTranslationContainer.Init(displaytext, isnew);
             fieldBehaviourService.InsertOrUpdate(doctypeDisplaySetting);
+        }
+
+        /// <summary>
+        /// Form with defaultValue, an older name of completionFieldBehavior.
+        /// </summary>
+        public static void SetDoctypeDisplaySetting(ICompletionFieldBehaviorService fieldBehaviourService, int fieldId, int doctypeId, string displaytext, CompletionFieldBehavior defaultValue)
+        {
+            SetDoctypeDisplaySetting(fieldBehaviourService, fieldId, doctypeId, displaytext, defaultValue, null);
         }
 
         /// <summary>

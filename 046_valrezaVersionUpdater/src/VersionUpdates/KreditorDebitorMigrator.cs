@@ -45,10 +45,10 @@ namespace valreza.VersionUpdater.VersionUpdates
             // Delete unused addresses. Some are still referenced 
             // by FieldValues so we cannot prevent being able to
             // delete the record in first place.
-            sqlScriptRunner.RunScriptFile("DELETE FROM [Addresses] WHERE Id NOT IN (Select AddressId FROM AddressMappings) AND Id NOT IN (SELECT AddressId FROM ClientAddresses)", false, false);
+            sqlScriptRunner.RunScriptFile("DELETE FROM [Addresses] WHERE Id NOT IN (Select AddressId FROM AddressMappings) AND Id NOT IN (SELECT AddressId FROM ClientAddresses)", throwIfScriptFileNotFound: false, runInTransaction: false);
 
             // Delete unused suppliers
-            sqlScriptRunner.RunScriptFile("UPDATE Suppliers SET Deleted = 1 WHERE Id NOT IN (SELECT SupplierId FROM [AddressMappings] WHERE SupplierId IS NOT NULL)", false, false);
+            sqlScriptRunner.RunScriptFile("UPDATE Suppliers SET Deleted = 1 WHERE Id NOT IN (SELECT SupplierId FROM [AddressMappings] WHERE SupplierId IS NOT NULL)", throwIfScriptFileNotFound: false, runInTransaction: false);
 
             // Resolved from the global kernel rather than the service factory passed in.
             IAddressService addressService = Ninject.ResolutionExtensions.Get<IAddressService>(valreza.AF.Common.IoC_Kernel.Kernel.Instance);
@@ -61,7 +61,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                 if (clientsForProfile.Count == 1)
                 {
                     int clientId = clientsForProfile.FirstOrDefault().Id;
-                    sqlScriptRunner.RunScriptFile($@"UPDATE [Suppliers] SET ClientId = {clientId}", false, false);
+                    sqlScriptRunner.RunScriptFile($@"UPDATE [Suppliers] SET ClientId = {clientId}", throwIfScriptFileNotFound: false, runInTransaction: false);
                 }
 
                 foreach (var client in clientsForProfile)
@@ -84,31 +84,31 @@ namespace valreza.VersionUpdater.VersionUpdates
                     {
                         // Numbers already starting with either prefix are left as is, so a rerun
                         // does not prefix twice; with K, 1234 becomes K1234 and K1234 stays.
-                        sqlScriptRunner.RunScriptFile($@"UPDATE [AddressMappings] SET [ExternalNumber] = '{creditorPrefixSql}' + [ExternalNumber] WHERE [ExternalNumber] NOT LIKE '{creditorPrefixSql}%' AND [ExternalNumber] NOT LIKE '{debitorPrefixSql}%' AND ClientId = {client.Id} AND [AddressConfigMappingId] = {creditorAddressConfigMapping.Id}", false, false);
+                        sqlScriptRunner.RunScriptFile($@"UPDATE [AddressMappings] SET [ExternalNumber] = '{creditorPrefixSql}' + [ExternalNumber] WHERE [ExternalNumber] NOT LIKE '{creditorPrefixSql}%' AND [ExternalNumber] NOT LIKE '{debitorPrefixSql}%' AND ClientId = {client.Id} AND [AddressConfigMappingId] = {creditorAddressConfigMapping.Id}", throwIfScriptFileNotFound: false, runInTransaction: false);
                     }
                     var debitorAddressConfigMapping = addressService.GetAddressConfigMapping(client.Id, profile.Id, AddressType.Receiver);
                     if(debitorAddressConfigMapping != null)
                     {
-                        sqlScriptRunner.RunScriptFile($@"UPDATE [AddressMappings] SET [ExternalNumber] = '{debitorPrefixSql}' + [ExternalNumber] WHERE [ExternalNumber] NOT LIKE '{debitorPrefixSql}%' AND [ExternalNumber] NOT LIKE '{creditorPrefixSql}%' AND ClientId = {client.Id} AND [AddressConfigMappingId] = {debitorAddressConfigMapping.Id}", false, false);
+                        sqlScriptRunner.RunScriptFile($@"UPDATE [AddressMappings] SET [ExternalNumber] = '{debitorPrefixSql}' + [ExternalNumber] WHERE [ExternalNumber] NOT LIKE '{debitorPrefixSql}%' AND [ExternalNumber] NOT LIKE '{creditorPrefixSql}%' AND ClientId = {client.Id} AND [AddressConfigMappingId] = {debitorAddressConfigMapping.Id}", throwIfScriptFileNotFound: false, runInTransaction: false);
                     }
 
                     // SupplierRefIds updaten
-                    sqlScriptRunner.RunScriptFile($@"UPDATE [RecognitionResults] SET RecognizedValue = '{creditorPrefixSql}' + RecognizedValue WHERE Fieldname = 'SupplierRefId' AND RecognizedValue Is not null AND RecognizedValue <> '' AND RecognizedValue NOT LIKE '{creditorPrefixSql}%' AND [RecognizedValue] NOT LIKE '{debitorPrefixSql}%' AND ClientId = {client.Id}", false, false);
+                    sqlScriptRunner.RunScriptFile($@"UPDATE [RecognitionResults] SET RecognizedValue = '{creditorPrefixSql}' + RecognizedValue WHERE Fieldname = 'SupplierRefId' AND RecognizedValue Is not null AND RecognizedValue <> '' AND RecognizedValue NOT LIKE '{creditorPrefixSql}%' AND [RecognizedValue] NOT LIKE '{debitorPrefixSql}%' AND ClientId = {client.Id}", throwIfScriptFileNotFound: false, runInTransaction: false);
                     // Recognition results for suppliers always get the creditor prefix, whichever
                     // address type they came from.
-                    sqlScriptRunner.RunScriptFile($@"UPDATE [RecognitionResults] SET CompletedValue = '{creditorPrefixSql}' + CompletedValue WHERE Fieldname = 'SupplierRefId' AND CompletedValue Is not null AND CompletedValue <> '' AND CompletedValue NOT LIKE '{creditorPrefixSql}%' AND [CompletedValue] NOT LIKE '{debitorPrefixSql}%' AND ClientId = {client.Id}", false, false);
-                    sqlScriptRunner.RunScriptFile($@"UPDATE [RecognitionResults] SET AddressNumber = '{creditorPrefixSql}' + AddressNumber WHERE AddressNumber Is not null AND AddressNumber <> '' AND AddressNumber NOT LIKE '{creditorPrefixSql}%' AND [AddressNumber] NOT LIKE '{debitorPrefixSql}%' AND ClientId = {client.Id}", false, false);
+                    sqlScriptRunner.RunScriptFile($@"UPDATE [RecognitionResults] SET CompletedValue = '{creditorPrefixSql}' + CompletedValue WHERE Fieldname = 'SupplierRefId' AND CompletedValue Is not null AND CompletedValue <> '' AND CompletedValue NOT LIKE '{creditorPrefixSql}%' AND [CompletedValue] NOT LIKE '{debitorPrefixSql}%' AND ClientId = {client.Id}", throwIfScriptFileNotFound: false, runInTransaction: false);
+                    sqlScriptRunner.RunScriptFile($@"UPDATE [RecognitionResults] SET AddressNumber = '{creditorPrefixSql}' + AddressNumber WHERE AddressNumber Is not null AND AddressNumber <> '' AND AddressNumber NOT LIKE '{creditorPrefixSql}%' AND [AddressNumber] NOT LIKE '{debitorPrefixSql}%' AND ClientId = {client.Id}", throwIfScriptFileNotFound: false, runInTransaction: false);
 
                     // Boards
-                    sqlScriptRunner.RunScriptFile($@"UPDATE [TrainingMonitorStatistics] SET Number = '{creditorPrefixSql}' + Number WHERE Number NOT LIKE '{creditorPrefixSql}%' AND [Number] NOT LIKE '{debitorPrefixSql}%' AND ClientId = {client.Id} AND SupplierId IS NOT NULL", false, false);
-                    sqlScriptRunner.RunScriptFile($@"UPDATE [TrainingMonitorStatistics_History] SET Number = '{creditorPrefixSql}' + Number WHERE Number NOT LIKE '{creditorPrefixSql}%' AND [Number] NOT LIKE '{debitorPrefixSql}%' AND ClientId = {client.Id}  AND SupplierId IS NOT NULL", false, false);
+                    sqlScriptRunner.RunScriptFile($@"UPDATE [TrainingMonitorStatistics] SET Number = '{creditorPrefixSql}' + Number WHERE Number NOT LIKE '{creditorPrefixSql}%' AND [Number] NOT LIKE '{debitorPrefixSql}%' AND ClientId = {client.Id} AND SupplierId IS NOT NULL", throwIfScriptFileNotFound: false, runInTransaction: false);
+                    sqlScriptRunner.RunScriptFile($@"UPDATE [TrainingMonitorStatistics_History] SET Number = '{creditorPrefixSql}' + Number WHERE Number NOT LIKE '{creditorPrefixSql}%' AND [Number] NOT LIKE '{debitorPrefixSql}%' AND ClientId = {client.Id}  AND SupplierId IS NOT NULL", throwIfScriptFileNotFound: false, runInTransaction: false);
 
                     // Updaten anderer Tabellen, die [Kreditorennummer] enthalten:
-                    sqlScriptRunner.RunScriptFile($@"UPDATE Documents SET SenderNumber = '{creditorPrefixSql}' + SenderNumber WHERE SenderNumber IS NOT NULL AND SenderNumber <> '' AND (SenderNumber NOT LIKE '{creditorPrefixSql}%' AND SenderNumber NOT LIKE '{debitorPrefixSql}%') AND ClientId = {client.Id}", false, false);
-                    sqlScriptRunner.RunScriptFile($@"UPDATE FileCountHistory SET ExternalNumber = '{creditorPrefixSql}' + ExternalNumber WHERE ExternalNumber IS NOT NULL AND ExternalNumber <> '' AND (ExternalNumber NOT LIKE '{creditorPrefixSql}%' AND ExternalNumber NOT LIKE '{debitorPrefixSql}%') AND ClientId = {client.Id}", false, false);
+                    sqlScriptRunner.RunScriptFile($@"UPDATE Documents SET SenderNumber = '{creditorPrefixSql}' + SenderNumber WHERE SenderNumber IS NOT NULL AND SenderNumber <> '' AND (SenderNumber NOT LIKE '{creditorPrefixSql}%' AND SenderNumber NOT LIKE '{debitorPrefixSql}%') AND ClientId = {client.Id}", throwIfScriptFileNotFound: false, runInTransaction: false);
+                    sqlScriptRunner.RunScriptFile($@"UPDATE FileCountHistory SET ExternalNumber = '{creditorPrefixSql}' + ExternalNumber WHERE ExternalNumber IS NOT NULL AND ExternalNumber <> '' AND (ExternalNumber NOT LIKE '{creditorPrefixSql}%' AND ExternalNumber NOT LIKE '{debitorPrefixSql}%') AND ClientId = {client.Id}", throwIfScriptFileNotFound: false, runInTransaction: false);
                     // DuplicateRecords has no client id, so rows are matched by client number, and
                     // rows with no client number are updated for every client.
-                    sqlScriptRunner.RunScriptFile($@"UPDATE DuplicateRecords SET Kreditor  = '{creditorPrefixSql}' + Kreditor  WHERE Kreditor  IS NOT NULL AND Kreditor  <> '' AND (Kreditor  NOT LIKE '{creditorPrefixSql}%' AND Kreditor  NOT LIKE '{debitorPrefixSql}%') AND ([ClientNumber] = '{EscapeSqlLiteral(client.ExternalNumber)}' OR [ClientNumber] IS NULL)", false, false);
+                    sqlScriptRunner.RunScriptFile($@"UPDATE DuplicateRecords SET Kreditor  = '{creditorPrefixSql}' + Kreditor  WHERE Kreditor  IS NOT NULL AND Kreditor  <> '' AND (Kreditor  NOT LIKE '{creditorPrefixSql}%' AND Kreditor  NOT LIKE '{debitorPrefixSql}%') AND ([ClientNumber] = '{EscapeSqlLiteral(client.ExternalNumber)}' OR [ClientNumber] IS NULL)", throwIfScriptFileNotFound: false, runInTransaction: false);
                     
 
                     // Updaten von ValueListen mit Supplier/Absender pro Client
@@ -217,15 +217,15 @@ namespace valreza.VersionUpdater.VersionUpdates
                     string creditorPrefixSql = EscapeSqlLiteral(creditorPrefix);
                     // This guard ignores the debitor prefix; the statement after the loop
                     // overwrites these numbers for every supplier that has an address mapping.
-                    sqlScriptRunner.RunScriptFile($@"UPDATE [Suppliers] SET [CustomerSupplierNumber] = '{creditorPrefixSql}' + [CustomerSupplierNumber] WHERE [CustomerSupplierNumber] NOT LIKE '{creditorPrefixSql}%' AND [ClientId] = {client.Id}", false, false);
+                    sqlScriptRunner.RunScriptFile($@"UPDATE [Suppliers] SET [CustomerSupplierNumber] = '{creditorPrefixSql}' + [CustomerSupplierNumber] WHERE [CustomerSupplierNumber] NOT LIKE '{creditorPrefixSql}%' AND [ClientId] = {client.Id}", throwIfScriptFileNotFound: false, runInTransaction: false);
                 }
             }
 
             // Updaten der CustomerSupplierNumber in Suppliers sowie des Namens
             // Fraglich, den Namen zu updaten, da es auch im Kreditoren Modus ein configMapping der Profilart "Receiver"
             // geben kann.
-            sqlScriptRunner.RunScriptFile($@"UPDATE [Suppliers] SET CustomerSupplierNumber = (SELECT TOP 1 [ExternalNumber] FROM [AddressMappings] WHERE SupplierId = [Suppliers].Id) WHERE Id IN (SELECT SupplierId FROM AddressMappings)", false, false);
-            sqlScriptRunner.RunScriptFile($@"UPDATE [Suppliers] SET Name = (SELECT TOP 1 a.[Name] FROM [AddressMappings] m INNER JOIN Addresses a ON m.AddressId = a.Id  WHERE SupplierId = [Suppliers].Id) WHERE Id IN (SELECT SupplierId FROM AddressMappings)", false, false);
+            sqlScriptRunner.RunScriptFile($@"UPDATE [Suppliers] SET CustomerSupplierNumber = (SELECT TOP 1 [ExternalNumber] FROM [AddressMappings] WHERE SupplierId = [Suppliers].Id) WHERE Id IN (SELECT SupplierId FROM AddressMappings)", throwIfScriptFileNotFound: false, runInTransaction: false);
+            sqlScriptRunner.RunScriptFile($@"UPDATE [Suppliers] SET Name = (SELECT TOP 1 a.[Name] FROM [AddressMappings] m INNER JOIN Addresses a ON m.AddressId = a.Id  WHERE SupplierId = [Suppliers].Id) WHERE Id IN (SELECT SupplierId FROM AddressMappings)", throwIfScriptFileNotFound: false, runInTransaction: false);
 
             // Fertig
         }

@@ -33,7 +33,7 @@ namespace valreza.VersionUpdater.VersionUpdates
 
             // Gets the field if it exists and creates it otherwise, so running the step again does
             // not create a second field.
-            var docTypeFieldOrder = CreateFieldHelper.GetOrCreateFieldByInternalName(textFieldType, fieldService, "DocumentIssue", "DocumentIssue");
+            var docTypeFieldOrder = CreateFieldHelper.GetOrCreateFieldByInternalName(textFieldType, fieldService, "DocumentIssue", "DocumentIssue", createInHaul: true, createInHaul10: true);
             CreateFieldHelper.AddFieldToAllDoctypes(docTypeFieldOrder, false);
 
             // This runs after the field exists. If it ran earlier, the UPDATE would match no row.

@@ -332,17 +332,17 @@ namespace valreza.VersionUpdater.VersionUpdates
                         doctypeService.AddFieldToDoctype(field.Id, doctype.Id);
                     }
 
-                    CreateFieldHelper.SetDoctypeDisplaySetting(completionFieldBehaviorService, field.Id, doctype.Id, field.DisplayName, CompletionFieldBehavior.AllAvailable);
+                    CreateFieldHelper.SetDoctypeDisplaySetting(completionFieldBehaviorService, field.Id, doctype.Id, field.DisplayName, defaultValue: CompletionFieldBehavior.AllAvailable);
                 }
             }
 
-            var receiverTypeField = CreateFieldHelper.GetOrCreateFieldByInternalName(defaultFieldType, fieldService, "ReceiverType", TranslationKeys.Empfaengertyp, fieldValueType: FieldValueType.Value.ValueList);
+            var receiverTypeField = CreateFieldHelper.GetOrCreateFieldByInternalName(defaultFieldType, fieldService, "ReceiverType", TranslationKeys.Empfaengertyp, isValueList: true, loadDefaultValuesFromRemoteService: true);
 
             receiverTypeField.DisplayNameTranslationContainer.SetTexts("Empfängertyp", "Receiver type", "Type de récepteur");
 
             fieldService.Update(receiverTypeField);
 
-            var documentInputTypeField = CreateFieldHelper.GetOrCreateFieldByInternalName(defaultFieldType, fieldService, "DocumentInputType", TranslationKeys.Dokumentenrichtung, fieldValueType: FieldValueType.Value.ValueList);
+            var documentInputTypeField = CreateFieldHelper.GetOrCreateFieldByInternalName(defaultFieldType, fieldService, "DocumentInputType", TranslationKeys.Dokumentenrichtung, isValueList: true, loadDefaultValuesFromRemoteService: true, defaultValue: FieldValueType.Value.Text);
 
             documentInputTypeField.DisplayNameTranslationContainer.SetTexts("Dokumentenrichtung", "Document direction", "Direction du document");
 
@@ -383,10 +383,10 @@ namespace valreza.VersionUpdater.VersionUpdates
             foreach (var doctype in accountDocTypes)
             {
                 doctypeService.AddFieldToDoctype(receiverTypeField.Id, doctype.Id);
-                CreateFieldHelper.SetDoctypeDisplaySetting(completionFieldBehaviorService, receiverTypeField.Id, doctype.Id, receiverTypeField.DisplayName, CompletionFieldBehavior.AllAvailable);
+                CreateFieldHelper.SetDoctypeDisplaySetting(completionFieldBehaviorService, receiverTypeField.Id, doctype.Id, receiverTypeField.DisplayName, defaultValue: CompletionFieldBehavior.AllAvailable);
 
                 doctypeService.AddFieldToDoctype(documentInputTypeField.Id, doctype.Id);
-                CreateFieldHelper.SetDoctypeDisplaySetting(completionFieldBehaviorService, documentInputTypeField.Id, doctype.Id, documentInputTypeField.DisplayName, CompletionFieldBehavior.AllAvailable);
+                CreateFieldHelper.SetDoctypeDisplaySetting(completionFieldBehaviorService, documentInputTypeField.Id, doctype.Id, documentInputTypeField.DisplayName, defaultValue: CompletionFieldBehavior.AllAvailable);
             }
         }
 

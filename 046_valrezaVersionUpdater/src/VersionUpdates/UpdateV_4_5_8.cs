@@ -36,7 +36,7 @@ namespace valreza.VersionUpdater.VersionUpdates
 
 				// The field is flagged for completion only and marked as an Activity value. It
 				// must already be saved before the value-list setup below.
-				var userField = CreateFieldHelper.GetOrCreateFieldByInternalName(textType, fieldService, "AssignedUser", "Benutzer", doNotShowInTraining: true, isActive: true, fieldValueType: Learning.Domain.ValueObjects.Recognition.FieldValueType.Value.Activity);
+				var userField = CreateFieldHelper.GetOrCreateFieldByInternalName(textType, fieldService, "AssignedUser", "Benutzer", onlyOnCompletion: true, isEnabled: true, valueTypeValue: Learning.Domain.ValueObjects.Recognition.FieldValueType.Value.Activity);
 
 				InitAssignedUserForCompletionField(serviceFactory, fieldService, fieldTypeService, userField);
 				

@@ -29,12 +29,12 @@ namespace valreza.VersionUpdater.VersionUpdates
             WriteInfoToUI("Run SQL-Script");
             // Runs outside a transaction, so a failure part way leaves earlier statements applied;
             // a missing script resource does not throw.
-            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_4_6_2, false, false);
+            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_4_6_2, throwIfScriptFileNotFound: false, runInTransaction: false);
 
             WriteInfoToUI("Update Profiles...");
             // Unconditional: every profile row becomes active, including ones deliberately
             // deactivated before.
-            SqlScriptRunner.RunScriptFile("UPDATE [Profiles] SET IsActive = 1", false, false);
+            SqlScriptRunner.RunScriptFile("UPDATE [Profiles] SET IsActive = 1", throwIfScriptFileNotFound: false, runInTransaction: false);
 
             WriteInfoToUI("RemoveInvoiceDateAndInvoiceNumberFromBookingTable");
             IProfileService profileService = serviceFactory.Get<IProfileService>();
@@ -87,7 +87,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                 }
 
                 // Forced reload so the cache stops serving the removed columns.
-                lineItemTypeService.LoadLineItemTypesIntoCache(forceRefresh: true);
+                lineItemTypeService.LoadLineItemTypesIntoCache(force: true);
             }
         }
     }

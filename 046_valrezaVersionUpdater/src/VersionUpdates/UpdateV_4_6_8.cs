@@ -20,7 +20,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         public override IVersionUpdateResult ExecuteUpdate(AF.Core.Services.IServiceFactory serviceFactory)
         {
             // A missing script resource is ignored instead of throwing.
-            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_4_6_8, false, false);
+            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_4_6_8, throwIfScriptFileNotFound: false, runInTransaction: false);
 
             return new StandardVersionUpdateResult() { Success = true };
         }

@@ -25,7 +25,7 @@ namespace valreza.VersionUpdater.VersionUpdates
             // The database script runs before any field is created, so the fields can rely on its
             // schema changes. With ignoreAlreadyExists false, objects that already exist are not
             // skipped.
-            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_4_7_12, false);
+            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_4_7_12, ignoreAlreadyExists: false);
             IFieldService fieldService = serviceFactory.Get<IFieldService>();
 
             // Each GetOrCreate call reuses an existing field with the same name, so running this

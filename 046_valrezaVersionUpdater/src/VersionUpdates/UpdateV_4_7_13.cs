@@ -24,7 +24,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         {
             // The script runs first, so profiles are read and changed only after the schema
             // update.
-            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_4_7_13, false);
+            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_4_7_13, ignoreAlreadyExists: false);
 
             IProfileService profileService = serviceFactory.Get<IProfileService>();
             // Only active profiles get the creditor and debitor prefix; inactive ones are left as

@@ -37,7 +37,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         public override IVersionUpdateResult ExecuteUpdate(IServiceFactory serviceFactory)
         {
             // With ignoreErrors false, script errors are not ignored.
-            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_7_5,false);
+            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_7_5,ignoreErrors:false);
             return new StandardVersionUpdateResult {Success = true};
         }
 
@@ -59,7 +59,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         public override IVersionUpdateResult ExecuteUpdate(IServiceFactory serviceFactory)
         {
             // The script runs first, then the earlier steps run in ascending version order.
-            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_7_13, false);
+            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_7_13, ignoreErrors: false);
 
             ExecuteUpdate(serviceFactory, new UpdateV_4_7_11());     
             ExecuteUpdate(serviceFactory, new UpdateV_4_7_12());
@@ -113,7 +113,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         {
             // With ignoreErrors false, script errors are not ignored. The description warns that
             // this script can run for twenty minutes or more.
-            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_8_4, false);            
+            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_8_4, ignoreErrors: false);            
             return new StandardVersionUpdateResult { Success = true };
         }
 
@@ -138,8 +138,8 @@ namespace valreza.VersionUpdater.VersionUpdates
             // This step runs the 4.7.14 step and the 4.8.4 script again before applying its own
             // script.
             ExecuteUpdate(serviceFactory, new UpdateV_4_7_14());
-            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_8_4, false);
-            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_8_5, false);
+            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_8_4, ignoreErrors: false);
+            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_8_5, ignoreErrors: false);
             
             var sService = serviceFactory.Get<IFieldService>();
             var vService = serviceFactory.Get<IValueListService>();
@@ -168,7 +168,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         #region Override from VersionUpdaterBase
         public override IVersionUpdateResult ExecuteUpdate(IServiceFactory serviceFactory)
         {
-            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_8_6, false);
+            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_8_6, ignoreErrors: false);
             
             var supplierService = IoC_Kernel.Kernel.Instance.Get<ISupplierService>();
             var statisticService = IoC_Kernel.Kernel.Instance.Get<IStatisticService>();

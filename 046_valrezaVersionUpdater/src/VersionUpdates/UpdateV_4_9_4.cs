@@ -44,14 +44,14 @@ namespace valreza.VersionUpdater.VersionUpdates
             // Both scripts run before any profile check, so every profile gets the schema changes.
             // With suppressExceptions false, a script error aborts the update before any rule is
             // touched.
-            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_9_4, false, false);
+            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_9_4, suppressExceptions: false, outputHandling: false);
 
              
             // missing columns for sender 
             WriteInfoToUI("Erstelle/Prüfe Normalisierungsspalten für Absender");
             // The sender normalization columns are created or checked here, again for every
             // profile, ahead of the early returns below.
-            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_9_3_NormalizedColumns, false, false);
+            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_9_3_NormalizedColumns, suppressExceptions: false, outputHandling: false);
 
             // The rule migration runs only for the Buchhaltung profile. The comparison lowercases
             // both names, so letter case is ignored. Every other profile returns success after the

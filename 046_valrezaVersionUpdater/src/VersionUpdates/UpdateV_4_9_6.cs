@@ -15,10 +15,10 @@ using valreza.VersionUpdater.Properties;
 namespace valreza.VersionUpdater.VersionUpdates
 {
     /// <summary>
-    /// Update step for version 4.9.6. Its field
+    /// Update step for version 4.9.6. It is flagged with breakUpdate and warnUpdate, and its field
     /// work applies only to booking products.
     /// </summary>
-    [Version(4, 9, 6, 0, 0)]
+    [Version(4, 9, 6, 0, 0, breakUpdate: true, warnUpdate: true)]
     [VersionDescription("ToDo")]
     public class UpdateV_4_9_6 : VersionUpdaterBase
     {

@@ -9,7 +9,7 @@ namespace valreza.VersionUpdater.VersionUpdates
 	/// Template for a later update (abstract, so the updater does not pick it up); 9.9.9 is
 	/// higher than any real version.
 	/// </summary>
-	[Version(9, 9, 9, 0, 0)]
+	[Version(9, 9, 9, 0, 0, abortIfFails: true)]
 	[VersionDescription("TODO Betreff des Updates")]
 	public abstract class UpdateV_9_9_9 : VersionUpdaterBase
 	{

@@ -27,11 +27,11 @@ namespace valreza.CaptureThis.Common.Assemblies
         /// Erzeugt ein neues Attribut zur Klassifizierung einer Standardmethode.
         /// </summary>
         /// <param name="description">Beschreibung der Standardmethode</param>
-        /// <param name="sortIndex">Inidiziert den Sortierungsindex dieser Methode, wenn eine sortierte Liste angezeigt wird.</param>
-        public ProgrammabilityAttribute(string description, int sortIndex = 999999)
+        /// <param name="priority">Inidiziert den Sortierungsindex dieser Methode, wenn eine sortierte Liste angezeigt wird.</param>
+        public ProgrammabilityAttribute(string description, int priority = 999999)
         {
             _description = description;
-            _sortIndex = sortIndex;
+            _sortIndex = priority;
         }
 
         /// <summary>

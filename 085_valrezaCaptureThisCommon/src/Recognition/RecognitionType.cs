@@ -235,6 +235,8 @@ namespace valreza.CaptureThis.Common.Recognition
         FixedText = 1107,
         Dictionary = 1108,
         LikeText = 1109,
-        SelectionList = 1110
+        SelectionList = 1110,
+        // used by the PropertyExpert plug-in (036): the document type set after recognition
+        Standard = 1500
     }
 }

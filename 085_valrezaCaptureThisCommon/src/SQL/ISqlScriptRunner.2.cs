@@ -8,5 +8,6 @@ namespace valreza.CaptureThis.Common.SQL
         /// </summary>
         int RunScriptFile(string fileContent, bool warnIfNoRowsAffected = false, bool runBatchInOneStatement = false);
         int RunScriptFile(string fileContent, string description, bool runBatchInOneStatement = false);
+        int RunScriptFile(string fileContent, bool throwIfScriptFileNotFound, bool runInTransaction, string description = null);
     }
 }

@@ -56,6 +56,7 @@ namespace valreza.CaptureThis.Common.SQL
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(SqlScriptRunner));
         private readonly IDbConnection _dbConnection;
+        private IDbTransaction _transaction;
 
         [field: NonSerialized]
         public event ReportProgressEventHandler ReportProgress;
@@ -112,6 +113,35 @@ namespace valreza.CaptureThis.Common.SQL
 
 
             return rowsAffected;
+        }
+
+        /// <summary>
+        /// Runs a script that may be missing (empty): then it throws only with throwIfScriptFileNotFound. Its statements
+        /// run in one transaction only with runInTransaction.
+        /// </summary>
+        public int RunScriptFile(string fileContent, bool throwIfScriptFileNotFound, bool runInTransaction, string description = null)
+        {
+            if (string.IsNullOrWhiteSpace(fileContent))
+            {
+                if (throwIfScriptFileNotFound) throw new ArgumentException("SQL script not found", nameof(fileContent));
+                _log.Warn("SQL script not found: " + description);
+                return 0;
+            }
+            if (!runInTransaction) return RunScriptFile(fileContent, description);
+
+            using (_transaction = _dbConnection.BeginTransaction())
+            {
+                try
+                {
+                    var rowsAffected = RunScriptFile(fileContent, description);
+                    _transaction.Commit();
+                    return rowsAffected;
+                }
+                finally
+                {
+                    _transaction = null;
+                }
+            }
         }
 
         /// <summary>
@@ -233,7 +263,7 @@ namespace valreza.CaptureThis.Common.SQL
 
         private int ExecuteCommand(string sqlBatch)
         {
-            SqlCommandExecuter executer = new SqlCommandExecuter(_dbConnection);
+            SqlCommandExecuter executer = new SqlCommandExecuter(_dbConnection) { Transaction = _transaction };
             var rows = executer.ExecuteCommand(sqlBatch);
 
             return rows;

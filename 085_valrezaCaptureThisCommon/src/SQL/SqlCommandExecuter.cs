@@ -15,6 +15,9 @@ namespace valreza.CaptureThis.Common.SQL
 
         private IDbConnection _dbConnection;
 
+        /// <summary>The transaction the commands run in; none when null.</summary>
+        public IDbTransaction Transaction { get; set; }
+
         public SqlCommandExecuter(IDbConnection dbConnection)
         {
             _dbConnection = dbConnection ?? throw new ArgumentNullException(nameof(dbConnection));
@@ -30,6 +33,7 @@ namespace valreza.CaptureThis.Common.SQL
 
             var cmd = _dbConnection.CreateCommand();
             cmd.CommandText = sqlBatch;
+            cmd.Transaction = Transaction;
             cmd.CommandTimeout = 0; //unbegrenzt
                      
 

@@ -305,7 +305,7 @@ namespace valreza.Recognition.LearningSolution
 
                     // The DMS fingerprint may fill in the sender, but must not overwrite one that
                     // is already set. It runs after the input type has set receiver or sender.
-                    this.RunDmsFingerprintRecognition(OcrResults, _dmsFpAnalyzer, _dmsFingerprintFingerprints, false, rc);
+                    this.RunDmsFingerprintRecognition(OcrResults, _dmsFpAnalyzer, _dmsFingerprintFingerprints, bForceOverwriteOfSender: false, rc);
                     if (writeTimelogs)
                         WriteLog($"------------ Timelog: {"DMS Recognition"} at {sw.ElapsedMilliseconds}ms", "Debug");
 

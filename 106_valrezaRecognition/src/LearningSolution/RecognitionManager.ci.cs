@@ -505,7 +505,7 @@ namespace valreza.Recognition.LearningSolution
 
 
 
-        internal valreza.CaptureThis.Common.Fingerprints.IFingerprintDocumentResults RunDmsFingerprintRecognition(MultiPageResultReader ocrResults, ISimpleDmsFingerprintAnalyzerService analyzer, List<Fingerprint> fingerprints, bool forceRecognition,
+        internal valreza.CaptureThis.Common.Fingerprints.IFingerprintDocumentResults RunDmsFingerprintRecognition(MultiPageResultReader ocrResults, ISimpleDmsFingerprintAnalyzerService analyzer, List<Fingerprint> fingerprints, bool bForceOverwriteOfSender,
             RecognitionContainer container)
         {
             IDmsFingerprintRecognitionService dmsFingerprintRecognitionService = IoC_Kernel.Kernel.Instance.Get<IDmsFingerprintRecognitionService>();
@@ -518,7 +518,7 @@ namespace valreza.Recognition.LearningSolution
                 _dmsFingerprints = this.ServiceFactory.Get<IDmsFingerprintService>().GetDmsFingerprints();
                 _dmsFingerprintFingerprints = _dmsFingerprints.Select(c => c.Data).ToList();
 
-                var results = dmsFingerprintRecognitionService.RunDmsFingerprintRecognition(ocrResults, analyzer, _currentProfile.VectorFingerprintConfig, fingerprints, _dmsFingerprints, _currentDocument, forceRecognition, container);
+                var results = dmsFingerprintRecognitionService.RunDmsFingerprintRecognition(ocrResults, analyzer, _currentProfile.VectorFingerprintConfig, fingerprints, _dmsFingerprints, _currentDocument, bForceOverwriteOfSender, container);
 
                 // Results are stored in the container before the completed event, so handlers can
                 // read them from there.

@@ -347,7 +347,7 @@ namespace valreza.Completion.Controls
 			// Every contact, field and line-item control gets its own new instance of each
 			// configured leaving event, initialised against the current document.
 			List<string> completionFieldEvents = _currentProfile.CompletionFieldLeavingEvents;
-			foreach (ICompletionControl item in _completionControlContainer.AllControlBaseControls)
+			foreach (CompletionControlBase item in _completionControlContainer.AllControlBaseControls)
 			{
 				if (item is IContactControl)
 				{

@@ -244,19 +244,19 @@ namespace valreza.Completion.Controls
                {
                   if (regionNameControl.InternalNameOfField == "ReceiverRegion")
                   {
-                     GetAndSetResultsForRegion(regionNameControl, OrganizationvalreZaRecognitionTarget.ReceiverRegion);
+                     GetAndSetResultsForRegion(regionNameControl, OrganizationvalreZaRecognitionTarget.Receiver);
                   }
                   else if (regionNameControl.InternalNameOfField == "ReceiverOfGoodsRegion")
                   {
-                     GetAndSetResultsForRegion(regionNameControl, OrganizationvalreZaRecognitionTarget.ReceiverOfGoodsRegion);
+                     GetAndSetResultsForRegion(regionNameControl, OrganizationvalreZaRecognitionTarget.ReceiverOfGoods);
                   }
                   else if (regionNameControl.InternalNameOfField == "SenderOfGoodsRegion")
                   {
-                     GetAndSetResultsForRegion(regionNameControl, OrganizationvalreZaRecognitionTarget.SenderOfGoodsRegion);
+                     GetAndSetResultsForRegion(regionNameControl, OrganizationvalreZaRecognitionTarget.SenderOfGoods);
                   }
                   else if (regionNameControl.InternalNameOfField == "ReceiverOfInvoiceRegion")
                   {
-                     GetAndSetResultsForRegion(regionNameControl, OrganizationvalreZaRecognitionTarget.ReceiverOfInvoiceRegion);
+                     GetAndSetResultsForRegion(regionNameControl, OrganizationvalreZaRecognitionTarget.ReceiverOfInvoice);
                   }
                }
             }

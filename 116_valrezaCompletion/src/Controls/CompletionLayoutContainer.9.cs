@@ -27,6 +27,7 @@ namespace valreza.Completion.Controls
             PostLoadingDocumentEvents = CreateScripts<ICompletionEvents>(_currentProfile.CompletionPostDocumentLoadingEvents);
             PreSavingDocumentEvents = CreateScripts<ICompletionEvents>(_currentProfile.CompletionDocumentSavingEvents);
             OnkeyPressEvents = CreateScripts<ICompletionShortcutEvents>(_currentProfile.CompletionOnKeyPressEvents);
+            InitializeShortCutsForLookupAutoLearning();
 
             var layoutType = GetLayoutType();
             if (CurrentLayout != null && CurrentLayout.GetType() == layoutType) return;
@@ -63,14 +64,42 @@ namespace valreza.Completion.Controls
         /// </summary>
         public bool LoadDocument()
         {
-            LoadProfile();
-            if (_workstation == null || _currentProfile == null) return false;
+            return LoadDocument(new DocumentLoadOptions { ThrowExceptions = false });
+        }
 
-            if (!_workstation.DocumentOpenNext(RelevantDocumentData.LoadAllExceptCustomProperties, _currentProfile.Name) || _workstation.CurrentDocument == null)
+        /// <summary>
+        /// The session's loader: shows the document the options hand over (already opened at a
+        /// workstation), else opens the one of their Guid, else the next one of the chosen profile
+        /// for their clients and users. A failed open throws when the options ask for it.
+        /// </summary>
+        public bool LoadDocument(DocumentLoadOptions documentLoadOptions)
+        {
+            LoadProfile();
+            bool opened = _workstation != null && _currentProfile != null;
+            if (opened && documentLoadOptions.DocumentContainer != null)
+                _workstation.CurrentDocument = documentLoadOptions.DocumentContainer;
+            else if (opened && documentLoadOptions.ArchiveGuid != Guid.Empty)
+                opened = _workstation.DocumentOpen(documentLoadOptions.ArchiveGuid, RelevantDocumentData.LoadAllExceptCustomProperties);
+            else if (opened)
+                opened = _workstation.DocumentOpenNext(RelevantDocumentData.LoadAllExceptCustomProperties, _currentProfile.Name, documentLoadOptions.ClientIds, documentLoadOptions.UsernameFilter);
+            if (!opened || _workstation.CurrentDocument == null)
+            {
+                if (documentLoadOptions.ThrowExceptions)
+                    throw new OperationCanceledException(TranslationService.Translate(Translation.TranslationKeys.Dokument_nicht_geöffnet));
                 return false;
+            }
 
             _lastDocumentLoaded = DateTime.Now;
-            DoDataExchange(false);
+            CompletionSession.Instance.DocumentLoaded = true;
+            CompletionSession.Instance.IsDocumentLoading = true;
+            try
+            {
+                DoDataExchange(false);
+            }
+            finally
+            {
+                CompletionSession.Instance.IsDocumentLoading = false;
+            }
             Session.CompletionService.CreateTimeLogEntry(_currentArchiveId, TimeLogActionType.ErfassungGestartet);
             ResetTabsToFirstPages();
             FocusFirstControl();
@@ -97,6 +126,8 @@ namespace valreza.Completion.Controls
                 }
             }
             SetDocumentProcessedDark();
+            // Taken before the close, which drops the document's files.
+            var recognitionDocument = new Converter.RecognitionDocumentConverter().Convert(_documentContainer);
 
             if (!_workstation.DocumentClose(RelevantDocumentData.LoadAllExceptCustomProperties))
             {
@@ -105,6 +136,10 @@ namespace valreza.Completion.Controls
             }
             Session.CompletionService.CreateTimeLogEntry(_currentArchiveId, TimeLogActionType.ErfassungAbgeschlossen);
             WriteLog(TranslationService.Translate(Translation.TranslationKeys.Dokument_wurde_abgesendet));
+            // The lookup tables that the user still allows rules for learn from the sent values;
+            // the handler asks the user before a rule is stored.
+            _lookupAutoLearningService.ProcessAutoLearning(recognitionDocument, _currentProfile,
+                new LookupAutoTraining.AutoTrainingUserSettingsService().Process(_currentProfile, _clientNumber, _sendernumber, _receiverNumber));
             OnCompletedDocument();
             CloseDocument();
             return true;
@@ -174,7 +209,8 @@ namespace valreza.Completion.Controls
             Session.Viewer?.CloseImage();
             _workstation.CurrentDocument = null;
             _documentContainer = null;
-            CompletionSession.Instance.CurrentDocument = null;
+            // Clearing the flag drops the session's document as well.
+            CompletionSession.Instance.DocumentLoaded = false;
         }
     }
 }

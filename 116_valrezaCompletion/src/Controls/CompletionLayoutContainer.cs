@@ -19,6 +19,7 @@ using valreza.ImageViewer.Thumbnails;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Completion;
 using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Core.IServices.Lookup;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Doctypes;
 using valreza.Learning.Domain.Entities.Profiles;
@@ -42,9 +43,10 @@ using TranslationKeys = valreza.Translation.TranslationKeys;
 
 namespace valreza.Completion.Controls
 {
-    public sealed partial class CompletionLayoutContainer : ControlBaseWithServices, IShortCutControl, ICompletionLayoutContainer
+    public sealed partial class CompletionLayoutContainer : ControlBaseWithServices, IShortCutControl, ICompletionLayoutContainer, IDocumentLoader
     {
         private readonly SenderDatabaseValidationHelper _senderDatabaseValidationHelper;
+        private readonly ILookupAutoLearningService _lookupAutoLearningService;
         private ThumbnailContainer _thumbnailContainer;
         private string _currentArchiveId;
         private Client _currentClient;
@@ -190,10 +192,13 @@ namespace valreza.Completion.Controls
             // The session keeps only one container reference, so the most recently constructed
             // container replaces any earlier one.
             Session.CompletionLayoutContainer = this;
+            CompletionSession.Instance.DocumentLoader = this;
             CompletionSession.Instance.LookupCompletionService.LookupTableForTrainingChosen -= LookupCompletionService_LookupTableForTrainingChosen;
             CompletionSession.Instance.LookupCompletionService.LookupTableForTrainingChosen += LookupCompletionService_LookupTableForTrainingChosen;
             _senderDatabaseValidationHelper.ValidationInCheckFormSuccessful -= senderDatabaseValidationHelper_ValidationInCheckFormSuccessful;
             _senderDatabaseValidationHelper.ValidationInCheckFormSuccessful += senderDatabaseValidationHelper_ValidationInCheckFormSuccessful;
+            _lookupAutoLearningService = IoC_Kernel.Kernel.Instance.Get<ILookupAutoLearningService>();
+            _lookupAutoLearningService.LookupAutoTrainingNeedsUserReaction += lookupAutoTrainingNeedsUserReaction;
             // This reads the static current layout container, so it must already be set when this
             // control is constructed.
             BackColor = LayoutContainer.CurrentLayoutContainer.DefaultControlBackground;

@@ -434,11 +434,15 @@ namespace valreza.LearningTool.UI
 
                         var mainControl = WorkingObject.Instance.LearningForm;
 
-                        // A positive DoctypeId selects the doctype overview. Otherwise the field
-                        // overview is shown.
+                        // A positive DoctypeId selects the doctype overview, the sender field the
+                        // sender rule overview. Otherwise the field overview is shown.
                         if (Data.DoctypeId > 0)
                         {
                             mainControl.ShowDoctypeRuleOverviewControl(Data);
+                        }
+                        else if (_field?.InternalName == "SupplierRefId")
+                        {
+                            mainControl.ShowSenderRuleOverviewControl(Data);
                         }
                         else
                         {

@@ -9,6 +9,7 @@ using valreza.AF.Presentation.Forms;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.PropertyExpert.PropertyExpert.Services;
 using valreza.PropertyExpert.PropertyExpert.Domain;
+using valreza.ValnoVia;
 
 namespace valreza.PropertyExpert.Completion
 {
@@ -50,8 +51,8 @@ namespace valreza.PropertyExpert.Completion
 
                 // Both archive values go in with state OK and source ByLearning so the prefilled
                 // insurer and claim number count as already valid.
-                this.SetFieldValue(Constants.Versicherer_Fieldname, info.Insurer, new valreza.CaptureThis.Common.Recognition.ValidityContainer(valreza.CaptureThis.Common.Recognition.ValidityState.OK, valreza.CaptureThis.Common.Recognition.ValiditySource.ByLearning, 0, null));
-                this.SetFieldValue(Constants.Schadennummer_Fieldname, info.DamageNumber, new valreza.CaptureThis.Common.Recognition.ValidityContainer(valreza.CaptureThis.Common.Recognition.ValidityState.OK, valreza.CaptureThis.Common.Recognition.ValiditySource.ByLearning, 0, null));
+                this.SetFieldValue(Constants.Versicherer_Fieldname, info.Insurer, new valreza.CaptureThis.Common.Recognition.ValidityContainer(valreza.CaptureThis.Common.Recognition.ValidityState.OK, valreza.CaptureThis.Common.Recognition.ValiditySource.Learning, 0, null));
+                this.SetFieldValue(Constants.Schadennummer_Fieldname, info.DamageNumber, new valreza.CaptureThis.Common.Recognition.ValidityContainer(valreza.CaptureThis.Common.Recognition.ValidityState.OK, valreza.CaptureThis.Common.Recognition.ValiditySource.Learning, 0, null));
                 // Set only after both fields are filled; WriteLog writes nothing while this stays
                 // null.
                 _belegId = belegid;

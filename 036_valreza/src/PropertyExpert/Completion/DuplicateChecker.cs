@@ -11,6 +11,7 @@ using valreza.AF.Common;
 using valreza.AF.Common.IoC_Kernel;
 using PropertyExpert.DataLayer.Load;
 using valreza.Data;
+using valreza.ValnoVia;
 
 namespace valreza.PropertyExpert.Completion
 {

@@ -13,6 +13,7 @@ using valreza.Workflow.Core;
 using Ninject;
 using PropertyExpert.DataLayer.Save;
 using PropertyExpert.DataTransferObjects.Valreza.CompletionData;
+using valreza.ValnoVia;
 
 namespace valreza.PropertyExpert.Export
 {

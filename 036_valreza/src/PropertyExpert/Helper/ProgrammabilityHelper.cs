@@ -112,10 +112,10 @@ namespace valreza.PropertyExpert.Helper
         }
 
 
-        public List<string> GetColumnValuesFromValueList(string checkValue, string columnName, string valueListName, string returnColumn)
+        public List<object> GetColumnValuesFromValueList(string checkValue, string columnName, string valueListName, string returnColumn)
         {
             // Returned only when no base is set, so callers never get null from this helper.
-            List<string> result = new List<string>();
+            List<object> result = new List<object>();
             if (_completionBase != null)
             {
                 return _completionBase.GetColumnValuesFromValueList(checkValue, columnName, valueListName, returnColumn);
@@ -128,9 +128,9 @@ namespace valreza.PropertyExpert.Helper
         
         }
 
-        public List<string> GetColumnValuesFromValueList(string checkValue1, string columnName1, string checkValue2, string columnName2, string valueListName, string returnColumn)
+        public List<object> GetColumnValuesFromValueList(string checkValue1, string columnName1, string checkValue2, string columnName2, string valueListName, string returnColumn)
         {
-            List<string> result = new List<string>();
+            List<object> result = new List<object>();
             if (_completionBase != null)
             {
                 return _completionBase.GetColumnValuesFromValueList(checkValue1, columnName1, checkValue2, columnName2,valueListName, returnColumn);

@@ -2,25 +2,12 @@ using Ninject;
 using System;
 
 
-using valreza.CaptureThis.Common.ArchiveExport;
 using valreza.CaptureThis.Common.Assemblies;
 using valreza.CaptureThis.Common.Completion;
-using valreza.CaptureThis.Common.Data.ScriptDB;
-using valreza.CaptureThis.Common.Data.ScriptDB.Completion;
-using valreza.CaptureThis.Common.Data.ScriptDB.Import;
-using valreza.CaptureThis.Common.Data.ScriptDB.Validation;
-using valreza.CaptureThis.Common.DataClasses;
-using valreza.CaptureThis.Common.Diagnostics;
 using valreza.CaptureThis.Common.Extensions;
-using valreza.CaptureThis.Common.FileImport;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.CaptureThis.Common.Recognition.Learning;
-using valreza.CaptureThis.Common.Script;
-using valreza.CaptureThis.Common.SubmitResult;
-using valreza.CaptureThis.Common.Validation.Automatic;
 using valreza.CaptureThis.Common.Workflow;
 using valreza.Workflow.Core;
-using valreza.Workflow.Core.WorkflowSteps;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.PageOcr;
 using valreza.AF.Common.Fuzzy;
@@ -36,7 +23,8 @@ using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Profiles;
 
-using valreza.ValnoVia.ValnoVia.Services;
+using valreza.PropertyExpert.PropertyExpert.Domain;
+using valreza.PropertyExpert.PropertyExpert.Services;
 
 namespace valreza.ValnoVia.Completion
 {
@@ -60,7 +48,7 @@ namespace valreza.ValnoVia.Completion
 
                 IArchiveService archiveService = Kernel.Instance.Get<IArchiveService>();
 
-                ValnoVia.Domain.DocumentInformation documentInformation = archiveService.GetDocumentInformation(Int32.Parse(btId));
+                DocumentInformation documentInformation = archiveService.GetDocumentInformation(Int32.Parse(btId));
 
 
                 // The extension is always reported as pdf whatever file the archive path points

@@ -12,9 +12,7 @@ using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Recognition;
 using valreza.Recognition.FieldValidator;
-using valreza.AF.Common.Validation;
 using valreza.CaptureThis.Common.Validation;
-using valreza.CaptureThis.Common.Validation.VirtualPointOfUse;
 
 namespace valreza.ValnoVia.Erkennung
 {

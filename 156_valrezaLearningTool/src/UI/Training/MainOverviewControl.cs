@@ -71,7 +71,10 @@ namespace valreza.LearningTool.UI.Training
             _pnlGroups.SuspendLayout();
             foreach (Control control in _pnlGroups.Controls.Cast<Control>().ToList()) control.Dispose();
             _pnlGroups.Controls.Clear();
-            if (SenderVisible) AddGroup(TranslationKeys.Absender, container.Sender);
+            // The sender rows carry the sender's fingerprint rules, as a row reloads them.
+            var session = TrainingSession.Instance;
+            if (SenderVisible) AddGroup(TranslationKeys.Absender, Kernel.Instance.Get<IFieldStatisticService>().GetOverviewDatasForSupplier(session.CurrentSupplierInTraining,
+                WorkingObject.Instance.ChosenProfile, session.ClientId, session.AddressType, false, session.LearningFileContainer?.ArchiveIds));
             if (DoctypeVisible) AddGroup(TranslationKeys.Dokumenttyp, container.Doctype);
             var fields = container.Fields ?? new List<StatisticOverviewData>();
             foreach (var area in Areas)

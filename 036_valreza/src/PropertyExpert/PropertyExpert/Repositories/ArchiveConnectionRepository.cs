@@ -13,6 +13,7 @@ using valreza.Learning.Core.IServices.Log;
 using valreza.PropertyExpert.PropertyExpert.Domain;
 using PropertyExpert.DataTransferObjects.Tables;
 using System.Diagnostics;
+using valreza.ValnoVia;
 
 namespace valreza.PropertyExpert.PropertyExpert.Repositories
 {

@@ -3,7 +3,6 @@ using valreza.Data;
 using valreza.AF.Common.IoC_Kernel;
 using Ninject;
 
-using PropertyExpert;
 using valreza.PropertyExpert.Properties;
 
 namespace valreza.PropertyExpert.PropertyExpert.SQL
@@ -21,7 +20,7 @@ namespace valreza.PropertyExpert.PropertyExpert.SQL
             _conn.OpenConnection();
             
             SqlScriptRunner runner = new SqlScriptRunner(_conn.Connection);
-            runner.RunScriptFile(Resources.CreatePropertyExpertTables);
+            runner.RunScriptFile(Properties.Resources.CreatePropertyExpertTables);
             _conn.Close();
         }
     }

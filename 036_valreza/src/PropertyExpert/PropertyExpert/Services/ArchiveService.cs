@@ -17,6 +17,7 @@ using PropertyExpert.DataLayer.Load;
 using PropertyExpert.DataTransferObjects;
 using PropertyExpert.DataTransferObjects.Tables;
 using Ninject;
+using valreza.ValnoVia;
 
 namespace valreza.PropertyExpert.PropertyExpert.Services
 {

@@ -45,7 +45,7 @@ namespace valreza.VersionUpdater.VersionUpdates._4._11._03
 
             // The foreign-key script runs only after every special format has a list id, so no row
             // is left pointing at list 0.
-            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_11_03_UpdateSpecialFormats_FK, false);
+            SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_11_03_UpdateSpecialFormats_FK, runSilent: false);
 
             var fieldtypes = serviceFactory.Get<IFieldTypeService>();
             // Reload the cache so the field types and their assigned formats reflect the writes

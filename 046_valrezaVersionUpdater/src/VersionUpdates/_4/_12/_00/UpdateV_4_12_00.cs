@@ -39,14 +39,14 @@ namespace valreza.VersionUpdater.VersionUpdates._4._12._00
             SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_4_12_00_Configurable_Creditor_Debitor_As_Sender);
             SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_4_12_00_Add_Order_To_LineItemTypeFields);
             SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_4_12_00_21150_UserGroups);
-            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_4_12_00_DeleteOldTables);
+            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_4_12_00_DeleteOldTables, handleExceptionsAsWarning: true);
 
             try
             {
                 // This script already reports failures as warnings; the catch only logs anything
                 // else it throws so the profile migration still runs and the step still reports
                 // success.
-                SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_4_12_00_UPDATE_OE3_AND_Personal_Account);
+                SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_4_12_00_UPDATE_OE3_AND_Personal_Account, handleExceptionsAsWarning: true);
             }
             catch (Exception ex)
             {

@@ -29,7 +29,7 @@ namespace valreza.VersionUpdater.VersionUpdates._4._12._00
 
             // Dropping the columns may fail if they are already gone, so errors here only become
             // warnings before the main training script runs.
-            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_4_12_00_20893_DropColumnsInformationAndKnowledge);
+            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_4_12_00_20893_DropColumnsInformationAndKnowledge, handleExceptionsAsWarning: true);
             SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_4_12_00_20893_DocumentAndRuleField);
 
             // Statistic refresh runs only with a debugger attached, so normal upgrades skip it.

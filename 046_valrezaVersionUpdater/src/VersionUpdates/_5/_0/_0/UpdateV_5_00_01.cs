@@ -41,7 +41,7 @@ namespace valreza.VersionUpdater.VersionUpdates._5._0._0
             var statisticService = serviceFactory.Get<IStatisticService>();
 
             // The field-name fix runs first because recognition looks the field up by that name.
-            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_5_00_01_FixExternalClientNumberFieldName, false);
+            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_5_00_01_FixExternalClientNumberFieldName, ignoreScriptExceptions: false, showProgress: false);
 
 
             var documentSenderFingerprintField = CreateDocumentSenderFingerprintField();

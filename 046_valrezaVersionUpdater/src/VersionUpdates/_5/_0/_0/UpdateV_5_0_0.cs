@@ -50,9 +50,9 @@ namespace valreza.VersionUpdater.VersionUpdates._5._0._0
 
             // Document files must be copied out of the documents table before the unused columns
             // are dropped in the next script; swapping them would lose the data.
-            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_5_0_0_CreateDocumentFilesTableFromDocumentsTable, false);
+            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_5_0_0_CreateDocumentFilesTableFromDocumentsTable, ignoreScriptExceptions: false, showProgress: true);
 
-            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_5_0_0_Documents_Remove_Unused_Columns, false);
+            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_5_0_0_Documents_Remove_Unused_Columns, ignoreScriptExceptions: false, showProgress: true);
 
             AddXmlAsInputFileType();
 

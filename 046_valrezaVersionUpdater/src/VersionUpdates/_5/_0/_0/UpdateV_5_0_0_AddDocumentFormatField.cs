@@ -49,7 +49,7 @@ namespace valreza.VersionUpdater.VersionUpdates._5._0._0
             {
                 fieldForValueList = CreateFieldHelper.GetOrCreateFieldByInternalName(textFieldType, _fieldService, "DocumentFormat",
                                                         "Dokumentformat", true, true, FieldValueType.Value.Value, null);
-                fieldForValueList.DisplayNameTranslationContainer.SetTexts(textDe:"Dokumentformat", textEn:"Document format");
+                fieldForValueList.DisplayNameTranslationContainer.SetTexts(de:"Dokumentformat", en:"Document format");
                 InitValueList(fieldForValueList);
             }
 

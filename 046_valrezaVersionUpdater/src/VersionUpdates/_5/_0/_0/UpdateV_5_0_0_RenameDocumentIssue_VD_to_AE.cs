@@ -19,7 +19,7 @@ namespace valreza.VersionUpdater.VersionUpdates._5._0._0
         public override IVersionUpdateResult ExecuteUpdate(IServiceFactory serviceFactory)
         {
             // A script error aborts the update; no progress is shown.
-            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_5_0_0_RenameDocumentIssue_VD_to_AE, false);
+            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_5_0_0_RenameDocumentIssue_VD_to_AE, ignoreScriptExceptions: false, showProgress: false);
 
             return new StandardVersionUpdateResult { Success = true };
         }

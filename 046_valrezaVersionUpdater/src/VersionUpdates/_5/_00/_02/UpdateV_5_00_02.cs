@@ -35,7 +35,7 @@ namespace valreza.VersionUpdater.VersionUpdates._5._00._02
 
             // The script runs before the profile migration and a script error aborts the update
             // because exceptions are not ignored.
-            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_5_00_03, false);
+            SqlScriptRunner.RunScriptFile(Properties.Resources.UpdateV_5_00_03, ignoreScriptExceptions: false, showProgress: true);
             ReplaceProfileSetting_ExportWriteDocumnet_WithNewSettings(profile);
 
             return new StandardVersionUpdateResult { Success = true };
