@@ -41,18 +41,6 @@ namespace valreza.AF.Presentation
             refresh = 0x20,
             // closing the dialog that holds the control (156's normalisation editor); no button of its own
             close = 0x40,
-            // the same buttons as the admin tabs name them (084)
-            Save = save,
-            Cancel = cancel,
-            Refresh = refresh,
-            // discarding the edits, as the Torderel settings tab names it (118)
-            Undo = cancel,
-            // the names of the admin and data-source screens (032): BackToSource undoes the edits, Reset reloads
-            New = createNew,
-            Copy = copy,
-            Delete = delete,
-            BackToSource = cancel,
-            Reset = refresh,
             /// <summary>
             /// Because every bit is set, ViewButtons(Action.all) shows every button, refresh
             /// included.
@@ -238,7 +226,6 @@ namespace valreza.AF.Presentation
             AdjustSize();
         }
 
-
         /// <summary>
         /// Setzt die Bedienungshilfes-Texte abhängig von der current Culture beim createn des Controls
         /// </summary>
@@ -407,7 +394,6 @@ namespace valreza.AF.Presentation
                     btnDelete_Click(this, e);
             }
         }
-
 
         #region AutoSize Properties and Methods
         [Category("Layout")]

@@ -98,7 +98,7 @@ namespace valreza.ImageViewer
                     // Region selection applies only in select mode, with a non-zero region, and
                     // when no grid is being drawn. Otherwise the point-lookup and grid branches
                     // below are tried in order.
-                    if (viewer.MouseMode == MouseMode.SelectMode && region.Width != 0 && region.Height != 0 &&
+                    if (viewer.MouseMode == MouseMode.MouseModeAreaSelection && region.Width != 0 && region.Height != 0 &&
                         drawGrid == false)
                     {
                         #region select region
@@ -427,7 +427,7 @@ namespace valreza.ImageViewer
                                 viewer.AddRegion("Cell1", region.Left, region.Top, region.Width, region.Height,
                                 ForegroundMixMode.Transparent, Color.LightGray);
 
-                            viewer.MouseMode = MouseMode.NoMouseAction;
+                            viewer.MouseMode = MouseMode.Cursor;
 
 
                         }

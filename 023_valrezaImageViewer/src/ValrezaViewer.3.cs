@@ -460,12 +460,12 @@ namespace valreza.ImageViewer
                 if (magnifierToolStripMenuItem.Checked)
                 {
                     magnifierToolStripMenuItem.Checked = false;
-                    viewer.MouseMode = MouseMode.NONE;
+                    viewer.MouseMode = MouseMode.Cursor;
                 }
                 else
                 {
                     magnifierToolStripMenuItem.Checked = true;
-                    viewer.MouseMode = MouseMode.MAGNIFIER;
+                    viewer.MouseMode = MouseMode.MouseModeMagnifier;
                 }
             }
             catch (Exception ex)
@@ -759,17 +759,17 @@ namespace valreza.ImageViewer
         {
             if (setMouseWheelZoom && !_setMouseWheelZoomMode)
             {
-                viewer.MouseWheelMode = MouseWheelMode.ZOOM;
-                viewer.MouseMode = MouseMode.PAN;
+                viewer.MouseWheelMode = MouseWheelMode.MouseWheelModeZoom;
+                viewer.MouseMode = MouseMode.MouseModeDefault;
                 _setMouseWheelZoomMode = true;
             }
             else if (!setMouseWheelZoom && _setMouseWheelZoomMode)
             {
-                viewer.MouseWheelMode = MouseWheelMode.PAN;
+                viewer.MouseWheelMode = MouseWheelMode.MouseWheelModeVerticalScroll;
                 if (!drawGrid)
-                    viewer.MouseMode = MouseMode.NONE;
+                    viewer.MouseMode = MouseMode.Cursor;
                 else
-                    viewer.MouseMode = MouseMode.CREATE_RECTANGLE;
+                    viewer.MouseMode = MouseMode.MouseModeAreaSelection;
                 _setMouseWheelZoomMode = false;
             }
         }
@@ -816,12 +816,12 @@ namespace valreza.ImageViewer
         {
             if (drawGrid)
             {
-                viewer.MouseMode = MouseMode.NONE;
+                viewer.MouseMode = MouseMode.Cursor;
                 gridTolerance = 20;
             }
             else
             {
-                viewer.MouseMode = MouseMode.NONE;
+                viewer.MouseMode = MouseMode.Cursor;
             }
         }
 

@@ -407,12 +407,12 @@ namespace valreza.ImageViewer
         public void MagnifierSelectionByMouse(bool active)
         {
             magnifierToolStripMenuItem.Checked = active;
-            viewer.MouseMode = active ? MouseMode.MAGNIFIER : MouseMode.NONE;
+            viewer.MouseMode = active ? MouseMode.MouseModeMagnifier : MouseMode.Cursor;
         }
 
         public void ActivateMouseSelection(bool activate)
         {
-            viewer.MouseMode = activate ? MouseMode.SelectMode : MouseMode.NONE;
+            viewer.MouseMode = activate ? MouseMode.MouseModeAreaSelection : MouseMode.Cursor;
         }
 
         #endregion

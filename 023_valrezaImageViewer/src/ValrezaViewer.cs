@@ -461,7 +461,7 @@ namespace valreza.ImageViewer
 
             // None works as the "not configured" marker, so V14 is the default whenever the config
             // gives nothing usable.
-            return viewerTypeFromAppConfig != ViewerType.None ? viewerTypeFromAppConfig : ViewerType.V14;
+            return viewerTypeFromAppConfig != ViewerType.None ? viewerTypeFromAppConfig : ViewerType.GDPictureV14;
         }
 
         private void CreateAndAddViewer()
@@ -475,7 +475,7 @@ namespace valreza.ImageViewer
             // exception below, which aborts construction of the whole control.
             switch (type)
             {
-                case ViewerType.V14:
+                case ViewerType.GDPictureV14:
                     var viewerV14 = new ViewerV14();
                     // PageDisplayed is subscribed only on the concrete V14 type, because the
                     // handler is attached before the instance is stored in the base-typed field.
@@ -505,8 +505,8 @@ namespace valreza.ImageViewer
             viewer.EnableMenu = true;
             viewer.Gamma = 1F;
             viewer.Location = new Point(0, 28);
-            viewer.MouseMode = MouseMode.eMM_ZoomSelect;
-            viewer.MouseWheelMode = MouseWheelMode.eMWM_Zoom;
+            viewer.MouseMode = MouseMode.MouseModeAreaSelection;
+            viewer.MouseWheelMode = MouseWheelMode.MouseWheelModeZoom;
             // Translate only when a translation service is present; otherwise the name stays
             // unset.
             if (this.TranslationService != null)

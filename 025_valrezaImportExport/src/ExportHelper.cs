@@ -97,8 +97,8 @@ namespace valreza.ImportExport
                     if (learnTrained)
                     {
                         senderVatId = valStLId.Text;
-                        validityContainer = new CaptureThis.Common.Recognition.ValidityContainer(CaptureThis.Common.Recognition.ValidityState.WarningCalculation, CaptureThis.Common.Recognition.ValiditySource.Calculation,
-                                                                  CaptureThis.Common.Recognition.MatchingValidity.Neutral, null);
+                        validityContainer = new CaptureThis.Common.Recognition.ValidityContainer(CaptureThis.Common.Recognition.ValidityState.Unsafe, CaptureThis.Common.Recognition.ValiditySource.Calculation,
+                                                                  CaptureThis.Common.Recognition.MatchingValidity.None, null);
                     }
                 }
             }

@@ -66,7 +66,7 @@ public interface IValueListService : IService
     /// <summary>
     /// The list type defaults to Normal.
     /// </summary>
-    ValueList CreateValueListForField(Field field, ValueListType.Value listType = ValueListType.Value.Normal);
+    ValueList CreateValueListForField(Field field, ValueListType.Value listType = ValueListType.Value.SimpleList);
     ValueList CreateDefaultListFromValueList(Field field, ValueList list);
 
     IValueList TryGetValueListByName(string valueListName);

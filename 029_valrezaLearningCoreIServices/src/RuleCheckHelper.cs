@@ -114,7 +114,7 @@ namespace valreza.Learning.Core.IServices
                             // Each rule result sets one validity for both its status field and its
                             // text field: passed counts as safe, anything else (failed or unknown)
                             // needs checking.
-                            ValidityState checkState = ruleResult.IsOk ? ValidityState.SafeByLookup : ValidityState.UnsafeNeedsChecking;
+                            ValidityState checkState = ruleResult.IsOk ? ValidityState.Safe : ValidityState.Unsafe;
                             ValidityContainer validity = new ValidityContainer(checkState, ValiditySource.RuleCheck);
                             RecognitionSource recognitionSource = RecognitionSource.DocumentIdCheck;
 

@@ -152,7 +152,7 @@ namespace valreza.Learning.Core.Services
 
             columnDisplaySettings["Id"] = new ColumnDisplaySettings("Id", "Id", false, false, 0, ValueListColumnType.Number, null);
             columnDisplaySettings["FieldId"] = new ColumnDisplaySettings("FieldId", "FieldId", false, false, 0, ValueListColumnType.Number, null);
-            columnDisplaySettings["Name"] = new ColumnDisplaySettings("Name", "Name", false, false, 1, ValueListColumnType.Name, null);
+            columnDisplaySettings["Name"] = new ColumnDisplaySettings("Name", "Name", false, false, 1, ValueListColumnType.Text, null);
             columnDisplaySettings["TranslationText"] = new ColumnDisplaySettings("TranslationText", "Name", true, true, 2, ValueListColumnType.DocumentType, null);
 
             ValuesPerColumnList valuesPerColumnList = new ValuesPerColumnList(NAME_DoctypeKeyColumn, valueViewColumns, "Id", "Id");
@@ -202,7 +202,7 @@ namespace valreza.Learning.Core.Services
                 addressConfig.Data.ContactTableName = "V_AddressesClient";
                 addressConfigs.Add(Client.ValbeNorlientId, addressConfig);
             }
-            else if (addressType == AddressType.Debtor || addressType == AddressType.Contact)
+            else if (addressType == AddressType.Customer || addressType == AddressType.Contact)
             {
                 // Adds the global client to an empty contact request only when the profile treats
                 // sender numbers as global.

@@ -36,7 +36,7 @@ namespace valreza.Learning.Core.Services
         private static string GetColumnNameByValueListColumnName(IValueList valueList, string name)
         {
             // Database lookup lists have no Value_ table, so they are rejected instead of mapped.
-            if (valueList.ListType == ValueListType.Value.DataBaseLookup)
+            if (valueList.ListType == ValueListType.Value.Database)
             {
                 throw new NotSupportedException(valueList.ListType.ToString());
             }
@@ -50,7 +50,7 @@ namespace valreza.Learning.Core.Services
 
         private static string GetTableOrViewName(IValueList valueList)
         {
-            if (valueList.ListType == ValueListType.Value.DataBaseLookup)
+            if (valueList.ListType == ValueListType.Value.Database)
             {
                 throw new NotSupportedException(valueList.ListType.ToString());
             }

@@ -56,7 +56,7 @@ namespace valreza.Learning.Core.Services
 				{
 					IAddressService addressService = ServiceFactory.Get<IAddressService>();
 
-					AddressConfig addressConfig = addressService.GetAddressConfig(recognitionContainer.ClientId, recognitionContainer.Profile.Id, AddressType.Supplier);
+					AddressConfig addressConfig = addressService.GetAddressConfig(recognitionContainer.ClientId, recognitionContainer.Profile.Id, AddressType.Sender);
 					// Without a configured e-mail column there is nothing to match against, so the
 					// lookup is skipped and the empty string is returned.
 					if (!string.IsNullOrWhiteSpace(addressConfig.Data.EmailColumn))

@@ -1848,7 +1848,7 @@ namespace valreza.Learning.Core.Services
             return ret;
         }
 
-        public RecognitionResult CreateRecognitionResultForField(Field field, int clientId, string text, int page, Rectangle region, RecognitionSource source = RecognitionSource.Undefined, RecognitionType recognitionType = RecognitionType.OCR, int learningFieldId = -1, string keywordText = null)
+        public RecognitionResult CreateRecognitionResultForField(Field field, int clientId, string text, int page, Rectangle region, RecognitionSource source = RecognitionSource.Unknown, RecognitionType recognitionType = RecognitionType.OCR, int learningFieldId = -1, string keywordText = null)
         {
             RecognitionResult ret = new RecognitionResult();
             ret.Validity = new ValidityContainer(ValidityState.LearningField, ValiditySource.LearningField, MatchingValidity.Valid);

@@ -445,7 +445,7 @@ namespace valreza.Learning.Core.Services
             {
                 supplier = supplierService.GetSupplier(fileFilterCollection.SupplierId);
             }
-            else if (fileFilterCollection.AddressType == AddressType.Supplier)
+            else if (fileFilterCollection.AddressType == AddressType.Sender)
             {
                 supplier = supplierService.GetSupplier(fileFilterCollection.SupplierId);
             }
@@ -1223,7 +1223,7 @@ namespace valreza.Learning.Core.Services
                     }
 
                     fieldProcessingData.FieldResultsCloud = possible
-                        .Where(v => v.RecognitionSource == RecognitionSource.Cloud).ToList();
+                        .Where(v => v.RecognitionSource == RecognitionSource.FormTraining).ToList();
 
                     // This is the last fallback, so the priority is: final result, then the first
                     // stored exported result with text, then the first exported cloud result. A

@@ -65,7 +65,7 @@ namespace valreza.Learning.Core.Services
 			// the filter is used as is.
 			if (!advancedSearchEnabled)
 			{
-				filter.TimeSpan = DocumentMonitorTimeFilter.Value._12h;
+				filter.TimeSpan = DocumentMonitorTimeFilter.Value.TwelfHours;
 				filter.MaxLastDocumentToAnalyze = selectTop;
 			}
 			else
@@ -73,7 +73,7 @@ namespace valreza.Learning.Core.Services
 				selectTop = filter.MaxLastDocumentToAnalyze;
 			}
 
-			var fillWithFilter = filter.TimeSpan != DocumentMonitorTimeFilter.Value.Unlimited;
+			var fillWithFilter = filter.TimeSpan != DocumentMonitorTimeFilter.Value.Any;
 
 			var maxRows = selectTop;
 
@@ -508,7 +508,7 @@ namespace valreza.Learning.Core.Services
 					{
 						filterColumn = "CustomInfoField5";
 					}
-					else if (searchColumn == DocumentMonitorColumnFilter.Value.Id || searchColumn == DocumentMonitorColumnFilter.Value.FullTextSearch)
+					else if (searchColumn == DocumentMonitorColumnFilter.Value.Id || searchColumn == DocumentMonitorColumnFilter.Value.Fulltext)
 					{
 						//Dann nehmen wie die OLD SQL Join Variante ;(
 						return whereCondition;
@@ -805,12 +805,12 @@ namespace valreza.Learning.Core.Services
         private static IList<string> GetArchiveIdsByFullText(DocumentMonitorFilter documentMonitorFilter, Learning.Domain.Entities.Profiles.Profile profile, List<string> selectedClientNumbers, string searchText)
         {
             if (profile.GetCustomSettingValue<bool>(ProfileCustomSettingConstants.DOCUMENTMONITOR_FULLTEXTSEARCH_ENABLED, false) 
-                && (documentMonitorFilter.SearchColumns.Contains(DocumentMonitorColumnFilter.Value.Id) || documentMonitorFilter.SearchColumns.Contains(DocumentMonitorColumnFilter.Value.FullTextSearch)))
+                && (documentMonitorFilter.SearchColumns.Contains(DocumentMonitorColumnFilter.Value.Id) || documentMonitorFilter.SearchColumns.Contains(DocumentMonitorColumnFilter.Value.Fulltext)))
             {
                 var archiveSearch = IoC_Kernel.Kernel.Instance.Get<IArchiveSearch>();
                 var user = Learning.Domain.Entities.Login.CurrentUserHelper.GetCurrentUser();
                 string archiveListWhere = GetClientWhereCondition(profile, user, selectedClientNumbers);
-                if (!documentMonitorFilter.TimeSpan.Equals(DocumentMonitorTimeFilter.Value.Unlimited))
+                if (!documentMonitorFilter.TimeSpan.Equals(DocumentMonitorTimeFilter.Value.Any))
                 {
                     var timeFilter = new DocumentMonitorSqlTimeFilter();
                     archiveListWhere = timeFilter.CreateTimeFilter(documentMonitorFilter, DateTime.Now, archiveListWhere);
@@ -840,7 +840,7 @@ namespace valreza.Learning.Core.Services
                     foreach (DocumentMonitorColumnFilter.Value searchColumn in
                         documentMonitorFilter.SearchColumns)
                     {
-                        if (searchColumn == DocumentMonitorColumnFilter.Value.Id || searchColumn == DocumentMonitorColumnFilter.Value.FullTextSearch)
+                        if (searchColumn == DocumentMonitorColumnFilter.Value.Id || searchColumn == DocumentMonitorColumnFilter.Value.Fulltext)
                         {
                             continue; // ID Spalte wird erstellt und wird nicht durchsucht (Wird Archive SQL-Abfrage verwendet)
                         }
@@ -1051,7 +1051,7 @@ namespace valreza.Learning.Core.Services
 
                 var query = "SELECT Count(*) " +
                     "FROM Documents " +
-                    "WHERE Lock=0 and NextStep <= " + processingStep + " and Status = " + ((int)DocumentStatus.Dirty);
+                    "WHERE Lock=0 and NextStep <= " + processingStep + " and Status = " + ((int)DocumentStatus.Ready);
                 if (clientIds != null && clientIds.Count == 1)
                 {
                     var clientNumber = clientIds.ElementAt(0);

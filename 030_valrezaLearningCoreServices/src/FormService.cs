@@ -69,7 +69,7 @@ namespace valreza.Learning.Core.Services
                                     result.LinkedOcrItem = item;
                                     result.FieldName = field.Name;
                                     result.RecognitionType = RecognitionType.Exact;
-                                    result.RecognitionSource = RecognitionSource.Template;
+                                    result.RecognitionSource = RecognitionSource.FormTraining;
 
                                     // Results are keyed by field id, so only the first match for a
                                     // field is kept. Add would throw on a duplicate key.
@@ -104,7 +104,7 @@ namespace valreza.Learning.Core.Services
                                                     result.LinkedOcrItem = item;
                                                     result.FieldName = field.Name;
                                                     result.RecognitionType = RecognitionType.Exact;
-                                                    result.RecognitionSource = RecognitionSource.Template;
+                                                    result.RecognitionSource = RecognitionSource.FormTraining;
 
                                                     // Within one grid, only the first cell matched for a
                                                     // field id is kept.

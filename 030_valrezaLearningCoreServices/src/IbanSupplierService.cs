@@ -63,7 +63,7 @@ namespace valreza.Learning.Core.Services
                 var addressService = this.ServiceFactory.Get<IAddressService>();
 
                 var ibanConfig = addressService
-                    .GetAddressConfig(clientId, profile.Id, AddressType.Supplier);
+                    .GetAddressConfig(clientId, profile.Id, AddressType.Sender);
 
                 if (ibanConfig == null)
                 {
@@ -310,7 +310,7 @@ namespace valreza.Learning.Core.Services
             var addressService = this.ServiceFactory.Get<IAddressService>();
 
             var ibanConfig = addressService
-                .GetAddressConfig(clientId, profile.Id, AddressType.Supplier);
+                .GetAddressConfig(clientId, profile.Id, AddressType.Sender);
 
             if (string.IsNullOrEmpty(ibanConfig?.Data.IbanColumn))
             {

@@ -42,7 +42,7 @@ namespace valreza.Learning.Core.Services
             if (supplier == null) throw new ArgumentNullException(nameof(supplier));
 
             // A missing input type is treated as an XML file.
-            if (documentInputType == DocumentInputType.None) documentInputType = DocumentInputType.XmlFile; // default 
+            if (documentInputType == DocumentInputType.Unknown) documentInputType = DocumentInputType.XmlFile; // default 
 
             // An id below 1 means the supplier has not been stored yet. It is inserted first so
             // that the deletions below, which key on supplier.Id, find a real id.

@@ -145,7 +145,7 @@ namespace valreza.Learning.Core.Services
                             // a training date.
                             if (recDoc != null)
                             {
-                                recService.InsertOrUpdate(recDoc, RecognitionSource.Training);
+                                recService.InsertOrUpdate(recDoc, RecognitionSource.XmlTraining);
 
                                 // The automatic-processing flag is true only when the document is
                                 // both AllSafe and CanProcessDark, so one alone does not count.

@@ -121,7 +121,7 @@ namespace valreza.Learning.Core.Services
             if (String.IsNullOrWhiteSpace(senderNumber)) return;
 
             int clientId = documentContainer.Header.ClientId;
-            var addressType = documentContainer.GetDocumentInputType() == DocumentInputType.Scan ? AddressType.Absender : AddressType.CustomerAddress;
+            var addressType = documentContainer.GetDocumentInputType() == DocumentInputType.Scan ? AddressType.Sender : AddressType.CustomerAddress;
             using (var uow = CreateUnitOfWork())
             {
                 var supplier = ServiceFactory.Get<ISupplierService>(uow).TryGetSupplier(senderNumber, (int)profile.Id, clientId, addressType);

@@ -421,7 +421,7 @@ namespace valreza.Learning.Core.Services
         /// </summary>
         private static AddressType GetAddressType(DocumentInputType documentInputType, ActionType actionType)
         {
-            AddressType addressType = AddressType.None;
+            AddressType addressType = AddressType.Undefined;
             if (actionType == ActionType.P3_DokumentenPool)
             {
                 addressType = AddressType.SenderGroup;
@@ -434,7 +434,7 @@ namespace valreza.Learning.Core.Services
             {
                 addressType = AddressType.SenderGroup;
             }
-            if (addressType == AddressType.None)
+            if (addressType == AddressType.Undefined)
             {
                 if (documentInputType == DocumentInputType.DigitalImport)
                 {
@@ -442,7 +442,7 @@ namespace valreza.Learning.Core.Services
                 }
                 else if (documentInputType == DocumentInputType.Scan)
                 {
-                    addressType = AddressType.Absender;
+                    addressType = AddressType.Sender;
                 }
                 else
                 {
@@ -458,7 +458,7 @@ namespace valreza.Learning.Core.Services
             var number = statisticMonitorResult.Number;
             if (String.IsNullOrWhiteSpace(number)) throw new ArgumentNullException("statisticMonitorResult.Number");
             var addressType = statisticMonitorResult.AddressType;
-            if (addressType == AddressType.None) throw new ArgumentNullException("statisticMonitorResult.AddressType");
+            if (addressType == AddressType.Undefined) throw new ArgumentNullException("statisticMonitorResult.AddressType");
             var profileId = statisticMonitorResult.ProfileId;
             if (profileId <= 0) throw new ArgumentNullException("statisticMonitorResult.ProfileId");
             var clientId = statisticMonitorResult.ClientId;

@@ -11,12 +11,12 @@ namespace valreza.Learning.Core.Services
     public class UserRightService
     {
         /// <summary>
-        /// Permissions.None counts as a missing argument and throws ArgumentNullException, just
+        /// Permissions.Unknown counts as a missing argument and throws ArgumentNullException, just
         /// like a null user.
         /// </summary>
         public bool UserHasPermission(Permissions permission, User user)
         {
-            if (permission == Permissions.None)
+            if (permission == Permissions.Unknown)
                 throw new ArgumentNullException("permission");
             if (user == null)
                 throw new ArgumentNullException("user");
@@ -24,7 +24,7 @@ namespace valreza.Learning.Core.Services
             // User has all rights => return true;
             List<Permissions> userPermissionsList = user.GetPermissionsList();
             // Administrator grants every permission, so no group lookup is made.
-            if (userPermissionsList.Contains(Permissions.Administrator))
+            if (userPermissionsList.Contains(Permissions.Admin))
                 return true;
 
             //Check if the user has the permission for himself (not for his group)

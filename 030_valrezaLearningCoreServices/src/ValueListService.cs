@@ -440,7 +440,7 @@ namespace valreza.Learning.Core.Services
         /// </summary>
         private bool IsDatabaseList(ValueList list)
         {
-            return list != null && list.ListType == ValueListType.Value.ExternalDB && list.ValueListDescription != null &&
+            return list != null && list.ListType == ValueListType.Value.Database && list.ValueListDescription != null &&
                    list.ValueListDescription.UseDbConnection;
         }
 
@@ -602,7 +602,7 @@ namespace valreza.Learning.Core.Services
             using (var uow = CreateUnitOfWork())
             {
                 var valueListRepo = RepositoryFactory.Get<IValueListRepository>(uow);
-                if (valueList.ListType == ValueListType.Value.ExternalDB)
+                if (valueList.ListType == ValueListType.Value.Database)
                 {
                     // With an internal connection the connection comes from the factory. For
                     // external connections DBConnection must already be set, otherwise no columns
@@ -732,7 +732,7 @@ namespace valreza.Learning.Core.Services
                 if (IsRecognitionOrStatistic)
                     cache.CheckedForUpdateFromRecognition = true;
                 load = false;
-                if (valueList.IsGroupedValueList && valueList.ListType == ValueListType.Value.GroupedList)
+                if (valueList.IsGroupedValueList && valueList.ListType == ValueListType.Value.Group)
                 {
                     cache.ValueListRowGroupLoadType = ValueListRow.ValueListRowGroupLoadType.ReplaceGrouped;
                 }
@@ -827,7 +827,7 @@ namespace valreza.Learning.Core.Services
                             temp.Add(fullList);
                             EntityCache.ValueLists.AddOrReplace(fullList, startTime);
 
-                            if (list.ListType == ValueListType.Value.ExternalDB && DebugTools.IsCurrentPc(DebugTools.CompanyPc.LgDresden))
+                            if (list.ListType == ValueListType.Value.Database && DebugTools.IsCurrentPc(DebugTools.CompanyPc.LgDresden))
                             {
                                 continue;
                             }
@@ -948,7 +948,7 @@ namespace valreza.Learning.Core.Services
         /// The internal name is the field's internal name plus "_ValueList". One column is created
         /// for each column description the list type defines.
         /// </summary>
-        public ValueList CreateValueListForField(Field field, ValueListType.Value listType = ValueListType.Value.Normal)
+        public ValueList CreateValueListForField(Field field, ValueListType.Value listType = ValueListType.Value.SimpleList)
         {
             if (field == null) throw new ArgumentNullException("field");
             var list = new ValueList()
@@ -1017,10 +1017,10 @@ namespace valreza.Learning.Core.Services
             var valueListDescription = valueList.ValueListDescription;
             switch (valueList.ListType)
             {
-                case ValueListType.Value.ExternalDB:
+                case ValueListType.Value.Database:
                     valueListDescription = valueList.ValueListDescription;
                     break;
-                case ValueListType.Value.GroupedList:
+                case ValueListType.Value.Group:
                     valueListDescription = GetValueListDescriptionForCustomTypes((ValueList)valueList);
                     break;
                 default:
@@ -1492,7 +1492,7 @@ namespace valreza.Learning.Core.Services
             }
 
             valueList.ValueListDescription = valueList.ValueListDescription ?? new ValueListDescription();
-            valueList.ValueListDescription.UseDbConnection = valueList.ListType == ValueListType.Value.ExternalDB;
+            valueList.ValueListDescription.UseDbConnection = valueList.ListType == ValueListType.Value.Database;
             
             return valueList.ValueListDescription;
         }
@@ -1581,14 +1581,14 @@ namespace valreza.Learning.Core.Services
 
             switch (valueType)
             {
-                case ValueListType.Value.Normal:
+                case ValueListType.Value.SimpleList:
                     SetInvisible(synonyms);
                     SetInvisible(description);
                     break;
                 case ValueListType.Value.Abb:
                     SetInvisible(description);
                     break;
-                case ValueListType.Value.NormalSynonyms:
+                case ValueListType.Value.ListWithSynonyms:
                     SetInvisible(synonyms);
                     break;
                 // Key/value lists keep only IsActive and Key visible.
@@ -1878,7 +1878,7 @@ namespace valreza.Learning.Core.Services
                 var categoryColumnName = string.Empty;
 
                 var tempCache = new DatabaseSearchCache(valueList.InternalName);
-                if (valueList.IsGroupedValueList && valueList.ListType == ValueListType.Value.GroupedList)
+                if (valueList.IsGroupedValueList && valueList.ListType == ValueListType.Value.Group)
                 {
                     tempCache.ValueListRowGroupLoadType = ValueListRow.ValueListRowGroupLoadType.ReplaceGrouped;
                 }

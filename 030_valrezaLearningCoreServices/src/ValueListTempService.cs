@@ -75,7 +75,7 @@ namespace valreza.Learning.Core.Services
                         IDatabaseSearchCache dscache = Kernel.Instance.Get<IValueListService>()
                             .CreateDatabaseSearchCache(valueList, false);
                         ValueListColumnDescription valueListColumnDescriptionKey = valueList.ValueListDescription
-                            .GetByColumnType(ValueListColumnType.Synonym);
+                            .GetByColumnType(ValueListColumnType.Synonyms);
                         if (valueListColumnDescriptionKey != null)
                         {
                             // Distinct runs on the raw objects before ToString. A null cell
@@ -236,7 +236,7 @@ namespace valreza.Learning.Core.Services
             // Debug.Assert only fires in debug builds. In release builds execution continues even
             // when no key column exists.
             Debug.Assert(valueListColumnDescriptionLRK != null, "Es wurde keine Key Spalte gefunden!");
-            ValueListColumnDescription valueListColumnDescriptionLRKDAT = desc.ValueListColumnDescriptions.FirstOrDefault(c => c.ValueListColumnType == ValueListColumnType.Synonym);
+            ValueListColumnDescription valueListColumnDescriptionLRKDAT = desc.ValueListColumnDescriptions.FirstOrDefault(c => c.ValueListColumnType == ValueListColumnType.Synonyms);
 
             if (valueListColumnDescriptionLRKDAT == null)
                 return; // Gar kein Synonym!?.. dann gehts nicht weiter
@@ -407,7 +407,7 @@ namespace valreza.Learning.Core.Services
             }
 
             ValueListColumnDescription valueListColumnDescriptionSynonym = list.ValueListDescription
-                .GetByColumnType(ValueListColumnType.Synonym);
+                .GetByColumnType(ValueListColumnType.Synonyms);
             if (valueListColumnDescriptionSynonym != null)
             {
                 var synonymValues = ((List<object>)dscache.

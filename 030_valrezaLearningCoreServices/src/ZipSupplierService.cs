@@ -56,9 +56,9 @@ namespace valreza.Learning.Core.Services
                     int scanningClientId = clientId;
 
                     IAddressService addressDataService = ServiceFactory.Get<IAddressService>();
-                    // The lookup uses AddressType.Recipient, so its Data columns decide which
+                    // The lookup uses AddressType.Receiver, so its Data columns decide which
                     // master-data columns serve as name, street and zip.
-                    AddressConfig supplierAddressConfig = addressDataService.GetAddressConfig(scanningClientId, profile.Id, AddressType.Recipient);
+                    AddressConfig supplierAddressConfig = addressDataService.GetAddressConfig(scanningClientId, profile.Id, AddressType.Receiver);
 
                     if (supplierAddressConfig == null)
                     {

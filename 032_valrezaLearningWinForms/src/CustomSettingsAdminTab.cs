@@ -33,11 +33,11 @@ namespace valreza.Learning.WinForms
                 _pnlSettings.Controls.Add(new CustomSettingCheckBoxControl { Name = "chk" + setting.KeyName, KeyName = setting.KeyName, Description = setting.Description, DefaultValue = setting.DefaultValue, AutoSize = true });
             Controls.Add(_pnlSettings);
             Controls.Add(_contentManagementControl);
-            _contentManagementControl.ViewButtons(ContentManagementControl.Action.Save | ContentManagementControl.Action.Cancel);
+            _contentManagementControl.ViewButtons(ContentManagementControl.Action.save | ContentManagementControl.Action.cancel);
             _contentManagementControl.MenuButtonClicked += (sender, e) =>
             {
-                if (e.clickedButton == ContentManagementControl.Action.Save) Save();
-                else if (e.clickedButton == ContentManagementControl.Action.Cancel) Load();
+                if (e.clickedButton == ContentManagementControl.Action.save) Save();
+                else if (e.clickedButton == ContentManagementControl.Action.cancel) Load();
             };
             if (!DesignMode && !AF.Common.Tools.DebugTools.IsVisualStudio) Translate();
         }

@@ -540,8 +540,8 @@ namespace valreza.VersionUpdater
             }
 
             var srv = Kernel.Instance.Get<ICompletionFieldBehaviorService>();
-            CreateFieldHelper.SetDoctypeDisplaySetting(srv, fieldInvoiceNumber.Id, doctype.Id, "Belegnummer", CompletionFieldBehavior.Mandatory);
-            CreateFieldHelper.SetDoctypeDisplaySetting(srv, fieldInvoiceDate.Id, doctype.Id, "Belegdatum", CompletionFieldBehavior.Mandatory);
+            CreateFieldHelper.SetDoctypeDisplaySetting(srv, fieldInvoiceNumber.Id, doctype.Id, "Belegnummer", CompletionFieldBehavior.MandatoryField);
+            CreateFieldHelper.SetDoctypeDisplaySetting(srv, fieldInvoiceDate.Id, doctype.Id, "Belegdatum", CompletionFieldBehavior.MandatoryField);
             // The cache is reloaded after both fields are made mandatory, so the new display
             // settings are used.
             srv.InitCache(true);

@@ -186,7 +186,7 @@ namespace valreza.VersionUpdater
                             doctypeService.RemoveFieldFromDoctype(doctype.Id, orderDoctype.Id);
                         }
 
-                        CreateFieldHelper.SetDoctypeDisplaySetting(completionFieldBehaviorService, doctype.Id, orderDoctype.Id, doctype.DisplayName, CompletionFieldBehavior.Hidden);
+                        CreateFieldHelper.SetDoctypeDisplaySetting(completionFieldBehaviorService, doctype.Id, orderDoctype.Id, doctype.DisplayName, CompletionFieldBehavior.HiddenField);
                     }
                     else
                     {

@@ -102,7 +102,7 @@ namespace valreza.VersionUpdater
     {
       // Order confirmation tables check their line item sum against the NetTotal field, using the
       // TotalPrice column.
-      StandardBookingSettings.SetDefaultTablesStatisticConfiguration(tablesStatisticConfigurationService, lineItemService, fieldService, doctypeService, "Order Confirmation Line Items", TableLineType.OrderConfirmation, "Auftragsbestätigung", "NetTotal", "TotalPrice");
+      StandardBookingSettings.SetDefaultTablesStatisticConfiguration(tablesStatisticConfigurationService, lineItemService, fieldService, doctypeService, "Order Confirmation Line Items", TableLineType.OrderConfirmationData, "Auftragsbestätigung", "NetTotal", "TotalPrice");
     }
 
     public static void SetDefaultTablesStatisticConfiguration(

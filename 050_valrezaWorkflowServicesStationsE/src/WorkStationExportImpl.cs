@@ -1563,7 +1563,7 @@ namespace valreza.Workflow.Services.Stations.Export
 			var exportType = exportFileProcessing.GetType().FullName;
 			Learning.Domain.Entities.ImportExport.DocumentExportState documentExportState = documentExportStateService.GetState(documentId, exportType);
 			//prüfen ob wir exportiert haben
-			if (documentExportState != null && documentExportState.State == ExportState.Exported)
+			if (documentExportState != null && documentExportState.State == ExportState.Successful)
 			{
 				if (!forceExport)
 				{
@@ -1589,10 +1589,10 @@ namespace valreza.Workflow.Services.Stations.Export
 				// built-in export is enough.
 				skipNormalExport = skipNormalExportinternal & skipNormalExport;
 				documentExportState.Message = "Successful";
-				documentExportState.State = ExportState.Exported;
+				documentExportState.State = ExportState.Successful;
                 var isWait = exportType.Equals("DocumentBatchExport");
                 if (isWait) {
-                    var documentStatus = DocumentStatus.Complete;
+                    var documentStatus = DocumentStatus.CompleteAndValid;
                     bool docScriptHook = false;
                     bool docHookFinished = false;
                     var docStatusFromProps = documentContainer.getProperty("DocumentStatus");
@@ -1615,11 +1615,11 @@ namespace valreza.Workflow.Services.Stations.Export
                         documentExportState.State = ExportState.Wait;
                         docScriptHook = true;
                     }
-                    else if (documentStatus == DocumentStatus.Export)
+                    else if (documentStatus == DocumentStatus.Exported)
                     {
                         documentContainer.PropertyCollection.Add(DocumentPropertyConstants.ExportType, new DocumentProperty(DocumentPropertyConstants.ExportType, exportType));
                         documentExportState.Message = "Exported";
-                        documentExportState.State = ExportState.Exported;
+                        documentExportState.State = ExportState.Successful;
                         docHookFinished = true;
                     }
                     // For Wait or Export, the same state and message are copied to every document
@@ -1658,7 +1658,7 @@ namespace valreza.Workflow.Services.Stations.Export
 					_log.Error(ex);
 				}
 				documentExportState.Message = ex.Message;
-				documentExportState.State = ExportState.ExportFailed;
+				documentExportState.State = ExportState.Failed;
 				documentExportStateService.InsertOrUpdate(documentExportState);
 				throw;
 			}

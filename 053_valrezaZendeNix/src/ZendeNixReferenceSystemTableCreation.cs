@@ -134,7 +134,7 @@ namespace valreza.ZendeNix
         private static void SetBookingTableToUse(RecognitionDocument document, IValueListService valueListService)
         {
             RecognitionResult recognitionResult = document.GetFinalResultByInternalName("DataSourceToExport");
-            string bookingTableType = BookingTableToUse.ERP.ToString() ?? "";
+            string bookingTableType = BookingTableToUse.ERPGrouped.ToString() ?? "";
             valreza.Learning.Domain.Entities.Recognition.Field field = IoC_Kernel.Kernel.Instance.Get<IFieldService>()
                 .GetFieldByInternalName("DataSourceToExport");
             IDatabaseSearchCache dbSearchCache = valueListService.CreateDatabaseSearchCache(field.ValueListIds.First(), false);

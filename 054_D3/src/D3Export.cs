@@ -294,7 +294,7 @@ namespace D3
                         // The sign is dropped here and rounding is to two places; for example
                         // -1234.567 becomes "1234.57" with '.' as separator and no grouping.
                         decimal num = Math.Abs((decimal)value);
-                        num = num.Round(numberFormatInfo.NumberDecimalDigits, RoundingMode.Symmetric);
+                        num = num.Round(numberFormatInfo.NumberDecimalDigits, RoundingMode.Mercantile);
                         newValue = num.ToString("N", numberFormatInfo);
                     }
                 }

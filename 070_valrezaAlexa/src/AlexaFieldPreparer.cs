@@ -128,7 +128,7 @@ namespace valreza.Alexa
         private void SetVatId(DocumentContainer container, Profile profile, string kreditorNo)
         {
             IAddressService addressService = IoC_Kernel.Kernel.Instance.Get<IAddressService>();
-            Address address = addressService.GetByClient(kreditorNo, _clientId, profile.Id, valreza.Learning.Domain.Entities.Addresses.AddressConnections.AddressType.Debitor);
+            Address address = addressService.GetByClient(kreditorNo, _clientId, profile.Id, valreza.Learning.Domain.Entities.Addresses.AddressConnections.AddressType.Customer);
             DocumentField vatId = new DocumentField(0, _steuernummerAbsender, "Custom");
             vatId.Validity = CaptureThis.Common.Recognition.ValidityContainer.SafeByDatabase;
             string vatIdText = "";

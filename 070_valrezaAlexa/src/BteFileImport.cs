@@ -604,7 +604,7 @@ namespace valreza.Alexa
             docField.DoctypeId = doctype.Id;
             docField.Text = doctype.Name;
             docField.InternalValue = doctype.Id;
-            docField.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.Import, MatchingValidity.NoMatching);
+            docField.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.Import, MatchingValidity.None);
 
             container.AddOrReplaceDocumentField(docField);
         }

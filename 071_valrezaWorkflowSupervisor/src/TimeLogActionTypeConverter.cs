@@ -18,7 +18,7 @@ namespace valreza.Workflow.Supervisor
         /// </summary>
         public TimeLogActionType Create(int processing, WorkflowFullConfigData config)
         {
-            TimeLogActionType result = TimeLogActionType.Undefined;
+            TimeLogActionType result = TimeLogActionType.Unknown;
             
             // The config must contain the step; a null result would throw on reading its Type.
             WorkstationConfigData stationData = config.GetConfigData(processing);

@@ -349,7 +349,7 @@ namespace valreza.Workflow.Supervisor
                         var supplierService = IoC_Kernel.Kernel.Instance.Get<ISupplierService>();
                         var s = supplierService.GetSupplier(supplier.Text, profile.Id,
                             clientId.Value,
-                            AddressType.Supplier);
+                            AddressType.Sender);
                         if (s != null)
                         {
                             supplierId = s.Id;

@@ -646,7 +646,7 @@ namespace valreza.Workflow.Supervisor
             {
 
                 ISupervisorSqlQueries sqlQueries = CreateSupervisorSqlQueries();
-                sqlQueries.SetStatus(_documentId, DocumentStatus.Invalid, "InvalidateDocument");
+                sqlQueries.SetStatus(_documentId, DocumentStatus.Error, "InvalidateDocument");
 
                 String _trakingId = docIn.Header.TrackingId.ToString();
                 // A Guid-like id never turns into an empty string, so this guard is effectively

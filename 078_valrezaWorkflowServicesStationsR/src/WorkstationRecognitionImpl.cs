@@ -666,7 +666,7 @@ namespace valreza.Workflow.Services.Stations.Recognition
 
                 var supplier = _recognitionManager
                     .NewGetSupplierBySupplierNoAndClient(currentDocumentContainer.SenderNumber, currentClient,
-                        Learning.Domain.Entities.Addresses.AddressConnections.AddressType.Supplier, profile.Id);
+                        Learning.Domain.Entities.Addresses.AddressConnections.AddressType.Sender, profile.Id);
 
                 // Adds the accounting period after the client and supplier have been resolved,
                 // just before recognition starts.
@@ -989,7 +989,7 @@ namespace valreza.Workflow.Services.Stations.Recognition
                         }
 
                         supplier = supplierService.GetSupplier(resultLieferantenNr.Text,
-                            profile.Id, document.Header.ClientId, Learning.Domain.Entities.Addresses.AddressConnections.AddressType.Supplier);
+                            profile.Id, document.Header.ClientId, Learning.Domain.Entities.Addresses.AddressConnections.AddressType.Sender);
                     }
                 }
 
@@ -1052,7 +1052,7 @@ namespace valreza.Workflow.Services.Stations.Recognition
                 var supplierNumber = resultLieferantenNr?.Text;
                 if (!string.IsNullOrEmpty(supplierNumber))
                 {
-                    supplier = supplierService.TryGetSupplier(resultLieferantenNr.Text, profile.Id, document.Header.ClientId, Learning.Domain.Entities.Addresses.AddressConnections.AddressType.Supplier);
+                    supplier = supplierService.TryGetSupplier(resultLieferantenNr.Text, profile.Id, document.Header.ClientId, Learning.Domain.Entities.Addresses.AddressConnections.AddressType.Sender);
                 }
 
                 // A missing supplier, or a missing or non-positive sender group id, compares as

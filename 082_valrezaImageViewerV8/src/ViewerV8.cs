@@ -83,7 +83,7 @@ namespace valreza.ImageViewer.V8
 
 		public override ViewerType ViewerType
 		{
-			get { return ViewerType.GdPicture; }
+			get { return ViewerType.GDPictureV8; }
 		}
 
 		public override int Width
@@ -205,13 +205,13 @@ namespace valreza.ImageViewer.V8
 			{
 				switch (gdViewer.MouseMode) {
 					case GdPicture.ViewerMouseMode.ViewerMouseModeZoomNoMagnifier:
-						return MouseMode.ViewerMouseModeZoomNoMagnifier;
+						return MouseMode.MouseModeAreaZooming;
 					case GdPicture.ViewerMouseMode.ViewerMouseModeMouseSelection:
-						return MouseMode.ViewerMouseModeMouseSelection;
+						return MouseMode.MouseModeAreaSelection;
 					case GdPicture.ViewerMouseMode.ViewerMouseModeMouseActivation:
-						return MouseMode.ViewerMouseModeMouseActivation;
+						return MouseMode.MouseModeDefault;
 					case GdPicture.ViewerMouseMode.ViewerMouseModeMagnifier:
-						return MouseMode.ViewerMouseModeMagnifier;
+						return MouseMode.MouseModeMagnifier;
 					default:
 						throw new InvalidEnumArgumentException(gdViewer.MouseMode.ToString());
 				}
@@ -219,16 +219,16 @@ namespace valreza.ImageViewer.V8
 			set
 			{
 				switch (value) {
-					case MouseMode.ViewerMouseModeZoomNoMagnifier:
+					case MouseMode.MouseModeAreaZooming:
 						gdViewer.MouseMode = GdPicture.ViewerMouseMode.ViewerMouseModeZoomNoMagnifier;
 						break;
-					case MouseMode.ViewerMouseModeMouseSelection:
+					case MouseMode.MouseModeAreaSelection:
 						gdViewer.MouseMode = GdPicture.ViewerMouseMode.ViewerMouseModeMouseSelection;
 						break;
-					case MouseMode.ViewerMouseModeMouseActivation:
+					case MouseMode.MouseModeDefault:
 						gdViewer.MouseMode = GdPicture.ViewerMouseMode.ViewerMouseModeMouseActivation;
 						break;
-					case MouseMode.ViewerMouseModeMagnifier:
+					case MouseMode.MouseModeMagnifier:
 						gdViewer.MouseMode = GdPicture.ViewerMouseMode.ViewerMouseModeMagnifier;
 						break;
 					default:
@@ -243,11 +243,11 @@ namespace valreza.ImageViewer.V8
 			{
 				switch (gdViewer.MouseWheelMode) {
 					case GdPicture.ViewerMouseWheelMode.ViewerMouseWheelModeOriginal:
-						return MouseWheelMode.ViewerMouseWheelModeOriginal;
+						return MouseWheelMode.MouseWheelModePageChange;
 					case GdPicture.ViewerMouseWheelMode.ViewerMouseWheelModeVerticalScrollBar:
-						return MouseWheelMode.ViewerMouseWheelModeVerticalScrollBar;
+						return MouseWheelMode.MouseWheelModeVerticalScroll;
 					case GdPicture.ViewerMouseWheelMode.ViewerMouseWheelModeZoom:
-						return MouseWheelMode.ViewerMouseWheelModeZoom;
+						return MouseWheelMode.MouseWheelModeZoom;
 					default:
 						throw new InvalidEnumArgumentException(gdViewer.MouseWheelMode.ToString());
 				}
@@ -255,13 +255,13 @@ namespace valreza.ImageViewer.V8
 			set
 			{
 				switch (value) {
-					case MouseWheelMode.ViewerMouseWheelModeOriginal:
+					case MouseWheelMode.MouseWheelModePageChange:
 						gdViewer.MouseWheelMode = GdPicture.ViewerMouseWheelMode.ViewerMouseWheelModeOriginal;
 						break;
-					case MouseWheelMode.ViewerMouseWheelModeVerticalScrollBar:
+					case MouseWheelMode.MouseWheelModeVerticalScroll:
 						gdViewer.MouseWheelMode = GdPicture.ViewerMouseWheelMode.ViewerMouseWheelModeVerticalScrollBar;
 						break;
-					case MouseWheelMode.ViewerMouseWheelModeZoom:
+					case MouseWheelMode.MouseWheelModeZoom:
 						gdViewer.MouseWheelMode = GdPicture.ViewerMouseWheelMode.ViewerMouseWheelModeZoom;
 						break;
 					default:

@@ -76,7 +76,7 @@ namespace valreza.Buchhaltung
                         // current culture's short date format.
                         buchungsperiode.Set(buchungsdatum.Value.ToShortDateString(), buchungsdatum);
                         // The computed period is marked as user input.
-                        buchungsperiode.RecognitionSource = CaptureThis.Common.Recognition.RecognitionSource.UserInput;
+                        buchungsperiode.RecognitionSource = CaptureThis.Common.Recognition.RecognitionSource.InputScreen;
                     }
                 }
             }
@@ -128,7 +128,7 @@ namespace valreza.Buchhaltung
                     // The text uses the current culture's short date format, and the typed value
                     // is stored alongside it.
                     buchungsperiodeField.Set(buchungsperiode.Value.ToShortDateString(), buchungsperiode);
-                    buchungsperiodeField.RecognitionSource = CaptureThis.Common.Recognition.RecognitionSource.UserInput;
+                    buchungsperiodeField.RecognitionSource = CaptureThis.Common.Recognition.RecognitionSource.InputScreen;
                 }
             }
             catch (Exception ex)

@@ -958,8 +958,8 @@ namespace valreza.Workflow.Services.Stations.Ocr
                                 }
 
                                 byte[] result = multiPageResultReader.GetAsByteArray();
-                                OcrRecognitionResult recognitionResult = new OcrRecognitionResult(OcrType.Merged, null, result);
-                                // The merged result is added under OcrType.Merged, next to the
+                                OcrRecognitionResult recognitionResult = new OcrRecognitionResult(OcrType.InternalOcrFormat, null, result);
+                                // The merged result is added under OcrType.InternalOcrFormat, next to the
                                 // single engine results.
                                 recognizedOcrFiles.Add(recognitionResult);
                             }

@@ -113,7 +113,7 @@ namespace valreza.Learning.Data.Repositories
                                 o = r["KeywordStatus"];
                                 // Unlike Alignment, this value is not trimmed before parsing, so
                                 // padded text fails in Enum.Parse.
-                                f.KeywordStatus = ((o != null && o != System.DBNull.Value) ? (KeywordStatus)(KeywordStatus)Enum.Parse(typeof(KeywordStatus), o.ToString()) : KeywordStatus.None);
+                                f.KeywordStatus = ((o != null && o != System.DBNull.Value) ? (KeywordStatus)(KeywordStatus)Enum.Parse(typeof(KeywordStatus), o.ToString()) : KeywordStatus.Unknown);
 
                                 o = r["DoctypeFingerprintId"];
                                 f.DoctypeFingerprintId = (o != null && o != System.DBNull.Value) ? Convert.ToInt32(o) : -1;
@@ -251,7 +251,7 @@ namespace valreza.Learning.Data.Repositories
                             field.DoctypeId = (o != null && o != System.DBNull.Value) ? Convert.ToInt32(o) : -1;
 
                             o = r["KeywordStatus"];
-                            field.KeywordStatus = ((o != null && o != System.DBNull.Value) ? (KeywordStatus)(KeywordStatus)Enum.Parse(typeof(KeywordStatus), o.ToString()) : KeywordStatus.None);
+                            field.KeywordStatus = ((o != null && o != System.DBNull.Value) ? (KeywordStatus)(KeywordStatus)Enum.Parse(typeof(KeywordStatus), o.ToString()) : KeywordStatus.Unknown);
 
                             // Unlike GetAllLearningFields, this method does not set TableType on
                             // the fields it returns.
@@ -350,7 +350,7 @@ namespace valreza.Learning.Data.Repositories
                             field.DoctypeId = (o != null && o != System.DBNull.Value) ? Convert.ToInt32(o) : -1;
 
                             o = r["KeywordStatus"];
-                            field.KeywordStatus = ((o != null && o != System.DBNull.Value) ? (KeywordStatus)(KeywordStatus)Enum.Parse(typeof(KeywordStatus), o.ToString()) : KeywordStatus.None);
+                            field.KeywordStatus = ((o != null && o != System.DBNull.Value) ? (KeywordStatus)(KeywordStatus)Enum.Parse(typeof(KeywordStatus), o.ToString()) : KeywordStatus.Unknown);
 
                             // TableType is set so callers can tell which table each field came
                             // from.

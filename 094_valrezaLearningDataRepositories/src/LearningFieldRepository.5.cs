@@ -287,7 +287,7 @@ namespace valreza.Learning.Data.Repositories
                     case FieldtableType.Cloud:
                         sqlCommand = "INSERT INTO Fieldtable_Cloud (Regex,Region,Fieldregion,Keywordvalue,Alignment,Startposition,TextLengthToRead,MarkerToStartReading,MarkerToStopReading,NormalizationContainerId,Page,Active,ReleaseId,FileId,FieldId,FingerprintId,KeywordStatus,DoctypeFingerprintId,DoctypeId) VALUES (@regex,@region,@fieldregion,@keywordvalue,@alignment,@offset,@textLengthToRead,@markerToStartReading,@markerToStopReading,@normalizationContainerId,@page,@active,@releaseid,@fileid,@fieldid,@fingerprintid,@keywordstatus,@doctypeFingerprintId,@doctypeId);SELECT scope_identity();";
                         break;
-                    case FieldtableType.Simple:
+                    case FieldtableType.Supplier:
                         sqlCommand = "INSERT INTO Fieldtable_Supplier (Regex,Region,Fieldregion,Keywordvalue,Alignment,Startposition,TextLengthToRead,MarkerToStartReading,MarkerToStopReading,NormalizationContainerId,Page,Active,ReleaseId,FileId,FieldId,FingerprintId,KeywordStatus,DoctypeFingerprintId,DoctypeId) VALUES (@regex,@region,@fieldregion,@keywordvalue,@alignment,@offset,@textLengthToRead,@markerToStartReading,@markerToStopReading,@normalizationContainerId,@page,@active,@releaseid,@fileid,@fieldid,@fingerprintid,@keywordstatus,@doctypeFingerprintId,@doctypeId);SELECT scope_identity();";
                         break;
                     default:
@@ -319,7 +319,7 @@ namespace valreza.Learning.Data.Repositories
                     case FieldtableType.Cloud:
                         sqlCommand = "UPDATE Fieldtable_Cloud SET Regex=@regex,Region=@region,Fieldregion=@fieldregion,Keywordvalue=@keywordvalue,Alignment=@alignment,Startposition=@offset,TextLengthToRead=@textLengthToRead,MarkerToStartReading=@markerToStartReading,MarkerToStopReading=@markerToStopReading,NormalizationContainerId=@normalizationContainerId,Page=@page,Active=@active,ReleaseId=@releaseid,FileId=@fileid,FieldId=@fieldid,FingerprintId=@fingerprintid,KeywordStatus=@keywordstatus,DoctypeFingerprintId=@doctypeFingerprintId,DoctypeId=@doctypeId WHERE Id=@id;";
                         break;
-                    case FieldtableType.Simple:
+                    case FieldtableType.Supplier:
                         sqlCommand = "UPDATE Fieldtable_Supplier SET Regex=@regex,Region=@region,Fieldregion=@fieldregion,Keywordvalue=@keywordvalue,Alignment=@alignment,Startposition=@offset,TextLengthToRead=@textLengthToRead,MarkerToStartReading=@markerToStartReading,MarkerToStopReading=@markerToStopReading,NormalizationContainerId=@normalizationContainerId,Page=@page,Active=@active,ReleaseId=@releaseid,FileId=@fileid,FieldId=@fieldid,FingerprintId=@fingerprintid,KeywordStatus=@keywordstatus,DoctypeFingerprintId=@doctypeFingerprintId,DoctypeId=@doctypeId WHERE Id=@id;";
                         break;
                     default:
@@ -349,7 +349,7 @@ namespace valreza.Learning.Data.Repositories
                     case FieldtableType.Cloud:
                         sqlCommand = "DELETE FROM Fieldtable_Cloud WHERE Id=@id;";
                         break;
-                    case FieldtableType.Simple:
+                    case FieldtableType.Supplier:
                         sqlCommand = "DELETE FROM Fieldtable_Supplier WHERE Id=@id;";
                         break;
                     default:
@@ -382,7 +382,7 @@ namespace valreza.Learning.Data.Repositories
                         // cloud field
                         sqlCommand = "SELECT * FROM Fieldtable_Cloud WHERE Id=@id;";
                         break;
-                    case FieldtableType.Simple:
+                    case FieldtableType.Supplier:
                         // supplier field
                         sqlCommand = "SELECT * FROM Fieldtable_Supplier WHERE Id=@id;";
                         break;
@@ -694,7 +694,7 @@ namespace valreza.Learning.Data.Repositories
                 case FieldtableType.Cloud:
                     tableName = "Fieldtable_Cloud";
                     break;
-                case FieldtableType.Simple:
+                case FieldtableType.Supplier:
                     tableName = "Fieldtable_Supplier";
                     break;
                 default:

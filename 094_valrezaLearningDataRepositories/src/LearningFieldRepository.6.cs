@@ -21,7 +21,7 @@ namespace valreza.Learning.Data.Repositories
         /// Loads every supplier-table field trained for one release, in reader order, as
         /// LearningField objects. Absent numeric ids come back as -1, NormalizationContainerId as
         /// 0, regions as Rectangle.Empty, alignment as Alignment.None and keyword status as
-        /// KeywordStatus.Default. A release with no rows yields an empty list, not null.
+        /// KeywordStatus.Unknown. A release with no rows yields an empty list, not null.
         /// </summary>
         public List<LearningField> GetLearningFieldsForRelease(int releaseId)
         {
@@ -75,7 +75,7 @@ namespace valreza.Learning.Data.Repositories
                                 FingerprintId = (dataReader["FingerprintId"] != null && ((dataReader["FingerprintId"] != DBNull.Value))) ? Convert.ToInt32(dataReader["FingerprintId"]) : -1,
                                 FieldId = (dataReader["FieldId"] != null && ((dataReader["FieldId"] != DBNull.Value))) ? Convert.ToInt32(dataReader["FieldId"]) : -1,
                                 FileId = (dataReader["FileId"] != null && ((dataReader["FileId"] != DBNull.Value))) ? Convert.ToInt32(dataReader["FileId"]) : -1,
-                                KeywordStatus = (dataReader["KeywordStatus"] != null && ((dataReader["KeywordStatus"] != DBNull.Value))) ? (KeywordStatus)Enum.Parse(typeof(KeywordStatus), dataReader["KeywordStatus"].ToString()) : KeywordStatus.Default,
+                                KeywordStatus = (dataReader["KeywordStatus"] != null && ((dataReader["KeywordStatus"] != DBNull.Value))) ? (KeywordStatus)Enum.Parse(typeof(KeywordStatus), dataReader["KeywordStatus"].ToString()) : KeywordStatus.Unknown,
                                 DoctypeFingerprintId = (dataReader["DoctypeFingerprintId"] != null && ((dataReader["DoctypeFingerprintId"] != DBNull.Value))) ? Convert.ToInt32(dataReader["DoctypeFingerprintId"]) : -1,
                                 DoctypeId = (dataReader["DoctypeId"] != null && ((dataReader["DoctypeId"] != DBNull.Value))) ? Convert.ToInt32(dataReader["DoctypeId"]) : -1,
                             };
@@ -235,7 +235,7 @@ namespace valreza.Learning.Data.Repositories
                                 FingerprintId = (dataReader["FingerprintId"] != null && ((dataReader["FingerprintId"] != DBNull.Value))) ? Convert.ToInt32(dataReader["FingerprintId"]) : -1,
                                 FieldId = (dataReader["FieldId"] != null && ((dataReader["FieldId"] != DBNull.Value))) ? Convert.ToInt32(dataReader["FieldId"]) : -1,
                                 DoctypeId = (dataReader["DoctypeId"] != null && ((dataReader["DoctypeId"] != DBNull.Value))) ? Convert.ToInt32(dataReader["DoctypeId"]) : -1,
-                                KeywordStatus = (dataReader["KeywordStatus"] != null && ((dataReader["KeywordStatus"] != DBNull.Value))) ? (KeywordStatus)Enum.Parse(typeof(KeywordStatus), dataReader["KeywordStatus"].ToString()) : KeywordStatus.Default,
+                                KeywordStatus = (dataReader["KeywordStatus"] != null && ((dataReader["KeywordStatus"] != DBNull.Value))) ? (KeywordStatus)Enum.Parse(typeof(KeywordStatus), dataReader["KeywordStatus"].ToString()) : KeywordStatus.Unknown,
                                 DoctypeFingerprintId = (dataReader["DoctypeFingerprintId"] != null && ((dataReader["DoctypeFingerprintId"] != DBNull.Value))) ? Convert.ToInt32(dataReader["DoctypeFingerprintId"]) : -1
                             };
 
@@ -314,7 +314,7 @@ namespace valreza.Learning.Data.Repositories
                                 FingerprintId = (dataReader["FingerprintId"] != null && ((dataReader["FingerprintId"] != DBNull.Value))) ? Convert.ToInt32(dataReader["FingerprintId"]) : -1,
                                 FieldId = (dataReader["FieldId"] != null && ((dataReader["FieldId"] != DBNull.Value))) ? Convert.ToInt32(dataReader["FieldId"]) : -1,
                                 DoctypeId = (dataReader["DoctypeId"] != null && ((dataReader["DoctypeId"] != DBNull.Value))) ? Convert.ToInt32(dataReader["DoctypeId"]) : -1,
-                                KeywordStatus = (dataReader["KeywordStatus"] != null && ((dataReader["KeywordStatus"] != DBNull.Value))) ? (KeywordStatus)Enum.Parse(typeof(KeywordStatus), dataReader["KeywordStatus"].ToString()) : KeywordStatus.Default,
+                                KeywordStatus = (dataReader["KeywordStatus"] != null && ((dataReader["KeywordStatus"] != DBNull.Value))) ? (KeywordStatus)Enum.Parse(typeof(KeywordStatus), dataReader["KeywordStatus"].ToString()) : KeywordStatus.Unknown,
                                 DoctypeFingerprintId = (dataReader["DoctypeFingerprintId"] != null && ((dataReader["DoctypeFingerprintId"] != DBNull.Value))) ? Convert.ToInt32(dataReader["DoctypeFingerprintId"]) : -1
                             };
 

@@ -160,7 +160,7 @@ namespace valreza.Learning.Data.Repositories
                     FingerprintId = Has(dataReader, "FingerprintId") ? Convert.ToInt32(dataReader["FingerprintId"]) : -1,
                     FieldId = Has(dataReader, "FieldId") ? Convert.ToInt32(dataReader["FieldId"]) : -1,
                     DoctypeId = Has(dataReader, "DoctypeId") ? Convert.ToInt32(dataReader["DoctypeId"]) : -1,
-                    KeywordStatus = Has(dataReader, "KeywordStatus") ? (KeywordStatus)Enum.Parse(typeof(KeywordStatus), dataReader["KeywordStatus"].ToString()) : KeywordStatus.Default,
+                    KeywordStatus = Has(dataReader, "KeywordStatus") ? (KeywordStatus)Enum.Parse(typeof(KeywordStatus), dataReader["KeywordStatus"].ToString()) : KeywordStatus.Unknown,
                     DoctypeFingerprintId = Has(dataReader, "DoctypeFingerprintId") ? Convert.ToInt32(dataReader["DoctypeFingerprintId"]) : -1
                 });
             }

@@ -120,7 +120,7 @@ namespace valreza.Learning.Data.Repositories
                 else if (recognizedValid)
                     recoResult.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.SafeMatch);
                 else if (resultPlausible)
-                    recoResult.Validity = new ValidityContainer(ValidityState.Checked, ValiditySource.SafeMatch);
+                    recoResult.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.SafeMatch);
                 cell = reader["AlternativeCount"];
                 recoResult.AlternativeCount = (cell != null && cell != DBNull.Value) ? Convert.ToInt32(cell) : 0;
                 cell = reader["InternalFormat"];

@@ -219,7 +219,7 @@ namespace valreza.Learning.Data.Repositories
             try
             {
                 string sqlCommand = null;
-                if (source == RecognitionSource.Cloud)
+                if (source == RecognitionSource.FormTraining)
                 {
                     sqlCommand = "SELECT TOP 1 Id FROM RecognitionFieldResults WITH (NOLOCK) WHERE FieldTableCloudId=@lfid AND ArchiveId=@archid AND Page=@page;";
                 }
@@ -372,7 +372,7 @@ namespace valreza.Learning.Data.Repositories
 
                     // The cloud field-table id is stored only for Cloud hits, and only when
                     // greater than 0. Otherwise it is NULL.
-                    val = result.FieldTableCloudId > 0 && result.RecognitionSource == RecognitionSource.Cloud
+                    val = result.FieldTableCloudId > 0 && result.RecognitionSource == RecognitionSource.FormTraining
                         ? result.FieldTableCloudId
                         : Convert.DBNull;
                     dbParameter = Database.GetDbParameter("cloudid", val, DBConnection.Connection);
@@ -662,7 +662,7 @@ namespace valreza.Learning.Data.Repositories
                 string fieldName = null;
                 switch (tableType)
                 {
-                    case FieldtableType.Local:
+                    case FieldtableType.Supplier:
                         fieldName = "LearningFieldId";
                         break;
                     case FieldtableType.Cloud:
@@ -869,7 +869,7 @@ namespace valreza.Learning.Data.Repositories
                         DBConnection.Connection);
                     comm.Parameters.Add(dbParameter);
 
-                    val = result.FieldTableCloudId > 0 && result.RecognitionSource == RecognitionSource.Cloud
+                    val = result.FieldTableCloudId > 0 && result.RecognitionSource == RecognitionSource.FormTraining
                         ? result.FieldTableCloudId
                         : Convert.DBNull;
                     dbParameter = Database.GetDbParameter("cloudid", val, DBConnection.Connection);
@@ -973,7 +973,7 @@ namespace valreza.Learning.Data.Repositories
             // does not parse, stays AbbyyOcr; a parseable name replaces it.
             if (val == null || val.ToString() != "Unknown")
             {
-                result.OcrSource = OcrType.AbbyyOcr;
+                result.OcrSource = OcrType.Abbyy;
 
                 if (val != null && val != DBNull.Value)
                 {
@@ -1095,7 +1095,7 @@ namespace valreza.Learning.Data.Repositories
             val = reader["OCRSource"];
             if (val == null || val.ToString() != "Unknown")
             {
-                result.OcrSource = OcrType.AbbyyOcr;
+                result.OcrSource = OcrType.Abbyy;
 
                 if (val != null && val != DBNull.Value)
                 {
@@ -2176,7 +2176,7 @@ namespace valreza.Learning.Data.Repositories
                 // RecognizedDmsFingerprintId. Both are aliased to FingerprintId for the reader.
                 switch (fieldtableType)
                 {
-                    case FieldtableType.Local:
+                    case FieldtableType.Supplier:
                         sqlCommand = "SELECT [VariantFingerprintId] as FingerprintId FROM RecognitionDocResults WHERE ArchiveId=@archiveid;";
                         break;
 
@@ -2798,14 +2798,14 @@ namespace valreza.Learning.Data.Repositories
                 else
                 {
                     if (result.OcrSource == OcrType.Unknown
-                        || (result.OcrSource == OcrType.AbbyyOcr
+                        || (result.OcrSource == OcrType.Abbyy
                             && result.RecognitionSource.NeedsRecognitonFromImage()))
                     {
                         _log.ErrorFormat("OcrSource wurde nicht gesetzt! Field: {0} Text: {1} RecSource:{2}", result.FieldName, result.Text, result.RecognitionSource);
                     }
                 }
 
-                if (result.Validity.State == ValidityState.Unset)
+                if (result.Validity.State == ValidityState.Unknown)
                 {
                     _log.Warn("ValidityState wurde nicht gesetzt!");
                 }

@@ -128,14 +128,14 @@ namespace valreza.Learning.Data.Repositories
         }
 
         /// <summary>
-        /// Maps one reader row by column name. AddressType.Supplier passed to the constructor is
+        /// Maps one reader row by column name. AddressType.Sender passed to the constructor is
         /// replaced a few lines below by the stored AddressType column.
         /// </summary>
         private StatisticMonitorResult GetStatisticMonitorResultFromReader(IDataReader reader)
         {
             // Column names are spelled as in the table, for example "CountDarkprocessing" and
             // "AddressFreeformPercent", not as the property names.
-            var result = new StatisticMonitorResult(AddressType.Supplier);
+            var result = new StatisticMonitorResult(AddressType.Sender);
             result.Id = reader.GetFromReader<int>("Id");
             result.Name = reader.GetFromReader<string>("Name");
             result.Number = reader.GetFromReader<string>("Number");
@@ -256,7 +256,7 @@ namespace valreza.Learning.Data.Repositories
             if (supplierMonitorResult.AddressType == AddressType.Client)
             {
                 supplierMonitorResult.ClientId = Client.NonClientId;
-            }else if (supplierMonitorResult.AddressType == AddressType.Supplier)
+            }else if (supplierMonitorResult.AddressType == AddressType.Sender)
             {
                 // For suppliers the number must begin with K, D, M or F. A wrong prefix is only
                 // logged and the save still goes ahead. A null Number throws here.

@@ -735,7 +735,7 @@ groupValueList + "'";
                     !string.IsNullOrWhiteSpace(valueListType)
                     ? (Domain.ValueObjects.Recognition.ValueListType.Value)Enum.Parse(
                         typeof(Domain.ValueObjects.Recognition.ValueListType.Value), valueListType)
-                    : Domain.ValueObjects.Recognition.ValueListType.Value.Default;
+                    : Domain.ValueObjects.Recognition.ValueListType.Value.SimpleList;
                 list.ListType = listTypeValue;
             }
 

@@ -99,9 +99,9 @@ namespace valreza.Workflow.Dispatcher
             // Reaching Export counts as success regardless of the document's flags.
             if (StationType2.Export == settingsData.Type)
             {
-                statusResult = DocumentStatus.DoneSuccessfully;
+                statusResult = DocumentStatus.Exported;
             }
-            else if (StationType2.OCR == settingsData.Type)
+            else if (StationType2.Ocr == settingsData.Type)
             {
                 if (IsDocumentComplete(documentContainer))
                 {
@@ -208,7 +208,7 @@ namespace valreza.Workflow.Dispatcher
             }
             else if (StationType2.Export == settingsData.Type)
             {
-                if (DocumentStatus.DoneSuccessfully == statusIn) result = true;
+                if (DocumentStatus.Exported == statusIn) result = true;
             }
             return result;
         }

@@ -61,7 +61,7 @@ namespace valreza.Workflow.Dispatcher
             }
 
             var t = settingsData.Type;
-            if (t == StationType2.OCR)
+            if (t == StationType2.Ocr)
             {
                 #region OCR
                 // At OCR, Pending and PendingIndexing both go to remote indexing, while

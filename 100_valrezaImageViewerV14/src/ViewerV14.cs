@@ -214,7 +214,7 @@ namespace valreza.ImageViewer.V14
         {
             get
             {
-                return ViewerType.V14;
+                return ViewerType.GDPictureV14;
             }
         }
 
@@ -398,11 +398,11 @@ namespace valreza.ImageViewer.V14
                 switch (gdViewer.MouseMode)
                 {
                     case ViewerMouseMode.None:
-                        return MouseMode.None;
+                        return MouseMode.Cursor;
                     case ViewerMouseMode.Pan:
-                        return MouseMode.Pan;
+                        return MouseMode.MouseModeDefault;
                     case ViewerMouseMode.SelectRegion:
-                        return MouseMode.SelectRegion;
+                        return MouseMode.MouseModeAreaSelection;
                     case ViewerMouseMode.CustomShape:
                         return MouseMode.CustomShape;
                     default:
@@ -413,13 +413,13 @@ namespace valreza.ImageViewer.V14
             {
                 switch (value)
                 {
-                    case MouseMode.None:
+                    case MouseMode.Cursor:
                         gdViewer.MouseMode = ViewerMouseMode.None;
                         break;
-                    case MouseMode.Pan:
+                    case MouseMode.MouseModeDefault:
                         gdViewer.MouseMode = ViewerMouseMode.Pan;
                         break;
-                    case MouseMode.SelectRegion:
+                    case MouseMode.MouseModeAreaSelection:
                         gdViewer.MouseMode = ViewerMouseMode.SelectRegion;
                         break;
                     case MouseMode.CustomShape:
@@ -442,11 +442,11 @@ namespace valreza.ImageViewer.V14
                 switch (gdViewer.MouseWheelMode)
                 {
                     case ViewerMouseWheelMode.Zoom:
-                        return MouseWheelMode.Zoom;
+                        return MouseWheelMode.MouseWheelModeZoom;
                     case ViewerMouseWheelMode.Scroll:
-                        return MouseWheelMode.Scroll;
+                        return MouseWheelMode.MouseWheelModeVerticalScroll;
                     case ViewerMouseWheelMode.NextPage:
-                        return MouseWheelMode.NextPage;
+                        return MouseWheelMode.MouseWheelModePageChange;
                     default:
                         throw new InvalidEnumArgumentException(gdViewer.MouseWheelMode.ToString());
                 }
@@ -455,13 +455,13 @@ namespace valreza.ImageViewer.V14
             {
                 switch (value)
                 {
-                    case MouseWheelMode.Zoom:
+                    case MouseWheelMode.MouseWheelModeZoom:
                         gdViewer.MouseWheelMode = ViewerMouseWheelMode.Zoom;
                         break;
-                    case MouseWheelMode.Scroll:
+                    case MouseWheelMode.MouseWheelModeVerticalScroll:
                         gdViewer.MouseWheelMode = ViewerMouseWheelMode.Scroll;
                         break;
-                    case MouseWheelMode.NextPage:
+                    case MouseWheelMode.MouseWheelModePageChange:
                         gdViewer.MouseWheelMode = ViewerMouseWheelMode.NextPage;
                         break;
                     default:

@@ -23,12 +23,6 @@ namespace valreza.ImageViewer.ExternalViewer
 
     GDPictureV14 = 4,
 
-    GdPicture = GDPictureV8,
-
-    Gdpicture12 = GDPictureV12,
-
-    V14 = GDPictureV14,
-
     None = 5
   }
 
@@ -525,41 +519,10 @@ namespace valreza.ImageViewer.ExternalViewer
 
     MouseModeMagnifier = 3,
 
-    ViewerMouseModeMouseSelection = MouseModeAreaSelection,
-
-    ViewerMouseModeZoomNoMagnifier = MouseModeAreaZooming,
-
-    ViewerMouseModeMouseActivation = MouseModeDefault,
-
-    ViewerMouseModeMagnifier = MouseModeMagnifier,
-
-    Area = MouseModeAreaSelection,
-
-    SelectRegion = MouseModeAreaSelection,
-
-    Pan = MouseModeDefault,
-
-    Magnifier = MouseModeMagnifier,
-
     Cursor = 4,
-
-    None = Cursor,
 
     CustomShape = 5,
 
-    eMM_ZoomSelect = MouseModeAreaSelection,
-
-    SelectMode = MouseModeAreaSelection,
-
-    CREATE_RECTANGLE = MouseModeAreaSelection,
-
-    MAGNIFIER = MouseModeMagnifier,
-
-    PAN = Pan,
-
-    NONE = None,
-
-    NoMouseAction = None
   }
 
   /// <summary>
@@ -574,25 +537,8 @@ namespace valreza.ImageViewer.ExternalViewer
 
     MouseWheelModeZoom = 2,
 
-    ViewerMouseWheelModeOriginal = MouseWheelModePageChange,
-
-    ViewerMouseWheelModeVerticalScrollBar = MouseWheelModeVerticalScroll,
-
-    ViewerMouseWheelModeZoom = MouseWheelModeZoom,
-
-    NextPage = MouseWheelModePageChange,
-
-    Scroll = MouseWheelModeVerticalScroll,
-
-    Zoom = MouseWheelModeZoom,
-
     None = 3,
 
-    eMWM_Zoom = MouseWheelModeZoom,
-
-    ZOOM = MouseWheelModeZoom,
-
-    PAN = MouseWheelModeVerticalScroll
   }
 
   public class ExternalViewer : ControlBase, IDisposable

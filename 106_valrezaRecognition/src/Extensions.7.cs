@@ -40,19 +40,19 @@ namespace valreza.Recognition
                     return new ValbeNor.Recognition.FieldValidator.ValidationDate { preCorrection = usePreCorrection ? new SimpleCorrections { Replaces = ",=.| =|:=." } : null };
                 case FieldType.Email:
                     return new ValidationEmail();
-                case FieldType.PONumber:
+                case FieldType.PoNumber:
                     return new ValidationPONumber();
                 case FieldType.Sentence:
                     return new ValidationShortSentence();
                 case FieldType.Street:
                     return new ValidationStreet { preCorrection = usePreCorrection ? new SimpleCorrections { Replaces = "" } : null };
-                case FieldType.PhoneFax:
+                case FieldType.TelNo:
                     return new ValidationPhoneFax();
-                case FieldType.ZipCode:
+                case FieldType.Zip:
                     return new ValidationZipCode();
                 case FieldType.Number:
                     return new ValidationNumber();
-                case FieldType.Article:
+                case FieldType.ArticleNumber:
                     return new ValbeNor.Recognition.FieldValidator.ValidationArticleNo();
                 case FieldType.Character:
                     return new ValidationAnyCharacter();
@@ -83,19 +83,19 @@ namespace valreza.Recognition
                     return new ValbeNor.Recognition.FieldValidator.ValidationDate { preCorrection = usePreCorrection ? new SimpleCorrections { Replaces = ",=.| =|:=." } : null };
                 case FieldType.Email:
                     return new ValidationEmail();
-                case FieldType.PONumber:
+                case FieldType.PoNumber:
                     return new ValidationPONumber();
                 case FieldType.Sentence:
                     return new ValidationShortSentence();
                 case FieldType.Street:
                     return new ValidationStreet { preCorrection = usePreCorrection ? new SimpleCorrections { Replaces = "" } : null };
-                case FieldType.PhoneFax:
+                case FieldType.TelNo:
                     return new ValidationPhoneFax();
-                case FieldType.ZipCode:
+                case FieldType.Zip:
                     return new ValidationZipCode();
                 case FieldType.Number:
                     return new ValidationNumber();
-                case FieldType.Article:
+                case FieldType.ArticleNumber:
                     return new ValbeNor.Recognition.FieldValidator.ValidationInvoiceNo();
                 case FieldType.Character:
                     return new ValidationAnyCharacter();
@@ -127,19 +127,19 @@ namespace valreza.Recognition
                     return new ValbeNor.Recognition.FieldValidator.ValidationDate { preCorrection = usePreCorrection ? new SimpleCorrections { Replaces = ",=.| =|:=.|;=." } : null };
                 case FieldType.Email:
                     return new ValidationEmail();
-                case FieldType.PONumber:
+                case FieldType.PoNumber:
                     return new ValidationPONumber();
                 case FieldType.Sentence:
                     return new ValidationShortSentence();
                 case FieldType.Street:
                     return new ValidationStreetLearning { preCorrection = usePreCorrection ? new SimpleCorrections { Replaces = "" } : null };
-                case FieldType.PhoneFax:
+                case FieldType.TelNo:
                     return new ValidationPhoneFax();
-                case FieldType.ZipCode:
+                case FieldType.Zip:
                     return new ValidationZipCode();
                 case FieldType.Number:
                     return new ValidationNumberExtended { preCorrection = usePreCorrection ? new SimpleCorrections { Replaces = " =.|:=" } : null };
-                case FieldType.Article:
+                case FieldType.ArticleNumber:
                     return new ValbeNor.Recognition.FieldValidator.ValidationInvoiceNo();
                 case FieldType.Character:
                     return new ValidationAnyCharacter();
@@ -173,19 +173,19 @@ namespace valreza.Recognition
                     return new ValbeNor.Recognition.FieldValidator.ValidationDate();
                 case FieldType.Email:
                     return new ValidationEmail();
-                case FieldType.PONumber:
+                case FieldType.PoNumber:
                     return new ValidationPONumber();
                 case FieldType.Sentence:
                     return new ValidationShortSentence();
                 case FieldType.Street:
                     return new ValidationStreet();
-                case FieldType.PhoneFax:
+                case FieldType.TelNo:
                     return new ValidationPhoneFax();
-                case FieldType.ZipCode:
+                case FieldType.Zip:
                     return new ValidationZipCode();
                 case FieldType.Number:
                     return new ValidationNumber();
-                case FieldType.Article:
+                case FieldType.ArticleNumber:
                     return new ValbeNor.Recognition.FieldValidator.ValidationArticleNo();
                 case FieldType.Character:
                     return new ValidationAnyCharacter();
@@ -216,19 +216,19 @@ namespace valreza.Recognition
                     return new ValbeNor.Recognition.FieldValidator.ValidationDate();
                 case FieldType.Email:
                     return new ValidationEmail();
-                case FieldType.PONumber:
+                case FieldType.PoNumber:
                     return new ValidationPONumber();
                 case FieldType.Sentence:
                     return new ValidationShortSentence();
                 case FieldType.Street:
                     return new ValidationStreet();
-                case FieldType.PhoneFax:
+                case FieldType.TelNo:
                     return new ValidationPhoneFax();
-                case FieldType.ZipCode:
+                case FieldType.Zip:
                     return new ValidationZipCode();
                 case FieldType.Number:
                     return new ValidationNumber();
-                case FieldType.Article:
+                case FieldType.ArticleNumber:
                     return new ValbeNor.Recognition.FieldValidator.ValidationInvoiceNo();
                 case FieldType.Character:
                     return new ValidationAnyCharacter();

@@ -200,7 +200,7 @@ namespace valreza.Recognition
             {
                 if (ignoreCase)
                 {
-                    if (StaticVariables.FuzzySearch.AreWordsEqualByLevenshteinWithoutCase(refValue, wordFromRecognition, minPoints, FieldType.None))
+                    if (StaticVariables.FuzzySearch.AreWordsEqualByLevenshteinWithoutCase(refValue, wordFromRecognition, minPoints, FieldType.Custom))
                     {
                         return refValue;
                     }
@@ -315,7 +315,7 @@ namespace valreza.Recognition
             List<MatchItem> matchItems = new List<MatchItem>();
             foreach (var item in items)
             {
-                var percent = StaticVariables.FuzzySearch.GetPercentMatching(text.Replace(" ", ""), item.Text.Replace(" ", ""), FieldType.None);
+                var percent = StaticVariables.FuzzySearch.GetPercentMatching(text.Replace(" ", ""), item.Text.Replace(" ", ""), FieldType.Custom);
                 if (percent >= tresholdPercent)
                 {
                     matchItems.Add(new MatchItem() { Item = item, PercentWithoutSpecialChars = percent });
@@ -332,7 +332,7 @@ namespace valreza.Recognition
                 int percentMax = 0;
                 foreach (var text in texts)
                 {
-                    var percent = StaticVariables.FuzzySearch.GetPercentMatching(text.Replace(" ", ""), item.Text.Replace(" ", ""), FieldType.None);
+                    var percent = StaticVariables.FuzzySearch.GetPercentMatching(text.Replace(" ", ""), item.Text.Replace(" ", ""), FieldType.Custom);
 
                     if (percent > percentMax)
                     {

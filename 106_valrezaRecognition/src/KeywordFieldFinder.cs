@@ -838,7 +838,7 @@ namespace valreza.Recognition
                     return false;
                 case FieldType.FileMakerIdNumber:
                     return false;
-                case FieldType.EMailAddress:
+                case FieldType.Email:
                     return false;
                 case FieldType.Date:
                     return false;
@@ -846,7 +846,7 @@ namespace valreza.Recognition
                     return false;
                 case FieldType.MatchCode:
                     return false;
-                case FieldType.PhoneFax:
+                case FieldType.TelNo:
                     return true;
                 case FieldType.VatNumber:
                     return false;

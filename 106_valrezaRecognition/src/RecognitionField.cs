@@ -1303,7 +1303,7 @@ namespace valreza.Recognition
         /// </summary>
         private void addOcrItemToResults(OcrItem item, List<RecognitionResult> DestinationList, int Confidence, RecognitionType RecognitionType)
         {
-            RecognitionResult value = new RecognitionResult(RecognitionSource.OCR);
+            RecognitionResult value = new RecognitionResult(RecognitionSource.Ocr);
                 value = item.ToRecognitionResult(ItemName, Confidence, RecognitionType, Identifier);
                 value.LinkedOcrItem = item;
                 value.Points = Confidence;

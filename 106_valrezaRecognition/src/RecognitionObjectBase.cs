@@ -1000,7 +1000,7 @@ namespace valreza.Recognition
         /// </summary>
         public valreza.CaptureThis.Common.Recognition.RecognitionResult CreateRecognitionResult(string text, string fieldname, valreza.CaptureThis.Common.Recognition.RecognitionType recognitiontype, AF.Common.PageOcr.OcrItem innerItem)
         {
-            var result = new valreza.CaptureThis.Common.Recognition.RecognitionResult(valreza.CaptureThis.Common.Recognition.RecognitionSource.User);
+            var result = new valreza.CaptureThis.Common.Recognition.RecognitionResult(valreza.CaptureThis.Common.Recognition.RecognitionSource.InputScreen);
             result.LinkedOcrItem = innerItem;
             result.RecognitionType = recognitiontype;
             
@@ -1014,7 +1014,7 @@ namespace valreza.Recognition
 
         public valreza.CaptureThis.Common.Recognition.RecognitionResult CreateRecognitionResult(string text, Rectangle region, string fieldname, valreza.CaptureThis.Common.Recognition.RecognitionType recognitiontype = valreza.CaptureThis.Common.Recognition.RecognitionType.Unknown)
         {
-            var result = new valreza.CaptureThis.Common.Recognition.RecognitionResult(valreza.CaptureThis.Common.Recognition.RecognitionSource.User);
+            var result = new valreza.CaptureThis.Common.Recognition.RecognitionResult(valreza.CaptureThis.Common.Recognition.RecognitionSource.InputScreen);
             result.Text = text;
             result.Region = region;
             result.RecognitionType = recognitiontype;

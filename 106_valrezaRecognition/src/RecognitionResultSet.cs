@@ -204,7 +204,7 @@ namespace valreza.Recognition
             cell = new LineItemDataCell();
             recResult = new RecognitionResult(RecognitionSource.DocumentProperties);
             recResult.Text = "1234";
-            recResult.Validity = new ValidityContainer(ValidityState.ValidatedByUser,
+            recResult.Validity = new ValidityContainer(ValidityState.SafeByUser,
                                                        ValiditySource.ValidationBlock,
                                                        MatchingValidity.Unknown);
             recResult.Region = new Rectangle(200, 200, 100, 50);
@@ -214,7 +214,7 @@ namespace valreza.Recognition
             cell = new LineItemDataCell();
             recResult = new RecognitionResult(RecognitionSource.DocumentProperties);
             recResult.Text = "1";
-            recResult.Validity = new ValidityContainer(ValidityState.ValidatedByUser,
+            recResult.Validity = new ValidityContainer(ValidityState.SafeByUser,
                                                        ValiditySource.ValidationBlock,
                                                        MatchingValidity.Unknown);
             recResult.Region = new Rectangle(400, 200, 100, 50);
@@ -224,7 +224,7 @@ namespace valreza.Recognition
             cell = new LineItemDataCell();
             recResult = new RecognitionResult(RecognitionSource.DocumentProperties);
             recResult.Text = "10.00";
-            recResult.Validity = new ValidityContainer(ValidityState.ValidatedByUser,
+            recResult.Validity = new ValidityContainer(ValidityState.SafeByUser,
                                                        ValiditySource.ValidationBlock,
                                                        MatchingValidity.Unknown);
             recResult.Page = 1;
@@ -235,7 +235,7 @@ namespace valreza.Recognition
             cell = new LineItemDataCell();
             recResult = new RecognitionResult(RecognitionSource.DocumentProperties);
             recResult.Text = "20.00";
-            recResult.Validity = new ValidityContainer(ValidityState.ValidatedByUser,
+            recResult.Validity = new ValidityContainer(ValidityState.SafeByUser,
                                                        ValiditySource.ValidationBlock,
                                                        MatchingValidity.Unknown);
             recResult.Region = new Rectangle(800, 200, 100, 50);
@@ -249,7 +249,7 @@ namespace valreza.Recognition
             cell = new LineItemDataCell();
             recResult = new RecognitionResult(RecognitionSource.DocumentProperties);
             recResult.Text = "AB24";
-            recResult.Validity = new ValidityContainer(ValidityState.ValidatedByUser,
+            recResult.Validity = new ValidityContainer(ValidityState.SafeByUser,
                                                        ValiditySource.ValidationBlock,
                                                        MatchingValidity.Unknown);
             recResult.Region = new Rectangle(200, 400, 100, 50);
@@ -259,7 +259,7 @@ namespace valreza.Recognition
             cell = new LineItemDataCell();
             recResult = new RecognitionResult(RecognitionSource.DocumentProperties);
             recResult.Text = "1";
-            recResult.Validity = new ValidityContainer(ValidityState.ValidatedByUser,
+            recResult.Validity = new ValidityContainer(ValidityState.SafeByUser,
                                                        ValiditySource.ValidationBlock,
                                                        MatchingValidity.Unknown);
             recResult.Region = new Rectangle(400, 400, 100, 50);
@@ -269,7 +269,7 @@ namespace valreza.Recognition
             cell = new LineItemDataCell();
             recResult = new RecognitionResult(RecognitionSource.DocumentProperties);
             recResult.Text = "10.00";
-            recResult.Validity = new ValidityContainer(ValidityState.ValidatedByUser,
+            recResult.Validity = new ValidityContainer(ValidityState.SafeByUser,
                                                        ValiditySource.ValidationBlock,
                                                        MatchingValidity.Unknown);
             recResult.Region = new Rectangle(600, 400, 100, 50);
@@ -454,7 +454,7 @@ namespace valreza.Recognition
                 {
                     // States are compared by enum order, so every state ordered below
                     // ValidatedByUser counts as invalid.
-                    if (Fields[fieldConfig.ItemName].Validity.State < ValidityState.ValidatedByUser)
+                    if (Fields[fieldConfig.ItemName].Validity.State < ValidityState.SafeByUser)
                     {
                         messages.Add("Field " + fieldConfig.ItemName + " is not valid");
                         return false;
@@ -467,7 +467,7 @@ namespace valreza.Recognition
                 {
                     if (Fields.ContainsKey(fieldConfig.ItemName))
                     {
-                        if (Fields[fieldConfig.ItemName].Validity.State < ValidityState.ValidatedByUser)
+                        if (Fields[fieldConfig.ItemName].Validity.State < ValidityState.SafeByUser)
                         {
                             messages.Add("Field " + fieldConfig.ItemName + " is not valid");
                             return false;
@@ -497,7 +497,7 @@ namespace valreza.Recognition
                 {
                     foreach (RecognitionResult res in results)
                     {
-                        if (res.Validity.State < ValidityState.ValidatedByUser)
+                        if (res.Validity.State < ValidityState.SafeByUser)
                         {
                             messages.Add("Field " + res.ItemName + " is not valid");
                             valid = false;
@@ -513,7 +513,7 @@ namespace valreza.Recognition
                     {
                         foreach (RecognitionResult res in results)
                         {
-                            if (res.Validity.State < ValidityState.ValidatedByUser)
+                            if (res.Validity.State < ValidityState.SafeByUser)
                             {
                                 messages.Add("Field " + res.ItemName + " is not valid");
                                 valid = false;

@@ -154,11 +154,11 @@ namespace valreza.DocumentClassifier
 
             if (useSingleWord)
             {
-                items = document.GetItemsAtRectangles(reagions, WordType.SINGLEWORD);
+                items = document.GetItemsAtRectangles(reagions, WordType.Word);
             }
             else
             {
-                items = document.GetItemsAtRectangles(reagions, WordType.WORD);
+                items = document.GetItemsAtRectangles(reagions, WordType.ShortGroup);
             }
 
 

@@ -99,11 +99,11 @@ namespace valreza.DocumentClassifier
             if (useSingleWord)
             {
                 // Both branches read whole lines, so UseSingleWord does not change what is read.
-                items = document.GetItemsAtRectangles(reagions, WordType.LINE);
+                items = document.GetItemsAtRectangles(reagions, WordType.LongGroup);
             }
             else
             {
-                items = document.GetItemsAtRectangles(reagions, WordType.LINE);
+                items = document.GetItemsAtRectangles(reagions, WordType.LongGroup);
             }
 
 

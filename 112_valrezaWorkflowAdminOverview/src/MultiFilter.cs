@@ -70,7 +70,7 @@ namespace valreza.Workflow.Admin.Overview
                 {
                     // Because of the "D" format, CStatus holds the numeric enum value as text, not
                     // the name.
-                    CStatus = DocumentStatus.Enable.ToString("D");
+                    CStatus = DocumentStatus.Ready.ToString("D");
                 }
                 else if (dd.cbxColStatusFilter.SelectedIndex == 2)
                 {
@@ -78,7 +78,7 @@ namespace valreza.Workflow.Admin.Overview
                 }
                 else if (dd.cbxColStatusFilter.SelectedIndex == 3)
                 {
-                    CStatus = DocumentStatus.Halt.ToString("D");
+                    CStatus = DocumentStatus.ManualInput.ToString("D");
                 }
                 else if (dd.cbxColStatusFilter.SelectedIndex == 4)
                 {
@@ -86,7 +86,7 @@ namespace valreza.Workflow.Admin.Overview
                 }
                 else if (dd.cbxColStatusFilter.SelectedIndex == 5)
                 {
-                    CStatus = DocumentStatus.Finish.ToString("D");
+                    CStatus = DocumentStatus.Exported.ToString("D");
                 }
             }
 

@@ -940,7 +940,7 @@ namespace valreza.Workflow.Admin.Overview
         private void InvalidateSelected_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             // "D" formats the enum as its numeric value, which is what is sent to the host.
-            actionChangeStatus(DocumentStatus.D_INVALID.ToString("D"));
+            actionChangeStatus(DocumentStatus.Error.ToString("D"));
         }
 
         private void InvalidateSelected_Enabled(object sender, CanExecuteRoutedEventArgs e)
@@ -950,7 +950,7 @@ namespace valreza.Workflow.Admin.Overview
         }
         private void SuspendSelected_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            actionChangeStatus(DocumentStatus.D_MANUALREPEAT.ToString("D"));
+            actionChangeStatus(DocumentStatus.ManualInput.ToString("D"));
         }
 
         private void SuspendSelected_Enabled(object sender, CanExecuteRoutedEventArgs e)
@@ -961,7 +961,7 @@ namespace valreza.Workflow.Admin.Overview
 
         private void RecoverSelected_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            actionChangeStatus(DocumentStatus.D_SOURCED.ToString("D"));
+            actionChangeStatus(DocumentStatus.Ready.ToString("D"));
         }
 
         private void RecoverSelected_Enabled(object sender, CanExecuteRoutedEventArgs e)

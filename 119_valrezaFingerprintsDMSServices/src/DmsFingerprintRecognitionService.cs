@@ -78,7 +78,7 @@ namespace valreza.Fingerprints.DMS.Services
                                     // The recognized target is recorded as valid from the
                                     // fingerprint source without a matching comparison, so
                                     // downstream validation treats it as settled.
-                                    newResult.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.DmsFingerprint, MatchingValidity.NotMatching, null);
+                                    newResult.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.DmsFingerprint, MatchingValidity.None, null);
                                     newResult.DmsFingerprintResult = fpResult;
                                     // The result is added to the container's document, which may
                                     // differ from the document parameter that is marked on pages.

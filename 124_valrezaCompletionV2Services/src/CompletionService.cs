@@ -171,7 +171,7 @@ namespace valreza.CompletionV2.Services
 
                 // Counts documents in Processing status at the completion step. This count is what
                 // the log line reports as active users.
-                int cnt = documentService.GetDocumentCount(new DocumentStatus[] { DocumentStatus.Processing }, new[] { ProcessingStepConstants.Completion });
+                int cnt = documentService.GetDocumentCount(new DocumentStatus[] { DocumentStatus.InProcessing }, new[] { ProcessingStepConstants.Completion });
 
                 // The entry is written under source "Completion" at level "Debug".
                 systemLogService.Insert("Completion", String.Format("Active Users in Completion: {0}", cnt), "Debug");
@@ -416,7 +416,7 @@ namespace valreza.CompletionV2.Services
                 {
                     // Only the Hidden behaviour hides a field. Every other behaviour value shows
                     // it.
-                    bool result = setting.DisplayBehaviour.DisplayBehaviour != CompletionFieldBehavior.Hidden;
+                    bool result = setting.DisplayBehaviour.DisplayBehaviour != CompletionFieldBehavior.HiddenField;
                     return result;
                 }
             }

@@ -53,7 +53,7 @@ namespace valreza.CompletionV2.Services
             if (field.IsAddressType())
             {
                 var addressType = field.GetAddressType();
-                if (addressType == AddressType.Supplier)
+                if (addressType == AddressType.Sender)
                 {
                     // This may add the global client id to clientIds before the address lookup
                     // below.
@@ -144,11 +144,11 @@ namespace valreza.CompletionV2.Services
 
                 addressConfigs.Add(Client.ValbeNorlientId, addressConfig);
             }
-            else if (addressType == AddressType.Customer || addressType == AddressType.Supplier)
+            else if (addressType == AddressType.Customer || addressType == AddressType.Sender)
             {
                 // An empty supplier selection falls back to global sender data only when the
                 // profile enables MASTERDATA_SENDERNO_GLOBAL.
-                if (!clientIds.Any() && addressType == AddressType.Supplier)
+                if (!clientIds.Any() && addressType == AddressType.Sender)
                 {
                     if (isGlobalsenderdataeEnabledForProfile)
                     {

@@ -287,7 +287,7 @@ namespace valreza.Workflow.Admin.ObservationLayer
             {
                 _sqlQueries.DocumentActionChangeStatus(doclist, newstatus);
 
-                if (newstatus.ToLower() == DocumentStatus.TOPROCESS.ToString("D"))
+                if (newstatus.ToLower() == DocumentStatus.Ready.ToString("D"))
                 {
                     _sqlQueries.DocumentActionChangeLock(doclist, "0");
                 }

@@ -154,7 +154,7 @@ namespace valreza.Workflow.ArchiveLink
 						return;
 					}
 
-					settings.FileStatusInArchive = FileStatusInArchive.Accessed;
+					settings.FileStatusInArchive = FileStatusInArchive.Ok;
 				}
 				else
 				{

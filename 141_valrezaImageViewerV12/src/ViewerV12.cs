@@ -108,7 +108,7 @@ namespace valreza.ImageViewer.V12
         {
             get
             {
-                return ViewerType.Gdpicture12;
+                return ViewerType.GDPictureV12;
             }
         }
 
@@ -242,11 +242,11 @@ namespace valreza.ImageViewer.V12
                     case ViewerMouseMode.Cursor:
                         return ImageViewer.ExternalViewer.MouseMode.Cursor;
                     case ViewerMouseMode.Area:
-                        return ImageViewer.ExternalViewer.MouseMode.Area;
+                        return ImageViewer.ExternalViewer.MouseMode.MouseModeAreaSelection;
                     case ViewerMouseMode.Pan:
-                        return ImageViewer.ExternalViewer.MouseMode.Pan;
+                        return ImageViewer.ExternalViewer.MouseMode.MouseModeDefault;
                     case ViewerMouseMode.Magnifier:
-                        return ImageViewer.ExternalViewer.MouseMode.Magnifier;
+                        return ImageViewer.ExternalViewer.MouseMode.MouseModeMagnifier;
                     default:
                         throw new InvalidEnumArgumentException(gdViewer.MouseMode.ToString());
                 }
@@ -258,13 +258,13 @@ namespace valreza.ImageViewer.V12
                     case ImageViewer.ExternalViewer.MouseMode.Cursor:
                         gdViewer.MouseMode = ViewerMouseMode.Cursor;
                         break;
-                    case ImageViewer.ExternalViewer.MouseMode.Area:
+                    case ImageViewer.ExternalViewer.MouseMode.MouseModeAreaSelection:
                         gdViewer.MouseMode = ViewerMouseMode.Area;
                         break;
-                    case ImageViewer.ExternalViewer.MouseMode.Pan:
+                    case ImageViewer.ExternalViewer.MouseMode.MouseModeDefault:
                         gdViewer.MouseMode = ViewerMouseMode.Pan;
                         break;
-                    case ImageViewer.ExternalViewer.MouseMode.Magnifier:
+                    case ImageViewer.ExternalViewer.MouseMode.MouseModeMagnifier:
                         gdViewer.MouseMode = ViewerMouseMode.Magnifier;
                         break;
                     default:
@@ -280,9 +280,9 @@ namespace valreza.ImageViewer.V12
                 switch (gdViewer.MouseWheelMode)
                 {
                     case ViewerMouseWheelMode.Scroll:
-                        return ImageViewer.ExternalViewer.MouseWheelMode.Scroll;
+                        return ImageViewer.ExternalViewer.MouseWheelMode.MouseWheelModeVerticalScroll;
                     case ViewerMouseWheelMode.Zoom:
-                        return ImageViewer.ExternalViewer.MouseWheelMode.Zoom;
+                        return ImageViewer.ExternalViewer.MouseWheelMode.MouseWheelModeZoom;
                     case ViewerMouseWheelMode.None:
                         return ImageViewer.ExternalViewer.MouseWheelMode.None;
                     default:
@@ -293,10 +293,10 @@ namespace valreza.ImageViewer.V12
             {
                 switch (value)
                 {
-                    case ImageViewer.ExternalViewer.MouseWheelMode.Scroll:
+                    case ImageViewer.ExternalViewer.MouseWheelMode.MouseWheelModeVerticalScroll:
                         gdViewer.MouseWheelMode = ViewerMouseWheelMode.Scroll;
                         break;
-                    case ImageViewer.ExternalViewer.MouseWheelMode.Zoom:
+                    case ImageViewer.ExternalViewer.MouseWheelMode.MouseWheelModeZoom:
                         gdViewer.MouseWheelMode = ViewerMouseWheelMode.Zoom;
                         break;
                     case ImageViewer.ExternalViewer.MouseWheelMode.None:

@@ -67,7 +67,7 @@ namespace valreza.Licensing.Presentation
                     //empty result
                     LicenseResult result = QLM.LicenseResultFactory.CreateCaptureThisLicenseResult();
                     //local validator
-                    QLM.LicenseValidator validator = LicenseValidatorFactory.CreateCaptureThisValidator(LicenseVersionEnum.CTPRO) as QLM.LicenseValidator;
+                    QLM.LicenseValidator validator = LicenseValidatorFactory.CreateCaptureThisValidator(LicenseVersionEnum.CaptureThis_3_8) as QLM.LicenseValidator;
                     validator.ValidateLicense(EnvironmentTools.MachineName, ref result, this.activationKey, this.computerKey);
 
                     if (!string.IsNullOrEmpty(result.ErrorMessage) && !result.LicenseActivationSuccessfull)

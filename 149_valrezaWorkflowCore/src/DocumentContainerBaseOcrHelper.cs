@@ -74,7 +74,7 @@ namespace valreza.Workflow.Core
         {
             var orderedOcrTypes = new List<OcrType>
                 {
-                    OcrType.OcrStrings, //(999)
+                    OcrType.InternalOcrFormat, //(999)
                     OcrType.TesseractOcrXml,//2
                     OcrType.TesseractHocrMultipage//3
                 };
@@ -107,9 +107,9 @@ namespace valreza.Workflow.Core
         public OcrType GetPriorizedOcrType(Dictionary<OcrType, byte[]> ocrXmlFiles, OcrType ocrTypeByProfile)
         {
             OcrType priorizedType;
-            if (ocrXmlFiles.ContainsKey(OcrType.OcrStrings))
+            if (ocrXmlFiles.ContainsKey(OcrType.InternalOcrFormat))
             {
-                priorizedType = OcrType.OcrStrings;
+                priorizedType = OcrType.InternalOcrFormat;
             }
             else if (ocrXmlFiles.ContainsKey(ocrTypeByProfile))
             {

@@ -308,7 +308,7 @@ namespace valreza.Workflow.Core
 
         public int OcrLine { get; set; }
 
-        private RecognitionSource _recognitionSource = RecognitionSource.NoSource;
+        private RecognitionSource _recognitionSource = RecognitionSource.None;
         public RecognitionSource RecognitionSource
         {
             get { return _recognitionSource; }
@@ -464,7 +464,7 @@ namespace valreza.Workflow.Core
 
             Page = 1;
             OcrLine = -1;
-            _recognitionSource = RecognitionSource.NoSource;
+            _recognitionSource = RecognitionSource.None;
             Dark = false;
 
             InternalValue = null;

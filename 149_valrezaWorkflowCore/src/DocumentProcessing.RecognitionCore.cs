@@ -41,19 +41,6 @@ namespace valreza.Workflow.Core
         /// </summary>
         [DisplayName("Buchungstabelle aus ERP / Warenwirtschaft (nicht gruppiert)")]
         CommoditiesManagementNotGrouped = 6,
-        // names used by the CI conditions (136)
-        AmountTable = Amounts,
-        WithCostObject = Amounts,
-        AmountTaxRateKey = Amounts,
-        FromEndValues = Amounts,
-        FromBreakdown = Amounts,
-        Positions = LineItems,
-        WithLineItem = LineItems,
-        LineItemsTaxRateKey = LineItems,
-        FromLineItems = LineItems,
-        CommoditiesManagementTableDelivered = CommoditiesManagement,
-        // name used by the recognition's booking-table choice (030) and 053
-        ERP = ERPGrouped,
 
         [DisplayName("Buchungstabelle aus Kopf- und Positionsdaten")]
         Both = 7,
@@ -62,7 +49,6 @@ namespace valreza.Workflow.Core
         BookingTable = 8,
 
         // names used by the booking-table recognition (030); distinct values, it switches over them
-        Undefinded = Undefined,
         Unknown = -1,
         Error = 9,
         LineItemsRabAddition = 10,

@@ -26,7 +26,6 @@ namespace valreza.Workflow.Core
         /// <summary>
         /// Station types of the workflow dispatcher; OCR names Ocr.
         /// </summary>
-        OCR = Ocr,
         RemoteIndexing = 89,
         Validation = 90,
         Verification = 91,

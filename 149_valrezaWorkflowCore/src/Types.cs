@@ -133,64 +133,27 @@ namespace valreza.Workflow.Core
         /// </summary>
         Wait = 13,
 
-        /// <summary>
-        /// Names used by the workflow dispatcher and the admin actions; Invalid, Bad,
-        /// DoneSuccessfully and Valid name values above.
-        /// </summary>
-        Invalid = Error,
-        Bad = Error,
-        DoneSuccessfully = Exported,
         Pending = 14,
         Park = 15,
         IntelligentlyCompleted = 16,
         PendingTraining = 17,
         PendingIndexing = 18,
         WaitingRecognition = 19,
-        Valid = Ready,
         ManualInput = 21,
         WaitForManual = 22,
 
         /// <summary>
-        /// Names used by the workflow admin overview (status filter of the document grid and the
-        /// document actions): Zurückstellen is ManualInput, which the statistics count as halted;
-        /// Wiederherstellen is Valid, as the recover actions set. Nothing sets OcrProblem yet.
+        /// In the workflow admin overview (status filter of the document grid and the document
+        /// actions) Zurückstellen is ManualInput, which the statistics count as halted, and
+        /// Wiederherstellen is Ready, as the recover actions set. Nothing sets OcrProblem yet.
         /// </summary>
-        Enable = Valid,
-        Halt = ManualInput,
-        Finish = DoneSuccessfully,
         OcrProblem = 20,
         // used by the learning services (030)
         Matching = 23,
-        Waitung = Wait,
-        D_INVALID = Invalid,
-        D_MANUALREPEAT = ManualInput,
-        D_SOURCED = Valid,
-        Error_Occurred = Error,
-        Export_Successful = Exported,
-        Export_Waiting = Wait,
-        Export_InProgress = InProcessing,
-        Completion_Queued = WaitForManual,
-        Dirty = Ready,
-        Locked = InProcessing,
-        Code1 = Ready,
-        ExportPostponed = Wait,
-        // the documents in completion, as the completion services (124) count them
-        Processing = InProcessing,
-
-        /// <summary>
-        /// The status whose setting by the observation layer also unlocks the documents, as the recover actions do.
-        /// </summary>
-        TOPROCESS = Valid,
         // used by the station monitor (116)
-        ReadyToProcess = Ready,
-        DocumentIsWaiting = Wait,
-        DocumentIsLocked = Locked,
-        DocumentHasBeenHalted = Halt,
         LogicalDocumentIsWaiting = 24,
         DocumentDefectLogicalDeleted = 25,
-        // the statuses that a batch export hands the export station (050): exported, complete, or ready for dark processing
-        Export = Exported,
-        Complete = CompleteAndValid,
+        // the status that a batch export hands the export station (050) for dark processing
         DarkReady = 26
     }
 

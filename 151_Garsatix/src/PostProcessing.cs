@@ -68,7 +68,7 @@ namespace Garsatix
                 modelNumberResult.IsFormatField = false;
                 modelNumberResult.OriginalText = distinctIdentifiedModelNumbers[0];
                 modelNumberResult.ProfileId = profile.Id;
-                modelNumberResult.RecognitionSource = RecognitionSource.MachineAssisted;
+                modelNumberResult.RecognitionSource = RecognitionSource.FreeForm;
             }
 
             // Set whether or not any model was found, as long as the ModelNumber setup check

@@ -135,7 +135,7 @@ namespace valreza.Gutachten
             {
                 var test = Kernel.Kernel.Instance.Get<IValueService>().GetInternalValue(field, zzz, document.ClientId);
                 var result2 = (zzz).ToRecognitionResult(field.Name, field.Id, 1,
-                   RecognitionSource.Freeform, document.ClientId, test);
+                   RecognitionSource.FreeForm, document.ClientId, test);
                 // A fixed 1x1 region makes repeated calls produce the same region and text, which
                 // the duplicate check then skips.
                 result2.Region = new Rectangle(1, 1, 1, 1);
@@ -149,7 +149,7 @@ namespace valreza.Gutachten
             tPositions = new LineItemDataTable(mapping.LineItemTableMapping.DestinationName);
             tPositions.TableId =
                     Kernel.Kernel.Instance.Get<ILineItemService>().GetTable(mapping.LineItemTableMapping.DestinationName).Id;
-            tPositions.RecognitionSource = RecognitionSource.Freeform;
+            tPositions.RecognitionSource = RecognitionSource.FreeForm;
             ColumnMapping colMap;
             Field field;
 
@@ -187,7 +187,7 @@ namespace valreza.Gutachten
             }
 
             tCalc = new LineItemDataTable(mapping.CalculationTableMapping.DestinationName);
-            tCalc.RecognitionSource = RecognitionSource.Freeform;
+            tCalc.RecognitionSource = RecognitionSource.FreeForm;
             tCalc.TableId =
                 Kernel.Kernel.Instance.Get<ILineItemService>().GetTable(mapping.CalculationTableMapping.DestinationName)
                       .Id;
@@ -403,7 +403,7 @@ namespace valreza.Gutachten
             var field = Kernel.Kernel.Instance.Get<IFieldService>().GetField(destination);
             if(field !=null)
             {
-                var r = new RecognitionResult(RecognitionSource.Freeform);
+                var r = new RecognitionResult(RecognitionSource.FreeForm);
                 r.FieldId = field.Id;
                 r.FieldName = field.Name;
                 r.InternalValue = value.Value;
@@ -795,7 +795,7 @@ namespace valreza.Gutachten
                         {
                             var dataCell = position.AddDataCell("Sonderzeichen", text[0].ToString(), null,
                                                                 cell.Region, cell.Region, null, cell.Page,
-                                                                true, RecognitionSource.Freeform);
+                                                                true, RecognitionSource.FreeForm);
                             text = text.Substring(1);
                         }
                         else
@@ -805,7 +805,7 @@ namespace valreza.Gutachten
                             {
                                 var dataCell = position.AddDataCell("Sonderzeichen", text[text.Length - 1].ToString(), null,
                                                                 cell.Region, cell.Region, null, cell.Page,
-                                                                true, RecognitionSource.Freeform);
+                                                                true, RecognitionSource.FreeForm);
 
                                 text = text.Substring(0, text.Length - 1);
                             }
@@ -838,7 +838,7 @@ namespace valreza.Gutachten
                             {
                                 var dataCell = position.AddDataCell("Sonderzeichen", "*", null,
                                                                     cell.Region, cell.Region, null, cell.Page,
-                                                                    true, RecognitionSource.Freeform);
+                                                                    true, RecognitionSource.FreeForm);
                             }
                         }
 
@@ -869,7 +869,7 @@ namespace valreza.Gutachten
 
                     position.AddDataCell(column.CaptureThisColumn, text, null,
                                          cell.Region, cell.Region, null, cell.Page,
-                                         true, RecognitionSource.Freeform);
+                                         true, RecognitionSource.FreeForm);
                 }
             }
 
@@ -885,7 +885,7 @@ namespace valreza.Gutachten
                             position.DataTable.Columns.Add(cell.ArrayName);
                         }
                         position.AddDataCell(cell.ArrayName, cell.Text, null, cell.Region, cell.Region, null, cell.Page,
-                        true, RecognitionSource.Freeform);
+                        true, RecognitionSource.FreeForm);
                     }
                 }
             }

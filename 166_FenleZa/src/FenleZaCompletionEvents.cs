@@ -100,7 +100,7 @@ namespace FenleZa
                                 // Position numbers are checked only when the order number itself
                                 // was confirmed by the database; otherwise the order number error
                                 // is reported instead.
-                                if (cell.Validity.IsSafe() && cell.Validity.Source == ValiditySource.Database)
+                                if (cell.Validity.IsSafe() && cell.Validity.Source == ValiditySource.DataBaseComparisonExact)
                                 {
                                     //läuft nur bei vorhandener Nummer
                                     var orderPosNumber = row.GetOrCreateCell(orderPosNoColumn.ColumnName);
@@ -114,7 +114,7 @@ namespace FenleZa
                                     }
                                     // The empty branch is the success case; only the failure path
                                     // adds a message.
-                                    if  (orderPosNumber.Validity.IsSafe() && orderPosNumber.Validity.Source == ValiditySource.Database)
+                                    if  (orderPosNumber.Validity.IsSafe() && orderPosNumber.Validity.Source == ValiditySource.DataBaseComparisonExact)
                                     {
                                     }
                                     else

@@ -113,6 +113,7 @@ namespace System.Data.SqlServerCe
         public override long GetInt64(int i) => r.GetInt64(i);
         public override string GetName(int i) => r.GetName(i);
         public override int GetOrdinal(string name) => r.GetOrdinal(name);
+        public override System.Data.DataTable GetSchemaTable() => r.GetSchemaTable();
         public override string GetString(int i) => r.GetString(i);
         public override object GetValue(int i) => r.GetValue(i);
         public override int GetValues(object[] values) => r.GetValues(values);

@@ -210,8 +210,8 @@ namespace valreza.ImportExport.Tests
             CreateExport("valreza.ImportExport.DocumentContainerExport.DocumentBatchExport").Process(NewDirectory(), profile, container, out _);
 
             Assert.Equal(new[] { ready }, updated);
-            Assert.Equal((int)DocumentStatus.Export_Waiting, ready.Status);
-            Assert.Equal(DocumentStatus.Export_Waiting, container.PropertyCollection[DocumentPropertyConstants.DocumentStatus].Value);
+            Assert.Equal((int)DocumentStatus.Wait, ready.Status);
+            Assert.Equal(DocumentStatus.Wait, container.PropertyCollection[DocumentPropertyConstants.DocumentStatus].Value);
         }
 
         // An invoice with a position table and no booking table, as the standard exports get it.

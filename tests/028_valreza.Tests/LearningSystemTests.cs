@@ -8,6 +8,7 @@ using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common.Files;
 using valreza.CaptureThis.Common.Profiles;
+using valreza.AF.Data.Tests;
 using valreza.Data;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Events;
@@ -92,7 +93,7 @@ namespace valreza.Learning.Tests
                     settings.ShortFileNames.Add(Path.GetFileName(file));
                 }
                 settings.BatchId = Path.Combine(Folder, settings.BatchId);
-                settings.FileStatusInArchive = FileStatusInArchive.Available;
+                settings.FileStatusInArchive = FileStatusInArchive.Ok;
             }
 
             public void HandleException(Exception ex, ref bool stopLoading)
@@ -121,7 +122,7 @@ namespace valreza.Learning.Tests
             Assert.Same(learningFile, Assert.Single(container.Files));
             string cached = Path.Combine(CaptureThis.Common.CaptureThisPathHelper.GetFileCacheDirectoryForProcess(), archiveId, "2", "invoice.tif");
             Assert.Equal("image", File.ReadAllText(cached));
-            Assert.Equal(FileStatusInArchive.Available, document.FileStatusInArchive);
+            Assert.Equal(FileStatusInArchive.Ok, document.FileStatusInArchive);
             fileService.Verify(s => s.InsertOrUpdate(document));
         }
 
@@ -138,6 +139,33 @@ namespace valreza.Learning.Tests
             Assert.Equal(documentId, raised.DocumentId);
             Assert.Equal(40, raised.NextStep);
             Assert.False(raised.IsDelayed);
+        }
+
+        [Fact]
+        public void KeywordRulesStoreTheNamesOfTheirFieldTypeAndAlignment()
+        {
+            var database = new SqlCeDBConnection();
+            database.Setup("Data Source=" + Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".sdf"));
+            using (var connection = database.Create())
+            {
+                connection.Open();
+                foreach (var sql in new[] { "CREATE TABLE cado_Fields (Id INT, Fieldname NVARCHAR(100))", "INSERT INTO cado_Fields VALUES (4, 'Telefon')",
+                    "CREATE TABLE cado_Fieldtable (Id INTEGER PRIMARY KEY AUTOINCREMENT, Type NVARCHAR(50), Regex NVARCHAR(100), Region NVARCHAR(100), Fieldregion NVARCHAR(100), Keywordvalue NVARCHAR(100), "
+                    + "Identifier NVARCHAR(100), Counter INT, Alignment NVARCHAR(50), Startposition INT, FieldId INT, OnLineCounter INT, CustomValidator NVARCHAR(100), Page INT)" })
+                    using (var command = sql.GetCommand(connection))
+                        command.ExecuteNonQuery();
+
+                LearningDBAdapter.CreateNewKeyword("Telefon", "Tel.", valreza.AF.Common.Recognition.FieldType.TelNo, new System.Drawing.Rectangle(1, 1, 5, 5), new System.Drawing.Rectangle(9, 1, 40, 5),
+                    "", valreza.AF.Common.Recognition.Alignment.Bottom, "", 0, 1, connection.Connection);
+
+                using (var command = "SELECT Type, Alignment FROM cado_Fieldtable".GetCommand(connection))
+                using (var reader = command.ExecuteReader())
+                {
+                    Assert.True(reader.Read());
+                    Assert.Equal("TelNo", reader.GetString(0));
+                    Assert.Equal("Bottom", reader.GetString(1));
+                }
+            }
         }
 
         [Fact]

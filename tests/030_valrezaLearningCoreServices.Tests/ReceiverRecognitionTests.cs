@@ -79,12 +79,29 @@ namespace valreza.Learning.Core.Services.Tests
             var region = new OcrItem { Region = new System.Drawing.Rectangle(200, 400, 800, 100), Page = 1 };
             region.InnerItems.AddRange(reader.OcrPages[0].Words);
             var document = new RecognitionDocument { ClientId = 1 };
-            document.Results["ReceiverRegion"] = new RecognitionResult(RecognitionSource.Learning, 50, "ReceiverRegion") { LinkedOcrItem = region, Page = 1, Region = region.Region };
+            document.Results["ReceiverRegion"] = new RecognitionResult(RecognitionSource.SenderTraining, 50, "ReceiverRegion") { LinkedOcrItem = region, Page = 1, Region = region.Region };
             var container = new RecognitionContainer(document) { MultiPageResultReader = reader, Profile = profile };
 
             Kernel.Instance.Get<IAddressesRecognitionService>().RecognizeReceiver(container, new List<OrganizationvalreZaAddressType>());
 
             Assert.Equal("1000", document.Results["ReceiverOrganizationvalreZa3"].Text);
+        }
+
+        [Fact]
+        public void TheClassifiedItemsAreExportedUnderTheColumnsOfTheirTypes()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            var items = new ClassificationItemList();
+            foreach (var (type, text) in new[] { (ClassificationItemType.Name, "Meier"), (ClassificationItemType.ZipCode, "80331") })
+                items.Add(new ClassificationItem { TypeRating = { Type = type }, RecognitionNormalizationItem = new RecognitionNormalizationItem(new OcrItem { Text = text }, RecognitionSource.Ocr) });
+
+            OrganizationLevel.MatchOeResultListToCsv.Export(new OrganizationvalreZaMatchResultList(), "B-1", folder, items, "");
+
+            var lines = File.ReadAllLines(Path.Combine(folder, "B-1.csv"));
+            Assert.Equal("\"OeLevel\";\"OeUnit\";\"OU2\";\"OU3\";\"OU4\";\"OU5\";\"OU6\";\"NullThings\";\"Salutation\";\"Title\";\"FirstName\";\"Name\";\"Company\";\"Description\";\"Street\";\"ZipCode\";\"City\";\"State\";\"Country\"", lines[1]);
+            Assert.Equal("\"Meier\"", lines[2].Split(';')[11]);
+            Assert.Equal("\"80331\"", lines[2].Split(';')[15]);
+            Directory.Delete(folder, true);
         }
     }
 }

@@ -8,6 +8,12 @@ using valreza.Learning.Core.IServices.TimeLog;
 using valreza.Learning.Data.Cache.Cache;
 using valreza.Learning.Domain.Entities.TimeLog;
 using valreza.Learning.Domain.ValueObjects.SLA;
+using System.Linq;
+using valreza.CaptureThis.Common.DocumentMonitor;
+using Field = valreza.Learning.Domain.Entities.Recognition.Field;
+using valreza.Learning.Domain.Entities.Login;
+using valreza.Learning.Domain.Entities.Profiles;
+using valreza.Workflow.Core;
 using Xunit;
 
 namespace valreza.Learning.Core.Services.Tests
@@ -65,6 +71,34 @@ namespace valreza.Learning.Core.Services.Tests
             data["InvoiceNo"] = "RE-2024-18";
             // The writer puts '-' before a field at the start of the config.
             Assert.Equal("-Rechnung_RE-2024-18_KD0815.pdf", Kernel.Instance.Get<IDataToFileNameWriter>().WriteToFileName("scan.pdf", config, data));
+        }
+
+        [Fact]
+        public void TheDocumentMonitorShowsEveryStatusWhenAllStatusesAreChosen()
+        {
+            Modules.Register();
+            var database = new valreza.AF.Data.Tests.SqlCeDBConnection();
+            database.Setup("Data Source=" + System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName() + ".sdf"));
+            using (var connection = database.Create())
+            {
+                connection.Open();
+                foreach (var sql in new[] { "CREATE TABLE V_DocumentMonitor (Id NVARCHAR(40), Barcode NVARCHAR(50), CreationTime DATETIME, LastChangeOn DATETIME, DocumentFormat NVARCHAR(20), DocumentInputType NVARCHAR(20), "
+                    + "PersonalAccount NVARCHAR(20), PersonalAccountText NVARCHAR(50), SenderNumber NVARCHAR(20), SenderName NVARCHAR(50), Status INT, NextStep INT, DocumentIssue NVARCHAR(50))",
+                    "INSERT INTO V_DocumentMonitor (Id, Barcode, Status, NextStep) VALUES ('d1', 'B-1', 9, 40)" })
+                    using (var command = valreza.Data.Statics.GetCommand(sql, connection))
+                        command.ExecuteNonQuery();
+            }
+            Kernel.Instance.Rebind<valreza.Data.IDBConnectionFactory>().ToConstant(database);
+            var profiles = new Moq.Mock<IProfileService>();
+            profiles.Setup(p => p.GetRelevantFieldsForProfile(Moq.It.IsAny<Profile>())).Returns(new List<Field>());
+            Kernel.Instance.Rebind<IProfileService>().ToConstant(profiles.Object);
+            // Every status chosen writes no status condition, so a status that no member names (9) is shown too.
+            var filter = new DocumentMonitorFilter { AdvancedSearchEnabled = true, TimeSpan = DocumentMonitorTimeFilter.Value.Any, ProcessingSteps = { 40 },
+                States = Enum.GetValues(typeof(DocumentStatus)).Cast<int>().Distinct().ToList() };
+
+            var table = new FillDocumentMonitorByDocumentsTable().FillMonitor(new Profile(), new User(), new List<string>(), filter, new List<string>(), false);
+
+            Assert.Equal("B-1", table.Rows.Cast<System.Data.DataRow>().Single()["Barcode"]);
         }
     }
 }

@@ -58,7 +58,7 @@ namespace valreza.QualityAssurance.Tests
             documents.Insert(Document(new[] { "A-1", "3", "10,00" }), RecognitionSource.None);
             var recognized = new RecognitionDocument { ArchiveId = "DOC1" };
             recognized.Results["Rechnungsnummer"] = new RecognitionResult { ArchiveId = "DOC1", FieldName = "Rechnungsnummer", Text = "R-100", CompletionText = "R-100", Validity = new ValidityContainer(ValidityState.Safe) };
-            documents.Insert(recognized, RecognitionSource.RecognitionResult);
+            documents.Insert(recognized, RecognitionSource.Merged);
 
             try
             {
@@ -68,10 +68,8 @@ namespace valreza.QualityAssurance.Tests
                 // The headline, a row for each line-item cell (Artikelnummer, Quantity, TotalPrice), then the header field.
                 Assert.Equal(5, lines.Length);
                 Assert.True(lines.Skip(1).All(l => l.StartsWith("\"DOC1\";\"rechnung1.pdf\";")));
-                // The source column holds the runtime's name of value 0 of RecognitionSource, which has several names.
-                var learned = valreza.CaptureThis.Common.Recognition.RecognitionSource.SenderTraining.ToString();
-                Assert.StartsWith("\"DOC1\";\"rechnung1.pdf\";\"LineItem\";\"Quantity\";\"Undefined\";\"" + learned + "\";\"richtig\";\"3\";\"2\";\"Erkennung falsch\";", lines[2]);
-                Assert.StartsWith("\"DOC1\";\"rechnung1.pdf\";\"Field\";\"Rechnungsnummer\";\"Undefined\";\"" + learned + "\";\"richtig\";\"R-100\";\"R-100\";\"Erkennung richtig\";", lines[4]);
+                Assert.StartsWith("\"DOC1\";\"rechnung1.pdf\";\"LineItem\";\"Quantity\";\"Unknown\";\"SenderTraining\";\"richtig\";\"3\";\"2\";\"Erkennung falsch\";", lines[2]);
+                Assert.StartsWith("\"DOC1\";\"rechnung1.pdf\";\"Field\";\"Rechnungsnummer\";\"Unknown\";\"SenderTraining\";\"richtig\";\"R-100\";\"R-100\";\"Erkennung richtig\";", lines[4]);
             }
             finally
             {

@@ -44,9 +44,9 @@ namespace valreza.Learning.Domain.Tests
         {
             var document = new RecognitionDocument();
 
-            Assert.True(document.AddFinalResult("Betrag", new RecognitionResult(RecognitionSource.DataImport, 7, "Betrag") { Text = "10,00" }));
+            Assert.True(document.AddFinalResult("Betrag", new RecognitionResult(RecognitionSource.Import, 7, "Betrag") { Text = "10,00" }));
             Assert.False(document.AddFinalResult("Betrag", new RecognitionResult(RecognitionSource.Ocr, 7, "Betrag") { Text = "19,00" }));
-            Assert.True(document.AddFinalResult("Betrag", new RecognitionResult(RecognitionSource.UserInput, 7, "Betrag") { Text = "12,00" }));
+            Assert.True(document.AddFinalResult("Betrag", new RecognitionResult(RecognitionSource.InputScreen, 7, "Betrag") { Text = "12,00" }));
 
             Assert.Equal("12,00", document.Results["Betrag"].Text);
             Assert.True(document.Results["Betrag"].Exported);

@@ -101,7 +101,7 @@ namespace valreza.Workflow.Admin.Actions.Tests
             Assert.Equal(new[] { 10, 30 }, stats.Keys);
             Assert.Equal(new[] { "6", "4", "5" }, new[] { stats[10].DocumentCount, stats[10].ErrorDocumentCount, stats[10].HaltedDocumentCount });
             Assert.Equal(new[] { "7", "0", "0" }, new[] { stats[30].DocumentCount, stats[30].ErrorDocumentCount, stats[30].HaltedDocumentCount });
-            Assert.EndsWith("( NextStep = 10 ) AND ( STATUS = " + (int)DocumentStatus.Invalid + " ) ", source.Commands[3].CommandText);
+            Assert.EndsWith("( NextStep = 10 ) AND ( STATUS = " + (int)DocumentStatus.Error + " ) ", source.Commands[3].CommandText);
         }
 
         [Fact]
@@ -122,8 +122,8 @@ namespace valreza.Workflow.Admin.Actions.Tests
             Assert.StartsWith("UPDATE Documents SET NextStep = @p0, Lock = @p1, Status = @p2,", stepCmd.CommandText);
             Assert.Equal(40, stepCmd.Parameters["@p0"].Value);
             Assert.Equal(4, source.Commands.Count);
-            Assert.Equal(((int)DocumentStatus.Valid).ToString(), ((SqlCommand)source.Commands[2]).Parameters["@p0"].Value);
-            Assert.Equal("UPDATE Documents SET Status = @p0, Lock = @p1 WHERE  Status = " + (int)DocumentStatus.Invalid + "  AND ( Workflow = 'WF' ) ", source.Commands[2].CommandText);
+            Assert.Equal(((int)DocumentStatus.Ready).ToString(), ((SqlCommand)source.Commands[2]).Parameters["@p0"].Value);
+            Assert.Equal("UPDATE Documents SET Status = @p0, Lock = @p1 WHERE  Status = " + (int)DocumentStatus.Error + "  AND ( Workflow = 'WF' ) ", source.Commands[2].CommandText);
             Assert.Equal("DELETE FROM Documents WHERE  Status = " + (int)DocumentStatus.Deleted + " ", source.Commands[3].CommandText);
         }
 

@@ -5,11 +5,14 @@ using System.Linq;
 using System.IO.Compression;
 using valreza.CaptureThis.Common;
 using valreza.CaptureThis.Common.Lock;
+using valreza.CaptureThis.Common.Lookup;
+using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Presentation;
 using valreza.CaptureThis.Common.Recognition.CI;
 using valreza.CaptureThis.Common.SQL;
 using valreza.CaptureThis.Common.Tools;
 using valreza.Data;
+using valreza.Translation.Service;
 using Xunit;
 
 namespace valreza.CaptureThis.Common.Tests
@@ -121,6 +124,22 @@ namespace valreza.CaptureThis.Common.Tests
 
             // Ohne Argument gilt die App-Einstellung Layout=TEST.
             Assert.Equal(new LayoutContainerFactory().CreateColoredTestLayout().Name, new LayoutFactory().Create(new string[0]).Name);
+        }
+
+        [Fact]
+        public void StoredCheckNames_AreReadAsTheirCheckTypes()
+        {
+            Assert.Equal(CheckType.Greater, "Greater".GetCheckTypeFromString());
+            Assert.Equal(CheckType.Contains, "Contains".GetCheckTypeFromString());
+            Assert.Equal(CheckType.IsEmpty, "IsEmpty".GetCheckTypeFromString());
+        }
+
+        [Fact]
+        public void ValidityState_ShowsTheDisplayNameOfItsMember()
+        {
+            valreza.AF.Common.IoC_Kernel.Kernel.Instance.Rebind<ITranslationService>().To<TranslationService>();
+            Assert.Equal("Sicher", ValidityState.Safe.GetDisplayName());
+            Assert.Equal("Unbekannt", ValidityState.Unknown.GetDisplayName());
         }
     }
 }

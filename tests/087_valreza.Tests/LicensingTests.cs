@@ -14,7 +14,7 @@ namespace valreza.Licensing.Tests
         {
             // As the IP-moving control does: empty result, validator for CTPRO, entered keys.
             LicenseResult result = LicenseResultFactory.CreateEmptyLicenseResult();
-            var validator = valreza.Licensing.LicenseValidatorFactory.CreateCaptureThisValidator(LicenseVersionEnum.CTPRO) as QLM.LicenseValidator;
+            var validator = valreza.Licensing.LicenseValidatorFactory.CreateCaptureThisValidator(LicenseVersionEnum.CaptureThis_3_8) as QLM.LicenseValidator;
 
             Assert.NotNull(validator);
             Assert.False(validator.ValidateLicense(Environment.MachineName, ref result, "ANY-ENTERED-KEY", ""));
@@ -60,7 +60,7 @@ namespace valreza.Licensing.Tests
             Assert.True(Features.Fullversion.FeatureAvailable(Features.SupplierTraining));
             Assert.False(Features.Lookups.FeatureAvailable(Features.SupplierTraining));
             Assert.False(Features.DemoVersion.FeatureAvailable(Features.Fullversion));
-            Assert.True(Features.DemoVersion.FeatureAvailable(Features.LearningTool));
+            Assert.True(Features.DemoVersion.FeatureAvailable(Features.Completion));
             Assert.False(Features.DebugVersion.FeatureAvailable(Features.NornetixVersion));
             Assert.True((Features.NornetixVersion | Features.DemoVersion).FeatureAvailable(Features.DebugFeatures, true));
             Assert.False(Features.NornetixVersion.FeatureAvailable(Features.DebugFeatures, true));

@@ -9,6 +9,9 @@ using valreza.Learning.Data.IRepositories.SplitThis;
 using valreza.Learning.Data.Repositories.SplitThis;
 using valreza.Learning.Data.Repositories.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Email;
+using valreza.Learning.Domain.Entities.Login;
+using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
+using valreza.Learning.Data.Repositories.Authentication;
 using valreza.CaptureThis.Common.Assemblies;
 using System.Collections.Generic;
 using valreza.Learning.Domain.Entities.Recognition;
@@ -123,6 +126,24 @@ namespace valreza.Learning.Data.Repositories.Tests
                 Assert.False(repository.AssemblyExists("Anderes.Plugin, Version=1.0.0.0"));
                 Assert.Equal("Kunde.Plugin", repository.GetAll().Single().Name);
                 Assert.Throws<ArgumentNullException>(() => repository.Insert(new LearningAssembly { Name = "x" }, new byte[1]));
+            }
+        }
+
+        [Fact]
+        public void PermissionsAndFileCountsAreFoundUnderTheNamesTheDatabaseHolds()
+        {
+            using (var uow = NewLearningDatabase("CREATE TABLE Permissions (Id INTEGER PRIMARY KEY AUTOINCREMENT, Name NVARCHAR(100))", "INSERT INTO Permissions (Name) VALUES ('Root')",
+                "CREATE TABLE FileCountHistory (ExternalNumber NVARCHAR(50), ProfileId INT, ClientId INT, FileCount INT, AddressType NVARCHAR(50), SupplierId INT)",
+                "INSERT INTO FileCountHistory VALUES ('70001', 1, 2, 7, 'Sender', 3)"))
+            {
+                var permissions = new PermissionLoginRepository(uow);
+                // As the login service's default data does: every name of the enum.
+                foreach (string name in Enum.GetNames(typeof(Permissions)))
+                    permissions.InsertPermission((Permissions)Enum.Parse(typeof(Permissions), name));
+                Assert.Equal(1, permissions.GetPermissionId(Permissions.Root));
+                Assert.Single(permissions.GetAllPermissions(), p => p.Name == "Admin");
+
+                Assert.Equal(7, new StatisticRepository(uow).GetFileCountHistory("70001", 2, AddressType.Sender, 1).FileCount);
             }
         }
 

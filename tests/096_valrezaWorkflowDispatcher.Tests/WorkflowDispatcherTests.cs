@@ -18,7 +18,7 @@ namespace valreza.Workflow.Dispatcher.Tests
             return config;
         }
 
-        private static readonly StationType2[] Chain = { StationType2.OCR, StationType2.RemoteIndexing, StationType2.Validation, StationType2.Verification, StationType2.Export };
+        private static readonly StationType2[] Chain = { StationType2.Ocr, StationType2.RemoteIndexing, StationType2.Validation, StationType2.Verification, StationType2.Export };
 
         private static WorkflowDispatcherImpl Dispatcher(WorkflowFullConfigData config)
         {
@@ -51,7 +51,7 @@ namespace valreza.Workflow.Dispatcher.Tests
             }
             Assert.Equal(new[] { 20, 30, 40, 50 }, visited);
             Assert.False(doc.ProcessedDark);
-            Assert.Equal(DocumentStatus.DoneSuccessfully, dispatcher.DecisionMaker.Decide(doc, 50));
+            Assert.Equal(DocumentStatus.Exported, dispatcher.DecisionMaker.Decide(doc, 50));
         }
 
         [Fact]
@@ -167,7 +167,7 @@ namespace valreza.Workflow.Dispatcher.Tests
             Assert.True(decisionMaker.CanDelete(DocumentStatus.Pending, 20));
             Assert.True(decisionMaker.CanDelete(DocumentStatus.Pending, 40));
             Assert.False(decisionMaker.CanDelete(DocumentStatus.Pending, 50));
-            Assert.True(decisionMaker.CanDelete(DocumentStatus.DoneSuccessfully, 50));
+            Assert.True(decisionMaker.CanDelete(DocumentStatus.Exported, 50));
         }
     }
 }

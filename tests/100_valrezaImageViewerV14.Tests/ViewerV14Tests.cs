@@ -19,7 +19,7 @@ namespace valreza.ImageViewer.V14.Tests
         {
           Assert.Equal(ImageStatus.OK, viewer.DisplayFromFile(path));
           Assert.Equal(1, viewer.PageCount);
-          Assert.Equal(ViewerType.V14, viewer.ViewerType);
+          Assert.Equal(ViewerType.GDPictureV14, viewer.ViewerType);
         }
       }
       finally { File.Delete(path); }

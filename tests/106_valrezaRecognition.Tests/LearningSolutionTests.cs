@@ -124,7 +124,7 @@ namespace valreza.Recognition.Tests
 
             var result = Assert.Single(document.Pages[1].Results[10]);
             Assert.Equal("R-4711", result.Text);
-            Assert.Equal(RecognitionSource.Learning, result.RecognitionSource);
+            Assert.Equal(RecognitionSource.SenderTraining, result.RecognitionSource);
             Assert.Equal(3, result.LearningFieldId);
             Assert.Equal("A1", result.ArchiveId);
         }

@@ -32,7 +32,7 @@ namespace valreza.Recognition.Tests
             document.GetOrCreatePage(1).Results[10] = new List<RecognitionResult>
             {
                 new RecognitionResult { FieldId = 10, FieldName = "Description", Text = "Reparatur", InternalValue = "Reparatur", Page = 1,
-                    RecognitionSource = RecognitionSource.Learning, Validity = new ValidityContainer(ValidityState.NotValidatedYet, ValiditySource.Keywords) },
+                    RecognitionSource = RecognitionSource.SenderTraining, Validity = new ValidityContainer(ValidityState.NotValidated, ValiditySource.Keywords) },
                 new RecognitionResult { FieldId = 10, FieldName = "Description", Text = "Reparatur Tür vorn links", InternalValue = "Reparatur Tür vorn links", Page = 1,
                     RecognitionSource = RecognitionSource.Script, Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Keywords) }
             };

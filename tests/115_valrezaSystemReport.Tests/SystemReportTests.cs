@@ -65,9 +65,9 @@ namespace valreza.SystemReport.Tests
             var clients = Bind<IClientService>();
             clients.Setup(s => s.GetByExternalNumber("M1")).Returns(new Client { Id = 7 });
             var suppliers = Bind<ISupplierService>();
-            suppliers.Setup(s => s.GetSupplier("A-100", 7, AddressType.CrdTable)).Returns(new Supplier { Id = 100 });
-            suppliers.Setup(s => s.GetSupplier("A-200", 7, AddressType.CrdTable)).Returns(new Supplier { Id = 200, ParentSendergroupId = 9 });
-            suppliers.Setup(s => s.GetSupplier("A-300", 7, AddressType.CrdTable)).Returns(new Supplier { Id = 300 });
+            suppliers.Setup(s => s.GetSupplier("A-100", 7, AddressType.Sender)).Returns(new Supplier { Id = 100 });
+            suppliers.Setup(s => s.GetSupplier("A-200", 7, AddressType.Sender)).Returns(new Supplier { Id = 200, ParentSendergroupId = 9 });
+            suppliers.Setup(s => s.GetSupplier("A-300", 7, AddressType.Sender)).Returns(new Supplier { Id = 300 });
             _statistic.Setup(s => s.GetDarkProcessingQuoteForSupplier(100)).Returns(75m);
         }
 

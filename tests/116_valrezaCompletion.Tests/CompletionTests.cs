@@ -341,7 +341,7 @@ namespace valreza.Completion.Tests
                     Assert.Equal(valreza.CaptureThis.Common.Recognition.ValidityState.Wrong, control.Validity.State);
 
                     validator.Validate(screen, true);
-                    Assert.Equal(valreza.CaptureThis.Common.Recognition.ValidityState.Default, control.Validity.State);
+                    Assert.Equal(valreza.CaptureThis.Common.Recognition.ValidityState.Unknown, control.Validity.State);
                 }
                 Assert.NotEqual(DateTime.MinValue, validator.LastValidationRun);
             }

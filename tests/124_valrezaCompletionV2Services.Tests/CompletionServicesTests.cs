@@ -84,7 +84,7 @@ namespace valreza.CompletionV2.Services.Tests
             var service = new CompletionService();
 
             CompletionSession.Instance.Setup(service, null, null, new Profile { Name = "Rechnung" }, null, new User { Id = 7, Name = "anna" });
-            service.CreateTimeLogEntry("A1", TimeLogActionType.CompletionOk);
+            service.CreateTimeLogEntry("A1", TimeLogActionType.ErfassungAbgeschlossen);
 
             Assert.Equal("anna", inserted.UserName);
             Assert.Equal(7, inserted.UserId);
@@ -117,7 +117,7 @@ namespace valreza.CompletionV2.Services.Tests
             service.AddressInsertedOrUpdated += (sender, e) => changed++;
             var contact = new ContactContainer { ExternalNumber = "K1" };
 
-            Assert.True(service.UpdateContact(1, AddressType.Supplier, 3, new AddressConnectionConfiguration { UseValrezaConnection = true }, contact, false));
+            Assert.True(service.UpdateContact(1, AddressType.Sender, 3, new AddressConnectionConfiguration { UseValrezaConnection = true }, contact, false));
 
             Assert.Equal(new[] { "K2" }, offered.Duplicates.Dublicates);
             Assert.Same(contact.Address, updated);

@@ -59,7 +59,7 @@ namespace valreza.Workflow.Admin.ObservationLayer.Tests
 
                 // The queries go to the database: a failed read gives no workflows, a failed action its error.
                 Assert.Empty(client.GetWorkflows());
-                var changed = client.DocumentActionChangeStatus(new List<string> { "D1" }, DocumentStatus.TOPROCESS.ToString("D"));
+                var changed = client.DocumentActionChangeStatus(new List<string> { "D1" }, DocumentStatus.Ready.ToString("D"));
                 Assert.False(changed.BoolValue);
                 Assert.False(string.IsNullOrEmpty(changed.StringValue));
             }

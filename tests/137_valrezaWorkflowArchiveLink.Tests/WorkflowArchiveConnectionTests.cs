@@ -115,7 +115,7 @@ namespace valreza.Workflow.ArchiveLink.Tests
             var settings = new ArchiveSettings(_folder, id.ToString(), "Eingangsrechnungen", OcrType.Abbyy);
             connection.GetBatch(settings);
 
-            Assert.Equal(FileStatusInArchive.Accessed, settings.FileStatusInArchive);
+            Assert.Equal(FileStatusInArchive.Ok, settings.FileStatusInArchive);
             Assert.Equal(new[] { "scan.pdf", "scan.ocrXml" }, settings.ShortFileNames);
             Assert.Equal("%PDF", Read(Path.Combine(_folder, "scan.pdf")));
             // Neither a file that the viewer cannot show nor one whose name leads out of the folder is written.
@@ -141,7 +141,7 @@ namespace valreza.Workflow.ArchiveLink.Tests
             var settings = new ArchiveSettings(_folder, id.ToString(), "Eingangsrechnungen", OcrType.Abbyy) { GetImageFile = false };
             new WorkflowArchiveConnection(new SupervisorProxyImpl("127.0.0.1", "18791", false)).GetBatch(settings);
 
-            Assert.Equal(FileStatusInArchive.Accessed, settings.FileStatusInArchive);
+            Assert.Equal(FileStatusInArchive.Ok, settings.FileStatusInArchive);
             Assert.Equal(new[] { "scan.ocrXml" }, settings.ShortFileNames);
             Assert.Equal("<workflow/>", Read(Path.Combine(_folder, "scan.ocrXml")));
         }

@@ -201,9 +201,9 @@ namespace valreza.LearningTool.Tests
                     // A training run of another sender leaves the figures; one of the sender in training reloads them.
                     recognized = 4;
                     var events = Kernel.Instance.Get<IEventManager>();
-                    events.OnStatisticRefreshNeeded(new Supplier { Id = 61 }, 1, AddressType.Supplier);
+                    events.OnStatisticRefreshNeeded(new Supplier { Id = 61 }, 1, AddressType.Sender);
                     Assert.Equal(string.Format("DF-Quote: {0:N2}%", 75.0), Field<Label>(form, "dfQuote").Text);
-                    events.OnStatisticRefreshNeeded(sender, 1, AddressType.Supplier);
+                    events.OnStatisticRefreshNeeded(sender, 1, AddressType.Sender);
                     Assert.Equal(string.Format("DF-Quote: {0:N2}%", 100.0), Field<Label>(form, "dfQuote").Text);
 
                     // A second click brings the same window back.

@@ -168,7 +168,7 @@ namespace Drasanor.Tests
             ServiceFake<ICustomSettingProcessor>.Bind((m, a) => { ((DocumentContainer)a[2]).CanProcessDark = true; return new CustomSettingReaction(); });
             var document = new RecognitionDocument { ArchiveId = Guid.NewGuid().ToString(), DocumentContainer = new DocumentContainer() };
             document.AddFinalResult("Barcode", new RecognitionResult { FieldName = "Barcode", Text = "B-1" });
-            document.AddFinalResult("Dokumenttyp", new RecognitionResult { FieldName = "Dokumenttyp", Text = "Rechnung", RecognitionSource = RecognitionSource.Training });
+            document.AddFinalResult("Dokumenttyp", new RecognitionResult { FieldName = "Dokumenttyp", Text = "Rechnung", RecognitionSource = RecognitionSource.XmlTraining });
             document.AddFinalResult("Gross", new RecognitionResult { FieldName = "Gross", Text = "119,00", InternalValue = 119m, Validity = ValidityContainer.SafeByCalculation });
             var module = Create<IRecognitionModule>("Erkennung.PostProcessingHahn");
 

@@ -92,18 +92,15 @@ namespace valreza.AF.Common.PageOcr
         /// <summary>
         /// Wie None
         /// </summary>
-        NONE = None,
 
         /// <summary>
         /// Wie InternalOcrFormat
         /// </summary>
-        OcrStrings = InternalOcrFormat,
 
         /// <summary>
         /// Intaktes valreza internes Ocr Format
         /// </summary>
         InternalOcrFormat = 999,
-        AbbyyOcr = Abbyy,
         OcrBarcode = 16,
 
         /// <summary>
@@ -115,23 +112,13 @@ namespace valreza.AF.Common.PageOcr
         Learning = 1001,
         MachineOCR = 1002,
         no = 1003,
-        // used by the QA (037)
-        NoOcr = None,
-        // used by the learning files (028): no OCR plugin
-        Nothing = None,
         // used by the recognition engine (106)
         FallbackWhenFileExists = 1300,
         OcrMd = 1301,
         Text = 1302,
         Thundermind = 1303,
-        Undefined = Unknown,
         // used by the version updater (046): the OCR type files of trained line items fall back to
-        ColorGapIDS = 1304,
-        // used by the input station (143): an OCR file whose engine is not recognised
-        NotDefined = Unknown,
-        // used by the OCR station (091): the merged result of several engines, which is written in
-        // the internal format and so is kept first
-        Merged = InternalOcrFormat
+        ColorGapIDS = 1304
     }
 
     /// <summary>

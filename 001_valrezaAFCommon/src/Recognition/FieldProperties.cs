@@ -32,7 +32,6 @@ namespace valreza.AF.Common.Recognition
         Text = 20,
         GridField = 21,
         Header = 22,
-        ZipCode = Zip,
         // used by the recognition engine (106): line item columns and field types of its validators
         AccountNumber = 1400,
         Address = 1401,
@@ -67,16 +66,6 @@ namespace valreza.AF.Common.Recognition
         VatNumber = 1430,
         Weight = 1431,
         Zip_City = 1432,
-        Article = ArticleNumber,
-        ArticleField = ArticleNumber,
-        PONumber = PoNumber,
-        EMailAddress = Email,
-        PhoneFax = TelNo,
-        Numerical = Number,
-        // a single address line (street and number), used by 106's street and company finder
-        _SingleAddressLine = Street,
-        // used by the recognition engine (106), core classes: no special field type
-        None = Custom
     }
 
     /// <summary>
@@ -101,16 +90,7 @@ namespace valreza.AF.Common.Recognition
         NotAttached = 256,
         // names of the line item recognition (030)
         Inline = 512,
-        AlignNone = None,
-        AlignLeft = Left,
-        Centered = Center,
-        Invalid = Unknown,
         // used by the recognition engine (106)
         LeftRight = Left | Right,
-        HLeft = Left,
-        HRight = Right,
-        HCenter = Center,
-        VTop = Top,
-        VBottom = Bottom
     }
 }

@@ -42,42 +42,42 @@ public class SchemaValidator : ISchemaValidator
     {
         switch (fileTypeVersion)
         {
-            case FileTypeVersion.ZUGFeRD_1_0_Basic:
-            case FileTypeVersion.ZUGFeRD_1_0_Comfort:
-            case FileTypeVersion.ZUGFeRD_1_0_Extended:
+            case FileTypeVersion.Zugferd_1_0_Basic:
+            case FileTypeVersion.Zugferd_1_0_Comfort:
+            case FileTypeVersion.Zugferd_1_0_Extended:
                 // The returned arrays are manifest resource names, not file paths. All of them
                 // must be loaded together for cross-imports between schemas to resolve.
                 return ElectronicDataInterchangeSchemes.Zugferd_1_0;
 
-            case FileTypeVersion.ZUGFeRD_2_0_Minimum:
-            case FileTypeVersion.ZUGFeRD_2_0_Basic_WL:
+            case FileTypeVersion.Zugferd_2_0_Minimum:
+            case FileTypeVersion.Zugferd_2_0_Basic_WL:
                 return ElectronicDataInterchangeSchemes.Zugferd_2_0_Minimum_BasicWl;
-            case FileTypeVersion.ZUGFeRD_2_0_Comfort:
+            case FileTypeVersion.Zugferd_2_0_EN16931:
             case FileTypeVersion.ZUGFeRD_2_0_ComfortExtended:
                 return ElectronicDataInterchangeSchemes.Zugferd_2_0_Basic_EN16931;
-            case FileTypeVersion.ZUGFeRD_2_0_Extended:
+            case FileTypeVersion.Zugferd_2_0_Extended:
                 return ElectronicDataInterchangeSchemes.Zugferd_2_0_Extended;
 
-            case FileTypeVersion.ZUGFeRD_2_1_Basic:
+            case FileTypeVersion.Zugferd_2_1_Basic:
                 return ElectronicDataInterchangeSchemes.Zugferd_2_1_Basic;
-            case FileTypeVersion.ZUGFeRD_2_1_Basic_WL:
+            case FileTypeVersion.Zugferd_2_1_Basic_WL:
                 return ElectronicDataInterchangeSchemes.Zugferd_2_1_BasicWl;
-            case FileTypeVersion.ZUGFeRD_2_1_Minimum:
+            case FileTypeVersion.Zugferd_2_1_Minimum:
                 return ElectronicDataInterchangeSchemes.Zugferd_2_1_Minimum;
-            case FileTypeVersion.ZUGFeRD_2_1_EN_16931:
+            case FileTypeVersion.Zugferd_2_1_EN16931:
                 return ElectronicDataInterchangeSchemes.Zugferd_2_1_EN16931;
-            case FileTypeVersion.ZUGFeRD_2_1_Extended:
+            case FileTypeVersion.Zugferd_2_1_Extended:
                 return ElectronicDataInterchangeSchemes.Zugferd_2_1_Extended;
 
-            case FileTypeVersion.ZUGFeRD_2_2_Basic:
+            case FileTypeVersion.Zugferd_2_2_Basic:
                 return ElectronicDataInterchangeSchemes.Zugferd_2_2_Basic;
-            case FileTypeVersion.ZUGFeRD_2_2_Basic_WL:
+            case FileTypeVersion.Zugferd_2_2_Basic_WL:
                 return ElectronicDataInterchangeSchemes.Zugferd_2_2_BasicWl;
-            case FileTypeVersion.ZUGFeRD_2_2_Minimum:
+            case FileTypeVersion.Zugferd_2_2_Minimum:
                 return ElectronicDataInterchangeSchemes.Zugferd_2_2_Minimum;
-            case FileTypeVersion.ZUGFeRD_2_2_EN_16931:
+            case FileTypeVersion.Zugferd_2_2_EN16931:
                 return ElectronicDataInterchangeSchemes.Zugferd_2_2_EN16931;
-            case FileTypeVersion.ZUGFeRD_2_2_Extended:
+            case FileTypeVersion.Zugferd_2_2_Extended:
                 return ElectronicDataInterchangeSchemes.Zugferd_2_2_Extended;
 
             case FileTypeVersion.UBL_Invoice_1_2:
@@ -114,13 +114,13 @@ public class SchemaValidator : ISchemaValidator
             case FileTypeVersion.KSeF_FA_3:
                 return ElectronicDataInterchangeSchemes.KSeF_FA_3;
             
-            case FileTypeVersion.ebInterface_5_0:
+            case FileTypeVersion.EbInterface_5_0:
                 return ElectronicDataInterchangeSchemes.EbInterface_5_0;
 
-            case FileTypeVersion.ebInterface_6_0:
+            case FileTypeVersion.EbInterface_6_0:
                 return ElectronicDataInterchangeSchemes.EbInterface_6_0;
 
-            case FileTypeVersion.ebInterface_6_1:
+            case FileTypeVersion.EbInterface_6_1:
                 return ElectronicDataInterchangeSchemes.EbInterface_6_1;
             
             default:

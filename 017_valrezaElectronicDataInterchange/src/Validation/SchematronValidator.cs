@@ -137,42 +137,42 @@ public class SchematronValidator : ISchematronValidator
             case FileTypeVersion.CII_InvoiceCreditNote_3_1:
                 return "Validation\\Resources\\xRechnung\\3_0\\XRechnung-CII-validation.xsl";
             
-            case FileTypeVersion.ZUGFeRD_2_0_Minimum:
-            case FileTypeVersion.ZUGFeRD_2_0_Basic_WL:
+            case FileTypeVersion.Zugferd_2_0_Minimum:
+            case FileTypeVersion.Zugferd_2_0_Basic_WL:
                 return "Validation\\Resources\\ZUGFeRD_2_0\\BASICWL\\zugferd2p0_basicwl.xsl";
-            case FileTypeVersion.ZUGFeRD_2_0_Comfort:
+            case FileTypeVersion.Zugferd_2_0_EN16931:
             case FileTypeVersion.ZUGFeRD_2_0_ComfortExtended:
                 return "Validation\\Resources\\ZUGFeRD_2_0\\EN16931\\zugferd2p0_en16931.xsl";
-            case FileTypeVersion.ZUGFeRD_2_0_Extended:
+            case FileTypeVersion.Zugferd_2_0_Extended:
                 return "Validation\\Resources\\ZUGFeRD_2_0\\EXTENDED\\zugferd2p0_extended.xsl";
-            case FileTypeVersion.ZUGFeRD_2_1_Minimum:
+            case FileTypeVersion.Zugferd_2_1_Minimum:
                 return "Validation\\Resources\\ZUGFeRD_2_1\\MINIMUM\\Schematron\\FACTUR-X_MINIMUM.xsl";
-            case FileTypeVersion.ZUGFeRD_2_1_Basic_WL:
+            case FileTypeVersion.Zugferd_2_1_Basic_WL:
                 return "Validation\\Resources\\ZUGFeRD_2_1\\BASIC-WL\\Schematron\\FACTUR-X_BASIC-WL.xsl";
-            case FileTypeVersion.ZUGFeRD_2_1_Basic:
+            case FileTypeVersion.Zugferd_2_1_Basic:
                 return "Validation\\Resources\\ZUGFeRD_2_1\\BASIC\\Schematron\\FACTUR-X_BASIC.xsl";
-            case FileTypeVersion.ZUGFeRD_2_1_EN_16931:
+            case FileTypeVersion.Zugferd_2_1_EN16931:
                 return "Validation\\Resources\\ZUGFeRD_2_1\\EN16931\\Schematron\\FACTUR-X_EN16931.xsl";
-            case FileTypeVersion.ZUGFeRD_2_1_Extended:
+            case FileTypeVersion.Zugferd_2_1_Extended:
                 return "Validation\\Resources\\ZUGFeRD_2_1\\EXTENDED\\Schematron\\FACTUR-X_EXTENDED.xsl";
-            case FileTypeVersion.ZUGFeRD_2_2_Minimum:
+            case FileTypeVersion.Zugferd_2_2_Minimum:
                 return "Validation\\Resources\\ZUGFeRD_2_2\\MINIMUM\\Schematron\\FACTUR-X_MINIMUM.xsl";
-            case FileTypeVersion.ZUGFeRD_2_2_Basic_WL:
+            case FileTypeVersion.Zugferd_2_2_Basic_WL:
                 return "Validation\\Resources\\ZUGFeRD_2_2\\BASIC_WL\\Schematron\\FACTUR-X_BASIC-WL.xsl";
-            case FileTypeVersion.ZUGFeRD_2_2_Basic:
+            case FileTypeVersion.Zugferd_2_2_Basic:
                 return "Validation\\Resources\\ZUGFeRD_2_2\\BASIC\\Schematron\\FACTUR-X_BASIC.xsl";
-            case FileTypeVersion.ZUGFeRD_2_2_EN_16931:
+            case FileTypeVersion.Zugferd_2_2_EN16931:
                 return "Validation\\Resources\\ZUGFeRD_2_2\\EN16931\\Schematron\\FACTUR-X_EN16931.xsl";
-            case FileTypeVersion.ZUGFeRD_2_2_Extended:
+            case FileTypeVersion.Zugferd_2_2_Extended:
                 return "Validation\\Resources\\ZUGFeRD_2_2\\EXTENDED\\Schematron\\FACTUR-X_EXTENDED.xsl";
             
             // KSeF Versions have no Schematron files.
             case FileTypeVersion.KSeF_FA_2:
             case FileTypeVersion.KSeF_FA_3:
             // ebInterface Versions have no Schematron files.
-            case FileTypeVersion.ebInterface_5_0:
-            case FileTypeVersion.ebInterface_6_0:
-            case FileTypeVersion.ebInterface_6_1:
+            case FileTypeVersion.EbInterface_5_0:
+            case FileTypeVersion.EbInterface_6_0:
+            case FileTypeVersion.EbInterface_6_1:
                 return string.Empty;
             
             default:

@@ -64,7 +64,7 @@ namespace valreza.FieldMigrator.Migrations
 
             if (!migrationConfiguration.MigrateExportedDocuments)
             {
-                filteredDocuments = filteredDocuments.Where(d => d.Status != (int)Workflow.Core.DocumentStatus.Export && d.Status != (int)Workflow.Core.DocumentStatus.Deleted).ToList();
+                filteredDocuments = filteredDocuments.Where(d => d.Status != (int)Workflow.Core.DocumentStatus.Exported && d.Status != (int)Workflow.Core.DocumentStatus.Deleted).ToList();
                 _log.InfoFormatOrConsole($"Only not exported: {filteredDocuments.Count}");
             }
             else

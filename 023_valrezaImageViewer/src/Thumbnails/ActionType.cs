@@ -46,8 +46,6 @@ namespace valreza.ImageViewer.Thumbnails
         /// Selects an image with a specified color as Thumbnail.Image.
         /// </summary>
         ChangeBackgroundImage,
-        // used by the anonymisation control (032)
-        ShowText = Text,
         // used by the completion screen (116)
         Event = 8
     }

@@ -88,12 +88,12 @@ namespace valreza.ImportExport.DocumentContainerExport
                         // yields null if the current document is not in the batch result.
                         Document tmpDocument = allDocumentsForImportBatch.SingleOrDefault(d => d.Id == documentId);
                         tmpDocument.Lock = (int)DocumentServiceConstants.UnlockState.NotLocked;
-                        tmpDocument.Status = (int)DocumentStatus.Export_Waiting;
+                        tmpDocument.Status = (int)DocumentStatus.Wait;
                         tmpDocument.ExportCheckTimestamp = DateTime.Now;
                         documentService.Update(tmpDocument);
 
                         //Status des bearbeiteten Dokumentes direkt am Container setzen							 
-                        container.PropertyCollection.Add(DocumentPropertyConstants.DocumentStatus, new DocumentProperty(DocumentPropertyConstants.DocumentStatus, DocumentStatus.Export_Waiting));
+                        container.PropertyCollection.Add(DocumentPropertyConstants.DocumentStatus, new DocumentProperty(DocumentPropertyConstants.DocumentStatus, DocumentStatus.Wait));
                         return;
                     }
 
@@ -113,12 +113,12 @@ namespace valreza.ImportExport.DocumentContainerExport
                     {
                         Document tmpDocument = allDocumentsForImportBatch.SingleOrDefault(d => d.Id == documentId);
                         tmpDocument.Lock = (int)DocumentServiceConstants.UnlockState.NotLocked;
-                        tmpDocument.Status = (int)DocumentStatus.Export_Waiting;
+                        tmpDocument.Status = (int)DocumentStatus.Wait;
                         tmpDocument.ExportCheckTimestamp = DateTime.Now;
                         documentService.Update(tmpDocument);
 
                         //Status des bearbeiteten Dokumentes direkt am Container setzen							 
-                        container.PropertyCollection.Add(DocumentPropertyConstants.DocumentStatus, new DocumentProperty(DocumentPropertyConstants.DocumentStatus, DocumentStatus.Export_Waiting));
+                        container.PropertyCollection.Add(DocumentPropertyConstants.DocumentStatus, new DocumentProperty(DocumentPropertyConstants.DocumentStatus, DocumentStatus.Wait));
                         return;
                     }
 
@@ -139,7 +139,7 @@ namespace valreza.ImportExport.DocumentContainerExport
                         var documentsWithCriteria = allDocumentsForImportBatch.Where(allDocument => !documentsWithoutCriteria.Contains(allDocument)).ToList();
 
                         documentsWithoutCriteria.ForEach(d => d.Lock = (int)DocumentServiceConstants.UnlockState.NotLocked);
-                        documentsWithoutCriteria.ForEach(d => d.Status = (int)DocumentStatus.Completion_Queued);
+                        documentsWithoutCriteria.ForEach(d => d.Status = (int)DocumentStatus.WaitForManual);
                         documentsWithoutCriteria.ForEach(d => d.NextStep = ProcessingStepConstants.Completion);
                         documentsWithoutCriteria.ForEach(d => d.LastChangeOn = DateTime.Now);
                         documentsWithoutCriteria.ForEach(d => documentService.Update(d));
@@ -147,7 +147,7 @@ namespace valreza.ImportExport.DocumentContainerExport
                         documentsWithoutCriteria.ForEach(d => _log.Warn("Dokument '" + d.Id + "' enthält kein Gruppierungskriterium für einen Stapelexport (" + groupcriteria + ") und wird in die Verteilung/Erfassung verschoben"));
 
                         documentsWithCriteria.ForEach(d => d.Lock = (int)DocumentServiceConstants.UnlockState.NotLocked);
-                        documentsWithCriteria.ForEach(d => d.Status = (int)DocumentStatus.Export_Waiting);
+                        documentsWithCriteria.ForEach(d => d.Status = (int)DocumentStatus.Wait);
                         documentsWithCriteria.ForEach(d => d.LastChangeOn = DateTime.Now);
                         documentsWithCriteria.ForEach(d => documentService.Update(d));
 
@@ -156,13 +156,13 @@ namespace valreza.ImportExport.DocumentContainerExport
                         // Completion_Queued, and one without gets Export_Waiting.
                         if (documentsWithCriteria.Any(d => d.Id == documentId))
                         {
-                            container.PropertyCollection.Add(DocumentPropertyConstants.DocumentStatus, new DocumentProperty(DocumentPropertyConstants.DocumentStatus, DocumentStatus.Completion_Queued));
+                            container.PropertyCollection.Add(DocumentPropertyConstants.DocumentStatus, new DocumentProperty(DocumentPropertyConstants.DocumentStatus, DocumentStatus.WaitForManual));
                             return;
                         }
 
                         if (documentsWithoutCriteria.Any(d => d.Id == documentId))
                         {
-                            container.PropertyCollection.Add(DocumentPropertyConstants.DocumentStatus, new DocumentProperty(DocumentPropertyConstants.DocumentStatus, DocumentStatus.Export_Waiting));
+                            container.PropertyCollection.Add(DocumentPropertyConstants.DocumentStatus, new DocumentProperty(DocumentPropertyConstants.DocumentStatus, DocumentStatus.Wait));
                         }
 
                         return;
@@ -171,7 +171,7 @@ namespace valreza.ImportExport.DocumentContainerExport
                     // All documents are locked and marked in progress before any file is written,
                     // so that other runs skip this batch while the groups are exported.
                     allDocumentsForImportBatch.ForEach(d => d.Lock = (int)DocumentServiceConstants.UnlockState.Locked);
-                    allDocumentsForImportBatch.ForEach(d => d.Status = (int)DocumentStatus.Export_InProgress);
+                    allDocumentsForImportBatch.ForEach(d => d.Status = (int)DocumentStatus.InProcessing);
                     allDocumentsForImportBatch.ForEach(d => d.LastChangeOn = DateTime.Now);
                     allDocumentsForImportBatch.ForEach(d => documentService.Update(d));
 
@@ -215,7 +215,7 @@ namespace valreza.ImportExport.DocumentContainerExport
                             // FirstOrDefault returns null if no document in the group has a
                             // ClientId of zero or more, and reading ClientId then throws.
                             int clientId = dokumenteDerGruppe.FirstOrDefault(d => d.ClientId > -1).ClientId;
-                            Supplier supplier = IoC_Kernel.Kernel.Instance.Get<ISupplierService>().GetSupplier(groupValue, clientId, AddressType.Supplier);
+                            Supplier supplier = IoC_Kernel.Kernel.Instance.Get<ISupplierService>().GetSupplier(groupValue, clientId, AddressType.Sender);
 
                             DocumentContainerWelvorioFileHelper.AddField(container_, "SenderName", supplier.Name);
                         }
@@ -290,7 +290,7 @@ namespace valreza.ImportExport.DocumentContainerExport
                                 string[] _params = new string[] { doc.Barcode, groupValue, batchNumber, outputFilename };
                                 _log.InfoFormat(translatedText, _params);
                                 doc.Lock = (int)DocumentServiceConstants.UnlockState.NotLocked;
-                                doc.Status = (int)DocumentStatus.Export_Successful;
+                                doc.Status = (int)DocumentStatus.Exported;
                                 doc.LastChangeOn = DateTime.Now;
                                 documentService.Update(doc);
 
@@ -307,7 +307,7 @@ namespace valreza.ImportExport.DocumentContainerExport
                                 string[] _params = new string[] { doc.Barcode, groupValue, batchNumber, outputFilename };
                                 _log.ErrorFormat(translatedText, _params);
                                 doc.Lock = (int)DocumentServiceConstants.UnlockState.NotLocked;
-                                doc.Status = (int)DocumentStatus.Error_Occurred;
+                                doc.Status = (int)DocumentStatus.Error;
                                 doc.LastChangeOn = DateTime.Now;
                                 documentService.Update(doc);
 
@@ -319,7 +319,7 @@ namespace valreza.ImportExport.DocumentContainerExport
                     // These properties are set even when some groups failed the PDF merge, because
                     // per-document errors were already written to the database. BatchDocuments
                     // passes every id of the batch to the after-export step.
-                    container.PropertyCollection.Add(DocumentPropertyConstants.DocumentStatus, new DocumentProperty(DocumentPropertyConstants.DocumentStatus, DocumentStatus.Export_Successful));
+                    container.PropertyCollection.Add(DocumentPropertyConstants.DocumentStatus, new DocumentProperty(DocumentPropertyConstants.DocumentStatus, DocumentStatus.Exported));
                     container.PropertyCollection.Add(DocumentPropertyConstants.AfterExportAction, new DocumentProperty(DocumentPropertyConstants.AfterExportAction, AfterExportAction.MoveToArchive));
                     container.PropertyCollection.Add(DocumentPropertyConstants.BatchDocuments, new DocumentProperty(DocumentPropertyConstants.BatchDocuments, allDocumentIDs));
 
@@ -327,7 +327,7 @@ namespace valreza.ImportExport.DocumentContainerExport
                 }
 
                 // This is reached only when the batch export is not active for this country.
-                container.PropertyCollection.Add(DocumentPropertyConstants.DocumentStatus, new DocumentProperty(DocumentPropertyConstants.DocumentStatus, DocumentStatus.Completion_Queued));
+                container.PropertyCollection.Add(DocumentPropertyConstants.DocumentStatus, new DocumentProperty(DocumentPropertyConstants.DocumentStatus, DocumentStatus.WaitForManual));
             }
             catch (Exception)
             {
@@ -335,10 +335,10 @@ namespace valreza.ImportExport.DocumentContainerExport
                 // and marks every loaded document as errored before rethrowing. If the failure
                 // happens before the batch is loaded, the list is empty and only the container is
                 // marked.
-                container.PropertyCollection.Add(DocumentPropertyConstants.DocumentStatus, new DocumentProperty(DocumentPropertyConstants.DocumentStatus, DocumentStatus.Error_Occurred));
+                container.PropertyCollection.Add(DocumentPropertyConstants.DocumentStatus, new DocumentProperty(DocumentPropertyConstants.DocumentStatus, DocumentStatus.Error));
 
                 allDocumentsForImportBatch.ForEach(d => d.Lock = (int)DocumentServiceConstants.UnlockState.NotLocked);
-                allDocumentsForImportBatch.ForEach(d => d.Status = (int)DocumentStatus.Error_Occurred);
+                allDocumentsForImportBatch.ForEach(d => d.Status = (int)DocumentStatus.Error);
                 allDocumentsForImportBatch.ForEach(d => d.LastChangeOn = DateTime.Now);
                 allDocumentsForImportBatch.ForEach(d => documentService.Update(d));
 

@@ -303,7 +303,7 @@ namespace valreza.ImportExport.DocumentContainerExport
                     {
                         // An unknown or empty StatusDark value falls back to Off rather than
                         // throwing.
-                        qaLevel.StatusDark = DarkStatus.Off;
+                        qaLevel.StatusDark = DarkStatus.Black;
                     }
                 }
             }

@@ -113,7 +113,7 @@ namespace valreza.ImportExport.ExternalDataImport
         /// </summary>
         private AddressType GetAddressType(DataTable dataTable)
         {
-            var addressType = AddressType.Supplier;
+            var addressType = AddressType.Sender;
 
             if (dataTable.TableName == TableViewOrFileNames.DEBITOREN)
             {
@@ -317,7 +317,7 @@ namespace valreza.ImportExport.ExternalDataImport
         /// </summary>
         private void DeleteNonExistingSuppliers(IList<string> allKeysFromImportDataTable, string dataTableTableName)
         {
-            IList<AddressMapping> addressMappings = _addressService.GetAddressMappingsByType(_profile.Id, AddressType.Supplier);
+            IList<AddressMapping> addressMappings = _addressService.GetAddressMappingsByType(_profile.Id, AddressType.Sender);
             // Throws for any table other than creditors, debtors or forms; the null check below
             // cannot trigger for the known tables.
             string addressPrefixSetting = GetCustomSettingNameForPrefix(dataTableTableName);
@@ -367,7 +367,7 @@ namespace valreza.ImportExport.ExternalDataImport
                     addressMapping.ExternalNumber,
                     _profile.Id,
                     addressMapping.ClientId,
-                    AddressType.Supplier);
+                    AddressType.Sender);
                 if (supplier == null)
                 {
                     continue;

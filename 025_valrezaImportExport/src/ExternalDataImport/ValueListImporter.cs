@@ -725,7 +725,7 @@ namespace valreza.ImportExport.ExternalDataImport
       ValueListRowAdapterList listOfRowsToImport,
       ValueList valueListToSync)
     {
-      int columnIndex = valueListToSync.GetColumnIndex(ValueListColumnType.KeyColumn);
+      int columnIndex = valueListToSync.GetColumnIndex(ValueListColumnType.Key);
       if (columnIndex < 0)
       {
         string error = "Key Spalte für " + valueListToSync.Name + " wurde nicht gefunden!";
@@ -734,10 +734,10 @@ namespace valreza.ImportExport.ExternalDataImport
       }
       // Ignored columns get index -1, which makes the matching setter do nothing.
       int textColumnIndex = !listOfRowsToImport.IgnoreText ? ValueListImporter.GetTextColumnIndex(valueListToSync) : -1;
-      int num1 = !listOfRowsToImport.IgnoreValue ? valueListToSync.GetColumnIndex(ValueListColumnType.ValueColumn) : -1;
-      int num2 = !listOfRowsToImport.IgnoreSynonyms ? valueListToSync.GetColumnIndex(ValueListColumnType.SynonymsColumn) : -1;
+      int num1 = !listOfRowsToImport.IgnoreValue ? valueListToSync.GetColumnIndex(ValueListColumnType.Value) : -1;
+      int num2 = !listOfRowsToImport.IgnoreSynonyms ? valueListToSync.GetColumnIndex(ValueListColumnType.Synonyms) : -1;
       int externalKeyColumnIndex = valueListToSync.GetColumnIndex(ValueListColumnType.ExternalKeyColumn);
-      int num3 = valueListToSync.GetColumnIndex(ValueListColumnType.CompanyOrganizationalUnit3Column);
+      int num3 = valueListToSync.GetColumnIndex(ValueListColumnType.CompanyOrganizationalUnit3);
       // The warning only fires when the import itself is empty.
       if (textColumnIndex < 0 && num1 < 0 && listOfRowsToImport.Data.Count == 0)
         ValueListImporter.Log.Warn((object) ("Value & Text Spalte für " + valueListToSync.Name + " wurden nicht gefunden!"));

@@ -476,7 +476,7 @@ namespace valreza.ImportExport.Import
             Profile profile, DataTable receiverDataTable, string coe2Key)
         {
             var addressService = Kernel.Instance.Get<IAddressService>();
-            var addressType = AddressType.Debitor;
+            var addressType = AddressType.Customer;
             // A profile value of 0 means no override, so the debitor address type is used.
             var addressTypeFromProfile = profile.GetCustomSettingValue<AddressType>(ProfileCustomSettingConstants.AddressType4Debitors, 0);
             if (addressTypeFromProfile != 0)
@@ -620,7 +620,7 @@ namespace valreza.ImportExport.Import
             var adressService = Kernel.Instance.Get<IAddressService>();
             // Forms are stored under the debitor address type and separated from debitors only by
             // their "F" default prefix.
-            var addressType = AddressType.Debitor;
+            var addressType = AddressType.Customer;
             AddressConfigMapping addressConfigToUse = adressService.GetOrCreateAddressConfigMapping(client, profile.Id, addressType);
             // Must differ from the debitor prefix, since both live under the same address type and
             // each delete pass is limited to its own prefix.
@@ -691,7 +691,7 @@ namespace valreza.ImportExport.Import
                         allNumbersForClientWithPrefix.Add(formularNumberWithPrefix);
                     }
                     // Uses the debitor address type to match how the forms were inserted above.
-                    senderCleanupHelper.DeleteNonExistingSuppliers(allNumbersForClientWithPrefix, client, AddressType.Debitor, formularePrefix);
+                    senderCleanupHelper.DeleteNonExistingSuppliers(allNumbersForClientWithPrefix, client, AddressType.Customer, formularePrefix);
                 }
             }
 

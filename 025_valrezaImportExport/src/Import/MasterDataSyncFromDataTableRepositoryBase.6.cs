@@ -145,7 +145,7 @@ namespace valreza.ImportExport.Import
             var addressService = valreza.AF.Common.IoC_Kernel.Kernel.Instance.Get<IAddressService>();
 
             // get AddressConfigMapping for SupplierAddress
-            AddressConfigMapping senderAddressConfigMapping = addressService.GetOrCreateAddressConfigMapping(client, profile.Id, AddressType.Supplier);
+            AddressConfigMapping senderAddressConfigMapping = addressService.GetOrCreateAddressConfigMapping(client, profile.Id, AddressType.Sender);
 
             var listFlatAddressesToImport = new List<FlatImportAddressRow>();
 
@@ -351,7 +351,7 @@ namespace valreza.ImportExport.Import
                     supplierNumbersToDelete.Add(supplierNumberToDelete);
                 }
 
-                supplierCleanupHelper.DeleteNonExistingSuppliers(supplierNumbersToDelete,client, AddressType.Supplier, contextPrefix);
+                supplierCleanupHelper.DeleteNonExistingSuppliers(supplierNumbersToDelete,client, AddressType.Sender, contextPrefix);
             }
             else
             {

@@ -62,7 +62,7 @@ namespace valreza.ImportExport.Import
                 fieldValueLists.Add(valueListField.InternalName, valueList);
 
                 var displayColumnDescription = valueListDescription.ValueListColumnDescriptions
-                    .FirstOrDefault(d => d.ValueListColumnType == ValueListColumnType.DisplayColumn);
+                    .FirstOrDefault(d => d.ValueListColumnType == ValueListColumnType.Text);
                 if (displayColumnDescription != null)
                 {
                     var displayColumnName = displayColumnDescription.ColumnName;

@@ -526,7 +526,7 @@ namespace valreza.Learning.Core.IServices.CaptureIntelligence
             // A field is untrustable when its source is one of the listed ones. Every other source
             // passes, and CrmBLF is always accepted through the final OR.
             bool isSafe = !(
-                documentField.RecognitionSource != RecognitionSource.Default_None
+                documentField.RecognitionSource != RecognitionSource.None
                 && documentField.RecognitionSource != RecognitionSource.Manual
                 && documentField.RecognitionSource != RecognitionSource.ManualCorrection
                 && documentField.RecognitionSource != RecognitionSource.CancellationWord

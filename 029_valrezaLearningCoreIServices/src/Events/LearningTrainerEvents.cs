@@ -218,9 +218,6 @@ namespace valreza.Learning.Core.IServices.Events
         Ocr = 0,
         TrainingFields = 1,
         TrainingLineItems = 2,
-        // used by the recognition engine (106)
-        Main = TrainingFields,
-        LineItems = TrainingLineItems
     }
 
     //**************

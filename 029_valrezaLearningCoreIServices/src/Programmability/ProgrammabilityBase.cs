@@ -294,7 +294,7 @@ namespace valreza.Learning.Core.IServices.Programmability
 
 
         protected virtual void SetFieldValue(Field field, string textValue, object internalValue = null, ValidityContainer state = null,
-            RecognitionSource recSource = RecognitionSource.NOTSET)
+            RecognitionSource recSource = RecognitionSource.NotSet)
         {
             if (field == null)
                 throw new ArgumentNullException(nameof(field));
@@ -304,7 +304,7 @@ namespace valreza.Learning.Core.IServices.Programmability
 
             RecognitionResult recognitionResult = _document.GetFinalResult(field);
 
-            if (recSource == RecognitionSource.NOTSET)
+            if (recSource == RecognitionSource.NotSet)
             {
                 // NOTSET resolves from the document mode: QuickIndex in quick index mode, Logics
                 // otherwise.
@@ -478,7 +478,7 @@ namespace valreza.Learning.Core.IServices.Programmability
             if (recognitionResult != null && recognitionResult.FieldId == field.Id)
             {
                 recognitionResult.Dark = true;
-                recognitionResult.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Logics);
+                recognitionResult.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Skript);
             }
         }
 
@@ -521,7 +521,7 @@ namespace valreza.Learning.Core.IServices.Programmability
                 // Plausible clears Dark, while SetFieldToSafe sets it.
                 if (recResult != null && recResult.FieldId == field.Id)
                 {
-                    recResult.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.Logics);
+                    recResult.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.Skript);
 
                     recResult.Dark = false;
                 }
@@ -752,7 +752,7 @@ namespace valreza.Learning.Core.IServices.Programmability
             }
             else
             {
-                retValue = RecognitionSource.Logics;
+                retValue = RecognitionSource.FreeForm;
             }
 
             return retValue;
@@ -761,7 +761,7 @@ namespace valreza.Learning.Core.IServices.Programmability
         public void SetFieldToSafeByDatabase(string fieldNameOrInternalFieldName)
         {
             Field field = TryGetFieldByNameOrInternalName(fieldNameOrInternalFieldName);
-            SetFieldState(field, new ValidityContainer(ValidityState.Safe, ValiditySource.Database));
+            SetFieldState(field, new ValidityContainer(ValidityState.Safe, ValiditySource.DataBaseComparisonExact));
         }
 
         /// <summary>
@@ -1007,7 +1007,7 @@ namespace valreza.Learning.Core.IServices.Programmability
         /// The state argument is not passed on, so existing validity is kept or Default is applied.
         /// An unknown id gives a null field, and the callee then throws ArgumentNullException.
         /// </summary>
-        public void SetFieldValue(int fieldId, object internalValue, ValidityContainer state, int rowId = -1, int tableId = -1, RecognitionSource recognitionSource = RecognitionSource.NOTSET)
+        public void SetFieldValue(int fieldId, object internalValue, ValidityContainer state, int rowId = -1, int tableId = -1, RecognitionSource recognitionSource = RecognitionSource.NotSet)
         {
             IFieldService fieldService = ServiceFactory.Get<IFieldService>();
             Field field = fieldService.GetField(fieldId);
@@ -1030,12 +1030,12 @@ namespace valreza.Learning.Core.IServices.Programmability
             SetFieldValue(field, true, null, null, false, validity, rowId, tableId);
         }
 
-        public void SetFieldValue(Field field, bool onlyValidity, string textValue, object internalValue, bool onlyIfNotCompleted, ValidityContainer validity, int rowId = -1, int tableId = -1, RecognitionSource recognitionSource = RecognitionSource.NOTSET)
+        public void SetFieldValue(Field field, bool onlyValidity, string textValue, object internalValue, bool onlyIfNotCompleted, ValidityContainer validity, int rowId = -1, int tableId = -1, RecognitionSource recognitionSource = RecognitionSource.NotSet)
         {
             SetFieldValue(field, textValue, internalValue, validity, recognitionSource);
         }
 
-        public void SetFieldValue(Field field, string text, object internalValue, bool onlyIfNotCompleted, ValidityContainer validity, int rowId = -1, int tableId = -1, RecognitionSource recognitionSource = RecognitionSource.NOTSET)
+        public void SetFieldValue(Field field, string text, object internalValue, bool onlyIfNotCompleted, ValidityContainer validity, int rowId = -1, int tableId = -1, RecognitionSource recognitionSource = RecognitionSource.NotSet)
         {
             SetFieldValue(field, false, text, internalValue, onlyIfNotCompleted, validity, rowId, tableId, recognitionSource);
         }

@@ -76,7 +76,7 @@ namespace valreza.Learning.Core.Services.Addresses
             // Outgoing documents pass the prefixed company number to LoadSupplier, so the supplier
             // lookup is done with the prefixed value rather than the raw external number.
             string company = SetCompanyPrefix(companyNo);
-            if (documentInputType == DocumentInputType.Input)
+            if (documentInputType == DocumentInputType.Incoming)
             {
                 receiver = LoadReceiver(company, client);
                 supplier = LoadSupplier(personalAccount, client);
@@ -116,7 +116,7 @@ namespace valreza.Learning.Core.Services.Addresses
             // EntityNotFoundException as an error, so callers only need to check for null.
             try
             {
-                var supplier = _supplierService.GetSupplier(supplierNumber, client.ProfileId, client.Id, AddressType.Supplier);
+                var supplier = _supplierService.GetSupplier(supplierNumber, client.ProfileId, client.Id, AddressType.Sender);
 
                 if (supplier == null)
                     _log.Warn("LoadSupplier failed for Supplier:" + supplierNumber + " and Client:" + client.ExternalNumber);

@@ -534,7 +534,7 @@ namespace valreza.Learning.Core.Services.Addresses
                 return new List<string>();
             }
 
-            return GetAddressMappingsByClientAndType(clientId, assignedProfileId, AddressType.Supplier)
+            return GetAddressMappingsByClientAndType(clientId, assignedProfileId, AddressType.Sender)
                 .Where(m => Normalize(GetById(m.AddressId)?.VatId) == wanted)
                 .Select(m => m.ExternalNumber).Distinct().ToList();
         }

@@ -412,7 +412,7 @@ namespace valreza.Learning.Core.Services.Authentication
             {
                 // FullControl in the user's own list grants every requested permission. For
                 // groups, UserGroup.HasPermission alone decides.
-                if (per == Permissions.FullControl)
+                if (per == Permissions.Root)
                 {
                     inPerson = true;
                     return true;

@@ -917,7 +917,7 @@ namespace valreza.Learning.Core.Services.Booking
                 switch (bookingTableToUse)
                 {
                     case BookingTableToUse.Unknown:
-                    case BookingTableToUse.Undefinded:
+                    case BookingTableToUse.Undefined:
                         {
                             if (isDarkProcessingEnabled)
                             {
@@ -935,7 +935,7 @@ namespace valreza.Learning.Core.Services.Booking
                             }
                             else if (fillBookingTableFromERPSuccessful)
                             {
-                                bookingTableToUse = BookingTableToUse.ERP;
+                                bookingTableToUse = BookingTableToUse.ERPGrouped;
                             }
                             else if (fillBookingTableFromLineItemsSuccessful)
                             {
@@ -998,7 +998,7 @@ namespace valreza.Learning.Core.Services.Booking
                         );
                     }
                     break;
-                case BookingTableToUse.ERP:
+                case BookingTableToUse.ERPGrouped:
                 case BookingTableToUse.ERPRabAddition:
                     bookingTable = bookingTableFromERP;
                     if (bookingTableFromERP != null)

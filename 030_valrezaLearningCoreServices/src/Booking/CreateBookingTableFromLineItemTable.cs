@@ -190,7 +190,7 @@ namespace valreza.Learning.Core.Services.Booking
                             {
                                 if (bookingTableColumn.InternalNameOfField == "DebitAndCreditSign")
                                 {
-                                    recResult = new RecognitionResult(RecognitionSource.Default, creditDebitSignField.Id, creditDebitSignField.Name, creditDebitSignField.InternalName);
+                                    recResult = new RecognitionResult(RecognitionSource.XmlDefaultMapping, creditDebitSignField.Id, creditDebitSignField.Name, creditDebitSignField.InternalName);
                                     var newValue = cache.GetEntryByKey(creditDebitSignIncoming, clientId);
                                     recResult.Set(newValue);
                                     // Marked as user-validated, so the computed default sign is
@@ -207,7 +207,7 @@ namespace valreza.Learning.Core.Services.Booking
                                             var lidCell = inputRow.GetCellByFieldId(postingTextField.Id);
                                             if (lidCell != null)
                                             {
-                                                recResult = new RecognitionResult(RecognitionSource.Default, postingTextField.Id, postingTextField.Name, postingTextField.InternalName);
+                                                recResult = new RecognitionResult(RecognitionSource.XmlDefaultMapping, postingTextField.Id, postingTextField.Name, postingTextField.InternalName);
                                                 recResult.Set(lidCell.Text, lidCell.InternalValue);
                                             }
                                         }
@@ -237,7 +237,7 @@ namespace valreza.Learning.Core.Services.Booking
                                         {
                                             if (!string.IsNullOrWhiteSpace(postingTextFromField))
                                             {
-                                                recResult = new RecognitionResult(RecognitionSource.Default, postingTextField.Id, postingTextField.Name, postingTextField.InternalName);
+                                                recResult = new RecognitionResult(RecognitionSource.XmlDefaultMapping, postingTextField.Id, postingTextField.Name, postingTextField.InternalName);
                                                 recResult.Set(postingTextFromField);
                                             }
                                         }
@@ -253,7 +253,7 @@ namespace valreza.Learning.Core.Services.Booking
                                             var lidCell = inputRow.GetCellByInternalName("Description");
                                             if (lidCell != null)
                                             {
-                                                recResult = new RecognitionResult(RecognitionSource.Default, postingTextField.Id, postingTextField.Name, postingTextField.InternalName);
+                                                recResult = new RecognitionResult(RecognitionSource.XmlDefaultMapping, postingTextField.Id, postingTextField.Name, postingTextField.InternalName);
                                                 recResult.Set(lidCell.Text, lidCell.InternalValue);
                                             }
                                         }
@@ -516,11 +516,11 @@ namespace valreza.Learning.Core.Services.Booking
                     // first mode that lands within tolerance is rerun with true to write the
                     // cells. The order is away from zero, down, nearest, up. If none matches, the
                     // cells are left as they were.
-                    var cNetCalcAw = GetNetValueWithRoundingMode(table, taxRateKeyField, taxRateField, grossColumnField, RoundingMode.AwayFromZero, netColumnField, doctype, false, decimals);
+                    var cNetCalcAw = GetNetValueWithRoundingMode(table, taxRateKeyField, taxRateField, grossColumnField, RoundingMode.Mercantile, netColumnField, doctype, false, decimals);
                     if (MathExtensions.IsSimilar(cNetCalcAw, netTotal.Value, tolerance))
                     {
                         _log.InfoFormat("Nettobetrag aus Gruppierung passt! Verwende gruppierten Betrag: {0}", cNetCalcAw);
-                        GetNetValueWithRoundingMode(table, taxRateKeyField, taxRateField, grossColumnField, RoundingMode.AwayFromZero, netColumnField, doctype, true, decimals);
+                        GetNetValueWithRoundingMode(table, taxRateKeyField, taxRateField, grossColumnField, RoundingMode.Mercantile, netColumnField, doctype, true, decimals);
                     }
                     else
                     {
@@ -532,11 +532,11 @@ namespace valreza.Learning.Core.Services.Booking
                         }
                         else
                         {
-                            var cNetCalcNearest = GetNetValueWithRoundingMode(table, taxRateKeyField, taxRateField, grossColumnField, RoundingMode.Nearest, netColumnField, doctype, false, decimals);
+                            var cNetCalcNearest = GetNetValueWithRoundingMode(table, taxRateKeyField, taxRateField, grossColumnField, RoundingMode.Normal, netColumnField, doctype, false, decimals);
                             if (MathExtensions.IsSimilar(cNetCalcNearest, netTotal.Value, tolerance))
                             {
                                 _log.InfoFormat("Nettobetrag aus Gruppierung passt! Verwende gruppierten Betrag: {0}", cNetCalcNearest);
-                                GetNetValueWithRoundingMode(table, taxRateKeyField, taxRateField, grossColumnField, RoundingMode.Nearest, netColumnField, doctype, true, decimals);
+                                GetNetValueWithRoundingMode(table, taxRateKeyField, taxRateField, grossColumnField, RoundingMode.Normal, netColumnField, doctype, true, decimals);
                             }
                             else
                             {
@@ -556,7 +556,7 @@ namespace valreza.Learning.Core.Services.Booking
                 {
                     // Without a total to compare, away-from-zero rounding is written without any
                     // check.
-                    var cNetCalc = GetNetValueWithRoundingMode(table, taxRateKeyField, taxRateField, grossColumnField, RoundingMode.AwayFromZero, netColumnField, doctype, true, decimals);
+                    var cNetCalc = GetNetValueWithRoundingMode(table, taxRateKeyField, taxRateField, grossColumnField, RoundingMode.Mercantile, netColumnField, doctype, true, decimals);
                     _log.InfoFormat("Kein Vergleichsbetrag vorhanden! Verwende: {0}", cNetCalc);
                 }
             }
@@ -614,11 +614,11 @@ namespace valreza.Learning.Core.Services.Booking
                 {
                     _log.InfoFormat("Brutto: {0} analysiere mögliche Rundungen!", grossTotal.Value);
 
-                    var cGrossCalcAw = GetGrossValueWithRoundingMode(table, taxRateKeyField, taxRateField, netColumnField, RoundingMode.AwayFromZero, grossColumnField, doctype, false, decimals);
+                    var cGrossCalcAw = GetGrossValueWithRoundingMode(table, taxRateKeyField, taxRateField, netColumnField, RoundingMode.Mercantile, grossColumnField, doctype, false, decimals);
                     if (MathExtensions.IsSimilar(cGrossCalcAw, grossTotal.Value, tolerance))
                     {
                         _log.InfoFormat("Bruttobetrag aus Gruppierung passt! Verwende gruppierten Betrag: {0}", cGrossCalcAw);
-                        GetGrossValueWithRoundingMode(table, taxRateKeyField, taxRateField, netColumnField, RoundingMode.AwayFromZero, grossColumnField, doctype, true, decimals);
+                        GetGrossValueWithRoundingMode(table, taxRateKeyField, taxRateField, netColumnField, RoundingMode.Mercantile, grossColumnField, doctype, true, decimals);
                     }
                     else
                     {
@@ -630,11 +630,11 @@ namespace valreza.Learning.Core.Services.Booking
                         }
                         else
                         {
-                            var cGrossCalcNearest = GetGrossValueWithRoundingMode(table, taxRateKeyField, taxRateField, netColumnField, RoundingMode.Nearest, grossColumnField, doctype, false, decimals);
+                            var cGrossCalcNearest = GetGrossValueWithRoundingMode(table, taxRateKeyField, taxRateField, netColumnField, RoundingMode.Normal, grossColumnField, doctype, false, decimals);
                             if (MathExtensions.IsSimilar(cGrossCalcNearest, grossTotal.Value, tolerance))
                             {
                                 _log.InfoFormat("Bruttobetrag aus Gruppierung passt! Verwende gruppierten Betrag: {0}", cGrossCalcNearest);
-                                GetGrossValueWithRoundingMode(table, taxRateKeyField, taxRateField, netColumnField, RoundingMode.Nearest, grossColumnField, doctype, true, decimals);
+                                GetGrossValueWithRoundingMode(table, taxRateKeyField, taxRateField, netColumnField, RoundingMode.Normal, grossColumnField, doctype, true, decimals);
                             }
                             else
                             {
@@ -650,11 +650,11 @@ namespace valreza.Learning.Core.Services.Booking
                                     // written when they differ from the invoice gross by less than
                                     // 0.5. For example, 119.30 against 119.00 is written, and
                                     // 119.60 is not.
-                                    var cGrossCalcAw2 = GetGrossValueWithRoundingMode(table, taxRateKeyField, taxRateField, netColumnField, RoundingMode.AwayFromZero, grossColumnField, doctype, false, decimals);
+                                    var cGrossCalcAw2 = GetGrossValueWithRoundingMode(table, taxRateKeyField, taxRateField, netColumnField, RoundingMode.Mercantile, grossColumnField, doctype, false, decimals);
                                     var delta = grossTotal.Value - cGrossCalcAw2;
                                     if (Math.Abs(delta) < (decimal)0.5)
                                     {
-                                        GetGrossValueWithRoundingMode(table, taxRateKeyField, taxRateField, netColumnField, RoundingMode.AwayFromZero, grossColumnField, doctype, true, decimals);
+                                        GetGrossValueWithRoundingMode(table, taxRateKeyField, taxRateField, netColumnField, RoundingMode.Mercantile, grossColumnField, doctype, true, decimals);
                                     }
                                     else
                                     {
@@ -667,7 +667,7 @@ namespace valreza.Learning.Core.Services.Booking
                 }
                 else
                 {
-                    var cGrossCalc = GetGrossValueWithRoundingMode(table, taxRateKeyField, taxRateField, netColumnField, RoundingMode.AwayFromZero, grossColumnField, doctype, true, decimals);
+                    var cGrossCalc = GetGrossValueWithRoundingMode(table, taxRateKeyField, taxRateField, netColumnField, RoundingMode.Mercantile, grossColumnField, doctype, true, decimals);
                     _log.InfoFormat("Kein Vergleichsbetrag vorhanden! Verwende: {0}", cGrossCalc);
                 }
             }

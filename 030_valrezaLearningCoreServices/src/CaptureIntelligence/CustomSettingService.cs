@@ -340,7 +340,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
                 if (client != null && !string.IsNullOrEmpty(senderNumber))
                 {
                     var statSrv = this.ServiceFactory.Get<IStatisticService>(unitOfWork);
-                    string senderName = statSrv.GetSenderName(senderNumber, client.Id, DocumentInputType.AP, profileId);
+                    string senderName = statSrv.GetSenderName(senderNumber, client.Id, DocumentInputType.Kreditor, profileId);
                     if (!string.IsNullOrEmpty(senderName))
                     {
                         if (!string.IsNullOrEmpty(customSettingName))

@@ -494,7 +494,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
 				object checkValue2;
 				// For regex checks the check value is the pattern itself and must not be
 				// translated.
-				if (!checkType.Equals(CheckType.RegexMatch))
+				if (!checkType.Equals(CheckType.Regex))
 				{
 					checkValue2 = this.GetInternalValue(field, checkValue, clientId);
 				}
@@ -674,7 +674,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
 
 			switch (checkType)
 			{
-				case CheckType.GreaterThan:
+				case CheckType.Greater:
 					if (fieldValueDecimal.HasValue && checkValueDecimal.HasValue)
 					{
 						if (fieldValueDecimal > checkValueDecimal)
@@ -728,7 +728,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
 					throw new NotSupportedException("Use CheckCheckTypeTranslateCheckValue for CheckType.InSelection");
 				case CheckType.NotInSelection:
 					throw new NotSupportedException("Use CheckCheckTypeTranslateCheckValue for CheckType.NotInSelection");
-				case CheckType.LessThan:
+				case CheckType.Less:
 					if (fieldValueDecimal.HasValue && checkValueDecimal.HasValue)
 					{
 						if (fieldValueDecimal < checkValueDecimal)
@@ -742,7 +742,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
 					}
 
 					break;
-				case CheckType.LessEqual:
+				case CheckType.LessOrEqual:
 					if (fieldValueDecimal.HasValue && checkValueDecimal.HasValue)
 					{
 						if (fieldValueDecimal <= checkValueDecimal)
@@ -782,7 +782,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
 						break;
 					}
 
-				case CheckType.StartWith:
+				case CheckType.StartsWith:
 					{
 						if (!string.IsNullOrEmpty(collatedFieldValue))
 						{
@@ -804,7 +804,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
 						break;
 					}
 
-				case CheckType.NotEqual:
+				case CheckType.NotEquals:
 					{
 						if (!string.IsNullOrEmpty(collatedFieldValue))
 						{
@@ -830,7 +830,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
 					}
 
 				case CheckType.RegularExpression:
-				case CheckType.RegexMatch:
+				case CheckType.Regex:
 					{
 						// An empty field or blank pattern returns false instead of matching; an
 						// invalid pattern throws from Regex.

@@ -117,7 +117,7 @@ namespace valreza.Learning.Core.Services.Doctypes
                     CreateAndAttachInvoiceLineItems(doctype);
                     break;
 
-                case StandardDoctype.InvoiceFI:
+                case StandardDoctype.InvoiceFi:
                     CreateAndAttachInvoiceFields(doctype);
                     CreateAndAttachInvoiceLineItems(doctype);
                     break;

@@ -177,7 +177,7 @@ namespace valreza.Learning.Core.Services.Fuzzy
                                 foreach (FuzzyTresholdSet thresHoldSet in fuzzyImprovementSet.Tresholds)
                                 {
                                     bool hit = ValidateTreshold(config, thresHoldSet, null, null, 1, restOfFields,
-                                        matchResultSets, fuzzyImprovementSet, AddressType.Supplier);
+                                        matchResultSets, fuzzyImprovementSet, AddressType.Sender);
                                     if (hit)
                                     {
                                         _log.InfoFormat("'{0}' trifft zu!", thresHoldSet);
@@ -641,7 +641,7 @@ namespace valreza.Learning.Core.Services.Fuzzy
                     if (type == ValidationType.Valid)
                     {
                         newRec.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.Fuzzy,
-                            MatchingValidity.Undefined);
+                            MatchingValidity.Unknown);
                         newRec.SecurityStageType = config.MatchedResult.TresholdSet.SecurityStage;
                     }
                     newRec.AddressType = config.MatchedResult.AddressType;
@@ -654,7 +654,7 @@ namespace valreza.Learning.Core.Services.Fuzzy
                     if (type == ValidationType.Valid)
                     {
                         rec.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.Fuzzy,
-                            MatchingValidity.Undefined);
+                            MatchingValidity.Unknown);
                     }
                     rec.UpdateOcrItemAndRegionByMatchResult();
                 }

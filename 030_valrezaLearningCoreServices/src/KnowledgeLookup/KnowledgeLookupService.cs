@@ -176,7 +176,7 @@ namespace valreza.Learning.Core.Services.KnowledgeLookup
             if (columnDescription?.FieldTypeIds?.Count == 1)
             {
                 var synonymColumnDescription = valueList.ValueListDescription.ValueListColumnDescriptions.FirstOrDefault(x =>
-                    x.ValueListColumnType == ValueListColumnType.Synonym && x.FieldTypeIds?.Count == 1 &&
+                    x.ValueListColumnType == ValueListColumnType.Synonyms && x.FieldTypeIds?.Count == 1 &&
                     x.FieldTypeIds[0] == columnDescription.FieldTypeIds[0]);
                 if (synonymColumnDescription != null)
                 {

@@ -1216,7 +1216,7 @@ namespace valreza.Learning.Core.Services.LearningFieldManagement
             var ciDbContentContainer = new CiDbContentContainer();
             switch (learningField.TableType)
             {
-                case FieldtableType.FieldtableCloud:
+                case FieldtableType.Cloud:
                 {
                     ciDbContentContainer.FieldTableCloudId = learningField.Id;
                     break;
@@ -1390,7 +1390,7 @@ namespace valreza.Learning.Core.Services.LearningFieldManagement
 
             TimeLogFactory timeLogFactory = new TimeLogFactory(file.ArchiveId);
             ITimeLogService timeLogService = IoC_Kernel.Kernel.Instance.Get<ITimeLogService>();
-            TimeLogEntry timeLogEntry = timeLogFactory.Create(TimeLogActionType.RemoveTraining);
+            TimeLogEntry timeLogEntry = timeLogFactory.Create(TimeLogActionType.RegelGelöscht);
             // TryInsert receives the profile's HelpImprove setting along with the entry.
             timeLogService.TryInsert(timeLogEntry, profile.HelpImprove);
         }

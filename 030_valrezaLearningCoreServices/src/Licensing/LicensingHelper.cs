@@ -318,7 +318,7 @@ namespace valreza.Learning.Core.Services.Licensing
             {
                 LearningSettings learningSettings = Kernel.Instance.Get<LearningSettings>();
                 // The set is first reset to None, so only the features listed here are available.
-                learningSettings.AvailableFeatures = valreza.Licensing.Features.None;
+                learningSettings.AvailableFeatures = valreza.Licensing.Features.NotAvailable;
                 learningSettings.AvailableFeatures |= valreza.Licensing.Features.RunLearningService;
                 learningSettings.AvailableFeatures |= valreza.Licensing.Features.CloudCt;
                 learningSettings.AvailableFeatures |= valreza.Licensing.Features.UseSeparation;

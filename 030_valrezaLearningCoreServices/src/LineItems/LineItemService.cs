@@ -1844,7 +1844,7 @@ namespace valreza.Learning.Core.Services.LineItems
                         result.Add(freeformImage);
                     }
                     break;
-                case RecognitionSource.Undefined:
+                case RecognitionSource.Unknown:
                 case RecognitionSource.TrainWindow:
                     {
                         result.Add(trainingImage);

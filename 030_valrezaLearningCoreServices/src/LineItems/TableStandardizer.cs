@@ -245,16 +245,16 @@ namespace valreza.Learning.Core.Services.LineItems
                     {
                         switch (tableLineType)
                         {
-                            case TableLineType.Start:
+                            case TableLineType.GlobalStart:
                                 lineItemType = startLineItemType;
                                 break;
-                            case TableLineType.Headline:
+                            case TableLineType.GlobalHeadline:
                                 lineItemType = headlineLineItemType;
                                 break;
-                            case TableLineType.Footer:
+                            case TableLineType.GlobalFooter:
                                 lineItemType = footerLineItemType;
                                 break;
-                            case TableLineType.End:
+                            case TableLineType.GlobalEnd:
                                 lineItemType = endLineItemType;
                                 break;
                         }
@@ -375,10 +375,10 @@ namespace valreza.Learning.Core.Services.LineItems
         {
             switch (tableLineType)
             {
-                case TableLineType.Start:
-                case TableLineType.Headline:
-                case TableLineType.Footer:
-                case TableLineType.End:
+                case TableLineType.GlobalStart:
+                case TableLineType.GlobalHeadline:
+                case TableLineType.GlobalFooter:
+                case TableLineType.GlobalEnd:
                     return true;
             }
 

@@ -47,11 +47,11 @@ namespace valreza.Learning.Core.Services.Lookups
                         case CheckType.Like:
                         case CheckType.NotLike:
                         case CheckType.Contains:
-                        case CheckType.NotContains:
+                        case CheckType.ContainsNot:
                         case CheckType.StartsWith:
                         case CheckType.EndsWith:
-                        case CheckType.IsExactlyEqualTo:
-                        case CheckType.IsNotExactlyEqualTo:
+                        case CheckType.Equal:
+                        case CheckType.NotEquals:
                             break;
                         default:
                             {

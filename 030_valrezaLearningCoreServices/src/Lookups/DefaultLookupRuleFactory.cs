@@ -75,22 +75,22 @@ namespace valreza.Learning.Core.Services.Lookups
                     var lineCategoryField = fieldService.GetFieldByInternalName("LineCategory");
 
                     //discount
-                    var rule = CreateLookupRule(lookupTable).AddCondition(descriptionField.Id, CheckType.CONTAINS, $@"Rabatt{Environment.NewLine}Abzüge").AddOutput(lineCategoryField.Id, "Discount");
+                    var rule = CreateLookupRule(lookupTable).AddCondition(descriptionField.Id, CheckType.Contains, $@"Rabatt{Environment.NewLine}Abzüge").AddOutput(lineCategoryField.Id, "Discount");
                     AddDefaultRulesIfIsNewAndInserted(profile, rule, defaultRules);
 
                     //surcharge
-                    rule = CreateLookupRule(lookupTable).AddCondition(descriptionField.Id, CheckType.CONTAINS, $@"Zuschläge{Environment.NewLine}Zuschlag").AddOutput(lineCategoryField.Id, "AdditionalCharge");
+                    rule = CreateLookupRule(lookupTable).AddCondition(descriptionField.Id, CheckType.Contains, $@"Zuschläge{Environment.NewLine}Zuschlag").AddOutput(lineCategoryField.Id, "AdditionalCharge");
                     AddDefaultRulesIfIsNewAndInserted(profile, rule, defaultRules);
 
                     //shipping
-                    rule = CreateLookupRule(lookupTable).AddCondition(descriptionField.Id, CheckType.CONTAINS, @"Versand").AddOutput(lineCategoryField.Id, "Shipping");
+                    rule = CreateLookupRule(lookupTable).AddCondition(descriptionField.Id, CheckType.Contains, @"Versand").AddOutput(lineCategoryField.Id, "Shipping");
                     AddDefaultRulesIfIsNewAndInserted(profile, rule, defaultRules);
 
                     //packaging
-                    rule = CreateLookupRule(lookupTable).AddCondition(descriptionField.Id, CheckType.CONTAINS, @"Verpackung").AddOutput(lineCategoryField.Id, "Packaging");
+                    rule = CreateLookupRule(lookupTable).AddCondition(descriptionField.Id, CheckType.Contains, @"Verpackung").AddOutput(lineCategoryField.Id, "Packaging");
                     AddDefaultRulesIfIsNewAndInserted(profile, rule, defaultRules);
 
-                    rule = CreateLookupRule(lookupTable).AddCondition(descriptionField.Id, CheckType.CONTAINS, $"Bezugskosten{Environment.NewLine}Lieferung{Environment.NewLine}Zoll").AddOutput(lineCategoryField.Id, "PackagingAndShipping");
+                    rule = CreateLookupRule(lookupTable).AddCondition(descriptionField.Id, CheckType.Contains, $"Bezugskosten{Environment.NewLine}Lieferung{Environment.NewLine}Zoll").AddOutput(lineCategoryField.Id, "PackagingAndShipping");
                     AddDefaultRulesIfIsNewAndInserted(profile, rule, defaultRules);
 
                     //article
@@ -235,7 +235,7 @@ namespace valreza.Learning.Core.Services.Lookups
 
                     foreach (var field in fieldsOfJob2)
                     {
-                        rule.RuleConditions.Add(new RuleCondition() { CheckType = CheckType.EQUALS, CustomSettingImpl = null, FieldId = field.Id, CheckValue = "True", IsActive = true });
+                        rule.RuleConditions.Add(new RuleCondition() { CheckType = CheckType.Equal, CustomSettingImpl = null, FieldId = field.Id, CheckValue = "True", IsActive = true });
                     }
 
                     smapping.OutputMappings.Add(mapping);
@@ -286,7 +286,7 @@ namespace valreza.Learning.Core.Services.Lookups
             var taxRateString2 = profile.GetCustomSettingValue($"{ProfileCustomSettingConstants.Default_TaxKey}_{taxRateString}", "");
             var rule = CreateLookupRule(lookupTable);
             rule
-                .AddCondition(taxRateField.Id, CheckType.EQUALS, taxRate.ToString())
+                .AddCondition(taxRateField.Id, CheckType.Equal, taxRate.ToString())
                 .AddOutput(taxRateKeyField.Id, taxRateString2 ?? "");
             return rule;
         }
@@ -333,7 +333,7 @@ namespace valreza.Learning.Core.Services.Lookups
             {
                 if (lookupTable.Fields.Any(x => x.Id == field.Id))
                 {
-                    rule.AddCondition(field.Id, CheckType.EQUALS, "OK");
+                    rule.AddCondition(field.Id, CheckType.Equal, "OK");
                 }
                 else
                 {

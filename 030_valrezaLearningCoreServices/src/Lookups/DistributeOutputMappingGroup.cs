@@ -40,7 +40,7 @@ namespace valreza.Learning.Core.Services.Lookups
             // The factor is rounded only to decide whether any scaling is needed; the unrounded
             // factor is applied to the values. Example: shares 0.3 and 0.5 give a factor of 1.25,
             // which becomes 0.375 and 0.625.
-            decimal firstFactor = factor.Round(7, RoundingMode.ToEven);
+            decimal firstFactor = factor.Round(7, RoundingMode.Normal);
             if (firstFactor != 1.0m)
             {
                 if (firstFactor > 1)
@@ -56,7 +56,7 @@ namespace valreza.Learning.Core.Services.Lookups
                     decimal splitSum = outputMappingGroup.SplitDistribution * factor;
                     // Each share is rounded to 6 places, so the new sum can be off the total by a
                     // few millionths.
-                    splitSum = splitSum.Round(6, RoundingMode.ToEven);
+                    splitSum = splitSum.Round(6, RoundingMode.Normal);
                     if (outputMappingGroup.SplitDistribution != splitSum)
                     {
                         outputMappingGroup.SplitDistribution = splitSum;

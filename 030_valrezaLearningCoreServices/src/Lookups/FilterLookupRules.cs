@@ -158,7 +158,7 @@ namespace valreza.Learning.Core.Services.Lookups
                         return true;
                     }
                 }
-                else if (condRearchType == CaptureThis.Common.Lookup.CheckType.NotEqual)
+                else if (condRearchType == CaptureThis.Common.Lookup.CheckType.NotEquals)
                 {
                     if (condRearch != recVal && condRearch != recValInt)
                     {
@@ -186,7 +186,7 @@ namespace valreza.Learning.Core.Services.Lookups
                         }
                     }
                 }
-                else if (condRearchType == CaptureThis.Common.Lookup.CheckType.NotContains)
+                else if (condRearchType == CaptureThis.Common.Lookup.CheckType.ContainsNot)
                 {
                     // An exact match with the whole condition value rejects the result before any
                     // splitting.

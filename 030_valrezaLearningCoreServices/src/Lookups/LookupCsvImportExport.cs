@@ -338,7 +338,7 @@ namespace valreza.Learning.Core.Services.Lookups
                         ruleCondition = new RuleCondition();
                         ruleCondition.FieldId = fieldForLookup.Id;
                         ruleCondition.IsActive = true;
-                        ruleCondition.CheckType = CheckType.IsEqualCheck;
+                        ruleCondition.CheckType = CheckType.Equal;
                         ruleCondition.CheckValue = rowEntry.Trim('\"');
                     }
 
@@ -368,7 +368,7 @@ namespace valreza.Learning.Core.Services.Lookups
                         outputMapping = null;
                         // An empty cell keeps IsEqualCheck; any other text must match a CheckType
                         // name exactly, or Enum.Parse throws and the whole line is skipped.
-                        var cType = string.IsNullOrEmpty(rowEntry) ? CheckType.IsEqualCheck : (CheckType)Enum.Parse(typeof(CheckType), rowEntry);
+                        var cType = string.IsNullOrEmpty(rowEntry) ? CheckType.Equal : (CheckType)Enum.Parse(typeof(CheckType), rowEntry);
                         ruleCondition.CheckType = cType;
                     }
                 }

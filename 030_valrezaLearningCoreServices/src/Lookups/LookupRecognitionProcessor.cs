@@ -141,7 +141,7 @@ namespace valreza.Learning.Core.Services.Lookups
 
           _expectedConditionCountPerRuleToMatch[lookupRule.Id] += 1;
 
-          if (ruleCondition.CheckType != valreza.CaptureThis.Common.Lookup.CheckType.CustomMethod)
+          if (ruleCondition.CheckType != valreza.CaptureThis.Common.Lookup.CheckType.Custom)
           {
             // Every condition other than a custom method must name a field, because its container
             // is keyed by the field id.
@@ -162,7 +162,7 @@ namespace valreza.Learning.Core.Services.Lookups
             var container = _conditionContainersGroupedByField[ruleCondition.FieldId.Value];
             container.AddCondition(ruleCondition, lookupRule);
           }
-          else if (ruleCondition.CheckType == valreza.CaptureThis.Common.Lookup.CheckType.CustomMethod)
+          else if (ruleCondition.CheckType == valreza.CaptureThis.Common.Lookup.CheckType.Custom)
           {
             // Custom checks are grouped by implementation and check value, so identical custom
             // conditions across rules are evaluated only once.
@@ -658,7 +658,7 @@ namespace valreza.Learning.Core.Services.Lookups
           {
             var customCheckTypeContainer = _customCheckTypesFromConditions[key];
 
-            var checkTypeContainer = customCheckTypeContainer.CheckTypeContainers[CheckType.CustomMethod];
+            var checkTypeContainer = customCheckTypeContainer.CheckTypeContainers[CheckType.Custom];
             var algorithm = checkTypeContainer.CheckTypeAlgorithm;
             // Custom algorithms are initialized on every run, unlike the field algorithms, which
             // are initialized once in Initialize.

@@ -1618,7 +1618,7 @@ namespace valreza.Learning.Core.Services.Lookups
                             // A SupplierRefId output toggles the rule between Active and
                             // ActiveWithoutConnection, depending on whether the supplier reference
                             // exists and is not deleted.
-                            Supplier supplierRefWithNumber = supplierService.GetSupplier(outputMapping.OutputValue, document.ClientId, AddressType.SupplierRef);
+                            Supplier supplierRefWithNumber = supplierService.GetSupplier(outputMapping.OutputValue, document.ClientId, AddressType.Sender);
                             if (supplierRefWithNumber == null || supplierRefWithNumber.Deleted)
                             {
                                 if (lookupRule.Status == RuleStatus.Active)

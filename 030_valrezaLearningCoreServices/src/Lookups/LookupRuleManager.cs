@@ -88,7 +88,7 @@ namespace valreza.Learning.Core.Services.Lookups
         {
             switch (checkType)
             {
-                case CheckType.CustomCheck:
+                case CheckType.Custom:
                     return new Checks.CustomCheck(TypeName);
                 default:
                     throw new System.NotSupportedException(checkType.ToString());

@@ -134,7 +134,7 @@ namespace valreza.Learning.Core.Services.Lookups
                     {
                         var condition = new RuleCondition();
                         condition.FieldId = formContainer.FieldId;
-                        condition.CheckType = CheckType.EqualsValue;
+                        condition.CheckType = CheckType.Equal;
                         condition.IsActive = true;
                         condition.CheckValue = formContainer.Value;
                         var textToShow = formContainer.Value;
@@ -156,7 +156,7 @@ namespace valreza.Learning.Core.Services.Lookups
                 {
                     var condition = new RuleCondition();
                     condition.FieldId = field.Id;
-                    condition.CheckType = CheckType.EqualsValue;
+                    condition.CheckType = CheckType.Equal;
                     condition.IsActive = true;
                     condition.CheckValue = "";
                     newRule.RuleConditions.Add(condition);
@@ -179,7 +179,7 @@ namespace valreza.Learning.Core.Services.Lookups
                         }
                         var condition = new RuleCondition();
                         condition.FieldId = clientField.Id;
-                        condition.CheckType = CheckType.EqualsValue;
+                        condition.CheckType = CheckType.Equal;
                         condition.IsActive = true;
                         condition.CheckValue = externalClientNumber;
                         newRule.RuleConditions.Add(condition);
@@ -190,7 +190,7 @@ namespace valreza.Learning.Core.Services.Lookups
                     {
                         var condition = new RuleCondition();
                         condition.FieldId = senderField.Id;
-                        condition.CheckType = CheckType.EqualsValue;
+                        condition.CheckType = CheckType.Equal;
                         condition.IsActive = true;
                         condition.CheckValue = "";
                         newRule.RuleConditions.Add(condition);
@@ -202,7 +202,7 @@ namespace valreza.Learning.Core.Services.Lookups
                 if (((ICollection<RuleCondition>)newRule.RuleConditions).Count == 0)
                 {
                     var condition = new RuleCondition();
-                    condition.CheckType = CheckType.EqualsValue;
+                    condition.CheckType = CheckType.Equal;
                     condition.IsActive = true;
                     condition.CheckValue = "";
                     newRule.RuleConditions.Add(condition);
@@ -960,14 +960,14 @@ namespace valreza.Learning.Core.Services.Lookups
         {
             foreach (var condition in lookupRule.RuleConditions)
             {
-                if (condition.CheckType != CheckType.ScriptCondition)
+                if (condition.CheckType != CheckType.Custom)
                 {
                     if (!condition.FieldId.HasValue)
                     {
                         throw new OperationCanceledException("FieldId not set!");
                     }
                 }
-                else if (condition.CheckType == CheckType.ScriptCondition)
+                else if (condition.CheckType == CheckType.Custom)
                 {
                     if (condition.FieldId.HasValue)
                     {
@@ -1736,7 +1736,7 @@ namespace valreza.Learning.Core.Services.Lookups
 
                         condText += (fieldName + " " + condType + " " + condValue);
                     }
-                    else if (ruleCondition.CheckType == CheckType.ScriptCondition &&
+                    else if (ruleCondition.CheckType == CheckType.Custom &&
                              !string.IsNullOrEmpty(ruleCondition.CustomSettingImpl))
                     {
                         try
@@ -1792,7 +1792,7 @@ namespace valreza.Learning.Core.Services.Lookups
 
                             var valueOfFieldText = outputMap.OutputValue ?? "";
                             var valueOfField = GetTextToShow(clientId, ref valueOfFieldText,
-                                valueListService, fieldService, (int) outputMap.FieldId, CheckType.EqualsValue);
+                                valueListService, fieldService, (int) outputMap.FieldId, CheckType.Equal);
                             if (valueOfFieldText != outputMap.OutputValue)
                             {
                                 _log.Warn("Ausgabewert: " + outputMap.OutputValue + " wird zu " +
@@ -1856,7 +1856,7 @@ namespace valreza.Learning.Core.Services.Lookups
             var fieldService = IoC_Kernel.Kernel.Instance.Get<IFieldService>();
                 
             var retVal = GetTextToShow(clientId, ref value, valueListService,
-                fieldService, fieldId, CheckType.EqualsValue);
+                fieldService, fieldId, CheckType.Equal);
 
             return retVal;
         }
@@ -2834,7 +2834,7 @@ namespace valreza.Learning.Core.Services.Lookups
                             senderValue = ruleCondition.CheckValue;
                         }
                     }
-                    else if (ruleCondition.CheckType == CheckType.ScriptCondition &&
+                    else if (ruleCondition.CheckType == CheckType.Custom &&
                              !string.IsNullOrEmpty(ruleCondition.CustomSettingImpl))
                     {
                         // Custom Condition
@@ -3027,7 +3027,7 @@ namespace valreza.Learning.Core.Services.Lookups
                                 // Contains-type conditions can hold several values split by line
                                 // breaks; the search value only has to equal one of them, ignoring
                                 // case. Example: the condition "A\nB" matches a search for "b".
-                                if (conditionCheckType == CheckType.ContainsValue.GetTranslatedName() ||
+                                if (conditionCheckType == CheckType.Contains.GetTranslatedName() ||
                                     conditionCheckType == CheckType.ContainsValueNoCase.GetTranslatedName())
                                 {
                                     var splittedCheckValues =

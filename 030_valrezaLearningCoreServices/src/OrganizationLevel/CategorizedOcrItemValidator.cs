@@ -172,13 +172,13 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
 					return safeOrganisationvalreZaResult != null
 						? ValidateSafeResult(safeOrganisationvalreZaResult, "Title", normalizedTextForType, fieldType)
 						: _knowledgeLookupService.IsKnownTitle(normalizedTextForType);
-				case ClassificationItemType.Firstname:
+				case ClassificationItemType.FirstName:
 					// The column key is "FirstName" while the enum member is Firstname; the key
 					// must match the column name in the safe result's row data.
 					return safeOrganisationvalreZaResult != null
 						? ValidateSafeResult(safeOrganisationvalreZaResult, "FirstName", normalizedTextForType, fieldType)
 						: _knowledgeLookupService.IsKnownFirstname(normalizedTextForType);
-				case ClassificationItemType.Surname:
+				case ClassificationItemType.Name:
 					return safeOrganisationvalreZaResult != null
 						? ValidateSafeResult(safeOrganisationvalreZaResult, "Surname", normalizedTextForType, fieldType)
 						: _knowledgeLookupService.IsKnownSurname(normalizedTextForType);
@@ -186,7 +186,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
 					return safeOrganisationvalreZaResult != null
 						? ValidateSafeResult(safeOrganisationvalreZaResult, "Street", normalizedTextForType, fieldType)
 						: _knowledgeLookupService.IsKnownStreet(normalizedTextForType);
-				case ClassificationItemType.Zipcode:
+				case ClassificationItemType.ZipCode:
 					return safeOrganisationvalreZaResult != null
 						? ValidateSafeResult(safeOrganisationvalreZaResult, "Zipcode", normalizedTextForType, fieldType)
 						: _knowledgeLookupService.IsKnownZipCode(normalizedTextForType);
@@ -242,7 +242,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
 					RecognitionSource = RecognitionSource.SafeOrganisationvalreZa,
 					ValiditySource = ValiditySource.RecognizedOrganisationvalreZa,
 					MatchingValidity = MatchingValidity.Valid,
-					ValidityState = ValidityState.Validated
+					ValidityState = ValidityState.Safe
 				};
 			}
 

@@ -41,7 +41,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel {
             }
             else if (category.Equals("Title")) {
                 // The text "Title" corresponds to the enum member spelled Titel.
-                return ClassificationItemType.Titel;
+                return ClassificationItemType.Title;
             }
             else if (category.Equals("ZipCode")) {
                 return ClassificationItemType.ZipCode;
@@ -80,7 +80,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel {
             else if (itemType.Equals(ClassificationItemType.Country)) {
                 return "Country";
             }
-            else if (itemType.Equals(ClassificationItemType.Titel)) {
+            else if (itemType.Equals(ClassificationItemType.Title)) {
                 return "Title";
             }
             else if (itemType.Equals(ClassificationItemType.ZipCode)) {

@@ -64,14 +64,14 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
             // more. Otherwise it stays null and SetFieldResult writes nothing for that field.
             classificationItems.TryGetSingleItemWithTypeAndRatingGreaterOrEqual(ClassificationItemType.Company, new decimal(95), out ClassificationItem companyItem);
             classificationItems.TryGetSingleItemWithTypeAndRatingGreaterOrEqual(ClassificationItemType.Street, new decimal(95), out ClassificationItem streetItem);
-            classificationItems.TryGetSingleItemWithTypeAndRatingGreaterOrEqual(ClassificationItemType.Zip, new decimal(95), out ClassificationItem zipItem);
+            classificationItems.TryGetSingleItemWithTypeAndRatingGreaterOrEqual(ClassificationItemType.ZipCode, new decimal(95), out ClassificationItem zipItem);
             classificationItems.TryGetSingleItemWithTypeAndRatingGreaterOrEqual(ClassificationItemType.City, new decimal(95), out ClassificationItem cityItem);
             classificationItems.TryGetSingleItemWithTypeAndRatingGreaterOrEqual(ClassificationItemType.State, new decimal(95), out ClassificationItem stateItem);
             classificationItems.TryGetSingleItemWithTypeAndRatingGreaterOrEqual(ClassificationItemType.Description, new decimal(95), out ClassificationItem descriptionItem);
             classificationItems.TryGetSingleItemWithTypeAndRatingGreaterOrEqual(ClassificationItemType.Salutation, new decimal(95), out ClassificationItem salutationItem);
             classificationItems.TryGetSingleItemWithTypeAndRatingGreaterOrEqual(ClassificationItemType.Title, new decimal(95), out ClassificationItem titleItem);
             classificationItems.TryGetSingleItemWithTypeAndRatingGreaterOrEqual(ClassificationItemType.FirstName, new decimal(95), out ClassificationItem firstNameItem);
-            classificationItems.TryGetSingleItemWithTypeAndRatingGreaterOrEqual(ClassificationItemType.Surname, new decimal(95), out ClassificationItem surnameItem);
+            classificationItems.TryGetSingleItemWithTypeAndRatingGreaterOrEqual(ClassificationItemType.Name, new decimal(95), out ClassificationItem surnameItem);
 
             switch (recognitionTarget)
             {
@@ -382,7 +382,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                             senderOeKey,
                             _container.Profile.Id,
                             _container.ClientId,
-                            Domain.Entities.Addresses.AddressConnections.AddressType.Supplier);
+                            Domain.Entities.Addresses.AddressConnections.AddressType.Sender);
 
                         if (supplier != null)
                         {

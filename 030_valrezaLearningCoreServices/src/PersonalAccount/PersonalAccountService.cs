@@ -34,7 +34,7 @@ namespace valreza.Learning.Core.Services.PersonalAccount
 			Learning.Domain.Entities.Recognition.Field field = _fieldService.GetFieldByInternalName("PersonalAccount");
 			RecognitionResult personalAccountResult = recognitionDocument.GetOrCreateFinalResult(field);
 			if (personalAccountResult.InternalValue != null
-				&& (personalAccountResult.RecognitionSource == RecognitionSource.Learning || personalAccountResult.RecognitionSource == RecognitionSource.FromTopRanked))
+				&& (personalAccountResult.RecognitionSource == RecognitionSource.SenderTraining || personalAccountResult.RecognitionSource == RecognitionSource.FromTopRanked))
 			{
 				return;
 			}
@@ -88,7 +88,7 @@ namespace valreza.Learning.Core.Services.PersonalAccount
 			Learning.Domain.Entities.Recognition.Field field = _fieldService.GetFieldByInternalName("SupplierRefId");
 			RecognitionResult supplierRefIdResult = recognitionDocument.GetOrCreateFinalResult(field);
 			if (supplierRefIdResult.InternalValue != null
-				&& (supplierRefIdResult.RecognitionSource == RecognitionSource.Learning || supplierRefIdResult.RecognitionSource == RecognitionSource.FromTopRanked))
+				&& (supplierRefIdResult.RecognitionSource == RecognitionSource.SenderTraining || supplierRefIdResult.RecognitionSource == RecognitionSource.FromTopRanked))
 			{
 				return;
 			}

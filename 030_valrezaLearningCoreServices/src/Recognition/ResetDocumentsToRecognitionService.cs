@@ -49,7 +49,7 @@ namespace valreza.Learning.Core.Services.Recognition
                 var currentFactualCheckTimeSpanSetting = GetCurrentFactualCheckTimeSpanSetting(factualCheckSettings, document);
                 if (currentFactualCheckTimeSpanSetting != null)
                 {
-                    _documentService.SetStatus(document.Id, DocumentStatus.Waitung);
+                    _documentService.SetStatus(document.Id, DocumentStatus.Wait);
                 }
             }
         }

@@ -133,7 +133,7 @@ namespace valreza.Learning.Core.Services.Reports
                 if (forClassification)
                 {
                     // First() throws when there are no page results, which aborts the batch.
-                    var validity = container.ClassificationResult.DocType.Valid ? ValidityState.Ok : ValidityState.Invalid;
+                    var validity = container.ClassificationResult.DocType.Valid ? ValidityState.Safe : ValidityState.Invalid;
 
                     var fieldValueTimeSeriesDataSet = new FieldValueTimeSeriesData
                                                       {

@@ -183,7 +183,7 @@ namespace valreza.Learning.Core.Services.Reports
             var result = new ValbeNorompletionTime();
 
             // Get TimeLog Entries
-            var modes = new List<TimeLogActionType> {TimeLogActionType.Completion, TimeLogActionType.CompletionOk};
+            var modes = new List<TimeLogActionType> {TimeLogActionType.ErfassungGestartet, TimeLogActionType.ErfassungAbgeschlossen};
             List<TimeLogEntry> timeLogEntries = _timeLogService.GetTimeLogEntries(settings.From, settings.To, modes);
             // Sorting before grouping matters: GroupBy keeps the source order inside each group,
             // so every user's entries are walked in time order.
@@ -201,11 +201,11 @@ namespace valreza.Learning.Core.Services.Reports
                     {
                         // A second Completion before any CompletionOk overwrites the start time,
                         // so only the last start before an end is measured.
-                        if (logEntry.ActionType == TimeLogActionType.Completion)
+                        if (logEntry.ActionType == TimeLogActionType.ErfassungGestartet)
                         {
                             startTime = logEntry.TimeStamp;
                         }
-                        else if (logEntry.ActionType == TimeLogActionType.CompletionOk)
+                        else if (logEntry.ActionType == TimeLogActionType.ErfassungAbgeschlossen)
                         {
                             endTime = logEntry.TimeStamp;
                         }
@@ -294,10 +294,10 @@ namespace valreza.Learning.Core.Services.Reports
 
             // Get all Training TimeLog Entries
             var modes = new List<TimeLogActionType>();
-            modes.Add(TimeLogActionType.Train);
+            modes.Add(TimeLogActionType.RegelTrainiert);
             modes.Add(TimeLogActionType.CountETestDocuments);
-            modes.Add(TimeLogActionType.ExportModul);
-            modes.Add(TimeLogActionType.ImportModul);
+            modes.Add(TimeLogActionType.Station_Export);
+            modes.Add(TimeLogActionType.Station_Input);
             List<TimeLogEntry> completionEntry = _timeLogService.GetTimeLogEntries(settings.From, settings.To, modes);
 
             IEnumerable<IGrouping<int, TimeLogEntry>> completionEntryGrouped = completionEntry.OrderBy(c=>c.TimeStamp).GroupBy(c => c.UserId);
@@ -312,11 +312,11 @@ namespace valreza.Learning.Core.Services.Reports
 
                     foreach (TimeLogEntry logEntry in logEntriesByArchiveId)
                     {
-                        if (logEntry.ActionType == TimeLogActionType.Completion)
+                        if (logEntry.ActionType == TimeLogActionType.ErfassungGestartet)
                         {
                             startTime = logEntry.TimeStamp;
                         }
-                        if (logEntry.ActionType == TimeLogActionType.CompletionOk)
+                        if (logEntry.ActionType == TimeLogActionType.ErfassungAbgeschlossen)
                         {
                             endTime = logEntry.TimeStamp;
                         }

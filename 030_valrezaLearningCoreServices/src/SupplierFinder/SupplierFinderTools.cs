@@ -95,7 +95,7 @@ namespace valreza.Learning.Core.Services.SupplierFinder
                         // Contact settings are built from both connections before the address
                         // connection is opened on the next line; the table and column names used
                         // below come from these settings.
-                        addressConfig.Data.CreateValrezaContactSettings(AddressType.SUPPLIER, recognitionDbConnection, alternativeConnection);
+                        addressConfig.Data.CreateValrezaContactSettings(AddressType.Sender, recognitionDbConnection, alternativeConnection);
                         addressConfig.Data.DBConnection.OpenConnection();
                         foreach (var numberValues in groupedValuesArr)
                         {
@@ -627,9 +627,9 @@ namespace valreza.Learning.Core.Services.SupplierFinder
             var comparer = new StreetComparer();
             var dblayer = valreza.AF.Common.IoC_Kernel.Kernel.Instance.Get<IAddressService>();
             AddressConfig addressConfigLearningDB = dblayer.GetAddressConfig(clientId, profile.Id,
-                AddressType.SUPPLIER);
+                AddressType.Sender);
             var cache = dblayer.GetDatabaseSearchCacheForAddressConfig(addressConfigLearningDB.Id,
-                AddressType.SUPPLIER, clientId, false, profile.Id);
+                AddressType.Sender, clientId, false, profile.Id);
 
             foreach (var ibandSupplierNumberPair in ibanBySupplierNumberDict)
             {
@@ -705,9 +705,9 @@ namespace valreza.Learning.Core.Services.SupplierFinder
 
             var dblayer = valreza.AF.Common.IoC_Kernel.Kernel.Instance.Get<IAddressService>();
             AddressConfig addressConfigLearningDB = dblayer.GetAddressConfig(clientId, profile.Id,
-                AddressType.SUPPLIER);
+                AddressType.Sender);
             var cache = dblayer.GetDatabaseSearchCacheForAddressConfig(addressConfigLearningDB.Id,
-                AddressType.SUPPLIER, clientId, false, profile.Id);
+                AddressType.Sender, clientId, false, profile.Id);
 
 
             var companyOcr = document.DocumentValues.Companies;

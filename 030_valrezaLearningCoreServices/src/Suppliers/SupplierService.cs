@@ -683,7 +683,7 @@ namespace valreza.Learning.Core.Services.Suppliers
                 //Config per profile
                 var addressService = this.ServiceFactory.Get<IAddressService>();
                 //addressConfigMapping = ClientID -1
-                AddressConnectionConfiguration addressConnectionConfiguration = addressService.GetAddressConnectionConfiguration(-1, profile.Id, LearningEntities.Addresses.AddressConnections.AddressType.Supplier);
+                AddressConnectionConfiguration addressConnectionConfiguration = addressService.GetAddressConnectionConfiguration(-1, profile.Id, LearningEntities.Addresses.AddressConnections.AddressType.Sender);
                 if (addressConnectionConfiguration != null && addressConnectionConfiguration.Active)
                 {
                     var routedSuppliers = GetRoutedSupplierByRouteTo(supplier.CustomerSupplierNumber, profile.Id);
@@ -708,19 +708,19 @@ namespace valreza.Learning.Core.Services.Suppliers
 
             var addressService = this.ServiceFactory.Get<IAddressService>();
             //addressConfigMapping = ClientID -1
-            AddressConnectionConfiguration addressConnectionConfiguration = addressService.GetAddressConnectionConfiguration(-1, profile.Id, LearningEntities.Addresses.AddressConnections.AddressType.Supplier);
+            AddressConnectionConfiguration addressConnectionConfiguration = addressService.GetAddressConnectionConfiguration(-1, profile.Id, LearningEntities.Addresses.AddressConnections.AddressType.Sender);
             if (addressConnectionConfiguration == null) return;
 
-            string value = GetNameFromConfiguration(addressConnectionConfiguration, routedSupplier.RouteFrom, LearningEntities.Addresses.AddressConnections.AddressType.Supplier);
+            string value = GetNameFromConfiguration(addressConnectionConfiguration, routedSupplier.RouteFrom, LearningEntities.Addresses.AddressConnections.AddressType.Sender);
             if (routedSupplier.RouteFromName != value)
             {
                 routedSupplier.RouteFromNameConflicted = value;
                 routedSupplier.Conflict = true;
                 throw new RoutedSupplierChangedException("Die Name des Ursprungs-Kreditors in der Kundendatenbank hat sich geändert.");
             }
-            value = GetNameFromConfiguration(addressConnectionConfiguration, routedSupplier.RouteTo, LearningEntities.Addresses.AddressConnections.AddressType.Supplier);
+            value = GetNameFromConfiguration(addressConnectionConfiguration, routedSupplier.RouteTo, LearningEntities.Addresses.AddressConnections.AddressType.Sender);
 
-            if (routedSupplier.RouteToName != GetNameFromConfiguration(addressConnectionConfiguration, routedSupplier.RouteTo, LearningEntities.Addresses.AddressConnections.AddressType.Supplier))
+            if (routedSupplier.RouteToName != GetNameFromConfiguration(addressConnectionConfiguration, routedSupplier.RouteTo, LearningEntities.Addresses.AddressConnections.AddressType.Sender))
             {
                 routedSupplier.RouteToNameConflicted = value;
                 routedSupplier.Conflict = true;
@@ -731,11 +731,11 @@ namespace valreza.Learning.Core.Services.Suppliers
         {
             var addressService = this.ServiceFactory.Get<IAddressService>();
             int clientId = -1;
-            AddressConnectionConfiguration addressConnectionConfiguration = addressService.GetAddressConnectionConfiguration(clientId, profile.Id, LearningEntities.Addresses.AddressConnections.AddressType.Supplier);
+            AddressConnectionConfiguration addressConnectionConfiguration = addressService.GetAddressConnectionConfiguration(clientId, profile.Id, LearningEntities.Addresses.AddressConnections.AddressType.Sender);
             if (addressConnectionConfiguration == null) return;
 
-            routedSupplier.RouteFromName = GetNameFromConfiguration(addressConnectionConfiguration, routedSupplier.RouteFrom, LearningEntities.Addresses.AddressConnections.AddressType.Supplier);
-            routedSupplier.RouteToName = GetNameFromConfiguration(addressConnectionConfiguration, routedSupplier.RouteTo, LearningEntities.Addresses.AddressConnections.AddressType.Supplier);
+            routedSupplier.RouteFromName = GetNameFromConfiguration(addressConnectionConfiguration, routedSupplier.RouteFrom, LearningEntities.Addresses.AddressConnections.AddressType.Sender);
+            routedSupplier.RouteToName = GetNameFromConfiguration(addressConnectionConfiguration, routedSupplier.RouteTo, LearningEntities.Addresses.AddressConnections.AddressType.Sender);
         }
 
         public Supplier InsertWithExistenceCheck(Supplier supplier, int profileId, int clientId, AddressType addressType)
@@ -1071,7 +1071,7 @@ namespace valreza.Learning.Core.Services.Suppliers
         public Supplier GetSupplier(string customerSupplierNumber, int clientId, AddressType addressType)
         {
 
-            if (addressType == AddressType.Supplier)
+            if (addressType == AddressType.Sender)
             {
                 using (IUnitOfWork uow = CreateUnitOfWork())
                 {

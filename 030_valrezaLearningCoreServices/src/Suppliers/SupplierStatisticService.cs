@@ -177,7 +177,7 @@ namespace valreza.Learning.Core.Services.Suppliers
                     {
                         if (!string.IsNullOrWhiteSpace(doc.SenderNumber) && doc.ClientId > 0)
                         {
-                            supplier = supplierService.GetSupplier(doc.SenderNumber, doc.ClientId, AddressType.Creditor);
+                            supplier = supplierService.GetSupplier(doc.SenderNumber, doc.ClientId, AddressType.Sender);
                             if (supplier != null)
                             {
                                 supplierId = supplier.Id;
@@ -279,7 +279,7 @@ namespace valreza.Learning.Core.Services.Suppliers
                             var statisticService = IoC_Kernel.Kernel.Instance.Get<IStatisticService>();
                             // A sender group is queued for full training, a single supplier for
                             // the visible set only.
-                            var actionType = supplier.IsSenderGroup ? ActionType.SupplierFull : ActionType.SupplierVisible;
+                            var actionType = supplier.IsSenderGroup ? ActionType.EarlyUnloadTrainingForSenderGroup : ActionType.EarlyUnloadTraining;
                             statisticService.InsertStatisticServiceQueueForEarlyTraining(supplier.CustomerSupplierNumber,
                                         doc.ClientId, profileId, actionType);
 
@@ -325,7 +325,7 @@ namespace valreza.Learning.Core.Services.Suppliers
         private static DocumentInputType GetDocumentInputType(Document document)
         {
             if (document is null) throw new ArgumentNullException(nameof(document));
-            var result = DocumentInputType.Default;
+            var result = DocumentInputType.Unknown;
             var inputType = document.DocumentInputType;
             if (!string.IsNullOrWhiteSpace(inputType))
             {
@@ -341,7 +341,7 @@ namespace valreza.Learning.Core.Services.Suppliers
                     result = DocumentInputType.Incoming;
                 }
             }
-            if (result == DocumentInputType.Default)
+            if (result == DocumentInputType.Unknown)
             {
                 _log.Warn("Set Default for DocumentInputType to Incoming");
                 result = DocumentInputType.Incoming;
@@ -354,7 +354,7 @@ namespace valreza.Learning.Core.Services.Suppliers
             using (var unitOfWork = CreateUnitOfWork())
             {
                 var statisticServiceRepository = RepositoryFactory.Get<ISupplierStatisticRepository>(unitOfWork);
-                var result = statisticServiceRepository.GetSupplierMonitorResult(customerSupplierNumber, clientId, AddressType.Creditor, profileId);
+                var result = statisticServiceRepository.GetSupplierMonitorResult(customerSupplierNumber, clientId, AddressType.Sender, profileId);
                 unitOfWork.Commit();
                 return result;
             }

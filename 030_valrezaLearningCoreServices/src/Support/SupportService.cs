@@ -74,7 +74,7 @@ namespace valreza.Learning.Core.Services.Support
             try
             {
                 data.Document = GetDocument(docGuid);
-                if (data.Document != null && data.Document.Status == (int)DocumentStatus.Locked)
+                if (data.Document != null && data.Document.Status == (int)DocumentStatus.InProcessing)
                 {
                     _log.Warn("Dokument in Bearbeitung sollte nicht gesichert werden!");
                 }
@@ -290,7 +290,7 @@ namespace valreza.Learning.Core.Services.Support
                     if (documentField != null)
                     {
                         var addressService = this.ServiceFactory.Get<IAddressService>(unitOfWork);
-                        Address address = addressService.GetByClient(documentField.Text, clientId, profileId, AddressType.Supplier);
+                        Address address = addressService.GetByClient(documentField.Text, clientId, profileId, AddressType.Sender);
                         unitOfWork.Commit();
                         return address;
                     }
@@ -312,7 +312,7 @@ namespace valreza.Learning.Core.Services.Support
                     DocumentField documentField = documentContainer.GetResultByInternalName("SupplierRefId");
                     if (documentField != null && !string.IsNullOrWhiteSpace(documentField.Text))
                     {
-                        Supplier supplier = service.GetSupplier(documentField.Text, profileId, clientId, AddressType.Supplier);
+                        Supplier supplier = service.GetSupplier(documentField.Text, profileId, clientId, AddressType.Sender);
                         unitOfWork.Commit();
                         return supplier;
                     }
@@ -533,7 +533,7 @@ namespace valreza.Learning.Core.Services.Support
                             try
                             {
                                 supportData.Supplier.CustomerSupplierNumber = supplierRefIdText;
-                                Supplier clones = sis.TryGetSupplier(supplierRefIdText, profile.Id, culturedebitorId, AddressType.Supplier, true);
+                                Supplier clones = sis.TryGetSupplier(supplierRefIdText, profile.Id, culturedebitorId, AddressType.Sender, true);
                                 if (clones == null)
                                 {
                                     MessageBoxAdapter.Show("Absender/Supplier " + supplierRefIdText + " existiert nicht! Kundendatenbank sollte eingespielt werden!", null, MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
@@ -550,7 +550,7 @@ namespace valreza.Learning.Core.Services.Support
                                     }
                                     if (culturedebitorId > 0)
                                     {
-                                        sis.InsertWithExistenceCheck(supportData.Supplier, profile.Id, culturedebitorId, AddressType.Supplier);
+                                        sis.InsertWithExistenceCheck(supportData.Supplier, profile.Id, culturedebitorId, AddressType.Sender);
                                         supplierId = supportData.Supplier.Id;
                                     }
                                 }
@@ -563,7 +563,7 @@ namespace valreza.Learning.Core.Services.Support
                             {
                                 // Insert
                                 _log.Warn(exNotFound);
-                                sis.InsertWithExistenceCheck(supportData.Supplier, profile.Id, culturedebitorId, AddressType.Supplier);
+                                sis.InsertWithExistenceCheck(supportData.Supplier, profile.Id, culturedebitorId, AddressType.Sender);
                                 supplierId = supportData.Supplier.Id;
                             }
                         }
@@ -576,7 +576,7 @@ namespace valreza.Learning.Core.Services.Support
                             supportData.Address.Id = -1;
 
                             var addressService = this.ServiceFactory.Get<IAddressService>(unitOfWork);
-                            Address address = addressService.GetByClient(supplierRefIdText, culturedebitorId, profile.Id, AddressType.Supplier);
+                            Address address = addressService.GetByClient(supplierRefIdText, culturedebitorId, profile.Id, AddressType.Sender);
                             if (address != null)
                             {
                                 int oldId = address.Id;
@@ -586,7 +586,7 @@ namespace valreza.Learning.Core.Services.Support
                             }
                             else
                             {
-                                addressService.Insert(supplierRefIdText, supportData.Address, culturedebitorId, profile.Id, AddressType.Supplier, supplierId);
+                                addressService.Insert(supplierRefIdText, supportData.Address, culturedebitorId, profile.Id, AddressType.Sender, supplierId);
                             }
                         }
                     }
@@ -621,7 +621,7 @@ namespace valreza.Learning.Core.Services.Support
                             {
                                 int forClientId = (clonedDocument != null) ? clonedDocument.ClientId : supportData.Document.ClientId;
                                 var sService = Kernel.Instance.Get<ISupplierService>();
-                                Supplier supplier = sService.TryGetSupplier(supplierRefIdText, profile.Id, forClientId, AddressType.Supplier);
+                                Supplier supplier = sService.TryGetSupplier(supplierRefIdText, profile.Id, forClientId, AddressType.Sender);
 
                                 if (supplier != null)
                                 {
@@ -792,13 +792,13 @@ namespace valreza.Learning.Core.Services.Support
                 {
                     try
                     {
-                        if (DebugTools.IsValrezaPC() && supportData.Document.Status == (int)DocumentStatus.Locked)
+                        if (DebugTools.IsValrezaPC() && supportData.Document.Status == (int)DocumentStatus.InProcessing)
                         {
                             bool updateDocumentNeeded = false;
 
-                            if (!(supportData.Document.Status == (int)DocumentStatus.Code1))
+                            if (!(supportData.Document.Status == (int)DocumentStatus.Ready))
                             {
-                                supportData.Document.Status = (int)DocumentStatus.Code1;
+                                supportData.Document.Status = (int)DocumentStatus.Ready;
                                 updateDocumentNeeded = true;
                             }
 

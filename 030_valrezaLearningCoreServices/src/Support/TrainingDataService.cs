@@ -1071,7 +1071,7 @@ namespace valreza.Learning.Core.Services.Support
                     //leads to an exception during insert, because of the database constraint. That's why we will add Export
                     //step and Export status
                     documentData.Document.NextStep = ProcessingStepConstants.Export;
-                    documentData.Document.Status = (int)DocumentStatus.ExportPostponed;
+                    documentData.Document.Status = (int)DocumentStatus.Wait;
 
                     //New document
                     documentRepository.Insert(documentData.Document);

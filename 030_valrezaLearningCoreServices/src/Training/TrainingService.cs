@@ -149,18 +149,18 @@ namespace valreza.Learning.Core.Services.Training
 		{
 			// Any mode other than Keyword, Sender or StandardFormat maps to Undefined.
 			// StandardFormat is logged as TrainOnSender.
-			var tLogActionType = TimeLogActionType.Undefined;
+			var tLogActionType = TimeLogActionType.Unknown;
 			if(trainControlMode == TrainControlMode.Keyword)
 			{
-				tLogActionType = TimeLogActionType.TrainOnKeyword;
+				tLogActionType = TimeLogActionType.DmsTrainingFürDokumentAbgeschlossen;
 			}
 			else if(trainControlMode == TrainControlMode.Sender)
 			{
-				tLogActionType = TimeLogActionType.TrainOnSender;
+				tLogActionType = TimeLogActionType.SupplierTrainingFürDokumentAbgeschlossen;
 			}
 			else if(trainControlMode == TrainControlMode.StandardFormat)
 			{
-				tLogActionType = TimeLogActionType.TrainOnSender;
+				tLogActionType = TimeLogActionType.SupplierTrainingFürDokumentAbgeschlossen;
 			}
 			return tLogActionType;
 		}
@@ -451,7 +451,7 @@ namespace valreza.Learning.Core.Services.Training
 					case KeywordCheckAction.TrainAnyway:
 					case KeywordCheckAction.Train:
 						_learningFieldService.Train(result, qaLevel);
-						_timelogService.TryInsert(_timeLogFactory.Create(TimeLogActionType.TrainField), _profile.HelpImprove, false);
+						_timelogService.TryInsert(_timeLogFactory.Create(TimeLogActionType.RegelTrainiert), _profile.HelpImprove, false);
 						break;
 				}
 			}
@@ -698,7 +698,7 @@ namespace valreza.Learning.Core.Services.Training
 				learningField = fieldElementData.LearningField;
 				if (fieldElementData.KeywordItem != null)
 				{
-					learningField.KeywordStatus = KeywordStatus.Ok;
+					learningField.KeywordStatus = KeywordStatus.Normal;
 				}
 			}
 			learningField.Active = false;

@@ -115,7 +115,7 @@ namespace valreza.Learning.Core.Services.ValueLists
             }
             // Without that override, values set by a user, validated by a user, or marked as user
             // or completion in their validity container are protected.
-            if (setFieldByValueListData.RecognitionSource == RecognitionSource.User ||
+            if (setFieldByValueListData.RecognitionSource == RecognitionSource.InputScreen ||
                 setFieldByValueListData.RecognitionSource == RecognitionSource.UserValidated ||
                 setFieldByValueListData.ValidityContainer.IsUserOrCompletion())
             {

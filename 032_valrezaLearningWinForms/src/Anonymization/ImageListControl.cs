@@ -144,7 +144,7 @@ namespace valreza.Learning.WinForms.Anonymization
 			_thumbnailControl = thumbnailControl;
 			// Both actions refresh the page thumbnails: one sets the label text, the other paints
 			// the regions onto the page image.
-			_panelTextAction = _thumbnailControl.AddNewActionAndGetIdentifier(CheckIfIsImage, "", ActionType.ShowText, PanelLocation.Top, RequestText);
+			_panelTextAction = _thumbnailControl.AddNewActionAndGetIdentifier(CheckIfIsImage, "", ActionType.Text, PanelLocation.Top, RequestText);
 			_paintAction = _thumbnailControl.AddNewActionAndGetIdentifier(ChangeBackgroundImage, "", ActionType.Paint, PanelLocation.Top);
 
 			_viewer.DeleteImage += viewer_DeleteImage;

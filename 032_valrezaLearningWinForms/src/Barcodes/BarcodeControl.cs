@@ -34,11 +34,11 @@ namespace valreza.Learning.WinForms.Barcodes
             Controls.Add(_lblSplitChar);
             Controls.Add(_txtSplitChar);
             Controls.Add(_contentManagementControl);
-            _contentManagementControl.ViewButtons(ContentManagementControl.Action.Save | ContentManagementControl.Action.Cancel);
+            _contentManagementControl.ViewButtons(ContentManagementControl.Action.save | ContentManagementControl.Action.cancel);
             _contentManagementControl.MenuButtonClicked += (sender, e) =>
             {
-                if (e.clickedButton == ContentManagementControl.Action.Save) Save();
-                else if (e.clickedButton == ContentManagementControl.Action.Cancel) Load();
+                if (e.clickedButton == ContentManagementControl.Action.save) Save();
+                else if (e.clickedButton == ContentManagementControl.Action.cancel) Load();
             };
         }
 

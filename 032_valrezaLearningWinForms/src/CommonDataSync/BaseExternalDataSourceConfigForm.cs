@@ -18,7 +18,7 @@ namespace valreza.Learning.WinForms.CommonDataSync
         public BaseExternalDataSourceConfigForm()
         {
             CmcToolbar = new ContentManagementControl { Name = "CmcToolbar", Dock = DockStyle.Top };
-            CmcToolbar.ViewButtons(ContentManagementControl.Action.Save | ContentManagementControl.Action.Cancel);
+            CmcToolbar.ViewButtons(ContentManagementControl.Action.save | ContentManagementControl.Action.cancel);
 
             _statusLabel = new ToolStripStatusLabel { Spring = true, TextAlign = System.Drawing.ContentAlignment.MiddleLeft };
             _statusProgress = new ToolStripProgressBar { Minimum = 0, Maximum = 100, Visible = false };

@@ -278,12 +278,12 @@ namespace valreza.Learning.WinForms.CommonDataSync
 		{
 			try
 			{
-				if (e.clickedButton == Action.Cancel)
+				if (e.clickedButton == Action.cancel)
 				{
 					this.RejectChanges();
 					return;
 				}
-				if (e.clickedButton == Action.Save)
+				if (e.clickedButton == Action.save)
 				{
 					this.SaveConfig();
 				}

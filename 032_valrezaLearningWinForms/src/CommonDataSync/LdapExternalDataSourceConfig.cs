@@ -268,13 +268,13 @@ namespace valreza.Learning.WinForms.CommonDataSync
         {
             try
             {
-                if (e.clickedButton == AF.Presentation.ContentManagementControl.Action.Cancel)
+                if (e.clickedButton == AF.Presentation.ContentManagementControl.Action.cancel)
                 {
                     RejectChanges();
                     return;
                 }
 
-                if (e.clickedButton == AF.Presentation.ContentManagementControl.Action.Save)
+                if (e.clickedButton == AF.Presentation.ContentManagementControl.Action.save)
                 {
                     SaveConfig();
                 }

@@ -158,13 +158,13 @@ namespace valreza.Learning.WinForms.CommonDataSync
         {
             try
             {
-                if (e.clickedButton == Action.Cancel)
+                if (e.clickedButton == Action.cancel)
                 {
                     RejectChanges();
                     return;
                 }
 
-                if (e.clickedButton == Action.Save)
+                if (e.clickedButton == Action.save)
                 {
                     SaveConfig();
                 }

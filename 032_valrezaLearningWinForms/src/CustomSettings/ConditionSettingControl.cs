@@ -117,7 +117,7 @@ namespace valreza.Learning.WinForms.CustomSettings
                 {
                     // Picked text is always applied with the Is operator; the final argument
                     // differs from the false used when loading in Initialize.
-                    _valueControl?.SetValue(e.Text, CheckType.Is, true);
+                    _valueControl?.SetValue(e.Text, CheckType.Equal, true);
                 }
             }
             else
@@ -172,7 +172,7 @@ namespace valreza.Learning.WinForms.CustomSettings
                     cbConditionOperators.Visible = os2z.Any();
                     cbConditionOperators.Items.Clear();
                     cbConditionOperators.Items.AddRange(os2z.ToArray());
-                    var checkType = CheckType.Is;
+                    var checkType = CheckType.Equal;
                     // An existing rule name selects its translated operator; without one the first
                     // operator is chosen and written back into the condition as its rule name.
                     if (!string.IsNullOrEmpty(condition.RuleName))

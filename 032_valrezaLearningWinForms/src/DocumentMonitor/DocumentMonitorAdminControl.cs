@@ -37,7 +37,7 @@ namespace valreza.Learning.WinForms.DocumentMonitor
             // Skipped in the designer, so button setup and translation run only at runtime.
             if (!DesignMode && !global::valreza.AF.Common.Tools.DebugTools.IsVisualStudio)
             {
-                contentManagementControl1.ViewButtons(ContentManagementControl.Action.BackToSource | ContentManagementControl.Action.Reset | ContentManagementControl.Action.Save);
+                contentManagementControl1.ViewButtons(ContentManagementControl.Action.cancel | ContentManagementControl.Action.refresh | ContentManagementControl.Action.save);
                 Translate();
             }
         }
@@ -85,11 +85,11 @@ namespace valreza.Learning.WinForms.DocumentMonitor
             // BackToSource and Reset both reload values from the profile, discarding unsaved
             // edits. Other buttons are ignored.
             switch (e.clickedButton) {
-                case ContentManagementControl.Action.Save:
+                case ContentManagementControl.Action.save:
                     Save();
                     break;
-                case ContentManagementControl.Action.BackToSource:
-                case ContentManagementControl.Action.Reset:
+                case ContentManagementControl.Action.cancel:
+                case ContentManagementControl.Action.refresh:
                     Load();
                     break;
             }

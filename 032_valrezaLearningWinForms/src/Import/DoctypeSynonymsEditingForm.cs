@@ -62,7 +62,7 @@ namespace valreza.Learning.WinForms.Import
         {
             InitializeComponent();
 
-            cmc.ViewButtons(ContentManagementControl.Action.Save | ContentManagementControl.Action.Cancel);
+            cmc.ViewButtons(ContentManagementControl.Action.save | ContentManagementControl.Action.cancel);
             cmc.MenuButtonClicked += CmcOnMenuButtonClicked;
 
             cmc.SaveEnabled = false;
@@ -168,10 +168,10 @@ namespace valreza.Learning.WinForms.Import
             {
                 switch (e.clickedButton)
                 {
-                    case ContentManagementControl.Action.Save:
+                    case ContentManagementControl.Action.save:
                         Save();
                         break;
-                    case ContentManagementControl.Action.Cancel:
+                    case ContentManagementControl.Action.cancel:
                         Cancel();
                         break;
                 }

@@ -182,7 +182,7 @@ namespace valreza.Learning.WinForms.Lookups
             try
             {
                 _eventController.DisableEvents();
-                _valueControl.SetValue(_outputMapping.OutputValue, CheckType.NoCheck, false);
+                _valueControl.SetValue(_outputMapping.OutputValue, CheckType.Unused, false);
 
 
 
@@ -228,7 +228,7 @@ namespace valreza.Learning.WinForms.Lookups
                 if (ParentForm != null && !ParentForm.ContainsFocus) ParentForm.Focus();
                 if (ContainsFocus)
                 {
-                    _valueControl.SetValue(e.Text, CheckType.NoCheck, true);
+                    _valueControl.SetValue(e.Text, CheckType.Unused, true);
                 }
             }
             finally
@@ -247,7 +247,7 @@ namespace valreza.Learning.WinForms.Lookups
             if (!string.IsNullOrEmpty(inserted))
             {
                 _outputMapping.OutputValue = inserted;
-                _valueControl.SetValue(_outputMapping.OutputValue, CheckType.NoCheck, false);
+                _valueControl.SetValue(_outputMapping.OutputValue, CheckType.Unused, false);
             }
             Translate();
         }

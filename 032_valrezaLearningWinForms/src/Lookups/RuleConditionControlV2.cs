@@ -212,7 +212,7 @@ namespace valreza.Learning.WinForms.Lookups
             Control ctr = ValueControlCreator.SetLayout(_valueControl);
             ctr.Name = "valueControl";
             // Empty and not-empty checks need no value, so the input stays hidden for them.
-            ctr.Visible = !(RuleCondition.CheckType == CheckType.IsEmpty || RuleCondition.CheckType == CheckType.NotEmpty);
+            ctr.Visible = !(RuleCondition.CheckType == CheckType.IsEmpty || RuleCondition.CheckType == CheckType.IsNotEmpty);
             Controls.Add(ctr);
             // The value is set before ValueChanged is attached, so filling the control does not
             // count as a user change.
@@ -808,7 +808,7 @@ namespace valreza.Learning.WinForms.Lookups
                 // Leaving an empty or not-empty control also needs one. Either case forces a
                 // rebuild.
                 bool shouldReinitialize = !(checkType != CheckType.Between && RuleCondition.CheckType != CheckType.Between && checkType != CheckType.NotBetween) || RuleCondition.CheckType == CheckType.NotBetween;
-                bool typeChanged = (_valueControl.CheckType == CheckType.NotEmpty || _valueControl.CheckType == CheckType.IsEmpty) && controlChanged;
+                bool typeChanged = (_valueControl.CheckType == CheckType.IsNotEmpty || _valueControl.CheckType == CheckType.IsEmpty) && controlChanged;
                 _needsReinitialization = shouldReinitialize || typeChanged;
 
                 RuleCondition.CheckType = checkType;
@@ -817,7 +817,7 @@ namespace valreza.Learning.WinForms.Lookups
                 {
                     _valueControl.CheckType = checkType;
 
-                    _valueControl.Visible = (!checkType.Equals(CheckType.NotEmpty)) && (!checkType.Equals(CheckType.IsEmpty));
+                    _valueControl.Visible = (!checkType.Equals(CheckType.IsNotEmpty)) && (!checkType.Equals(CheckType.IsEmpty));
 
                     // A hidden input must not keep a value, or an empty check would still carry
                     // stale text.

@@ -72,7 +72,7 @@ namespace valreza.Learning.WinForms.ValueLists
         {
             InitializeComponent();
 
-            this.cmc.ViewButtons(ContentManagementControl.Action.Save | ContentManagementControl.Action.Cancel);
+            this.cmc.ViewButtons(ContentManagementControl.Action.save | ContentManagementControl.Action.cancel);
             this.cmc.MenuButtonClicked += cmc_MenuButtonClicked;
             this.cmc.SaveEnabled = false;
             this.cmc.CancelEnabled = false;
@@ -207,7 +207,7 @@ namespace valreza.Learning.WinForms.ValueLists
                 if (_currentRow != null)
                 {
                     // The combo reloads its lookup from the VALUE_ID cell of the row.
-                    int pFieldValueIndex = this._currentField.ValueLists[0].GetColumnIndex(ValueListColumnType.VALUE_ID);
+                    int pFieldValueIndex = this._currentField.ValueLists[0].GetColumnIndex(ValueListColumnType.Id);
                     this.ctlFieldValueSelection.LoadData(_currentRow.Values[pFieldValueIndex] as String);
                     this.LoadSynonymColumns();
                     this.cmbSynonymColumnSelection.Focus();
@@ -225,10 +225,10 @@ namespace valreza.Learning.WinForms.ValueLists
             {
                 switch (e.clickedButton)
                 {
-                    case ContentManagementControl.Action.Save:
+                    case ContentManagementControl.Action.save:
                         Save();
                         break;
-                    case ContentManagementControl.Action.Cancel:
+                    case ContentManagementControl.Action.cancel:
                         Cancel();
                         break;
                 }
@@ -446,7 +446,7 @@ namespace valreza.Learning.WinForms.ValueLists
                 // mnuShowMasterData needs _currentRow.
                 this.SetContextMenuStripRecursivly(this.ctlFieldValueSelection, this.ctxFieldValue);
                 IValueList pVl = _currentField.ValueLists[0];
-                foreach (var pValueListColumnDescription in pVl.ValueListDescription.ValueListColumnDescriptions.Where(x => x.ValueListColumnType == ValueListColumnType.VALUE_SYNONYM))
+                foreach (var pValueListColumnDescription in pVl.ValueListDescription.ValueListColumnDescriptions.Where(x => x.ValueListColumnType == ValueListColumnType.Synonyms))
                 {
                     // Each synonym column is paired with the data column whose name is the same
                     // without "Synonyms". For example, "NameSynonyms" pairs with "Name". Synonym
@@ -516,7 +516,7 @@ namespace valreza.Learning.WinForms.ValueLists
                 this.cmc.SaveEnabled = this.cmc.CancelEnabled = false;
                 IValueList pVl = _currentField.ValueLists[0];
                 
-                int pValueIdColumnIndex = pVl.GetColumnIndex(ValueListColumnType.VALUE_ID);
+                int pValueIdColumnIndex = pVl.GetColumnIndex(ValueListColumnType.Id);
                 // The value id is the key used to find the same entry under other clients.
                 String pValueId = _currentRow.Values[pValueIdColumnIndex]?.ToString() ?? "";
                 
@@ -826,7 +826,7 @@ namespace valreza.Learning.WinForms.ValueLists
             // 
             // ctlFieldValueSelection
             // 
-            this.ctlFieldValueSelection.CheckType = valreza.CaptureThis.Common.Lookup.CheckType.None;
+            this.ctlFieldValueSelection.CheckType = valreza.CaptureThis.Common.Lookup.CheckType.Unused;
             this.ctlFieldValueSelection.ContextMenuStrip = this.ctxFieldValue;
             this.ctlFieldValueSelection.Dock = System.Windows.Forms.DockStyle.Fill;
             this.ctlFieldValueSelection.FieldName = null;

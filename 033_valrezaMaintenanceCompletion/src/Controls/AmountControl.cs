@@ -57,7 +57,7 @@ namespace valreza.Maintenance.Completion.Controls
         {
             leasingunternehmenInput = new InputFieldControl();
             SuspendLayout();
-            leasingunternehmenInput.Behavior = CompletionFieldBehavior.Default;
+            leasingunternehmenInput.Behavior = CompletionFieldBehavior.OptionalField;
             leasingunternehmenInput.Caption = "NetTotal";
             leasingunternehmenInput.FieldName = null;
             leasingunternehmenInput.Location = new Point(41, 6);

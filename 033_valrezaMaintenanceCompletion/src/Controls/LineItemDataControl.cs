@@ -57,7 +57,7 @@ namespace valreza.Maintenance.Completion.Controls
 
         public RecognitionSource RecognitionSource
         {
-            get { return RecognitionSource.PostCompletionLineItems; }
+            get { return RecognitionSource.InputScreen; }
         }
 
         public bool AllColumnValuesEqual(string name, bool ignoreNewRow = true) => gridView.AllColumnValuesEqual(name, ignoreNewRow);
@@ -242,8 +242,8 @@ namespace valreza.Maintenance.Completion.Controls
         public bool ShouldBeSelected()
         {
             return !this.Validity.IsSafe()
-                    && (Behavior == CompletionFieldBehavior.Required
-                        || Behavior == CompletionFieldBehavior.Error);
+                    && (Behavior == CompletionFieldBehavior.MandatoryField
+                        || Behavior == CompletionFieldBehavior.MustBeSafe);
         }
 
         public CompletionFieldBehavior Behavior
@@ -371,7 +371,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldTotal
             // 
-            this.inputFieldTotal.Behavior = CompletionFieldBehavior.Optional;
+            this.inputFieldTotal.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldTotal.Caption = "Bruttobetrag";
             this.inputFieldTotal.FieldName = null;
             this.inputFieldTotal.Location = new Point(6, 6);

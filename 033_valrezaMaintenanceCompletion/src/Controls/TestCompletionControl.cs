@@ -433,7 +433,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // invoiceNumberControl
             // 
-            this.invoiceNumberControl.Behavior = CompletionFieldBehavior.Default;
+            this.invoiceNumberControl.Behavior = CompletionFieldBehavior.OptionalField;
             this.invoiceNumberControl.Caption = "ObjectNumber";
             this.invoiceNumberControl.FieldName = null;
             this.invoiceNumberControl.Location = new Point(3, 3);
@@ -470,7 +470,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl2
             // 
-            this.inputFieldControl2.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl2.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl2.Caption = "AreaCode";
             this.inputFieldControl2.FieldName = null;
             this.inputFieldControl2.Location = new Point(323, 3);
@@ -485,7 +485,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl3
             // 
-            this.inputFieldControl3.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl3.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl3.Caption = "AccountingArea";
             this.inputFieldControl3.FieldName = null;
             this.inputFieldControl3.Location = new Point(643, 3);
@@ -500,7 +500,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl4
             // 
-            this.inputFieldControl4.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl4.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl4.Caption = "RentalUnit";
             this.inputFieldControl4.FieldName = null;
             this.inputFieldControl4.Location = new Point(963, 3);
@@ -515,7 +515,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl5
             // 
-            this.inputFieldControl5.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl5.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl5.Caption = "Tenant";
             this.inputFieldControl5.FieldName = null;
             this.inputFieldControl5.Location = new Point(1283, 3);
@@ -530,7 +530,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl6
             // 
-            this.inputFieldControl6.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl6.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl6.Caption = "Owner";
             this.inputFieldControl6.FieldName = null;
             this.inputFieldControl6.Location = new Point(3, 39);
@@ -545,7 +545,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl7
             // 
-            this.inputFieldControl7.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl7.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl7.Caption = "ActivityNumber";
             this.inputFieldControl7.FieldName = null;
             this.inputFieldControl7.Location = new Point(323, 39);
@@ -560,7 +560,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl8
             // 
-            this.inputFieldControl8.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl8.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl8.Caption = "SenderOfGoods";
             this.inputFieldControl8.FieldName = null;
             this.inputFieldControl8.Location = new Point(643, 39);
@@ -575,7 +575,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl9
             // 
-            this.inputFieldControl9.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl9.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl9.Caption = "SenderGLN";
             this.inputFieldControl9.FieldName = null;
             this.inputFieldControl9.Location = new Point(963, 39);
@@ -590,7 +590,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl10
             // 
-            this.inputFieldControl10.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl10.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl10.Caption = "ReceiverOfGoods";
             this.inputFieldControl10.FieldName = null;
             this.inputFieldControl10.Location = new Point(1283, 39);
@@ -605,7 +605,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl11
             // 
-            this.inputFieldControl11.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl11.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl11.Caption = "ReceiverGLN";
             this.inputFieldControl11.FieldName = null;
             this.inputFieldControl11.Location = new Point(3, 75);
@@ -705,7 +705,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl12
             // 
-            this.inputFieldControl12.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl12.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl12.Caption = "ContactAtReceiver";
             this.inputFieldControl12.FieldName = null;
             this.inputFieldControl12.Location = new Point(3, 3);
@@ -720,7 +720,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl13
             // 
-            this.inputFieldControl13.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl13.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl13.Caption = "DepartmentAtReceiver";
             this.inputFieldControl13.FieldName = null;
             this.inputFieldControl13.Location = new Point(323, 3);
@@ -735,7 +735,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl14
             // 
-            this.inputFieldControl14.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl14.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl14.Caption = "IsConfidential";
             this.inputFieldControl14.FieldName = null;
             this.inputFieldControl14.Location = new Point(643, 3);
@@ -750,7 +750,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl15
             // 
-            this.inputFieldControl15.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl15.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl15.Caption = "ConfidentialityLevel";
             this.inputFieldControl15.FieldName = null;
             this.inputFieldControl15.Location = new Point(963, 3);
@@ -765,7 +765,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl16
             // 
-            this.inputFieldControl16.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl16.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl16.Caption = "WorkflowAccessGroup";
             this.inputFieldControl16.FieldName = null;
             this.inputFieldControl16.Location = new Point(1283, 3);
@@ -780,7 +780,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl17
             // 
-            this.inputFieldControl17.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl17.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl17.Caption = "WorkflowStep1User";
             this.inputFieldControl17.FieldName = null;
             this.inputFieldControl17.Location = new Point(3, 39);
@@ -795,7 +795,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl18
             // 
-            this.inputFieldControl18.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl18.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl18.Caption = "JalretorWorkflowStep1User";
             this.inputFieldControl18.FieldName = null;
             this.inputFieldControl18.Location = new Point(323, 39);
@@ -810,7 +810,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl1
             // 
-            this.inputFieldControl1.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl1.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl1.Caption = "WorkflowStep2User";
             this.inputFieldControl1.FieldName = null;
             this.inputFieldControl1.Location = new Point(643, 39);
@@ -825,7 +825,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl20
             // 
-            this.inputFieldControl20.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl20.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl20.Caption = "JalretorWorkflowStep2User";
             this.inputFieldControl20.FieldName = null;
             this.inputFieldControl20.Location = new Point(963, 39);
@@ -840,7 +840,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl21
             // 
-            this.inputFieldControl21.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl21.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl21.Caption = "WorkflowStep3User";
             this.inputFieldControl21.FieldName = null;
             this.inputFieldControl21.Location = new Point(1283, 39);
@@ -855,7 +855,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl22
             // 
-            this.inputFieldControl22.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl22.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl22.Caption = "JalretorWorkflowStep3User";
             this.inputFieldControl22.FieldName = null;
             this.inputFieldControl22.Location = new Point(3, 75);
@@ -904,7 +904,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl19
             // 
-            this.inputFieldControl19.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl19.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl19.Caption = "InvoiceNumber";
             this.inputFieldControl19.FieldName = null;
             this.inputFieldControl19.Location = new Point(3, 3);
@@ -919,7 +919,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl23
             // 
-            this.inputFieldControl23.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl23.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl23.Caption = "InvoiceDate";
             this.inputFieldControl23.FieldName = null;
             this.inputFieldControl23.Location = new Point(323, 3);
@@ -934,7 +934,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl24
             // 
-            this.inputFieldControl24.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl24.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl24.Caption = "OrderNo";
             this.inputFieldControl24.FieldName = null;
             this.inputFieldControl24.Location = new Point(643, 3);
@@ -949,7 +949,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl25
             // 
-            this.inputFieldControl25.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl25.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl25.Caption = "JobNumber";
             this.inputFieldControl25.FieldName = null;
             this.inputFieldControl25.Location = new Point(963, 3);
@@ -964,7 +964,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl26
             // 
-            this.inputFieldControl26.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl26.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl26.Caption = "JobNumber";
             this.inputFieldControl26.FieldName = null;
             this.inputFieldControl26.Location = new Point(1283, 3);
@@ -979,7 +979,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl27
             // 
-            this.inputFieldControl27.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl27.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl27.Caption = "DeliveryNoteNumber";
             this.inputFieldControl27.FieldName = null;
             this.inputFieldControl27.Location = new Point(3, 39);
@@ -994,7 +994,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl28
             // 
-            this.inputFieldControl28.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl28.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl28.Caption = "ServiceDate";
             this.inputFieldControl28.FieldName = null;
             this.inputFieldControl28.Location = new Point(323, 39);
@@ -1009,7 +1009,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl29
             // 
-            this.inputFieldControl29.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl29.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl29.Caption = "AccountingPeriod";
             this.inputFieldControl29.FieldName = null;
             this.inputFieldControl29.Location = new Point(643, 39);
@@ -1024,7 +1024,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl30
             // 
-            this.inputFieldControl30.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl30.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl30.Caption = "DocumentContext";
             this.inputFieldControl30.FieldName = null;
             this.inputFieldControl30.Location = new Point(963, 39);
@@ -1039,7 +1039,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl31
             // 
-            this.inputFieldControl31.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl31.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl31.Caption = "CostType";
             this.inputFieldControl31.FieldName = null;
             this.inputFieldControl31.Location = new Point(1283, 39);
@@ -1054,7 +1054,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl32
             // 
-            this.inputFieldControl32.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl32.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl32.Caption = "PostingText";
             this.inputFieldControl32.FieldName = null;
             this.inputFieldControl32.Location = new Point(3, 75);
@@ -1069,7 +1069,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl33
             // 
-            this.inputFieldControl33.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl33.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl33.Caption = "PostingText2";
             this.inputFieldControl33.FieldName = null;
             this.inputFieldControl33.Location = new Point(323, 75);
@@ -1084,7 +1084,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl34
             // 
-            this.inputFieldControl34.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl34.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl34.Caption = "PostingComment1";
             this.inputFieldControl34.FieldName = null;
             this.inputFieldControl34.Location = new Point(643, 75);
@@ -1099,7 +1099,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl35
             // 
-            this.inputFieldControl35.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl35.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl35.Caption = "PostingComment2";
             this.inputFieldControl35.FieldName = null;
             this.inputFieldControl35.Location = new Point(963, 75);
@@ -1114,7 +1114,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl36
             // 
-            this.inputFieldControl36.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl36.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl36.Caption = "PostingComment3";
             this.inputFieldControl36.FieldName = null;
             this.inputFieldControl36.Location = new Point(1283, 75);
@@ -1129,7 +1129,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl37
             // 
-            this.inputFieldControl37.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl37.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl37.Caption = "ImpersonalAccount";
             this.inputFieldControl37.FieldName = null;
             this.inputFieldControl37.Location = new Point(3, 111);
@@ -1144,7 +1144,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl38
             // 
-            this.inputFieldControl38.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl38.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl38.Caption = "PostingAccount";
             this.inputFieldControl38.FieldName = null;
             this.inputFieldControl38.Location = new Point(323, 111);
@@ -1159,7 +1159,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl39
             // 
-            this.inputFieldControl39.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl39.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl39.Caption = "CostCentre";
             this.inputFieldControl39.FieldName = null;
             this.inputFieldControl39.Location = new Point(643, 111);
@@ -1174,7 +1174,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl40
             // 
-            this.inputFieldControl40.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl40.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl40.Caption = "CostObject";
             this.inputFieldControl40.FieldName = null;
             this.inputFieldControl40.Location = new Point(963, 111);
@@ -1189,7 +1189,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl41
             // 
-            this.inputFieldControl41.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl41.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl41.Caption = "Project";
             this.inputFieldControl41.FieldName = null;
             this.inputFieldControl41.Location = new Point(1283, 111);
@@ -1204,7 +1204,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl42
             // 
-            this.inputFieldControl42.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl42.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl42.Caption = "PaymentType";
             this.inputFieldControl42.FieldName = null;
             this.inputFieldControl42.Location = new Point(3, 147);
@@ -1219,7 +1219,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl43
             // 
-            this.inputFieldControl43.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl43.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl43.Caption = "PayLock";
             this.inputFieldControl43.FieldName = null;
             this.inputFieldControl43.Location = new Point(323, 147);
@@ -1234,7 +1234,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl44
             // 
-            this.inputFieldControl44.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl44.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl44.Caption = "CheckStatus";
             this.inputFieldControl44.FieldName = null;
             this.inputFieldControl44.Location = new Point(643, 147);
@@ -1249,7 +1249,7 @@ namespace valreza.Maintenance.Completion.Controls
             // 
             // inputFieldControl45
             // 
-            this.inputFieldControl45.Behavior = CompletionFieldBehavior.Default;
+            this.inputFieldControl45.Behavior = CompletionFieldBehavior.OptionalField;
             this.inputFieldControl45.Caption = "AccountingBusinessKey";
             this.inputFieldControl45.FieldName = null;
             this.inputFieldControl45.Location = new Point(963, 147);

@@ -28,7 +28,7 @@ namespace valreza.Validation.Core.Calculations
 		{
 			decimal _base100 = 100.0m;
 			int roundTolerance = 1;
-			ValidationInputTable table = container.GetLineItemTable("AccountingTable", RecognitionSource.Any);
+			ValidationInputTable table = container.GetLineItemTable("AccountingTable", RecognitionSource.None);
 
 			foreach (ValidationInputRow row in table.Rows)
 			{
@@ -45,7 +45,7 @@ namespace valreza.Validation.Core.Calculations
 						List<decimal?> list1 = new List<decimal?>(new decimal?[] { row.PostingNet.Value, taxRate });
 						// The tax amount is rounded to two places, midpoint away from zero, so net
 						// 10.05 at 0.19 gives 1.9095, rounded 1.91, gross 11.96.
-						decimal? list2 = list1.CalculateProduct(true, 2, RoundingMode.MidpointToAwayFromZero);
+						decimal? list2 = list1.CalculateProduct(true, 2, RoundingMode.Mercantile);
 
 						row.PostingGross.Value = row.PostingNet.Value + list2;
 

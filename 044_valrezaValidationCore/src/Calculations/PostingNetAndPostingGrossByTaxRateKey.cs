@@ -28,7 +28,7 @@ namespace valreza.Validation.Core.Calculations
 			decimal base5 = 0.5M;
 			decimal _base100 = 100.0m;
 
-			ValidationInputTable table = container.GetLineItemTable("AccountingTable", RecognitionSource.Any);
+			ValidationInputTable table = container.GetLineItemTable("AccountingTable", RecognitionSource.None);
 
 			foreach (ValidationInputRow row in table.Rows)
 			{

@@ -25,7 +25,7 @@ namespace valreza.Validation.Core.Calculations
 
 		protected override void Calculate(ValidationInputContainer container)
 		{
-			ValidationInputTable table = container.GetLineItemTable("AccountingTable", RecognitionSource.Any);
+			ValidationInputTable table = container.GetLineItemTable("AccountingTable", RecognitionSource.None);
 
 			foreach (ValidationInputRow row in table.Rows)
 			{

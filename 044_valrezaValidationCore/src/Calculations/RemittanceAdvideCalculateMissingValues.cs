@@ -20,13 +20,13 @@ namespace valreza.Validation.Core.Calculations
 
 		protected override bool CheckPreCalculation(ValidationInputContainer container)
 		{
-			ValidationInputTable table = container.GetLineItemTable("Avis Line Items", RecognitionSource.Any);
+			ValidationInputTable table = container.GetLineItemTable("Avis Line Items", RecognitionSource.None);
 			return table != null;
 		}
 
 		protected override void Calculate(ValidationInputContainer container)
 		{
-			ValidationInputTable table = container.GetLineItemTable("Avis Line Items", RecognitionSource.Any);
+			ValidationInputTable table = container.GetLineItemTable("Avis Line Items", RecognitionSource.None);
 			if (table != null)
 			{
 				foreach (ValidationInputRow row in table.Rows)

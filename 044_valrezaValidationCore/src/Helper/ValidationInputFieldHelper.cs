@@ -117,13 +117,13 @@ namespace valreza.Validation.Core.Helper
                 }
 
                 bool foundResult = false;
-                if (recognitionSource == RecognitionSource.Default)
+                if (recognitionSource == RecognitionSource.XmlDefaultMapping)
                 {
                     var recognitionResultsByName = document.XmlDefaultMappingData.GetAllRecognitionResultsByName(currentFieldName).ToList();
                     foundResult = recognitionResultsByName.Any();
                     CreateAndAddValdationInputFieldsByRecognitionResults(fieldName, listToAddTo, checkDuplicates, recognitionResultsByName, currentFieldName);
                 }
-                if (recognitionSource == RecognitionSource.Training)
+                if (recognitionSource == RecognitionSource.XmlTraining)
                 {
                     var recognitionResultsByName = document.XmlTrainingData.GetAllRecognitionResultsByName(currentFieldName).ToList();
                     foundResult = recognitionResultsByName.Any();
@@ -202,14 +202,14 @@ namespace valreza.Validation.Core.Helper
         /// </summary>
         public static ValidationInputField<string> CreateValidationInputFieldByFieldName(RecognitionDocument document, string fieldName, RecognitionSource recognitionSource)
         {
-            ValidationInputField<string> validationInputField = new ValidationInputField<string>(fieldName, null, false, RecognitionSource.Default_NotSet);
+            ValidationInputField<string> validationInputField = new ValidationInputField<string>(fieldName, null, false, RecognitionSource.None);
 
             RecognitionResult recognitionResult = null;
-            if (recognitionSource == RecognitionSource.Default)
+            if (recognitionSource == RecognitionSource.XmlDefaultMapping)
             {
                 recognitionResult = document.XmlDefaultMappingData.GetAllRecognitionResultsByName(fieldName).FirstOrDefault(item => item.RecognitionSource == recognitionSource);
             }
-            if (recognitionSource == RecognitionSource.Training)
+            if (recognitionSource == RecognitionSource.XmlTraining)
             {
                 recognitionResult = document.XmlTrainingData.GetAllRecognitionResultsByName(fieldName).FirstOrDefault(item => item.RecognitionSource == recognitionSource);
             }
@@ -232,7 +232,7 @@ namespace valreza.Validation.Core.Helper
 
         public static ValidationInputField<string> CreateValidationInputFieldByFieldName(DocumentContainer document, string fieldName)
         {
-            ValidationInputField<string> validationInputField = new ValidationInputField<string>(fieldName, null, false, RecognitionSource.Default_NotSet);
+            ValidationInputField<string> validationInputField = new ValidationInputField<string>(fieldName, null, false, RecognitionSource.None);
 
             if (document.FieldCollection.ContainsKey(fieldName))
             {

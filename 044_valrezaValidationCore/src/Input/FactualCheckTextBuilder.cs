@@ -206,7 +206,7 @@ namespace valreza.Validation.Core.Input
                             var cell = dataRow.GetOrCreateCell(targetColumn);
                             // A value the user entered is never overwritten unless that cell is
                             // empty.
-                            if (cell.RecognitionSource != RecognitionSource.User || cell.IsEmpty)
+                            if (cell.RecognitionSource != RecognitionSource.InputScreen || cell.IsEmpty)
                             {
                                 cell.RecognitionSource = RecognitionSource.TextToFieldWriter;
                                 cell.Validity = rowValidity;

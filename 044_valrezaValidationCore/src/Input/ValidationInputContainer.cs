@@ -775,7 +775,7 @@ namespace valreza.Validation.Core.Input
         /// <param name="name">Name der Input Tabelle</param>
         /// <param name="recognitionSource">Quelle des Inputs</param>
         /// <returns>Die erste Tabelle, die den Namen "name" trägt</returns>
-        public ValidationInputTable GetLineItemTable(string name, RecognitionSource recognitionSource = RecognitionSource.Undefined)
+        public ValidationInputTable GetLineItemTable(string name, RecognitionSource recognitionSource = RecognitionSource.Unknown)
         {
             // A null, empty or whitespace-only name returns ValidationInputTable.Empty without
             // searching. The caller can therefore always compare the result against Empty and
@@ -783,12 +783,12 @@ namespace valreza.Validation.Core.Input
             if (!string.IsNullOrWhiteSpace(name))
             {
                 // Names are matched case-sensitively with an ordinal comparison.
-                // RecognitionSource.Undefined as the argument means any source, and the first
+                // RecognitionSource.Unknown as the argument means any source, and the first
                 // match in list order wins.
                 ValidationInputTable result =
                     LineItemTables.FirstOrDefault(
                         v => v.Name != null && v.Name.Equals(name, StringComparison.Ordinal) &&
-                             (recognitionSource == RecognitionSource.Undefined || v.RecognitionSource == recognitionSource));
+                             (recognitionSource == RecognitionSource.Unknown || v.RecognitionSource == recognitionSource));
                 return result ?? ValidationInputTable.Empty;
 			}
             return ValidationInputTable.Empty;
@@ -1054,7 +1054,7 @@ namespace valreza.Validation.Core.Input
             SubDoctype = new ValidationInputField<String>("SubDoctype");
             Currency = new ValidationInputField<string>("Currency");
 
-            FieldSource = RecognitionSource.Undefined;
+            FieldSource = RecognitionSource.Unknown;
         }
 
 

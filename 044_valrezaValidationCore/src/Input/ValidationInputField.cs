@@ -22,7 +22,7 @@ namespace valreza.Validation.Core.Input
 
 		private static readonly ValidityContainer defaultValidityContainer = new ValidityContainer(ValidityState.Unknown, ValiditySource.UserUpdate, MatchingValidity.None, null);
 
-		public ValidationInputField(string name, object value=null, bool isUserInput = false, RecognitionSource recognitionSource = RecognitionSource.Undefined,	RecognitionResult recognitionResult = null)
+		public ValidationInputField(string name, object value=null, bool isUserInput = false, RecognitionSource recognitionSource = RecognitionSource.Unknown,	RecognitionResult recognitionResult = null)
         {
             // Keep _isInitialized false until the end so that SetValue here does not mark the new
             // field as changed.

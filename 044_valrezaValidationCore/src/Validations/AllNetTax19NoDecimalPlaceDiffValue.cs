@@ -59,8 +59,8 @@ namespace valreza.Validation.Core.Validations
 
                     // The rate may be either the base rate 1 or its alternative, so both are
                     // tried.
-                    if (container.Gross.Value.HasVatRatio(container.Net1.Value, Config.BaseTaxRate1AsFactor, list2, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.NORMAL, Config.ProductTolerance) ||
-                        container.Gross.Value.HasVatRatio(container.Net1.Value, Config.BaseTaxRate1AlternativeAsFactor, list2, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.NORMAL, Config.ProductTolerance))
+                    if (container.Gross.Value.HasVatRatio(container.Net1.Value, Config.BaseTaxRate1AsFactor, list2, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance) ||
+                        container.Gross.Value.HasVatRatio(container.Net1.Value, Config.BaseTaxRate1AlternativeAsFactor, list2, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance))
                     {
                         container.Vat1.Validity = ValidityContainer.SafeByCalculation;
                         container.Gross.Validity = ValidityContainer.SafeByCalculation;

@@ -52,7 +52,7 @@ namespace valreza.Validation.Core.Validations
                 var factor0 = Config.BaseTaxRate1AsFactor;
                 // NetTotal is compared exactly, with no tolerance. The rate check passes with
                 // either the main or the alternative first rate, e.g. 100 * 1.19 + 5 = 124.
-                if (container.Net1.Value == container.NetTotal.Value && (product0.HasVatRatio(sum0, factor0, sum2, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.RoundingNear, Config.ProductTolerance) || product0.HasVatRatio(sum0, Config.BaseTaxRate1AlternativeAsFactor, sum2, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.RoundingNear, Config.ProductTolerance)))
+                if (container.Net1.Value == container.NetTotal.Value && (product0.HasVatRatio(sum0, factor0, sum2, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance) || product0.HasVatRatio(sum0, Config.BaseTaxRate1AlternativeAsFactor, sum2, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance)))
                 {
                     container.Vat1.Validity = ValidityContainer.SafeByCalculation;
                     container.Gross.Validity = ValidityContainer.SafeByCalculation;

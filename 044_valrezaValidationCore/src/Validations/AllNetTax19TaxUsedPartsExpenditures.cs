@@ -53,8 +53,8 @@ namespace valreza.Validation.Core.Validations
                 var gros2 = new List<decimal?> { net2, tax2 };
                     // Passes with either the main or the alternative first rate, e.g. 100 * 1.19 +
                     // 10 + 5 = 134.
-                    if (container.Gross.Value.HasVatRatio(net1, Config.BaseTaxRate1AsFactor, gros2,  Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.RoundingNear, Config.ProductTolerance)
-                        || container.Gross.Value.HasVatRatio(net1, Config.BaseTaxRate1AlternativeAsFactor, gros2,  Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.RoundingNear, Config.ProductTolerance)
+                    if (container.Gross.Value.HasVatRatio(net1, Config.BaseTaxRate1AsFactor, gros2,  Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance)
+                        || container.Gross.Value.HasVatRatio(net1, Config.BaseTaxRate1AlternativeAsFactor, gros2,  Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance)
                         )
                     {
                         container.Vat1.Validity = ValidityContainer.SafeByCalculation;

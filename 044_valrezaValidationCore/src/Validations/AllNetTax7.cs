@@ -48,7 +48,7 @@ namespace valreza.Validation.Core.Validations
                 // NetTotal must equal Net2 exactly. Only the main second rate is tried, with no
                 // alternative factor, e.g. 100 * 1.07 = 107.
                 if (container.Net2.Value == container.NetTotal.Value &&
-                    product0.HasVatRatio(container.Net2.Value, factor0, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.RoundingNear, Config.ProductTolerance))
+                    product0.HasVatRatio(container.Net2.Value, factor0, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance))
                 {
                     container.Vat2.Validity = ValidityContainer.SafeByCalculation;
                     container.Gross.Validity = ValidityContainer.SafeByCalculation;

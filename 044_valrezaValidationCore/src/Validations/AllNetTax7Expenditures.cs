@@ -50,7 +50,7 @@ namespace valreza.Validation.Core.Validations
                     var factor0 = Config.BaseTaxRate2AsFactor;
                     // Net3 is added untaxed. Only the main second rate is tried, e.g. 100 * 1.07 +
                     // 10 = 117.
-                    if (product0.HasVatRatio(container.Net2.Value, factor0, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.RoundingNear, Config.ProductTolerance))
+                    if (product0.HasVatRatio(container.Net2.Value, factor0, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance))
                     {
                         container.Vat2.Validity = ValidityContainer.SafeByCalculation;
                         container.Gross.Validity = ValidityContainer.SafeByCalculation;

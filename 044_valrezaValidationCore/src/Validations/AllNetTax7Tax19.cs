@@ -51,8 +51,8 @@ namespace valreza.Validation.Core.Validations
                 // only in the last flag, and the ratio check passes if either one fits Gross.
                 tax1NetDict = ValidationDictionaryHelper.CreateTaxNetDictionary(this.Config, container, true, false);
                 tax2NetDict = ValidationDictionaryHelper.CreateTaxNetDictionary(this.Config, container, true, true);
-                if (container.Gross.Value.HasVatRatio(tax1NetDict, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.RoundingNear, Config.ProductTolerance)
-                    || container.Gross.Value.HasVatRatio(tax2NetDict, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.RoundingNear, Config.ProductTolerance))
+                if (container.Gross.Value.HasVatRatio(tax1NetDict, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance)
+                    || container.Gross.Value.HasVatRatio(tax2NetDict, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance))
                 {
                     container.Gross.Validity = ValidityContainer.SafeByCalculation;
                     container.Net1.Validity = ValidityContainer.SafeByCalculation;

@@ -47,7 +47,7 @@ namespace valreza.Validation.Core.Validations
                 // NetTotal must equal Net2 exactly. Used-part tax is added untaxed, and only the
                 // main second rate is tried, e.g. 100 * 1.07 + 5 = 112.
                 if (container.Net2.Value == container.NetTotal.Value &&
-                    product0.HasVatRatio(container.Net2.Value, factor0, container.UsedPartTax.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.RoundingNear, Config.ProductTolerance))
+                    product0.HasVatRatio(container.Net2.Value, factor0, container.UsedPartTax.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance))
                 {
                     container.Vat2.Validity = ValidityContainer.SafeByCalculation;
                     container.Gross.Validity = ValidityContainer.SafeByCalculation;

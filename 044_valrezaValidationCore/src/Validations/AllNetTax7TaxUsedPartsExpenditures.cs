@@ -46,7 +46,7 @@ namespace valreza.Validation.Core.Validations
                     // These amounts are added to Gross without any rate applied.
                     var gross = new List<decimal?> { container.Net3.Value, container.UsedPartTax.Value };
                     // Only the main second rate is tried, e.g. 100 * 1.07 + 10 + 5 = 122.
-                    if (container.Gross.Value.HasVatRatio(container.Net2.Value, Config.BaseTaxRate2AsFactor, gross, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.RoundingNear, Config.ProductTolerance))
+                    if (container.Gross.Value.HasVatRatio(container.Net2.Value, Config.BaseTaxRate2AsFactor, gross, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance))
                     {
                         container.Vat2.Validity = ValidityContainer.SafeByCalculation;
                         container.Gross.Validity = ValidityContainer.SafeByCalculation;

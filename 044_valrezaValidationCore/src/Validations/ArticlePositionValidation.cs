@@ -41,7 +41,7 @@ namespace valreza.Validation.Core.Validations
             // A document already rated OK whose table was built from article master rows is left
             // as it is; returning false skips the per-row pass and the document roll-up below.
             if (InternalNameCheckStatusMapper.IsOK(container.ArticleCheckStatus.Value) == true
-                && table.RecognitionSource == RecognitionSource.IndividualRowFromArticleMaster
+                && table.RecognitionSource == RecognitionSource.SenderTraining
                 && table.Rows.Any())
                 return false;
 

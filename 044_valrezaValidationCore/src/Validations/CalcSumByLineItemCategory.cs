@@ -24,7 +24,7 @@ namespace valreza.Validation.Core.Validations
             int sign = -1;
 
             // Get the base table which has NO recognition source.
-            var lineItemTable = container.GetLineItemTable("Invoice Line Items", RecognitionSource.NO_SOURCE);
+            var lineItemTable = container.GetLineItemTable("Invoice Line Items", RecognitionSource.None);
             if (lineItemTable.Rows.Any())
             {
                 var sumPerCategory = new Dictionary<string, decimal>();
@@ -91,7 +91,7 @@ namespace valreza.Validation.Core.Validations
 
                 // Only empty fields or fields filled by this rule earlier are overwritten, and
                 // learned values are never overwritten.
-                if ((headerSumField.IsNullOrDefault || headerSumField.RecognitionSource == RecognitionSource.BASIC_LINEITEM) && !headerSumField.RecognitionSource.IsLearning())
+                if ((headerSumField.IsNullOrDefault || headerSumField.RecognitionSource == RecognitionSource.Calculated) && !headerSumField.RecognitionSource.IsLearning())
                 {
                     // Value is written only when every row has a category and the table matches
                     // the net total; otherwise only a calculated hint is left.
@@ -109,7 +109,7 @@ namespace valreza.Validation.Core.Validations
 
                     // this is important to set because based on it other validations and 
                     // post-actions work
-                    headerSumField.RecognitionSource = RecognitionSource.BASIC_LINEITEM;
+                    headerSumField.RecognitionSource = RecognitionSource.Calculated;
 
                 }
                 else
@@ -133,7 +133,7 @@ namespace valreza.Validation.Core.Validations
             {
                 // A value filled from line items earlier that no longer has rows behind it is
                 // downgraded to unsafe.
-                if (headerSumField.HasValue && headerSumField.RecognitionSource == RecognitionSource.BASIC_LINEITEM)
+                if (headerSumField.HasValue && headerSumField.RecognitionSource == RecognitionSource.Calculated)
                 {
                     headerSumField.Validity = ValidityContainer.UnsafeByCalculation;
                 }

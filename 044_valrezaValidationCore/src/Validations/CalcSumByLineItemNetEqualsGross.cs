@@ -59,10 +59,10 @@ namespace valreza.Validation.Core.Validations
                     container.NetTotal.Value = container.GrossTotal.Value;
                     container.NetTotal.Validity = ValidityContainer.SafeByCalculation;
                     // Marked as learned so later rules treat these values as taken over.
-                    container.NetTotal.RecognitionSource = RecognitionSource.Learning;
+                    container.NetTotal.RecognitionSource = RecognitionSource.SenderTraining;
                     container.Net3.Value = container.GrossTotal.Value;
                     container.Net3.Validity = ValidityContainer.SafeByCalculation;
-                    container.Net3.RecognitionSource = RecognitionSource.Learning;
+                    container.Net3.RecognitionSource = RecognitionSource.SenderTraining;
                 }
             }
             

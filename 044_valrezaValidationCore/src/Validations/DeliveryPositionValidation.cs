@@ -76,7 +76,7 @@ namespace valreza.Validation.Core.Validations
             // cannot classify (null) does not skip.
             var statusOK = InternalNameCheckStatusMapper.IsOK(container.DeliveryCheckStatus.Value);
             if (statusOK.HasValue && statusOK.Value &&
-                  validationInputTable.RecognitionSource == RecognitionSource.Learning &&
+                  validationInputTable.RecognitionSource == RecognitionSource.SenderTraining &&
                   validationInputTable.Rows.Any())
             {
                 return false;

@@ -83,25 +83,25 @@ namespace valreza.Validation.Core.Validations
 
             if (InternalNameDoctypeMapper.IsInvoiceOrDebitNote(container.Doctype.Value))
             {
-                validationInputTable = container.GetLineItemTable("Invoice Line Items", RecognitionSource.Invalid);
+                validationInputTable = container.GetLineItemTable("Invoice Line Items", RecognitionSource.None);
             }
             else if (container.Doctype.Value == "Lieferschein")
             {
-                validationInputTable = container.GetLineItemTable("Delivery note Line Items", RecognitionSource.Invalid);
+                validationInputTable = container.GetLineItemTable("Delivery note Line Items", RecognitionSource.None);
             }
             else if (container.Doctype.Value == "Auftragsbestätigung")
             {
-                validationInputTable = container.GetLineItemTable("Order Confirmation Line Items", RecognitionSource.Invalid);
+                validationInputTable = container.GetLineItemTable("Order Confirmation Line Items", RecognitionSource.None);
             }
             else if (container.Doctype.Value == "Bestellung")
             {
-                validationInputTable = container.GetLineItemTable("Order Line Items", RecognitionSource.Invalid);
+                validationInputTable = container.GetLineItemTable("Order Line Items", RecognitionSource.None);
             }
             // Unknown document types, and a type-specific table that is missing or has no rows,
             // fall back to the invoice table, which may itself be null.
             if (validationInputTable is null || validationInputTable.Rows.Count == 0)
             {
-                validationInputTable = container.GetLineItemTable("Invoice Line Items", RecognitionSource.Invalid);
+                validationInputTable = container.GetLineItemTable("Invoice Line Items", RecognitionSource.None);
             }
 
             return validationInputTable;
@@ -138,7 +138,7 @@ namespace valreza.Validation.Core.Validations
                                 cell.Value = value;
                                 // Each overwritten cell is marked as coming from the reference
                                 // system and safe by database, so later rules see it as confirmed.
-                                cell.RecognitionSource = RecognitionSource.ReferenceSystem;
+                                cell.RecognitionSource = RecognitionSource.SafeDatabase;
                                 cell.ValueChanged = true;
                                 cell.Validity = ValidityContainer.SafeByDatabase;
                                 cell.StateChanged = true;

@@ -50,16 +50,16 @@ namespace valreza.Validation.Core.Validations
                 // A future date is marked as Unknown by this rule, not rejected, so the rule still
                 // returns true.
                 container.FirstLicenseDate.Validity = new ValidityContainer(
-                    ValidityState.Unknown, ValiditySource.ByRule, MatchingValidity.Unsure);
+                    ValidityState.Unknown, ValiditySource.RuleCheck, MatchingValidity.Unknown);
             }
             else
             {
                 // An existing validity whose source is AnyCase is kept and not replaced by this
                 // rule's Safe result.
-                if (container.FirstLicenseDate.Validity.Source != ValiditySource.AnyCase)
+                if (container.FirstLicenseDate.Validity.Source != ValiditySource.User)
                 {
                     container.FirstLicenseDate.Validity = new ValidityContainer(
-                        ValidityState.Safe, ValiditySource.ByRule, MatchingValidity.Unsure);
+                        ValidityState.Safe, ValiditySource.RuleCheck, MatchingValidity.Unknown);
                 }
             }
 

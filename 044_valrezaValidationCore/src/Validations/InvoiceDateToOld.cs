@@ -44,7 +44,7 @@ namespace valreza.Validation.Core.Validations
             {
                 var translation = Kernel.Instance.Get<ITranslationService>().Translate(TranslationKeys.Validation_Date_Past, TranslationKeys.Validation_Date_Past);
         
-                container.InvoiceDate.Validity = new ValidityContainer(ValidityState.Wrong, ValiditySource.DB, translation);
+                container.InvoiceDate.Validity = new ValidityContainer(ValidityState.Wrong, ValiditySource.DataBaseComparisonExact, translation);
             }
             // Returns true even when the date is flagged; the result is carried only by the
             // field's validity.

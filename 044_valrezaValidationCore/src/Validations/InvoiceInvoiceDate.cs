@@ -42,7 +42,7 @@ namespace valreza.Validation.Core.Validations
             if (container.InvoiceDate.Value.Date > DateTime.Now.Date.AddDays(Config.MaxDaysInFuture))
             {
                 var msg = IoC_Kernel.Kernel.Instance.Get<ITranslationService>().Translate(TranslationKeys.Validation_Date_Future, TranslationKeys.Validation_Date_Future);
-                container.InvoiceDate.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.Connections, msg);
+                container.InvoiceDate.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.Calculation, msg);
             }
 
             // Always returns true; a date in the future only changes the field's validity and

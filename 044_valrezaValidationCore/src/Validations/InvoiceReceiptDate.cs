@@ -43,12 +43,12 @@ namespace valreza.Validation.Core.Validations
             if (container.ReceiptDate.Value.Date > DateTime.Now.Date)
             {
                 var msg = IoC_Kernel.Kernel.Instance.Get<ITranslationService>().Translate(TranslationKeys.Validation_ReceiptDate_Future, TranslationKeys.Validation_ReceiptDate_Future);
-                container.ReceiptDate.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.Connections, msg);
+                container.ReceiptDate.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.Calculation, msg);
             }
             else if (container.PerformanceDate.Value.HasValue && container.ReceiptDate.Value.Date > container.PerformanceDate.Value.Value.Date)
             {
                 var msg = IoC_Kernel.Kernel.Instance.Get<ITranslationService>().Translate(TranslationKeys.Validation_ReceiptDate_Past, TranslationKeys.Validation_ReceiptDate_Past);
-                container.ReceiptDate.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.Connections, msg);
+                container.ReceiptDate.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.Calculation, msg);
             }
             else
             {
@@ -56,7 +56,7 @@ namespace valreza.Validation.Core.Validations
                 // sonst wäre der IF und ELSE-IF Block letztendlich gegriffen.
                 // Das erste IF greift auf keinen Fall wenn die KI versucht Performancedate = Receiptdate zu finden, da wir bei Performance date WISSEN, dass letzteres in der Zukunft
                 // dann liegt, und nur dann kann auf Receiptdate = Performancedate geschlussfolgert werden
-                container.ReceiptDate.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Connections);
+                container.ReceiptDate.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation);
             }
 
             return true;

@@ -58,7 +58,7 @@ if(! InternalNameDoctypeMapper.IsInvoiceOrDebitNote(container.Doctype.Value))
         var validationInputTable = GetValidationInputTableForDoctype(container);
 
         //optimize: in case of matching by learning source no reason to try to find jobnumber by this ways,
-        if (InternalNameCheckStatusMapper.IsOK(container.JobNumberCheckStatus.Value) == true && validationInputTable.RecognitionSource == RecognitionSource.PillowMatching && validationInputTable.Rows.Any()) 
+        if (InternalNameCheckStatusMapper.IsOK(container.JobNumberCheckStatus.Value) == true && validationInputTable.RecognitionSource == RecognitionSource.SenderTraining && validationInputTable.Rows.Any()) 
         {
           return false;
         }

@@ -95,8 +95,8 @@ namespace valreza.Validation.Core.Validations
                     // all tax rates which could not matched above becomes zero tax rated
                     row.TaxRate.Value = null;
                     row.TaxRate.CalculatedValue = null;
-                    row.TaxRate.Validity = new ValidityContainer(ValidityState.SafeTypics, ValiditySource.Calculation, MatchingValidity.None, null);
-                    row.TaxRate.CalculatedValidatedState = new ValidityContainer(ValidityState.SafeTypics, ValiditySource.Calculation, MatchingValidity.None, null);
+                    row.TaxRate.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.None, null);
+                    row.TaxRate.CalculatedValidatedState = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.None, null);
                 }
 
                 if (row.Category.Validity != ValidityContainer.SafeByCalculation
@@ -110,8 +110,8 @@ namespace valreza.Validation.Core.Validations
                         // clean goodwill category for rows which could not be matched
                         row.Category.Value = null;
                         row.Category.CalculatedValue = null;
-                        row.Category.Validity = new ValidityContainer(ValidityState.SafeTypics, ValiditySource.Calculation, MatchingValidity.None, null);
-                        row.Category.CalculatedValidatedState = new ValidityContainer(ValidityState.SafeTypics, ValiditySource.Calculation, MatchingValidity.None, null);
+                        row.Category.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.None, null);
+                        row.Category.CalculatedValidatedState = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.None, null);
                     }
                 }
             }

@@ -96,10 +96,10 @@ namespace valreza.Validation.Core.Validations
                 }
 
                 var list = new List<decimal?> { totalPrice, taxRate1 };
-                var totalPriceWithTaxRounded = list.CalculateProduct(Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.AwayFromZero);
+                var totalPriceWithTaxRounded = list.CalculateProduct(Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile);
                 // A second product with 4 decimals is kept as a fallback for when rounding stops
                 // the sums from matching.
-                var totalPriceWithTaxNotRounded = list.CalculateProduct(Config.RoundProduct, 4, RoundingMode.AwayFromZero);
+                var totalPriceWithTaxNotRounded = list.CalculateProduct(Config.RoundProduct, 4, RoundingMode.Mercantile);
 
                 // wenn nichts berechnet werden kann, weiter zu betrachtendem Eintrag
                 if (totalPriceWithTaxRounded == null)

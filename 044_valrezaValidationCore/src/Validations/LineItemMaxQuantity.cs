@@ -34,7 +34,7 @@ namespace valreza.Validation.Core.Validations
                     {
                         lineItem.Count.Value = quantityDefault;
                         lineItem.Count.Validity = ValidityContainer.UnsafeByCalculation;
-                        lineItem.Count.RecognitionSource = RecognitionSource.LOGIC_FIXER;
+                        lineItem.Count.RecognitionSource = RecognitionSource.Calculated;
                     }
                 }
                 else if (lineItem.Count.Value.HasValue && Math.Abs(lineItem.Count.Value.Value) > maxQuantity)

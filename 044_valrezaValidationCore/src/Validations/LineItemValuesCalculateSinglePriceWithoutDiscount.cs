@@ -95,7 +95,7 @@ namespace valreza.Validation.Core.Validations
                 {
                     // Stored as a positive amount rounded half-up to 4 places, e.g. 1.23455
                     // becomes 1.2346.
-                    unitPriceDiscountValue = Math.Abs(unitPriceDiscountValue.Value.Round(4, RoundingMode.ROUND_HALF_UP));
+                    unitPriceDiscountValue = Math.Abs(unitPriceDiscountValue.Value.Round(4, RoundingMode.Mercantile));
 
                     lineItem.UnitPriceNetDiscount.Value = unitPriceDiscountValue;
                 }

@@ -49,19 +49,19 @@ namespace valreza.Validation.Core.Validations
 
                 // Every product is truncated to 4 decimals; a null product means it could not be
                 // formed, and the row is left untouched.
-                decimal? calculatedDiscount = new List<decimal?> { row.SinglePriceNetAfterDiscount.Value, discountRateFactor }.CalculateProduct(Config.RoundProduct, 4, RoundingMode.Truncate);
+                decimal? calculatedDiscount = new List<decimal?> { row.SinglePriceNetAfterDiscount.Value, discountRateFactor }.CalculateProduct(Config.RoundProduct, 4, RoundingMode.Down);
                 if (!calculatedDiscount.HasValue)
                 {
                     continue;
                 }
 
-                decimal? calculatedTotal = new List<decimal?> { row.Count.Value, row.SinglePriceNetAfterDiscount.Value }.CalculateProduct(Config.RoundProduct, 4, RoundingMode.Truncate);
+                decimal? calculatedTotal = new List<decimal?> { row.Count.Value, row.SinglePriceNetAfterDiscount.Value }.CalculateProduct(Config.RoundProduct, 4, RoundingMode.Down);
                 if (!calculatedTotal.HasValue)
                 {
                     continue;
                 }
 
-                decimal? calculatedModifiedTotal = new List<decimal?> { calculatedDiscount, row.Count.Value }.CalculateProduct(Config.RoundProduct, 4, RoundingMode.Truncate);
+                decimal? calculatedModifiedTotal = new List<decimal?> { calculatedDiscount, row.Count.Value }.CalculateProduct(Config.RoundProduct, 4, RoundingMode.Down);
                 if (!calculatedModifiedTotal.HasValue)
                 {
                     continue;
@@ -81,7 +81,7 @@ namespace valreza.Validation.Core.Validations
                     row.DiscountRate.Validity = ValidityContainer.SafeByCalculation;
                     // The stored discount is the per-unit amount, always positive and truncated to
                     // 2 decimals.
-                    row.Discount1.Value = Math.Abs(calculatedDiscount.Value).Round(2, RoundingMode.Truncate);
+                    row.Discount1.Value = Math.Abs(calculatedDiscount.Value).Round(2, RoundingMode.Down);
                     row.Discount1.CalculatedValue = row.Discount1.Value;
                     row.Discount1.Validity = ValidityContainer.SafeByCalculation;
                     // Values were written as well as states, so both change flags are set.

@@ -46,7 +46,7 @@ namespace valreza.Validation.Core.Validations
 
                 // The products here keep 6 decimals so that the rate derived later is not
                 // distorted by early truncation.
-                decimal? calculatedTotal = new List<decimal?> { row.SinglePriceNetAfterDiscount.Value, row.Count.Value }.CalculateProduct(Config.RoundProduct, 6, RoundingMode.Truncate);
+                decimal? calculatedTotal = new List<decimal?> { row.SinglePriceNetAfterDiscount.Value, row.Count.Value }.CalculateProduct(Config.RoundProduct, 6, RoundingMode.Down);
                 if (!calculatedTotal.HasValue)
                 {
                     continue;
@@ -65,7 +65,7 @@ namespace valreza.Validation.Core.Validations
                         continue;
                     }
 
-                    decimal? calculatedDiscountRate = row.TotalPriceNetAfterDiscount.Value.GetDiscountRate(calculatedDiscountTotal, true, 6, RoundingMode.Truncate);
+                    decimal? calculatedDiscountRate = row.TotalPriceNetAfterDiscount.Value.GetDiscountRate(calculatedDiscountTotal, true, 6, RoundingMode.Down);
                     if (!calculatedDiscountRate.HasValue)
                     {
                         continue;

@@ -41,7 +41,7 @@ namespace valreza.Validation.Core.Validations
         {
             // Unlike NetTotalNet0Brut4Recognition, training data is not accepted here, only OCR
             // and template results.
-            if (container.FieldSource != RecognitionSource.OcrResult && container.FieldSource != RecognitionSource.Template)
+            if (container.FieldSource != RecognitionSource.Ocr && container.FieldSource != RecognitionSource.FormTraining)
             {
                 return false;
             }

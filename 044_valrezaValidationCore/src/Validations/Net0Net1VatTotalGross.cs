@@ -56,8 +56,8 @@ namespace valreza.Validation.Core.Validations
                 var dict2 = Helper.ValidationDictionaryHelper.CreateTaxNetDictionary(Config, container, false, true);
 
                 // When both rate sets fit, erg wins and the base rates are chosen throughout.
-                var erg = container.Gross.Value.HasVatRatio(dict, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.NORMAL, Config.ProductTolerance);
-                var erg2 = container.Gross.Value.HasVatRatio(dict2, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.NORMAL, Config.ProductTolerance);
+                var erg = container.Gross.Value.HasVatRatio(dict, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance);
+                var erg2 = container.Gross.Value.HasVatRatio(dict2, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance);
 
                 if (erg || erg2)
                 {

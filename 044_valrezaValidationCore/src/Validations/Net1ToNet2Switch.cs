@@ -74,7 +74,7 @@ namespace valreza.Validation.Core.Validations
                 // Second check if the net matches the net total
                 if (net.Value == container.NetTotal.Value)
                 {
-                    if (container.Gross.Value.HasVatRatio(net.Value, taxRate, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.NORMAL, Config.ProductTolerance))
+                    if (container.Gross.Value.HasVatRatio(net.Value, taxRate, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance))
                     {
                         // Row 2 is saved before it is overwritten, and empty values become 0 after
                         // the swap.

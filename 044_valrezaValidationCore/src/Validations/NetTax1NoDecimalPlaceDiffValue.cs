@@ -49,7 +49,7 @@ namespace valreza.Validation.Core.Validations
                         new List<decimal?> { container.NoDecimalPlaceDiffValue.Value, container.Net3.Value },
                         Config.RoundProduct,
                         Config.RoundProductDecimals,
-                        RoundingMode.Default,
+                        RoundingMode.Normal,
                         Config.ProductTolerance))
                 {
                     // Fields are marked only when both the sum and the ratio hold; otherwise they

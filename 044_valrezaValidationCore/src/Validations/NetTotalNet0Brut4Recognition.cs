@@ -41,7 +41,7 @@ namespace valreza.Validation.Core.Validations
         {
             // Runs only for OCR, template or training-data results; for any other source nothing
             // is changed.
-            if (container.FieldSource != RecognitionSource.OcrResult && container.FieldSource != RecognitionSource.Template && container.FieldSource != RecognitionSource.TrainingData)
+            if (container.FieldSource != RecognitionSource.Ocr && container.FieldSource != RecognitionSource.FormTraining && container.FieldSource != RecognitionSource.XmlTraining)
             {
                 return false;
             }

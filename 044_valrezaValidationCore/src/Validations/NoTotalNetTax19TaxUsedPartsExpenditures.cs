@@ -55,8 +55,8 @@ namespace valreza.Validation.Core.Validations
                 // The product is accepted at either the base rate or the alternative rate, so one
                 // class covers both rate configurations; Net3 and UsedPartTax are added untaxed,
                 // e.g. 100 * 1.19 + 10 + 5 = 134.
-                if (container.Gross.Value.HasVatRatio(container.Net1.Value, Config.BaseTaxRate1AsFactor, new List<decimal?> { container.Net3.Value, container.UsedPartTax.Value }, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Round, Config.ProductTolerance)
-                 || container.Gross.Value.HasVatRatio(container.Net1.Value, Config.BaseTaxRate1AlternativeAsFactor, new List<decimal?> { container.Net3.Value, container.UsedPartTax.Value }, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Round, Config.ProductTolerance)
+                if (container.Gross.Value.HasVatRatio(container.Net1.Value, Config.BaseTaxRate1AsFactor, new List<decimal?> { container.Net3.Value, container.UsedPartTax.Value }, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance)
+                 || container.Gross.Value.HasVatRatio(container.Net1.Value, Config.BaseTaxRate1AlternativeAsFactor, new List<decimal?> { container.Net3.Value, container.UsedPartTax.Value }, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance)
                  )
                 {
                     // All five inputs are confirmed together because both equations hold only as a

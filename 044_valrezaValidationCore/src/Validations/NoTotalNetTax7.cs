@@ -60,7 +60,7 @@ namespace valreza.Validation.Core.Validations
             {
                 // Only BaseTaxRate2 is tried here, with no alternative rate; the product Net2 *
                 // factor is rounded per configuration and compared with ProductTolerance.
-                if (container.Gross.Value.HasVatRatio(container.Net2.Value, Config.BaseTaxRate2AsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Round, Config.ProductTolerance))
+                if (container.Gross.Value.HasVatRatio(container.Net2.Value, Config.BaseTaxRate2AsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance))
                 {
                     container.Vat2.Validity = ValidityContainer.SafeByCalculation;
                     container.Gross.Validity = ValidityContainer.SafeByCalculation;

@@ -54,7 +54,7 @@ namespace valreza.Validation.Core.Validations
             if (od)
             {
                 // Net3 is added after the rate is applied, not taxed: 100 * 1.07 + 5 = 112.
-                if (container.Gross.Value.HasVatRatio(container.Net2.Value, Config.BaseTaxRate2AsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Round, Config.ProductTolerance))
+                if (container.Gross.Value.HasVatRatio(container.Net2.Value, Config.BaseTaxRate2AsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance))
                 {
                     container.Vat2.Validity = ValidityContainer.SafeByCalculation;
                     container.Gross.Validity = ValidityContainer.SafeByCalculation;

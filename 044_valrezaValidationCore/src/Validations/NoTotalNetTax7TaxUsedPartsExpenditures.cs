@@ -50,7 +50,7 @@ namespace valreza.Validation.Core.Validations
             {
                 // Net3 and UsedPartTax are both added untaxed after the rate: 100 * 1.07 + 5 + 10
                 // = 122; only BaseTaxRate2 is tried.
-                if (container.Gross.Value.HasVatRatio(container.Net2.Value, Config.BaseTaxRate2AsFactor, new List<decimal?> { container.Net3.Value, container.UsedPartTax.Value }, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Round, Config.ProductTolerance))
+                if (container.Gross.Value.HasVatRatio(container.Net2.Value, Config.BaseTaxRate2AsFactor, new List<decimal?> { container.Net3.Value, container.UsedPartTax.Value }, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance))
                 {
                     container.Vat2.Validity = ValidityContainer.SafeByCalculation;
                     container.Gross.Validity = ValidityContainer.SafeByCalculation;

@@ -54,7 +54,7 @@ namespace valreza.Validation.Core.Validations
 
                 // A learned NetTotal that differs from a template-read Net1 stops the rule, so no
                 // field is changed.
-                if (container.NetTotal.RecognitionSource.IsLearning() && container.Net1.RecognitionSource == RecognitionSource.Template && !MathExtensions.IsSimilar(container.NetTotal.Value, container.Net1.Value, Config.ProductTolerance))
+                if (container.NetTotal.RecognitionSource.IsLearning() && container.Net1.RecognitionSource == RecognitionSource.FormTraining && !MathExtensions.IsSimilar(container.NetTotal.Value, container.Net1.Value, Config.ProductTolerance))
                 {
                     // skip learning template operation
                     // can override correct results with wrong total

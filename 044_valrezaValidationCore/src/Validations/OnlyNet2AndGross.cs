@@ -56,7 +56,7 @@ namespace valreza.Validation.Core.Validations
 
                 // A learned NetTotal that differs from a template-read Net2 stops the rule, so no
                 // field is changed.
-                if (container.NetTotal.RecognitionSource.IsLearning() && container.Net2.RecognitionSource == RecognitionSource.Template && !MathExtensions.IsSimilar(container.NetTotal.Value, container.Net2.Value, Config.ProductTolerance))
+                if (container.NetTotal.RecognitionSource.IsLearning() && container.Net2.RecognitionSource == RecognitionSource.FormTraining && !MathExtensions.IsSimilar(container.NetTotal.Value, container.Net2.Value, Config.ProductTolerance))
                 {
                     // skip learning template operation
                     // can override correct results with wrong total

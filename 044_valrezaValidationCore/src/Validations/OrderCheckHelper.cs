@@ -310,7 +310,7 @@ namespace valreza.Validation.Core.Validations
                 {
                     // The field validity is overwritten unless it is already safe from a database
                     // comparison, so a stronger existing result is kept.
-                    if (!totalPriceNet.Validity.IsSafe() || !(totalPriceNet.Validity.Source == ValiditySource.CompareWithDatabase))
+                    if (!totalPriceNet.Validity.IsSafe() || !(totalPriceNet.Validity.Source == ValiditySource.DataBaseComparisonExact))
                     {
                         totalPriceNet.Validity = ValidityContainer.SafeByDatabase;
                     }
@@ -328,7 +328,7 @@ namespace valreza.Validation.Core.Validations
                 }
                 else if (amountGrossOk)
                 {
-                    if (!totalPriceGross.Validity.IsSafe() || !(totalPriceGross.Validity.Source == ValiditySource.CompareWithDatabase))
+                    if (!totalPriceGross.Validity.IsSafe() || !(totalPriceGross.Validity.Source == ValiditySource.DataBaseComparisonExact))
                     {
                         totalPriceGross.Validity = ValidityContainer.SafeByDatabase;
                     }

@@ -95,7 +95,7 @@ namespace valreza.Validation.Core.Validations
                         // A field already marked safe by the database keeps its existing Validity
                         // object.
                         if (!(totalPriceNet.Validity.IsSafe()
-                                && (totalPriceNet.Validity.Source == ValiditySource.Database)))
+                                && (totalPriceNet.Validity.Source == ValiditySource.DataBaseComparisonExact)))
                         {
                             totalPriceNet.Validity = ValidityContainer.SafeByDatabase;
                         }
@@ -110,7 +110,7 @@ namespace valreza.Validation.Core.Validations
                     else if (grossCheckResult)
                     {
                         if (!(totalPriceGross.Validity.IsSafe()
-                                && (totalPriceGross.Validity.Source == ValiditySource.Database)))
+                                && (totalPriceGross.Validity.Source == ValiditySource.DataBaseComparisonExact)))
                         {
                             totalPriceGross.Validity = ValidityContainer.SafeByDatabase;
                         }

@@ -44,7 +44,7 @@ namespace valreza.Validation.Core.Validations
             if (container.PerformanceDate.Value.HasValue && container.PerformanceDate.Value.Value.Date.AddDays(Config.MaxDaysInPast) < DateTime.Now.Date )
             {
                 var translation = Kernel.Instance.Get<ITranslationService>().Translate(TranslationKeys.Validation_PerformanceDate_Past, TranslationKeys.Validation_PerformanceDate_Past);
-                container.PerformanceDate.Validity = new ValidityContainer(ValidityState.Wrong, ValiditySource.DB, translation);
+                container.PerformanceDate.Validity = new ValidityContainer(ValidityState.Wrong, ValiditySource.DataBaseComparisonExact, translation);
             }
 
             // Returns true even when the date is flagged; the outcome is only in the field's

@@ -110,7 +110,7 @@ namespace valreza.Validation.Core.Validations
             {
                 var supplierService = Kernel.Instance.Get<ISupplierService>();
                 var supplier =
-                    supplierService.GetSupplier(senderNumberFromDocument, clientId, AddressConnections.AddressType.Supplier);
+                    supplierService.GetSupplier(senderNumberFromDocument, clientId, AddressConnections.AddressType.Sender);
                 if (supplier != null && supplier.IsInSenderGroup)
                 {
                     var addressService = Kernel.Instance.Get<IAddressService>();
@@ -129,7 +129,7 @@ namespace valreza.Validation.Core.Validations
                         // The member's address mapping supplies a second external number, which is
                         // compared with the reference's second sender number.
                         var addressMapping = addressService.GetAddressMappingsByClientAndType(rs.CustomerSupplierNumber, clientId,
-                                                     profile.Id, AddressConnections.AddressType.Supplier);
+                                                     profile.Id, AddressConnections.AddressType.Sender);
                         if (addressMapping != null && !string.IsNullOrWhiteSpace(addressMapping.ExternalNumber2))
                         {
                             if (AreSenderEqual(AddressConnections.SenderType.TrimSenderType(addressMapping.ExternalNumber2), senderNumber2FromReference)

@@ -51,8 +51,8 @@ namespace valreza.Validation.Core.Validations
 				var calcGross = container.NoDecimalPlaceDiffValue.Value != null ? container.Gross.Value - container.NoDecimalPlaceDiffValue.Value : container.Gross.Value;
 				// Either the base rate or the alternative rate is accepted. Example: net 100 at
 				// 1.19 gives gross 119.
-				if (calcGross.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.MidPointFarFromRoundingValue, Config.ProductTolerance) ||
-					calcGross.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AlternativeAsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.MidPointFarFromRoundingValue, Config.ProductTolerance))
+				if (calcGross.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance) ||
+					calcGross.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AlternativeAsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
 				{
 					container.Vat1.Validity = ValidityContainer.SafeByCalculation;
 					container.Gross.Validity = ValidityContainer.SafeByCalculation;

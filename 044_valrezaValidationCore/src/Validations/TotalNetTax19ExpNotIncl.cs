@@ -55,8 +55,8 @@ namespace valreza.Validation.Core.Validations
       // The list uses the derived net, so the exempt share counts once: 100 + 5 + 19 = 124.
       if (container.Gross.Value.IsSum(list1, Config.SumTolerance))
       {
-        if (container.Gross.Value.HasVatRatio(resultNet1, Config.BaseTaxRate1AsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Financial, Config.ProductTolerance) ||
-          container.Gross.Value.HasVatRatio(resultNet1, Config.BaseTaxRate1AlternativeAsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Financial, Config.ProductTolerance))
+        if (container.Gross.Value.HasVatRatio(resultNet1, Config.BaseTaxRate1AsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance) ||
+          container.Gross.Value.HasVatRatio(resultNet1, Config.BaseTaxRate1AlternativeAsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
         {
           container.Vat1.Validity = ValidityContainer.SafeByCalculation;
           container.Gross.Validity = ValidityContainer.SafeByCalculation;

@@ -48,8 +48,8 @@ namespace valreza.Validation.Core.Validations
       {
         // The standard factor and its alternative are both tried, so a receipt at either rate
         // passes, for example 1.19 * 100 + 5 = 124.
-        if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Financial, Config.ProductTolerance) ||
-          container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AlternativeAsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Financial, Config.ProductTolerance))
+        if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance) ||
+          container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AlternativeAsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
         {
           container.Vat1.Validity = ValidityContainer.SafeByCalculation;
           container.Gross.Validity = ValidityContainer.SafeByCalculation;

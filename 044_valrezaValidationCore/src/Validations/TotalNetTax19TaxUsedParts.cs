@@ -49,8 +49,8 @@ namespace valreza.Validation.Core.Validations
       if (container.Gross.Value.IsSum(list1, Config.SumTolerance))
       {
         // The partly taxed share is added untaxed after the rate: 1.19 * 100 + 10 = 129.
-        if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AsFactor, container.UsedPartTax.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Financial, Config.ProductTolerance) ||
-          container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AlternativeAsFactor, container.UsedPartTax.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Financial, Config.ProductTolerance))
+        if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AsFactor, container.UsedPartTax.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance) ||
+          container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AlternativeAsFactor, container.UsedPartTax.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
         {
           container.Vat1.Validity = ValidityContainer.SafeByCalculation;
           container.Gross.Validity = ValidityContainer.SafeByCalculation;

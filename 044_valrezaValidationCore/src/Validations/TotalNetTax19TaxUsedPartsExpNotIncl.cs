@@ -54,8 +54,8 @@ namespace valreza.Validation.Core.Validations
         // The exempt and partly taxed shares are both added untaxed: (105 - 5) * 1.19 + 5 + 10 =
         // 134.
         List<decimal?> list2 = new List<decimal?>() { container.Net3.Value, container.UsedPartTax.Value };
-        if (container.Gross.Value.HasVatRatio(resultNet1, Config.BaseTaxRate1AsFactor, list2, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Financial, Config.ProductTolerance) ||
-          container.Gross.Value.HasVatRatio(resultNet1, Config.BaseTaxRate1AlternativeAsFactor, list2, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Financial, Config.ProductTolerance))
+        if (container.Gross.Value.HasVatRatio(resultNet1, Config.BaseTaxRate1AsFactor, list2, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance) ||
+          container.Gross.Value.HasVatRatio(resultNet1, Config.BaseTaxRate1AlternativeAsFactor, list2, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
         {
           container.Vat1.Validity = ValidityContainer.SafeByCalculation;
           container.Gross.Validity = ValidityContainer.SafeByCalculation;

@@ -44,8 +44,8 @@ namespace valreza.Validation.Core.Validations
       {
         // Both extra shares are added untaxed after applying the rate: 100 * 1.19 + 5 + 10 = 134.
         List<decimal?> list2 = new List<decimal?>() { container.Net3.Value, container.UsedPartTax.Value };
-        if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AsFactor, list2, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Financial, Config.ProductTolerance) ||
-          container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AlternativeAsFactor, list2, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Financial, Config.ProductTolerance))
+        if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AsFactor, list2, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance) ||
+          container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AlternativeAsFactor, list2, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
         {
           container.Vat1.Validity = ValidityContainer.SafeByCalculation;
           container.Gross.Validity = ValidityContainer.SafeByCalculation;

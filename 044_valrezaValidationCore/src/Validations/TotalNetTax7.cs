@@ -64,7 +64,7 @@ namespace valreza.Validation.Core.Validations
 
         // Only the reduced factor is tried here; there is no alternative rate, unlike the
         // standard-rate rules.
-        if (gross.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate2AsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Financial, Config.ProductTolerance))
+        if (gross.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate2AsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
         {
           container.Vat2.Validity = ValidityContainer.SafeByCalculation;
           container.Gross.Validity = ValidityContainer.SafeByCalculation;

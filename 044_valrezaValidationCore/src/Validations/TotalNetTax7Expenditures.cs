@@ -57,7 +57,7 @@ namespace valreza.Validation.Core.Validations
             }, Config.SumTolerance))
             {
                 if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate2AsFactor, container.Net3.Value,
-                        Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.MidpointRounding, Config.ProductTolerance))
+                        Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
                 {
                     container.Vat2.Validity = ValidityContainer.SafeByCalculation;
                     container.Gross.Validity = ValidityContainer.SafeByCalculation;

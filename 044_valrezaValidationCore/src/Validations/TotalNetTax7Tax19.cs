@@ -83,7 +83,7 @@ namespace valreza.Validation.Core.Validations
                     if (!a && !b)
                     {
                         //try with invoice lineitems no net line items?
-                        var tableC = container.GetLineItemTable("Invoice Line Items", RecognitionSource.Any);
+                        var tableC = container.GetLineItemTable("Invoice Line Items", RecognitionSource.None);
                         if (tableC != null && tableC.Rows.Any())
                         {
                             var basRate1Items =

@@ -62,7 +62,7 @@ namespace valreza.Validation.Core.Validations
                 // UsedPartTax is added after the rate is applied, so it counts as an untaxed
                 // amount in the ratio.
                 if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate2AsFactor, container.UsedPartTax.Value,
-                        Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.MidpointRounding, Config.ProductTolerance))
+                        Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
                 {
                     container.Vat2.Validity = ValidityContainer.SafeByCalculation;
                     container.Gross.Validity = ValidityContainer.SafeByCalculation;

@@ -67,7 +67,7 @@ namespace valreza.Validation.Core.Validations
                 {
                     container.Net3.Value, //fee has -5
                     container.UsedPartTax.Value, //used parts has +5
-                }, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Default,
+                }, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal,
                 Config.ProductTolerance))
             {
                 container.Vat2.Validity = ValidityContainer.SafeByCalculation;

@@ -207,7 +207,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                 {
                     CreateFieldHelper.SetDoctypeDisplaySetting(fieldBehaviorService,
                         formalCheckStatusField.Id, doctype.Id, formalCheckStatusField.DisplayName,
-                        Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.ReadOnly);
+                        Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.DisplayField);
                 }
             }
             
@@ -219,7 +219,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                 {
                     CreateFieldHelper.SetDoctypeDisplaySetting(fieldBehaviorService,
                         formalCheckTextField.Id, doctype.Id, formalCheckTextField.DisplayName,
-                        Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.Hidden);
+                        Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.HiddenField);
                 }
             }
             
@@ -237,7 +237,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                     {
                         CreateFieldHelper.SetDoctypeDisplaySetting(fieldBehaviorService,
                             checkField.Id, doctype.Id, checkField.DisplayName,
-                            Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.Hidden);
+                            Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.HiddenField);
                     }
                 }
 

@@ -90,7 +90,7 @@ namespace valreza.VersionUpdater.VersionUpdates
             ISupplierService supplierService = IoC_Kernel.Kernel.Instance.Get<ISupplierService>();
 
             List<int> clientIds = IoC_Kernel.Kernel.Instance.Get<IClientService>().GetClients().Select(c => c.Id).ToList();
-            var result = supplierStatisticsService.GetSuppliersWithoutQs(profile, clientIds, Learning.Domain.Entities.Addresses.AddressConnections.AddressType.Supplier, 100000000);
+            var result = supplierStatisticsService.GetSuppliersWithoutQs(profile, clientIds, Learning.Domain.Entities.Addresses.AddressConnections.AddressType.Sender, 100000000);
 
             foreach (StatisticMonitorResult statResult in result)
             {

@@ -123,7 +123,7 @@ namespace valreza.VersionUpdater.VersionUpdates
 
             if (profile.DisplayName.ToUpper() == "TALNETEC")
             {
-                profile.SetCustomSettingValue("AddressType4Debitors", AddressType.Supplier);
+                profile.SetCustomSettingValue("AddressType4Debitors", AddressType.Sender);
                 profile.SetCustomSettingValue(ProfileCustomSettingConstants.Recognition_UseReceiverInsteadOfClientOnIncomingDocuments4Values, true);
                 profile.SetCustomSettingValue(ProfileCustomSettingConstants.DenyEqualSenderAndReceiver, false);
                 profileService.Update(profile);

@@ -101,7 +101,7 @@ namespace valreza.VersionUpdater.VersionUpdates
             // adds the column or updates the one with the same name, and the returned description
             // is not used further.
             var valueListColumnDescription = ValueListHelper.AddOrUpdateValueListColumn(valueList, "Key", "Schlüssel", true, true, true, ValueListColumnType.Value, 0);
-            valueListColumnDescription = ValueListHelper.AddOrUpdateValueListColumn(valueList, "Value", "Wert", true, true, true, ValueListColumnType.Name, fieldTypeService.GetFieldTypeByInternalName("Text").Id);
+            valueListColumnDescription = ValueListHelper.AddOrUpdateValueListColumn(valueList, "Value", "Wert", true, true, true, ValueListColumnType.Text, fieldTypeService.GetFieldTypeByInternalName("Text").Id);
         }
     }
 }

@@ -110,7 +110,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                 var clients = clientService.GetClientsByProfile(profile.Id);
                 var clientIds = clients.Select(x => x.Id).ToList();
                 var suppliersWithoutQs =
-                    supplierStatisticService.GetSuppliersWithoutQs(profile, clientIds, AddressType.Supplier,
+                    supplierStatisticService.GetSuppliersWithoutQs(profile, clientIds, AddressType.Sender,
                         100000000);
                 foreach (var statisticMonitorResult in suppliersWithoutQs)
                 {
@@ -121,7 +121,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                         if (statisticMonitorResult.SupplierId <= 0)
                         {
                             var supplier = supplierService.TryGetSupplier(statisticMonitorResult.Number, profile.Id,
-                                statisticMonitorResult.ClientId, AddressType.Supplier);
+                                statisticMonitorResult.ClientId, AddressType.Sender);
                             if (supplier != null)
                             {
                                 statisticMonitorResult.SupplierId = supplier.Id;

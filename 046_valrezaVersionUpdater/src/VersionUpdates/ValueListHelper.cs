@@ -536,7 +536,7 @@ namespace valreza.VersionUpdater.VersionUpdates
         /// <param name="valueListService">The value list service.</param>
         /// <param name="deleteOldValueList">if set to <c>true</c> [delete old value list].</param>
         /// <returns></returns>
-        public static ValueList ClearOldValueListsAndCreateNew(IFieldService fieldService, ref Field field, IValueListService valueListService, ValueListType.Value valueListType = ValueListType.Value.Default, bool deleteOldValueList = true)
+        public static ValueList ClearOldValueListsAndCreateNew(IFieldService fieldService, ref Field field, IValueListService valueListService, ValueListType.Value valueListType = ValueListType.Value.SimpleList, bool deleteOldValueList = true)
         {
             // Lists are deleted through the service first. The field is then reloaded so that its
             // ValueLists reflect the state after the deletions, and the caller's reference is

@@ -28,10 +28,6 @@ namespace valreza.Learning.Domain.Validation
         /// needs data of Essen Motor
         /// </summary>
         Postverteiler,
-        // used by the recognition engine (106)
-        Bookkeeping = Buchhaltung,
-        Ach = Zahlungsavis,
-        ComputerCommunications = Postverteiler
     }
 
     /// <summary>

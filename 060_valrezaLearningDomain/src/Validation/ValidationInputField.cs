@@ -16,7 +16,7 @@ namespace valreza.Learning.Domain.Validation
         private static readonly ILog _log = LogManager.GetLogger(typeof (ValidationInputField<T>));
         private static readonly ValidityContainer defaultValidityContainer = new ValidityContainer(ValidityState.Wrong,
                                                                                                    ValiditySource.Calculation,
-                                                                                                   MatchingValidity.Default,
+                                                                                                   MatchingValidity.Unknown,
                                                                                                    null);
         /// <summary>
         /// Shared instance whose containers are clones, so changing its validity never touches
@@ -169,7 +169,7 @@ namespace valreza.Learning.Domain.Validation
                 {
                     if (_source.Validity.IsSafe())
                     {
-                        if (Validity.Source != ValiditySource.ValidationValue && Validity.Source != ValiditySource.Calculation && Validity.Source != ValiditySource.UserInput)
+                        if (Validity.Source != ValiditySource.ValidationValue && Validity.Source != ValiditySource.Calculation && Validity.Source != ValiditySource.User)
                         {
                             Validity = _source.Validity;
                         }

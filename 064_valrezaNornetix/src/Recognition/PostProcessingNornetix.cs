@@ -177,8 +177,8 @@ namespace valreza.Nornetix.Recognition
                 string[] translationParameter = new [] { invoiceDateField.InternalName, invoiceDate.InternalValue.ToString() };
 	            if (invoiceDate.RecognitionSource == RecognitionSource.None)
                 {
-                    invoiceDate.Validity = new ValidityContainer(ValidityState.SafeRed,
-                        ValiditySource.ImplicitSafetyCheck, MatchingValidity.NotMatch);
+                    invoiceDate.Validity = new ValidityContainer(ValidityState.Safe,
+                        ValiditySource.ImplicitSafetyCheck, MatchingValidity.None);
                     WriteLog(null, null, TranslationKeys.p0p1_uber_Training_erkannt_sicher, translationParameter, LogStates.Success, null);
 	                return true;
                 }

@@ -68,14 +68,14 @@ namespace valreza.Nornetix.Services
             // Undecided and never overwrites an existing key.
             if (isNetValueEmpty)
             {
-                SetValue(taxRateKey, string.Empty, ValidityState.SafeRed);
+                SetValue(taxRateKey, string.Empty, ValidityState.Safe);
             }
             else
             {
                 object val = GetFieldValue(taxRateKey);
                 if (val == null || val == (object)string.Empty)
                 {
-                    SetValue(taxRateKey, string.Empty, ValidityState.Undecided);
+                    SetValue(taxRateKey, string.Empty, ValidityState.Unsafe);
                 }
             }
 
@@ -83,7 +83,7 @@ namespace valreza.Nornetix.Services
 
         private void SetValue(string taxRateKey, string value, ValidityState state)
         {
-            SetFieldValue(taxRateKey, value, new ValidityContainer(state, ValiditySource.SourceCode, MatchingValidity.NotMatch, null));
+            SetFieldValue(taxRateKey, value, new ValidityContainer(state, ValiditySource.SourceCode, MatchingValidity.None, null));
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ using valreza.Workflow.Core.Data;
         {
             _table_name = "Documents";
             _where_clause =  
-                String.Format(" Status = {0} ",(int)DocumentStatus.Bad);
+                String.Format(" Status = {0} ",(int)DocumentStatus.Error);
             if (!String.IsNullOrEmpty(wfid))
                 _where_clause += String.Format(" AND ( Workflow = '{0}' ) ", wfid.Replace("'", "''"));
             

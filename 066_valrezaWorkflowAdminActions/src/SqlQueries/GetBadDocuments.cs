@@ -19,7 +19,7 @@ using valreza.Workflow.Core.Data;
             _where_clause = String.Format(
                 " ( Workflow = '{0}' ) AND (Status = {1}) ",
                 (wf ?? "").Replace("'", "''"),
-                (int)DocumentStatus.Bad);
+                (int)DocumentStatus.Error);
         }
     }
 }

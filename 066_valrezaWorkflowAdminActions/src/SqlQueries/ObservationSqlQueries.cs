@@ -98,7 +98,7 @@ namespace valreza.Workflow.Admin.Actions.SqlQueries
                     int _docCount = 0;
                     // DocumentCount is the sum of Valid, Pending and WaitForManual; for example 3,
                     // 1 and 2 give "6".
-                    var cmdCount = new GetDocumentCount(wfid, step, DocumentStatus.Valid);
+                    var cmdCount = new GetDocumentCount(wfid, step, DocumentStatus.Ready);
                     SqlCommand cmd = cmdCount.BuildSqlCommand();
                     object o = Dbsrv.ExecuteScalarCommand(cmd);
                     // int.Parse throws on a non-numeric scalar, and unlike the reader methods
@@ -121,7 +121,7 @@ namespace valreza.Workflow.Admin.Actions.SqlQueries
                     dstatistic.DocumentCount = _docCount.ToString();
 
                     // Get Error Document
-                    cmdCount = new GetDocumentCount(wfid, step, DocumentStatus.Invalid);
+                    cmdCount = new GetDocumentCount(wfid, step, DocumentStatus.Error);
                     cmd = cmdCount.BuildSqlCommand();
                     o = Dbsrv.ExecuteScalarCommand(cmd);
                     if(o != null)
@@ -182,7 +182,7 @@ namespace valreza.Workflow.Admin.Actions.SqlQueries
                     dstatistic.DocumentCount = o.ToString();
 
                 // Get Error Document
-                cmdCount = new GetDocumentCount(wfid, DocumentStatus.Invalid);
+                cmdCount = new GetDocumentCount(wfid, DocumentStatus.Error);
                 cmd = cmdCount.BuildSqlCommand();
                 o = Dbsrv.ExecuteScalarCommand(cmd);
                 if(o != null)

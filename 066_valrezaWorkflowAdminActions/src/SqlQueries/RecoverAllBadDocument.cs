@@ -15,8 +15,8 @@ namespace valreza.Workflow.Admin.Actions.SqlQueries
 			_field_list = new[] { " Status ", " Lock "};
             // The "D" format writes the enum's numeric value, which is what the Status column
             // compares.
-            _value_list = new object[] { DocumentStatus.Valid.ToString("D"), "0" };
-			_where_clause = $" Status = {DocumentStatus.Invalid.ToString("D")} ";
+            _value_list = new object[] { DocumentStatus.Ready.ToString("D"), "0" };
+			_where_clause = $" Status = {DocumentStatus.Error.ToString("D")} ";
 
             if(!string.IsNullOrEmpty(wfid))
             {

@@ -13,7 +13,7 @@ namespace valreza.Workflow.Admin.Actions.SqlQueries
 	    {
 	        _table_name = "Documents";
 	        _field_list = new[] { " Status ", " Lock "};
-	        _value_list = new object[] { DocumentStatus.Valid.ToString("D"), "0" };
+	        _value_list = new object[] { DocumentStatus.Ready.ToString("D"), "0" };
 	        // Only Deleted rows change; Invalid rows are handled by RecoverAllBadDocument.
 	        _where_clause = $" Status = {DocumentStatus.Deleted.ToString("D")} ";
 

@@ -155,12 +155,12 @@ namespace valreza.Learning.Data.Cache.Cache.LearningFieldCache
                     var contentContainer = new CiDbContentContainer();
                     switch (learningFi.Value.TableType)
                     {
-                        case FieldtableType.FieldTableSupplier:
+                        case FieldtableType.Supplier:
                             {
                                 contentContainer.FieldTableSupplierId = learningFi.Value.Id;
                                 break;
                             }
-                        case FieldtableType.FieldTableCloud:
+                        case FieldtableType.Cloud:
                             {
                                 contentContainer.FieldTableCloudId = learningFi.Value.Id;
                                 break;

@@ -342,7 +342,7 @@ namespace valreza.Jalretor.WebServiceClients.Completion
                 // && binds tighter than ||. A field counts as filled when it has a value with no
                 // recognition source, or when its validity comes from user input, even if it is
                 // empty.
-                if (documentField != null && (documentField.InternalValue != null && documentField.RecognitionSource == RecognitionSource.None || documentField.Validity.Source == ValiditySource.UserInput))
+                if (documentField != null && (documentField.InternalValue != null && documentField.RecognitionSource == RecognitionSource.None || documentField.Validity.Source == ValiditySource.User))
                     return true;
             }
             return false;
@@ -437,7 +437,7 @@ namespace valreza.Jalretor.WebServiceClients.Completion
                     this._programmability.SetFieldValidity(paymentConditionFibu.FieldId, ValidityContainer.UnsafeByCompletion);
                     // On a mismatch the accounting condition is always unsafe, but a document
                     // condition entered by the user keeps its validity.
-                    if (paymentConditionDocument.Validity == null || paymentConditionDocument.Validity.Source != ValiditySource.UserInput)
+                    if (paymentConditionDocument.Validity == null || paymentConditionDocument.Validity.Source != ValiditySource.User)
                         this._programmability.SetFieldValidity(paymentConditionDocument.FieldId, ValidityContainer.UnsafeByCompletion);
                 }
             }
@@ -632,7 +632,7 @@ namespace valreza.Jalretor.WebServiceClients.Completion
                         if (createEmptyResults && calledFromCompletion)
                         {
                             var paymentConditionDocumentResult1 = _programmability.GetFieldResult(internalField.InternalName);
-                            if (paymentConditionDocumentResult1.Validity.Source == ValiditySource.UserInput)
+                            if (paymentConditionDocumentResult1.Validity.Source == ValiditySource.User)
                                 return;
                             if (!paymentConditionDocumentResult1.IsEmpty)
                             {
@@ -780,7 +780,7 @@ namespace valreza.Jalretor.WebServiceClients.Completion
             // non-empty field must be user input or have no recognition source, and must also be
             // safe. With no non-empty fields, All returns true.
             allNonEmptyFieldsAreUserInputOrTrained = allAndOptionalPaymentCondDocumentFields.Where(x => x != null && x.InternalValue != null && x.FieldId != fieldIdToIgnore).
-                                                                 All(x => (x.Validity.Source == ValiditySource.UserInput || x.RecognitionSource == RecognitionSource.None) && x.Validity.IsSafe());
+                                                                 All(x => (x.Validity.Source == ValiditySource.User || x.RecognitionSource == RecognitionSource.None) && x.Validity.IsSafe());
         }
 
         private static readonly ILog _log = LogManager.GetLogger(typeof(PaymentConditionLogic));

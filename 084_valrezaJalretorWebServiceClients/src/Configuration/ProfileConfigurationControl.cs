@@ -32,9 +32,9 @@ namespace valreza.Jalretor.WebServiceClients.Configuration
             if (!DesignMode && !AF.Common.Tools.DebugTools.IsVisualStudio)
             {
                 this.contentManagementControl1.ViewButtons(
-                    ContentManagementControl.Action.Save
-                    | ContentManagementControl.Action.Refresh
-                    | ContentManagementControl.Action.Cancel
+                    ContentManagementControl.Action.save
+                    | ContentManagementControl.Action.refresh
+                    | ContentManagementControl.Action.cancel
                     );
             }
         }
@@ -88,13 +88,13 @@ namespace valreza.Jalretor.WebServiceClients.Configuration
         {
             switch (e.clickedButton)
             {
-                case ContentManagementControl.Action.Save:
+                case ContentManagementControl.Action.save:
                     Save();
                     break;
-                case ContentManagementControl.Action.Refresh:
+                case ContentManagementControl.Action.refresh:
                 // Cancel and Refresh both reload from the in-memory profile, discarding edits that
                 // were not saved.
-                case ContentManagementControl.Action.Cancel:
+                case ContentManagementControl.Action.cancel:
                    Load();
                     break;
             }

@@ -50,13 +50,9 @@ namespace valreza.CaptureThis.Common.CaptureIntelligence
         /// <summary>
         /// Same as Doctype
         /// </summary>
-        [CiValidityText("Dokumenttyp"), CiValidityDescription("Die eingestellte Regel ist gültig für einen Dokumenttypen")]
-        DocumentType = Doctype,
 
         /// <summary>
         /// Same as Variant (the variant fingerprint)
         /// </summary>
-        [CiValidityText("Variante"), CiValidityDescription("Die eingestellte Regel ist gültig für eine Variante")]
-        Fingerprint = Variant,
     }
 }

@@ -31,9 +31,6 @@ namespace valreza.CaptureThis.Common.Doctypes
         /// </summary>
         [DisplayName("Position")]
         LineItem,
-        // used by the CI services (136)
-        [DisplayName("Unbekannt")]
-        Undefined = Unknown,
         [DisplayName("Nicht erkannt")]
         NotDetected = 4,
         [DisplayName("Firma")]
@@ -58,18 +55,10 @@ namespace valreza.CaptureThis.Common.Doctypes
         // imported booking file (070's BTE import)
         [DisplayName("PM-Datei")]
         PmFile = 14,
-        // the input kinds that sender rules are kept under (030's RuleDeleteHelper)
-        [DisplayName("Unbekannt")]
-        None = Unknown,
         [DisplayName("XML-Datei")]
         XmlFile = 15,
         [DisplayName("OCR")]
         Ocr = 16,
-        // input channels and sender kinds used by the address and supplier services (030)
-        [DisplayName("Eingangsdokument")]
-        Input = Incoming,
-        [DisplayName("Unbekannt")]
-        Default = Unknown,
         [DisplayName("Fax")]
         Fax = 17,
         [DisplayName("E-Mail")]
@@ -90,17 +79,7 @@ namespace valreza.CaptureThis.Common.Doctypes
         Kreditor = 25,
         [DisplayName("Debitor")]
         Debitor = 26,
-        // accounts payable: the sender names of the custom settings (030's CustomSettingService)
-        [DisplayName("Kreditor")]
-        AP = Kreditor,
-        // used by the completion screens (130)
-        UNDEFINED = Unknown,
-        // used by the recognition engine (106)
-        DocumentInputTypeNotSet = Unknown,
-        OCR = Ocr,
         // used by the completion screen (116)
-        Invoice = Incoming,
-        Rechnung = Incoming,
         PlainDocument = 1600,
         Other = 1601,
         // the kinds whose sender the export station (050) takes from the personal account or the organisational level

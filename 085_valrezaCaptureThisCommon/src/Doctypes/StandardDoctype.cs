@@ -132,9 +132,6 @@ namespace valreza.CaptureThis.Common.Doctypes
         [Name("Beleganhang")]
         InvoiceAttachment,
 
-        // used by the CI conditions (136)
-        [Name("Lieferschein")]
-        Lieferschein = DeliveryNote,
         // used by the learning services (030)
         CreditNote = 21,
         CreditNote_AufhebungRechnung = 22,
@@ -142,7 +139,6 @@ namespace valreza.CaptureThis.Common.Doctypes
         CreditNote_Rechnungskorrektur = 24,
         DirectDebit = 25,
         Invoice = 26,
-        InvoiceFI = InvoiceFi,
         Invoice_Advance = 27,
         Invoice_Cash = 28,
         Invoice_CollectiveInvoice = 29,

@@ -136,7 +136,6 @@ namespace valreza.CaptureThis.Common.DocumentMonitor
             NextStep,
             RejectingComment,
             ClientId,
-            FullTextSearch = Fulltext
         }
         private static DocumentMonitorColumnFilter _defaultValueType;
     }

@@ -178,9 +178,7 @@ namespace valreza.CaptureThis.Common.DocumentMonitor
             Last_90_Days,
             Last_180_Days,
             Last_365_Days,
-            TwelfHours,
-            _12h = TwelfHours,
-            Unlimited = Any
+            TwelfHours
         }
     }
 }

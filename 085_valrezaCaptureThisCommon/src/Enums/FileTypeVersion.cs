@@ -283,7 +283,6 @@ namespace valreza.CaptureThis.Common.Enums
         /// <summary>
         /// Not set: the same as Unknown.
         /// </summary>
-        NotSet = Unknown,
 
         /// <summary>
         /// A file handed on from service to server, with no e-invoice type of its own.
@@ -298,23 +297,6 @@ namespace valreza.CaptureThis.Common.Enums
         /// <summary>
         /// The ZUGFeRD profiles as the e-invoice parts name them (ZUGFeRD 2.0 Comfort is its EN 16931 profile).
         /// </summary>
-        ZUGFeRD_1_0_Basic = Zugferd_1_0_Basic,
-        ZUGFeRD_1_0_Comfort = Zugferd_1_0_Comfort,
-        ZUGFeRD_1_0_Extended = Zugferd_1_0_Extended,
-        ZUGFeRD_2_0_Minimum = Zugferd_2_0_Minimum,
-        ZUGFeRD_2_0_Basic_WL = Zugferd_2_0_Basic_WL,
-        ZUGFeRD_2_0_Comfort = Zugferd_2_0_EN16931,
-        ZUGFeRD_2_0_Extended = Zugferd_2_0_Extended,
-        ZUGFeRD_2_1_Minimum = Zugferd_2_1_Minimum,
-        ZUGFeRD_2_1_Basic_WL = Zugferd_2_1_Basic_WL,
-        ZUGFeRD_2_1_Basic = Zugferd_2_1_Basic,
-        ZUGFeRD_2_1_EN_16931 = Zugferd_2_1_EN16931,
-        ZUGFeRD_2_1_Extended = Zugferd_2_1_Extended,
-        ZUGFeRD_2_2_Minimum = Zugferd_2_2_Minimum,
-        ZUGFeRD_2_2_Basic_WL = Zugferd_2_2_Basic_WL,
-        ZUGFeRD_2_2_Basic = Zugferd_2_2_Basic,
-        ZUGFeRD_2_2_EN_16931 = Zugferd_2_2_EN16931,
-        ZUGFeRD_2_2_Extended = Zugferd_2_2_Extended,
         /// <summary>
         /// The zugferd_2_0_ comfort extended.
         /// </summary>
@@ -355,8 +337,5 @@ namespace valreza.CaptureThis.Common.Enums
         /// <summary>
         /// ebInterface as the e-invoice parts name it.
         /// </summary>
-        ebInterface_5_0 = EbInterface_5_0,
-        ebInterface_6_0 = EbInterface_6_0,
-        ebInterface_6_1 = EbInterface_6_1,
     }
 }

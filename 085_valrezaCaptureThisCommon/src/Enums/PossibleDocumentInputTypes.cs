@@ -20,19 +20,5 @@ namespace valreza.CaptureThis.Common.Enums
         /// </summary>
         IncomingAndOutgoing = 3,
 
-        // names of the document input type recognition (030)
-        BillInput = Incoming,
-        BillSalesInvoice = Outgoing,
-        // used by the recognition engine (106)
-        IncomingOnly = Incoming,
-        OutgoingOnly = Outgoing,
-        Both = IncomingAndOutgoing,
-        SenderOnly = Incoming,
-        ReceiverOnly = Outgoing,
-        ReceiverOrSender = IncomingAndOutgoing,
-        // names of the master data settings' document kinds (046)
-        Invoice = Incoming,
-        ArriveChange = Outgoing,
-        InvoiceAndArriveChange = IncomingAndOutgoing
     }
 }

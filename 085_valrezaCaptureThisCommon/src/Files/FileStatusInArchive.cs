@@ -33,7 +33,6 @@ namespace valreza.CaptureThis.Common.Files
         /// <summary>
         /// The files were fetched from the archive.
         /// </summary>
-        Accessed = Ok,
 
         /// <summary>
         /// The archive answered the request with an error.
@@ -48,8 +47,6 @@ namespace valreza.CaptureThis.Common.Files
         /// <summary>
         /// All files were fetched (learning files, 028).
         /// </summary>
-        Available = Ok,
-        AllFilesOk = Ok,
 
         /// <summary>
         /// Only the PDF was fetched (learning files, 028).
@@ -59,8 +56,5 @@ namespace valreza.CaptureThis.Common.Files
         /// <summary>
         /// The files can't be fetched yet (learning files, 028).
         /// </summary>
-        Locked = TemporaryNoAccess,
-        // used by the recognition engine (106)
-        Present = Ok
     }
 }

@@ -130,28 +130,6 @@ namespace valreza.CaptureThis.Common.Lookup
         NotInValueListByClientFields = 20,
         [CheckTypeAttribute("Regulärer Ausdruck aus Liste")]
         RegExIsInListNew = 21,
-        NotEqual = NotEquals,
-        Different = NotEquals,
-
-        // the names of the lookup rules (030) for the checks above
-        EqualsValue = Equal,
-        EQUALS = Equal,
-        IsEqualCheck = Equal,
-        IsExactlyEqualTo = Equal,
-        IsNotExactlyEqualTo = NotEquals,
-        CONTAINS = Contains,
-        ContainsValue = Contains,
-        NotContains = ContainsNot,
-        GreaterThan = Greater,
-        GreaterOrEqual = GreaterEqual,
-        GreaterThanOrEqual = GreaterEqual,
-        Lesser = Less,
-        LesserThan = Less,
-        LesserOrEqual = LessOrEqual,
-        LesserThanOrEqual = LessOrEqual,
-        ScriptCondition = Custom,
-        CustomMethod = Custom,
-        CustomCheck = Custom,
 
         [CheckTypeAttribute("ist wie")]
         Like = 22,
@@ -175,12 +153,6 @@ namespace valreza.CaptureThis.Common.Lookup
         COMPLEX_CONDITION_TRUE = 31,
         [CheckTypeAttribute("Bedingung nicht erfüllt")]
         COMPLEX_CONDITION_FALSE = 32,
-
-        // the names of the value checks (030 ValueService)
-        LessThan = Less,
-        LessEqual = LessOrEqual,
-        StartWith = StartsWith,
-        RegexMatch = Regex,
 
         // the operators of the custom setting conditions (030 CIService, CustomSettingService), compared by name
         [CheckTypeAttribute("gleich")]
@@ -219,14 +191,6 @@ namespace valreza.CaptureThis.Common.Lookup
         [CheckTypeAttribute("immer erfolgreich")]
         AlwaysSuccessfulOperation = 49,
 
-        // the operators of the lookup rule editors (032)
-        Is = Equal,
-        LessThanOrEqual = LessOrEqual,
-        Null = IsEmpty,
-        NotNull = IsNotEmpty,
-        NotEmpty = IsNotEmpty,
-        NoCheck = Unused,
-        None = Unused,
         [CheckTypeAttribute("ist gleich ohne Groß-/Kleinschreibung")]
         IsIgnoreCase = 50,
         [CheckTypeAttribute("in Werteliste")]

@@ -15,11 +15,8 @@ namespace valreza.CaptureThis.Common.Recognition
         Green,
         Empty,
         Dark,
-        Off = Black,
         Unkown = 4,
         // used by the completion screens (130)
-        NoDark = Off,
-        HardDark = Dark,
         SoftDark = 5,
         PreSetAlways = 6,
         RecognizeAlways = 7,

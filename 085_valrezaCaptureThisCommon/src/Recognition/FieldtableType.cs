@@ -23,15 +23,6 @@ namespace valreza.CaptureThis.Common.Recognition
         /// </summary>
         Cloud = 1,
 
-        SupplierFingerPrint = Supplier,
-
-        DMSFingerPrint = Cloud,
-
-        FieldTableSupplier = Supplier,
-
-        FieldTableCloud = Cloud,
-        Simple = Supplier,
-        Local = Supplier,
         // used by the learning services (030)
         AlternativeOcr = 2,
         Archiv = 3,
@@ -40,7 +31,6 @@ namespace valreza.CaptureThis.Common.Recognition
         Doch = 6,
         DocumentField = 7,
         FieldRecognition = 8,
-        FieldtableCloud = FieldTableCloud,
         Header = 9,
         Keyword = 10,
         Learning = 11,

@@ -9,14 +9,11 @@ namespace valreza.CaptureThis.Common.Recognition
         Unsafe,
         Error,
         Unknown = -1,
-        None = Unknown,
-        Default = Unknown,
         // used by the learning services (030)
         Deleted = 3,
         KeywordOtherPos = 4,
         NoKeyword = 5,
         Normal = 6,
-        Ok = Normal,
         PossiblyUpdated = 8,
         // used by the recognition engine (106)
         Multiple = 1300

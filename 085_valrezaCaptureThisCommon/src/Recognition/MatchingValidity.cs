@@ -37,25 +37,9 @@ namespace valreza.CaptureThis.Common.Recognition
         [DisplayName("Einfache Inhaltsprüfung")]
         SimpleContentCheck = 32 + Format,
 
-        [DisplayName("Unbekannt")]
-        Undefined = Unknown,
-        [DisplayName("Unbekannt")]
-        Default = Unknown,
         // used by the CI services (136)
         [DisplayName("Sicher")]
         Certain = 64,
-        NotValidated = Unknown,
-        NoMatching = None,
-        NoMatchingRule = None,
-        Normal = Format,
-        [DisplayName("Keiner")]
-        Neutral = None,
-        // used by the validation core (044)
-        [DisplayName("Unbekannt")]
-        Unsure = Unknown,
-        // used by the DMS fingerprint recognition (119)
-        [DisplayName("Keiner")]
-        NotMatching = None,
         // used by the learning services (030)
         Approximately = 128,
         CompleteMatch = 256,
@@ -72,21 +56,7 @@ namespace valreza.CaptureThis.Common.Recognition
         // used by the completion screens (130)
         Match = 262144,
         RestartValidation = 524288,
-        no = None,
-        // used by the recognition engine (106)
-        Exact = CompleteMatch,
-        NotCompared = Unknown,
-        // used by the recognition engine (106): line items, amounts, validations
-        ExactMatch = CompleteMatch,
-        First = Format,
-        NonExisting = None,
-        Null = None,
-        none = None,
-        Unvalidated = Unknown,
         // used by the recognition engine (106): value read from the document (OCR or e-invoice XML)
         OCR = 1048576,
-        // used by the nscale plug-in (064)
-        NotMatch = None,
-        NoMatch = None
     }
 }

@@ -62,9 +62,6 @@ namespace valreza.CaptureThis.Common.Recognition
         [Obsolete("use Unknown")] 
         [DisplayName("Unbekannt")]
         None = 9,
-        // wie None: das Feld hat (noch) keine Quelle
-        [DisplayName("Unbekannt")]
-        NoSource = 9,
         
         [DisplayName("Mehrere Quellen")]
         Merged = 999,
@@ -121,28 +118,8 @@ namespace valreza.CaptureThis.Common.Recognition
         [DisplayName("XML-Training")]
         XmlTraining = 31,
 
-        [DisplayName("Unbekannt")]
-        Undefined = Unknown,
-        [DisplayName("Manuelle Eingabe")]
-        UserInput = InputScreen,
-        [DisplayName("Manuelle Eingabe")]
-        HumanInput = InputScreen,
-        [DisplayName("Manuelle Eingabe")]
-        CompletedData = InputScreen,
-        [DisplayName("Import")]
-        DataImport = Import,
-        [DisplayName("XML-Standardmapping")]
-        XmlMapping = XmlDefaultMapping,
-        [DisplayName("XML-Training")]
-        XmlTrainingData = XmlTraining,
-
         [DisplayName("Nicht gesetzt")]
         NotSet = 40,
-        // line items entered on the maintenance screen (033)
-        [DisplayName("Manuelle Eingabe")]
-        PostCompletionLineItems = InputScreen,
-        [DisplayName("Nicht gesetzt")]
-        NOTSET = NotSet,
         [DisplayName("Leer")]
         Empty = 41,
         [DisplayName("OCR")]
@@ -166,13 +143,9 @@ namespace valreza.CaptureThis.Common.Recognition
         [DisplayName("Export")]
         Export = 51,
 
-        [DisplayName("Unbekannt")]
-        Default_None = NoSource,
         // its own value: the recognition engine (106) tells it apart from Completion
         [DisplayName("Manuelle Eingabe")]
         Manual = 1399,
-        [DisplayName("Freiform / Programmierte Logik")]
-        Logics = FreeForm,
         [DisplayName("Manuelle Korrektur")]
         ManualCorrection = 52,
         [DisplayName("Abbruchwort")]
@@ -210,8 +183,6 @@ namespace valreza.CaptureThis.Common.Recognition
         Overridden = 68,
         [DisplayName("Positionsdaten")]
         LineItems = 69,
-        [DisplayName("Positionsdaten")]
-        LINE_ITEMS = LineItems,
         [DisplayName("Elektronisch")]
         Electronic = 70,
         [DisplayName("Elektronisch (manuell)")]
@@ -224,10 +195,6 @@ namespace valreza.CaptureThis.Common.Recognition
         MachineLearning = 74,
         [DisplayName("OCR-Vorlage")]
         OcrTemplate = 75,
-        [DisplayName("Manuelle Korrektur")]
-        ManuallyCorrected = ManualCorrection,
-        [DisplayName("Manuelle Eingabe")]
-        User = InputScreen,
         [DisplayName("Automatisch")]
         Automatic = 76,
         [DisplayName("Rückbau")]
@@ -240,53 +207,9 @@ namespace valreza.CaptureThis.Common.Recognition
         ValidityMessage = 80,
         [DisplayName("XML-Import")]
         XmlImport = 81,
-        // values that a customer post-processing works out (151)
-        [DisplayName("Freiform / Programmierte Logik")]
-        MachineAssisted = FreeForm,
-        // used by the validation core (044)
-        [DisplayName("Unbekannt")]
-        Any = None,
-        [DisplayName("Unbekannt")]
-        All = None,
-        [DisplayName("Unbekannt")]
-        Invalid = None,
-        [DisplayName("Unbekannt")]
-        Original = None,
-        [DisplayName("Unbekannt")]
-        DefaultOrder = None,
-        [DisplayName("Unbekannt")]
-        NO_SOURCE = NoSource,
-        [DisplayName("Unbekannt")]
-        Default_NotSet = NoSource,
-        [DisplayName("XML-Standardmapping")]
-        Default = XmlDefaultMapping,
-        [DisplayName("XML-Training")]
-        Training = XmlTraining,
-        [DisplayName("XML-Training")]
-        TrainingData = XmlTraining,
-        [DisplayName("OCR")]
-        OcrResult = Ocr,
-        [DisplayName("Formular-Training")]
-        Template = FormTraining,
-        [DisplayName("Absendertraining")]
-        Learning = SenderTraining,
-        [DisplayName("Absendertraining")]
-        PillowMatching = SenderTraining,
-        // used by the QA (037): a learned value, and the stored (merged) recognition result
-        [DisplayName("Absendertraining")]
-        Learned = SenderTraining,
-        [DisplayName("Mehrere Quellen")]
-        RecognitionResult = Merged,
-        [DisplayName("Absendertraining")]
-        ERP = SenderTraining,
-        [DisplayName("Absendertraining")]
-        IndividualRowFromArticleMaster = SenderTraining,
-        [DisplayName("SafeDatabase")]
-        ReferenceSystem = SafeDatabase,
-        [DisplayName("Berechnung")]
-        BASIC_LINEITEM = Calculated,
-        [DisplayName("Berechnung")]
-        LOGIC_FIXER = Calculated,
+        // line items read from the ERP system (053's reference table, 044's order position check)
+        [DisplayName("ERP")]
+        ERP = 1805,
         [DisplayName("ERP-Prüfung")]
         ValidationERPService = 82,
         [DisplayName("Prüftext")]
@@ -294,15 +217,11 @@ namespace valreza.CaptureThis.Common.Recognition
         // used by the DMS fingerprint recognition (119)
         [DisplayName("DMS-Fingerprint")]
         DmsFingerprint = 84,
-        Cloud = FormTraining,
         Confirmed = 85,
         LearningDbFinding = 86,
         // used by the document translation (154): a value that the web connection's client corrected
         [DisplayName("Manuelle Korrektur (Web)")]
         WebCorrection = 87,
-        // used by the damage assessments (153)
-        [DisplayName("Freiform / Programmierte Logik")]
-        Freeform = FreeForm,
         // used by the learning services (030)
         Add_AddressDBAsynchronous = 1000,
         AddressDB = 1001,
@@ -425,7 +344,6 @@ namespace valreza.CaptureThis.Common.Recognition
         VALID_Training_manual = 1117,
         VALID_XmlFreeform = 1118,
         VALID_XmlTraining = 1119,
-        NONE = NoSource,
         // used by the recognition engine (106)
         AutoLearning = 1300,
         Capture = 1301,
@@ -479,7 +397,6 @@ namespace valreza.CaptureThis.Common.Recognition
         ValueListReference = 1349,
         WalkawayFieldRecognition = 1350,
         XmlScript = 1351,
-        ManualInput = InputScreen,
         // used by the recognition engine (106): line items, amounts, validations
         Automatically = 1400,
         Calculating = 1401,
@@ -490,22 +407,20 @@ namespace valreza.CaptureThis.Common.Recognition
         LineItem = 1406,
         Mixed = 1407,
         NormalOcr = 1408,
-        OCR = Ocr,
         RecognitionObject = 1409,
         Test = 1410,
         Unspecified = 1411,
         // used by the recognition engine (106): e-invoice XML, scripting, free form
-        ElectronicDataInterchange = Electronic,
         DataScripting = 1200,
         CapturingSkript = 1201,
         PostProcessedByCodeLogic = 1202,
         DomainKnowledgeWithPossibleResults = 1203,
         // used by the recognition engine (106), core classes
-        DocumentProperties = 1100,
-        Internal = 1101,
-        IntelligentRecognition = 1102,
-        AllAnalyzer = 1103,
-        FieldRecognition = 1104,
+        DocumentProperties = 1800,
+        Internal = 1801,
+        IntelligentRecognition = 1802,
+        AllAnalyzer = 1803,
+        FieldRecognition = 1804,
         // used by the Jalretor clients (084)
         ProgrammabilityDerived = 1500,
         ByBusinessLogicUnsafe = 1501,
@@ -520,9 +435,6 @@ namespace valreza.CaptureThis.Common.Recognition
         [DisplayName("Intern")]
         InternalValue = 1508,
         // used by the completion screen (116)
-        MANUAL = Manual,
-        ManualCompletion = InputScreen,
-        Rules = FixedRules,
         ClientHint = 1600,
         ClarificationDetermination = 1601,
         UserFuzzySearch = 1602,

@@ -108,20 +108,10 @@ namespace valreza.CaptureThis.Common.Recognition
         [DisplayName("XML-Training")]
         XmlTraining = 32,
 
-        [DisplayName("Unbekannt")]
-        Undefined = Unknown,
-        [DisplayName("Benutzer")]
-        UserInput = User,
-        [DisplayName("Berechnung")]
-        ByCi = CaptureIntelligence,
         [DisplayName("Validierungswert")]
         ValidationValue = 33,
         [DisplayName("Export")]
         Export = 34,
-        [DisplayName("Freiform")]
-        Logics = Skript,
-        [DisplayName("DataBaseComparisonExact")]
-        Database = DataBaseComparisonExact,
         [DisplayName("Belegprüfung")]
         RuleCheck = 35,
         // used by the CI services (136)
@@ -137,21 +127,6 @@ namespace valreza.CaptureThis.Common.Recognition
         CorrectedByProfile = 40,
         [DisplayName("Externe Validierung")]
         ExternalValidation = 41,
-        // used by the validation core (044)
-        [DisplayName("Validierung")]
-        Connections = Calculation,
-        [DisplayName("Validierung")]
-        ByValidity = Calculation,
-        [DisplayName("Validierung")]
-        Template = Calculation,
-        [DisplayName("DataBaseComparisonExact")]
-        DB = DataBaseComparisonExact,
-        [DisplayName("DataBaseComparisonExact")]
-        CompareWithDatabase = DataBaseComparisonExact,
-        [DisplayName("Belegprüfung")]
-        ByRule = RuleCheck,
-        [DisplayName("Benutzer")]
-        AnyCase = User,
         // used by the DMS fingerprint recognition (119)
         [DisplayName("DMS-Fingerprint")]
         DmsFingerprint = 42,
@@ -224,7 +199,6 @@ namespace valreza.CaptureThis.Common.Recognition
         RuleApi = 1412,
         Validator = 1413,
         // used by the recognition engine (106)
-        OCR = Ocr,
         Mapping = 1200,
         // used by the recognition engine (106), core classes
         ValidationBlock = 1100,

@@ -32,15 +32,6 @@ namespace valreza.CaptureThis.Common.Recognition
         [DisplayName("Sicher")]
         Safe = 8,
 
-        [DisplayName("Unbekannt")]
-        Undefined = Unknown,
-        [DisplayName("Sicher")]
-        Ok = Safe,
-        [DisplayName("Unsicher")]
-        Warning = Unsafe,
-        [DisplayName("Falsch")]
-        Error = Wrong,
-
         [DisplayName("Falsch gelesen")]
         NotValidBecauseWrongRead = 16,
         [DisplayName("Falsch berechnet")]
@@ -53,41 +44,10 @@ namespace valreza.CaptureThis.Common.Recognition
         ReadNoAutomatic = 256,
         [DisplayName("Plausibel")]
         Plausible = 512,
-        [DisplayName("Sicher")]
-        SafeByLookup = Safe,
-        [DisplayName("Unsicher")]
-        UnsafeNeedsChecking = Unsafe,
-        // used by the CI services (136)
-        Correct = Safe,
-        Validated = Safe,
-        SafeHardCondition = Safe,
-        ContentConfirmed = Safe,
-        UnSafe = Unsafe,
-        Suspicious = Unsafe,
-        Missing = Wrong,
         [DisplayName("Unsichtbar")]
         Invisible = 1024,
         [DisplayName("Manuell übernommen")]
         ManuallyAdopted = 4096,
-        [DisplayName("Unsicher")]
-        WarningCalculation = Unsafe,
-        // used by the validation core (044)
-        [DisplayName("Sicher")]
-        SafeTypics = Safe,
-        [DisplayName("Sicher")]
-        Calculated = Safe,
-        [DisplayName("Sicher")]
-        ValidByCalculation = Safe,
-        [DisplayName("Unsicher")]
-        Unsure = Unsafe,
-        [DisplayName("Unsicher")]
-        DeclinedByFieldRule = Unsafe,
-        [DisplayName("Unsicher")]
-        DeclinedByPoorQuality = Unsafe,
-        [DisplayName("Unsicher")]
-        AbortedBecauseOfInvalid = Unsafe,
-        Unset = Unknown,
-        Checked = Plausible,
         // used by the learning services (030)
         Certain = 8192,
         ClassificationWithHighConfidence = 16384,
@@ -109,45 +69,7 @@ namespace valreza.CaptureThis.Common.Recognition
         Suggest = 536870912,
         Certified = 1073741824,
         Confirmed = int.MinValue,
-        // used by the QA (037): safe, safe by the user, dark-processed (safe)
-        True = Safe,
-        ManualOk = SafeByUser,
-        Dark = Safe,
         // used by the completion screens (130)
-        Ignore = 2048,
-        Neutral = Undefined,
-        Default = Unknown,
-        CompletionFound = Safe,
-        TakeOver_Manual_ok = ManuallyAdopted,
-        // used by the recognition engine (106)
-        ConfirmedCorrect = Confirmed,
-        Good = Safe,
-        Implausible = Wrong,
-        NotConfirmed = Unsafe,
-        NotSafe = Unsafe,
-        NotValidatedYet = NotValidated,
-        // used by the recognition engine (106): line items, amounts, validations
-        Complete = Safe,
-        CurrencyDiscovered = Plausible,
-        Excluded = Ignore,
-        ExternalSet = Safe,
-        ManuallyChanged = ManuallyAdopted,
-        MetricCheck = Plausible,
-        OK = Safe,
-        Possibly = Unsafe,
-        Reviewd = Verified,
-        SourceValidity = Unknown,
-        Success = Safe,
-        ValidBasedOnMasterData = SafeByLookup,
-        WarningIfActive = Unsafe,
-        Weak = Unsafe,
-        // used by the recognition engine (106)
-        SafeByDefault = Safe,
-        // used by the recognition engine (106), core classes
-        ValidatedByUser = SafeByUser,
-        // used by the nscale plug-in (064)
-        SafeRed = Safe,
-        Undecided = Unsafe,
-        SafeByCalculationFromSafeValues = ValidByCalculation
+        Ignore = 2048
     }
 }

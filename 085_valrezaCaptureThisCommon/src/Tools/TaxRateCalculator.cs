@@ -239,7 +239,7 @@ namespace valreza.CaptureThis.Common.Tools
                 taxRate = taxRate / 100;
             }
             // Commercial rounding to 2 places. Example: net 10.00 at 19 gives 11.90.
-            return MathExtensions.Round(net.Value + (net.Value * taxRate).Value, 2, RoundingMode.Commercial);
+            return MathExtensions.Round(net.Value + (net.Value * taxRate).Value, 2, RoundingMode.Mercantile);
         }
         public static decimal? CalcGrossByVatAndTaxRate(decimal? vat, decimal? taxRate)
         {
@@ -283,7 +283,7 @@ namespace valreza.CaptureThis.Common.Tools
             }
             // Example: VAT 19.00 at 0.19 gives net 100.00. A zero rate with nonzero VAT throws
             // here.
-            return MathExtensions.Round(vat.Value / taxRate.Value, 2, RoundingMode.Commercial);
+            return MathExtensions.Round(vat.Value / taxRate.Value, 2, RoundingMode.Mercantile);
         }
 
         #endregion

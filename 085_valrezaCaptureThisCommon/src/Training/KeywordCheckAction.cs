@@ -9,7 +9,6 @@ namespace valreza.CaptureThis.Common.Training
         TrainToNewRefData,
         NoTrainingPossible,
         ReplaceExistingLearningFields,
-        AcceptRecognizedValue = None,
         // used by the learning services (030)
         Cancel = 4,
         DoNotTrain = 5,

@@ -28,7 +28,6 @@ namespace valreza.CaptureThis.Common.Training
         CadoBox = 1300,
         ForRelease = 1301,
         Normal = 1302,
-        TrainDms = DmsTraining,
         // used by the version updater (046)
         LearnAndContinue = 11,
         // used by the learning tool (156): who trains, and the DMS training of a sender

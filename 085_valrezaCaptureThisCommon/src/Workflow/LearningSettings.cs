@@ -23,7 +23,7 @@ namespace valreza.CaptureThis.Common.Workflow
         /// </summary>
         public LearningSettings()
         {
-            _availableFeatures = Features.None;
+            _availableFeatures = Features.NotAvailable;
             LicenseType = LicenseType.Trial;
 
             // A failing config read is only logged, so the object is still built with the defaults
@@ -51,12 +51,12 @@ namespace valreza.CaptureThis.Common.Workflow
         }
 
         /// <summary>
-        /// True as soon as any feature flag is set, because Features.None is the only value counted
+        /// True as soon as any feature flag is set, because Features.NotAvailable is the only value counted
         /// as not loaded.
         /// </summary>
         public bool AreFeaturesLoaded
         {
-            get { return _availableFeatures != Features.None; }
+            get { return _availableFeatures != Features.NotAvailable; }
         }
 
         public Features AvailableFeatures
@@ -87,7 +87,7 @@ namespace valreza.CaptureThis.Common.Workflow
 
         public bool EnableCompletion
         {
-            get { return AvailableFeatures.FeatureAvailable(Features.LearningTool); }
+            get { return AvailableFeatures.FeatureAvailable(Features.Completion); }
         }
 
         public bool FileBasedAccounting

@@ -110,7 +110,7 @@ namespace valreza.Learning.Data.Repositories.CaptureIntelligence
                 var categoryname = (fc != null && fc != DBNull.Value) ? Convert.ToString(fc) : null;
                 // An empty or NULL category falls back to Default. A name that is not an enum
                 // member makes Enum.Parse throw.
-                var category = string.IsNullOrWhiteSpace(categoryname) ? FieldTypeCategory.FieldTypeCategoryEnum.Default : (FieldTypeCategory.FieldTypeCategoryEnum)Enum.Parse(typeof(FieldTypeCategory.FieldTypeCategoryEnum), categoryname);
+                var category = string.IsNullOrWhiteSpace(categoryname) ? FieldTypeCategory.FieldTypeCategoryEnum.General : (FieldTypeCategory.FieldTypeCategoryEnum)Enum.Parse(typeof(FieldTypeCategory.FieldTypeCategoryEnum), categoryname);
 
                 // Only the General category gives a FormatFieldType; every other category, Default
                 // included, gives a SpecialFormatFieldType.

@@ -545,21 +545,21 @@ namespace valreza.Workflow.Core.Stations
             // Every run resets the feature flags and then grants a fixed set and the expert
             // licence type, whatever was set before.
             learningSettings.AvailableFeatures = 0;
-            learningSettings.AvailableFeatures |= Features.AlwaysEnabled;
-            learningSettings.AvailableFeatures |= Features.Capture_Single_Cloud;
-            learningSettings.AvailableFeatures |= Features.Capture_Pro;
-            learningSettings.AvailableFeatures |= Features.Capture_Plus;
-            learningSettings.AvailableFeatures |= Features.Capture_Basic;
-            learningSettings.AvailableFeatures |= Features.Import_Additional_Pdf_Text_Position_Infos;
-            learningSettings.AvailableFeatures |= Features.Import_Xml;
-            learningSettings.AvailableFeatures |= Features.Learning_Tool;
-            learningSettings.AvailableFeatures |= Features.Performance_Tuner;
-            learningSettings.AvailableFeatures |= Features.Expert_Mode;
-            learningSettings.AvailableFeatures |= Features.Document_Type_Check;
-            learningSettings.AvailableFeatures |= Features.Document_Type_Work_Station;
-            learningSettings.AvailableFeatures |= Features.Import_Pdf;
-            learningSettings.AvailableFeatures |= Features.Export_Files;
-            learningSettings.AvailableFeatures |= Features.Export_Global_Spread_Sheet;
+            learningSettings.AvailableFeatures |= Features.NotAvailable;
+            learningSettings.AvailableFeatures |= Features.CloudCt;
+            learningSettings.AvailableFeatures |= Features.Fullversion;
+            learningSettings.AvailableFeatures |= Features.Completion;
+            learningSettings.AvailableFeatures |= Features.Recognition;
+            learningSettings.AvailableFeatures |= Features.ImportExport;
+            learningSettings.AvailableFeatures |= Features.ImportExport;
+            learningSettings.AvailableFeatures |= Features.Completion;
+            learningSettings.AvailableFeatures |= Features.Recognition;
+            learningSettings.AvailableFeatures |= Features.FileBasedAccounting;
+            learningSettings.AvailableFeatures |= Features.DoctypeRecognition;
+            learningSettings.AvailableFeatures |= Features.DocumentClassifier;
+            learningSettings.AvailableFeatures |= Features.ImportExport;
+            learningSettings.AvailableFeatures |= Features.ImportExport;
+            learningSettings.AvailableFeatures |= Features.Reports;
             learningSettings.LicenseType = LicenseType.Expert_License;
 
             // The result is ignored; a failed connection shows up in the calls that follow.

@@ -42,7 +42,7 @@ namespace valreza.Recognition.Analyzer
             result.Text = contents;
             // Marked as coming from the analyzer with unknown matching validity, since the value
             // is fixed and not read from the page.
-            result.Validity = new ValidityContainer(ValidityState.SourceValidity, ValiditySource.Analyzer, MatchingValidity.Unknown);
+            result.Validity = new ValidityContainer(ValidityState.Unknown, ValiditySource.Analyzer, MatchingValidity.Unknown);
             result.RecognitionSource = RecognitionSource.Automatically;
 
             // The value is taken as configured; a null FieldName or Contents is passed through

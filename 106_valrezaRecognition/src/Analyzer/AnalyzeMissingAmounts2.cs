@@ -136,7 +136,7 @@ namespace valreza.Recognition.Analyzer
         CultureInfo culture = GetCulture();
         // The row search runs only while no gross result exists or the existing one is rated below
         // Possibly.
-        if (_breOnline == null || _breOnline.Validity.State < ValidityState.Possibly)
+        if (_breOnline == null || _breOnline.Validity.State < ValidityState.Unsafe)
         {
           foreach (OcrLine line in singlePageResult.OcrLines)
           {
@@ -206,9 +206,9 @@ namespace valreza.Recognition.Analyzer
                           _results.AddResult(_breOnline, false);
                           _results.AddResult(_nreOnline, false);
                           _results.AddResult(_vreOnline, false);
-                          _breOnline.Validity = new ValidityContainer(ValidityState.Complete, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                          _nreOnline.Validity = new ValidityContainer(ValidityState.Complete, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                          _vreOnline.Validity = new ValidityContainer(ValidityState.Complete, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                          _breOnline.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                          _nreOnline.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                          _vreOnline.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
 
                           // Any earlier tax rate result for this page is dropped before a new one
                           // is derived from the accepted net and VAT.
@@ -261,7 +261,7 @@ namespace valreza.Recognition.Analyzer
         // FindItemRightSided, FindResult and AnalyzeLine all read from it.
         GetamountItems(singlePageResult);
 
-        if (_breOnline == null || _breOnline.Validity.State < ValidityState.Possibly)
+        if (_breOnline == null || _breOnline.Validity.State < ValidityState.Unsafe)
         {
           foreach (OcrLine line in singlePageResult.OcrLines)
           {
@@ -313,9 +313,9 @@ namespace valreza.Recognition.Analyzer
                                 _results.AddResult(_breOnline, false);
                                 _results.AddResult(_nreOnline, false);
                                 _results.AddResult(_vreOnline, false);
-                                _breOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                                _nreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                                _vreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                                _breOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                                _nreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                                _vreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
 
                                 // Net and VAT are re-read from the stored result texts so the tax
                                 // rate is derived from the values actually kept.
@@ -384,9 +384,9 @@ namespace valreza.Recognition.Analyzer
             _results.AddResult(_breOnline, false);
             _results.AddResult(_nreOnline, false);
             _results.AddResult(_vreOnline, false);
-            _breOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-            _nreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-            _vreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+            _breOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+            _nreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+            _vreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
             return base.Analyze();
           }
 
@@ -402,9 +402,9 @@ namespace valreza.Recognition.Analyzer
             _results.AddResult(_breOnline, false);
             _results.AddResult(_nreOnline, false);
             _results.AddResult(_vreOnline, false);
-            _breOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-            _nreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-            _vreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+            _breOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+            _nreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+            _vreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
             return base.Analyze();
           }
 
@@ -420,9 +420,9 @@ namespace valreza.Recognition.Analyzer
             _results.AddResult(_breOnline, false);
             _results.AddResult(_nreOnline, false);
             _results.AddResult(_vreOnline, false);
-            _breOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-            _nreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-            _vreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+            _breOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+            _nreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+            _vreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
             return base.Analyze();
           }
 
@@ -458,9 +458,9 @@ namespace valreza.Recognition.Analyzer
             {
               if (ResultPostValidation(_breOnline, _nreOnline, _vreOnline, singlePageResult))
               {
-                _breOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                _nreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                _vreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                _breOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                _nreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                _vreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
                 return base.Analyze();
               }
             }
@@ -485,9 +485,9 @@ namespace valreza.Recognition.Analyzer
               _nreOnline.Text = orgNet.ToString();
               if (ResultPostValidation(_breOnline, _nreOnline, _vreOnline, singlePageResult))
               {
-                _breOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                _nreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                _vreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                _breOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                _nreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                _vreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
                 _results.AddResult(_nreOnline, false);
                 return base.Analyze();
               }
@@ -513,9 +513,9 @@ namespace valreza.Recognition.Analyzer
               _breOnline.Text = orgBre.ToString();
               if (ResultPostValidation(_breOnline, _nreOnline, _vreOnline, singlePageResult))
               {
-                _breOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                _nreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                _vreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                _breOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                _nreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                _vreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
                 _results.AddResult(_breOnline, false);
                 return base.Analyze();
               }
@@ -541,9 +541,9 @@ namespace valreza.Recognition.Analyzer
               _vreOnline.Text = orgVat.ToString();
               if (ResultPostValidation(_breOnline, _nreOnline, _vreOnline, singlePageResult))
               {
-                _breOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                _nreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                _vreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                _breOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                _nreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                _vreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
                 _results.AddResult(_vreOnline, false);
                 return base.Analyze();
               }
@@ -565,9 +565,9 @@ namespace valreza.Recognition.Analyzer
                   _vreOnline.ItemName = "VAT";
                   _vreOnline.Page = Page;
 
-                  _breOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                  _nreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                  _vreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                  _breOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                  _nreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                  _vreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
                   _results.AddResult(_vreOnline, false);
                 }
               }
@@ -601,9 +601,9 @@ namespace valreza.Recognition.Analyzer
                       _nreOnline = itemN.ToRecognitionResult("NetCash", 100, RecognitionType.Unspecified);
                       _results.AddResult(_breOnline, false);
                       _results.AddResult(_nreOnline, false);
-                      _vreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                      _nreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                      _breOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                      _vreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                      _nreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                      _breOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
                       return base.Analyze();
                     }
 
@@ -623,9 +623,9 @@ namespace valreza.Recognition.Analyzer
                           _nreOnline.Text = (bres - vres).Round(2).ToString();
                           _results.AddResult(_breOnline, false);
                           _results.AddResult(_nreOnline, false);
-                          _vreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                          _nreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                          _breOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                          _vreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                          _nreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                          _breOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
                           return base.Analyze();
                         }
                       }
@@ -647,9 +647,9 @@ namespace valreza.Recognition.Analyzer
                       _nreOnline = itemN.ToRecognitionResult("NetCash", 100, RecognitionType.Unspecified);
                       _results.AddResult(_vreOnline, false);
                       _results.AddResult(_nreOnline, false);
-                      _vreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                      _nreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                      _breOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                      _vreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                      _nreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                      _breOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
                       return base.Analyze();
                     }
                   }
@@ -670,9 +670,9 @@ namespace valreza.Recognition.Analyzer
                       _breOnline = itemN.ToRecognitionResult("Gross", 100, RecognitionType.Unspecified);
                       _results.AddResult(_vreOnline, false);
                       _results.AddResult(_breOnline, false);
-                      _vreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                      _nreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                      _breOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                      _vreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                      _nreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                      _breOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
                       return base.Analyze();
                     }
                   }
@@ -706,9 +706,9 @@ namespace valreza.Recognition.Analyzer
                       // page for the set to be marked Possibly.
                       if (gr != null || ne != null || grr != null)
                       {
-                        _vreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                        _nreOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
-                        _breOnline.Validity = new ValidityContainer(ValidityState.Possibly, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                        _vreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                        _nreOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
+                        _breOnline.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.MissingAmountRecognition, MatchingValidity.None);
                         return base.Analyze();
                       }
                     }

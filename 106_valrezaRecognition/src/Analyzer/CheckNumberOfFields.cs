@@ -66,12 +66,12 @@ namespace valreza.Recognition.Analyzer
                     RecognitionResult rec = _results.GetResult(fld, Page);
 
 
-                    // One field at Weak validity or better is enough to keep all fields, whatever
+                    // One field at Unsafe validity or better is enough to keep all fields, whatever
                     // MinFields says.
-                    if (rec != null && rec.Validity.State >= RecognitionValidityState.Weak)
+                    if (rec != null && rec.Validity.State >= RecognitionValidityState.Unsafe)
                         validField = true;
 
-                    // Fields with no result count as not found; fields present but below Weak
+                    // Fields with no result count as not found; fields present but below Unsafe
                     // still count towards MinFields.
                     if (rec == null)
                         fieldsNotFound++;

@@ -33,10 +33,10 @@ namespace valreza.Recognition.Analyzer
         /// </summary>
         public AF.Common.PageOcr.OcrItem ZipItem { get => zipItem; set {
                 zipItem = value;
-                zipResult = new RecognitionResult(RecognitionSource.OCR) { LinkedOcrItem = value, Text = value.Text };
+                zipResult = new RecognitionResult(RecognitionSource.Ocr) { LinkedOcrItem = value, Text = value.Text };
             } }
         public AF.Common.PageOcr.OcrItem CityItem { get => cityItem; set { cityItem = value;
-                cityResult = new RecognitionResult(RecognitionSource.OCR) { LinkedOcrItem = value, Text = value.Text };
+                cityResult = new RecognitionResult(RecognitionSource.Ocr) { LinkedOcrItem = value, Text = value.Text };
             } } 
         public RecognitionResult CityResult { get => cityResult; set => cityResult = value; }
         public RecognitionResult ZipResult { get => zipResult; set => zipResult = value; }
@@ -510,7 +510,7 @@ namespace valreza.Recognition.Analyzer
                         {
                             // decimal.ToString uses the current thread culture, not the culture
                             // used to parse the amounts.
-                            var result = new RecognitionResult(RecognitionSource.OCR)  { Region = region, Text = sum.ToString(), ItemName = extractAmountInField, Page = Page };
+                            var result = new RecognitionResult(RecognitionSource.Ocr)  { Region = region, Text = sum.ToString(), ItemName = extractAmountInField, Page = Page };
                             _results.AddResult(result, false);
                         }
                     }
@@ -537,7 +537,7 @@ namespace valreza.Recognition.Analyzer
             {
                 var row = new LineItemDataRow();
                 table.Rows.Add(row);
-                var dataCell = ocrItem.CreateDataCell(RecognitionType.FieldValue, RecognitionSource.OCR);
+                var dataCell = ocrItem.CreateDataCell(RecognitionType.FieldValue, RecognitionSource.Ocr);
                 dataCell.Text = keyword;
                 row.AddDataCell(keywordColumnName, dataCell);
                 if (Testmode)
@@ -564,7 +564,7 @@ namespace valreza.Recognition.Analyzer
                 }
                 if (numberRight != null)
                 {
-                    row.AddDataCell(amountColumnName, numberRight.CreateDataCell(RecognitionType.FieldValue, RecognitionSource.OCR));
+                    row.AddDataCell(amountColumnName, numberRight.CreateDataCell(RecognitionType.FieldValue, RecognitionSource.Ocr));
                     return true;
                 }
             }
@@ -598,7 +598,7 @@ namespace valreza.Recognition.Analyzer
                 {
                     // In field mode the amount is stored under tableName, which then serves as the
                     // field name, with confidence 100 and state OK.
-                    var result = numberRight.ToRecognitionResult(tableName, 100, RecognitionType.FieldValue, Identifier, new ValidityContainer(ValidityState.OK));
+                    var result = numberRight.ToRecognitionResult(tableName, 100, RecognitionType.FieldValue, Identifier, new ValidityContainer(ValidityState.Safe));
                     _results.AddResult(result, false);
                     return true;
                 }

@@ -119,7 +119,7 @@ namespace valreza.Recognition.Analyzer
 				{
 					if (supplierId != null)
 					{
-						supplierId.Validity = new ValidityContainer(ValidityState.Invalid, ValiditySource.Formatting, MatchingValidity.none, null);
+						supplierId.Validity = new ValidityContainer(ValidityState.Invalid, ValiditySource.Formatting, MatchingValidity.None, null);
 					}
 					return false;
 				}
@@ -147,7 +147,7 @@ namespace valreza.Recognition.Analyzer
 				{
 					// Zip codes must match at 100, while cities only need 85, because a single
 					// differing digit gives a different zip.
-					if (zip.Text.IsSimilar(this.zipCodeOverRec, 100, FieldType.ZipCode))
+					if (zip.Text.IsSimilar(this.zipCodeOverRec, 100, FieldType.Zip))
 					{
 						return true;	
 					}
@@ -480,7 +480,7 @@ namespace valreza.Recognition.Analyzer
 
                 // zipcode
                 res = GetRecognitionResult("BillZipCode");
-                checkField(res, "BillZipCode", FieldType.ZipCode);
+                checkField(res, "BillZipCode", FieldType.Zip);
 
                 // city
                 res = GetRecognitionResult("BillCity");
@@ -513,7 +513,7 @@ namespace valreza.Recognition.Analyzer
 
                     #region check the matching value
                     // Zip codes are never fuzzy-compared; only an exact text match counts.
-                    if (fieldType != FieldType.ZipCode)
+                    if (fieldType != FieldType.Zip)
                     {
                         if (fuzzy.GetMatchingQuoteForWordsGeneral(recResult.Text, recResult.LinkedOcrItem.Text, percent, fieldType) > 0)
                         {
@@ -529,7 +529,7 @@ namespace valreza.Recognition.Analyzer
                         if (dummy != null && dummy.LinkedOcrItem != null)
                         {
                             if (recResult.Text == dummy.LinkedOcrItem.Text ||
-                                (fieldType != FieldType.ZipCode &&
+                                (fieldType != FieldType.Zip &&
                                 fuzzy.GetMatchingQuoteForWordsGeneral(recResult.Text, dummy.LinkedOcrItem.Text, percent, fieldType) > 0))
                             {
                                 // Replaces the field with the matching suffixed candidate. When
@@ -554,7 +554,7 @@ namespace valreza.Recognition.Analyzer
                     foreach (OcrItem line in this.ocrResults.OcrPages[this.Page - 1].LongGroups)
                     {
                         if (recResult.Text == line.Text ||
-                            (fieldType != FieldType.ZipCode &&
+                            (fieldType != FieldType.Zip &&
                             fuzzy.GetMatchingQuoteForWordsGeneral(recResult.Text, line.Text, percent, fieldType) > 0))
                         {
                             if (line.InnerItems != null)

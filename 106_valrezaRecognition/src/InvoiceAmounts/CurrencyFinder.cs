@@ -89,31 +89,31 @@ namespace valreza.Recognition.InvoiceAmounts
                         // item. The method returns immediately, so later items never add a second
                         // result.
                         RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_EURO, "Currency", RecognitionType.FromPageText, item, page, identifier);
-                        rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                        rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                         return Currency.Euro;
                     }
                     if (Regex.IsMatch(item.Text, CurrencyFinder.Regex_Currency_Usd, RegexOptions.IgnoreCase))
                     {
                         RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_USD, "Currency", RecognitionType.FromPageText, item, page, identifier);
-                        rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                        rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                         return Currency.Usd;
                     }
                     if (Regex.IsMatch(item.Text, CurrencyFinder.Regex_Currency_Yen, RegexOptions.IgnoreCase))
                     {
                         RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Yen, "Currency", RecognitionType.FromPageText, item, page, identifier);
-                        rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                        rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                         return Currency.Yen;
                     }
                     if (Regex.IsMatch(item.Text, CurrencyFinder.Regex_Currency_Pound, RegexOptions.IgnoreCase))
                     {
                         RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Pound, "Currency", RecognitionType.FromPageText, item, page, identifier);
-                        rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                        rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                         return Currency.Pound;
                     }
                     if (Regex.IsMatch(item.Text, CurrencyFinder.Regex_Currency_Chf, RegexOptions.IgnoreCase))
                     {
                         RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Chf, "Currency", RecognitionType.FromPageText, item, page, identifier);
-                        rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                        rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                         return Currency.Chf;
                     }
                 }
@@ -193,31 +193,31 @@ namespace valreza.Recognition.InvoiceAmounts
                     // The created result references the gross OcrItem, so it points at the page
                     // position where the currency was read.
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_EURO, "Currency", RecognitionType.FromPageText, brutValue, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     return;
                 }
                 else if (Regex.IsMatch(brutValue.Text, CurrencyFinder.Regex_Currency_Usd, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_USD, "Currency", RecognitionType.FromPageText, brutValue, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     return;
                 }
                 else if (Regex.IsMatch(brutValue.Text, CurrencyFinder.Regex_Currency_Yen, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Yen, "Currency", RecognitionType.FromPageText, brutValue, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     return;
                 }
                 else if (Regex.IsMatch(brutValue.Text, CurrencyFinder.Regex_Currency_Pound, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Pound, "Currency", RecognitionType.FromPageText, brutValue, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     return;
                 }
                 else if (Regex.IsMatch(brutValue.Text, CurrencyFinder.Regex_Currency_Chf, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Chf, "Currency", RecognitionType.FromPageText, brutValue, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     return;
                 }
             }
@@ -228,31 +228,31 @@ namespace valreza.Recognition.InvoiceAmounts
                 if (Regex.IsMatch(netValue.Text, CurrencyFinder.Regex_Currency_Euro, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_EURO, "Currency", RecognitionType.FromPageText, netValue, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     return;
                 }
                 else if (Regex.IsMatch(netValue.Text, CurrencyFinder.Regex_Currency_Usd, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_USD, "Currency", RecognitionType.FromPageText, netValue, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     return;
                 }
                 else if (Regex.IsMatch(netValue.Text, CurrencyFinder.Regex_Currency_Yen, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Yen, "Currency", RecognitionType.FromPageText, netValue, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     return;
                 }
                 else if (Regex.IsMatch(netValue.Text, CurrencyFinder.Regex_Currency_Pound, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Pound, "Currency", RecognitionType.FromPageText, netValue, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     return;
                 }
                 else if (Regex.IsMatch(netValue.Text, CurrencyFinder.Regex_Currency_Chf, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Chf, "Currency", RecognitionType.FromPageText, netValue, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     return;
                 }
             }
@@ -261,31 +261,31 @@ namespace valreza.Recognition.InvoiceAmounts
                 if (Regex.IsMatch(vatValue.Text, CurrencyFinder.Regex_Currency_Euro, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_EURO, "Currency", RecognitionType.FromPageText, vatValue, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     return;
                 }
                 else if (Regex.IsMatch(vatValue.Text, CurrencyFinder.Regex_Currency_Usd, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_USD, "Currency", RecognitionType.FromPageText, vatValue, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     return;
                 }
                 else if (Regex.IsMatch(vatValue.Text, CurrencyFinder.Regex_Currency_Yen, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Yen, "Currency", RecognitionType.FromPageText, vatValue, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     return;
                 }
                 else if (Regex.IsMatch(vatValue.Text, CurrencyFinder.Regex_Currency_Pound, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Pound, "Currency", RecognitionType.FromPageText, vatValue, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     return;
                 }
                 else if (Regex.IsMatch(vatValue.Text, CurrencyFinder.Regex_Currency_Chf, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Chf, "Currency", RecognitionType.FromPageText, vatValue, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     return;
                 }
             }
@@ -296,22 +296,22 @@ namespace valreza.Recognition.InvoiceAmounts
                 if (Regex.IsMatch(discount.Text, CurrencyFinder.Regex_Currency_Euro, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_EURO, "Currency", RecognitionType.FromPageText, discount, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                 }
                 else if (Regex.IsMatch(discount.Text, CurrencyFinder.Regex_Currency_Usd, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_USD, "Currency", RecognitionType.FromPageText, discount, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                 }
                 else if (Regex.IsMatch(discount.Text, CurrencyFinder.Regex_Currency_Yen, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Yen, "Currency", RecognitionType.FromPageText, discount, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                 }
                 else if (Regex.IsMatch(discount.Text, CurrencyFinder.Regex_Currency_Pound, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Pound, "Currency", RecognitionType.FromPageText, discount, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                 }
             }
         }
@@ -350,7 +350,7 @@ namespace valreza.Recognition.InvoiceAmounts
                     // A null OcrItem is passed, so this "Currency" result carries no page item of
                     // its own, unlike in the OcrItem overload.
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_EURO, "Currency", RecognitionType.FromPageText, null, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     // The amount's Text is changed in place, after the "Currency" result has been
                     // created. Callers that hold this RecognitionResult see the stripped text. For
                     // example, "€ 12,50" becomes " 12,50", with the leading space left in place.
@@ -360,7 +360,7 @@ namespace valreza.Recognition.InvoiceAmounts
                 else if (Regex.IsMatch(brutValue.Text, CurrencyFinder.Regex_Currency_Usd, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_USD, "Currency", RecognitionType.FromPageText, null, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     // Only a dollar sign at the start or the end is removed. "12.50$" becomes
                     // "12.50".
                     brutValue.Text = Regex.Replace(brutValue.Text, CurrencyFinder.Regex_Currency_Usd, "");
@@ -369,14 +369,14 @@ namespace valreza.Recognition.InvoiceAmounts
                 else if (Regex.IsMatch(brutValue.Text, CurrencyFinder.Regex_Currency_Yen, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Yen, "Currency", RecognitionType.FromPageText, null, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     brutValue.Text = Regex.Replace(brutValue.Text, CurrencyFinder.Regex_Currency_Yen, "");
                     return;
                 }
                 else if (Regex.IsMatch(brutValue.Text, CurrencyFinder.Regex_Currency_Pound, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Pound, "Currency", RecognitionType.FromPageText, null, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     // All pound signs are removed, along with a leading or trailing "GBP" or
                     // "POUND(S)". "GBP 12.50" becomes " 12.50".
                     brutValue.Text = Regex.Replace(brutValue.Text, CurrencyFinder.Regex_Currency_Pound, "");
@@ -390,28 +390,28 @@ namespace valreza.Recognition.InvoiceAmounts
                 if (Regex.IsMatch(netValue.Text, CurrencyFinder.Regex_Currency_Euro, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_EURO, "Currency", RecognitionType.FromPageText, null, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     netValue.Text = Regex.Replace(netValue.Text, CurrencyFinder.Regex_Currency_Euro, "");
                     return;
                 }
                 else if (Regex.IsMatch(netValue.Text, CurrencyFinder.Regex_Currency_Usd, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_USD, "Currency", RecognitionType.FromPageText, null, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     netValue.Text = Regex.Replace(netValue.Text, CurrencyFinder.Regex_Currency_Usd, "");
                     return;
                 }
                 else if (Regex.IsMatch(netValue.Text, CurrencyFinder.Regex_Currency_Yen, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Yen, "Currency", RecognitionType.FromPageText, null, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     netValue.Text = Regex.Replace(netValue.Text, CurrencyFinder.Regex_Currency_Yen, "");
                     return;
                 }
                 else if (Regex.IsMatch(netValue.Text, CurrencyFinder.Regex_Currency_Pound, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Pound, "Currency", RecognitionType.FromPageText, null, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     netValue.Text = Regex.Replace(netValue.Text, CurrencyFinder.Regex_Currency_Pound, "");
                     return;
                 }
@@ -423,28 +423,28 @@ namespace valreza.Recognition.InvoiceAmounts
                 if (Regex.IsMatch(vatValue.Text, CurrencyFinder.Regex_Currency_Euro, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_EURO, "Currency", RecognitionType.FromPageText, null, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     vatValue.Text = Regex.Replace(vatValue.Text, CurrencyFinder.Regex_Currency_Euro, "");
                     return;
                 }
                 else if (Regex.IsMatch(vatValue.Text, CurrencyFinder.Regex_Currency_Usd, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_USD, "Currency", RecognitionType.FromPageText, null, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     vatValue.Text = Regex.Replace(vatValue.Text, CurrencyFinder.Regex_Currency_Usd, "");
                     return;
                 }
                 else if (Regex.IsMatch(vatValue.Text, CurrencyFinder.Regex_Currency_Yen, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Yen, "Currency", RecognitionType.FromPageText, null, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     vatValue.Text = Regex.Replace(vatValue.Text, CurrencyFinder.Regex_Currency_Yen, "");
                     return;
                 }
                 else if (Regex.IsMatch(vatValue.Text, CurrencyFinder.Regex_Currency_Pound, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Pound, "Currency", RecognitionType.FromPageText, null, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     vatValue.Text = Regex.Replace(vatValue.Text, CurrencyFinder.Regex_Currency_Pound, "");
                     return;
                 }
@@ -456,25 +456,25 @@ namespace valreza.Recognition.InvoiceAmounts
                 if (Regex.IsMatch(discount.Text, CurrencyFinder.Regex_Currency_Euro, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_EURO, "Currency", RecognitionType.FromPageText, null, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     discount.Text = Regex.Replace(discount.Text, CurrencyFinder.Regex_Currency_Euro, "");
                 }
                 else if (Regex.IsMatch(discount.Text, CurrencyFinder.Regex_Currency_Usd, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_USD, "Currency", RecognitionType.FromPageText, null, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     discount.Text = Regex.Replace(discount.Text, CurrencyFinder.Regex_Currency_Usd, "");
                 }
                 else if (Regex.IsMatch(discount.Text, CurrencyFinder.Regex_Currency_Yen, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Yen, "Currency", RecognitionType.FromPageText, null, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     discount.Text = Regex.Replace(discount.Text, CurrencyFinder.Regex_Currency_Yen, "");
                 }
                 else if (Regex.IsMatch(discount.Text, CurrencyFinder.Regex_Currency_Pound, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Pound, "Currency", RecognitionType.FromPageText, null, page, identifier);
-                    rr.Validity = new ValidityContainer(ValidityState.CurrencyDiscovered, ValiditySource.CurrencyDiscovery, MatchingValidity.Unvalidated, null);
+                    rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     discount.Text = Regex.Replace(discount.Text, CurrencyFinder.Regex_Currency_Pound, "");
                 }
             }

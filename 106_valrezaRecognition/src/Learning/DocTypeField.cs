@@ -125,7 +125,7 @@ namespace valreza.Recognition.Learning
 			// The result of PixelToTwips is not assigned back, so region is passed on as it is.
 			if (convertTwips)  region.PixelToTwips(reader.DpiX, reader.DpiY);
 
-			OcrItem[] items = reader.GetItemsAtRectangleEqualAllowed(region, WordType.Row);
+			OcrItem[] items = reader.GetItemsAtRectangleEqualAllowed(region, WordType.LongGroup);
             // Only a null result is rejected. An empty array would fail at items[0].
             if (items == null) throw new ArgumentException("There are no items at the specified region", "region");
             int startPosition = -1;
@@ -152,7 +152,7 @@ namespace valreza.Recognition.Learning
 			if (region == Rectangle.Empty) throw new ArgumentNullException("region");
 			if (reader == null) throw new ArgumentNullException("reader");
 			if (convertTwips) region.PixelToTwips(reader.DpiX, reader.DpiY);
-			OcrItem[] items = reader.GetItemsAtRectangleEqualAllowed(region, WordType.Row);
+			OcrItem[] items = reader.GetItemsAtRectangleEqualAllowed(region, WordType.LongGroup);
 			if (items == null) throw new ArgumentException("There are no items at the specified region", "region");
 			int startPosition = -1;
 			if (value != items[0].Text)

@@ -1404,7 +1404,7 @@ namespace valreza.Recognition.Learning
                     if (LearningTrace.LastBase != null) LearningTrace.SubDetail6 = LearningTrace.LastBase.AddDetail("0.02", LearningTrace.SubDetail5, LearningTrace.Page);
                 }
                 var alignment = fieldItem.getAlignment(item);
-                if ((Alignment.VBottom & alignment) == Alignment.VBottom || (Alignment.VTop & alignment) == Alignment.VTop)
+                if ((Alignment.Bottom & alignment) == Alignment.Bottom || (Alignment.Top & alignment) == Alignment.Top)
                 {
                     addition += 0.02;
                     if (LearningTrace.LastBase != null) LearningTrace.SubDetail5 = LearningTrace.LastBase.AddDetail("Alignment stimmt überein", LearningTrace.SubDetail4, LearningTrace.Page);
@@ -1446,8 +1446,8 @@ namespace valreza.Recognition.Learning
                     if (LearningTrace.LastBase != null) LearningTrace.SubDetail6 = LearningTrace.LastBase.AddDetail("0.02", LearningTrace.SubDetail5, LearningTrace.Page);
                 }
                 var alignment = fieldItem.getAlignment(item);
-                if ((Alignment.HLeft & alignment) == Alignment.HLeft || (Alignment.HRight & alignment) == Alignment.HRight
-                    || (Alignment.HCenter & alignment) == Alignment.HCenter)
+                if ((Alignment.Left & alignment) == Alignment.Left || (Alignment.Right & alignment) == Alignment.Right
+                    || (Alignment.Center & alignment) == Alignment.Center)
                 {
                     addition += 0.02;
                     if (LearningTrace.LastBase != null) LearningTrace.SubDetail5 = LearningTrace.LastBase.AddDetail("Alignment stimmt überein", LearningTrace.SubDetail4, LearningTrace.Page);

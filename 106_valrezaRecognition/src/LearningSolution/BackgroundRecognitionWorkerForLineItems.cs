@@ -205,7 +205,7 @@ namespace valreza.Recognition.LearningSolution
                                     recognizedLineItemService.InsertOrUpdateRecognizedTable(recognized, item.ArchiveId);
                                 }
                             }
-                            else if (item.RecognitionSource == RecognitionSource.Learning)
+                            else if (item.RecognitionSource == RecognitionSource.SenderTraining)
                             {
                                 var fingerprintsIds = resultService.GetFingerprintIDs(item.ArchiveId, FieldtableType.Preview_Learning);
                                 valreza.CaptureThis.Common.Recognition.LineItems.LineItemDataTable recognized = recognition.Process(table.Id, FieldtableType.Preview_Learning, profile, fingerprintsIds, reader, CaptureThis.Common.ManagerMode._LearningOrCI, null);

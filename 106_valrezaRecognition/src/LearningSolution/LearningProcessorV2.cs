@@ -165,7 +165,7 @@ namespace valreza.Recognition.LearningSolution
 				Dictionary<int, List<LearningField>> learningFields = learningFieldService.GetLearningFieldsForRecognition(fingerprintId, FieldtableType.Field, recFromLearningTool);
 				if (learningFields != null && learningFields.Count > 0)
 				{
-					ProcessLearningFields(singlePage, page, fingerprintId, RecognitionSource.Learning, documenttypeId, field, learningFields, learningFieldService);
+					ProcessLearningFields(singlePage, page, fingerprintId, RecognitionSource.SenderTraining, documenttypeId, field, learningFields, learningFieldService);
 				}
 			}
 		}
@@ -241,7 +241,7 @@ namespace valreza.Recognition.LearningSolution
 				// line-item recognition is skipped entirely and the stored tables stay as they
 				// are.
 				bool possibleDataTablesExistFromAIS = _document.PossibleDataTables.SelectMany(x => x.Value)
-					.Any(x => x.RecognitionSource == RecognitionSource.Learning);
+					.Any(x => x.RecognitionSource == RecognitionSource.SenderTraining);
 				if (possibleDataTablesExistFromAIS)
 				{
 					//wird nicht gestartet
@@ -327,10 +327,10 @@ namespace valreza.Recognition.LearningSolution
 					{
 						if (doctypeField.HasFixedValue(page.FingerprintIdByVariantFingerprint))
 						{
-							RecognitionResult tmp = doctypeField.RecognizeFixedValue(page.FingerprintIdByVariantFingerprint, RecognitionSource.Learning);
+							RecognitionResult tmp = doctypeField.RecognizeFixedValue(page.FingerprintIdByVariantFingerprint, RecognitionSource.SenderTraining);
 							tmp.Text = doctypeField.Name;
 							tmp.InternalValue = doctypeField.DoctypeId;
-							tmp.RecognitionSource = RecognitionSource.Learning;
+							tmp.RecognitionSource = RecognitionSource.SenderTraining;
 							// Contains relies on RecognitionResult equality. Because the list is
 							// new for each field, this check only prevents duplicates within one
 							// field on one page.
@@ -489,7 +489,7 @@ namespace valreza.Recognition.LearningSolution
 			if (page.FingerprintByVariantFingerprint != null)
 			{
 				trainedRulesForField = learningFieldService.GetLearningFields(page.FingerprintIdByVariantFingerprint, doctypeField.Id, FieldtableType.Field, page.RecFromLearningTool);
-				recognitionSource = RecognitionSource.Learning;
+				recognitionSource = RecognitionSource.SenderTraining;
 			}
 
 			return trainedRulesForField;
@@ -573,7 +573,7 @@ namespace valreza.Recognition.LearningSolution
 						_log.DebugFormat("Run RecognizeFields for Supplier/Sender Fingerprint on Page: {0} with {1}", singlePage.Page, page.FingerprintIdByVariantFingerprint);
 						// Only the sender fingerprint found by variant matching is used; pages
 						// without one get no header results.
-						recognized |= RecognizeFields(singlePage, page, FieldtableType.Field, page.FingerprintIdByVariantFingerprint, RecognitionSource.Learning, clientId);
+						recognized |= RecognizeFields(singlePage, page, FieldtableType.Field, page.FingerprintIdByVariantFingerprint, RecognitionSource.SenderTraining, clientId);
 					}
 					else
 					{
@@ -1297,7 +1297,7 @@ namespace valreza.Recognition.LearningSolution
 			}
 
 			//neu Ergebnisse von Learnings löschen
-			_document.PossibleDataTables[tableId].RemoveAll(x => x.RecognitionSource == RecognitionSource.Learning);
+			_document.PossibleDataTables[tableId].RemoveAll(x => x.RecognitionSource == RecognitionSource.SenderTraining);
 
 			_document.PossibleDataTables[tableId].Add(lineItemDataTable);
 		}

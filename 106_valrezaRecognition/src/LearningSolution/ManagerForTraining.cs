@@ -420,7 +420,7 @@ namespace valreza.Recognition.LearningSolution
 
                         // Percent is based on the files done so far, including the current one.
                         // For example, the first of 4 files gives (1/4)*100 = 25.
-                        var percent = (int)((processed + 1M) / count * 100.0M).Round(0, RoundingMode.Round);
+                        var percent = (int)((processed + 1M) / count * 100.0M).Round(0, RoundingMode.Normal);
                         string statusMessage = string.Format("{0}: {1:N0}% ({2}/{3})", message, percent, processed + 1, count);
                         DebugCTTools.WriteLine4Debug("RefreshFile(Values+Statistic):" + statusMessage); //for debugging
 
@@ -481,12 +481,12 @@ namespace valreza.Recognition.LearningSolution
 
                 // Files that have a DMS statistic result are loaded without a supplier. Otherwise
                 // the container's supplier is used, or -1, which means none.
-                TrainControlMode mode = (learingFileContainer.DmsStatResult != null) ? TrainControlMode.TrainDms : TrainControlMode.CadoBox;
+                TrainControlMode mode = (learingFileContainer.DmsStatResult != null) ? TrainControlMode.DmsTraining : TrainControlMode.CadoBox;
                 RecognitionDocument document = null;
 
                 switch (mode)
                 {
-                    case TrainControlMode.TrainDms:
+                    case TrainControlMode.DmsTraining:
                         document = Recognize(learningFile, profile, fieldIds, (Supplier)null, fingerprintId);
                         break;
 
@@ -561,7 +561,7 @@ namespace valreza.Recognition.LearningSolution
                 {
                     // A supplier that is a sender group is queried with the SenderGroup address
                     // type instead of the Supplier type.
-                    AddressType addressType = AddressType.Supplier;
+                    AddressType addressType = AddressType.Sender;
                     if (learningFile.Supplier.IsSenderGroup)
                         addressType = AddressType.SenderGroup;
 

@@ -80,7 +80,7 @@ namespace valreza.Recognition.LearningSolution
                     var page = container.MultiPageResultReader.GetPage(resultCliNumber.Page);
                     if (page != null)
                     {
-                        var itemPE = page.GetItemsAtRectangleEqualAllowed(resultCliNumber.Region, AF.Common.PageOcr.WordType.Text);
+                        var itemPE = page.GetItemsAtRectangleEqualAllowed(resultCliNumber.Region, AF.Common.PageOcr.WordType.Word);
                         if (CheckItems(itemPE, databaseSearchCache, result, possibleKeys, container.ClientId)) return true;
                     }
                 }

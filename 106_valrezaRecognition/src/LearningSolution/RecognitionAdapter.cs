@@ -496,7 +496,7 @@ namespace valreza.Recognition.LearningSolution
             // ocrFile is the default pair with a null Value, and the check below rejects it.
             var priorizedOcrType =
                 helper.GetPriorizedOcrType(documentContainerFile.OcrXmlFiles, profile.OcrPlugin.OcrType);
-            var priorizedOcrTypeIsSet = priorizedOcrType != OcrType.Undefined && priorizedOcrType != OcrType.Default;
+            var priorizedOcrTypeIsSet = priorizedOcrType != OcrType.Unknown && priorizedOcrType != OcrType.Default;
             //Set priorized ocr type if exists
             var ocrFile = documentContainerFile.OcrXmlFiles.FirstOrDefault(
                 item => !priorizedOcrTypeIsSet || item.Key == priorizedOcrType);

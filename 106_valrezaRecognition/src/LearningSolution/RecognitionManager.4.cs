@@ -162,9 +162,9 @@ namespace valreza.Recognition.LearningSolution
             if (valueRows != null && valueRows.Count == 1)
             {
                 recognitionResult.Validity = new ValidityContainer(
-                    ValidityState.Good,
+                    ValidityState.Safe,
                     ValiditySource.ValueList,
-                    MatchingValidity.Exact);
+                    MatchingValidity.CompleteMatch);
                 recognitionResult.InternalValue = valueRows.Single().Value;
             }
             else
@@ -287,7 +287,7 @@ namespace valreza.Recognition.LearningSolution
                     var supplierNumber = supplierLinkedObject.ToString();
                     supplier = IoCKernel.Instance
                                    .Get<ISupplierService>()
-                                   .TryGetSupplier(supplierNumber, _currentProfile.Id, Client.NonClientId, AddressType.Supplier);
+                                   .TryGetSupplier(supplierNumber, _currentProfile.Id, Client.NonClientId, AddressType.Sender);
                 }
 
                 if (supplier == null)
@@ -519,7 +519,7 @@ namespace valreza.Recognition.LearningSolution
                 {
                     var addressService = IoCKernel.Instance.Get<IAddressService>();
                     var addressMapping = addressService.GetAddressMappingsByClientAndType(senderNumber,
-                        currentDocument.ClientId, currentDocument.ProfileId, AddressType.Supplier);
+                        currentDocument.ClientId, currentDocument.ProfileId, AddressType.Sender);
 
                     if (addressMapping != null)
                     {

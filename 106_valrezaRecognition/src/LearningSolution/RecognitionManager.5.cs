@@ -238,7 +238,7 @@ namespace valreza.Recognition.LearningSolution
                         ((DocumentContainer)container.RecognitionDocument.DocumentContainer).ExtendedData = documentContainer.ExtendedData;
                     }
 
-                    if ((container.RecognitionDocument.DocumentInputType.IsIncoming() || container.RecognitionDocument.DocumentInputType == DocumentInputType.DocumentInputTypeNotSet)
+                    if ((container.RecognitionDocument.DocumentInputType.IsIncoming() || container.RecognitionDocument.DocumentInputType == DocumentInputType.Unknown)
                         && CurrentProfile.GetCustomSettingValue<bool>(ProfileCustomSettingConstants.Task_FormalCheck, true))
                     {
                         var lookupTableService = IoC_Kernel.Kernel.Instance.Get<ILookupTableService>();

@@ -449,8 +449,8 @@ namespace valreza.Recognition.LearningSolution
 
                 // If the profile does not set the possible input types, documents are treated as
                 // incoming only.
-                PossibleDocumentInputTypes pdt = container.Profile.GetCustomSettingValue<PossibleDocumentInputTypes>(ProfileCustomSettingConstants.PossibleDocumentInputTypes, PossibleDocumentInputTypes.IncomingOnly);
-                if (pdt == PossibleDocumentInputTypes.OutgoingOnly || pdt == PossibleDocumentInputTypes.Both)
+                PossibleDocumentInputTypes pdt = container.Profile.GetCustomSettingValue<PossibleDocumentInputTypes>(ProfileCustomSettingConstants.PossibleDocumentInputTypes, PossibleDocumentInputTypes.Incoming);
+                if (pdt == PossibleDocumentInputTypes.Outgoing || pdt == PossibleDocumentInputTypes.IncomingAndOutgoing)
                 {
                     var isComp = IsReceiverACompany(container);
                     // An unknown answer counts as "not a company", so receiver recognition still
@@ -460,7 +460,7 @@ namespace valreza.Recognition.LearningSolution
                         RunReceiverRecognition(container, addressRecognition, types);
                     }
                 }
-                if (pdt == PossibleDocumentInputTypes.IncomingOnly || pdt == PossibleDocumentInputTypes.Both)
+                if (pdt == PossibleDocumentInputTypes.Incoming || pdt == PossibleDocumentInputTypes.IncomingAndOutgoing)
                 {
                     var isCredRec = IsReceiverAPersonalAccount(container);
                     // Sender recognition is skipped only when the receiver is known to be a

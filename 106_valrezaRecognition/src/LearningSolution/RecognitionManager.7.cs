@@ -41,13 +41,13 @@ namespace valreza.Recognition.LearningSolution
             var recognitionLevels = new List<valreza.Learning.Domain.ValueObjects.Recognition.OrganizationvalreZaAddressType>();
             recognitionLevels.Add(valreza.Learning.Domain.ValueObjects.Recognition.OrganizationvalreZaAddressType.Client);
             // With no profile setting, only the receiver is recognised.
-            var inputType = container.Profile.GetCustomSettingValue(CaptureThis.Common.Profiles.ProfileCustomSettingConstants.PossibleDocumentInputTypes, CaptureThis.Common.Enums.PossibleDocumentInputTypes.ReceiverOnly);
-            if (inputType == CaptureThis.Common.Enums.PossibleDocumentInputTypes.ReceiverOnly || inputType == CaptureThis.Common.Enums.PossibleDocumentInputTypes.ReceiverOrSender)
+            var inputType = container.Profile.GetCustomSettingValue(CaptureThis.Common.Profiles.ProfileCustomSettingConstants.PossibleDocumentInputTypes, CaptureThis.Common.Enums.PossibleDocumentInputTypes.Outgoing);
+            if (inputType == CaptureThis.Common.Enums.PossibleDocumentInputTypes.Outgoing || inputType == CaptureThis.Common.Enums.PossibleDocumentInputTypes.IncomingAndOutgoing)
             {
                 RunReceiverRecognition(container, addressRecognition, recognitionLevels);
                 resultWriter.WriteCompanyOrganizationvalreZas(valreza.Learning.Domain.ValueObjects.Recognition.OrganizationvalreZaRecognitionTarget.Receiver);
             }
-            if (inputType == CaptureThis.Common.Enums.PossibleDocumentInputTypes.SenderOnly || inputType == CaptureThis.Common.Enums.PossibleDocumentInputTypes.ReceiverOrSender)
+            if (inputType == CaptureThis.Common.Enums.PossibleDocumentInputTypes.Incoming || inputType == CaptureThis.Common.Enums.PossibleDocumentInputTypes.IncomingAndOutgoing)
             {
                 var isReceiverACompany = IsReceiverACompany(container);
                 // Sender recognition is skipped only when level 3 of the receiver is known to be a
@@ -203,7 +203,7 @@ namespace valreza.Recognition.LearningSolution
                         var addressService = valreza.AF.Common.IoC_Kernel.Kernel.Instance.Get<IAddressService>();
 
                         // OCR-Suche
-                        var ocrResult = valreza.CaptureThis.Common.Doctypes.DocumentInputType.OCR;
+                        var ocrResult = valreza.CaptureThis.Common.Doctypes.DocumentInputType.Ocr;
                         var clientId = container.ClientId;
                         var profileId = container.Profile.Id;
 

@@ -575,7 +575,7 @@ namespace valreza.Recognition.LearningSolution
                     // The cast yields null when the current connection is not a DBConnection, and
                     // that null is passed on to the supplier configuration.
                     var connection = _dbConnection as DBConnection;
-                    var supplierConfiguration = addressConnectionConfiguration.CreateSupplierConfiguration(AddressType.Supplier, connection, clientId, connectionAlt);
+                    var supplierConfiguration = addressConnectionConfiguration.CreateSupplierConfiguration(AddressType.Sender, connection, clientId, connectionAlt);
 
                     cfg.LoadSupplierConfiguration(supplierConfiguration);
 
@@ -617,7 +617,7 @@ namespace valreza.Recognition.LearningSolution
             if (!(clientId > 0))
                 throw new ArgumentOutOfRangeException("clientId", "Eine Absendererkennung darf nur mit Mandant durchgeführt werden!");
             IAddressService addressService = IoC_Kernel.Kernel.Instance.Get<IAddressService>();
-            AddressConfigMapping configMapping = addressService.GetAddressConfigMapping(clientId, this._currentProfile.Id, AddressType.Supplier);
+            AddressConfigMapping configMapping = addressService.GetAddressConfigMapping(clientId, this._currentProfile.Id, AddressType.Sender);
             if (configMapping != null)
             {
                 var addressConfig = addressService.GetAddressConfig(configMapping.AddressConfigId);
@@ -666,13 +666,13 @@ namespace valreza.Recognition.LearningSolution
         {
             // The page count for the progress report comes from the loaded OCR results, so
             // OcrResults must be set while the learning processor runs.
-            base.EventManager.OnReportRecognitionProgress(e.CurrentPage, valreza.Learning.Core.IServices.Events.RecognitionStep.Main, OcrResults.PageCount, _currentDocument);
+            base.EventManager.OnReportRecognitionProgress(e.CurrentPage, valreza.Learning.Core.IServices.Events.RecognitionStep.TrainingFields, OcrResults.PageCount, _currentDocument);
             OnPageCompleted(e.CurrentPage, e.FilePath, e.PageCount, e.ElapsedMilliseconds);
         }
 
         private void _learningProcessor_LineItemPageRecognitionCompleted(object sender, valreza.Learning.Core.IServices.Events.PageRecognitionCompletedEventArgs e)
         {
-            base.EventManager.OnReportRecognitionProgress(e.CurrentPage, valreza.Learning.Core.IServices.Events.RecognitionStep.LineItems, OcrResults.PageCount, _currentDocument);
+            base.EventManager.OnReportRecognitionProgress(e.CurrentPage, valreza.Learning.Core.IServices.Events.RecognitionStep.TrainingLineItems, OcrResults.PageCount, _currentDocument);
             OnPageCompleted(e.CurrentPage, e.FilePath, e.PageCount, e.ElapsedMilliseconds);
         }
 

@@ -451,7 +451,7 @@ namespace valreza.Recognition.LearningSolution
             // when the request did not report Present.
             DocumentContainerFilesFillBinaryFromLokalCacheDirectory(documentContainerFiles, learningFile.Files, archiveId);
 
-            if (fileStatusInArchive != FileStatusInArchive.Present)
+            if (fileStatusInArchive != FileStatusInArchive.Ok)
             {
                 var msg = string.Format("Fehler beim Abholen aus dem Archiv. {0}", fileStatusInArchive);
                 _log.ErrorFormat(msg);

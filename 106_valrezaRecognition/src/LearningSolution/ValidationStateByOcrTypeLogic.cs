@@ -37,7 +37,7 @@ namespace valreza.Recognition.LearningSolution
                             // the branch below also accept FreeOcr.
                             if (recResult.RecognitionSource == RecognitionSource.Ocr)
                             {
-                                recResult.Validity = new ValidityContainer(ValidityState.ConfirmedCorrect, ValiditySource.CaptureThis, MatchingValidity.NotCompared);
+                                recResult.Validity = new ValidityContainer(ValidityState.Confirmed, ValiditySource.CaptureThis, MatchingValidity.Unknown);
                                 _log.DebugFormat("Set {0} to {1}", recResult, recResult.Validity);
                             }
                         }
@@ -45,7 +45,7 @@ namespace valreza.Recognition.LearningSolution
                         {
                             if (recResult.RecognitionSource == RecognitionSource.Ocr || recResult.RecognitionSource == RecognitionSource.FreeOcr)
                             {
-                                recResult.Validity = new ValidityContainer(ValidityState.ConfirmedCorrect, ValiditySource.CaptureThis, MatchingValidity.NotCompared);
+                                recResult.Validity = new ValidityContainer(ValidityState.Confirmed, ValiditySource.CaptureThis, MatchingValidity.Unknown);
                                 _log.DebugFormat("Set {0} to {1}", recResult, recResult.Validity);
                             }
                         }

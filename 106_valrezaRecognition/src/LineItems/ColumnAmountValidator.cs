@@ -215,7 +215,7 @@ namespace valreza.Recognition.LineItems
 							flag = this.CheckAmount(nullable.Value - num1, item, table, ocrItems);
 							if (this.discount != decimal.Zero)
 							{
-								bestResult3.Validity = new valreza.CaptureThis.Common.Recognition.ValidityContainer(valreza.CaptureThis.Common.Recognition.ValidityState.Unknown, valreza.CaptureThis.Common.Recognition.ValiditySource.Undefined, valreza.CaptureThis.Common.Recognition.MatchingValidity.None, null);
+								bestResult3.Validity = new valreza.CaptureThis.Common.Recognition.ValidityContainer(valreza.CaptureThis.Common.Recognition.ValidityState.Unknown, valreza.CaptureThis.Common.Recognition.ValiditySource.Unknown, valreza.CaptureThis.Common.Recognition.MatchingValidity.None, null);
 							}
 						}
 					}
@@ -236,7 +236,7 @@ namespace valreza.Recognition.LineItems
 							flag = this.CheckAmount(nullable.Value - num1, item, table, ocrItems);
 							if (this.discount != decimal.Zero)
 							{
-								bestResult3.Validity = new valreza.CaptureThis.Common.Recognition.ValidityContainer(valreza.CaptureThis.Common.Recognition.ValidityState.Unknown, valreza.CaptureThis.Common.Recognition.ValiditySource.Undefined, valreza.CaptureThis.Common.Recognition.MatchingValidity.None, null);
+								bestResult3.Validity = new valreza.CaptureThis.Common.Recognition.ValidityContainer(valreza.CaptureThis.Common.Recognition.ValidityState.Unknown, valreza.CaptureThis.Common.Recognition.ValiditySource.Unknown, valreza.CaptureThis.Common.Recognition.MatchingValidity.None, null);
 							}
 							if (!flag)
 							{
@@ -268,7 +268,7 @@ namespace valreza.Recognition.LineItems
 								flag = this.CheckAmount((nullable.HasValue ? new decimal?(nullable.GetValueOrDefault() - num1) : null), item, table, ocrItems);
 								if (this.discount != decimal.Zero)
 								{
-									bestResult3.Validity = new valreza.CaptureThis.Common.Recognition.ValidityContainer(valreza.CaptureThis.Common.Recognition.ValidityState.Unknown, valreza.CaptureThis.Common.Recognition.ValiditySource.Undefined, valreza.CaptureThis.Common.Recognition.MatchingValidity.None, null);
+									bestResult3.Validity = new valreza.CaptureThis.Common.Recognition.ValidityContainer(valreza.CaptureThis.Common.Recognition.ValidityState.Unknown, valreza.CaptureThis.Common.Recognition.ValiditySource.Unknown, valreza.CaptureThis.Common.Recognition.MatchingValidity.None, null);
 								}
 								if (!flag)
 								{
@@ -296,7 +296,7 @@ namespace valreza.Recognition.LineItems
 					{
 						foreach (LineItemDataCell linkedDataCell in item)
 						{
-							linkedDataCell.Validity = new valreza.CaptureThis.Common.Recognition.ValidityContainer(valreza.CaptureThis.Common.Recognition.ValidityState.Unknown, valreza.CaptureThis.Common.Recognition.ValiditySource.Undefined, valreza.CaptureThis.Common.Recognition.MatchingValidity.None, null);
+							linkedDataCell.Validity = new valreza.CaptureThis.Common.Recognition.ValidityContainer(valreza.CaptureThis.Common.Recognition.ValidityState.Unknown, valreza.CaptureThis.Common.Recognition.ValiditySource.Unknown, valreza.CaptureThis.Common.Recognition.MatchingValidity.None, null);
 						}
 					}
 				}

@@ -52,7 +52,7 @@ namespace valreza.Recognition.LineItems
                             var cell = gross.LinkedOcrItem.CreateDataCell(RecognitionType.Total, RecognitionSource.Keyword);
                             // The cells are marked as ignored by validation, since they are
                             // document totals rather than real item prices.
-                            cell.Validity = new ValidityContainer(ValidityState.Ignore, ValiditySource.InvoiceDetector, MatchingValidity.Null, null);
+                            cell.Validity = new ValidityContainer(ValidityState.Ignore, ValiditySource.InvoiceDetector, MatchingValidity.None, null);
                             // The total and net columns may not exist yet in the table, so they
                             // are added only when missing.
                             if (dataTable.Columns[totalPriceField] == null)
@@ -60,7 +60,7 @@ namespace valreza.Recognition.LineItems
                             row.AddDataCell(totalPriceField, cell, true);
 
                             var cell2 = net.LinkedOcrItem.CreateDataCell(RecognitionType.Total, RecognitionSource.Keyword);
-                            cell2.Validity = new ValidityContainer(ValidityState.Ignore, ValiditySource.InvoiceDetector, MatchingValidity.Null, null);
+                            cell2.Validity = new ValidityContainer(ValidityState.Ignore, ValiditySource.InvoiceDetector, MatchingValidity.None, null);
                             if (dataTable.Columns[netPriceField] == null)
                                 dataTable.Columns.Add(netPriceField);
                             row.AddDataCell(netPriceField, cell2, true);

@@ -408,14 +408,14 @@ namespace valreza.Recognition.LineItems
                                         }
 
                                         var shortsGroupsWithDigits = reader.GetItemsAtRectangle(rect, AF.Common.PageOcr.WordType.DigitWord, false);
-                                        var innerItemsWithDigits = reader.GetItemsAtRectangle(rect, AF.Common.PageOcr.WordType.InnerItem, false);
+                                        var innerItemsWithDigits = reader.GetItemsAtRectangle(rect, AF.Common.PageOcr.WordType.Word, false);
 
                                         var shortGroupsWithDigits2 = shortsGroupsWithDigits;
                                         var innerItemsWithDigits2 = innerItemsWithDigits;
                                         if (rect != secondRow)
                                         {
                                             shortGroupsWithDigits2 = reader.GetItemsAtRectangle(secondRow.ConnectRectangle(rect), AF.Common.PageOcr.WordType.DigitWord, false);
-                                            innerItemsWithDigits2 = reader.GetItemsAtRectangle(secondRow.ConnectRectangle(rect), AF.Common.PageOcr.WordType.InnerItem, false);
+                                            innerItemsWithDigits2 = reader.GetItemsAtRectangle(secondRow.ConnectRectangle(rect), AF.Common.PageOcr.WordType.Word, false);
                                         }
                                         // This value is set to 0 for every row and the value found
                                         // is not kept, so each row is searched with no lower
@@ -620,7 +620,7 @@ namespace valreza.Recognition.LineItems
                                                             if (tempTotal is object)
                                                             {
                                                                 // Found some discount 
-                                                                row.AddDataCell(dRateField.Fieldname, valreza.CaptureThis.Common.Extensions.LineItemExtensions.CreateDataCell(tempDiscount.Item, RecognitionType.Recognised, RecognitionSource.User, dRateField.Fieldname), true);
+                                                                row.AddDataCell(dRateField.Fieldname, valreza.CaptureThis.Common.Extensions.LineItemExtensions.CreateDataCell(tempDiscount.Item, RecognitionType.Recognised, RecognitionSource.InputScreen, dRateField.Fieldname), true);
                                                             }
                                                         }
                                                     }
@@ -779,7 +779,7 @@ namespace valreza.Recognition.LineItems
                                                 var testItems = testLine.InnerItems.Where(v => v.Recognized == false && left.IsSimilar(v.Region.Left, height));
                                                 if (testItems is object && testItems.Any())
                                                 {
-                                                    row.AddDataCell(this.sentenceColumn, valreza.CaptureThis.Common.Extensions.LineItemExtensions.CreateDataCell(testItems.ElementAt(0), RecognitionType.Recognised, RecognitionSource.User, this.sentenceColumn), true);
+                                                    row.AddDataCell(this.sentenceColumn, valreza.CaptureThis.Common.Extensions.LineItemExtensions.CreateDataCell(testItems.ElementAt(0), RecognitionType.Recognised, RecognitionSource.InputScreen, this.sentenceColumn), true);
                                                 }
                                             }
                                         }

@@ -205,7 +205,7 @@ namespace valreza.Recognition.LineItems
             //search directly in the possible region
             if (!search)
             {
-                var words = reader.GetItemsAtRectangle(possibleRegion, AF.Common.PageOcr.WordType.Groups);
+                var words = reader.GetItemsAtRectangle(possibleRegion, AF.Common.PageOcr.WordType.ShortGroup);
                 if (words != null && words.Any())
                 {
                     var matchingWords = new List<OcrItem>();

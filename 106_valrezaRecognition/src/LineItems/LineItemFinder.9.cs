@@ -65,7 +65,7 @@ namespace valreza.Recognition.LineItems
                     // Only the vertical position is moved to the first row's line. The horizontal
                     // span stays that of the PO number cell found before.
                     correctedRegion.Y = line.Region.Y;
-                    var vocrItems = reader.GetItemsIntersect(correctedRegion, AF.Common.PageOcr.WordType.Before);
+                    var vocrItems = reader.GetItemsIntersect(correctedRegion, AF.Common.PageOcr.WordType.Word);
                     if (vocrItems == null)
                         continue;
 
@@ -481,7 +481,7 @@ namespace valreza.Recognition.LineItems
                                         dataTable.Rows.Add(row);
 
                                         var cell = result.LinkedOcrItem.CreateDataCell(RecognitionType.Value,
-                                                                        RecognitionSource.Learning);
+                                                                        RecognitionSource.SenderTraining);
 
                                         if (dataTable.Columns[item.FieldName] == null)
                                         {

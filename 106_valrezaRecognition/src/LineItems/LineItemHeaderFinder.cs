@@ -811,7 +811,7 @@ namespace valreza.Recognition.LineItems
 
             // Candidates are short word groups inside the region. The filters are applied in
             // order: region below NotBelowFields, then the custom exclusion.
-            OcrItem[] items = singlePage.GetItemsAtRectangle(region, WordType.ShortGroups, true);
+            OcrItem[] items = singlePage.GetItemsAtRectangle(region, WordType.ShortGroup, true);
             if (items != null)
             {
                 items = SortOutWithRegionBelow(items, singlePage).ToArray();

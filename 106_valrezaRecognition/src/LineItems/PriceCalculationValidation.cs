@@ -181,7 +181,7 @@ namespace valreza.Recognition.LineItems
                     // to be valid already or to end in a comma and two digits.
                     if (unitPrice != 0)
                     {
-                        decimal quantityFromTotal = (totalPrice / unitPrice).Round(2, RoundingMode.Kaufmann).Value;
+                        decimal quantityFromTotal = (totalPrice / unitPrice).Round(2, RoundingMode.Mercantile).Value;
                         string quTotalStr = quantityFromTotal.ToString("N").RemoveSpecialChars().TrimEnd('0');
                         if (quTotalStr.Length > 0 && quantityCell.LinkedOcrItem != null && quantityCell.LinkedOcrItem.Text.RemoveSpecialChars().StartsWith(quTotalStr) && (totalPriceCell.Valid || Regex.IsMatch(totalPriceCell.Text, "[,]\\d{2}$")))
                         {
@@ -193,7 +193,7 @@ namespace valreza.Recognition.LineItems
                     // replaced.
                     if (quantity != 0)
                     {
-                        decimal unitPriceFromTotal = (totalPrice / quantity).Round(2, RoundingMode.Kaufmann).Value;
+                        decimal unitPriceFromTotal = (totalPrice / quantity).Round(2, RoundingMode.Mercantile).Value;
                         string unitPriceStr = unitPriceFromTotal.ToString("N").RemoveSpecialChars().TrimEnd('0');
                         if (unitPriceStr.Length > 0 && unitPriceCell.LinkedOcrItem != null && unitPriceCell.LinkedOcrItem.Text.RemoveSpecialChars().StartsWith(unitPriceStr) && (totalPriceCell.Valid || Regex.IsMatch(totalPriceCell.Text, "[,]\\d{2}$")))
                         {
@@ -223,11 +223,11 @@ namespace valreza.Recognition.LineItems
                         if (ownDivisionCell != null) ownDivisionCell.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.LineItemValidity);
                         item.PriceCalculationPossible = true;
                         item.PriceCalculationValid = true;
-                        quantityCell.Text = (quantity * ownDivisionValue).Round(2, RoundingMode.Kaufmann).ToString();
+                        quantityCell.Text = (quantity * ownDivisionValue).Round(2, RoundingMode.Mercantile).ToString();
                         unitPriceCell.Text = "" + unitPrice.Value;
                         totalPriceCell.Text = "" + totalPrice.Value;
                     }
-                    else if (calculatedTotalPrice.Round(2, RoundingMode.Ceiling).IsSimilar(totalPrice.Value, 0.02M) || calculatedTotalPrice.Round(2, RoundingMode.Floor) == totalPrice.Value)
+                    else if (calculatedTotalPrice.Round(2, RoundingMode.Up).IsSimilar(totalPrice.Value, 0.02M) || calculatedTotalPrice.Round(2, RoundingMode.Down) == totalPrice.Value)
                     {
                         unitPriceCell.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.LineItemValidity);
                         quantityCell.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.LineItemValidity);
@@ -238,7 +238,7 @@ namespace valreza.Recognition.LineItems
                         totalPriceCell.Text = "" + totalPrice;
                     }
                     //Division By 100
-                    else if ((calculatedTotalPrice / 100).Round(2, RoundingMode.Ceiling) == totalPrice.Value || (calculatedTotalPrice / 100).Round(2, RoundingMode.Floor) == totalPrice.Value)
+                    else if ((calculatedTotalPrice / 100).Round(2, RoundingMode.Up) == totalPrice.Value || (calculatedTotalPrice / 100).Round(2, RoundingMode.Down) == totalPrice.Value)
                     {
                         //Seems that it was too small for short quantities
                         if (Regex.IsMatch(quantityCell.Text, @"^\d\.?\d{3}"))
@@ -247,7 +247,7 @@ namespace valreza.Recognition.LineItems
                             quantityCell.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.LineItemValidity);
                             item.PriceCalculationPossible = true;
                             item.PriceCalculationValid = true;
-                            quantityCell.Text = (quantity / sixDigit).Value.Round(2, RoundingMode.Kaufmann) + "";
+                            quantityCell.Text = (quantity / sixDigit).Value.Round(2, RoundingMode.Mercantile) + "";
                             unitPriceCell.Text = "" + unitPrice;
                             totalPriceCell.Text = "" + totalPrice;
                         }
@@ -258,12 +258,12 @@ namespace valreza.Recognition.LineItems
                             item.PriceCalculationPossible = true;
                             item.PriceCalculationValid = true;
                             quantityCell.Text = "" + quantity;
-                            unitPriceCell.Text = (unitPrice / 100).Value.Round(2, RoundingMode.Kaufmann) + "";
+                            unitPriceCell.Text = (unitPrice / 100).Value.Round(2, RoundingMode.Mercantile) + "";
                             totalPriceCell.Text = "" + totalPrice;
                         }
                     }
                     //Division By 1000
-                    else if ((calculatedTotalPrice / 1000).Round(2, RoundingMode.Ceiling) == totalPrice.Value)
+                    else if ((calculatedTotalPrice / 1000).Round(2, RoundingMode.Up) == totalPrice.Value)
                     {
                         //Seems that it was too small for short quantities
                         if (Regex.IsMatch(quantityCell.Text, @"^\d{1,2}\.?\d{3}"))
@@ -272,7 +272,7 @@ namespace valreza.Recognition.LineItems
                             quantityCell.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.LineItemValidity);
                             item.PriceCalculationPossible = true;
                             item.PriceCalculationValid = true;
-                            quantityCell.Text = (quantity / nineDigit).Value.Round(3, RoundingMode.Kaufmann) + "";
+                            quantityCell.Text = (quantity / nineDigit).Value.Round(3, RoundingMode.Mercantile) + "";
                             unitPriceCell.Text = "" + unitPrice;
                             totalPriceCell.Text = "" + totalPrice;
                         }
@@ -283,11 +283,11 @@ namespace valreza.Recognition.LineItems
                             item.PriceCalculationPossible = true;
                             item.PriceCalculationValid = true;
                             quantityCell.Text = "" + quantity;
-                            unitPriceCell.Text = (unitPrice / nineDigit).Value.Round(3, RoundingMode.Kaufmann) + "";
+                            unitPriceCell.Text = (unitPrice / nineDigit).Value.Round(3, RoundingMode.Mercantile) + "";
                             totalPriceCell.Text = "" + totalPrice;
                         }
                     }
-                    else if ((calculatedTotalPrice / 1000).Round(2, RoundingMode.Floor) == totalPrice.Value)
+                    else if ((calculatedTotalPrice / 1000).Round(2, RoundingMode.Down) == totalPrice.Value)
                     {
                         //Seems that it was too small for short quantities
                         if (Regex.IsMatch(quantityCell.Text, @"^\d{1,2}\.?\d{3}"))
@@ -296,7 +296,7 @@ namespace valreza.Recognition.LineItems
                             quantityCell.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.LineItemValidity);
                             item.PriceCalculationPossible = true;
                             item.PriceCalculationValid = true;
-                            quantityCell.Text = (quantity / nineDigit).Value.Round(3, RoundingMode.Kaufmann) + "";
+                            quantityCell.Text = (quantity / nineDigit).Value.Round(3, RoundingMode.Mercantile) + "";
                             unitPriceCell.Text = "" + unitPrice;
                             totalPriceCell.Text = "" + totalPrice;
                         }
@@ -307,7 +307,7 @@ namespace valreza.Recognition.LineItems
                             item.PriceCalculationPossible = true;
                             item.PriceCalculationValid = true;
                             quantityCell.Text = "" + quantity;
-                            unitPriceCell.Text = (unitPrice / nineDigit).Value.Round(3, RoundingMode.Kaufmann) + "";
+                            unitPriceCell.Text = (unitPrice / nineDigit).Value.Round(3, RoundingMode.Mercantile) + "";
                             totalPriceCell.Text = "" + totalPrice;
                         }
                     }
@@ -340,7 +340,7 @@ namespace valreza.Recognition.LineItems
                             totalPriceCell.Text = "" + totalPrice;
                             discountCell.Text = "" + Math.Abs(discount.Value);
                         }
-                        else if (discountedTotalPrice.Round(2, RoundingMode.Ceiling).IsSimilar(totalPrice.Value, 0.05M) || discountedTotalPrice.Round(2, RoundingMode.Floor).IsSimilar(totalPrice.Value, 0.05M))
+                        else if (discountedTotalPrice.Round(2, RoundingMode.Up).IsSimilar(totalPrice.Value, 0.05M) || discountedTotalPrice.Round(2, RoundingMode.Down).IsSimilar(totalPrice.Value, 0.05M))
                         {
                             unitPriceCell.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.LineItemValidity);
                             quantityCell.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.LineItemValidity);
@@ -352,7 +352,7 @@ namespace valreza.Recognition.LineItems
                             totalPriceCell.Text = "" + totalPrice;
                             discountCell.Text = "" + Math.Abs(discount.Value);
                         }
-                        else if ((discountedTotalPrice / 100).Round(2, RoundingMode.Ceiling).IsSimilar(totalPrice.Value, 0.01M))
+                        else if ((discountedTotalPrice / 100).Round(2, RoundingMode.Up).IsSimilar(totalPrice.Value, 0.01M))
                         {
                             //Seems that it was too small for short quantities
                             if (Regex.IsMatch(quantityCell.Text, @"^\d\.?\d{3}"))
@@ -362,7 +362,7 @@ namespace valreza.Recognition.LineItems
                                 discountCell.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.LineItemValidity);
                                 item.PriceCalculationPossible = true;
                                 item.PriceCalculationValid = true;
-                                quantityCell.Text = (quantity / sixDigit).Value.Round(2, RoundingMode.Kaufmann) + "";
+                                quantityCell.Text = (quantity / sixDigit).Value.Round(2, RoundingMode.Mercantile) + "";
                                 unitPriceCell.Text = "" + unitPrice;
                                 totalPriceCell.Text = "" + totalPrice;
                                 discountCell.Text = "" + Math.Abs(discount.Value);
@@ -375,12 +375,12 @@ namespace valreza.Recognition.LineItems
                                 item.PriceCalculationPossible = true;
                                 item.PriceCalculationValid = true;
                                 quantityCell.Text = "" + quantity;
-                                unitPriceCell.Text = (unitPrice / sixDigit).Value.Round(2, RoundingMode.Kaufmann) + "";
+                                unitPriceCell.Text = (unitPrice / sixDigit).Value.Round(2, RoundingMode.Mercantile) + "";
                                 totalPriceCell.Text = "" + totalPrice;
                                 discountCell.Text = "" + Math.Abs(discount.Value);
                             }
                         }
-                        else if ((discountedTotalPrice / 100).Round(2, RoundingMode.Floor).IsSimilar(totalPrice.Value, 0.01M))
+                        else if ((discountedTotalPrice / 100).Round(2, RoundingMode.Down).IsSimilar(totalPrice.Value, 0.01M))
                         {
                             //Seems that it was too small for short quantities
                             if (Regex.IsMatch(quantityCell.Text, @"^\d\.?\d{3}"))
@@ -390,7 +390,7 @@ namespace valreza.Recognition.LineItems
                                 discountCell.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.LineItemValidity);
                                 item.PriceCalculationPossible = true;
                                 item.PriceCalculationValid = true;
-                                quantityCell.Text = (quantity / sixDigit).Value.Round(2, RoundingMode.Kaufmann) + "";
+                                quantityCell.Text = (quantity / sixDigit).Value.Round(2, RoundingMode.Mercantile) + "";
                                 unitPriceCell.Text = "" + unitPrice;
                                 totalPriceCell.Text = "" + totalPrice;
                                 discountCell.Text = "" + Math.Abs(discount.Value);
@@ -403,12 +403,12 @@ namespace valreza.Recognition.LineItems
                                 item.PriceCalculationPossible = true;
                                 item.PriceCalculationValid = true;
                                 quantityCell.Text = "" + quantity;
-                                unitPriceCell.Text = (unitPrice / sixDigit).Value.Round(2, RoundingMode.Kaufmann) + "";
+                                unitPriceCell.Text = (unitPrice / sixDigit).Value.Round(2, RoundingMode.Mercantile) + "";
                                 totalPriceCell.Text = "" + totalPrice;
                                 discountCell.Text = "" + Math.Abs(discount.Value);
                             }
                         }
-                        else if ((discountedTotalPrice / 1000).Round(2, RoundingMode.Ceiling).IsSimilar(totalPrice.Value, 0.01M))
+                        else if ((discountedTotalPrice / 1000).Round(2, RoundingMode.Up).IsSimilar(totalPrice.Value, 0.01M))
                         {
                             //Seems that it was too small for short quantities
                             if (Regex.IsMatch(quantityCell.Text, @"^\d{1,2}\.?\d{3}"))
@@ -418,7 +418,7 @@ namespace valreza.Recognition.LineItems
                                 discountCell.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.LineItemValidity);
                                 item.PriceCalculationPossible = true;
                                 item.PriceCalculationValid = true;
-                                quantityCell.Text = (quantity / nineDigit).Value.Round(3, RoundingMode.Kaufmann) + "";
+                                quantityCell.Text = (quantity / nineDigit).Value.Round(3, RoundingMode.Mercantile) + "";
                                 unitPriceCell.Text = "" + unitPrice;
                                 totalPriceCell.Text = "" + totalPrice;
                                 discountCell.Text = "" + Math.Abs(discount.Value);
@@ -431,12 +431,12 @@ namespace valreza.Recognition.LineItems
                                 item.PriceCalculationPossible = true;
                                 item.PriceCalculationValid = true;
                                 quantityCell.Text = "" + quantity;
-                                unitPriceCell.Text = (unitPrice / nineDigit).Value.Round(3, RoundingMode.Kaufmann) + "";
+                                unitPriceCell.Text = (unitPrice / nineDigit).Value.Round(3, RoundingMode.Mercantile) + "";
                                 totalPriceCell.Text = "" + totalPrice;
                                 discountCell.Text = "" + Math.Abs(discount.Value);
                             }
                         }
-                        else if ((discountedTotalPrice / 1000).Round(2, RoundingMode.Floor).IsSimilar(totalPrice.Value, 0.01M))
+                        else if ((discountedTotalPrice / 1000).Round(2, RoundingMode.Down).IsSimilar(totalPrice.Value, 0.01M))
                         {
                             //Seems that it was too small for short quantities
                             if (Regex.IsMatch(quantityCell.Text, @"^\d{1,2}\.?\d{3}"))
@@ -446,7 +446,7 @@ namespace valreza.Recognition.LineItems
                                 discountCell.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.LineItemValidity);
                                 item.PriceCalculationPossible = true;
                                 item.PriceCalculationValid = true;
-                                quantityCell.Text = (quantity / nineDigit).Value.Round(3, RoundingMode.Kaufmann) + "";
+                                quantityCell.Text = (quantity / nineDigit).Value.Round(3, RoundingMode.Mercantile) + "";
                                 unitPriceCell.Text = "" + unitPrice;
                                 totalPriceCell.Text = "" + totalPrice;
                                 discountCell.Text = "" + Math.Abs(discount.Value);
@@ -459,7 +459,7 @@ namespace valreza.Recognition.LineItems
                                 item.PriceCalculationPossible = true;
                                 item.PriceCalculationValid = true;
                                 quantityCell.Text = "" + quantity;
-                                unitPriceCell.Text = (unitPrice / nineDigit).Value.Round(3, RoundingMode.Kaufmann) + "";
+                                unitPriceCell.Text = (unitPrice / nineDigit).Value.Round(3, RoundingMode.Mercantile) + "";
                                 totalPriceCell.Text = "" + totalPrice;
                             }
                         }
@@ -505,7 +505,7 @@ namespace valreza.Recognition.LineItems
                                 // The rounded percent is tried first, then the rounded-down one. A
                                 // found OCR item becomes the new discount cell, but only when a
                                 // discount column is configured.
-                                if ((item2 = FindItem(reader, totalPriceCell, discountPercent.Round(0, RoundingMode.Kaufmann), discountAmount, item, table)) != null && discountColumn != null)
+                                if ((item2 = FindItem(reader, totalPriceCell, discountPercent.Round(0, RoundingMode.Mercantile), discountAmount, item, table)) != null && discountColumn != null)
                                 {
                                     // With a divisor present, the AW cell is marked valid only if
                                     // the derived percentage also reproduces the total with the
@@ -520,7 +520,7 @@ namespace valreza.Recognition.LineItems
                                     }
 
                                     LineItemDataCell discountItemCell = item2.CreateDataCell();
-                                    discountItemCell.Text = Math.Abs(discountPercent.Round(0, RoundingMode.Kaufmann)) + "";
+                                    discountItemCell.Text = Math.Abs(discountPercent.Round(0, RoundingMode.Mercantile)) + "";
                                     discountItemCell.RecognitionType = RecognitionType.NumberCalculationValidation;
                                     item.AddDataCell(this.discountColumn, discountItemCell, true);
                                     discountItemCell.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.LineItemValidity);
@@ -530,10 +530,10 @@ namespace valreza.Recognition.LineItems
                                     item.PriceCalculationPossible = true;
                                     item.PriceCalculationValid = true;
                                 }
-                                else if ((item2 = FindItem(reader, totalPriceCell, discountPercent.Round(0, RoundingMode.Floor), discountAmount, item, table)) != null && discountColumn != null)
+                                else if ((item2 = FindItem(reader, totalPriceCell, discountPercent.Round(0, RoundingMode.Down), discountAmount, item, table)) != null && discountColumn != null)
                                 {
                                     LineItemDataCell discountItemCell = item2.CreateDataCell();
-                                    discountItemCell.Text = Math.Abs(discountPercent.Round(0, RoundingMode.Floor)) + "";
+                                    discountItemCell.Text = Math.Abs(discountPercent.Round(0, RoundingMode.Down)) + "";
                                     discountItemCell.RecognitionType = RecognitionType.NumberCalculationValidation;
                                     item.AddDataCell(this.discountColumn, discountItemCell, true);
                                     discountItemCell.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.LineItemValidity);

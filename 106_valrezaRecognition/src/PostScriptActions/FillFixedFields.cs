@@ -91,12 +91,12 @@ namespace valreza.Recognition.PostScriptActions
                                 // text.
                                 result = _results.CreateRecognitionResult(validation.Value, validation.FieldName, RecognitionType.None, null, 1, Identifier);
                                 _results.Fields.Add(result.ItemName, result);
-                                result.Validity = new ValidityContainer(ValidityState.ValidBasedOnMasterData, ValiditySource.RuleApi);
+                                result.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.RuleApi);
                             }
                             else
                             {
                                 result.Text = validation.Value;
-                                result.Validity = new ValidityContainer(ValidityState.ValidBasedOnMasterData, ValiditySource.RuleApi);
+                                result.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.RuleApi);
                             }
                         }
                     }

@@ -59,7 +59,7 @@ namespace valreza.Recognition.PostScriptActions
                 RecognitionResult invoiceNo = _results.GetResult("InvoiceNo");
 
                 // An invoice number below the Reviewd state also needs an update.
-                if (invoiceNo == null || invoiceNo.Validity.State < ValidityState.Reviewd)
+                if (invoiceNo == null || invoiceNo.Validity.State < ValidityState.Verified)
                 {
                     updateType |= MasterDataUpdateType.InvoiceNo;
                 }

@@ -55,7 +55,7 @@ namespace valreza.Recognition.PostScriptActions
 
                             if (convResult != null)
                             {
-                                ex.Value.Validity = new ValidityContainer(ValidityState.ExternalSet, ValiditySource.RuleApi);
+                                ex.Value.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.RuleApi);
                             }
                         }
 
@@ -70,7 +70,7 @@ namespace valreza.Recognition.PostScriptActions
                                     DateTime date = DateTime.ParseExact(ex.Value.Text, "dd.MM.yyyy", CultureInfo.CurrentCulture);
                                     if (DateTimeMinMaxHelper.IsDateTimeInValidRange(date))
                                     {
-                                        ex.Value.Validity = new ValidityContainer(ValidityState.ExternalSet, ValiditySource.RuleApi);
+                                        ex.Value.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.RuleApi);
                                     }
                                 }
                             }
@@ -90,7 +90,7 @@ namespace valreza.Recognition.PostScriptActions
                         { 
                             // Fields with no configuration or another type are marked valid
                             // unconditionally.
-                            ex.Value.Validity = new ValidityContainer(ValidityState.ExternalSet, ValiditySource.RuleApi);
+                            ex.Value.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.RuleApi);
                         }
                     }
                 } 
@@ -100,7 +100,7 @@ namespace valreza.Recognition.PostScriptActions
 
                     if(result != null)
                     {
-                        result.Validity = new ValidityContainer(ValidityState.ExternalSet, ValiditySource.RuleApi);
+                        result.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.RuleApi);
                     }
                 }
             }

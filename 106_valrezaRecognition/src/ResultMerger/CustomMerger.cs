@@ -53,7 +53,7 @@ namespace valreza.Recognition.ResultMerger
                                         {
                                             // Manually changed values keep their text; only
                                             // recognised text gets the field's post-correction.
-                                            if (result.Validity.State != ValidityState.ManuallyChanged)
+                                            if (result.Validity.State != ValidityState.ManuallyAdopted)
                                             {
                                                 result.Text = field.postCorrection.Correct(result.Text);
                                             }
@@ -84,7 +84,7 @@ namespace valreza.Recognition.ResultMerger
 
                                 // Only states ranked below ManuallyChanged are post-corrected, so
                                 // any state ordered after it is left alone too.
-                                if (result != null && (int)result.Validity.State < (int)ValidityState.ManuallyChanged)
+                                if (result != null && (int)result.Validity.State < (int)ValidityState.ManuallyAdopted)
                                 {
                                     if (field.postCorrection != null)
                                     {
@@ -95,7 +95,7 @@ namespace valreza.Recognition.ResultMerger
                                 {
                                     result = Results.GetResult(field.ExportName);
 
-                                    if (result != null && (int)result.Validity.State < (int)ValidityState.ManuallyChanged)
+                                    if (result != null && (int)result.Validity.State < (int)ValidityState.ManuallyAdopted)
                                     {
                                         if (field.postCorrection != null)
                                         {

@@ -62,7 +62,7 @@ namespace valreza.Recognition.ResultMerger
                     var match = Regex.Match(recResult.Text, @"\d{1,5}(,|\.)\d{2}( )");
                     recResult.Text = match.Value.Trim();
                     recResult.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.MergeResults,
-                        MatchingValidity.NoMatching);
+                        MatchingValidity.None);
                 }
             }
 
@@ -77,7 +77,7 @@ namespace valreza.Recognition.ResultMerger
                     recResult.InternalValue = amount;
                     recResult.Text = amount.Value.ToString(format, CultureInfo.InvariantCulture);
                     recResult.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.MergeResults,
-                        MatchingValidity.NoMatching);
+                        MatchingValidity.None);
                 }
                 else
                 {
@@ -85,7 +85,7 @@ namespace valreza.Recognition.ResultMerger
                     recResult.Text = amount.Value.ToString(format,
                         StaticFunctions.GetCulture(configuration.AmountCulture));
                     recResult.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.MergeResults,
-                        MatchingValidity.NoMatching);
+                        MatchingValidity.None);
                 }
             }
             else
@@ -99,7 +99,7 @@ namespace valreza.Recognition.ResultMerger
                     recResult.InternalValue = 0;
                     recResult.Text = Decimal.Parse("0").ToString(format, CultureInfo.InvariantCulture);
                     recResult.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.MergeResults,
-                        MatchingValidity.NoMatching);
+                        MatchingValidity.None);
                 }
                 else
                 {
@@ -107,7 +107,7 @@ namespace valreza.Recognition.ResultMerger
                     recResult.Text = Decimal.Parse("0").ToString(format,
                         StaticFunctions.GetCulture(configuration.AmountCulture));
                     recResult.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.MergeResults,
-                        MatchingValidity.NoMatching);
+                        MatchingValidity.None);
                 }
             }
         }
@@ -140,12 +140,12 @@ namespace valreza.Recognition.ResultMerger
                                 // stays fixed.
                                 result.Text = date.ToString("dd.MM.yyyy");
                                 result.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.MergeResults,
-                                    MatchingValidity.NoMatching);
+                                    MatchingValidity.None);
                             }
                             else
                             {
                                 result.Validity = new ValidityContainer(ValidityState.Invalid,
-                                    ValiditySource.MergeResults, MatchingValidity.NoMatching);
+                                    ValiditySource.MergeResults, MatchingValidity.None);
                             }
                         }
                     }
@@ -186,7 +186,7 @@ namespace valreza.Recognition.ResultMerger
                                                         // Only results below WarningIfActive are
                                                         // post-corrected; results already flagged keep their
                                                         // text.
-                                                        if (result.Validity.State < ValidityState.WarningIfActive)
+                                                        if (result.Validity.State < ValidityState.Unsafe)
                                                         {
                                                             result.Text =
                                                                 fieldConfiguration.postCorrection.Correct(result.Text);
@@ -221,7 +221,7 @@ namespace valreza.Recognition.ResultMerger
                                                 // A result that is below WarningIfActive and also
                                                 // OcrAutoCorrected passes both checks, so its
                                                 // post-correction is applied twice.
-                                                if (result.Validity.State < ValidityState.WarningIfActive)
+                                                if (result.Validity.State < ValidityState.Unsafe)
                                                 {
                                                     if (fieldConfiguration.postCorrection != null)
                                                     {

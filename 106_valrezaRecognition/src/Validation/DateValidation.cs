@@ -78,7 +78,7 @@ namespace valreza.Recognition.Validation
 
                 // Only states ordered below Excluded are checked; excluded fields are left as they
                 // are.
-                if (result.Validity.State < ValidityState.Excluded)
+                if (result.Validity.State < ValidityState.Ignore)
                 {
                     if (ImproveAndNormalize && Improvement != null)
                     {
@@ -97,11 +97,11 @@ namespace valreza.Recognition.Validation
                         result.InternalValue = date;
                         if (allowPresentDate)
                         {
-                            result.Validity = new ValidityContainer(ValidityState.Success, ValiditySource.Formal, MatchingValidity.First, null);
+                            result.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Formal, MatchingValidity.Format, null);
                         }
                         else if (date < DateTime.Now.AddDays(tolerance))
                         {
-                            result.Validity = new ValidityContainer(ValidityState.Success, ValiditySource.Formal, MatchingValidity.First, null);
+                            result.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Formal, MatchingValidity.Format, null);
                         }
                     }
                 }

@@ -256,7 +256,7 @@ namespace valreza.Recognition.Validation
                 {
                     // The type starts as invalid. It stays invalid unless one of the rules below
                     // raises it.
-                    doctypeCurrentPage.Validity = new ValidityContainer(ValidityState.Invalid, ValiditySource.Other, MatchingValidity.NonExisting);
+                    doctypeCurrentPage.Validity = new ValidityContainer(ValidityState.Invalid, ValiditySource.Other, MatchingValidity.None);
                     var isCalc = doctypeCurrentPage.Text == "CALCULATION";
                     if (currentResult != null
                         && currentResult.Text == "CALCULATION")
@@ -278,7 +278,7 @@ namespace valreza.Recognition.Validation
                     // and returns here, so the rules below are skipped.
                     if (doctypeCurrentPage.Text == "INVOICE" && !foundCreditNoteWord && minusCount == 0 && !foundCreditNote)
                     {
-                        SetDoctypeTo("INVOICE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), null, doctypeCurrentPage);
+                        SetDoctypeTo("INVOICE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), null, doctypeCurrentPage);
                         return base.Validate();
                     }
                     else if (minusCount == 0 && doctypeCurrentPage.Text == "INVOICE" && !foundCreditNote)
@@ -286,23 +286,23 @@ namespace valreza.Recognition.Validation
                         if (resultGross != null
                             && resultGross.Valid)
                         {
-                            SetDoctypeTo("INVOICE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), null, doctypeCurrentPage);
+                            SetDoctypeTo("INVOICE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), null, doctypeCurrentPage);
                         }
                         if (resultNetCash != null
                                  && resultGross != null
                                  && resultVat != null)
                         {
-                            SetDoctypeTo("INVOICE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), null, doctypeCurrentPage);
+                            SetDoctypeTo("INVOICE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), null, doctypeCurrentPage);
                         }
                     }
 
                     if (minusCount > 0 && doctypeCurrentPage.Text == "CREDIT NOTE")
                     {
-                        SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), creditNoteItem, doctypeCurrentPage);
+                        SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), creditNoteItem, doctypeCurrentPage);
                     }
                     if (minusCount > 0 & foundCreditNoteOnOtherPage)
                     {
-                        SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), null, doctypeCurrentPage);
+                        SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), null, doctypeCurrentPage);
                     }
                     // Two or more negative amounts turn the page into a credit note. Without a
                     // credit or note keyword, or with only "note" and a positive gross, it stays
@@ -311,18 +311,18 @@ namespace valreza.Recognition.Validation
                     {
                         if (foundCreditWord || (m == 1 & foundNoteWord))
                         {
-                            SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), creditNoteItem ?? creditItem ?? noteItem, doctypeCurrentPage);
+                            SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), creditNoteItem ?? creditItem ?? noteItem, doctypeCurrentPage);
                         }
                         else
                         {
-                            SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.Invalid, ValiditySource.Other, MatchingValidity.NonExisting), null, doctypeCurrentPage);
+                            SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.Invalid, ValiditySource.Other, MatchingValidity.None), null, doctypeCurrentPage);
                         }
                     }
 
                     // Wandle Gutschrift in MetricCheck um, wenn in der Gutschrift Schlüsselwörter wie 'Gutschrift' enthalten sind
                     if (doctypeCurrentPage.Text == "CREDIT NOTE" & foundCreditNote)
                     {
-                        SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), creditNoteItem, doctypeCurrentPage);
+                        SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), creditNoteItem, doctypeCurrentPage);
                     }
 
                     // Calculation pages and header pages keep their type from here on.
@@ -330,42 +330,42 @@ namespace valreza.Recognition.Validation
                     {
                         if (grossIsValid && foundInvoiceOnOtherPage)
                         {
-                            SetDoctypeTo("INVOICE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), invoiceItem, doctypeCurrentPage);
+                            SetDoctypeTo("INVOICE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), invoiceItem, doctypeCurrentPage);
                         }
 
                         if (grossIsValid && foundInvoice && !foundCreditNote && doctypeCurrentPage.Text != "CREDIT NOTE" && !foundCreditNoteOnOtherPage)
                         {
-                            SetDoctypeTo("INVOICE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), invoiceItem, doctypeCurrentPage);
+                            SetDoctypeTo("INVOICE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), invoiceItem, doctypeCurrentPage);
                         }
 
 
                         if (grossIsValid && foundCreditNote && doctypeCurrentPage.Text != "INVOICE")
                         {
-                            SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), creditNoteItem, doctypeCurrentPage);
+                            SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), creditNoteItem, doctypeCurrentPage);
                         }
 
                         if (!foundInvoice && foundCreditNote && doctypeCurrentPage.Text == "CREDIT NOTE" && grossIsValid)
                         {
-                            SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), creditNoteItem, doctypeCurrentPage);
+                            SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), creditNoteItem, doctypeCurrentPage);
                         }
                         if (minusCount > 2 & foundCreditWord)
                         {
-                            SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), creditNoteItem ?? creditItem, doctypeCurrentPage);
+                            SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), creditNoteItem ?? creditItem, doctypeCurrentPage);
                         }
                         // All three of gross, net and VAT are negative.
                         if (minusCount == 3 && m == 1)
                         {
-                            SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), null, doctypeCurrentPage);
+                            SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), null, doctypeCurrentPage);
                         }
 
                         if (foundCreditNote && foundDefectWord)
                         {
-                            SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), creditNoteItem, doctypeCurrentPage);
+                            SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), creditNoteItem, doctypeCurrentPage);
                         }
 
                         if (foundCreditNote && foundCreditNoteWord)
                         {
-                            SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), creditNoteItem, doctypeCurrentPage);
+                            SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), creditNoteItem, doctypeCurrentPage);
                         }
 
                         // This keeps the current validity and only changes the type. It applies
@@ -391,7 +391,7 @@ namespace valreza.Recognition.Validation
                     {
                         if (minusCount == 0 && !foundCreditNote && !foundCreditNoteOnOtherPage && grossIsValid && !foundDefectWord && !isCalc)
                         {
-                            SetDoctypeTo("INVOICE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), null, null);
+                            SetDoctypeTo("INVOICE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), null, null);
                         }
 
                         if (minusCount == 0 && foundInvoiceOnOtherPage && !isCalc)
@@ -399,13 +399,13 @@ namespace valreza.Recognition.Validation
                             if (resultGross != null
                                 && resultGross.Valid)
                             {
-                                SetDoctypeTo("INVOICE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), null, null);
+                                SetDoctypeTo("INVOICE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), null, null);
                             }
                             if (resultNetCash != null
                                      && resultGross != null
                                      && resultVat != null)
                             {
-                                SetDoctypeTo("INVOICE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), null, null);
+                                SetDoctypeTo("INVOICE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), null, null);
                             }
                         }
 
@@ -413,7 +413,7 @@ namespace valreza.Recognition.Validation
                         // Wandle eine Credit Note in "MetricCheck" um, wenn ein Vermerk eine Creditnote in einem der anderen Seiten gefunden wird.
                         if (minusCount > 0 & foundCreditNoteOnOtherPage && !isCalc)
                         {
-                            SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), null, null);
+                            SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), null, null);
                         }
 
                         // This adds a new credit-note result and returns early. The finally block
@@ -423,19 +423,19 @@ namespace valreza.Recognition.Validation
                             var result = new RecognitionResult(RecognitionSource.FreeForm);
                             result.Text = "CREDIT NOTE";
                             result.Page = Page;
-                            result.Validity = new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting);
+                            result.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None);
                             result.ItemName = FreeFormItemNameForDoctype;
                             _results.AddResult(result, false);
-                            SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), creditItem, null);
+                            SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), creditItem, null);
                             return base.Validate();
                         }
                         if (foundCreditNoteOnOtherPage & foundCreditNote && !isCalc)
                         {
-                            SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), creditNoteItem, null);
+                            SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), creditNoteItem, null);
                         }
                         if (grossIsValid && foundInvoiceOnOtherPage && !isCalc)
                         {
-                            SetDoctypeTo("INVOICE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), null, null);
+                            SetDoctypeTo("INVOICE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), null, null);
                         }
 
                         // The invoice result is created only when nothing points to a credit: no
@@ -445,11 +445,11 @@ namespace valreza.Recognition.Validation
                             var resultInvoice = new RecognitionResult(RecognitionSource.FreeForm);
                             resultInvoice.Text = "INVOICE";
                             resultInvoice.Page = Page;
-                            resultInvoice.Validity = new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting);
+                            resultInvoice.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None);
                             resultInvoice.ItemName = FreeFormItemNameForDoctype;
 
                             _results.AddResult(resultInvoice, false);
-                            SetDoctypeTo("INVOICE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), invoiceItem, null);
+                            SetDoctypeTo("INVOICE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), invoiceItem, null);
                         }
                     }
 
@@ -459,11 +459,11 @@ namespace valreza.Recognition.Validation
                         var result = new RecognitionResult(RecognitionSource.FreeForm);
                         result.Text = "CREDIT NOTE";
                         result.Page = Page;
-                        result.Validity = new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting);
+                        result.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None);
                         result.ItemName = FreeFormItemNameForDoctype;
                         _results.AddResult(result, false);
 
-                        SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), null, null);
+                        SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), null, null);
                     }
 
                     if (m == 1 & foundDefectWord)
@@ -471,33 +471,33 @@ namespace valreza.Recognition.Validation
                         var result = new RecognitionResult(RecognitionSource.FreeForm);
                         result.Text = "CREDIT NOTE";
                         result.Page = Page;
-                        result.Validity = new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting);
+                        result.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None);
                         result.ItemName = FreeFormItemNameForDoctype;
                         _results.AddResult(result, false);
 
-                        SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), creditNoteItem ?? defectItem, null);
+                        SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), creditNoteItem ?? defectItem, null);
                     }
                     if (foundCreditNote && foundDefectWord)
                     {
                         var result = new RecognitionResult(RecognitionSource.FreeForm);
                         result.Text = "CREDIT NOTE";
                         result.Page = Page;
-                        result.Validity = new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting);
+                        result.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None);
                         result.ItemName = FreeFormItemNameForDoctype;
                         _results.AddResult(result, false);
 
-                        SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), creditNoteItem ?? defectItem, null);
+                        SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), creditNoteItem ?? defectItem, null);
                     }
                     if (foundCreditNote && foundCreditNoteWord)
                     {
                         var result = new RecognitionResult(RecognitionSource.FreeForm);
                         result.Text = "CREDIT NOTE";
                         result.Page = Page;
-                        result.Validity = new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting);
+                        result.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None);
                         result.ItemName = FreeFormItemNameForDoctype;
                         _results.AddResult(result, false);
 
-                        SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), creditNoteItem, null);
+                        SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), creditNoteItem, null);
                     }
                 }
                 // This fetches the result again in case it was added above during this call, so
@@ -523,9 +523,9 @@ namespace valreza.Recognition.Validation
                 {
                     if (doctypeCurrentPage != null)
                     {
-                        SetDoctypeTo("INVOICE", new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting), null, null);
+                        SetDoctypeTo("INVOICE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), null, null);
                         doctypeCurrentPage.Text = "INVOICE";
-                        doctypeCurrentPage.Validity = new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting);
+                        doctypeCurrentPage.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None);
                     }
                     else
                     {
@@ -533,7 +533,7 @@ namespace valreza.Recognition.Validation
                         result.Text = "INVOICE";
                         result.Page = Page;
                         result.ItemName = FreeFormItemNameForDoctype;
-                        result.Validity = new ValidityContainer(ValidityState.MetricCheck, ValiditySource.Other, MatchingValidity.NonExisting);
+                        result.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None);
                         _results.AddResult(result, false);
                     }
                 }

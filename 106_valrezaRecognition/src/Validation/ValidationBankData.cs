@@ -29,7 +29,7 @@ namespace valreza.Recognition.Validation
             {
                 foreach(RecognitionResult bankResult in bankCodeResults)
                 {
-                    bankResult.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.AfterSchedulerProcessing, MatchingValidity.ExactMatch);
+                    bankResult.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.AfterSchedulerProcessing, MatchingValidity.CompleteMatch);
 
                     if ((accountNoResults != null) && accountNoResults.Where(c => c.ArrayIndex == bankResult.ArrayIndex).Any())
                     {
@@ -37,7 +37,7 @@ namespace valreza.Recognition.Validation
                         // later duplicates keep their validity.
                         RecognitionResult accountNoResult = accountNoResults.Where(c => c.ArrayIndex == bankResult.ArrayIndex).First();
                         if (BankDataValidation.CheckBankCode(bankResult.Text, accountNoResult.Text, 1031))
-                            accountNoResult.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.AfterSchedulerProcessing, MatchingValidity.ExactMatch);
+                            accountNoResult.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.AfterSchedulerProcessing, MatchingValidity.CompleteMatch);
                     }
                 }
                     

@@ -77,7 +77,7 @@ namespace valreza.Recognition.Validation
             {
                 if (res != null)
                 {
-                    res.Validity = new valreza.CaptureThis.Common.Recognition.ValidityContainer(valreza.CaptureThis.Common.Recognition.ValidityState.Valid, valreza.CaptureThis.Common.Recognition.ValiditySource.AfterSchedulerProcessing, valreza.CaptureThis.Common.Recognition.MatchingValidity.ExactMatch);
+                    res.Validity = new valreza.CaptureThis.Common.Recognition.ValidityContainer(valreza.CaptureThis.Common.Recognition.ValidityState.Valid, valreza.CaptureThis.Common.Recognition.ValiditySource.AfterSchedulerProcessing, valreza.CaptureThis.Common.Recognition.MatchingValidity.CompleteMatch);
                 }
             }
         }

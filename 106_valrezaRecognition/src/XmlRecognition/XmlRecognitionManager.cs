@@ -130,7 +130,7 @@ public class XmlRecognitionManager : XmlRecognitionManagerBase, IXmlRecognitionM
     /// <param name="schemaMapperResultsPerFieldInternalNames"></param>
     private void RunServiceDateMapping(RecognitionDocument recognitionDocument, FileTypeVersion fileTypeVersion, ElectronicDataInterchangeSchemaMapper.SchemaMapperResultsPerFieldInternalName schemaMapperResultsPerFieldInternalNames)
     {
-        if (fileTypeVersion == FileTypeVersion.NotSet)
+        if (fileTypeVersion == FileTypeVersion.Unknown)
         {
             _logService.WriteLog(recognitionDocument, "RunServiceDateMapping - XML-FileType is not supported in DefaultMapping", "Debug");
         }
@@ -167,8 +167,8 @@ public class XmlRecognitionManager : XmlRecognitionManagerBase, IXmlRecognitionM
     private void SetRecognitionResult(RecognitionDocument recognitionDocument, RecognitionResultsPerFieldId resultsPerFieldId, Field field, ElectronicDataInterchangeSchemaMapper.SchemaMapperResult mapperResult, IFieldFormatParser fieldFormatParser)
     {
         var result = resultsPerFieldId.CreateRecognitionResult(field);
-        result.RecognitionSource = RecognitionSource.ElectronicDataInterchange;
-        result.Validity = new ValidityContainer(ValidityState.OK, ValiditySource.OCR, MatchingValidity.OCR);
+        result.RecognitionSource = RecognitionSource.Electronic;
+        result.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Ocr, MatchingValidity.OCR);
         result.XPath = mapperResult.XPath;
         CheckFormatAndSetValueIfMatch(recognitionDocument, field, mapperResult, fieldFormatParser, result);
 
@@ -556,7 +556,7 @@ public class XmlRecognitionManager : XmlRecognitionManagerBase, IXmlRecognitionM
             // Each matched result gets a linked OCR item, which is added to the document's value
             // lists so that later recognition can use it.
             result.CreateLinkedOcrItem();
-            result.RecognitionSource = RecognitionSource.ElectronicDataInterchange;
+            result.RecognitionSource = RecognitionSource.Electronic;
             var ocrItem = result.LinkedOcrItem;
             documentValues.Add(ocrItem);
         }
@@ -587,8 +587,8 @@ public class XmlRecognitionManager : XmlRecognitionManagerBase, IXmlRecognitionM
             DebugTools.BreakIfDebuggerIsAttached("IsFromDocument darf nicht true sein!");
         }
 
-        receiverRegionResult.RecognitionSource = RecognitionSource.ElectronicDataInterchange;
-        receiverRegionResult.Validity = new ValidityContainer(ValidityState.SafeByDefault, ValiditySource.OCR, MatchingValidity.OCR);
+        receiverRegionResult.RecognitionSource = RecognitionSource.Electronic;
+        receiverRegionResult.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Ocr, MatchingValidity.OCR);
         receiverRegionResult.Set(receiverRegionTextBuilder.ToString());
     }
 
@@ -613,7 +613,7 @@ public class XmlRecognitionManager : XmlRecognitionManagerBase, IXmlRecognitionM
 
         // Unsupported versions return an empty result, so the service date mapping and rendering
         // steps that follow work on no data.
-        if (fileTypeVersion == FileTypeVersion.NotSet)
+        if (fileTypeVersion == FileTypeVersion.Unknown)
         {
             _logService.WriteLog(recognitionDocument, "XML-FileType is not supported in DefaultMapping", "Warning");
             
@@ -801,7 +801,7 @@ public class XmlRecognitionManager : XmlRecognitionManagerBase, IXmlRecognitionM
         var dataTableFactory = new LineItemDataTableFactory();
         var lineItemDataTable = dataTableFactory.CreateTable(lineItemTable);
 
-        lineItemDataTable.RecognitionSource = RecognitionSource.ElectronicDataInterchange;
+        lineItemDataTable.RecognitionSource = RecognitionSource.Electronic;
 
         return lineItemDataTable;
     }
@@ -892,7 +892,7 @@ public class XmlRecognitionManager : XmlRecognitionManagerBase, IXmlRecognitionM
 
         var field = _fieldService.GetFieldByInternalName(InternalNameFieldMapper.FullText);
         var result = recognitionDocument.XmlDefaultMappingData.HeadData.CreateRecognitionResult(field);
-        result.Validity = new ValidityContainer(ValidityState.OK, ValiditySource.OCR, MatchingValidity.OCR);
+        result.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Ocr, MatchingValidity.OCR);
         result.Set(fulltext);
     }
 
@@ -934,7 +934,7 @@ public class XmlRecognitionManager : XmlRecognitionManagerBase, IXmlRecognitionM
             // These versions are skipped before validation, but only after the old status and text
             // results have been cleared. This ensures stale results from an earlier run never
             // remain.
-            if (fileTypeVersion == FileTypeVersion.CenterIDServiceToServer || fileTypeVersion == FileTypeVersion.NotSet) //ist reiner Übergabe-Workflow
+            if (fileTypeVersion == FileTypeVersion.CenterIDServiceToServer || fileTypeVersion == FileTypeVersion.Unknown) //ist reiner Übergabe-Workflow
             {
                 return;
             }
@@ -976,12 +976,12 @@ public class XmlRecognitionManager : XmlRecognitionManagerBase, IXmlRecognitionM
         var statusField = _fieldService.GetFieldByInternalName(statusFieldname);
 
         var textFieldResult = recognitionDocument.XmlDefaultMappingData.HeadData.CreateRecognitionResult(textField);
-        textFieldResult.RecognitionSource = RecognitionSource.ElectronicDataInterchange;
-        textFieldResult.Validity = new ValidityContainer(ValidityState.OK, ValiditySource.OCR, MatchingValidity.OCR);
+        textFieldResult.RecognitionSource = RecognitionSource.Electronic;
+        textFieldResult.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Ocr, MatchingValidity.OCR);
 
         var statusFieldResult = recognitionDocument.XmlDefaultMappingData.HeadData.CreateRecognitionResult(statusField);
-        statusFieldResult.RecognitionSource = RecognitionSource.ElectronicDataInterchange;
-        statusFieldResult.Validity = new ValidityContainer(ValidityState.OK, ValiditySource.OCR, MatchingValidity.OCR);
+        statusFieldResult.RecognitionSource = RecognitionSource.Electronic;
+        statusFieldResult.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Ocr, MatchingValidity.OCR);
 
         LogValidationResultIssues(validationResultIssues, recognitionDocument);
 

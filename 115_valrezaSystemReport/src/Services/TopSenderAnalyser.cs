@@ -210,7 +210,7 @@ namespace valreza.SystemReport.Services
                         // Sits outside the try below. The null-reference exception from a missing
                         // supplier is caught and logged twice, once per block, and the row is
                         // still added.
-                        var supplier = supplierService.GetSupplier(senderNumber, client.Id, AddressType.CrdTable);
+                        var supplier = supplierService.GetSupplier(senderNumber, client.Id, AddressType.Sender);
                         try
                         {
                             if (supplier.IsInSenderGroup)

@@ -566,7 +566,7 @@ namespace valreza.Completion.Controls
         private void SetAddressControls(DocumentInputType documentInputType, bool showSender)
         {
             CurrentLayout.SuspendLayout();
-            CurrentLayout.ShowSenderControl(documentInputType == DocumentInputType.Rechnung || showSender);
+            CurrentLayout.ShowSenderControl(documentInputType == DocumentInputType.Incoming || showSender);
             CurrentLayout.SetProcessIfNotFoused();
             CurrentLayout.ResumeLayout();
 

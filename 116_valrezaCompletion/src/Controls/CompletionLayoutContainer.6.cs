@@ -178,8 +178,8 @@ namespace valreza.Completion.Controls
 			PrepareFieldsInDocumentContainer(container, completionService);
 			SetDoctypeToContainer(container, completionValues);
 			SetClientField(container, completionValues);
-			SetContactField(container, completionValues, AddressType.Debitor);
-			SetContactField(container, completionValues, AddressType.Supplier);
+			SetContactField(container, completionValues, AddressType.Customer);
+			SetContactField(container, completionValues, AddressType.Sender);
 			SetDocumentInputTypeToContainer(container, completionValues);
 			SetRestOfCompletedValues(container, completionValues);
 			// With collectOnlyData the container is still filled in full, but nothing is persisted
@@ -261,7 +261,7 @@ namespace valreza.Completion.Controls
 					// Values still open to change by the system (unknown, rules, validation,
 					// database, learning) are taken over from the document into completionValues.
 					// Values from other sources are left out.
-					bool flag = documentField.RecognitionSource == RecognitionSource.Unknown || documentField.RecognitionSource == RecognitionSource.Rules || documentField.RecognitionSource.IsValidation() || documentField.RecognitionSource.IsDatabase() || documentField.RecognitionSource.IsLearning();
+					bool flag = documentField.RecognitionSource == RecognitionSource.Unknown || documentField.RecognitionSource == RecognitionSource.FixedRules || documentField.RecognitionSource.IsValidation() || documentField.RecognitionSource.IsDatabase() || documentField.RecognitionSource.IsLearning();
 					if (flag)
 					{
 						CompletionValue completionValue = new CompletionValue(item.Name, documentField.Text, documentField.InternalValue, "");
@@ -504,7 +504,7 @@ namespace valreza.Completion.Controls
 			{
 				// None leaves every field untouched. Any other type clears the personal account
 				// and then recomputes sender and receiver.
-				if (documentInputType == DocumentInputType.None)
+				if (documentInputType == DocumentInputType.Unknown)
 				{
 					if (_log.IsDebugEnabled)
 					{

@@ -152,7 +152,7 @@ namespace valreza.Completion.Controls
 
             switch (addressType)
             {
-                case AddressType.Creditor:
+                case AddressType.Sender:
                     field = clientService.GetSupplierNumberField(_currentProfile.Id);
                     if (field != null)
                     {
@@ -160,7 +160,7 @@ namespace valreza.Completion.Controls
                         exportName = field.Name;
                     }
                     break;
-                case AddressType.Debitor:
+                case AddressType.Customer:
                     field = clientService.GetDebitorNumberField(_currentProfile.Id);
                     if (field != null)
                     {

@@ -275,7 +275,7 @@ namespace valreza.Completion.Layouts
                     {
                         if (fieldContainerBase.IsEmpty)
                         {
-                            fieldContainerBase.Validity = new ValidityContainer(ValidityState.Default, ValiditySource.ValidationCalculatedValue, MatchingValidity.NoMatch);
+                            fieldContainerBase.Validity = new ValidityContainer(ValidityState.Unknown, ValiditySource.ValidationCalculatedValue, MatchingValidity.None);
                         }
                     }
 
@@ -602,7 +602,7 @@ namespace valreza.Completion.Layouts
             if (validationExecuter == null) throw new ArgumentNullException(nameof(validationExecuter));
 
             // The input is marked as a final manual completion before any profile validation runs.
-            validationInput.FieldSource = RecognitionSource.ManualCompletion;
+            validationInput.FieldSource = RecognitionSource.InputScreen;
             validationInput.IsFinal = true;
 
             ValidationInputContainer validationOutput;

@@ -54,9 +54,9 @@ namespace Torderel.Configuration
             // where the framework runtime may not be available.
             if (!DesignMode && !valreza.AF.Common.Tools.DebugTools.IsVisualStudio)
             {
-                contentManagementControl1.ViewButtons(valreza.AF.Presentation.ContentManagementControl.Action.Save | 
-                                                      valreza.AF.Presentation.ContentManagementControl.Action.Undo |
-                                                      valreza.AF.Presentation.ContentManagementControl.Action.Refresh);
+                contentManagementControl1.ViewButtons(valreza.AF.Presentation.ContentManagementControl.Action.save | 
+                                                      valreza.AF.Presentation.ContentManagementControl.Action.cancel |
+                                                      valreza.AF.Presentation.ContentManagementControl.Action.refresh);
 
                 
                 this.Translate();
@@ -116,13 +116,13 @@ namespace Torderel.Configuration
         {
             switch (e.clickedButton)
             {
-                case valreza.AF.Presentation.ContentManagementControl.Action.Save:
+                case valreza.AF.Presentation.ContentManagementControl.Action.save:
                     this.Save();
                     break;
                 // Undo and Refresh both discard unsaved edits by reloading every control from the
                 // profile.
-                case valreza.AF.Presentation.ContentManagementControl.Action.Refresh:
-                case valreza.AF.Presentation.ContentManagementControl.Action.Undo:
+                case valreza.AF.Presentation.ContentManagementControl.Action.refresh:
+                case valreza.AF.Presentation.ContentManagementControl.Action.cancel:
                     this.Load();
                     break;
             }

@@ -59,7 +59,7 @@ using Learning.Core.IServices.Completion;
             BackColor = LayoutContainer.CurrentLayoutContainer.DefaultPanelBackground;
         }
 
-        private CompletionFieldBehavior _behavior = CompletionFieldBehavior.Regular;
+        private CompletionFieldBehavior _behavior = CompletionFieldBehavior.OptionalField;
 
         /// <summary>
         /// Completion control background color
@@ -101,7 +101,7 @@ using Learning.Core.IServices.Completion;
         /// <summary>
         /// Is the value mandatory for this control?
         /// </summary>
-        public bool IsMandatory => _behavior == CompletionFieldBehavior.Mandatory;
+        public bool IsMandatory => _behavior == CompletionFieldBehavior.MandatoryField;
 
         /// <summary>
         /// Does this control need to be in an acceptable state to be valid?
@@ -131,7 +131,7 @@ using Learning.Core.IServices.Completion;
                 // Lazily creates a NotValidated container from the Init source, so the getter
                 // never returns null. Creating it this way raises no ValidityChanged.
                 if (_validity == null)
-                    _validity = new ValidityContainer(ValidityState.NotValidated, ValiditySource.Init, MatchingValidity.NotValidated);
+                    _validity = new ValidityContainer(ValidityState.NotValidated, ValiditySource.Init, MatchingValidity.Unknown);
 
                 return _validity;
             }
@@ -272,7 +272,7 @@ using Learning.Core.IServices.Completion;
             // Goes through the Validity setter, so ValidityChanged is raised for the new container
             // and NeedsValidation is cleared first. NeedsValidation is then set to true on the
             // next line, so the order matters.
-            Validity = Validity = new ValidityContainer(ValidityState.NotValidated, ValiditySource.Reset, MatchingValidity.NotValidated);
+            Validity = Validity = new ValidityContainer(ValidityState.NotValidated, ValiditySource.Reset, MatchingValidity.Unknown);
             NeedsValidation = true;
         }
 

@@ -172,7 +172,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
                             // A successful parse only raises the state. Max keeps a state that is
                             // already better than TakeOver_Manual_ok, and otherwise lifts it to
                             // TakeOver_Manual_ok.
-                            dataGridViewCell.Validity = new ValidityContainer(ValidityStateAnalyzer.Max(dataGridViewCell.Validity.State, ValidityState.TakeOver_Manual_ok), ValiditySource.DataGrid_TextChanged, MatchingValidity.Match);
+                            dataGridViewCell.Validity = new ValidityContainer(ValidityStateAnalyzer.Max(dataGridViewCell.Validity.State, ValidityState.ManuallyAdopted), ValiditySource.DataGrid_TextChanged, MatchingValidity.Match);
                         }
                         else
                         {
@@ -214,7 +214,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
 
                         // A mandatory field left without a value is always Unsafe, whatever the
                         // parse or the caller's validity said.
-                        if (behavior == CompletionFieldBehavior.Mandatory &&
+                        if (behavior == CompletionFieldBehavior.MandatoryField &&
                             dataGridViewCell.InternalValue == null)
                         {
                             if ((field.IsFormatField() && field.IsTextType() == false))
@@ -366,7 +366,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
         {
             get
             {
-                var behavior = CompletionFieldBehavior.ReadOnly;
+                var behavior = CompletionFieldBehavior.DisplayField;
                 var linkedTable = LinkedTable;
                 var doctype = CompletionSession.Instance.ChosenDoctype;
 
@@ -375,7 +375,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
                     // Tables that the mapper marks as read-only are ReadOnly whatever their field
                     // settings say.
                     if (InternalNameTableMapper.IsReadOnly(linkedTable.InternalName))
-                        return CompletionFieldBehavior.ReadOnly;
+                        return CompletionFieldBehavior.DisplayField;
 
                     int doctypeId = doctype.Id;
 
@@ -385,11 +385,11 @@ namespace valreza.CompletionV2.WinForm.BaseControls
                         {
                             var fieldBehavior = _completionFieldBehaviorService.Get(@field.Id, doctypeId, LineItemTableId);
 
-                            if (fieldBehavior != CompletionFieldBehavior.Undefined && fieldBehavior < behavior)
+                            if (fieldBehavior != CompletionFieldBehavior.None && fieldBehavior < behavior)
                             {
                                 behavior = fieldBehavior;
 
-                                if (fieldBehavior == CompletionFieldBehavior.Mandatory)
+                                if (fieldBehavior == CompletionFieldBehavior.MandatoryField)
                                 {
                                     _log.InfoFormatOrConsole(string.Format("CompletionFieldBehavior for {0} in {1}/{2} is Mandatory", @field, linkedTable, type));
                                     return fieldBehavior;
@@ -427,7 +427,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
                     {
                         var fieldBehavior = _completionFieldBehaviorService.Get(field.Id, doctypeId, LineItemTableId);
 
-                        if (fieldBehavior == CompletionFieldBehavior.Mandatory)
+                        if (fieldBehavior == CompletionFieldBehavior.MandatoryField)
                         {
                             _log.InfoFormatOrConsole(string.Format("CompletionFieldBehavior for {0} in {1}/{2} is Mandatory", field, linkedTable, type));
                             mandatoryFields.Add(field);
@@ -440,7 +440,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
         }
         public bool IsMandatory
         {
-            get { return Behavior == CompletionFieldBehavior.Mandatory; }
+            get { return Behavior == CompletionFieldBehavior.MandatoryField; }
         }
         public bool MustBeSafe
         {
@@ -462,8 +462,8 @@ namespace valreza.CompletionV2.WinForm.BaseControls
                     // or when the table's ValidationRevision has moved on since the last
                     // calculation.
                     if (_validity == null ||
-                        _validity.State == ValidityState.Undefined ||
-                        _validity.State == ValidityState.Neutral ||
+                        _validity.State == ValidityState.Unknown ||
+                        _validity.State == ValidityState.Unknown ||
                         _revisionForValidityState != LineItemTable.ValidationRevision)
                     {
                         value = GetValidityStateForCells(LineItemTable);
@@ -474,7 +474,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
                 }
 
                 if (value == null)
-                    value = new ValidityContainer(ValidityState.Neutral, ValiditySource.DataGrid_TextChanged);
+                    value = new ValidityContainer(ValidityState.Unknown, ValiditySource.DataGrid_TextChanged);
 
                 // Assigning a new container clears NeedsValidation and raises ValidityChanged. The
                 // comparison is by reference, so any recomputation counts as a change.
@@ -526,8 +526,8 @@ namespace valreza.CompletionV2.WinForm.BaseControls
             var mandatoryAndOptionalValidityStateCollector =
                 GetValidityStateCollectorForCompletionBehaviour(
                     lineItemTable,
-                    CompletionFieldBehavior.Mandatory,
-                    CompletionFieldBehavior.Optional);
+                    CompletionFieldBehavior.MandatoryField,
+                    CompletionFieldBehavior.OptionalField);
 
             ValidityState fieldWorstValidityState;
 
@@ -626,8 +626,8 @@ namespace valreza.CompletionV2.WinForm.BaseControls
                                 // columns therefore always make the table unsafe.
                                 if (cell != null &&
                                      cell.Validity != null &&
-                                     cell.Validity.State != ValidityState.Undefined &&
-                                     cell.Validity.State != ValidityState.Neutral)
+                                     cell.Validity.State != ValidityState.Unknown &&
+                                     cell.Validity.State != ValidityState.Unknown)
                                 {
 
                                     foundValidityStateCollector.Add(cell.Validity.State, columnName);

@@ -108,7 +108,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
             {
                 // Created lazily as Unknown, so Validity is never null and reading it raises no
                 // ValidityChanged event.
-                if (_validity == null) _validity = new ValidityContainer(ValidityState.Unknown, ValiditySource.CompletionProcessExpert, MatchingValidity.no, null);
+                if (_validity == null) _validity = new ValidityContainer(ValidityState.Unknown, ValiditySource.CompletionProcessExpert, MatchingValidity.None, null);
                 return _validity;
             }
             set
@@ -132,7 +132,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
             // The page's validity is the worst state among its must-be-valid controls. It replaces
             // any state that was forwarded from a single control.
             ValidityState worstValidityState = validityCollector.GetWorstValidityStateOfAllMustBeValidControls(this);
-            Validity = new ValidityContainer(worstValidityState, ValiditySource.CompletionProcessExpert, MatchingValidity.no, null);
+            Validity = new ValidityContainer(worstValidityState, ValiditySource.CompletionProcessExpert, MatchingValidity.None, null);
         }
 
         public bool MustBeSafe => false;
@@ -242,7 +242,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
                 // CT-729
                 ValidityCollector validityCollector = IoC_Kernel.Kernel.Instance.Get<ValidityCollector>();
                 ValidityState worstValidityState = validityCollector.GetWorstValidityStateOfAllMustBeValidControls(this);
-                this.Validity = new ValidityContainer(worstValidityState, ValiditySource.CompletionProcessExpert, MatchingValidity.no);
+                this.Validity = new ValidityContainer(worstValidityState, ValiditySource.CompletionProcessExpert, MatchingValidity.None);
             }
         }
 

@@ -215,10 +215,10 @@ namespace valreza.CompletionV2.WinForm.BaseControls
         {
             get
             {
-                // Created lazily with ValidityState.Default, so the getter never returns null,
+                // Created lazily with ValidityState.Unknown, so the getter never returns null,
                 // even after null has been assigned.
                 if (_validity == null)
-                    _validity = new Recognition.ValidityContainer(Recognition.ValidityState.Default);
+                    _validity = new Recognition.ValidityContainer(Recognition.ValidityState.Unknown);
 
                 return _validity;
             }

@@ -72,7 +72,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
                             // SingleOrDefault throws if more than one supplier contact control
                             // links to the same field.
                             IContactControl contactControl = contactControls.SingleOrDefault(x =>
-                                x.AddressType == valreza.Learning.Domain.Entities.Addresses.AddressConnections.AddressType.Supplier &&
+                                x.AddressType == valreza.Learning.Domain.Entities.Addresses.AddressConnections.AddressType.Sender &&
                                 (x.LinkedField.InternalName == referenceFieldName || x.LinkedField.Name == referenceFieldName));
 
                             if (contactControl != null)

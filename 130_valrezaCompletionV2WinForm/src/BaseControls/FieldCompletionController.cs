@@ -102,7 +102,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
 
                     if (_validity == null)
                     {
-                        _validity = new ValidityContainer(ValidityState.Ok, ValiditySource.Manual);
+                        _validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Manual);
                     }
                 }
 
@@ -286,7 +286,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
             get
             {
                 // If RecognitionSource is not a valid value, we try to take it from the DocumentField
-                if ((int)_recognitionSource == -1 || _recognitionSource == RecognitionSource.NoSource)
+                if ((int)_recognitionSource == -1 || _recognitionSource == RecognitionSource.None)
                 {
                     if (DocumentField != null)
                     {
@@ -374,7 +374,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
             }
         }
 
-        public bool IsMandatory => Behavior == CompletionFieldBehavior.Necessary;
+        public bool IsMandatory => Behavior == CompletionFieldBehavior.MandatoryField;
 
         public Format DisplayFormat
         {
@@ -420,39 +420,39 @@ namespace valreza.CompletionV2.WinForm.BaseControls
             //wenn alles Angezeigt werden soll, nicht darken
             if (ShowAllTexts)
             {
-                return DarkStatus.NoDark;
+                return DarkStatus.Black;
             }
 
             if (DoctypeDisplaySettingForField == null)
-                return DarkStatus.NoDark;
+                return DarkStatus.Black;
 
             var sourceDisplaySettingsContainer = DoctypeDisplaySettingForField.SourceDisplaySettings;
             // Always-show for the recognition source wins over any state setting.
             var displaySourceSetting = sourceDisplaySettingsContainer[RecognitionSource];
             if (displaySourceSetting != null && displaySourceSetting.SettingValue.SourceSettingValue == ValueDisplaySourceSettingValue.Value.AlwaysShowValue)
-                return DarkStatus.HardDark;
+                return DarkStatus.Dark;
 
             var stateDisplaySettings = DoctypeDisplaySettingForField.StateDisplaySettings;
             var displayStateSetting = stateDisplaySettings[Validity.State];
             if (displayStateSetting == null)
-                return DarkStatus.NoDark;
+                return DarkStatus.Black;
 
             switch (displayStateSetting.SettingValue.StateSetting)
             {
-                case ValueDisplayStateSettingValue.Value.NeverShowValue:
-                    return DarkStatus.HardDark;
+                case ValueDisplayStateSettingValue.Value.DoNotShow:
+                    return DarkStatus.Dark;
 
                 case ValueDisplayStateSettingValue.Value.AlwaysShowValue:
                     return DarkStatus.SoftDark;
 
                 case ValueDisplayStateSettingValue.Value.HideValue:
-                    return DarkStatus.NoDark;
+                    return DarkStatus.Black;
 
-                case ValueDisplayStateSettingValue.Value.CorrectValue:
-                    return DarkStatus.NoDark;
+                case ValueDisplayStateSettingValue.Value.CorrectCompletion:
+                    return DarkStatus.Black;
 
                 default:
-                    return DarkStatus.NoDark;
+                    return DarkStatus.Black;
             }
         }
 
@@ -471,7 +471,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
             if (displayStateSetting == null)
                 return false;
 
-            return displayStateSetting.SettingValue.StateSetting == ValueDisplayStateSettingValue.Value.CorrectValue;
+            return displayStateSetting.SettingValue.StateSetting == ValueDisplayStateSettingValue.Value.CorrectCompletion;
         }
 
         public bool MustHighlight()
@@ -483,7 +483,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
             var stateDisplaySettings = DoctypeDisplaySettingForField.StateDisplaySettings;
             var validityState = Validity.State;
             // Ok is looked up under the CompletionFound setting.
-            var validityState1 = validityState == ValidityState.Ok ? ValidityState.CompletionFound : validityState;
+            var validityState1 = validityState == ValidityState.Safe ? ValidityState.Safe : validityState;
             var displayStateSetting = stateDisplaySettings[validityState1];
 
             if (displayStateSetting == null)
@@ -491,7 +491,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
 
             switch (displayStateSetting.SettingValue.StateSetting)
             {
-                case ValueDisplayStateSettingValue.Value.HighlightValue:
+                case ValueDisplayStateSettingValue.Value.HighlightOnly:
                 case ValueDisplayStateSettingValue.Value.HideValue:
                 case ValueDisplayStateSettingValue.Value.AlwaysShowValue:
                     return true;

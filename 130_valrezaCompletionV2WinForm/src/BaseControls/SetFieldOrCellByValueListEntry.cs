@@ -277,7 +277,7 @@ public class SetFieldOrCellByValueListEntry
                     {
                         if (!columnDisplaySettings.Any(x => x.ColumnName.Equals(receiverFieldToSet) && x.ReferenceTargetFieldName.Equals(receiverFieldToSet)))
                         {
-                            columnDisplaySettings.Add(new ColumnDisplaySettings(receiverFieldToSet, receiverFieldToSet, false, false, 0, ValueListColumnType.DisplayColumn, null)
+                            columnDisplaySettings.Add(new ColumnDisplaySettings(receiverFieldToSet, receiverFieldToSet, false, false, 0, ValueListColumnType.Text, null)
                             {
                                 ReferenceTargetFieldName = receiverFieldToSet
                             });

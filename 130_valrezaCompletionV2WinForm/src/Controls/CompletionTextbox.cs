@@ -28,7 +28,7 @@ namespace valreza.CompletionV2.WinForm.Controls
         private readonly TextBox _textBox = new TextBox { Dock = DockStyle.Fill };
         private readonly Label _prefixLabel = new Label { Dock = DockStyle.Left, AutoSize = true, Visible = false };
         private readonly IEventController _eventController;
-        private ValidityContainer _validity = new ValidityContainer(ValidityState.Neutral);
+        private ValidityContainer _validity = new ValidityContainer(ValidityState.Unknown);
         private bool _needsValidation;
         private List<string> _alternatives = new List<string>();
         private DocumentField _documentField;
@@ -62,7 +62,7 @@ namespace valreza.CompletionV2.WinForm.Controls
         public ErrorProvider ErrorProvider { get; private set; }
         public bool DocumentLoaded { get; set; }
         public CompletionFieldBehavior Behavior { get; set; }
-        public bool IsMandatory => Behavior == CompletionFieldBehavior.Mandatory;
+        public bool IsMandatory => Behavior == CompletionFieldBehavior.MandatoryField;
         public bool MustBeSafe => IsMandatory;
         public bool OcrSelectEnabled => AreInputControlsEnabled;
         public bool AreInputControlsEnabled => _textBox.Enabled;
@@ -213,7 +213,7 @@ namespace valreza.CompletionV2.WinForm.Controls
         public void Reset()
         {
             ResetData();
-            _validity = new ValidityContainer(ValidityState.Neutral);
+            _validity = new ValidityContainer(ValidityState.Unknown);
             DocumentLoaded = false;
         }
     }

@@ -207,7 +207,7 @@ namespace valreza.CompletionV2.WinForm.Controls
             CaptionLabel.Text = completionBehaviorContainer[(int)CompletionSession.Instance.ChosenDoctype.Id].DisplayName;
             // The caption is replaced before the visibility check, so a hidden field still carries
             // the doctype's display name.
-            Visible = Behavior != Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.Hidden;
+            Visible = Behavior != Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.HiddenField;
         }
 
         private void SelectDocumentInputType(DocumentInputType documentInputType)
@@ -223,7 +223,7 @@ namespace valreza.CompletionV2.WinForm.Controls
                 // Only a real direction clears the focus request; when the stored value is
                 // UNDEFINED the matching entry is still selected, but the control keeps asking for
                 // focus.
-                if (documentInputType != DocumentInputType.UNDEFINED)
+                if (documentInputType != DocumentInputType.Unknown)
                     _mustFocus = false;
 
                 cbField.SelectedItem = name;
@@ -254,7 +254,7 @@ namespace valreza.CompletionV2.WinForm.Controls
                 if (!string.IsNullOrEmpty(documentField?.Text))
                     return DocumentInputTypeExtension.FromString(documentField.Text);
             }
-            return DocumentInputType.UNDEFINED;
+            return DocumentInputType.Unknown;
         }
         #endregion IDocumentControl
 
@@ -272,14 +272,14 @@ namespace valreza.CompletionV2.WinForm.Controls
 
             // A hidden control never reports an error, so doctypes that hide the field are not
             // blocked by an empty direction.
-            if (documentInputType == DocumentInputType.UNDEFINED && Visible)
+            if (documentInputType == DocumentInputType.Unknown && Visible)
             {
                 validationError = TranslationService.Translate("Ein- oder Ausgangsdokument muss ausgewählt werden!");
                 SetValidSate(new ValidityContainer(ValidityState.Wrong, ValiditySource.FC_LookupValidator), validationError);
             }
             else
             {
-                SetValidSate(new ValidityContainer(ValidityState.Correct, ValiditySource.FC_LookupValidator), validationError);
+                SetValidSate(new ValidityContainer(ValidityState.Safe, ValiditySource.FC_LookupValidator), validationError);
             }
 
             return new ValidationResult(TranslationService.Translate("Dokumenteingangstyp"), MustBeSafe)
@@ -455,7 +455,7 @@ namespace valreza.CompletionV2.WinForm.Controls
         /// <returns></returns>
         private DocumentInputType GetSelectedDocumentInputType()
         {
-            var documentInputType = DocumentInputType.UNDEFINED;
+            var documentInputType = DocumentInputType.Unknown;
             // No selection maps to UNDEFINED; otherwise the displayed name is mapped back through
             // GetFromName.
             if (cbField.SelectedItem != null)
@@ -490,7 +490,7 @@ namespace valreza.CompletionV2.WinForm.Controls
         {
             // Any chosen direction counts as confirmed by the user, even when it was loaded from
             // the document rather than picked.
-            Validity = CompletionSession.Instance.DocumentInputType != DocumentInputType.UNDEFINED
+            Validity = CompletionSession.Instance.DocumentInputType != DocumentInputType.Unknown
                 ? ValidityContainer.SafeByUser
                 : ValidityContainer.WrongByCompletion;
         }

@@ -51,7 +51,7 @@ namespace valreza.CompletionV2.WinForm.LayoutContainer
             // txtInvoiceDate
             // 
             this.txtInvoiceDate.BackColor = System.Drawing.Color.Transparent;
-            this.txtInvoiceDate.Behavior = valreza.Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.Nothing;
+            this.txtInvoiceDate.Behavior = valreza.Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.None;
             this.txtInvoiceDate.Caption = "RG.-Datum:";
             this.txtInvoiceDate.FieldName = "InvoiceDate";
             this.txtInvoiceDate.Location = new System.Drawing.Point(11, 58);
@@ -67,7 +67,7 @@ namespace valreza.CompletionV2.WinForm.LayoutContainer
             // txtInvoiceNumber
             // 
             this.txtInvoiceNumber.BackColor = System.Drawing.Color.Transparent;
-            this.txtInvoiceNumber.Behavior = valreza.Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.Nothing;
+            this.txtInvoiceNumber.Behavior = valreza.Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.None;
             this.txtInvoiceNumber.Caption = "RG-Nr:";
             this.txtInvoiceNumber.FieldName = "InvoiceNo";
             this.txtInvoiceNumber.Location = new System.Drawing.Point(11, 24);
@@ -83,7 +83,7 @@ namespace valreza.CompletionV2.WinForm.LayoutContainer
             // txtPoNumber
             // 
             this.txtPoNumber.BackColor = System.Drawing.Color.Transparent;
-            this.txtPoNumber.Behavior = valreza.Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.Nothing;
+            this.txtPoNumber.Behavior = valreza.Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.None;
             this.txtPoNumber.Caption = "BestellNo";
             this.txtPoNumber.FieldName = "PoNumber";
             this.txtPoNumber.Location = new System.Drawing.Point(11, 92);

@@ -45,7 +45,7 @@ namespace valreza.CompletionV2.WinForm.LayoutContainer
             // txtGross
             // 
             this.txtGross.BackColor = System.Drawing.Color.Transparent;
-            this.txtGross.Behavior = valreza.Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.Nothing;
+            this.txtGross.Behavior = valreza.Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.None;
             this.txtGross.Caption = "Endbetrag:";
             this.txtGross.FieldName = null;
             this.txtGross.Location = new System.Drawing.Point(7, 94);
@@ -71,7 +71,7 @@ namespace valreza.CompletionV2.WinForm.LayoutContainer
             // txtVat1
             // 
             this.txtVat1.BackColor = System.Drawing.Color.Transparent;
-            this.txtVat1.Behavior = valreza.Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.Nothing;
+            this.txtVat1.Behavior = valreza.Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.None;
             this.txtVat1.Caption = "Ust. Betrag 1:";
             this.txtVat1.FieldName = null;
             this.txtVat1.Location = new System.Drawing.Point(296, 26);
@@ -87,7 +87,7 @@ namespace valreza.CompletionV2.WinForm.LayoutContainer
             // txtNetCash1
             // 
             this.txtNetCash1.BackColor = System.Drawing.Color.Transparent;
-            this.txtNetCash1.Behavior = valreza.Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.Nothing;
+            this.txtNetCash1.Behavior = valreza.Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.None;
             this.txtNetCash1.Caption = "Netto Betrag 1:";
             this.txtNetCash1.FieldName = null;
             this.txtNetCash1.Location = new System.Drawing.Point(7, 26);
@@ -143,7 +143,7 @@ namespace valreza.CompletionV2.WinForm.LayoutContainer
             // txtVat2
             // 
             this.txtVat2.BackColor = System.Drawing.Color.Transparent;
-            this.txtVat2.Behavior = valreza.Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.Nothing;
+            this.txtVat2.Behavior = valreza.Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.None;
             this.txtVat2.Caption = "Ust. Betrag 2:";
             this.txtVat2.FieldName = null;
             this.txtVat2.Location = new System.Drawing.Point(296, 60);
@@ -160,7 +160,7 @@ namespace valreza.CompletionV2.WinForm.LayoutContainer
             // txtNetCash2
             // 
             this.txtNetCash2.BackColor = System.Drawing.Color.Transparent;
-            this.txtNetCash2.Behavior = valreza.Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.Nothing;
+            this.txtNetCash2.Behavior = valreza.Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.None;
             this.txtNetCash2.Caption = "Netto Betrag 2:";
             this.txtNetCash2.FieldName = null;
             this.txtNetCash2.Location = new System.Drawing.Point(7, 60);

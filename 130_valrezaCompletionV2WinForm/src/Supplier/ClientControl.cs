@@ -674,7 +674,7 @@ namespace valreza.CompletionV2.WinForm.Supplier
         public bool ShouldBeSelected()
         {
             return (!Validity.IsSafe() &&
-                    (Behavior == CompletionFieldBehavior.Mandatory || Behavior == CompletionFieldBehavior.Optional));
+                    (Behavior == CompletionFieldBehavior.MandatoryField || Behavior == CompletionFieldBehavior.OptionalField));
         }
 
         public bool FocusInputControl()

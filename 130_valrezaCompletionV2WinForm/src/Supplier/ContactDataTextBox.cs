@@ -153,7 +153,7 @@ namespace valreza.CompletionV2.WinForm.Supplier
                     {
                         // An IBAN that was never recognized is reported as missing, not as
                         // different.
-                        if (documentField.RecognitionSource == RecognitionSource.NONE)
+                        if (documentField.RecognitionSource == RecognitionSource.None)
                         {
                             MessageBoxAdapter.Show("IBAN wurde nicht erkannt!");
                             BackColor = ColorsForCompletion.Wrong;
@@ -342,7 +342,7 @@ namespace valreza.CompletionV2.WinForm.Supplier
                 {
                     // A field value without a recognition source only counts when alternatives
                     // have values.
-                    if ((documentField != null && !string.IsNullOrWhiteSpace(documentField.Text) && documentField.RecognitionSource != valreza.CaptureThis.Common.Recognition.RecognitionSource.NONE) || alternativesHaveValues)
+                    if ((documentField != null && !string.IsNullOrWhiteSpace(documentField.Text) && documentField.RecognitionSource != valreza.CaptureThis.Common.Recognition.RecognitionSource.None) || alternativesHaveValues)
                     {
                         if (this.RecEqualsDatabaseValue(documentField, _textFromDatabase)
                             || (alternativesHaveValues && alternatives.Any(documentField1 => RecEqualsDatabaseValue(documentField1, _textFromDatabase))))
@@ -445,7 +445,7 @@ namespace valreza.CompletionV2.WinForm.Supplier
         {
             if (documentField == null) return false;
             // Unrecognized fields never count as matching the database.
-            if (documentField.RecognitionSource == RecognitionSource.NONE) return false;
+            if (documentField.RecognitionSource == RecognitionSource.None) return false;
 
             string fieldName = documentField.FieldName;
             string textFromRec = documentField.Text;

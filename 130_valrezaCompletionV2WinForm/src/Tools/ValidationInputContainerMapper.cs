@@ -257,7 +257,7 @@ namespace valreza.CompletionV2.WinForm.Tools
                         IAddressService _adressService = Kernel.Instance.Get<IAddressService>();
                         AddressMapping firstMapping =
                             _adressService
-                                .GetAddressMappingsByClientAndType(supNo, _input.ClientId, CompletionSession.Instance.ChosenProfile.Id, AddressType.Supplier);
+                                .GetAddressMappingsByClientAndType(supNo, _input.ClientId, CompletionSession.Instance.ChosenProfile.Id, AddressType.Sender);
 
                         if (firstMapping != null)
                         {

@@ -335,7 +335,7 @@ namespace valreza.CompletionV2.WinForm.Validations
             {
                 var addressService = valreza.AF.Common.IoC_Kernel.Kernel.Instance.Get<IAddressService>();
                 var clientId = CompletionSession.Instance.ClientId;
-                AddressConfig addressConfig = addressService.GetAddressConfig(clientId, AddressType.Creditor);
+                AddressConfig addressConfig = addressService.GetAddressConfig(clientId, AddressType.Sender);
 
                 // Without a creditor address config nothing is written, so fields from an earlier
                 // run stay as they were.
@@ -345,7 +345,7 @@ namespace valreza.CompletionV2.WinForm.Validations
                 var contactService = valreza.AF.Common.IoC_Kernel.Kernel.Instance.Get<IContactService>();
                 Profile profile = CompletionSession.Instance.ChosenProfile;
 
-                ContactContainer contactContainer = contactService.GetContact(clientId, AddressType.Creditor, profile.Id, addressConfig.Data, supplierNumber);
+                ContactContainer contactContainer = contactService.GetContact(clientId, AddressType.Sender, profile.Id, addressConfig.Data, supplierNumber);
 
                 string senderTaxId = string.Empty;
                 string senderVatId = string.Empty;

@@ -147,8 +147,8 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             // depend only on the list.
             foreach (var loadRow in IoC_Kernel.Kernel.Instance.Get<IValueListServiceTemp>().LoadRows(list, ValueListRow.ValueListRowGroupLoadType.AllRowsMultidimensional))
             {
-                var codeColumn = list.ValueListDescription.GetByColumnType(Learning.Domain.ValueObjects.ValueLists.ValueListColumnType.Code);
-                var searchPatternColumn = list.ValueListDescription.GetByColumnType(Learning.Domain.ValueObjects.ValueLists.ValueListColumnType.SearchPattern);
+                var codeColumn = list.ValueListDescription.GetByColumnType(Learning.Domain.ValueObjects.ValueLists.ValueListColumnType.Key);
+                var searchPatternColumn = list.ValueListDescription.GetByColumnType(Learning.Domain.ValueObjects.ValueLists.ValueListColumnType.SearchText);
 
                 int codeColIndex = list.GetColumnIndex(codeColumn.ColumnName);
                 int searchPatternColIndex = list.GetColumnIndex(searchPatternColumn.ColumnName);
@@ -370,7 +370,7 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
                 var row = valueList != null && format.ValueListRowId > 0 ? IoC_Kernel.Kernel.Instance.Get<IValueListServiceTemp>().GetValueListRowById(format.ValueListRowId, valueList) : null;
                 if (row != null)
                 {
-                    var valueColumn = valueList.ValueListDescription.GetByColumnType(Learning.Domain.ValueObjects.ValueLists.ValueListColumnType.Code);
+                    var valueColumn = valueList.ValueListDescription.GetByColumnType(Learning.Domain.ValueObjects.ValueLists.ValueListColumnType.Key);
                     int valueColIndex = valueList.GetColumnIndex(valueColumn.ColumnName);
 
                     // The unit code is appended directly, with no space, after the validated

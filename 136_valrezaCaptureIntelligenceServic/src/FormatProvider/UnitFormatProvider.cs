@@ -76,8 +76,8 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             {
                 // Name and synonym columns are looked up once per row, and GetColumnIndex throws
                 // if either column is missing from the list, so a list needs both.
-                var name = list.ValueListDescription.GetByColumnType(ValueListColumnType.Name);
-                var synonym = list.ValueListDescription.GetByColumnType(ValueListColumnType.Synonym);
+                var name = list.ValueListDescription.GetByColumnType(ValueListColumnType.Text);
+                var synonym = list.ValueListDescription.GetByColumnType(ValueListColumnType.Synonyms);
 
                 var pk = list.GetColumnIndex(name.ColumnName, silent: false);
                 var sk = list.GetColumnIndex(synonym.ColumnName, silent: false);
@@ -179,7 +179,7 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
 
             if (row != null)
             {
-                var name = list.ValueListDescription.GetByColumnType(ValueListColumnType.Name);
+                var name = list.ValueListDescription.GetByColumnType(ValueListColumnType.Text);
                 var pk = list.GetColumnIndex(name.ColumnName, silent: false);
                 final += row.Values[pk]?.ToString();
             }

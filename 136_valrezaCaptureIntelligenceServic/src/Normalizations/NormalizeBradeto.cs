@@ -144,9 +144,9 @@ namespace valreza.CaptureIntelligence.Services.Normalizations
                   // 50. A line quantity of zero throws DivideByZeroException; an unparsable one
                   // yields null, which is written out as empty text.
                   decimal? f = to / (q / lohnmenge);
-                  string st = f.Round(2, RoundingMode.AwayFromZero).ToString(); ;
+                  string st = f.Round(2, RoundingMode.Mercantile).ToString(); ;
                   decimal? newQ = f / lohnmenge;
-                  string st2 = newQ.Round(2, RoundingMode.AwayFromZero).ToString(); ;
+                  string st2 = newQ.Round(2, RoundingMode.Mercantile).ToString(); ;
                   LineItemDataCell unit = LineItemExtensions.CreateDataCell(st2, lohn.Page, RecognitionType.Cell, lohn.DataTable.RecognitionSource, unitColumn.Name, unitColumn.Id);
                   LineItemDataCell total2 = LineItemExtensions.CreateDataCell(st, lohn.Page, RecognitionType.Cell, lohn.DataTable.RecognitionSource, totColumn.Name, totColumn.Id);
                   // The true argument lets the new cells replace any recognised total and unit
@@ -208,7 +208,7 @@ namespace valreza.CaptureIntelligence.Services.Normalizations
                   decimal? f = u * lohnmenge;
 
                   // Wir setzen Summe
-                  f = f.Round(2, RoundingMode.AwayFromZero);
+                  f = f.Round(2, RoundingMode.Mercantile);
                   string st = f.ToString();
                   LineItemDataCell total2 = LineItemExtensions.CreateDataCell(st, lohn[schluesselColumn.Name].Page, RecognitionType.Cell, lohn.DataTable.RecognitionSource, totColumn.Name, totColumn.Id);
                   lohn.AddDataCell(totColumn.Name, total2, true);

@@ -157,7 +157,7 @@ namespace valreza.CaptureIntelligence.Services.Validations
                     {
                         if (!isOk)
                         {
-                            if (br != null && br.Validity.State == ValidityState.Validated)
+                            if (br != null && br.Validity.State == ValidityState.Safe)
                             {
                                 value = br.Text.ConvertAmount(ci);
 
@@ -168,7 +168,7 @@ namespace valreza.CaptureIntelligence.Services.Validations
                                     if (discount != 0)
                                     {
                                         if (discountResult != null)
-                                            discountResult.Validity = new ValidityContainer(ValidityState.Validated, ValiditySource.Internal, MatchingValidity.NoMatching);
+                                            discountResult.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Internal, MatchingValidity.None);
                                     }
 
                                     if (!isOk)
@@ -187,7 +187,7 @@ namespace valreza.CaptureIntelligence.Services.Validations
                     {
                         foreach (LineItemDataCell cell in column)
                         {
-                            cell.Validity = new ValidityContainer(ValidityState.Validated, ValiditySource.Internal, MatchingValidity.NoMatching);
+                            cell.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Internal, MatchingValidity.None);
                         }
                     }
                 }

@@ -137,19 +137,19 @@ namespace valreza.CaptureIntelligence.Services.Validations
                     // Valid.
                     if ((netto.Value * 1.19m).IsSimilar(brutto.Value, 0.01m))
                     {
-                        validityState = ValidityState.ContentConfirmed;
+                        validityState = ValidityState.Safe;
                     }
                     else if ((netto.Value * 1.07m).IsSimilar(brutto.Value, 0.01m))
                     {
-                        validityState = ValidityState.ContentConfirmed;
+                        validityState = ValidityState.Safe;
                     }
                     else if (brutto == netto && mwst == 0)
                     {
-                        validityState = ValidityState.ContentConfirmed;
+                        validityState = ValidityState.Safe;
                     }
                     else if ((netto.Value * 1.076m).IsSimilar(brutto.Value, 0.03m))
                     {
-                        validityState = ValidityState.ContentConfirmed;
+                        validityState = ValidityState.Safe;
                     }
 
                     _brutto.Validity = new ValidityContainer(validityState, ValiditySource.CaptureIntelligence);
@@ -177,11 +177,11 @@ namespace valreza.CaptureIntelligence.Services.Validations
 
                         if (nettoMwst.IsSimilar(mwst, 0.01m) && netto2Mwst.IsSimilar(mwst2, 0.01m))
                         {
-                            _brutto.Validity = new ValidityContainer(ValidityState.ContentConfirmed, ValiditySource.CaptureIntelligence);
-                            _netto.Validity = new ValidityContainer(ValidityState.ContentConfirmed, ValiditySource.CaptureIntelligence);
-                            _mwst.Validity = new ValidityContainer(ValidityState.ContentConfirmed, ValiditySource.CaptureIntelligence);
-                            _netto2.Validity = new ValidityContainer(ValidityState.ContentConfirmed, ValiditySource.CaptureIntelligence);
-                            _mwst2.Validity = new ValidityContainer(ValidityState.ContentConfirmed, ValiditySource.CaptureIntelligence);
+                            _brutto.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.CaptureIntelligence);
+                            _netto.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.CaptureIntelligence);
+                            _mwst.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.CaptureIntelligence);
+                            _netto2.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.CaptureIntelligence);
+                            _mwst2.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.CaptureIntelligence);
 
                             // Returning stops later pairings from being tried once one has
                             // matched.
@@ -193,11 +193,11 @@ namespace valreza.CaptureIntelligence.Services.Validations
 
                         if (nettoMwst.IsSimilar(mwst, 0.01m) && netto2Mwst.IsSimilar(mwst2, 0.01m))
                         {
-                            _brutto.Validity = new ValidityContainer(ValidityState.ContentConfirmed, ValiditySource.CaptureIntelligence);
-                            _netto.Validity = new ValidityContainer(ValidityState.ContentConfirmed, ValiditySource.CaptureIntelligence);
-                            _mwst.Validity = new ValidityContainer(ValidityState.ContentConfirmed, ValiditySource.CaptureIntelligence);
-                            _netto2.Validity = new ValidityContainer(ValidityState.ContentConfirmed, ValiditySource.CaptureIntelligence);
-                            _mwst2.Validity = new ValidityContainer(ValidityState.ContentConfirmed, ValiditySource.CaptureIntelligence);
+                            _brutto.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.CaptureIntelligence);
+                            _netto.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.CaptureIntelligence);
+                            _mwst.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.CaptureIntelligence);
+                            _netto2.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.CaptureIntelligence);
+                            _mwst2.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.CaptureIntelligence);
 
                             return;
                         }
@@ -207,11 +207,11 @@ namespace valreza.CaptureIntelligence.Services.Validations
 
                         if (nettoMwst.IsSimilar(mwst, 0.01m) && netto2Mwst.IsSimilar(mwst2, 0.01m))
                         {
-                            _brutto.Validity = new ValidityContainer(ValidityState.ContentConfirmed, ValiditySource.CaptureIntelligence);
-                            _netto.Validity = new ValidityContainer(ValidityState.ContentConfirmed, ValiditySource.CaptureIntelligence);
-                            _mwst.Validity = new ValidityContainer(ValidityState.ContentConfirmed, ValiditySource.CaptureIntelligence);
-                            _netto2.Validity = new ValidityContainer(ValidityState.ContentConfirmed, ValiditySource.CaptureIntelligence);
-                            _mwst2.Validity = new ValidityContainer(ValidityState.ContentConfirmed, ValiditySource.CaptureIntelligence);
+                            _brutto.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.CaptureIntelligence);
+                            _netto.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.CaptureIntelligence);
+                            _mwst.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.CaptureIntelligence);
+                            _netto2.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.CaptureIntelligence);
+                            _mwst2.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.CaptureIntelligence);
 
                             return;
                         }
@@ -221,11 +221,11 @@ namespace valreza.CaptureIntelligence.Services.Validations
 
                         if (nettoMwst.IsSimilar(mwst, 0.01m) && netto2Mwst.IsSimilar(mwst2, 0.01m))
                         {
-                            _brutto.Validity = new ValidityContainer(ValidityState.ContentConfirmed, ValiditySource.CaptureIntelligence);
-                            _netto.Validity = new ValidityContainer(ValidityState.ContentConfirmed, ValiditySource.CaptureIntelligence);
-                            _mwst.Validity = new ValidityContainer(ValidityState.ContentConfirmed, ValiditySource.CaptureIntelligence);
-                            _netto2.Validity = new ValidityContainer(ValidityState.ContentConfirmed, ValiditySource.CaptureIntelligence);
-                            _mwst2.Validity = new ValidityContainer(ValidityState.ContentConfirmed, ValiditySource.CaptureIntelligence);
+                            _brutto.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.CaptureIntelligence);
+                            _netto.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.CaptureIntelligence);
+                            _mwst.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.CaptureIntelligence);
+                            _netto2.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.CaptureIntelligence);
+                            _mwst2.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.CaptureIntelligence);
                         }
                     }
                 }
@@ -411,7 +411,7 @@ namespace valreza.CaptureIntelligence.Services.Validations
 
             if (_table != null)
             {
-                container.RecognizedLineItems = CiClassBase.Document.GetPossibleTable(_table.Id, RecognitionSource.User);
+                container.RecognizedLineItems = CiClassBase.Document.GetPossibleTable(_table.Id, RecognitionSource.InputScreen);
             }
 
             if (container.RecognizedLineItems != null)
@@ -460,7 +460,7 @@ namespace valreza.CaptureIntelligence.Services.Validations
             // service.
             foreach (RecognitionResult result in container.SafeResults)
             {
-                result.Validity = new ValidityContainer(ValidityState.ContentConfirmed, ValiditySource.CaptureIntelligence);
+                result.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.CaptureIntelligence);
                 Field field = Kernel.Instance.Get<IFieldService>().GetField(result.FieldId);
                 CiClassBase.Document.AddFinalResult(field, result);
             }
@@ -469,7 +469,7 @@ namespace valreza.CaptureIntelligence.Services.Validations
             // not one by one.
             foreach (RecognitionResult result in container.SafeCellResults)
             {
-                result.Validity = new ValidityContainer(ValidityState.ContentConfirmed, ValiditySource.CaptureIntelligence);
+                result.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.CaptureIntelligence);
             }
 
             // The table of the winning container replaces the final table, even when few of its

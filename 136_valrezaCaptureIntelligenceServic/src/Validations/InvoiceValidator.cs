@@ -46,7 +46,7 @@ namespace valreza.CaptureIntelligence.Services.Validations
         public ValidationResultContainer Validate(InvoiceValidationContainer validationContainer)
         {
             return this.Validate(validationContainer, null, null, null, null, null, null,
-                null, null, false, DocumentInputType.Undefined, null);
+                null, null, false, DocumentInputType.Unknown, null);
         }
 
         /// <summary>
@@ -456,7 +456,7 @@ namespace valreza.CaptureIntelligence.Services.Validations
                                     {
                                         if (item.AttachedAmounts.Contains((decimal)netColumnCell.InternalValue))
                                         {
-                                            row.AddDataCell(lineItemTaxRateColumn.Name, taxVal, null, Rectangle.Empty, Rectangle.Empty, new ValidityContainer(ValidityState.Invisible, ValiditySource.Heuristic, MatchingValidity.NotValidated, null), netColumnCell.Page, true, table.RecognitionSource);
+                                            row.AddDataCell(lineItemTaxRateColumn.Name, taxVal, null, Rectangle.Empty, Rectangle.Empty, new ValidityContainer(ValidityState.Invisible, ValiditySource.Heuristic, MatchingValidity.Unknown, null), netColumnCell.Page, true, table.RecognitionSource);
                                             var orgTaxRateCell = row[lineItemTaxRateColumn.Name];
                                             orgTaxRateCell.InternalValue = taxValToEdit;
                                         }
@@ -529,7 +529,7 @@ namespace valreza.CaptureIntelligence.Services.Validations
                                         Rectangle grossResultRegion = validationContainer.GrossResult != null && ret.SafeResults.Contains(validationContainer.GrossResult) ? validationContainer.GrossResult.Region : Rectangle.Empty;
                                         if (brutColumnCell == null)
                                         {
-                                            row.AddDataCell(brutColumn.Name, grossValue.Value.ToString(DecimalFormat), null, Rectangle.Empty, Rectangle.Empty, new ValidityContainer(ValidityState.Invisible, ValiditySource.Heuristic, MatchingValidity.NotValidated), netColumnCell.Page, true, table.RecognitionSource);
+                                            row.AddDataCell(brutColumn.Name, grossValue.Value.ToString(DecimalFormat), null, Rectangle.Empty, Rectangle.Empty, new ValidityContainer(ValidityState.Invisible, ValiditySource.Heuristic, MatchingValidity.Unknown), netColumnCell.Page, true, table.RecognitionSource);
                                             brutColumnCell = row[brutColumn.Name];
                                         }
                                         brutColumnCell.Region = grossResultRegion;
@@ -603,12 +603,12 @@ namespace valreza.CaptureIntelligence.Services.Validations
                             }
 
                             if (isRightInvoice)
-                                row.AddDataCell(debitAndCreditSignColumn.Name, invoiceCode, null, Rectangle.Empty, Rectangle.Empty, new ValidityContainer(ValidityState.Invisible, ValiditySource.Heuristic, MatchingValidity.NotValidated), -1, true, RecognitionSource.FromSystem);
+                                row.AddDataCell(debitAndCreditSignColumn.Name, invoiceCode, null, Rectangle.Empty, Rectangle.Empty, new ValidityContainer(ValidityState.Invisible, ValiditySource.Heuristic, MatchingValidity.Unknown), -1, true, RecognitionSource.FromSystem);
                             else
-                                row.AddDataCell(debitAndCreditSignColumn.Name, creditCode, null, Rectangle.Empty, Rectangle.Empty, new ValidityContainer(ValidityState.Invisible, ValiditySource.Heuristic, MatchingValidity.NotValidated), -1, true, RecognitionSource.FromSystem);
+                                row.AddDataCell(debitAndCreditSignColumn.Name, creditCode, null, Rectangle.Empty, Rectangle.Empty, new ValidityContainer(ValidityState.Invisible, ValiditySource.Heuristic, MatchingValidity.Unknown), -1, true, RecognitionSource.FromSystem);
                         } else
                         {
-                            row.AddDataCell(debitAndCreditSignColumn.Name, invoiceCode, null, Rectangle.Empty, Rectangle.Empty, new ValidityContainer(ValidityState.Invisible, ValiditySource.Heuristic, MatchingValidity.NotValidated), -1, true, RecognitionSource.FromSystem);
+                            row.AddDataCell(debitAndCreditSignColumn.Name, invoiceCode, null, Rectangle.Empty, Rectangle.Empty, new ValidityContainer(ValidityState.Invisible, ValiditySource.Heuristic, MatchingValidity.Unknown), -1, true, RecognitionSource.FromSystem);
                         }
                     }
 
@@ -654,7 +654,7 @@ namespace valreza.CaptureIntelligence.Services.Validations
 
                 if (valueList.ValueListDescription != null)
                 {
-                    ValueListColumnDescription desc = valueList.ValueListDescription.ValueListColumnDescriptions.FirstOrDefault(c => c.ValueListColumnType == ValueListColumnType.IntegerValue);
+                    ValueListColumnDescription desc = valueList.ValueListDescription.ValueListColumnDescriptions.FirstOrDefault(c => c.ValueListColumnType == ValueListColumnType.Value);
                     if (desc != null)
                     {
                         int valueListIndex = valueList.GetColumnIndex(desc.ColumnName);
@@ -746,7 +746,7 @@ namespace valreza.CaptureIntelligence.Services.Validations
 
             if (table.Columns[netColumn.Name] == null)
                 table.Columns.Add(netColumn.Name, netColumn.InternalName, netColumn.FieldTypes.Select(x => x.InternalName), netColumn.Id);
-            newRow.AddDataCell(netColumn.Name, net1.Value.ToString(DecimalFormat), null, netResult != null ? netResult.Region : Rectangle.Empty, netResult != null ? netResult.Region : Rectangle.Empty, new ValidityContainer(ValidityState.Invisible, ValiditySource.Heuristic, MatchingValidity.NotValidated), netResult != null ? netResult.Page : -1, true, RecognitionSource.FromSystem);
+            newRow.AddDataCell(netColumn.Name, net1.Value.ToString(DecimalFormat), null, netResult != null ? netResult.Region : Rectangle.Empty, netResult != null ? netResult.Region : Rectangle.Empty, new ValidityContainer(ValidityState.Invisible, ValiditySource.Heuristic, MatchingValidity.Unknown), netResult != null ? netResult.Page : -1, true, RecognitionSource.FromSystem);
             // AddDataCell sets only the text, so the numeric value is assigned afterwards. The
             // later sums and the debit/credit check read InternalValue.
             var repairedRow = newRow[netColumn.Name];
@@ -754,7 +754,7 @@ namespace valreza.CaptureIntelligence.Services.Validations
 
             if (table.Columns[lineItemTaxRateColumn.Name] == null)
                 table.Columns.Add(lineItemTaxRateColumn.Name, lineItemTaxRateColumn.InternalName, lineItemTaxRateColumn.FieldTypes.Select(x => x.InternalName), lineItemTaxRateColumn.Id);
-            newRow.AddDataCell(lineItemTaxRateColumn.Name, taxRate1.ToString(), null, Rectangle.Empty, Rectangle.Empty, new ValidityContainer(ValidityState.Invisible, ValiditySource.Heuristic, MatchingValidity.NotValidated), 1, true, RecognitionSource.FromSystem);
+            newRow.AddDataCell(lineItemTaxRateColumn.Name, taxRate1.ToString(), null, Rectangle.Empty, Rectangle.Empty, new ValidityContainer(ValidityState.Invisible, ValiditySource.Heuristic, MatchingValidity.Unknown), 1, true, RecognitionSource.FromSystem);
             repairedRow = newRow[lineItemTaxRateColumn.Name];
             repairedRow.InternalValue = taxRate1;
 
@@ -765,10 +765,10 @@ namespace valreza.CaptureIntelligence.Services.Validations
                 bool isValid = grossResult != null && ((decimal)grossResult.InternalValue).IsSimilar((net1 + vat1).Value, (decimal)0.02);
                 if (table.Columns[brutColumn.Name] == null)
                     table.Columns.Add(brutColumn.Name, brutColumn.InternalName, brutColumn.FieldTypes.Select(x => x.InternalName), brutColumn.Id);
-                newRow.AddDataCell(brutColumn.Name, (net1 + vat1).Value.ToString(DecimalFormat), null, isValid ? grossResult.Region : Rectangle.Empty, isValid ? grossResult.Region : Rectangle.Empty, new ValidityContainer(ValidityState.Invisible, ValiditySource.Heuristic, MatchingValidity.NotValidated), isValid ? grossResult.Page : -1, true, RecognitionSource.FromSystem);
+                newRow.AddDataCell(brutColumn.Name, (net1 + vat1).Value.ToString(DecimalFormat), null, isValid ? grossResult.Region : Rectangle.Empty, isValid ? grossResult.Region : Rectangle.Empty, new ValidityContainer(ValidityState.Invisible, ValiditySource.Heuristic, MatchingValidity.Unknown), isValid ? grossResult.Page : -1, true, RecognitionSource.FromSystem);
                 repairedRow = newRow[brutColumn.Name];
                 repairedRow.InternalValue = net1 + vat1;
-                repairedRow.Validity = new ValidityContainer(ValidityState.Invisible, ValiditySource.Heuristic, MatchingValidity.NotValidated);
+                repairedRow.Validity = new ValidityContainer(ValidityState.Invisible, ValiditySource.Heuristic, MatchingValidity.Unknown);
             }
         }
 

@@ -151,13 +151,13 @@ namespace valreza.CaptureIntelligence.Services.Validations
 
                 // -------------------------
                 // Normal Total Price and Total Price are similar: normalTotalPrice =E= totalPrice
-                if (normalTotalPrice.Round(2, RoundingMode.ToPositiveInfinity).IsSimilar(totalPrice, new decimal(0.02))
+                if (normalTotalPrice.Round(2, RoundingMode.Up).IsSimilar(totalPrice, new decimal(0.02))
                     || normalTotalPrice.Round(2, RoundingMode.Normal) == totalPrice)
                 {
                     SetCellsToValid(item, unitPrice, totalPrice, quantity, discount.Value, totalPriceCell, unitPriceCell, quantityCell, null, validCells);
                 }
 				// Normal Total Price per 100 and Total Price are similar: normalTotalPrice / 100 =E= totalPrice
-                else if ((normalTotalPrice / 100).Round(2, RoundingMode.ToPositiveInfinity) == totalPrice
+                else if ((normalTotalPrice / 100).Round(2, RoundingMode.Up) == totalPrice
                     || (normalTotalPrice / 100).Round(2, RoundingMode.Normal) == totalPrice)
                 {
                     // Only reached when the product is 100 times the total. A quantity text of
@@ -166,26 +166,26 @@ namespace valreza.CaptureIntelligence.Services.Validations
                     // instead. If neither holds, nothing is marked valid.
                     if (Regex.IsMatch(quantityCell.Text, @"^\d\.?\d{3}"))
                     {
-                        SetCellsToValid(item, unitPrice, totalPrice, (quantity / 100).Round(2, RoundingMode.ToNegativeInfinity), discount.Value, totalPriceCell, unitPriceCell, quantityCell, null, validCells);          
+                        SetCellsToValid(item, unitPrice, totalPrice, (quantity / 100).Round(2, RoundingMode.Down), discount.Value, totalPriceCell, unitPriceCell, quantityCell, null, validCells);          
                     }
                     else if (unitPrice > 100 && quantity < 100)
                     {
-                        SetCellsToValid(item, (unitPrice / 100).Round(2, RoundingMode.ToNegativeInfinity), totalPrice, quantity, discount.Value, totalPriceCell, unitPriceCell, quantityCell, null, validCells);
+                        SetCellsToValid(item, (unitPrice / 100).Round(2, RoundingMode.Down), totalPrice, quantity, discount.Value, totalPriceCell, unitPriceCell, quantityCell, null, validCells);
                     }
                 }
 				// Normal Total Price per 1000 and Total Price are similar: normalTotalPrice / 1000 =E= totalPrice
-                else if ((normalTotalPrice / 1000).Round(2, RoundingMode.ToPositiveInfinity) == totalPrice)
+                else if ((normalTotalPrice / 1000).Round(2, RoundingMode.Up) == totalPrice)
                 {
                     // Same as the factor-100 case, but the pattern allows one or two leading
                     // digits, so "12.000" becomes 12.000 after dividing by 1000 and keeping three
                     // decimals.
                     if (Regex.IsMatch(quantityCell.Text, @"^\d{1,2}\.?\d{3}"))
                     {
-                        SetCellsToValid(item, unitPrice, totalPrice, (quantity / 1000).Round(3, RoundingMode.ToNegativeInfinity), discount.Value, totalPriceCell, unitPriceCell, quantityCell, null, validCells);
+                        SetCellsToValid(item, unitPrice, totalPrice, (quantity / 1000).Round(3, RoundingMode.Down), discount.Value, totalPriceCell, unitPriceCell, quantityCell, null, validCells);
                     }
                     else if (unitPrice > 1000 && quantity < 1000)
                     {
-                        SetCellsToValid(item, (unitPrice / 1000).Round(3, RoundingMode.ToNegativeInfinity), totalPrice, quantity, discount.Value, totalPriceCell, unitPriceCell, quantityCell, null, validCells);
+                        SetCellsToValid(item, (unitPrice / 1000).Round(3, RoundingMode.Down), totalPrice, quantity, discount.Value, totalPriceCell, unitPriceCell, quantityCell, null, validCells);
                     }
                 }
                 // Normal Total Price per 1000 and Total Price are similar: normalTotalPrice / 1000 =E= totalPrice
@@ -193,11 +193,11 @@ namespace valreza.CaptureIntelligence.Services.Validations
 				{
 					if (Regex.IsMatch(quantityCell.Text, @"^\d{1,2}\.?\d{3}"))
 					{
-						SetCellsToValid(item, unitPrice, totalPrice, (quantity / 1000).Round(3, RoundingMode.ToNegativeInfinity), discount.Value, totalPriceCell, unitPriceCell, quantityCell, null, validCells);
+						SetCellsToValid(item, unitPrice, totalPrice, (quantity / 1000).Round(3, RoundingMode.Down), discount.Value, totalPriceCell, unitPriceCell, quantityCell, null, validCells);
 					}
 					else if (unitPrice > 1000 && quantity < 1000)
 					{
-						SetCellsToValid(item, (unitPrice / 1000).Round(3, RoundingMode.ToNegativeInfinity), totalPrice, quantity, discount.Value, totalPriceCell, unitPriceCell, quantityCell, null, validCells);
+						SetCellsToValid(item, (unitPrice / 1000).Round(3, RoundingMode.Down), totalPrice, quantity, discount.Value, totalPriceCell, unitPriceCell, quantityCell, null, validCells);
 					}
 				}
                 // -------------------------
@@ -206,20 +206,20 @@ namespace valreza.CaptureIntelligence.Services.Validations
                 {
                     // The discounted comparison accepts a difference of 0.05, wider than the 0.01
                     // used for the scaled cases below.
-                    if (discountedTotalPrice.Round(2, RoundingMode.ToPositiveInfinity).IsSimilar(totalPrice, new decimal(0.05)) || discountedTotalPrice.Round(2, RoundingMode.Normal).IsSimilar(totalPrice, new decimal(0.05)))
+                    if (discountedTotalPrice.Round(2, RoundingMode.Up).IsSimilar(totalPrice, new decimal(0.05)) || discountedTotalPrice.Round(2, RoundingMode.Normal).IsSimilar(totalPrice, new decimal(0.05)))
 					{
 						SetCellsToValid(item, unitPrice, totalPrice, quantity, Math.Abs(discount.Value), totalPriceCell, unitPriceCell, quantityCell, discountCell, validCells);
 					}
                     // Discounted Total Price per 100 and Total Price are similar: discountedTotalPrice / 100 =E= totalPrice
-                    else if ((discountedTotalPrice / 100).Round(2, RoundingMode.ToPositiveInfinity).IsSimilar(totalPrice, new decimal(0.01)))
+                    else if ((discountedTotalPrice / 100).Round(2, RoundingMode.Up).IsSimilar(totalPrice, new decimal(0.01)))
                     {
                         if (Regex.IsMatch(quantityCell.Text, @"^\d\.?\d{3}"))
                         {
-                            SetCellsToValid(item, unitPrice, totalPrice, (quantity / 100).Round(2, RoundingMode.ToNegativeInfinity), Math.Abs(discount.Value), totalPriceCell, unitPriceCell, quantityCell, discountCell, validCells);
+                            SetCellsToValid(item, unitPrice, totalPrice, (quantity / 100).Round(2, RoundingMode.Down), Math.Abs(discount.Value), totalPriceCell, unitPriceCell, quantityCell, discountCell, validCells);
                         }
                         else if (unitPrice > 100 && quantity < 100)
                         {
-                            SetCellsToValid(item, (unitPrice / 100).Round(2, RoundingMode.ToNegativeInfinity), totalPrice, quantity, Math.Abs(discount.Value), totalPriceCell, unitPriceCell, quantityCell, discountCell, validCells);
+                            SetCellsToValid(item, (unitPrice / 100).Round(2, RoundingMode.Down), totalPrice, quantity, Math.Abs(discount.Value), totalPriceCell, unitPriceCell, quantityCell, discountCell, validCells);
                         }
                     }
                     // Discounted  Total Price per 100 and Total Price are similar: discountedTotalPrice / 100 =E= totalPrice
@@ -227,23 +227,23 @@ namespace valreza.CaptureIntelligence.Services.Validations
                     {
                         if (Regex.IsMatch(quantityCell.Text, @"^\d\.?\d{3}"))
                         {
-                            SetCellsToValid(item, unitPrice, totalPrice, (quantity / 100).Round(2, RoundingMode.ToNegativeInfinity),  Math.Abs(discount.Value), totalPriceCell, unitPriceCell, quantityCell,discountCell, validCells);
+                            SetCellsToValid(item, unitPrice, totalPrice, (quantity / 100).Round(2, RoundingMode.Down),  Math.Abs(discount.Value), totalPriceCell, unitPriceCell, quantityCell,discountCell, validCells);
                         }
                         else if (unitPrice > 100 && quantity < 100)
                         {
-                            SetCellsToValid(item, (unitPrice / 100).Round(2, RoundingMode.ToNegativeInfinity), totalPrice, quantity, Math.Abs(discount.Value), totalPriceCell, unitPriceCell, quantityCell, discountCell, validCells);
+                            SetCellsToValid(item, (unitPrice / 100).Round(2, RoundingMode.Down), totalPrice, quantity, Math.Abs(discount.Value), totalPriceCell, unitPriceCell, quantityCell, discountCell, validCells);
                         }
                     }
                     // Discounted Total Price per 1000 and Total Price are similar: discountedTotalPrice / 1000 =E= totalPrice
-                    else if ((discountedTotalPrice / 1000).Round(2, RoundingMode.ToPositiveInfinity).IsSimilar(totalPrice, new decimal(0.01)))
+                    else if ((discountedTotalPrice / 1000).Round(2, RoundingMode.Up).IsSimilar(totalPrice, new decimal(0.01)))
                     {
                         if (Regex.IsMatch(quantityCell.Text, @"^\d{1,2}\.?\d{3}"))
                         {
-                            SetCellsToValid(item, unitPrice, totalPrice, (quantity / 1000).Round(3, RoundingMode.ToNegativeInfinity), Math.Abs(discount.Value), totalPriceCell, unitPriceCell, quantityCell, discountCell, validCells);
+                            SetCellsToValid(item, unitPrice, totalPrice, (quantity / 1000).Round(3, RoundingMode.Down), Math.Abs(discount.Value), totalPriceCell, unitPriceCell, quantityCell, discountCell, validCells);
                         }
                         else if (unitPrice > 1000 && quantity < 1000)
                         {
-                            SetCellsToValid(item, (unitPrice / 1000).Round(3, RoundingMode.ToNegativeInfinity), totalPrice, quantity, Math.Abs(discount.Value), totalPriceCell, unitPriceCell, quantityCell, discountCell, validCells);
+                            SetCellsToValid(item, (unitPrice / 1000).Round(3, RoundingMode.Down), totalPrice, quantity, Math.Abs(discount.Value), totalPriceCell, unitPriceCell, quantityCell, discountCell, validCells);
                         }
                     }
                     // Discounted Total Price per 1000 and Total Price are similar: discountedTotalPrice / 1000 =E= totalPrice
@@ -251,14 +251,14 @@ namespace valreza.CaptureIntelligence.Services.Validations
                     {
                         if (Regex.IsMatch(quantityCell.Text, @"^\d{1,2}\.?\d{3}"))
                         {
-                            SetCellsToValid(item, unitPrice, totalPrice, (quantity / 1000).Round(3, RoundingMode.ToNegativeInfinity), 
+                            SetCellsToValid(item, unitPrice, totalPrice, (quantity / 1000).Round(3, RoundingMode.Down), 
                             Math.Abs(discount.Value), totalPriceCell, unitPriceCell, quantityCell, discountCell, validCells);
                         }
                         else if (unitPrice > 1000 && quantity < 1000)
                         {
                             // Unlike the other discounted branches, this passes the discount with
                             // its sign kept.
-                            SetCellsToValid(item, (unitPrice / 1000).Round(3, RoundingMode.ToNegativeInfinity), totalPrice, quantity, discount.Value, totalPriceCell, unitPriceCell, quantityCell, discountCell, validCells);
+                            SetCellsToValid(item, (unitPrice / 1000).Round(3, RoundingMode.Down), totalPrice, quantity, discount.Value, totalPriceCell, unitPriceCell, quantityCell, discountCell, validCells);
                         }
 
                     }

@@ -178,7 +178,7 @@ namespace valreza.CaptureIntelligence.Services.Validations
                             {
                                 if (poNumberCell != null)
                                 {
-                                    poNumberCell.Validity = new ValidityContainer(state, ValiditySource.ERP, MatchingValidity.Normal, null);
+                                    poNumberCell.Validity = new ValidityContainer(state, ValiditySource.ERP, MatchingValidity.Format, null);
                                 }
                                 // The first matching history row ends the check; rows without a
                                 // match leave the cell's validity unchanged.
@@ -205,7 +205,7 @@ namespace valreza.CaptureIntelligence.Services.Validations
             {
                 return ValidityState.Safe;
             }
-            return ValidityState.Suspicious;
+            return ValidityState.Unsafe;
         }
 
         private class ColumnNameContainer

@@ -174,8 +174,8 @@ namespace valreza.CaptureIntelligence.Services.Validations
 
                     if (calculatedDiscount != null && (pxm * calculatedDiscount).IsSimilar(s, 0.01M))
                     {
-                        price.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                        quantity.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                        price.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                        quantity.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
                         item.PriceCalculationPossible = true;
                         item.PriceCalculationValid = true;
 
@@ -185,8 +185,8 @@ namespace valreza.CaptureIntelligence.Services.Validations
                     }
                     else if (pxm.Round(2, RoundingMode.Up).IsSimilar((decimal)s, 0.02M) || pxm.Round(2, RoundingMode.Down) == s)
                     {
-                        price.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                        quantity.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                        price.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                        quantity.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
                         item.PriceCalculationPossible = true;
                         item.PriceCalculationValid = true;
 
@@ -200,8 +200,8 @@ namespace valreza.CaptureIntelligence.Services.Validations
                         // the damaged value, so only the quantity is divided by 100.
                         if (Regex.IsMatch(quantity.Text, "^\\d\\.?\\d{3}"))
                         {
-                            price.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                            quantity.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                            price.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                            quantity.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
                             item.PriceCalculationPossible = true;
                             item.PriceCalculationValid = true;
 
@@ -216,8 +216,8 @@ namespace valreza.CaptureIntelligence.Services.Validations
                             // stays unmarked.
                             if (p > test && q < test)
                             {
-                                price.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                                quantity.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                price.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                quantity.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
                                 item.PriceCalculationPossible = true;
                                 item.PriceCalculationValid = true;
 
@@ -234,8 +234,8 @@ namespace valreza.CaptureIntelligence.Services.Validations
                         // longer than a hundredfold one.
                         if (Regex.IsMatch(quantity.Text, "^\\d{1,2}\\.?\\d{3}"))
                         {
-                            price.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                            quantity.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                            price.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                            quantity.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
                             item.PriceCalculationPossible = true;
                             item.PriceCalculationValid = true;
 
@@ -248,8 +248,8 @@ namespace valreza.CaptureIntelligence.Services.Validations
                         {
                             if (p > test2 && q < test2)
                             {
-                                price.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                                quantity.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                price.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                quantity.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
                                 item.PriceCalculationPossible = true;
                                 item.PriceCalculationValid = true;
 
@@ -264,8 +264,8 @@ namespace valreza.CaptureIntelligence.Services.Validations
                     {
                         if (Regex.IsMatch(quantity.Text, "^\\d{1,2}\\.?\\d{3}"))
                         {
-                            price.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                            quantity.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                            price.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                            quantity.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
                             item.PriceCalculationPossible = true;
                             item.PriceCalculationValid = true;
 
@@ -277,8 +277,8 @@ namespace valreza.CaptureIntelligence.Services.Validations
                         {
                             if (p > test2 && q < test2)
                             {
-                                price.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                                quantity.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                price.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                quantity.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
                                 item.PriceCalculationPossible = true;
                                 item.PriceCalculationValid = true;
 
@@ -305,9 +305,9 @@ namespace valreza.CaptureIntelligence.Services.Validations
 
                         if (calculatedDiscount != null && pxmd.IsSimilar((decimal)s, 0.01M))
                         {
-                            price.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                            quantity.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                            discount.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                            price.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                            quantity.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                            discount.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
                             item.PriceCalculationPossible = true;
                             item.PriceCalculationValid = true;
 
@@ -320,9 +320,9 @@ namespace valreza.CaptureIntelligence.Services.Validations
                         }
                         else if (psl.Round(2, RoundingMode.Up).IsSimilar((decimal)s, 0.05M) || psl.Round(2, RoundingMode.Down).IsSimilar((decimal)s, 0.05M))
                         {
-                            price.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                            quantity.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                            discount.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                            price.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                            quantity.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                            discount.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
                             item.PriceCalculationPossible = true;
                             item.PriceCalculationValid = true;
 
@@ -337,9 +337,9 @@ namespace valreza.CaptureIntelligence.Services.Validations
                         {
                             if (Regex.IsMatch(quantity.Text, "^\\d\\.?\\d{3}"))
                             {
-                                price.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                                quantity.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                                discount.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                price.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                quantity.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                discount.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
                                 item.PriceCalculationPossible = true;
                                 item.PriceCalculationValid = true;
 
@@ -352,9 +352,9 @@ namespace valreza.CaptureIntelligence.Services.Validations
                             {
                                 if (p > test && q < test)
                                 {
-                                    price.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                                    quantity.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                                    discount.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                    price.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                    quantity.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                    discount.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
                                     item.PriceCalculationPossible = true;
                                     item.PriceCalculationValid = true;
 
@@ -369,9 +369,9 @@ namespace valreza.CaptureIntelligence.Services.Validations
                         {
                             if (Regex.IsMatch(quantity.Text, "^\\d\\.?\\d{3}"))
                             {
-                                price.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                                quantity.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                                discount.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                price.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                quantity.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                discount.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
                                 item.PriceCalculationPossible = true;
                                 item.PriceCalculationValid = true;
 
@@ -384,9 +384,9 @@ namespace valreza.CaptureIntelligence.Services.Validations
                             {
                                 if (p > test && q < test)
                                 {
-                                    price.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                                    quantity.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                                    discount.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                    price.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                    quantity.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                    discount.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
                                     item.PriceCalculationPossible = true;
                                     item.PriceCalculationValid = true;
 
@@ -401,9 +401,9 @@ namespace valreza.CaptureIntelligence.Services.Validations
                         {
                             if (Regex.IsMatch(quantity.Text, "^\\d{1,2}\\.?\\d{3}"))
                             {
-                                price.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                                quantity.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                                discount.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                price.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                quantity.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                discount.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
                                 item.PriceCalculationPossible = true;
                                 item.PriceCalculationValid = true;
 
@@ -416,9 +416,9 @@ namespace valreza.CaptureIntelligence.Services.Validations
                             {
                                 if (p > test2 && q < test2)
                                 {
-                                    price.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                                    quantity.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                                    discount.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                    price.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                    quantity.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                    discount.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
                                     item.PriceCalculationPossible = true;
                                     item.PriceCalculationValid = true;
 
@@ -433,9 +433,9 @@ namespace valreza.CaptureIntelligence.Services.Validations
                         {
                             if (Regex.IsMatch(quantity.Text, "^\\d{1,2}\\.?\\d{3}"))
                             {
-                                price.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                                quantity.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                                discount.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                price.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                quantity.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                discount.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
                                 item.PriceCalculationPossible = true;
                                 item.PriceCalculationValid = true;
 
@@ -449,9 +449,9 @@ namespace valreza.CaptureIntelligence.Services.Validations
                             {
                                 if (p > test2 && q < test2)
                                 {
-                                    price.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                                    quantity.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                                    discount.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                    price.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                    quantity.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                                    discount.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
                                     item.PriceCalculationPossible = true;
                                     item.PriceCalculationValid = true;
 
@@ -464,9 +464,9 @@ namespace valreza.CaptureIntelligence.Services.Validations
                         }
                         else if (((decimal)q * (decimal)p) - Math.Abs((decimal)d) == s && discount.Text.IndexOf("-") > -1)
                         {
-                            price.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                            quantity.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
-                            discount.Validity = new ValidityContainer(ValidityState.Correct, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                            price.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                            quantity.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
+                            discount.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.Certain, null);
                             // The absolute amount is turned into a whole percentage of the line
                             // value. For example q=2, p=50, d=-10 gives a total of 90, and 10 /
                             // (100 / 100) = 10, so the text becomes "10".

@@ -302,7 +302,7 @@ namespace valreza.LearningTool.UI
                 
                 _statisticMonitorResult = statisticMonitorResult;
 
-                if (_statisticMonitorResult.AddressType == AddressType.Supplier || _statisticMonitorResult.AddressType == AddressType.SenderGroup)
+                if (_statisticMonitorResult.AddressType == AddressType.Sender || _statisticMonitorResult.AddressType == AddressType.SenderGroup)
                 {
                     // Supplier and group rows need a positive SupplierId to load the sender.
                     // Without one, the comment icon, counts, labels and tooltips are not updated
@@ -405,7 +405,7 @@ namespace valreza.LearningTool.UI
                         lblCountTraining.Text = statisticMonitorResult.FileCountEarlyTraining.ToString(numberFormat);
                 }
 
-                if (statisticMonitorResult.AddressType == AddressType.Supplier)
+                if (statisticMonitorResult.AddressType == AddressType.Sender)
                 {
                     var customerSupplierNumber = supplier?.CustomerSupplierNumber;
                     var showAddressNumber = currentProfile.GetCustomSettingValue(ProfileCustomSettingConstants.AddressesShowExternalNumber2, false);
@@ -967,7 +967,7 @@ namespace valreza.LearningTool.UI
         {
             // Only supplier and group rows have a sender. Calling this for a training folder
             // throws instead of returning null.
-            if (this._statisticMonitorResult.AddressType != AddressType.SenderGroup && this._statisticMonitorResult.AddressType != AddressType.Supplier)
+            if (this._statisticMonitorResult.AddressType != AddressType.SenderGroup && this._statisticMonitorResult.AddressType != AddressType.Sender)
             {
                 throw new NotSupportedException(_statisticMonitorResult.AddressType.ToString());
             }
@@ -1303,7 +1303,7 @@ namespace valreza.LearningTool.UI
             if (_tooltipSupplierId <= 0)
             {
                 _tooltipSupplierId = _statisticMonitorResult.SupplierId;
-                if (_statisticMonitorResult.AddressType == AddressType.Supplier)
+                if (_statisticMonitorResult.AddressType == AddressType.Sender)
                 {
                     _toolTipText = CreateSenderTooptip();
                     _toolTip.SetToolTip(lblSupplierNumber, _toolTipText);
@@ -1359,7 +1359,7 @@ namespace valreza.LearningTool.UI
                 if (DebugTools.IsDeveloperPC())
                 {
                     var addressService = IoC_Kernel.Kernel.Instance.Get<IAddressService>();
-                    var debugAddress = addressService.GetAddressByExternalNumber(_statisticMonitorResult.Number, AddressType.Supplier, DocumentInputType.Incoming, _statisticMonitorResult.ClientId, _statisticMonitorResult.ProfileId);
+                    var debugAddress = addressService.GetAddressByExternalNumber(_statisticMonitorResult.Number, AddressType.Sender, DocumentInputType.Incoming, _statisticMonitorResult.ClientId, _statisticMonitorResult.ProfileId);
                     if (debugAddress != null)
                     {
                         toolTipText += Environment.NewLine + debugAddress.ToLongAddressString();

@@ -510,7 +510,7 @@ namespace valreza.LearningTool.UI
 				var addressService = Kernel.Instance.Get<IAddressService>();
 				// -1 is passed as the first argument together with the profile id and the central
 				// routing type.
-				AddressConnectionConfiguration acc = addressService.GetAddressConnectionConfiguration(-1, profile.Id, AddressType.Supplier);
+				AddressConnectionConfiguration acc = addressService.GetAddressConnectionConfiguration(-1, profile.Id, AddressType.Sender);
 
 				if (acc == null ) return;
 

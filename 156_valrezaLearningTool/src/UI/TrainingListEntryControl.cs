@@ -220,7 +220,7 @@ namespace valreza.LearningTool.UI
 
                 _statisticMonitorResult = statisticMonitorResult;
 
-                if (_statisticMonitorResult.AddressType == AddressType.Supplier || _statisticMonitorResult.AddressType == AddressType.SenderGroup)
+                if (_statisticMonitorResult.AddressType == AddressType.Sender || _statisticMonitorResult.AddressType == AddressType.SenderGroup)
                 {
                     if (statisticMonitorResult.SupplierId <= 0)
                     {
@@ -631,7 +631,7 @@ namespace valreza.LearningTool.UI
         /// </summary>
         private Supplier GetSender()
         {
-            if (_statisticMonitorResult.AddressType != AddressType.SenderGroup && _statisticMonitorResult.AddressType != AddressType.Supplier)
+            if (_statisticMonitorResult.AddressType != AddressType.SenderGroup && _statisticMonitorResult.AddressType != AddressType.Sender)
             {
                 throw new NotSupportedException(_statisticMonitorResult.AddressType.ToString());
             }
@@ -888,7 +888,7 @@ namespace valreza.LearningTool.UI
             {
                 _tooltipSupplierId = _statisticMonitorResult.SupplierId;
 
-                if (_statisticMonitorResult.AddressType == AddressType.Supplier)
+                if (_statisticMonitorResult.AddressType == AddressType.Sender)
                 {
                     var tooltip = CreateSenderToolTip(_statisticMonitorResult);
                     _toolTip.SetToolTip(this.lblSupplierNumberAndName, tooltip);

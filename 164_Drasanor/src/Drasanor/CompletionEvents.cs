@@ -197,7 +197,7 @@ namespace Drasanor
                         // A found contact replaces the current value only when it differs and the
                         // current value did not come from the database, so a database-confirmed
                         // contact is kept.
-                        if (fvAnsprechpartner != contact && (vcAnsprechpartner == null || vcAnsprechpartner.Source != ValiditySource.Database))
+                        if (fvAnsprechpartner != contact && (vcAnsprechpartner == null || vcAnsprechpartner.Source != ValiditySource.DataBaseComparisonExact))
                         {
                             SetFieldValue("Ansprechpartner", contact, ValidityContainer.UnsafeByCompletion);
                         }

@@ -460,7 +460,7 @@ namespace Drasanor
             if (!isLuxembourg | isCorrect)
             {
                 docTypeRecognitionResult.Validity = valreza.CaptureThis.Common.Recognition.ValidityContainer.SafeByCompletion;
-                string format = docTypeRecognitionResult.RecognitionSource == RecognitionSource.Learning ? "Dokumenttyp sicher {0}" : "Dokumenttyp '{0}' wurde aus Script erkannt.";
+                string format = docTypeRecognitionResult.RecognitionSource == RecognitionSource.SenderTraining ? "Dokumenttyp sicher {0}" : "Dokumenttyp '{0}' wurde aus Script erkannt.";
                 string msg = string.Format(format, docTypeRecognitionResult.Text);
                 this.WriteLog(msg, ManagerMessage.Success);
             }
@@ -683,7 +683,7 @@ namespace Drasanor
                 // Any one of the following sources makes the supplier safe: training, database,
                 // matching PO and receiver, matching recognition and receiver, matching PO and
                 // recognition, or bank data stage. The later checks can only revoke that.
-                if (kreditorField != null && kreditorField.RecognitionSource == RecognitionSource.Learning)
+                if (kreditorField != null && kreditorField.RecognitionSource == RecognitionSource.SenderTraining)
                 {
                     isSafe = true;
                     this.WriteLog(string.Format("Kreditoren Erkennung stammt aus Training. Kreditorennummer ist sicher {0}", kreditorField.Text), ManagerMessage.Success);
@@ -1130,7 +1130,7 @@ namespace Drasanor
             {
                 // Only trained or scripted dates can become safe. A date from any other source
                 // fails.
-                if (rechnungsDatum.RecognitionSource == RecognitionSource.Learning || rechnungsDatum.RecognitionSource == RecognitionSource.Script)
+                if (rechnungsDatum.RecognitionSource == RecognitionSource.SenderTraining || rechnungsDatum.RecognitionSource == RecognitionSource.Script)
                 {
                     int days_allowed = this._profile.GetCustomSettingValue(valreza.CaptureThis.Common.Profiles.ProfileCustomSettingConstants.MAX_INVOICEDATE_AGE_IN_DAYS, 90);
                     // For example, an invoice dated 1 January with the default of 90 days is safe
@@ -1178,7 +1178,7 @@ namespace Drasanor
                 }
 
                 // This passes for the sources Learning, Script and Completion only.
-                if (!(invoiceNumberField.RecognitionSource != RecognitionSource.Learning && invoiceNumberField.RecognitionSource != RecognitionSource.Script) || invoiceNumberField.RecognitionSource == RecognitionSource.Completion)
+                if (!(invoiceNumberField.RecognitionSource != RecognitionSource.SenderTraining && invoiceNumberField.RecognitionSource != RecognitionSource.Script) || invoiceNumberField.RecognitionSource == RecognitionSource.Completion)
                 {
                     var kreditorField = this._document.GetFinalResult("Kreditor");
                     // The duplicate check needs a safe Kreditor, so ValidateSupplier has to run
@@ -1334,7 +1334,7 @@ namespace Drasanor
                     // still run.
                     if (netAmountField != null && netAmountField.Text != "")
                     {
-                        if (netAmountField.RecognitionSource == RecognitionSource.Learning)
+                        if (netAmountField.RecognitionSource == RecognitionSource.SenderTraining)
                         {
                             // Wenn 13B aus dem Training stammt, dann Brutto = Netto setzen (13B fällt ja bei gutschriftspositionen nicht an)
                             this.SetFieldValue("Bruttobetrag", netAmountField.Text);
@@ -1413,7 +1413,7 @@ namespace Drasanor
                                 {
                                     // A trained net amount is enough. For reverse charge the gross
                                     // amount is set equal to it.
-                                    if (netAmountField.RecognitionSource == RecognitionSource.Learning)
+                                    if (netAmountField.RecognitionSource == RecognitionSource.SenderTraining)
                                     {
                                         this.WriteLog(string.Format("Der Wert {0} für {1} stammt aus dem Training.", netAmountField.Text, "Nettobetrag"), ManagerMessage.Info);
                                         if (isReverseCharge)

@@ -22,12 +22,5 @@ namespace valreza.FieldDefinitions
         OrganizationalField,
         TableCalculated,
         Unbekannt,
-        // Further names of the categories above, as the admin and training controls call them.
-        Document = DocumentField,
-        Rule = RuleField,
-        Calculated = RuleField,
-        Helper = HelperField,
-        Properties = DocumentProperty,
-        Jalretor_Spezific = Jalretor,
     }
 }

@@ -206,7 +206,7 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport
                             // own minus; the sign is added separately further down when sign
                             // writing is configured.
                             var dValue = Math.Abs((decimal)value);
-                            dValue = dValue.Round(decimalFormatInfo.NumberDecimalDigits, RoundingMode.MidpointRounding);
+                            dValue = dValue.Round(decimalFormatInfo.NumberDecimalDigits, RoundingMode.Mercantile);
                             s = dValue.ToString("N", decimalFormatInfo);
                         }
                         else

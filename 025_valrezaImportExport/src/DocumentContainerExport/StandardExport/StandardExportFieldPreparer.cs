@@ -1830,7 +1830,7 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport
         private static bool IsValidByUserDatabaseOrCalculation(ValidityContainer validityContainer)
         {
                 var IsValid = validityContainer.IsSafe()
-                              && (validityContainer.Source == ValiditySource.User || validityContainer.Source == ValiditySource.Database || validityContainer.Source == ValiditySource.CorrectedByProfile);
+                              && (validityContainer.Source == ValiditySource.User || validityContainer.Source == ValiditySource.DataBaseComparisonExact || validityContainer.Source == ValiditySource.CorrectedByProfile);
             
             return IsValid;
         }

@@ -126,7 +126,7 @@ namespace valreza.ImportExport.DocumentContainerExport.XMLImport
         {
             // The cast below assumes a SonderformatType value comes only with a "Sonderformat"
             // CategoryName.
-            if (fieldType.Category.Category == FieldTypeCategory.FieldTypeCategoryEnum.SonderformatType)
+            if (fieldType.Category.Category == FieldTypeCategory.FieldTypeCategoryEnum.SpecialFormat)
             {
                 var specialFormatFieldType = fieldTypeElement.Elements("SpecialFormatFieldType").FirstOrDefault();
                 var specialFormat = new SpecialFormat();

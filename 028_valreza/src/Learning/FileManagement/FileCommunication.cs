@@ -31,7 +31,7 @@ namespace valreza.Learning.FileManagement
                                                     IArchiveConnection archiveConnection, bool forceFileRequest,
                                                     string mainCacheDir, bool onlyLoadOcrFile = false)
         {
-            return FileStatusInArchive.AllFilesOk;
+            return FileStatusInArchive.Ok;
 
         }
         #region Public Methods
@@ -57,7 +57,7 @@ namespace valreza.Learning.FileManagement
             try
             {
                 settings.ShortFileName = temporaryFile.GetShortCacheFilename();
-                settings.FileStatusInArchive = FileStatusInArchive.AllFilesOk;
+                settings.FileStatusInArchive = FileStatusInArchive.Ok;
                 settings.GetImageFile = !forStatistic; // wenn es nur für statistikzwecke ist, muss die datei nicht bilder angefordert werden
 
                 // Only the archive fetch is timed.
@@ -69,7 +69,7 @@ namespace valreza.Learning.FileManagement
 
                 //sofern es eine Datei gibt, gibt es einen Status ungleich default ansonsten ein Memberstatus...
                 //sämtli	che darauffolgende aufrufe generieren daher einen defaultstatus 
-                if (settings.FileStatusInArchive == FileStatusInArchive.AllFilesOk)
+                if (settings.FileStatusInArchive == FileStatusInArchive.Ok)
                     settings.FileStatusInArchive = FileStatusInArchive.OnlyPdfExists;
 
                 var fileService = Ninject.ResolutionExtensions.Get<IFileService>((Ninject.Syntax.IResolutionRoot)Kernel.Instance);
@@ -165,7 +165,7 @@ namespace valreza.Learning.FileManagement
                                                     IArchiveConnection archiveConnection,
                                                     bool forceFileRequest, bool onlyLoadOcrFile = false)
         {
-            return FileStatusInArchive.AllFilesOk;
+            return FileStatusInArchive.Ok;
         }
 
         #endregion

@@ -142,7 +142,7 @@ namespace valreza.Learning.FileManagement
                     // Always rounds up, so the first item already shows a nonzero value. For
                     // example, item 1 of 3 gives 33.33 and reports 34, and the last item reports
                     // 100. An empty list never reaches this line.
-                    int progressValue = (int)(((i + 1) / (decimal)files.Count) * 100.0m).Round(0, RoundingMode.AlwaysRoundUp);
+                    int progressValue = (int)(((i + 1) / (decimal)files.Count) * 100.0m).Round(0, RoundingMode.Up);
 
                     string progressText = string.Format("{0}: {1:N0}% ({2}/{3})", fileDescriptor, progressValue, (i + 1), files.Count);
                     DebugCTTools.WriteLine4Debug("Load-Files(PDF+OCR):" + progressText, true);
@@ -150,7 +150,7 @@ namespace valreza.Learning.FileManagement
 
                     FileStatusInArchive fileInArchive = RequestFiles(profile, learningFile, archiveConnection, learingFileContainer.ForceFileRequest, mainDir);
 
-                    if (fileInArchive == FileStatusInArchive.Available)
+                    if (fileInArchive == FileStatusInArchive.Ok)
                     {
                         _log.DebugFormat("{0} is loaded!", archivId);
 
@@ -262,7 +262,7 @@ namespace valreza.Learning.FileManagement
         {
             // Only Nothing and Default are resolved from the profile plugin. An explicit type is
             // returned unchanged.
-            if (ocrType == OcrType.Nothing || ocrType == OcrType.Default)
+            if (ocrType == OcrType.None || ocrType == OcrType.Default)
             {
                 // Exact type comparison, so subclasses of these plugins fall through to Nothing.
                 if (profile.OcrPlugin.GetType() == typeof (NuanceOcrPlugin))
@@ -279,7 +279,7 @@ namespace valreza.Learning.FileManagement
                 }
                 else
                 {
-                    ocrType = OcrType.Nothing;
+                    ocrType = OcrType.None;
                 }
             }
 
@@ -294,7 +294,7 @@ namespace valreza.Learning.FileManagement
         {
             //get type of the document
             OcrType ocrTypeOfTheDocument = learningFile.Files
-                .FirstOrDefault(f => f.OcrType != OcrType.Nothing || f.OcrType != OcrType.Default)?.OcrType ?? OcrType.Default;
+                .FirstOrDefault(f => f.OcrType != OcrType.None || f.OcrType != OcrType.Default)?.OcrType ?? OcrType.Default;
 
             //assemby the default plugin, if default was chosen - otherwise ocr will not displayed corectly
             return GetOCRTypeToLoad(ocrTypeOfTheDocument, profile);

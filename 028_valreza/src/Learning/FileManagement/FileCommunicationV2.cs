@@ -76,9 +76,9 @@ namespace valreza.Learning.FileManagement
 
             // The cache is used only when at least one file was checked and all were Available.
             // Any miss reloads the whole learning file from the archive.
-            if (fileStatusList.Count > 0 && fileStatusList.All(f => f == FileStatusInArchive.Available))
+            if (fileStatusList.Count > 0 && fileStatusList.All(f => f == FileStatusInArchive.Ok))
             {
-                return FileStatusInArchive.Available;
+                return FileStatusInArchive.Ok;
             }
 
             else
@@ -123,7 +123,7 @@ namespace valreza.Learning.FileManagement
                     // missing.
                     if (onlyLoadOcrFile)
                     {
-                        fileStatusInArchive = FileStatusInArchive.Available;
+                        fileStatusInArchive = FileStatusInArchive.Ok;
 
                         return true;
                     }
@@ -150,7 +150,7 @@ namespace valreza.Learning.FileManagement
                     _log.DebugFormat("SetLastAccessTime: {0}", ex.Message);
                 }
 
-                fileStatusInArchive = FileStatusInArchive.Available;
+                fileStatusInArchive = FileStatusInArchive.Ok;
 
                 return true;
             }
@@ -190,7 +190,7 @@ namespace valreza.Learning.FileManagement
                 if (onlyLoadOcrFile)
                 {
                     learningFile.Filepath = imageFilePath;
-                    fileStatusInArchive = FileStatusInArchive.Available;
+                    fileStatusInArchive = FileStatusInArchive.Ok;
 
                     return true;
                 }
@@ -217,7 +217,7 @@ namespace valreza.Learning.FileManagement
                     _log.DebugFormat("SetLastAccessTime: {0}", ex.Message);
                 }
 
-                fileStatusInArchive = FileStatusInArchive.Available;
+                fileStatusInArchive = FileStatusInArchive.Ok;
 
                 return true;
             }
@@ -280,14 +280,14 @@ namespace valreza.Learning.FileManagement
                 // A connector that does not set the status is treated as a success.
                 if (archiveSettings.FileStatusInArchive == FileStatusInArchive.Unknown)
                 {
-                    archiveSettings.FileStatusInArchive = FileStatusInArchive.Available;
+                    archiveSettings.FileStatusInArchive = FileStatusInArchive.Ok;
                 }
 
                 var fileService = IoC_Kernel.Kernel.Instance.Get<IFileService>();
 
                 switch (archiveSettings.FileStatusInArchive)
                 {
-                    case FileStatusInArchive.Available:
+                    case FileStatusInArchive.Ok:
                         {
                             string fromPath = archiveSettings.BatchId;
                             DirectoryInfo dirInfo = new DirectoryInfo(fromPath);
@@ -346,7 +346,7 @@ namespace valreza.Learning.FileManagement
                             }
                             break;
                         }
-                    case FileStatusInArchive.Locked:
+                    case FileStatusInArchive.TemporaryNoAccess:
                         _log.WarnFormat("Datei {0} kann 'noch' nicht geladen werden -> {1}",
                             learningFile.ArchiveId, archiveSettings.FileStatusInArchive);
 

@@ -155,7 +155,7 @@ namespace valreza.Recognition.Learning
 			// its rows in cado_ActiveCities are removed. City and ZipCode fields keep them.
 			if(ActiveCountryExists(fieldId, connection) )
 			{
-				if( ( type != FieldType.City ) && ( type != FieldType.ZipCode ) )
+				if( ( type != FieldType.City ) && ( type != FieldType.Zip ) )
 				{
 					query = Database.AdjustSqlCommandForOracle("DELETE FROM cado_ActiveCities WHERE FieldId=@fieldid;", connection);
                     WriteToLog(query);
@@ -231,7 +231,7 @@ namespace valreza.Recognition.Learning
 
 			if(ActiveCountryExists(fieldId, connection) )
 			{
-				if( ( type != FieldType.City ) && ( type != FieldType.ZipCode ) )
+				if( ( type != FieldType.City ) && ( type != FieldType.Zip ) )
 				{
 					query = Database.AdjustSqlCommandForOracle("DELETE FROM cado_ActiveCities WHERE FieldId=@fieldid;", connection);
                     WriteToLog(query);
@@ -321,7 +321,7 @@ namespace valreza.Recognition.Learning
 			int fieldId = GetFieldId(newName, connection);
 			if(ActiveCountryExists(fieldId, connection) )
 			{
-				if(type != FieldType.City && type != FieldType.ZipCode)
+				if(type != FieldType.City && type != FieldType.Zip)
 				{
 					query = Database.AdjustSqlCommandForOracle("DELETE FROM cado_ActiveCities WHERE FieldId=@fieldid;", connection);
                     WriteToLog(query);

@@ -432,8 +432,8 @@ namespace valreza.Learning.Core.Services.Addresses.Clients
             AddAddressMapping(client, null, AddressType.Client);
             InsertOrUpdateClientAddress(client, clientAddresses);
 
-            AddAddressMapping(client, supplierConfig, AddressType.Supplier);
-            AddAddressMapping(client, debitorConfig, AddressType.Debitor);
+            AddAddressMapping(client, supplierConfig, AddressType.Sender);
+            AddAddressMapping(client, debitorConfig, AddressType.Customer);
             AddAddressMapping(client, accountConfig, AddressType.ImpersonalAccounts);
         }
 
@@ -870,11 +870,11 @@ namespace valreza.Learning.Core.Services.Addresses.Clients
         {
             switch (type)
             {
-                case AddressType.Supplier:
+                case AddressType.Sender:
                     ImportCustomerOrSupplierForClient(addressConfig, client, type, profile);
                     break;
 
-                case AddressType.Debitor:
+                case AddressType.Customer:
                     ImportCustomerOrSupplierForClient(addressConfig, client, type, profile);
                     break;
 
@@ -891,11 +891,11 @@ namespace valreza.Learning.Core.Services.Addresses.Clients
         {
             switch (type)
             {
-                case AddressType.Supplier:
+                case AddressType.Sender:
                     ExportCustomerOrSupplierForClient(addressConfig, client, type);
                     break;
 
-                case AddressType.Debitor:
+                case AddressType.Customer:
                     ExportCustomerOrSupplierForClient(addressConfig, client, type);
                     break;
 
@@ -971,10 +971,10 @@ namespace valreza.Learning.Core.Services.Addresses.Clients
         {
             switch (addressType)
             {
-                case AddressType.Debitor:
+                case AddressType.Customer:
                     return GetDebitorNumberField(profileId);
 
-                case AddressType.Supplier:
+                case AddressType.Sender:
                     return GetSupplierNumberField(profileId);
 
                 case AddressType.ImpersonalAccounts :
@@ -1202,14 +1202,14 @@ namespace valreza.Learning.Core.Services.Addresses.Clients
                 IResultService resultService = ServiceFactory.Get<IResultService>();
                 IProfileService profileService = ServiceFactory.Get<IProfileService>();
                 int profileId = profileService.GetProfileIdByArchiveId(archiveId);
-                if (profileId < 1) return DocumentInputType.None;
+                if (profileId < 1) return DocumentInputType.Unknown;
 
                 Field field = GetDocumenttypeField(profileId);
-                if (field == null) return DocumentInputType.None;
+                if (field == null) return DocumentInputType.Unknown;
 
                 CompletionValue cv = resultService.GetCompletionValueFromFinalResults(archiveId, field.Id);
-                if (cv == null) return DocumentInputType.None;
-                if (string.IsNullOrEmpty(cv.Text)) return DocumentInputType.None;
+                if (cv == null) return DocumentInputType.Unknown;
+                if (string.IsNullOrEmpty(cv.Text)) return DocumentInputType.Unknown;
 
                 // A non-empty value that is not a DocumentInputType name makes Enum.Parse throw,
                 // and the exception is rethrown.

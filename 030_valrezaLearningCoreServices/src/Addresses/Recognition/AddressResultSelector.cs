@@ -35,7 +35,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                 return res;
             // 4. Im gesamten Dokument nach einem bestmöglichen Ergebnis suchen und liefern
             res = GetBestMatchingResult(ocrPages, possibleResults, usePreferedRegionCheck,
-                allowFullPageSearch, RecognitionSource.Any);
+                allowFullPageSearch, RecognitionSource.None);
 
             return res;
         }
@@ -49,7 +49,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
             var expectedRegion = new Rectangle(300, 2500, 5300, 2500);
             var bestMatchingResults = possibleResults
                 .Where(x => !usePreferedRegionCheck || IsInSearchRegion(ocrPages, x, expectedRegion));
-            if (recognitionSource != RecognitionSource.All && recognitionSource != RecognitionSource.Any)
+            if (recognitionSource != RecognitionSource.None && recognitionSource != RecognitionSource.None)
                 bestMatchingResults = bestMatchingResults
                     .Where(x => x.RecognitionSource == recognitionSource);
 

@@ -49,13 +49,13 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
         {
             var documentInputTypeField = this._fieldService.GetFieldByInternalName("DocumentInputType");
             var documentInputTypeResult = container.RecognitionDocument.GetOrCreateFinalResult(documentInputTypeField);
-            var defaultDocumentInputType = container.Profile.GetCustomSettingValue(ProfileCustomSettingConstants.PossibleDocumentInputTypes, PossibleDocumentInputTypes.BillInput);
+            var defaultDocumentInputType = container.Profile.GetCustomSettingValue(ProfileCustomSettingConstants.PossibleDocumentInputTypes, PossibleDocumentInputTypes.Incoming);
             // Any other setting value leaves the document input type result untouched.
-            if (defaultDocumentInputType == PossibleDocumentInputTypes.BillInput)
+            if (defaultDocumentInputType == PossibleDocumentInputTypes.Incoming)
             {
                 SetDocumentInputTypeResult(DocumentInputType.Incoming, container.RecognitionDocument, documentInputTypeResult, documentInputTypeField, true);
             }
-            else if (defaultDocumentInputType == PossibleDocumentInputTypes.BillSalesInvoice)
+            else if (defaultDocumentInputType == PossibleDocumentInputTypes.Outgoing)
             {
                 SetDocumentInputTypeResult(DocumentInputType.Outgoing, container.RecognitionDocument, documentInputTypeResult, documentInputTypeField, true);
             }
@@ -79,7 +79,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
 
             var documentInputTypeField = this._fieldService.GetFieldByInternalName("DocumentInputType");
             var documentInputTypeResult = container.RecognitionDocument.GetOrCreateFinalResult(documentInputTypeField);
-            var documentInputType = DocumentInputType.None;
+            var documentInputType = DocumentInputType.Unknown;
 
             if (documentInputTypeResult != null && !string.IsNullOrWhiteSpace(documentInputTypeResult.Text))
             {
@@ -108,7 +108,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
             var recognizedDocumentInputType = RecognizeDocumentInputType(container.Profile, documentSender, documentReceiver, documentCompany);
 
             var logService = IoC_Kernel.Kernel.Instance.Get<ILogService>();
-            if (recognizedDocumentInputType == DocumentInputType.None)
+            if (recognizedDocumentInputType == DocumentInputType.Unknown)
             {
                 var logMessage = "Can not recognize DocumentInputType by: Company=" + documentCompany + " Sender=" + documentSender + " Receiver=" + documentReceiver;
 
@@ -130,7 +130,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
 
             // A value already present on the document wins over the recognized one, so recognition
             // only fills the field when it was empty or unparsable to None.
-            if (documentInputType != DocumentInputType.None)
+            if (documentInputType != DocumentInputType.Unknown)
             {
                 SetDocumentInputTypeResult(documentInputType, container.RecognitionDocument, documentInputTypeResult, documentInputTypeField, isSafe);
                 return documentInputType;

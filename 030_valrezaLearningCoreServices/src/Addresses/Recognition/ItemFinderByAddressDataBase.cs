@@ -309,7 +309,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
             var documentInputType = recognitionContainer.RecognitionDocument.DocumentInputType;
 
             // An undefined input type is treated as OfflineBatch.
-            if (documentInputType == DocumentInputType.Undefined)
+            if (documentInputType == DocumentInputType.Unknown)
                 documentInputType = DocumentInputType.OfflineBatch;
 
             return documentInputType;

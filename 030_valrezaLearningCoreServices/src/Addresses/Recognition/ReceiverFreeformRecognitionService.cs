@@ -317,7 +317,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                 {
                     try
                     {
-                        if(rec.AddressType == AddressType.Supplier)
+                        if(rec.AddressType == AddressType.Sender)
                         {
                             rec.FieldName = debtNoFields.Name;
                             rec.FieldId = debtNoFields.Id;
@@ -346,7 +346,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
         private AddressResultContainer AnalyseFreeFormValues(RecognitionContainer recognitionContainer, valreza.Learning.Domain.Entities.Profiles.Profile profile, Dictionary<string, List<valreza.Learning.Domain.Entities.Addresses.Address>> clientAddressDict)
         {
             var result = new AddressResultContainer();
-            var addressType = recognitionContainer.Client == null ? AddressType.Client : AddressType.Supplier;
+            var addressType = recognitionContainer.Client == null ? AddressType.Client : AddressType.Sender;
 
             _log.InfoFormat("Run Recognition for {0}", addressType);
 
@@ -452,7 +452,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
 
             if (!Initialize(recognitionContainer.Profile, clientId, out cache, addressType))
             {
-                if (addressType == AddressType.Supplier)
+                if (addressType == AddressType.Sender)
                 {
                     addressType = AddressType.Client;
                     if (!Initialize(recognitionContainer.Profile, clientId, out cache, addressType))
@@ -473,7 +473,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                     {
                         _log.WarnFormat("Mandanten Adressen konnten nicht geladen werden!");
                     }
-                    else if (addressType == AddressType.Supplier)
+                    else if (addressType == AddressType.Sender)
                     {
                         _log.Error("Empfänger Adressen konnten nicht geladen werden!");
                     }

@@ -242,7 +242,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                     {
                         // Marks every hit as coming from training, including hits from earlier
                         // regions.
-                        dr.RecognitionSource = RecognitionSource.Learning;
+                        dr.RecognitionSource = RecognitionSource.SenderTraining;
                         _log.InfoFormat("{0} {1}", dr.Text, dr.LinkedOcrItem);
                     }
                 }

@@ -75,7 +75,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                 return;
             result.NumberResults.Remove(existing);
 
-            result.NumberResults.Add(new RecognitionResult(searchMode == SearchMode.TrainedRegion ? RecognitionSource.Learning : RecognitionSource.FreeForm)
+            result.NumberResults.Add(new RecognitionResult(searchMode == SearchMode.TrainedRegion ? RecognitionSource.SenderTraining : RecognitionSource.FreeForm)
             {
                 Text = match.Number,
                 InternalValue = match.Number,

@@ -412,7 +412,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
             var dbConnection = _addressConfig.Data.DBConnection.Connection;
 
             //execute fuzzy
-            fuzzyService.RunFuzzyCheck(_fuzzyImprovement, dbConnection, _set, resultSet, page.Page, 0, _config, dict, Domain.Entities.Addresses.AddressConnections.AddressType.Supplier);
+            fuzzyService.RunFuzzyCheck(_fuzzyImprovement, dbConnection, _set, resultSet, page.Page, 0, _config, dict, Domain.Entities.Addresses.AddressConnections.AddressType.Sender);
 
 
             fuzzyService.UpdateResultSet(_fuzzyImprovement, resultSet, page.Page, _set, dbConnection, _config);
@@ -489,11 +489,11 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
 
             if (_clientId > 0)
             {
-                _mapping = addressService.GetAddressConfigMapping(_clientId, profile.Id, AddressType.Supplier);
+                _mapping = addressService.GetAddressConfigMapping(_clientId, profile.Id, AddressType.Sender);
             }
             else
             {
-                _mapping = addressService.GetAddressConfigMapping(_clientId, profile.Id, AddressType.Supplier);
+                _mapping = addressService.GetAddressConfigMapping(_clientId, profile.Id, AddressType.Sender);
             }
 
 
@@ -524,7 +524,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
 
                 
                 var dbConnectionTemp = addressService.GetAlternativeConnection();
-                addressConfigData.CreateSupplierConfiguration(AddressType.Supplier,
+                addressConfigData.CreateSupplierConfiguration(AddressType.Sender,
                     dbConnectionFactory.LastSetupDbConnection, this._clientId, dbConnectionTemp);
             }
 

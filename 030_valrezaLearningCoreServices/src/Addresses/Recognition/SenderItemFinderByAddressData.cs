@@ -150,7 +150,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
 
                     var documentInputType = GetDocumentInputType(recognitionContainer);
 
-                    var address = addressService.GetAddressByExternalNumber(supplierNumber, AddressType.SupplierAddress, documentInputType, recognitionContainer.ClientId, recognitionContainer.Profile.Id);
+                    var address = addressService.GetAddressByExternalNumber(supplierNumber, AddressType.Sender, documentInputType, recognitionContainer.ClientId, recognitionContainer.Profile.Id);
 
                     if (address != null)
                     {

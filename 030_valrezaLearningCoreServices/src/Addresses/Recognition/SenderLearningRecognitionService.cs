@@ -339,15 +339,15 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
             #endregion
 
             #region Check RR-Sources --> Should always be training for Sender Fingerprints
-            // Every result from this method leaves with RecognitionSource.Training. The
+            // Every result from this method leaves with RecognitionSource.XmlTraining. The
             // constructor and line 183 set LearnData, so this pass rewrites each result, and the
             // debugger break fires once when that happens.
             foreach (var rr in result.NumberResults)
             {
-                if (rr.RecognitionSource != RecognitionSource.Training)
+                if (rr.RecognitionSource != RecognitionSource.XmlTraining)
                 {
                     DebugCTTools.BreakIfDebuggerIsAttachedOnlyOnce("Hier sollte die Quelle immer Training sein!");
-                    rr.RecognitionSource = RecognitionSource.Training;
+                    rr.RecognitionSource = RecognitionSource.XmlTraining;
                 }
             }
             #endregion

@@ -89,11 +89,11 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
 
             if (_clientId > 0)
             {
-                addressConfigMapping = addressService.GetAddressConfigMapping(_clientId, profile.Id, Domain.Entities.Addresses.AddressConnections.AddressType.Supplier);
+                addressConfigMapping = addressService.GetAddressConfigMapping(_clientId, profile.Id, Domain.Entities.Addresses.AddressConnections.AddressType.Sender);
             }
             else
             {
-                addressConfigMapping = addressService.GetAddressConfigMapping(_clientId, profile.Id, Domain.Entities.Addresses.AddressConnections.AddressType.Supplier );
+                addressConfigMapping = addressService.GetAddressConfigMapping(_clientId, profile.Id, Domain.Entities.Addresses.AddressConnections.AddressType.Sender );
             }
 
             // Cleared before the lookup so a config from an earlier call cannot survive a failed

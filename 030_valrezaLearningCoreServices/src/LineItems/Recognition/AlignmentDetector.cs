@@ -37,14 +37,14 @@ namespace valreza.Learning.Core.Services.LineItems.Recognition
             }
             else if (Math.Abs(foundRegion.Width - searchRegion.Width) < equalTolerance)
             {
-                return Alignment.Centered;
+                return Alignment.Center;
             }
             else if (rightDistance.IsSimilar(leftDistance * -1, equalTolerance / 2))
             {
                 return Alignment.Inline;
             }
             
-            return Alignment.Centered;
+            return Alignment.Center;
         }
     }
 }

@@ -944,7 +944,7 @@ namespace valreza.Learning.Core.Services.LineItems.Recognition
                     AlignmentDetector detector = new AlignmentDetector();
                     Alignment possibleAlignment = detector.DetectAlignment(searchRegion, selected.Region);
 
-                    if (possibleAlignment == Alignment.Invalid)
+                    if (possibleAlignment == Alignment.Unknown)
                     {
                         _log.Warn($"Can not detect Alignment for SearchRegion: {searchRegion} vs FoundElement:{selected.Region}");
                     }
@@ -952,7 +952,7 @@ namespace valreza.Learning.Core.Services.LineItems.Recognition
                     Alignment dataAlignment;
                     // When the detected alignment differs from the trained one and is valid, the
                     // detected alignment decides how the row shift is measured.
-                    if (possibleAlignment != cellDataAlignment && possibleAlignment != Alignment.Invalid)
+                    if (possibleAlignment != cellDataAlignment && possibleAlignment != Alignment.Unknown)
                     {
                         _log.Warn($"UnexpectedAlignment Detected: {possibleAlignment} vs CellData:{cellDataAlignment}");
                         dataAlignment = possibleAlignment;

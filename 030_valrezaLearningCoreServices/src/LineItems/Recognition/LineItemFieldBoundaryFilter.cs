@@ -342,7 +342,7 @@ namespace valreza.Learning.Core.Services.LineItems.Recognition
             {
                 // The wider at-or-below rule applies only to learned results. Fields from any
                 // other source must lie within the row's own line range, with both ends inclusive.
-                if (runBelowCheck && (result.RecognitionSource == RecognitionSource.Learning || result.RecognitionSource == RecognitionSource.LearningPreDefined))
+                if (runBelowCheck && (result.RecognitionSource == RecognitionSource.SenderTraining || result.RecognitionSource == RecognitionSource.LearningPreDefined))
                 {
                     // For example, with a total on line 40, a row starting on line 40 or on line
                     // 55 clashes, but a row starting on line 39 does not.
@@ -374,7 +374,7 @@ namespace valreza.Learning.Core.Services.LineItems.Recognition
 
                         // The page is already fixed by the dictionary key, so the at-or-below
                         // branch needs no page comparison.
-                        if (runBelowCheck && (result.RecognitionSource == RecognitionSource.Learning || result.RecognitionSource == RecognitionSource.LearningPreDefined))
+                        if (runBelowCheck && (result.RecognitionSource == RecognitionSource.SenderTraining || result.RecognitionSource == RecognitionSource.LearningPreDefined))
                         {
                             if (topLineOfLineItemRow >= result.Line)
                                 return true;
@@ -417,7 +417,7 @@ namespace valreza.Learning.Core.Services.LineItems.Recognition
                                     // Unlike the other two sources, page results also have to be
                                     // exported before the wider at-or-below rule applies.
                                     // Unexported learned results fall back to the line-range test.
-                                    if (runBelowCheck && (result.RecognitionSource == RecognitionSource.Learning || result.RecognitionSource == RecognitionSource.LearningPreDefined) &&
+                                    if (runBelowCheck && (result.RecognitionSource == RecognitionSource.SenderTraining || result.RecognitionSource == RecognitionSource.LearningPreDefined) &&
                                         result.Exported)
                                     {
                                         if (topLineOfLineItemRow >= result.Line && result.Page == page)

@@ -190,7 +190,7 @@ namespace valreza.Learning.Core.Services.LineItems.Training
 			_timelogService = IoC_Kernel.Kernel.Instance.Get<ITimeLogService>();
 			// The time log is written with profile.HelpImprove passed along, after the rule and
 			// its set link are stored.
-			this._timelogService.TryInsert(this._timeLogFactory.Create(TimeLogActionType.TrainingLineItem), profile.HelpImprove, false);
+			this._timelogService.TryInsert(this._timeLogFactory.Create(TimeLogActionType.PositionsdatenTrainiert), profile.HelpImprove, false);
 
 			EventManager.OnTrainingChanged();
 			return true;

@@ -89,13 +89,13 @@ namespace valreza.Learning.Core.Services.Lookups.Checks
                 case CheckType.InSelection:
                     indicesInWordArray = SearchEqual(valueToTest, out indicesInArray);
                     break;
-                case CheckType.Lesser:
-                case CheckType.LesserOrEqual:
+                case CheckType.Less:
+                case CheckType.LessOrEqual:
                 case CheckType.Greater:
-                case CheckType.GreaterOrEqual:
+                case CheckType.GreaterEqual:
                     indicesInWordArray = SearchGreaterOrEqualAndSmallerOrEqual(valueToTest, out indicesInArray);
                     break;
-                case CheckType.NotEqual:
+                case CheckType.NotEquals:
                     indicesInWordArray = SearchNotEqual(valueToTest, out indicesInArray);
                     break;
                 case CheckType.NotInSelection:

@@ -82,19 +82,19 @@ namespace valreza.Learning.Core.Services.Lookups.Checks
                         return valFromImage > valFromLookup;
                     };
                     break;
-                case CheckType.GreaterOrEqual:
+                case CheckType.GreaterEqual:
                     LesserGreaterCheck = (valFromImage, valFromLookup) =>
                     {
                         return valFromImage >= valFromLookup;
                     };
                     break;
-                case CheckType.Lesser:
+                case CheckType.Less:
                     LesserGreaterCheck = (valFromImage, valFromLookup) =>
                     {
                         return valFromImage < valFromLookup;
                     };
                     break;
-                case CheckType.LesserOrEqual:
+                case CheckType.LessOrEqual:
                     LesserGreaterCheck = (valFromImage, valFromLookup) =>
                     {
                         return valFromImage <= valFromLookup;

@@ -84,18 +84,18 @@ namespace valreza.Learning.Core.Services.Lookups.Checks
 
             switch (CheckType)
             {
-                case CheckType.GreaterThan:
+                case CheckType.Greater:
                     // Lifted comparison on decimal? already yields false when either side is null,
                     // so the explicit null checks never change the result.
                     LesserGreaterCheck = ((valFromImage, valFromLookup) => valFromImage > valFromLookup && ((valFromImage != null) && (valFromLookup != null)));
                     break;
-                case CheckType.GreaterThanOrEqual:
+                case CheckType.GreaterEqual:
                     LesserGreaterCheck = ((valFromImage, valFromLookup) => valFromImage >= valFromLookup && ((valFromImage != null) && (valFromLookup != null)));
                     break;
-                case CheckType.LesserThan:
+                case CheckType.Less:
                     LesserGreaterCheck = ((valFromImage, valFromLookup) => valFromImage < valFromLookup && ((valFromImage != null) && (valFromLookup != null)));
                     break;
-                case CheckType.LesserThanOrEqual:
+                case CheckType.LessOrEqual:
                     LesserGreaterCheck = ((valFromImage, valFromLookup) => valFromImage <= valFromLookup && ((valFromImage != null) && (valFromLookup != null)));
                     break;
             }

@@ -27,21 +27,21 @@ namespace valreza.Learning.Core.Services.Lookups.Checks
 
             switch (CheckType)
             {
-                case CheckType.GreaterThan:
+                case CheckType.Greater:
                     // string.Compare here is culture-sensitive and case-sensitive; a null sorts
                     // before any non-null string.
                     LesserGreaterCheck = ((valFromImage, valFromLookup) => string.Compare(valFromImage, valFromLookup) > 0);
                     break;
-                case CheckType.GreaterThanOrEqual:
+                case CheckType.GreaterEqual:
                     // The Equals test is redundant with a Compare of zero only under ordinal
                     // equality, so culturally equal but different strings still pass via neither
                     // branch.
                     LesserGreaterCheck = ((valFromImage, valFromLookup) => string.Equals(valFromImage, valFromLookup) || string.Compare(valFromImage, valFromLookup) > 0);
                     break;
-                case CheckType.LesserThan:
+                case CheckType.Less:
                     LesserGreaterCheck = ((valFromImage, valFromLookup) => string.Compare(valFromImage, valFromLookup) < 0);
                     break;
-                case CheckType.LesserThanOrEqual:
+                case CheckType.LessOrEqual:
                     LesserGreaterCheck = ((valFromImage, valFromLookup) => string.Equals(valFromImage, valFromLookup) || string.Compare(valFromImage, valFromLookup) < 0);
                     break;
             }

@@ -27,7 +27,7 @@ namespace valreza.Learning.Core.Services.Reports.StandardReport
         public decimal QuotaSafe
         {
             // A Count of 0 returns 0 instead of dividing by zero.
-            get { return Count == 0 ? 0 : ((decimal) Safe/Count*100m).Round(2, RoundingMode.Commercial); }
+            get { return Count == 0 ? 0 : ((decimal) Safe/Count*100m).Round(2, RoundingMode.Mercantile); }
         }
 
         /// <summary>
@@ -35,12 +35,12 @@ namespace valreza.Learning.Core.Services.Reports.StandardReport
         /// </summary>
         public decimal QuotaPlausible
         {
-            get { return Count == 0 ? 0 : ((decimal) Unsafe/Count*100m).Round(2, RoundingMode.Commercial); }
+            get { return Count == 0 ? 0 : ((decimal) Unsafe/Count*100m).Round(2, RoundingMode.Mercantile); }
         }
 
         public decimal QuotaNotRecognized
         {
-            get { return Count == 0 ? 0 : ((decimal) NotRecognized/Count*100m).Round(2, RoundingMode.Commercial); }
+            get { return Count == 0 ? 0 : ((decimal) NotRecognized/Count*100m).Round(2, RoundingMode.Mercantile); }
         }
 
 
@@ -52,30 +52,30 @@ namespace valreza.Learning.Core.Services.Reports.StandardReport
 
         public decimal QuotaRecognized
         {
-            get { return Count == 0 ? 0 : ((decimal) Recognized/Count*100m).Round(2, RoundingMode.Commercial); }
+            get { return Count == 0 ? 0 : ((decimal) Recognized/Count*100m).Round(2, RoundingMode.Mercantile); }
         }
 
         public decimal QuotaRecognizedWithAlternatives
         {
-            get { return Count == 0 ? 0 : ((decimal) RecognizedWithAlternatives/Count*100m).Round(2, RoundingMode.Commercial); }
+            get { return Count == 0 ? 0 : ((decimal) RecognizedWithAlternatives/Count*100m).Round(2, RoundingMode.Mercantile); }
         }
 
         public decimal QuotaRecognizedWithoutAlternatives
         {
-            get { return Count == 0 ? 0 : ((decimal) RecognizedWithoutAlternatives/Count*100m).Round(2, RoundingMode.Commercial);
+            get { return Count == 0 ? 0 : ((decimal) RecognizedWithoutAlternatives/Count*100m).Round(2, RoundingMode.Mercantile);
             }
         }
 
         public decimal QuotaRecognizedCorrect
         {
-            get { return Count == 0 ? 0 : ((decimal) RecognitionEqual/Count*100m).Round(2, RoundingMode.Commercial); }
+            get { return Count == 0 ? 0 : ((decimal) RecognitionEqual/Count*100m).Round(2, RoundingMode.Mercantile); }
         }
 
         public decimal QuotaRecognizedWrong
         {
             // Recognized results whose text differs from the completion, e.g. Count 10,
             // RecognitionEqual 6, NotRecognized 1 gives 30.00.
-            get { return Count == 0 ? 0 : ((decimal)(Count - RecognitionEqual - NotRecognized) / Count * 100m).Round(2, RoundingMode.Commercial); }
+            get { return Count == 0 ? 0 : ((decimal)(Count - RecognitionEqual - NotRecognized) / Count * 100m).Round(2, RoundingMode.Mercantile); }
 
         }
 

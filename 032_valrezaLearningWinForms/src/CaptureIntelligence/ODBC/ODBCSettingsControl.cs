@@ -69,19 +69,19 @@ namespace valreza.Learning.WinForms.CaptureIntelligence.ODBC
             {
                 switch (e.clickedButton)
                 {
-                    case ContentManagementControl.Action.New:
+                    case ContentManagementControl.Action.createNew:
                         CreateNew();
                         break;
-                    case ContentManagementControl.Action.Copy:
+                    case ContentManagementControl.Action.copy:
                         Copy();
                         break;
-                    case ContentManagementControl.Action.Save:
+                    case ContentManagementControl.Action.save:
                         Save();
                         break;
-                    case ContentManagementControl.Action.Cancel:
+                    case ContentManagementControl.Action.cancel:
                         Cancel();
                         break;
-                    case ContentManagementControl.Action.Delete:
+                    case ContentManagementControl.Action.delete:
                         Delete();
                         break;
                     default:

@@ -116,8 +116,8 @@ namespace valreza.Learning.WinForms.Lookups.V2
                 case "PartCategory":
                 case "PaintCategory":
                     result = new List<CheckType> {
-                        CheckType.Is, CheckType.IsIgnoreCase, CheckType.Contains, CheckType.DoesNotContain, CheckType.StartsWith,
-                        CheckType.EndsWith, CheckType.ContainsSet, CheckType.NotContainsSet, CheckType.Null, CheckType.NotNull
+                        CheckType.Equal, CheckType.IsIgnoreCase, CheckType.Contains, CheckType.DoesNotContain, CheckType.StartsWith,
+                        CheckType.EndsWith, CheckType.ContainsSet, CheckType.NotContainsSet, CheckType.IsEmpty, CheckType.IsNotEmpty
                     };
                     break;
 
@@ -134,8 +134,8 @@ namespace valreza.Learning.WinForms.Lookups.V2
                 case "JalretorWorkflowStep2User":
                 case "JalretorWorkflowStep3User":
                     result = new List<CheckType> {
-                        CheckType.Is, CheckType.IsIgnoreCase, CheckType.Contains, CheckType.DoesNotContain, CheckType.StartsWith,
-                        CheckType.EndsWith, CheckType.ContainsSet, CheckType.NotContainsSet, CheckType.Null, CheckType.NotNull, CheckType.InValueList, CheckType.NotInValueList
+                        CheckType.Equal, CheckType.IsIgnoreCase, CheckType.Contains, CheckType.DoesNotContain, CheckType.StartsWith,
+                        CheckType.EndsWith, CheckType.ContainsSet, CheckType.NotContainsSet, CheckType.IsEmpty, CheckType.IsNotEmpty, CheckType.InValueList, CheckType.NotInValueList
                     };
                     break;
 
@@ -147,8 +147,8 @@ namespace valreza.Learning.WinForms.Lookups.V2
                 case "Project":
                 case "ObjectNumber":
                     result = new List<CheckType> {
-                        CheckType.Is, CheckType.IsIgnoreCase, CheckType.Contains, CheckType.DoesNotContain, CheckType.StartsWith,
-                        CheckType.EndsWith, CheckType.ContainsSet, CheckType.NotContainsSet, CheckType.Null, CheckType.NotNull,
+                        CheckType.Equal, CheckType.IsIgnoreCase, CheckType.Contains, CheckType.DoesNotContain, CheckType.StartsWith,
+                        CheckType.EndsWith, CheckType.ContainsSet, CheckType.NotContainsSet, CheckType.IsEmpty, CheckType.IsNotEmpty,
                         CheckType.InValueList, CheckType.NotInValueList
                     };
                     break;
@@ -170,8 +170,8 @@ namespace valreza.Learning.WinForms.Lookups.V2
                 case "ReceiverOrganizationvalreZa7":
                 case "PersonalAccount":
                     result = new List<CheckType> {
-                        CheckType.Is, CheckType.IsIgnoreCase, CheckType.Contains, CheckType.DoesNotContain, CheckType.StartsWith,
-                        CheckType.EndsWith, CheckType.ContainsSet, CheckType.NotContainsSet, CheckType.Null, CheckType.NotNull,
+                        CheckType.Equal, CheckType.IsIgnoreCase, CheckType.Contains, CheckType.DoesNotContain, CheckType.StartsWith,
+                        CheckType.EndsWith, CheckType.ContainsSet, CheckType.NotContainsSet, CheckType.IsEmpty, CheckType.IsNotEmpty,
                         CheckType.InValueList, CheckType.NotInValueList
                     };
                     break;
@@ -226,9 +226,9 @@ namespace valreza.Learning.WinForms.Lookups.V2
                 case "PositionNumber":
                 case "Barcode":
                     result = new List<CheckType> {
-                        CheckType.Is, CheckType.IsIgnoreCase, CheckType.Contains, CheckType.DoesNotContain, CheckType.GreaterThan,
-                        CheckType.GreaterThanOrEqual, CheckType.LessThan, CheckType.LessThanOrEqual, CheckType.StartsWith, CheckType.EndsWith
-                        , CheckType.Null, CheckType.NotNull
+                        CheckType.Equal, CheckType.IsIgnoreCase, CheckType.Contains, CheckType.DoesNotContain, CheckType.Greater,
+                        CheckType.GreaterEqual, CheckType.Less, CheckType.LessOrEqual, CheckType.StartsWith, CheckType.EndsWith
+                        , CheckType.IsEmpty, CheckType.IsNotEmpty
                     };
                     break;
                 // Amounts, rates and quantities get equality, ordering and null checks only. No
@@ -292,8 +292,8 @@ namespace valreza.Learning.WinForms.Lookups.V2
                 case "CostOfMaterial":
                 case "CostOfPainting":
                     result = new List<CheckType> {
-                        CheckType.Is, CheckType.IsIgnoreCase, CheckType.GreaterThan, CheckType.GreaterThanOrEqual,
-                        CheckType.LessThan, CheckType.LessThanOrEqual, CheckType.Null, CheckType.NotNull
+                        CheckType.Equal, CheckType.IsIgnoreCase, CheckType.Greater, CheckType.GreaterEqual,
+                        CheckType.Less, CheckType.LessOrEqual, CheckType.IsEmpty, CheckType.IsNotEmpty
                     };
                     break;
                 // Flag-like fields get only equality and null checks.
@@ -316,7 +316,7 @@ namespace valreza.Learning.WinForms.Lookups.V2
                 case "CurrencyUnit":
                 case "DocumentInputType":
                     result = new List<CheckType> {
-                        CheckType.Is, CheckType.IsIgnoreCase, CheckType.Null, CheckType.NotNull
+                        CheckType.Equal, CheckType.IsIgnoreCase, CheckType.IsEmpty, CheckType.IsNotEmpty
                     };
                     break;
                 // Status fields get only equality and null checks, the same as the flag group
@@ -397,7 +397,7 @@ namespace valreza.Learning.WinForms.Lookups.V2
                 case "Doctype":
                 case "Tabelle":
                     result = new List<CheckType> {
-                        CheckType.Is, CheckType.IsIgnoreCase, CheckType.Null, CheckType.NotNull
+                        CheckType.Equal, CheckType.IsIgnoreCase, CheckType.IsEmpty, CheckType.IsNotEmpty
                     };
                     break;
                 // These status and category fields get equality, null and value-list checks.
@@ -406,7 +406,7 @@ namespace valreza.Learning.WinForms.Lookups.V2
                 case "SubDoctype":
                 case "TransactionType":
                     result = new List<CheckType> {
-                        CheckType.Is, CheckType.IsIgnoreCase, CheckType.Null, CheckType.NotNull, CheckType.InValueList, CheckType.NotInValueList
+                        CheckType.Equal, CheckType.IsIgnoreCase, CheckType.IsEmpty, CheckType.IsNotEmpty, CheckType.InValueList, CheckType.NotInValueList
                     };
                     break;
                 case "UserDefined1":

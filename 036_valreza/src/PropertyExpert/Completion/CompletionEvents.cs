@@ -50,8 +50,8 @@ namespace valreza.PropertyExpert.Completion
 
                 // Both archive values go in with state OK and source ByLearning so the prefilled
                 // insurer and claim number count as already valid.
-                this.SetFieldValue(Constants.Versicherer_Fieldname, info.Insurer, new valreza.CaptureThis.Common.Recognition.ValidityContainer(valreza.CaptureThis.Common.Recognition.ValidityState.OK, valreza.CaptureThis.Common.Recognition.ValiditySource.ByLearning, 0, null));
-                this.SetFieldValue(Constants.Schadennummer_Fieldname, info.DamageNumber, new valreza.CaptureThis.Common.Recognition.ValidityContainer(valreza.CaptureThis.Common.Recognition.ValidityState.OK, valreza.CaptureThis.Common.Recognition.ValiditySource.ByLearning, 0, null));
+                this.SetFieldValue(Constants.Versicherer_Fieldname, info.Insurer, new valreza.CaptureThis.Common.Recognition.ValidityContainer(valreza.CaptureThis.Common.Recognition.ValidityState.Safe, valreza.CaptureThis.Common.Recognition.ValiditySource.ByLearning, 0, null));
+                this.SetFieldValue(Constants.Schadennummer_Fieldname, info.DamageNumber, new valreza.CaptureThis.Common.Recognition.ValidityContainer(valreza.CaptureThis.Common.Recognition.ValidityState.Safe, valreza.CaptureThis.Common.Recognition.ValiditySource.ByLearning, 0, null));
                 // Set only after both fields are filled; WriteLog writes nothing while this stays
                 // null.
                 _belegId = belegid;

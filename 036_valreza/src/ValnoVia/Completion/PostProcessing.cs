@@ -63,7 +63,7 @@ namespace valreza.ValnoVia.Completion
                                     result.FieldId = f.Id;
                                     result.FieldName = f.Name;
                                     result.RecognitionType = RecognitionType.Standard;
-                                    result.RecognitionSource = RecognitionSource.Learning;
+                                    result.RecognitionSource = RecognitionSource.SenderTraining;
                                     result.Valid = true;
                                     result.ValidBeforeMerge = true;
                                     result.Exported = false;

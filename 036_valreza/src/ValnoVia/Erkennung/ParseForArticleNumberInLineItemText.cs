@@ -71,7 +71,7 @@ namespace valreza.ValnoVia.Erkennung
                                              description.Validity, 
                                              description.Page,
                                              true,
-                                             RecognitionSource.All);
+                                             RecognitionSource.None);
                                     }
                                 }
                                 //prüfen, ob es weitere Artikelinformationen gibt.

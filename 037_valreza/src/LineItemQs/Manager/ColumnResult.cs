@@ -257,7 +257,7 @@ namespace valreza.LineItemQs.Manager
                     Columnname = this.columnName,
                     CompletedText = completedText,
                     Equal = result,
-                    OcrSource = recognizedTable != null ? recognizedTable.OcrType : OcrType.NoOcr,
+                    OcrSource = recognizedTable != null ? recognizedTable.OcrType : OcrType.None,
                     Validity = recognitionCell != null ? recognitionCell.Validity : new ValidityContainer(),
                     RecognitionSource = recognizedTable != null ? recognizedTable.RecognitionSource : RecognitionSource.None,
                     RecognizedText = recognizedText,

@@ -26,7 +26,7 @@ namespace valreza.QualityAssurance.RecognitionRate
         {
             // Every stored document is loaded here. The file name is only passed on to the
             // converter and is not used as a filter.
-            List<RecognitionDocument> documents = this._recognitionDocumentService.GetAll(RecognitionSource.RecognitionResult);
+            List<RecognitionDocument> documents = this._recognitionDocumentService.GetAll(RecognitionSource.Merged);
 
             var results = new List<RecognitionResult>();
             foreach (RecognitionDocument document in documents)
@@ -44,7 +44,7 @@ namespace valreza.QualityAssurance.RecognitionRate
             {
                 RecognitionDocument doc = this._recognitionDocumentService.GetByArchiveId(
                     messageId,
-                    RecognitionSource.RecognitionResult);
+                    RecognitionSource.Merged);
 
                 // Each message id is used as an archive id to look up its document.
                 results.AddRange(doc.Results.Values);

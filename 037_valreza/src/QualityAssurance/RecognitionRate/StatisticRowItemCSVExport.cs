@@ -104,11 +104,11 @@ namespace valreza.QualityAssurance.RecognitionRate
 
             // True and ManualOk produce the same texts; every other state, including an empty
             // container, uses the "Falsch" wording.
-            if (statisticRowItem.Validity.State == valreza.CaptureThis.Common.Recognition.ValidityState.True)
+            if (statisticRowItem.Validity.State == valreza.CaptureThis.Common.Recognition.ValidityState.Safe)
             {
                 WriteRecognitionAndCompletionComparisonTexts(statisticRowItem, sb, "Sicher und Erkennung : ", "Sicher und Erkennung leer", "Sicher und Nacherfassung leer", "Nicht auf dem Dokument");
             }
-            else if (statisticRowItem.Validity.State == valreza.CaptureThis.Common.Recognition.ValidityState.ManualOk)
+            else if (statisticRowItem.Validity.State == valreza.CaptureThis.Common.Recognition.ValidityState.SafeByUser)
             {
                 WriteRecognitionAndCompletionComparisonTexts(statisticRowItem, sb, "Sicher und Erkennung : ", "Sicher und Erkennung leer", "Sicher und Nacherfassung leer", "Nicht auf dem Dokument");
             }

@@ -137,7 +137,7 @@ namespace valreza.QualityAssurance.RecognitionRate
                                     // decimal place, e.g. 1598 / 1000 = 1.598, which rounds to
                                     // 1.6. Only when this equals the entered value is the
                                     // recognized value replaced by it.
-                                    var newValue = ((decimal)result.InternalValue / 1000).Round(1, RoundingMode.MidpointToEven);
+                                    var newValue = ((decimal)result.InternalValue / 1000).Round(1, RoundingMode.Normal);
                                     if (newValue.Equals(completionResult.InternalValue))
                                     {
                                         result.InternalValue = newValue;
@@ -148,7 +148,7 @@ namespace valreza.QualityAssurance.RecognitionRate
                                 {
                                     // Other lengths are compared as whole litres, e.g. 1998
                                     // becomes 2.
-                                    var newValue = ((decimal)result.InternalValue / 1000).Round(0, RoundingMode.MidpointToEven);
+                                    var newValue = ((decimal)result.InternalValue / 1000).Round(0, RoundingMode.Normal);
                                     if (newValue.Equals(completionResult.InternalValue))
                                     {
                                         result.InternalValue = newValue;

@@ -114,7 +114,7 @@ namespace Stammdatentest.Analyse
                     {
                         row[restab.Key] = res.results[restab.Key];
                     }
-                    row["Dark"] = res.Validity.State == ValidityState.Dark ? true : false;
+                    row["Dark"] = res.Validity.State == ValidityState.Safe ? true : false;
                     row["Region"] = res.Region;
                     row["Page"] = res.Page;
                     row["Folder"] = res.Folder;

@@ -31,7 +31,7 @@ namespace valreza.Validation.Core.Validations.RemittanceAdvice
 		protected override bool Validate(ValidationInputContainer container)
 	    {
 	        var result = true;
-            var lineItemTable = container.GetLineItemTable("Avis Line Items", RecognitionSource.DefaultOrder);
+            var lineItemTable = container.GetLineItemTable("Avis Line Items", RecognitionSource.None);
 
             if (lineItemTable.Rows.Any())
             {

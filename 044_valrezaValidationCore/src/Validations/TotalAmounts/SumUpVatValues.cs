@@ -78,8 +78,8 @@ namespace valreza.Validation.Core.Validations.TotalAmounts
                 // The total is only as trustworthy as its weakest part, for example one wrong part
                 // makes the total wrong.
                 var worstValidityState = ValidityStateCollector.GetWorstValidityState(vatValidityStates);
-                container.VatTotal.Validity = new ValidityContainer(worstValidityState, ValiditySource.Template);
-                container.VatTotal.CalculatedValidatedState = new ValidityContainer(worstValidityState, ValiditySource.Template);
+                container.VatTotal.Validity = new ValidityContainer(worstValidityState, ValiditySource.Calculation);
+                container.VatTotal.CalculatedValidatedState = new ValidityContainer(worstValidityState, ValiditySource.Calculation);
                 return true;
             }
             return false;

@@ -53,7 +53,7 @@ namespace valreza.Learning.Domain.Entities.Addresses
 
 			switch (addressType)
 			{
-				case AddressType.Supplier:
+				case AddressType.Sender:
 					// Suppliers also map the organisational unit 4 column. Clients and recipients
 					// leave it unchanged.
 					supplierTableName = "V_AddressesSender";
@@ -62,7 +62,7 @@ namespace valreza.Learning.Domain.Entities.Addresses
 				case AddressType.Client:
 					supplierTableName = "V_AddressesClient";
 					break;
-				case AddressType.Recipient:
+				case AddressType.Receiver:
 					supplierTableName = "V_AddressesReceiver";
 					break;
 				default:
@@ -118,7 +118,7 @@ namespace valreza.Learning.Domain.Entities.Addresses
 			Bic4Column = "BIC4";
 			Bic5Column = "BIC5";
 
-            if (addressType == AddressType.Supplier)
+            if (addressType == AddressType.Sender)
             {
                 CompanyOrganizationalUnit2Column = "CompanyOrganizationalUnit2";
             }

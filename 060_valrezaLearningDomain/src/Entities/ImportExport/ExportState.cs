@@ -11,8 +11,6 @@ namespace valreza.Learning.Domain.Entities.ImportExport
         Failed,
         Wait,
         // names the export station (050) stores
-        Exported = Successful,
-        ExportFailed = Failed,
         ReadyForNewExport = 5
     }
 

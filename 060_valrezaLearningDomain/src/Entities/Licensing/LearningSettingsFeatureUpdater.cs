@@ -107,7 +107,7 @@ namespace valreza.Learning.Domain.Entities.Licensing
         /// <returns>valreza.Licensing.LicenseType - License type corresponding to the specified feature.</returns>
         private static LicenseType GetLicenseTypeFromDbString(string feature, out bool valid)
         {
-            LicenseType ret = LicenseType.Monthly;
+            LicenseType ret = LicenseType.MonthlyPayment;
             valid = false;
 
             // The match is exact and case-sensitive. Any other text falls through with valid left
@@ -115,12 +115,12 @@ namespace valreza.Learning.Domain.Entities.Licensing
             switch (feature)
             {
                 case "Vorauszahlung":
-                    ret = LicenseType.Prepaid;
+                    ret = LicenseType.FullPrePaynemt;
                     valid = true;
                     break;
 
                 case "Monatlich":
-                    ret = LicenseType.Monthly;
+                    ret = LicenseType.MonthlyPayment;
                     valid = true;
                     break;
 
@@ -128,7 +128,7 @@ namespace valreza.Learning.Domain.Entities.Licensing
                 // named "ProjektLizenz" is therefore accepted as a feature but never becomes a
                 // license type.
                 case "Projeklizenz":
-                    ret = LicenseType.Unlimited;
+                    ret = LicenseType.ProjektPostPayment;
                     valid = true;
                     break;
             }
@@ -150,52 +150,52 @@ namespace valreza.Learning.Domain.Entities.Licensing
             switch (feature)
             {
                 case "Unlimitiert":
-                    ret |= Features.Unlimitied;
+                    ret |= Features.Unlimited;
                     valid = true;
                     break;
 
                 case "Kreditor-Training":
-                    ret |= Features.FinantialTicket;
+                    ret |= Features.SupplierTraining;
                     valid = true;
                     break;
 
                 case "DMS-Training":
-                    ret |= Features.Crm;
+                    ret |= Features.DmsTraining;
                     valid = true;
                     break;
 
                 case "Reports":
-                    ret |= Features.FullReports;
+                    ret |= Features.Reports;
                     valid = true;
                     break;
 
                 case "Lookup-Training":
-                    ret |= Features.Lookup;
+                    ret |= Features.Lookups;
                     valid = true;
                     break;
 
                 case "Positionsdaten-Training":
-                    ret |= Features.Tables;
+                    ret |= Features.LineItemTraining;
                     valid = true;
                     break;
 
                 case "Vollversion":
-                    ret |= Features.FullCaptureThis;
+                    ret |= Features.Fullversion;
                     valid = true;
                     break;
 
                 case "Erfassung":
-                    ret |= Features.CaptureEnabled;
+                    ret |= Features.Completion;
                     valid = true;
                     break;
 
                 case "Erkennung":
-                    ret |= Features.Chdc;
+                    ret |= Features.Recognition;
                     valid = true;
                     break;
 
                 case "Dokumenttyp-Erkennung":
-                    ret |= Features.Classification;
+                    ret |= Features.DoctypeRecognition;
                     valid = true;
                     break;
 
@@ -205,12 +205,12 @@ namespace valreza.Learning.Domain.Entities.Licensing
                     break;
 
                 case "Demo":
-                    ret |= Features.Demo;
+                    ret |= Features.DemoVersion;
                     valid = true;
                     break;
 
                 case "Expert-Version":
-                    ret |= Features.Expert;
+                    ret |= Features.FileBasedAccounting;
                     valid = true;
                     break;
 

@@ -75,9 +75,6 @@ namespace valreza.Learning.Domain.Entities.Login
         MenuItemLookup,
         MenuItemModeration,
         MenuItemDocumentBoxes,
-        None = Unknown,
-        Administrator = Admin,
-        FullControl = Root,
         // used by the version updater (046)
         APPMODULE = 30,
         CHANGE_ALL_FOLDERS = 31,
@@ -89,9 +86,6 @@ namespace valreza.Learning.Domain.Entities.Login
         UsersRead = 37,
         UsersUpdate = 38,
         // used by the document and station monitors (116)
-        SysAdmin = Root,
-        TechnicalAdmin = Admin,
-        RuleDeleting = DeleteRule,
         AdminMonitorActivateStation = 39,
         AdminMonitorDeleteDocuments = 40,
         // may open the client and maintenance tabs of the admin area (156 AdminControl)

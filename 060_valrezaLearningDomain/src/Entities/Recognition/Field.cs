@@ -58,7 +58,7 @@ namespace valreza.Learning.Domain.Entities.Recognition
         private List<CiRule> normalizations = null;
 
         private bool _IsGroupingField = false;
-        private GroupingAction _groupingAction = GroupingAction.Undefined;
+        private GroupingAction _groupingAction = GroupingAction.Unknown;
 
         /// <summary>
         /// Gibt an, ob das Feld auf dem aktuellen Dokument vorhanden ist. Das heißt der Wert des Feldes wird durch den
@@ -915,7 +915,7 @@ namespace valreza.Learning.Domain.Entities.Recognition
                 rec.Page = 1;
                 rec.RecognitionType = RecognitionType.FixedValue;
                 rec.ValueType = this.GetValueType();
-                rec.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.ByCi, MatchingValidity.Unknown, null);
+                rec.Validity = new ValidityContainer(ValidityState.Valid, ValiditySource.CaptureIntelligence, MatchingValidity.Unknown, null);
 
                 rec.ValidAfterMerge = true;
                 rec.ValidBeforeMerge = true;

@@ -648,7 +648,7 @@ namespace valreza.Learning.Domain.Entities.Recognition
         /// </summary>
         public static AddressType GetAddressType(this Field field)
         {
-            var addressType = AddressType.None;
+            var addressType = AddressType.Undefined;
             switch (field.InternalName)
             {
                 case InternalFieldNames.STR_SUPPLIER_REFID:

@@ -69,12 +69,6 @@ namespace valreza.Learning.Domain.Entities.Statistic
         FaultProcessedDocuments = 27,
         FaultUnprocessedDocuments = 28,
 
-        // early training of a sender group (full) or of a single supplier (visible set)
-        SupplierFull = EarlyUnloadTrainingForSenderGroup,
-        SupplierVisible = EarlyUnloadTraining,
-        // used by the document monitor (116)
-        SingleMonitorDataChanged = EarlyUnloadTraining,
-        SendergroupMonitorDataChanged = EarlyUnloadTrainingForSenderGroup,
         // the recognition of the files of a storage location after its training (156)
         LocationRecognition = 29,
         // the monitor entry of a sender that left a dissolved sender group (156)

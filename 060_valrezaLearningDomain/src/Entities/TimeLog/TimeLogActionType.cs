@@ -40,21 +40,9 @@ namespace valreza.Learning.Domain.Entities.TimeLog
         Station_CustomInput = 1007,
         CreatedDocument,
 
-        // Namen der Berichte (ReportGenerator) für dieselben Einträge
-        Completion = ErfassungGestartet,
-        CompletionOk = ErfassungAbgeschlossen,
-        Train = RegelTrainiert,
-        ImportModul = Station_Input,
-        ExportModul = Station_Export,
+        // Namen der Berichte (ReportGenerator)
         CountETestDocuments = 2000,
-        TrainingLineItem = PositionsdatenTrainiert,
 
-        // Namen des Trainings (030's TrainingService, LearningFieldService)
-        Undefined = Unknown,
-        TrainField = RegelTrainiert,
-        RemoveTraining = RegelGelöscht,
-        TrainOnKeyword = DmsTrainingFürDokumentAbgeschlossen,
-        TrainOnSender = SupplierTrainingFürDokumentAbgeschlossen,
         // used by the completion screen (116)
         ArchiveDocumentToCompletionClient = 2001,
         // used by the learning tool (156): a file opened in training, by mode

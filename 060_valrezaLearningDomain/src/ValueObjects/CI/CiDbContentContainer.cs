@@ -312,7 +312,7 @@ namespace valreza.Learning.Domain.ValueObjects.CI
         /// <summary>
         /// Only FieldId, DoctypeId, VariantFingerprintId, ProfileId and SupplierId count as
         /// validities, and only when they are above zero. The plain FingerprintId is not one of
-        /// them; a set variant fingerprint is what yields CiValidity.Fingerprint.
+        /// them; a set variant fingerprint is what yields CiValidity.Variant.
         /// </summary>
         public List<CiValidity> GetCheckedCiValidities()
         {
@@ -323,11 +323,11 @@ namespace valreza.Learning.Domain.ValueObjects.CI
             }
             if (_doctypeId > 0)
             {
-                ciValidities.Add(CiValidity.DocumentType);
+                ciValidities.Add(CiValidity.Doctype);
             }
             if (_variantFingerprintId > 0)
             {
-                ciValidities.Add(CiValidity.Fingerprint);
+                ciValidities.Add(CiValidity.Variant);
             }
             if (_profileId > 0)
             {

@@ -42,9 +42,7 @@ namespace valreza.Learning.Domain.ValueObjects.CI
         {
             Format,
             SpecialFormat,
-            SonderformatType = SpecialFormat,
             General,
-            Default = General,
             // the category of organisational field types such as Department (046)
             Orgunit,
             // the category of the user defined field type "Custom" (046)

@@ -37,9 +37,9 @@ namespace valreza.Learning.Domain.ValueObjects.FieldBehaviour
 		{
 			_displaySettings = new Dictionary<ValidityState, ValueDisplayStateSetting>
 			{
-				{ValidityState.Ok,    new ValueDisplayStateSetting { State = ValidityState.Ok }},
-				{ValidityState.Warning,    new ValueDisplayStateSetting { State = ValidityState.Warning }},
-				{ValidityState.Error, new ValueDisplayStateSetting { State = ValidityState.Error }},
+				{ValidityState.Safe,    new ValueDisplayStateSetting { State = ValidityState.Safe }},
+				{ValidityState.Unsafe,    new ValueDisplayStateSetting { State = ValidityState.Unsafe }},
+				{ValidityState.Wrong, new ValueDisplayStateSetting { State = ValidityState.Wrong }},
 			};
 		}
 

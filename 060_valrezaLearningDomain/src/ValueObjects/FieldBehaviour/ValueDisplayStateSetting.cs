@@ -58,9 +58,9 @@ namespace valreza.Learning.Domain.ValueObjects.FieldBehaviour
 			{
 				switch (_state)
 				{
-					case ValidityState.Ok: return Color.LightGreen;
-					case ValidityState.Warning: return Color.Yellow;
-					case ValidityState.Error: return Color.LightCoral;
+					case ValidityState.Safe: return Color.LightGreen;
+					case ValidityState.Unsafe: return Color.Yellow;
+					case ValidityState.Wrong: return Color.LightCoral;
 					default: return Color.White;
 				}
 			}

@@ -113,9 +113,6 @@ namespace valreza.Learning.Domain.ValueObjects.FieldBehaviour
 			CorrectCompletion = 4,
 			HighlightOnly = 5,
 			// used by the completion screens (130)
-			NeverShowValue = DoNotShow,
-			CorrectValue = CorrectCompletion,
-			HighlightValue = HighlightOnly,
 			AlwaysShowValue = 6,
 			HideValue = 7
 		}

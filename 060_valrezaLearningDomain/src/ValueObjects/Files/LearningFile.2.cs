@@ -171,7 +171,7 @@ namespace valreza.Learning.Domain.ValueObjects.Files {
         public string OcrFileDirectoryPath {
             get {
                 var ocr = Files.FirstOrDefault(f =>
-                    f.OcrType != valreza.AF.Common.PageOcr.OcrType.NONE &&
+                    f.OcrType != valreza.AF.Common.PageOcr.OcrType.None &&
                     f.OcrType != valreza.AF.Common.PageOcr.OcrType.CUSTOMER);
                 if (ocr == null)
                     return String.Empty;

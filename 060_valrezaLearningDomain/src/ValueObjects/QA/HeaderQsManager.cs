@@ -532,7 +532,7 @@ namespace valreza.Learning.Domain.ValueObjects.QA
                     // The value is marked as human input, and -1 is passed for the numeric
                     // argument because there is no recognition value for it. The text goes into
                     // CompletionText.
-                    result = new RecognitionResult(RecognitionSource.HumanInput, -1, fieldname, null);
+                    result = new RecognitionResult(RecognitionSource.InputScreen, -1, fieldname, null);
                     result.CompletionText = obj.ToString();
                 }
             }

@@ -17,12 +17,6 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition
         ZipCode,
         City,
         State,
-        Country,
-
-        Titel = Title,
-        Firstname = FirstName,
-        Surname = Name,
-        Zipcode = ZipCode,
-        Zip = ZipCode
+        Country
     }
 }

@@ -9,13 +9,13 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition
         public decimal Rating { get; set; } = 0;
         public int FieldTypeId { get; set; } = 0;
 
-        public RecognitionSource RecognitionSource { get; set; } = RecognitionSource.Undefined;
+        public RecognitionSource RecognitionSource { get; set; } = RecognitionSource.Unknown;
 
-        public ValiditySource ValiditySource { get; set; } = ValiditySource.Undefined;
+        public ValiditySource ValiditySource { get; set; } = ValiditySource.Unknown;
 
-        public MatchingValidity MatchingValidity { get; set; } = MatchingValidity.Undefined;
+        public MatchingValidity MatchingValidity { get; set; } = MatchingValidity.Unknown;
 
-        public ValidityState ValidityState { get; set; } = ValidityState.Undefined;
+        public ValidityState ValidityState { get; set; } = ValidityState.Unknown;
 
 
         /// <summary>

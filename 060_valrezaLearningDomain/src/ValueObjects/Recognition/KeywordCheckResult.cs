@@ -52,7 +52,7 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition
         {
             _displayName = displayName;
             matchedLearningFields = new List<LearningField>();
-            resultAction = KeywordCheckAction.AcceptRecognizedValue;
+            resultAction = KeywordCheckAction.None;
             matchingCase = KeywordMatchingCase.NotSpecified;
             // The translation service is resolved from the global kernel at construction, so the
             // kernel must be set up before any instance is created.

@@ -10,12 +10,12 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition
         public bool Value { get; set; } = false;
         public int Rating { get; set; } = 0;
 
-        public RecognitionSource RecognitionSource { get; set; } = RecognitionSource.Undefined;
+        public RecognitionSource RecognitionSource { get; set; } = RecognitionSource.Unknown;
 
-        public ValiditySource ValiditySource { get; set; } = ValiditySource.Undefined;
+        public ValiditySource ValiditySource { get; set; } = ValiditySource.Unknown;
 
-        public MatchingValidity MatchingValidity { get; set; } = MatchingValidity.Undefined;
+        public MatchingValidity MatchingValidity { get; set; } = MatchingValidity.Unknown;
 
-        public ValidityState ValidityState { get; set; } = ValidityState.Undefined;
+        public ValidityState ValidityState { get; set; } = ValidityState.Unknown;
     }
 }

@@ -290,13 +290,13 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition
             {
                 switch (tableType)
                 {
-                    case FieldtableType.SupplierFingerPrint:
+                    case FieldtableType.Supplier:
                         if (page.FingerprintByVariantFingerprint != null)
                         {
                             ret.Add(page.FingerprintByVariantFingerprint.Id);
                         }
                         break;
-                    case FieldtableType.DMSFingerPrint:
+                    case FieldtableType.Cloud:
                         if (page.DmsFingerprint != null)
                         {
                             ret.Add(page.DmsFingerprint.FingerprintId);
@@ -397,13 +397,13 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition
                 // User input and user validation may replace any existing value; every other
                 // source is refused when the current value came from a data import, so imported
                 // values survive later recognition passes.
-                if (finalResult.RecognitionSource != RecognitionSource.UserInput && finalResult.RecognitionSource != RecognitionSource.UserInputValidation)
+                if (finalResult.RecognitionSource != RecognitionSource.InputScreen && finalResult.RecognitionSource != RecognitionSource.UserInputValidation)
                 {
-                    if (existingFinalResult.RecognitionSource == RecognitionSource.DataImport)
+                    if (existingFinalResult.RecognitionSource == RecognitionSource.Import)
                     {
                         var warning = $"Wert aus dem Import wird nicht durch {finalResult.RecognitionSource} überschrieben!";
                         _log.Info(warning);
-                        if (finalResult.RecognitionSource != RecognitionSource.DataImport)
+                        if (finalResult.RecognitionSource != RecognitionSource.Import)
                         {
                             DebugCTTools.BreakIfDebuggerIsAttachedOnlyOnce(warning);
                         }
@@ -781,10 +781,10 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition
                 switch (recognitionSource)
                 {
 
-                    case RecognitionSource.XmlMapping:
+                    case RecognitionSource.XmlDefaultMapping:
                         return XmlDefaultMappingData.HeadData.GetFirstOrDefaultRecognitionResultByInternalName("Doctype");
 
-                    case RecognitionSource.XmlTrainingData:
+                    case RecognitionSource.XmlTraining:
                         return XmlTrainingData.HeadData.GetFirstOrDefaultRecognitionResultByInternalName("Doctype");
                 }
             }

@@ -49,18 +49,12 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition
             CheckboxListWithSynonyms = 6,
             Database = 7,
             Custom = 8,
-            Normal = SimpleList,
-            Default = SimpleList,
             Group = 9,
             Value = 10,
             // used by the learning services (030)
             Abb = 11,
-            DataBaseLookup = Database,
             NormalKeyValue = 12,
-            NormalSynonyms = ListWithSynonyms,
             Standard = 13,
-            ExternalDB = Database,
-            GroupedList = Group,
             // used by the completion screens (130)
             Column = 14,
             // list kinds that the version updater's steps create and check (046)

@@ -18,22 +18,11 @@ namespace valreza.Learning.Domain.ValueObjects.ValueLists
         CompanyOrganizationalUnit3,
         TranslationCSV,
 
-        // names used by the CI formats and validations (136)
-        Code = Key,
-        Name = Text,
-        Synonym = Synonyms,
-        SearchPattern = SearchText,
-        IntegerValue = Value,
         // explicit: implicit values after the aliases above would repeat Text, Synonyms, ...
         MasterdataGroup = 32,
         NumberColumn = 33,
         CalculatedField = 34,
         ExternalKeyColumn = 35,
-        KeyColumn = Key,
-        ValueColumn = Value,
-        SynonymsColumn = Synonyms,
-        DisplayColumn = Text,
-        CompanyOrganizationalUnit3Column = CompanyOrganizationalUnit3,
         Default = 36,
         Id = 37,
         PrimaryKey = 38,
@@ -121,9 +110,6 @@ namespace valreza.Learning.Domain.ValueObjects.ValueLists
         Varchar = 101,
         WORDFINDERDESCRIPTIONCOLUMN = 102,
         WORDFINDERKEYCOLUMN = 103,
-        // used by the synonym editor (032)
-        VALUE_ID = Id,
-        VALUE_SYNONYM = Synonyms
     }
 
     public static class ValueListColumnTypeExtensions

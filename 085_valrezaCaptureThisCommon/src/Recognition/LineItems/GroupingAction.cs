@@ -9,7 +9,6 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         /// -1 keeps Unknown apart from None (0), which is also the default value.
         /// </summary>
         Unknown = -1,
-        Undefined = Unknown,
 
         //do not group lines
         None = 0,

@@ -22,7 +22,6 @@ namespace valreza.Licensing
         /// with equality instead.
         /// </summary>
         NotAvailable = 0,
-        None = NotAvailable,
         /// <summary>
         /// Each member is a distinct power of two, so a new feature must take the next unused bit
         /// (262144) to stay combinable.
@@ -35,7 +34,6 @@ namespace valreza.Licensing
         /// <summary>
         /// The completion client (LearningSettings.EnableCompletion).
         /// </summary>
-        LearningTool = Completion,
         Lookups = 32,
         LineItemTraining = 64,
         Workflow = 128,
@@ -62,20 +60,6 @@ namespace valreza.Licensing
         /// </summary>
         FileDirector = 262144,
 
-        // Names under which the licence data of the database ("Unlimitiert", "Kreditor-Training", ...) is read
-        Unlimitied = Unlimited,
-        FinantialTicket = SupplierTraining,
-        Crm = DmsTraining,
-        FullReports = Reports,
-        Lookup = Lookups,
-        Tables = LineItemTraining,
-        FullCaptureThis = Fullversion,
-        CaptureEnabled = Completion,
-        Chdc = Recognition,
-        Classification = DoctypeRecognition,
-        Demo = DemoVersion,
-        Expert = FileBasedAccounting,
-
         // the features of the unlicensed build-date trial (030's LicensingHelper.UseNonLicense)
         RunLearningService = 1 << 19,
         CloudCt = 1 << 20,
@@ -91,22 +75,6 @@ namespace valreza.Licensing
         ImportExport = 1 << 30,
         OrderRobot = 1 << 31,
 
-        // Names of the features that an automatic station (104) takes for its own run
-        AlwaysEnabled = None,
-        Capture_Single_Cloud = CloudCt,
-        Capture_Pro = Fullversion,
-        Capture_Plus = Completion,
-        Capture_Basic = Recognition,
-        Import_Additional_Pdf_Text_Position_Infos = ImportExport,
-        Import_Xml = ImportExport,
-        Import_Pdf = ImportExport,
-        Export_Files = ImportExport,
-        Learning_Tool = LearningTool,
-        Performance_Tuner = Recognition,
-        Expert_Mode = Expert,
-        Document_Type_Check = DoctypeRecognition,
-        Document_Type_Work_Station = DocumentClassifier,
-        Export_Global_Spread_Sheet = Reports
     }
 
     public enum LicenseVersionEnum
@@ -121,7 +89,6 @@ namespace valreza.Licensing
         /// <summary>
         /// CaptureThis Pro, licensed through the 3.8 product definition.
         /// </summary>
-        CTPRO = CaptureThis_3_8
     }
 
     public enum LicenseType
@@ -132,11 +99,6 @@ namespace valreza.Licensing
         Trial = 3,
         Expert_License = 4,
         // the licence type of the unlicensed trial (030's LicensingHelper.UseNonLicense)
-        Complete = 5,
-
-        // Namen der Lizenzarten in der Datenbank ("Monatlich", "Vorauszahlung", "Projeklizenz")
-        Monthly = MonthlyPayment,
-        Prepaid = FullPrePaynemt,
-        Unlimited = ProjektPostPayment
+        Complete = 5
     }
 }

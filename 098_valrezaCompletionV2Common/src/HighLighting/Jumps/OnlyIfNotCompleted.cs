@@ -19,7 +19,7 @@ namespace valreza.CompletionV2.Common.HighLighting.Jumps
             var firstRegion = completionHighlightRegions.FirstOrDefault();
             if (firstRegion != null)
             {                
-                if (firstRegion.RecognitionSource != RecognitionSource.CompletedData)
+                if (firstRegion.RecognitionSource != RecognitionSource.InputScreen)
                 {
                     var highlightRegions = completionHighlightRegions.Select(x => (HighlightRegion) x).ToList();
                     viewer.DrawRectangle(highlightRegions, PaintMode.NewRectangles, false, true);

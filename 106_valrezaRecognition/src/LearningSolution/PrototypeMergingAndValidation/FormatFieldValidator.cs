@@ -118,9 +118,9 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
                 if (recognitionResult.InternalValue == null)
                 {
                     recognitionResult.Validity = new ValidityContainer(
-                        ValidityState.NotConfirmed,
+                        ValidityState.Unsafe,
                         ValiditySource.CaptureThis,
-                        MatchingValidity.NotMatching);
+                        MatchingValidity.None);
                 }
                 else
                 {
@@ -129,9 +129,9 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
                     if (!recognitionResult.Validity.IsSafe()) //Hack for XML-Results
                     {
                         recognitionResult.Validity = new ValidityContainer(
-                            ValidityState.Implausible,
+                            ValidityState.Wrong,
                             ValiditySource.CaptureThis,
-                            MatchingValidity.NotMatching);
+                            MatchingValidity.None);
                     }
                 }
             }

@@ -365,8 +365,8 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
             var stateByPrioListing = new[]
             {
                 ValidityState.Safe,
-                ValidityState.NotValidatedYet,
-                ValidityState.NotSafe // present an NOT Safe result as last chance
+                ValidityState.NotValidated,
+                ValidityState.Unsafe // present an NOT Safe result as last chance
             };
 
             var sourceByPrioListing = new[]
@@ -387,7 +387,7 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
             {
                 // For amount fields that validation supports, NotValidatedYet is skipped entirely,
                 // so only Safe and then NotSafe candidates are used in this pass.
-                if (isAmountFieldAndSupportedByValidation && validityState == ValidityState.NotValidatedYet)
+                if (isAmountFieldAndSupportedByValidation && validityState == ValidityState.NotValidated)
                     continue; // dont search for known bad values
 
                 foreach (ValiditySource validitySource in sourceByPrioListing)
@@ -417,7 +417,7 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
 
                 if (recognitionResult == null)
                 {
-                    recognitionResult = this.GetScriptResult(recognitionDocument, field, ValidityState.Undefined, priorizedClassificationPages);
+                    recognitionResult = this.GetScriptResult(recognitionDocument, field, ValidityState.Unknown, priorizedClassificationPages);
                     if (recognitionResult == null)
                     {
                         recognitionResult = this.GetFirstOrDefaultResultFromPages(recognitionDocument, field);
@@ -467,13 +467,13 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
 
             // When state is Undefined, the states are tried in a fixed order: NotValidatedYet, the
             // enum default, NotSafe, then Undefined again, which accepts any state in GetFFResult.
-            if (state == ValidityState.Undefined && item == null)
+            if (state == ValidityState.Unknown && item == null)
             {
                 item =
-                    GetFFResult(fieldName, keywordNames, recognitionDocument.FreeFormResults, ValidityState.NotValidatedYet, recognitionDocument, field, priorizedDoctypes) ??
+                    GetFFResult(fieldName, keywordNames, recognitionDocument.FreeFormResults, ValidityState.NotValidated, recognitionDocument, field, priorizedDoctypes) ??
                     GetFFResult(fieldName, keywordNames, recognitionDocument.FreeFormResults, default(ValidityState), recognitionDocument, field, priorizedDoctypes) ??
-                    GetFFResult(fieldName, keywordNames, recognitionDocument.FreeFormResults, ValidityState.NotSafe, recognitionDocument, field, priorizedDoctypes) ??
-                    GetFFResult(fieldName, keywordNames, recognitionDocument.FreeFormResults, ValidityState.Undefined, recognitionDocument, field, priorizedDoctypes);
+                    GetFFResult(fieldName, keywordNames, recognitionDocument.FreeFormResults, ValidityState.Unsafe, recognitionDocument, field, priorizedDoctypes) ??
+                    GetFFResult(fieldName, keywordNames, recognitionDocument.FreeFormResults, ValidityState.Unknown, recognitionDocument, field, priorizedDoctypes);
             }
 
             if (item == null)
@@ -684,7 +684,7 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
                                     // whose second-ranked class matches is ignored.
                                     if (recognitionResultsOfPage.ClassifierResults.First() == softWordPageName)
                                     {
-                                        if (page.Value.ContainsKey(script_field_name) && (page.Value[script_field_name].Validity.State == validityState || validityState == ValidityState.Undefined))
+                                        if (page.Value.ContainsKey(script_field_name) && (page.Value[script_field_name].Validity.State == validityState || validityState == ValidityState.Unknown))
                                         {
                                             // Candidates with an empty region are skipped on
                                             // pages, unlike the region-less safe shortcut above.
@@ -757,7 +757,7 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
                 if (rrItem == null)
                 {
                     var fieldResult = freeFormResults.Fields[fieldName];
-                    if (fieldResult.Validity.State == validityState || validityState == ValidityState.Undefined)
+                    if (fieldResult.Validity.State == validityState || validityState == ValidityState.Unknown)
                     {
                         if (fieldResult.Region != Rectangle.Empty)
                         {
@@ -1074,7 +1074,7 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
                     // A cell counts when it is safe or not yet validated. Because the comparison
                     // is strictly greater, the earliest table wins on a tie, and tables with a
                     // count of 0 are never chosen.
-                    int count = lineItemDataRow.LinkedDataCells.Count(v => v.Validity.IsSafe() || v.Validity.State == ValidityState.NotValidatedYet);
+                    int count = lineItemDataRow.LinkedDataCells.Count(v => v.Validity.IsSafe() || v.Validity.State == ValidityState.NotValidated);
                     cntItem = cntItem + count;
                 }
 
@@ -1232,7 +1232,7 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
                             // Results without alternatives from these sources are relabelled as
                             // Script. This affects the GetTextBySource comparisons that follow.
                             if ((result.AlternativeResults == null || result.AlternativeResults.Count == 0)
-                                && (result.RecognitionSource == RecognitionSource.LearnedFingerprintConflict || result.RecognitionSource == RecognitionSource.NoSource || result.RecognitionSource == RecognitionSource.TrainedSource))
+                                && (result.RecognitionSource == RecognitionSource.LearnedFingerprintConflict || result.RecognitionSource == RecognitionSource.None || result.RecognitionSource == RecognitionSource.TrainedSource))
                             {
                                 result.RecognitionSource = RecognitionSource.Script;
                             }
@@ -1285,7 +1285,7 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
                 if (rr == null)
                 {
                     rr = field.CreateResult(String.Empty, -1, Rectangle.Empty, recognitionDocument.ClientId, null);
-                    rr.RecognitionSource = RecognitionSource.NoSource;
+                    rr.RecognitionSource = RecognitionSource.None;
                     rr.AddressNumber = recognitionResult != null ? recognitionResult.Text : "";
                     recognitionDocument.AddFinalResult(rr);
                 }
@@ -1323,10 +1323,10 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
                     rr = GetResultByValidityStateAndSource(recognitionDocument, ValidityState.Safe, ValiditySource.NoValidation, field, priorizedDoctypes);  //Leben im Bonus..
 
                 if (rr == null && !isAmountFieldAndSupportedByValidation)
-                    rr = GetResultByValidityStateAndSource(recognitionDocument, ValidityState.NotValidatedYet, ValiditySource.NoValidation, field, priorizedDoctypes); //Zum Bewerten bei Amounts brauchen wir "alle" validen infos
+                    rr = GetResultByValidityStateAndSource(recognitionDocument, ValidityState.NotValidated, ValiditySource.NoValidation, field, priorizedDoctypes); //Zum Bewerten bei Amounts brauchen wir "alle" validen infos
 
                 if (rr == null && isAmountFieldAndSupportedByValidation)
-                    rr = GetResultByValidityStateAndSource(recognitionDocument, ValidityState.NotSafe, ValiditySource.NoValidation, field, priorizedDoctypes);
+                    rr = GetResultByValidityStateAndSource(recognitionDocument, ValidityState.Unsafe, ValiditySource.NoValidation, field, priorizedDoctypes);
 
                 if (rr == null)
                     rr = GetOtherLearningResult(recognitionDocument, field, priorizedDoctypes);
@@ -1340,11 +1340,11 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
                 if (rr == null)
                     rr = GetScriptResult(recognitionDocument, field, ValidityState.Safe, priorizedDoctypes);
                 if (rr == null && !isAmountFieldAndSupportedByValidation)
-                    rr = GetScriptResult(recognitionDocument, field, ValidityState.NotValidatedYet, priorizedDoctypes);
+                    rr = GetScriptResult(recognitionDocument, field, ValidityState.NotValidated, priorizedDoctypes);
                 if (rr == null)
-                    rr = GetScriptResult(recognitionDocument, field, ValidityState.NotSafe, priorizedDoctypes);
+                    rr = GetScriptResult(recognitionDocument, field, ValidityState.Unsafe, priorizedDoctypes);
                 if (rr == null && !isAmountFieldAndSupportedByValidation)
-                    rr = GetScriptResult(recognitionDocument, field, ValidityState.Undefined, priorizedDoctypes);
+                    rr = GetScriptResult(recognitionDocument, field, ValidityState.Unknown, priorizedDoctypes);
             }
 
 

@@ -28,7 +28,7 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
                 case RecognitionSource.FieldCoupling:
                 case RecognitionSource.ExtractionWithPrototypes:
                 case RecognitionSource.Import:
-                case RecognitionSource.All:
+                case RecognitionSource.None:
                     return GetLearningFieldResult(field, document, recognitionSource, priorizedDoctypes);
                 case RecognitionSource.Script:
                 case RecognitionSource.XmlScript:
@@ -62,7 +62,7 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
 
             // All and Import skip the source filter and rank results from every source; any other
             // source keeps only its own results.
-            var recSourcePageResults = ((recognitionSource == RecognitionSource.All)
+            var recSourcePageResults = ((recognitionSource == RecognitionSource.None)
                 || (recognitionSource == RecognitionSource.Import)) ?
                 fieldResults : fieldResults.Where(x => x.RecognitionSource == recognitionSource).ToList();
 

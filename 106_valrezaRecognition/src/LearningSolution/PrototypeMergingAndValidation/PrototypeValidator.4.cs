@@ -266,15 +266,15 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
 
             if (profileName == ProfileNameConstants.BUCHHALTUNG)
             {
-                validationsList.Add(ValidationCategory.Bookkeeping);
+                validationsList.Add(ValidationCategory.Buchhaltung);
             }
             else if (profileName == ProfileNameConstants.ZAHLUNGSAVIS)
             {
-                validationsList.Add(ValidationCategory.Ach);
+                validationsList.Add(ValidationCategory.Zahlungsavis);
             }
             else if (profileName == ProfileNameConstants.POSTVERTEILER)
             {
-                validationsList.Add(ValidationCategory.ComputerCommunications);
+                validationsList.Add(ValidationCategory.Postverteiler);
             }
             else
             {

@@ -510,7 +510,7 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
 
                     // None and TrainingData never look up an older result. For them the old-result
                     // step below never runs.
-                    if (recognitionSource != RecognitionSource.None && recognitionSource != RecognitionSource.TrainingData)
+                    if (recognitionSource != RecognitionSource.None && recognitionSource != RecognitionSource.XmlTraining)
                     {
                         oldResult = GetFieldResult(field, document, recognitionSource, priorizedDoctypes);
                     }
@@ -595,7 +595,7 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
                     result.Validity = ValidityContainer.Default;
                 }
             }
-            else if (recognitionSource == RecognitionSource.TrainingData)
+            else if (recognitionSource == RecognitionSource.XmlTraining)
             {
                 var results = recognitionDocument.XmlTrainingData.GetAllRecognitionResultsByFieldId(field.Id);
                 foreach (var result in results)

@@ -79,9 +79,9 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
                 switch (validationField.Validity.Source)
                 {
                     case ValiditySource.Evaluation:
-                        recognitionResult.RecognitionSource = RecognitionSource.ManualInput;
+                        recognitionResult.RecognitionSource = RecognitionSource.InputScreen;
                         break;
-                    case ValiditySource.Database:
+                    case ValiditySource.DataBaseComparisonExact:
                         recognitionResult.RecognitionSource = RecognitionSource.Database;
                         break;
                     default:
@@ -306,7 +306,7 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
 #pragma warning restore CS0162 // Unreachable code detected
 
                     recognitionResult.ClearLocation();
-                    recognitionResult.RecognitionSource = RecognitionSource.ManualInput;
+                    recognitionResult.RecognitionSource = RecognitionSource.InputScreen;
                 }
             }
 
@@ -338,7 +338,7 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
             recognitionResult.IsFormatField = field.IsFormatField();
             recognitionResult.Region = System.Drawing.Rectangle.Empty;
             recognitionResult.ProfileId = profile.Id;
-            recognitionResult.RecognitionSource = RecognitionSource.ManualInput;
+            recognitionResult.RecognitionSource = RecognitionSource.InputScreen;
             recognitionResult.Validity = validity;
             recognitionResult.ClientId = document.ClientId;
             recognitionResult.RecognitionDate = DateTime.Now;

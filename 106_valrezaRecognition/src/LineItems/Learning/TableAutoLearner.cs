@@ -138,7 +138,7 @@ namespace valreza.Recognition.LineItems.Learning
             // column. The list is assigned, not copied.
             if (articleFormats != null)
             {
-                var articleconfig = tableCache.Structure.FirstOrDefault(c => c.Fieldtype == FieldType.ArticleField);
+                var articleconfig = tableCache.Structure.FirstOrDefault(c => c.Fieldtype == FieldType.ArticleNumber);
                 if (articleconfig != null)
                 {
                     articleconfig.Formats = articleFormats;

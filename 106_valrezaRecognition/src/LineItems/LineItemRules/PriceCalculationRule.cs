@@ -846,7 +846,7 @@ namespace valreza.Recognition.LineItems.LineItemRules
                 }
                 if (total > 10)
                 {
-                    if (tempValue.Round(2, RoundingMode.Mathematically).IsSimilar(total, 0.01m))
+                    if (tempValue.Round(2, RoundingMode.Normal).IsSimilar(total, 0.01m))
                     {                        
                         return true;
                     }
@@ -854,7 +854,7 @@ namespace valreza.Recognition.LineItems.LineItemRules
             }
             else if (discountValue < 1 && quantity < 1 && discountValue > 0)
             {
-                if (tempValue.Round(2, RoundingMode.Mathematically) == total)
+                if (tempValue.Round(2, RoundingMode.Normal) == total)
                 {
                     return true;
                 }

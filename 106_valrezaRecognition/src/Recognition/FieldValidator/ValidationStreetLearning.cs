@@ -19,7 +19,7 @@ namespace valreza.Recognition.Recognition.FieldValidator
     public class ValidationStreetLearning : FieldValidationBase
     {
 
-        private ValidityContainer _validity = new ValidityContainer(ValidityState.Validated, ValiditySource.Mapping, MatchingValidity.Default, null);
+        private ValidityContainer _validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Mapping, MatchingValidity.Unknown, null);
 
         private bool useDataconnection = false;
         private bool useLevenstheinOnly = false;

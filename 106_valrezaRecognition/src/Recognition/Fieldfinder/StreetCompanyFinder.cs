@@ -160,7 +160,7 @@ namespace valreza.Recognition.Recognition.Fieldfinder
                         // e.g. 12 against 20 passes, 5 against 15 does not.
                         if ((item.Text.Length - combination.Street.Length) < 10 && (combination.Street.Length - item.Text.Length) < 10)
                         {
-                            if ((item.Text.IsSimilar(combination.Street, 74, AF.Common.Recognition.FieldType._SingleAddressLine)))
+                            if ((item.Text.IsSimilar(combination.Street, 74, AF.Common.Recognition.FieldType.Street)))
                             {
                                 return item;
                             }

@@ -164,7 +164,7 @@ namespace valreza.Recognition.Recognition.FreeFormService
                     // grows from the default 20 to 80. The value is parsed as numerical.
                     keywordFieldFinder.WidthMultiplicator = 80;
                     if (keywordFieldFinder.FieldDefinition != null)
-                        keywordFieldFinder.FieldDefinition.Fieldtype = FieldType.Numerical;
+                        keywordFieldFinder.FieldDefinition.Fieldtype = FieldType.Number;
                 }
 
                 keywordFieldFinder.Process(rt);

@@ -47,17 +47,17 @@ namespace valreza.Recognition.Recognition.ImproveAndNormalize
                         // Each candidate is tried with normal rounding and with always-up
                         // rounding, because a VAT figure can come from either kind of rounding.
                         Normalize(netAmount, grossAmount, vatAmount, gross, net, RoundingMode.Normal);
-                        Normalize(netAmount, grossAmount, vatAmount, gross, net, RoundingMode.AlwaysUp);
+                        Normalize(netAmount, grossAmount, vatAmount, gross, net, RoundingMode.Up);
 
                         // The 6→8 and 8→6 variants retry with a common OCR digit mix-up in the net
                         // text. Each Normalize call may overwrite the results left by an earlier
                         // call.
                         grossAmount = net.Text.Replace("6", "8").ConvertAmount(new System.Globalization.CultureInfo(1031));
                         Normalize(netAmount, grossAmount, vatAmount, gross, net, RoundingMode.Normal);
-                        Normalize(netAmount, grossAmount, vatAmount, gross, net, RoundingMode.AlwaysUp);
+                        Normalize(netAmount, grossAmount, vatAmount, gross, net, RoundingMode.Up);
                         grossAmount = net.Text.Replace("8", "6").ConvertAmount(new System.Globalization.CultureInfo(1031));
                         Normalize(netAmount, grossAmount, vatAmount, gross, net, RoundingMode.Normal);
-                        Normalize(netAmount, grossAmount, vatAmount, gross, net, RoundingMode.AlwaysUp);
+                        Normalize(netAmount, grossAmount, vatAmount, gross, net, RoundingMode.Up);
                     }
 
                 }

@@ -109,7 +109,7 @@ namespace valreza.DocumentClassifier.Doctypes.Custom
             if (this.useSingleWord)
                 items = document.GetItemsAtRectangles(regions, WordType.Word);
             else
-                items = document.GetItemsAtRectangles(regions, WordType.Line);
+                items = document.GetItemsAtRectangles(regions, WordType.LongGroup);
 
             List<IBayesFeature> result = new List<IBayesFeature>();
             if (items == null || items.Count() == 0)

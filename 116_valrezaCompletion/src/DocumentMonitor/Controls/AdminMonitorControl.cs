@@ -483,7 +483,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
                     { 
                         ProcessingSteps = this._processingSteps, 
                         States = new List<int>() { (int)valreza.Workflow.Core.DocumentStatus.Deleted }
-                    }, valreza.Workflow.Core.DocumentStatus.ReadyToProcess);
+                    }, valreza.Workflow.Core.DocumentStatus.Ready);
                     // The refresh runs at once so the counts change straight away instead of on
                     // the next timer tick.
                     RefreshStationData();

@@ -120,7 +120,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
 				var newSenderNumber = supplier?.CustomerSupplierNumber ?? "";
 				// Only invoices skip the row when the sender is unchanged. Other input types are
 				// always reassigned.
-				if (documentInputType == DocumentInputType.Invoice)
+				if (documentInputType == DocumentInputType.Incoming)
 				{
 					if (sender == newSenderNumber)
 					{
@@ -208,7 +208,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
 								supplierToMove = Kernel.Instance.Get<ISupplierService>().GetSupplier(supplier.ParentSendergroupId, true);
 							}
 							_ = new RuleMoveHelper().MoveAllRulesForFile(archiveId, supplierToMove, _profile);
-							statisticService.CreateStatisticMonitorResults(supplier.CustomerSupplierNumber, supplier.ClientId, DocumentInputType.Invoice, _profile.Id, ActionType.SingleMonitorDataChanged);
+							statisticService.CreateStatisticMonitorResults(supplier.CustomerSupplierNumber, supplier.ClientId, DocumentInputType.Incoming, _profile.Id, ActionType.EarlyUnloadTraining);
 						}
 						else
 						{
@@ -271,7 +271,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
 
 		private bool DeleteRulesForFiles(string archiveId)
 		{
-			if (_userLoginService.HasPermission(_user, Permissions.RuleDeleting))
+			if (_userLoginService.HasPermission(_user, Permissions.DeleteRule))
 			{
 				var deleted = new RuleDeleteHelper().DeleteAllRulesForFile(_profile, archiveId, true);
 				if (!deleted)
@@ -311,7 +311,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
 						supplier = supplierService.GetSupplier(supplier.ParentSendergroupId, true);
 						if (!supplierIdsWithStartedStatistic.Contains(supplier.Id))
 						{
-							statisticService.InsertStatisticServiceQueueForEarlyTraining(supplier.CustomerSupplierNumber, supplier.ClientId, _profile.Id, ActionType.SendergroupMonitorDataChanged);
+							statisticService.InsertStatisticServiceQueueForEarlyTraining(supplier.CustomerSupplierNumber, supplier.ClientId, _profile.Id, ActionType.EarlyUnloadTrainingForSenderGroup);
 							supplierIdsWithStartedStatistic.Add(supplier.Id);
 						}
 					}
@@ -319,7 +319,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
 					{
 						if (!supplierIdsWithStartedStatistic.Contains(supplier.Id))
 						{
-							statisticService.InsertStatisticServiceQueueForEarlyTraining(supplier.CustomerSupplierNumber, supplier.ClientId, _profile.Id, ActionType.SingleMonitorDataChanged);
+							statisticService.InsertStatisticServiceQueueForEarlyTraining(supplier.CustomerSupplierNumber, supplier.ClientId, _profile.Id, ActionType.EarlyUnloadTraining);
 							supplierIdsWithStartedStatistic.Add(supplier.Id);
 						}
 					}
@@ -351,7 +351,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
 					// Without the permission to delete rules, the message is shown and collection
 					// stops. Only rows already gathered, trained or not, are returned, and the
 					// remaining rows are not processed.
-					if (_userLoginService.HasPermission(_user, Permissions.RuleDeleting) == false)
+					if (_userLoginService.HasPermission(_user, Permissions.DeleteRule) == false)
 					{
 						MessageBoxAdapter.Show(message, title, MessageBoxButtons.YesNo, MessageBoxIcon.Information, MessageBoxDefaultButton.Button2, MessageBoxOptions.DefaultDesktopOnly);
 						return rowsToProcess;
@@ -541,7 +541,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
 					if (key == _documentInputTypeKeyColumnName)
 					{
 						var documentInputType = value.FromString();
-						dataGridRow.Cells[_documentInputTypeColumnName].Value = documentInputType == DocumentInputType.None ? "" : TranslationService.Translate(documentInputType.GetName());
+						dataGridRow.Cells[_documentInputTypeColumnName].Value = documentInputType == DocumentInputType.Unknown ? "" : TranslationService.Translate(documentInputType.GetName());
 						dataGridRow.Cells[_documentInputTypeKeyColumnName].Value = documentInputType.ToString();
 					}
 					else

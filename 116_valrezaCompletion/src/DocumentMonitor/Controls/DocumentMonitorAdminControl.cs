@@ -135,7 +135,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
                                 // The loop stops at the first selected document whose field was
                                 // entered by the user. The question is asked at most once, and
                                 // answering No cancels the change for every selected row.
-                                if (result != null && result.RecognitionSource == RecognitionSource.User)
+                                if (result != null && result.RecognitionSource == RecognitionSource.InputScreen)
                                 {
                                     string caption = TranslationService.Translate(TranslationKeys.Konflikt);
                                     var messageKey = selectedRows.Count > 1 ? TranslationKeys.Geschaeftsregelwert_Ueberschreiben_Plural : TranslationKeys.Geschaeftsregelwert_Ueberschreiben_Singular;
@@ -497,7 +497,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
         {
             foreach (var documentFieldKeyValuePair in documentContainer.FieldCollection)
             {
-                if (documentFieldKeyValuePair.Value.RecognitionSource == RecognitionSource.User)
+                if (documentFieldKeyValuePair.Value.RecognitionSource == RecognitionSource.InputScreen)
                 {
                     // A user-entered SupplierRefId is copied to the sender-number property. It is
                     // not treated as an organisational level.

@@ -101,15 +101,15 @@ namespace valreza.Completion.DocumentMonitor.Controls
       var userRightService = new UserRightService();
       // Halt and activate are shown to technical admins only. Delete-all is always hidden here,
       // whatever the user's rights.
-      btnActivate.Visible = userRightService.UserHasPermission(Permissions.TechnicalAdmin, user);
+      btnActivate.Visible = userRightService.UserHasPermission(Permissions.Admin, user);
       btnDeleteAll.Visible = false;
-      btnSuspend.Visible = userRightService.UserHasPermission(Permissions.TechnicalAdmin, user);
+      btnSuspend.Visible = userRightService.UserHasPermission(Permissions.Admin, user);
       _workstationConfigData = workstationConfigData;
       lblStationname.Text = TranslationService.Translate(workstationConfigData.ToString(), workstationConfigData.Name);
 
       // Move targets are built only for system admins, matching the check that guards opening the
       // options menu.
-      if (userRightService.UserHasPermission(Permissions.SysAdmin, user))
+      if (userRightService.UserHasPermission(Permissions.Root, user))
       {
         IObservationManager observationManager = WorkflowSession.Instance.WorkflowMonitor;
         _stationSettings = observationManager.GetWorkflowConfigData("1");
@@ -227,8 +227,8 @@ namespace valreza.Completion.DocumentMonitor.Controls
             new DocumentMonitorFilter
               {
                 ProcessingSteps = new List<int> { _workstationConfigData.ProcessingStep }, 
-                States = new List<int>() {(int)DocumentStatus.DocumentIsWaiting, (int)DocumentStatus.LogicalDocumentIsWaiting, (int)DocumentStatus.DocumentIsLocked}
-              }, DocumentStatus.DocumentHasBeenHalted);
+                States = new List<int>() {(int)DocumentStatus.Wait, (int)DocumentStatus.LogicalDocumentIsWaiting, (int)DocumentStatus.InProcessing}
+              }, DocumentStatus.ManualInput);
           OnDataChanged();
         }
       }
@@ -258,8 +258,8 @@ namespace valreza.Completion.DocumentMonitor.Controls
           var documentStatusManager = new DocumentStatusManager();
           documentStatusManager.ChangeState(
             new DocumentMonitorFilter { ProcessingSteps = new List<int> { _workstationConfigData.ProcessingStep }, 
-              States = new List<int> { (int)DocumentStatus.DocumentHasBeenHalted, (int)DocumentStatus.DocumentIsLocked} },
-            DocumentStatus.DocumentIsWaiting);
+              States = new List<int> { (int)DocumentStatus.ManualInput, (int)DocumentStatus.InProcessing} },
+            DocumentStatus.Wait);
           OnDataChanged();
         }
       }
@@ -290,8 +290,8 @@ namespace valreza.Completion.DocumentMonitor.Controls
             new DocumentMonitorFilter
               {
                 ProcessingSteps = new List<int> { _workstationConfigData.ProcessingStep }, 
-                States = new List<int>(){(int)DocumentStatus.DocumentIsWaiting, (int)DocumentStatus.LogicalDocumentIsWaiting, 
-                (int)DocumentStatus.DocumentHasBeenHalted, (int)DocumentStatus.DocumentIsLocked}
+                States = new List<int>(){(int)DocumentStatus.Wait, (int)DocumentStatus.LogicalDocumentIsWaiting, 
+                (int)DocumentStatus.ManualInput, (int)DocumentStatus.InProcessing}
               },
             DocumentStatus.DocumentDefectLogicalDeleted);
           OnDataChanged();
@@ -310,7 +310,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
         var userRightService = new UserRightService();
         // The rights check is repeated at click time because the button itself stays visible to
         // every user.
-        if (userRightService.UserHasPermission(Permissions.SysAdmin, _user))
+        if (userRightService.UserHasPermission(Permissions.Root, _user))
         {
           // Aligns the menu's right edge with the button's right edge, just below it; for example
           // a 36-wide button and a 214-wide menu give an x offset of -178.

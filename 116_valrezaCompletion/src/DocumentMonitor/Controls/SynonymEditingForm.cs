@@ -64,7 +64,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
 		public SynonymEditingForm()
 		{
 			InitializeComponent();
-			this.cmc.ViewButtons(ContentManagementControl.Action.Save | ContentManagementControl.Action.Cancel);
+			this.cmc.ViewButtons(ContentManagementControl.Action.save | ContentManagementControl.Action.cancel);
 			this.cmc.MenuButtonClicked += this.Cmc_MenuButtonClicked;
 			// Save and Cancel stay disabled until a synonym text actually changes.
 			this.cmc.SaveEnabled = false;
@@ -171,11 +171,11 @@ namespace valreza.Completion.DocumentMonitor.Controls
 			{
 				switch (e.clickedButton)
 				{
-					case ContentManagementControl.Action.Save:
+					case ContentManagementControl.Action.save:
 						this.Save();
 						break;
 
-					case ContentManagementControl.Action.Cancel:
+					case ContentManagementControl.Action.cancel:
 						this.Cancel();
 						break;
 				}
@@ -217,7 +217,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
 				// Only the first value list of the field is used, here and in all other methods.
 				valreza.Learning.Domain.Entities.Recognition.ValueLists.IValueList valueList = this._currentField.ValueLists[0];
 
-				int keyColumnIndex = valueList.GetColumnIndex(ValueListColumnType.KeyColumn);
+				int keyColumnIndex = valueList.GetColumnIndex(ValueListColumnType.Key);
 				// A null value is treated as an empty key. Keys match case-insensitively, and null
 				// cells match as "". With no match, _currentRow becomes null and the column and
 				// synonym sections are disabled.
@@ -484,7 +484,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
 					// formatting differs.
 					string clientSynonymText = company2Synonyms.GetSynonyms().GetTextFromSynonyms(Environment.NewLine);
 					// The client is found by the row's key column value; a null key becomes "".
-					Client client = clientService.GetByExternalNumber((_currentRow.Values[valueList.GetColumnIndex(ValueListColumnType.KeyColumn)]?.ToString() ?? ""));
+					Client client = clientService.GetByExternalNumber((_currentRow.Values[valueList.GetColumnIndex(ValueListColumnType.Key)]?.ToString() ?? ""));
 					if (client != null && client.SynonymesForName != clientSynonymText)
 					{
 						client.SynonymesForName = clientSynonymText;

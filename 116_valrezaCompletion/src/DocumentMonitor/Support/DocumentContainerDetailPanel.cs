@@ -435,7 +435,7 @@ namespace valreza.Completion.DocumentMonitor.Support
                             {
                                 e.CellStyle.BackColor = ColorsForCompletion.ValidatedByUser;
                             }
-                            else if (recognitionSource == RecognitionSource.Unknown || recognitionSource == RecognitionSource.None || recognitionSource == RecognitionSource.UserInput)
+                            else if (recognitionSource == RecognitionSource.Unknown || recognitionSource == RecognitionSource.None || recognitionSource == RecognitionSource.InputScreen)
                             {
                                 e.CellStyle.BackColor = ColorsForCompletion.White;
                             }

@@ -457,7 +457,7 @@ namespace valreza.Completion.Tax.Forms
             net3DiffControl.IgnoreInitializationFromFields = true;
             netTotalDiffControl.IgnoreInitializationFromFields = true;
             grossTotalDiffControl.IgnoreInitializationFromFields = true;
-            Behavior = FieldBehaviour.CompletionFieldBehavior.IsSafe;
+            Behavior = FieldBehaviour.CompletionFieldBehavior.MustBeSafe;
             InitializationState = InitializationState.Initialized;
         }
 
@@ -549,7 +549,7 @@ namespace valreza.Completion.Tax.Forms
 
         public bool MustBeSafe
         {
-            get { return Behavior == FieldBehaviour.CompletionFieldBehavior.IsMandatory || Behavior == FieldBehaviour.CompletionFieldBehavior.IsSafe; }
+            get { return Behavior == FieldBehaviour.CompletionFieldBehavior.MandatoryField || Behavior == FieldBehaviour.CompletionFieldBehavior.MustBeSafe; }
         }
 
         #endregion
@@ -2235,8 +2235,8 @@ namespace valreza.Completion.Tax.Forms
         public bool ShouldBeSelected()
         {
             return !lineItemDataGridView.Validity.IsSafe() &&
-                   (Behavior == FieldBehaviour.CompletionFieldBehavior.IsMandatory ||
-                    Behavior == FieldBehaviour.CompletionFieldBehavior.IsSafe);
+                   (Behavior == FieldBehaviour.CompletionFieldBehavior.MandatoryField ||
+                    Behavior == FieldBehaviour.CompletionFieldBehavior.MustBeSafe);
         }
 
         public void SetFieldValue(int fieldId, object internalValue, ValidityContainer state = null, int rowId = -1, LookupViewResultForCompletion lookupViewResult = null)
@@ -2460,7 +2460,7 @@ namespace valreza.Completion.Tax.Forms
                 if (dict.Count > 0 && netTotal != 0M && fieldNetTotal != null)
                 {
                     progProvider.SetFieldValue(fieldNetTotal.Id, netTotal,
-                        new ValidityContainer(ValidityState.SafeByCalculationFromSafeValues, ValiditySource.Calculation));
+                        new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation));
                 }
 
                 if (vatTotal == null)
@@ -2475,7 +2475,7 @@ namespace valreza.Completion.Tax.Forms
                 if (dict.Count > 0 && vatTotal.HasValue && (vatTotal != 0M || vatTotalSumSet) && fieldVatTotal != null)
                 {
                     progProvider.SetFieldValue(fieldVatTotal.Id, vatTotal,
-                        new ValidityContainer(ValidityState.SafeByCalculationFromSafeValues, ValiditySource.Calculation));
+                        new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation));
                 }
 
                 if (table.Rows.Count > 0)

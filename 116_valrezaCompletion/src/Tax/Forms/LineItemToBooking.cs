@@ -256,7 +256,7 @@ namespace valreza.Completion.Tax.Forms
             IFieldCompletionControl ctrl = _completionLayoutContainer.GetControlByInternalName<IFieldCompletionControl>(internalName);
             if (ctrl != null)
             {
-                result = new CaptureThis.Common.Recognition.RecognitionResult(CaptureThis.Common.Recognition.RecognitionSource.MANUAL, ctrl.LinkedField.Id, ctrl.FieldName, ctrl.InternalNameOfField);
+                result = new CaptureThis.Common.Recognition.RecognitionResult(CaptureThis.Common.Recognition.RecognitionSource.Manual, ctrl.LinkedField.Id, ctrl.FieldName, ctrl.InternalNameOfField);
                 result.InternalValue = ctrl.CompletionInternalValue;
                 result.Text = ctrl.CompletionText;
                 result.Validity = ctrl.Validity;

@@ -408,11 +408,11 @@ namespace valreza.CompletionV2.WinForm.Supplier.Address
             // type falls back to the supplier field. When the field service returns null,
             // _fieldName and _addressNumberResult keep their earlier values.
             Field field;
-            if (_addressType == AddressType.Supplier)
+            if (_addressType == AddressType.Sender)
             {
                 field = fieldService.GetFieldByInternalName("SupplierRefId");
             }
-            else if (_addressType == AddressType.Debitor)
+            else if (_addressType == AddressType.Customer)
             {
                 field = fieldService.GetFieldByInternalName("DebitorNumber");
             }
@@ -431,7 +431,7 @@ namespace valreza.CompletionV2.WinForm.Supplier.Address
                 _addressNumberResult = container.GetOrCreateDocumentField(field);
             }
 
-            if (_addressType == AddressType.Supplier)
+            if (_addressType == AddressType.Sender)
             {
                 #region DocumentField für Supplier
 
@@ -542,7 +542,7 @@ namespace valreza.CompletionV2.WinForm.Supplier.Address
                     pnlFullBankData.Enabled = pnlFullBankData.Visible = true;
                     ResumeLayout(true);
                 }
-            } else if (_addressType == AddressType.Debitor)
+            } else if (_addressType == AddressType.Customer)
             {
                 #region DocumentField für Debitor
 
@@ -697,10 +697,10 @@ namespace valreza.CompletionV2.WinForm.Supplier.Address
         {
             switch (addressType)
             {
-                case AddressType.Debitor:
+                case AddressType.Customer:
                     SetAddressViewMode(AddressViewMode.Address);
                     break;
-                case AddressType.Supplier:
+                case AddressType.Sender:
                     SetAddressViewMode(AddressViewMode.All);
                     break;
             }
@@ -723,7 +723,7 @@ namespace valreza.CompletionV2.WinForm.Supplier.Address
 
             var bankData = (mode & AddressViewMode.BankData) == AddressViewMode.BankData;
             // Visibility of the tax, contact and bank boxes is left untouched for debitors.
-            if (_addressType != AddressType.Debitor)
+            if (_addressType != AddressType.Customer)
             {
                 this.txtTaxNumber.Visible = (mode & AddressViewMode.TaxData) == AddressViewMode.TaxData;
                 this.lblTaxNumber.Visible = (mode & AddressViewMode.TaxData) == AddressViewMode.TaxData;
@@ -736,7 +736,7 @@ namespace valreza.CompletionV2.WinForm.Supplier.Address
                 this.txtEmail.Visible = (mode & AddressViewMode.Web) == AddressViewMode.Web;
                 this.lblEmail.Visible = (mode & AddressViewMode.Web) == AddressViewMode.Web;
 
-                if (_addressType == AddressType.Supplier || _addressType == AddressType.None)
+                if (_addressType == AddressType.Sender || _addressType == AddressType.Undefined)
                 {
                     // The bank boxes are shown when the extended mode is on, even if mode lacks
                     // BankData.

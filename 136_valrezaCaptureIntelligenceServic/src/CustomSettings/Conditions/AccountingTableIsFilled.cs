@@ -48,13 +48,13 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                 {
                     // This side effect records which table later booking steps should use. It is
                     // set only when the result is true.
-                    container.BookingTableToUse = BookingTableToUse.FromBreakdown;
+                    container.BookingTableToUse = BookingTableToUse.Amounts;
                     return true;
                 }
                 
                 if (container.BookingTableFromLineItems != null && container.BookingTableFromLineItems.Rows.Count > 0)
                 {
-                    container.BookingTableToUse = BookingTableToUse.Positions;
+                    container.BookingTableToUse = BookingTableToUse.LineItems;
                     return true;
                 }
 

@@ -107,7 +107,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                 this.WriteLog(BookingConditions.Constants.Sachkonto_fuer_jede_Buchungszeile, "Success");
                 // The booking table is switched only on success, so a failing check leaves the
                 // previous choice on the container unchanged.
-                base.DocumentContainer.BookingTableToUse = BookingTableToUse.AmountTable;
+                base.DocumentContainer.BookingTableToUse = BookingTableToUse.Amounts;
                 return true;
             }
             catch (Exception ex)

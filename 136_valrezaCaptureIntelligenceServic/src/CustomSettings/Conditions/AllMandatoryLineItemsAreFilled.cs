@@ -101,7 +101,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                 {
                     // Whether a field is mandatory is looked up per field, doctype and table.
                     var completion = completionFieldBehaviorService.Get(field.Id, doctype.Id, tableData.TableId);
-                    if (completion == Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.Mandatory)
+                    if (completion == Learning.Domain.ValueObjects.FieldBehaviour.CompletionFieldBehavior.MandatoryField)
                     {
                         var cell = lineItemDataRow.LinkedDataCells.FirstOrDefault(x => x.FieldName == field.Name);
                         var container1 = completionFieldBehaviorService.GetSettingContainer(field.Id, null);
@@ -133,7 +133,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
             WriteLog(Constants.Positionstabelle_vollstaendig, LogEntry.LogEntryLevel.Success);
 
             // On success the booking source is set to the line items.
-            DocumentContainer.BookingTableToUse = BookingTableToUse.Positions;
+            DocumentContainer.BookingTableToUse = BookingTableToUse.LineItems;
 
             return true;
         }

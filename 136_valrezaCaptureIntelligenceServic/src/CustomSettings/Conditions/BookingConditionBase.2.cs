@@ -311,7 +311,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                 {
                     // On success the delivered commodities table becomes the booking table, a
                     // setting made on DocumentContainer and not on this container instance.
-                    DocumentContainer.BookingTableToUse = BookingTableToUse.CommoditiesManagementTableDelivered;
+                    DocumentContainer.BookingTableToUse = BookingTableToUse.CommoditiesManagement;
                 }
 
                 return result;

@@ -92,7 +92,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                 WriteLog("Für jede Buchungszeile ist ein Steuerschlüssel vorhanden", DocumentLogResults.Success);
                 // Set only after all rows pass, so a failed check leaves the earlier table choice
                 // in place.
-                DocumentContainer.BookingTableToUse = BookingTableToUse.AmountTaxRateKey;
+                DocumentContainer.BookingTableToUse = BookingTableToUse.Amounts;
                 return true;
             }
             catch (Exception ex)
@@ -221,7 +221,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                 }
                 WriteLog(BookingConditions.Constants.Umsatzsteuerschluessel_fuer_jede_Positionszeile, DocumentLogResults.Success);
                 // Set only after the keys and the sum check pass.
-                DocumentContainer.BookingTableToUse = BookingTableToUse.LineItemsTaxRateKey;
+                DocumentContainer.BookingTableToUse = BookingTableToUse.LineItems;
                 return true;
             }
             catch (Exception ex)

@@ -85,7 +85,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                 }
 
                 WriteLog(BookingConditions.Constants.Kostenstelle_fuer_jede_Buchungszeile, SettingsCheckType.Success);
-                base.DocumentContainer.BookingTableToUse = BookingTableToUse.WithCostObject;
+                base.DocumentContainer.BookingTableToUse = BookingTableToUse.Amounts;
                 return true;
             }
             catch(Exception e)

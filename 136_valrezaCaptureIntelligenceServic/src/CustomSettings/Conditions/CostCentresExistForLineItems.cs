@@ -111,7 +111,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
 
                 WriteLog(BookingConditions.Constants.Kostenstelle_fuer_jede_Positionszeile, SettingsCheckType.Success);
                 // Writes the base DocumentContainer, not the container argument.
-                base.DocumentContainer.BookingTableToUse = BookingTableToUse.WithLineItem;
+                base.DocumentContainer.BookingTableToUse = BookingTableToUse.LineItems;
                 return true;
             }
             catch (Exception e)

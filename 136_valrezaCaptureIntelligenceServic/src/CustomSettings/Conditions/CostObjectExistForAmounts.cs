@@ -94,7 +94,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                 WriteLog(BookingConditions.Constants.Kostentraeger_fuer_jede_Buchungszeile, SettingsCheckType.Success);
                 // This writes the base class's DocumentContainer, not the container parameter that
                 // was checked.
-                base.DocumentContainer.BookingTableToUse = BookingTableToUse.WithCostObject;                
+                base.DocumentContainer.BookingTableToUse = BookingTableToUse.Amounts;                
                 return true;
             }
             catch (Exception e)

@@ -116,7 +116,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
 
                 WriteLog(BookingConditions.Constants.Kostentraeger_fuer_jede_Positionszeile, SettingsCheckType.Success);
                 // Set on the base DocumentContainer, not on the container parameter.
-                base.DocumentContainer.BookingTableToUse = BookingTableToUse.WithLineItem;
+                base.DocumentContainer.BookingTableToUse = BookingTableToUse.LineItems;
                 return true;
             }
             catch (Exception e)

@@ -116,7 +116,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                         RecognitionSource.NotAutomaticRecognized_Document_Manual ||
                         resultByInternalName.RecognitionSource ==
                         RecognitionSource.NotAutomaticRecognized_Document ||
-                        resultByInternalName.RecognitionSource == RecognitionSource.ManuallyCorrected)
+                        resultByInternalName.RecognitionSource == RecognitionSource.ManualCorrection)
                     {
                         if (resultByInternalName.InternalValue != null)
                         {
@@ -404,7 +404,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
 
             if (documentField != null && documentField.InternalValue != null)
             {
-                if (documentField.RecognitionSource == RecognitionSource.ManuallyCorrected)
+                if (documentField.RecognitionSource == RecognitionSource.ManualCorrection)
                 {
                     return true;
                 }

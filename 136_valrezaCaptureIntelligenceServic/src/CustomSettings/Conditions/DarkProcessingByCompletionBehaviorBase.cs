@@ -93,7 +93,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                     var behaviour = currentSetting.DisplayBehaviour.DisplayBehaviour;
                     switch (behaviour)
                     {
-                        case CompletionFieldBehavior.TrainingOnly:
+                        case CompletionFieldBehavior.MustBeSafe:
                                 // A missing result and a blank or whitespace-only text both count
                                 // as not recognised.
                                 var field = GetResultByInternalName(currentField.InternalName);
@@ -128,7 +128,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
 
                         // Optional fields, and any behaviour not listed here, never affect the
                         // result.
-                        case CompletionFieldBehavior.Optional:
+                        case CompletionFieldBehavior.OptionalField:
                             // do nothing
                             break;
                     }

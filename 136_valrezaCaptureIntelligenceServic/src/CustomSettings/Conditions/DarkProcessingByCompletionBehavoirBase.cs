@@ -91,7 +91,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                     continue;
 
                 CompletionFieldBehavior behavior = setting.DisplayBehaviour.DisplayBehaviour;
-                if (behavior == CompletionFieldBehavior.Mandatory)
+                if (behavior == CompletionFieldBehavior.MandatoryField)
                 {
                     var result = GetResultByInternalName(field.InternalName);
                     // A value made only of whitespace counts as empty.
@@ -113,7 +113,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
 
                     base.WriteLog(string.Format("Das Feld {0} mit dem Wert {1} stammt aus dem Training!", setting.DisplayName, result.Text), "Info");
                 }
-                else if (behavior == CompletionFieldBehavior.Optional)
+                else if (behavior == CompletionFieldBehavior.OptionalField)
                 {
                     // Optional => Can be skipped
                 }

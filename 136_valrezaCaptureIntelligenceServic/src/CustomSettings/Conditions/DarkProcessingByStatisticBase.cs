@@ -289,7 +289,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                                             if (container.BookingTableFromLineItems.Rows.Any())
                                             {
                                                 ldt = container.BookingTableFromLineItems;
-                                                container.BookingTableToUse = BookingTableToUse.FromLineItems;
+                                                container.BookingTableToUse = BookingTableToUse.LineItems;
                                             }
                                             else
                                             {
@@ -311,7 +311,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                                             if (container.BookingTableFromAmounts.Rows.Any())
                                             {
                                                 ldt = container.BookingTableFromAmounts;
-                                                container.BookingTableToUse = BookingTableToUse.FromEndValues;
+                                                container.BookingTableToUse = BookingTableToUse.Amounts;
                                             }
                                             else
                                             {

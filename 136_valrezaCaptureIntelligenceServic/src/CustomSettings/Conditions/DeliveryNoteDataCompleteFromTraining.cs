@@ -21,7 +21,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
 
             // A match on either the standard doctype or the name "Lieferschein" is enough. A
             // non-delivery-note fails at once, before any other check is logged.
-            if (doctype.StandardDoctype != CaptureThis.Common.Doctypes.StandardDoctype.Lieferschein && doctype.Name != "Lieferschein")
+            if (doctype.StandardDoctype != CaptureThis.Common.Doctypes.StandardDoctype.DeliveryNote && doctype.Name != "Lieferschein")
             {
                 WriteLog("Dokumenttyp ist kein Lieferschein", "Error");
                 return false;

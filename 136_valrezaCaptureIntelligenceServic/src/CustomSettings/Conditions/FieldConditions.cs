@@ -31,8 +31,8 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
     {
         public static DomainCustomSettingCondition CreateFieldCondition(int fieldId, string value)
         {
-            // Field conditions built here default to CheckType.Different.
-            return Create(fieldId, value, CheckType.Different);
+            // Field conditions built here default to CheckType.NotEquals.
+            return Create(fieldId, value, CheckType.NotEquals);
         }
 
         public static DomainCustomSettingCondition Create(int fieldId, string value, CheckType checkType)

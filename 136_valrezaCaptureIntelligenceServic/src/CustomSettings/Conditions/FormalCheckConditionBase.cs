@@ -168,11 +168,11 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                 {
                     // Each rule result is turned into a validity text just for the failure log.
                     var state = item.RuleCheckResult == RuleCheckResult.OK
-                        ? ValidityState.SafeHardCondition
-                        : ValidityState.Missing;
+                        ? ValidityState.Safe
+                        : ValidityState.Wrong;
                     var source = ValiditySource.RuleParser;
                     var validity =
-                        new ValidityContainer(state, source, MatchingValidity.NoMatchingRule, (string) null);
+                        new ValidityContainer(state, source, MatchingValidity.None, (string) null);
 
                     documentFieldResults.Add(new Tuple<string, bool, string, string>(item.InternalNameOfField, item.IsOk,
                         item.Message, validity.ToString()));
@@ -202,9 +202,9 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                 }
 
                 var text = result ? "true" : "false";
-                var validity = result ? ValidityState.SafeHardCondition : ValidityState.UnSafe;
+                var validity = result ? ValidityState.Safe : ValidityState.Unsafe;
                 var validityContainer = new ValidityContainer(validity, ValiditySource.RuleParser, "",
-                    MatchingValidity.NoMatchingRule);
+                    MatchingValidity.None);
                 SetFieldValue(container, field, text, result, validityContainer);
 
                 field = fieldService.GetFieldByInternalName(TargetStatusFieldInternalName);
@@ -214,9 +214,9 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                 }
 
                 text = result ? "FORMALCHECK_OK" : "FORMALCHECK_NOK";
-                validity = result ? ValidityState.SafeHardCondition : ValidityState.UnSafe;
+                validity = result ? ValidityState.Safe : ValidityState.Unsafe;
                 validityContainer = new ValidityContainer(validity, ValiditySource.RuleParser, "",
-                    MatchingValidity.NoMatchingRule);
+                    MatchingValidity.None);
                 SetFieldValue(container, field, text, text, validityContainer);
 
                 field = fieldService.GetFieldByInternalName(TargetTextFieldInternalName);
@@ -226,9 +226,9 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                 }
 
                 text = result ? TranslationKeys.FormalCheckText_FORMALCHECK_OK : TranslationKeys.FormalCheckText_FORMALCHECK_NOK;
-                validity = result ? ValidityState.SafeHardCondition : ValidityState.UnSafe;
+                validity = result ? ValidityState.Safe : ValidityState.Unsafe;
                 validityContainer = new ValidityContainer(validity, ValiditySource.RuleParser, "",
-                    MatchingValidity.NoMatchingRule);
+                    MatchingValidity.None);
                 SetFieldValue(container, field, text, text, validityContainer);
             }
             catch (Exception x)

@@ -44,7 +44,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
         {
             ValidateDoctype(out var doctype, out _, true);
 
-            if (doctype.StandardDoctype == StandardDoctype.Lieferschein || doctype.Name == "Lieferschein")
+            if (doctype.StandardDoctype == StandardDoctype.DeliveryNote || doctype.Name == "Lieferschein")
             {
                 return "Delivery note Line Items";
             }

@@ -100,7 +100,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
 
                 this.WriteLog("Für jede Buchungszeile ist ein Projekt vorhanden", "Success"); 
                 // The amount table is set only on success; on failure the earlier choice stays.
-                base.DocumentContainer.BookingTableToUse = BookingTableToUse.AmountTable;
+                base.DocumentContainer.BookingTableToUse = BookingTableToUse.Amounts;
                 return true;
             }
             catch (Exception ex)

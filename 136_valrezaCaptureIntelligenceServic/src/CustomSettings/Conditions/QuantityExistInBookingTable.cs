@@ -69,7 +69,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                 }
 
                 // A table from any other source is rejected even if it is complete.
-                if(bookingDataTable.RecognitionSource != RecognitionSource.LINE_ITEMS)
+                if(bookingDataTable.RecognitionSource != RecognitionSource.LineItems)
                 {
                     WriteLog(BookingConditions.Constants.Buchungstabelle_aus_Positionsdaten_falsche_Quelle, "Error");
                     return false;

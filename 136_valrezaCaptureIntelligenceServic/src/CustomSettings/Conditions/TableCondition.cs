@@ -106,7 +106,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
         {
             var valueList = new List<string>();
             // NotEqual is the only rule offered for this condition.
-            valueList.Add(CheckType.NotEqual.GetTranslatedName());
+            valueList.Add(CheckType.NotEquals.GetTranslatedName());
             return valueList;
         }
 

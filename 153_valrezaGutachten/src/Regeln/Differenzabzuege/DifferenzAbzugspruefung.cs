@@ -427,16 +427,16 @@ namespace valreza.Gutachten.Regeln.Differenzabzuege
         /// </summary>
         public decimal Round(decimal a, int decimals, RoundingMode mode)
         {
-            if (mode == RoundingMode.Mathematisch)
+            if (mode == RoundingMode.Normal)
                 return Math.Round(a, decimals);
-            if (mode == RoundingMode.Abrunden)
+            if (mode == RoundingMode.Down)
             {
                 // The factor is computed as a double and cast to decimal. For large decimals the
                 // multiplication can exceed the decimal range and throw.
                 double exp = Math.Pow(10, decimals);
                 return Math.Floor(a * (decimal)exp) / (decimal)exp;
             }
-            if (mode == RoundingMode.FinanziellUp)
+            if (mode == RoundingMode.Mercantile)
                 return Math.Round(a, decimals, MidpointRounding.AwayFromZero);
             double exp3 = Math.Pow(10, decimals);
             return Math.Ceiling(a * (decimal)exp3) / (decimal)exp3;
@@ -550,7 +550,7 @@ namespace valreza.Gutachten.Regeln.Differenzabzuege
                                 // Halves round away from zero, so 2.345 becomes 2.35. The
                                 // deduction is computed from the rounded price, so both values add
                                 // up exactly to the original.
-                                newPrice = Round(newPrice, 2, RoundingMode.FinanziellUp);
+                                newPrice = Round(newPrice, 2, RoundingMode.Mercantile);
                                 ergebnis.Upe.KorrigierterTeilepreis = newPrice;
                                 ergebnis.Upe.AbgezogenerTeilepreis = ergebnis.Upe.OriginalTeilepreis - ergebnis.Upe.KorrigierterTeilepreis;
                             }
@@ -560,7 +560,7 @@ namespace valreza.Gutachten.Regeln.Differenzabzuege
                                 ergebnis.Upe.OriginalKleinersatzteile = priceSpecial;
                                 decimal upeDiv = 1 + upe / 100;
                                 decimal newPrice = priceSpecial / upeDiv;
-                                newPrice = Round(newPrice, 2, RoundingMode.FinanziellUp);
+                                newPrice = Round(newPrice, 2, RoundingMode.Mercantile);
                                 ergebnis.Upe.KorrigierterKleinersatzteilepreis = newPrice;
                                 ergebnis.Upe.AbgezogenerKleinersatzteilepreis = ergebnis.Upe.OriginalKleinersatzteile - ergebnis.Upe.KorrigierterKleinersatzteilepreis;
                             }

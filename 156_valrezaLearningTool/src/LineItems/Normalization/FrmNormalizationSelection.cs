@@ -114,10 +114,10 @@ namespace valreza.LearningTool.LineItems.Normalization
                 
                 if (_adminAccess)
                 {
-                    contentManagementControlNormalizationContainer.ViewButtons(ContentManagementControl.Action.New
-                                                                               | ContentManagementControl.Action.Save
-                                                                               | ContentManagementControl.Action.Cancel
-                                                                               | ContentManagementControl.Action.Delete);
+                    contentManagementControlNormalizationContainer.ViewButtons(ContentManagementControl.Action.createNew
+                                                                               | ContentManagementControl.Action.save
+                                                                               | ContentManagementControl.Action.cancel
+                                                                               | ContentManagementControl.Action.delete);
                     contentManagementControlNormalizationContainer.NewEnabled = true;
                     contentManagementControlNormalizationContainer.CopyEnabled = false;
                     contentManagementControlNormalizationContainer.SaveEnabled = true;
@@ -268,23 +268,23 @@ namespace valreza.LearningTool.LineItems.Normalization
             {
                 switch (e.clickedButton)
                 {
-                    case ContentManagementControl.Action.New:
+                    case ContentManagementControl.Action.createNew:
                         // Id 0 opens the edit dialog for a new rule. Afterwards, selecting Id 0
                         // finds nothing unless a container with that Id exists.
                         ShowCellNormalizationControl(_selectedText, 0);
                         break;
 
-                    case ContentManagementControl.Action.Save:
+                    case ContentManagementControl.Action.save:
                         ApplyAndClose();
                         break;
 
-                    case ContentManagementControl.Action.Cancel:
+                    case ContentManagementControl.Action.cancel:
                         // Cancel only restores the selection that was current when the dialog
                         // opened. It does not close the dialog.
                         SelectNormalizationContainerById(_previousNormalizationContainerId);
                         break;
 
-                    case ContentManagementControl.Action.Delete:
+                    case ContentManagementControl.Action.delete:
                         // Ids of 0 or less are not deletable, matching the DeleteEnabled rule in
                         // UpdateStateForButtons.
                         if (SelectedNormalizationContainer != null && SelectedNormalizationContainer.Id > 0)

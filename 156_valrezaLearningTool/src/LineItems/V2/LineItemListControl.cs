@@ -574,20 +574,20 @@ namespace valreza.LearningTool.LineItems.V2
                 TrainingSession.Instance.ResetAndStartLockTimer();
                 switch (e.clickedButton)
                 {
-                    case ContentManagementControl.Action.New:
+                    case ContentManagementControl.Action.createNew:
                         CreateNewLineItemRule(Rectangle.Empty);
                         break;
-                    case ContentManagementControl.Action.Copy:
+                    case ContentManagementControl.Action.copy:
                         Copy();
                         break;
-                    case ContentManagementControl.Action.Save:
+                    case ContentManagementControl.Action.save:
                         Save();
                         dgRules.Select();
                         break;
-                    case ContentManagementControl.Action.Cancel:
+                    case ContentManagementControl.Action.cancel:
                         Cancel();
                         break;
-                    case ContentManagementControl.Action.Delete:
+                    case ContentManagementControl.Action.delete:
                         Delete();
                         break;
                 }

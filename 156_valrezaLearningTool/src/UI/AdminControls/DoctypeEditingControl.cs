@@ -149,16 +149,16 @@ namespace valreza.LearningTool.UI.AdminControls
                 // everyone else may only save and cancel.
                 if (isUserRoot || isPostDistributorVersion)
                 {
-                    contentManagementControl1.ViewButtons(ContentManagementControl.Action.New
-                                                          | ContentManagementControl.Action.Copy
-                                                          | ContentManagementControl.Action.Save
-                                                          | ContentManagementControl.Action.Cancel
-                                                          | ContentManagementControl.Action.Delete);
+                    contentManagementControl1.ViewButtons(ContentManagementControl.Action.createNew
+                                                          | ContentManagementControl.Action.copy
+                                                          | ContentManagementControl.Action.save
+                                                          | ContentManagementControl.Action.cancel
+                                                          | ContentManagementControl.Action.delete);
                 }
                 else
                 {
-                    contentManagementControl1.ViewButtons(ContentManagementControl.Action.Save
-                                                          | ContentManagementControl.Action.Cancel);
+                    contentManagementControl1.ViewButtons(ContentManagementControl.Action.save
+                                                          | ContentManagementControl.Action.cancel);
                 }
                 lblDoctypeName.Visible = isUserRoot;
                 txtName.Visible = isUserRoot;
@@ -1127,24 +1127,24 @@ namespace valreza.LearningTool.UI.AdminControls
             {
                 switch (e.clickedButton)
                 {
-                    case ContentManagementControl.Action.New:
+                    case ContentManagementControl.Action.createNew:
                         Create();
                         break;
-                    case ContentManagementControl.Action.Copy:
+                    case ContentManagementControl.Action.copy:
                         Copy();
                         break;
-                    case ContentManagementControl.Action.Save:
+                    case ContentManagementControl.Action.save:
                         Save();
                         Initialize();
                         break;
-                    case ContentManagementControl.Action.Cancel:
+                    case ContentManagementControl.Action.cancel:
                         Cancel();
                         Initialize();
                         break;
-                    case ContentManagementControl.Action.Delete:
+                    case ContentManagementControl.Action.delete:
                         Delete();
                         break;
-                    case ContentManagementControl.Action.Refresh:
+                    case ContentManagementControl.Action.refresh:
                         Initialize();
                         break;
 

@@ -206,7 +206,7 @@ namespace valreza.LearningTool.UI.Training
                     if (_linkedTable.Columns.Count < (e.ColumnIndex + 1)) return;
                     var internalName = _linkedTable.Columns[e.ColumnIndex]?.InternalNameOfField;
                     var mainCategory = FieldDefinitionHelper.GetMainCategory(internalName);
-                    var isCalculatedField = mainCategory == MainCategory.Calculated;
+                    var isCalculatedField = mainCategory == MainCategory.RuleField;
                     if (isCalculatedField)
                     {
                         e.CellStyle.BackColor = Color.LightGray;
@@ -236,7 +236,7 @@ namespace valreza.LearningTool.UI.Training
             {
                 var behaviorService = IoC_Kernel.Kernel.Instance.Get<ICompletionFieldBehaviorService>();
                 var overriddenBehavior = behaviorService.Get(cell.FieldId,TrainingSession.Instance.ChosenDoctype.Id, _linkedTable.TableId);
-                var result = (overriddenBehavior == CompletionFieldBehavior.Optional);
+                var result = (overriddenBehavior == CompletionFieldBehavior.OptionalField);
                 return result;
             }
             catch (Exception ex)
@@ -419,7 +419,7 @@ namespace valreza.LearningTool.UI.Training
         { 
             var columnHasData = lineItemDataColumn.FilledCellCount != 0;
             var mainCategory = FieldDefinitionHelper.GetMainCategory(lineItemDataColumn.InternalNameOfField);
-            var notVisibleRuleField = (mainCategory == MainCategory.Calculated || mainCategory == MainCategory.TableCalculated);
+            var notVisibleRuleField = (mainCategory == MainCategory.RuleField || mainCategory == MainCategory.TableCalculated);
             var result = columnHasData && (!notVisibleRuleField || TrainingSession.Instance.ShowRuleFields);
             return result;
         }
@@ -691,7 +691,7 @@ namespace valreza.LearningTool.UI.Training
             if (!String.IsNullOrWhiteSpace(message))
             {
                 var layoutForValidityStateFactory = IoC_Kernel.Kernel.Instance.Get<ILayoutForValidityStateFactory>();
-                var layout = layoutForValidityStateFactory.Create(validityContainer, CompletionFieldBehavior.Mandatory);
+                var layout = layoutForValidityStateFactory.Create(validityContainer, CompletionFieldBehavior.MandatoryField);
                 var rectangle = GetCellDisplayRectangle(columnIndex, rowIndex, true);
                 var point = rectangle.Location;
                 point.Y += rectangle.Height;

@@ -507,7 +507,7 @@ namespace valreza.LearningTool.UI.Training
             {
                 Text = mainWindowTitelStart + statisticMonitorResult.Name;
             }
-            else if (statisticMonitorResult.AddressType == AddressType.Supplier)
+            else if (statisticMonitorResult.AddressType == AddressType.Sender)
             {
                 var supplier = statisticMonitorResult.Supplier;
 				// Falls back to the sender number when the name is empty; this assumes Supplier is

@@ -443,7 +443,7 @@ namespace valreza.LearningTool.UI.UserAdministration
         private void chkAdmin_CheckedChanged(object sender, EventArgs e)
         {
             if (!_eventController.AreEventsEnabled) return;
-            if (_selectedUser != null) SetTargetPermission(chkUserIsAdmin.Checked, Permissions.Administrator, _selectedUser);
+            if (_selectedUser != null) SetTargetPermission(chkUserIsAdmin.Checked, Permissions.Admin, _selectedUser);
             SetButtonStatusUserCMC();
         }
         
@@ -534,7 +534,7 @@ namespace valreza.LearningTool.UI.UserAdministration
         {
             if (!_eventController.AreEventsEnabled) return;
             if (_selectedUserGroup != null)
-                SetTargetPermission(chkGroupAdmin.Checked, Permissions.Administrator, _selectedUserGroup);
+                SetTargetPermission(chkGroupAdmin.Checked, Permissions.Admin, _selectedUserGroup);
             SetButtonStatusGroupCMC();
         }
 
@@ -1018,23 +1018,23 @@ namespace valreza.LearningTool.UI.UserAdministration
         {
             switch ((valreza.AF.Presentation.ContentManagementControl.Action) e.clickedButton)
             {
-                case valreza.AF.Presentation.ContentManagementControl.Action.New:
+                case valreza.AF.Presentation.ContentManagementControl.Action.createNew:
                     CreateNewUser();
                     break;
 
-                case valreza.AF.Presentation.ContentManagementControl.Action.Copy:
+                case valreza.AF.Presentation.ContentManagementControl.Action.copy:
                     CopyUser();
                     break;
 
-                case valreza.AF.Presentation.ContentManagementControl.Action.Save:
+                case valreza.AF.Presentation.ContentManagementControl.Action.save:
                     SaveUser();
                     break;
 
-                case valreza.AF.Presentation.ContentManagementControl.Action.Cancel:
+                case valreza.AF.Presentation.ContentManagementControl.Action.cancel:
                     CancelUser();
                     break;
 
-                case valreza.AF.Presentation.ContentManagementControl.Action.Delete:
+                case valreza.AF.Presentation.ContentManagementControl.Action.delete:
                     DeleteUser();
                     break;
                 default:
@@ -1215,7 +1215,7 @@ namespace valreza.LearningTool.UI.UserAdministration
                             if (!_permissionSettings.PermissionsCorrect(_selectedUser,
                                 data.GetPermissionsList(), out toGrant, out toProhibit))
                             {
-                                if (toProhibit.Contains(Permissions.Administrator) && usr.IsLastAdmin(data))
+                                if (toProhibit.Contains(Permissions.Admin) && usr.IsLastAdmin(data))
                                 {
                                     MessageBoxAdapter.Show(
                                         "Der Benutzer " + data.Name + " ist der letzte Benutzer, der Administratorrechte besitzt. Daher können Sie diesem Benutzer die Administratorrechte nicht entziehen.",
@@ -1231,7 +1231,7 @@ namespace valreza.LearningTool.UI.UserAdministration
                                 compareData.GetClientPermissionsList(), out toGrantClient, out toProhibitClient)) SetClientPermissions(compareData, toGrantClient, toProhibitClient);
                             _userClientsKlon.Remove(_selectedUser.Id);
 
-                            _selectedUser.ProhibitUserPermission(Permissions.Administrator, true);
+                            _selectedUser.ProhibitUserPermission(Permissions.Admin, true);
                             _selectedUser.ProhibitUserPermission(Permissions.Completion, true);
                             _selectedUser.ProhibitUserPermission(Permissions.DeleteRule, true);
                             _selectedUser.ProhibitUserPermission(Permissions.Learn, true);
@@ -1418,19 +1418,19 @@ namespace valreza.LearningTool.UI.UserAdministration
         {
             switch ((valreza.AF.Presentation.ContentManagementControl.Action) e.clickedButton)
             {
-                case valreza.AF.Presentation.ContentManagementControl.Action.New:
+                case valreza.AF.Presentation.ContentManagementControl.Action.createNew:
                     CreateNewGroup();
                     break;
-                case valreza.AF.Presentation.ContentManagementControl.Action.Copy:
+                case valreza.AF.Presentation.ContentManagementControl.Action.copy:
                     CopyGroup();
                     break;
-                case valreza.AF.Presentation.ContentManagementControl.Action.Save:
+                case valreza.AF.Presentation.ContentManagementControl.Action.save:
                     SaveGroup();
                     break;
-                case valreza.AF.Presentation.ContentManagementControl.Action.Cancel:
+                case valreza.AF.Presentation.ContentManagementControl.Action.cancel:
                     CancelGroup();
                     break;
-                case valreza.AF.Presentation.ContentManagementControl.Action.Delete:
+                case valreza.AF.Presentation.ContentManagementControl.Action.delete:
                     DeleteGroup();
                     break;
                 default:
@@ -1963,7 +1963,7 @@ namespace valreza.LearningTool.UI.UserAdministration
                     chkUserCanCompleteClient.ForeColor = normalColor;
 
                     var values = _permissionSettings.GetPermissions(_selectedUser);
-                    chkUserIsAdmin.Checked = values.Contains(Permissions.Administrator);
+                    chkUserIsAdmin.Checked = values.Contains(Permissions.Admin);
                     chkUserCompletion.Checked = values.Contains(Permissions.Completion);
                     chkUserCanDeleteRule.Checked = values.Contains(Permissions.DeleteRule);
                     chkUserCanChangeStateOfDocument.Checked = values.Contains(Permissions.CanChangeState);
@@ -1988,8 +1988,8 @@ namespace valreza.LearningTool.UI.UserAdministration
                     }
                     var workingobject = WorkingObject.Instance;
 
-                    if (userService.HasPermission(_selectedUser, Permissions.Administrator) ||
-                        _permissionSettings.HasPermissionByGroup(_selectedUser, Permissions.Administrator,
+                    if (userService.HasPermission(_selectedUser, Permissions.Admin) ||
+                        _permissionSettings.HasPermissionByGroup(_selectedUser, Permissions.Admin,
                         workingobject))
                         chkUserIsAdmin.ForeColor = Color.ForestGreen;
                     if (userService.HasPermission(_selectedUser, Permissions.Completion) ||
@@ -2055,7 +2055,7 @@ namespace valreza.LearningTool.UI.UserAdministration
                     contentManagementControlUserGroups.DeleteEnabled = true;
 
                     var values = _permissionSettings.GetTargetSettings(_selectedUserGroup).GrantedPermissions;
-                    chkGroupAdmin.Checked = values.Contains(Permissions.Administrator);
+                    chkGroupAdmin.Checked = values.Contains(Permissions.Admin);
                     chkGroupDeleteRule.Checked = values.Contains(Permissions.DeleteRule);
                     chkGroupLearn.Checked = values.Contains(Permissions.Learn);
                     chkGroupCompletion.Checked = values.Contains(Permissions.Completion);

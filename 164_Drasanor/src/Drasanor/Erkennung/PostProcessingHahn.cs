@@ -219,7 +219,7 @@ namespace Drasanor.Erkennung
 
 			if (supplierResult != null)
 			{
-				if (supplierResult.RecognitionSource == RecognitionSource.Training)
+				if (supplierResult.RecognitionSource == RecognitionSource.XmlTraining)
 				{
 					result = true;
 					WriteLog(String.Format("Kreditoren Erkennung stammt aus Training. Kreditorennummer ist sicher {0}", supplierResult.Text), "Success", "Erkennung");
@@ -285,7 +285,7 @@ namespace Drasanor.Erkennung
 			{
 				// Only Training or Script sources are accepted. Any other source fails the
 				// check.
-				if (invoiceDateResultFromInvoice.RecognitionSource == RecognitionSource.Training || invoiceDateResultFromInvoice.RecognitionSource == RecognitionSource.Script)
+				if (invoiceDateResultFromInvoice.RecognitionSource == RecognitionSource.XmlTraining || invoiceDateResultFromInvoice.RecognitionSource == RecognitionSource.Script)
 				{
 					int days = 60;
 					// On these machines the window widens to 10000 days, about 27 years.
@@ -339,7 +339,7 @@ namespace Drasanor.Erkennung
 			{
 				// Only Training or Script sources pass. The number is not marked
 				// ValidatedByUser.
-				if (invoiceNumberResultFromInvoice.RecognitionSource == RecognitionSource.Training || invoiceNumberResultFromInvoice.RecognitionSource == RecognitionSource.Script)
+				if (invoiceNumberResultFromInvoice.RecognitionSource == RecognitionSource.XmlTraining || invoiceNumberResultFromInvoice.RecognitionSource == RecognitionSource.Script)
 				{
 					WriteLog(String.Format("Rechnungsnummer erkannt", invoiceNumberResultFromInvoice.Text), "Success", "Erkennung");
 					return true;
@@ -400,7 +400,7 @@ namespace Drasanor.Erkennung
 
 
 	        // Any non-null result passes, but only a Training result is marked ValidatedByUser.
-	        if (doctypeResult != null && doctypeResult.RecognitionSource == RecognitionSource.Training)
+	        if (doctypeResult != null && doctypeResult.RecognitionSource == RecognitionSource.XmlTraining)
 	        {
 		        WriteLog(String.Format("Dokumenttyp sicher {0}", doctypeResult.Text), "Success", "Erkennung");
 		        doctypeResult.Validity = ValidityContainer.ValidatedByUser;

@@ -193,7 +193,7 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport.XML
                     {
                         fieldElem.Add(new XAttribute("InternalName", string.Empty));
                         fieldElem.Add(new XAttribute("RecognitionSource", RecognitionSource.Automatic));
-                        fieldElem.Add(new XAttribute("ValidationState", ValidityState.Undefined));
+                        fieldElem.Add(new XAttribute("ValidationState", ValidityState.Unknown));
                         fieldElem.Add(new XAttribute("AddedByExport", true.ToString()));
                     }
                 }
@@ -596,8 +596,8 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport.XML
             if (string.IsNullOrWhiteSpace(config.SourceFieldname))
             {
                 fieldElement.Add(new XAttribute("InternalName", string.Empty));
-                fieldElement.Add(new XAttribute("RecognitionSource", RecognitionSource.Undefined));
-                fieldElement.Add(new XAttribute("ValidationState", ValidityState.Undefined));
+                fieldElement.Add(new XAttribute("RecognitionSource", RecognitionSource.Unknown));
+                fieldElement.Add(new XAttribute("ValidationState", ValidityState.Unknown));
                 fieldElement.Add(new XAttribute("AddedByExport", true.ToString()));
                 return;
             }
@@ -611,8 +611,8 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport.XML
             if (documentField == null)
             {
                 fieldElement.Add(new XAttribute("InternalName", config.SourceFieldname));
-                fieldElement.Add(new XAttribute("RecognitionSource", RecognitionSource.Undefined));
-                fieldElement.Add(new XAttribute("ValidationState", ValidityState.Undefined));
+                fieldElement.Add(new XAttribute("RecognitionSource", RecognitionSource.Unknown));
+                fieldElement.Add(new XAttribute("ValidationState", ValidityState.Unknown));
                 fieldElement.Add(new XAttribute("AddedByExport", false.ToString()));
             }
             else

@@ -15,14 +15,14 @@ namespace valreza.Learning.Core.Services.LineItems.Recognition.Selectors
       /// A missing alignment, whether AlignNone or None, is reported by the getter as AlignLeft, so
       /// callers never see an unset value.
       /// </summary>
-      private Alignment _alignment = Alignment.AlignNone;
+      private Alignment _alignment = Alignment.None;
       public Alignment Alignment
       {
         get
         {
-          if (_alignment == Alignment.AlignNone || _alignment == Alignment.None)
+          if (_alignment == Alignment.None || _alignment == Alignment.None)
           {
-            return Alignment.AlignLeft;
+            return Alignment.Left;
           }
           return _alignment;
         }

@@ -95,7 +95,7 @@ namespace valreza.Buchhaltung.Configuration
             // Load Grid for AccountingTable
             ILineItemService lineItemService = valreza.AF.Common.IoC_Kernel.Kernel.Instance.Get<ILineItemService>();
             var definitionPeripheralTable = lineItemService.GetTableByInternalName("AccountingTable");
-            this.accountingTableFieldConfigControl.Initialize(definitionPeripheralTable, TableLineType.AccountingTable, _profile);
+            this.accountingTableFieldConfigControl.Initialize(definitionPeripheralTable, TableLineType.AccountingData, _profile);
 
             // Values are loaded only after every control, including the table config, has received
             // the profile.

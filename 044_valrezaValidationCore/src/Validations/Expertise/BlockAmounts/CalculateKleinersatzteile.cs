@@ -97,7 +97,7 @@ namespace valreza.Validation.Core.Validations.Expertise.BlockAmounts
 
                         // 4. Calculate percent value and round up with two decimals
                         result =
-                            (matchTblKlpos.TotalPriceNetAfterDiscount.Value * (decimal)0.02).Round(2, RoundingMode.AwayFromZero);
+                            (matchTblKlpos.TotalPriceNetAfterDiscount.Value * (decimal)0.02).Round(2, RoundingMode.Mercantile);
                         // Adds every other block amount and then the computed value in place of
                         // the read amount, so a misread small parts amount cannot affect the
                         // check.
@@ -175,7 +175,7 @@ namespace valreza.Validation.Core.Validations.Expertise.BlockAmounts
                     {
                         // 4. Calculate percent value and round up with two decimals
                         result =
-                            (matchTblKlpos.TotalPriceNetAfterDiscount.Value * (decimal)0.02).Round(2, RoundingMode.AwayFromZero);
+                            (matchTblKlpos.TotalPriceNetAfterDiscount.Value * (decimal)0.02).Round(2, RoundingMode.Mercantile);
 
                         // 5. Compare datamatrix value with calculated value
                         var val2 = 2m.ToString("n2", new System.Globalization.CultureInfo(1031));

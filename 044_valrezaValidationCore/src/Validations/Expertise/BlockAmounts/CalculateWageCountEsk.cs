@@ -24,8 +24,8 @@ namespace valreza.Validation.Core.Validations.Expertise.BlockAmounts
             {
                 return false;
             }
-            _wageTable = container.GetLineItemTable("Arbeitslohn", RecognitionSource.All);
-            _wageBlockTable = container.GetLineItemTable("ArbeitslohnESK", RecognitionSource.All);
+            _wageTable = container.GetLineItemTable("Arbeitslohn", RecognitionSource.None);
+            _wageBlockTable = container.GetLineItemTable("ArbeitslohnESK", RecognitionSource.None);
             if (_wageTable == null || _wageTable.Equals(ValidationInputTable.Empty)
                 || _wageBlockTable == null || _wageBlockTable.Equals(ValidationInputTable.Empty)
                 || _wageTable.Rows.Count <= 0)

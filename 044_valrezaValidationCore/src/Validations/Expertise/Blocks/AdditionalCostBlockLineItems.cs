@@ -49,7 +49,7 @@ namespace valreza.Validation.Core.Validations.Expertise.Blocks
             {
                 var valuesToCalculate = new List<decimal?> { cell.SinglePriceNetAfterDiscount.Value, cell.Count.Value };
 
-                if (cell.TotalPriceNetAfterDiscount.Value.IsProduct(valuesToCalculate, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.AwayFromZero, Config.ProductTolerance))
+                if (cell.TotalPriceNetAfterDiscount.Value.IsProduct(valuesToCalculate, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
                 {
                     cell.TotalPriceNetAfterDiscount.Validity = ValidityContainer.SafeByCalculation;
                     cell.SinglePriceNetAfterDiscount.Validity = ValidityContainer.SafeByCalculation;
@@ -66,7 +66,7 @@ namespace valreza.Validation.Core.Validations.Expertise.Blocks
                     // gets this per-time-unit check.
                     valuesToCalculate = new List<decimal?> { cell.Count.Value, SinglePriceNetAfterDiscount};
 
-                    if (cell.TotalPriceNetAfterDiscount.Value.IsProduct(valuesToCalculate, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.AwayFromZero, Config.ProductTolerance))
+                    if (cell.TotalPriceNetAfterDiscount.Value.IsProduct(valuesToCalculate, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
                     {
                         cell.TotalPriceNetAfterDiscount.Validity = ValidityContainer.SafeByCalculation;
                         cell.SinglePriceNetAfterDiscount.Validity = ValidityContainer.SafeByCalculation;

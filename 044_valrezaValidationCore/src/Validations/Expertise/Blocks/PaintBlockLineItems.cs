@@ -59,7 +59,7 @@ namespace valreza.Validation.Core.Validations.Expertise.Blocks
 
                 var valuesToCalculate = new List<decimal?> { paintCostSinglePrice, count};
 
-                if (totalPriceToBeChecked.IsProduct(valuesToCalculate, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.AwayFromZero, Config.ProductTolerance))
+                if (totalPriceToBeChecked.IsProduct(valuesToCalculate, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
                 {
                     foreach (var cell in paintCost)
                     {
@@ -78,7 +78,7 @@ namespace valreza.Validation.Core.Validations.Expertise.Blocks
 
                     valuesToCalculate = new List<decimal?> { SinglePriceNetAfterDiscount, count };
 
-                    if (totalPriceToBeChecked.IsProduct(valuesToCalculate, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.AwayFromZero, Config.ProductTolerance))
+                    if (totalPriceToBeChecked.IsProduct(valuesToCalculate, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
                     {
                         foreach (var cell in paintCost)
                         {
@@ -104,7 +104,7 @@ namespace valreza.Validation.Core.Validations.Expertise.Blocks
                     // Material rows are first checked one at a time as price times count.
                     var valuesToCalculate = new List<decimal?> { cell.SinglePriceNetAfterDiscount.Value, cell.Count.Value};
 
-                    if (cell.TotalPriceNetAfterDiscount.Value.IsProduct(valuesToCalculate, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.AwayFromZero, Config.ProductTolerance))
+                    if (cell.TotalPriceNetAfterDiscount.Value.IsProduct(valuesToCalculate, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
                     {
                         cell.TotalPriceNetAfterDiscount.Validity = ValidityContainer.SafeByCalculation;
                         cell.SinglePriceNetAfterDiscount.Validity = ValidityContainer.SafeByCalculation;
@@ -127,7 +127,7 @@ namespace valreza.Validation.Core.Validations.Expertise.Blocks
 
                         valuesToCalculate = new List<decimal?> { count, totalPriceToBeChecked };
 
-                        if (cell.TotalPriceNetAfterDiscount.Value.IsProduct(valuesToCalculate, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.AwayFromZero, Config.ProductTolerance))
+                        if (cell.TotalPriceNetAfterDiscount.Value.IsProduct(valuesToCalculate, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
                         {
                             cell.TotalPriceNetAfterDiscount.Validity = ValidityContainer.SafeByCalculation;
                             cell.Count.Validity = ValidityContainer.SafeByCalculation;
@@ -150,7 +150,7 @@ namespace valreza.Validation.Core.Validations.Expertise.Blocks
 
                     var valuesToCalculate = new List<decimal?> { cell.Count.Value, cell.SinglePriceNetAfterDiscount.Value };
 
-                    if (cell.TotalPriceNetAfterDiscount.Value.IsProduct(valuesToCalculate, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.AwayFromZero, Config.ProductTolerance))
+                    if (cell.TotalPriceNetAfterDiscount.Value.IsProduct(valuesToCalculate, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
                     {
                         cell.TotalPriceNetAfterDiscount.Validity = ValidityContainer.SafeByCalculation;
                         cell.SinglePriceNetAfterDiscount.Validity = ValidityContainer.SafeByCalculation;

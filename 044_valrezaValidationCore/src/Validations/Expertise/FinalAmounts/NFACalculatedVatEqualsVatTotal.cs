@@ -37,7 +37,7 @@ namespace valreza.Validation.Core.Validations.Expertise.FinalAmounts
       // NetTotal2 = Gross / (100,0 + Mwst1)
       var product = new List<decimal?> { container.NFAGross.Value, 1m / 1.19m };
       // Example: 119 * (1 / 1.19) = 100, rounded as configured; a null product stops the rule.
-      var calculatedNetTotal2 = product.CalculateProduct(Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Midpoint);
+      var calculatedNetTotal2 = product.CalculateProduct(Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal);
       if (!calculatedNetTotal2.HasValue)
       {
         return false;
@@ -45,7 +45,7 @@ namespace valreza.Validation.Core.Validations.Expertise.FinalAmounts
 
       product = new List<decimal?> { calculatedNetTotal2, 0.19m };
       // 100 * 0.19 = 19 is compared with the read VAT within the product tolerance.
-      var calculatedVatTotal = product.CalculateProduct(Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Midpoint);
+      var calculatedVatTotal = product.CalculateProduct(Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal);
       if (!calculatedVatTotal.HasValue)
       {
         return false;

@@ -42,7 +42,7 @@ namespace valreza.Validation.Core.Validations.Expertise.FinalAmounts
       // the ratio would hold.
       if (container.NFAGross.Value.IsSum(isums, Config.SumTolerance))
       {
-        if (container.NFAGross.Value.HasVatRatio(container.NFANetTotal.Value, Config.BaseTaxRate1AsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Midpoint, Config.ProductTolerance))
+        if (container.NFAGross.Value.HasVatRatio(container.NFANetTotal.Value, Config.BaseTaxRate1AsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance))
         {
           container.NFAVatTotal.Validity = ValidityContainer.SafeByCalculation;
           container.NFAGross.Validity = ValidityContainer.SafeByCalculation;

@@ -30,7 +30,7 @@ namespace valreza.Validation.Core.Validations.Expertise.FinalAmounts
     protected override bool Validate(ValidationInputContainer container)
     {
       // Example: 100 * 1.19 = 119 within the product tolerance; 50 against 57 fails.
-      if (container.NFAGross.Value.HasVatRatio(container.NFANetTotal.Value, Config.BaseTaxRate1AsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Midpoint, Config.ProductTolerance))
+      if (container.NFAGross.Value.HasVatRatio(container.NFANetTotal.Value, Config.BaseTaxRate1AsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance))
       {
         container.NFANetTotal.Validity = ValidityContainer.SafeByCalculation;
         container.NFAGross.Validity = ValidityContainer.SafeByCalculation;

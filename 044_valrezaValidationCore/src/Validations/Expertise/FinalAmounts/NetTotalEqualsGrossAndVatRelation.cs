@@ -37,7 +37,7 @@ namespace valreza.Validation.Core.Validations.Expertise.FinalAmounts
     {
       // Example: net 100 with factor 1.19 gives 119; the result is rounded and compared within the
       // product tolerance. If the ratio fails, no sum check runs and the rule fails.
-      if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Midpoint, Config.ProductTolerance))
+      if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance))
       {
         var table = container.GetLineItemTable("ArbeitslohnESK");
         var table2 = container.GetLineItemTable("LackierungESK");

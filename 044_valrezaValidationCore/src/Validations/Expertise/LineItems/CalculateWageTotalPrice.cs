@@ -30,9 +30,9 @@ namespace valreza.Validation.Core.Validations.Expertise.LineItems
         [PreConditionDescription("[_partTable] [_partBlockTable]")]
         protected override bool PreValidationCheck(ValidationInputContainer container)
         {
-            _wageTable = container.GetLineItemTable("Arbeitslohn", RecognitionSource.All);
-            _wageBlockTable = container.GetLineItemTable("ArbeitslohnESK", RecognitionSource.All);
-            _additionalCostBlockTable = container.GetLineItemTable("NebenkostenESK", RecognitionSource.All);
+            _wageTable = container.GetLineItemTable("Arbeitslohn", RecognitionSource.None);
+            _wageBlockTable = container.GetLineItemTable("ArbeitslohnESK", RecognitionSource.None);
+            _additionalCostBlockTable = container.GetLineItemTable("NebenkostenESK", RecognitionSource.None);
 
             // The additional cost table may be empty but not null, since its rows are only
             // filtered; the wage and wage block tables must both hold data.
@@ -98,7 +98,7 @@ namespace valreza.Validation.Core.Validations.Expertise.LineItems
                 // falls die erste Berechnung nicht funktioniert, probiere die zweite Multiplikation 
                 if (calculatedTotalPriceFirst == null && !totalPriceSafeStrOtherType.EndsWith("0"))
                 {
-                  calculatedTotalPriceFirst = (wageRow.TotalPriceNetAfterDiscount.Value).Round(1, RoundingMode.AwayFromZero);
+                  calculatedTotalPriceFirst = (wageRow.TotalPriceNetAfterDiscount.Value).Round(1, RoundingMode.Mercantile);
                 }
 
                 // falls keine Multiplikation funktioniert, soll der Gesamtpreis weder einer Kalkulation entsprechen.

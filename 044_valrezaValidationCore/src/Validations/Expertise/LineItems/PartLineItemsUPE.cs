@@ -65,8 +65,8 @@ namespace valreza.Validation.Core.Validations.Expertise.LineItems
             }
             // An invalid or aborted calculated markup is downgraded to unsure, and the value is
             // always flagged as changed even when nothing was calculated.
-            if (container.CalculatedUPE.Validity.State <= ValidityState.AbortedBecauseOfInvalid)
-                container.CalculatedUPE.Validity = new ValidityContainer(ValidityState.Unsure, ValiditySource.Calculation, MatchingValidity.None, null);
+            if (container.CalculatedUPE.Validity.State <= ValidityState.Unsafe)
+                container.CalculatedUPE.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.Calculation, MatchingValidity.None, null);
             container.CalculatedUPE.ValueChanged = true;
 
             return hasChanges;
@@ -113,7 +113,7 @@ namespace valreza.Validation.Core.Validations.Expertise.LineItems
             {
                 container.CalculatedUPE.Value = upesToOccurrence[0];
                 container.CalculatedUPE.CalculatedValue = upesToOccurrence[0];
-                container.CalculatedUPE.Validity = new ValidityContainer(ValidityState.Calculated, ValiditySource.Calculation, MatchingValidity.None, null);
+                container.CalculatedUPE.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, MatchingValidity.None, null);
                 // The read markup is marked safe only when it equals the calculated one exactly.
                 if (container.UPE.IsEmpty == false)
                 {

@@ -85,9 +85,9 @@ namespace valreza.Validation.Core.Validations.Expertise.LineItems
 
             // A calculated markup at or below DeclinedByPoorQuality, including one never filled
             // here, is marked declined by the field rule.
-            if (container.CalculatedUPE.Validity.State <= ValidityState.DeclinedByPoorQuality)
+            if (container.CalculatedUPE.Validity.State <= ValidityState.Unsafe)
             {
-                container.CalculatedUPE.Validity = new ValidityContainer(ValidityState.DeclinedByFieldRule, ValiditySource.ByValidity);
+                container.CalculatedUPE.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.Calculation);
             }
             // Set for correction table
             container.CalculatedUPE.ValueChanged = true;
@@ -195,7 +195,7 @@ namespace valreza.Validation.Core.Validations.Expertise.LineItems
             {
                 container.CalculatedUPE.Value = result[0];
                 container.CalculatedUPE.CalculatedValue = result[0];
-                container.CalculatedUPE.Validity = new ValidityContainer(ValidityState.ValidByCalculation, ValiditySource.ByValidity);
+                container.CalculatedUPE.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation);
 
                 // Only an exact match between the stated and the derived markup upgrades both
                 // fields to SafeByCalculation.

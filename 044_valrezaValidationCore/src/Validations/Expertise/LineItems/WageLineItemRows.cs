@@ -46,7 +46,7 @@ namespace valreza.Validation.Core.Validations.Expertise.LineItems
 
                 // The product is rounded to even when rounding is configured, then compared within
                 // the product tolerance.
-                var isProduct = total.IsProduct(values, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.ToEven, Config.ProductTolerance);
+                var isProduct = total.IsProduct(values, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance);
                 if (isProduct)
                 {
                     row.TotalPriceNetAfterDiscount.Validity = ValidityContainer.SafeByCalculation;

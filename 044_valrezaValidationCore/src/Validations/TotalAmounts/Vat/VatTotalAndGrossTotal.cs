@@ -36,7 +36,7 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.Vat
 
         protected override bool Validate(ValidationInputContainer container)
         {
-            var lineItems = container.GetLineItemTable("Invoice Line Items", RecognitionSource.Original);
+            var lineItems = container.GetLineItemTable("Invoice Line Items", RecognitionSource.None);
             if (lineItems != null)
             {
                 IList<decimal?> taxRates = lineItems.Rows.GetTaxRates();

@@ -349,7 +349,7 @@ public class GrossEqualsNetRecognition
             var addressService = IoC_Kernel.Kernel.Instance.Get<IAddressService>();
             // The recognised SupplierRefId text is used as the supplier's external number.
             var supplierAddress = addressService.GetAddressByExternalNumber(recognitionResultSender.Text,
-                AddressType.Supplier, DocumentInputType.Email, container.ClientId,
+                AddressType.Sender, DocumentInputType.Email, container.ClientId,
                 container.Profile.Id);
 
             if (supplierAddress == null)

@@ -108,11 +108,11 @@ namespace valreza.LearningTool.UI.Admin.Controls
                 // users on a developer profile. Everyone else gets only Save and Cancel.
                 if (isValrezaUser && isDevProfile || isPostDistributorProduct)
                 {
-                    contentManagementControl1.ViewButtons(AF.Presentation.ContentManagementControl.Action.New | AF.Presentation.ContentManagementControl.Action.Copy | AF.Presentation.ContentManagementControl.Action.Save | AF.Presentation.ContentManagementControl.Action.Cancel | AF.Presentation.ContentManagementControl.Action.Delete);
+                    contentManagementControl1.ViewButtons(AF.Presentation.ContentManagementControl.Action.createNew | AF.Presentation.ContentManagementControl.Action.copy | AF.Presentation.ContentManagementControl.Action.save | AF.Presentation.ContentManagementControl.Action.cancel | AF.Presentation.ContentManagementControl.Action.delete);
                 }
                 else
                 {
-                    contentManagementControl1.ViewButtons(AF.Presentation.ContentManagementControl.Action.Save | AF.Presentation.ContentManagementControl.Action.Cancel);
+                    contentManagementControl1.ViewButtons(AF.Presentation.ContentManagementControl.Action.save | AF.Presentation.ContentManagementControl.Action.cancel);
                 }
 
                 defaultOrderButton.Visible = isDevProfile;
@@ -478,11 +478,11 @@ namespace valreza.LearningTool.UI.Admin.Controls
                 // The classification controls take true and the field tabs take false for the same
                 // main categories, so one category is edited twice with a different third
                 // argument.
-                classificationDocumentFieldsControl.Initialize(doctype, MainCategory.Document, true);
-                classificationRuleFieldsControl.Initialize(doctype, MainCategory.Rule, true);
-                documentFieldsControl.Initialize(doctype, MainCategory.Document, false);
-                ruleFieldsControl.Initialize(doctype, MainCategory.Rule, false);
-                jalretorSpezificControl.Initialize(doctype, MainCategory.Jalretor_Spezific, false);
+                classificationDocumentFieldsControl.Initialize(doctype, MainCategory.DocumentField, true);
+                classificationRuleFieldsControl.Initialize(doctype, MainCategory.RuleField, true);
+                documentFieldsControl.Initialize(doctype, MainCategory.DocumentField, false);
+                ruleFieldsControl.Initialize(doctype, MainCategory.RuleField, false);
+                jalretorSpezificControl.Initialize(doctype, MainCategory.Jalretor, false);
                 
                 var profile = WorkingObject.Instance.ChosenProfile;
                 var isDevProfile = profile.DeveloperFeaturesAreEnabledAndUserIsVALREZA();
@@ -490,9 +490,9 @@ namespace valreza.LearningTool.UI.Admin.Controls
                 if (isDevProfile)
                 {
                     this.tabHelperFields.PageVisible = true;
-                    helperFieldsControl.Initialize(doctype, MainCategory.Helper, false);
+                    helperFieldsControl.Initialize(doctype, MainCategory.HelperField, false);
                     this.tabDocumentProperties.PageVisible = true;
-                    documentPropertiesControl.Initialize(doctype, MainCategory.Properties, false);
+                    documentPropertiesControl.Initialize(doctype, MainCategory.DocumentProperty, false);
                     this.tabTables.PageVisible= true;
                     this.tablesPanel.Visible = true;
                 }
@@ -510,7 +510,7 @@ namespace valreza.LearningTool.UI.Admin.Controls
                 if (hasJalretorLicense)
                 {
                     this.tabJalretorSpezific.PageVisible = true;
-                    jalretorSpezificControl.Initialize(doctype, MainCategory.Jalretor_Spezific, false);
+                    jalretorSpezificControl.Initialize(doctype, MainCategory.Jalretor, false);
                 }
                 else
                 {
@@ -605,51 +605,51 @@ namespace valreza.LearningTool.UI.Admin.Controls
                 // Looked up by internal name, so this string has to match the stored table's
                 // internal name exactly.
                 lineItemTable = tmpLineItemService.GetTableByInternalName("Invoice Line Items");
-                tableLineTypeBlockHeadline = valreza.FieldDefinitions.TableLineType.InvoiceTableBlockHeadline;
-                tableLineTypeData = valreza.FieldDefinitions.TableLineType.InvoiceTableData;
-                tableLineTypeBlockSum = valreza.FieldDefinitions.TableLineType.InvoiceTableBlockSum;
+                tableLineTypeBlockHeadline = valreza.FieldDefinitions.TableLineType.InvoiceBlockHeadline;
+                tableLineTypeData = valreza.FieldDefinitions.TableLineType.InvoiceData;
+                tableLineTypeBlockSum = valreza.FieldDefinitions.TableLineType.InvoiceBlockSum;
             }
             else if (new AvisTable().Doctypes.Contains(internalDoctypeName))
             {
                 lineItemTable = tmpLineItemService.GetTableByInternalName("Avis Line Items");
-                tableLineTypeBlockHeadline = valreza.FieldDefinitions.TableLineType.AvisTableBlockHeadline;
-                tableLineTypeData = valreza.FieldDefinitions.TableLineType.AvisTableData;
-                tableLineTypeBlockSum = valreza.FieldDefinitions.TableLineType.AvisTableBlockSum;
+                tableLineTypeBlockHeadline = valreza.FieldDefinitions.TableLineType.AvisBlockHeadline;
+                tableLineTypeData = valreza.FieldDefinitions.TableLineType.AvisData;
+                tableLineTypeBlockSum = valreza.FieldDefinitions.TableLineType.AvisBlockSum;
             }
             else if (new OrderTable().Doctypes.Contains(internalDoctypeName))
             {
                 lineItemTable = tmpLineItemService.GetTableByInternalName("Order Line Items");
-                tableLineTypeBlockHeadline = valreza.FieldDefinitions.TableLineType.OrderTableBlockHeadline;
-                tableLineTypeData = valreza.FieldDefinitions.TableLineType.OrderTableData;
-                tableLineTypeBlockSum = valreza.FieldDefinitions.TableLineType.OrderTableBlockSum;
+                tableLineTypeBlockHeadline = valreza.FieldDefinitions.TableLineType.OrderBlockHeadline;
+                tableLineTypeData = valreza.FieldDefinitions.TableLineType.OrderData;
+                tableLineTypeBlockSum = valreza.FieldDefinitions.TableLineType.OrderBlockSum;
             }
             else if (new DeliveryNoteTable().Doctypes.Contains(internalDoctypeName))
             {
                 lineItemTable = tmpLineItemService.GetTableByInternalName("Delivery note Line Items");
-                tableLineTypeBlockHeadline = valreza.FieldDefinitions.TableLineType.DeliveryNoteTableBlockHeadline;
-                tableLineTypeData = valreza.FieldDefinitions.TableLineType.DeliveryNoteTableData;
-                tableLineTypeBlockSum = valreza.FieldDefinitions.TableLineType.DeliveryNoteTableBlockSum;
+                tableLineTypeBlockHeadline = valreza.FieldDefinitions.TableLineType.DeliveryNoteBlockHeadline;
+                tableLineTypeData = valreza.FieldDefinitions.TableLineType.DeliveryNoteData;
+                tableLineTypeBlockSum = valreza.FieldDefinitions.TableLineType.DeliveryNoteBlockSum;
             }
             else if (new OrderConfirmationTable().Doctypes.Contains(internalDoctypeName))
             {
                 lineItemTable = tmpLineItemService.GetTableByInternalName("Order Confirmation Line Items");
-                tableLineTypeBlockHeadline = valreza.FieldDefinitions.TableLineType.OrderConfirmationTableBlockHeadline;
-                tableLineTypeData = valreza.FieldDefinitions.TableLineType.OrderConfirmationTableData;
-                tableLineTypeBlockSum = valreza.FieldDefinitions.TableLineType.OrderConfirmationTableBlockSum;
+                tableLineTypeBlockHeadline = valreza.FieldDefinitions.TableLineType.OrderConfirmationBlockHeadline;
+                tableLineTypeData = valreza.FieldDefinitions.TableLineType.OrderConfirmationData;
+                tableLineTypeBlockSum = valreza.FieldDefinitions.TableLineType.OrderConfirmationBlockSum;
             }
             else if (new RequestForPaymentTable().Doctypes.Contains(internalDoctypeName))
             {
                 lineItemTable = tmpLineItemService.GetTableByInternalName("RequestForPayment Line Items");
-                tableLineTypeBlockHeadline = valreza.FieldDefinitions.TableLineType.RequestForPaymentTableBlockHeadline;
-                tableLineTypeData = valreza.FieldDefinitions.TableLineType.RequestForPaymentTableData;
-                tableLineTypeBlockSum = valreza.FieldDefinitions.TableLineType.RequestForPaymentTableBlockSum;
+                tableLineTypeBlockHeadline = valreza.FieldDefinitions.TableLineType.RequestForPaymentBlockHeadline;
+                tableLineTypeData = valreza.FieldDefinitions.TableLineType.RequestForPaymentData;
+                tableLineTypeBlockSum = valreza.FieldDefinitions.TableLineType.RequestForPaymentBlockSum;
             }
             else if (new StatementOfAccountTable().Doctypes.Contains(internalDoctypeName))
             {
                 lineItemTable = tmpLineItemService.GetTableByInternalName("Statement Of Account Line Items");
-                tableLineTypeBlockHeadline = valreza.FieldDefinitions.TableLineType.StatementOfAccountTableBlockHeadline;
-                tableLineTypeData = valreza.FieldDefinitions.TableLineType.StatementOfAccountTableData;
-                tableLineTypeBlockSum = valreza.FieldDefinitions.TableLineType.StatementOfAccountTableBlockSum;
+                tableLineTypeBlockHeadline = valreza.FieldDefinitions.TableLineType.AccountStatementBlockHeadline;
+                tableLineTypeData = valreza.FieldDefinitions.TableLineType.AccountStatementData;
+                tableLineTypeBlockSum = valreza.FieldDefinitions.TableLineType.AccountStatementBlockSum;
             }
             else
             {
@@ -873,27 +873,27 @@ namespace valreza.LearningTool.UI.Admin.Controls
             {
                 switch (e.clickedButton)
                 {
-                    case ContentManagementControl.Action.New:
+                    case ContentManagementControl.Action.createNew:
                         Create();
                         break;
-                    case ContentManagementControl.Action.Copy:
+                    case ContentManagementControl.Action.copy:
                         Copy();
                         break;
-                    case ContentManagementControl.Action.Save:
+                    case ContentManagementControl.Action.save:
                         // Save is followed by a full reload so the list shows stored data again.
                         // Initialize does nothing while _isSaving is still set, but Save clears
                         // that flag in its finally block before returning.
                         Save();
                         Initialize();
                         break;
-                    case ContentManagementControl.Action.Cancel:
+                    case ContentManagementControl.Action.cancel:
                         Cancel();
                         Initialize();
                         break;
-                    case ContentManagementControl.Action.Delete:
+                    case ContentManagementControl.Action.delete:
                         Delete();
                         break;
-                    case ContentManagementControl.Action.Refresh:
+                    case ContentManagementControl.Action.refresh:
                         Initialize();
                         break;
                     default:

@@ -109,15 +109,15 @@ namespace valreza.LearningTool.UI.Admin.Controls
             // These buttons are overridden further down, depending on the ShowProfileList setting.
             if (Learning.Domain.Entities.Login.CurrentUserHelper.IsCurrentUserRoot && DebugTools.IsDeveloperPC())
             {
-                contentManagementControl1.ViewButtons(ContentManagementControl.Action.New
-                                                      | ContentManagementControl.Action.Copy
-                                                      | ContentManagementControl.Action.Save
-                                                      | ContentManagementControl.Action.Cancel
-                                                      | ContentManagementControl.Action.Delete);
+                contentManagementControl1.ViewButtons(ContentManagementControl.Action.createNew
+                                                      | ContentManagementControl.Action.copy
+                                                      | ContentManagementControl.Action.save
+                                                      | ContentManagementControl.Action.cancel
+                                                      | ContentManagementControl.Action.delete);
             }
             else
             {
-                contentManagementControl1.ViewButtons(ContentManagementControl.Action.Save | ContentManagementControl.Action.Cancel);
+                contentManagementControl1.ViewButtons(ContentManagementControl.Action.save | ContentManagementControl.Action.cancel);
             }
 
             // Doctype controls are made visible only for a booking product.
@@ -141,7 +141,7 @@ namespace valreza.LearningTool.UI.Admin.Controls
             }
             else
             {
-                contentManagementControl1.ViewButtons(ContentManagementControl.Action.Save | ContentManagementControl.Action.Cancel);
+                contentManagementControl1.ViewButtons(ContentManagementControl.Action.save | ContentManagementControl.Action.cancel);
                 infoShowProfileList.Visible = false;
                 this.lstSelectedProfiles.Visible = false;
             }
@@ -772,19 +772,19 @@ namespace valreza.LearningTool.UI.Admin.Controls
         {
             switch (e.clickedButton)
             {
-                case ContentManagementControl.Action.New:
+                case ContentManagementControl.Action.createNew:
                     CreateNew();
                     break;
-                case ContentManagementControl.Action.Copy:
+                case ContentManagementControl.Action.copy:
                     Copy();
                     break;
-                case ContentManagementControl.Action.Save:
+                case ContentManagementControl.Action.save:
                     Save();
                     break;
-                case ContentManagementControl.Action.Cancel:
+                case ContentManagementControl.Action.cancel:
                     Cancel();
                     break;
-                case ContentManagementControl.Action.Delete:
+                case ContentManagementControl.Action.delete:
                     Delete();
                     break;
                 default:

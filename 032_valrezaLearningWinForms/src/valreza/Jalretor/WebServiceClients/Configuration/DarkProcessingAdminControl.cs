@@ -44,7 +44,7 @@ namespace valreza.Jalretor.WebServiceClients.Configuration
 			// Study tooling, so the designer keeps the literal texts.
 			if (!DesignMode && !DebugTools.IsVisualStudio)
 			{
-				this.contentManagementControl1.ViewButtons(ContentManagementControl.Action.Save | ContentManagementControl.Action.Cancel | ContentManagementControl.Action.Refresh);
+				this.contentManagementControl1.ViewButtons(ContentManagementControl.Action.save | ContentManagementControl.Action.cancel | ContentManagementControl.Action.refresh);
 
 				Translate();
 			}
@@ -83,14 +83,14 @@ namespace valreza.Jalretor.WebServiceClients.Configuration
 		{
 			switch (e.clickedButton)
 			{
-				case ContentManagementControl.Action.Save:
+				case ContentManagementControl.Action.save:
 					this.Save();
 					break;
 
 				// Cancel and Refresh both reload from the profile, discarding edits that were not
 				// saved.
-				case ContentManagementControl.Action.Cancel:
-				case ContentManagementControl.Action.Refresh:
+				case ContentManagementControl.Action.cancel:
+				case ContentManagementControl.Action.refresh:
 					this.Load();
 					break;
 			}

@@ -76,8 +76,8 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.AllNet.AllVat
             if (container.Vat1.Value != container.VatTotal.Value) return false;
 
             // gross == (net1 * factor) + net3 (129 == (100 * 1.19) + 10)
-            if (AmountExtensions.HasVatRatio(container.Gross.Value, container.Net1.Value, Config.BaseTaxRate1AsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Nearest, Config.ProductTolerance) == false
-                && AmountExtensions.HasVatRatio(container.Gross.Value, container.Net1.Value, Config.BaseTaxRate1AlternativeAsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Nearest, Config.ProductTolerance) == false) return false;
+            if (AmountExtensions.HasVatRatio(container.Gross.Value, container.Net1.Value, Config.BaseTaxRate1AsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance) == false
+                && AmountExtensions.HasVatRatio(container.Gross.Value, container.Net1.Value, Config.BaseTaxRate1AlternativeAsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance) == false) return false;
             
             // All six fields take part in at least one of the passed checks, so all six are marked
             // safe. A failed check only returns false.

@@ -67,8 +67,8 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.AllNet.AllVat
             if (container.Vat1.Value != container.VatTotal.Value) return false;
 
             // gross == net1 * factor (119 == 100 * 1.19)
-             if (AmountExtensions.HasVatRatio(container.Gross.Value, container.Net1.Value, Config.BaseTaxRate1AsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Nearest, Config.ProductTolerance) == false
-                && AmountExtensions.HasVatRatio(container.Gross.Value, container.Net1.Value, Config.BaseTaxRate1AlternativeAsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Nearest, Config.ProductTolerance) == false) return false;
+             if (AmountExtensions.HasVatRatio(container.Gross.Value, container.Net1.Value, Config.BaseTaxRate1AsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance) == false
+                && AmountExtensions.HasVatRatio(container.Gross.Value, container.Net1.Value, Config.BaseTaxRate1AlternativeAsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance) == false) return false;
             
             container.Vat1.Validity = ValidityContainer.SafeByCalculation;
             container.Gross.Validity = ValidityContainer.SafeByCalculation;

@@ -61,8 +61,8 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.AllNet.VatTotal
             if (AmountExtensions.IsSum(container.NetTotal.Value, new List<decimal?>() { container.Net1.Value, container.Net3.Value }, Config.SumTolerance) == false) return false;
 
             // gross == net1 * factor + net3 (129 == 100 * 1.19 + 10)
-            if (AmountExtensions.HasVatRatio(container.Gross.Value, container.Net1.Value, Config.BaseTaxRate1AsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Nearest, Config.ProductTolerance) == false
-                && AmountExtensions.HasVatRatio(container.Gross.Value, container.Net1.Value, Config.BaseTaxRate1AlternativeAsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Nearest, Config.ProductTolerance) == false) return false;
+            if (AmountExtensions.HasVatRatio(container.Gross.Value, container.Net1.Value, Config.BaseTaxRate1AsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance) == false
+                && AmountExtensions.HasVatRatio(container.Gross.Value, container.Net1.Value, Config.BaseTaxRate1AlternativeAsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance) == false) return false;
 
             // Reached only when all three checks pass. A failure returns false without marking any
             // field wrong.

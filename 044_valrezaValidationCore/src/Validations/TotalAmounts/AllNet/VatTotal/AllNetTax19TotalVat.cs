@@ -65,8 +65,8 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.AllNet.VatTotal
 
             // net1 == nettotal and gross == net1 * factor (119 == 100 * 1.19)
             if ((container.Net1.Value != container.NetTotal.Value) ||
-                AmountExtensions.HasVatRatio(container.Gross.Value, container.Net1.Value, Config.BaseTaxRate1AsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Nearest, Config.ProductTolerance) == false &&
-                AmountExtensions.HasVatRatio(container.Gross.Value, container.Net1.Value, Config.BaseTaxRate1AlternativeAsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Nearest, Config.ProductTolerance) == false) return false;
+                AmountExtensions.HasVatRatio(container.Gross.Value, container.Net1.Value, Config.BaseTaxRate1AsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance) == false &&
+                AmountExtensions.HasVatRatio(container.Gross.Value, container.Net1.Value, Config.BaseTaxRate1AlternativeAsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance) == false) return false;
 
             // Net1 equals NetTotal exactly, with no tolerance, so both are marked safe together
             // with the sum and the ratio.

@@ -95,13 +95,13 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.NoTotalNet.TotalVat
                        container.Net3.Value,
                        Config.RoundProduct,
                        Config.RoundProductDecimals,
-                       RoundingMode.ByStandardRule,
+                       RoundingMode.Normal,
                         Config.ProductTolerance) || container.Gross.Value.HasVatRatio(container.Net1.Value,
                        Config.BaseTaxRate1AlternativeAsFactor,
                        container.Net3.Value,
                        Config.RoundProduct,
                        Config.RoundProductDecimals,
-                       RoundingMode.ByStandardRule,
+                       RoundingMode.Normal,
                         Config.ProductTolerance))
                 {
                     // update value container

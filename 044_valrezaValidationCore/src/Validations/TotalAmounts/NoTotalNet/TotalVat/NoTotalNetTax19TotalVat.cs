@@ -91,12 +91,12 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.NoTotalNet.TotalVat
                       Config.BaseTaxRate1AsFactor,
                       Config.RoundProduct,
                       Config.RoundProductDecimals,
-                      RoundingMode.ByStandardRule,
+                      RoundingMode.Normal,
                        Config.ProductTolerance) || container.Gross.Value.HasVatRatio(container.Net1.Value,
                       Config.BaseTaxRate1AlternativeAsFactor,
                       Config.RoundProduct,
                       Config.RoundProductDecimals,
-                      RoundingMode.ByStandardRule,
+                      RoundingMode.Normal,
                        Config.ProductTolerance))
                 {
                     // update value container

@@ -62,8 +62,8 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.TotalNet.VatAll
                 {
                     // Either the main or the alternative factor may match; whichever does, the
                     // same fields are confirmed.
-                    if (container.Gross.Value.HasVatRatio(projectedNet, Config.BaseTaxRate1AsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.RoundHalfUp, Config.ProductTolerance) ||
-                        container.Gross.Value.HasVatRatio(projectedNet, Config.BaseTaxRate1AlternativeAsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.RoundHalfUp, Config.ProductTolerance))
+                    if (container.Gross.Value.HasVatRatio(projectedNet, Config.BaseTaxRate1AsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance) ||
+                        container.Gross.Value.HasVatRatio(projectedNet, Config.BaseTaxRate1AlternativeAsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
                     {
                         container.Vat1.Validity = ValidityContainer.SafeByCalculation;
 

@@ -49,8 +49,8 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.TotalNet.VatAll
                 if (container.Vat1.Value == container.VatTotal.Value)
                 {
                     // Net3 is untaxed under either factor: 100 * 1.19 + 5 = 124.
-                    if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.RoundHalfUp, Config.ProductTolerance) ||
-                        container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AlternativeAsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.RoundHalfUp, Config.ProductTolerance))
+                    if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance) ||
+                        container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate1AlternativeAsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
                     {
                         container.Vat1.Validity = ValidityContainer.SafeByCalculation;
 

@@ -86,7 +86,7 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.TotalNet.VatAll
                         container.Net3.Value,
                         Config.RoundProduct,
                         Config.RoundProductDecimals,
-                        RoundingMode.ByStandardRule,
+                        RoundingMode.Normal,
                         Config.ProductTolerance))
                     {
                         // update value container

@@ -81,7 +81,7 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.TotalNet.VatAll
                         raiseCandidates,
                         Config.RoundProduct,
                         Config.RoundProductDecimals,
-                        RoundingMode.ByStandardRule,
+                        RoundingMode.Normal,
                         Config.ProductTolerance))
                     {
                         // update value container

@@ -83,7 +83,7 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.TotalNet.VatAll
                         Config.BaseTaxRate2AsFactor,
                         Config.RoundProduct,
                         Config.RoundProductDecimals,
-                        RoundingMode.ByStandardRule,
+                        RoundingMode.Normal,
                         Config.ProductTolerance))
                     {
                         // update value container

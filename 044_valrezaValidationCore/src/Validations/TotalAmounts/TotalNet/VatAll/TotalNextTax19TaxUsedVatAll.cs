@@ -91,13 +91,13 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.TotalNet.VatAll
                         container.UsedPartTax.Value,
                         Config.RoundProduct,
                         Config.RoundProductDecimals,
-                        RoundingMode.ByStandardRule,
+                        RoundingMode.Normal,
                         Config.ProductTolerance) || container.Gross.Value.HasVatRatio(container.NetTotal.Value,
                         Config.BaseTaxRate1AlternativeAsFactor,
                         container.UsedPartTax.Value,
                         Config.RoundProduct,
                         Config.RoundProductDecimals,
-                        RoundingMode.ByStandardRule,
+                        RoundingMode.Normal,
                         Config.ProductTolerance))
                     {
                         // update value container

@@ -55,8 +55,8 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.TotalNet.VatTotal
                 var buffer2 = new List<decimal?> { container.Net3.Value, container.UsedPartTax.Value };
                 // Only the taxable net is multiplied by the rate, and Net3 and UsedPartTax are
                 // added unchanged. For example, (105 - 5) * 1.19 + 5 + 20 = 144.
-                if (container.Gross.Value.HasVatRatio(netHeuristic, Config.BaseTaxRate1AsFactor, buffer2, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Round, Config.ProductTolerance) ||
-                    container.Gross.Value.HasVatRatio(netHeuristic, Config.BaseTaxRate1AlternativeAsFactor, buffer2, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Round, Config.ProductTolerance))
+                if (container.Gross.Value.HasVatRatio(netHeuristic, Config.BaseTaxRate1AsFactor, buffer2, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance) ||
+                    container.Gross.Value.HasVatRatio(netHeuristic, Config.BaseTaxRate1AlternativeAsFactor, buffer2, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance))
                 {
                     container.VatTotal.Validity = ValidityContainer.SafeByCalculation;
                     container.Gross.Validity = ValidityContainer.SafeByCalculation;

@@ -56,7 +56,7 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.TotalNet.VatTotal
             {
                 // Only the reduced factor is tried, with no alternative. For example, (105 - 5) *
                 // 1.07 + 5 = 112.
-                if (container.Gross.Value.HasVatRatio(netHeuristic, Config.BaseTaxRate2AsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Round, Config.ProductTolerance))
+                if (container.Gross.Value.HasVatRatio(netHeuristic, Config.BaseTaxRate2AsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance))
                 {
                     container.VatTotal.Validity = ValidityContainer.SafeByCalculation;
                     container.Gross.Validity = ValidityContainer.SafeByCalculation;

@@ -52,7 +52,7 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.TotalNet.VatTotal
             {
                 // The ratio check passes Net3 separately so it is left out of the rate factor: 100
                 // * 1.07 + 5 = 112.
-                if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate2AsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.RoundHalfUp, Config.ProductTolerance))
+                if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate2AsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
                 {
                     container.VatTotal.Validity = ValidityContainer.SafeByCalculation;
 

@@ -62,7 +62,7 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.TotalNet.VatTotal
                 // Net3 and UsedPartTax are added after the rate, untaxed: 100 * 1.07 + 5 + 20 =
                 // 132.
                 var vatRatioChecker = new List<decimal?>() { container.Net3.Value, container.UsedPartTax.Value };
-                if (container.Gross.Value.HasVatRatio(projectedNet, Config.BaseTaxRate2AsFactor, vatRatioChecker, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.RoundHalfUp, Config.ProductTolerance))
+                if (container.Gross.Value.HasVatRatio(projectedNet, Config.BaseTaxRate2AsFactor, vatRatioChecker, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
                 {
                     container.VatTotal.Validity = ValidityContainer.SafeByCalculation;
 

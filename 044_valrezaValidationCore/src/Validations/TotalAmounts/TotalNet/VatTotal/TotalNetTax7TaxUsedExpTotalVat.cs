@@ -50,7 +50,7 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.TotalNet.VatTotal
                 // Both extra amounts are added to the product untaxed, so only NetTotal is
                 // multiplied by the rate.
                 var vatRatioChecker = new List<decimal?>() { container.Net3.Value, container.UsedPartTax.Value };
-                if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate2AsFactor, vatRatioChecker, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.RoundHalfUp, Config.ProductTolerance))
+                if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate2AsFactor, vatRatioChecker, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
                 {
                     container.VatTotal.Validity = ValidityContainer.SafeByCalculation;
 

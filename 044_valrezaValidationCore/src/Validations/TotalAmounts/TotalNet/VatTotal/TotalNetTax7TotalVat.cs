@@ -50,7 +50,7 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.TotalNet.VatTotal
             {
                 // The overload without extra amounts checks gross against net times the factor
                 // alone: 100 * 1.07 = 107.
-                if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate2AsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.RoundHalfUp, Config.ProductTolerance))
+                if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate2AsFactor, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
                 {
                     container.VatTotal.Validity = ValidityContainer.SafeByCalculation;
 

@@ -50,7 +50,7 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.TotalNet.VatTotal
             {
                 // Net3 is empty under the precondition, so it is what is passed as the extra
                 // amount here, not UsedPartTax.
-                if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate2AsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.RoundHalfUp, Config.ProductTolerance))
+                if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate2AsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
                 {
                     container.VatTotal.Validity = ValidityContainer.SafeByCalculation;
 

@@ -110,11 +110,11 @@ namespace valreza.VersionUpdater.VersionUpdates._4._11._14
                 {
                     try
                     {
-                        var orgaLevel = ValueListHelper.GetOrCreateValueList(fieldService, fieldForValueList, vlService, ValueListType.Value.Normal, true);
+                        var orgaLevel = ValueListHelper.GetOrCreateValueList(fieldService, fieldForValueList, vlService, ValueListType.Value.SimpleList, true);
 
                         // Only lists of type Normal get the new column. A list that already exists
                         // with another type is left unchanged.
-                        if (orgaLevel.ListType == ValueListType.Value.Normal)
+                        if (orgaLevel.ListType == ValueListType.Value.SimpleList)
                         {
                             ValueListHelper.AddOrUpdateValueListColumn(orgaLevel, "CompanyOrganizationalUnit2", TranslationKeys.CompanyOrganizationalUnit2,
                             false, true, true, ValueListColumnType.CompanyOrganizationalUnit2, 0, false, false);
@@ -148,8 +148,8 @@ namespace valreza.VersionUpdater.VersionUpdates._4._11._14
                 if (fieldForValueList != null && fieldForValueList.IsValueList)
                 {
                     // no try catch to show errors for the fields above
-                    var orgaLevel = ValueListHelper.GetOrCreateValueList(fieldService, fieldForValueList, vlService, ValueListType.Value.Normal, true);
-                    if (orgaLevel.ListType == ValueListType.Value.Normal)
+                    var orgaLevel = ValueListHelper.GetOrCreateValueList(fieldService, fieldForValueList, vlService, ValueListType.Value.SimpleList, true);
+                    if (orgaLevel.ListType == ValueListType.Value.SimpleList)
                     {
                         ValueListHelper.AddOrUpdateValueListColumn(orgaLevel, "CompanyOrganizationalUnit3", TranslationKeys.CompanyOrganizationalUnit3,
                             false, true, true, ValueListColumnType.CompanyOrganizationalUnit3, 0, false, false);
@@ -201,7 +201,7 @@ namespace valreza.VersionUpdater.VersionUpdates._4._11._14
             IValueListService valueListService = serviceFactory.Get<IValueListService>();
 
             ValueList orgaLevel2 = ValueListHelper.GetOrCreateValueList(fieldService: fieldService, fieldForValueList: fieldForValueList,
-                                                valueListService: valueListService, columnType: ValueListType.Value.Normal, addDefaultColumns: true);
+                                                valueListService: valueListService, columnType: ValueListType.Value.SimpleList, addDefaultColumns: true);
             AddOrUpdateValueListColumn(orgaLevel2, serviceFactory);
 
             // The list is attached only if the field has none yet. A field that already has a
@@ -238,13 +238,13 @@ namespace valreza.VersionUpdater.VersionUpdates._4._11._14
                 false, true, true, ValueListColumnType.Description, fieldTypeService.GetFieldTypeByInternalName("Description").Id, false, default);
             // 3. DescriptionSynonyms
             ValueListHelper.AddOrUpdateValueListColumn(orgaLevel, "DescriptionSynonyms", "Beschriftung Synonyme",
-                false, true, true, ValueListColumnType.Synonym, fieldTypeService.GetFieldTypeByInternalName("Description").Id, false, default);
+                false, true, true, ValueListColumnType.Synonyms, fieldTypeService.GetFieldTypeByInternalName("Description").Id, false, default);
             // 4. Company
             ValueListHelper.AddOrUpdateValueListColumn(orgaLevel, "Company", "Firma",
                 false, true, true, ValueListColumnType.Description, fieldTypeService.GetFieldTypeByInternalName("Company").Id, false, default);
             // 5. CompanySynonyms
             ValueListHelper.AddOrUpdateValueListColumn(orgaLevel, "CompanySynonyms", "Firma Synonyme",
-                false, true, true, ValueListColumnType.Synonym, fieldTypeService.GetFieldTypeByInternalName("Company").Id, false, default);
+                false, true, true, ValueListColumnType.Synonyms, fieldTypeService.GetFieldTypeByInternalName("Company").Id, false, default);
             // 6. Anrede
             ValueListHelper.AddOrUpdateValueListColumn(orgaLevel, "Salutation", "Anrede",
                 false, true, true, ValueListColumnType.Description, fieldTypeService.GetFieldTypeByInternalName("Salutation").Id, false, default);
@@ -267,7 +267,7 @@ namespace valreza.VersionUpdater.VersionUpdates._4._11._14
 
             // 11. StreetSynonyms
             ValueListHelper.AddOrUpdateValueListColumn(orgaLevel, "StreetSynonyms", "Straße Synonyme",
-                false, true, true, ValueListColumnType.Synonym, fieldTypeService.GetFieldTypeByInternalName("Street").Id, false, default);
+                false, true, true, ValueListColumnType.Synonyms, fieldTypeService.GetFieldTypeByInternalName("Street").Id, false, default);
 
             // 12. Zipcode
             ValueListHelper.AddOrUpdateValueListColumn(orgaLevel, "Zipcode", "PLZ",

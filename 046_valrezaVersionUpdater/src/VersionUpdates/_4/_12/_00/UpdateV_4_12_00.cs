@@ -130,15 +130,15 @@ namespace valreza.VersionUpdater.VersionUpdates._4._12._00
 
             if (isInvoice && isAcquisition)
             {
-                return CaptureThis.Common.Enums.PossibleDocumentInputTypes.Invoice;
+                return CaptureThis.Common.Enums.PossibleDocumentInputTypes.Incoming;
             }
             else if (isArriveChange && isSale)
             {
-                return CaptureThis.Common.Enums.PossibleDocumentInputTypes.ArriveChange;
+                return CaptureThis.Common.Enums.PossibleDocumentInputTypes.Outgoing;
             }
             else
             {
-                return CaptureThis.Common.Enums.PossibleDocumentInputTypes.InvoiceAndArriveChange;
+                return CaptureThis.Common.Enums.PossibleDocumentInputTypes.IncomingAndOutgoing;
             }
         }
         #endregion

@@ -49,8 +49,8 @@ namespace valreza.Jalretor.WebServiceClients.Configuration
             // Translate runs only at run time.
             if (!DesignMode && DebugTools.IsVisualStudio == false)
             {
-                contentManagementControl1.ViewButtons(ContentManagementControl.Action.Save | ContentManagementControl.Action.Reset |
-                                                      ContentManagementControl.Action.Refresh);
+                contentManagementControl1.ViewButtons(ContentManagementControl.Action.save | ContentManagementControl.Action.refresh |
+                                                      ContentManagementControl.Action.refresh);
                 Translate();
             }
         }
@@ -114,12 +114,12 @@ namespace valreza.Jalretor.WebServiceClients.Configuration
         {
             switch (e.clickedButton)
             {
-                case ContentManagementControl.Action.Save:
+                case ContentManagementControl.Action.save:
                     Save();
                     break;
                 // Reset and Refresh both reload values from the bound profile and discard edits
                 // that have not been saved.
-                case ContentManagementControl.Action.Refresh:
+                case ContentManagementControl.Action.refresh:
                     Load();
                     break;
             }

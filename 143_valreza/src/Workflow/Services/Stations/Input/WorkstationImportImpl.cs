@@ -1477,7 +1477,7 @@ namespace valreza.Workflow.Services.Stations.Input
 
                 // An unknown OCR type cancels the file.
                 var ocrType = file.GetOcrType();
-                if (ocrType == OcrType.NotDefined)
+                if (ocrType == OcrType.Unknown)
                 {
                     throw new OperationCanceledException("Fehler unbekannte OCR Datei im Input Ordner " + file);
                 }

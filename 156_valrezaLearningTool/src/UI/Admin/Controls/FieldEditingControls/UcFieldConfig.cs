@@ -198,11 +198,11 @@ namespace valreza.LearningTool.UI.Admin.Controls.FieldEditingControls
                     // Root users get the full set of New, Save, Copy, Cancel and Delete; others
                     // can only save or cancel edits to existing fields.
                     _cmcMain.ViewButtons((ContentManagementControl.Action)(
-                                             ContentManagementControl.Action.New |
-                                             ContentManagementControl.Action.Save |
-                                             ContentManagementControl.Action.Copy |
-                                             ContentManagementControl.Action.Cancel |
-                                             ContentManagementControl.Action.Delete));
+                                             ContentManagementControl.Action.createNew |
+                                             ContentManagementControl.Action.save |
+                                             ContentManagementControl.Action.copy |
+                                             ContentManagementControl.Action.cancel |
+                                             ContentManagementControl.Action.delete));
 
                     lblFieldId.Visible = DebugTools.IsDeveloperPC();
                     txtInternalFieldName.Visible = true;
@@ -215,8 +215,8 @@ namespace valreza.LearningTool.UI.Admin.Controls.FieldEditingControls
                 else
                 {
                     _cmcMain.ViewButtons((ContentManagementControl.Action)(
-                                             ContentManagementControl.Action.Save |
-                                             ContentManagementControl.Action.Cancel));
+                                             ContentManagementControl.Action.save |
+                                             ContentManagementControl.Action.cancel));
                     txtInternalFieldName.Visible = true;
                     txtInternalFieldName.ReadOnly = true;
                     lblFieldId.Visible = false;
@@ -791,22 +791,22 @@ namespace valreza.LearningTool.UI.Admin.Controls.FieldEditingControls
         {
             switch (e.clickedButton)
             {
-                case ContentManagementControl.Action.New:
+                case ContentManagementControl.Action.createNew:
                     CreateNew();
                     break;
-                case ContentManagementControl.Action.Copy:
+                case ContentManagementControl.Action.copy:
                     Copy();
                     break;
-                case ContentManagementControl.Action.Save:
+                case ContentManagementControl.Action.save:
                     Save();
                     break;
-                case ContentManagementControl.Action.Cancel:
+                case ContentManagementControl.Action.cancel:
                     Cancel();
                     break;
-                case ContentManagementControl.Action.Delete:
+                case ContentManagementControl.Action.delete:
                     Delete();
                     break;
-                case ContentManagementControl.Action.Refresh:
+                case ContentManagementControl.Action.refresh:
                     break;
             }
         }

@@ -104,15 +104,15 @@ namespace valreza.LearningTool.UI.Admin.Controls.LineItemEditingControls
         // Only root users get New, Copy and Delete; others can just save or cancel.
         if (isCurrentUserRoot)
         {
-          contentManagementControl1.ViewButtons(ContentManagementControl.Action.New |
-                                                ContentManagementControl.Action.Copy |
-                                                ContentManagementControl.Action.Delete |
-                                                ContentManagementControl.Action.Save |
-                                                ContentManagementControl.Action.Cancel);
+          contentManagementControl1.ViewButtons(ContentManagementControl.Action.createNew |
+                                                ContentManagementControl.Action.copy |
+                                                ContentManagementControl.Action.delete |
+                                                ContentManagementControl.Action.save |
+                                                ContentManagementControl.Action.cancel);
         }
         else
         {
-          contentManagementControl1.ViewButtons(ContentManagementControl.Action.Save | ContentManagementControl.Action.Cancel);
+          contentManagementControl1.ViewButtons(ContentManagementControl.Action.save | ContentManagementControl.Action.cancel);
         }
         translate2();
       }
@@ -257,7 +257,7 @@ namespace valreza.LearningTool.UI.Admin.Controls.LineItemEditingControls
         TableLineTypeHelper.GetTableLineType(lineItemType.InternalName, "Invoice Line Items");
       // Types with no specific table line type can't be checked against field definitions, so
       // every field counts as available.
-      if (tableLineType == TableLineType.Unknown)
+      if (tableLineType == TableLineType.None)
       {
         return true;
       }
@@ -401,32 +401,32 @@ namespace valreza.LearningTool.UI.Admin.Controls.LineItemEditingControls
     {
       switch (e.clickedButton)
       {
-        case ContentManagementControl.Action.New:
+        case ContentManagementControl.Action.createNew:
           {
             CreateNew();
             break;
           }
-        case ContentManagementControl.Action.Copy:
+        case ContentManagementControl.Action.copy:
           {
             Copy();
             break;
           }
-        case ContentManagementControl.Action.Save:
+        case ContentManagementControl.Action.save:
           {
             SaveChanges();
             break;
           }
-        case ContentManagementControl.Action.Cancel:
+        case ContentManagementControl.Action.cancel:
           {
             Cancel();
             break;
           }
-        case ContentManagementControl.Action.Delete:
+        case ContentManagementControl.Action.delete:
           {
             Delete();
             break;
           }
-        case ContentManagementControl.Action.Refresh:
+        case ContentManagementControl.Action.refresh:
           {
             break;
           }

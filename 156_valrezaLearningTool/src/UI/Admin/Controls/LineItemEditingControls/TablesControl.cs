@@ -84,16 +84,16 @@ namespace valreza.LearningTool.UI.Admin.Controls.LineItemEditingControls
 
         if (isRootUser)
         {
-          this.contentManagementControl1.ViewButtons(ContentManagementControl.Action.New |
-                                                     ContentManagementControl.Action.Copy |
-                                                     ContentManagementControl.Action.Save |
-                                                     ContentManagementControl.Action.Cancel |
-                                                     ContentManagementControl.Action.Delete);
+          this.contentManagementControl1.ViewButtons(ContentManagementControl.Action.createNew |
+                                                     ContentManagementControl.Action.copy |
+                                                     ContentManagementControl.Action.save |
+                                                     ContentManagementControl.Action.cancel |
+                                                     ContentManagementControl.Action.delete);
         }
         else
         {
-          this.contentManagementControl1.ViewButtons(ContentManagementControl.Action.Save |
-                                                     ContentManagementControl.Action.Cancel);
+          this.contentManagementControl1.ViewButtons(ContentManagementControl.Action.save |
+                                                     ContentManagementControl.Action.cancel);
         }
 
         var layoutContainer = LayoutContainer.CurrentLayoutContainer;
@@ -612,19 +612,19 @@ namespace valreza.LearningTool.UI.Admin.Controls.LineItemEditingControls
     {
       switch (e.clickedButton)
       {
-        case ContentManagementControl.Action.New:
+        case ContentManagementControl.Action.createNew:
           CreateNew();
           break;
-        case ContentManagementControl.Action.Copy:
+        case ContentManagementControl.Action.copy:
           Copy();
           break;
-        case ContentManagementControl.Action.Save:
+        case ContentManagementControl.Action.save:
           Save();
           break;
-        case ContentManagementControl.Action.Cancel:
+        case ContentManagementControl.Action.cancel:
           Cancel();
           break;
-        case ContentManagementControl.Action.Delete:
+        case ContentManagementControl.Action.delete:
           Delete();
           break;
         default:

@@ -1070,7 +1070,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.DoctypeControls
 
                     Initialize(fieldProcessingData);
 
-                    if (TrainingSession.Instance.AddressType != valreza.Learning.Domain.Entities.Addresses.AddressConnections.AddressType.None)
+                    if (TrainingSession.Instance.AddressType != valreza.Learning.Domain.Entities.Addresses.AddressConnections.AddressType.Undefined)
                     {
                         try
                         {

@@ -341,7 +341,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.SupplierControls
                     int profileId = WorkingObject.Instance.ChosenProfile.Id;
                     ISupplierService supplierService = IoC_Kernel.Kernel.Instance.Get<ISupplierService>();
 
-                    Supplier = supplierService.GetOrCreateSupplier(key, profileId, clientId, valreza.Learning.Domain.Entities.Addresses.AddressConnections.AddressType.Supplier);
+                    Supplier = supplierService.GetOrCreateSupplier(key, profileId, clientId, valreza.Learning.Domain.Entities.Addresses.AddressConnections.AddressType.Sender);
 
                     if (Supplier != null)
                     {

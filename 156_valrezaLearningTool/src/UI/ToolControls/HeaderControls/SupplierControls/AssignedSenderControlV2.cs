@@ -163,7 +163,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.SupplierControls
             try
             {
                 var addressService = serviceFactory.Get<IAddressService>();
-                var addressConfigMapping = addressService.GetAddressConfigMapping(client.Id, client.ProfileId, AddressType.Supplier);
+                var addressConfigMapping = addressService.GetAddressConfigMapping(client.Id, client.ProfileId, AddressType.Sender);
                 if (addressConfigMapping == null) { return string.Empty; }
 
                 var addressMapping = addressService.GetAddressMapping(supplier.CustomerSupplierNumber, addressConfigMapping.Id);
@@ -295,7 +295,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.SupplierControls
                                     var clientId = int.Parse(strClientId);
                                     if (clientId <= 0) { throw new ArgumentNullException($"ClientId is {clientId} for: {senderKey}"); }
 
-                                    Supplier supplier = supplierService.GetOrCreateSupplier(customerSupplierNumber, profileId, clientId, AddressType.Supplier);
+                                    Supplier supplier = supplierService.GetOrCreateSupplier(customerSupplierNumber, profileId, clientId, AddressType.Sender);
 
                                     suppliers.Add(supplier);
                                 }
@@ -651,7 +651,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.SupplierControls
         public static string GetAddressNumber2(Client client, Supplier supplier, IServiceFactory serviceFactory)
         {
             var addressService = serviceFactory.Get<IAddressService>();
-            var addressConfigMapping = addressService.GetAddressConfigMapping(client.Id, client.ProfileId, AddressType.Supplier);
+            var addressConfigMapping = addressService.GetAddressConfigMapping(client.Id, client.ProfileId, AddressType.Sender);
             if (addressConfigMapping == null) { return string.Empty; }
 
             var addressMapping = addressService.GetAddressMapping(supplier.CustomerSupplierNumber, addressConfigMapping.AddressConfigId);

@@ -85,7 +85,7 @@ namespace valreza.CaptureThis.Common.Recognition
                 sb.AppendLine(msgPart1 + ": " + result.GetRecognizedValueAsText());
             }
 
-            if (recognitionSource != RecognitionSource.None && recognitionSource != RecognitionSource.Undefined)
+            if (recognitionSource != RecognitionSource.None && recognitionSource != RecognitionSource.Unknown)
             {
                 string msgPart2 = translationService.Translate(TranslationKeys.Wert_aus_Datenquelle_p0);
                 string source = recognitionSource.GetDisplayName();

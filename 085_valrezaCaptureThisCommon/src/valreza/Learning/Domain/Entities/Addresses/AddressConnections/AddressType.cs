@@ -23,17 +23,8 @@ namespace valreza.Learning.Domain.Entities.Addresses.AddressConnections
         Customer,
         CtClient,
 
-        None = Undefined,
-        Supplier = Sender,
-        Recipient = Receiver,
         SenderOrReceiver = 11,
-        Debitor = Customer,
-        /// <summary>
-        /// The creditor table, where the senders (suppliers) are kept.
-        /// </summary>
-        CrdTable = Sender,
         // used by the statistic and profile services (030)
-        Absender = Sender,
         CustomerAddress = 12,
         Classification = 13,
         Inbasket = 14,
@@ -45,17 +36,11 @@ namespace valreza.Learning.Domain.Entities.Addresses.AddressConnections
         SenderNumber = 20,
         // used by the completion services (124) and 030's DatabaseSearchCacheHelper
         Global = 21,
-        // names of the supplier services (030)
-        SUPPLIER = Sender,
-        SupplierAddress = Sender,
-        SupplierRef = Sender,
-        Creditor = Sender,
         /// <summary>
         /// Mappings of sender e-mail addresses to suppliers.
         /// </summary>
         Email = 22,
-        // 030's DatabaseSearchCacheHelper; the further arguments of a fuzzy improvement (030's FuzzyImprovementService)
-        Debtor = Customer,
+        // the further arguments of a fuzzy improvement (030's FuzzyImprovementService)
         TmpPo = 23,
         // address data read from a directory service; its search cache goes to a web client whole (089)
         Ldap = 24,
