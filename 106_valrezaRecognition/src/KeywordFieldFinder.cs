@@ -931,7 +931,7 @@ namespace valreza.Recognition
                     firstResult.KeywordAnalyzer = firstAnalyzerName;
                     if (foundFirstUnsafe)
                     {
-                        firstResult.RecognitionType = RecognitionType.UnsafeKeywordReocgnition;
+                        firstResult.RecognitionType = RecognitionType.UnsafeKeyword;
                     }
                     else
                     {
@@ -1010,7 +1010,7 @@ namespace valreza.Recognition
                     // recognition. Every other keyword hit is marked as keyword recognition.
                     if (foundSecondUnsafe && secondResult.RecognitionType == RecognitionType.RegexRecognition)
                     {
-                        secondResult.RecognitionType = RecognitionType.UnsafeKeywordReocgnition;
+                        secondResult.RecognitionType = RecognitionType.UnsafeKeyword;
                     }
                     else
                     {
@@ -2597,7 +2597,7 @@ namespace valreza.Recognition
                                             if (result != null)
                                             {
 
-                                                keywordResult = possibleKeywordItem.ToRecognitionResult(keywordDefinition.FieldName, 100, possibleKeyword, RecognitionType.LikeKeywordRecognition, Identifier);
+                                                keywordResult = possibleKeywordItem.ToRecognitionResult(keywordDefinition.FieldName, 100, possibleKeyword, RecognitionType.LikeKeyword, Identifier);
 
                                                 // The keyword result is passed as first or second
                                                 // depending on which definition was made "first" by

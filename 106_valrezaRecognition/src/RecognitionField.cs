@@ -625,7 +625,7 @@ namespace valreza.Recognition
                         // keyword, also counts here.
                         if (!AnalyzeResult.Succeed && (KeywordAnalyzer != null && (keywordRecognitionSteps & RecognitionStep.SoundexKeywords) == RecognitionStep.SoundexKeywords))
                         {
-                            addOcrItemsToResults(GetSoundexKeywords(), fieldResults, 60, RecognitionType.Soundex);
+                            addOcrItemsToResults(GetSoundexKeywords(), fieldResults, 60, RecognitionType.SoundexKeyword);
 
                             // Clears the Soundex bit on this instance, so a later Analyze or
                             // Process on the same object skips the Soundex search.
@@ -650,7 +650,7 @@ namespace valreza.Recognition
                         }
                         if (!AnalyzeResult.Succeed &&(KeywordAnalyzer != null && (keywordRecognitionSteps & RecognitionStep.SafeKeywords) == RecognitionStep.SafeKeywords))
                         {
-                            addOcrItemsToResults(GetSafeKeywords(), fieldResults, 100, RecognitionType.Safe);
+                            addOcrItemsToResults(GetSafeKeywords(), fieldResults, 100, RecognitionType.SafeKeyword);
 
                             var values = fieldResults
                                 .Where(c => c.LinkedOcrItem.Region == ocrItem.Region).ToArray();
@@ -671,7 +671,7 @@ namespace valreza.Recognition
                         }
                         if (!AnalyzeResult.Succeed && (KeywordAnalyzer != null && (keywordRecognitionSteps & RecognitionStep.LikeKeywords) == RecognitionStep.LikeKeywords))
                         {
-                            addOcrItemsToResults(GetLikeKeywords(), fieldResults, 70, RecognitionType.Like);
+                            addOcrItemsToResults(GetLikeKeywords(), fieldResults, 70, RecognitionType.LikeKeyword);
 
                             var values = fieldResults
                                 .Where(c => c.LinkedOcrItem.Region == ocrItem.Region).ToArray();
@@ -692,7 +692,7 @@ namespace valreza.Recognition
                         }
                         if (!AnalyzeResult.Succeed && (KeywordAnalyzer != null && (keywordRecognitionSteps & RecognitionStep.Levensthein) == RecognitionStep.Levensthein))
                         {
-                            addOcrItemsToResults(GetLevenstheinKeywords(), fieldResults, 80, RecognitionType.Levensthein);
+                            addOcrItemsToResults(GetLevenstheinKeywords(), fieldResults, 80, RecognitionType.LevenstheinKeyword);
 
                             var values = fieldResults
                                 .Where(c => c.LinkedOcrItem.Region == ocrItem.Region).ToArray();
@@ -838,12 +838,12 @@ namespace valreza.Recognition
                     if (isLinkField == false)
                     {
                         List<OcrItem> resultlist = GetSoundexKeywords();
-                        addOcrItemsToResults(resultlist, fieldResults, 60, RecognitionType.Soundex);
+                        addOcrItemsToResults(resultlist, fieldResults, 60, RecognitionType.SoundexKeyword);
                     }
                     else
                     {
                         List<OcrItem> resultlist = GetOriginalSoundexKeywords();
-                        addOcrItemsToResults(resultlist, fieldResults, 60, RecognitionType.Soundex);
+                        addOcrItemsToResults(resultlist, fieldResults, 60, RecognitionType.SoundexKeyword);
                     }
                     // Clears the Soundex bit after its first use, so later runs on this instance
                     // do no Soundex keyword search.
@@ -852,17 +852,17 @@ namespace valreza.Recognition
                 if (KeywordAnalyzer != null && ((keywordRecognitionSteps & RecognitionStep.SafeKeywords) == RecognitionStep.SafeKeywords))
                 {
                     List<OcrItem> resultlist = GetSafeKeywords();
-                    addOcrItemsToResults(resultlist, fieldResults, 100, RecognitionType.Safe);
+                    addOcrItemsToResults(resultlist, fieldResults, 100, RecognitionType.SafeKeyword);
                 }
                 if (KeywordAnalyzer != null && ((keywordRecognitionSteps & RecognitionStep.LikeKeywords) == RecognitionStep.LikeKeywords))
                 {
                     List<OcrItem> resultlist = GetLikeKeywords();
-                    addOcrItemsToResults(resultlist, fieldResults, 70, RecognitionType.Like);
+                    addOcrItemsToResults(resultlist, fieldResults, 70, RecognitionType.LikeKeyword);
                 }
                 if (KeywordAnalyzer != null && ((keywordRecognitionSteps & RecognitionStep.Levensthein) == RecognitionStep.Levensthein))
                 {
                     List<OcrItem> resultlist = GetLevenstheinKeywords();
-                    addOcrItemsToResults(resultlist, fieldResults, 80, RecognitionType.Levensthein);
+                    addOcrItemsToResults(resultlist, fieldResults, 80, RecognitionType.LevenstheinKeyword);
                 }
                 if (fieldValidator != null)
                 {
@@ -1217,7 +1217,7 @@ namespace valreza.Recognition
                                 if ((itemText == resultString || (linkedOcrItemString != "" && itemText == linkedOcrItemString)
                                   || (!string.IsNullOrEmpty(itemTextCleaned) && itemTextCleaned == resultString)))
                                 {
-                                    fieldResults.Add(item.ToRecognitionResult(ItemName, 100, RecognitionType.Safe,
+                                    fieldResults.Add(item.ToRecognitionResult(ItemName, 100, RecognitionType.SafeKeyword,
                                         Identifier));
                                     // A safe hit skips the Soundex, like and Levenshtein tests for
                                     // this item. The other steps do not set goNext, so one item
@@ -1225,7 +1225,7 @@ namespace valreza.Recognition
                                     goNext = true;
                                     if (this.Testmode)
                                         this.AddDetail("GetKeywordFromField: Found keyword (safe)",
-                                            item.ToRecognitionResult(ItemName, 100, RecognitionType.Safe, Identifier));
+                                            item.ToRecognitionResult(ItemName, 100, RecognitionType.SafeKeyword, Identifier));
                                 }
                             }
                             if (!goNext && (this.keywordRecognitionSteps & RecognitionStep.SoundexKeywords) == RecognitionStep.SoundexKeywords)
@@ -1234,21 +1234,21 @@ namespace valreza.Recognition
                                 // codes in several combinations; any match adds the item once.
                                 if ((item.OcrSoundex == soundex || item.OcrSoundex == soundex2 || item.OcrSoundex == soundex3))
                                 {
-                                    fieldResults.Add(item.ToRecognitionResult(ItemName, 100, RecognitionType.Soundex, Identifier));
+                                    fieldResults.Add(item.ToRecognitionResult(ItemName, 100, RecognitionType.SoundexKeyword, Identifier));
                                     if (this.Testmode)
-                                        this.AddDetail("GetKeywordFromField: Found keyword (soundex)", item.ToRecognitionResult(ItemName, 100, RecognitionType.Soundex, Identifier));
+                                        this.AddDetail("GetKeywordFromField: Found keyword (soundex)", item.ToRecognitionResult(ItemName, 100, RecognitionType.SoundexKeyword, Identifier));
                                 }
                                 else if ((item.OcrSoundex3 == soundex || item.OcrSoundex == soundex2 || item.OcrSoundex == soundex3))
                                 {
-                                    fieldResults.Add(item.ToRecognitionResult(ItemName, 100, RecognitionType.Soundex, Identifier));
+                                    fieldResults.Add(item.ToRecognitionResult(ItemName, 100, RecognitionType.SoundexKeyword, Identifier));
                                     if (this.Testmode)
-                                        this.AddDetail("GetKeywordFromField: Found keyword (soundex)", item.ToRecognitionResult(ItemName, 100, RecognitionType.Soundex, Identifier));
+                                        this.AddDetail("GetKeywordFromField: Found keyword (soundex)", item.ToRecognitionResult(ItemName, 100, RecognitionType.SoundexKeyword, Identifier));
                                 }
                                 else if ((item.OcrSoundex2 == soundex || item.OcrSoundex == soundex2 || item.OcrSoundex == soundex3))
                                 {
-                                    fieldResults.Add(item.ToRecognitionResult(ItemName, 100, RecognitionType.Soundex, Identifier));
+                                    fieldResults.Add(item.ToRecognitionResult(ItemName, 100, RecognitionType.SoundexKeyword, Identifier));
                                     if (this.Testmode)
-                                        this.AddDetail("GetKeywordFromField: Found keyword (soundex)", item.ToRecognitionResult(ItemName, 100, RecognitionType.Soundex, Identifier));
+                                        this.AddDetail("GetKeywordFromField: Found keyword (soundex)", item.ToRecognitionResult(ItemName, 100, RecognitionType.SoundexKeyword, Identifier));
                                 }
                             }
                             if (!goNext && (this.keywordRecognitionSteps & RecognitionStep.LikeKeywords) == RecognitionStep.LikeKeywords)
@@ -1257,9 +1257,9 @@ namespace valreza.Recognition
                                 if (itemText.Length > 4 && ((itemText.IndexOf(resultString) > -1)
                                   || (resultString.IndexOf(itemText) > -1)))
                                 {
-                                    fieldResults.Add(item.ToRecognitionResult(ItemName, 100, RecognitionType.Like, Identifier));
+                                    fieldResults.Add(item.ToRecognitionResult(ItemName, 100, RecognitionType.LikeKeyword, Identifier));
                                     if (this.Testmode)
-                                        this.AddDetail("GetKeywordFromField: Found keyword (like)", item.ToRecognitionResult(ItemName, 100, RecognitionType.Like, Identifier));
+                                        this.AddDetail("GetKeywordFromField: Found keyword (like)", item.ToRecognitionResult(ItemName, 100, RecognitionType.LikeKeyword, Identifier));
                                 }
                                 if (virtualResultFirstPart.Length > 0 && itemText.Length > 4)
                                 {
@@ -1272,10 +1272,10 @@ namespace valreza.Recognition
                                         (itemTextCleanedUpper.EndsWith(virtualResultLastPart) &&
                                             itemTextCleanedUpper.StartsWith(virtualResultFirstPart.Substring(0, 1))))
                                     {
-                                        fieldResults.Add(item.ToRecognitionResult(ItemName, 100, RecognitionType.Like, Identifier));
+                                        fieldResults.Add(item.ToRecognitionResult(ItemName, 100, RecognitionType.LikeKeyword, Identifier));
                                         if (this.Testmode)
                                             this.AddDetail("GetKeywordFromField: Found keyword (like / start / end string)",
-                                                item.ToRecognitionResult(ItemName, 100, RecognitionType.Like, Identifier));
+                                                item.ToRecognitionResult(ItemName, 100, RecognitionType.LikeKeyword, Identifier));
                                     }
                                 }
                             }
@@ -1285,10 +1285,10 @@ namespace valreza.Recognition
                                 // score counts as a hit.
                                 if (fuzzySearch.GetMatchingQuoteForWordsGeneral(itemText, resultString, 74, this.fieldType) > 0)
                                 {
-                                    fieldResults.Add(item.ToRecognitionResult(ItemName, 100, RecognitionType.Levensthein, Identifier));
+                                    fieldResults.Add(item.ToRecognitionResult(ItemName, 100, RecognitionType.LevenstheinKeyword, Identifier));
                                     if (this.Testmode)
                                         this.AddDetail("GetKeywordFromField: Found keyword (levenshtein)",
-                                            item.ToRecognitionResult(ItemName, 100, RecognitionType.Levensthein, Identifier));
+                                            item.ToRecognitionResult(ItemName, 100, RecognitionType.LevenstheinKeyword, Identifier));
                                 }
                             }
                         }

@@ -157,7 +157,7 @@ namespace valreza.Recognition
                 }
                 
                 // Hand-selected words get a fixed score of 100.
-                resultsArray[0][i] = SelectedItems[field].ToRecognitionResult(field, 100, RecognitionType.Undefined, Identifier, null);
+                resultsArray[0][i] = SelectedItems[field].ToRecognitionResult(field, 100, RecognitionType.Unknown, Identifier, null);
                 i++;
             }
 

@@ -483,11 +483,11 @@ namespace valreza.Recognition
                             // Link fields match against the original soundex codes without the
                             // keyword type filter; other fields use soundex combined with
                             // Levenshtein.
-                            this.addOcrItemsToResults(this.GetSoundexKeywords(), this.fieldResults, 60, RecognitionType.keyword_field_soundex, index);
+                            this.addOcrItemsToResults(this.GetSoundexKeywords(), this.fieldResults, 60, RecognitionType.SoundexKeyword, index);
                         }
                         else
                         {
-                            this.addOcrItemsToResults(this.GetOriginalSoundexKeywords(), this.fieldResults, 60, RecognitionType.keyword_field_soundex, index);
+                            this.addOcrItemsToResults(this.GetOriginalSoundexKeywords(), this.fieldResults, 60, RecognitionType.SoundexKeyword, index);
                         }
                         // Clearing the lowest bit removes the soundex step from the stored flags,
                         // so soundex matching runs only for the first region of the first call to
@@ -496,11 +496,11 @@ namespace valreza.Recognition
                         this.keywordRecognitionSteps &= (RecognitionStep)(-2);
                     }
                     if (this.KeywordAnalyzer != null && (this.keywordRecognitionSteps & RecognitionStep.SafeKeywords) == RecognitionStep.SafeKeywords)
-                        this.addOcrItemsToResults(this.GetSafeKeywords(), this.fieldResults, 100, RecognitionType.keyword_field_safe, index);
+                        this.addOcrItemsToResults(this.GetSafeKeywords(), this.fieldResults, 100, RecognitionType.SafeKeyword, index);
                     if (this.KeywordAnalyzer != null && (this.keywordRecognitionSteps & RecognitionStep.LikeKeywords) == RecognitionStep.LikeKeywords)
-                        this.addOcrItemsToResults(this.GetLikeKeywords(), this.fieldResults, 70, RecognitionType.keyword_field_like, index);
+                        this.addOcrItemsToResults(this.GetLikeKeywords(), this.fieldResults, 70, RecognitionType.LikeKeyword, index);
                     if (this.KeywordAnalyzer != null && (this.keywordRecognitionSteps & RecognitionStep.Levensthein) == RecognitionStep.Levensthein)
-                        this.addOcrItemsToResults(this.GetLevenstheinKeywords(), this.fieldResults, 80, RecognitionType.keyword_field_Levensthein, index);
+                        this.addOcrItemsToResults(this.GetLevenstheinKeywords(), this.fieldResults, 80, RecognitionType.LevenstheinKeyword, index);
                     if (this.fieldValidator != null)
                     {
                         (this.fieldValidator as IRecognitionObject).PreSetRecognitionObjects((RecognitionBase)this);
@@ -719,7 +719,7 @@ namespace valreza.Recognition
                             {
                                 if (v1.Text.ToUpper() == safekeyword || v1.Text.ToUpper() == safekeyword2)
                                 {
-                                    fieldResults.Add(v1.ToRecognitionResult(ItemName, 100, RecognitionType.keyword_field_safe));
+                                    fieldResults.Add(v1.ToRecognitionResult(ItemName, 100, RecognitionType.SafeKeyword));
                                     flag = true;
                                 }
                             }
@@ -731,17 +731,17 @@ namespace valreza.Recognition
                                 // confidence.
                                 if (v1.OcrSoundex == soundexKeyword || v1.OcrSoundex == soundexKeyword2 || v1.OcrSoundex == soundexKeyword3)
                                 {
-                                    fieldResults.Add(v1.ToRecognitionResult(ItemName, 100, RecognitionType.keyword_field_soundex));
+                                    fieldResults.Add(v1.ToRecognitionResult(ItemName, 100, RecognitionType.SoundexKeyword));
                                 }
                                 else
                                 if (v1.OcrSoundex3 == soundexKeyword || v1.OcrSoundex == soundexKeyword2 || v1.OcrSoundex == soundexKeyword3)
                                 {
-                                    fieldResults.Add(v1.ToRecognitionResult(ItemName, 100, RecognitionType.keyword_field_soundex));
+                                    fieldResults.Add(v1.ToRecognitionResult(ItemName, 100, RecognitionType.SoundexKeyword));
                                 }
                                 else
                                 if (v1.OcrSoundex2 == soundexKeyword || v1.OcrSoundex == soundexKeyword2 || v1.OcrSoundex == soundexKeyword3)
                                 {
-                                    fieldResults.Add(v1.ToRecognitionResult(ItemName, 100, RecognitionType.keyword_field_soundex));
+                                    fieldResults.Add(v1.ToRecognitionResult(ItemName, 100, RecognitionType.SoundexKeyword));
                                 }
                             }
                         }

@@ -271,7 +271,7 @@ namespace valreza.Recognition
                 text = preCorrection.Correct(text);
                 if (Regex.IsMatch(text, regex1, RegexOptions.IgnoreCase))
                 {
-                    return item.ToRecognitionResult(fieldname, 100, text, RecognitionType.PreCorrected);
+                    return item.ToRecognitionResult(fieldname, 100, text, RecognitionType.FieldValidatorPreCorrection);
                 }
             }
 

@@ -23,7 +23,7 @@ namespace valreza.QualityAssurance.Tests
                 table.Rows.Add(row);
                 for (int i = 0; i < names.Length; i++)
                 {
-                    var cell = values[i].CreateDataCell(1, RecognitionType.DatabaseValues, RecognitionSource.SenderTraining);
+                    var cell = values[i].CreateDataCell(1, RecognitionType.Database, RecognitionSource.SenderTraining);
                     cell.Validity = new ValidityContainer(ValidityState.Safe);
                     row.AddDataCell(names[i], cell);
                 }

@@ -145,8 +145,6 @@ namespace valreza.CaptureThis.Common.Recognition
         OCR_lf = 48,
         Raw = 49,
         UserSpecific = 50,
-        // used by the QA (037)
-        DatabaseValues = Database,
         // used by the recognition engine (106)
         Complete = 1300,
         LearningRule = 1301,
@@ -210,19 +208,6 @@ namespace valreza.CaptureThis.Common.Recognition
         StartsWith = 1216,
         LocalTemplate = 1217,
         FieldDynamicSoundex = 1218,
-        // used by the recognition engine (106), core classes: names of the keyword recognitions, aliases
-        Safe = SafeKeyword,
-        keyword_field_safe = SafeKeyword,
-        UnsafeKeywordReocgnition = UnsafeKeyword,
-        Soundex = SoundexKeyword,
-        keyword_field_soundex = SoundexKeyword,
-        Like = LikeKeyword,
-        LikeKeywordRecognition = LikeKeyword,
-        keyword_field_like = LikeKeyword,
-        Levensthein = LevenstheinKeyword,
-        keyword_field_Levensthein = LevenstheinKeyword,
-        PreCorrected = FieldValidatorPreCorrection,
-        Undefined = Unknown,
         // used by the recognition engine (106), core classes
         Deduction = 1100,
         FieldRecognitionByKeyword = 1101,

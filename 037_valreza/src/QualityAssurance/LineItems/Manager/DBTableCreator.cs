@@ -54,7 +54,7 @@ namespace valreza.QualityAssurance.LineItems.Manager
                                 : columnValue.ToString();
 
                             var dataCell = stringValue.CreateDataCell(
-                                1, RecognitionType.DatabaseValues, RecognitionSource.SenderTraining, "");
+                                1, RecognitionType.Database, RecognitionSource.SenderTraining, "");
 
                             lineItemDataRow.AddDataCell(configColumn.ColumnName, dataCell, true);
                         }

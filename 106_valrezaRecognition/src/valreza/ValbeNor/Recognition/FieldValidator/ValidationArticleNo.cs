@@ -113,7 +113,7 @@ namespace valreza.ValbeNor.Recognition.FieldValidator
             {
               if (!Regex.IsMatch(text, @"^\d{1,2}\/\d{1,2}$"))
               {
-                return Item.ToRecognitionResult(Fieldname, 80, text, RecognitionType.PreCorrected);
+                return Item.ToRecognitionResult(Fieldname, 80, text, RecognitionType.FieldValidatorPreCorrection);
               }
             }
           }
@@ -153,7 +153,7 @@ namespace valreza.ValbeNor.Recognition.FieldValidator
             {
               if (!Regex.IsMatch(text, @"^\d{1,2}\/\d{1,2}$"))
               {
-                return Item.ToRecognitionResult(Fieldname, 80, text, RecognitionType.PreCorrected);
+                return Item.ToRecognitionResult(Fieldname, 80, text, RecognitionType.FieldValidatorPreCorrection);
               }
             }
           }

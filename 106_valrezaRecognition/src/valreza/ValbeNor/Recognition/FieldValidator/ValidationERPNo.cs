@@ -26,7 +26,7 @@ namespace valreza.ValbeNor.Recognition.FieldValidator
       {
         text = this.preCorrection.Correct(text);
         if (IsErpNo(text))
-          return Item.ToRecognitionResult(Fieldname, 80, text, RecognitionType.PreCorrected);
+          return Item.ToRecognitionResult(Fieldname, 80, text, RecognitionType.FieldValidatorPreCorrection);
       }
       return null;
     }

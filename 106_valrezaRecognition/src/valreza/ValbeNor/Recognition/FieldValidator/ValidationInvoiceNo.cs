@@ -45,7 +45,7 @@ namespace valreza.ValbeNor.Recognition.FieldValidator
       {
         text = this.preCorrection.Correct(text);
         if (IsInvoiceNo(text))
-          return Item.ToRecognitionResult(Fieldname, 80, text, RecognitionType.PreCorrected);
+          return Item.ToRecognitionResult(Fieldname, 80, text, RecognitionType.FieldValidatorPreCorrection);
       }
 
       return null;
