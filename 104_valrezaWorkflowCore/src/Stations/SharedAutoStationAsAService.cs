@@ -545,20 +545,14 @@ namespace valreza.Workflow.Core.Stations
             // Every run resets the feature flags and then grants a fixed set and the expert
             // licence type, whatever was set before.
             learningSettings.AvailableFeatures = 0;
-            learningSettings.AvailableFeatures |= Features.NotAvailable;
             learningSettings.AvailableFeatures |= Features.CloudCt;
             learningSettings.AvailableFeatures |= Features.Fullversion;
             learningSettings.AvailableFeatures |= Features.Completion;
             learningSettings.AvailableFeatures |= Features.Recognition;
             learningSettings.AvailableFeatures |= Features.ImportExport;
-            learningSettings.AvailableFeatures |= Features.ImportExport;
-            learningSettings.AvailableFeatures |= Features.Completion;
-            learningSettings.AvailableFeatures |= Features.Recognition;
             learningSettings.AvailableFeatures |= Features.FileBasedAccounting;
             learningSettings.AvailableFeatures |= Features.DoctypeRecognition;
             learningSettings.AvailableFeatures |= Features.DocumentClassifier;
-            learningSettings.AvailableFeatures |= Features.ImportExport;
-            learningSettings.AvailableFeatures |= Features.ImportExport;
             learningSettings.AvailableFeatures |= Features.Reports;
             learningSettings.LicenseType = LicenseType.Expert_License;
 
