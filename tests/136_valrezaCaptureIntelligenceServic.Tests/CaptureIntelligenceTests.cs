@@ -223,7 +223,7 @@ namespace valreza.CaptureIntelligence.Services.Tests
 
             new LineItemValidations(classBase).GESAMTPREIS(table);
 
-            Assert.All(table.Columns["TotalPrice"], c => Assert.Equal(ValidityState.Validated, c.Validity.State));
+            Assert.All(table.Columns["TotalPrice"], c => Assert.Equal(ValidityState.Safe, c.Validity.State));
         }
 
         [Fact]
