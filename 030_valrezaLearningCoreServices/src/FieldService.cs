@@ -462,8 +462,9 @@ namespace valreza.Learning.Core.Services
 
                 CiDbContentContainer container = new CiDbContentContainer { FieldId = field.Id };
                 ciService.DeleteCiObjects(container);
-                // CI objects are deleted twice for the field, once searching exactly and once not.
-                ciService.DeleteCiObjects(container, searchExact: false);
+                // CI objects are deleted twice for the field, once with the default value mode and
+                // once with forValue false.
+                ciService.DeleteCiObjects(container, forValue: false);
 
                 UnsetQaLevel(field.Id);
 

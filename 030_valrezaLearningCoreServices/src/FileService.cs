@@ -513,9 +513,7 @@ namespace valreza.Learning.Core.Services
 
                     // One sender group, if found, is used as supplier for every file. Only without
                     // one is the supplier looked up per archive id.
-                    Supplier senderGroup = supplierService.GetSupplier(filterCollection.SupplierId);
-                    if (senderGroup != null && !senderGroup.IsSenderGroup)
-                        senderGroup = null;
+                    Supplier senderGroup = supplierService.GetSupplier(filterCollection.SupplierId, senderIsSenderGroupForFilesIfAvailable: true);
 
                     bool resetTankToTrained = false;
                     bool resetedTankToTrained = false;

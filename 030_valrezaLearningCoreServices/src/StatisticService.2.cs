@@ -338,7 +338,7 @@ namespace valreza.Learning.Core.Services
 					// A second process already holding the named mutex makes this return false,
 					// and the call is skipped rather than run twice in parallel. The 15-minute
 					// stamp is not set in that case, so the next call tries again.
-					var result = mutexTaskLock.TrySetLock(timeoutInMS: 1000, checkIntervalInMS: 500, throwExOnFail: false);
+					var result = mutexTaskLock.TrySetLock(timeout: 1000, waitTime: 500);
 					if (!result)
 					{
 						_log.InfoFormatOrConsole($"RefreshInvalidStatisticResults can not get MutexTaskLock");

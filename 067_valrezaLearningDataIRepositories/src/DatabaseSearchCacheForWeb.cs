@@ -82,7 +82,7 @@ namespace valreza.Learning.Data.IRepositories
                 : Proxy.GetEntriesByKeysFromValueList(ValueListId, clientId, keys);
         }
 
-        public ValueRow GetEntryByKey(string key, int clientId, DatabaseSearchCacheFilter filter = null, bool ignoreClientId = false)
+        public ValueRow GetEntryByKey(string key, int clientId, DatabaseSearchCacheFilter filter = null, bool ignoreClientFilter = false)
         {
             return AddressMode
                 ? Proxy.GetEntryByKeyFromAddresses(AddressConfigId, AddressType, ProfileId, clientId, key)

@@ -462,7 +462,7 @@ namespace valreza.Recognition
                 foreach (Rectangle region in this.regions)
                 {
                     if (this.Testmode)
-                        this.AddDetail("MultiField: Checking region", region, (RecognitionObjectProcessingDetail)null);
+                        this.AddDetail("MultiField: Checking region", (object)region, (RecognitionObjectProcessingDetail)null);
                     this.fieldResults = new List<RecognitionResult>();
                     this.candidates = null;
                     // Regions and related indices are read in parallel, so the creator has to

@@ -74,9 +74,9 @@ namespace valreza.MasterDataSyncConsole
                 // profile is blocked; runs for other default profiles can proceed in parallel.
                 using (var mutexLock = new MutexTaskLock(lockFileName))
                 {
-                    // Waits 500 times one second, so a second instance can wait roughly eight
-                    // minutes before giving up.
-                    var isLockSet = mutexLock.TrySetLock(timeoutInMS: 500 * 1000, checkIntervalInMS: 1000);
+                    // Retries up to 500 times with a one-second timeout each, so a second instance
+                    // can wait roughly eight minutes before giving up.
+                    var isLockSet = mutexLock.TrySetLock(millisecondsTimeout: 1000, retryCount: 500);
 
                     // With /forceSync the run continues even though the lock was not acquired, so
                     // two syncs may then write the same data at once.

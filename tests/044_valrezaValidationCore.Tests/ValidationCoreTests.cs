@@ -144,6 +144,20 @@ public class ValidationCoreTests
     }
 
     [Fact]
+    public void LiveCalculationFillsAnEmptyTotalFromUserPriceAndCountRoundedToCents()
+    {
+        var calculation = new CalculationExecuter();
+        calculation.Initialize(CreateConfig());
+        var row = Row(3m, 12.345m, 0m);
+        row.TotalPriceNetAfterDiscount.Value = null;
+        row.Count.Validity = row.SinglePriceNetAfterDiscount.Validity = ValidityContainer.ValidatedByUser;
+
+        var result = calculation.CalculateLineItemAmountRelations(InvoiceWithLineItems(row));
+
+        Assert.Equal(37.04m, result.GetLineItemTable("Invoice Line Items").Rows[0].TotalPriceNetAfterDiscount.Value);
+    }
+
+    [Fact]
     public void LineItemSumCalculatorFindsTheRowsThatAddUpToTheTotal()
     {
         var calculator = new LineItemSumCalculator();

@@ -283,6 +283,29 @@ namespace valreza.CompletionV2.WinForm.Tests
             }
         }
         [Fact]
+        public void VerdictThatChangedTheValueIsWrittenIntoTheFieldWithItsStatusAndTheChangeIsReported()
+        {
+            Fake<valreza.Learning.Core.IServices.Completion.Validation.ICanStatusBeChangedEngine>.Bind((m, a) => true);
+            var document = new DocumentContainer();
+            document.GetOrCreateDocumentField("LicensePlate", "Kennzeichen", 7).Set("B-AB 12", "B-AB 12");
+            using (var form = new Form())
+            using (var control = new InputFieldControl { LinkedField = Plate })
+            {
+                form.Controls.Add(control);
+                control.LoadData(document, new ErrorProvider());
+                var reported = 0;
+                control.FieldValueChanged += (s, e) => reported++;
+                var verdict = new ValidationInputField<object>("LicensePlate", "B-AB 12") { Validity = new ValidityContainer(ValidityState.Safe) };
+                verdict.Value = "B-AB 13";
+
+                ValidationInputContainerMapper.SetValidationResult(control, verdict);
+
+                Assert.Equal("B-AB 13", control.GetText());
+                Assert.Equal(ValidityState.Safe, control.Validity.State);
+                Assert.Equal(1, reported);
+            }
+        }
+        [Fact]
         public void LookupMenuOffersTheTablesOfTheFieldAndOpensTheChosenOneForTraining()
         {
             var orders = new valreza.Learning.Domain.Entities.Lookup.LookupTable { Id = 3 };

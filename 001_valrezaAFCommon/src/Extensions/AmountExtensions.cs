@@ -259,7 +259,15 @@ namespace valreza.AF.Common.Extensions
             return discountRate;
         }
 
-        public static decimal? CalculateProduct(this IEnumerable<decimal?> coefficients, bool round, int decimals, RoundingMode mode = RoundingMode.Normal)
+        /// <summary>
+        /// The product rounded, with forceRounding, to roundDecimals in the normal mode.
+        /// </summary>
+        public static decimal? CalculateProduct(this IEnumerable<decimal?> coefficients, bool forceRounding, int roundDecimals)
+        {
+            return coefficients.CalculateProduct(forceRounding, roundDecimals, RoundingMode.Normal);
+        }
+
+        public static decimal? CalculateProduct(this IEnumerable<decimal?> coefficients, bool round, int decimals, RoundingMode mode)
         {
             // Null coefficients are dropped rather than making the product null.
             var values = coefficients.Where(v => v.HasValue).ToArray();
@@ -297,6 +305,19 @@ namespace valreza.AF.Common.Extensions
             }
 
             return IsInTolerance(product.Value, productCalculated.Value, tolerance);
+        }
+
+        /// <summary>
+        /// As above with the product rounded in the normal mode.
+        /// </summary>
+        public static bool IsProduct(this decimal? product, IEnumerable<decimal?> coefficients, bool round, int decimals, decimal tolerance)
+        {
+            return product.IsProduct(coefficients, round, decimals, RoundingMode.Normal, tolerance);
+        }
+
+        public static bool IsProduct(this decimal product, IEnumerable<decimal?> coefficients, bool round, int decimals, decimal tolerance)
+        {
+            return ((decimal?)product).IsProduct(coefficients, round, decimals, RoundingMode.Normal, tolerance);
         }
 
         public static bool IsSum(this decimal? sum, IEnumerable<decimal?> summands, decimal tolerance)

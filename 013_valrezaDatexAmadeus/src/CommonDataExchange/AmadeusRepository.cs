@@ -39,7 +39,7 @@ public class AmadeusRepository : IRemoteObjectRepository
         var url = _profile.GetCustomSettingValue<string>(ProfileCustomSettingConstants.Amadeus_Url);
         var username = _profile.GetCustomSettingValue<int>(ProfileCustomSettingConstants.Amadeus_UserNumber);
         var password = _profile.GetCustomSettingValue<string>(ProfileCustomSettingConstants.Amadeus_UserPassword);
-        var mandant = _profile.GetCustomSettingValueForClientOrGlobal<int>(ProfileCustomSettingConstants.Amadeus_Mandant, 0, clientNumber: clientExternalNumber);
+        var mandant = _profile.GetCustomSettingValueForClientOrGlobal<int>(ProfileCustomSettingConstants.Amadeus_Mandant, clientNumber: clientExternalNumber);
 
         var service = new DatexAmadeusServiceConnection(url, username, password, mandant);
         return service;

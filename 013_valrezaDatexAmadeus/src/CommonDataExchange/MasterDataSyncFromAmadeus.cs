@@ -57,7 +57,7 @@ public class MasterDataSyncFromAmadeus : MasterDataSyncFromDataTableRepositoryBa
         var cache = IoC_Kernel.Kernel.Instance.Get<IEntityCache>();
         var addressService = IoC_Kernel.Kernel.Instance.Get<IAddressService>();
         cache.IgnoredFieldsForStatistic.BeginUpdate();
-        addressService.InitAddressConfigMappingCache(forceReload: true);
+        addressService.InitAddressConfigMappingCache(refresh: true);
         IRemoteObjectRepository repository = null;
 
         // Wenn der ClientNumbersToSync leer ist dann alle (aktiven) Clients synchronisieren.
@@ -93,8 +93,8 @@ public class MasterDataSyncFromAmadeus : MasterDataSyncFromDataTableRepositoryBa
                 initClientCachesTimer.Start();
                 // Caches are rebuilt per client because they are keyed by client id and cleared at
                 // the end of each pass.
-                addressService.InitAddressMappingCache(forceReload: true, clientId: client.Id);
-                addressService.InitAddressCache(forceReload: true, clientId: client.Id);
+                addressService.InitAddressMappingCache(refresh: true, clientId: client.Id);
+                addressService.InitAddressCache(refresh: true, clientId: client.Id);
                 initClientCachesTimer.Stop();
                 _log.InfoFormat("Init Caches finished in {0}ms!", initClientCachesTimer.ElapsedMilliseconds);
                 // The BeginUpdate calls are matched by EndUpdate only on success; if Import

@@ -243,7 +243,7 @@ namespace valreza.FieldMigrator.Migrations
 			}
 
 			if (valueRow == null)
-				valueRow = cache.GetEntryByKey(sourceKey, clientId, ignoreClientId: cache.IgnoreClientFilter);
+				valueRow = cache.GetEntryByKey(sourceKey, clientId, ignoreClientFilter: cache.IgnoreClientFilter);
 			return valueRow;
 		}
 	}

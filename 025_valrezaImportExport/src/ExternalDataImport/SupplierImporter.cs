@@ -75,7 +75,7 @@ namespace valreza.ImportExport.ExternalDataImport
 
                     Profile profile = _profile;
                     AddressConfigMapping addressConfigMapping = _addressService.GetOrCreateAddressConfigMapping(client, profile.Id, addressType);
-                    FlatImportAddressRow addressToImport = flatImportAddressRowFactory.CreateFlatAddressRow(dataTable, row, _profile);
+                    FlatImportAddressRow addressToImport = flatImportAddressRowFactory.CreateFlatAddressRow(dataTable, dataTableRow: row, _profile);
                     string[] suppliersToIgnoreInImport = _profile.GetCustomSettingValuesForClientOrGlobal
                         (ProfileCustomSettingConstants.SUPPLIERS_TO_IGNORE_IN_IMPORT, client.ExternalNumber, new[] { string.Empty });
                     var supplierImportFilter = new SupplierImportFilter(Log, suppliersToIgnoreInImport);

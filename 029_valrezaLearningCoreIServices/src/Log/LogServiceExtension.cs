@@ -118,6 +118,20 @@ namespace valreza.Learning.Core.IServices.Log
 
 
         /// <summary>
+        /// resolveService and resolveAction are the document issue (the service that resolves it, e.g. "ERP") and its
+        /// resolve action.
+        /// </summary>
+        public static void WriteLog(this ILogService logService,
+            RecognitionDocument recognitionDocument,
+            string message,
+            string logEntryType,
+            string resolveService,
+            string resolveAction)
+        {
+            logService.WriteLog(recognitionDocument, message, logEntryType, null, resolveService, resolveAction);
+        }
+
+        /// <summary>
         /// Builds the same entry as the RecognitionDocument overload, using the header's DocumentId
         /// as the archive id.
         /// </summary>
@@ -240,6 +254,15 @@ namespace valreza.Learning.Core.IServices.Log
         {
             var logAdapter = new WriteLogAdapter4GetFieldText(logService, getFieldTextAdapter);
             return logAdapter.WriteLog;
+        }
+
+        /// <summary>
+        /// attributesForMessage, logClass and resolveAction are the message parameters, the document issue and its resolve action.
+        /// </summary>
+        public static void Insert(this ILogService logService, string archiveId, string message, string otherInfo, string logEntryType,
+            string username, string stationname, string[] attributesForMessage, string logClass, string resolveAction)
+        {
+            logService.Insert(archiveId, message, otherInfo, logEntryType, username, stationname, attributesForMessage, logClass, resolveAction);
         }
     }
 }

@@ -614,7 +614,7 @@ namespace valreza.Learning.Core.Services.LineItems
                 tableDefinition.DisplayNameKey);
             var displayNameTranslationContainer = new DisplayNameTranslationContainer(de);
             // Slot 0 holds German and slot 1 holds English.
-            displayNameTranslationContainer.SetTexts(textDe: de, textEn: en);
+            displayNameTranslationContainer.SetTexts(text0: de, text1: en);
             return displayNameTranslationContainer;
         }
 

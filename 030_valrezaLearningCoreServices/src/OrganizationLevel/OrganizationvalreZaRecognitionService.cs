@@ -228,7 +228,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                         break;
                 }
 
-                _logService.Insert(_container.RecognitionDocument.ArchiveId, issueClass, barcode, "Error", EnvironmentTools.UserName, stationName, attributes.ToArray(), _logIssueClass, resolveAction);
+                _logService.Insert(_container.RecognitionDocument.ArchiveId, issueClass, barcode, "Error", EnvironmentTools.UserName, stationName, attributesForMessage: attributes.ToArray(), logClass: _logIssueClass, resolveAction: resolveAction);
 
                 if (ActivateFreeformFallback(barcode, stationName))
                 {

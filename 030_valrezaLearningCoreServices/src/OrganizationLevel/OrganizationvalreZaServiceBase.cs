@@ -7,6 +7,7 @@ using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.OrganizationLevel;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Recognition;
+using valreza.Learning.Domain.Entities.Recognition.ValueLists;
 using valreza.Learning.Domain.ValueObjects.Addresses;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
@@ -317,7 +318,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                 if (vl != null)
                 {
                     var keyColumName = vl.GetKeyColumnName();
-                    var valueKeyColumnIndex = vl.GetColumnIndex(keyColumName);
+                    var valueKeyColumnIndex = vl.GetColumnIndex(keyColumName, ignoreCase: true);
 
                     if (!string.IsNullOrEmpty(senderNumber))
                     {

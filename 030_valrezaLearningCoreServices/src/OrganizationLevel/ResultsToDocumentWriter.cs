@@ -772,7 +772,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
             var withOudFilter = field.IgnoreClientFilter || _container.Client == null || _container.ClientId == Client.ValbeNorlientId;
 
             IDatabaseSearchCache dbCache = _valueListService.CreateDatabaseSearchCache(valueList, false);
-            var entry = dbCache.GetEntryByKey(organizationalUnitKey, this._container.ClientId, ignoreClientId: withOudFilter);
+            var entry = dbCache.GetEntryByKey(organizationalUnitKey, this._container.ClientId, withOULFilter: withOudFilter);
 
             return entry;
         }

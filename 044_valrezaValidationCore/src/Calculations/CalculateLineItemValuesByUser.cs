@@ -45,7 +45,7 @@ namespace valreza.Validation.Core.Calculations
                     if (!row.TotalPriceNetAfterDiscount.IsUserInput)
                     {
                         // The total is rounded to two decimals, e.g. 3 x 12.345 gives 37.04.
-                        row.TotalPriceNetAfterDiscount.Value = factors.CalculateProduct(true, 2);
+                        row.TotalPriceNetAfterDiscount.Value = factors.CalculateProduct(forceRounding: true, roundDecimals: 2);
                         row.TotalPriceNetAfterDiscount.Validity = ValidityContainer.SafeByCalculation;
                     }
 

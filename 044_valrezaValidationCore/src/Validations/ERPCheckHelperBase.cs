@@ -83,7 +83,7 @@ namespace valreza.Validation.Core.Validations
             }
             else
             {
-                var worst = checkStatusContainer.GetWorst(ignoreEmptyState: true);
+                var worst = checkStatusContainer.GetWorst(includeUnknown: false);
                 bool? ok = InternalNameSimpleCheckStatusMapper.IsOK(worst);
                 if (ok == true)
                 {

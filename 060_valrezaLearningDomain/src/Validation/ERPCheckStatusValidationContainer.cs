@@ -298,4 +298,15 @@ namespace valreza.Learning.Domain.Validation
 			return worst;
 		}
 	}
+
+	public static class ERPCheckStatusValidationContainerExtensions
+	{
+		/// <summary>
+		/// The empty state is the unknown one: without includeUnknown the worst is taken over the fields that have a state.
+		/// </summary>
+		public static string GetWorst(this ERPCheckStatusValidationContainer container, bool includeUnknown)
+		{
+			return container.GetWorst(ignoreEmptyState: !includeUnknown);
+		}
+	}
 }

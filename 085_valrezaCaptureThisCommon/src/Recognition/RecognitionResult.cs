@@ -209,10 +209,15 @@ namespace valreza.CaptureThis.Common.Recognition
         }
 
         /// <summary>
-        /// Leert Wert, Gültigkeit und Lage, nicht das Feld.
+        /// Leert Wert, Gültigkeit und Lage; das Feld (FieldId, InternalNameOfField) nur ohne keepField.
         /// </summary>
-        public void ClearData(bool keepAlternatives = false, bool removePosition = true)
+        public void ClearData(bool keepAlternatives = false, bool removePosition = true, bool keepField = true)
         {
+            if (!keepField)
+            {
+                FieldId = 0;
+                InternalNameOfField = string.Empty;
+            }
             Text = "";
             InternalValue = null;
             Validity = ValidityContainer.Default;

@@ -507,6 +507,19 @@ namespace valreza.CaptureThis.Common.Tools
 		}
 
 		/// <summary>
+		/// With write2File the message is also appended to the dated debug file of a developer machine (see WriteToLogfile).
+		/// </summary>
+		[DebuggerStepThrough]
+		public static void WriteLine4Debug(string message, bool write2File, bool evenInProduction = false, bool addTime = true)
+		{
+			WriteLine4Debug(message, evenInProduction, addTime);
+			if (write2File && !string.IsNullOrWhiteSpace(message))
+			{
+				WriteToLogfile(message);
+			}
+		}
+
+		/// <summary>
 		/// Ausgabe im Visual Studio Debug-Fenster
 		/// </summary>
 		/// <param name="exception"></param>

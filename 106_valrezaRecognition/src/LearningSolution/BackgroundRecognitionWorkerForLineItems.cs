@@ -183,7 +183,7 @@ namespace valreza.Recognition.LearningSolution
                     try
                     {
                         bool async = false;
-                        fileCommunication.RequestFiles(profile, lf, archiveConnection, async);
+                        fileCommunication.RequestFile(profile, lf, archiveConnection, async, progress: false);
 
                         var reader = multiPageService.GetMultiPage(lf, profile);
 

@@ -252,7 +252,7 @@ namespace valreza.Recognition.LearningSolution
                     // text and its empty InternalValue.
                     if (clearDataIfFormatFails)
                     {
-                        existingResult.ClearData();
+                        existingResult.ClearData(keepField: false);
                     }
                 }
             }

@@ -646,7 +646,7 @@ namespace valreza.Recognition.LearningSolution
                             {
                                 ILogService logService = IoCKernel.Instance.Get<ILogService>();
                                 var eventType = textField.DisplayName + ":" + Environment.NewLine + textResult.Text;
-                                logService.WriteLog(currentDocument, eventType, "Error", documentIssue: "ERP", documentIssueResolveAction: DocumentIssueConstants.ERP_ResolveAction);
+                                logService.WriteLog(currentDocument, eventType, "Error", resolveService: "ERP", resolveAction: DocumentIssueConstants.ERP_ResolveAction);
                             }
                             else
                             {

@@ -193,7 +193,7 @@ namespace valreza.Recognition.LineItems
                         if (this.Testmode)
                         {
                             this.detail = this.AddDetail("Created Line Item Region on page " + reader.Page, pageConfig.Region,
-                                                     attachTo: null, pageIndex: reader.Page);
+                                                     detailProcessingType: null, curPage: reader.Page);
                         }
 
                         // The number of rows the learned structure created on this page. It
@@ -401,9 +401,9 @@ namespace valreza.Recognition.LineItems
                                             if (LineItemTrace.Detail is object)
                                             {
                                                 #pragma warning disable CS0618
-                                                this.AddDetail("Checking Region for items", rect, attachTo: LineItemTrace.Detail, pageIndex: reader.Page);
+                                                this.AddDetail("Checking Region for items", rect, detailProcessingType: LineItemTrace.Detail, curPage: reader.Page);
                                                 #pragma warning restore CS0618
-                                                this.AddDetail("Checking Region2 for items", secondRow, attachTo: LineItemTrace.Detail, pageIndex: reader.Page);
+                                                this.AddDetail("Checking Region2 for items", secondRow, detailProcessingType: LineItemTrace.Detail, curPage: reader.Page);
                                             }
                                         }
 
@@ -505,7 +505,7 @@ namespace valreza.Recognition.LineItems
                                     {
                                         if (LineItemTrace.Detail is object)
                                         {
-                                            LineItemTrace.Detail2 = this.AddDetail("Prüfe line: " + line.Text + " Index:" + line.LineIndex, line.Region, attachTo: LineItemTrace.Detail, pageIndex: reader.Page);
+                                            LineItemTrace.Detail2 = this.AddDetail("Prüfe line: " + line.Text + " Index:" + line.LineIndex, line.Region, detailProcessingType: LineItemTrace.Detail, curPage: reader.Page);
                                         }
                                     }
                                     // True when no row at all exists for this page.
@@ -715,7 +715,7 @@ namespace valreza.Recognition.LineItems
                                 if (this.Testmode)
                                 {
                                 
-                                    this.AddDetail("Checking region with structure #1", checkRegion, attachTo: this.detail, pageIndex: reader.Page);
+                                    this.AddDetail("Checking region with structure #1", checkRegion, detailProcessingType: this.detail, curPage: reader.Page);
                                 }
                                 ProcessStructureForRegion(reader, checkRegion);
                             }
@@ -927,7 +927,7 @@ namespace valreza.Recognition.LineItems
 
                                             if (this.Testmode)
                                             {
-                                                this.AddDetail("Checking region für multi line sentence.",curItem.Region,attachTo:this.detail,pageIndex: reader.Page);
+                                                this.AddDetail("Checking region für multi line sentence.",curItem.Region,detailProcessingType:this.detail,curPage: reader.Page);
                                             }
 
                                             var tempAdded = curItem.FillMultiLineSentenceAbove(reader, alignMaxDistance, this.tempBorder, pageConfig.Region.Top, false, column.AllowWideDistances);

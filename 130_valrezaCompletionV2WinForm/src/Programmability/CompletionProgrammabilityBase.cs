@@ -262,9 +262,9 @@ namespace valreza.CompletionV2.WinForm.Programmability
             SetFieldValue(GetField(fieldId), internalValue?.ToString(), internalValue, false, state, rowId, tableId, recognitionSource);
         }
 
-        public void SetFieldValue(Field field, string text, object internalValue = null, bool onlyIfNotCompleted = false, ValidityContainer validity = null, int rowId = -1, int tableId = -1, LookupViewResultForCompletion lookupViewResult = null)
+        public void SetFieldValue(Field field, string text, object internalValue = null, bool onlyIfNotCompleted = false, ValidityContainer state = null, int rowId = -1, int tableId = -1, LookupViewResultForCompletion lookupViewResult = null)
         {
-            SetFieldValue(field, text, internalValue, onlyIfNotCompleted, validity, rowId, tableId, RecognitionSource.Unknown, lookupViewResult);
+            SetFieldValue(field, text, internalValue, onlyIfNotCompleted, state, rowId, tableId, RecognitionSource.Unknown, lookupViewResult);
         }
 
         public void SetFieldValue(Field field, string text, object internalValue, bool onlyIfNotCompleted, ValidityContainer validity, int rowId, int tableId, RecognitionSource recognitionSource)

@@ -1413,7 +1413,7 @@ namespace valreza.CompletionV2.WinForm.Tools
                             // The verdict's status is passed along with the text, and other parts
                             // are told the completion changed. When the field is cleared, they are
                             // not told.
-                            control.SetText(value.ToString(), null, value, validity: valiAsObj.Validity, disableEvents: false);
+                            control.SetText(value.ToString(), null, value, cStatus: valiAsObj.Validity, informCompletionChanged: true);
                         }
                         else
                         {

@@ -79,8 +79,8 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
                 var name = list.ValueListDescription.GetByColumnType(ValueListColumnType.Text);
                 var synonym = list.ValueListDescription.GetByColumnType(ValueListColumnType.Synonyms);
 
-                var pk = list.GetColumnIndex(name.ColumnName, silent: false);
-                var sk = list.GetColumnIndex(synonym.ColumnName, silent: false);
+                var pk = list.GetColumnIndex(name.ColumnName, throwExceptionOnNotFind: true);
+                var sk = list.GetColumnIndex(synonym.ColumnName, throwExceptionOnNotFind: true);
 
                 //this loads all possible strings for the name and synonym list
                 //then we create a pattern with regex to find all matches
@@ -180,7 +180,7 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             if (row != null)
             {
                 var name = list.ValueListDescription.GetByColumnType(ValueListColumnType.Text);
-                var pk = list.GetColumnIndex(name.ColumnName, silent: false);
+                var pk = list.GetColumnIndex(name.ColumnName, throwExceptionOnNotFind: true);
                 final += row.Values[pk]?.ToString();
             }
             

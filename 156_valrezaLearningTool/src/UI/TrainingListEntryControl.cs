@@ -206,10 +206,10 @@ namespace valreza.LearningTool.UI
 
             if (!UpdateControl(statisticMonitorResult))
             {
-                DebugCTTools.WriteLine4Debug("InitializeOrRefresh not required! " + statisticMonitorResult.Number + " " + statisticMonitorResult.Name);
+                DebugCTTools.WriteLine4Debug("InitializeOrRefresh not required! " + statisticMonitorResult.FullName);
                 return;
             }
-            DebugCTTools.WriteLine4Debug("InitializeOrRefresh for " + statisticMonitorResult.Number + " " + statisticMonitorResult.Name);
+            DebugCTTools.WriteLine4Debug("InitializeOrRefresh for " + statisticMonitorResult.FullName);
 
             try
             {
@@ -381,7 +381,7 @@ namespace valreza.LearningTool.UI
         private static void PrintStatisticMonitorResult(StatisticMonitorResult statisticMonitorResult)
         {
             var sb = new StringBuilder();
-            sb.Append(String.Format("{0} FileCountInHistory: {1:N0}", statisticMonitorResult.Number + " " + statisticMonitorResult.Name, statisticMonitorResult.FileCountInHistory));
+            sb.Append(String.Format("{0} FileCountInHistory: {1:N0}", statisticMonitorResult.FullName, statisticMonitorResult.FileCountInHistory));
             var statisticMonitorResultStr = sb.ToString();
             DebugCTTools.WriteLine4Debug("TrainedSupplierControl: " + statisticMonitorResultStr);
         }

@@ -469,11 +469,11 @@ namespace Drasanor
                 {
                     var validity = ValidityContainer.WrongByDatabase;
                     validity.Message = TranslationService.Translate(result.Message);
-                    SetFieldValue(fieldDateOfEnd, result.DateOfExpiration.ToString(), result.DateOfExpiration, validity: validity);
+                    SetFieldValue(fieldDateOfEnd, result.DateOfExpiration.ToString(), result.DateOfExpiration, state: validity);
                 }
                 else
                 {
-                    SetFieldValue(fieldDateOfEnd, result.DateOfExpiration.ToString(), result.DateOfExpiration, validity: ValidityContainer.SafeByDatabase);
+                    SetFieldValue(fieldDateOfEnd, result.DateOfExpiration.ToString(), result.DateOfExpiration, state: ValidityContainer.SafeByDatabase);
                 }
             }
         }

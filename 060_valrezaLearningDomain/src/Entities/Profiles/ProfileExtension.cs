@@ -695,6 +695,14 @@ namespace valreza.Learning.Domain.Entities.Profiles
         }
 
         /// <summary>
+        /// Like <see cref="GetCustomSettingValueForClientOrGlobal{T}(Profile, string, T, string)"/> with default(T) as the default value.
+        /// </summary>
+        public static T GetCustomSettingValueForClientOrGlobal<T>(this Profile profile, string key, string clientNumber)
+        {
+            return GetCustomSettingValueForClientOrGlobal(profile, key, default(T), clientNumber);
+        }
+
+        /// <summary>
         /// Gibt einen Encoding-Wert für die angegebene Profil-CustomSetting-Einstellung unter Berücksichtigung der kundenbezogenen Bezeichnungen (_Kundennr) an.
         /// Der angegebene Wert muss Name eines Encoding-Objektes sein.
         /// Siehe: https://docs.microsoft.com/de-de/dotnet/api/system.text.encoding.getencoding

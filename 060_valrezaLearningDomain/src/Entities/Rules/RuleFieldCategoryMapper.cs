@@ -160,7 +160,7 @@ namespace valreza.Learning.Domain.Entities.Rules
                             {
                                 string message = string.Format("Keine 'RuleFieldCategory' für '{0}'",
                                                                conditionFieldOrCheckInternalName);
-                                valreza.CaptureThis.Common.Tools.DebugCTTools.WriteLine4Debug(message);
+                                valreza.CaptureThis.Common.Tools.DebugCTTools.WriteLine4Debug(message, write2File: true);
                             }
 
                             retval = new RuleFieldCategory { Name = "Weitere", Type = CategoryTypes.Unknown };

@@ -67,7 +67,7 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
 
         ValueRow GetEntryById(string idForCurrentRow, List<int> clientIds, DatabaseSearchCacheFilter filter = null);
 
-        ValueRow GetEntryByKey(string key, int clientId, DatabaseSearchCacheFilter filter = null, bool ignoreClientId = false);
+        ValueRow GetEntryByKey(string key, int clientId, DatabaseSearchCacheFilter filter = null, bool ignoreClientFilter = false);
 
         ValueRow GetEntryByKey(string key);
 

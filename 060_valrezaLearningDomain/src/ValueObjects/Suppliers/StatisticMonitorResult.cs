@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace valreza.Learning.Domain.ValueObjects.Suppliers
 {
@@ -36,6 +37,12 @@ namespace valreza.Learning.Domain.ValueObjects.Suppliers
         public double PercentOfSender { get; set; }
         public int Id { get; set; }
         public string Name { get; set; }
+
+        /// <summary>
+        /// Number and name, e.g. "70001 Muster GmbH".
+        /// </summary>
+        public string FullName => string.Format("{0} {1}", Number, Name).Trim();
+
         public double RecognitionPercent { get; set; }
         public double DocumentFieldPercent { get; set; }
         public double RuleFieldPercent { get; set; }
@@ -60,7 +67,7 @@ namespace valreza.Learning.Domain.ValueObjects.Suppliers
         /// </summary>
         public void WriteDataTo(StatisticMonitorResult target)
         {
-            foreach (var property in typeof(StatisticMonitorResult).GetProperties())
+            foreach (var property in typeof(StatisticMonitorResult).GetProperties().Where(p => p.CanWrite))
             {
                 property.SetValue(target, property.GetValue(this));
             }

@@ -214,12 +214,12 @@ namespace valreza.LearningTool.UI.LearningMonitorControls
 
             if (!this.UpdateControl(statisticMonitorResult))
             {
-                DebugCTTools.WriteLine4Debug("TrainingStatisticHeadlineControl: InitializeOrRefresh not required! " + statisticMonitorResult.Number + " " + statisticMonitorResult.Name);
+                DebugCTTools.WriteLine4Debug("TrainingStatisticHeadlineControl: InitializeOrRefresh not required! " + statisticMonitorResult.FullName);
 
                 return;
             }
 
-            DebugCTTools.WriteLine4Debug("TrainingHeadlineControl.InitializeOrRefresh for " + statisticMonitorResult.Number + " " + statisticMonitorResult.Name);
+            DebugCTTools.WriteLine4Debug("TrainingHeadlineControl.InitializeOrRefresh for " + statisticMonitorResult.FullName);
 
             try
             {

@@ -45,7 +45,7 @@ namespace valreza.Validation.Core.Validations.Expertise.Blocks
                 // Direct match first: total equals unit price times count within the configured
                 // tolerance and rounding.
                 if (row.TotalPriceNetAfterDiscount.Value.IsProduct(new List<decimal?> { row.SinglePriceNetAfterDiscount.Value, row.Count.Value }, Config.RoundProduct,
-                    Config.RoundProductDecimals, mode: RoundingMode.Normal, tolerance: Config.ProductTolerance))
+                    Config.RoundProductDecimals, tolerance: Config.ProductTolerance))
                 {
                     row.TotalPriceNetAfterDiscount.Validity = ValidityContainer.SafeByCalculation;
                     row.SinglePriceNetAfterDiscount.Validity = ValidityContainer.SafeByCalculation;
@@ -61,7 +61,7 @@ namespace valreza.Validation.Core.Validations.Expertise.Blocks
 
                     if (
                         row.TotalPriceNetAfterDiscount.Value.IsProduct(new List<decimal?> { row.Count.Value, hourlyWage }, Config.RoundProduct,
-                            Config.RoundProductDecimals, mode: RoundingMode.Normal, tolerance: Config.ProductTolerance)
+                            Config.RoundProductDecimals, tolerance: Config.ProductTolerance)
                         )
                     {
                         row.TotalPriceNetAfterDiscount.Validity = ValidityContainer.SafeByCalculation;
@@ -77,9 +77,9 @@ namespace valreza.Validation.Core.Validations.Expertise.Blocks
                         {
                             // Restores a dropped leading digit. Example: a read total of 250
                             // becomes 1250, which is kept if count times hourly wage gives 1250.
-                            decimal? roundResult = row.TotalPriceNetAfterDiscount.Value.Value + roundAmountEuro;
+                            var roundResult = row.TotalPriceNetAfterDiscount.Value.Value + roundAmountEuro;
 
-                            if (roundResult.IsProduct(new List<decimal?> { row.Count.Value, hourlyWage }, Config.RoundProduct, Config.RoundProductDecimals, mode: RoundingMode.Normal, tolerance: Config.ProductTolerance)
+                            if (roundResult.IsProduct(new List<decimal?> { row.Count.Value, hourlyWage }, Config.RoundProduct, Config.RoundProductDecimals, tolerance: Config.ProductTolerance)
                                 && roundResult <= container.SumWages.Value)
                             {
                                 // The recognized total is overwritten here, not only marked, so
