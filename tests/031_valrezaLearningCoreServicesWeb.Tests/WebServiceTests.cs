@@ -58,10 +58,10 @@ namespace valreza.Learning.Core.Services.Web.Tests
 
         public WebServiceTests()
         {
-            _host = new ServiceHost(_service, ServicePortHelper.CreateUri("WebConnectionService", "127.0.0.1", "18782", false));
+            _host = new ServiceHost(_service, ServicePortHelper.CreateUri("WebConnectionService", "127.0.0.1", "18785", false));
             _host.AddServiceEndpoint(typeof(IWebServicesHost), ServicePortHelper.CreateDefaultBinding(), "");
             _host.Open();
-            WebConnection.Proxy = new WebConnectionProxyImpl(new LearningArgumentParser(new[] { "/Workflow=127.0.0.1", "/Port=18782" }));
+            WebConnection.Proxy = new WebConnectionProxyImpl(new LearningArgumentParser(new[] { "/Workflow=127.0.0.1", "/Port=18785" }));
         }
 
         public void Dispose()

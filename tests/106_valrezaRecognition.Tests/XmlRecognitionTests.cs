@@ -66,6 +66,9 @@ namespace valreza.Recognition.Tests
 
         // Runs the e-invoice recognition as RecognitionAdapter does: validation (017), schema mapping onto the
         // fields, doctype from the type code; the learning services that read the database answer through fakes.
+        // What the recognition wrote into the document log (a failure there ends it without a readable copy).
+        private static readonly List<string> Logged = new List<string>();
+
         private static RecognitionDocument Recognize(string grandTotal, List<DocumentContainerFile> humanReadable)
         {
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
@@ -85,7 +88,7 @@ namespace valreza.Recognition.Tests
                 return field;
             }
 
-            H40ServiceFake<ILogService>.Bind();
+            H40ServiceFake<ILogService>.Bind((m, a) => { Logged.Add(string.Join(" | ", a)); return null; });
             H40ServiceFake<IFullTextRecognitionService>.Bind();
             H40ServiceFake<IFieldFormatParser>.Bind((m, a) => new ParseResult { Matched = true, ParsedValue = a[1], ParsedText = (string)a[1] });
             H40ServiceFake<IDoctypeService>.Bind((m, a) => m == "GetDoctypeByName" && (string)a[0] == "Rechnung" ? new Doctype { Id = 3, Name = "Rechnung" } : null);
@@ -119,7 +122,8 @@ namespace valreza.Recognition.Tests
             Assert.Equal("Rechnung", valid.GetFinalResultByInternalNameOrFieldName("Doctype").Text);
             // The rule BR-CO-15 (gross = net + tax) is broken: its message lands in the logical validation text.
             Assert.True(string.IsNullOrEmpty(head.GetFirstOrDefaultRecognitionResultByInternalName("ElectronicDataInterchangeLogicalValidationResultText")?.Text));
-            var copy = Assert.Single(copies);
+            Assert.True(copies.Count == 1, string.Join("\n", Logged));
+            var copy = copies[0];
             Assert.Equal("Rechnung.xml_Ersatzdarstellung.pdf", copy.FileName);
             Assert.Equal("%PDF", Encoding.ASCII.GetString(copy.FileContent, 0, 4));
             Assert.Contains("BR-CO-15", wrongTotal.XmlDefaultMappingData.HeadData.GetFirstOrDefaultRecognitionResultByInternalName("ElectronicDataInterchangeLogicalValidationResultText").Text);

@@ -72,7 +72,7 @@ namespace valreza.Workflow.ArchiveLink.Tests
 
         public WorkflowArchiveConnectionTests()
         {
-            _host = new ServiceHost(_service, ServicePortHelper.CreateUri("WorkflowTransportService", "127.0.0.1", "18791", false));
+            _host = new ServiceHost(_service, ServicePortHelper.CreateUri("WorkflowTransportService", "127.0.0.1", "18792", false));
             _host.AddServiceEndpoint(typeof(IWorkflowTransportService), ServicePortHelper.CreateDefaultBinding(), "");
             _host.Open();
             Directory.CreateDirectory(_folder);
@@ -110,7 +110,7 @@ namespace valreza.Workflow.ArchiveLink.Tests
             scan.OcrXmlFiles[OcrType.Abbyy] = Encoding.UTF8.GetBytes("<abbyy/>");
             var id = StoreDocument(scan, File("mail.eml", "From:", FileType.Eml), File("../outside.pdf", "%PDF", FileType.Pdf));
 
-            var proxy = new SupervisorProxyImpl("127.0.0.1", "18791", false);
+            var proxy = new SupervisorProxyImpl("127.0.0.1", "18792", false);
             IArchiveConnection connection = new WorkflowArchiveConnection(proxy);
             var settings = new ArchiveSettings(_folder, id.ToString(), "Eingangsrechnungen", OcrType.Abbyy);
             connection.GetBatch(settings);
@@ -139,7 +139,7 @@ namespace valreza.Workflow.ArchiveLink.Tests
             var id = StoreDocument(scan);
 
             var settings = new ArchiveSettings(_folder, id.ToString(), "Eingangsrechnungen", OcrType.Abbyy) { GetImageFile = false };
-            new WorkflowArchiveConnection(new SupervisorProxyImpl("127.0.0.1", "18791", false)).GetBatch(settings);
+            new WorkflowArchiveConnection(new SupervisorProxyImpl("127.0.0.1", "18792", false)).GetBatch(settings);
 
             Assert.Equal(FileStatusInArchive.Ok, settings.FileStatusInArchive);
             Assert.Equal(new[] { "scan.ocrXml" }, settings.ShortFileNames);
@@ -149,7 +149,7 @@ namespace valreza.Workflow.ArchiveLink.Tests
         [Fact]
         public void AnUnknownDocumentIsAFailedRequestAndABatchIdThatIsNoGuidIsRefused()
         {
-            var connection = new WorkflowArchiveConnection(new SupervisorProxyImpl("127.0.0.1", "18791", false));
+            var connection = new WorkflowArchiveConnection(new SupervisorProxyImpl("127.0.0.1", "18792", false));
 
             var unknown = new ArchiveSettings(_folder, Guid.NewGuid().ToString(), "Eingangsrechnungen", OcrType.Abbyy);
             connection.GetBatch(unknown);

@@ -42,13 +42,13 @@ namespace valreza.Learning.Data.Repositories.Web.Tests
         public void WebRepositoriesReadAndWriteThroughTheWebConnection()
         {
             var service = new ProfileAndLogHost();
-            var host = new ServiceHost(service, ServicePortHelper.CreateUri("WebConnectionService", "127.0.0.1", "18781", false));
+            var host = new ServiceHost(service, ServicePortHelper.CreateUri("WebConnectionService", "127.0.0.1", "18784", false));
             host.AddServiceEndpoint(typeof(IProfileAndLogHost), ServicePortHelper.CreateDefaultBinding(), "");
             host.Open();
             var previous = WebConnection.Proxy;
             try
             {
-                WebConnection.Proxy = new WebConnectionProxyImpl(new LearningArgumentParser(new[] { "/Workflow=127.0.0.1", "/Port=18781" }));
+                WebConnection.Proxy = new WebConnectionProxyImpl(new LearningArgumentParser(new[] { "/Workflow=127.0.0.1", "/Port=18784" }));
 
                 IProfileRepository profiles = new ProfileRepositoryWeb(new UnitOfWorkForWeb());
                 Assert.Equal(new[] { "Standard", "Eingang" }, new List<Profile>(profiles.LoadActiveProfiles()).ConvertAll(p => p.Name));
