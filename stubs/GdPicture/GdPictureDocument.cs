@@ -112,14 +112,16 @@ namespace GdPicture14
                 var arguments = new[] { "--headless", "--no-sandbox", "--disable-gpu", "--no-pdf-header-footer", $"--user-data-dir=\"{folder}\"", $"--print-to-pdf=\"{pdfFile}\"" }
                     .Concat(HTMLDefaultBrowserStartupArguments ?? new string[0]).Concat(new[] { $"\"{htmlFile}\"" });
                 var start = new ProcessStartInfo(GdPictureDocumentUtilities.BrowserPath, string.Join(" ", arguments)) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-                using (var browser = Process.Start(start))
-                {
-                    browser.OutputDataReceived += (s, e) => { };
-                    browser.ErrorDataReceived += (s, e) => { };
-                    browser.BeginOutputReadLine();
-                    browser.BeginErrorReadLine();
-                    if (!browser.WaitForExit(120000)) { browser.Kill(); return GdPictureStatus.Aborted; }
-                }
+                // On a busy machine the browser at times exits without writing the PDF: it is run once more then.
+                for (var attempt = 0; attempt < 2 && !File.Exists(pdfFile); attempt++)
+                    using (var browser = Process.Start(start))
+                    {
+                        browser.OutputDataReceived += (s, e) => { };
+                        browser.ErrorDataReceived += (s, e) => { };
+                        browser.BeginOutputReadLine();
+                        browser.BeginErrorReadLine();
+                        if (!browser.WaitForExit(120000)) { browser.Kill(); return GdPictureStatus.Aborted; }
+                    }
                 if (!File.Exists(pdfFile)) return GdPictureStatus.GenericError;
                 var bytes = File.ReadAllBytes(pdfFile);
                 output.Write(bytes, 0, bytes.Length);
