@@ -8,6 +8,7 @@ using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common.Files;
 using valreza.CaptureThis.Common.Profiles;
+using valreza.ImportExport.RemoteObjectRepository;
 using valreza.AF.Data.Tests;
 using valreza.Data;
 using valreza.Learning.Core.IServices;
@@ -124,6 +125,35 @@ namespace valreza.Learning.Tests
             Assert.Equal("image", File.ReadAllText(cached));
             Assert.Equal(FileStatusInArchive.Ok, document.FileStatusInArchive);
             fileService.Verify(s => s.InsertOrUpdate(document));
+        }
+
+        /// <summary>
+        /// A master-data source that the data-source mapping file (DataSourceName.mapping in the program's working
+        /// folder) names is read from the CSV file of its mapped name, as the CSV sync reads it, and keeps its own name.
+        /// </summary>
+        [Fact]
+        public void CsvSourceIsReadFromTheFileThatTheMappingFileNamesForIt()
+        {
+            RegisterModules();
+            var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "DataSourceName.mapping"), "Context;InputValue;OutputValue\r\nDataSourceName;KOSTENSTELLEN;Kostenstellen_Werk2\r\n");
+            File.WriteAllText(Path.Combine(folder, "Kostenstellen_Werk2.csv"), "Kostenstelle;Beschriftung\r\n4711;Vertrieb\r\n");
+            var profile = new Profile();
+            profile.CustomSettings[ProfileCustomSettingConstants.MasterDataSync_FilePrefix] = folder + Path.DirectorySeparatorChar;
+            var workingFolder = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = folder;
+            try
+            {
+                var table = new RemoteCsvRepositoryFactory().CreateRemoteObjectRepository(profile).GetData("KOSTENSTELLEN", "", DateTime.MinValue, true);
+
+                Assert.Equal("KOSTENSTELLEN", table.TableName);
+                Assert.Equal("Vertrieb", table.Rows[0]["Beschriftung"]);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = workingFolder;
+            }
         }
 
         [Fact]

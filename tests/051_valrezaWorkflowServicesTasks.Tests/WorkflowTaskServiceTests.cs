@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Threading;
 using valreza.AF.Core.Services;
+using valreza.AF.Data.Tests;
 using valreza.AF.Data.UnitOfWork;
+using valreza.Data;
 using valreza.Learning.Core.IServices.Tasks;
 using valreza.Learning.Domain.Entities.Tasks;
 using Xunit;
@@ -75,6 +78,38 @@ namespace valreza.Workflow.Services.Tasks.Tests
             {
                 service.Running = false;
             }
+        }
+
+        /// <summary>
+        /// The task service that the service's kernel holds, with the modules that the program loads from its folder,
+        /// reads the stored tasks from the learning database (on the SQL Server Compact stand-in).
+        /// </summary>
+        [Fact]
+        public void TheKernelsTaskServiceReadsTheStoredTasksFromTheDatabase()
+        {
+            var database = new SqlCeDBConnection();
+            database.Setup("Data Source=" + Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".sdf"));
+            using (var connection = database.Create())
+            {
+                connection.Open();
+                using (var command = "CREATE TABLE Tasks (Id INTEGER PRIMARY KEY AUTOINCREMENT, Name NVARCHAR(100), Intervall NVARCHAR(50), MaxDelayInMinutes INT, LastChangeOn DATETIME)".GetCommand(connection))
+                    command.ExecuteNonQuery();
+                using (var command = "INSERT INTO Tasks (Name, Intervall, MaxDelayInMinutes) VALUES (@name, @intervall, @maxDelay)".GetCommand(connection))
+                {
+                    command.Parameters.Add(Database.GetDbParameter("name", "Bereinigung", connection.Connection));
+                    command.Parameters.Add(Database.GetDbParameter("intervall", "0 3 * * *", connection.Connection));
+                    command.Parameters.Add(Database.GetDbParameter("maxDelay", 90, connection.Connection));
+                    command.ExecuteNonQuery();
+                }
+            }
+            IoC_Kernel.Kernel.Reset();
+            IoC_Kernel.Kernel.Instance.Rebind<IDBConnectionFactory>().ToConstant(database);
+
+            var task = Assert.Single(IoC_Kernel.Kernel.Instance.Get<ITaskService>().GetAll());
+
+            Assert.Equal("Bereinigung", task.Name);
+            Assert.Equal("0 3 * * *", task.Intervall);
+            Assert.Equal(TimeSpan.FromMinutes(90), task.MaxDelay);
         }
     }
 }

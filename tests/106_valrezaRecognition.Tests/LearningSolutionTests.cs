@@ -29,6 +29,7 @@ using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Domain.ValueObjects.UIClasses;
 using valreza.Learning.VersionManagement;
 using valreza.Recognition.LearningSolution;
+using valreza.Recognition.LearningSolution.PrototypeMergingAndValidation;
 using valreza.Workflow.Core;
 using valreza.Workflow.Core.Document;
 using Xunit;
@@ -38,6 +39,19 @@ namespace valreza.Recognition.Tests
     public class LearningSolutionTests
     {
         private const string ClosedSqlServer = "Data Source=127.0.0.1,1;User ID=qs;Password=qs;Connect Timeout=2";
+
+        /// <summary>
+        /// The kernel as the programs set it up: the learning system's modules and the database connection (a closed port).
+        /// </summary>
+        private static void RegisterModules()
+        {
+            Kernel.SearchModules = false;
+            Kernel.Reset();
+            Kernel.Instance.Register(new RepositoryModule());
+            Kernel.Instance.Register(new ServiceModule());
+            Kernel.Instance.Register(new LearningModule());
+            Kernel.Instance.Get<IDBConnectionFactory>().Setup(ClosedSqlServer);
+        }
 
         /// <summary>
         /// A recognition station's manager, started as the stations start it: the learning system's modules, then the
@@ -61,6 +75,24 @@ namespace valreza.Recognition.Tests
                 exception = exception.InnerException;
             Assert.IsType<SqlException>(exception);
             Assert.Equal(ClosedSqlServer, Kernel.Instance.Get<IDBConnectionFactory>().Create().GetConnectionString());
+        }
+
+        /// <summary>
+        /// A recognition's validation, as the manager runs it on the final results, takes its configuration from the
+        /// factory that the learning system's modules bind (030's), which reads the tax rates and keys from the
+        /// database: here it ends there (a closed port).
+        /// </summary>
+        [Fact]
+        public void ValidationOfARecognitionTakesItsConfigurationFromTheModulesFactoryUpToTheDatabase()
+        {
+            RegisterModules();
+
+            var exception = Record.Exception(() => new DocumentValidator().Validate(new RecognitionDocument { ClientId = 1 }, new Profile { Id = 1, Name = "Default" }, true));
+
+            Assert.Contains("ValidationConfigContainerFactory.Create", exception.StackTrace);
+            while (exception != null && !(exception is SqlException))
+                exception = exception.InnerException;
+            Assert.IsType<SqlException>(exception);
         }
 
         /// <summary>
@@ -162,12 +194,7 @@ namespace valreza.Recognition.Tests
         [Fact]
         public void DirectRecognitionWithoutAValidLicenceEndsAtTheLicenceCheck()
         {
-            Kernel.SearchModules = false;
-            Kernel.Reset();
-            Kernel.Instance.Register(new RepositoryModule());
-            Kernel.Instance.Register(new ServiceModule());
-            Kernel.Instance.Register(new LearningModule());
-            Kernel.Instance.Get<IDBConnectionFactory>().Setup(ClosedSqlServer);
+            RegisterModules();
             Kernel.Instance.Rebind<valreza.Learning.Core.IServices.ILearningProcessor>().To<LearningProcessor>();
             // the document log and the stored document would also need the database
             H40ServiceFake<ILogService>.Bind();

@@ -112,6 +112,7 @@ namespace valreza.Learning
             // Data.Repositories resolves relative to the enclosing valreza.Learning namespace,
             // i.e. valreza.Learning.Data.Repositories.
             Bind<IAssemblyRepository>().To<Data.Repositories.AssemblyRepository>();
+            Bind<ITaskRepository>().To<Data.Repositories.Tasks.TaskRepository>();
 
             Bind<ICiRepository>().To<CiRepository>();
             Bind<IODBCSettingRepository>().To<ODBCSettingRepository>();

@@ -238,6 +238,7 @@ namespace valreza.Learning
 
             // Thread scope, one tax rate service per resolving thread.
             this.Bind<ITaxRateService>().To<TaxRateService>().InThreadScope();
+            this.Bind<Core.IServices.Validation.IValidationConfigContainerFactory>().To<ValidationConfigContainerFactory>();
 
             #endregion
 
@@ -934,6 +935,7 @@ namespace valreza.Learning
 
             #region DataTableColumnExtractor
             this.Bind<IDataTableColumnNameConverter>().To<DataTableColumnNameConverter>();
+            this.Bind<IDataSourceNameConverter>().To<DataSourceNameConverter>();
             #endregion
 
             #region TranslationService
