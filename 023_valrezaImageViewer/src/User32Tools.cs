@@ -21,6 +21,8 @@ namespace valreza.ImageViewer
         /// </summary>
         static public void ShowInactiveTopmost(Form frm)
         {
+            // Mono has no user32: there WinForms shows the form on top (and gives it the focus).
+            if (Type.GetType("Mono.Runtime") != null) { frm.TopMost = true; frm.Show(); return; }
             ShowWindow(frm.Handle, SW_SHOWNOACTIVATE);
             SetWindowPos(frm.Handle.ToInt32(), HWND_TOPMOST,
             frm.Left, frm.Top, frm.Width, frm.Height,

@@ -30,6 +30,7 @@ using valreza.LearningTool.SubForms;
 using valreza.LearningTool.UI;
 using valreza.LearningTool.UI.Admin.Controls;
 using valreza.LearningTool.UI.Admin.Controls.ProfileControls;
+using valreza.LearningTool.UI.Completion;
 using valreza.LearningTool.UI.LearningMonitorControls;
 using valreza.LearningTool.UI.ToolControls.OverviewControlsNew;
 using valreza.LearningTool.UI.Training;
@@ -157,7 +158,8 @@ namespace valreza.LearningTool
             // the one of the workflow and station that the app settings name, as for the tool's other completion workstations
             var workingObject = WorkingObject.Instance;
             if (_viewer == null || _viewer.IsDisposed) CreateViewer();
-            CompletionSession.Instance.Setup(Kernel.Instance.Get<ICompletionService>(), _viewer.ViewerControl.ValrezaViewerControl, null, workingObject.ChosenProfile, new LineItemCompletionService(), workingObject.Login.User);
+            CompletionSession.Instance.Setup(Kernel.Instance.Get<ICompletionService>(), _viewer.ViewerControl.ValrezaViewerControl, ZoomViewController.Instance.ShowZoomView(), workingObject.ChosenProfile, new LineItemCompletionService(), workingObject.Login.User);
+            CompletionSession.Instance.CustomInfoForm = new CustomInfoController().Show();
             container.WorkingObject = workingObject;
             container.InitializeWorkstationEngine(new WorkStationCompletionImpl(workingObject.Login.User.Name, workingObject.ChosenProfile.WorkflowID, WorkflowSession.Instance.WorkflowDocumentManager), null);
         }

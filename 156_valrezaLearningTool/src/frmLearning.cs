@@ -286,7 +286,7 @@ namespace valreza.LearningTool
                         }
                         break;
                     case LearningToolAction.DocumentMonitor:
-                        var keyController = IoC_Kernel.Kernel.Instance.Get<IShortCutController>();
+                        var keyController = IoC_Kernel.Kernel.Instance.Get<valreza.AF.Presentation.ShortCuts.IShortCutList>();
                         keyController.Handle(e, this);
                         break;
                 }

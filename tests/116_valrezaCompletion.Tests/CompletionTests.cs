@@ -204,6 +204,25 @@ namespace valreza.Completion.Tests
             }
         }
 
+        // Booking lines: a key that the split-value form does not use itself goes to the bound
+        // shortcut list, which handles it.
+        [Fact]
+        public void SplitValueFormHandsKeysItDoesNotUseToTheShortcutList()
+        {
+            CompletionSession.Instance.CompletionService = Fake<ICompletionService>.Bind((m, a) => null);
+            var shortCuts = new valreza.AF.Presentation.ShortCuts.ShortCutList();
+            Kernel.Instance.Rebind<valreza.AF.Presentation.ShortCuts.IShortCutList>().ToConstant(shortCuts);
+            var pressed = 0;
+            var key = new KeyEventArgs(Keys.F5);
+            using (var form = new valreza.Completion.Tax.Forms.SplittValueForm())
+            {
+                shortCuts.Add(new valreza.AF.Presentation.ShortCuts.ShortCut(Keys.F5, "Speichern", false, false, false, form, () => ++pressed > 0, "Erfassung", Guid.NewGuid(), true));
+                typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { key });
+            }
+            Assert.Equal(1, pressed);
+            Assert.True(key.Handled);
+        }
+
         // Script hooks: the completion screen creates the scripts of the profile's lists by their
         // type names when it takes the profile.
         [Fact]

@@ -45,6 +45,9 @@ using Timer = System.Windows.Forms.Timer;
 
 namespace valreza.LearningTool.Tests
 {
+    // A customer's custom info window, as a profile names it.
+    public class InfoWindow : valreza.CompletionV2.WinForm.Programmability.CustomInfoFormBase { }
+
     public class UiTests : IDisposable
     {
         private readonly List<Exception> _errors = new List<Exception>();
@@ -504,6 +507,53 @@ namespace valreza.LearningTool.Tests
                     }
                 }
             });
+        }
+
+        // In the document monitor every key of the main window goes to the shortcut list that the login binds.
+        [Fact]
+        public void AKeyInTheDocumentMonitorIsHandledByTheShortcutListBoundAtLogin()
+        {
+            valreza.Learning.WinForms.ShortCutListHelper.InitShortCutList();
+            var pressed = 0;
+            using (var main = new frmLearning())
+            {
+                Kernel.Instance.Get<IShortCutList>().Add(new ShortCut(Keys.F5, "Aktualisieren", false, false, false, main, () => ++pressed > 0, "Dokumentenmonitor", Guid.NewGuid(), true));
+                WorkingObject.Instance.LearningToolAction = valreza.CaptureThis.Common.Presentation.LearningToolAction.DocumentMonitor;
+                typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, new object[] { new KeyEventArgs(Keys.F5) });
+            }
+            Assert.Equal(1, pressed);
+            Assert.True(_errors.Count == 0, string.Join("\n", _errors));
+        }
+
+        // The completion area hands the session the magnifier and the custom info window that the profile names.
+        [Fact]
+        public void CompletionShownFromTheLearningToolHasTheZoomViewAndTheProfilesCustomInfoWindow()
+        {
+            Kernel.Instance.Rebind<IShortCutList>().ToConstant(new ShortCutList());
+            Kernel.Instance.Rebind<IAssemblyService>().ToConstant(new valreza.Learning.Core.Services.AssemblyService());
+            WorkingObject.Instance.ChosenProfile.CompletionCustomInfoControl = typeof(InfoWindow).AssemblyQualifiedName;
+            using (var form = new Form())
+            using (var main = new MainLearningControl { Dock = DockStyle.Fill })
+            {
+                form.Controls.Add(main);
+                form.Show();
+                try
+                {
+                    Ui.Find<Button>(main, "btnCompletion").PerformClick();
+                    Assert.IsType<valreza.ImageViewer.frmZoomView>(CompletionSession.Instance.ZoomViewCompletion);
+                    Assert.Same(WorkingObject.Instance.CustomInfoForm, Assert.IsType<InfoWindow>(CompletionSession.Instance.CustomInfoForm));
+                }
+                finally
+                {
+                    valreza.LearningTool.UI.Completion.ZoomViewController.Instance.CloseZoomView();
+                    WorkingObject.Instance.ZoomViewCompletion = null;
+                    WorkingObject.Instance.CustomInfoForm?.Close();
+                    WorkingObject.Instance.CustomInfoForm = null;
+                    main.Logout();
+                    main.DisposeBackgroundControls();
+                    CompletionSession.Instance.Clear();
+                }
+            }
         }
     }
 }

@@ -59,6 +59,8 @@ namespace valreza.CompletionV2.WinForm.Programmability
         /// <param name="frm">The form that will be activated</param> 
         public static void ShowInactiveTopmost(Form frm)
         {
+            // Mono has no user32: there WinForms shows the form on top (and gives it the focus).
+            if (Type.GetType("Mono.Runtime") != null) { frm.TopMost = true; frm.Show(); return; }
             ShowWindow(frm.Handle, SW_SHOWNOACTIVATE);
             SetWindowPos(frm.Handle.ToInt32(), HWND_TOPMOST,
             frm.Left, frm.Top, frm.Width, frm.Height,

@@ -161,7 +161,7 @@ namespace valreza.Completion.Tax.Forms
             {
                 // Keys the form doesn't handle are offered to the global shortcut controller
                 // first. Since KeyPreview is set, this runs before the focused control.
-                var shortCutController = Kernel.Instance.Get<IShortCutController>();
+                var shortCutController = Kernel.Instance.Get<valreza.AF.Presentation.ShortCuts.IShortCutList>();
                 if (shortCutController.Handle(e, this))
                 {
                     e.Handled = true;
