@@ -159,7 +159,7 @@ namespace valreza.LearningTool
             var workingObject = WorkingObject.Instance;
             if (_viewer == null || _viewer.IsDisposed) CreateViewer();
             CompletionSession.Instance.Setup(Kernel.Instance.Get<ICompletionService>(), _viewer.ViewerControl.ValrezaViewerControl, ZoomViewController.Instance.ShowZoomView(), workingObject.ChosenProfile, new LineItemCompletionService(), workingObject.Login.User);
-            CompletionSession.Instance.CustomInfoForm = new CustomInfoController().Show();
+            CompletionSession.Instance.CustomInfoForm = container.CustomInfoForm = new CustomInfoController().Show();
             container.WorkingObject = workingObject;
             container.InitializeWorkstationEngine(new WorkStationCompletionImpl(workingObject.Login.User.Name, workingObject.ChosenProfile.WorkflowID, WorkflowSession.Instance.WorkflowDocumentManager), null);
         }

@@ -433,6 +433,9 @@ namespace valreza.LearningTool
                         WorkingObject.Instance.ZoomViewCompletion = null;
                     }
 
+                    // Custom info schließen
+                    new CustomInfoController().Close();
+
                     // ShortCutListe Speichern
                     ShortCutListHelper.SaveShotCutList();
 

@@ -20,6 +20,7 @@ using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Learning.Domain.Entities.Login;
 using valreza.Learning.Domain.Entities.Profiles;
+using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Suppliers;
 using valreza.Learning.Domain.ValueObjects.CI;
 using valreza.Learning.Domain.ValueObjects.Files;
@@ -525,13 +526,28 @@ namespace valreza.LearningTool.Tests
             Assert.True(_errors.Count == 0, string.Join("\n", _errors));
         }
 
-        // The completion area hands the session the magnifier and the custom info window that the profile names.
+        // The completion area hands the session the magnifier and the custom info window that the profile names; the
+        // window reads the document that the area loads, and the logout closes it.
         [Fact]
         public void CompletionShownFromTheLearningToolHasTheZoomViewAndTheProfilesCustomInfoWindow()
         {
             Kernel.Instance.Rebind<IShortCutList>().ToConstant(new ShortCutList());
             Kernel.Instance.Rebind<IAssemblyService>().ToConstant(new valreza.Learning.Core.Services.AssemblyService());
             WorkingObject.Instance.ChosenProfile.CompletionCustomInfoControl = typeof(InfoWindow).AssemblyQualifiedName;
+            WorkingObject.Instance.ChosenProfile.DoctypeIds.Add(4);
+            var fields = new[] { new Field { Id = 11, Name = "Kostenstelle", InternalName = "CostCenter" }, new Field { Id = 12, Name = "Mandant", InternalName = "ClientNumber" }, new Field { Id = 13, Name = "Mandantenname", InternalName = "CompanyOrganizationvalreZa3", ValueType = FieldValueType.GetValueType(FieldValueType.Value.ValueList), ValueListIds = new List<int> { 1 } } };
+            Fake<IFieldService>.Bind((m, a) => m.StartsWith("GetField") ? fields.FirstOrDefault(f => a[0].Equals(f.Id) || a[0].Equals(f.InternalName)) : null);
+            Fake<valreza.Learning.Core.IServices.Completion.ICompletionService>.Bind((m, a) =>
+                m == "GetLookupTableNames" ? new Dictionary<int, string>() : m == "GetLookupTableNamesForList" ? new Dictionary<string, int>() : m == "GetLookupsTableIds" ? new List<int>() : null);
+            Fake<valreza.Learning.Core.IServices.Log.ILogService>.Bind((m, a) => null);
+            Fake<IValueListService>.Bind((m, a) => m == "CreateDatabaseSearchCache" ? Fake<valreza.Learning.Domain.ValueObjects.Addresses.IDatabaseSearchCache>.Bind((n, b) => null) : null);
+            Fake<IProfileService>.Bind((m, a) => m == "GetById" ? WorkingObject.Instance.ChosenProfile : null);
+            Fake<IClientService>.Bind((m, a) => m == "GetClientNumberField" ? fields[1] : m == "GetClients" ? new List<Client>() : null);
+            var document = new valreza.Workflow.Core.DocumentContainer();
+            document.Header.DocumentId = Guid.NewGuid();
+            document.Header.AssignedProfileId = 7;
+            document.DocumentFiles.Add(new valreza.Workflow.Core.Document.DocumentContainerFile("RE-1.pdf"));
+            document.GetOrCreateDocumentField("CostCenter", "Kostenstelle", 11).Set("4711", "4711");
             using (var form = new Form())
             using (var main = new MainLearningControl { Dock = DockStyle.Fill })
             {
@@ -541,7 +557,24 @@ namespace valreza.LearningTool.Tests
                 {
                     Ui.Find<Button>(main, "btnCompletion").PerformClick();
                     Assert.IsType<valreza.ImageViewer.frmZoomView>(CompletionSession.Instance.ZoomViewCompletion);
-                    Assert.Same(WorkingObject.Instance.CustomInfoForm, Assert.IsType<InfoWindow>(CompletionSession.Instance.CustomInfoForm));
+                    var info = Assert.IsType<InfoWindow>(CompletionSession.Instance.CustomInfoForm);
+                    Assert.Same(WorkingObject.Instance.CustomInfoForm, info);
+
+                    CompletionSession.Instance.OpenDocument(document.Header.DocumentId.ToString(), document);
+                    Assert.Equal("4711", info.GetFieldValue("CostCenter"));
+
+                    // the main window's logout; the window is not loaded, as its login needs SQL Server, so no learning form is set
+                    Fake<ILoginLogService>.Bind((m, a) => null);
+                    Fake<IMaintenanceService>.Bind((m, a) => null);
+                    Fake<valreza.Learning.Core.Services.IFingerprintLockService>.Bind((m, a) => null);
+                    Fake<ICleanupService>.Bind((m, a) => null);
+                    WorkingObject.Instance.LearningForm = null;
+                    using (var learning = new frmLearning())
+                    {
+                        Assert.NotEqual(IntPtr.Zero, learning.Handle);
+                        learning.LogOut();
+                    }
+                    Assert.True(info.IsDisposed);
                 }
                 finally
                 {
