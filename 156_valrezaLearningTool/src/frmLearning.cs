@@ -1,6 +1,7 @@
 using valreza.AF.Common;
 using valreza.AF.Common.Tools;
 using valreza.AF.Presentation.Forms;
+using valreza.AF.Presentation.ShortCuts;
 using valreza.Completion.DocumentMonitor.Support;
 using valreza.CompletionV2.Services;
 using valreza.CompletionV2.WinForm;
@@ -286,7 +287,7 @@ namespace valreza.LearningTool
                         }
                         break;
                     case LearningToolAction.DocumentMonitor:
-                        var keyController = IoC_Kernel.Kernel.Instance.Get<valreza.AF.Presentation.ShortCuts.IShortCutList>();
+                        var keyController = IoC_Kernel.Kernel.Instance.Get<IShortCutList>();
                         keyController.Handle(e, this);
                         break;
                 }

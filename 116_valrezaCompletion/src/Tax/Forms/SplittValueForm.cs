@@ -12,6 +12,7 @@ namespace valreza.Completion.Tax.Forms
     using valreza.AF.Common.Tools;
     using valreza.AF.Presentation;
     using valreza.AF.Presentation.Forms;
+    using valreza.AF.Presentation.ShortCuts;
 
     using valreza.CaptureThis.Common.Recognition;
 
@@ -159,9 +160,9 @@ namespace valreza.Completion.Tax.Forms
             // Eingabe unterdrücken, wenn es sich um einen Buchstabe handelt
             if (KeyNotUsedByForm(e.KeyCode))
             {
-                // Keys the form doesn't handle are offered to the global shortcut controller
+                // Keys the form doesn't handle are offered to the global shortcut list
                 // first. Since KeyPreview is set, this runs before the focused control.
-                var shortCutController = Kernel.Instance.Get<valreza.AF.Presentation.ShortCuts.IShortCutList>();
+                var shortCutController = Kernel.Instance.Get<IShortCutList>();
                 if (shortCutController.Handle(e, this))
                 {
                     e.Handled = true;
