@@ -1,5 +1,5 @@
 // Stand-in for the namespace CT_Nscale.WrapperClasses of the CT_Nscale wrapper assembly: 085 imports it
-// (LookupAutoTrainingNeedsUserReactionEventArgs.2.cs) but calls none of its members, so it holds no type of use.
+// (LookupAutoTrainingNeedsUserReactionEventHandler.cs) but calls none of its members, so it holds no type of use.
 namespace CT_Nscale.WrapperClasses
 {
     internal static class WrapperClasses

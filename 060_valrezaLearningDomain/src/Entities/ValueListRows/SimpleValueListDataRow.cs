@@ -1,38 +1,40 @@
 using System.Collections.Generic;
 
-namespace valreza.Learning.Domain.Entities.ValueListRows {
-  /// <summary>
-  /// A value-list row whose columns live in DynamicColums keyed by column name, so differing column
-  /// layouts share one type.
-  /// </summary>
-  public class SimpleValueListDataRow {
-    private readonly string _nameOfOrganizationvalreZa;
-
-    public int Id { get; set; }
-    public int? SupplierId { get; set; }
-    public int? ClientId { get; set; }
-    public int? GroupId { get; set; }
-    public bool IsGroup { get; set; }
-
-    public RowState RowState { get; set; } = RowState.Neutral;
-
-    public string NameOfOrganizationvalreZa => _nameOfOrganizationvalreZa;
-
-    public Dictionary<string, object> DynamicColums { get; set; } = new Dictionary<string, object>();
-
-    public SimpleValueListDataRow(string nameOfOrganizationvalreZa) {
-      _nameOfOrganizationvalreZa = nameOfOrganizationvalreZa;
-    }
-
+namespace valreza.Learning.Domain.Entities.ValuelistRows
+{
     /// <summary>
-    /// Returns null for an absent column; a stored value that is not a string throws
-    /// InvalidCastException from the cast.
+    /// Contains the Matadata of the valuelists
     /// </summary>
-    public string GetValueByName(string propertyName) {
-      if (DynamicColums.TryGetValue(propertyName, out object value)) {
-        return (string)value;
-      } else
-        return null;
+    public class SimpleValueListDataRow
+    {
+        public int Id { get; set; }
+        public int? SupplierId { get; set; }
+        public int? ClientId { get; set; }
+        public int? GroupId { get; set; }
+        public bool IsGroup { get; set; }
+        /// <summary>
+        /// A new row starts as Neutral until a caller sets another state.
+        /// </summary>
+        public RowState RowState { get; set; } = RowState.Neutral;
+        public Dictionary<string, object> DynamicColums { get; set; } = new Dictionary<string, object>();
+        private readonly string _nameOfOrganizationvalreZa;
+        public string NameOfOrganizationvalreZa { get => _nameOfOrganizationvalreZa; }
+
+        public SimpleValueListDataRow(string nameOfOrganizationvalreZa)
+        {
+            _nameOfOrganizationvalreZa = nameOfOrganizationvalreZa;
+        }
+
+        public string GetValueByName(string propertyName)
+        {
+            // Returns null when the column is missing or holds null. A stored value that is not a
+            // string throws InvalidCastException.
+            if (DynamicColums.TryGetValue(propertyName, out var oldValue))
+            {
+                return (string)oldValue;
+            }
+            return null;
+
+        }
     }
-  }
 }

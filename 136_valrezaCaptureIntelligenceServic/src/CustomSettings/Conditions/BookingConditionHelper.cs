@@ -1,110 +1,260 @@
-using valreza.AF.Common.IoC_Kernel;
-using valreza.AF.Common.Logging;
-using valreza.CaptureIntelligence.Services.CustomSettings.Conditions.BookingConditions;
-using valreza.CaptureThis.Common.CaptureIntelligence;
-using valreza.CaptureThis.Common.Recognition;
-using valreza.CaptureThis.Common.Recognition.LineItems;
-using valreza.Learning.Core.IServices;
-using valreza.Learning.Domain.Entities.Recognition;
-using valreza.Learning.Domain.Entities.Recognition.LineItems;
-using valreza.Workflow.Core;
-using Ninject;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
+using Ninject;
+
+using valreza.AF.Common;
+using valreza.AF.Common.Extensions;
+using valreza.AF.Common.Logging;
+using valreza.CaptureIntelligence.Services.CustomSettings;
+using valreza.CaptureThis.Common.CaptureIntelligence;
+using valreza.CaptureThis.Common.Doctypes;
+using valreza.CaptureThis.Common.Extensions;
+using valreza.Learning.Domain.Entities.CI;
+using valreza.Learning.Domain.Entities.Doctypes;
+using valreza.Learning.Domain.Entities.Profiles;
+using valreza.Workflow.Core;
+
 namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
 {
     /// <summary>
-    /// Obsolete condition that passes only when every row of the booking table built from totals
-    /// has a tax key; on success it selects that table for booking.
+    /// Helper for booking conditions that totals a line item column and compares it with the
+    /// document's gross amount.
     /// </summary>
-    [Obsolete("Use BookingTableToUse and TaxRateKeyExists")]
-    [CustomSettingConditionAttribute("Steuerschlüssel zu Endbeträgen vorhanden", "", CustomSettingControlType.None, "Allen erkannten Endbeträgen ist ein Steuerschlüssel zugeordnet")]
-    public class TaxRateKeyExistForAmounts : BookingConditionBase
+    public class BookingConditionHelper
     {
         /// <summary>
-        /// One logger per condition type, so caught exceptions are attributed to this class.
+        /// Sums the column over all rows and returns zero for a table with no usable values. Rows
+        /// whose debit/credit sign has the key "S" are subtracted, so rows 100 and 30 marked "S"
+        /// give 70.
         /// </summary>
-        private static readonly ILog _log = LogManager.GetLogger(typeof(TaxRateKeyExistForAmounts));
+        public decimal GetColumnSum(CaptureThis.Common.Recognition.LineItems.LineItemDataTable table, string columnName)
+        {
+            decimal result = 0;
+            var dsColumn = table.GetColumnByInternalNameOrName("DebitAndCreditSign");
+
+            var li = AF.Common.IoC_Kernel.Kernel.Instance.Get<Learning.Core.IServices.ILineItemTypeService>();
+            // Only rows typed as "Data" count. Rows with no type (id 0 or less) are still summed,
+            // and rows of any other type are skipped.
+            var validlineItems = li.GetLineItemTypes().Where(x => x.InternalName == "Data").Select(x => x.Id).ToList();
+
+            foreach (var row in table.Rows)
+            {
+                var cell = row[columnName];
+                if (cell == null)
+                    continue;
+
+                if (cell.InternalValue == null)
+                {
+                    // A cell that has text but no parsed value is parsed here and written back to
+                    // the cell, so later readers see the value.
+                    if (!string.IsNullOrWhiteSpace(cell.Text))
+                    {
+                        _log.WarnFormat("InternalValue for {0} not set!", cell.Text);
+                        cell.InternalValue = valreza.AF.Common.Parser.DecimalNullParser.Parse(cell.Text);
+                    }
+
+                    if (cell.InternalValue == null)
+                        continue;
+                }
+
+                // The internal value is parsed again, so a cell whose value is not a decimal is
+                // skipped and does not throw.
+                var value = valreza.AF.Common.Parser.DecimalNullParser.Parse(cell.InternalValue);
+                if (!value.HasValue)
+                {
+                    continue;
+                }
+
+                if (row.LineItemTypeId > 0 && !validlineItems.Contains(row.LineItemTypeId))
+                    continue;
+
+                bool negative = false;
+                // Without a sign column every value is added as positive.
+                if (dsColumn != null)
+                {
+                    var cellDsColumn = row.GetCellByColumn(dsColumn);
+                    var validityRow = cellDsColumn?.InternalValue as CaptureThis.Common.Recognition.IValueRow;
+                    if (validityRow != null && validityRow.Key == "S")
+                        negative = true;
+                }
+
+                if (negative)
+                {
+                    result -= value.Value;
+                }
+                else
+                {
+                    result += value.Value;
+                }
+            }
+
+            return result;
+        }
 
         /// <summary>
-        /// Checks run in order and stop at the first failure, which is logged as an error. Any
-        /// exception is logged and treated as a failed condition instead of being rethrown.
+        /// Returns true only when the summed "PostingGross" column matches the gross field within
+        /// the tolerance. Both out values are set even when the result is false, and they stay 0
+        /// when the gross field has no value.
         /// </summary>
-        public override bool CheckCondition(DocumentContainer container, Learning.Domain.Entities.CI.CustomSettingCondition settings, InternalCustomSettingsResult internalResult)
+        public bool TableAmountAndGrossEqual(CaptureThis.Common.Recognition.LineItems.LineItemDataTable table, out decimal grossByField,
+            out decimal calculatedGross, DocumentField grossResult, decimal tolerance, Doctype recognizedDoctype)
         {
-            try
+            grossByField = 0;
+            calculatedGross = 0;
+            if (grossResult?.InternalValue == null)
+                return false;
+
+            // This cast throws if the gross field holds anything other than a boxed decimal.
+            grossByField = (decimal) grossResult.InternalValue;
+
+            var fieldService = AF.Common.IoC_Kernel.Kernel.Instance.Get<Learning.Core.IServices.IFieldService>();
+            var postingGrossField =
+                fieldService.GetFieldByInternalName("PostingGross");
+            calculatedGross = GetColumnSum(table, postingGrossField.Name);
+
+            // Credit notes may carry negative amounts on either side, so both values are compared
+            // by magnitude. Gross -120 against a sum of 120 then passes.
+            if (recognizedDoctype != null && recognizedDoctype.StandardDoctype.IsCreditNote())
             {
-                MessagePrefix = "Steuerschlüssel zu Endbeträgen:";
-                // Only checks that the AccountingTable definition exists; the rows checked come
-                // from the document's own table.
-                var tables = Kernel.Instance.Get<ILineItemService>().GetTables();
-                var accountingTable = tables.FirstOrDefault(c => c.InternalName == "AccountingTable");
-                if (accountingTable == null)
-                {
-                    WriteLog(BookingConditions.Constants.Buchungstabelle_nicht_definiert, DocumentLogResults.Error);
-                    return false;
-                }
+                grossByField = Math.Abs(grossByField);
+                calculatedGross = Math.Abs(calculatedGross);
+            }
 
-                // Columns and cells are looked up by the field's Name, not by "TaxRateKey", so the
-                // configured name must match the table's column name.
-                var taxRateKeyField = Kernel.Instance.Get<IFieldService>().GetFieldByInternalName("TaxRateKey");
-
-                if (taxRateKeyField == null)
-                {
-                    WriteLog("Das Feld für Steuerschlüssel ist nicht definiert.", DocumentLogResults.Error);
-                    return false;
-                }
-
-                var accountingTableFromAmounts = container.BookingTableFromAmounts;
-                if (accountingTableFromAmounts == null)
-                {
-                    WriteLog(BookingConditions.Constants.Buchungstabelle_nicht_vorhanden, DocumentLogResults.Error);
-                    return false;
-                }
-                // An empty table fails instead of passing vacuously, so a document without booking
-                // rows is never accepted.
-                if (accountingTableFromAmounts.Rows.Count == 0)
-                {
-                    WriteLog(BookingConditions.Constants.Buchungstabelle_keine_Zeilen, DocumentLogResults.Error);
-                    return false;
-                }
-                var colTaxRateKey = accountingTableFromAmounts.Columns[taxRateKeyField.Name];
-                if (colTaxRateKey == null)
-                {
-                    WriteLog(string.Format(BookingConditions.Constants.Spalte_p0_nicht_vorhanden, taxRateKeyField.Name), DocumentLogResults.Error);
-                    return false;
-                }
-
-                foreach (var row in accountingTableFromAmounts.Rows)
-                {
-                    var cell = row[taxRateKeyField.Name];
-                    // A cell that exists but holds no internal value counts as missing.
-                    if (cell == null || cell.InternalValue == null)
-                    {
-                        // Row.Index is zero-based; +1 gives the row number shown to users, e.g.
-                        // index 0 is reported as row 1.
-                        WriteLog(string.Format(BookingConditions.Constants.Zeile_p0_Feld_p1_nicht_vorhanden, row.Index + 1, taxRateKeyField.Name), DocumentLogResults.Error);
-                        return false;
-                    }
-                }
-                WriteLog("Für jede Buchungszeile ist ein Steuerschlüssel vorhanden", DocumentLogResults.Success);
-                // Set only after all rows pass, so a failed check leaves the earlier table choice
-                // in place.
-                DocumentContainer.BookingTableToUse = BookingTableToUse.Amounts;
+            if (MathExtensions.IsSimilar(calculatedGross, grossByField, tolerance))
+            {
                 return true;
             }
-            catch (Exception ex)
+
+            // Amounts that match only by absolute value point to a wrong document type rather than
+            // a wrong total, so the condition still fails.
+            if (Math.Abs(grossByField).IsSimilar(Math.Abs(calculatedGross), tolerance))
             {
-                _log.Error(ex);
+                CaptureThis.Common.Tools.DebugCTTools.BreakIfDebuggerIsAttachedOnlyOnce(
+                    "Beträge sollten ok sein. Dokumenttyp falsch?");
+                return false;
             }
+
             return false;
         }
 
+        private static readonly ILog _log = LogManager.GetLogger(typeof(BookingConditionHelper));
+    }
+
+    [CustomSettingCondition("Kostenstellen 2 vorhanden", "",
+        CustomSettingControlType.Expander,
+        "Jedem zu buchenden Betrag ist eine Kostenstelle 2 zugeordnet")]
+    public class CostCentres2Exists : BookingConditionBase
+    {
+        /// <summary>
+        /// Fails unless every booked amount has a "CostCentre2" value, which the base class Check
+        /// decides.
+        /// </summary>
+        public override bool CheckCondition(DocumentContainer container, CustomSettingCondition settings,
+            InternalCustomSettingsResult internalResult)
+        {
+            this.MessagePrefix = "Kostenstellen 2 vorhanden";
+            bool result = false;
+            result = Check(container, "CostCentre2");
+            return result;
+        }
+
+        private static readonly ILog _log = LogManager.GetLogger(typeof(CostCentres2Exists));
+    }
+
+    [CustomSettingCondition("Dokument Alter erreicht", "",
+        CustomSettingControlType.Expander,
+        "Maximales Dokument Alter wurde erreicht")]
+    public class MaxDocumentAgeReached : Learning.Core.IServices.CaptureIntelligence.CustomSettingConditionBase
+    {
+        private static readonly ILog _log = LogManager.GetLogger(typeof(MaxDocumentAgeReached));
+
+        public MaxDocumentAgeReached()
+        {
+            this.MessagePrefix = "Dokument Alter erreicht";
+        }
+
+        /// <summary>
+        /// True once the document is older than the profile's maximum age in days. A setting of 0
+        /// or below turns the check off and always returns false.
+        /// </summary>
+        public override bool CheckCondition(DocumentContainer container, CustomSettingCondition settings,
+            InternalCustomSettingsResult internalResult)
+        {
+            try
+            {
+                var maxDocumentAgeInDays = Profile.GetCustomSettingValue(CaptureThis.Common.Profiles.ProfileCustomSettingConstants.DARKPROCESSING_MAX_DOCUMENT_AGE_IN_DAYS, 0.0M);
+                if (maxDocumentAgeInDays > 0)
+                {
+                    // The container's creation time is the default, and a "CreationTime" field
+                    // holding a DateTime takes precedence over it.
+                    var CreationTime = container.PropCreationTime;
+                    var field = container.GetFieldByInternalName("CreationTime");
+                    if (field != null && field.InternalValue != null)
+                    {
+                        var res = field.InternalValue;
+                        if (res is DateTime val)
+                        {
+                            CreationTime = val;
+                        }
+                    }
+
+                    // Dates before 2010 are treated as invalid, so a default DateTime never counts
+                    // as expired.
+                    if (CreationTime.Year < 2010)
+                    {
+                        WriteLog($"Creation Date {CreationTime} of Document is false", "Error");
+                        return false;
+                    }
+
+                    // Expired means creation time plus the limit lies before now. For example,
+                    // created on day 1 with a 30-day limit, the document expires after day 31 at
+                    // the same time of day.
+                    var date = CreationTime.AddDays((double) maxDocumentAgeInDays);
+                    var now = DateTime.Now;
+                    var result = date < now;
+
+                    if (result)
+                    {
+                        WriteLog("Maximales Alter {0} Tage für das Dokument erreicht ({1} < {2})",
+                            new[]
+                            {
+                                maxDocumentAgeInDays.ToString(), CreationTime.ToStringByDefaultFormat(),
+                                now.ToStringByDefaultFormat()
+                            }, "Info", "", "");
+                    }
+                    else
+                    {
+                        // Not yet reaching the age is logged as an error with an ERP resolve
+                        // action, because the document then waits for ERP handling.
+                        WriteLog("Maximales Alter {0} Tage für das Dokument nicht erreicht ({1} < {2})",
+                            new[]
+                            {
+                                maxDocumentAgeInDays.ToString(), CreationTime.ToStringByDefaultFormat(),
+                                now.ToStringByDefaultFormat()
+                            }, "Error", "ERP",
+                            Learning.Domain.Entities.Log.DocumentIssueConstants.ERP_ResolveAction);
+                    }
+
+                    return result;
+                }
+
+                return false;
+            }
+            catch (Exception x)
+            {
+                _log.Error(x);
+                WriteLog(x.ToString(), "Error");
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// The condition applies only to its own exact type, so subclasses do not match.
+        /// </summary>
         public override bool IsRelevantType(Type type)
         {
-            // Matches only this exact type, not derived types.
             if (type == this.GetType())
                 return true;
 
@@ -113,147 +263,66 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
 
         public override string GetText(string settings)
         {
-            // ElementAt(0) assumes the class has the CustomSettingConditionAttribute; without it
-            // this throws.
-            object[] attribs = this.GetType().GetCustomAttributes(typeof(CustomSettingConditionAttribute), true);
-            CustomSettingConditionAttribute attribute = (CustomSettingConditionAttribute)attribs.ElementAt(0);
-
-            return attribute.Text;
+            // Throws when the class carries no CustomSettingConditionAttribute.
+            var attributes = this.GetType().GetCustomAttributes(typeof(CustomSettingConditionAttribute), true);
+            var attr = (CustomSettingConditionAttribute) attributes.ElementAt(0);
+            return attr.Text;
         }
-        public override string GetTextForDataTable(Dictionary<int, string> fieldDisplayNames, Learning.Domain.Entities.CI.CustomSettingCondition condition)
+
+        public override string GetTextForDataTable(Dictionary<int, string> fieldDisplayNames,
+            CustomSettingCondition condition)
         {
-            object[] attribs = this.GetType().GetCustomAttributes(typeof(CustomSettingConditionAttribute), true);
-            CustomSettingConditionAttribute attribute = (CustomSettingConditionAttribute)attribs.ElementAt(0);
-
-            return attribute.Text;
+            var attributes = this.GetType().GetCustomAttributes(typeof(CustomSettingConditionAttribute), true);
+            var attr = (CustomSettingConditionAttribute) attributes.ElementAt(0);
+            return attr.Text;
         }
-
     }
 
-    /// <summary>
-    /// Obsolete condition for the booking table built from line items: every row needs a tax key,
-    /// the table must come from line-item recognition, and the line amounts must sum to the gross
-    /// amount.
-    /// </summary>
-    [Obsolete("Use BookingTableToUse and TaxRateKeyExists")]
-    [CustomSettingConditionAttribute("Einzelpositionen vollständig mit Steuerschlüsseln", "", CustomSettingControlType.None, "Alle Einzelpositionen sind vollständig durch Training erkannt und haben einen Steuerschlüssel zugeordnet")]
-    public class TaxRateKeyExistForLineItems : BookingConditionLineItemBase
+    [CustomSettingCondition("ERP-Positionen vollständig", "",
+        CustomSettingControlType.Expander,
+        "Geladene ERP-Tabelle ist vollständig (Prüfung durch eingestellte Referenz)")]
+    public class ERPLineItemsCompleteByReference : LineItemConditionBase
     {
-        /// <summary>
-        /// One logger per condition type, so caught exceptions are attributed to this class.
-        /// </summary>
-        private static readonly ILog _log = LogManager.GetLogger(typeof(TaxRateKeyExistForLineItems));
+        private static readonly ILog _log = LogManager.GetLogger(typeof(ERPLineItemsCompleteByReference));
+
+        public ERPLineItemsCompleteByReference()
+        {
+            this.MessagePrefix = Translation.TranslationKeys.ERP_Einzelpositionen_vollstaendig;
+        }
 
         /// <summary>
-        /// Same fail-fast order as the totals variant, plus a source check and a sum check.
-        /// Exceptions end as false.
+        /// The message prefix is restored when empty, because the constructor value may have been
+        /// cleared.
         /// </summary>
-        public override bool CheckCondition(DocumentContainer container, Learning.Domain.Entities.CI.CustomSettingCondition settings, InternalCustomSettingsResult internalResult)
+        public override bool CheckCondition(DocumentContainer container, CustomSettingCondition settings,
+            InternalCustomSettingsResult internalResult)
         {
+            if (string.IsNullOrWhiteSpace(this.MessagePrefix))
+                this.MessagePrefix = Translation.TranslationKeys.ERP_Einzelpositionen_vollstaendig;
+
             try
             {
-                MessagePrefix = "Steuerschlüssel zu Einzelpositionen:";
-                var tables = Kernel.Instance.Get<ILineItemService>().GetTables();
-                var invoiceLineItemTable = tables.FirstOrDefault(c => c.InternalName == "Invoice Line Items");
-                if (invoiceLineItemTable == null)
+                // Only tables named "CommoditiesManagementDelivered" are checked. A document
+                // without such a table is passed on as an empty list.
+                var tables = container.LineItemData.Values.Where(x => x.InternalName == "CommoditiesManagementDelivered").ToList();
+                var unmatchedItems = new List<string>();
+                var result = AreLineItemTablesCompleteByReference(container, internalResult, tables, false, unmatchedItems);
+                if (result)
                 {
-                    WriteLog(BookingConditions.Constants.Positionsdatentabelle_nicht_definiert, DocumentLogResults.Error);
-                    return false;
-                }
-                IFieldService fieldService = Kernel.Instance.Get<IFieldService>();
-                var taxRateKeyField = fieldService.GetFieldByInternalName("TaxRateKey");
-                if (taxRateKeyField == null)
-                {
-                    WriteLog(BookingConditions.Constants.Feld_fuer_Steuersatzschluessel_nicht_definiert, DocumentLogResults.Error);
-                    return false;
-                }
-                var btableFromLi = container.BookingTableFromLineItems;
-                if (btableFromLi == null)
-                {
-                    WriteLog(BookingConditions.Constants.Buchungstabelle_Positionsdaten_nicht_vorhanden, DocumentLogResults.Error);
-                    return false;
-                }
-                if (btableFromLi.Rows.Count == 0)
-                {
-                    WriteLog(BookingConditions.Constants.Buchungstabelle_aus_Positionsdaten_keine_Zeilen, DocumentLogResults.Error);
-                    return false;
-                }
-                // A table present in this slot but filled from another recognition source is
-                // rejected, so only trained line items are accepted.
-                if (btableFromLi.RecognitionSource != RecognitionSource.LineItems)
-                {
-                    WriteLog(BookingConditions.Constants.Buchungstabelle_aus_Positionsdaten_falsche_Quelle, DocumentLogResults.Error);
-                    return false;
-                }
-                var colTaxRateKey = btableFromLi.Columns[taxRateKeyField.Name];
-                if (colTaxRateKey == null)
-                {
-                    WriteLog(string.Format(BookingConditions.Constants.Spalte_p0_nicht_vorhanden, taxRateKeyField.Name), DocumentLogResults.Error);
-                    return false;
+                    // On success the delivered commodities table becomes the booking table, a
+                    // setting made on DocumentContainer and not on this container instance.
+                    DocumentContainer.BookingTableToUse = BookingTableToUse.CommoditiesManagement;
                 }
 
-                // Tax keys are checked before amounts, so a missing key is reported even when the
-                // sums also differ.
-                foreach (var row in btableFromLi.Rows)
-                {
-                    var cell = row[taxRateKeyField.Name];
-                    if (cell == null || cell.InternalValue == null)
-                    {
-                        WriteLog(string.Format(BookingConditions.Constants.Zeile_p0_Feld_p1_nicht_vorhanden, row.Index + 1, taxRateKeyField.Name), DocumentLogResults.Error);
-                        return false;
-                    }
-                }
-                Field grossField = fieldService.GetFieldByInternalName("Gross");
-                if (grossField == null)
-                {
-                    WriteLog(BookingConditions.Constants.Feld_fuer_Bruttobetrag_nicht_definiert, DocumentLogResults.Error);
-                    return false;
-                }
-                // Prüfe, ob die aufsummierten Beträge mit dem Bruttobetrag übereinstimmen
-                decimal tableAmountSum = 0;
-                decimal grossAmount = 0;
-                // Both out values go into the error message, e.g. "119.00" against "120.00", so
-                // they are read even when the comparison fails.
-                if (!TableAmountAndGrossEqual(grossField, btableFromLi, out tableAmountSum, out grossAmount))
-                {
-                    WriteLog(string.Format(BookingConditions.Constants.Betraege_aus_Tabellen_passen_nicht, tableAmountSum, grossAmount), DocumentLogResults.Error);
-                    return false;
-                }
-                WriteLog(BookingConditions.Constants.Umsatzsteuerschluessel_fuer_jede_Positionszeile, DocumentLogResults.Success);
-                // Set only after the keys and the sum check pass.
-                DocumentContainer.BookingTableToUse = BookingTableToUse.LineItems;
-                return true;
+                return result;
             }
-            catch (Exception ex)
+            catch (Exception x)
             {
-                _log.Error(ex);
+                _log.Error(x);
+                this.WriteLog(x.ToString(), "Error");
+                return false;
             }
-            return false;
-        }
-
-        public override bool IsRelevantType(Type type)
-        {
-            if (type == this.GetType())
-                return true;
-
-            return false;
-        }
-
-        public override string GetText(string settings)
-        {
-            object[] attribs = this.GetType().GetCustomAttributes(typeof(CustomSettingConditionAttribute), true);
-            CustomSettingConditionAttribute attribute = (CustomSettingConditionAttribute)attribs.ElementAt(0);
-
-            return attribute.Text;
-        }
-
-        public override string GetTextForDataTable(Dictionary<int, string> fieldDisplayNames, Learning.Domain.Entities.CI.CustomSettingCondition condition)
-        {
-            object[] attribs = this.GetType().GetCustomAttributes(typeof(CustomSettingConditionAttribute), true);
-            CustomSettingConditionAttribute attribute = (CustomSettingConditionAttribute)attribs.ElementAt(0);
-
-            return attribute.Text;
         }
     }
-
+    
 }

@@ -26,7 +26,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
 {
     /// <summary>
     /// State of the line-item grid and the members of its completion interfaces that the other
-    /// two parts of this class use: the grid shows one LineItemDataTable of the loaded document.
+    /// parts of this class use: the grid shows one LineItemDataTable of the loaded document.
     /// </summary>
     public partial class CompletionDataGridView
     {

@@ -31,7 +31,7 @@ using Ninject;
 namespace valreza.VersionUpdater
 {
     /// <summary>
-    /// The steps that Run (StandardBookingSettings.2.cs) calls, and the field creation forms that the
+    /// The steps that Run (StandardBookingSettings.Run.cs) calls, and the field creation forms that the
     /// version steps call.
     /// </summary>
     public partial class StandardBookingSettings : StandardSettingsBase
