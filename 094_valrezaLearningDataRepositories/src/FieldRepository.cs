@@ -564,7 +564,7 @@ namespace valreza.Learning.Data.Repositories
                     // A NULL ValueType maps to the enum member with value 0. A stored name that is
                     // not a member makes Enum.Parse throw, which the catch below only logs, so
                     // ValueType and every later property keep their defaults.
-                    Learning.Domain.ValueObjects.Recognition.FieldValueType.Value tmpVal = (tmpType != null ? (Learning.Domain.ValueObjects.Recognition.FieldValueType.Value)Enum.Parse(typeof(Learning.Domain.ValueObjects.Recognition.FieldValueType.Value), tmpType) : (Learning.Domain.ValueObjects.Recognition.FieldValueType.Value)(0));
+                    Learning.Domain.ValueObjects.Recognition.FieldValueType.Value tmpVal = (tmpType != null ? (Learning.Domain.ValueObjects.Recognition.FieldValueType.Value)Enum.Parse(typeof(Learning.Domain.ValueObjects.Recognition.FieldValueType.Value), tmpType) : Learning.Domain.ValueObjects.Recognition.FieldValueType.Value.SimpleField);
                     // First throws if GetValueTypes holds no entry for the parsed value. That
                     // exception is also swallowed by the catch below.
                     field.ValueType = types.First(v => v.ValueType == tmpVal);

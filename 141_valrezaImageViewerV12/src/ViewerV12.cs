@@ -915,8 +915,8 @@ namespace valreza.ImageViewer.V12
         }
 
         /// <summary>
-        /// Translates a GdPicture status to the application's ImageStatus. Each numeric pair ties a
-        /// library code to a member of ImageStatus by value, so renumbering either enum changes the
+        /// Translates a GdPicture status to the application's ImageStatus. Each numeric case ties a
+        /// library code to a member of ImageStatus by value, so renumbering the library enum changes the
         /// mapping without any error. Any status not listed throws.
         /// </summary>
         private ImageStatus StatusMapping(GdPictureStatus status)
@@ -928,83 +928,83 @@ namespace valreza.ImageViewer.V12
                 case GdPictureStatus.AccessDenied:
                     return ImageViewer.ExternalViewer.ImageStatus.AccessDenied;
                 case (GdPictureStatus)32:
-                    return (ImageViewer.ExternalViewer.ImageStatus)2;
+                    return ImageViewer.ExternalViewer.ImageStatus.BadTwainState;
                 case (GdPictureStatus)1100:
-                    return (ImageViewer.ExternalViewer.ImageStatus)3;
+                    return ImageViewer.ExternalViewer.ImageStatus.Barcode1DReaderPluginNotLoaded;
                 case (GdPictureStatus)1101:
-                    return (ImageViewer.ExternalViewer.ImageStatus)4;
+                    return ImageViewer.ExternalViewer.ImageStatus.Barcode1DReaderUnknownError;
                 case (GdPictureStatus)1019:
-                    return (ImageViewer.ExternalViewer.ImageStatus)5;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeBarcodeLengthMustBe12;
                 case (GdPictureStatus)1023:
-                    return (ImageViewer.ExternalViewer.ImageStatus)6;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeBarcodeLengthMustBe2;
                 case (GdPictureStatus)1024:
-                    return (ImageViewer.ExternalViewer.ImageStatus)7;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeBarcodeLengthMustBe5;
                 case (GdPictureStatus)1018:
-                    return (ImageViewer.ExternalViewer.ImageStatus)8;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeBarcodeLengthMustBe5or6or9or11;
                 case (GdPictureStatus)1020:
-                    return (ImageViewer.ExternalViewer.ImageStatus)9;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeBarcodeLengthMustBe8or12;
                 case (GdPictureStatus)1021:
-                    return (ImageViewer.ExternalViewer.ImageStatus)10;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeBarcodeMustBinaryChar;
                 case (GdPictureStatus)1006:
-                    return (ImageViewer.ExternalViewer.ImageStatus)11;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeCanNotDetermineStart;
                 case (GdPictureStatus)1009:
-                    return (ImageViewer.ExternalViewer.ImageStatus)12;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeCouldNotInsertStart;
                 case (GdPictureStatus)1200:
-                    return (ImageViewer.ExternalViewer.ImageStatus)13;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeDataMatrixReaderPluginNotLoaded;
                 case (GdPictureStatus)1201:
-                    return (ImageViewer.ExternalViewer.ImageStatus)14;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeDataMatrixReaderUnknownError;
                 case (GdPictureStatus)1022:
-                    return (ImageViewer.ExternalViewer.ImageStatus)15;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeIllegalUPCA;
                 case (GdPictureStatus)1011:
-                    return (ImageViewer.ExternalViewer.ImageStatus)16;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeInvalidData;
                 case (GdPictureStatus)1012:
-                    return (ImageViewer.ExternalViewer.ImageStatus)17;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeInvalidDestinationSize;
                 case (GdPictureStatus)1001:
-                    return (ImageViewer.ExternalViewer.ImageStatus)18;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeInvalidLength;
                 case (GdPictureStatus)1013:
-                    return (ImageViewer.ExternalViewer.ImageStatus)19;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeInvalidManufacturerCode;
                 case (GdPictureStatus)1002:
-                    return (ImageViewer.ExternalViewer.ImageStatus)20;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeInvalidStart;
                 case (GdPictureStatus)1003:
-                    return (ImageViewer.ExternalViewer.ImageStatus)21;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeInvalidStop;
                 case (GdPictureStatus)1026:
-                    return (ImageViewer.ExternalViewer.ImageStatus)22;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeLengthMustBe11or12;
                 case (GdPictureStatus)1025:
-                    return (ImageViewer.ExternalViewer.ImageStatus)23;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeLengthMustBe12or13;
                 case (GdPictureStatus)1004:
-                    return (ImageViewer.ExternalViewer.ImageStatus)24;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeLengthMustBe13or14;
                 case (GdPictureStatus)1014:
-                    return (ImageViewer.ExternalViewer.ImageStatus)25;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeLengthMustBe7or8;
                 case (GdPictureStatus)1015:
-                    return (ImageViewer.ExternalViewer.ImageStatus)26;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeLengthMustBeMultipleOf2;
                 case (GdPictureStatus)1017:
-                    return (ImageViewer.ExternalViewer.ImageStatus)27;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeMustStartWith49;
                 case (GdPictureStatus)1016:
-                    return (ImageViewer.ExternalViewer.ImageStatus)28;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeMustStartWith978orBadLength;
                 case (GdPictureStatus)1010:
-                    return (ImageViewer.ExternalViewer.ImageStatus)29;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeNoEncodingValueFound;
                 case (GdPictureStatus)1008:
-                    return (ImageViewer.ExternalViewer.ImageStatus)30;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeNoStartInCurrentCodeSet;
                 case (GdPictureStatus)1005:
-                    return (ImageViewer.ExternalViewer.ImageStatus)31;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeNotNumeric;
                 case (GdPictureStatus)1400:
-                    return (ImageViewer.ExternalViewer.ImageStatus)32;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodePDF417ReaderPluginNotLoaded;
                 case (GdPictureStatus)1300:
-                    return (ImageViewer.ExternalViewer.ImageStatus)33;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeQRCodeReaderPluginNotLoaded;
                 case (GdPictureStatus)1007:
-                    return (ImageViewer.ExternalViewer.ImageStatus)34;
+                    return ImageViewer.ExternalViewer.ImageStatus.BarcodeUnknownStartType;
                 case (GdPictureStatus)41:
-                    return (ImageViewer.ExternalViewer.ImageStatus)35;
+                    return ImageViewer.ExternalViewer.ImageStatus.CanNotCreateFile;
                 case (GdPictureStatus)901:
-                    return (ImageViewer.ExternalViewer.ImageStatus)36;
+                    return ImageViewer.ExternalViewer.ImageStatus.CertificateWrongFormat;
                 case (GdPictureStatus)900:
-                    return (ImageViewer.ExternalViewer.ImageStatus)37;
+                    return ImageViewer.ExternalViewer.ImageStatus.CertificateWrongPassword;
                 case (GdPictureStatus)902:
-                    return (ImageViewer.ExternalViewer.ImageStatus)38;
+                    return ImageViewer.ExternalViewer.ImageStatus.CertificateWrongPrivateKey;
                 case (GdPictureStatus)4000:
-                    return (ImageViewer.ExternalViewer.ImageStatus)39;
+                    return ImageViewer.ExternalViewer.ImageStatus.DocumentAnalyzerDllRequired;
                 case (GdPictureStatus)2000:
-                    return (ImageViewer.ExternalViewer.ImageStatus)40;
+                    return ImageViewer.ExternalViewer.ImageStatus.EncryptionSchemeNotSupported;
                 case GdPictureStatus.FileNotFound:
                     return ImageViewer.ExternalViewer.ImageStatus.FileNotFound;
                 case GdPictureStatus.FontFamilyNotFound:
@@ -1018,47 +1018,47 @@ namespace valreza.ImageViewer.V12
                 case GdPictureStatus.InsufficientBuffer:
                     return ImageViewer.ExternalViewer.ImageStatus.InsufficientBuffer;
                 case (GdPictureStatus)101:
-                    return (ImageViewer.ExternalViewer.ImageStatus)48;
+                    return ImageViewer.ExternalViewer.ImageStatus.InternetConnectError;
                 case (GdPictureStatus)300:
-                    return (ImageViewer.ExternalViewer.ImageStatus)49;
+                    return ImageViewer.ExternalViewer.ImageStatus.InternetFtpGetFileError;
                 case (GdPictureStatus)301:
-                    return (ImageViewer.ExternalViewer.ImageStatus)50;
+                    return ImageViewer.ExternalViewer.ImageStatus.InternetFtpWriteFileError;
                 case (GdPictureStatus)107:
-                    return (ImageViewer.ExternalViewer.ImageStatus)51;
+                    return ImageViewer.ExternalViewer.ImageStatus.InternetHTTPWriteFileError;
                 case (GdPictureStatus)105:
-                    return (ImageViewer.ExternalViewer.ImageStatus)52;
+                    return ImageViewer.ExternalViewer.ImageStatus.InternetHttpInvalidFileLength;
                 case (GdPictureStatus)102:
-                    return (ImageViewer.ExternalViewer.ImageStatus)53;
+                    return ImageViewer.ExternalViewer.ImageStatus.InternetHttpOpenRequestError;
                 case (GdPictureStatus)103:
-                    return (ImageViewer.ExternalViewer.ImageStatus)54;
+                    return ImageViewer.ExternalViewer.ImageStatus.InternetHttpQueryError;
                 case (GdPictureStatus)104:
-                    return (ImageViewer.ExternalViewer.ImageStatus)55;
+                    return ImageViewer.ExternalViewer.ImageStatus.InternetHttpSendRequestError;
                 case (GdPictureStatus)106:
-                    return (ImageViewer.ExternalViewer.ImageStatus)56;
+                    return ImageViewer.ExternalViewer.ImageStatus.InternetHttpTransferError;
                 case (GdPictureStatus)100:
-                    return (ImageViewer.ExternalViewer.ImageStatus)57;
+                    return ImageViewer.ExternalViewer.ImageStatus.InternetOpenError;
                 case (GdPictureStatus)50:
-                    return (ImageViewer.ExternalViewer.ImageStatus)58;
+                    return ImageViewer.ExternalViewer.ImageStatus.InvalidBarCode;
                 case (GdPictureStatus)9999:
-                    return (ImageViewer.ExternalViewer.ImageStatus)59;
+                    return ImageViewer.ExternalViewer.ImageStatus.InvalidLicense;
                 case (GdPictureStatus)63:
-                    return (ImageViewer.ExternalViewer.ImageStatus)60;
+                    return ImageViewer.ExternalViewer.ImageStatus.InvalidPDFHandle;
                 case GdPictureStatus.InvalidParameter:
                     return ImageViewer.ExternalViewer.ImageStatus.InvalidParameter;
                 case (GdPictureStatus)3000:
-                    return (ImageViewer.ExternalViewer.ImageStatus)62;
+                    return ImageViewer.ExternalViewer.ImageStatus.JBIG2PluginNotLoaded;
                 case GdPictureStatus.NotImplemented:
                     return ImageViewer.ExternalViewer.ImageStatus.NotImplemented;
                 case (GdPictureStatus)61:
-                    return (ImageViewer.ExternalViewer.ImageStatus)64;
+                    return ImageViewer.ExternalViewer.ImageStatus.NotIndexedPixelFormat;
                 case GdPictureStatus.NotTrueTypeFont:
                     return ImageViewer.ExternalViewer.ImageStatus.NotTrueTypeFont;
                 case (GdPictureStatus)801:
-                    return (ImageViewer.ExternalViewer.ImageStatus)66;
+                    return ImageViewer.ExternalViewer.ImageStatus.OCRDictionaryNotFound;
                 case (GdPictureStatus)800:
-                    return (ImageViewer.ExternalViewer.ImageStatus)67;
+                    return ImageViewer.ExternalViewer.ImageStatus.OCRTesseractDllRequired;
                 case (GdPictureStatus)802:
-                    return (ImageViewer.ExternalViewer.ImageStatus)68;
+                    return ImageViewer.ExternalViewer.ImageStatus.OCRUnhandledException;
                 case GdPictureStatus.OK:
                     return ImageViewer.ExternalViewer.ImageStatus.OK;
                 case GdPictureStatus.ObjectBusy:
@@ -1066,27 +1066,27 @@ namespace valreza.ImageViewer.V12
                 case GdPictureStatus.OutOfMemory:
                     return ImageViewer.ExternalViewer.ImageStatus.OutOfMemory;
                 case (GdPictureStatus)503:
-                    return (ImageViewer.ExternalViewer.ImageStatus)72;
+                    return ImageViewer.ExternalViewer.ImageStatus.PdfBadPassword;
                 case (GdPictureStatus)501:
-                    return (ImageViewer.ExternalViewer.ImageStatus)73;
+                    return ImageViewer.ExternalViewer.ImageStatus.PdfCanNotBeDecrypted;
                 case (GdPictureStatus)504:
-                    return (ImageViewer.ExternalViewer.ImageStatus)74;
+                    return ImageViewer.ExternalViewer.ImageStatus.PdfCanNotOpenFile;
                 case (GdPictureStatus)500:
-                    return (ImageViewer.ExternalViewer.ImageStatus)78;
+                    return ImageViewer.ExternalViewer.ImageStatus.PdfDocumentMustBeUnencrypted;
                 case (GdPictureStatus)507:
-                    return (ImageViewer.ExternalViewer.ImageStatus)79;
+                    return ImageViewer.ExternalViewer.ImageStatus.PdfErrorAddingImage;
                 case (GdPictureStatus)506:
-                    return (ImageViewer.ExternalViewer.ImageStatus)80;
+                    return ImageViewer.ExternalViewer.ImageStatus.PdfGenericError;
                 case (GdPictureStatus)512:
-                    return (ImageViewer.ExternalViewer.ImageStatus)81;
+                    return ImageViewer.ExternalViewer.ImageStatus.PdfInvalidContent;
                 case (GdPictureStatus)502:
-                    return (ImageViewer.ExternalViewer.ImageStatus)82;
+                    return ImageViewer.ExternalViewer.ImageStatus.PdfPasswordNeeded;
                 case (GdPictureStatus)505:
-                    return (ImageViewer.ExternalViewer.ImageStatus)83;
+                    return ImageViewer.ExternalViewer.ImageStatus.PdfRenderingPageError;
                 case (GdPictureStatus)511:
-                    return (ImageViewer.ExternalViewer.ImageStatus)84;
+                    return ImageViewer.ExternalViewer.ImageStatus.PdfUnsupportedInPdfA;
                 case (GdPictureStatus)24:
-                    return (ImageViewer.ExternalViewer.ImageStatus)85;
+                    return ImageViewer.ExternalViewer.ImageStatus.PrintingException;
                 case GdPictureStatus.ProfileNotFound:
                     return ImageViewer.ExternalViewer.ImageStatus.ProfileNotFound;
                 case GdPictureStatus.PropertyNotFound:
@@ -1094,31 +1094,31 @@ namespace valreza.ImageViewer.V12
                 case GdPictureStatus.PropertyNotSupported:
                     return ImageViewer.ExternalViewer.ImageStatus.PropertyNotSupported;
                 case (GdPictureStatus)23:
-                    return (ImageViewer.ExternalViewer.ImageStatus)89;
+                    return ImageViewer.ExternalViewer.ImageStatus.TemplateNotFound;
                 case (GdPictureStatus)30:
-                    return (ImageViewer.ExternalViewer.ImageStatus)90;
+                    return ImageViewer.ExternalViewer.ImageStatus.TwainError;
                 case (GdPictureStatus)36:
-                    return (ImageViewer.ExternalViewer.ImageStatus)91;
+                    return ImageViewer.ExternalViewer.ImageStatus.TwainInvalidTransferMode;
                 case (GdPictureStatus)33:
-                    return (ImageViewer.ExternalViewer.ImageStatus)92;
+                    return ImageViewer.ExternalViewer.ImageStatus.TwainTransferCanceled;
                 case (GdPictureStatus)34:
-                    return (ImageViewer.ExternalViewer.ImageStatus)93;
+                    return ImageViewer.ExternalViewer.ImageStatus.TwainTransferError;
                 case GdPictureStatus.UnknownImageFormat:
                     return ImageViewer.ExternalViewer.ImageStatus.UnknownImageFormat;
                 case GdPictureStatus.UnsupportedGdiplusVersion:
                     return ImageViewer.ExternalViewer.ImageStatus.UnsupportedGdiplusVersion;
                 case (GdPictureStatus)22:
-                    return (ImageViewer.ExternalViewer.ImageStatus)96;
+                    return ImageViewer.ExternalViewer.ImageStatus.UnsupportedImageFormat;
                 case (GdPictureStatus)62:
-                    return (ImageViewer.ExternalViewer.ImageStatus)97;
+                    return ImageViewer.ExternalViewer.ImageStatus.UnsupportedPixelFormat;
                 case GdPictureStatus.ValueOverflow:
                     return ImageViewer.ExternalViewer.ImageStatus.ValueOverflow;
                 case (GdPictureStatus)20000:
-                    return (ImageViewer.ExternalViewer.ImageStatus)99;
+                    return ImageViewer.ExternalViewer.ImageStatus.WIAGenericError;
                 case GdPictureStatus.Win32Error:
                     return ImageViewer.ExternalViewer.ImageStatus.Win32Error;
                 case (GdPictureStatus)31:
-                    return (ImageViewer.ExternalViewer.ImageStatus)101;
+                    return ImageViewer.ExternalViewer.ImageStatus.WrongGdTwainVersion;
                 case GdPictureStatus.WrongState:
                     return ImageViewer.ExternalViewer.ImageStatus.WrongState;
                 // A status code the library adds later ends up here and throws, instead of being

@@ -122,7 +122,7 @@ namespace valreza.ImportExport.DocumentContainerExport
                                 {
                                     // When the text cannot be parsed, -1 is stored. This keeps
                                     // such a value distinct from every value that parsed.
-                                    f.GroupingAction = (GroupingAction)(-1);
+                                    f.GroupingAction = GroupingAction.Unknown;
                                 }
                             }
                             else if (property.Name.LocalName.Equals("Id"))

@@ -173,7 +173,7 @@ namespace valreza.ImportExport.DocumentContainerExport
                                 // An unparseable GroupingAction is stored as -1 instead of a
                                 // defined enum member. Code that reads it later has to cope with
                                 // that out-of-range value.
-                                field.GroupingAction = (GroupingAction) (-1);
+                                field.GroupingAction = GroupingAction.Unknown;
                             }
 
                         }

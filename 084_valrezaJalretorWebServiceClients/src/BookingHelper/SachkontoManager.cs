@@ -47,7 +47,7 @@ namespace valreza.Jalretor.WebServiceClients.BookingHelper
                         var validity1 = CaptureThis.Common.Recognition.ValidityContainer.UnsafeByDatabase;
                         // The recognition source is passed as the raw value -1 rather than a named
                         // member.
-                        SetFieldValue(jalretorSachkontoField.Id, sachkontoValueRow, validity1, -1, -1, (valreza.CaptureThis.Common.Recognition.RecognitionSource)(-1));
+                        SetFieldValue(jalretorSachkontoField.Id, sachkontoValueRow, validity1, -1, -1, valreza.CaptureThis.Common.Recognition.RecognitionSource.Unknown);
 
                         WriteLog(string.Format("Sachkonto wurde gesetzt über Absendersachkonten. Das Sachkonto {0} ist fest mit dem Absender {1} verknüpft.", sachkontoKeyToSet, kreditorenNummer), "Info");
                         return sachkontoValueRow;

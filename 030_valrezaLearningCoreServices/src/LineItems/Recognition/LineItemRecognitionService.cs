@@ -63,7 +63,7 @@ namespace valreza.Learning.Core.Services.LineItems.Recognition
         /// Initialize always overwrites this from the table type, so this initial value only holds
         /// before the first Process.
         /// </summary>
-        protected RecognitionSource _recognitionSource = (RecognitionSource)2;
+        protected RecognitionSource _recognitionSource = RecognitionSource.FreeForm;
         protected RecognitionDocument _document;
         protected LineItemFieldBoundaryFilter _lineItemFieldBoundaryFilter;
         protected Profile _profile;
@@ -85,9 +85,9 @@ namespace valreza.Learning.Core.Services.LineItems.Recognition
             _document = null;
             // Cleanup puts the per-call state back, so fields from one document are not carried
             // into the next Process call.
-            _tableType = (FieldtableType)(-1);
+            _tableType = FieldtableType.Unknown;
             _ocrResults = null;
-            _mode = (ManagerMode)0;
+            _mode = ManagerMode.Unknown;
             _profile = null;
             _fingerprintIds = null;
             _lineItemTable = null;
