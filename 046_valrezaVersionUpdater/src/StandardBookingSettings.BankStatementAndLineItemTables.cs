@@ -49,7 +49,7 @@ namespace valreza.VersionUpdater
         }
         catch (Exception ex)
         {
-          _log.Error((object) ex);
+          _log.Error(ex);
         }
       }
     }
@@ -88,7 +88,7 @@ namespace valreza.VersionUpdater
     private void HandleException(Exception e, bool showInUpdaterUI = true)
     {
       DebugCTTools.BreakIfDebuggerIsAttachedOnlyOnce(e.ToString());
-      _log.Error((object) e);
+      _log.Error(e);
       if (!showInUpdaterUI)
         return;
       this._writeInfoToUi(e.ToString());
@@ -120,7 +120,7 @@ namespace valreza.VersionUpdater
       // A missing table or field only logs a warning and leaves everything unchanged.
       if (tableByInternalName == null)
       {
-        StandardBookingSettings._log.Warn((object) ("Cannot set default TablesStatisticConfigurations for " + lineItemTableName + ". No such table."));
+        StandardBookingSettings._log.Warn("Cannot set default TablesStatisticConfigurations for " + lineItemTableName + ". No such table.");
       }
       else
       {
@@ -128,7 +128,7 @@ namespace valreza.VersionUpdater
         Field fieldByInternalName2 = fieldService.GetFieldByInternalName(internalNameReferenceSumColumn);
         if (fieldByInternalName1 == null || fieldByInternalName2 == null)
         {
-          StandardBookingSettings._log.Warn((object) ("Cannot set default TablesStatisticConfigurations for " + tableByInternalName.TableName + ". ReferenceSumField or ReferenceSumColumn not found"));
+          StandardBookingSettings._log.Warn("Cannot set default TablesStatisticConfigurations for " + tableByInternalName.TableName + ". ReferenceSumField or ReferenceSumColumn not found");
         }
         else
         {
@@ -136,7 +136,7 @@ namespace valreza.VersionUpdater
           // Only logs; the steps below still run so that doctype and line item type links are kept
           // in place for an existing configuration.
           if (configuration != null && configuration.ReferenceSumFieldId > 0 && configuration.ReferenceSumColumnId > 0)
-            StandardBookingSettings._log.Debug((object) ("There is no reason to add new TablesStatisticConfigurations for " + lineItemTableName + ". It already exists."));
+            StandardBookingSettings._log.Debug("There is no reason to add new TablesStatisticConfigurations for " + lineItemTableName + ". It already exists.");
           // flag1 means the configuration must be saved, flag2 that the sum field must be added to
           // the doctype, flag3 that the sum column must be added to the line item type.
           bool flag1 = false;
@@ -144,7 +144,7 @@ namespace valreza.VersionUpdater
           bool flag3 = false;
           if (configuration == null)
           {
-            StandardBookingSettings._log.Info((object) ("Create default TablesStatisticConfigurations for " + lineItemTableName + ". With ReferenceSumField '" + internalNameReferenceSumField + "' and ReferenceSumColumn '" + internalNameReferenceSumColumn + "'"));
+            StandardBookingSettings._log.Info("Create default TablesStatisticConfigurations for " + lineItemTableName + ". With ReferenceSumField '" + internalNameReferenceSumField + "' and ReferenceSumColumn '" + internalNameReferenceSumColumn + "'");
             configuration = new TablesStatisticConfiguration(-1)
             {
               TableId = tableByInternalName.Id,
@@ -163,7 +163,7 @@ namespace valreza.VersionUpdater
           // never overwritten.
           if (configuration.ReferenceSumFieldId <= 0)
           {
-            StandardBookingSettings._log.Info((object) ("Set ReferenceSumField for " + lineItemTableName + " to '" + internalNameReferenceSumField + "'"));
+            StandardBookingSettings._log.Info("Set ReferenceSumField for " + lineItemTableName + " to '" + internalNameReferenceSumField + "'");
             configuration.ReferenceSumFieldId = fieldByInternalName1.Id;
             flag1 = true;
             flag2 = true;
@@ -174,7 +174,7 @@ namespace valreza.VersionUpdater
             flag3 = true;
           if (configuration.ReferenceSumColumnId <= 0)
           {
-            StandardBookingSettings._log.Info((object) ("Set ReferenceSumColumn for " + lineItemTableName + " to '" + internalNameReferenceSumColumn + "'"));
+            StandardBookingSettings._log.Info("Set ReferenceSumColumn for " + lineItemTableName + " to '" + internalNameReferenceSumColumn + "'");
             configuration.ReferenceSumColumnId = fieldByInternalName2.Id;
             flag1 = true;
             flag3 = true;
@@ -183,10 +183,10 @@ namespace valreza.VersionUpdater
             tablesStatisticConfigurationService.InsertOrUpdate(configuration);
           if (flag2)
           {
-            StandardBookingSettings._log.Info((object) ("Set ReferenceSumField '" + internalNameReferenceSumField + "' to doctype '" + doctypeName + "'"));
+            StandardBookingSettings._log.Info("Set ReferenceSumField '" + internalNameReferenceSumField + "' to doctype '" + doctypeName + "'");
             Doctype doctypeByName = doctypeService.GetDoctypeByName(doctypeName);
             if (doctypeByName == null)
-              StandardBookingSettings._log.Warn((object) ("Doctype '" + doctypeName + "' not found"));
+              StandardBookingSettings._log.Warn("Doctype '" + doctypeName + "' not found");
             else
               doctypeService.AddFieldToDoctype(fieldByInternalName1.Id, doctypeByName.Id, 0);
           }
@@ -194,21 +194,21 @@ namespace valreza.VersionUpdater
           // tableLineType; without a Types collection or a match only a warning is logged.
           if (!flag3)
             return;
-          StandardBookingSettings._log.Info((object) string.Format("Add ReferenceSumColumn '{0}' to table '{1}' on lineItemType '{2}'.", (object) internalNameReferenceSumColumn, (object) lineItemTableName, (object) tableLineType));
+          StandardBookingSettings._log.Info(string.Format("Add ReferenceSumColumn '{0}' to table '{1}' on lineItemType '{2}'.", internalNameReferenceSumColumn, lineItemTableName, tableLineType));
           if (tableByInternalName.Types == null)
           {
-            StandardBookingSettings._log.Warn((object) ("LineItemTable '" + lineItemTableName + "' has no Types collection."));
+            StandardBookingSettings._log.Warn("LineItemTable '" + lineItemTableName + "' has no Types collection.");
           }
           else
           {
-            LineItemType lineItemType = tableByInternalName.Types.Find((Predicate<LineItemType>) (x => x.TableLineType == tableLineType));
+            LineItemType lineItemType = tableByInternalName.Types.Find(x => x.TableLineType == tableLineType);
             if (lineItemType != null)
             {
               lineItemType.AddColumn(fieldByInternalName2);
               lineItemService.InsertOrUpdate(lineItemType);
             }
             else
-              StandardBookingSettings._log.Warn((object) string.Format("LineItemType '{0}' not found on table '{1}'.", (object) tableLineType, (object) lineItemTableName));
+              StandardBookingSettings._log.Warn(string.Format("LineItemType '{0}' not found on table '{1}'.", tableLineType, lineItemTableName));
           }
         }
       }
@@ -252,8 +252,7 @@ namespace valreza.VersionUpdater
             }
             else
             {
-              int doctypeId = learningToolDoctype.DoctypeId;
-              nullable = new int?(doctypeId);
+              nullable = new int?(learningToolDoctype.DoctypeId);
             }
             // Fallback order: learning tool doctype, then the stored document's doctype; 0 or less
             // means none was found.
@@ -277,21 +276,20 @@ namespace valreza.VersionUpdater
           Doctype doctype = doctypeService.GetDoctype(num);
           // Virtual tables are never targets; a rule is moved only when its doctype has exactly
           // one active non-virtual table.
-          List<LineItemTable> list = tables.Where<LineItemTable>((Func<LineItemTable, bool>) (x => doctype.ActiveTableIds.Contains(x.Id) && !x.IsVirtual)).ToList<LineItemTable>();
+          List<LineItemTable> list = tables.Where<LineItemTable>(x => doctype.ActiveTableIds.Contains(x.Id) && !x.IsVirtual).ToList<LineItemTable>();
           if (list.Count == 1)
           {
             LineItemTable on = list.Single<LineItemTable>();
             if (trainedLineItem.TableId != on.Id)
             {
               LineItemTable lineItemTable = lineItemService.GetTable(trainedLineItem.TableId);
-              string text = string.Format("Verschiebe Positionsregel #{0} von '{1}' nach '{2}'", (object) trainedLineItem.Id, (object) lineItemTable.DisplayName, (object) on.DisplayName);
-              StandardBookingSettings.dx(text, ref writeLog);
+              StandardBookingSettings.dx(string.Format("Verschiebe Positionsregel #{0} von '{1}' nach '{2}'", trainedLineItem.Id, lineItemTable.DisplayName, on.DisplayName), ref writeLog);
               trainedLineItem.TableId = on.Id;
-              LineItemType currentLineItemType = ((ILineItemTypeService) lineItemService).GetLineItemType(trainedLineItem.LineItemTypeId);
+              LineItemType currentLineItemType = lineItemService.GetLineItemType(trainedLineItem.LineItemTypeId);
               // The rule keeps its line item type by InternalName in the target table.
               // FirstOrDefault gives null when the target has no type of that name, and the catch
               // below then logs the failure for this rule alone.
-              LineItemType lineItemType = on.Types.FirstOrDefault<LineItemType>((Func<LineItemType, bool>) (x => x.InternalName == currentLineItemType.InternalName));
+              LineItemType lineItemType = on.Types.FirstOrDefault<LineItemType>(x => x.InternalName == currentLineItemType.InternalName);
               trainedLineItem.LineItemTypeId = lineItemType.Id;
               lineItemService.Update(trainedLineItem);
               bool flag = false;
@@ -302,43 +300,41 @@ namespace valreza.VersionUpdater
                 // Cells with FieldId 0 or less have no field and are skipped.
                 if (allCell.FieldId > 0)
                 {
-                  if (!lineItemType.Fields.Values.Any<Field>((Func<Field, bool>) (x => x.Id == allCell.FieldId)))
+                  if (!lineItemType.Fields.Values.Any<Field>(x => x.Id == allCell.FieldId))
                   {
                     Field field = fieldService.GetField(allCell.FieldId);
                     lineItemType.AddField(field);
-                    StandardBookingSettings.dx(string.Format("Add '{0}' to '{1}' of '{2}'", (object) field, (object) lineItemType.DisplayName, (object) on.DisplayName), ref writeLog);
+                    StandardBookingSettings.dx(string.Format("Add '{0}' to '{1}' of '{2}'", field, lineItemType.DisplayName, on.DisplayName), ref writeLog);
                     flag = true;
                   }
                 }
               }
               if (flag)
-                ((ILineItemTypeService) lineItemService).Update(lineItemType);
+                lineItemService.Update(lineItemType);
             }
           }
           else if (list.Count == 0)
           {
-            StandardBookingSettings.dx(string.Format("Keine Tabelle für Dokumenttyp {0} hinterlegt", (object) doctype), ref writeLog);
+            StandardBookingSettings.dx(string.Format("Keine Tabelle für Dokumenttyp {0} hinterlegt", doctype), ref writeLog);
             anyError = true;
           }
           else if (list.Count > 1)
           {
             LineItemTable table = lineItemService.GetTable(trainedLineItem.TableId);
-            if (list.Any<LineItemTable>((Func<LineItemTable, bool>) (x => x.Id == table.Id)))
+            if (list.Any<LineItemTable>(x => x.Id == table.Id))
             {
-              string text = string.Format("WARN: Mehr als eine Tabelle für den Dokumenttyp {0} vorhanden. {1} ist noch mit dem Dokumenttyp verknüpft.", (object) doctype, (object) table.DisplayName) + "Mögliche Tabellen sind: " + string.Join(",", list.Select<LineItemTable, string>((Func<LineItemTable, string>) (x => x.DisplayName)));
-              StandardBookingSettings.dx(text, ref writeLog);
+              StandardBookingSettings.dx(string.Format("WARN: Mehr als eine Tabelle für den Dokumenttyp {0} vorhanden. {1} ist noch mit dem Dokumenttyp verknüpft.", doctype, table.DisplayName) + "Mögliche Tabellen sind: " + string.Join(",", list.Select<LineItemTable, string>(x => x.DisplayName)), ref writeLog);
             }
             else
             {
-              string text = string.Format("ERR: Mehr als eine Tabelle für den Dokumenttyp {0} vorhanden. {1} ist nicht mehr mit dem Dokumenttyp verknüpft.", (object) doctype, (object) table.DisplayName) + "Mögliche Tabellen sind: " + string.Join(",", list.Select<LineItemTable, string>((Func<LineItemTable, string>) (x => x.DisplayName)));
-              StandardBookingSettings.dx(text, ref writeLog);
+              StandardBookingSettings.dx(string.Format("ERR: Mehr als eine Tabelle für den Dokumenttyp {0} vorhanden. {1} ist nicht mehr mit dem Dokumenttyp verknüpft.", doctype, table.DisplayName) + "Mögliche Tabellen sind: " + string.Join(",", list.Select<LineItemTable, string>(x => x.DisplayName)), ref writeLog);
             }
             anyError = true;
           }
         }
         catch (Exception ex)
         {
-          StandardBookingSettings._log.Error((object) ex);
+          StandardBookingSettings._log.Error(ex);
           StandardBookingSettings.dx(ex.ToString(), ref writeLog);
         }
       }

@@ -16,7 +16,7 @@ namespace valreza.Workflow.TransportLayer
   public sealed class WorkflowTransportServiceImpl : IWorkflowTransportService
   {
     private static readonly ILog _log = LogManager.GetLogger(typeof (WorkflowTransportServiceImpl));
-    private static readonly IWorkflowSupervisor _workflowSupervisor = (IWorkflowSupervisor) new WorkflowSupervisorImpl();
+    private static readonly IWorkflowSupervisor _workflowSupervisor = new WorkflowSupervisorImpl();
 
     public static IWorkflowSupervisor WorkflowSupervisor
     {
@@ -33,7 +33,7 @@ namespace valreza.Workflow.TransportLayer
 
     public bool Initialize()
     {
-      WorkflowTransportServiceImpl._log.Debug((object) "Initialize");
+      WorkflowTransportServiceImpl._log.Debug("Initialize");
       return WorkflowTransportServiceImpl._workflowSupervisor.Initialize();
     }
 
@@ -56,13 +56,13 @@ namespace valreza.Workflow.TransportLayer
         WorkstationConfigData identity = (WorkstationConfigData) PayloadHelper.CompressedBytesToObject(identityDescIn, engine, false);
         Dictionary<string, Dictionary<string, string>> settings = (Dictionary<string, Dictionary<string, string>>) PayloadHelper.CompressedBytesToObject(settingsInOut, engine, false);
         remoteCallResult = WorkflowTransportServiceImpl._workflowSupervisor.LoadConfigSettings(ref settings, identity);
-        settingsInOut = PayloadHelper.ObjectToCompressedBytes((object) settings, engine);
+        settingsInOut = PayloadHelper.ObjectToCompressedBytes(settings, engine);
         remoteCallResult.CompressionEngine = engine;
       }
       catch (Exception ex)
       {
-        WorkflowTransportServiceImpl._log.Error((object) nameof (LoadConfigSettings), ex);
-        settingsInOut = (byte[]) null;
+        WorkflowTransportServiceImpl._log.Error(nameof (LoadConfigSettings), ex);
+        settingsInOut = null;
         return new RemoteCallResult(CallReturnValue.Error, "An error in method LoadConfigSettings is occurred: " + ex.Message, "");
       }
       return remoteCallResult;
@@ -72,8 +72,8 @@ namespace valreza.Workflow.TransportLayer
     {
       if (containerInOut == null || containerInOut.Length == 0)
         return new RemoteCallResult(CallReturnValue.Error, "Data container is empty.", "");
-      DocumentContainer doc = (DocumentContainer) null;
-      WorkstationConfigData idesc = (WorkstationConfigData) null;
+      DocumentContainer doc = null;
+      WorkstationConfigData idesc = null;
       try
       {
         CompressionEngine engine = remoteCallRequest.CompressionEngine;
@@ -83,19 +83,18 @@ namespace valreza.Workflow.TransportLayer
       }
       catch (Exception ex)
       {
-        WorkflowTransportServiceImpl._log.Error((object) ex);
+        WorkflowTransportServiceImpl._log.Error(ex);
         return new RemoteCallResult(CallReturnValue.Error, "Data container could not be deserialized: " + ex.Message, "");
       }
-      RemoteCallResult remoteCallResult = this.CarryOutAnActionAndGetResult(ref containerInOut, remoteCallRequest, idesc, doc);
-      return remoteCallResult;
+      return this.CarryOutAnActionAndGetResult(ref containerInOut, remoteCallRequest, idesc, doc);
     }
 
     public RemoteCallResult MoveDocumentToStation(RemoteCallRequest remoteCallRequest, byte[] containerIn, byte[] identityDescIn, StationType2 targetStation)
     {
       if (containerIn == null || containerIn.Length == 0)
         return new RemoteCallResult(CallReturnValue.Error, "Data container is empty.", "");
-      DocumentContainer doc = (DocumentContainer) null;
-      WorkstationConfigData idesc = (WorkstationConfigData) null;
+      DocumentContainer doc = null;
+      WorkstationConfigData idesc = null;
       try
       {
         CompressionEngine engine = remoteCallRequest.CompressionEngine;
@@ -105,7 +104,7 @@ namespace valreza.Workflow.TransportLayer
       }
       catch (Exception ex)
       {
-        WorkflowTransportServiceImpl._log.Error((object) ex);
+        WorkflowTransportServiceImpl._log.Error(ex);
         return new RemoteCallResult(CallReturnValue.Error, "Data container could not be deserialized: " + ex.Message, "");
       }
       return WorkflowTransportServiceImpl._workflowSupervisor.MoveDocumentToStation(doc, idesc, targetStation);
@@ -126,7 +125,7 @@ namespace valreza.Workflow.TransportLayer
         {
           anActionAndGetResult.CompressionEngine = outputEngine;
           DocumentContainerTransferHelper.PrepareDocumentContainer(doc);
-          containerInOut = PayloadHelper.ObjectToCompressedBytes((object) doc, anActionAndGetResult.CompressionEngine);
+          containerInOut = PayloadHelper.ObjectToCompressedBytes(doc, anActionAndGetResult.CompressionEngine);
         }
         else
           anActionAndGetResult.CompressionEngine = remoteCallRequest.CompressionEngine;
@@ -139,7 +138,7 @@ namespace valreza.Workflow.TransportLayer
         {
           anActionAndGetResult.CompressionEngine = outputEngine;
           DocumentContainerTransferHelper.PrepareDocumentContainer(doc);
-          containerInOut = PayloadHelper.ObjectToCompressedBytes((object) doc, anActionAndGetResult.CompressionEngine);
+          containerInOut = PayloadHelper.ObjectToCompressedBytes(doc, anActionAndGetResult.CompressionEngine);
         }
         else
           anActionAndGetResult.CompressionEngine = remoteCallRequest.CompressionEngine;
@@ -152,7 +151,7 @@ namespace valreza.Workflow.TransportLayer
         {
           remoteCallResult.CompressionEngine = outputEngine;
           DocumentContainerTransferHelper.PrepareDocumentContainer(doc);
-          containerInOut = PayloadHelper.ObjectToCompressedBytes((object) doc, remoteCallResult.CompressionEngine);
+          containerInOut = PayloadHelper.ObjectToCompressedBytes(doc, remoteCallResult.CompressionEngine);
         }
         else
           remoteCallResult.CompressionEngine = remoteCallRequest.CompressionEngine;
@@ -183,7 +182,7 @@ namespace valreza.Workflow.TransportLayer
       {
         CompressionEngine engine = remoteCallRequest.CompressionEngine;
         DocumentContainer doc = (DocumentContainer) PayloadHelper.CompressedBytesToObject(containerIn, engine, false);
-        WorkstationConfigData idesc = (WorkstationConfigData) null;
+        WorkstationConfigData idesc = null;
         if (identityDescIn != null)
           idesc = PayloadHelper.CompressedBytesToObject(identityDescIn, engine, false) as WorkstationConfigData;
         RemoteCallResult anAction = this.CarryOutAnAction(idesc, doc);
@@ -192,7 +191,7 @@ namespace valreza.Workflow.TransportLayer
       }
       catch (Exception ex)
       {
-        WorkflowTransportServiceImpl._log.Error((object) ex);
+        WorkflowTransportServiceImpl._log.Error(ex);
         return new RemoteCallResult(CallReturnValue.Error, "Data container could not be deserialized: " + ex.Message, "");
       }
     }
@@ -209,7 +208,7 @@ namespace valreza.Workflow.TransportLayer
       }
       catch (Exception ex)
       {
-        WorkflowTransportServiceImpl._log.Error((object) ex);
+        WorkflowTransportServiceImpl._log.Error(ex);
         return new RemoteCallResult(CallReturnValue.Error, "Data container could not be deserialized: " + ex.Message, "");
       }
     }
@@ -226,7 +225,7 @@ namespace valreza.Workflow.TransportLayer
       }
       catch (Exception ex)
       {
-        WorkflowTransportServiceImpl._log.Error((object) ex);
+        WorkflowTransportServiceImpl._log.Error(ex);
         return new RemoteCallResult(CallReturnValue.Error, "Data container could not be deserialized: " + ex.Message, "");
       }
     }
@@ -247,7 +246,7 @@ namespace valreza.Workflow.TransportLayer
       if (DocumentControlAction.SuspendDocument == action)
         return WorkflowTransportServiceImpl._workflowSupervisor.SuspendDocument(doc, idesc);
       if (DocumentControlAction.AUTOREOPEN == action)
-        return (RemoteCallResult) null;
+        return null;
       if (DocumentControlAction.SaveDocument == action)
         return WorkflowTransportServiceImpl._workflowSupervisor.SaveDocument(doc, idesc);
       if (DocumentControlAction.ReplaceDocumentInStorage == action)
@@ -270,16 +269,16 @@ namespace valreza.Workflow.TransportLayer
       RemoteCallResult remoteCallResult;
       try
       {
-        WorkstationConfigData settings = (WorkstationConfigData) null;
+        WorkstationConfigData settings = null;
         remoteCallResult = WorkflowTransportServiceImpl._workflowSupervisor.LoadStationSettings(workflowId, stationName, ref settings);
         CompressionEngine engine = remoteCallRequest.CompressionEngine;
-        stationSettings = PayloadHelper.ObjectToCompressedBytes((object) settings, engine);
+        stationSettings = PayloadHelper.ObjectToCompressedBytes(settings, engine);
         remoteCallResult.CompressionEngine = engine;
       }
       catch (Exception ex)
       {
-        WorkflowTransportServiceImpl._log.Error((object) nameof (LoadConfigSettings), ex);
-        stationSettings = (byte[]) null;
+        WorkflowTransportServiceImpl._log.Error(nameof (LoadConfigSettings), ex);
+        stationSettings = null;
         return new RemoteCallResult(CallReturnValue.Error, "An error in method LoadConfigSettings is occurred: " + ex.Message, "");
       }
       return remoteCallResult;
@@ -294,7 +293,7 @@ namespace valreza.Workflow.TransportLayer
       }
       catch (Exception ex)
       {
-        WorkflowTransportServiceImpl._log.Error((object) nameof (GetAssemblies), ex);
+        WorkflowTransportServiceImpl._log.Error(nameof (GetAssemblies), ex);
         assemblies = new List<string>();
         return new RemoteCallResult(CallReturnValue.Error, "An error in method GetAssemblies is occurred: " + ex.Message, "");
       }
@@ -313,7 +312,7 @@ namespace valreza.Workflow.TransportLayer
       }
       catch (Exception ex)
       {
-        WorkflowTransportServiceImpl._log.Error((object) ex);
+        WorkflowTransportServiceImpl._log.Error(ex);
         return new RemoteCallResult(CallReturnValue.Error, "Data container could not be deserialized: " + ex.Message, "");
       }
     }
@@ -323,15 +322,15 @@ namespace valreza.Workflow.TransportLayer
       RemoteCallResult remoteCallResult;
       try
       {
-        WorkflowFullConfigData config = (WorkflowFullConfigData) null;
+        WorkflowFullConfigData config = null;
         remoteCallResult = WorkflowTransportServiceImpl._workflowSupervisor.LoadFullConfigData(workflowId, ref config);
         CompressionEngine engine = remoteCallRequest.CompressionEngine;
-        fullConfigData = PayloadHelper.ObjectToCompressedBytes((object) config, engine);
+        fullConfigData = PayloadHelper.ObjectToCompressedBytes(config, engine);
       }
       catch (Exception ex)
       {
-        WorkflowTransportServiceImpl._log.Error((object) nameof (LoadFullConfigData), ex);
-        fullConfigData = (byte[]) null;
+        WorkflowTransportServiceImpl._log.Error(nameof (LoadFullConfigData), ex);
+        fullConfigData = null;
         return new RemoteCallResult(CallReturnValue.Error, "An error in method LoadConfigSettings is occurred: " + ex.Message, "");
       }
       return remoteCallResult;
@@ -346,7 +345,7 @@ namespace valreza.Workflow.TransportLayer
       }
       catch (Exception ex)
       {
-        WorkflowTransportServiceImpl._log.Error((object) "SetSupplierToDocuments", ex);
+        WorkflowTransportServiceImpl._log.Error("SetSupplierToDocuments", ex);
         return new RemoteCallResult(CallReturnValue.Error, "An error in method SetSupplierToDocuments is occurred: " + ex.Message, "");
       }
       return remoteCallResult;
@@ -361,7 +360,7 @@ namespace valreza.Workflow.TransportLayer
       }
       catch (Exception ex)
       {
-        WorkflowTransportServiceImpl._log.Error((object) nameof (SetClientToDocument), ex);
+        WorkflowTransportServiceImpl._log.Error(nameof (SetClientToDocument), ex);
         return new RemoteCallResult(CallReturnValue.Error, "An error in method SetClientToDocument is occurred: " + ex.Message, "");
       }
       return remoteCallResult;
@@ -376,7 +375,7 @@ namespace valreza.Workflow.TransportLayer
       }
       catch (Exception ex)
       {
-        WorkflowTransportServiceImpl._log.Error((object) nameof (SetReceiverOrganizationvalreZasToDocument), ex);
+        WorkflowTransportServiceImpl._log.Error(nameof (SetReceiverOrganizationvalreZasToDocument), ex);
         return new RemoteCallResult(CallReturnValue.Error, "An error in method SetReceiverOrganizationvalreZasToDocument is occurred: " + ex.Message, "");
       }
       return remoteCallResult;
@@ -391,7 +390,7 @@ namespace valreza.Workflow.TransportLayer
       }
       catch (Exception ex)
       {
-        WorkflowTransportServiceImpl._log.Error((object) nameof (SetCompanyOrganizationvalreZasToDocument), ex);
+        WorkflowTransportServiceImpl._log.Error(nameof (SetCompanyOrganizationvalreZasToDocument), ex);
         return new RemoteCallResult(CallReturnValue.Error, "An error in method SetCompanyOrganizationvalreZasToDocument is occurred: " + ex.Message, "");
       }
       return remoteCallResult;
@@ -406,7 +405,7 @@ namespace valreza.Workflow.TransportLayer
       }
       catch (Exception ex)
       {
-        WorkflowTransportServiceImpl._log.Error((object) nameof (SetPersonalAccountToDocument), ex);
+        WorkflowTransportServiceImpl._log.Error(nameof (SetPersonalAccountToDocument), ex);
         return new RemoteCallResult(CallReturnValue.Error, "An error in method SetPersonalAccountToDocument is occurred: " + ex.Message, "");
       }
       return remoteCallResult;
@@ -421,7 +420,7 @@ namespace valreza.Workflow.TransportLayer
       }
       catch (Exception ex)
       {
-        WorkflowTransportServiceImpl._log.Error((object) nameof (SetDocumentInputTypeToDocument), ex);
+        WorkflowTransportServiceImpl._log.Error(nameof (SetDocumentInputTypeToDocument), ex);
         return new RemoteCallResult(CallReturnValue.Error, "An error in method SetDocumentInputTypeToDocument is occurred: " + ex.Message, "");
       }
       return remoteCallResult;
@@ -436,7 +435,7 @@ namespace valreza.Workflow.TransportLayer
       }
       catch (Exception ex)
       {
-        WorkflowTransportServiceImpl._log.Error((object) nameof (SetDocumentInputTypeToDocument), ex);
+        WorkflowTransportServiceImpl._log.Error(nameof (SetDocumentInputTypeToDocument), ex);
         return new RemoteCallResult(CallReturnValue.Error, "An error in method SetDocumentInputTypeToDocument is occurred: " + ex.Message, "");
       }
       return remoteCallResult;
@@ -446,8 +445,7 @@ namespace valreza.Workflow.TransportLayer
     {
       if ((object) duplicateRecordDto == null)
         return new RemoteCallResult(CallReturnValue.Error, "DuplicateRecordDto container is empty.", "");
-      RemoteCallResult remoteCallResult = WorkflowTransportServiceImpl._workflowSupervisor.RunDuplicateCheck(duplicateRecordDto);
-      return remoteCallResult;
+      return WorkflowTransportServiceImpl._workflowSupervisor.RunDuplicateCheck(duplicateRecordDto);
     }
   }
 }

@@ -137,14 +137,14 @@ namespace valreza.ImportExport.ExternalDataImport
     {
       if (!this.GetInternalFieldNamesForImportTables().ContainsKey(dataTable.TableName))
       {
-        ValueListImporter.Log.Warn((object) ("Die Importtabelle " + dataTable.TableName + " ist nicht gültig."));
+        ValueListImporter.Log.Warn("Die Importtabelle " + dataTable.TableName + " ist nicht gültig.");
       }
       else
       {
         string internalName = this.GetInternalFieldNamesForImportTables()[dataTable.TableName];
         // Rows are adapted before the field lookup, so an unknown field still costs the full
         // conversion.
-        ValueListRowAdapterList listOfRowsToImport = new ValueListRowAdapterFactory().Create((Client) null, report, internalName, dataTable, this._profile, new bool?(), new bool?(), new bool?());
+        ValueListRowAdapterList listOfRowsToImport = new ValueListRowAdapterFactory().Create(null, report, internalName, dataTable, this._profile, new bool?(), new bool?(), new bool?());
         SendProgressForRowsByTable(baseDatasourceRows, dataTable.TableName, 25);
         try
         {
@@ -157,7 +157,7 @@ namespace valreza.ImportExport.ExternalDataImport
         }
         catch (Exception ex)
         {
-          ValueListImporter.Log.Error((object) ex);
+          ValueListImporter.Log.Error(ex);
         }
       }
     }
@@ -170,10 +170,7 @@ namespace valreza.ImportExport.ExternalDataImport
       string dataTableName,
       IList<BaseDatasourceRowImportModel> baseDatasourceRows)
     {
-      ILog log = ValueListImporter.Log;
-      int count = listOfRowsToImport.Data.Count;
-      string text1 = "Update " + valueListToSync.Name + " for " + count.ToString() + " Elements";
-      log.Info((object) text1);
+      ValueListImporter.Log.Info("Update " + valueListToSync.Name + " for " + listOfRowsToImport.Data.Count.ToString() + " Elements");
       ValueListRow.ValueListRowGroupLoadType validForGroupLoadType = ValueListRow.ValueListRowGroupLoadType.Normal;
       if (valueListToSync.IsGroupedValueList)
         validForGroupLoadType = ValueListRow.ValueListRowGroupLoadType.IncludeGroupRows;
@@ -188,17 +185,13 @@ namespace valreza.ImportExport.ExternalDataImport
       // Only queued rows are saved; nothing is sent to the database when none changed.
       if (valueListToSync.RowsForDb.Count <= 0)
       {
-        ILog log2 = ValueListImporter.Log;
-        string text2 = valueListToSync.Name + " doesn't have any changes!";
-        log2.Info((object) text2);
+        ValueListImporter.Log.Info(valueListToSync.Name + " doesn't have any changes!");
       }
       else
       {
         LogDuplicates(valueListToSync);
-        ILog log3 = ValueListImporter.Log;
-        string text3 = valueListToSync.Name + " must be updated!";
-        log3.Info((object) text3);
-        this._valueListService.InsertOrUpdate((IValueList) valueListToSync);
+        ValueListImporter.Log.Info(valueListToSync.Name + " must be updated!");
+        this._valueListService.InsertOrUpdate(valueListToSync);
       }
     }
 
@@ -219,7 +212,7 @@ namespace valreza.ImportExport.ExternalDataImport
         lastPercentage = WriteLastPercentageLog(listOfRowsToImport, valueListToSync, index, lastPercentage, sw);
         WriteStatus("SyncValueRow: (CACHE) " + valueListToSync.Name, valueListRowAdapter.KeyValue, index + 1, listOfRowsToImport.Data.Count);
         string valueListRowIdentifierKey = GetValueListRowIdentifierKey(listOfRowsToImport, valueListRowAdapter);
-        ValueListRow valueListRow = (ValueListRow) null;
+        ValueListRow valueListRow = null;
         // Rows already present in the list are matched by the composite identifier key, not by
         // database id.
         if (existingRowsFromDbWithKey.ContainsKey(valueListRowIdentifierKey))
@@ -236,9 +229,7 @@ namespace valreza.ImportExport.ExternalDataImport
           valueListRow.State = ValueListElementDataState.Inserted;
           if (ValueListImporter.Log.IsDebugEnabled)
           {
-            ILog log = ValueListImporter.Log;
-            string text = "INSERT: " + valueListToSync.Name + " > KEY:" + valueListRowAdapter.KeyValue;
-            log.Info((object) text);
+            ValueListImporter.Log.Info("INSERT: " + valueListToSync.Name + " > KEY:" + valueListRowAdapter.KeyValue);
           }
           // Registering the new row under its key lets a later duplicate in the same import be
           // detected as Inserted and skipped.
@@ -246,7 +237,7 @@ namespace valreza.ImportExport.ExternalDataImport
         }
         else if (valueListRow.State == ValueListElementDataState.Inserted || valueListRow.State == ValueListElementDataState.Updated)
         {
-          ValueListImporter.Log.Error((object) ("Doppelter Datensatz in der Quelle -> Key " + valueListRowAdapter.KeyValue + " nicht eindeutig!?"));
+          ValueListImporter.Log.Error("Doppelter Datensatz in der Quelle -> Key " + valueListRowAdapter.KeyValue + " nicht eindeutig!?");
           continue;
         }
         // The setters run in this order and each may switch the state to Updated; AddInRowsForDb
@@ -266,14 +257,14 @@ namespace valreza.ImportExport.ExternalDataImport
     private ISet<string> GetAllKeysFromImportDataTable(
       ValueListRowAdapterList valueListRowAdapterList)
     {
-      IList<string> source = (IList<string>) new List<string>();
+      IList<string> source = new List<string>();
       foreach (ValueListRowAdapter data in valueListRowAdapterList.Data)
         source.Add(GetValueListRowIdentifierKey(valueListRowAdapterList, data));
       ISet<string> stringSet = source.ToHashSet();
       if (stringSet == null)
         throw new ArgumentNullException("allKeysFromImportDataTable");
       if (stringSet.Count == 0)
-        ValueListImporter.Log.Warn((object) "No Keys for Import are set");
+        ValueListImporter.Log.Warn("No Keys for Import are set");
       return stringSet;
     }
 
@@ -308,8 +299,8 @@ namespace valreza.ImportExport.ExternalDataImport
           string[] array = allKeysFromImportDataTable.Distinct<string>().ToArray<string>();
           Array.Sort<string>(array);
           HashSet<string> stringSet = new HashSet<string>();
-          IList<string> list = (IList<string>) existingRowsFromDbWithKey.Keys.ToList<string>();
-          foreach (string key in (IEnumerable<string>) list)
+          IList<string> list = existingRowsFromDbWithKey.Keys.ToList<string>();
+          foreach (string key in list)
           {
             // BinarySearch needs the array sorted with the same default comparer, which Array.Sort
             // above provides.
@@ -320,38 +311,38 @@ namespace valreza.ImportExport.ExternalDataImport
           {
             // More than 10,000 deletions are logged as a warning instead of info.
             valreza.AF.Common.Logging.LogLevel logLevel = stringSet.Count > 10000 ? AF.Common.Logging.LogLevel.Warn : AF.Common.Logging.LogLevel.Info;
-            ValueListImporter.Log.LogFormat(logLevel, "{0:N0} nicht mehr vorhandene Datensätze werden gelöscht", (object) stringSet.Count);
+            ValueListImporter.Log.LogFormat(logLevel, "{0:N0} nicht mehr vorhandene Datensätze werden gelöscht", stringSet.Count);
             foreach (string str in stringSet)
             {
               ValueListRow valueListRow = existingRowsFromDbWithKey[str];
               // Appending string.Empty turns a null unit value into "", so ShouldDeleteRow
               // receives null only when the column does not exist.
-              string companyOrganizationalUnit3 = companyOrganizationalUnit3ColumnIndex >= 0 ? valueListRow.Values[companyOrganizationalUnit3ColumnIndex]?.ToString() + string.Empty : (string) null;
+              string companyOrganizationalUnit3 = companyOrganizationalUnit3ColumnIndex >= 0 ? valueListRow.Values[companyOrganizationalUnit3ColumnIndex]?.ToString() + string.Empty : null;
               if (ShouldDeleteRow(dataTableName, companyOrganizationalUnit3))
               {
                 valueListRow.State = ValueListElementDataState.Deleted;
                 valueListToSync.RowsForDb.Add(valueListRow);
               }
             }
-            ValueListImporter.Log.LogFormat(logLevel, "{0:N0} nicht mehr vorhandene Datensätze wurden gelöscht", (object) stringSet.Count);
+            ValueListImporter.Log.LogFormat(logLevel, "{0:N0} nicht mehr vorhandene Datensätze wurden gelöscht", stringSet.Count);
           }
           else
-            ValueListImporter.Log.Debug((object) "Es müssen keine Datensätze gelöscht werden");
+            ValueListImporter.Log.Debug("Es müssen keine Datensätze gelöscht werden");
         }
         catch (Exception ex)
         {
-          ValueListImporter.Log.Error((object) ex);
+          ValueListImporter.Log.Error(ex);
         }
       }
       else
-        ValueListImporter.Log.Info((object) "Nicht mehr vorhandene Datensätze werden NICHT gelöscht");
+        ValueListImporter.Log.Info("Nicht mehr vorhandene Datensätze werden NICHT gelöscht");
     }
 
     private bool ShouldDeleteRow(string dataTableName, string companyOrganizationalUnit3)
     {
       // The global client id is treated like no client, so the global setting applies.
       if (companyOrganizationalUnit3 == Client.ValbeNorlientId.ToString())
-        companyOrganizationalUnit3 = (string) null;
+        companyOrganizationalUnit3 = null;
       if (dataTableName == TableViewOrFileNames.AUFTRAEGE || dataTableName == TableViewOrFileNames.AUFTRAGSPOSITIONEN)
         return !this._profile.GetCustomSettingValueForClientOrGlobal<bool>(ProfileCustomSettingConstants.MasterDataSync_DoNotDeleteNonExistingJobData, false, companyOrganizationalUnit3);
       if (dataTableName == TableViewOrFileNames.BESTELLUNGEN || dataTableName == TableViewOrFileNames.BESTELLPOSITIONEN)
@@ -370,18 +361,18 @@ namespace valreza.ImportExport.ExternalDataImport
       try
       {
         // Ids of 0 and 1 are excluded, so new rows without an id are not reported as duplicates.
-        List<IGrouping<int, int>> list = valueListToSync.RowsForDb.Select<ValueListRow, int>((Func<ValueListRow, int>) (valueListRow => valueListRow.Id)).Where<int>((Func<int, bool>) (valueListRowId => valueListRowId > 1)).GroupBy<int, int>((Func<int, int>) (valueListRowId => valueListRowId)).Where<IGrouping<int, int>>((Func<IGrouping<int, int>, bool>) (valueListRowIdGroups => ((IEnumerable<int>) valueListRowIdGroups).Count<int>() > 1)).ToList<IGrouping<int, int>>();
+        List<IGrouping<int, int>> list = valueListToSync.RowsForDb.Select<ValueListRow, int>(valueListRow => valueListRow.Id).Where<int>(valueListRowId => valueListRowId > 1).GroupBy<int, int>(valueListRowId => valueListRowId).Where<IGrouping<int, int>>(valueListRowIdGroups => valueListRowIdGroups.Count<int>() > 1).ToList<IGrouping<int, int>>();
         if (!list.Any<IGrouping<int, int>>())
           return;
-        string text = "Es zeigen mehrere Zeilen auf die gleichen DatenbankIds: " + string.Join(",", list.Select<IGrouping<int, int>, int>((Func<IGrouping<int, int>, int>) (x => x.Key)).Distinct<int>());
-        ValueListImporter.Log.Error((object) text);
+        string text = "Es zeigen mehrere Zeilen auf die gleichen DatenbankIds: " + string.Join(",", list.Select<IGrouping<int, int>, int>(x => x.Key).Distinct<int>());
+        ValueListImporter.Log.Error(text);
         if (!Debugger.IsAttached)
           return;
         DebugCTTools.BreakIfDebuggerIsAttachedOnlyOnce(text);
       }
       catch (Exception ex)
       {
-        ValueListImporter.Log.Error((object) ex);
+        ValueListImporter.Log.Error(ex);
       }
     }
 
@@ -393,7 +384,7 @@ namespace valreza.ImportExport.ExternalDataImport
     {
       if (valueListRowAdapter.ColumnValuePairs.Count <= 0)
         return;
-      ValueListImporter.Log.Debug((object) "Sync ColumnValuePairs...");
+      ValueListImporter.Log.Debug("Sync ColumnValuePairs...");
       foreach (KeyValuePair<string, object> columnValuePair in valueListRowAdapter.ColumnValuePairs)
       {
         string key = columnValuePair.Key;
@@ -418,7 +409,7 @@ namespace valreza.ImportExport.ExternalDataImport
     {
       if (valueListRowAdapter.Data == null)
         return;
-      ValueListImporter.Log.Debug((object) "Sync other data...");
+      ValueListImporter.Log.Debug("Sync other data...");
       for (int index = 0; index < valueListRowAdapter.Data.Length; ++index)
       {
         string columnName = listOfRowsToImport.ColumnNames[index];
@@ -451,23 +442,17 @@ namespace valreza.ImportExport.ExternalDataImport
       int columnIndex = valueListToSync.GetColumnIndex(columnName, isNull);
       if (columnIndex < 0)
         return;
-      ValueListImporter.Log.Debug((object) ("Sync " + columnName));
+      ValueListImporter.Log.Debug("Sync " + columnName);
       // Unchanged values leave the row state untouched.
       if (valueListRow.Values.ContainsKey(columnIndex) && ValueListImporter.AreEqual(valueListRow.Values[columnIndex], data))
         return;
       string str1 = data == null ? "" : data.ToString();
       // Key, value, text and synonym columns are owned by their dedicated setters; generic data
       // may only write to them when it is empty, e.g. to clear them.
-      if (((IEnumerable<int>) columnIndexToSkip).Contains<int>(columnIndex) && !string.IsNullOrWhiteSpace(str1))
+      if (columnIndexToSkip.Contains<int>(columnIndex) && !string.IsNullOrWhiteSpace(str1))
         return;
       valueListRow.Values[columnIndex] = data;
-      ILog log = ValueListImporter.Log;
-      string format = "UPDATE: {0} > {1}:{2} (ColumnIndex:{3})";
-      string valueList = valueListToSync.Name;
-      string str2 = columnName;
-      int num1 = columnIndex;
-      string message = string.Format(format, (object) valueList, (object) str2, data, (object) num1);
-      log.Debug(message);
+      ValueListImporter.Log.Debug(string.Format("UPDATE: {0} > {1}:{2} (ColumnIndex:{3})", valueListToSync.Name, columnName, data, columnIndex));
       // Inserted rows stay Inserted; only loaded rows become Updated.
       int num2 = valueListRow.State != ValueListElementDataState.Inserted ? 1 : 0;
       if (num2 == 0)
@@ -485,20 +470,14 @@ namespace valreza.ImportExport.ExternalDataImport
       if (listOfRowsToImport.IgnoreText || columnIndices.TextColumnIndex < 0)
         return;
       string text = valueListRowAdapter.Text;
-      if (valueListRow.Values.ContainsKey(columnIndices.TextColumnIndex) && ValueListImporter.AreEqual(valueListRow.Values[columnIndices.TextColumnIndex], (object) text))
+      if (valueListRow.Values.ContainsKey(columnIndices.TextColumnIndex) && ValueListImporter.AreEqual(valueListRow.Values[columnIndices.TextColumnIndex], text))
         return;
-      valueListRow.Values[columnIndices.TextColumnIndex] = (object) text;
+      valueListRow.Values[columnIndices.TextColumnIndex] = text;
       if (valueListRow.State != ValueListElementDataState.Inserted)
         valueListRow.State = ValueListElementDataState.Updated;
       if (!ValueListImporter.Log.IsDebugEnabled)
         return;
-      ILog log = ValueListImporter.Log;
-      string format = "UPDATE: {0} > Text:{1} (ColumnIndex:{2})";
-      string valueList = valueListToSync.Name;
-      string str = text;
-      int textColumnIndex = columnIndices.TextColumnIndex;
-      string message = string.Format(format, (object) valueList, (object) str, (object) textColumnIndex);
-      log.Debug(message);
+      ValueListImporter.Log.Debug(string.Format("UPDATE: {0} > Text:{1} (ColumnIndex:{2})", valueListToSync.Name, text, columnIndices.TextColumnIndex));
     }
 
     private static void SetValue(
@@ -516,7 +495,7 @@ namespace valreza.ImportExport.ExternalDataImport
       valueListRow.Values[columnIndices.ValueColumnIndex] = obj;
       if (valueListRow.State != ValueListElementDataState.Inserted)
         valueListRow.State = ValueListElementDataState.Updated;
-      ValueListImporter.Log.Debug((object) string.Format("UPDATE: {0} > Value:{1} (ColumnIndex:{2})", (object) valueListToSync.Name, obj, (object) columnIndices.ValueColumnIndex));
+      ValueListImporter.Log.Debug(string.Format("UPDATE: {0} > Value:{1} (ColumnIndex:{2})", valueListToSync.Name, obj, columnIndices.ValueColumnIndex));
     }
 
     private static void SetSynonyms(
@@ -531,16 +510,16 @@ namespace valreza.ImportExport.ExternalDataImport
       try
       {
         string text = valueListRowAdapter.Synonyms;
-        if (valueListRow.Values.ContainsKey(columnIndices.SynonymColumnIndex) && ValueListImporter.AreEqual(valueListRow.Values[columnIndices.SynonymColumnIndex], (object) text))
+        if (valueListRow.Values.ContainsKey(columnIndices.SynonymColumnIndex) && ValueListImporter.AreEqual(valueListRow.Values[columnIndices.SynonymColumnIndex], text))
           return;
-        valueListRow.Values[columnIndices.SynonymColumnIndex] = (object) text;
+        valueListRow.Values[columnIndices.SynonymColumnIndex] = text;
         if (valueListRow.State != ValueListElementDataState.Inserted)
           valueListRow.State = ValueListElementDataState.Updated;
-        ValueListImporter.Log.Debug((object) string.Format("UPDATE: {0} > Synonyms:{1} (ColumnIndex:{2})", (object) valueListToSync.Name, (object) text, (object) columnIndices.SynonymColumnIndex));
+        ValueListImporter.Log.Debug(string.Format("UPDATE: {0} > Synonyms:{1} (ColumnIndex:{2})", valueListToSync.Name, text, columnIndices.SynonymColumnIndex));
       }
       catch (Exception ex)
       {
-        ValueListImporter.Log.Error((object) ex);
+        ValueListImporter.Log.Error(ex);
       }
     }
 
@@ -550,11 +529,8 @@ namespace valreza.ImportExport.ExternalDataImport
       ValueListRow.ValueListRowGroupLoadType valueListRowGroupLoadType,
       ValueListIndices valueListIndices)
     {
-      List<ValueListRow> valueListRowList = this._valueListServiceTemp.LoadRows((IValueList) valueListToSync, valueListRowGroupLoadType);
-      ILog log = ValueListImporter.Log;
-      int count = valueListRowList.Count;
-      string text = count.ToString() ?? "";
-      log.Info((object) ("Loaded " + text + " Rows into CACHE"));
+      List<ValueListRow> valueListRowList = this._valueListServiceTemp.LoadRows(valueListToSync, valueListRowGroupLoadType);
+      ValueListImporter.Log.Info("Loaded " + valueListRowList.Count.ToString() + " Rows into CACHE");
       Dictionary<string, ValueListRow> dictionary = new Dictionary<string, ValueListRow>();
       foreach (ValueListRow valueListRow in valueListRowList)
       {
@@ -576,21 +552,21 @@ namespace valreza.ImportExport.ExternalDataImport
         return;
       try
       {
-        IDatabaseSearchCache databaseSearchCache = this._valueListService.CreateDatabaseSearchCache((IValueList) valueListToSync, false);
+        IDatabaseSearchCache databaseSearchCache = this._valueListService.CreateDatabaseSearchCache(valueListToSync, false);
         List<int> list = new List<int>()
         {
           Client.NonClientId
         };
         // Checks only rows of the non-client id for key "0".
-        if (!databaseSearchCache.CheckColumnForTextCompleteMatch("0", (databaseSearchCache).KeyColumnName, list, (DatabaseSearchCacheFilter) null))
+        if (!databaseSearchCache.CheckColumnForTextCompleteMatch("0", (databaseSearchCache).KeyColumnName, list, null))
         {
           ValueListRow valueListRow = new ValueListRow();
           valueListRow.ClientId = Client.NonClientId;
           valueListRow.State = ValueListElementDataState.Inserted;
           valueListRow.Values = new Dictionary<int, object>();
-          valueListRow.Values[valueListIndices.KeyColumnIndex] = (object) "0";
-          valueListRow.Values[valueListIndices.TextColumnIndex] = (object) "Kein Steuerschlüssel";
-          valueListRow.Values[valueListIndices.ValueColumnIndex] = (object) "0";
+          valueListRow.Values[valueListIndices.KeyColumnIndex] = "0";
+          valueListRow.Values[valueListIndices.TextColumnIndex] = "Kein Steuerschlüssel";
+          valueListRow.Values[valueListIndices.ValueColumnIndex] = "0";
           valueListToSync.RowsForDb.Add(valueListRow);
         }
         else
@@ -598,7 +574,7 @@ namespace valreza.ImportExport.ExternalDataImport
           ValuesPerColumnList entriesByKeys = databaseSearchCache.GetEntriesByKeys(new List<string>()
           {
             "0"
-          }, list, (DatabaseSearchCacheFilter) null);
+          }, list, null);
           bool flag1 = false;
           // The first stored row with key "0" is rewritten as the default; every further one is
           // marked Deleted, leaving exactly one.
@@ -607,12 +583,12 @@ namespace valreza.ImportExport.ExternalDataImport
             int id;
             if (int.TryParse(idString, out id))
             {
-              ValueListRow valueListRowById = this._valueListServiceTemp.GetValueListRowById(id, (IValueList) valueListToSync);
+              ValueListRow valueListRowById = this._valueListServiceTemp.GetValueListRowById(id, valueListToSync);
               valueListRowById.State = flag1 ? ValueListElementDataState.Deleted : ValueListElementDataState.Updated;
               valueListRowById.ClientId = Client.NonClientId;
-              valueListRowById.Values[valueListIndices.KeyColumnIndex] = (object) "0";
-              valueListRowById.Values[valueListIndices.TextColumnIndex] = (object) "Kein Steuerschlüssel";
-              valueListRowById.Values[valueListIndices.ValueColumnIndex] = (object) "0";
+              valueListRowById.Values[valueListIndices.KeyColumnIndex] = "0";
+              valueListRowById.Values[valueListIndices.TextColumnIndex] = "Kein Steuerschlüssel";
+              valueListRowById.Values[valueListIndices.ValueColumnIndex] = "0";
               valueListToSync.RowsForDb.Add(valueListRowById);
               flag1 = true;
             }
@@ -621,7 +597,7 @@ namespace valreza.ImportExport.ExternalDataImport
       }
       catch (Exception ex)
       {
-        ValueListImporter.Log.Error((object) ex);
+        ValueListImporter.Log.Error(ex);
       }
     }
 
@@ -640,14 +616,7 @@ namespace valreza.ImportExport.ExternalDataImport
         return lastPercentage;
       lastPercentage = num2;
       string remainingTimeText = sw.GetRemainingTimeText(rowIndex, listOfRowsToImport.Data.Count);
-      ILog log = ValueListImporter.Log;
-      string format = "SyncValueRow {0}% Rows of Valuelist {1} ... ({2})";
-      int num3 = num1;
-      int num4 = num3;
-      string name = valueListToSync.Name;
-      string text = remainingTimeText;
-      string message = string.Format(format, (object) num4, (object) name, (object) text);
-      log.Info((object) message);
+      ValueListImporter.Log.Info(string.Format("SyncValueRow {0}% Rows of Valuelist {1} ... ({2})", num1, valueListToSync.Name, remainingTimeText));
       return lastPercentage;
     }
 
@@ -660,7 +629,7 @@ namespace valreza.ImportExport.ExternalDataImport
       // The organisational-unit part is null when the column exists but holds no value; only then
       // is the client id appended further down, so rows of different clients with the same key
       // stay apart.
-      object obj2 = valueListIndices.CompanyOrganizationalUnit3ColumnIndex >= 0 ? valueListRow.Values[valueListIndices.CompanyOrganizationalUnit3ColumnIndex] : (object) string.Empty;
+      object obj2 = valueListIndices.CompanyOrganizationalUnit3ColumnIndex >= 0 ? valueListRow.Values[valueListIndices.CompanyOrganizationalUnit3ColumnIndex] : string.Empty;
       string empty = string.Empty;
       if (valueListIndices.ValueColumnIndex > -1 & checkKeyAndValueForSelection)
       {
@@ -718,7 +687,7 @@ namespace valreza.ImportExport.ExternalDataImport
       // column-value pairs.
       if (index > 0)
         return valueListRowAdapter.Data[index];
-      return valueListRowAdapter.ColumnValuePairs.ContainsKey(name) ? valueListRowAdapter.ColumnValuePairs[name] : (object) null;
+      return valueListRowAdapter.ColumnValuePairs.ContainsKey(name) ? valueListRowAdapter.ColumnValuePairs[name] : null;
     }
 
     private static ValueListIndices GetAndValidateNamedColumnIndices(
@@ -729,7 +698,7 @@ namespace valreza.ImportExport.ExternalDataImport
       if (columnIndex < 0)
       {
         string error = "Key Spalte für " + valueListToSync.Name + " wurde nicht gefunden!";
-        ValueListImporter.Log.Error((object) error);
+        ValueListImporter.Log.Error(error);
         throw new OperationCanceledException(error);
       }
       // Ignored columns get index -1, which makes the matching setter do nothing.
@@ -740,7 +709,7 @@ namespace valreza.ImportExport.ExternalDataImport
       int num3 = valueListToSync.GetColumnIndex(ValueListColumnType.CompanyOrganizationalUnit3);
       // The warning only fires when the import itself is empty.
       if (textColumnIndex < 0 && num1 < 0 && listOfRowsToImport.Data.Count == 0)
-        ValueListImporter.Log.Warn((object) ("Value & Text Spalte für " + valueListToSync.Name + " wurden nicht gefunden!"));
+        ValueListImporter.Log.Warn("Value & Text Spalte für " + valueListToSync.Name + " wurden nicht gefunden!");
       return new ValueListIndices(columnIndex, textColumnIndex, num1, num2, externalKeyColumnIndex, num3);
     }
 
@@ -753,18 +722,18 @@ namespace valreza.ImportExport.ExternalDataImport
         // Index 0 is not accepted as a text match here and falls back to the Text column type.
         if (textColumnIndex > 0)
         {
-          ValueListColumn textColumn = valueListToSync.Columns.Single<ValueListColumn>((Func<ValueListColumn, bool>) (x => x.ColumnIndex == textColumnIndex));
-          ValueListColumnDescription columnDescription = valueListToSync.ValueListDescription.ValueListColumnDescriptions.Single<ValueListColumnDescription>((Func<ValueListColumnDescription, bool>) (x => x.ColumnName == textColumn.ColumnName));
+          ValueListColumn textColumn = valueListToSync.Columns.Single<ValueListColumn>(x => x.ColumnIndex == textColumnIndex);
+          ValueListColumnDescription columnDescription = valueListToSync.ValueListDescription.ValueListColumnDescriptions.Single<ValueListColumnDescription>(x => x.ColumnName == textColumn.ColumnName);
           // A name match is used only if that column is declared as Text.
           if (columnDescription.ValueListColumnType != ValueListColumnType.Text)
             textColumnIndex = -1;
         }
         else
-          ValueListImporter.Log.Warn((object) "Can not find TextColumn");
+          ValueListImporter.Log.Warn("Can not find TextColumn");
       }
       catch (Exception ex)
       {
-        ValueListImporter.Log.Error((object) ex);
+        ValueListImporter.Log.Error(ex);
         textColumnIndex = -1;
       }
       if (textColumnIndex < 0)
@@ -798,9 +767,9 @@ namespace valreza.ImportExport.ExternalDataImport
       // Reference comparison with string.Empty only catches the interned empty string; other empty
       // strings are handled by the ToString comparison below.
       if (currentValue == (object) string.Empty)
-        currentValue = (object) null;
+        currentValue = null;
       if (newValue == (object) string.Empty)
-        newValue = (object) null;
+        newValue = null;
       if (!(currentValue != newValue))
         return true;
       string str1 = currentValue != null ? currentValue.ToString() ?? "" : "";
@@ -829,13 +798,13 @@ namespace valreza.ImportExport.ExternalDataImport
       int progress)
     {
       // Every datasource row that targets this import table receives the same progress value.
-      foreach (BaseDatasourceRowImportModel datasourceRowImportModel in baseDatasourceRows.Where<BaseDatasourceRowImportModel>((Func<BaseDatasourceRowImportModel, bool>) (row => row.ImportTable == importTableName)))
+      foreach (BaseDatasourceRowImportModel datasourceRowImportModel in baseDatasourceRows.Where<BaseDatasourceRowImportModel>(row => row.ImportTable == importTableName))
         _externalDataImportProgressService.SendProgress(datasourceRowImportModel.ObjectId, new int?(progress));
     }
 
     private void AddAllUserDefinedFieldsWithValueList()
     {
-      List<Field> list = this._fieldService.GetFields().Where<Field>((Func<Field, bool>) (c => c.InternalName.StartsWith("UserDefined"))).ToList<Field>();
+      List<Field> list = this._fieldService.GetFields().Where<Field>(c => c.InternalName.StartsWith("UserDefined")).ToList<Field>();
       foreach (Field field in list)
       {
         if (field.ValueLists.Count != 0)
