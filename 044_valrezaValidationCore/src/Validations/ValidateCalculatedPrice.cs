@@ -62,25 +62,25 @@ namespace valreza.Validation.Core.Validations
 							if (row.UnitPriceNetCalculated.HasValue) {
 								// Unit price times quantity is checked against the total, e.g.
 								// 2.50 × 4 = 10.00.
-								var nullable = row.UnitPriceNetCalculated.Value *
+								var totalPrice = row.UnitPriceNetCalculated.Value *
 									row.Quantity.Value;
 								row.TotalPriceNetCalculated.SetValueIfEmptyOrValidateIfSimilar(
-									nullable, Config.SumTolerance, ValidityContainer.SafeByCalculation);
+									totalPrice, Config.SumTolerance, ValidityContainer.SafeByCalculation);
 							}
 
 							if (row.TotalPriceNetCalculated.HasValue) {
 								// Division by a zero quantity throws and is caught below, skipping
 								// the rest of this row.
-								var nullable = row.TotalPriceNetCalculated.Value /
+								var unitPrice = row.TotalPriceNetCalculated.Value /
 									row.Quantity.Value;
 								row.UnitPriceNetCalculated.SetValueIfEmptyOrValidateIfSimilar(
-									nullable, Config.SumTolerance, ValidityContainer.SafeByCalculation);
+									unitPrice, Config.SumTolerance, ValidityContainer.SafeByCalculation);
 							}
 						} else {
 							if (row.TotalPriceNetCalculated.HasValue && row.UnitPriceNetCalculated.HasValue) {
-								var nullable = row.TotalPriceNetCalculated.Value /
+								var quantity = row.TotalPriceNetCalculated.Value /
 									row.UnitPriceNetCalculated.Value;
-								row.Quantity.SetValueIfEmptyOrValidateIfSimilar(nullable,
+								row.Quantity.SetValueIfEmptyOrValidateIfSimilar(quantity,
 									Config.SumTolerance, ValidityContainer.SafeByCalculation);
 							}
 						}
@@ -205,9 +205,9 @@ namespace valreza.Validation.Core.Validations
 							// derived from the document value.
 							if (!row.Quantity.HasValue) {
 								if (row.TotalPriceNetCalculated.HasValue && row.UnitPriceNetCalculated.HasValue) {
-									var nullable = row.TotalPriceNetCalculated.Value /
+									var quantity = row.TotalPriceNetCalculated.Value /
 										row.UnitPriceNetCalculated.Value;
-									row.Quantity.SetValueIfEmptyOrValidateIfSimilar(nullable,
+									row.Quantity.SetValueIfEmptyOrValidateIfSimilar(quantity,
 										Config.SumTolerance, ValidityContainer.SafeByCalculation);
 								}
 							}
@@ -234,11 +234,11 @@ namespace valreza.Validation.Core.Validations
 			var tolerance = Config.SumTolerance;
 			var validityContainer = ValidityContainer.SafeByCalculation;
 			if (calculatedValue.HasValue) {
-				var nullable = calculatedValue.Value * exchangeRate;
-				documentValue.SetValueIfEmptyOrValidateIfSimilar(nullable, tolerance, validityContainer);
+				var documentPrice = calculatedValue.Value * exchangeRate;
+				documentValue.SetValueIfEmptyOrValidateIfSimilar(documentPrice, tolerance, validityContainer);
 			} else if (documentValue.HasValue) {
-				var nullable = documentValue.Value / exchangeRate;
-				calculatedValue.SetValueIfEmptyOrValidateIfSimilar(nullable, tolerance, validityContainer);
+				var calculatedPrice = documentValue.Value / exchangeRate;
+				calculatedValue.SetValueIfEmptyOrValidateIfSimilar(calculatedPrice, tolerance, validityContainer);
 			}
 		}
 

@@ -245,30 +245,30 @@ namespace valreza.CaptureThis.Common.Extensions
 		/// </summary>
 		public static Rectangle GetRectangle(this IEnumerable<OcrItem> ocrItems)
 		{
-			int num = int.MaxValue;
-			int num2 = int.MaxValue;
-			int num3 = 0;
-			int num4 = 0;
+			int top = int.MaxValue;
+			int left = int.MaxValue;
+			int right = 0;
+			int bottom = 0;
 			foreach (OcrItem ocrItem in ocrItems)
 			{
-				if (ocrItem.Region.Bottom > num4)
+				if (ocrItem.Region.Bottom > bottom)
 				{
-					num4 = ocrItem.Region.Bottom;
+					bottom = ocrItem.Region.Bottom;
 				}
-				if (ocrItem.Region.Right > num3)
+				if (ocrItem.Region.Right > right)
 				{
-					num3 = ocrItem.Region.Right;
+					right = ocrItem.Region.Right;
 				}
-				if (ocrItem.Region.Left < num2)
+				if (ocrItem.Region.Left < left)
 				{
-					num2 = ocrItem.Region.Left;
+					left = ocrItem.Region.Left;
 				}
-				if (ocrItem.Region.Top < num)
+				if (ocrItem.Region.Top < top)
 				{
-					num = ocrItem.Region.Top;
+					top = ocrItem.Region.Top;
 				}
 			}
-			return new Rectangle(num2, num, num3 - num2, num4 - num);
+			return new Rectangle(left, top, right - left, bottom - top);
 		}
 
 		/// <summary>
@@ -277,8 +277,8 @@ namespace valreza.CaptureThis.Common.Extensions
 		/// </summary>
 		public static OcrItem[] SplitByText(this OcrItem itemToSplit, char[] splitChars)
 		{
-			string[] array = itemToSplit.Text.Split(splitChars);
-			if (array.Length == 1)
+			string[] splitParts = itemToSplit.Text.Split(splitChars);
+			if (splitParts.Length == 1)
 			{
 				return new OcrItem[]
 				{
@@ -286,14 +286,14 @@ namespace valreza.CaptureThis.Common.Extensions
 				};
 			}
 			List<OcrItem> list = new List<OcrItem>();
-			int num = 0;
-			string[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			int offset = 0;
+			string[] textParts = splitParts;
+			for (int i = 0; i < textParts.Length; i++)
 			{
-				string textPart = array2[i];
-				// num tracks the position in the original text: after adding a part's length it
+				string textPart = textParts[i];
+				// offset tracks the position in the original text: after adding a part's length it
 				// points at the separator that follows.
-				num += textPart.Length;
+				offset += textPart.Length;
 				// A part takes the region of an inner item with exactly the same text; if there is
 				// none it uses the whole item's region, and so does the separator after it.
 				OcrItem ocrItem = itemToSplit.InnerItems.Find((OcrItem item) => item.Text.Equals(textPart));
@@ -315,13 +315,13 @@ namespace valreza.CaptureThis.Common.Extensions
 					};
 					list.Add(item2);
 				}
-				// The post-increment moves num past the separator, so the next part starts after
+				// The post-increment moves offset past the separator, so the next part starts after
 				// it.
-				if (num < itemToSplit.Text.Length)
+				if (offset < itemToSplit.Text.Length)
 				{
 					OcrItem item3 = new OcrItem
 					{
-						Text = itemToSplit.Text[num++].ToString(),
+						Text = itemToSplit.Text[offset++].ToString(),
 						Region = ocrItem.Region,
 						Page = ocrItem.Page,
 						BaseLine = ocrItem.BaseLine,

@@ -31,13 +31,13 @@ namespace valreza.CaptureThis.Common.Extensions
 			string output;
 			if (internalValue is decimal)
 			{
-				decimal num = (decimal)internalValue;
-				output = num.ToString("0.00");
+				decimal decimalValue = (decimal)internalValue;
+				output = decimalValue.ToString("0.00");
 			}
 			else if (internalValue is double)
 			{
-				double num2 = (double)internalValue;
-				output = num2.ToString("0.00");
+				double doubleValue = (double)internalValue;
+				output = doubleValue.ToString("0.00");
 			}
 			else if (internalValue is DateTime)
 			{
@@ -64,8 +64,8 @@ namespace valreza.CaptureThis.Common.Extensions
 				}
 				if (internalValue is bool)
 				{
-					bool flag = (bool)internalValue;
-					output = flag.ToString(CultureInfo.InvariantCulture);
+					bool boolValue = (bool)internalValue;
+					output = boolValue.ToString(CultureInfo.InvariantCulture);
 				}
 				else if (internalValue is Version)
 				{
@@ -94,13 +94,13 @@ namespace valreza.CaptureThis.Common.Extensions
 			}
 			else if (internalValue is decimal)
 			{
-				decimal num = (decimal)internalValue;
-				result = num.ToString(format);
+				decimal decimalValue = (decimal)internalValue;
+				result = decimalValue.ToString(format);
 			}
 			else if (internalValue is double)
 			{
-				double num2 = (double)internalValue;
-				result = num2.ToString(format);
+				double doubleValue = (double)internalValue;
+				result = doubleValue.ToString(format);
 			}
 			else if (internalValue is DateTime)
 			{

@@ -93,9 +93,9 @@ namespace valreza.Recognition.FieldValidator
                 // Only the ASCII digits 0 to 9 count as digits. Other Unicode digits land in
                 // chars.
                 string pattern = "0123456789";
-                char[] array = arg.ToCharArray();
-                char[] array2 = array;
-                foreach (char findc in array2)
+                char[] textChars = arg.ToCharArray();
+                char[] characters = textChars;
+                foreach (char findc in characters)
                 {
                     if (pattern.IndexOf(findc) != -1)
                     {
@@ -122,7 +122,7 @@ namespace valreza.Recognition.FieldValidator
         /// </summary>
         public static int isDigitsInString(string arg, ref int strCount)
         {
-            int num = 0;
+            int digitCount = 0;
             strCount = 0;
             try
             {
@@ -132,13 +132,13 @@ namespace valreza.Recognition.FieldValidator
                 }
 
                 string pattern = "0123456789";
-                char[] array = arg.ToCharArray();
-                char[] array2 = array;
-                foreach (char findc in array2)
+                char[] textChars = arg.ToCharArray();
+                char[] characters = textChars;
+                foreach (char findc in characters)
                 {
                     if (pattern.IndexOf(findc) != -1)
                     {
-                        num++;
+                        digitCount++;
                     }
                     else
                     {
@@ -151,7 +151,7 @@ namespace valreza.Recognition.FieldValidator
                 return 0;
             }
 
-            return num;
+            return digitCount;
         }
 
 
@@ -244,13 +244,13 @@ namespace valreza.Recognition.FieldValidator
 		{
 			string text = item.Text;
 			string arg = text;
-			int num = text.Length;
-			if (num > 0)
+			int length = text.Length;
+			if (length > 0)
 			{
-				for (int i = 1; i <= num; i++)
+				for (int i = 1; i <= length; i++)
 				{
-					string text2 = Mid(arg, i - 1, 1);
-					if (!Regex.IsMatch(text2, "[0-9A-Za-z]"))
+					string character = Mid(arg, i - 1, 1);
+					if (!Regex.IsMatch(character, "[0-9A-Za-z]"))
 					{
 						return 0;
 					}
@@ -280,24 +280,24 @@ namespace valreza.Recognition.FieldValidator
                     sString = sString.Replace("D", "0").Replace("O", "0");
                 }
 
-                bool flag;
-                int num;
+                bool removed;
+                int index;
                 do
                 {
-                    flag = false;
-                    for (num = 0; num <= sString.Length - 1; num++)
+                    removed = false;
+                    for (index = 0; index <= sString.Length - 1; index++)
                     {
-                        if (Asc(sString.Substring(num, 1)) >= 48 & Asc(sString.Substring(num, 1)) <= 57)
+                        if (Asc(sString.Substring(index, 1)) >= 48 & Asc(sString.Substring(index, 1)) <= 57)
                         {
                             continue;
                         }
 
-                        if (letSpace && Asc(sString.Substring(num, 1)) == 32)
+                        if (letSpace && Asc(sString.Substring(index, 1)) == 32)
                         {
                             continue;
                         }
 
-                        if ((letpunctuation && Asc(sString.Substring(num, 1)) == 44) | (letpunctuation && Asc(sString.Substring(num, 1)) == 46))
+                        if ((letpunctuation && Asc(sString.Substring(index, 1)) == 44) | (letpunctuation && Asc(sString.Substring(index, 1)) == 46))
                         {
                             continue;
                         }
@@ -305,12 +305,12 @@ namespace valreza.Recognition.FieldValidator
                         // Replace removes every copy of the bad character, and the scan then
                         // starts over from the beginning. This repeats until no bad character is
                         // left, so the cost is quadratic in the number of distinct bad characters.
-                        sString = sString.Replace(sString.Substring(num, 1), string.Empty);
-                        flag = true;
+                        sString = sString.Replace(sString.Substring(index, 1), string.Empty);
+                        removed = true;
                         break;
                     }
                 }
-                while (flag);
+                while (removed);
 
                 if (sString != null) sString = sString.Trim();
                 // A result that is empty after trimming comes back as null, never as "".
@@ -347,10 +347,10 @@ namespace valreza.Recognition.FieldValidator
 		/// </summary>
 		public static int SearchBinaryInArray(string[] arr, string search)
 		{
-			int num = Array.BinarySearch(arr, search);
-			if (num >= 0)
+			int index = Array.BinarySearch(arr, search);
+			if (index >= 0)
 			{
-				return num;
+				return index;
 			}
 
 			return 0;
@@ -364,47 +364,47 @@ namespace valreza.Recognition.FieldValidator
 		public static string ConvertToOCRClean(string repChar, bool number, bool amount, bool letSpace, string RepStr, string letChar)
         {
             if (repChar == null) return null; 
-            int num = 33;
-			while (num <= 64)
+            int charCode = 33;
+			while (charCode <= 64)
 			{
-				if (!number || (number && (num < 48 | num > 57)))
+				if (!number || (number && (charCode < 48 | charCode > 57)))
 				{
-					if (!amount || ((num != 44) & (num != 46)))
+					if (!amount || ((charCode != 44) & (charCode != 46)))
 					{
-						if (letChar.IndexOf(Convert.ToChar(num).ToString()) < 0 && repChar.IndexOf(Convert.ToChar(num).ToString()) >= 0)
+						if (letChar.IndexOf(Convert.ToChar(charCode).ToString()) < 0 && repChar.IndexOf(Convert.ToChar(charCode).ToString()) >= 0)
 						{
-							repChar = repChar.Replace(Convert.ToChar(num).ToString(), RepStr);
+							repChar = repChar.Replace(Convert.ToChar(charCode).ToString(), RepStr);
 						}
 					}
 				}
 
-				num++;
+				charCode++;
 			}
 
 			// Replaces the ASCII range "[" to "`" unconditionally, so letChar cannot keep these
 			// characters.
-			num = 91;
-            while (num <= 96)
+			charCode = 91;
+            while (charCode <= 96)
             {
-				if (repChar.IndexOf(Convert.ToChar(num).ToString()) >= 0)
+				if (repChar.IndexOf(Convert.ToChar(charCode).ToString()) >= 0)
 				{
-					repChar = repChar.Replace(Convert.ToChar(num).ToString(), RepStr);
+					repChar = repChar.Replace(Convert.ToChar(charCode).ToString(), RepStr);
 				}
 
-				num++;
+				charCode++;
 			}
 
-			num = 123;
-			while (num <= 255)
+			charCode = 123;
+			while (charCode <= 255)
 			{
 				// Replaces characters from "{" to code 255, except the German umlauts and "ß",
 				// which the list skips so that German words survive.
-				if (num != 223 && num != 227 && num != 220 && num != 228 && num != 252 && num != 246 && num != 214 && num != 196 && num != 220 && repChar.IndexOf(Convert.ToChar(num).ToString()) >= 0)
+				if (charCode != 223 && charCode != 227 && charCode != 220 && charCode != 228 && charCode != 252 && charCode != 246 && charCode != 214 && charCode != 196 && charCode != 220 && repChar.IndexOf(Convert.ToChar(charCode).ToString()) >= 0)
 				{
-					repChar = repChar.Replace(Convert.ToChar(num).ToString(), RepStr);
+					repChar = repChar.Replace(Convert.ToChar(charCode).ToString(), RepStr);
 				}
 
-				num++;
+				charCode++;
 			}
 
 			// Spaces are dropped unless letSpace is set, and this happens after RepStr

@@ -137,13 +137,13 @@ namespace valreza.Recognition.LineItems
 
 		public override void Validate(valreza.CaptureThis.Common.Recognition.LineItems.LineItemDataTable table)
 		{
-			decimal? nullable;
+			decimal? netAmount;
 			// The tax rate passed to CalcNetFromGross when a net amount is derived from the gross
 			// total.
-			int num = 19;
+			int taxRate = 19;
 			if (table != null)
 			{
-				bool flag = false;
+				bool matched = false;
 				LineItemDataColumn item = table.Columns[this.columnName];
 				if (item != null)
 				{
@@ -152,7 +152,7 @@ namespace valreza.Recognition.LineItems
 					RecognitionResult bestResult3 = null;
 					// Amount added to or subtracted from the target in the retries below; it is
 					// always zero here, so those retries repeat the same value.
-					decimal num1 = 0.00M;
+					decimal adjustment = 0.00M;
 					// Reset on each call because the field keeps its value between calls and
 					// Validate adds it to the target.
 					this.discount = 0.00M;
@@ -189,10 +189,10 @@ namespace valreza.Recognition.LineItems
 						{
 							continue;
 						}
-						decimal? nullable1 = bestResult3.Text.ConvertAmount(culture);
-						if (nullable1.HasValue)
+						decimal? discountAmount = bestResult3.Text.ConvertAmount(culture);
+						if (discountAmount.HasValue)
 						{
-							this.discount = nullable1.Value;
+							this.discount = discountAmount.Value;
 							if (bestResult3.LinkedOcrItem != null)
 							{
 								ocrItems.Add(bestResult3.LinkedOcrItem);
@@ -201,18 +201,18 @@ namespace valreza.Recognition.LineItems
 						break;
 					}
 					bestResult2 = this.GetBestResult(this.GrossField);
-					nullable = null;
+					netAmount = null;
 					// The net-total check runs only when a gross result also exists.
-					if (!flag && bestResult2 != null && bestResult1 != null && bestResult1.RecognitionType == valreza.CaptureThis.Common.Recognition.RecognitionType.IsCurrency)
+					if (!matched && bestResult2 != null && bestResult1 != null && bestResult1.RecognitionType == valreza.CaptureThis.Common.Recognition.RecognitionType.IsCurrency)
 					{
-						nullable = bestResult1.Text.ConvertAmount(culture);
-						if (nullable.HasValue)
+						netAmount = bestResult1.Text.ConvertAmount(culture);
+						if (netAmount.HasValue)
 						{
 							if (bestResult2.LinkedOcrItem != null)
 							{
 								ocrItems.Add(bestResult2.LinkedOcrItem);
 							}
-							flag = this.CheckAmount(nullable.Value - num1, item, table, ocrItems);
+							matched = this.CheckAmount(netAmount.Value - adjustment, item, table, ocrItems);
 							if (this.discount != decimal.Zero)
 							{
 								bestResult3.Validity = new valreza.CaptureThis.Common.Recognition.ValidityContainer(valreza.CaptureThis.Common.Recognition.ValidityState.Unknown, valreza.CaptureThis.Common.Recognition.ValiditySource.Unknown, valreza.CaptureThis.Common.Recognition.MatchingValidity.None, null);
@@ -221,10 +221,10 @@ namespace valreza.Recognition.LineItems
 					}
 					// The gross path runs only if no net amount was parsed, so a parsed net that
 					// failed does not fall through to the gross.
-					if (!flag && bestResult2 != null && bestResult2.RecognitionType == valreza.CaptureThis.Common.Recognition.RecognitionType.IsCurrency && !nullable.HasValue)
+					if (!matched && bestResult2 != null && bestResult2.RecognitionType == valreza.CaptureThis.Common.Recognition.RecognitionType.IsCurrency && !netAmount.HasValue)
 					{
-						nullable = bestResult2.Text.ConvertAmount(culture);
-						if (nullable.HasValue)
+						netAmount = bestResult2.Text.ConvertAmount(culture);
+						if (netAmount.HasValue)
 						{
 							if (bestResult2.LinkedOcrItem != null)
 							{
@@ -232,15 +232,15 @@ namespace valreza.Recognition.LineItems
 							}
 							// Example: a gross of 119.00 at a rate of 19 gives a net of 100.00,
 							// rounded to cents.
-							nullable = new decimal?(Math.Round(nullable.CalcNetFromGross(new decimal?(num)).Value, 2));
-							flag = this.CheckAmount(nullable.Value - num1, item, table, ocrItems);
+							netAmount = new decimal?(Math.Round(netAmount.CalcNetFromGross(new decimal?(taxRate)).Value, 2));
+							matched = this.CheckAmount(netAmount.Value - adjustment, item, table, ocrItems);
 							if (this.discount != decimal.Zero)
 							{
 								bestResult3.Validity = new valreza.CaptureThis.Common.Recognition.ValidityContainer(valreza.CaptureThis.Common.Recognition.ValidityState.Unknown, valreza.CaptureThis.Common.Recognition.ValiditySource.Unknown, valreza.CaptureThis.Common.Recognition.MatchingValidity.None, null);
 							}
-							if (!flag)
+							if (!matched)
 							{
-								flag = this.CheckAmount((nullable.HasValue ? new decimal?(nullable.GetValueOrDefault() + num1) : null), item, table, ocrItems);
+								matched = this.CheckAmount((netAmount.HasValue ? new decimal?(netAmount.GetValueOrDefault() + adjustment) : null), item, table, ocrItems);
 							}
 						}
 					}
@@ -248,51 +248,51 @@ namespace valreza.Recognition.LineItems
 					// be Valid.
 					if (this.justLearning && bestResult1 != null)
 					{
-						nullable = bestResult1.Text.ConvertAmount(culture);
-						if (nullable.HasValue)
+						netAmount = bestResult1.Text.ConvertAmount(culture);
+						if (netAmount.HasValue)
 						{
-							flag = this.CheckAmount(nullable, item, table, ocrItems);
+							matched = this.CheckAmount(netAmount, item, table, ocrItems);
 						}
-						if (!flag && nullable.HasValue && num1 != decimal.Zero)
+						if (!matched && netAmount.HasValue && adjustment != decimal.Zero)
 						{
-							flag = this.CheckAmount((nullable.HasValue ? new decimal?(nullable.GetValueOrDefault() - num1) : null), item, table, ocrItems);
+							matched = this.CheckAmount((netAmount.HasValue ? new decimal?(netAmount.GetValueOrDefault() - adjustment) : null), item, table, ocrItems);
 						}
 					}
 					if (!this.justLearning)
 					{
-						if (!flag && bestResult1 != null && bestResult1.Valid)
+						if (!matched && bestResult1 != null && bestResult1.Valid)
 						{
-							nullable = bestResult1.Text.ConvertAmount(culture);
-							if (nullable.HasValue)
+							netAmount = bestResult1.Text.ConvertAmount(culture);
+							if (netAmount.HasValue)
 							{
-								flag = this.CheckAmount((nullable.HasValue ? new decimal?(nullable.GetValueOrDefault() - num1) : null), item, table, ocrItems);
+								matched = this.CheckAmount((netAmount.HasValue ? new decimal?(netAmount.GetValueOrDefault() - adjustment) : null), item, table, ocrItems);
 								if (this.discount != decimal.Zero)
 								{
 									bestResult3.Validity = new valreza.CaptureThis.Common.Recognition.ValidityContainer(valreza.CaptureThis.Common.Recognition.ValidityState.Unknown, valreza.CaptureThis.Common.Recognition.ValiditySource.Unknown, valreza.CaptureThis.Common.Recognition.MatchingValidity.None, null);
 								}
-								if (!flag)
+								if (!matched)
 								{
-									flag = this.CheckAmount((nullable.HasValue ? new decimal?(nullable.GetValueOrDefault() + num1) : null), item, table, ocrItems);
+									matched = this.CheckAmount((netAmount.HasValue ? new decimal?(netAmount.GetValueOrDefault() + adjustment) : null), item, table, ocrItems);
 								}
 							}
 						}
-						if (!flag && bestResult2 != null && bestResult2.Valid && !nullable.HasValue)
+						if (!matched && bestResult2 != null && bestResult2.Valid && !netAmount.HasValue)
 						{
-							nullable = bestResult2.Text.ConvertAmount(culture);
-							if (nullable.HasValue)
+							netAmount = bestResult2.Text.ConvertAmount(culture);
+							if (netAmount.HasValue)
 							{
-								nullable = new decimal?(Math.Round(nullable.CalcNetFromGross(new decimal?(num)).Value, 2));
-								flag = this.CheckAmount((nullable.HasValue ? new decimal?(nullable.GetValueOrDefault() - num1) : null), item, table, ocrItems);
-								if (!flag)
+								netAmount = new decimal?(Math.Round(netAmount.CalcNetFromGross(new decimal?(taxRate)).Value, 2));
+								matched = this.CheckAmount((netAmount.HasValue ? new decimal?(netAmount.GetValueOrDefault() - adjustment) : null), item, table, ocrItems);
+								if (!matched)
 								{
-									flag = this.CheckAmount((nullable.HasValue ? new decimal?(nullable.GetValueOrDefault() + num1) : null), item, table, ocrItems);
+									matched = this.CheckAmount((netAmount.HasValue ? new decimal?(netAmount.GetValueOrDefault() + adjustment) : null), item, table, ocrItems);
 								}
 							}
 						}
 					}
 					// On success every cell in the column is reset to Unknown, undoing any earlier
 					// regex marking.
-					if (flag)
+					if (matched)
 					{
 						foreach (LineItemDataCell linkedDataCell in item)
 						{
@@ -309,23 +309,23 @@ namespace valreza.Recognition.LineItems
 		/// </summary>
 		private bool CheckAmount(decimal? amount, LineItemDataColumn column, valreza.CaptureThis.Common.Recognition.LineItems.LineItemDataTable table, List<OcrItem> badItems)
 		{
-			bool flag = false;
+			bool matched = false;
 			if (amount.HasValue)
 			{
-				flag = this.Validate(false, amount.Value, column, table, badItems);
-				if (!flag)
+				matched = this.Validate(false, amount.Value, column, table, badItems);
+				if (!matched)
 				{
-					flag = this.Validate(true, amount.Value, column, table, badItems);
-					if (flag)
+					matched = this.Validate(true, amount.Value, column, table, badItems);
+					if (matched)
 					{
 						foreach (LineItemDataCell linkedDataCell in column)
 						{
-							linkedDataCell.Text = this.ConvertAmount(linkedDataCell.Text, flag);
+							linkedDataCell.Text = this.ConvertAmount(linkedDataCell.Text, matched);
 						}
 					}
 				}
 			}
-			return flag;
+			return matched;
 		}
 
 		/// <summary>
@@ -357,23 +357,23 @@ namespace valreza.Recognition.LineItems
 		/// </summary>
 		public bool Validate(bool convertAmount, decimal amount, LineItemDataColumn column, valreza.CaptureThis.Common.Recognition.LineItems.LineItemDataTable table, List<OcrItem> badItems)
 		{
-			bool flag;
-			bool flag1 = false;
+			bool result;
+			bool success = false;
 			tolerance = 0.00M;
 			if (Configuration != null)
 			{
 				tolerance = Configuration.AmountTolerance;
 			}
-			decimal? nullable = new decimal?(0.00M);
-			bool flag3 = false;
-			int num = 0;
-			int num1 = 0;
+			decimal? sum = new decimal?(0.00M);
+			bool lastRowIsTotal = false;
+			int cutOffIndex = 0;
+			int cellCount = 0;
 			List<decimal> nums = new List<decimal>();
 			foreach (LineItemDataCell linkedDataCell in column)
 			{
 				// A single cell that cannot be parsed makes the whole column fail.
-				decimal? nullable1 = this.ConvertAmount(linkedDataCell.Text, convertAmount).ConvertAmount(this.GetCulture());
-				if (!nullable1.HasValue)
+				decimal? cellAmount = this.ConvertAmount(linkedDataCell.Text, convertAmount).ConvertAmount(this.GetCulture());
+				if (!cellAmount.HasValue)
 				{
 					return false;
 				}
@@ -383,44 +383,44 @@ namespace valreza.Recognition.LineItems
 					{
 						// Rows whose description ends in Nachlass or rabatt, or that contain
 						// Kulanzanteil, are forced negative, for example 5.00 becomes -5.00.
-						nullable1 = new decimal?(Math.Abs(nullable1.Value) - Math.Abs(nullable1.Value * 2m));
-						linkedDataCell.Text = nullable1.ToString();
+						cellAmount = new decimal?(Math.Abs(cellAmount.Value) - Math.Abs(cellAmount.Value * 2m));
+						linkedDataCell.Text = cellAmount.ToString();
 					}
-					nums.Add(nullable1.Value);
-					nullable = (nullable.HasValue & nullable1.HasValue ? new decimal?(nullable.GetValueOrDefault() + nullable1.GetValueOrDefault()) : null);
-					num1++;
+					nums.Add(cellAmount.Value);
+					sum = (sum.HasValue & cellAmount.HasValue ? new decimal?(sum.GetValueOrDefault() + cellAmount.GetValueOrDefault()) : null);
+					cellCount++;
 					// If the sum already equals the target one cell before the end, the last row
 					// is taken to be a total line and is removed further down.
-					if (num1 == Enumerable.Count<LineItemDataCell>(column) - 1 && nullable == amount)
+					if (cellCount == Enumerable.Count<LineItemDataCell>(column) - 1 && sum == amount)
 					{
-						flag3 = true;
+						lastRowIsTotal = true;
 						break;
 					}
-					else if (nullable == amount && Enumerable.Count<LineItemDataCell>(column) > 4)
+					else if (sum == amount && Enumerable.Count<LineItemDataCell>(column) > 4)
 					{
-						num = linkedDataCell.ParentRow.Index;
+						cutOffIndex = linkedDataCell.ParentRow.Index;
 						break;
 					}
 				}
 			}
 			// The target includes the discount and is compared within AmountTolerance.
-			if (!nullable.Value.IsSimilar(amount + discount, tolerance))
+			if (!sum.Value.IsSimilar(amount + discount, tolerance))
 			{
 				amountAnalyzer.AnalyzeAmounts(nums, amount);
 				if (amountAnalyzer.Succeed && amountAnalyzer.RemoveAmounts != null && amountAnalyzer.RemoveAmounts.Count > 0 && amountAnalyzer.RemoveAmounts[0].CorruptIndices != null)
 				{
 					int removeAmounts = 0;
-					bool flag5 = false;
+					bool totalRowsFound = false;
 					List<LineItemDataRow> lineItemDataRows = new List<LineItemDataRow>();
 					// Rows not flagged corrupt whose cells overlap the OCR items of the totals or
 					// the discount are taken to be total lines that were read as items.
 					if (badItems != null && badItems.Any())
 					{
-						using (IEnumerator<LineItemDataRow> enumerator = table.Rows.GetEnumerator())
+						using (IEnumerator<LineItemDataRow> rowEnumerator = table.Rows.GetEnumerator())
 						{
-							while (enumerator.MoveNext())
+							while (rowEnumerator.MoveNext())
 							{
-								LineItemDataRow current = enumerator.Current;
+								LineItemDataRow current = rowEnumerator.Current;
 								if (amountAnalyzer.RemoveAmounts[0].CorruptIndices.Contains(current.Index))
 								{
 									continue;
@@ -435,7 +435,7 @@ namespace valreza.Recognition.LineItems
 									{
 										continue;
 									}
-									flag5 = true;
+									totalRowsFound = true;
 									// A row is added once for each overlapping cell, so it can
 									// appear more than once in the list.
 									lineItemDataRows.Add(current);
@@ -443,7 +443,7 @@ namespace valreza.Recognition.LineItems
 							}
 						}
 					}
-					if (flag5)
+					if (totalRowsFound)
 					{
 						foreach (LineItemDataRow lineItemDataRow in lineItemDataRows)
 						{
@@ -451,7 +451,7 @@ namespace valreza.Recognition.LineItems
 						}
 						// Removing these rows still reports failure, which lets a later attempt
 						// sum the reduced table.
-						flag = false;
+						result = false;
 					}
 					else
 					{
@@ -462,35 +462,35 @@ namespace valreza.Recognition.LineItems
 							// indices that are assumed to be in ascending order.
 							table.Rows.RemoveAt(corruptIndex - removeAmounts);
 							removeAmounts++;
-							flag1 = true;
+							success = true;
 						}
-						flag = flag1;
+						result = success;
 					}
 				}
 				else
 				{
-					flag = flag1;
+					result = success;
 				}
 			}
 			else
 			{
-				flag1 = true;
-				if (flag3)
+				success = true;
+				if (lastRowIsTotal)
 				{
 					table.Rows.RemoveAt(table.Rows.Count - 1);
 				}
 				// A cut-off index of 0 means nothing is truncated, so a match ending on row 0
 				// keeps every row.
-				if (num != 0)
+				if (cutOffIndex != 0)
 				{
-					while (table.Rows.Count - 1 > num)
+					while (table.Rows.Count - 1 > cutOffIndex)
 					{
-						table.Rows.RemoveAt(num + 1);
+						table.Rows.RemoveAt(cutOffIndex + 1);
 					}
 				}
-				flag = flag1;
+				result = success;
 			}
-			return flag;
+			return result;
 		}
 	}
 }

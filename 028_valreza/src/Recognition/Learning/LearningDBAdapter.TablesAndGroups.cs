@@ -791,31 +791,31 @@ namespace valreza.Recognition.Learning
                         row["Type"] = Enum.Parse(typeof(valreza.AF.Common.Recognition.FieldType), reader["Type"].ToString());
                         row["Fieldname"] = reader["Fieldname"].ToString();
 
-                        object num = reader["Position"];
+                        object columnValue = reader["Position"];
                         // Missing Position and Length become 0, while missing text columns become
                         // null.
-                        row["Position"] = num != null && num != DBNull.Value ? Convert.ToInt32(reader["Position"]) : 0;
-                        num = reader["Length"];
-                        row["Length"] = num != null && num != DBNull.Value ? Convert.ToInt32(reader["Length"]) : 0;
+                        row["Position"] = columnValue != null && columnValue != DBNull.Value ? Convert.ToInt32(reader["Position"]) : 0;
+                        columnValue = reader["Length"];
+                        row["Length"] = columnValue != null && columnValue != DBNull.Value ? Convert.ToInt32(reader["Length"]) : 0;
 
-                        num = reader["CustomValidator"];
-                        row["CustomValidator"] = num != null && num != DBNull.Value ? num.ToString() : null;
-                        num = reader["Seperator"];
-                        row["Seperator"] = num != null && num != DBNull.Value ? num.ToString() : null;
-                        num = reader["FixedValue"];
-                        row["FixedValue"] = num != null && num != DBNull.Value ? num.ToString() : null;
-                        num = reader["SubFields"];
-                        row["SubFields"] = num != null && num != DBNull.Value ? num.ToString() : null;
-                        num = reader["Pages"];
-                        row["Pages"] = num != null && num != DBNull.Value ? num.ToString() : null;
-                        num = reader["Addition"];
-                        row["Addition"] = num != null && num != DBNull.Value ? num.ToString() : null;
+                        columnValue = reader["CustomValidator"];
+                        row["CustomValidator"] = columnValue != null && columnValue != DBNull.Value ? columnValue.ToString() : null;
+                        columnValue = reader["Seperator"];
+                        row["Seperator"] = columnValue != null && columnValue != DBNull.Value ? columnValue.ToString() : null;
+                        columnValue = reader["FixedValue"];
+                        row["FixedValue"] = columnValue != null && columnValue != DBNull.Value ? columnValue.ToString() : null;
+                        columnValue = reader["SubFields"];
+                        row["SubFields"] = columnValue != null && columnValue != DBNull.Value ? columnValue.ToString() : null;
+                        columnValue = reader["Pages"];
+                        row["Pages"] = columnValue != null && columnValue != DBNull.Value ? columnValue.ToString() : null;
+                        columnValue = reader["Addition"];
+                        row["Addition"] = columnValue != null && columnValue != DBNull.Value ? columnValue.ToString() : null;
 
                         row["ListId"] = -1;
 
                         fieldData.Rows.Add(row);
                         row = null;
-                        num = null;
+                        columnValue = null;
                     }   // while
                 }   // using
             }   // using
@@ -838,23 +838,23 @@ namespace valreza.Recognition.Learning
                         row["Type"] = Enum.Parse(typeof(valreza.AF.Common.Recognition.FieldType), reader["Type"].ToString());
                         row["Fieldname"] = reader["Fieldname"].ToString();
 
-                        object num = reader["Position"];
-                        row["Position"] = num != null && num != DBNull.Value ? Convert.ToInt32(reader["Position"]) : 0;
-                        num = reader["Length"];
-                        row["Length"] = num != null && num != DBNull.Value ? Convert.ToInt32(reader["Length"]) : 0;
+                        object columnValue = reader["Position"];
+                        row["Position"] = columnValue != null && columnValue != DBNull.Value ? Convert.ToInt32(reader["Position"]) : 0;
+                        columnValue = reader["Length"];
+                        row["Length"] = columnValue != null && columnValue != DBNull.Value ? Convert.ToInt32(reader["Length"]) : 0;
 
-                        num = reader["CustomValidator"];
-                        row["CustomValidator"] = num != null && num != DBNull.Value ? num.ToString() : null;
-                        num = reader["Seperator"];
-                        row["Seperator"] = num != null && num != DBNull.Value ? num.ToString() : null;
-                        num = reader["FixedValue"];
-                        row["FixedValue"] = num != null && num != DBNull.Value ? num.ToString() : null;
-                        num = reader["SubFields"];
-                        row["SubFields"] = num != null && num != DBNull.Value ? num.ToString() : null;
-                        num = reader["Pages"];
-                        row["Pages"] = num != null && num != DBNull.Value ? num.ToString() : null;
-                        num = reader["Addition"];
-                        row["Addition"] = num != null && num != DBNull.Value ? num.ToString() : null;
+                        columnValue = reader["CustomValidator"];
+                        row["CustomValidator"] = columnValue != null && columnValue != DBNull.Value ? columnValue.ToString() : null;
+                        columnValue = reader["Seperator"];
+                        row["Seperator"] = columnValue != null && columnValue != DBNull.Value ? columnValue.ToString() : null;
+                        columnValue = reader["FixedValue"];
+                        row["FixedValue"] = columnValue != null && columnValue != DBNull.Value ? columnValue.ToString() : null;
+                        columnValue = reader["SubFields"];
+                        row["SubFields"] = columnValue != null && columnValue != DBNull.Value ? columnValue.ToString() : null;
+                        columnValue = reader["Pages"];
+                        row["Pages"] = columnValue != null && columnValue != DBNull.Value ? columnValue.ToString() : null;
+                        columnValue = reader["Addition"];
+                        row["Addition"] = columnValue != null && columnValue != DBNull.Value ? columnValue.ToString() : null;
 
                         // ListId is not null-checked here; a join row always carries one.
                         row["ListId"] = Convert.ToInt32(reader["ListId"]);
@@ -862,7 +862,7 @@ namespace valreza.Recognition.Learning
                         fieldData.Rows.Add(row);
 
                         row = null;
-                        num = null;
+                        columnValue = null;
                     }   // while
                 }   // using
             }   // using

@@ -134,24 +134,24 @@ namespace valreza.Recognition.Recognition.FieldValidator
                 {
                     if (dataCon.QueryResult.ContainsKey("Name1"))
                     {
-                        // num receives the score from the fuzzy call and becomes the result's
+                        // fuzzyScore receives the score from the fuzzy call and becomes the result's
                         // confidence instead of 100.
-                        int num = 0;
+                        int fuzzyScore = 0;
                         // The general fuzzy search uses threshold 64 and the Levenshtein search
                         // uses 74. UseLevenstheinOnly skips the first.
                         if (!useLevenstheinOnly)
                         {
                             // first we try this method, because it's faster and it can avoid problems with match to with long titles of e.g. companies 
-                            if (!string.IsNullOrEmpty(fuzzy.RunGeneralFuzzyForFirstMatch(ocrText, dataCon.QueryResult["Name1"], 64, FieldType.SpecialField, out num)))
+                            if (!string.IsNullOrEmpty(fuzzy.RunGeneralFuzzyForFirstMatch(ocrText, dataCon.QueryResult["Name1"], 64, FieldType.SpecialField, out fuzzyScore)))
                             {
                                 // The returned value is the OCR text, not the matched Name1 entry.
-                                return Item.ToRecognitionResult(Fieldname, num, ocrText, valreza.CaptureThis.Common.Recognition.RecognitionType.ReferenceFieldFuzzy);
+                                return Item.ToRecognitionResult(Fieldname, fuzzyScore, ocrText, valreza.CaptureThis.Common.Recognition.RecognitionType.ReferenceFieldFuzzy);
                             }
                         }
                         // second: if there is no match we try the levensthein method
-                        if (!string.IsNullOrEmpty(fuzzy.RunLevenstheinForFirstMatch(ocrText, dataCon.QueryResult["Name1"], 74, FieldType.SpecialField, out num)))
+                        if (!string.IsNullOrEmpty(fuzzy.RunLevenstheinForFirstMatch(ocrText, dataCon.QueryResult["Name1"], 74, FieldType.SpecialField, out fuzzyScore)))
                         {
-                            return Item.ToRecognitionResult(Fieldname, num, ocrText, valreza.CaptureThis.Common.Recognition.RecognitionType.ReferenceFieldFuzzy);
+                            return Item.ToRecognitionResult(Fieldname, fuzzyScore, ocrText, valreza.CaptureThis.Common.Recognition.RecognitionType.ReferenceFieldFuzzy);
                         }
                     }
                 }

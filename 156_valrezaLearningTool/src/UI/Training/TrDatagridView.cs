@@ -368,11 +368,11 @@ namespace valreza.LearningTool.UI.Training
                             string substring = headerText.Substring(headerText.Length - 2, 2);
                             // A number of zero or text that does not parse leaves the header as it
                             // is.
-                            if (!String.IsNullOrWhiteSpace(substring) && int.TryParse(substring, out int num))
+                            if (!String.IsNullOrWhiteSpace(substring) && int.TryParse(substring, out int headerNumber))
                             {
-                                if (num > 0)
+                                if (headerNumber > 0)
                                 {
-                                    column.HeaderText = translationService.Translate(TranslationKeys.Undefinierte_Zelle, TranslationKeys.Undefinierte_Zelle) + " " + num.ToString();
+                                    column.HeaderText = translationService.Translate(TranslationKeys.Undefinierte_Zelle, TranslationKeys.Undefinierte_Zelle) + " " + headerNumber.ToString();
                                 }
                             }
                         }
@@ -380,11 +380,11 @@ namespace valreza.LearningTool.UI.Training
                         {
                             string headerText = column.HeaderText;
                             string substring = headerText.Substring(headerText.Length - 2, 2);
-                            if (!String.IsNullOrWhiteSpace(substring) && int.TryParse(substring, out int num))
+                            if (!String.IsNullOrWhiteSpace(substring) && int.TryParse(substring, out int headerNumber))
                             {
-                                if (num > 0)
+                                if (headerNumber > 0)
                                 {
-                                    column.HeaderText = translationService.Translate(TranslationKeys.Statischer_Text, TranslationKeys.Statischer_Text) + " " + num.ToString();
+                                    column.HeaderText = translationService.Translate(TranslationKeys.Statischer_Text, TranslationKeys.Statischer_Text) + " " + headerNumber.ToString();
                                 }
                             }
                         }
