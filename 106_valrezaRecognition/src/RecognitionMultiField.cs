@@ -64,7 +64,7 @@ namespace valreza.Recognition
             set { groupName = value; }
         }
 
-        private object database = (object)null;
+        private object database = null;
         /// <summary>
         /// Hier wird die Datenbank des Feldes eingestellt.
         /// </summary>
@@ -300,7 +300,7 @@ namespace valreza.Recognition
             {
                 if (this.ignoreRecognizedFields)
                 {
-                    OcrItem[] results = this.OcrResults.OcrPages[this.Page - 1].LongGroups.Where<OcrItem>((Func<OcrItem, bool>)(v => v.Region.X > rect.X && v.Region.Y > rect.Y && v.Region.Right < rect.Right && v.Region.Bottom < rect.Bottom && !v.Recognized)).ToArray<OcrItem>();
+                    OcrItem[] results = this.OcrResults.OcrPages[this.Page - 1].LongGroups.Where<OcrItem>(v => v.Region.X > rect.X && v.Region.Y > rect.Y && v.Region.Right < rect.Right && v.Region.Bottom < rect.Bottom && !v.Recognized).ToArray<OcrItem>();
                     this.candidates = results;
                     // Outside test mode the candidates are only stored; the empty-result detail is
                     // only written in test mode.
@@ -315,25 +315,25 @@ namespace valreza.Recognition
                 }
                 else
                 {
-                    OcrItem[] ocrItemArray = this.OcrResults.OcrPages[this.Page - 1].LongGroups.Where<OcrItem>((Func<OcrItem, bool>)(v => v.Region.X > rect.X && v.Region.Y > rect.Y && v.Region.Right < rect.Right && v.Region.Bottom < rect.Bottom)).ToArray<OcrItem>();
-                    this.candidates = ocrItemArray;
+                    OcrItem[] results = this.OcrResults.OcrPages[this.Page - 1].LongGroups.Where<OcrItem>(v => v.Region.X > rect.X && v.Region.Y > rect.Y && v.Region.Right < rect.Right && v.Region.Bottom < rect.Bottom).ToArray<OcrItem>();
+                    this.candidates = results;
                     if (!this.Testmode)
                         return;
-                    if (ocrItemArray == null || ocrItemArray.Length == 0)
+                    if (results == null || results.Length == 0)
                     {
                         this.AddDetail("No results found for the region", (RecognitionObjectProcessingDetail)null);
                         return;
                     }
-                    this.AddDetail("candidates (long groups / all results)", ocrItemArray, (RecognitionObjectProcessingDetail)null);
+                    this.AddDetail("candidates (long groups / all results)", results, (RecognitionObjectProcessingDetail)null);
                 }
             }
             else if (this.Wordtype == WordType.ShortGroup)
             {
                 if (this.ignoreRecognizedFields)
                 {
-                    OcrItem[] result = this.OcrResults.OcrPages[this.Page - 1].ShortGroups.Where<OcrItem>((Func<OcrItem, bool>)(v => v.Region.X > rect.X && v.Region.Y > rect.Y && v.Region.Right < rect.Right && v.Region.Bottom < rect.Bottom &&
+                    OcrItem[] result = this.OcrResults.OcrPages[this.Page - 1].ShortGroups.Where<OcrItem>(v => v.Region.X > rect.X && v.Region.Y > rect.Y && v.Region.Right < rect.Right && v.Region.Bottom < rect.Bottom &&
                     !v.Recognized
-                    )).ToArray<OcrItem>();
+                    ).ToArray<OcrItem>();
                     this.candidates = result;
                     if (!this.Testmode)
                         return;
@@ -346,21 +346,21 @@ namespace valreza.Recognition
                 }
                 else
                 {
-                    OcrItem[] ocrItemArray = this.OcrResults.OcrPages[this.Page - 1].ShortGroups.Where<OcrItem>((Func<OcrItem, bool>)(v => v.Region.X > rect.X && v.Region.Y > rect.Y && v.Region.Right < rect.Right && v.Region.Bottom < rect.Bottom)).ToArray<OcrItem>();
-                    this.candidates = ocrItemArray;
+                    OcrItem[] results = this.OcrResults.OcrPages[this.Page - 1].ShortGroups.Where<OcrItem>(v => v.Region.X > rect.X && v.Region.Y > rect.Y && v.Region.Right < rect.Right && v.Region.Bottom < rect.Bottom).ToArray<OcrItem>();
+                    this.candidates = results;
                     if (!this.Testmode)
                         return;
-                    if (ocrItemArray == null || ocrItemArray.Length == 0)
+                    if (results == null || results.Length == 0)
                     {
                         this.AddDetail("No results found for the region", (RecognitionObjectProcessingDetail)null);
                         return;
                     }
-                    this.AddDetail("candidates (short groups / all results)", ocrItemArray, (RecognitionObjectProcessingDetail)null);
+                    this.AddDetail("candidates (short groups / all results)", results, (RecognitionObjectProcessingDetail)null);
                 }
             }
             else if (this.ignoreRecognizedFields)
             {
-                OcrItem[] result = this.OcrResults.OcrPages[this.Page - 1].Words.Where<OcrItem>((Func<OcrItem, bool>)(v => v.Region.X > rect.X && v.Region.Y > rect.Y && v.Region.Right < rect.Right && v.Region.Bottom < rect.Bottom && !v.Recognized)).ToArray<OcrItem>();
+                OcrItem[] result = this.OcrResults.OcrPages[this.Page - 1].Words.Where<OcrItem>(v => v.Region.X > rect.X && v.Region.Y > rect.Y && v.Region.Right < rect.Right && v.Region.Bottom < rect.Bottom && !v.Recognized).ToArray<OcrItem>();
                 this.candidates = result;
                 if (!this.Testmode)
                     return;
@@ -373,16 +373,16 @@ namespace valreza.Recognition
             }
             else
             {
-                OcrItem[] ocrItemArray = this.OcrResults.OcrPages[this.Page - 1].Words.Where<OcrItem>((Func<OcrItem, bool>)(v => v.Region.X > rect.X && v.Region.Y > rect.Y && v.Region.Right < rect.Right && v.Region.Bottom < rect.Bottom)).ToArray<OcrItem>();
-                this.candidates = ocrItemArray;
+                OcrItem[] results = this.OcrResults.OcrPages[this.Page - 1].Words.Where<OcrItem>(v => v.Region.X > rect.X && v.Region.Y > rect.Y && v.Region.Right < rect.Right && v.Region.Bottom < rect.Bottom).ToArray<OcrItem>();
+                this.candidates = results;
                 if (!this.Testmode)
                     return;
-                if (ocrItemArray == null || ocrItemArray.Length == 0)
+                if (results == null || results.Length == 0)
                 {
                     this.AddDetail("No results found for the region", (RecognitionObjectProcessingDetail)null);
                     return;
                 }
-                this.AddDetail("candidates (word groups / all results)", ocrItemArray, (RecognitionObjectProcessingDetail)null);
+                this.AddDetail("candidates (word groups / all results)", results, (RecognitionObjectProcessingDetail)null);
             }
         }
 
@@ -426,14 +426,14 @@ namespace valreza.Recognition
         {
             if (this.KeywordAnalyzer != null && !string.IsNullOrEmpty(this.keywordAnalyzerName) && this.KeywordAnalyzer.ContainsKey(this.keywordAnalyzerName))
                 return this.KeywordAnalyzer[this.keywordAnalyzerName].QuerySoundexLevensthein(this.candidates, this.keywordType);
-            return (List<OcrItem>)null;
+            return null;
         }
 
         public List<OcrItem> GetOriginalSoundexKeywords()
         {
             if (this.KeywordAnalyzer != null && !string.IsNullOrEmpty(this.keywordAnalyzerName) && this.KeywordAnalyzer.ContainsKey(this.keywordAnalyzerName))
                 return this.KeywordAnalyzer[this.keywordAnalyzerName].QueryOriginalSoundex(this.candidates);
-            return (List<OcrItem>)null;
+            return null;
         }
 
         public override int Process(ScriptTimeResult timeResults)
@@ -503,7 +503,7 @@ namespace valreza.Recognition
                         this.addOcrItemsToResults(this.GetLevenstheinKeywords(), this.fieldResults, 80, RecognitionType.LevenstheinKeyword, index);
                     if (this.fieldValidator != null)
                     {
-                        (this.fieldValidator as IRecognitionObject).PreSetRecognitionObjects((RecognitionBase)this);
+                        (this.fieldValidator as IRecognitionObject).PreSetRecognitionObjects(this);
                         // Candidates are set for every region before this loop runs, so a null
                         // here can only come from the OCR page data.
                         foreach (OcrItem item in this.candidates)
@@ -523,7 +523,7 @@ namespace valreza.Recognition
                                 }
                             }
                         }
-                        (this.fieldValidator as IRecognitionObject).PostSetRecognitionObjects((RecognitionBase)this);
+                        (this.fieldValidator as IRecognitionObject).PostSetRecognitionObjects(this);
                     }
                     // Bad keyword filtering runs after all matching steps, so it can also remove
                     // results added by the validator or by field contents.
@@ -533,16 +533,14 @@ namespace valreza.Recognition
                     {
                         if (this.resultSorter != null)
                         {
-                            this.resultSorter.PreSetRecognitionObjects((RecognitionBase)this);
+                            this.resultSorter.PreSetRecognitionObjects(this);
                             // Each result is wrapped in its own one-element array because the
                             // sorter works on result groups; only the first entry of the
                             // best-ranked group is kept, so at most one result is stored per
                             // region.
-                            IEnumerable<RecognitionResult[]> source = (IEnumerable<RecognitionResult[]>)this.fieldResults.Select<RecognitionResult, RecognitionResult[]>((Func<RecognitionResult, RecognitionResult[]>)(v => new RecognitionResult[1] { v }));
-                            IResultSorter resultSorter = this.resultSorter;
-                            IEnumerable<RecognitionResult[]> array = (IEnumerable<RecognitionResult[]>)source.ToArray<RecognitionResult[]>();
-                            RecognitionResult[][] sortedResults = resultSorter.SortResults(array.ToArray());
-                            this.resultSorter.PostSetRecognitionObjects((RecognitionBase)this);
+                            IEnumerable<RecognitionResult[]> resultGroups = this.fieldResults.Select<RecognitionResult, RecognitionResult[]>(v => new RecognitionResult[1] { v });
+                            RecognitionResult[][] sortedResults = this.resultSorter.SortResults(resultGroups.ToArray());
+                            this.resultSorter.PostSetRecognitionObjects(this);
                             if (sortedResults != null && sortedResults.Length != 0)
                                 this.finalResult.Add(new RecognitionResult[1] { sortedResults[0][0] });
                         }
@@ -612,18 +610,18 @@ namespace valreza.Recognition
                 if (this.intermediateWordRule == null) this.intermediateWordRule = new NoIntermediateWord();
                 do
                 {
-                    var v1 = fieldResults[index];
+                    var fieldResult = fieldResults[index];
                     bool removed = false;
                     // The tolerance follows the height of the result being checked, so taller text
                     // tolerates larger gaps to a bad keyword.
-                    this.intermediateWordRule.Tolerance = v1.Region.Height;
+                    this.intermediateWordRule.Tolerance = fieldResult.Region.Height;
                     this.intermediateWordRule.PreSetRecognitionObjects(this);
                     // The top box starts 30 px left of the result, reaches three result heights
                     // above it and is twice its width; the left box is twice the result width to
                     // its left and 30 px taller on each side. Example: a result at (200,100) sized
                     // 50x20 gives a top box (170,40,100,60) and a left box (100,70,100,80).
-                    Rectangle rectTop = new Rectangle(v1.Region.Left - 30, v1.Region.Top - v1.Region.Height * 3, v1.Region.Width * 2, v1.Region.Height * 3);
-                    Rectangle rectLeft = new Rectangle(v1.Region.Left - v1.Region.Width * 2, v1.Region.Top - 30, v1.Region.Width * 2, v1.Region.Height + 60);
+                    Rectangle rectTop = new Rectangle(fieldResult.Region.Left - 30, fieldResult.Region.Top - fieldResult.Region.Height * 3, fieldResult.Region.Width * 2, fieldResult.Region.Height * 3);
+                    Rectangle rectLeft = new Rectangle(fieldResult.Region.Left - fieldResult.Region.Width * 2, fieldResult.Region.Top - 30, fieldResult.Region.Width * 2, fieldResult.Region.Height + 60);
 
                     // Only short groups lying strictly inside one of the two boxes are searched
                     // for bad keywords, whatever word type the field itself uses. Strict
@@ -640,9 +638,9 @@ namespace valreza.Recognition
                         {
                             // The result is dropped when either the horizontal or the vertical
                             // check fails for any bad keyword found near it.
-                            if (!this.intermediateWordRule.CheckHorizontalWords(k.Region, v1.Region) || !this.intermediateWordRule.CheckVerticalWords(k.Region, v1.Region))
+                            if (!this.intermediateWordRule.CheckHorizontalWords(k.Region, fieldResult.Region) || !this.intermediateWordRule.CheckVerticalWords(k.Region, fieldResult.Region))
                             {
-                                fieldResults.Remove(v1);
+                                fieldResults.Remove(fieldResult);
                                 removed = true;
                                 break;
                             }
@@ -651,9 +649,9 @@ namespace valreza.Recognition
                     {
                         foreach (var k in foundKeywords)
                         {
-                            if (!this.intermediateWordRule.CheckHorizontalWords(k.Region, v1.Region) || !this.intermediateWordRule.CheckVerticalWords(k.Region, v1.Region))
+                            if (!this.intermediateWordRule.CheckHorizontalWords(k.Region, fieldResult.Region) || !this.intermediateWordRule.CheckVerticalWords(k.Region, fieldResult.Region))
                             {
-                                fieldResults.Remove(v1);
+                                fieldResults.Remove(fieldResult);
                                 removed = true;
                                 break;
                             }
@@ -710,38 +708,38 @@ namespace valreza.Recognition
                         safekeyword = safekeyword.ToUpper();
                         safekeyword2 = safekeyword2.ToUpper();
 
-                        foreach (OcrItem v1 in this.candidates)
+                        foreach (OcrItem candidate in this.candidates)
                         {
-                            // The flag keeps an exact hit from also being added as a soundex hit
+                            // The exactMatch flag keeps an exact hit from also being added as a soundex hit
                             // for the same candidate.
-                            bool flag = false;
+                            bool exactMatch = false;
                             if ((keywordRecognitionSteps & RecognitionStep.SafeKeywords) == RecognitionStep.SafeKeywords)
                             {
-                                if (v1.Text.ToUpper() == safekeyword || v1.Text.ToUpper() == safekeyword2)
+                                if (candidate.Text.ToUpper() == safekeyword || candidate.Text.ToUpper() == safekeyword2)
                                 {
-                                    fieldResults.Add(v1.ToRecognitionResult(ItemName, 100, RecognitionType.SafeKeyword));
-                                    flag = true;
+                                    fieldResults.Add(candidate.ToRecognitionResult(ItemName, 100, RecognitionType.SafeKeyword));
+                                    exactMatch = true;
                                 }
                             }
 
-                            if (!flag && (keywordRecognitionSteps & RecognitionStep.SoundexKeywords) == RecognitionStep.SoundexKeywords)
+                            if (!exactMatch && (keywordRecognitionSteps & RecognitionStep.SoundexKeywords) == RecognitionStep.SoundexKeywords)
                             {
                                 // Candidate codes are compared against all three codes of the
                                 // other field, and any equal pair counts as a hit with full
                                 // confidence.
-                                if (v1.OcrSoundex == soundexKeyword || v1.OcrSoundex == soundexKeyword2 || v1.OcrSoundex == soundexKeyword3)
+                                if (candidate.OcrSoundex == soundexKeyword || candidate.OcrSoundex == soundexKeyword2 || candidate.OcrSoundex == soundexKeyword3)
                                 {
-                                    fieldResults.Add(v1.ToRecognitionResult(ItemName, 100, RecognitionType.SoundexKeyword));
+                                    fieldResults.Add(candidate.ToRecognitionResult(ItemName, 100, RecognitionType.SoundexKeyword));
                                 }
                                 else
-                                if (v1.OcrSoundex3 == soundexKeyword || v1.OcrSoundex == soundexKeyword2 || v1.OcrSoundex == soundexKeyword3)
+                                if (candidate.OcrSoundex3 == soundexKeyword || candidate.OcrSoundex == soundexKeyword2 || candidate.OcrSoundex == soundexKeyword3)
                                 {
-                                    fieldResults.Add(v1.ToRecognitionResult(ItemName, 100, RecognitionType.SoundexKeyword));
+                                    fieldResults.Add(candidate.ToRecognitionResult(ItemName, 100, RecognitionType.SoundexKeyword));
                                 }
                                 else
-                                if (v1.OcrSoundex2 == soundexKeyword || v1.OcrSoundex == soundexKeyword2 || v1.OcrSoundex == soundexKeyword3)
+                                if (candidate.OcrSoundex2 == soundexKeyword || candidate.OcrSoundex == soundexKeyword2 || candidate.OcrSoundex == soundexKeyword3)
                                 {
-                                    fieldResults.Add(v1.ToRecognitionResult(ItemName, 100, RecognitionType.SoundexKeyword));
+                                    fieldResults.Add(candidate.ToRecognitionResult(ItemName, 100, RecognitionType.SoundexKeyword));
                                 }
                             }
                         }

@@ -97,10 +97,10 @@ namespace valreza.Jalretor.WebServiceClients.Completion
                 if (paymentCondition == null)
                 {
                     string paymentConditionDocumentKey = GetPaymentConditionKey(documentPaymentConditionField);
-                    IFieldService fieldService = (IFieldService)IoC_Kernel.Kernel.Instance.Get<IFieldService>();
-                    Field documentPaymentConditionField2 = fieldService.GetField(documentField4PaymentCondition.FieldId);
-                    IValueListService valueListService = (IValueListService)IoC_Kernel.Kernel.Instance.Get<IValueListService>();
-                    var valueListId = documentPaymentConditionField2.ValueListIds.FirstOrDefault();
+                    IFieldService fieldService = IoC_Kernel.Kernel.Instance.Get<IFieldService>();
+                    Field paymentConditionDocumentField = fieldService.GetField(documentField4PaymentCondition.FieldId);
+                    IValueListService valueListService = IoC_Kernel.Kernel.Instance.Get<IValueListService>();
+                    var valueListId = paymentConditionDocumentField.ValueListIds.FirstOrDefault();
                     int companyID = _programmability.ClientId;
                     IDatabaseSearchCache valueListCache = valueListService.CreateDatabaseSearchCache(valueListId, false);
                     paymentCondition = valueListCache.GetEntryByKey(paymentConditionDocumentKey, companyID);
@@ -186,14 +186,14 @@ namespace valreza.Jalretor.WebServiceClients.Completion
                 var recognitionSource = field.RecognitionSource;
                 // True when the source is user, training, XML or safe-or-user. Values from those
                 // sources are never reset unless force is set.
-                var creationTime = !(!recognitionSource.IsUser()
+                var isProtectedSource = !(!recognitionSource.IsUser()
                                    && !recognitionSource.IsTraining()
                                    && !recognitionSource.IsXmlRecognitionSource())
                                    || recognitionSource.IsSafeOrUser();
                 // A field is reset only if it has no region on the page and did not come from one
                 // of those sources. Derived values with no location are cleared, and values read
                 // from the document stay.
-                if (force || field.Region == Rectangle.Empty && !creationTime)
+                if (force || field.Region == Rectangle.Empty && !isProtectedSource)
                 {
                     if (!field.IsEmpty)
                     {
@@ -212,7 +212,7 @@ namespace valreza.Jalretor.WebServiceClients.Completion
             try
             {
                 // Logging errors are swallowed so a failed log write never stops the reset.
-                ILogService logger = (ILogService)IoC_Kernel.Kernel.Instance.Get<ILogService>();
+                ILogService logger = IoC_Kernel.Kernel.Instance.Get<ILogService>();
                 string archivId = _programmability.GetArchiveId();
                 string barcode = _programmability.GetBarcode();
                 string username = CurrentUserHelper.GetCurrentUserName(true);
@@ -312,17 +312,17 @@ namespace valreza.Jalretor.WebServiceClients.Completion
 
             DateTime? discountTillDateForBankCpd3 = discountDays3.HasValue ? new DateTime?(referenceDate.AddDays((double)discountDays3)) : new DateTime?();
 
-            SetFieldValue4Payment((object)paymentDueDate, "PaymentDueDate", validityState);
-            SetFieldValue4Payment((object)dueDays, "PaymentDueDays", validityState);
-            SetFieldValue4Payment((object)discountPercentForBankCpd1, "PaymentCDiscount1Percent", validityState);
-            SetFieldValue4Payment((object)discountDays1, "PaymentCDiscount1InDays", validityState);
-            SetFieldValue4Payment((object)discountTillDateForBankCpd1, "PaymentCDiscount1ToDate", validityState);
-            SetFieldValue4Payment((object)discountPercentForBankCpd2, "PaymentCDiscount2Percent", validityState);
-            SetFieldValue4Payment((object)discountDays2, "PaymentCDiscount2InDays", validityState);
-            SetFieldValue4Payment((object)discountTillDateForBankCpd2, "PaymentCDiscount2ToDate", validityState);
-            SetFieldValue4Payment((object)discountPercentForBankCpd3, "PaymentCDiscount3Percent", validityState);
-            SetFieldValue4Payment((object)discountDays3, "PaymentCDiscount3InDays", validityState);
-            SetFieldValue4Payment((object)discountTillDateForBankCpd3, "PaymentCDiscount3ToDate", validityState);
+            SetFieldValue4Payment(paymentDueDate, "PaymentDueDate", validityState);
+            SetFieldValue4Payment(dueDays, "PaymentDueDays", validityState);
+            SetFieldValue4Payment(discountPercentForBankCpd1, "PaymentCDiscount1Percent", validityState);
+            SetFieldValue4Payment(discountDays1, "PaymentCDiscount1InDays", validityState);
+            SetFieldValue4Payment(discountTillDateForBankCpd1, "PaymentCDiscount1ToDate", validityState);
+            SetFieldValue4Payment(discountPercentForBankCpd2, "PaymentCDiscount2Percent", validityState);
+            SetFieldValue4Payment(discountDays2, "PaymentCDiscount2InDays", validityState);
+            SetFieldValue4Payment(discountTillDateForBankCpd2, "PaymentCDiscount2ToDate", validityState);
+            SetFieldValue4Payment(discountPercentForBankCpd3, "PaymentCDiscount3Percent", validityState);
+            SetFieldValue4Payment(discountDays3, "PaymentCDiscount3InDays", validityState);
+            SetFieldValue4Payment(discountTillDateForBankCpd3, "PaymentCDiscount3ToDate", validityState);
         }
         
         private bool IsAnyPaymentConditionFieldFilled()
@@ -358,13 +358,13 @@ namespace valreza.Jalretor.WebServiceClients.Completion
                                                        out int? dueDays)
         {
             string dueDaysText = paymentCondition.RowData["DueDays"]?.ToString() ?? "";
-            string discountDays1Text = (string)paymentCondition.RowData["DiscountDays1"]?.ToString() ?? "";
+            string discountDays1Text = paymentCondition.RowData["DiscountDays1"]?.ToString() ?? "";
             string discountPercent1Text = paymentCondition.RowData["DiscountPercent1"]?.ToString() ?? "";
             
-            string discountDays2Text = (string)paymentCondition.RowData["DiscountDays2"]?.ToString() ?? "";
+            string discountDays2Text = paymentCondition.RowData["DiscountDays2"]?.ToString() ?? "";
             
             string discountPercent2Text = paymentCondition.RowData["DiscountPercent2"]?.ToString() ?? "";
-            string discountDays3Text = (string)paymentCondition.RowData["DiscountDays3"]?.ToString() ?? "";
+            string discountDays3Text = paymentCondition.RowData["DiscountDays3"]?.ToString() ?? "";
             string discountPercent3Text = paymentCondition.RowData["DiscountPercent3"]?.ToString() ?? "";
             if (!string.IsNullOrWhiteSpace(dueDaysText))
             {
@@ -744,8 +744,7 @@ namespace valreza.Jalretor.WebServiceClients.Completion
             {
                 retVal.AppendLine($"{pair.Key}={pair.Value}");
             }
-            var retValShort = retVal.ToString();
-            return retValShort;
+            return retVal.ToString();
         }
 
         private void GetPaymentDataFromDocument(DateTime referenceDate, out int? discountDays1, out decimal? discountPercent1, out int? discountDays2, out decimal? discountPercent2, out int? discountDays3, out decimal? discountPercent3, out int? dueDays, out bool allNonEmptyFieldsAreUserInputOrTrained, Field currentFieldInCompletion)
@@ -756,14 +755,14 @@ namespace valreza.Jalretor.WebServiceClients.Completion
             DocumentField documentFieldPaymentCondDisc2TillDate = _programmability.GetFieldResult("PaymentCDiscount2ToDate");
             DocumentField documentFieldPaymentCondDisc3Percent = _programmability.GetFieldResult("PaymentCDiscount3Percent");
             DocumentField documentFieldPaymentCondDisc3TillDate = _programmability.GetFieldResult("PaymentCDiscount3ToDate");
-            DocumentField fieldResult = _programmability.GetFieldResult("PaymentDueDate");
+            DocumentField documentFieldPaymentDueDate = _programmability.GetFieldResult("PaymentDueDate");
             DateTime? discountTillDateForBankCpd1 = documentFieldPaymentCondDisc1TillDate?.InternalValue as DateTime?;
             discountPercent1 = documentFieldPaymentCondDisc1Percent?.InternalValue as decimal?;
             DateTime? discountTillDateForBankCpd2 = documentFieldPaymentCondDisc2TillDate?.InternalValue as DateTime?;
             discountPercent2 = documentFieldPaymentCondDisc2Percent?.InternalValue as decimal?;
             DateTime? discountTillDateForBankCpd3 = documentFieldPaymentCondDisc3TillDate?.InternalValue as DateTime?;
             discountPercent3 = documentFieldPaymentCondDisc3Percent?.InternalValue as decimal?;
-            DateTime? paymentDueDate = fieldResult?.InternalValue as DateTime?;
+            DateTime? paymentDueDate = documentFieldPaymentDueDate?.InternalValue as DateTime?;
             
             // TimeSpan.Days truncates toward zero. A discount date 14 days and some hours after
             // the reference date gives 14, and a date before it gives a negative count.
@@ -773,7 +772,7 @@ namespace valreza.Jalretor.WebServiceClients.Completion
             dueDays = paymentDueDate.HasValue ? new int?((paymentDueDate.Value.Subtract(referenceDate)).Days) : new int?();
 
 
-            DocumentField[] allAndOptionalPaymentCondDocumentFields = { documentFieldPaymentCondDisc1Percent, documentFieldPaymentCondDisc1TillDate, documentFieldPaymentCondDisc2Percent, documentFieldPaymentCondDisc2TillDate, documentFieldPaymentCondDisc3Percent, documentFieldPaymentCondDisc3TillDate, fieldResult };
+            DocumentField[] allAndOptionalPaymentCondDocumentFields = { documentFieldPaymentCondDisc1Percent, documentFieldPaymentCondDisc1TillDate, documentFieldPaymentCondDisc2Percent, documentFieldPaymentCondDisc2TillDate, documentFieldPaymentCondDisc3Percent, documentFieldPaymentCondDisc3TillDate, documentFieldPaymentDueDate };
 
             int fieldIdToIgnore = currentFieldInCompletion != null ? currentFieldInCompletion.Id : -1;
             // The current field is excluded because its value is still being edited. Every other
