@@ -94,8 +94,7 @@ namespace valreza.Recognition.FieldValidator
                 // chars.
                 string pattern = "0123456789";
                 char[] textChars = arg.ToCharArray();
-                char[] characters = textChars;
-                foreach (char findc in characters)
+                foreach (char findc in textChars)
                 {
                     if (pattern.IndexOf(findc) != -1)
                     {
@@ -133,8 +132,7 @@ namespace valreza.Recognition.FieldValidator
 
                 string pattern = "0123456789";
                 char[] textChars = arg.ToCharArray();
-                char[] characters = textChars;
-                foreach (char findc in characters)
+                foreach (char findc in textChars)
                 {
                     if (pattern.IndexOf(findc) != -1)
                     {
