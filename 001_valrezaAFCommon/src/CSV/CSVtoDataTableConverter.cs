@@ -118,9 +118,8 @@ namespace valreza.AF.Common.CSV
                 char currentChar = chars[i];
 
                 char nextChar = (i + 1) < chars.Length ? chars[i + 1] : ' ';
-                // The test is "> 0", so at i == 1 the first char is not used as previous and the
-                // space is used instead; a quote at i == 0 never sees a '\0' previous char.
-                char previousChar = (i - 1) > 0 ? chars[i - 1] : ' ';
+                // At i == 0 there is no previous char, so '\0' is used as previous.
+                char previousChar = i > 0 ? chars[i - 1] : '\0';
 
                 if (csvConfig.QuoteChar != '\0' && currentChar == csvConfig.QuoteChar)
                 {
@@ -146,7 +145,7 @@ namespace valreza.AF.Common.CSV
                     }
 
                     // Wir sind in einer Quote-Zelle und treffen auf den Start der Zelle ::,|"|
-                    if (!inCell && ((previousChar == csvConfig.ColumnSeparator || previousChar == ('\0')) || nextChar == '\n' || nextChar == '\r'))
+                    if (!inCell && ((previousChar == csvConfig.ColumnSeparator || previousChar == ('\0') || previousChar == '\n' || previousChar == '\r') || nextChar == '\n' || nextChar == '\r'))
                     {
                         inCell = true;
                         continue;
