@@ -299,6 +299,7 @@ namespace valreza.AF.Common.CSVImportExport
                 return;
             other.SourceFieldname = SourceFieldname;
             other.DestinationFieldname = DestinationFieldname;
+            other.SourceAndDestinationSwitched = SourceAndDestinationSwitched;
             other.FieldIndex = FieldIndex;
             other.FieldType = FieldType;
             other.DefaultValue = DefaultValue;
@@ -760,6 +761,10 @@ namespace valreza.AF.Common.CSVImportExport
             {
                 return true;
             }
+            if (DifferentSettingsForExport != other.DifferentSettingsForExport)
+            {
+                return false;
+            }
             // Wenn andere Settings für den Export verwendet werden, müssen diese auch in
             // den Vergleich einbezogen werden!
             if (DifferentSettingsForExport)
@@ -999,6 +1004,7 @@ namespace valreza.AF.Common.CSVImportExport
                 return;
             other.FieldSeparator = FieldSeparator;
             other.EndsWithSeparator = EndsWithSeparator;
+            other.MustQuote = MustQuote;
             other.TextFieldChar = TextFieldChar;
             other.CharEncoding = CharEncoding;
             other.HasTorderelImportHeader = HasTorderelImportHeader;
