@@ -59,7 +59,7 @@ namespace valreza.AF.Common.CSVImportExport
 
 		public void InitializeWithContent(string content, CSVImportExportSettings settings)
 		{
-			this.InitializeWithContent(new[] { content }, settings);
+			this.InitializeWithContent(content.Split(new[] { "\r\n", "\n", "\r" }, StringSplitOptions.None), settings);
 		}
 
 		public void InitializeWithContent(string[] content, CSVImportExportSettings settings)
