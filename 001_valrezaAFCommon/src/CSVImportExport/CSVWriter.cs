@@ -127,8 +127,8 @@ namespace valreza.AF.Common.CSVImportExport
 			bool isDeveloperPC = DebugTools.IsDeveloperPC(null);
 			foreach (var field in orderedFields)
 			{
-				// A DBNull value is not null, so the default is not applied to it.
-				object value = row[field.DestinationFieldname] ?? field.DefaultValue;
+				// A DBNull value is treated like null, so the default is applied to it.
+				object value = (row[field.DestinationFieldname] is DBNull ? null : row[field.DestinationFieldname]) ?? field.DefaultValue;
 
 				string orgStrValue = "";
 				if (value != null)
@@ -203,7 +203,7 @@ namespace valreza.AF.Common.CSVImportExport
 				}
 
 				//Prüfung nach Separator-Charzurodnung
-				if (string.IsNullOrWhiteSpace(columnSeparator))
+				if (string.IsNullOrEmpty(columnSeparator))
 				{
 					string exStr = "No FieldSeparator is set!";
 					_log.Error(exStr);
