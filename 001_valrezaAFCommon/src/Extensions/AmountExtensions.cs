@@ -512,6 +512,7 @@ namespace valreza.AF.Common.Extensions
                         : netAmountByRate.Value
                 }.CalculateProduct(round, decimals, mode);
                 ratios.Add(facts);
+                ratios.Add(netAmountByRate.Key);
             }
             ratios.AddRange(additionAmounts);
             return (gross.IsSum(ratios, tolerance));
