@@ -51,6 +51,10 @@ namespace valreza.AF.Common.Extensions
                 {
                     array.Add((T)((ICloneable)obj).Clone());
                 }
+                else
+                {
+                    array.Add(obj);
+                }
             }
 
             return array;
@@ -341,17 +345,18 @@ namespace valreza.AF.Common.Extensions
             newDir = newDir.TrimEnd('\\') + "\\";
 
             string newFilePath = Path.Combine(newDir, newFileName);
-            string newXmlName = newDir + Path.GetFileNameWithoutExtension(newFileName) + ".xml";
+            string newBaseName = newDir + Path.GetFileNameWithoutExtension(newFileName);
+            string newXmlName = newBaseName + ".xml";
             if (Path.GetExtension(input).ToUpper() == ".XML")
             {
                 if (copyOther)
                 {
                     if (File.Exists(input.GetNewFileName("pdf")))
-                        File.Move(input.GetNewFileName("pdf"), newFilePath + ".pdf");
+                        File.Move(input.GetNewFileName("pdf"), newBaseName + ".pdf");
                     else if (File.Exists(input.GetNewFileName("tif")))
-                        File.Move(input.GetNewFileName("tif"), newFilePath + ".tif");
+                        File.Move(input.GetNewFileName("tif"), newBaseName + ".tif");
                     else if (File.Exists(input.GetNewFileName("tiff")))
-                        File.Move(input.GetNewFileName("tiff"), newFilePath + ".tiff");
+                        File.Move(input.GetNewFileName("tiff"), newBaseName + ".tiff");
                     else
                         throw new Exception("Keine dazu gehörige Datei vorhanden: " + input);
                 }
@@ -387,6 +392,7 @@ namespace valreza.AF.Common.Extensions
                 catch (Exception ex)
                 {
                     Log.Warn( ex );
+                    throw;
                 }
             }
         }
