@@ -158,7 +158,7 @@ namespace valreza.AF.Common.Extensions
                         amount = amount.TrimEnd('-');
                         amount = "-" + amount;
                     }
-                    amount = amount.Substring(0, amount.Length - 3) + "," + amount.Substring(amount.Length - 2, 2);
+                    amount = amount.Substring(0, amount.Length - 3) + ci.NumberFormat.CurrencyDecimalSeparator + amount.Substring(amount.Length - 2, 2);
                 }
 
                 //remove string end at amounts
