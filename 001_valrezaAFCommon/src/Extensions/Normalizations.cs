@@ -35,7 +35,7 @@ namespace valreza.AF.Common.Extensions
                     }
                 }
 
-                if (input.IndexOf("+") < input.Length - 6)
+                if (input.IndexOf("+") >= 0 && input.IndexOf("+") < input.Length - 6)
                 {
                     start = input.IndexOf("+");
                 }
