@@ -97,10 +97,10 @@ namespace valreza.AF.Common.Extensions
         {
             if (oldRect.Equals(Rectangle.Empty))
             { return Rectangle.Empty; }
-            // Height and width passed to EnlargeCore here are the fixed value plus the old size,
-            // so the rectangle grows by more than the fixed value.
-            var enlargeHeight = fixedheightValue + oldRect.Height;
-            var enlargeWidth = fixedwidthValue + oldRect.Width;
+            // Height and width passed to EnlargeCore here are the fixed values, so the rectangle
+            // grows by the fixed value.
+            var enlargeHeight = fixedheightValue;
+            var enlargeWidth = fixedwidthValue;
 
             return EnlargeCore(oldRect, imageHeight, imageWidth, enlargeHeight, enlargeWidth);
         }
@@ -161,19 +161,19 @@ namespace valreza.AF.Common.Extensions
                         oldRect.Height + enlargeHeight);
                 }
             }
-            // A left shift past the image edge is clipped to 0, and the overshoot is added to the
+            // A left shift past the image edge is clipped to 0, and the overshoot is taken from the
             // width, so the right edge stays in place.
             if(newRect.X < 0)
             { 
                 var diff = newRect.X;
                 newRect.X = 0;
-                newRect.Width = newRect.Width - diff;
+                newRect.Width = newRect.Width + diff;
             }
             if (newRect.Y < 0)
             {
                 var diff = newRect.Y;
                 newRect.Y = 0;
-                newRect.Height = newRect.Height - diff;
+                newRect.Height = newRect.Height + diff;
             }
 
             return newRect;
@@ -475,8 +475,8 @@ namespace valreza.AF.Common.Extensions
 
         public static int TwipsToPixel(this double twips, float dpi)
         {
-            // This divides by both 1440 and dpi, unlike the int overload.
-            return Convert.ToInt32(twips/(TwipsFactor*dpi));
+            // Same as the int overload: twips / 1440 * dpi.
+            return Convert.ToInt32(twips/(double)TwipsFactor * dpi);
         }
 
         /// <summary>
