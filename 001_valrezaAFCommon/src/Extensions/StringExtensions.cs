@@ -362,9 +362,9 @@ namespace valreza.AF.Common.Extensions
                 if (!output.Contains("201") && !output.Contains("202") && count<2)
                 {
                     //vermisste jahre korrigieren (Deckblatt oder OCR)
-                    var rich = new DateTime(year, newValue.Month, newValue.Day);
-                    var alt = new DateTime(year - 1, newValue.Month, newValue.Day);
-                    var neu = new DateTime(year + 1, newValue.Month, newValue.Day);                    
+                    var rich = new DateTime(year, newValue.Month, Math.Min(newValue.Day, DateTime.DaysInMonth(year, newValue.Month)));
+                    var alt = new DateTime(year - 1, newValue.Month, Math.Min(newValue.Day, DateTime.DaysInMonth(year - 1, newValue.Month)));
+                    var neu = new DateTime(year + 1, newValue.Month, Math.Min(newValue.Day, DateTime.DaysInMonth(year + 1, newValue.Month)));                    
                     // Distances in whole days to now for last, this and next year; next year wins
                     // only if strictly closer, then last year, else this year. Example: now 5 Jan,
                     // input "28.12" gives last year's 28 Dec (8 days) over this year's (357 days).
