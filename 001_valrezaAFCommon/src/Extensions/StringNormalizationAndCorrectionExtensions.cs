@@ -77,14 +77,15 @@ namespace valreza.AF.Common.Extensions
             return rv;
         }
         /// <summary>
-        /// Escapes regex meta characters in a literal. The backslash line replaces it with itself,
-        /// so a backslash in the input is left unescaped. '|' and '#' are also left as they are.
+        /// Escapes regex meta characters in a literal, including the backslash and '|'. '#' is left
+        /// as it is.
         /// </summary>
         public static string CorrectRegex(this string input)
         {
             if (!string.IsNullOrEmpty(input))
             {
-                input = input.Replace(@"\", @"\");
+                input = input.Replace(@"\", @"\\");
+                input = input.Replace(@"|", @"\|");
                 input = input.Replace(@".", @"\.");
                 input = input.Replace(@"?", @"\?");
                 input = input.Replace(@"+", @"\+");
@@ -401,7 +402,11 @@ namespace valreza.AF.Common.Extensions
                 // A trailing run of six digits is split from the start of the string, so this only
                 // lines up when the whole value is the six digits, e.g. "120321" becomes
                 // "12.03.21".
-                if (Regex.IsMatch(date, @"\d{6}$"))
+                if (Regex.IsMatch(date, @"^\d{8}$"))
+                {
+                    date = date.Substring(0, 2) + "." + date.Substring(2, 2) + "." + date.Substring(4, 4);
+                }
+                else if (Regex.IsMatch(date, @"\d{6}$"))
                 {
                     date = date.Substring(0, 2) + "." + date.Substring(2, 2) + "." + date.Substring(4, 2);
                 }
@@ -921,6 +926,10 @@ namespace valreza.AF.Common.Extensions
                 {
                     result += @".*";
                 }
+                else if (IsSpecialRegexChar(target))
+                {
+                    result += @"\" + target;
+                }
                 else
                 {
                     result += target.ToString();
@@ -1122,9 +1131,9 @@ namespace valreza.AF.Common.Extensions
                         {
                             resultRegex += (input.Substring(0, match.Index)).ToRegex(useQuantifier).TrimRegexStringStartEndAnchorsPlusGroup();
                         }
-                        else
+                        else if (resultRegex == "" || resultRegex == "EIGENE:")
                         {
-                            // A '#' run at the very start of what is left puts a '^' anchor first;
+                            // A '#' run at the very start of the pattern puts a '^' anchor first;
                             // a run that uses up the input puts a '$' after it.
                             resultRegex += "^";
                         }
