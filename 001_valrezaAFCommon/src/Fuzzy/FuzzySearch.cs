@@ -505,7 +505,7 @@ namespace valreza.AF.Common.Fuzzy
                 {
                     result = GetCharDistanceForCustom(recogWord, wordsToCompareWith[i], false, true);
                 }
-                if (result != -1)
+                if (result != -1 && result <= recWordLenght)
                 {
                     // percent = round(100 * |length - distance| / length). For example, length 10
                     // with distance 3 gives 70. Convert.ToInt32 rounds halves to even.
@@ -568,7 +568,7 @@ namespace valreza.AF.Common.Fuzzy
                 {
                     result = GetCharDistanceForCustom(recogWord, possibleWords[i], false, true);
                 }
-                if (result > -1 && recWordLenght > 0)
+                if (result > -1 && recWordLenght > 0 && result <= recWordLenght)
                 {
                     int diff = Math.Abs(recWordLenght - result);
                     percent = Convert.ToInt32(((double)100) * (Convert.ToDouble(diff) / Convert.ToDouble(recWordLenght)));
@@ -867,7 +867,7 @@ namespace valreza.AF.Common.Fuzzy
             {
                 return false;
             }
-            if (wordFromRecognition.Length == 0)
+            if (wordFromRecognition.Length == 0 || result > wordFromRecognition.Length)
             {
                 return false;
             }
@@ -1134,8 +1134,8 @@ namespace valreza.AF.Common.Fuzzy
             {
                 if (!string.IsNullOrWhiteSpace(cityPattern))
                 {
-                    normalizedFromRec = Regex.Replace(normalizedFromRec, @" [A-Z-ÜÖÄ]{1,25}-?B(Ü|U|UE)RO ", "", RegexOptions.IgnoreCase);
-                    normalizedReferenceWord = Regex.Replace(normalizedReferenceWord, @" [A-Z-ÜÖÄ]{1,25}-?B(Ü|U|UE)RO ", "", RegexOptions.IgnoreCase);
+                    normalizedFromRec = Regex.Replace(wordFromRecognition, @" [A-Z-ÜÖÄ]{1,25}-?B(Ü|U|UE)RO ", "", RegexOptions.IgnoreCase);
+                    normalizedReferenceWord = Regex.Replace(referenceWord, @" [A-Z-ÜÖÄ]{1,25}-?B(Ü|U|UE)RO ", "", RegexOptions.IgnoreCase);
                     if (!string.IsNullOrWhiteSpace(cityPattern))
                     {
                         normalizedFromRec = Regex.Replace(normalizedFromRec.ReplaceUmlaut().Replace("ß", "SS"), cityPattern, "", RegexOptions.IgnoreCase);
