@@ -46,14 +46,20 @@ namespace valreza.AF.Common.Logging
                             if (LastSendErrorTexts[messageObject].Add(EmailProperties.ResendErrorsAfter) > DateTime.Now)
                             {
                                 // One recently mailed message drops the whole buffer, including
-                                // events that were never sent; entries stamped earlier in this
-                                // loop stay stamped.
+                                // events that were never sent; nothing in it is stamped.
                                 return;
                             }
                         }
+                    }
+                }
+
+                foreach (var loggingEvent in events)
+                {
+                    if (loggingEvent != null && loggingEvent.MessageObject != null)
+                    {
                         // Stamped before the mail goes out, so a failed send still suppresses the
                         // same text for the waiting period.
-                        LastSendErrorTexts[messageObject] = DateTime.Now;
+                        LastSendErrorTexts[loggingEvent.MessageObject.ToString()] = DateTime.Now;
                     }
                 }
 
