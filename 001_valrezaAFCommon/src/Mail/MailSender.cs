@@ -182,7 +182,19 @@ namespace valreza.AF.Common.Mail
                         }
                     }
 
-                    _smtpClient.Send(message);
+                    try
+                    {
+                        _smtpClient.Send(message);
+                    }
+                    catch (SmtpFailedRecipientsException sendEx)
+                    {
+                        // Keep the caller's attachments alive for the next attempt.
+                        if (CanRetry(allowRetry, sendEx) && retryCounter < 4)
+                        {
+                            message.Attachments.Clear();
+                        }
+                        throw;
+                    }
                     _log.DebugFormat("Sent E-Mail to {0}", string.Join("; ", message.To));
                 }
 
@@ -382,7 +394,20 @@ namespace valreza.AF.Common.Mail
                     message.AlternateViews.Add(avHtml);
 
 
-                    _smtpClient.Send(message);
+                    try
+                    {
+                        _smtpClient.Send(message);
+                    }
+                    catch (SmtpFailedRecipientsException sendEx)
+                    {
+                        // Keep the caller's attachments and inline streams alive for the next attempt.
+                        if (CanRetry(allowRetry, sendEx) && retryCounter < 4)
+                        {
+                            message.Attachments.Clear();
+                            avHtml.LinkedResources.Clear();
+                        }
+                        throw;
+                    }
                     _log.DebugFormat("Sent E-Mail to {0}", string.Join("; ", message.To));
                 }
 
@@ -399,7 +424,7 @@ namespace valreza.AF.Common.Mail
                     Thread.Sleep(TimeSpan.FromSeconds(15));
 
                     _log.DebugFormat("Sending RetryNo {0} Mail to {1}", retryCounter, string.Join("; ", receivers));
-                    if (SendMailCore(header, htmlBody, priority, receivers, retryCounter + 1, null, false, allowRetry))
+                    if (SendHtmlMailCore(header, htmlBody, priority, receivers, retryCounter + 1, attachments, inlineAttachments, allowRetry))
                     {
                         return true;
                     }
