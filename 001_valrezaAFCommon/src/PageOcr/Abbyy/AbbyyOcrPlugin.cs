@@ -184,12 +184,15 @@ namespace valreza.AF.Common.PageOcr.Abbyy
                         currentItem = new OcrItem();
                         wordsL.Add(currentItem);
                         // The limit is checked after the add. With maxWords 100, the 101st word
-                        // start stops the page while the list holds 101 items. The early return
-                        // leaves reader.Words unset and skips FindOutLines.
+                        // start stops the page while the list holds 101 items. The unfilled last
+                        // item is dropped, so reader.Words holds the first maxWords words.
                         if (maxWords > 0 && maxWords < wordsL.Count)
                         {
                             reader.InitializationType = OcrInitializeationType.MaxWordBreakUp;
                             _log.Warn(string.Format("Break by WaxWords: {0} on Page {1}", maxWords, reader.Page));
+                            wordsL.RemoveAt(wordsL.Count - 1);
+                            reader.Words = wordsL.ToArray();
+                            FindOutLines(reader);
                             return;
                         }
                         // TryParse writes 0 on unparsable input, but a missing attribute throws on
