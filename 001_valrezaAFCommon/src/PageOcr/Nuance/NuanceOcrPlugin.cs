@@ -106,6 +106,7 @@ namespace valreza.AF.Common.PageOcr.Nuance
         public List<SinglePageResultReader> CreateOcrOld(Stream stream, int page, int maxWords)
         {
             stream.Position = 0;
+            xmlFile = null;
             XmlDocument doc = new XmlDocument();
             doc.Load(stream);
             XmlNamespaceManager manager = new XmlNamespaceManager(doc.NameTable);
@@ -175,7 +176,7 @@ namespace valreza.AF.Common.PageOcr.Nuance
 
         /// <summary>
         /// Reads the page size, resolution and orientation. When a file path is set, the file is
-        /// loaded again and SelectSingleNode takes the first matching description in the document.
+        /// loaded again and the description is taken from the stored page node.
         /// Otherwise the stored page node is used. A missing theoreticalPage or source element
         /// throws an XmlException. A missing orientation leaves the reader's value unchanged.
         /// </summary>
@@ -189,7 +190,7 @@ namespace valreza.AF.Common.PageOcr.Nuance
                     doc.Load(xmlFile);
 
                     /* <theoreticalPage width="4961" height="1748" / > */
-                    XmlNode node = doc.SelectSingleNode("/def:document/def:page/def:description/def:theoreticalPage", namespaceManager);
+                    XmlNode node = xmlNode.SelectSingleNode("def:description/def:theoreticalPage", namespaceManager);
                     if (node == null)
                     {
                         throw new XmlException("cannot find node theoreticalPage");
@@ -201,7 +202,7 @@ namespace valreza.AF.Common.PageOcr.Nuance
                     reader.ImageHeight = Convert.ToInt32(node.Attributes["height"].Value);
 
                     /* <source	dpix="150" dpiy="150" sizex="4961" sizey="138" orientation="0" / > */
-                    XmlNode nodeSource = doc.SelectSingleNode("/def:document/def:page/def:description/def:source", namespaceManager);
+                    XmlNode nodeSource = xmlNode.SelectSingleNode("def:description/def:source", namespaceManager);
                     if (nodeSource == null)
                     {
                         throw new XmlException("cannot finde node source");
@@ -865,13 +866,13 @@ namespace valreza.AF.Common.PageOcr.Nuance
                         }
                     }
                 }
-                // Here the limit uses > and returns at once, so reader.Words stays unset and
-                // FindOutLines does not run for that page.
+                // Here the limit uses > and is checked after a whole line. Words read so far are
+                // kept, and the page is still joined and split into lines.
                 if (maxWords > 0 && maxWordsCounter > maxWords)
                 {
                     reader.InitializationType = OcrInitializeationType.MaxWordBreakUp;
                     _log.Warn(string.Format("Break by WaxWords: {0} on Page {1}", maxWords, reader.Page));
-                    return;
+                    break;
                 }
             }
             wordList = new OcrItemListJoin().JoinOCRWords(wordList);
