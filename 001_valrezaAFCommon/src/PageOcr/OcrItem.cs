@@ -171,8 +171,8 @@ namespace valreza.AF.Common.PageOcr
 
         public int BaseLine
         {
-            get => bottomLine;
-            set => bottomLine = value;
+            get => baseLine;
+            set => baseLine = value;
         }
 
         /// <summary>
@@ -211,14 +211,14 @@ namespace valreza.AF.Common.PageOcr
 
         public override int GetHashCode()
         {
-            // Depends only on page and inner-item count. Items that Equals treats as equal share
-            // these values, so they hash alike.
+            // Depends only on page. Items that Equals treats as equal share this value, so they
+            // hash alike.
             var cvalue = 17;
             if (page != 0)
             {
                 if (innerItems != null)
                 {
-                    cvalue = innerItems.Count % page;
+                    cvalue = page % 7;
                 }
                 else
                 {
@@ -607,10 +607,10 @@ namespace valreza.AF.Common.PageOcr
             }
         }
 
-        [NonSerialized] private string _originalSoundex = string.Empty;
-        [NonSerialized] private string _ocrSoundex1 = string.Empty;
-        [NonSerialized] private string _ocrSoundex2 = string.Empty;
-        [NonSerialized] private string _ocrSoundex3 = string.Empty;
+        [NonSerialized] private string _originalSoundex;
+        [NonSerialized] private string _ocrSoundex1;
+        [NonSerialized] private string _ocrSoundex2;
+        [NonSerialized] private string _ocrSoundex3;
 
         public string OriginalSoundex
         {
@@ -767,6 +767,7 @@ namespace valreza.AF.Common.PageOcr
             _ocrSoundex1 = null;
             _ocrSoundex2 = null;
             _ocrSoundex3 = null;
+            _amountValuesPerCulture.Clear();
         }
 
         public Rectangle Region;
@@ -874,7 +875,7 @@ namespace valreza.AF.Common.PageOcr
 
         /// <summary>
         /// Results are cached per culture LCID, including a null result, so conversion runs once
-        /// per culture. The cache is not cleared when Text changes.
+        /// per culture. The cache is cleared when Text changes.
         /// </summary>
         public Nullable<Decimal> GetTextAsAmount(CultureInfo cultureInfo)
         {
