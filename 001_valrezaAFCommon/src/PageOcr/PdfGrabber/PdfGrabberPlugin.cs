@@ -2,6 +2,7 @@ using valreza.AF.Common.Extensions;
 using valreza.AF.Common.PageOcr.Nuance;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -37,7 +38,7 @@ namespace valreza.AF.Common.PageOcr.PdfGrabber
                     // Items whose first child element is Name are not treated as words; the same
                     // filter is used in InitializeOcrNew.
                     var words = xmlPage.Descendants("Item").Where(word => word.Descendants().First().Name != "Name");
-                    if (words.First().Value.Contains("PdfGrabber"))
+                    if (words.Any() && words.First().Value.Contains("PdfGrabber"))
                     {
                         // For every page whose first word contains "PdfGrabber", one page is
                         // dropped from the front of the page sequence before numbering starts.
@@ -127,6 +128,7 @@ namespace valreza.AF.Common.PageOcr.PdfGrabber
         private void InitializeOcrNew(XElement pageElement, int maxWords, SinglePageResultReader reader)
         {
             int pageNumber = reader.Page;
+            this.words = null;
             new StringBuilder();
             new List<string>();
             new List<OcrItem>();
@@ -186,10 +188,10 @@ namespace valreza.AF.Common.PageOcr.PdfGrabber
                         XElement dimensionElement = itemElement.Element("Dimension");
                         if (dimensionElement != null)
                         {
-                            top = Convert.ToInt32(Convert.ToDouble(dimensionElement.Element("Top").Value.Replace('.', ',')));
-                            left = Convert.ToInt32(Convert.ToDouble(dimensionElement.Element("Left").Value.Replace('.', ',')));
-                            width = Convert.ToInt32(Convert.ToDouble(dimensionElement.Element("Width").Value.Replace('.', ',')));
-                            height = Convert.ToInt32(Convert.ToDouble(dimensionElement.Element("Height").Value.Replace('.', ',')));
+                            top = Convert.ToInt32(Convert.ToDouble(dimensionElement.Element("Top").Value.Replace(',', '.'), CultureInfo.InvariantCulture));
+                            left = Convert.ToInt32(Convert.ToDouble(dimensionElement.Element("Left").Value.Replace(',', '.'), CultureInfo.InvariantCulture));
+                            width = Convert.ToInt32(Convert.ToDouble(dimensionElement.Element("Width").Value.Replace(',', '.'), CultureInfo.InvariantCulture));
+                            height = Convert.ToInt32(Convert.ToDouble(dimensionElement.Element("Height").Value.Replace(',', '.'), CultureInfo.InvariantCulture));
                             item.Region.X=left;
                             item.Region.Y=top;
                             item.Region.Width=width;
@@ -234,8 +236,8 @@ namespace valreza.AF.Common.PageOcr.PdfGrabber
                     XElement heightElement = dimensionsElement.Element("Height");
                     if ((widthElement != null) && (heightElement != null))
                     {
-                        reader.ImageWidth = Convert.ToInt32(Convert.ToDouble(widthElement.Value.Replace('.', ',')));
-                        reader.ImageHeight = Convert.ToInt32(Convert.ToDouble(heightElement.Value.Replace('.', ',')));
+                        reader.ImageWidth = Convert.ToInt32(Convert.ToDouble(widthElement.Value.Replace(',', '.'), CultureInfo.InvariantCulture));
+                        reader.ImageHeight = Convert.ToInt32(Convert.ToDouble(heightElement.Value.Replace(',', '.'), CultureInfo.InvariantCulture));
                     }
                 }
                 // Resolution is fixed at 200 dpi for this source.
