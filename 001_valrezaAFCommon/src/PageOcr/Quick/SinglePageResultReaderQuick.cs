@@ -128,10 +128,13 @@ namespace valreza.AF.Common.PageOcr.Quick {
         /// <param name="lines">Indexes of the lines</param>
         /// <returns>Region or empty rectangle</returns>
         public Rectangle GetRegionForLines(IEnumerable<int> lines) {
-            // Starts from the first index's region and then unions in every line found, so an
+            // Starts from the first found line's region and then unions in every line found, so an
             // empty start region is never merged in.
             if( lines != null && lines.Any()) {
-                OcrLineQuick ocrLine = GetLine(lines.First());
+                OcrLineQuick ocrLine = lines.Select(l => GetLine(l)).FirstOrDefault(l => l != null);
+                if (ocrLine == null) {
+                    return Rectangle.Empty;
+                }
                 Rectangle region = ocrLine.Region;
                 foreach(int line in lines) {
                     ocrLine = GetLine(line);
@@ -431,10 +434,11 @@ namespace valreza.AF.Common.PageOcr.Quick {
             if(lines != null) {
                 foreach(OcrLineQuick ocrLine in lines) {
                     //Exact match in the ocrLine?
-                    if (ocrLine.Text.IndexOf(text, StringComparison.InvariantCultureIgnoreCase) > 0) {
+                    if (ocrLine.Text.IndexOf(text, StringComparison.InvariantCultureIgnoreCase) >= 0) {
                         bool match = true;
                         Rectangle regionStart = Rectangle.Empty;
                         Rectangle regionEnd = Rectangle.Empty;
+                        int startIndex = -1;
                         // The phrase is split on single spaces; each token is compared to one word
                         // of the line.
                         string[] tokens = text.Split(new char[] { ' ' });
@@ -442,6 +446,9 @@ namespace valreza.AF.Common.PageOcr.Quick {
                         //Find a fitting passage (words on different positions)
                         for(int i = 0; i < tokens.Length; i++) {
                             string token = tokens[i];
+                            if (i > 0 && regionStart != Rectangle.Empty && startIndex + i >= ocrLine.InnerItems.Count) {
+                                match = false;
+                            }
 
                             for(int j = 0; j < ocrLine.InnerItems.Count; j++) { 
                                 OcrItemQuick ocrItem = ocrLine.InnerItems[j];
@@ -450,14 +457,16 @@ namespace valreza.AF.Common.PageOcr.Quick {
                                 if (i == 0) {
                                     if (ocrItem.Text.Equals(token, StringComparison.InvariantCultureIgnoreCase)) {
                                         regionStart = ocrItem.Region;
+                                        startIndex = j;
                                         regionEnd =ocrItem.Region;
                                         break; //break inner iteration
                                     } 
                                     
-                                } else if ( regionStart != Rectangle.Empty) {
+                                } else if ( regionStart != Rectangle.Empty && j == startIndex + i) {
                                     //Last before Split
                                     if (i == tokens.Length - 1) {
                                         if (ocrItem.Text.StartsWith(token, StringComparison.InvariantCultureIgnoreCase)) {
+                                            regionEnd = ocrItem.Region;
                                             break; //break inner iteration
                                         } else {
                                             match = false;
@@ -466,7 +475,7 @@ namespace valreza.AF.Common.PageOcr.Quick {
                                         }
 
                                     //Other Middle
-                                    }else if (!ocrItem.Text.Equals(token, StringComparison.InvariantCultureIgnoreCase)) {
+                                    }else if (ocrItem.Text.Equals(token, StringComparison.InvariantCultureIgnoreCase)) {
                                         break; //break inner iteration
                                     } 
                                     match = false;
