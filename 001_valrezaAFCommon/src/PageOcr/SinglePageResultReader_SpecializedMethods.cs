@@ -27,9 +27,9 @@ namespace valreza.AF.Common.PageOcr
                 return false;
             }
 
-            // Both operands of each pair are this instance's own field, so this check and the one
-            // for words never return false; a null list on only one side is caught later instead.
-            if (ocrLines == null && ocrLines != null || ocrLines != null && ocrLines == null)
+            // Both operands of the words pair are this instance's own field, so that check never
+            // returns false.
+            if (ocrLines == null && other.ocrLines != null || ocrLines != null && other.ocrLines == null)
             {
                 return false;
             }
@@ -89,8 +89,8 @@ namespace valreza.AF.Common.PageOcr
                 {
                     return false;
                 }
-                // When only one list is null, Count is read on null and throws; the same holds for
-                // every collection block below.
+                // A null list on only one side was rejected above, so both are set here; the same
+                // holds for every collection block below.
                 for (int loop = 0; loop < ocrLines.Count; loop++)
                 {
                     if (!ocrLines[loop].Equals(other.ocrLines[loop]))
@@ -104,19 +104,19 @@ namespace valreza.AF.Common.PageOcr
             // comparing them then would fail for readers that differ only in what was serialised.
             if (this.serializedFull || other.serializedFull)
             {
-                if (ocrWordGroups == null && ocrWordGroups != null || ocrWordGroups != null && ocrWordGroups == null)
+                if (ocrWordGroups == null && other.ocrWordGroups != null || ocrWordGroups != null && other.ocrWordGroups == null)
                 {
                     return false;
                 }
-                if (shortWordGroups == null && shortWordGroups != null || shortWordGroups != null && shortWordGroups == null)
+                if (shortWordGroups == null && other.shortWordGroups != null || shortWordGroups != null && other.shortWordGroups == null)
                 {
                     return false;
                 }
-                if (longWordGroupsArray == null && longWordGroupsArray != null || longWordGroupsArray != null && longWordGroupsArray == null)
+                if (longWordGroupsArray == null && other.longWordGroupsArray != null || longWordGroupsArray != null && other.longWordGroupsArray == null)
                 {
                     return false;
                 }
-                if (shortWordGroupsArray == null && shortWordGroupsArray != null || shortWordGroupsArray != null && shortWordGroupsArray == null)
+                if (shortWordGroupsArray == null && other.shortWordGroupsArray != null || shortWordGroupsArray != null && other.shortWordGroupsArray == null)
                 {
                     return false;
                 }
@@ -203,7 +203,7 @@ namespace valreza.AF.Common.PageOcr
                 return true;
             }
 
-            if (ocrLines == null && ocrLines != null || ocrLines != null && ocrLines == null)
+            if (ocrLines == null && result.ocrLines != null || ocrLines != null && result.ocrLines == null)
             {
                 return false;
             }
@@ -266,19 +266,19 @@ namespace valreza.AF.Common.PageOcr
 
             if (this.serializedFull || result.serializedFull)
             {
-                if (ocrWordGroups == null && ocrWordGroups != null || ocrWordGroups != null && ocrWordGroups == null)
+                if (ocrWordGroups == null && result.ocrWordGroups != null || ocrWordGroups != null && result.ocrWordGroups == null)
                 {
                     return false;
                 }
-                if (shortWordGroups == null && shortWordGroups != null || shortWordGroups != null && shortWordGroups == null)
+                if (shortWordGroups == null && result.shortWordGroups != null || shortWordGroups != null && result.shortWordGroups == null)
                 {
                     return false;
                 }
-                if (longWordGroupsArray == null && longWordGroupsArray != null || longWordGroupsArray != null && longWordGroupsArray == null)
+                if (longWordGroupsArray == null && result.longWordGroupsArray != null || longWordGroupsArray != null && result.longWordGroupsArray == null)
                 {
                     return false;
                 }
-                if (shortWordGroupsArray == null && shortWordGroupsArray != null || shortWordGroupsArray != null && shortWordGroupsArray == null)
+                if (shortWordGroupsArray == null && result.shortWordGroupsArray != null || shortWordGroupsArray != null && result.shortWordGroupsArray == null)
                 {
                     return false;
                 }
@@ -344,19 +344,19 @@ namespace valreza.AF.Common.PageOcr
         }
  
         /// <summary>
-        /// ocrLines.Count % page throws DivideByZeroException when page is 0, and sizeX % sizeY
-        /// does the same when sizeY is 0. Equal readers have equal fields, so they give equal
+        /// ocrLines.Count % page is used when page is not 0, and sizeX % sizeY when sizeY is not 0;
+        /// otherwise the dividend alone. Equal readers have equal fields, so they give equal
         /// codes.
         /// </summary>
         public override int GetHashCode()
         {
             if (ocrLines != null)
             {
-                return ocrLines.Count % page;
+                return page != 0 ? ocrLines.Count % page : ocrLines.Count;
             }
             else
             {
-                return sizeX % sizeY;
+                return sizeY != 0 ? sizeX % sizeY : sizeX;
             }
         }
 
