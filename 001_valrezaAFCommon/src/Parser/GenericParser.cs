@@ -57,7 +57,7 @@ public static T? InternalValueParser<T>(object? internalValue, IFormatProvider? 
             {
                 parsedValue = (T)internalValue;
             }
-            else if (typeof(T) == typeof(Guid))
+            else if (typeof(T) == typeof(Guid) || typeof(T) == typeof(Guid?))
             {
                 // Empty or malformed text makes Guid.Parse throw, which yields defaultValue.
                 parsedValue = Guid.Parse((internalValue?.ToString()) ?? "");
