@@ -19,6 +19,8 @@ namespace valreza.AF.Common.Serialization
             }
 
             content = content.Replace("ï¿½", "");
+
+            File.WriteAllText(filePath, content);
         }
     }
 }
