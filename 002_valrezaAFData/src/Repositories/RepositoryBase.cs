@@ -76,13 +76,13 @@ namespace valreza.AF.Data.Repositories
                     cmd.Parameters.Add(param);
                     // True when a row with this Id has a different LastChangeOn; a missing row
                     // counts 0 and gives false.
-                    return (int)cmd.ExecuteScalar() > 0;
+                    return Convert.ToInt32(cmd.ExecuteScalar()) > 0;
                 }
             }
             catch
             {
-                // Any failure, including query errors, reports "unchanged".
-                return false;
+                // Any failure, including query errors, is passed on to the caller.
+                throw;
             }
             finally
             {
