@@ -12,13 +12,12 @@ namespace valreza.AF.Data.UnitOfWork
         {
             try
             {
-                // Splitting on spaces too means a password containing a space is only masked up to
-                // the first space.
-                var ar = connectionString.Split(new[] { ';', ' ' });
+                // Splitting on ';' only keeps a password containing a space whole.
+                var ar = connectionString.Split(new[] { ';' });
                 foreach (var item in ar)
                 {
-                    var keyValue = item.Split('=');
-                    if (string.Equals(keyValue[0].Trim(), "password", StringComparison.CurrentCultureIgnoreCase))
+                    var keyValue = item.Split(new[] { '=' }, 2);
+                    if (keyValue.Length > 1 && string.Equals(keyValue[0].Trim(), "password", StringComparison.CurrentCultureIgnoreCase))
                     {
                         var pw = keyValue[1];
                         // Replaces every occurrence of the value anywhere in the string, so
