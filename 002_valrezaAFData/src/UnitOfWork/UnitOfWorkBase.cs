@@ -112,8 +112,9 @@ namespace valreza.AF.Data.UnitOfWork
                     Rollback();
                 }
 
-                // just close connection to db if this uow is not a child of another uow
-                if (_parent == null)
+                // just close connection to db if this uow does not share the connection of a parent uow
+                var parentBase = _parent as UnitOfWorkBase;
+                if (parentBase == null || !ReferenceEquals(parentBase._connection, _connection))
                 {
                     if (_connection != null)
                     {
