@@ -136,7 +136,10 @@ namespace valreza.AF.Data.UnitOfWork
                 {
                     // The connection string is part of the message, so the password is masked
                     // before it is thrown.
-                    var msg = String.Format("Cann't open connection to:{0}", dbConnection.Connection.ConnectionString);
+                    var connStr = dbConnection.Connection.ConnectionString;
+                    try { connStr = new SqlConnectionStringBuilder(connStr).ConnectionString; }
+                    catch (ArgumentException) { }
+                    var msg = String.Format("Cann't open connection to:{0}", connStr);
 
                     if(msg.ToLower().Contains("password="))
                     {
