@@ -75,9 +75,9 @@ namespace valreza.AF.Data.UnitOfWork
 
             if (UsageCounter <= 1)
             {
-                // Only the root commits the database transaction; a child just marks itself
-                // committed.
-                if (Parent == null && _transaction != null)
+                // Only a unit without a transactional parent commits the database transaction;
+                // a child of a transactional parent just marks itself committed.
+                if ((Parent == null || Parent.UnitOfWorkType != UnitOfWorkType.Transaction) && _transaction != null)
                 {
                     _transaction.Commit();
                 }
@@ -94,9 +94,9 @@ namespace valreza.AF.Data.UnitOfWork
             }
 
 
-            // A child rollback only flags itself; the shared transaction is rolled back by the
-            // root.
-            if (Parent == null)
+            // A child of a transactional parent only flags itself; the shared transaction is
+            // rolled back by the unit that holds it.
+            if (Parent == null || Parent.UnitOfWorkType != UnitOfWorkType.Transaction)
             {
                 if (_transaction == null)
                 {
