@@ -12,15 +12,18 @@ namespace valreza.AF.Presentation
         private int _timeLeftInSeconds = 10;
 
         /// <summary>
-        /// This constructor sets only the captions. Button tags and the countdown texts are
-        /// assigned only by the other constructor.
+        /// This constructor sets the Ok and Cancel captions and button tags, and loads the
+        /// countdown texts.
         /// </summary>
         public CountDownChoiceForm()
         {
             InitializeComponent();
             leftButton.Text = Resource.Ok;
+            leftButton.Tag = DialogResult.OK;
             rightButton.Text = Resource.Cancel;
+            rightButton.Tag = DialogResult.Cancel;
             TimeLeftCaption.Text = Resource.TimeLeftCaption;
+            Translate();
         }
 
         private void Translate()
