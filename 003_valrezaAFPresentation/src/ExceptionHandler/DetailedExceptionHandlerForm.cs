@@ -269,11 +269,11 @@ namespace valreza.AF.Presentation.ExceptionHandler
         private void SendMail()
         {
             var details = this.txtDetailedError.Text;
-            // EscapeUriString turns spaces and line breaks in subject and body into escape
+            // EscapeDataString turns spaces, line breaks and reserved characters in subject and body into escape
             // sequences; a very long detail text makes a very long mailto URI.
-            var url = Uri.EscapeUriString("mailto:support@vendor.example" +
-                                          "?subject=Unerwarteter Fehler" +
-                                          "&body=" + details);
+            var url = "mailto:support@vendor.example" +
+                      "?subject=" + Uri.EscapeDataString("Unerwarteter Fehler") +
+                      "&body=" + Uri.EscapeDataString(details);
             // Process.Start hands the mailto URI to the system's default mail handler.
             Process.Start(url);
         }
