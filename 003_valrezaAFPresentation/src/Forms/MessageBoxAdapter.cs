@@ -181,8 +181,8 @@ namespace valreza.AF.Presentation.Forms
                 case MessageBoxButtons.AbortRetryIgnore:
                     button1Text = Resource.Retry;
                     button2Text = Resource.Ignore;
-                    button3Text = string.Empty;
-                    buttonCancelText = Resource.Cancel;
+                    button3Text = Resource.Cancel;
+                    buttonCancelText = string.Empty;
                     return;
                 // Button sets not listed above fall back to the same single OK caption as
                 // MessageBoxButtons.OK.
