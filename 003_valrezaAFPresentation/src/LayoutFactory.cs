@@ -56,7 +56,7 @@ namespace valreza.AF.Presentation
             // Processes pending messages so the new skin is applied before the check below.
             Application.DoEvents();
 
-            if (UserLookAndFeel.Default.SkinName != skinName)
+            if (UserLookAndFeel.Default.SkinName != skinName && Debugger.IsAttached)
             {
                 Debugger.Break();
             }
