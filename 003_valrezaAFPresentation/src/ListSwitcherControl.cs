@@ -429,7 +429,7 @@ namespace valreza.AF.Presentation
 			int endIndexOfPage = GetEndIndexOfPage(_currentPage);
 			int startIndexOfPage = GetStartIndexOfPage(_currentPage);
 
-			for (int i = startIndexOfPage; i <= endIndexOfPage; i++)
+			for (int i = startIndexOfPage; _objects != null && i <= endIndexOfPage; i++)
 			{
 				object o = _objects.ElementAtOrDefault(i);
 
@@ -638,7 +638,7 @@ namespace valreza.AF.Presentation
 		{
 			// The item goes in at the current last index of the page and pushes that entry onto
 			// the next page.
-			int index = GetEndIndexOfPage(_currentPage);
+			int index = Math.Max(GetEndIndexOfPage(_currentPage), 0);
 			InsertItemAt(item, index, true);
 		}
 
@@ -751,7 +751,7 @@ namespace valreza.AF.Presentation
 					//Löscht das letzte Element der Seite falls der Index das Item ans Ende
 					RemoveControl(0);
 
-					if (visibleItems.Any())
+					if (visibleItems.Count == _viewingCountPerGroup)
 					{
 						InsertControl(visibleItems.Last(), _viewingCountPerGroup - 1);
 					}
