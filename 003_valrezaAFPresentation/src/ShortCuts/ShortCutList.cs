@@ -109,10 +109,10 @@ namespace valreza.AF.Presentation.ShortCuts
                     var controlIsFocused = control1 != null && control1.ContainsFocus;
                     var controlCanHandleKey = controlWithShortcutHandling != null && controlWithShortcutHandling.CanHandleKey(e);
                     // A not-focused shortcut fires unless its context implements IShortCutControl
-                    // and refuses the key; a focused-only shortcut needs both focus and an
-                    // IShortCutControl context that accepts the key.
+                    // and refuses the key; a focused-only shortcut needs focus, and a context that
+                    // implements IShortCutControl must also accept the key.
                     var isHandled = (item.ProcessIfNotFocused && (controlWithShortcutHandling == null || controlCanHandleKey))
-                                    || (!item.ProcessIfNotFocused && controlIsFocused && controlCanHandleKey);
+                                    || (!item.ProcessIfNotFocused && controlIsFocused && (controlWithShortcutHandling == null || controlCanHandleKey));
                     if (isHandled && item.Match(keyCode, control, shift, alt, context))
                     {
                         // If the action returns false, later matching shortcuts still get a
