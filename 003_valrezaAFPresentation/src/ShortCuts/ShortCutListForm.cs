@@ -186,7 +186,7 @@ namespace valreza.AF.Presentation.ShortCuts
         }
 
         /// <summary>
-        /// Changes every shortcut whose DisplayText and GroupDisplayText match the first selected
+        /// Changes every shortcut whose KeyList, DisplayText and GroupDisplayText match the first selected
         /// row, so entries merged into one row by FillListView are all reassigned together. Nothing
         /// happens when no row is selected.
         /// </summary>
@@ -196,7 +196,8 @@ namespace valreza.AF.Presentation.ShortCuts
             {
                 var displayText = row[0].SubItems[1].Text;
                 var group = row[0].Group;
-                var shortCuts = _shortCuts.Where(c => c.DisplayText == displayText && c.GroupDisplayText == group.Header).ToList();
+                var keyList = row[0].Text;
+                var shortCuts = _shortCuts.Where(c => c.KeyList == keyList && c.DisplayText == displayText && c.GroupDisplayText == group.Header).ToList();
                 if (shortCuts.Any())
                 {
                     // Shortcuts that match plain F1 are never reassigned; the help key stays
