@@ -83,8 +83,8 @@ namespace valreza.AF.Presentation
             }
             else
             {
-                var rec = e.ClipRectangle;
-                // The fill is a fraction of the clip width. For example, width 200 with Value 30
+                var rec = ClientRectangle;
+                // The fill is a fraction of the control's width. For example, width 200 with Value 30
                 // and Maximum 100 gives 60 pixels.
                 rec.Width = (int) (rec.Width * ((double) Value / Maximum));
                 using (var brush = new SolidBrush(BrushColor))
