@@ -670,7 +670,7 @@ namespace valreza.AMS
 				GetAsText(container, "OrderNo", 255, row) ?? "", "REBUCHP");
 			AddElementWithNullabilityCheck(position, "BESTELL_PO",
 				GetAsText(container, "OrderPositionNumber", 50, row) ?? "", "REBUCHP");
-			var postingAccount = GetInternalValueForFieldByRowOrDocument<string>(container, "PostingAccount") ?? "";
+			var postingAccount = GetInternalValueForFieldByRowOrDocument<string>(container, "PostingAccount", row) ?? "";
 			AddElementWithNullabilityCheck(position, "KONTO", postingAccount, "REBUCHP");
 			AddElementWithNullabilityCheck(position, "KOSTENART",
 				GetAsText(container, "CostType", 50, row) ?? "", "REBUCHP");
