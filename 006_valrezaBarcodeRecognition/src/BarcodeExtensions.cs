@@ -72,8 +72,8 @@ namespace valreza.BarcodeRecognition
 
         /// <summary>
         /// The type is the last space-separated word of each found entry. An entry matches if it
-        /// contains the list name (ignoring case) or if both names map to the same BarcodeType. Two
-        /// unrecognised names both map to the default and so count as equal. A null array gives
+        /// contains the list name (ignoring case) or if both names are recognised and map to the
+        /// same BarcodeType. An unrecognised name never matches by type. A null array gives
         /// false.
         /// </summary>
         public static bool CheckBarcodeType(string barcodeTypeFromList, string[] barcodesFound)
@@ -90,7 +90,8 @@ namespace valreza.BarcodeRecognition
                         return true;
                     }
 
-                    if (ToBarcodeType(barcodeTypeFromList) == ToBarcodeType(foundType))
+                    if (ToBarcodeType(barcodeTypeFromList) != 0 &&
+                        ToBarcodeType(barcodeTypeFromList) == ToBarcodeType(foundType))
                     {
                         return true;
                     }
