@@ -45,6 +45,8 @@ namespace valreza.BarcodeRecognition
 					using (Bitmap frame = new Bitmap(sourceImage))
 						frame.Save(tempstream, ImageFormat.Tiff);
 					splitedImages[indexImages] = Image.FromStream(tempstream);
+					// the returned image keeps using its stream
+					tempstream = null;
 				}
 			}
 			catch (Exception ex)
