@@ -105,9 +105,9 @@ namespace valreza.BarcodeRecognition.NewProfile
             catch (Exception ex)
             {
                 Log.Error(ex);
+                return false;
             }
-            // True only means a file exists at that path; a file from an earlier save also gives
-            // true after a failed write.
+            // True means the write completed and a file exists at that path.
             return File.Exists(fullFileName);
         }
 
