@@ -18,7 +18,7 @@ namespace valreza.BarcodeRecognition.Profile
         public string Name
         {
             get { return _name; }
-            // Names with invalid path characters are silently ignored, so the earlier value stays.
+            // Names with invalid file name characters are silently ignored, so the earlier value stays.
             // A null name throws.
             set{
                 if (IsValidFileName(value))
@@ -36,7 +36,7 @@ namespace valreza.BarcodeRecognition.Profile
 
         protected bool IsValidFileName(string fileName)
         {
-            bool isValid = !Path.GetInvalidPathChars().Any(x => fileName.Contains(x));
+            bool isValid = !Path.GetInvalidFileNameChars().Any(x => fileName.Contains(x));
             return isValid;
         }
     }
