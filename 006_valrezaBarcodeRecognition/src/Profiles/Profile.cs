@@ -284,9 +284,9 @@ namespace valreza.BarcodeRecognition.Profiles
         /// <param name="path">Pfad unter dem sich die zu löschende Datei befindet.</param>
         public void Delete(string path)
         {
-            // Unlike Save, no separator is inserted here, so the path passed in must already end
-            // with a backslash or the name is joined directly onto the last folder name.
-            File.Delete(path + this.name);
+            // As in Save, trailing backslashes are trimmed before exactly one is appended, so the
+            // same folder path resolves to the same file.
+            File.Delete(path.TrimEnd('\\') + "\\" + this.name);
         }
 
         /// <summary>
