@@ -118,10 +118,9 @@ namespace valreza.BarcodeRecognition
                     if (!File.Exists(profilePath))
                     {
                         var pp = GetCommonProfilePath();
-                        // Combines ProfilePath again onto the common profile path, which already
-                        // ends in ProfilePath.
+                        // The common profile path already ends in ProfilePath.
                         profilePath =
-                        Path.Combine(pp, ProfilePath, StandardProfileName + ProfileExtension);
+                        Path.Combine(pp, StandardProfileName + ProfileExtension);
                     }
 
                     if (File.Exists(profilePath))
