@@ -273,7 +273,7 @@ namespace valreza.Core.ObjectBuilder
                 }
 
                 // calling of Add()
-                if (pInfo.PropertyType.GetInterface("ICollection") != null)
+                if (pInfo.PropertyType.GetInterface("IDictionary") == null)
                 {
                     invokeMI.Invoke(obj, new Object[] { valueObject });
                 }
