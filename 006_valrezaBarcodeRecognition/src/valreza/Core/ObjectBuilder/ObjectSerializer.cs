@@ -226,8 +226,8 @@ namespace valreza.Core.ObjectBuilder
 							  XmlElement listElement = createPropertyElement(prop.Name, SerializaToType, collection, PropertyElement, doc);
 							  if (HasProperties)
 							  {
-								XmlElement prop1 = createCollectionPropertyElement(prop.Name, index, ((propAttributes[0]) as valreza.Recognition.SerializeToScriptAttribute).SerializeTo, collection, PropertyElement, doc);
-								serializeProperties(collection, SerializaToType, prop1, doc, SubAttribCheck);
+								XmlElement prop1 = createCollectionPropertyElement(prop.Name, index, ((propAttributes[0]) as valreza.Recognition.SerializeToScriptAttribute).SerializeTo, obj, listElement, doc);
+								serializeProperties(obj, SerializaToType, prop1, doc, SubAttribCheck);
 							  }
 							  else
 							  {
@@ -238,7 +238,7 @@ namespace valreza.Core.ObjectBuilder
 							}
 						  }
 						}
-						else
+						else if (prop.GetIndexParameters().Length == 0)
 						{
 						  object obj = prop.GetValue(source, null);
 						  if (HasProperties)
