@@ -7,13 +7,14 @@ namespace valreza.SplitThis.Ui
 
         #region Methods
         /// <summary>
-        /// Bumps the trailing digit: "cbx3" becomes "cbx4", "cbx9" becomes "cbx10". The last
-        /// character must be a digit.
+        /// Bumps the trailing number: "cbx3" becomes "cbx4", "cbx9" becomes "cbx10", "cbx19"
+        /// becomes "cbx20". The last character must be a digit.
         /// </summary>
         public static string Next(this string cbx)
         {
-            int iIndex = Convert.ToInt32(cbx.Substring(cbx.Length - 1));
-            return cbx.Replace(iIndex.ToString(), (iIndex + 1).ToString());
+            int digits = cbx.Length - cbx.TrimEnd("0123456789".ToCharArray()).Length;
+            int iIndex = Convert.ToInt32(cbx.Substring(cbx.Length - digits));
+            return cbx.Substring(0, cbx.Length - digits) + (iIndex + 1).ToString();
         }
 
        
