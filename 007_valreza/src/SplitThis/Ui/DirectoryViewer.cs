@@ -55,7 +55,7 @@ namespace valreza.SplitThis.Ui
         public DirectoryViewer()
         {
             InitializeComponent();
-            listView.Scrollable = false;
+            listView.Scrollable = true;
 
             if (!this.DesignMode)
             {
@@ -301,6 +301,11 @@ namespace valreza.SplitThis.Ui
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && (trUpdate != null))
+            {
+                trUpdate.Stop();
+                trUpdate.Dispose();
             }
             base.Dispose(disposing);
         }
