@@ -276,8 +276,9 @@ namespace valreza.SplitThis.Ui
 
         private void BtnLoad_Click(object sender, EventArgs e)
         {
-            currentProfile = GetProfile();
-            SetProfile(currentProfile);
+            var profile = GetProfile();
+            if (profile != null) currentProfile = profile;
+            SetProfile(profile);
         }
 
         /// <summary>
@@ -423,6 +424,7 @@ namespace valreza.SplitThis.Ui
                 // If no type is active, no row gets selected.
                 if (barcode.Active)
                 {
+                    DgvBarcodeTypeList.CurrentCell = row.Cells[3];
                     row.Selected = true;
                     break;
                 }
@@ -808,6 +810,7 @@ namespace valreza.SplitThis.Ui
             // Slot i (cbxPart i+1) maps to NameParts[i]. A slot past the end of the list is
             // appended only when a type is chosen; an existing one is replaced, or removed when
             // its box is disabled or set to "Keine", which shifts later parts down one index.
+            var removed = 0;
             for (var i = 0; i < 6; i++)
             {
                 var cbx = (ComboBox)gbFilenameLayout.Controls["cbxPart" + (i + 1)];
@@ -819,7 +822,7 @@ namespace valreza.SplitThis.Ui
                 namePart.Type = (PartType)Enum.Parse(typeof(PartType), cbx.SelectedItem.ToString());
                 namePart.Value = tbx.Text;
 
-                if (currentProfile.NameConfiguration.NameParts.Count - 1 < i)
+                if (currentProfile.NameConfiguration.NameParts.Count - 1 < i - removed)
                 {
                     if(cbx.SelectedItem.ToString() != "Keine") { 
                     currentProfile.NameConfiguration.NameParts.Add(namePart);
@@ -829,12 +832,13 @@ namespace valreza.SplitThis.Ui
                 {
                     if (!cbx.Enabled || cbx.SelectedItem.ToString() == "Keine")
                     {
-                        currentProfile.NameConfiguration.NameParts.RemoveAt(i);
+                        currentProfile.NameConfiguration.NameParts.RemoveAt(i - removed);
+                        removed++;
 
                     }
                     else
                     {
-                        currentProfile.NameConfiguration.NameParts[i] = namePart;
+                        currentProfile.NameConfiguration.NameParts[i - removed] = namePart;
                     }
 
                 }
@@ -1216,7 +1220,7 @@ namespace valreza.SplitThis.Ui
             else
             {
                 currentProfile.KeepBarcodePage = false;
-                cbDiscardBarcodePage.Checked = false;
+                cbDiscardBarcodePage.Checked = true;
                 cbDiscardBarcodePage.Enabled = false;
             }
         }
@@ -1319,8 +1323,9 @@ namespace valreza.SplitThis.Ui
 
                     // New reloads the profile through the settings controller, replacing whatever
                     // the panel holds unsaved.
-                    currentProfile = GetProfile();
-                    SetProfile(currentProfile);
+                    var profile = GetProfile();
+                    if (profile != null) currentProfile = profile;
+                    SetProfile(profile);
                     break;
 
             }
