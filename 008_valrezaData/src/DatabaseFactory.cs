@@ -292,7 +292,8 @@ namespace valreza.Data
                 password: password,
                 catalog: catalog,
                 timeout: timeout,
-                integratedSecurity: integratedSecurity);
+                integratedSecurity: integratedSecurity,
+                applicationName: null);
         }
 
         public static Database CreateDatabase(
