@@ -431,7 +431,7 @@ namespace valreza.Data.Logging {
                 newScript = o as Script;
 
                 if(newScript != null) {
-                    if(newScript.DirectoryId == dir.DirectoryId && newScript.Scriptname == scriptName) {
+                    if(newScript.FileDirectory == dir && newScript.Scriptname == scriptName) {
                         return newScript;
                     }
                 }
@@ -836,14 +836,22 @@ namespace valreza.Data.Logging {
                 {
                     db.Testsetbatch.DeleteOnSubmit(o as Testsetbatch);
                 }
+                else if (o.GetType() == typeof(Batchdetail))
+                {
+                    db.Batchdetail.DeleteOnSubmit(o as Batchdetail);
+                }
+                else if (o.GetType() == typeof(Ignoringfield))
+                {
+                    db.Ignoringfield.DeleteOnSubmit(o as Ignoringfield);
+                }
            }
 
-            // Updated Fields are queued for deletion and not restored. For an updated Script, only
+            // Updated Fields are reloaded from the database. For an updated Script, only
             // OpenAtStartup is flipped back, and any other changed columns are left as they are.
             foreach(var o in changes.Updates) {
                 if (o.GetType() == typeof(Field))
                 {
-                    db.Field.DeleteOnSubmit(o as Field);
+                    db.Refresh(RefreshMode.OverwriteCurrentValues, o);
                 }
                 else if(o.GetType() == typeof(Script)) {
                     (o as Script).OpenAtStartup = !(o as Script).OpenAtStartup;
