@@ -124,7 +124,7 @@ namespace valreza.Data.ScriptDB
 		}
 		/// <summary>
 		/// When commit is false, the table is only queued for the next CommitChanges. When it is
-		/// true, it is dropped now and also queued, so the next CommitChanges drops it again.
+		/// true, it is dropped now together with its registry row and cached entries.
 		/// </summary>
 		public void DropTable(string tableName, bool commit)
         {
@@ -132,9 +132,14 @@ namespace valreza.Data.ScriptDB
             {
                 string query = "Drop Table " + tableName;
                 db.ExecuteNonQuery(query);
+                query = "delete from KeywordTables where Name='" + KeywordTable.EscapeSql(tableName) + "'";
+                db.ExecuteNonQuery(query);
+                if (tableNames != null) tableNames.Remove(tableName);
+                dbManagerTables.RemoveAll(c => c.TableName == tableName);
+                updates.Remove(tableName);
             }
             //remove the table itself
-            if (!deletes.Contains(tableName))
+            else if (!deletes.Contains(tableName))
                 deletes.Add(tableName);
         }
         /// <summary>
