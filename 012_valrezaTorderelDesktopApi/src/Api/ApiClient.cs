@@ -93,12 +93,20 @@ namespace valreza.TorderelDesktopApi.Api
         {
             DebugCTTools.WriteLine4Debug("Starting ExportDocumentContainer", true);
 
-            if (_fileUploadMethod)
+            try
             {
-                await UploadFile(documentContainer);
-            }
+                if (_fileUploadMethod)
+                {
+                    await UploadFile(documentContainer);
+                }
 
-            await UploadMetaData(documentContainer);
+                await UploadMetaData(documentContainer);
+            }
+            catch (Exception ex)
+            {
+                DebugCTTools.WriteLine4Debug(ex, true);
+                _log.Error(ex);
+            }
 
         }
 
