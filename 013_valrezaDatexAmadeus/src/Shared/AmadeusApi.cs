@@ -11,13 +11,14 @@ using valreza.AF.Common.Logging;
 namespace valreza.DatexAmadeus.Shared
 {
     /// <summary>
-    /// Thin wrapper over the invoice-basket REST API. Every call builds a fresh HttpClient, and
-    /// most methods log failures and return null or false instead of throwing.
+    /// Thin wrapper over the invoice-basket REST API. Every call builds a fresh HttpClient over
+    /// one shared handler, and most methods log failures and return null or false instead of throwing.
     /// </summary>
     public class AmadeusApi
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(AmadeusApi));
         private HttpClient _httpClient;
+        private static readonly HttpClientHandler _sharedHandler = new HttpClientHandler { UseCookies = false };
 
         private async Task<IEnumerable<string>> RetrieveManagers(string url, string token)
         {
@@ -344,7 +345,7 @@ namespace valreza.DatexAmadeus.Shared
             {
                 // A malformed or relative url makes the Uri constructor throw here. That exception
                 // is logged and rethrown, so the caller's catch turns it into null or false.
-                client = new HttpClient { BaseAddress = new Uri(url) };
+                client = new HttpClient(_sharedHandler, false) { BaseAddress = new Uri(url) };
                 client.DefaultRequestHeaders.Accept.Clear();
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                 if (!String.IsNullOrEmpty(token))
