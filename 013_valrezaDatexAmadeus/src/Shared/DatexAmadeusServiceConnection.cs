@@ -80,9 +80,8 @@ namespace valreza.DatexAmadeus.Shared
                             continue;
                         }
                         // Removes tabs and line breaks so each trade stays on one line of the
-                        // semicolon-separated list. A null TradeDescription throws, and the whole
-                        // method returns null.
-                        string replacement = System.Text.RegularExpressions.Regex.Replace(invoiceBasketItemResponse.TradeDescription, @"\t|\n|\r", "");
+                        // semicolon-separated list. A null TradeDescription is treated as empty.
+                        string replacement = System.Text.RegularExpressions.Regex.Replace(invoiceBasketItemResponse.TradeDescription ?? "", @"\t|\n|\r", "");
                         gewerkeListe.Add($"{invoiceBasketItemResponse.ProjectNumber};{invoiceBasketItemResponse.ProjectSearchCode};{invoiceBasketItemResponse.TradeNumber};{replacement}");
                         i=i+1;
                         alltrades.Add(invoiceBasketItemResponse);
