@@ -16,11 +16,11 @@ public class ExportDebitoren : ExportBase
 	 , [Name] =							dbo.TA0160_Adresse.AdressenAlpha
 	 , [Straße] =						dbo.TA0160_Adresse.AdressenStr
 	 , [PLZ] =							dbo.TA0160_Adresse.AdressenPLZ
-	 , [Ort9 =							dbo.TA0160_Adresse.AdressenOrt
+	 , [Ort] =							dbo.TA0160_Adresse.AdressenOrt
 	 , [Land] =							dbo.TA0160_Adresse.AdressenLand
 	 , [Telefon] =						dbo.vAdressenKommunikation.AdressenTelFirma
 	 , [Fax] =							dbo.vAdressenKommunikation.AdressenFax
-	 , [Email =							dbo.vAdressenKommunikation.AdressenEMAIL
+	 , [Email] =							dbo.vAdressenKommunikation.AdressenEMAIL
 	 , [UmsatzsteuerId] =				dbo.TA0160_Adresse.AdresseKredUstID
 	 , [Steuernummer] =					dbo.TA0160_Adresse.Steuernummer
 	 , [IBAN] =							dbo.TA0160_Adresse.IBAN
