@@ -4,7 +4,7 @@ namespace valreza.Quanetro.SqlData2CSV.Exports {
     /// <summary>
     /// Exports one row per property whose administration end date lies in the future or is unset,
     /// so properties already handed over are left out. The left join on the ledger level adds no
-    /// columns; a property with several ledger levels would appear once per level.
+    /// columns; ledger levels are grouped per property, so each property appears once.
     /// </summary>
     public class ExportOrganisationvalreZa5 : ExportBase {
         public ExportOrganisationvalreZa5(SqlConnection dbConnection, string exportExportPath) : base(dbConnection, exportExportPath) {
@@ -30,9 +30,10 @@ INNER JOIN dbo.TA0100_Kreis
 	ON dbo.TA0100_Kreis.KreisLFN = dbo.TA0200_Objekt.KreisLFN
 INNER JOIN dbo.TA0010_Mandant
 	ON dbo.TA0010_Mandant.MandantLFN = dbo.TA0100_Kreis.MandantLFN
-LEFT JOIN (SELECT FibuEbeneLFN
+LEFT JOIN (SELECT FibuEbeneLFN = MIN(FibuEbeneLFN)
 				, ObjektLFN
-	FROM dbo.TF0010_FibuEbene) FibuEbene
+	FROM dbo.TF0010_FibuEbene
+	GROUP BY ObjektLFN) FibuEbene
 	ON FibuEbene.ObjektLFN = dbo.TA0200_Objekt.ObjektLFN
 WHERE dbo.TA0200_Objekt.ObjektVerwaltungsende > GETDATE()
 OR dbo.TA0200_Objekt.ObjektVerwaltungsende IS NULL";
