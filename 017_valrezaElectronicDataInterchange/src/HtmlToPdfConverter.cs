@@ -43,8 +43,7 @@ namespace valreza.ElectronicDataInterchange
                     "--disable-gpu",                // No GPU acceleration
                     "--use-gl=swiftshader",         // Software-based GL implementation
                     "--disable-software-rasterizer", // Disable software rasterizer
-                    "--disable-dev-shm-usage",      // Avoid shared memory issues in containers
-                    "--no-sandbox"                 
+                    "--disable-dev-shm-usage"       // Avoid shared memory issues in containers
                 };
 
                 // Configure HTML to PDF conversion settings
