@@ -302,7 +302,10 @@ namespace valreza.ElectronicDataInterchange.SchemaMapper
                             XmlTools.RemoveCommonXPath(currentPositionXpath, currentXpath, out var remainingXPath, out _);
                             if (!string.IsNullOrWhiteSpace(remainingXPath))
                             {
-                                XmlNodeList subNodes = xmlNode.SelectNodes(remainingXPath.TrimStart('/'));
+                                var namespaceManager = new XmlNamespaceManager(xmlNode.OwnerDocument?.NameTable ?? new NameTable());
+                                foreach (var scopedNamespace in xmlNode.CreateNavigator().GetNamespacesInScope(XmlNamespaceScope.ExcludeXml))
+                                    namespaceManager.AddNamespace(scopedNamespace.Key, scopedNamespace.Value);
+                                XmlNodeList subNodes = xmlNode.SelectNodes(remainingXPath.TrimStart('/'), namespaceManager);
                                 // Zero or several matches count as not found, so an ambiguous
                                 // position is never picked.
                                 if (subNodes != null && subNodes.Count == 1)
