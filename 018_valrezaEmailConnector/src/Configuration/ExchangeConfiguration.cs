@@ -84,6 +84,7 @@ namespace valreza.EmailConnector.Configuration
 			cloneConfiguration.OutboxFolderForErrors = this.OutboxFolderForErrors;
 			cloneConfiguration.ProcessReadMails = this.ProcessReadMails;
 			cloneConfiguration.AdditionalConfig = this.AdditionalConfig;
+			cloneConfiguration.BarcodeEmailGroupId = this.BarcodeEmailGroupId;
 
 			return cloneConfiguration;
 		}
