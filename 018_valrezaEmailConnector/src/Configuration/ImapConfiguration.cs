@@ -56,6 +56,7 @@ namespace valreza.EmailConnector.Configuration
 			clonned.OutboxFolderForErrors = base.OutboxFolderForErrors;
 			clonned.ProcessReadMails = base.ProcessReadMails;
 			clonned.AdditionalConfig = base.AdditionalConfig;
+			clonned.BarcodeEmailGroupId = BarcodeEmailGroupId;
 			return clonned;
 		}
 
