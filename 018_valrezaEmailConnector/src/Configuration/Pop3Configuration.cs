@@ -39,6 +39,7 @@ namespace valreza.EmailConnector.Configuration
 			clonned.Password = Password;
 			clonned.ClearingEmailaddress = base.ClearingEmailaddress;
 			clonned.AdditionalConfig = base.AdditionalConfig;
+			clonned.BarcodeEmailGroupId = BarcodeEmailGroupId;
 			return clonned;
 		}
 
