@@ -100,15 +100,14 @@ namespace valreza.EmailConnector.Connectors
 				}
 				catch (MsalUiRequiredException exception)
 				{
-					// A non-interactive process cannot show a sign-in window, so it returns
-					// without a token and _exchangeService stays unset. It does not throw, so the
-					// caller gets no exception here.
+					// A non-interactive process cannot show a sign-in window, so it rethrows
+					// and _exchangeService stays unset. The caller gets the exception.
 					if (!Environment.UserInteractive)
 					{
 						Log.Error(
 							$"{LoggingName} A new token is required. User intervention required. {exception}");
 						// Silent acquire token does not work, specified user is required and we are not interactive, signal error.
-						return;
+						throw;
 					}
 
 					// No token found in the cache or Azure AD insists that a form interactive auth is required.
