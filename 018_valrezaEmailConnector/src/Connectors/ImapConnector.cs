@@ -189,6 +189,11 @@ namespace valreza.EmailConnector.Connectors
             return sb.ToString();
         }
 
+        private string GetProcessedKey(string uid)
+        {
+            return _config.ImapHost + "|" + _config.ImapPort + "|" + _config.Username + "|" + _config.InboxFolderToObserve + "|" + uid;
+        }
+
         /// <summary>
         /// The configured folders are created first, so the later select and move calls find them.
         /// </summary>
@@ -252,11 +257,11 @@ namespace valreza.EmailConnector.Connectors
                         try
                         {
 
-                            // UIDs are remembered in a static list shared by all instances and
-                            // runs. A mail whose UID is listed is skipped, even if it failed or is
-                            // still unseen; the list is emptied only when a search finds no mails
-                            // at all.
-                            if (_lastProcessedMails.Contains(lazyMessage.Value.Uid))
+                            // UIDs are remembered per mailbox in a static list shared by all
+                            // instances and runs. A mail whose UID is listed is skipped, even if it
+                            // failed or is still unseen; the mailbox's entries are removed only when
+                            // a search finds no mails at all.
+                            if (_lastProcessedMails.Contains(GetProcessedKey(lazyMessage.Value.Uid)))
                             {
                                 // Die Mail ist offensichtlich nicht mehr ungelesen und wird deshalb 
                                 // kann  nicht noch mal verarbeitet werden.
@@ -288,7 +293,7 @@ namespace valreza.EmailConnector.Connectors
 
                             // The UID is recorded before processing, so a mail that throws below
                             // is not retried by later calls until the list is cleared.
-                            _lastProcessedMails.Add(lazyMessage.Value.Uid);
+                            _lastProcessedMails.Add(GetProcessedKey(lazyMessage.Value.Uid));
 
                             mailMessage = lazyMessage.Value;
                             internalMailMessage = InternalMailMessageFactory.CreateInternalMailMessage4MailMessage(mailMessage);
@@ -320,6 +325,7 @@ namespace valreza.EmailConnector.Connectors
                         catch (Exception ex)
                         {
                             _log.Error(ex);
+                            hasError = true;
                         }
 
                     }
@@ -327,7 +333,7 @@ namespace valreza.EmailConnector.Connectors
                 }
                 else
                 {
-                    _lastProcessedMails.Clear();
+                    _lastProcessedMails.RemoveAll(x => x.StartsWith(GetProcessedKey(string.Empty), StringComparison.Ordinal));
                 }
             }
 
@@ -443,7 +449,7 @@ namespace valreza.EmailConnector.Connectors
             // The validation callback is set up before the client is built, so it is in place when
             // the connection is made.
             ServicePointManagerValidationCallback.Initialize();
-            ImapClient client = new ImapClient(_config.ImapHost, _config.Username, _config.Password, AuthMethods.Login, _config.ImapPort, _config.ImapWithSSL, certificateValidation);
+            ImapClient client = new ImapClient(_config.ImapHost, _config.Username, _config.Password, AuthMethods.Login, _config.ImapPort, _config.ImapWithSSL, !certificateValidation);
 
             var isConnected = client.IsConnected;
 
