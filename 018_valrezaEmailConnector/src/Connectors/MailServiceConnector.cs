@@ -273,7 +273,10 @@ namespace valreza.EmailConnector.Connectors
             _log.Info($"Parsed: {option}");
           }
           else
+          {
+            option = SecureSocketOptions.Auto;
             _log.Error($"Can not Parse '{myOption}'");
+          }
         }
       }
       catch (Exception ex)
