@@ -37,9 +37,9 @@ namespace valreza.EmailConnector.Connectors
 		{
 			#region Field(s)
 
-			private static DateTime _lastProcessedMailsCleanup = DateTime.MinValue;
-			private static readonly Dictionary<uint, DateTime> _lastProcessedMails = new Dictionary<uint, DateTime>();
-			private static readonly Dictionary<uint, DateTime> _errorMailIds = new Dictionary<uint, DateTime>();
+			private DateTime _lastProcessedMailsCleanup = DateTime.MinValue;
+			private readonly Dictionary<uint, DateTime> _lastProcessedMails = new Dictionary<uint, DateTime>();
+			private readonly Dictionary<uint, DateTime> _errorMailIds = new Dictionary<uint, DateTime>();
 
 			#endregion
 			#region Method(s)
@@ -112,12 +112,12 @@ namespace valreza.EmailConnector.Connectors
 
 			public bool ContainsMailAsProcessed( UInt32 uidId )
 			{
-				return _errorMailIds.ContainsKey( uidId );
+				return _lastProcessedMails.ContainsKey( uidId );
 			}
 
 			public bool ContainsMailAsError( UInt32 uidId )
 			{
-				return _lastProcessedMails.ContainsKey(uidId);
+				return _errorMailIds.ContainsKey(uidId);
 			}
 
 			#endregion
