@@ -13,9 +13,9 @@ namespace valreza.FieldDefinitions.Fields.RuleField
         public override string InternalName => "WorkflowStep5Comment";
         public override bool Configurable => true;
         /// <summary>
-        /// Trainable is true here, while every other step field shown has false.
+        /// Trainable is false here, as for every other step field shown.
         /// </summary>
-        public override bool Trainable => true;
+        public override bool Trainable => false;
         public override bool Completable => true;
         public override bool CanBeMandatory => true;
         public override int Order => 15;
