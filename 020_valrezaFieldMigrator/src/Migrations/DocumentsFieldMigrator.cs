@@ -132,6 +132,7 @@ namespace valreza.FieldMigrator.Migrations
                         {
                             var targetDocumentField = MigrateDocumentFields(documentContainer, documentContainer.FieldCollection.Values, mapping);
                             SetCompanyOrganizationvalreZaPropertiesForDocumentContainer(targetDocumentField, documentContainer);
+                            continue;
                         }
 
                         // Iterate over a snapshot because MigrateDocumentFields adds or replaces
