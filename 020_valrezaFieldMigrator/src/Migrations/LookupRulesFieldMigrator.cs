@@ -99,10 +99,10 @@ namespace valreza.FieldMigrator.Migrations {
 				// A failing rule is logged and reported as an error, and the loop carries on with
 				// the next rule instead of aborting the migration.
 				try {
-					var changed = MigrateFieldsInLookupRuleConditions( migrationConfiguration, rule );
-					// Non-short-circuit |= makes sure the output mappings and names are migrated
-					// even when the conditions already changed.
-					changed |= MigrateFieldsInLookupRuleOutputMappings( migrationConfiguration, rule );
+					var changed = MigrateFieldsInLookupRuleOutputMappings( migrationConfiguration, rule );
+					// Non-short-circuit |= makes sure the conditions and names are migrated
+					// even when the output mappings already changed.
+					changed |= MigrateFieldsInLookupRuleConditions( migrationConfiguration, rule );
 					// The name is rebuilt after the field ids change, since it can depend on them.
 					changed |= MigrateNamesInLookupRule( rule, currentProfile );
 
@@ -217,6 +217,7 @@ namespace valreza.FieldMigrator.Migrations {
 						}
 
 						changed = true;
+						break;
 					}
 				}
 			}
@@ -247,6 +248,7 @@ namespace valreza.FieldMigrator.Migrations {
 								}
 
 								changed = true;
+								break;
 							}
 						}
 					}
