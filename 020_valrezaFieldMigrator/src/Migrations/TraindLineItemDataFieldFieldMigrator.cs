@@ -29,6 +29,7 @@ namespace valreza.FieldMigrator.Migrations {
 			List<TrainedLineItem> allTrainedLineItems = lineItemService.GetAllTrainedLineItems();
 
 			List<TrainedLineItem> changedTrainedLineItems = new List<TrainedLineItem>();
+			var migratedCells = new HashSet<Tuple<TrainedLineItem, int>>();
 
 			var i = 1;
 			foreach ( Mapping mapping in mappings ) {
@@ -36,7 +37,7 @@ namespace valreza.FieldMigrator.Migrations {
 					var trainedCellsWithMigratedFields = new Dictionary<int, TrainedLineItemCellData>();
 
 					foreach ( KeyValuePair<int, TrainedLineItemCellData> trainedCell in trainedLineItem.Data.TrainedCells ) {
-						if ( trainedCell.Key != mapping.SourceField.Id ) {
+						if ( trainedCell.Key != mapping.SourceField.Id || migratedCells.Contains( Tuple.Create( trainedLineItem, trainedCell.Key ) ) ) {
 							continue;
 						}
 
@@ -71,6 +72,7 @@ namespace valreza.FieldMigrator.Migrations {
 						// already existed, which the check above rules out.
 						trainedLineItem.Data.TrainedCells.Remove( mapping.SourceField.Id );
 						trainedLineItem.Data.TrainedCells.Add( key, cellData );
+						migratedCells.Add( Tuple.Create( trainedLineItem, key ) );
 
 						if ( !changedTrainedLineItems.Contains( trainedLineItem ) ) {
 							changedTrainedLineItems.Add( trainedLineItem );
