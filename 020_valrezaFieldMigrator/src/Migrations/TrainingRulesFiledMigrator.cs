@@ -89,14 +89,15 @@ namespace valreza.FieldMigrator.Migrations
 			{
 				LearningField learningField = learningFields[ i ];
 
-				// After the first match the field id already holds the target id, so a later
-				// mapping whose source equals that target could move the entry again.
+				// After the first match the field id already holds the target id, so the loop
+				// stops there and a later mapping whose source equals that target is not applied.
 				foreach ( Mapping mapping in mappings )
 				{
 					if ( learningField.FieldId == mapping.SourceField.Id )
 					{
 						learningField.FieldId = mapping.TargetField.Id;
 						_learningFieldService.UpdateLearningField( learningField );
+						break;
 					}
 				}
 
@@ -129,6 +130,7 @@ namespace valreza.FieldMigrator.Migrations
 					{
 						cacheField.FieldId = mapping.TargetField.Id;
 						_cacheFieldService.UpdateCacheField( cacheField );
+						break;
 					}
 				}
 
