@@ -51,9 +51,9 @@ namespace valreza.FieldMigrator.UI
                 // With CurrentStep at zero the double division yields infinity or NaN, and
                 // FromSeconds then throws, which the catch turns into TimeSpan.MaxValue.
                 var timePerStep = timepassed.TotalSeconds / this.CurrentStep;
-                // Scales by all steps, not the remaining ones, so this is the total run time: 30
-                // seconds for 3 of 10 steps gives 100 seconds.
-                var secondsNeeded = timePerStep * this.TotalSteps;
+                // Scales by the remaining steps, so this is the rest of the run time: 30
+                // seconds for 3 of 10 steps gives 70 seconds.
+                var secondsNeeded = timePerStep * (this.TotalSteps - this.CurrentStep);
                 return TimeSpan.FromSeconds(secondsNeeded);
             }
             catch (Exception)
