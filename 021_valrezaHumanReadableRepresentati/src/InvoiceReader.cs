@@ -3,6 +3,7 @@ using valreza.ElectronicDataInterchange.SchemaMapper;
 using valreza.HumanReadableRepresentation.Conversion;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 
@@ -157,7 +158,14 @@ namespace valreza.HumanReadableRepresentation
             if (actualType == typeof(decimal))
             {
                 // This also depends on the culture: under de-DE "1.234,50" parses as 1234.50,
-                // while "1234.50" parses as 123450.
+                // while "1234.50", which lacks the culture's decimal separator, is read with a dot decimal.
+                var numberFormat = CultureInfo.CurrentCulture.NumberFormat;
+                if (numberFormat.NumberDecimalSeparator != "." && stringValue.Contains(".")
+                    && !stringValue.Contains(numberFormat.NumberDecimalSeparator)
+                    && decimal.TryParse(stringValue, NumberStyles.Number, CultureInfo.InvariantCulture, out var invariantValue))
+                {
+                    return invariantValue;
+                }
                 if (decimal.TryParse(stringValue, out var decimalValue))
                 {
                     return decimalValue;
