@@ -49,9 +49,8 @@ namespace valreza.HumanReadableRepresentation.HTML
 
         public void LoadLineItemLevelObjects(IEnumerable<IGroupableInvoiceItem> objects)
         {
-            // Group key is the string concatenation of both numbers, so different pairs that join
-            // to the same text land in one block.
-            var groups = objects.GroupBy(x => x.OrderPositionNumber + x.JobPositionNumber);
+            // Group key is the pair of both numbers, so each distinct pair gets its own block.
+            var groups = objects.GroupBy(x => new { x.OrderPositionNumber, x.JobPositionNumber });
             var groupProcessedHTML = new List<string>();
 
             foreach (var group in groups)
