@@ -130,9 +130,9 @@ namespace valreza.HumanReadableRepresentation.HTML
 
         public static string CleanupPlaceholders(string text)
         {
-            // Greedy per line: "{{A}} text {{B}}" on one line is removed entirely, including the
-            // text between.
-            var regex = "{{.*}}";
+            // Lazy per line: in "{{A}} text {{B}}" each placeholder is removed on its own, and the
+            // text between stays.
+            var regex = "{{.*?}}";
             return Regex.Replace(text, regex, string.Empty);
         }
     }
