@@ -149,6 +149,7 @@ namespace valreza.ImageViewer
                         if (userControl.IsDisposed)
                         {
                             _viewers.Remove(v);
+                            if (_primaryViewer == v) _primaryViewer = null;
                             c--;
                         }
                     }
@@ -256,6 +257,7 @@ namespace valreza.ImageViewer
                 // is still forwarded. A viewer that is not in the list is left untouched.
                 viewer.CloseImage();
                 _viewers.Remove(viewer);
+                if (_primaryViewer == viewer) _primaryViewer = null;
                 RemoveEvents(viewer);
             }
         }
