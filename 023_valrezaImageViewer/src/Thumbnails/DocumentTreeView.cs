@@ -266,7 +266,8 @@ namespace valreza.ImageViewer.Thumbnails
             {
                 // The source is taken out of the tree before its pages are added again. Otherwise
                 // AddNode would still find the old page nodes and, when pages may not be multiple,
-                // would skip them.
+                // would skip them. Dropping a document onto one of its own pages does nothing.
+                if (destinationNode != null && destinationNode.Parent == sourceNode) return;
                 tvDocs.Nodes.Remove(sourceNode);
 
                 foreach (PageNode page in (sourceNode as DocumentNode).Nodes)
@@ -283,9 +284,9 @@ namespace valreza.ImageViewer.Thumbnails
                 parent.Nodes.Remove(sourceNode);
                 lstMovedPages.Add((sourceNode as PageNode).ImagePage);
 
-                // A document left with no pages is dropped from the tree. No removed events are
-                // raised here; AddNode then raises PageAdded for each moved page.
-                if (parent.Nodes.Count == 0)
+                // A document left with no pages is dropped from the tree unless it is the target.
+                // No removed events are raised here; AddNode then raises PageAdded for each moved page.
+                if (parent.Nodes.Count == 0 && parent != destinationNode)
                 {
                     tvDocs.Nodes.Remove(parent);
                 }
