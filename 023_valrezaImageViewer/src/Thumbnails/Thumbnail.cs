@@ -230,6 +230,7 @@ namespace valreza.ImageViewer.Thumbnails
                     ToolStripItem menu = RequestToolTripItem(actionConfig);
                     menu.Text = RequestText(actionConfig);
                     menu.Dock = DockStyle.Top;
+                    menu.Click -= new EventHandler(b_Click);
                     menu.Click += new EventHandler(b_Click);
                     contextMenuStrip1.Items.Add(menu);
                     actionControls.Add(menu, actionConfig);
@@ -569,7 +570,7 @@ namespace valreza.ImageViewer.Thumbnails
                 CreateContextMenu(allActions.Where(c => c.ActionType == ActionType.ContextMenu).ToList());
 
                 if (contextMenuStrip1.Items.Count > 0)
-                    contextMenuStrip1.Show(new Point(e.X, e.Y));
+                    contextMenuStrip1.Show(pImage, new Point(e.X, e.Y));
             }
         }
 
