@@ -239,17 +239,6 @@ namespace valreza.ImageViewer.Thumbnails
             {
                 throw new ArgumentNullException(TranslationService.Translate(TranslationKeys.Vezeichnis_angeben));
             }
-            if (listSwitcherControl1.Items != null && listSwitcherControl1.Items.Count > 0)
-            {
-                foreach (var item in listSwitcherControl1.Items)
-                {
-                    var imagePage = item as ImagePage;
-                    if (imagePage != null && imagePage.Bitmap != null)
-                    {
-                        imagePage.Bitmap.Dispose();
-                    }
-                }
-            }
             if (!Directory.Exists(folder))
                 throw new DirectoryNotFoundException(string.Format(TranslationService.Translate(TranslationKeys.Verzeichnis_existiert_nicht), folder));
 
@@ -258,6 +247,17 @@ namespace valreza.ImageViewer.Thumbnails
             var imageFiles = allFiles.Where(c => Path.GetExtension(c).ToUpper() == ".PDF" || Path.GetExtension(c).ToUpper() == ".TIF" || Path.GetExtension(c).ToUpper() == ".JPG");
             if (imageFiles.Any())
             {
+                if (listSwitcherControl1.Items != null && listSwitcherControl1.Items.Count > 0)
+                {
+                    foreach (var item in listSwitcherControl1.Items)
+                    {
+                        var imagePage = item as ImagePage;
+                        if (imagePage != null && imagePage.Bitmap != null)
+                        {
+                            imagePage.Bitmap.Dispose();
+                        }
+                    }
+                }
                 if (firstFileOnly)
                 {
                     LoadFileList(imageFiles.Take(1).ToList());
@@ -313,6 +313,11 @@ namespace valreza.ImageViewer.Thumbnails
                 var thumbnailsToAdd = new List<ImagePage>();
                 foreach (var file in files)
                 {
+                    if (bgCreateThumbnailFiles.CancellationPending)
+                    {
+                        e.Cancel = true;
+                        return;
+                    }
                     try
                     {
                         valreza.ImageViewer.Entities.ImageFile imageFile =null;
@@ -351,6 +356,11 @@ namespace valreza.ImageViewer.Thumbnails
                     // runs once on the UI thread after all files are read.
                     Invoke(new Action(() =>
                         {
+                            if (bgCreateThumbnailFiles.CancellationPending)
+                            {
+                                e.Cancel = true;
+                                return;
+                            }
                             try
                             {
                                 AddThumbnails(thumbnailsToAdd);
@@ -1160,9 +1170,12 @@ namespace valreza.ImageViewer.Thumbnails
                 }
             }
 
-            // The control moves first, using the destination control's index from before anything
-            // shifts. The origin control then sits just ahead of the target in pElements.
-            pElements.Controls.SetChildIndex(originControl, pElements.Controls.GetChildIndex(destinationControl));
+            // The control moves first. Child order runs opposite to the screen order (Top docking),
+            // so an origin from above the target takes the index after the target's. Either way it
+            // is then shown just ahead of the target, like the item below.
+            var destinationChildIndex = pElements.Controls.GetChildIndex(destinationControl);
+            if (pElements.Controls.GetChildIndex(originControl) > destinationChildIndex) destinationChildIndex++;
+            pElements.Controls.SetChildIndex(originControl, destinationChildIndex);
 
             var originIndex = listSwitcherControl1.Items.IndexOf(originPage);
             var destinationIndex = listSwitcherControl1.Items.IndexOf(destinationPage);
