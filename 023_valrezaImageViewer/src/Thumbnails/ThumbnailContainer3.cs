@@ -1248,7 +1248,7 @@ namespace valreza.ImageViewer.Thumbnails
                 return false;
             var panel = GetPanelForSelectedThumbNail();
             var listForPanel = GetListForSelectedThumbnail();
-            if (panel.Controls.Count == 0)
+            if (panel == null || panel.Controls.Count == 0)
             {
                 return false;
             }
@@ -1258,9 +1258,9 @@ namespace valreza.ImageViewer.Thumbnails
                 {
                     panel.Controls[0].Select();
                 }
-                // The step is counted in the AllPages list order, which is collection order and
-                // therefore runs opposite to the on-screen order.
-                ImagePage imagePage = listForPanel.ElementAtOrDefault(selPos + direction);
+                // The AllPages list is in collection order, which runs opposite to the on-screen
+                // order, so the step is subtracted from the list index.
+                ImagePage imagePage = listForPanel.ElementAtOrDefault(selPos - direction);
 
                 if (imagePage != null && imagePage.Deleted)
                 {
