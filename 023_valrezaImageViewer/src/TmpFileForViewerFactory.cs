@@ -76,7 +76,7 @@ namespace valreza.ImageViewer
             // "abc" is used whole.
             if (archiveId.Length >= 4 && f.Length >= 4 && archiveId[archiveId.Length - 4].ToString() == ".")
                 f = f.Substring(0, f.Length - 4);
-            else f = archiveId;
+            else f = Path.GetFileName(archiveId);
             _currentFileName = $"{_tmpImageDirectory}\\{f}_FromOCR.tif";
         }
 
