@@ -205,7 +205,7 @@ namespace valreza.ImageViewer
             }
             catch (Exception ex)
             {
-                _log.Error(ex);
+                (_log ?? LogManager.GetLogger(typeof(ValrezaViewer))).Error(ex);
             }
 
             #region ConfigureViewerControl
