@@ -193,9 +193,9 @@ namespace valreza.ImageViewer {
                         if(radSingleHits.Checked) {
                             // Wraps single-hit stepping to the first match. With 3 matches,
                             // repeated Enter shows index 0, 1, 2, then 3 > 2 resets to 0. With no
-                            // word match, Count - 1 is -1, so the index always restarts at 0
-                            // before the line fallback below fills the list.
-                            if(_skipCount > matches.Count - 1)
+                            // word match, the wrap waits until the line fallback below has filled
+                            // the list.
+                            if(matches.Count > 0 && _skipCount > matches.Count - 1)
                                 _skipCount = 0;
                         }
                         // Line fallback runs only when no single word matched. Both sides are
@@ -259,6 +259,8 @@ namespace valreza.ImageViewer {
                                     hl.Add(r);
                                 }
                             } else {
+                                if(_skipCount > matches.Count - 1)
+                                    _skipCount = 0;
                                 var item = matches[_skipCount];
                                 var r = new HighlightRegion(item.ItemRegion, item.Page);
                                 r.Name = "TextSearch";
@@ -299,8 +301,10 @@ namespace valreza.ImageViewer {
                 if(chkSimilar.Checked) {
                     var vl = new VectorLevenshtein();
                     // The whole word's similarity must reach the slider value (10 to 90 percent).
-                    // Case and whole-word options are not checked in this branch.
-                    if(vl.GetEqualPercentage(item.Text, ocrSearchText) >= slider.Value) {
+                    // The whole-word option is not checked in this branch; without case
+                    // sensitivity the word is lowered like the query.
+                    var similarText = chkCaseSensitive.Checked ? item.Text : item.Text.ToLower();
+                    if(vl.GetEqualPercentage(similarText, ocrSearchText) >= slider.Value) {
                         matches.Add(item);
                     }
                 } else {
