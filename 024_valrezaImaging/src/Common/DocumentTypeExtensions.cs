@@ -80,8 +80,7 @@ namespace valreza.Imaging.Common
         }
 
         /// <summary>
-        /// Matches the lower-cased ending with no dot check, so "x.jpeg", "x.png", "x.gif" and
-        /// "x.tiff" give Unknown, while "mypdf" gives PdfUnknown.
+        /// Matches the lower-cased ending with no dot check, so "mypdf" gives PdfUnknown.
         /// </summary>
         public static DocumentType GetDocumentType(this string fileName)
         {
@@ -91,7 +90,10 @@ namespace valreza.Imaging.Common
 
             DocumentType ret;
 
-            if (fileName.EndsWith("jpg")) ret = DocumentType.Jpg;
+            if (fileName.EndsWith("jpg") || fileName.EndsWith("jpeg")) ret = DocumentType.Jpg;
+            else if (fileName.EndsWith("png")) ret = DocumentType.Png;
+            else if (fileName.EndsWith("gif")) ret = DocumentType.Gif;
+            else if (fileName.EndsWith("tiff")) ret = DocumentType.Tif;
             else if (fileName.EndsWith("pdf")) ret = DocumentType.PdfUnknown;
             else if (fileName.EndsWith("bmp")) ret = DocumentType.Bmp;
             else if (fileName.EndsWith("tif")) ret = DocumentType.Tif;
