@@ -78,8 +78,8 @@ namespace valreza.Imaging.ImageConverter
       }
 
       // Pages appended to the target are only written to disk when it is closed, here with
-      // TIFF_JPEG flags.
-      FreeImage.CloseMultiBitmap(dstCtx, FREE_IMAGE_SAVE_FLAGS.TIFF_JPEG);
+      // TIFF_CCITTFAX4 flags.
+      FreeImage.CloseMultiBitmap(dstCtx, FREE_IMAGE_SAVE_FLAGS.TIFF_CCITTFAX4);
       FreeImage.CloseMultiBitmap(srcCtx);
     }
 
@@ -95,12 +95,14 @@ namespace valreza.Imaging.ImageConverter
         var monochromePage = useDithering ? FreeImage.Dither(resizedPage, FREE_IMAGE_DITHER.FID_BAYER4x4) : FreeImage.ConvertColorDepth(resizedPage, FREE_IMAGE_COLOR_DEPTH.FICD_01_BPP);
 
         FreeImage.AppendPage(target, monochromePage);
+        FreeImage.UnloadEx(ref monochromePage);
         FreeImage.UnloadEx(ref resizedPage);
       }
       else
       {
         var monochromePage = useDithering ? FreeImage.Dither(page, FREE_IMAGE_DITHER.FID_BAYER4x4) : FreeImage.ConvertColorDepth(page, FREE_IMAGE_COLOR_DEPTH.FICD_01_BPP);
         FreeImage.AppendPage(target, monochromePage);
+        FreeImage.UnloadEx(ref monochromePage);
       }
 
       // Unlocked without saving changes, so the DPI change on the source page is not written back
@@ -124,18 +126,26 @@ namespace valreza.Imaging.ImageConverter
         _log.Info("Resize Image");
         var resized = FreeImage.Rescale(bitmap, newSizeX, newSizeY, FREE_IMAGE_FILTER.FILTER_BILINEAR);
         if (useDithering)
-          FreeImage.SaveEx(FreeImage.Dither(resized, FREE_IMAGE_DITHER.FID_BAYER4x4), destinationPath, fif);
+        {
+          var dithered = FreeImage.Dither(resized, FREE_IMAGE_DITHER.FID_BAYER4x4);
+          FreeImage.SaveEx(dithered, destinationPath, fif);
+          FreeImage.UnloadEx(ref dithered);
+        }
         else
-          FreeImage.SaveEx(ref resized, destinationPath, fif, FREE_IMAGE_SAVE_FLAGS.TIFF_JPEG, FREE_IMAGE_COLOR_DEPTH.FICD_01_BPP, true);
+          FreeImage.SaveEx(ref resized, destinationPath, fif, FREE_IMAGE_SAVE_FLAGS.TIFF_CCITTFAX4, FREE_IMAGE_COLOR_DEPTH.FICD_01_BPP, true);
 
         FreeImage.UnloadEx(ref resized);
       }
       else
       {
         if (useDithering)
-          FreeImage.SaveEx(FreeImage.Dither(bitmap, FREE_IMAGE_DITHER.FID_BAYER4x4), destinationPath, fif);
+        {
+          var dithered = FreeImage.Dither(bitmap, FREE_IMAGE_DITHER.FID_BAYER4x4);
+          FreeImage.SaveEx(dithered, destinationPath, fif);
+          FreeImage.UnloadEx(ref dithered);
+        }
         else
-          FreeImage.SaveEx(ref bitmap, destinationPath, fif, FREE_IMAGE_SAVE_FLAGS.TIFF_JPEG, FREE_IMAGE_COLOR_DEPTH.FICD_01_BPP, true);
+          FreeImage.SaveEx(ref bitmap, destinationPath, fif, FREE_IMAGE_SAVE_FLAGS.TIFF_CCITTFAX4, FREE_IMAGE_COLOR_DEPTH.FICD_01_BPP, true);
       }
       FreeImage.UnloadEx(ref bitmap);
     }
