@@ -40,10 +40,10 @@ namespace valreza.Imaging.ImageMerger
                 pagesFromSource = pagesFromSource?.Select(p => p - 1).ToArray();
             }
 
-            // The conversion only runs when appending and the intermediate file does not exist
+            // The conversion only runs when the intermediate file does not exist
             // yet; otherwise an existing target plus extension is used as the merge input as it
             // stands.
-            if (appendToFile && (File.Exists(target + extension) == false))
+            if (File.Exists(target + extension) == false)
             {
                 var converter = new ImageConverterFascade();
                 using (new DisposableProcessPercentEvent(converter, converter_ProcessPercentStatusChanged))
