@@ -91,7 +91,7 @@ namespace valreza.Imaging.PDF
                             {
                                 status = gdPicturePDF.SaveToFile(tmpFilename);
                                 // modified is set even if SaveToFile fails; the File.Exists check
-                                // below then throws, and the catch only logs it.
+                                // below then throws, and the catch logs and rethrows it.
                                 modified = true;
 								if (status != GdPictureStatus.OK)
 								{
@@ -159,6 +159,7 @@ namespace valreza.Imaging.PDF
             catch (Exception ex)
             {
                 _log.Error(ex);
+                throw;
             }
         }
 
