@@ -38,9 +38,10 @@ namespace valreza.Imaging.Tools
                 // The temp name has no directory, so it is created in the current working
                 // directory.
                 var temp = Path.GetRandomFileName() + ".pdf";
-                // The result of the pairwise merge is ignored; on failure no temp file exists and
-                // the File.Move below throws.
-                Merge(destinationFile, nextFile, temp);
+                // On a failed pairwise merge the destination keeps the pages merged so far and
+                // false is returned.
+                if (!Merge(destinationFile, nextFile, temp))
+                    return false;
                 // The destination is replaced with the accumulated result, so after N files it
                 // holds all pages in input order; N-1 rewrites happen.
                 File.Delete(destinationFile);
