@@ -140,8 +140,8 @@ namespace valreza.Imaging.Tools
 
         /// <summary>
         /// Straightens each file into outputFolder under its own name. Returns true when any file
-        /// failed, which is the opposite of the single-file overloads. The original is deleted even
-        /// when its own deskew failed.
+        /// failed, which is the opposite of the single-file overloads. The original is deleted only
+        /// when its own deskew succeeded.
         /// </summary>
         public bool AutoDeskew(string[] inputFiles, string outputFolder, bool deleteOriginal)
         {
@@ -151,7 +151,7 @@ namespace valreza.Imaging.Tools
                 var outputFile = Path.Combine(outputFolder, Path.GetFileName(inputFile));
                 if (!AutoDeskew(inputFile, outputFile))
                     hasErrors = true;
-                if (deleteOriginal)
+                else if (deleteOriginal)
                     File.Delete(inputFile);
             }
 
