@@ -156,7 +156,7 @@ namespace valreza.Imaging.Tools
         compressionParameter = getCompressionParameter(firstImageCompression);
       }
 
-      using (var tiffImageMemoryStream = new System.IO.MemoryStream())
+      var tiffImageMemoryStream = new System.IO.MemoryStream();
       {
         var firstPageEncoderParams = new EncoderParameters(2);
         firstPageEncoderParams.Param[0] = new EncoderParameter(tifEncoderSaveFlag, (long)EncoderValue.MultiFrame);
@@ -169,12 +169,14 @@ namespace valreza.Imaging.Tools
         var additionalPagesEncoderParams = new EncoderParameters(2);
         additionalPagesEncoderParams.Param[0] = new EncoderParameter(tifEncoderSaveFlag, (long)EncoderValue.FrameDimensionPage);
         additionalPagesEncoderParams.Param[1] = compressionParameter;
-        // No Flush follows the SaveAdd, so the returned image is read from a stream the encoder
-        // may not have closed.
+        // The Flush closes the multi-frame document before the returned image is read from the
+        // stream.
         tiff.SaveAdd(tiffAppend, additionalPagesEncoderParams);
+        tiff.SaveAdd(tifEncoderParametersPageLast);
 
-        // Image.FromStream needs the stream to stay open for the life of the image, but the using
-        // block disposes it on return.
+        // Image.FromStream needs the stream to stay open for the life of the image, so the stream
+        // is left open.
+        tiffImageMemoryStream.Position = 0;
         return Image.FromStream(tiffImageMemoryStream);
       }
     }
@@ -292,6 +294,7 @@ namespace valreza.Imaging.Tools
         additionalPagesEncoderParams.Param[0] = new EncoderParameter(tifEncoderSaveFlag, (long)EncoderValue.FrameDimensionPage);
         additionalPagesEncoderParams.Param[1] = compressionParameter;
         tiff.SaveAdd(tiffAppend, additionalPagesEncoderParams);
+        tiff.SaveAdd(tifEncoderParametersPageLast);
 
         // Writes the bytes only after both frames are encoded, so a failure while encoding leaves
         // an existing savePath untouched.
@@ -356,7 +359,7 @@ namespace valreza.Imaging.Tools
         var tmpSplittedImageList = new List<System.Drawing.Image>();
         foreach (var index in indexes)
         {
-          tmpSplittedImageList.Add(this._splittedImages[index]);
+          tmpSplittedImageList.Add(tmpSplittedImageList.Count == 0 ? (System.Drawing.Image)this._splittedImages[index].Clone() : this._splittedImages[index]);
         }
         mergeTiffs(tmpSplittedImageList, targetFile);
       }
@@ -551,13 +554,14 @@ namespace valreza.Imaging.Tools
 
       var streamOut = new System.IO.MemoryStream();
       Image tifStream = null;
+      bool targetWriteStarted = false;
 
       try
       {
         tifStream = tifsStream[0];
 
-        // Encoders are cached statically from the first image ever seen, so the codec chosen here
-        // depends on the first call in the process.
+        // The codec is chosen from this image; the other encoder objects are built once per
+        // process.
         assignEncoder(tifStream);
 
         int compressionType = getCompression(tifStream);
@@ -620,6 +624,7 @@ namespace valreza.Imaging.Tools
 
         // The file is written inside the try so that a failed write removes the partial target in
         // the catch.
+        targetWriteStarted = true;
         SYS.File.WriteAllBytes(targetFile, streamOut.ToArray());
 
       }
@@ -628,9 +633,8 @@ namespace valreza.Imaging.Tools
         if (streamOut != null)
           streamOut.Dispose();
 
-        // Deletes the target even if it existed before this call and the failure came before the
-        // write.
-        if (SYS.File.Exists(targetFile))
+        // Deletes the target only when the failure came during the write.
+        if (targetWriteStarted && SYS.File.Exists(targetFile))
           SYS.File.Delete(targetFile);
         throw ex;
       }
@@ -794,17 +798,14 @@ namespace valreza.Imaging.Tools
     }
 
     /// <summary>
-    /// Runs only once per process; tifImageCodecInfo is set only when the image is a TIFF or JPEG,
-    /// and otherwise stays null.
+    /// Chooses the codec on every call; tifImageCodecInfo is set only when the image is a TIFF or
+    /// JPEG, and otherwise keeps its value. The other encoder objects are built once per process.
     /// </summary>
     private static void assignEncoder(Image tmpImage)
     {
 
       try
       {
-        if (encoderAssigned)
-          return;
-
         foreach (ImageCodecInfo ici in ImageCodecInfo.GetImageEncoders())
         {
           if (ici.MimeType == "image/tiff" && tmpImage.RawFormat.Equals(ImageFormat.Tiff))
@@ -818,6 +819,9 @@ namespace valreza.Imaging.Tools
           }
 
         }
+        if (encoderAssigned)
+          return;
+
         tifEncoderSaveFlag = System.Drawing.Imaging.Encoder.SaveFlag;
         tifEncoderCompression = System.Drawing.Imaging.Encoder.Compression;
         tifEncoderColorDepth = System.Drawing.Imaging.Encoder.ColorDepth;
@@ -887,8 +891,9 @@ namespace valreza.Imaging.Tools
 			{
 				//test, if both are tifs OR both are jpgs
 				bool firstIsTif = false;
-				// The codec cached by assignEncoder decides which type is expected, not the input
-				// file itself.
+				// The codec chosen by assignEncoder from the input file decides which type is
+				// expected.
+				assignEncoder(secondImage);
 				if (tifImageCodecInfo.MimeType == "image/tiff")
 					if (firstImage.RawFormat.Equals(System.Drawing.Imaging.ImageFormat.Tiff)) firstIsTif = true; else throw new InvalidOperationException("The images are of different types");
 				if (tifImageCodecInfo.MimeType == "image/jpeg")
