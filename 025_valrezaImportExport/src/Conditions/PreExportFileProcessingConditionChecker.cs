@@ -88,10 +88,10 @@ namespace valreza.ImportExport.Conditions
                                     var VALUE = keyAndVal[1] ?? "";
 
                                     DocumentField field;
-                                    // For the key Doctype, the field text is replaced with the
-                                    // doctype name so it can be compared with a name. Because this
-                                    // writes into the container field itself, the field afterwards
-                                    // shows the name instead of the id.
+                                    string doctypeName = null;
+                                    // For the key Doctype, the doctype name is looked up from the
+                                    // field so it can be compared with a name. The container field
+                                    // itself keeps its id.
                                     if (INTERNALFIELDNAME == "Doctype")
                                     {
                                         field = container.GetDoctypeField();
@@ -99,13 +99,13 @@ namespace valreza.ImportExport.Conditions
                                         {
                                             var doctypeService = IoC_Kernel.Kernel.Instance.Get<IDoctypeService>();
                                             var doctypeByField = doctypeService.GetDoctype(int.Parse(field.Text));
-                                            field.Text = doctypeByField.Name;
+                                            doctypeName = doctypeByField.Name;
                                         }
                                         else if (field != null && field.DoctypeId > 0)
                                         {
                                             var doctypeService = IoC_Kernel.Kernel.Instance.Get<IDoctypeService>();
                                             var doctypeByField = doctypeService.GetDoctype(field.DoctypeId);
-                                            field.Text = doctypeByField.Name;
+                                            doctypeName = doctypeByField.Name;
                                         }
                                     }
                                     else
@@ -120,12 +120,13 @@ namespace valreza.ImportExport.Conditions
                                         field = container.GetResult(INTERNALFIELDNAME);
                                     }
 
-                                    msg = $"SkipExportTo: InternalFieldName: {INTERNALFIELDNAME} | Value: {VALUE} | Text: {field?.Text}";
+                                    var fieldText = doctypeName ?? field?.Text;
+                                    msg = $"SkipExportTo: InternalFieldName: {INTERNALFIELDNAME} | Value: {VALUE} | Text: {fieldText}";
                                     _log.Debug(msg);
 
                                     // Comparison ignores case and is culture-invariant. A single
                                     // pair's exception is logged and the next pair is tried.
-                                    if (field != null && string.Equals(field.Text, VALUE, StringComparison.InvariantCultureIgnoreCase))
+                                    if (field != null && string.Equals(fieldText, VALUE, StringComparison.InvariantCultureIgnoreCase))
                                     {
                                         skipExport = true;
                                         writeLog($"SkipExportTo: {exportTypeName}={skipExport} by InternalFieldName: {INTERNALFIELDNAME} | Value: {VALUE} | Text: {field?.Text}", "Debug");
