@@ -57,6 +57,7 @@ namespace valreza.ImportExport.Conditions
                                 if (!cell.Validity.IsSafe())
                                 {
                                     hasLieferscheinnummerUndNichtValide = false;
+                                    atLeastTwoLSNIsProvided = false;
                                     break;
                                 }
 
