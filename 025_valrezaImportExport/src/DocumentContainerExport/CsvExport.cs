@@ -57,16 +57,16 @@ namespace valreza.ImportExport.DocumentContainerExport
                     if(!(fullimagepath)) pathForIndex = Path.GetFileName(documentFileName);
                 }
 
+            string exportString = ActiveFieldsOnlyToCSVExportString(container, profile, pathForIndex, writeFirstLineWithFieldNames, fieldNamesToExport);
             using (StreamWriter sr = new StreamWriter(fileName, appendFile, Encoding.Default))
             {
-                string exportString = ActiveFieldsOnlyToCSVExportString(container, profile, pathForIndex, writeFirstLineWithFieldNames, fieldNamesToExport);
                 sr.Write(exportString);
             }
         }
 
         /// <summary>
         /// Builds one CSV record, optionally preceded by a header line. On any exception it logs
-        /// and returns an empty string, so nothing is written for that document.
+        /// and rethrows, so the caller does not treat the document as exported.
         /// </summary>
         public static string ActiveFieldsOnlyToCSVExportString(DocumentContainer doc, Profile profile, string filePath, bool withFieldNames, List<string> fieldNamesToExport)
         {
@@ -140,6 +140,7 @@ namespace valreza.ImportExport.DocumentContainerExport
             catch (Exception ex)
             {
                 if(_log.IsErrorEnabled) _log.Error("Fehler beim Erstellen des CSV Index-Datensatzes (" + doc.Header.DocumentId + "): " + ex);
+                throw;
             }
 
             return result;
