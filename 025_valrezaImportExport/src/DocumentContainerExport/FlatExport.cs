@@ -39,15 +39,16 @@ namespace valreza.ImportExport.DocumentContainerExport
                 if (!(fullimagepath)) pathForIndex = Path.GetFileName(documentFileName);
             }
 
+            string exportString = ActiveFieldsOnlyToFlatExportString(container, profile, pathForIndex, fieldNamesToExport);
             using (StreamWriter sr = new StreamWriter(fileName, appendFile, Encoding.Default))
             {
-                sr.Write(ActiveFieldsOnlyToFlatExportString(container, profile, pathForIndex, fieldNamesToExport));
+                sr.Write(exportString);
             }
         }
 
         /// <summary>
-        /// Returns an empty string on any exception after logging, so the document gets no index
-        /// line.
+        /// Logs and rethrows any exception raised while building the record, so the export
+        /// fails instead of writing the document without an index line.
         /// </summary>
         private static string ActiveFieldsOnlyToFlatExportString(DocumentContainer doc, Profile p, string filePath, List<string> fieldNamesToExport)
         {
@@ -114,6 +115,7 @@ namespace valreza.ImportExport.DocumentContainerExport
             catch (Exception ex)
             {
                 if (_log.IsErrorEnabled) _log.Error("Fehler beim Erstellen des Flat Index-Datensatzes  (" + doc.Header.DocumentId + "): " + ex);
+                throw;
             }
 
             return result;
