@@ -38,9 +38,10 @@ namespace valreza.ImportExport.DocumentContainerExport
                 if (!(fullimagepath)) pathForIndex = Path.GetFileName(documentFileName);
             }
 
+            string exportString = ActiveFieldsOnlyToINIExportString(container, profile, pathForIndex, fieldNamesToExport);
             using (StreamWriter sr = new StreamWriter(fileName, appendFile, Encoding.Default))
             {
-                sr.Write(ActiveFieldsOnlyToINIExportString(container, profile, pathForIndex, fieldNamesToExport));
+                sr.Write(exportString);
             }
         }
 
@@ -106,6 +107,7 @@ namespace valreza.ImportExport.DocumentContainerExport
             catch (Exception ex)
             {
                 if (_log.IsErrorEnabled) _log.Error("Fehler beim Erstellen des INI Index-Datensatzes  (" + doc.Header.DocumentId + "): " + ex);
+                throw;
             }
 
             return result;
