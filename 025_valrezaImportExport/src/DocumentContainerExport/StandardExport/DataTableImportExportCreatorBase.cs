@@ -35,8 +35,8 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport
 
     private const string FelddatenTableName = "Fielddata";
     /// <summary>
-    /// Set in GetTable and read when picking the highest-priority source, so GetTable must run
-    /// before a multi-source lookup.
+    /// Set in GetTable or the public GetCellOrFieldValue and read when picking the
+    /// highest-priority source.
     /// </summary>
     private Profile _profile;
 
@@ -281,6 +281,11 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport
         _exportFieldHelper = new ExportFieldHelperService(profile, cont);
       }
 
+      if (profile != null)
+      {
+        _profile = profile;
+      }
+
       var value = GetCellOrFieldValue(csvConfigForField, cont, row);
 
       return value;
@@ -340,18 +345,20 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport
         var orderedRecognitionSources = _profile.GetCustomSettingValues(ProfileCustomSettingConstants.OrderedRecognitionSourcesByPriority, RecognitionSourceExtension.GetDefaultOrderedRecognitionSource());
 
         // Names that do not parse as RecognitionSource are skipped; if no listed source has a
-        // value, the last looked-up value is returned.
+        // value, the first collected value is returned.
         foreach (var recognitionSourceStr in orderedRecognitionSources)
         {
           if (System.Enum.TryParse(recognitionSourceStr, out RecognitionSource recognitionSource))
           {
-            if (valuesByRecognitionSource.TryGetValue(recognitionSource, out value))
+            if (valuesByRecognitionSource.TryGetValue(recognitionSource, out var prioritizedValue))
             {
-              _log.InfoFormatOrConsole($"Select {value} by {recognitionSource} out of {sourceFields}");
-              return value;
+              _log.InfoFormatOrConsole($"Select {prioritizedValue} by {recognitionSource} out of {sourceFields}");
+              return prioritizedValue;
             }
           }
         }
+
+        return valuesByRecognitionSource.First().Value;
       }
       else
       {
