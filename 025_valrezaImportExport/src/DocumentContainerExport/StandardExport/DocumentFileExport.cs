@@ -57,6 +57,7 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport
 
             try
             {
+                _client = null;
                 _archiveId = containerFromEnv.Header.DocumentId.ToString();
                 _barcode = containerFromEnv.Barcode;
 
