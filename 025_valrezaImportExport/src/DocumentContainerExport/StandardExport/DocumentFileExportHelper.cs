@@ -514,7 +514,7 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport
                 {
                     throw new OperationCanceledException("ExternalClientNumber not set (EXPORT_WITH_MANDANTNO_AS_SUBDIRECTORY=true)!");
                 }
-                directoryName = Path.Combine(directoryName, externalClientNumber);
+                directoryName = CombineInsideDirectory(directoryName, externalClientNumber);
             }
 
             if (_profile.GetCustomSettingValue(ProfileCustomSettingConstants.EXPORT_USE_ARCHIVEID_AS_DIRECTORY, false))
