@@ -393,11 +393,10 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport
             // Try set client by external number
             string externalNumberOfClient = GetClientExternalNumberByInternalNamesOfField(documentContainer);
             // A match by external number from the fields replaces a client already found by header
-            // id. A failed lookup here can also reset the client to whatever GetByExternalNumber
-            // returns.
+            // id. A failed lookup here keeps the client already found by header id.
             if (!string.IsNullOrWhiteSpace(externalNumberOfClient))
             {
-                client = clientService.GetByExternalNumber(externalNumberOfClient);
+                client = clientService.GetByExternalNumber(externalNumberOfClient) ?? client;
             }
 
             if (client is not null)
