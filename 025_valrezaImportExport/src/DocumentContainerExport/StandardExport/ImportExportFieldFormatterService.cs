@@ -371,8 +371,8 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport
 				{
 					if (value != null && value != string.Empty)
 					{
-						// A direct cast: this only works when the original value is a decimal.
-						decimal? number = (decimal?) value;
+						// The sign is taken from the original value: a decimal, a number or a parsed string.
+						decimal? number = value.InternalValueParser<decimal?>();
 
 						string sign = (number < 0) ? "-" : "";
 
