@@ -59,7 +59,7 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport
 				// When the setting is absent, the only argument is the meta file name.
 				// {ExportFileName} is replaced with the meta file and {DocumentFileName} with the
 				// first document file.
-				var arguments = profile.GetCustomSettingValue(ProfileCustomSettingConstants.EXPORT_POSTACTION_ARGUMENTS, "{ExportFileName}");
+				var arguments = profile.GetCustomSettingValue(ProfileCustomSettingConstants.EXPORT_POSTACTION_ARGUMENTS, "\"{ExportFileName}\"");
 				if (!string.IsNullOrWhiteSpace(arguments))
 				{
 					arguments = arguments
