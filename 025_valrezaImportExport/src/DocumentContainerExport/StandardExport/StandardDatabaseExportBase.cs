@@ -169,9 +169,6 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport
 							{
 								_log.Error(e);
 							}
-							// Deleting this DocumentId's rows first makes a repeated export
-							// replace the rows instead of adding duplicates.
-							sqlTableRepository.DeleteByColumnValue(tableName, "DocumentId", documentContainer.Header.DocumentId, "=");
 							if (dataXDaysToHoldInternalDb > 0)
 							{
 								var dateBefore = DateTime.Now.Subtract(TimeSpan.FromDays(dataXDaysToHoldInternalDb));
@@ -182,6 +179,9 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport
 						{
 							_log.Warn(e);
 						}
+						// Deleting this DocumentId's rows first makes a repeated export
+						// replace the rows instead of adding duplicates; a failure here fails the export.
+						sqlTableRepository.DeleteByColumnValue(tableName, "DocumentId", documentContainer.Header.DocumentId, "=");
 
 					}
 					// One timestamp is taken for all tables, so every row of this export carries
