@@ -1038,9 +1038,8 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport
                 var VatTotalDocumentField = container.GetOrCreateDocumentFieldByInternalFieldName(InternalNameFieldMapper.VatTotal);
 
 
-                // The sign checks only look at fields holding a decimal. With no such values,
-                // All() is true for both checks, and the second check then wins and makes the sums
-                // negative.
+                // The sign checks only look at fields holding a decimal. With no such values, or
+                // only zeros, All() is true for both checks, and neither sign is then forced.
                 var allValuesArePositve = GetDecimalValues(container,
                     InternalNameFieldMapper.Net,
                     InternalNameFieldMapper.Net2,
@@ -1059,6 +1058,11 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport
                     InternalNameFieldMapper.VAT2,
                     InternalNameFieldMapper.VatTotal
                     ).All(x => x <= decimal.Zero);
+                if (allValuesArePositve && allValuesAreNegative)
+                {
+                    allValuesArePositve = false;
+                    allValuesAreNegative = false;
+                }
 
 
                 if (postingVatColumn != null && taxRateColumn != null)
@@ -1159,9 +1163,9 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport
 
                 if (Vat3DocumentField != null)
                 {
-                    // ReferenceEquals on two boxed decimals compares object identity, not amounts,
-                    // so equal gross and net totals normally count as different here.
-                    if (GrossDocumentField == null || NetTotalDocumentField == null || !ReferenceEquals(GrossDocumentField.InternalValue, NetTotalDocumentField.InternalValue))
+                    // Equals on two boxed decimals compares the amounts, so equal gross and net
+                    // totals keep VAT3 here.
+                    if (GrossDocumentField == null || NetTotalDocumentField == null || !Equals(GrossDocumentField.InternalValue, NetTotalDocumentField.InternalValue))
                     {
                         if (IsAmountNullOrZero(container, InternalNameFieldMapper.Net3))
                         {
