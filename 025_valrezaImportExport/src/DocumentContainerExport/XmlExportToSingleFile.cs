@@ -138,7 +138,11 @@ namespace valreza.ImportExport.DocumentContainerExport
 			// instead of a second one.
 			if (_propertiesToExport.Contains(PropertyToExport.Classification))
 			{
-				dataElement.Add(AddClassification(container, pagesElement));
+				var classificationElement = AddClassification(container, pagesElement);
+				if (classificationElement?.Parent == null)
+				{
+					dataElement.Add(classificationElement);
+				}
 			}
 
 			if (AddCustomElementDelegate != null)
