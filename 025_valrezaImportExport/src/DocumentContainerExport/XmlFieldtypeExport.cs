@@ -65,9 +65,9 @@ namespace valreza.ImportExport.DocumentContainerExport
                 foreach (SpecialFormat specialFormat in special.AssignedSpecialFormats)
                 {
                     SpecialList.Add(new XElement("InternalName", specialFormat.InternalName),
-                                    new XElement("IsPredefinedFormat", specialFormat.LastChangeOn),
+                                    new XElement("LastChangeOn", specialFormat.LastChangeOn),
                                     new XElement("Name", specialFormat.Name),
-                                    new XElement("InternalName", specialFormat.Revision));
+                                    new XElement("Revision", specialFormat.Revision));
                     SpecialList.Add(new XElement("AllowedCharacters", specialFormat.AllowedCharacters),
                         new XElement("ForbiddenCharacters", specialFormat.ForbiddenCharacters));
                     // One RegexList element is written per special format, holding its name
