@@ -579,7 +579,11 @@ namespace valreza.ImportExport.DocumentContainerExport
             IEnumerable<XElement> pageCollection = pages.Elements("Page");
             documentContainer.PageCollection = new Dictionary<int, DocumentPage>();
 
-            var fieldService = valreza.AF.Common.IoC_Kernel.Kernel.Instance.Get<valreza.Learning.Core.IServices.IFieldService>();
+            valreza.Learning.Core.IServices.IFieldService fieldService = null;
+            if (!WithoutDb)
+            {
+                fieldService = valreza.AF.Common.IoC_Kernel.Kernel.Instance.Get<valreza.Learning.Core.IServices.IFieldService>();
+            }
 
             foreach (var page in pageCollection)
             {
@@ -610,7 +614,7 @@ namespace valreza.ImportExport.DocumentContainerExport
                     {
                         documentField.FieldName = nameAttribute.Value;
 
-                        var fieldLearn = fieldService.TryGetField(documentField.FieldName);
+                        var fieldLearn = fieldService?.TryGetField(documentField.FieldName);
                         if (fieldLearn != null)
                         {
                             documentField.InternalNameOfField = fieldLearn.InternalName;
