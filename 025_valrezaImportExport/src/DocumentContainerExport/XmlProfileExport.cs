@@ -262,7 +262,7 @@ namespace valreza.ImportExport.DocumentContainerExport
             // elements.
             if (profile.OcrPlugin != null)
             {
-                XElement ocrPluginSettingElement = new XElement("LineItemConfigs", profile.OcrPlugin);
+                XElement ocrPluginSettingElement = new XElement("OcrPlugin", profile.OcrPlugin);
                 ocrPluginSettingElement.Add(
                     new XElement("LoadPictureZones", profile.OcrPlugin.LoadPictureZones),
                     new XElement("OcrType", profile.OcrPlugin.OcrType));
