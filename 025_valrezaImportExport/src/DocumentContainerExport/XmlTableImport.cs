@@ -173,7 +173,7 @@ namespace valreza.ImportExport.DocumentContainerExport {
         // Every Table element yields exactly one entry, in document order. This is the same order
         // in which Import builds its tables, so the list index pairs each configuration with its
         // table.
-        tableConfigList.Add( GetStatisticProperties( configElement ) );
+        tableConfigList.Add( configElement != null ? GetStatisticProperties( configElement ) : new TablesStatisticConfiguration( -1 ) );
       }
 
       return tableConfigList;
