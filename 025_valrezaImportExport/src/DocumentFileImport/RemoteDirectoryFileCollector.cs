@@ -170,6 +170,8 @@ namespace valreza.ImportExport.DocumentFileImport
             try
             {
                 string clientExternalNumber = client != null ? client.ExternalNumber : string.Empty;
+                Client originalClient = client;
+                string originalClientExternalNumber = clientExternalNumber;
                 // The barcode scope defaults to "Email". A blank configured scope turns barcode
                 // creation off.
                 string emailScope           = profile.GetCustomSettingValueForClientOrGlobal(ProfileCustomSettingConstants.REMOTE_FILE_IMPORT_BARCODE_SCOPE, "Email", clientExternalNumber); // Barcode-Suchbereich als Default auf "Email" einschränken
@@ -188,14 +190,14 @@ namespace valreza.ImportExport.DocumentFileImport
                         continue;
                     }
 
-                    var remoteDirectoryInfo = new DirectoryInfo(remoteDirectory);
-                    LockFileCheckHelper lockFileCheckHelper = new LockFileCheckHelper();
-                    // This may throw OperationCanceledException when another tool owns the folder.
-                    // The outer catch logs it, and the remaining folders in this call are skipped.
-                    lockFileCheckHelper.CheckAndCreateLockFiles(remoteDirectoryInfo);
-
                     try
                     {
+                        var remoteDirectoryInfo = new DirectoryInfo(remoteDirectory);
+                        LockFileCheckHelper lockFileCheckHelper = new LockFileCheckHelper();
+                        // This may throw OperationCanceledException when another tool owns the folder.
+                        // The per-folder catch logs it, and the remaining folders are still processed.
+                        lockFileCheckHelper.CheckAndCreateLockFiles(remoteDirectoryInfo);
+
                         var files = GetFiles(remoteDirectory, 
                                              lastAccessTimeInSeconds, 
                                              minFileSizeToImportInBytes, 
@@ -207,6 +209,8 @@ namespace valreza.ImportExport.DocumentFileImport
                         {
                             try
                             {
+                                client = originalClient;
+                                clientExternalNumber = originalClientExternalNumber;
                                 _log.InfoFormat("Read File '{0}'", fileInfo.FullName);
                                 
 
@@ -251,9 +255,8 @@ namespace valreza.ImportExport.DocumentFileImport
                                         (false == string.Equals(clientExternalNumber, subPath)))
                                     {
                                         _log.InfoFormat("Wechsel Mandantenkontext von '{0}' zu '{1}'", clientExternalNumber, subPath);
-                                        // This change carries over to later files in the same
-                                        // call, because clientExternalNumber is declared outside
-                                        // the file loop.
+                                        // This change applies to the current file only; the
+                                        // client context is reset for each file.
                                         clientExternalNumber = subPath;
                                     }
                                 }
