@@ -80,9 +80,9 @@ namespace valreza.ImportExport
             if (useVatIdFromLearning)
             {
                 var valId = container.GetResultByFieldName("VatIdOfSender");
-                // The VAT ID field is used only when filled and its recognition source is not
+                // The VAT ID field is used only when filled and its recognition source is
                 // learning.
-                var vatLearnTrained = valId != null && !valId.IsEmpty && valId.RecognitionSource.IsLearning() == false;
+                var vatLearnTrained = valId != null && !valId.IsEmpty && valId.RecognitionSource.IsLearning();
                 if (vatLearnTrained)
                 {
                     senderVatId = valId.Text;
