@@ -135,7 +135,7 @@ namespace valreza.ImportExport.ExternalDataImport
         {
             string nummer = dataTableRow["Nummer"]?.ToString();
             string companionOrganisatationvalreZa3 = GenericDataRowReader.GetFirstNotNullValueFromRow<string>(dataTableRow, false,
-                TableColumnNames.GetCompanyOrgansiationalUnitColumnNames(3));
+                TableColumnNames.GetCompanyOrgansiationalUnitColumnNames(3)) ?? Client.ValbeNorlientId.ToString();
             return $"{nummer};{companionOrganisatationvalreZa3}";
         }
 
