@@ -683,9 +683,8 @@ namespace valreza.ImportExport.ExternalDataImport
       // lower case.
       name = name.ToLower();
       int index = listOfRowsToImport.ColumnNames.ToList<string>().IndexOf(name);
-      // Index 0 is never returned from Data here; a match in the first column falls through to the
-      // column-value pairs.
-      if (index > 0)
+      // A name not found among the columns falls through to the column-value pairs.
+      if (index >= 0)
         return valueListRowAdapter.Data[index];
       return valueListRowAdapter.ColumnValuePairs.ContainsKey(name) ? valueListRowAdapter.ColumnValuePairs[name] : null;
     }
