@@ -55,12 +55,12 @@ namespace valreza.ImportExport
                 // MaxValueLength.
                 if (!learningField.IsAmountType())
                 {
-                    // The length is tested on the field's current text, not on the incoming text,
-                    // and the shortened current text then replaces both text and internal value.
-                    if (documentField.Text.Length > learningField.MaxValueLength)
+                    // The length is tested on the incoming text, and the shortened text then
+                    // replaces both text and internal value.
+                    if (text != null && text.Length > learningField.MaxValueLength)
                     {
-                        text = documentField.Text.Substring(0, learningField.MaxValueLength);
-                        _log.Warn("Reduced " + documentField.Text + " to " + text + " for " + internalName);
+                        _log.Warn("Reduced " + text + " to " + text.Substring(0, learningField.MaxValueLength) + " for " + internalName);
+                        text = text.Substring(0, learningField.MaxValueLength);
                         internalValue = text;
                     }
                 }
