@@ -132,8 +132,8 @@ namespace valreza.ImportExport.Import
                             _log.InfoFormat("Init Caches!");
 
                             // The caches are loaded in full (true, -1) and then put into update
-                            // mode. They leave update mode only on the success path; when an
-                            // exception is thrown they are not ended here.
+                            // mode. They leave update mode in a finally block, also when an
+                            // exception is thrown.
                             addressService.InitAddressMappingCache(true, -1);
                             addressService.InitAddressConfigMappingCache(true);
                             addressService.InitAddressCache(true, -1);
@@ -141,6 +141,8 @@ namespace valreza.ImportExport.Import
                             cache.IgnoredFieldsForStatistic.BeginUpdate();
                             cache.AddressMapping.BeginUpdate();
                             cache.Address.BeginUpdate();
+                            try
+                            {
                             
                             _log.InfoFormat("Load Senders");
 
@@ -268,10 +270,14 @@ namespace valreza.ImportExport.Import
                                 }
                             }
 
-                            cache.AddressMapping.EndUpdate();
-                            cache.IgnoredFieldsForStatistic.EndUpdate();
-                            cache.Address.EndUpdate();
-                            cache.EndAllUpdates();
+                            }
+                            finally
+                            {
+                                cache.AddressMapping.EndUpdate();
+                                cache.IgnoredFieldsForStatistic.EndUpdate();
+                                cache.Address.EndUpdate();
+                                cache.EndAllUpdates();
+                            }
                             supplierService.DeleteEmptySendergroups();
                         }
                         catch (Exception ex)
@@ -456,8 +462,8 @@ namespace valreza.ImportExport.Import
         /// <summary>
         /// Reuses the group of the first member that already has a parent, otherwise creates a new
         /// group. Single throws if that parent id is missing from allSuppliers or appears more than
-        /// once. An existing group is renamed, saved and has its statistics refreshed whenever the
-        /// derived name differs, and this includes an empty name.
+        /// once. An existing group is renamed, saved and has its statistics refreshed whenever a
+        /// non-empty derived name differs.
         /// </summary>
         private static Supplier GetOrCreateSenderGroup(Profile profile, List<Supplier> groupMembers, IGrouping<string, AddressMapping> addressMappings,
                                                        ISenderGroupFactory senderGroupFactory, IList<Supplier> allSuppliers)
@@ -489,7 +495,7 @@ namespace valreza.ImportExport.Import
             else
             {
                 // nur aktualisieren wenn neuer Name gefunden worden ist
-                if (senderGroup.Name != newGroupName)
+                if (!string.IsNullOrWhiteSpace(newGroupName) && senderGroup.Name != newGroupName)
                 {
                     senderGroup.Name = newGroupName;
 
