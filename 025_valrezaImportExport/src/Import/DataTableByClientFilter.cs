@@ -233,6 +233,8 @@ namespace valreza.ImportExport.Import
                 "FirmaOrganisationsebene2".ToLower(),
                 "CompanyOrgnizationvalreZa2".ToLower(), 
                 "CompanyOrgnizationalUnit2".ToLower(), 
+                "CompanyOrganizationvalreZa2".ToLower(), 
+                "CompanyOrganizationalUnit2".ToLower(), 
                 "Company OrgnizationvalreZa 2".ToLower(), 
                 "Company OrgnizationalUnit 2".ToLower()
             };
