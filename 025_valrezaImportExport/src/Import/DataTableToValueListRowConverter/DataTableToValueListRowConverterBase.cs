@@ -60,7 +60,7 @@ namespace valreza.ImportExport.Import.DataTableToValueListRowConverter
         }
 
         private static readonly ILog                 _log                = LogManager.GetLogger(typeof(DataTableToValueListRowConverterBase));
-        private readonly        HashSet<InternalToExternalColumnMapping> _mappingInternalToExternalColumnName = new HashSet<InternalToExternalColumnMapping>();
+        private readonly        HashSet<InternalToExternalColumnMapping> _mappingInternalToExternalColumnName = new HashSet<InternalToExternalColumnMapping>(InternalToExternalColumnMapping.InternalNameComparer);
         /// <summary>
         /// Static, so the duplicate check is shared by all converter instances and is cleared at
         /// the start of every run; two runs at the same time would mix their keys.
