@@ -178,7 +178,11 @@ namespace valreza.ImportExport.Import
             documentService.Update(doc);
 
             string errorFile = reply.FullName + ".err";
-            // MoveTo throws if an .err file with that name already exists.
+            // An older .err file with that name is kept as a timestamped backup, as in Backup.
+            if (File.Exists(errorFile))
+            {
+                File.Move(errorFile, errorFile + "_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".bak");
+            }
             reply.MoveTo(errorFile);
             if (File.Exists(errorFile))
             {
