@@ -81,12 +81,11 @@ namespace valreza.ImportExport.Import
                         {
                             _log.Warn(msg);
                         }
-                        // The throw happens only on the first occurrence of a given message. Later
-                        // rows with the same missing column just continue silently.
-                        if (throwExOnMissingColumn)
-                        {
-                            throw new OperationCanceledException(msg);
-                        }
+                    }
+                    // The warning is logged only on the first occurrence of a given message.
+                    if (throwExOnMissingColumn)
+                    {
+                        throw new OperationCanceledException(msg);
                     }
                 }
                 else
@@ -121,8 +120,8 @@ namespace valreza.ImportExport.Import
         /// <returns></returns>
         public static T GetValueFromRow<T>(this DataRow dataRow, bool throwExOnMissingColumn, params string[] columnNames)
         {
-            // Every failure, including the OperationCanceledException raised for a missing column,
-            // is caught and logged here. Callers therefore never see an exception and get
+            // Every failure, except the OperationCanceledException raised for a missing column when
+            // throwExOnMissingColumn is set, is caught and logged here, and callers get
             // default(T) instead.
             try
             {
@@ -143,6 +142,10 @@ namespace valreza.ImportExport.Import
                 if (typeof(T) == typeof(string))
                     return (T)((valueFromRow as string ?? "").Trim() as object);
                 return valueFromRow;
+            }
+            catch (OperationCanceledException) when (throwExOnMissingColumn)
+            {
+                throw;
             }
             catch (Exception ex)
             {
@@ -239,8 +242,8 @@ namespace valreza.ImportExport.Import
 
             if (!columnNameFound)
             {
-                // Both the warning and the optional throw are gated on the warn level being
-                // enabled. With warnings off, throwExOnMissingColumn has no effect.
+                // The warning is gated on the warn level being enabled; the optional throw is
+                // not.
                 if (_log.IsWarnEnabled)
                 {
                     var msg = string.Format("Column '{0}' does not exist in Source '{1}'", foundColumnName, dataTable.TableName);
@@ -264,11 +267,11 @@ namespace valreza.ImportExport.Import
                                 _log.Warn(columnsMsg);
                             }
                         }
-                        if (throwExOnMissingColumn)
-                        {
-                            throw new OperationCanceledException(msg);
-                        }
                     }
+                }
+                if (throwExOnMissingColumn)
+                {
+                    throw new OperationCanceledException(string.Format("Column '{0}' does not exist in Source '{1}'", foundColumnName, dataTable.TableName));
                 }
             }
 
