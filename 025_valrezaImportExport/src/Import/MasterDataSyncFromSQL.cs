@@ -205,6 +205,7 @@ namespace valreza.ImportExport.Import
 
                             var clientsw = new Stopwatch();
                             clientsw.Start();
+                            var addressCachesInUpdate = false;
 
                             progress.NewTaskStarted();
                             try
@@ -244,6 +245,7 @@ namespace valreza.ImportExport.Import
                                     // cleared after the client so the next client starts empty.
                                     cache.AddressMapping.BeginUpdate();
                                     cache.Address.BeginUpdate();
+                                    addressCachesInUpdate = true;
 
                                     var clientSqlRepository = remoteSqlRepositoryFactory.CreateRemoteObjectRepository(profile, clientNumber, remoteVfpUnitOfWork);
 
@@ -264,15 +266,6 @@ namespace valreza.ImportExport.Import
                                     // unit of work.
                                     remoteVfpUnitOfWork.Commit();
                                 }
-
-                                // These calls sit outside the using block but inside the try, so
-                                // an exception leaves the address caches in update mode and not
-                                // cleared for the next client.
-                                cache.AddressMapping.EndUpdate();
-                                cache.Address.EndUpdate();
-
-                                cache.AddressMapping.Clear();
-                                cache.Address.Clear();
 
                                 // log finish
                                 _log.InfoFormatOrConsole(string.Format("Mandant #{0} abgeschlossen {1}/{2}", clientNumber, i + 1,
@@ -304,6 +297,19 @@ namespace valreza.ImportExport.Import
                                     Console.WriteLine("Warte 15 Sekunden!");
                                     Thread.Sleep(15000);
                                 }
+                            }
+                            finally
+                            {
+                                // The address caches are ended and cleared on success and on
+                                // errors, so the next client starts empty.
+                                if (addressCachesInUpdate)
+                                {
+                                    cache.AddressMapping.EndUpdate();
+                                    cache.Address.EndUpdate();
+                                }
+
+                                cache.AddressMapping.Clear();
+                                cache.Address.Clear();
                             }
 
                             // Reached after both success and caught errors, but not after the
