@@ -134,7 +134,7 @@ namespace valreza.ImportExport.Import
                             }
 
                             // Zusammengesetzten Text erzeugen
-                            var fieldTextValue = CreateNewDisplayText(currentLevelColumnIndexes, columnsForText, currentUnitValueListRow, currentReceiverOrganizationvalreZa);
+                            var fieldTextValue = CreateNewDisplayText(fieldColumnIndexes[currentUnitFieldName], columnsForText, currentUnitValueListRow, currentReceiverOrganizationvalreZa);
 
                             // Setze den zusammengesetzten Anzeigetext in die Endtabelle
                             SetNewDisplayTextToColumn(currentLevelColumnIndexes, currentUnit, row, fieldTextValue);
@@ -164,9 +164,8 @@ namespace valreza.ImportExport.Import
             ValueListRow foundRow = null;
             if (fieldValueLists.TryGetValue(currentUnitFieldName, out var currentUnitValueList))
             {
-                // The column index comes from the referencing level's indexes, not the referenced
-                // level's, so both lists must place that column at the same index.
-                var currentUnitColumnIndexes = fieldColumnIndexes[currentReceiverOrganizationvalreZa];
+                // The column index comes from the referenced level's own indexes.
+                var currentUnitColumnIndexes = fieldColumnIndexes[currentUnitFieldName];
                 var currentUnitColIdx = currentUnitColumnIndexes[currentUnitColumnName];
                 if (currentUnitValueList.RowsForDb != null)
                 {
@@ -227,7 +226,7 @@ namespace valreza.ImportExport.Import
             var textParts = new List<string>();
             foreach (var column in columnsForText)
             {
-                // Indexes come from the referencing level's list, not from the list of valueRow.
+                // Indexes come from the list of valueRow.
                 if (!currentLevelColumnIndexes.TryGetValue(column, out var columnIdx))
                     continue;
 
