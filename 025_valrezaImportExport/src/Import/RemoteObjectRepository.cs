@@ -660,6 +660,7 @@ namespace valreza.ImportExport.Import
 			if (string.IsNullOrWhiteSpace(sourceName)) throw new ArgumentNullException(nameof(sourceName));
 			var allKeyColumns = GetKeyColumnName(keyColumnNames);
 			var sqlCommand = string.Empty;
+			var originalSourceName = sourceName;
 			try
 			{
 				if (!CheckForExistingSourceAndUpdateNameIfRequired(ref sourceName))
@@ -733,7 +734,7 @@ namespace valreza.ImportExport.Import
 					var replacedKeyColumns = allKeyColumns.ReplaceUmlaut();
 					if (replacedKeyColumns != allKeyColumns)
 					{
-						return GetKeysForClient(sourceName, clientExternalNumber, isGlobal, true, replacedKeyColumns);
+						return GetKeysForClient(originalSourceName, clientExternalNumber, isGlobal, true, replacedKeyColumns);
 					}
 					else
 					{
@@ -743,7 +744,7 @@ namespace valreza.ImportExport.Import
 				else
 				{
 					_log.Error("ERROR: " + sqlex.Message + " AT: " + sqlCommand);
-					return new List<string>();
+					throw;
 				}
 			}
 			catch (Exception ex)
