@@ -405,10 +405,11 @@ namespace valreza.ImportExport.Import
             DataColumn mandantColum = null;
             if (!isGlobal)
             {
-                // This list differs from the single-key list. Names such as
-                // "CompanyOrgnisationvalreZa3" do not match here, so the same table can be
-                // filtered in one path and unfiltered in the other.
+                // This list holds the names of the single-key list plus the shorter names
+                // such as "OrgnisationvalreZa3".
                 List<string> mandantColumnNames = new List<string> { "OrgnisationvalreZa3".ToLower(), "OrgnisationalUnit3".ToLower(), "Organisationseinheit3".ToLower(), "Organisationsebene3".ToLower()
+                                                              , "CompanyOrgnisationvalreZa3".ToLower(), "CompanyOrgnisationalUnit3".ToLower(), "FirmaOrganisationseinheit3".ToLower(), "FirmaOrganisationsebene3".ToLower()
+                                                              , "Company OrgnizationvalreZa 3".ToLower(), "Company OrgnizationalUnit 3".ToLower(), "Firma Organisationseinheit 3".ToLower(), "Firma Organisationsebene 3".ToLower()
                                                               , "Mandant".ToLower() };
                 mandantColum = dataTable.Columns.Cast<DataColumn>().FirstOrDefault(dataColumn => mandantColumnNames.Contains(dataColumn.ColumnName.ToLower()));
             }
