@@ -362,8 +362,8 @@ namespace valreza.ImportExport.Import.ValueListHelper
                     var isSyveVio = DataIsGlobal(field);
 
                     // A global list first removes all client-specific rows and then writes under
-                    // ValbeNorlientId. A global list is imported only once per field name per
-                    // process; later calls return early because of the static
+                    // ValbeNorlientId. A global list is imported only once per field name and
+                    // value list per process; later calls return early because of the static
                     // UpdatedGlobalValuelists.
                     if (isSyveVio)
                     {
@@ -373,14 +373,15 @@ namespace valreza.ImportExport.Import.ValueListHelper
                         }
                         DeleteNonGlobalRowsForValueList(valueListId);
                         clientId = Client.ValbeNorlientId;                        
-                        if (UpdatedGlobalValuelists.ContainsKey(fieldInternalName))
+                        var globalCacheKey = fieldInternalName + ";" + valueListId;
+                        if (UpdatedGlobalValuelists.ContainsKey(globalCacheKey))
                         {
                             Log.InfoFormat("Skip Import/Update for {0} by global Cache", fieldInternalName);
                             return;
                         }
                         // This entry is written before the import runs, so a failed import is not
                         // retried in the same process either.
-                        UpdatedGlobalValuelists[fieldInternalName] = DateTime.Now;
+                        UpdatedGlobalValuelists[globalCacheKey] = DateTime.Now;
                     }
 
                     var oldRowsCache = new Dictionary<string, ValueListRow>();
