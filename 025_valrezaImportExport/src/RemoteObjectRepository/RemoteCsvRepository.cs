@@ -112,10 +112,10 @@ namespace valreza.ImportExport.RemoteObjectRepository
         {
             // FileExtension may be with or without a leading dot; it is normalised to exactly one
             // here.
-            var extension = this.FileExtension.TrimStart('.');
+            var extension = (this.FileExtension ?? string.Empty).TrimStart('.');
             // With ImportPath "D:\in", prefix "x_", table "Kunde", suffix "_1", extension "csv"
             // this gives "D:\in\x_Kunde_1.csv".
-            var sourceName = Path.Combine(ImportPath + "\\", FileNamePrefix + baseDatasourceRow.ImportTable + this.FileNameSuffix + "." + extension);
+            var sourceName = Path.Combine(ImportPath + "\\", FileNamePrefix + baseDatasourceRow.ImportTable + this.FileNameSuffix + (extension.Length > 0 ? "." + extension : string.Empty));
 
             sourceName = RemoveCompanyOrganizationvalreZa2PlaceholderFromSourceName(baseDatasourceRow.ImportTable, sourceName);
             
@@ -425,10 +425,17 @@ namespace valreza.ImportExport.RemoteObjectRepository
 
             if (!isGlobal)
             {
-                // This list differs from the single-key one; a client column matched there may not
-                // be recognised here.
+                // This list also contains every client column name of the single-key lookup.
                 var mandantColumnNames = new List<string>()
                 {
+                    "CompanyOrgnisationvalreZa3".ToLower(),
+                    "CompanyOrgnisationalUnit3".ToLower(),
+                    "FirmaOrganisationseinheit3".ToLower(),
+                    "FirmaOrganisationsebene3".ToLower(),
+                    "Company OrgnizationvalreZa 3".ToLower(),
+                    "Company OrgnizationalUnit 3".ToLower(),
+                    "Firma Organisationseinheit 3".ToLower(),
+                    "Firma Organisationsebene 3".ToLower(),
                     "OrgnisationvalreZa3".ToLower(), 
                     "OrgnisationalUnit3".ToLower(),
                                             "Organisationseinheit3".ToLower(),
