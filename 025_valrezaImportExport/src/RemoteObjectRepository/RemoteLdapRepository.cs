@@ -137,7 +137,7 @@ namespace valreza.ImportExport.RemoteObjectRepository
                 // A mapping value of "[DN]" is a marker rather than an attribute name. Such
                 // columns receive the entry's distinguished name, whatever attributes come back.
                 var mappings = mappingConfig.FieldMapping
-                                            .Where(mapping => mapping.Value.Equals("[DN]", StringComparison.CurrentCultureIgnoreCase))
+                                            .Where(mapping => string.Equals(mapping.Value, "[DN]", StringComparison.CurrentCultureIgnoreCase))
                                             .ToList();
 
                 foreach (var mapping in mappings)
@@ -156,7 +156,7 @@ namespace valreza.ImportExport.RemoteObjectRepository
                     // gets the value. The match ignores case because servers may return attribute
                     // names in a different case than configured.
                     mappings = mappingConfig.FieldMapping
-                                            .Where(mapping => mapping.Value.Equals(columnName, StringComparison.CurrentCultureIgnoreCase))
+                                            .Where(mapping => string.Equals(mapping.Value, columnName, StringComparison.CurrentCultureIgnoreCase))
                                             .ToList();
 
 
