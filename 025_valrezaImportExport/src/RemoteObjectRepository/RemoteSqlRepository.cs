@@ -631,6 +631,7 @@ namespace valreza.ImportExport.RemoteObjectRepository
             var keyColumnName = GetKeyColumnName(keyColumnNames);
 
             string sqlCommandText = string.Empty;
+            var originalSourceName = sourceName;
 
             try
             {
@@ -703,15 +704,13 @@ namespace valreza.ImportExport.RemoteObjectRepository
                     var keyColumnNameWithoutUmlaut = keyColumnName.ReplaceUmlaut();
                     if (keyColumnNameWithoutUmlaut != keyColumnName)
                     {
-                        // sourceName already has its prefix and postfix here, so the recursive
-                        // call adds them again before the existence check.
-                        return GetKeysForClient(sourceName, clientExternalNumber, isGlobal, keyColumnNameWithoutUmlaut);
+                        return GetKeysForClient(originalSourceName, clientExternalNumber, isGlobal, keyColumnNameWithoutUmlaut);
                     }
                     return new List<string>(); //Key column for import cannot be found.
                 }
 
                 _log.Error("ERROR: " + ex.Message + " AT: " + sqlCommandText);
-                return new List<string>();
+                throw;
             }
             catch (Exception ex)
             {
