@@ -56,10 +56,9 @@ namespace valreza.ImportExport
             {
                 try
                 {
-                    // The existence check uses Path.Combine, while the reader below concatenates
-                    // the strings directly, so a prefix without a trailing separator is checked
-                    // and read at different paths.
-                    if (!File.Exists(Path.Combine(this.SourcePrefix, this.SourcePostfix)))
+                    // The existence check concatenates the strings directly, like the reader below,
+                    // so both use the same path.
+                    if (!File.Exists(this.SourcePrefix + this.SourcePostfix))
                     {
                         _log.WarnFormat("File '{0}' is not existing. Datasync will be ignored. You can dissable this checkbox inside the profile", this.SourcePostfix);
                         return null;
@@ -91,7 +90,7 @@ namespace valreza.ImportExport
             {
                 try
                 {
-                    if (!File.Exists(Path.Combine(this.SourcePrefix, this.SourcePostfix)))
+                    if (!File.Exists(this.SourcePrefix + this.SourcePostfix))
                     {
                         _log.InfoFormat("File '{0}' is not existing. Datasync will be ignored. You can dissable this checkbox inside the profile. Existing files are"
                         , this.SourcePostfix);
@@ -114,11 +113,11 @@ namespace valreza.ImportExport
                                                DateTime.Now, isGlobal);
 
             string mandantColumnName = "";
-            // IndexOf must be greater than 0, so a match only counts at an inner position, such as
-            // "MANDANTNR" at index 10.
+            // IndexOf must be at least 0, so a match at any position counts, such as
+            // "MandantNr" at index 0.
             DataColumn[] columns = dataTable.Columns
                                             .Cast<DataColumn>()
-                                            .Where(col => "MandantNr;MANDANTNR".IndexOf(col.ColumnName, StringComparison.OrdinalIgnoreCase) > 0)
+                                            .Where(col => "MandantNr;MANDANTNR".IndexOf(col.ColumnName, StringComparison.OrdinalIgnoreCase) >= 0)
                                             .ToArray();
 
             int columnCount = columns.Length;
