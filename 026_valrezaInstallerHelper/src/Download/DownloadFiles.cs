@@ -241,7 +241,7 @@ namespace valreza.Installer.Helper.Download
                 }
                 else if (currentItem.GetType() == typeof(NuanceInstaller))
                 {
-                    fileAvailable = _apiClient.DownloadPartnerDatenbank(currentItem.FullName, currentItem.FileName, _destinationPath);
+                    fileAvailable = _apiClient.DownloadThirdParty(currentItem.FullName, currentItem.FileName, _destinationPath);
                 }
                 else if (currentItem.GetType() == typeof(Api.Stammdaten.Nuance.CRedistributable))
                 {
