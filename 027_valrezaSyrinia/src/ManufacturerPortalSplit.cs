@@ -151,7 +151,9 @@ namespace valreza.Syrinia
                         &&
                         (lastAccessTimeInSeconds <= 0 || fileInfo.LastWriteTime.AddSeconds(lastAccessTimeInSeconds) < DateTime.Now)
                         &&
-                        (minFileSizeToImportInBytes <= 1 || fileInfo.Length > minFileSizeToImportInBytes))
+                        (minFileSizeToImportInBytes <= 1 || fileInfo.Length > minFileSizeToImportInBytes)
+                        &&
+                        (!onlySubdir || string.IsNullOrWhiteSpace(fileInfo.DirectoryName) || fileInfo.DirectoryName.Equals(di.FullName) == false))
                     .OrderBy(fileInfo => fileInfo.LastAccessTime)
                     .Take(100)
                     .ToList();
@@ -347,7 +349,14 @@ namespace valreza.Syrinia
             }
             catch (Exception e)
             {
-                MoveToManuellToDoDirectory(inputFile, manuellToDo, e.Message);
+                try
+                {
+                    MoveToManuellToDoDirectory(inputFile, manuellToDo, e.Message);
+                }
+                catch (Exception moveException)
+                {
+                    _log.Error("Move to " + manuellToDo + " failed for " + inputFile + ": " + moveException.Message);
+                }
             }
         }
 
@@ -563,6 +572,7 @@ namespace valreza.Syrinia
         private void WriteOutPut(string targetDirectoryName, string inputFile, string processedDirectory, PagesToMergeContainer pagesToMergeContainer, MultiPageResultReader multiPageResultReader)
         {
             int no = 1;
+            bool allWritten = true;
             foreach (var ptm in pagesToMergeContainer.Data)
             {
                 var pdfTools = new PdfTools();
@@ -586,9 +596,11 @@ namespace valreza.Syrinia
 
                 bool result = pdfTools.SplittFile(inputFile, targetFilePath, orderedPageNumbers);
 
-                // A failed page export is only logged; the original is still archived.
+                // A failed page export is logged; the original then goes to manual review instead of
+                // being archived.
                 if (!result)
                 {
+                    allWritten = false;
                     string text = $"Write {targetFilePath} with {orderedPageNumbers.Length} Page(s) {pageInfo} FAILED";
                     _log.Error(text);
                     LogToInfo(text);
@@ -596,6 +608,9 @@ namespace valreza.Syrinia
 
                 no++;
             }
+
+            if (!allWritten)
+                throw new OperationCanceledException($"Write of split files for {inputFile} FAILED");
 
             //Processed Eingangsdatei nach Output schieben
             if (!Directory.Exists(processedDirectory))
@@ -692,7 +707,7 @@ namespace valreza.Syrinia
             if (resultsFound)
             {
                 documentValue = freeFormValueResult.Text;
-                LogToInfo($"Found: {documentValue} for {internalFieldName} with {keyResult.Text} on Page {page.Page}");
+                LogToInfo($"Found: {documentValue} for {internalFieldName} with {keyResult?.Text} on Page {page.Page}");
                 return true;
             }
             else
