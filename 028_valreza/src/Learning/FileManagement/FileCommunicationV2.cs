@@ -66,9 +66,9 @@ namespace valreza.Learning.FileManagement
                     {
                     }
 
-                    else if (CheckCachedFile(learningFile.ArchiveId, learningFile.FilesRevision, fileToCheck, mainCacheDir, onlyLoadOcrFile, out file))
-
+                    else
                     {
+                        CheckCachedFile(learningFile.ArchiveId, learningFile.FilesRevision, fileToCheck, mainCacheDir, onlyLoadOcrFile, out file);
                         fileStatusList.Add(file);
                     }
                 }
