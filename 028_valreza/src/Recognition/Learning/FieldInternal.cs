@@ -138,7 +138,7 @@ namespace valreza.Recognition.Learning
             while (reader.Read())
             {
                 var field = new FieldInternal();
-                field.Fill(reader);
+                field.Fill(reader, false);
                 fields.Add(field);
                 field = null;
             }
@@ -151,6 +151,11 @@ namespace valreza.Recognition.Learning
         /// after this call.
         /// </summary>
         public void Fill(IDataReader reader)
+        {
+            Fill(reader, true);
+        }
+
+        private void Fill(IDataReader reader, bool disposeReader)
         {
             if (reader != null)
             {
@@ -185,7 +190,8 @@ namespace valreza.Recognition.Learning
                 if (str != null)
                     fixedValue = str.Split(';');
 
-                reader.Dispose();
+                if (disposeReader)
+                    reader.Dispose();
             }
         }
 
