@@ -357,12 +357,12 @@ namespace valreza.Recognition.Learning
 		#region market_data DB Adapter
 		public static bool CheckFieldStructure(IDbConnection connection)
 		{
-			using (IDbCommand command = Statics.GetCommand("SELECT EXISTS(SELECT * FROM DBO.COLUMNS WHERE TABLE_NAME='cado_Fields' AND COLUMN_NAME='CustomValidator');", connection))
+			using (IDbCommand command = Statics.GetCommand("SELECT EXISTS(SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME='cado_Fields' AND COLUMN_NAME='CustomValidator');", connection))
 			{
                 WriteToLog(command.CommandText);
-                // Expects the provider to return a value that casts to bool. A null or integer
-                // result makes the cast throw.
-                bool check = (bool)command.ExecuteScalarWithRetry(null);
+                // Accepts a boolean or integer result from the provider. A null result reads as
+                // false.
+                bool check = Convert.ToBoolean(command.ExecuteScalarWithRetry(null));
 				return check;
 			}
 		}
