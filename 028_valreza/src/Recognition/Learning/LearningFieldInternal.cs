@@ -632,7 +632,7 @@ namespace valreza.Recognition.Learning
                         return false;
                     else if (intersect < 60 &&
                              (!MathExtensions.IsSimilar(this.fieldRegion.Width, other.FieldRegion.Width, threshold) ||
-                              !MathExtensions.IsSimilar(this.region.Height, other.Region.Height, threshold/2)))
+                              !MathExtensions.IsSimilar(this.fieldRegion.Height, other.FieldRegion.Height, threshold/2)))
                         return false;
                     return true;
                     }
@@ -730,6 +730,8 @@ namespace valreza.Recognition.Learning
             newField.alignment = alignment;
 
             newField.FieldRegion = fieldRegion;
+
+            newField.identifier = identifier;
 
             // The first matching row wins; later rows are not looked at.
             foreach (DataRow row in table.Rows)
