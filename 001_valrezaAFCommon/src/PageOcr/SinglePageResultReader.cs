@@ -152,9 +152,13 @@ namespace valreza.AF.Common.PageOcr
         {
             if (lines != null && lines.Any())
             {
-                // The first index must name an existing line; if it does not, reading l.Region
-                // throws NullReferenceException. Later missing lines are skipped.
-                var l = GetLine(lines.ElementAt(0));
+                // Starts from the first index that names an existing line; missing lines are
+                // skipped.
+                var l = lines.Select(GetLine).FirstOrDefault(x => x != null);
+                if (l == null)
+                {
+                    return Rectangle.Empty;
+                }
                 var rect = l.Region;
                 foreach (var item in lines)
                 {
@@ -724,6 +728,14 @@ namespace valreza.AF.Common.PageOcr
                     if (s.Any())
                     {
                         return s.ToArray();
+                    }
+                }
+                else
+                {
+                    var s2 = words.Where((v) => v.Line == line || CheckItem(region, v, tolerance, line)).ToArray();
+                    if (s2.Any())
+                    {
+                        return s2.ToArray();
                     }
                 }
             }
