@@ -34,13 +34,13 @@ namespace valreza.BarcodeRecognition
         }
 
         /// <summary>
-        /// This constructor keeps the value only for free text and ignores it for every other type.
+        /// This constructor keeps the value only for the types that need config and ignores it for every other type.
         /// The Value setter stores it without that check.
         /// </summary>
         public PartTypeValuePair(PartType partType, string value)
         {
             this.partType = partType;
-            if (this.partType == PartType.Freitext)
+            if (this.partType.NeedsConfig())
                 this.value = value;
         }
 
