@@ -36,16 +36,17 @@ namespace valreza.ImageViewer
                         return;
                     }
 
-                    // A right click fits the page and returns at once. The right-button branches
-                    // further down (grid context menu, anonymization menu) therefore never run
-                    // from here. _mousePressed is also left unchanged on this path.
-                    if (e.Button == MouseButtons.Right)
+                    _mousePressed = false;
+
+                    // A right click fits the page and returns at once, unless a grid is being
+                    // drawn or anonymization mode is active. In those cases the right-button
+                    // branches further down (grid context menu, anonymization menu) run instead.
+                    if (e.Button == MouseButtons.Right && drawGrid == false && this.ViewerSettings2.AnonymizationMode == false)
                     {
                         Fit();
                         return;
                     }
 
-                    _mousePressed = false;
                     _log.InfoFormat("viewer_MouseUp: {0}", e);
                     // When the region manager reports the gesture as consumed, nothing else runs.
                     // The up point, the selection and the OCR reporting all stay untouched.
@@ -330,7 +331,7 @@ namespace valreza.ImageViewer
 
                         #endregion
                     }
-                    else if (OcrResults != null && Page > 0 && Page < OcrResults.PageCount)
+                    else if (OcrResults != null && Page > 0 && Page <= OcrResults.PageCount)
                     {
                         #region ucbSelection
 
@@ -364,7 +365,7 @@ namespace valreza.ImageViewer
 
                         #endregion
                     }
-                    else if (OcrResultsQuick != null && Page > 0 && Page < OcrResultsQuick.PageCount)
+                    else if (OcrResultsQuick != null && Page > 0 && Page <= OcrResultsQuick.PageCount)
                     {
                         #region ucbSelection
 
