@@ -71,7 +71,7 @@ namespace valreza.ImageViewer
             if (_disableDrawing) return;
             foreach (string name in bezeichner)
             {
-                viewer.RemoveRegionByName(name);
+                ClearRegionByName(name);
             }
         }
 
@@ -110,7 +110,7 @@ namespace valreza.ImageViewer
             tmp.RegionColor = region.RegionColor;
             if (ConvertTwips && (!region.RegionInTwips.HasValue || !region.RegionInTwips.Value))
             {
-                tmp.Region = tmp.Region.TwipsToPixel(viewer.HorizontalResolution, viewer.VerticalResolution);
+                tmp.Region = region.Region.TwipsToPixel(viewer.HorizontalResolution, viewer.VerticalResolution);
                 tmp.RegionInTwips = true;
             }
             else
