@@ -354,8 +354,8 @@ namespace valreza.ImageViewer {
 			// CheckOrientation finds nothing left to correct for this page.
 			var cachedPage = GetOrCreatePageOrientationFromCache();
 			if (cachedPage != null) {
-				cachedPage.CurrentOrientation = orientation;
-				cachedPage.ExpectedOrientation = orientation;
+				cachedPage.CurrentOrientation = ((cachedPage.CurrentOrientation + orientation) % 360 + 360) % 360;
+				cachedPage.ExpectedOrientation = cachedPage.CurrentOrientation;
 			}
 
 			viewer.Rotate(rotateType);
@@ -608,9 +608,11 @@ namespace valreza.ImageViewer {
 
 						// An existing target is deleted first, because File.Copy without overwrite
 						// throws if the target exists.
-						if (File.Exists(newNameWithExt))
-							File.Delete(newNameWithExt);
-						File.Copy(_fileName, newNameWithExt);
+						if (!string.Equals(Path.GetFullPath(newNameWithExt), Path.GetFullPath(_fileName), StringComparison.OrdinalIgnoreCase)) {
+							if (File.Exists(newNameWithExt))
+								File.Delete(newNameWithExt);
+							File.Copy(_fileName, newNameWithExt);
+						}
 					} catch (Exception ex) {
 						_log.Error(ex);
 						imgageException = ex.Message;
@@ -634,9 +636,11 @@ namespace valreza.ImageViewer {
 							throw new Exception(TranslationService.Translate(TranslationKeys.OCR_Datei_existiert_nicht) + ": " + fileNameWithExt);
 
 						var newImgFileName = Path.Combine(path, savePath + Path.GetExtension(fileNameWithExt));
-						if (File.Exists(newImgFileName))
-							File.Delete(newImgFileName);
-						File.Copy(fileNameWithExt, newImgFileName);
+						if (!string.Equals(Path.GetFullPath(newImgFileName), Path.GetFullPath(fileNameWithExt), StringComparison.OrdinalIgnoreCase)) {
+							if (File.Exists(newImgFileName))
+								File.Delete(newImgFileName);
+							File.Copy(fileNameWithExt, newImgFileName);
+						}
 					} catch (Exception ex) {
 						_log.Warn(ex);
 						// Fallback: an .xml file beside the image is copied as <name>.xml. Only if
