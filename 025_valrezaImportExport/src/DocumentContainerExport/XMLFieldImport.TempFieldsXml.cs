@@ -187,11 +187,12 @@ namespace valreza.ImportExport.DocumentContainerExport
                             }
                             else if (property.Name.LocalName.Equals("ValueLists"))
                             {
-                                var tmpList = new List<ValueList>();
+                                var tmpList = new List<IValueList>();
                                 foreach (var l in property.Elements())
                                 {
                                    tmpList.Add(this.getValueList(l));
                                 }                                
+                                f.ValueLists = tmpList;
                             }
                             else if (property.Name.LocalName.Equals("ValueType"))
                             {
