@@ -60,11 +60,9 @@ namespace valreza.ImportExport.Import
                 {
                     try
                     {
-                        // Order lines are read with lastSyncDate, which is the current time
-                        // captured above, not the stored last run, so this fallback only sees
-                        // lines the repository returns for that cutoff rather than everything
-                        // changed since the previous order sync.
-                        var tableOrderpositions = remoteObjectRepository.GetData(TableViewOrFileNames.BESTELLPOSITIONEN, client.ExternalNumber, lastSyncDate, includeCoe3Level);
+                        // Order lines are read with the stored last run of the order sync, so
+                        // this fallback sees the lines changed since the previous order sync.
+                        var tableOrderpositions = remoteObjectRepository.GetData(TableViewOrFileNames.BESTELLPOSITIONEN, client.ExternalNumber, lastSync, includeCoe3Level);
                         tableOrderpositions = FilterByCompanyOrganizationalUnit2(coe2Key, tableOrderpositions, includeCoe2Level);
                         tableOrderpositions = FilterByCompanyOrganizationalUnit3(client, tableOrderpositions, includeCoe3Level);
                         if (tableOrderpositions != null && tableOrderpositions.Rows.Count > 0)
