@@ -129,6 +129,7 @@ namespace valreza.ImportExport.Import
                         // maxLastChangedTime is passed by ref to both GetData calls, so the
                         // fallback query shares the same variable.
                         DateTime? maxLastChangedTime = null;
+                        var jobReferencesSource = TableViewOrFileNames.AUFTRAGSREFERENZEN;
 
                         var jobReferences = remoteObjectRepository.GetData(TableViewOrFileNames.AUFTRAGSREFERENZEN, client.ExternalNumber, lastRun, isReferenceGlobal, ref maxLastChangedTime);
                         // The job table is used only when the reference source returned null, not
@@ -138,6 +139,7 @@ namespace valreza.ImportExport.Import
                         {
                             // Checks if the jobData contains reference data and ignores the normal reference table
                             jobReferences = remoteObjectRepository.GetData(TableViewOrFileNames.AUFTRÄGE, client.ExternalNumber, lastRun, isReferenceGlobal, ref maxLastChangedTime);
+                            jobReferencesSource = TableViewOrFileNames.AUFTRÄGE;
                         }
 
                         jobReferences = FilterByCompanyOrganizationalUnit2(col2Key, jobReferences, isReferenceGlobal);
@@ -166,7 +168,7 @@ namespace valreza.ImportExport.Import
                                 {
                                     var fields = new[] { referenceNoDisplayName, "Auftragsnummer" };
 
-                                    var existingKeys = remoteObjectRepository.GetKeysForClient(TableViewOrFileNames.AUFTRAGSREFERENZEN, client.ExternalNumber, isReferenceGlobal, fields);
+                                    var existingKeys = remoteObjectRepository.GetKeysForClient(jobReferencesSource, client.ExternalNumber, isReferenceGlobal, fields);
                                     // The new-entry filter runs after the existing keys are read.
                                     // SyncRowData gets the complete key list even when the table
                                     // holds only new rows.
