@@ -56,13 +56,15 @@ namespace valreza.ImportExport.Import
                 // stored time and are picked up again next run rather than lost.
                 var now = DateTime.Now;
 
-                var data = remoteObjectRepository.GetData(TableViewOrFileNames.KOSTENSTELLEN, client.ExternalNumber, since, fieldExistsInClientDb);
+                var costCentreTableName = TableViewOrFileNames.KOSTENSTELLEN;
+                var data = remoteObjectRepository.GetData(costCentreTableName, client.ExternalNumber, since, fieldExistsInClientDb);
 
                 if (data == null)
                 {
                     // Falls back to the alternative table only on a null result; an empty table
                     // from the first name is kept and no fallback happens.
-                    data = remoteObjectRepository.GetData(TableViewOrFileNames.KOSTENSTELLEN1, client.ExternalNumber, since, fieldExistsInClientDb);
+                    costCentreTableName = TableViewOrFileNames.KOSTENSTELLEN1;
+                    data = remoteObjectRepository.GetData(costCentreTableName, client.ExternalNumber, since, fieldExistsInClientDb);
                 }
 
                 #region Filter für Unternehmen Org 2
@@ -85,7 +87,7 @@ namespace valreza.ImportExport.Import
                     DataTableColumnCheck.CheckForRequiredColumns(data, "Kostenstelle");
 
                     //Includes only customer relevant modifications for data
-                    var allKeysForClient = remoteObjectRepository.GetKeysForClient(TableViewOrFileNames.KOSTENSTELLEN, client.ExternalNumber, fieldExistsInClientDb, "Kostenstelle");
+                    var allKeysForClient = remoteObjectRepository.GetKeysForClient(costCentreTableName, client.ExternalNumber, fieldExistsInClientDb, "Kostenstelle");
 
                     CreateValueListUpdater(profile).SyncRowData(report, data, "CostCentre", client, !CheckCreatedAndUpdated, allKeysForClient, true);
                     report.ReportEntries.Add(new ReportEntry(client.ExternalNumber, $"{data.Rows.Count:N0} Kostenstellen importiert", ReportEntryType.Success));
