@@ -317,13 +317,13 @@ namespace valreza.ImportExport.Import
                         }
                     }
 
-                    // When this check says stop, the method returns and leaves every remaining
-                    // field unprocessed for this client, not just the current one.
+                    // When this check says stop, only the current field is skipped and the
+                    // remaining fields are still processed for this client.
                     CheckCoe2GlobalField(field.InternalName, profile, out var isCoe2Global, out var continueCoe2Check);
                     if (!continueCoe2Check)
                     {
                         _log.Info($"Skip Import for {field.DisplayName}/{field.InternalName} by OE2");
-                        return;
+                        continue;
                     }
 
                     // This check registers the field as imported before its data is read. If the
