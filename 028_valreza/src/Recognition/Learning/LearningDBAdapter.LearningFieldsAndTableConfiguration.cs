@@ -124,12 +124,12 @@ namespace valreza.Recognition.Learning
         }
 
         /// <summary>
-        /// Resolves the field name to its field Id first and then lists its entries. The identifier
-        /// argument plays no part in the query.
+        /// Resolves the field name to its field Id first and then lists its entries. Only entries
+        /// of the given document type are returned.
         /// </summary>
         public static List<int> GetLearningFieldIds(string fieldname, string identifier, IDbConnection connection)
         {
-            return GetLearningFieldIds(GetFieldId(fieldname, connection), connection);
+            return GetLearningFieldIds(GetFieldId(fieldname, connection), identifier, connection);
         }
 
         /// <summary>
