@@ -92,7 +92,7 @@ namespace valreza.Recognition.Learning
             // Only one list is kept per field. The field's old link is deleted before the new one
             // is inserted, so adding a link replaces any earlier list. An existing identical pair
             // is left untouched.
-            if (!FieldListRelationExists(fieldId, listId, connection))
+            if (fieldId > 0 && listId > 0 && !FieldListRelationExists(fieldId, listId, connection))
             {
                 // The delete must run before the insert. Without it a field would end up with
                 // several ListId rows, and GetAssignedListId would return only one of them.
@@ -207,7 +207,7 @@ namespace valreza.Recognition.Learning
             // The links are removed first, so that no field keeps pointing at the deleted list.
             int listId = GetValueListId(filename, connection);
             RemoveFieldListRelations(listId, connection);
-            string cmd = Database.AdjustSqlCommandForOracle("DELETE FROM cado_FieldValues WHERE Id=@listId;", connection);
+            string cmd = Database.AdjustSqlCommandForOracle("DELETE FROM cado_ValueLists WHERE Id=@listId;", connection);
             WriteToLog(cmd);
             using (IDbCommand dbCommand = Statics.GetCommand(cmd, connection))
             {
