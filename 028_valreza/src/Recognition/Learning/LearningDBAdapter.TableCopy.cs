@@ -101,6 +101,8 @@ namespace valreza.Recognition.Learning
 					}
 				}
 			}
+			try
+			{
 			string Query = Database.AdjustSqlCommandForOracle("SELECT * FROM " + sourceTableName + ";", sourceConnection);
             List<string> columnnames = GetAllTableColumns(sourceTableName, sourceConnection);
             using (IDbCommand SourceCommand = Statics.GetCommand(Query, sourceConnection))
@@ -203,6 +205,9 @@ namespace valreza.Recognition.Learning
 				}
 				#endregion Reseed
 			}
+			}
+			finally
+			{
 			// The trigger is re-enabled only after reseeding, so the sequence is already past
 			// MAX(Id) when the trigger next fires.
 			if(!string.IsNullOrEmpty(TriggerName))
@@ -211,6 +216,7 @@ namespace valreza.Recognition.Learning
 				{
 					triggeradder.ExecuteNonQueryWithRetry();
 				}
+			}
 			}
 		}
 
@@ -237,13 +243,17 @@ namespace valreza.Recognition.Learning
 								identityalter.ExecuteNonQueryWithRetry();
 							}
 						}
-                        ColumnValueDictionary.Add(column, Reader[column]);
 						ColumnNames += column + ",";
 						ColumnValues += "@" + column + ",";
 					}
 					ColumnNames = ColumnNames.TrimEnd(new char[] { ',' });
 					ColumnValues = ColumnValues.TrimEnd(new char[] { ',' });
 
+					while(Reader.Read())
+					{
+					ColumnValueDictionary.Clear();
+					foreach(string column in columnnames)
+						ColumnValueDictionary.Add(column, Reader[column]);
 
 					using(IDbCommand TargetCommand = Statics.GetCommand("INSERT INTO " + targetTableName + " (" + ColumnNames + ") VALUES (" + ColumnValues + ");", targetConnection))
 					{
@@ -257,22 +267,22 @@ namespace valreza.Recognition.Learning
 						}
 						TargetCommand.ExecuteNonQueryWithRetry();
 					}
+					}
 				}
 			}
 
 			if(columnnames.Contains("Id"))
 			{
 				
-				// This step runs only when the source has a column named exactly "Id". It is
-				// skipped if the target table is empty, because MAX returns NULL.
+				// This step runs only when the source has a column named exactly "Id". If the
+				// target table is empty, MAX returns NULL and the identity is seeded at 1.
 				using (IDbCommand identityresetter = Statics.GetCommand("SELECT MAX(Id) FROM " + targetTableName + ";", targetConnection))
 				{
 					object result = identityresetter.ExecuteScalarWithRetry();
-					if(result != null && result != DBNull.Value)
 					{
-						int value = Convert.ToInt32(result);
-						// Identity is restored, seeded at the highest copied Id. With MAX(Id) =
-						// 250 the column becomes IDENTITY(250,1).
+						int value = (result != null && result != DBNull.Value) ? Convert.ToInt32(result) + 1 : 1;
+						// Identity is restored, seeded one past the highest copied Id. With MAX(Id) =
+						// 250 the column becomes IDENTITY(251,1).
 						using(IDbCommand identityalter = Statics.GetCommand("ALTER TABLE " + targetTableName + " ALTER COLUMN Id INT NOT NULL IDENTITY(" + value.ToString() + ",1);", targetConnection))
 						{
 							identityalter.ExecuteNonQueryWithRetry();
