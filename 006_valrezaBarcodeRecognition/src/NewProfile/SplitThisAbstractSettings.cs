@@ -20,7 +20,7 @@ namespace valreza.BarcodeRecognition.NewProfile
             get { return _name; }
             set
             {
-                // Names containing invalid path characters are dropped silently, keeping the
+                // Names containing invalid file name characters are dropped silently, keeping the
                 // previous name; a null value throws inside the check.
                 if (IsValidFileName(value)) _name = value;
             }
@@ -37,7 +37,7 @@ namespace valreza.BarcodeRecognition.NewProfile
 
         protected bool IsValidFileName(string fileName)
         {
-            var result = Path.GetInvalidPathChars().Any(x => fileName.Contains(x));
+            var result = Path.GetInvalidFileNameChars().Any(x => fileName.Contains(x));
             return !result;
         }
 
