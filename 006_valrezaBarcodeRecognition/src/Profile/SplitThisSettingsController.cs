@@ -107,8 +107,8 @@ namespace valreza.BarcodeRecognition.Profile {
         }
 
         /// <summary>
-        /// Serialization errors are logged and swallowed; the result only says whether a file
-        /// exists afterwards, so an older file left from a failed write still reports true.
+        /// Serialization errors are logged and give false; otherwise the result says whether the
+        /// file exists afterwards.
         /// </summary>
         public static bool Save(SplitThisProfileSettings currentSettings, string filePath) {
             try {
@@ -118,6 +118,7 @@ namespace valreza.BarcodeRecognition.Profile {
                 }
             } catch (Exception x) {
                 Log.Error(x);
+                return false;
             }
             return File.Exists(filePath);
         }
