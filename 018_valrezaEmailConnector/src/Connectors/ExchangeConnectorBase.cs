@@ -700,6 +700,7 @@ public abstract class ExchangeConnectorBase
                 catch (Exception ex)
                 {
                     _log.Error(ex);
+                    ok = false;
                 }
             }
         }
