@@ -272,7 +272,7 @@ namespace valreza.ImportExport.DocumentContainerExport.StandardExport
                 {
                     if (value != null && value != string.Empty)
                     {
-                        decimal? number = (decimal?)value;
+                        decimal? number = value.InternalValueParser<decimal?>();
                         var vorzeichen = number < 0 ? "-" : "";
                         if (fieldSetting.WriteSignForNumbersAtStart)
                         {
