@@ -93,7 +93,7 @@ namespace valreza.ImportExport.DocumentContainerExport
         /// <summary>
         /// Builds one Document element: the client number field first, then every requested field
         /// in list order. Requested names that are absent or null still produce a Field with an
-        /// empty value. On any exception it logs and returns null.
+        /// empty value. On any exception it logs and rethrows, so no index entry goes missing unseen.
         /// </summary>
         private XElement ActiveFieldsOnlyToXMLNode(DocumentContainer doc, Profile p, string filePath, List<string> fieldNamesToExport)
         {
@@ -147,8 +147,8 @@ namespace valreza.ImportExport.DocumentContainerExport
             {
                 if (_log.IsErrorEnabled)
                     _log.Error("Fehler beim Erstellen des XML Knoten Index-Datensatzes (" + doc.Header.DocumentId + ", " + doc.Header.DocumentName + "): " + exc);
+                throw;
             }
-            return null;
         }
     }
 }
