@@ -231,16 +231,17 @@ namespace valreza.ImportExport.DocumentContainerExport
                         else if (name.Equals("ValueLists"))
                         {
                             var valueElements = fieldAttribute.Elements();
+                            var valueLists = new List<IValueList>();
 
                             foreach (XElement list in valueElements)
                             {
                                 ValueList valueList = GetValueList(list);
 
-                                // Values are appended to the existing ValueLists collection. This
-                                // relies on Field creating that collection, because the list is
-                                // never assigned here.
-                                field.ValueLists.Add(valueList);
+                                valueLists.Add(valueList);
                             }
+                            // Assigned, not added: before the ValueType element is read the field
+                            // is no value list yet, and its getter hands out a throwaway list.
+                            field.ValueLists = valueLists;
 
                         }
                         else if (name.Equals("ValueType"))
