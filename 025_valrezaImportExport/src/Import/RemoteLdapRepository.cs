@@ -180,7 +180,7 @@ namespace valreza.ImportExport.Import
 
         //alle dn-keyNames belegen
 
-        List<KeyValuePair<string, string>> keyValuePairs = mappingConfig.FieldMapping.Where(mapping => mapping.Value.Equals("[DN]", StringComparison.CurrentCultureIgnoreCase)).ToList();
+        List<KeyValuePair<string, string>> keyValuePairs = mappingConfig.FieldMapping.Where(mapping => string.Equals(mapping.Value, "[DN]", StringComparison.CurrentCultureIgnoreCase)).ToList();
 
         foreach (KeyValuePair<string, string> pair in keyValuePairs)
         {
@@ -197,7 +197,7 @@ namespace valreza.ImportExport.Import
 
           //alle koolonnen die zugeordnet sind
 
-          keyValuePairs = mappingConfig.FieldMapping.Where(mapping => mapping.Value.Equals(columnName, StringComparison.CurrentCultureIgnoreCase)).ToList();
+          keyValuePairs = mappingConfig.FieldMapping.Where(mapping => string.Equals(mapping.Value, columnName, StringComparison.CurrentCultureIgnoreCase)).ToList();
 
           if (!keyValuePairs.Any())
           {
