@@ -211,9 +211,9 @@ namespace valreza.Learning.Core.Services.Keyword.KeywordRecognition
 
 
         /// <summary>
-        /// Each tolerance is added to the old size, and that sum is added again, so the new height
-        /// is 2 * Height + tolerance. With rect (100,200,50x20) and tolerances 10 high and 40 wide,
-        /// the sums are 30 and 90, giving (55,185,140x50) centred on the old rect.
+        /// Each tolerance is added to the old size, so the new height is Height + tolerance. With
+        /// rect (100,200,50x20) and tolerances 10 high and 40 wide, this gives (80,195,90x30)
+        /// centred on the old rect.
         /// </summary>
         public static Rectangle EnlargeByFixedValue(Rectangle oldRect, int fixedheightValue, int fixedwidthValue, int imageHeight, int imageWidth)
         {
@@ -224,8 +224,8 @@ namespace valreza.Learning.Core.Services.Keyword.KeywordRecognition
             Rectangle newRect = Rectangle.Empty;
 
             // Calculate new WxH
-            int resultHeight = fixedheightValue + oldRect.Height;
-            int resultWidth = fixedwidthValue + oldRect.Width;
+            int resultHeight = fixedheightValue;
+            int resultWidth = fixedwidthValue;
 
             // Check that new Width or Height don't become negative and check for max
             if (resultHeight >= 0 && resultWidth >= 0 && imageWidth > 0 && imageHeight > 0)
@@ -263,14 +263,14 @@ namespace valreza.Learning.Core.Services.Keyword.KeywordRecognition
             {
                 int delta = newRect.X;
                 newRect.X = 0;
-                newRect.Width = newRect.Width - delta;
+                newRect.Width = newRect.Width + delta;
             }
 
             if (newRect.Y < 0)
             {
                 int delta = newRect.Y;
                 newRect.Y = 0;
-                newRect.Height = newRect.Height - delta;
+                newRect.Height = newRect.Height + delta;
             }
 
 
