@@ -74,7 +74,7 @@ namespace valreza.SplitThis.DocumentProcessing.Profile
 
         protected bool IsValidFileName(string fileName)
         {
-            bool valid = !Path.GetInvalidPathChars().Any(x => fileName.Contains(x));
+            bool valid = !Path.GetInvalidFileNameChars().Any(x => fileName.Contains(x));
             return valid;
         }
 
