@@ -11,6 +11,7 @@ using valreza.AF.Common.CSVImportExport;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.Logging;
+using valreza.AF.Common.Parser;
 using valreza.CaptureThis.Common.Assemblies;
 using valreza.ImportExport.DocumentContainerExport.StandardExport;
 using valreza.Learning.Core.IServices;
@@ -328,7 +329,7 @@ namespace D3
                        !fieldSetting.DestinationFieldname.Contains("(sz)")) &&
                       !fieldSetting.WriteSignForNumbers))
                 {
-                    decimal? num2 = (decimal?)value;
+                    decimal? num2 = value.InternalValueParser<decimal?>();
                     bool reverseSign = false;
                     string str4;
                     if (num2 < 0)
