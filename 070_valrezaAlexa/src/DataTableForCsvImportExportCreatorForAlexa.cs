@@ -1,6 +1,7 @@
 using valreza.AF.Common;
 using valreza.AF.Common.CSVImportExport;
 using valreza.AF.Common.Logging;
+using valreza.AF.Common.Parser;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Domain.Entities.Recognition;
@@ -211,11 +212,10 @@ namespace valreza.Alexa
                         }
 
                         // For "(sz)" columns the sign is moved to a suffix, so the digits use the
-                        // absolute value. This casts value itself, so a non-decimal input such as
-                        // a string throws here even after parsing.
+                        // absolute value.
                         if (fieldSetting.DestinationFieldname != null && fieldSetting.DestinationFieldname.Contains("(sz)"))
                         {
-                            v = Math.Abs((decimal)value);
+                            v = Math.Abs(v);
                         }
 
                         string padString = "";
@@ -272,12 +272,12 @@ namespace valreza.Alexa
                 {
                     // The suffix is added after padding, so "(sz)" columns are Length + 1
                     // characters wide. A null value gets no suffix.
-                    if ((decimal?)value < (decimal)0)
+                    if (value.InternalValueParser<decimal?>() < (decimal)0)
 
                     {
                         returnValue += "-";
                     }
-                    else if ((decimal?)value >= (decimal)0)
+                    else if (value.InternalValueParser<decimal?>() >= (decimal)0)
                     {
                         returnValue += "+";
                     }
