@@ -333,7 +333,7 @@ namespace valreza.CaptureThis.Common.ObjectBuilder
                     oldInstance = modelPI.GetValue(objectToBuild, null);
                 }
 
-                if (modelPI.PropertyType.GetInterface("ICollection") != null)
+                if (modelPI.PropertyType.GetInterface("IDictionary") == null)
                 {
                     miAdd.Invoke(oldInstance, new[] { value });
                 }
