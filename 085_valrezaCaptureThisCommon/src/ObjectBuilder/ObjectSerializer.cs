@@ -272,8 +272,8 @@ namespace valreza.CaptureThis.Common.ObjectBuilder
                                     {
                                         XmlElement collectionPropElement = createCollectionPropertyElement(pi.Name, index,
                                                                     ((SerializeToScriptAttribute)custAtts[0]).SerializeTo,
-                                                                    value, PropertyElement, doc);
-                                        serializeProperties(value, serFieldTypeTo, collectionPropElement, doc, propCheckAttrib);
+                                                                    o, arrayPropElement, doc);
+                                        serializeProperties(o, serFieldTypeTo, collectionPropElement, doc, propCheckAttrib);
                                     }
                                     else
                                     {
@@ -285,7 +285,7 @@ namespace valreza.CaptureThis.Common.ObjectBuilder
                                 }
                             }
                         }
-                        else
+                        else if (pi.GetIndexParameters().Length == 0)
                         {
                             object fieldData = pi.GetValue(source, null);
 
