@@ -1,7 +1,9 @@
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Text;
 using valreza.AF.Common.CSV;
+using valreza.AF.Common.CSVImportExport;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.Tools;
 using Xunit;
@@ -28,6 +30,43 @@ namespace valreza.AF.Common.Tests
             Assert.Equal("Müller; Söhne", read.Rows[0]["Name"]);
             Assert.Equal("Der \"Laden\"", read.Rows[1]["Name"]);
             Assert.Equal("Bonn", read.Rows[1]["Ort"]);
+        }
+
+        [Fact]
+        public void QuotedFirstCellOfALineKeepsItsSeparator()
+        {
+            DataTable read = new CSVtoDataTableConverter().ReadFromString("\"Name; Firma\";Ort\r\n\"Müller; Söhne\";Köln\r\n", CSVConfig.DEFAULT);
+
+            Assert.Equal(new[] { "Name; Firma", "Ort" }, read.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+            Assert.Equal("Müller; Söhne", read.Rows[0][0]);
+            Assert.Equal("Köln", read.Rows[0]["Ort"]);
+        }
+
+        [Fact]
+        public void TabSeparatedExportWritesDefaultsAndReadsBackFromText()
+        {
+            var settings = new CSVImportExportSettings();
+            settings.StructureSettings.FieldSeparator = '\t';
+            settings.StructureSettings.HasFieldHeader = true;
+            settings.FieldSettings.Fields.Add(new CSVImportExportField { SourceFieldname = "Nr", DestinationFieldname = "Nr" });
+            settings.FieldSettings.Fields.Add(new CSVImportExportField { SourceFieldname = "Menge", DestinationFieldname = "Menge", DefaultValue = "0" });
+            var table = new DataTable();
+            table.Columns.Add("Nr");
+            table.Columns.Add("Menge");
+            table.Rows.Add("4711", System.DBNull.Value);
+            table.Rows.Add("4712", "3");
+            string file = Path.GetTempFileName();
+            var writer = new CSVWriter();
+            writer.Initialize(settings);
+
+            writer.WriteTableToFile(table, file, false);
+
+            Assert.Equal(new[] { "Nr\tMenge", "4711\t0", "4712\t3" }, File.ReadAllLines(file));
+            var reader = new CSVReader();
+            reader.InitializeWithContent(File.ReadAllText(file), settings);
+            DataTable read = reader.ReadIntoDataTable();
+            Assert.Equal(new[] { "0", "3" }, read.Rows.Cast<DataRow>().Select(r => r["Menge"]));
+            File.Delete(file);
         }
 
         [Fact]

@@ -1,5 +1,7 @@
 using valreza.AF.Common.Comparer;
+using valreza.AF.Common.Fuzzy;
 using valreza.AF.Common.Levensthein;
+using valreza.AF.Common.Recognition;
 using Xunit;
 
 namespace valreza.AF.Common.Tests
@@ -27,6 +29,16 @@ namespace valreza.AF.Common.Tests
             Assert.Equal(3, LevenstheinFunctions.DefaultLevenshtein("kitten", "sitting"));
             Assert.True(LevenstheinFunctions.VectorLevenshtein("abcdef", "uvwxyz", 2) > 2);
             Assert.Equal(60m, new VectorLevenshtein().GetEqualPercentage("AB CD", "ab  xy"));
+        }
+
+        [Fact]
+        public void ShortWordDoesNotMatchALongUnrelatedCandidate()
+        {
+            var fuzzy = new FuzzySearch();
+
+            Assert.Equal("", fuzzy.RunGeneralFuzzyForFirstMatch("ABC", new[] { "XYZUVWXYZUVW" }, 80, FieldType.Custom, out int percent));
+            Assert.Empty(fuzzy.RunGeneralFuzzyForSortedMatches("ABC", new[] { "XYZUVWXYZUVW" }, 80, FieldType.Custom, out int[] percents));
+            Assert.False(fuzzy.AreWordsEqualByLevenshteinWithCase("XYZUVWXYZUVW", "ABC", 80));
         }
     }
 }

@@ -1,7 +1,9 @@
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using valreza.AF.Common.Extensions;
 using valreza.AF.Common.PageOcr;
+using valreza.AF.Common.PageOcr.Abbyy;
 using valreza.AF.Common.PageOcr.Valreza;
 using Xunit;
 
@@ -84,6 +86,22 @@ namespace valreza.AF.Common.Tests
             // The check follows the Add, so a limit of 1 keeps two words.
             Assert.Equal(2, first.Words.Length);
             Assert.Equal(OcrInitializeationType.MaxWordBreakUp, first.InitializationType);
+        }
+
+        [Fact]
+        public void AbbyyPageOverTheWordLimitKeepsTheWordsUpToTheLimit()
+        {
+            var page = XElement.Parse(
+                "<page xmlns=\"http://www.abbyy.com/FineReader_xml/FineReader6-schema-v1.xml\" width=\"2480\" height=\"3508\" resolution=\"300\">" +
+                "<charParams l=\"100\" t=\"100\" r=\"120\" b=\"140\" wordStart=\"true\">R</charParams>" +
+                "<charParams l=\"120\" t=\"100\" r=\"140\" b=\"140\" wordStart=\"false\">e</charParams>" +
+                "<charParams l=\"200\" t=\"100\" r=\"220\" b=\"140\" wordStart=\"true\">N</charParams>" +
+                "<charParams l=\"300\" t=\"100\" r=\"320\" b=\"140\" wordStart=\"true\">1</charParams></page>");
+
+            var reader = new AbbyyOcrPlugin().InitializeReader(page, 1, 2);
+
+            Assert.Equal(new[] { "Re", "N" }, reader.Words.Select(w => w.Text));
+            Assert.Equal(OcrInitializeationType.MaxWordBreakUp, reader.InitializationType);
         }
     }
 }

@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using valreza.AF.Common.Extensions;
+using valreza.AF.Common.Parser;
 using valreza.AF.Common.Tools;
 using Xunit;
 
@@ -32,6 +34,15 @@ namespace valreza.AF.Common.Tests
             Assert.False(File.Exists(source));
             Assert.Equal("neu", File.ReadAllText(target));
             Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void ParsedTextKeepsItsValue()
+        {
+            var id = Guid.NewGuid();
+            Assert.Equal(id, id.ToString().InternalValueParser<Guid?>());
+            Assert.Equal(12.34m, "12.34".ConvertAmount(new CultureInfo("en-US")));
+            Assert.Equal(12.34m, "12,34".ConvertAmount(new CultureInfo("de-DE")));
         }
 
         [Fact]
