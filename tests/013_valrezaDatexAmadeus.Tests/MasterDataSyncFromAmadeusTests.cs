@@ -89,6 +89,9 @@ namespace valreza.DatexAmadeus.Tests
                     }
                     else if (path == "/api/v1/invoice-basket/projects" && context.Request.Headers["Authorization"] == "Bearer tok-42")
                         body = "[{\"project_number\":17,\"search_code\":\"Neubau Nord\"},{\"project_number\":18,\"search_code\":\"Halle 3\"}]";
+                    else if (path.StartsWith("/api/v1/invoice-basket/trades?project_number=") && context.Request.Headers["Authorization"] == "Bearer tok-42")
+                        // The second trade comes without a description.
+                        body = path.EndsWith("=17") ? "[{\"project_number\":17,\"project_search_code\":\"Neubau Nord\",\"trade_number\":1,\"trade_description\":\"Rohbau\",\"trade_id\":\"T1\"},{\"project_number\":17,\"project_search_code\":\"Neubau Nord\",\"trade_number\":2,\"trade_id\":\"T2\"}]" : "[]";
                     else
                     {
                         status = 404;
@@ -175,6 +178,17 @@ namespace valreza.DatexAmadeus.Tests
             Assert.Equal(new[] { "17", "18" }, _saved.Select(r => r.Values[0]));
             Assert.Equal("Neubau Nord", _saved[0].Values[1]);
             Assert.DoesNotContain(report.ReportEntries, e => e.ClientNumber == "1000" && e.EntryType == ReportEntryType.Error);
+        }
+
+        [Fact]
+        public void ATradeWithoutDescriptionStillLoadsAllCostCentres()
+        {
+            using var server = new AmadeusServer(acceptLogin: true);
+
+            var table = new valreza.DatexAmadeus.CommonDataExchange.AmadeusRepository(AccountingProfile(server.Url))
+                .GetData(TableViewOrFileNames.KOSTENSTELLEN2, "1000", DateTime.MinValue, false);
+
+            Assert.Equal(new[] { "T1", "T2" }, table.Rows.Cast<System.Data.DataRow>().Select(r => (string)r["Kostenstelle"]));
         }
 
         [Fact]
