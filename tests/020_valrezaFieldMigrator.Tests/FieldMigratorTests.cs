@@ -9,12 +9,14 @@ using valreza.FieldMigrator.Configuration;
 using valreza.FieldMigrator.Migrations;
 using valreza.FieldMigrator.UI;
 using valreza.Learning.Core.IServices;
+using valreza.Learning.Core.IServices.Addresses.Clients;
 using valreza.Learning.Core.IServices.CaptureIntelligence;
 using valreza.Learning.Core.IServices.Lookup;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Lookup;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
+using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Tests.Shared;
 using Xunit;
 using Kernel = valreza.AF.Common.IoC_Kernel.Kernel;
@@ -101,6 +103,53 @@ namespace valreza.FieldMigrator.Tests
             Assert.Equal(new[] { 13, 12 }, table.Fields.Select(f => f.Id));
             Assert.Equal(new[] { 12 }, table.VirtualFields.Select(f => f.Id));
             Assert.Contains(progress, p => p.Contains("Kontierung"));
+        }
+
+        [Fact]
+        public void LookupRules_AChainOfMappingsMovesAFieldOnlyOnce()
+        {
+            var condition = new RuleCondition { FieldId = 21, IsActive = true, CheckValue = "x" };
+            var output = new OutputMapping { FieldId = 21, IsActive = true, OutputValue = "y" };
+            var rule = new LookupRule();
+            rule.RuleConditions.Add(condition);
+            var group = new OutputMappingGroup();
+            group.OutputMappings.Add(output);
+            rule.OutputMappingGroups.Add(group);
+
+            var migrator = new LookupRulesFieldMigrator(
+                Fake<ILookupRuleService>.Create((m, a) => m == "GetAllRules" ? new List<LookupRule> { rule } : null),
+                Fake<ILookupTableService>.Create((m, a) => m == "GetLookupTables" ? new List<LookupTable>() : null),
+                Fake<ICustomSettingService>.Create((m, a) => m == "GetCustomSettings" ? new List<CustomSetting>() : null),
+                null, null, Fake<IProfileService>.Create((m, a) => m == "GetDefaultProfile" ? new Profile() : null),
+                Fake<IFieldService>.Create((m, a) => m == "GetFieldByInternalName" ? new Field { Id = 99 } : null),
+                Fake<IClientService>.Create((m, a) => null));
+
+            migrator.MigrateLookupRules(ChainConfig(), new Progress(new List<string>()));
+
+            Assert.Equal(22, condition.FieldId);
+            Assert.Equal(22, output.FieldId);
+        }
+
+        [Fact]
+        public void TrainedTables_AChainOfMappingsMovesACellOnlyOnce()
+        {
+            var item = new TrainedLineItem();
+            item.Data.TrainedCells.Add(21, new TrainedLineItemCellData { FieldId = 21, ColumnId = 21 });
+            Kernel.Instance.Rebind<ILineItemService>().ToConstant(Fake<ILineItemService>.Create((m, a) => m == "GetAllTrainedLineItems" ? new List<TrainedLineItem> { item } : null));
+
+            new TraindLineItemDataFieldFieldMigrator().ChangeFieldOnAllTraindLineItemData(ChainConfig(), new Progress(new List<string>()));
+
+            Assert.Equal(new[] { 22 }, item.Data.TrainedCells.Keys);
+            Assert.Equal(22, item.Data.TrainedCells[22].FieldId);
+        }
+
+        // Field 21 moves to 22, and 22 (a field of its own) moves to 23.
+        static MigrationConfiguration ChainConfig()
+        {
+            var config = new MigrationConfiguration();
+            config.AddMappingIfNotEmpty(new Field { Id = 21, InternalName = "A" }, new Field { Id = 22, InternalName = "B" }, false, true, true, false, false, false);
+            config.AddMappingIfNotEmpty(new Field { Id = 22, InternalName = "B" }, new Field { Id = 23, InternalName = "C" }, false, true, true, false, false, false);
+            return config;
         }
 
         static object Record(List<LookupTable> saved, object table)
