@@ -43,5 +43,29 @@ namespace valreza.HumanReadableRepresentation.Tests
             Assert.Equal(19m, item.TaxRate);
             Assert.Equal("Schrauben", item.Description);
         }
+
+        [Fact]
+        public void ADotDecimalAmountKeepsItsValueUnderACommaCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var results = new List<SchemaMapperResult>
+                {
+                    new SchemaMapperResult("TotalPrice") { Value = "1234.50" },
+                    new SchemaMapperResult("UnitPrice") { Value = "1.234,50" },
+                };
+
+                var item = InvoiceReader.FillProperties(new InvoiceItem(), results);
+
+                Assert.Equal(1234.50m, item.TotalPrice);
+                Assert.Equal(1234.50m, item.UnitPrice);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
     }
 }
