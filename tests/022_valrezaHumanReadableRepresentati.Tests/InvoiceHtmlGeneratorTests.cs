@@ -40,5 +40,30 @@ namespace valreza.HumanReadableRepresentation.HTML.Tests
             Assert.DoesNotContain("Projektnummer", html);
             Assert.DoesNotContain("{{", html);
         }
+
+        [Fact]
+        public void ItemsOfDifferentPositionPairsGetBlocksOfTheirOwn()
+        {
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            Kernel.Instance.Rebind<ITranslationService>().To<TranslationService>();
+            var generator = new InvoiceHtmlGenerator(new HumanReadableRepresentationConfiguration());
+
+            // "1" + "23" and "12" + "3" join to the same text.
+            generator.LoadLineItemLevelObjects(new List<IGroupableInvoiceItem>
+            {
+                new InvoiceItem { Description = "Schrauben", OrderPositionNumber = "1", JobPositionNumber = "23" },
+                new InvoiceItem { Description = "Dübel", OrderPositionNumber = "12", JobPositionNumber = "3" },
+            });
+            string html = generator.CreateInvoice();
+
+            Assert.Contains(": 1 23</div>", html);
+            Assert.Contains(": 12 3</div>", html);
+        }
+
+        [Fact]
+        public void CleanupRemovesEachLeftoverPlaceholderAndKeepsTheTextBetween()
+        {
+            Assert.Equal("<td>12,50  / 3</td>", PlaceholderProcessor.CleanupPlaceholders("<td>{{Net}}12,50 {{Unit}} / 3{{Vat}}</td>"));
+        }
     }
 }
