@@ -119,6 +119,24 @@ namespace valreza.ImageViewer.Tests
         }
 
         [Fact]
+        public void ViewerList_AfterThePrimaryIsRemoved_ANewViewerGetsTheFileOfTheRemainingOne()
+        {
+            var tif = TiffFile("doc.tif", 2);
+            using (var primary = new ValrezaViewer())
+            using (var zoom = new ValrezaViewer())
+            using (var added = new ValrezaViewer())
+            {
+                var list = new ImageViewerList().Add(primary).Add(zoom);
+                list.ShowImage(tif);
+                list.Remove(primary);
+
+                list.Add(added);
+
+                Assert.Equal(tif, added.FileName);
+            }
+        }
+
+        [Fact]
         public void Regions_AreDrawnInTwipsAndClearedByName()
         {
             var tif = TiffFile("doc.tif", 1);
@@ -133,6 +151,38 @@ namespace valreza.ImageViewer.Tests
                 Assert.Same(region, viewer.GetRegion("Betrag"));
                 viewer.ClearRegionByName("Betrag");
                 Assert.False(viewer.RegionsExist(1));
+            }
+        }
+
+        [Fact]
+        public void Regions_ClearedByNameList_AreGone()
+        {
+            var tif = TiffFile("doc.tif", 1);
+            using (var viewer = new ValrezaViewer())
+            {
+                viewer.ShowImage(tif);
+                viewer.DrawRectangle(new HighlightRegion("Betrag", new Rectangle(144, 144, 720, 360), Color.Red, 1) { RegionInTwips = true });
+
+                viewer.ClearRegionByName(new[] { "Betrag" });
+
+                Assert.False(viewer.RegionsExist(1));
+            }
+        }
+
+        [Fact]
+        public void RotatingRightTwice_ReportsTheTurnedOrientation()
+        {
+            var tif = TiffFile("doc.tif", 1);
+            using (var viewer = new ValrezaViewer())
+            {
+                var reported = new List<int>();
+                viewer.ChangedOrientation += (s, e) => reported.Add(e.Orientation);
+                viewer.ShowImage(tif);
+
+                viewer.RotateRight();
+                viewer.RotateRight();
+
+                Assert.Equal(new[] { 90, 180 }, reported);
             }
         }
 
@@ -173,6 +223,61 @@ namespace valreza.ImageViewer.Tests
                 Assert.Equal(new[] { 1, 2, 3 }, thumbnails.AllPages.Select(p => p.Page));
                 Assert.All(thumbnails.AllPages, p => Assert.Equal(tif, p.ParentFile.Filename));
             }
+        }
+
+        [Fact]
+        public void Thumbnails_MovingAPageOntoALaterOne_ShowsItInTheListOrder()
+        {
+            var tif = TiffFile("scan.tif", 4);
+            using (var thumbnails = new ThumbnailContainer())
+            {
+                thumbnails.AddFile(tif);
+                var pages = thumbnails.AllPages.ToList();
+
+                thumbnails.MovePage(pages[2], pages[0]);
+                thumbnails.MovePage(pages[0], pages[3]);
+
+                var shown = Descendants(thumbnails).OfType<Thumbnail>().OrderBy(c => c.Top).Select(c => c.ThumbnailPage.Page);
+                Assert.Equal(new[] { 2, 4, 1, 3 }, thumbnails.AllPages.Select(p => p.Page));
+                Assert.Equal(new[] { 2, 4, 1, 3 }, shown);
+            }
+        }
+
+        [Fact]
+        public void Thumbnails3_NextPageShortcut_SelectsThePageBelow()
+        {
+            var tif = TiffFile("scan.tif", 3);
+            using (var thumbnails = new ThumbnailContainer3())
+            {
+                thumbnails.AddFile(tif);
+                thumbnails.SelectPage(thumbnails.AllPagesLeft.Single(p => p.Page == 1));
+
+                thumbnails.SelectThumbnail(1);
+
+                Assert.Equal(new[] { 2 }, thumbnails.SelectedPagesLeft.Select(p => p.Page));
+            }
+        }
+
+        [Fact]
+        public void Thumbnail_ContextMenuItem_RunsItsActionOnce()
+        {
+            var runs = 0;
+            using (var thumbnail = new Thumbnail())
+            {
+                thumbnail.AddAction(new ActionConfiguration { ActionType = ActionType.ContextMenu, Text = "Drehen", Action = (s, p, c) => runs++ });
+                thumbnail.ShowContextMenu(Point.Empty);
+                var menu = Descendants(thumbnail).Select(c => c.ContextMenuStrip).First(m => m != null);
+
+                menu.Items[0].PerformClick();
+                menu.Close();
+
+                Assert.Equal(1, runs);
+            }
+        }
+
+        private static IEnumerable<System.Windows.Forms.Control> Descendants(System.Windows.Forms.Control control)
+        {
+            return control.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
         }
 
         [Fact]
