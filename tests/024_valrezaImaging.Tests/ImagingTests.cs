@@ -95,6 +95,26 @@ namespace valreza.Imaging.Tests
         }
 
         [Fact]
+        public void ConvertsAnImageNamedJpegToPdf()
+        {
+            var jpeg = Image("scan.jpeg", ImageFormat.Jpeg);
+
+            Assert.True(new ImageConverterFascade().Convert(jpeg, PathOf("scan.pdf"), 72));
+
+            Assert.Equal(1, new PdfTools().GetPageCount(PathOf("scan.pdf")));
+        }
+
+        [Fact]
+        public void WritesEveryTiffPageAsJpegIntoAFolderNamedAfterTheTarget()
+        {
+            var tif = Tiff("scan.tif", 2);
+
+            Assert.True(new ImageConverterFascade().Convert(tif, PathOf("scan.jpg"), 72));
+
+            Assert.True(File.Exists(Path.Combine(PathOf("scan"), "scan=1_2.jpg")));
+        }
+
+        [Fact]
         public void ConvertsEveryTiffPageToPdf()
         {
             var tif = Tiff("scan.tif", 3);
@@ -143,6 +163,29 @@ namespace valreza.Imaging.Tests
             // No pages given: all pages of the source go to the end of the target.
             Assert.True(fascade.MergeFile(PathOf("three.pdf"), PathOf("split.pdf"), new int[0], DocumentType.PdfUnknown, CompressionType.None, 72, true));
             Assert.Equal(4, new PdfTools().GetPageCount(PathOf("split.pdf")));
+        }
+
+        [Fact]
+        public void MergesAnImageIntoANewPdf()
+        {
+            var bmp = Image("scan.bmp", ImageFormat.Bmp);
+
+            Assert.True(new FileMergerFascade().MergeFile(bmp, PathOf("new.pdf"), new int[0], DocumentType.PdfUnknown, CompressionType.None, 72, false));
+
+            Assert.Equal(1, new PdfTools().GetPageCount(PathOf("new.pdf")));
+        }
+
+        [Fact]
+        public void SavesTheSamePageToTwoFilesFromOneSplitter()
+        {
+            using (var splitter = new TifSplitter(Tiff("three.tif", 3)))
+            {
+                splitter.SaveTiffPagesToFile(new[] { 1 }, PathOf("a.tif"));
+                splitter.SaveTiffPagesToFile(new[] { 1 }, PathOf("b.tif"));
+            }
+
+            using (var b = System.Drawing.Image.FromFile(PathOf("b.tif")))
+                Assert.Equal(new Size(20, 20), b.Size);
         }
 
         [Fact]
