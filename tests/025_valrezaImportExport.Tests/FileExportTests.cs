@@ -137,6 +137,17 @@ namespace valreza.ImportExport.Tests
             Assert.Contains(Directory.GetFiles(directory, "*.pdf", SearchOption.AllDirectories), f => f.EndsWith("Rechnung.pdf"));
         }
         [Fact]
+        public void CsvIndexExportFailsAndWritesNoIndexWhenTheRecordCannotBeBuilt()
+        {
+            BindServices();
+            ServiceFake<IClientService>.Bind((m, a) => throw new InvalidOperationException("Mandantendienst nicht erreichbar"));
+            var directory = NewDirectory();
+            var export = new valreza.ImportExport.DocumentContainerExport.ExportFactory { FirstLineContainsNames = true }.CreateExport(ExportDataFormat.Csv);
+
+            Assert.ThrowsAny<Exception>(() => export.Export(CreateDocument(), new Profile(), new List<string> { "Rechnungsnummer" }, directory));
+            Assert.Empty(Directory.GetFiles(directory, "*.csv", SearchOption.AllDirectories));
+        }
+        [Fact]
         public void DocumentFileExportWritesEveryDocumentFile()
         {
             BindServices();

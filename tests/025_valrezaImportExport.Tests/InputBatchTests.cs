@@ -50,6 +50,27 @@ namespace valreza.ImportExport.Tests
             Assert.Empty(Directory.GetFiles(directory, "*.reply"));
         }
         [Fact]
+        public void ReplyFileFailingBesideAnOlderErrorFileKeepsItAndDoesNotStopTheOthers()
+        {
+            var directory = Path.Combine(Path.GetTempPath(), "025_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(directory);
+            File.WriteAllText(Path.Combine(directory, "4711.reply"), "kein XML");
+            File.WriteAllText(Path.Combine(directory, "4711.reply.err"), "alt");
+            File.WriteAllText(Path.Combine(directory, "4712.reply"), "<Document><Field internalFieldName=\"Comment\">Falsch</Field></Document>");
+            var documents = new Dictionary<string, Document> { ["4711"] = new Document(), ["4712"] = new Document() };
+            ServiceFake<ILogService>.Bind();
+            ServiceFake<IDocumentService>.Bind((m, a) => m == "GetBarcode" ? "B" : m == "GetById" ? documents[(string)a[0]] : null);
+            var profile = new Profile();
+            profile.WorkflowConfig.StationSettings["input"] = new StationSettings();
+
+            CreateInputProcessing("valreza.ImportExport.Import.EmailReplyImport").Process(directory, profile);
+
+            Assert.Equal(DocumentStatusConstants.Rejected, documents["4712"].Status);
+            Assert.Equal(DocumentStatusConstants.Error, documents["4711"].Status);
+            Assert.Equal("kein XML", File.ReadAllText(Path.Combine(directory, "4711.reply.err")));
+            Assert.Equal("alt", File.ReadAllText(Assert.Single(Directory.GetFiles(directory, "4711.reply.err_*.bak"))));
+        }
+        [Fact]
         public void RemoteDirectoryFilesAreCollectedIntoTheInputDirectory()
         {
             var remote = Path.Combine(Path.GetTempPath(), "025_" + Guid.NewGuid().ToString("N"));
@@ -69,6 +90,35 @@ namespace valreza.ImportExport.Tests
             CreateInputProcessing("valreza.ImportExport.DocumentFileImport.RemoteDirectoryFileCollector").Process(target, profile);
 
             Assert.Contains(Directory.GetFiles(target, "*", SearchOption.AllDirectories), f => Path.GetFileName(f) == "Rechnung.pdf");
+        }
+        [Fact]
+        public void RootFileCollectedAfterAClientSubfolderFileKeepsNoClient()
+        {
+            var remote = Path.Combine(Path.GetTempPath(), "025_" + Guid.NewGuid().ToString("N"));
+            var target = remote + "_in";
+            Directory.CreateDirectory(Path.Combine(remote, "70001"));
+            foreach (var (name, minutes) in new[] { (Path.Combine("70001", "A.pdf"), -10), ("B.pdf", -5) })
+            {
+                var file = Path.Combine(remote, name);
+                File.WriteAllText(file, "%PDF-1.4 test");
+                File.SetLastWriteTime(file, DateTime.Now.AddMinutes(minutes));
+                File.SetLastAccessTime(file, DateTime.Now.AddMinutes(minutes));
+            }
+            ServiceFake<ILogService>.Bind();
+            ServiceFake<IBarcodeService>.Bind();
+            ServiceFake<IClientService>.Bind((m, a) => m == "GetClientsByProfile" ? new List<Client>()
+                : m == "GetByExternalNumber" && (string)a[0] == "70001" ? new Client { Id = 7, ExternalNumber = "70001" } : null);
+            var profile = new Profile();
+            profile.CustomSettings[ProfileCustomSettingConstants.REMOTE_FILE_IMPORT_DIRECTORIES] = remote;
+            profile.CustomSettings[ProfileCustomSettingConstants.REMOTE_FILE_IMPORT_SEARCH_SUBDIRECTORIES] = "true";
+            profile.CustomSettings[ProfileCustomSettingConstants.REMOTE_FILE_IMPORT_SEARCH_SUBDIRECTORIES_ONLY] = "false";
+            profile.CustomSettings[ProfileCustomSettingConstants.REMOTE_FILE_IMPORT_CHECKINTERVAL_IN_SECONDS] = "0";
+            profile.CustomSettings[ProfileCustomSettingConstants.Import_LastAccessTimeInSeconds] = "1";
+
+            CreateInputProcessing("valreza.ImportExport.DocumentFileImport.RemoteDirectoryFileCollector").Process(target, profile);
+
+            Assert.Contains("\"MandantNo\" validityState=\"Safe\">70001<", File.ReadAllText(Path.Combine(target, "70001", "A.welvorio")));
+            Assert.DoesNotContain("MandantNo", File.ReadAllText(Path.Combine(target, "B.welvorio")));
         }
     }
 }

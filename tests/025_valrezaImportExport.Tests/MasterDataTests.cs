@@ -82,6 +82,30 @@ namespace valreza.ImportExport.Tests
             Assert.Equal(15m, orders.Select("Bestellnummer = 'B-1'")[0]["Gesamt Netto"]);
         }
         [Fact]
+        public void SupplierImportWithDeletionKeepsPresentSuppliersWithoutUnit3()
+        {
+            var suppliers = new System.Data.DataTable(TableViewOrFileNames.KREDITOREN);
+            suppliers.Columns.Add("Nummer");
+            suppliers.Columns.Add("Name");
+            suppliers.Columns.Add("ClientObject", typeof(valreza.Learning.Domain.Entities.Addresses.Clients.Client));
+            suppliers.Rows.Add("K1", "Muster GmbH", valreza.Learning.Domain.Entities.Addresses.Clients.Client.ValbeNorlient);
+            var deleted = new System.Collections.Generic.List<object>();
+            var addressService = new ServiceFake<IAddressService>((m, a) =>
+            {
+                if (m == "GetOrCreateAddressConfigMapping") return new valreza.Learning.Domain.Entities.Addresses.AddressConnections.AddressConfigMapping();
+                if (m == "GetAddressMappingsByType") return new System.Collections.Generic.List<valreza.Learning.Domain.Entities.Addresses.AddressMapping> { new valreza.Learning.Domain.Entities.Addresses.AddressMapping(1, "K1", 0, 0, 0) };
+                if (m == "Delete") deleted.Add(a[0]);
+                return null;
+            }).Service;
+            var importer = new valreza.ImportExport.ExternalDataImport.SupplierImporter(addressService, new ServiceFake<IClientService>().Service,
+                new ServiceFake<valreza.Learning.Core.IServices.IProfileService>((m, a) => new Profile()).Service,
+                new ServiceFake<valreza.Learning.Core.IServices.ISupplierService>().Service, new valreza.ImportExport.ExternalDataImport.ExternalDataImportProgressService());
+
+            importer.ImportSuppliers(suppliers, new CommonDataExchangeReport(new DataToSyncList()), true, new System.Collections.Generic.List<valreza.ImportExport.ExternalDataImport.Model.BaseDatasourceRowImportModel>());
+
+            Assert.Empty(deleted);
+        }
+        [Fact]
         public void LdapMasterDataSyncRunsUpToTheLdapClient()
         {
             ServiceFake<IClientService>.Bind();

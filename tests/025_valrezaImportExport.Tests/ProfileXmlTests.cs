@@ -1,10 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using valreza.ImportExport.DocumentContainerExport;
 using valreza.ImportExport.DocumentContainerExport.XMLExport;
 using valreza.ImportExport.DocumentContainerExport.XMLImport;
+using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Lookup;
 using valreza.Learning.Domain.Entities.Recognition;
+using valreza.Learning.Domain.Entities.Recognition.ValueLists;
+using valreza.Learning.Domain.ValueObjects.CI;
+using valreza.Learning.Domain.ValueObjects.Recognition;
 using Xunit;
 
 namespace valreza.ImportExport.Tests
@@ -29,6 +35,39 @@ namespace valreza.ImportExport.Tests
             Assert.True(imported.UseForAutoTraining);
             Assert.Equal("Absender", imported.Fields.Single().Name);
             Assert.True(imported.VirtualFields.Single().IsVirtual);
+        }
+        [Fact]
+        public void SpecialFormatsOfAFieldTypeSurviveTheXmlExportAndImport()
+        {
+            var changed = new DateTime(2024, 5, 17, 8, 30, 0);
+            var fieldType = new SpecialFormatFieldType { Name = "IBAN", InternalName = "Iban",
+                Category = new FieldTypeCategory { DisplayName = "Sonderformat", Category = FieldTypeCategory.FieldTypeCategoryEnum.SpecialFormat } };
+            fieldType.AssignedSpecialFormats.Add(new SpecialFormat { Name = "IBAN DE", InternalName = "IbanDe", Revision = 3, LastChangeOn = changed, RegexList = new RegexList { Name = "IBAN" } });
+            var export = new XmlFieldtypeExport();
+            export.AddFieldtype(fieldType);
+            var file = Path.Combine(Path.GetTempPath(), "025_" + Guid.NewGuid().ToString("N") + ".xml");
+            export.GetRootElement().Save(file);
+
+            var format = ((SpecialFormatFieldType)Assert.Single(new XmlFieldtypeImport().ExtractFieldtype(file))).AssignedSpecialFormats.First();
+
+            Assert.Equal("IbanDe", format.InternalName);
+            Assert.Equal(3, format.Revision);
+            Assert.Equal(changed, format.LastChangeOn);
+        }
+        [Fact]
+        public void ValueListsOfAFieldSurviveTheXmlExportAndImport()
+        {
+            var field = new Field { Name = "Kostenstelle", InternalName = "CostCentre", ValueType = FieldValueType.GetValueType(FieldValueType.Value.ValueList) };
+            field.ValueLists = new List<IValueList> { new ValueList { Id = 5, InternalName = "CostCentres", Name = "Kostenstellen",
+                ValueListDescription = new valreza.Learning.Domain.ValueObjects.ValueLists.ValueListDescription() } };
+            var export = new XmlFieldExport();
+            export.AddField(field);
+            var file = Path.Combine(Path.GetTempPath(), "025_" + Guid.NewGuid().ToString("N") + ".xml");
+            export.GetRootElement().Save(file);
+
+            var imported = Assert.Single(new XmlFieldImport().ExtractFields(file));
+
+            Assert.Equal("CostCentres", Assert.Single(imported.ValueLists).InternalName);
         }
         [Fact]
         public void ProfilesSurviveTheXmlExportAndImport()
