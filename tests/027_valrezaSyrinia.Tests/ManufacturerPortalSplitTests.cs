@@ -50,6 +50,43 @@ namespace valreza.Syrinia.Tests
         }
 
         [Fact]
+        public void SubfolderOnlySearchTakesSubfolderFilesAlthoughTheRootHoldsHundredOlderOnes()
+        {
+            var root = Path.Combine(Path.GetTempPath(), "027_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "sub"));
+            for (int i = 0; i < 100; i++)
+                File.WriteAllText(Path.Combine(root, i + ".pdf"), "%PDF");
+            File.WriteAllText(Path.Combine(root, "sub", "new.pdf"), "%PDF");
+            File.SetLastAccessTime(Path.Combine(root, "sub", "new.pdf"), DateTime.Now.AddMinutes(1));
+
+            var files = ManufacturerPortalSplit.GetFiles(root, 0, 1, true, SearchOption.AllDirectories, ".pdf");
+
+            Assert.Equal("new.pdf", Assert.Single(files).Name);
+            Directory.Delete(root, true);
+        }
+
+        [Fact]
+        public void APdfWhoseNameIsTakenInTheManualFolderStaysAndTheOthersAreStillSplit()
+        {
+            var root = Path.Combine(Path.GetTempPath(), "027_" + Guid.NewGuid().ToString("N"));
+            string input = Path.Combine(root, "in"), target = Path.Combine(root, "import"), manual = Path.Combine(root, "manual");
+            Directory.CreateDirectory(input);
+            Directory.CreateDirectory(manual);
+            File.WriteAllText(Path.Combine(input, "SplitConfig.xml"), Config);
+            TextPdf(Path.Combine(input, "a.pdf"), "Alpha Portal Rechnungsnummer 4711", "Alpha Portal Rechnungsnummer 4712");
+            TextPdf(Path.Combine(input, "b.pdf"), "Beta Rechnungsnummer 1", "Beta Rechnungsnummer 2");
+            File.SetLastAccessTime(Path.Combine(input, "b.pdf"), DateTime.Now.AddMinutes(-10));
+            File.WriteAllText(Path.Combine(manual, "b.pdf"), "earlier");
+
+            new ManufacturerPortalSplit().SplitPdfs(input, target, manual, Path.Combine(root, "processed"));
+
+            Assert.Equal(2, Directory.GetFiles(target).Length);
+            Assert.True(File.Exists(Path.Combine(input, "b.pdf")));
+            Assert.Equal("earlier", File.ReadAllText(Path.Combine(manual, "b.pdf")));
+            Directory.Delete(root, true);
+        }
+
+        [Fact]
         public void SplitsPortalPdfsByDocumentNumberAndSplitWordAndSendsUnknownSendersToManualWork()
         {
             var root = Path.Combine(Path.GetTempPath(), "027_" + Guid.NewGuid().ToString("N"));
