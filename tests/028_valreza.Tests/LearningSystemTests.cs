@@ -127,6 +127,67 @@ namespace valreza.Learning.Tests
             fileService.Verify(s => s.InsertOrUpdate(document));
         }
 
+        [Fact]
+        public void FileCommunicationLoadsAFileMissingFromTheCacheWhenAnotherOneIsCached()
+        {
+            RegisterModules();
+            Kernel.Instance.Rebind<ITranslationService>().ToConstant(new Mock<ITranslationService>().Object);
+            Kernel.Instance.Rebind<IFileService>().ToConstant(new Mock<IFileService>().Object);
+            var archive = new FolderArchive { Folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()) };
+            Directory.CreateDirectory(archive.Folder);
+            File.WriteAllText(Path.Combine(archive.Folder, "invoice.tif"), "image");
+            File.WriteAllText(Path.Combine(archive.Folder, "note.tif"), "note");
+            var profile = new Profile { Name = "Default" };
+            profile.SetCustomSettingValue(ProfileCustomSettingConstants.NORMALIZE_PDF, false);
+            var archiveId = "A-" + Guid.NewGuid().ToString("N");
+            string cache = Path.Combine(CaptureThis.Common.CaptureThisPathHelper.GetFileCacheDirectoryForProcess(), archiveId, "2");
+            Directory.CreateDirectory(cache);
+            File.WriteAllText(Path.Combine(cache, "invoice.tif"), "image");
+            var files = new List<DomainFile>();
+            foreach (var name in new[] { "invoice.tif", "note.tif" })
+                files.Add(new DomainFile { Filename = archiveId, Originalfilename = name, OcrType = OcrType.Nuance, Revision = 2 });
+
+            Kernel.Instance.Get<IFileCommunication>().RequestLearningFiles(profile, new List<LearningFile> { new LearningFile { ArchiveId = archiveId, Files = files } }, archive, out _);
+
+            Assert.Equal("note", File.ReadAllText(Path.Combine(cache, "note.tif")));
+        }
+
+        [Fact]
+        public void LearningFieldMatchesTheStoredEntryOfItsDocumentType()
+        {
+            var table = new System.Data.DataTable();
+            foreach (var column in new[] { "Id", "Keywordvalue", "Identifier", "Region", "Fieldregion", "Regex", "Counter" })
+                table.Columns.Add(column);
+            table.Rows.Add("7", "Tel.", "Muster", new System.Drawing.Rectangle(1, 1, 50, 10).ToString(), new System.Drawing.Rectangle(60, 1, 80, 10).ToString(), "\\d+", "3");
+
+            var field = LearningFieldInternal.GetField("4", "0711", new System.Drawing.Rectangle(60, 1, 80, 10), "Tel.", 1, new System.Drawing.Rectangle(1, 1, 50, 10),
+                "Muster", valreza.AF.Common.Recognition.Alignment.Right, "TelNo", table);
+
+            Assert.Equal("7", field.Id);
+        }
+
+        [Fact]
+        public void ValueListLinkSurvivesAnUnknownListNameAndRemovingTheListDeletesIt()
+        {
+            var database = new SqlCeDBConnection();
+            database.Setup("Data Source=" + Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".sdf"));
+            using (var connection = database.Create())
+            {
+                connection.Open();
+                foreach (var sql in new[] { "CREATE TABLE cado_Fields (Id INT, Fieldname NVARCHAR(100))", "INSERT INTO cado_Fields VALUES (4, 'Telefon')",
+                    "CREATE TABLE cado_ValueLists (Id INT, Filename NVARCHAR(100))", "INSERT INTO cado_ValueLists VALUES (9, 'Orte')",
+                    "CREATE TABLE cado_FieldValueLists (FieldId INT, ListId INT)", "INSERT INTO cado_FieldValueLists VALUES (4, 9)" })
+                    using (var command = sql.GetCommand(connection))
+                        command.ExecuteNonQuery();
+
+                LearningDBAdapter.AddFieldListRelation("Unbekannt", "Telefon", connection.Connection);
+                Assert.Equal(9, LearningDBAdapter.GetAssignedListId(4, connection.Connection));
+
+                LearningDBAdapter.RemoveValueList("Orte", connection.Connection);
+                Assert.Equal(-1, LearningDBAdapter.GetValueListId("Orte", connection.Connection));
+            }
+        }
+
         /// <summary>
         /// A master-data source that the data-source mapping file (DataSourceName.mapping in the program's working
         /// folder) names is read from the CSV file of its mapped name, as the CSV sync reads it, and keeps its own name.
