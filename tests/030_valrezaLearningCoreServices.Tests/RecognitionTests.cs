@@ -5,6 +5,7 @@ using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Core.Services.Formate;
 using valreza.Learning.Core.Services.Keyword.KeywordCheck;
+using valreza.Learning.Core.Services.Keyword.KeywordRecognition;
 using valreza.Learning.Core.Services.LearningFieldManagement;
 using valreza.Learning.Domain.Entities.CI;
 using valreza.Learning.Domain.Entities.Recognition;
@@ -70,6 +71,13 @@ namespace valreza.Learning.Core.Services.Tests
             Assert.Equal(new Rectangle(210, 150, 60, 20), adjusted);
             Assert.True(check.CheckFitting(adjusted, new OcrItem { Region = new Rectangle(212, 151, 50, 18) }, null, null, null, field, config));
             Assert.False(check.CheckFitting(adjusted, new OcrItem { Region = new Rectangle(400, 300, 50, 18) }, null, null, null, field, config));
+        }
+
+        [Fact]
+        public void KeywordSearchAreaGrowsByTheFixedTolerancesAndKeepsItsFarEdgeAtTheImageBorder()
+        {
+            Assert.Equal(new Rectangle(80, 195, 90, 30), LearningKeywordSearch.EnlargeByFixedValue(new Rectangle(100, 200, 50, 20), 10, 40, 1000, 1000));
+            Assert.Equal(new Rectangle(0, 195, 80, 30), LearningKeywordSearch.EnlargeByFixedValue(new Rectangle(10, 200, 50, 20), 10, 40, 1000, 1000));
         }
 
         [Fact]
