@@ -27,9 +27,9 @@ namespace valreza.Imaging
         private String inputFile;
 
         /// <summary>
-        /// Set once by assignEncoder from the first image it sees: the TIFF encoder if that image
-        /// is a TIFF, the JPEG encoder if it is a JPEG. Save calls with this codec fail until one
-        /// of the constructors or the static mergeTiffs has run assignEncoder.
+        /// Set by assignEncoder from each image it sees: the TIFF encoder if that image is a TIFF,
+        /// the JPEG encoder if it is a JPEG. Save calls with this codec fail until one of the
+        /// constructors, the static mergeTiffs or AppendFile has run assignEncoder.
         /// </summary>
         private static ImageCodecInfo tifImageCodecInfo;
         private static EncoderParameter tifEncoderParameterMultiFrame;
@@ -48,8 +48,8 @@ namespace valreza.Imaging
         private static Encoder tifEncoderCompression;
         private static Encoder tifEncoderColorDepth;
         /// <summary>
-        /// Guards assignEncoder so the codec and parameters are chosen only once per process, by
-        /// whichever image arrives first.
+        /// Guards assignEncoder so the encoder parameters are built only once per process; the
+        /// codec is chosen on every call.
         /// </summary>
         private static Boolean encoderAssigned = false;
 
@@ -165,7 +165,7 @@ namespace valreza.Imaging
                 cp = TifSplitter.getCompressionParameter(compressionTiff);
             }
 
-            using (MemoryStream mem = new MemoryStream())
+            MemoryStream mem = new MemoryStream();
             {
                 EncoderParameters eps = new EncoderParameters(2);
                 // 18L is EncoderValue.MultiFrame. The first Save must request a multi-frame file
@@ -182,8 +182,11 @@ namespace valreza.Imaging
                 eps.Param[0] = new EncoderParameter(tifEncoderSaveFlag, 23L);
                 eps.Param[1] = cp;
                 tiff.SaveAdd(tiffAppend, eps);
+                tiff.SaveAdd(tifEncoderParametersPageLast);
 
-                // Reading the stream back inside the using block. No Flush is sent after SaveAdd.
+                // The Flush closes the file before it is read back. The stream stays open for the
+                // life of the returned image.
+                mem.Position = 0;
                 result = Image.FromStream(mem);
             }
 
@@ -313,6 +316,7 @@ namespace valreza.Imaging
                 parms.Param[0] = new EncoderParameter(tifEncoderSaveFlag, (long)EncoderValue.FrameDimensionPage);
                 parms.Param[1] = cp;
                 tiff.SaveAdd(tiffAppend, parms);
+                tiff.SaveAdd(tifEncoderParametersPageLast);
 
                 // The whole file is built in memory and written in one call. Any existing file at
                 // savePath is overwritten.
@@ -405,6 +409,7 @@ namespace valreza.Imaging
                     eps.Param[0] = new EncoderParameter(tifEncoderSaveFlag, 23L);
                     eps.Param[1] = cp;
                     tiff.SaveAdd(tiffAppend, eps);
+                    tiff.SaveAdd(tifEncoderParametersPageLast);
 
                     File.WriteAllBytes(savePath, mem.ToArray());
                 }
@@ -427,7 +432,8 @@ namespace valreza.Imaging
 
                 foreach (int index in indexes)
                 {
-                    pages.Add(splittedImages[index]);
+                    // mergeTiffs disposes the first page, so it gets a copy of the cached one.
+                    pages.Add(pages.Count == 0 ? (Image)splittedImages[index].Clone() : splittedImages[index]);
                 }
 
                 mergeTiffs(pages, targetFile);
@@ -642,11 +648,11 @@ namespace valreza.Imaging
             EncoderParameters ep = null;
             MemoryStream ms = new MemoryStream();
             Image startingImage = null;
+            bool writeStarted = false;
             try
             {
                 startingImage = tifsStream[0];
-                // The codec is fixed only if it is not already set, so in a process that first saw
-                // a JPEG this still saves with the JPEG encoder.
+                // The codec is chosen from this image.
                 assignEncoder(startingImage);
                 // A non-TIFF first image gives 0, and getCompressionParameter(0) gives null, so no
                 // compression parameter is passed.
@@ -705,15 +711,16 @@ namespace valreza.Imaging
                     startingImage.SaveAdd(ep);
                 }
 
+                writeStarted = true;
                 File.WriteAllBytes(targetFile, ms.ToArray());
             }
             catch (Exception e)
             {
                 if(ms != null)
                     ms.Dispose();
-                // The write is the last step in the try block, so a file present here is either
-                // incomplete or existed before the call. Either way it is removed.
-                if (File.Exists(targetFile))
+                // Only a failure during the write leaves an incomplete file, which is removed. A
+                // file that existed before the call is kept on earlier failures.
+                if (writeStarted && File.Exists(targetFile))
                     File.Delete(targetFile);
                 throw e;
             }
@@ -832,14 +839,10 @@ namespace valreza.Imaging
         {
             try
             {
-                if (encoderAssigned)
-                {
-                    return;
-                }
                 foreach (ImageCodecInfo de in ImageCodecInfo.GetImageEncoders())
                 {
-                    // The last matching encoder wins. The codec stays null if the first image is
-                    // neither TIFF nor JPEG.
+                    // The last matching encoder wins. The codec keeps its earlier value if the
+                    // image is neither TIFF nor JPEG.
                     if (de.MimeType == "image/tiff" && tmpImage.RawFormat.Equals(System.Drawing.Imaging.ImageFormat.Tiff))
                     {
                         TifSplitter.tifImageCodecInfo = de;
@@ -848,6 +851,10 @@ namespace valreza.Imaging
                     {
                         TifSplitter.tifImageCodecInfo = de;
                     }
+                }
+                if (encoderAssigned)
+                {
+                    return;
                 }
 
                 TifSplitter.tifEncoderSaveFlag = Encoder.SaveFlag;
@@ -923,8 +930,9 @@ namespace valreza.Imaging
             if (output != null && input != null)
             {
                 bool multiframe = false;
-                // Appending is allowed only when targetFile has the same format as the codec
-                // chosen at construction. A TIFF target marks a multi-frame merge.
+                // Appending is allowed only when targetFile has the same format as inputFile, whose
+                // codec assignEncoder chooses here. A TIFF target marks a multi-frame merge.
+                assignEncoder(input);
                 if (tifImageCodecInfo.MimeType == "image/tiff")
                     if (output.RawFormat.Equals(System.Drawing.Imaging.ImageFormat.Tiff))
                         multiframe = true;
