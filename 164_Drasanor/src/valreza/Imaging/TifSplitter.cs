@@ -23,8 +23,8 @@ namespace valreza.Imaging
         { }
 
         /// <summary>
-        /// Also sets up the shared encoder state from this file's format, if no earlier call has
-        /// done so.
+        /// Also picks the shared codec from this file's format, and sets up the other encoder state
+        /// if no earlier call has done so.
         /// </summary>
         public TifSplitter(string inputFile)
         {
@@ -153,7 +153,7 @@ namespace valreza.Imaging
                 p = getCompressionParameter(comp);
             }
 
-            using (MemoryStream ms = new MemoryStream())
+            MemoryStream ms = new MemoryStream();
             {
                 EncoderParameters eps = new EncoderParameters(2);
                 eps.Param[0] = new EncoderParameter(tifEncoderSaveFlag, (long)EncoderValue.MultiFrame);
@@ -169,6 +169,10 @@ namespace valreza.Imaging
                 eps.Param[1] = p;
 
                 tiff.SaveAdd(tiffAppend, eps);
+                tiff.SaveAdd(tifEncoderParametersPageLast);
+                // The Flush closes the file before it is read back. The stream stays open for the
+                // life of the returned image.
+                ms.Position = 0;
                 updatedTiff = Image.FromStream(ms);
             }
 
@@ -294,6 +298,7 @@ namespace valreza.Imaging
                 eps.Param[1] = p;
 
                 tiff.SaveAdd(tiffAppend, eps);
+                tiff.SaveAdd(tifEncoderParametersPageLast);
 
                 File.WriteAllBytes(savePath, ms.ToArray());
             }
@@ -392,6 +397,7 @@ namespace valreza.Imaging
 
                     // Save the bitmap as a TIFF file with correct settings.
                     tiffImage.SaveAdd(tiffAppendImage, eps);
+                    tiffImage.SaveAdd(tifEncoderParametersPageLast);
 
                     File.WriteAllBytes(savePath, ms.ToArray());
                 }
@@ -420,8 +426,8 @@ namespace valreza.Imaging
                 {
                     // Indexes are zero-based positions into the pages loaded by LoadFile. An index
                     // outside 0 to page count minus 1 throws, and a duplicate index adds that page
-                    // twice.
-                    selPages.Add(splittedImages[i]);
+                    // twice. mergeTiffs disposes the first page, so it gets a copy.
+                    selPages.Add(selPages.Count == 0 ? (Image)splittedImages[i].Clone() : splittedImages[i]);
                 }
 
                 mergeTiffs(selPages, targetFile);
@@ -639,13 +645,12 @@ namespace valreza.Imaging
             MemoryStream ms = new MemoryStream();
 
             Image multipage = null; // Destination Tif
+            bool writeStarted = false;
 
             try
             {
                 multipage = tifsStream[0];
-                // Only the first assignEncoder call in the process does anything. After that, the
-                // codec stays whatever the first image's format selected, whatever format later
-                // lists have.
+                // The codec is chosen from the first image's format.
                 assignEncoder(multipage);
 
                 // Pages after the first reuse the first image's compression. If the first image is
@@ -708,6 +713,7 @@ namespace valreza.Imaging
                     multipage.SaveAdd(encoderParams);
                 }
 
+                writeStarted = true;
                 File.WriteAllBytes(targetFile, ms.ToArray());
             }
             catch (Exception e)
@@ -715,9 +721,9 @@ namespace valreza.Imaging
                 if (ms != null)
                     ms.Dispose();
 
-                // On any failure the target is deleted. That includes a file that existed before
-                // the call, such as one AppendFile is rewriting.
-                if (File.Exists(targetFile))
+                // Only a failure during the write deletes the target. A file that existed before
+                // the call is kept when the failure comes earlier.
+                if (writeStarted && File.Exists(targetFile))
                     File.Delete(targetFile);
 
                 throw e;
@@ -824,20 +830,17 @@ namespace valreza.Imaging
         public static bool initComplete = false;
 
         /// <summary>
-        /// Sets up the shared static encoder state once per process. Every instance depends on it,
-        /// and it is not redone for other formats.
+        /// Picks the shared codec from the image's format on every call, and sets up the other
+        /// static encoder state once per process. Every instance depends on it.
         /// </summary>
         private static void assignEncoder(Image tmpImage)
         {
             try
             {
-                if (TifSplitter.encoderAssigned)
-                    return;
-                
                 foreach (ImageCodecInfo ici in ImageCodecInfo.GetImageEncoders())
                 {
                     // The TIFF codec is chosen only for a TIFF image, and the JPEG codec only for
-                    // a JPEG image. Any other format leaves tifImageCodecInfo unset.
+                    // a JPEG image. Any other format leaves tifImageCodecInfo unchanged.
                     if (ici.MimeType == "image/tiff" && tmpImage.RawFormat.Equals(ImageFormat.Tiff))
                     {
                         TifSplitter.tifImageCodecInfo = ici;
@@ -847,6 +850,9 @@ namespace valreza.Imaging
                         TifSplitter.tifImageCodecInfo = ici;
                     }
                 }
+                if (TifSplitter.encoderAssigned)
+                    return;
+
                 //Encoder.Save is a generic parameter used by all encoders
                 TifSplitter.tifEncoderSaveFlag = Encoder.SaveFlag;
 
@@ -931,7 +937,8 @@ namespace valreza.Imaging
             {
                 bool isTif = false;
                 
-                //Determine file type
+                //Determine file type from the codec of the import file
+                assignEncoder(importingImageTmp);
                 if (tifImageCodecInfo.MimeType == "image/tiff")
                     if (sourceImageTmp.RawFormat.Equals(ImageFormat.Tiff))
                         isTif = true;
