@@ -371,7 +371,7 @@ namespace valreza.BarcodeRecognizer
 				{
 					// Both sides are compared as barcode types, not as strings. A null or empty
 					// barcodes array always gives false.
-					if (item.ToBarcodeType() == barcode.ToBarcodeType())
+					if (item.ToBarcodeType() != 0 && item.ToBarcodeType() == barcode.ToBarcodeType())
 					{
 						return true;
 					}
