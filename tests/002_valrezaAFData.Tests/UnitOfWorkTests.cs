@@ -20,6 +20,7 @@ namespace valreza.AF.Data.Tests
         {
             Assert.Equal("Server=db;User Id=sa;Password=******;", ConnectionStringPasswordReplace.ReplacePassword("Server=db;User Id=sa;Password=geheim;"));
             Assert.Equal("Server=db", ConnectionStringPasswordReplace.ReplacePassword("Server=db"));
+            Assert.Equal("Server=db;Password=*******;", ConnectionStringPasswordReplace.ReplacePassword("Server=db;Password=ge heim;"));
         }
 
         /// <summary>A port of this machine that was free a moment ago: nothing answers there.</summary>
@@ -112,6 +113,26 @@ namespace valreza.AF.Data.Tests
                 UnitOfWorkFactory.DisableTransactions = null;
             }
             Assert.Equal(1L, CountItems(factory));
+        }
+
+        [Fact]
+        public void LastChangeOnForEntityChangedSeesAnEditSavedByAnotherUser()
+        {
+            var factory = NewSqlCeFactory();
+            using (var uow = new UnitOfWorkFactory(factory).Create().Begin())
+            {
+                var repository = new RepositoryFactory().Get<ItemRepository>(uow);
+                using (var command = "CREATE TABLE Profiles (Id INT, LastChangeOn DATETIME)".GetCommand(repository.DBConnection))
+                    command.ExecuteNonQuery();
+                using (var command = "insert into Profiles (Id, LastChangeOn) values (1, @d)".GetCommand(repository.DBConnection))
+                {
+                    command.Parameters.Add(Database.GetDbParameter("d", new DateTime(2024, 5, 2), repository.DBConnection.Connection));
+                    command.ExecuteNonQuery();
+                }
+
+                Assert.True(repository.LastChangeOnForEntityChanged("Profiles", 1, new DateTime(2024, 5, 1)));
+                Assert.False(repository.LastChangeOnForEntityChanged("Profiles", 1, new DateTime(2024, 5, 2)));
+            }
         }
 
         [Fact]
