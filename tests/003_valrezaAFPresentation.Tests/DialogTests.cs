@@ -147,6 +147,16 @@ namespace valreza.AF.Presentation.Tests
                 Assert.Equal(DialogResult.Retry, form.ShowDialog());
             }
         }
+
+        [Fact]
+        public void CountDownChoiceFormWithoutArgumentsClosesWithTheClickedButton()
+        {
+            using (var form = new CountDownChoiceForm())
+            {
+                Ui.WhenShown<CountDownChoiceForm>(f => Ui.Click(f, "rightButton"));
+                Assert.Equal(DialogResult.Cancel, form.ShowDialog());
+            }
+        }
     
         [Fact]
         public void InfoMessageBoxShowsHeadlineAndDetails()

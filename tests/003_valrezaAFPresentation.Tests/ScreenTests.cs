@@ -119,6 +119,18 @@ namespace valreza.AF.Presentation.Tests
             Assert.Contains("<h3 class=\"group\">Allgemein</h3>", html);
             Assert.Contains("<td>Speichern</td>", html);
             Assert.Contains(".cadoTable", html);
+
+            // A shortcut for a focused plain control runs while that control has the focus.
+            using (var form = new Form())
+            {
+                var box = new TextBox();
+                form.Controls.Add(box);
+                form.Show();
+                box.Focus();
+                list.Add(new ShortCut(Keys.F7, "Suchen", false, false, false, box, () => { saved++; return true; }, "Allgemein", Guid.NewGuid()));
+                Assert.True(list.Handle(Keys.F7, box));
+                Assert.Equal(2, saved);
+            }
         }
 
         [Fact]
@@ -141,6 +153,30 @@ namespace valreza.AF.Presentation.Tests
                 Assert.Equal("Beleg 6", selected);
                 Assert.Equal(items.Skip(5).Take(5), switcher.GetVisibleItems());
                 Assert.Equal("6-10/12", Ui.Find<TextBox>(switcher, "txtAuswahl").Text);
+
+                // On the last page, removing an earlier item pulls nothing in and shows no panel twice.
+                Ui.Click(switcher, "btnNext");
+                int added = 0;
+                switcher.PanelControlAdded += (sender, e) => added++;
+                switcher.RemoveItem("Beleg 1");
+                Assert.Equal(new object[] { "Beleg 12" }, switcher.GetVisibleItems());
+                Assert.Equal(0, added);
+            }
+        }
+
+        [Fact]
+        public void ListSwitcherControlStartsWithoutItemsAndTakesAnInsertedOne()
+        {
+            using (var form = new Form())
+            {
+                var switcher = new ListSwitcherControl { ViewingCountPerGroup = 5 };
+                form.Controls.Add(switcher);
+                form.Show();
+                switcher.Initialize();
+                switcher.Items = new List<object>();
+                switcher.Initialize();
+                switcher.InsertItemOnCurrentPage("Beleg 1");
+                Assert.Equal(new object[] { "Beleg 1" }, switcher.GetVisibleItems());
             }
         }
 
