@@ -5,6 +5,7 @@ using System.Text;
 using System.Xml.Linq;
 using valreza.CaptureThis.Common.Enums;
 using valreza.CaptureThis.Common.Profiles;
+using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.ImportExport.Tests;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses.Clients;
@@ -97,6 +98,29 @@ namespace valreza.AMS.Tests
             var document = invoice.Descendants("DOC_STORE").Single();
             Assert.Equal(Path.GetFileName(pdf), document.Element("FILENAME_L").Value);
             Assert.Equal(Path.GetDirectoryName(pdf), document.Element("FILEPATH_L").Value);
+        }
+
+        [Fact]
+        public void EachLineItemPositionCarriesItsOwnPostingAccount()
+        {
+            BindServices();
+            var directory = NewDirectory();
+            var profile = new Profile();
+            profile.CustomSettings[ProfileCustomSettingConstants.AMS_EXPORT_METAFILE_DIRECTORY] = directory;
+            var container = CreateInvoice();
+            // Tax key and price come from the document, the account from each row.
+            container.GetOrCreateDocumentField("TaxRateKey").Set("V19", "V19");
+            container.GetOrCreateDocumentField("TotalPrice").Set(50m);
+            var table = new LineItemDataTable("Positionen", 1) { InternalName = "Invoice Line Items" };
+            table.Columns.Add("Konto", "PostingAccount", null, 1);
+            foreach (var account in new[] { "4711", "4712" })
+                table.CreateNewRow().GetOrCreateCell("Konto").Set(account, account);
+            container.AddResult(table);
+
+            CreateExport().Process(Path.Combine(directory, "export"), profile, container, out _);
+
+            var positions = XDocument.Load(Assert.Single(Directory.GetFiles(directory, "*.xml"))).Root.Element("REBUCHK").Element("POSITIONEN").Elements("REBUCHP");
+            Assert.Equal(new[] { "4711", "4712" }, positions.Select(p => p.Element("KONTO").Value));
         }
 
         [Fact]
