@@ -71,6 +71,25 @@ public class SettingsScreensTests
     }
 
     [Fact]
+    public void SettingAMiddleFilenamePartToNoneRemovesItWithoutRepeatingALaterPart()
+    {
+        var profile = NewProfile("Eingang");
+        profile.NameConfiguration.NameParts.Add(new NamePart { Type = PartType.Barcode });
+        profile.NameConfiguration.NameParts.Add(new NamePart { Type = PartType.Freitext, Value = "A" });
+        profile.NameConfiguration.NameParts.Add(new NamePart { Type = PartType.Datum });
+        using (var form = new Form())
+        {
+            var settings = new UiProfileSettings { Dock = DockStyle.Fill };
+            form.Controls.Add(settings);
+            form.Show();
+            settings.Init(profile);
+            Find<ComboBox>(settings, "cbxPart2").SelectedItem = PartType.Keine;
+        }
+
+        Assert.Equal("Barcode,Datum", string.Join(",", profile.NameConfiguration.NameParts));
+    }
+
+    [Fact]
     public void SplittingFromTheProfileSettingsRunsTheEngineOnTheImportFolderOfTheStandardProfile()
     {
         var profile = NewProfile(SplitThisStatics.StandardProfileName);
