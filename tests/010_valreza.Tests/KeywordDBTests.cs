@@ -27,6 +27,9 @@ namespace valreza.Data.ScriptDB.Tests
 
             manager.DropTable("Greetings", true);
             Assert.Throws<Microsoft.Data.Sqlite.SqliteException>(() => manager.GetKeywordList("Greetings"));
+            // The drop is done: its registry row is gone and a later commit does not drop it again.
+            Assert.DoesNotContain("Greetings", manager.GetTableNames());
+            manager.CommitChanges();
         }
     }
 }
