@@ -34,8 +34,8 @@ namespace valreza.BarcodeRecognition
         }
 
         /// <summary>
-        /// This constructor keeps the value only for the types that need config and ignores it for every other type.
-        /// The Value setter stores it without that check.
+        /// This constructor keeps the value only for the types that need config and ignores it for
+        /// every other type. The Value setter stores it without that check.
         /// </summary>
         public PartTypeValuePair(PartType partType, string value)
         {

@@ -158,7 +158,8 @@ namespace valreza.HumanReadableRepresentation
             if (actualType == typeof(decimal))
             {
                 // This also depends on the culture: under de-DE "1.234,50" parses as 1234.50,
-                // while "1234.50", which lacks the culture's decimal separator, is read with a dot decimal.
+                // while "1234.50", which lacks the culture's decimal separator, is read with a dot
+                // decimal.
                 var numberFormat = CultureInfo.CurrentCulture.NumberFormat;
                 if (numberFormat.NumberDecimalSeparator != "." && stringValue.Contains(".")
                     && !stringValue.Contains(numberFormat.NumberDecimalSeparator)

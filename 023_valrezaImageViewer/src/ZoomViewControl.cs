@@ -116,13 +116,13 @@ namespace valreza.ImageViewer {
                     // The cached bitmap is cloned so the highlight rectangle is never drawn into
                     // the cached page itself.
                     using (Bitmap bitmapToShow = (Bitmap)_bilder[page].Clone()) {
-                    // Bereich in das Bild malen
-                    if (!IsManualSelectedRegion) {
-                        HighlightRegion(rectangleRegion, page, bitmapToShow, zoomFactor);
-                    }
-                    Image oldImage = zoomPictureBox.Image;
-                    zoomPictureBox.Image = bitmapToShow.Clone(adjustedRegion, PixelFormat.Format16bppArgb1555);
-                    oldImage?.Dispose();
+                        // Bereich in das Bild malen
+                        if (!IsManualSelectedRegion) {
+                            HighlightRegion(rectangleRegion, page, bitmapToShow, zoomFactor);
+                        }
+                        Image oldImage = zoomPictureBox.Image;
+                        zoomPictureBox.Image = bitmapToShow.Clone(adjustedRegion, PixelFormat.Format16bppArgb1555);
+                        oldImage?.Dispose();
                     }
                 }
             } catch (Exception ex) {

@@ -269,8 +269,8 @@ namespace valreza.AF.Presentation.ExceptionHandler
         private void SendMail()
         {
             var details = this.txtDetailedError.Text;
-            // EscapeDataString turns spaces, line breaks and reserved characters in subject and body into escape
-            // sequences; a very long detail text makes a very long mailto URI.
+            // EscapeDataString turns spaces, line breaks and reserved characters in subject and body
+            // into escape sequences; a very long detail text makes a very long mailto URI.
             var url = "mailto:support@vendor.example" +
                       "?subject=" + Uri.EscapeDataString("Unerwarteter Fehler") +
                       "&body=" + Uri.EscapeDataString(details);

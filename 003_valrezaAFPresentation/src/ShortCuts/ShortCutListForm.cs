@@ -186,9 +186,9 @@ namespace valreza.AF.Presentation.ShortCuts
         }
 
         /// <summary>
-        /// Changes every shortcut whose KeyList, DisplayText and GroupDisplayText match the first selected
-        /// row, so entries merged into one row by FillListView are all reassigned together. Nothing
-        /// happens when no row is selected.
+        /// Changes every shortcut whose KeyList, DisplayText and GroupDisplayText match the first
+        /// selected row, so entries merged into one row by FillListView are all reassigned together.
+        /// Nothing happens when no row is selected.
         /// </summary>
         private void UpdateKeyCode(KeyEventArgs e, ListView.SelectedListViewItemCollection row)
         {

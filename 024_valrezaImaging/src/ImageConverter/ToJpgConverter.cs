@@ -77,9 +77,9 @@ namespace valreza.Imaging.ImageConverter
         ChangeDpi(pageBitmap, newDpiX, newDpiY);
 
         var directoryWithoutExt = Path.Combine(Path.GetDirectoryName(destinationPath), Path.GetFileNameWithoutExtension(destinationPath));
-        // The folder part is the target path without its extension, and the target file name without
-        // extension is the name prefix, followed by page index and count. Example: target C:\out\scan.jpg, page 0 of 3
-        // gives C:\out\scan\scan=0_3.jpg.
+        // The folder part is the target path without its extension, and the target file name
+        // without extension is the name prefix, followed by page index and count. Example: target
+        // C:\out\scan.jpg, page 0 of 3 gives C:\out\scan\scan=0_3.jpg.
         var pageFilename = string.Format(@"{0}\{3}={1}_{2}.jpg", directoryWithoutExt, i, pageCount, Path.GetFileNameWithoutExtension(destinationPath));
         Directory.CreateDirectory(directoryWithoutExt);
 

@@ -244,9 +244,9 @@ namespace valreza.ImportExport.Import
             {
                 // The warning is gated on the warn level being enabled; the optional throw is
                 // not.
+                var msg = string.Format("Column '{0}' does not exist in Source '{1}'", foundColumnName, dataTable.TableName);
                 if (_log.IsWarnEnabled)
                 {
-                    var msg = string.Format("Column '{0}' does not exist in Source '{1}'", foundColumnName, dataTable.TableName);
                     if (!_nonExistingColumnMessages.Contains(msg))
                     {
                         _nonExistingColumnMessages.Add(msg);
@@ -271,7 +271,7 @@ namespace valreza.ImportExport.Import
                 }
                 if (throwExOnMissingColumn)
                 {
-                    throw new OperationCanceledException(string.Format("Column '{0}' does not exist in Source '{1}'", foundColumnName, dataTable.TableName));
+                    throw new OperationCanceledException(msg);
                 }
             }
 
