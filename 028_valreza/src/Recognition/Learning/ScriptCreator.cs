@@ -21,12 +21,12 @@ namespace valreza.Recognition.Learning
             {
             this.connection = connection;
 
-            // All four spans cover 0.0 to 0.25, so GetSpanId always picks span 1 for qualities in
-            // that range and -1 outside it.
+            // The four spans split 0.0 to 1.0 into quarters, so GetSpanId picks the span for the
+            // quality's quarter and -1 outside that range.
             spanList.Add(new KeywordQualitySpan(1, 0.0, 0.25));
-            spanList.Add(new KeywordQualitySpan(2, 0.0, 0.25));
-            spanList.Add(new KeywordQualitySpan(3, 0.0, 0.25));
-            spanList.Add(new KeywordQualitySpan(4, 0.0, 0.25));
+            spanList.Add(new KeywordQualitySpan(2, 0.25, 0.5));
+            spanList.Add(new KeywordQualitySpan(3, 0.5, 0.75));
+            spanList.Add(new KeywordQualitySpan(4, 0.75, 1.0));
             }
 
         public List<KeywordQualitySpan> SpanList
