@@ -34,8 +34,10 @@ namespace valreza.Recognition.LineItems
 
             foreach (var lineItemDataCell in row.LinkedDataCells)
             {
-                // Each type is checked for every cell, so a static-text or undefined-text cell is
-                // added once for each type that lacks a field with its column name.
+                // Each type is checked for every cell; a static-text or undefined-text cell is
+                // added once, and only when no type has a field with its column name.
+                bool hasField = table.Types.Any(t => t.Fields.Any(c => c.Value.Name == lineItemDataCell.ParentColumn.ColumnName));
+                bool textAdded = false;
                 foreach (LineItemType lineItemType in table.Types)
                 {
                     // A cell matches a field by column name only; if two fields in a type share a
@@ -56,7 +58,7 @@ namespace valreza.Recognition.LineItems
 
                         FillTrainedLineItemCellData(lineItemDataCell, trainedCells[field.Id], field, possibleFormatsForFields, clientId, profile);
                     }
-                    else if (lineItemDataCell.StaticTextId > 0)
+                    else if (!hasField && !textAdded && lineItemDataCell.StaticTextId > 0)
                     {
                         var trainedCellData = new TrainedLineItemCellData();
                         FillTrainedLineItemCellData(lineItemDataCell, trainedCellData, null, null, clientId, profile);
@@ -64,8 +66,9 @@ namespace valreza.Recognition.LineItems
                         trainedCellData.IsFixedValue = true;
                         trainedCellData.Mandatory = true;
                         trainedLineItem.Data.AddStaticText(trainedCellData);
+                        textAdded = true;
                     }
-                    else if (lineItemDataCell.UndefinedTextId > 0)
+                    else if (!hasField && !textAdded && lineItemDataCell.UndefinedTextId > 0)
                     {
                         var trainedCellData = new TrainedLineItemCellData();
                         FillTrainedLineItemCellData(lineItemDataCell, trainedCellData, null, null, clientId, profile);
@@ -73,6 +76,7 @@ namespace valreza.Recognition.LineItems
                         trainedCellData.IsUndefined = true;
                         trainedCellData.Mandatory = true;
                         trainedLineItem.Data.AddUnlinkedCell(trainedCellData);
+                        textAdded = true;
                     }
                 }
             }
