@@ -150,6 +150,8 @@ namespace valreza.Learning.Core.IServices
                             // pairs with UStG14_Text, and receives the rule's message.
                             internalNameOfField = InternalNameFieldMapper.GetTextFieldForStatusField(ruleResult.InternalNameOfField);
                             DocumentField textDocField = GetOrCreateDocumentField(container, internalNameOfField, fieldService);
+                            if (textDocField == null)
+                                continue;
                             Debug.Assert(!textDocField.InternalNameOfField.Equals(textDocField.FieldName), "InternalNameOfField == FieldName " + $"(InternalName {textDocField.InternalNameOfField} " + $"vs FieldName: {textDocField.FieldName})");
                             if (!textDocField.IsEmpty && textDocField.Text != (ruleResult.Message ?? ""))
                             {
