@@ -646,8 +646,7 @@ namespace valreza.Learning.Core.IServices
             Client retVal = null;
             // CompanyOrganizationvalreZa3 takes priority over ExternalClientNumber. If neither
             // gives a known client, the header's ClientId is used when it is positive.
-            DocumentField companyLevel3 = container.GetResultByInternalName("CompanyOrganizationvalreZa3") 
-                ?? container.GetResultByInternalName("ExternalClientNumber");
+            DocumentField companyLevel3 = container.GetResultByInternalName("CompanyOrganizationvalreZa3");
             IClientService clientService = IoC_Kernel.Kernel.Instance.Get<IClientService>();
 
             if (companyLevel3 != null)
@@ -656,6 +655,14 @@ namespace valreza.Learning.Core.IServices
                 if (!string.IsNullOrWhiteSpace(number))
                 {
                     retVal = clientService.GetByExternalNumber(number);
+                }
+            }
+            if (retVal == null)
+            {
+                DocumentField externalClientNumber = container.GetResultByInternalName("ExternalClientNumber");
+                if (externalClientNumber != null && !string.IsNullOrWhiteSpace(externalClientNumber.Text))
+                {
+                    retVal = clientService.GetByExternalNumber(externalClientNumber.Text);
                 }
             }
             if (retVal == null && container.Header.ClientId > 0)
