@@ -179,12 +179,12 @@ namespace valreza.Learning.Core.Services.AI
                     string urlWithParmeters = url + urlParameters;
                     DebugCTTools.WriteLine4Debug("Start PostAsync", true);
                     Stopwatch swPost = Stopwatch.StartNew();
-                    HttpResponseMessage response = await client.PostAsync(urlWithParmeters, content);
+                    HttpResponseMessage response = await client.PostAsync(urlWithParmeters, content).ConfigureAwait(false);
                     swPost.Stop();
                     DebugCTTools.WriteLine4Debug($"Finish PostAsync in {swPost.ElapsedMilliseconds}ms", true);
                     if (response.IsSuccessStatusCode)
                     {
-                        var jsonResponse = await response.Content.ReadAsStringAsync();
+                        var jsonResponse = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                         WriteLog(recognitionDocument, "Antwort: " + jsonResponse, "Debug");
 
                         PredictionResponse prediction = JsonConvert.DeserializeObject<PredictionResponse>(jsonResponse);
@@ -252,7 +252,7 @@ namespace valreza.Learning.Core.Services.AI
                     }
                     else
                     {
-                        var errorResponse = await response.Content.ReadAsStringAsync();
+                        var errorResponse = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                         WriteLog(recognitionDocument, string.Format("Fehler: {0} {1}", response.StatusCode, errorResponse), "Error");
                     }
                 }
