@@ -244,13 +244,13 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                 // Any candidate that contains the whole normalized name scores a fixed 99. This
                 // also runs when the length window rejected the candidate, so long lines that
                 // embed the name still match.
-                if (string1.Contains(receiverName))
+                if (!string.IsNullOrEmpty(receiverName) && string1.Contains(receiverName))
                 {
                     var contactEntryMatchResult = new ContactEntryMatchResult(receiverName);
                     contactEntryMatchResult.Number = receiverNumber;
                     contactEntryMatchResult.ClientId = clientId;
                     contactEntryMatchResult.Points = 99;
-                    contactEntryMatchResult.OcrItem = RecognizeRestOfReceiverWords(reader, ocrItemCandidate, firstLine);
+                    contactEntryMatchResult.OcrItem = RecognizeRestOfReceiverWords(reader, ocrItemCandidate, ocrItemCandidate.MinLine > 0 ? reader.GetLine(ocrItemCandidate.MinLine) : firstLine);
                     retValues.Add(contactEntryMatchResult);
                 }
 
