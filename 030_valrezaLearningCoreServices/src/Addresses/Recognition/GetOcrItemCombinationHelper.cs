@@ -27,7 +27,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
 
                 var text = ocrItemFrom.Text;
                 
-                var ocrItemCombined = new OcrItem() { Page = ocrItemFrom.Page, Region = ocrItemFrom.Region };
+                var ocrItemCombined = new OcrItem() { Page = ocrItemFrom.Page, Region = ocrItemFrom.Region, InnerItems = new List<OcrItem> { ocrItemFrom } };
                 ocrItemCombined.Text = text;
                 ocrItemCombined.Line = ocrItemFrom.Line;
 
