@@ -50,6 +50,11 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
         
         private bool NamePartsContained(string baseName, string nameToCheck, int minContainedCount = 2)
         {
+            if (baseName == null || nameToCheck == null)
+            {
+                return false;
+            }
+
             baseName = baseName.ToUpper();
             nameToCheck = nameToCheck.ToUpper();
             
