@@ -85,7 +85,7 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
             if (client == null)
             {
               _log.ErrorFormat("Keine Adresse für {0} gefunden!",
-                recognitionContainer.Client.ExternalNumber);
+                (object)recognitionContainer.Client?.ExternalNumber ?? clientId);
             }
           }
         }
