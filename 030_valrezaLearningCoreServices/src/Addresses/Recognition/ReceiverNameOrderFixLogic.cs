@@ -73,9 +73,9 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                                 continue;
                         }
 
-                        // The slot's current holder is looked up only among the sorted RecCompany
-                        // results.
-                        var recognitionResultActual = sortedRecognitionResults.FirstOrDefault(x => x.FieldName == fieldname);
+                        // The slot's current holder is looked up among the RecCompany results,
+                        // including a slot added by an earlier step.
+                        var recognitionResultActual = recognitionResultsWithRecCompany.FirstOrDefault(x => x.FieldName == fieldname);
 
                         if (recognitionResultActual == null)
                         {
@@ -91,16 +91,16 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                         {
                             if (recognitionResultActual.FieldName != recognitionResultSorted.FieldName)
                             {
-                                // The swap is skipped when the slot's holder already sits lower on
-                                // the page than the line being placed.
-                                if (recognitionResultActual.Region.Y > recognitionResultSorted.Region.Y)
-                                {
-                                    continue;
-                                }
-
                                 // Swaps contents between the two results, while each result keeps
                                 // its own field name.
                                 RecognitionResult.SwapValues(recognitionResultSorted, recognitionResultActual);
+
+                                // The sorted list follows the contents: the holder now carries this
+                                // line, and the line it held takes the holder's place in the order.
+                                var actualIndex = sortedRecognitionResults.IndexOf(recognitionResultActual);
+                                if (actualIndex >= 0)
+                                    sortedRecognitionResults[actualIndex] = recognitionResultSorted;
+                                sortedRecognitionResults[i] = recognitionResultActual;
                             }
                         }
                     }
