@@ -163,19 +163,20 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                 // filtering.
                 if (objectRecognitionResultsFromRegion.Any())
                 {
+                    searchForObjectResult = new List<RecognitionResult>();
                     foreach (var recognitionResult in objectRecognitionResultsFromRegion)
                     {
                         Rectangle searchRegion = recognitionResult.Region;
                         if (searchRegion.IsEmpty)
                             continue;
 
-                        // Each region's search replaces the previous one's results, so only the
-                        // last non-empty region's matches remain. The receiver-region loop below
-                        // collects all of them instead.
-                        searchForObjectResult = SearchForObject(recognitionContainer, ocrPages, pageSkipChecker, objectField, clientIds, profile, logService, searchRegion);
+                        // The matches of every non-empty region are collected, as in the
+                        // receiver-region loop below.
+                        var searchForObjectResultFromRegion = SearchForObject(recognitionContainer, ocrPages, pageSkipChecker, objectField, clientIds, profile, logService, searchRegion);
                         // Results take their recognition source and keyword data from the trained
                         // region that found them.
-                        UpdateByRegion(searchForObjectResult, recognitionResult);
+                        UpdateByRegion(searchForObjectResultFromRegion, recognitionResult);
+                        searchForObjectResult.AddRange(searchForObjectResultFromRegion);
                         
                     }
                     searchForObjectResult = FilterByIgnoredObjects(recognitionContainer, objectNamesToIgnore, searchForObjectResult, logService, checkOnlyWhenMoreThanOneObjectMatches);
@@ -615,10 +616,10 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                                 }
                             }
 
-                            // The score must beat at least one of the two thresholds to go on.
+                            // The score must reach at least one of the two thresholds to go on.
                             // Which threshold finally applies depends on whether postcode or city
                             // appears in the line.
-                            if (tresholdStreetForItem <= tresholdStreet && tresholdStreetForItem <= tresholdFull) continue;
+                            if (tresholdStreetForItem < tresholdStreet && tresholdStreetForItem < tresholdFull) continue;
 
                             var matchResultSet = new FuzzyMatchResultSet();
                             matchResultSet.Results.Add(new FuzzyMatchResult()
