@@ -364,10 +364,10 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
                                 string supplierByEmail = emailSenderService.GetSenderByEmail(recognitionContainer, recognitionAddressTypes, fieldService, onlyWhenOkResult);
                                 if (!string.IsNullOrWhiteSpace(supplierByEmail))
                                 {
-                                    // resultByEmail is dereferenced without a null check. If
-                                    // EmailFrom has no final result, this throws, the surrounding
-                                    // catch logs it, and the e-mail sender is not written.
+                                    // The log entry is written only when EmailFrom has a final
+                                    // result. The e-mail sender is written either way.
                                     var resultByEmail = recognitionContainer.RecognitionDocument.GetFinalResultByInternalNameOrFieldName("EmailFrom");
+                                    if (resultByEmail != null)
                                     {
                                         this.WriteLog(Translation.TranslationKeys.Absender_p0_erkannt_durch_p1_p2, null, new[] { supplierByEmail, "EmailFrom", resultByEmail.Text });
                                     }
