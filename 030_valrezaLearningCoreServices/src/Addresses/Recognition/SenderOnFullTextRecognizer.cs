@@ -50,9 +50,9 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
 				var supplierRefIdField = fieldService.GetFieldByInternalName("SupplierRefId");
 				if (supplierRefIdField == null) return;
 				var supplierRefIdFieldResult = recognitionContainer.RecognitionDocument.GetFinalResult(supplierRefIdField);
-				// A final SupplierRefId result that exists but is blank stops recognition; a
-				// missing result lets it run.
-				if (supplierRefIdFieldResult != null && string.IsNullOrWhiteSpace(supplierRefIdFieldResult.Text))
+				// A final SupplierRefId result that already has a value stops recognition; a
+				// missing or blank result lets it run.
+				if (supplierRefIdFieldResult != null && !string.IsNullOrWhiteSpace(supplierRefIdFieldResult.Text))
 				{
 					return;
 				}
