@@ -49,7 +49,16 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
 						}
 						if (c == ',' || c == '/')
 						{
-							hausNos.Add(temp);
+							// A range ending at the separator is expanded on its own; the next part starts without one.
+							if (!string.IsNullOrWhiteSpace(lastRangeEnd) && Split("x " + lastRangeEnd + "-" + temp, out _, out string rangeNos))
+							{
+								hausNos.Add(rangeNos);
+							}
+							else
+							{
+								hausNos.Add(temp);
+							}
+							lastRangeEnd = string.Empty;
 							temp = string.Empty;
 							continue;
 						}
