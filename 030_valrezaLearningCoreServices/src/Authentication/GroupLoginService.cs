@@ -28,11 +28,11 @@ namespace valreza.Learning.Core.Services.Authentication
                 throw new System.ArgumentNullException("userGroup");
 
             // Check if group name already exists.
-            if (GetAllGroupNames().Contains(userGroup.Name))
+            if (GetAllGroupNames().Contains(userGroup.Name) && !KeepsOwnName(userGroup))
                 throw new System.InvalidOperationException("Gruppe existiert bereits");
 
-            // The name check above runs for both branches, so an update that keeps the group's own
-            // name is refused here; Update called directly skips that check.
+            // The name check above runs for both branches, but an update that keeps the group's own
+            // name passes it; Update called directly skips that check.
             try
             {
                 // Update if group's ID is set
@@ -747,6 +747,22 @@ namespace valreza.Learning.Core.Services.Authentication
             }
 
             return group;
+        }
+
+        /// <summary>
+        /// determines if a saved group still carries its stored name
+        /// </summary>
+        private bool KeepsOwnName(UserGroup userGroup)
+        {
+            if (userGroup.Id <= 0)
+                return false;
+
+            using (var uow = CreateUnitOfWork())
+            {
+                var stored = RepositoryFactory.Get<IGroupLoginRepository>(uow).GetGroup(userGroup.Id);
+                uow.Commit();
+                return stored != null && stored.Name == userGroup.Name;
+            }
         }
 
         /// <summary>
