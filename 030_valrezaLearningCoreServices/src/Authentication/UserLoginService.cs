@@ -119,7 +119,7 @@ namespace valreza.Learning.Core.Services.Authentication
                         // Enter all permissions for the User in DB
                         foreach (Permissions permission in user.GetPermissionsList())
                         {
-                            GrantUserPermission(permission, user);
+                            repository.GrantUserPermission(permission, user);
                         }
                         // Update the cache
                         EntityCache.Users.AddOrReplace(user.Id, user);
