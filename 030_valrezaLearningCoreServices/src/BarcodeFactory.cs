@@ -76,8 +76,12 @@ namespace valreza.Learning.Core.Services
                     pattern.EndsWith(barcodeConfig.BarcodePostfix))
                 {
                     // Replace again removes every occurrence of the postfix. The year postfix is
-                    // never stripped, so if the pattern contains it, it widens the counter.
+                    // stripped below, so it does not widen the counter.
                     pattern = pattern.Replace(barcodeConfig.BarcodePostfix, "");
+                }
+                if (!string.IsNullOrWhiteSpace(barcodeConfig.BarcodeYearPostfix))
+                {
+                    pattern = pattern.Replace(barcodeConfig.BarcodeYearPostfix, "");
                 }
 
                 //get the int value with the format based on the given pattern ex. 0019, 000194
