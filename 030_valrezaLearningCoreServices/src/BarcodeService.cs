@@ -172,12 +172,12 @@ namespace valreza.Learning.Core.Services
 
             if (barcodeId > 0) {
                 // An explicit id wins over client and scope, and an unknown id throws instead of
-                // falling back. A config found this way that is inactive still falls into the
-                // fallback chain below.
+                // falling back. A config found this way is returned as is, even when inactive.
                 barcodeConfig = barcodeRepository.GetAll().FirstOrDefault(c => c.Id == barcodeId);
                 if (barcodeConfig == null) {
                     throw new EntityNotFoundException($"Barcode with {barcodeId} not found!");
                 }
+                return barcodeConfig;
             }
 
 
