@@ -981,13 +981,13 @@ namespace valreza.Learning.Core.Services.Booking
                 }
 
                 // The base amount is recognized if present. Otherwise it is derived as parts tax /
-                // rate * 100.
+                // rate * 1000, the full base whose tenth is the taxable share.
                 if (oldPartsTaxBaseAmount == null)
-                    oldPartsTaxBaseAmount = resultvalue4UsedPartTax / tempTaxRate * 100.0m;
+                    oldPartsTaxBaseAmount = resultvalue4UsedPartTax / tempTaxRate * 1000.0m;
 
                 // Example: UsedPartsTax 19.00, no OldPartsTaxBaseAmount and rate 19 give a base of
-                // 19.00 / 19 * 100 = 100.00. The net is that base divided by 10, so 10.00, and the
-                // gross is 10.00 + 19.00 = 29.00.
+                // 19.00 / 19 * 1000 = 1000.00. The net is that base divided by 10, so 100.00, and
+                // the gross is 100.00 + 19.00 = 119.00.
                 var netValue = oldPartsTaxBaseAmount / 10.0m;
                 var grossValue = netValue + resultvalue4UsedPartTax;
 
@@ -1046,8 +1046,8 @@ namespace valreza.Learning.Core.Services.Booking
 
                 // The second row carries the net again with the opposite sign and rate 0. Its
                 // gross is set to the same value as its net, as a zero rate implies. In the
-                // example it is -10.00 / -10.00, which AddRowForUsedPartTax turns into 10.00 with
-                // the sign key swapped.
+                // example it is -100.00 / -100.00, which AddRowForUsedPartTax turns into 100.00
+                // with the sign key swapped.
                 var multipliedNetValue = netValue * factorForRow;
                 var multiplicatedGrossValue = netValue * factorForRow;
                 taxRate = 0.0m;
