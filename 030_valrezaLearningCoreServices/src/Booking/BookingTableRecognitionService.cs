@@ -116,7 +116,8 @@ namespace valreza.Learning.Core.Services.Booking
 
 
             // The existing final AccountingTable is reused with its rows cleared, so a repeated
-            // run rebuilds the amounts table instead of adding more rows.
+            // run rebuilds the amounts table instead of adding more rows; in BookingDownload mode
+            // a filled table is kept and a new one is built.
             var bookingTableFromAmounts = GetOrCreateAmountBookingTable(recognitionDocument, bookingTableStructure);
 
             var (recognizedDoctype, validityforDoctype) = GetDoctypeAndValidity(recognitionDocument, profile);
@@ -279,11 +280,17 @@ namespace valreza.Learning.Core.Services.Booking
 
         /// <summary>
         /// Returns the document's existing AccountingTable with its rows cleared and missing
-        /// columns added, or a new table. In both cases it is marked Unsafe.
+        /// columns added, or a new table. In BookingDownload mode a filled existing table is kept
+        /// and a new table is returned. In both cases it is marked Unsafe.
         /// </summary>
         private LineItemDataTable GetOrCreateAmountBookingTable(RecognitionDocument recognitionDocument, Domain.Entities.Recognition.LineItems.LineItemTable bookingTableStructure)
         {
             LineItemDataTable bookingTableFromAmounts = recognitionDocument.GetFinalTable("AccountingTable");
+
+            if (bookingTableFromAmounts != null && recognitionDocument.Mode == ManagerMode.BookingDownload && bookingTableFromAmounts.Rows.Count > 0)
+            {
+                bookingTableFromAmounts = null;
+            }
 
             if (bookingTableFromAmounts != null)
             {
