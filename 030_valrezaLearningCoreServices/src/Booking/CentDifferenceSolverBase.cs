@@ -213,10 +213,14 @@ namespace valreza.Learning.Core.Services.Booking
                                             .Select(lineItemDataRow => lineItemDataRow.GetOrCreateCell(grossColumnField.Name))
                                             .ToList();
 
-            // When total and table share a sign the gap is applied as computed.
+            // When total and table share a sign the gap is applied in the direction of that sign.
             if (grossTotalValue > 0 && grossAmountFromTable > 0 || grossTotalValue < 0 && grossAmountFromTable < 0)
             {
                 // Debit Credit
+                if (grossTotalValue < 0)
+                {
+                    missingGrossCentsInTable *= -1;
+                }
             }
             else
             {
