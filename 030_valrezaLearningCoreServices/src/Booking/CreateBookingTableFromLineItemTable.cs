@@ -223,9 +223,9 @@ namespace valreza.Learning.Core.Services.Booking
                                 {
                                     if (fieldValuesByFieldId.ContainsKey(bookingTableColumn.FieldId))
                                     {
-                                        // The same RecognitionResult instance captured from the
-                                        // old rows is assigned to every new row, without cloning.
-                                        recResult = fieldValuesByFieldId[bookingTableColumn.FieldId];
+                                        // The RecognitionResult captured from the old rows is
+                                        // cloned for every new row.
+                                        recResult = fieldValuesByFieldId[bookingTableColumn.FieldId]?.Clone() as RecognitionResult;
                                     }
                                 }
 
@@ -474,12 +474,13 @@ namespace valreza.Learning.Core.Services.Booking
                 var taxRateField = fieldService.GetFieldByInternalName("TaxRate");
                 var taxRateKeyField = fieldService.GetFieldByInternalName("TaxRateKey");
 
-                // Both values here read the NetTotal field, so the comparison total and the value
-                // passed to the tax rate lookup are the same number.
+                // Both values here read the NetTotal field. The tax rate lookup is given the
+                // invoice gross total.
                 var netTotal = GetDecimalValue(recResultReader, invoiceNetField);
                 var netTotalTotalLineItems = GetDecimalValue(recResultReader, invoiceNetTotalField);
+                var grossTotal = GetDecimalValue(recResultReader, fieldService.GetFieldByInternalName("Gross"));
                 var taxRates = IoC_Kernel.Kernel.Instance.Get<ITaxRateService>().GetTaxRates(profile, clientId);
-                var taxRate = GetTaxRate(recResultReader, netTotalTotalLineItems, fieldService, taxRates);
+                var taxRate = GetTaxRate(recResultReader, grossTotal, fieldService, taxRates);
                 SetTaxRate(table, taxRateField, taxRate);
                 // Tax rates are written to every row before any amount is calculated, since the
                 // per-row calculation reads them back from the cells.
