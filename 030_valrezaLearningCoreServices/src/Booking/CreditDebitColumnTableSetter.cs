@@ -182,13 +182,13 @@ namespace valreza.Learning.Core.Services.Booking
                 LineItemDataColumn columnByInternalNameOrName = lineItemDataTable.GetColumnByInternalNameOrName("DebitAndCreditSign");
                 if (columnByInternalNameOrName == null)
                 {
-                    // SingleOrDefault throws if two profile tables share an id or two fields carry
-                    // the internal name, and that exception is not caught here.
+                    // SingleOrDefault throws if two profile tables share an id, and that exception
+                    // is not caught here.
                     LineItemTable lineItemTable = tables.SingleOrDefault(x => x.Id == lineItemDataTable.TableId);
                     if (lineItemTable != null)
                     {
                         Field fieldToAddAsColumn = lineItemTable.Types.SelectMany(c => c.Fields)
-                            .SingleOrDefault(x => x.Value.InternalName == "DebitAndCreditSign").Value;
+                            .FirstOrDefault(x => x.Value.InternalName == "DebitAndCreditSign").Value;
                         if (fieldToAddAsColumn != null)
                         {
                             lineItemDataTable.Columns.Add(fieldToAddAsColumn.Name, fieldToAddAsColumn.InternalName,
