@@ -302,20 +302,20 @@ namespace valreza.Learning.Core.Services.CI
             // null DisplayFormat.
             if (fieldBehavior.DoctypeSettings.Any(v => v.DisplayFormat == null))
                 return true;
-            bool floatHasFormat = false;
+            bool floatHasFormat = true;
             // A field type that is not a FormatFieldType offers no formats. Every provider
             // comparison then fails.
             IList<Format> availableFormats = (fieldType as FormatFieldType)?.AssignedFormats ?? new List<Format>();
             foreach (DoctypeDisplaySetting doctypeSetting in fieldBehavior.DoctypeSettings)
             {
-                if (availableFormats.Any(x => x.FormatProvider.CompareTo(doctypeSetting.DisplayFormat.FormatProvider)))
+                if (!availableFormats.Any(x => x.FormatProvider.CompareTo(doctypeSetting.DisplayFormat.FormatProvider)))
                 {
-                    floatHasFormat = true;
+                    floatHasFormat = false;
                 }
             }
-            // The result depends only on whether at least one setting matched an available
-            // provider. For example, with three settings of which one matches, the method returns
-            // false. With no settings at all, it returns false as well.
+            // The result is true as soon as one setting matches no available provider. For
+            // example, with three settings of which one matches, the method returns true. With no
+            // settings at all, it returns false.
             return !floatHasFormat;
         }
 
@@ -356,17 +356,17 @@ namespace valreza.Learning.Core.Services.CI
             // null ExportFormat.
             if (fieldBehavior.DoctypeSettings.Any(v => v.ExportFormat == null))
                 return true;
-            bool floatHasFormat = false;
+            bool floatHasFormat = true;
             IList<Format> availableFormats = (fieldType as FormatFieldType)?.AssignedFormats ?? new List<Format>();
             foreach (DoctypeDisplaySetting doctypeSetting in fieldBehavior.DoctypeSettings)
             {
-                if (availableFormats.Any(x => x.FormatProvider.CompareTo(doctypeSetting.ExportFormat.FormatProvider)))
+                if (!availableFormats.Any(x => x.FormatProvider.CompareTo(doctypeSetting.ExportFormat.FormatProvider)))
                 {
-                    floatHasFormat = true;
+                    floatHasFormat = false;
                 }
             }
-            // The result depends only on whether at least one setting matched an available
-            // provider. With no settings at all, it returns false.
+            // The result is true as soon as one setting matches no available provider. With no
+            // settings at all, it returns false.
             return !floatHasFormat;
         }
     }
