@@ -1410,7 +1410,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
         private bool ValueMatchesCheckType(string checkValues, string value, string checktype)
         {
             bool ret = false;
-            List<string> regexValueList = checkValues.Trim(new[] { '\r', '\n' }).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+            List<string> regexValueList = checkValues.Trim(new[] { '\r', '\n' }).Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries).ToList();
             if (checktype.Equals(CheckType.equal.ToString())
                 || checktype.Equals(CheckType.exactly.ToString()))
             {
