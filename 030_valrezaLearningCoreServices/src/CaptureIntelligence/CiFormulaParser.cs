@@ -125,7 +125,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
 
                         CheckValidity(argumentInfo, subResult);
 
-                        rest = subResult.RestOfFormula;
+                        rest = subResult.RestOfFormula ?? "";
 
                         // Set after CheckValidity, so the check runs on the element before it
                         // carries the declared type.
@@ -160,6 +160,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
                             //+min(;)
                             throw new CiFormulaException("Fehler in Funktion " + foundFunction + " ) erwartet.", null, ExceptionHandlingDefaultActions.ThrowExceptionWithTranslation);
                         }
+                        rest = rest.Substring(1);
                     }
                 }
                 // Quoted text runs to the next '"' with no escaping. The element keeps both quote
@@ -208,7 +209,10 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
                     CiParsingElement stringElement = new CiParsingElement();
                     stringElement.Formula = normalString;
                     stringElement.ArgumentType = typeof(string);
-                    parent.Arguments.Add(stringElement);
+                    if (!string.IsNullOrEmpty(normalString) || parent.Arguments.Count == 0)
+                    {
+                        parent.Arguments.Add(stringElement);
+                    }
                 }
 
                 // Only whole digits are read, so "1.5" leaves ".5" behind, and no branch in the
@@ -292,6 +296,10 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
                     CiParsingElement op = new CiParsingElement();
                     op.Formula = foundoperator;
                     parent.Arguments.Add(op);
+                    if (rest.Length == 1)
+                    {
+                        throw new CiFormulaException("Unerwartetes Ende in Formel " + formula, null, ExceptionHandlingDefaultActions.ThrowExceptionWithTranslation);
+                    }
                     if (rest.Length > 0)
                     {
                         rest = rest.Substring(1);
@@ -340,15 +348,15 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
             }
             else if (formula.StartsWith(CiFormulaParser.doctypePrefix))
             {
-                // The greedy ".*" matches up to the last ')', ';' or space in the whole remaining
-                // text, not the first one. That final character is then cut off.
-                var match = Regex.Match(formula, CiFormulaParser.doctypePrefix + CiFormulaParser.predefinedVariableEnding);
+                // The lazy ".*?" matches up to the first ')', ';' or space, or to the end of the
+                // text. That character is not part of the match.
+                var match = Regex.Match(formula, "^" + CiFormulaParser.doctypePrefix + @".*?(?=[\); ]|$)");
                 if (!match.Success)
                 {
                     throw new CiFormulaException("Fehler in Formel. Dokumenttyp kann nicht ausgewertet werden", null, ExceptionHandlingDefaultActions.ThrowExceptionWithTranslation);
                 }
                 CiParsingElement result = new CiParsingElement();
-                result.Formula = match.Value.Substring(0, match.Value.Length - 1);
+                result.Formula = match.Value;
                 result.ElementType = ParsingElementType.PreDefined;
                 return result;
             }
