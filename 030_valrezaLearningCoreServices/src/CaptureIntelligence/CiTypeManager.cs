@@ -78,9 +78,11 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
         {
             if (!_initialized)
             {
-                // The flag is set before any work, so if a step below throws, later calls skip
-                // initialisation and keep the partly filled lists until Reset is called.
+                // The flag is set before any work; if a step below throws, everything is reset
+                // so that the next call initialises again.
                 _initialized = true;
+                try
+                {
                 customSettingConditionsDict.Clear();
                 customSettingConditions.Clear();
 
@@ -197,6 +199,12 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
                 // Assigned only after every profile has been processed, so readers never see a
                 // half-built dictionary from this run.
                 FieldNameDictByProfileId = dict;
+                }
+                catch
+                {
+                    Reset();
+                    throw;
+                }
             }
         }
 
