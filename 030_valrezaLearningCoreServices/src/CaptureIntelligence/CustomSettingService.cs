@@ -257,7 +257,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
                                 if (!string.IsNullOrWhiteSpace(shortCheckVal))
                                     if (shortCheckVal.Contains(searchVal))
                                     {
-                                        foundAmount++;
+                                        found = true;
                                     }
                             }
                         }
@@ -266,6 +266,8 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
                             _log.Error(ex);
                         }
                     }
+                    if (found)
+                        foundAmount++;
                 }
                 catch (Exception ex)
                 {
