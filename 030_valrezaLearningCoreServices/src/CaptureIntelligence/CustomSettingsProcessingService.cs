@@ -100,7 +100,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
         }
         else
         {
-          noCustomSettingRulesDefined = true;
+          noCustomSettingRulesDefined = settings == null || !settings.Any();
         }
 
         uow.Commit();
