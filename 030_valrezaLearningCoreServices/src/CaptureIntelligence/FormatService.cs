@@ -287,8 +287,8 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence {
                     IAttachedFormatRepository attachedRepo = RepositoryFactory.Get<IAttachedFormatRepository>(unitOfWork);
                     attachedRepo.DeleteFormats(relatedFormatId);
                     if (EntityCache.AttachtedFormats != null) {
-                        FormatAttached attachedFormat = EntityCache.AttachtedFormats.Values.FirstOrDefault(v => v.RelatedFormatId == relatedFormatId);
-                        if (attachedFormat != null) EntityCache.AttachtedFormats.Remove(attachedFormat.Id);
+                        List<FormatAttached> attachedFormats = EntityCache.AttachtedFormats.Values.Where(v => v.RelatedFormatId == relatedFormatId).ToList();
+                        foreach (FormatAttached attachedFormat in attachedFormats) EntityCache.AttachtedFormats.Remove(attachedFormat.Id);
                     }
                     unitOfWork.Commit();
                 }
