@@ -140,8 +140,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
                     repository.InsertRegexListElements(regexList);
 
 
-                    // The cache is skipped when it is not set up; updates and deletes below use it
-                    // without this check.
+                    // The cache is skipped when it is not set up, as in updates and deletes below.
                     if (EntityCache.RegexLists != null)
                         EntityCache.RegexLists.AddOrReplace(regexList.Id, regexList);
 
@@ -167,7 +166,8 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
                     repository.DeleteRegexListElements(regexList);
                     repository.DeleteRegexList(regexList);
 
-                    EntityCache.RegexLists.Remove(regexList.Id);
+                    if (EntityCache.RegexLists != null)
+                        EntityCache.RegexLists.Remove(regexList.Id);
 
                     uow.Commit();
                 }
@@ -194,7 +194,8 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
                     repository.UpdateRegexListElements(regexList);
                     repository.InsertRegexListElements(regexList);
 
-                    EntityCache.RegexLists.AddOrReplace(regexList.Id, regexList);
+                    if (EntityCache.RegexLists != null)
+                        EntityCache.RegexLists.AddOrReplace(regexList.Id, regexList);
 
                     uow.Commit();
                 }
