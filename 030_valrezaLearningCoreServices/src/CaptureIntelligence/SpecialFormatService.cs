@@ -96,9 +96,12 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
                     format.RegexListId = format.RegexList.Id;
 
                     // Only an allowed-values list that is not yet stored (Id of zero or less) is
-                    // inserted; its id is not copied into the format here.
+                    // inserted; its new id is then copied into the format's foreign key.
                     if (format.AllowedValuesList != null && format.AllowedValuesList.Id <= 0)
+                    {
                         allowedValuesListService.InsertAllowedValuesList(format.AllowedValuesList);
+                        format.AllowedValuesListId = format.AllowedValuesList.Id;
+                    }
 
                     repository.Insert(format);
 
@@ -133,6 +136,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
                             regexListService.InsertRegexList(format.RegexList);
                         else
                             regexListService.UpdateRegexList(format.RegexList);
+                        format.RegexListId = format.RegexList.Id;
                     }
 
                     if (format.AllowedValuesList != null)
@@ -141,6 +145,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
                             allowedValuesListService.InsertAllowedValuesList(format.AllowedValuesList);
                         else
                             allowedValuesListService.UpdateAllowedValuesList(format.AllowedValuesList);
+                        format.AllowedValuesListId = format.AllowedValuesList.Id;
                     }
 
                     repository.Update(format);
