@@ -106,7 +106,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
 									// unchanged, no normalization container is set and the lists
 									// forbid non-list values; otherwise the failed special format
 									// is logged and the list lookup still runs.
-									if (text == objString && field.NormalizationContainerId <= 0 && !allowsNonListValues)
+									if (text == objString && field.NormalizationContainerId <= 0 && allowsNonListValues)
 									{
 										return null;
 									}
@@ -114,7 +114,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
 							}
 						}
 
-						if (isValueList)
+						if (field.ValueLists != null)
 						{
 							var valueListService = ServiceFactory.Get<IValueListService>(unitOfWork);
 							var valueListRecognitionService = IoC_Kernel.Kernel.Instance.Get<IValueListRecognitionService>();
@@ -480,7 +480,7 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
 
 					var checkValue2 = this.GetInternalValue(field, checkValueOriginal, clientId);
 					// Each entry is compared with Equal; the first hit returns true for
-					// InSelection and false for NotInSelection, and no hit returns false for both.
+					// InSelection and false for NotInSelection, and no hit returns the opposite.
 					result = this.Check(CheckType.Equal, fieldValue2, checkValue2);
 
 					if (result)
@@ -488,6 +488,8 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
 						return checkType.Equals(CheckType.InSelection);
 					}
 				}
+
+				return checkType.Equals(CheckType.NotInSelection);
 			}
 			else 
 			{
