@@ -690,8 +690,8 @@ namespace valreza.Learning.Core.Services
             }
 
             // The barcode prefixes listed here allow deletion straight away and skip the sender
-            // quota below. Blank entries are ignored, while a null Barcode on the document throws
-            // and aborts the check for that id.
+            // quota below. Blank entries are ignored, and a document without a Barcode matches no
+            // prefix.
             var barcodePrefixesToCheck = documentProfile.GetCustomSettingValues(
                 ProfileCustomSettingConstants.CLEANUP_BARCODE_PREFIX_NOT_TO_CHECK,
                 Array.Empty<string>());
@@ -699,7 +699,7 @@ namespace valreza.Learning.Core.Services
             {
                 if (!string.IsNullOrWhiteSpace(barcodePrefix))
                 {
-                    if (document.Barcode.StartsWith(barcodePrefix))
+                    if (document.Barcode != null && document.Barcode.StartsWith(barcodePrefix))
                     {
                         _log.InfoFormat("{0} wird wegen dem Barcode {1} ohne weitere Prüfung geloescht!",
                             archiveId, document.Barcode);
