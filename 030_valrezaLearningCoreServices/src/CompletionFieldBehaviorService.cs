@@ -492,8 +492,8 @@ namespace valreza.Learning.Core.Services
         }
 
         /// <summary>
-        /// Removes every cached container for the field, whatever its table, even though only the
-        /// given field and table pair is deleted in the repository.
+        /// Removes the cached container for the given field and table pair, matching what is
+        /// deleted in the repository.
         /// </summary>
         public void Delete(int fieldId, int? tableId)
         {
@@ -504,7 +504,7 @@ namespace valreza.Learning.Core.Services
                 unitOfWork.Commit();
 
                 var keys = EntityCache.FieldBehaviourSettingsByFieldId.Keys.Where(x =>
-                    x.FieldId == fieldId).ToList();
+                    x.Equals(new FieldTableKeyPair(fieldId, tableId))).ToList();
                 foreach (var key in keys)
                 {
                     EntityCache.FieldBehaviourSettingsByFieldId.Remove(key);
