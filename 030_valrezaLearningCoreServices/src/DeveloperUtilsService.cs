@@ -76,7 +76,10 @@ namespace valreza.Learning.Core.Services
         public string CheckDiskPerformance()
         {
             var tempDirPath = CaptureThisPathHelper.GetFullTempDirPath("CT_Performance_Test");
-            Directory.Delete(tempDirPath, true);
+            if (Directory.Exists(tempDirPath))
+            {
+                Directory.Delete(tempDirPath, true);
+            }
             if (!Directory.Exists(tempDirPath))
             {
                 Directory.CreateDirectory(tempDirPath);
