@@ -523,6 +523,8 @@ namespace valreza.Learning.Core.Services
             {
                 IDocumentRepository documentRepository = RepositoryFactory.Get<IDocumentRepository>(unitOfWork);
                 documentRepository.SetStatus(documentId, documentStatus);
+
+                unitOfWork.Commit();
             }
         }
 
@@ -532,6 +534,8 @@ namespace valreza.Learning.Core.Services
             {
                 IDocumentRepository documentRepository = RepositoryFactory.Get<IDocumentRepository>(unitOfWork);
                 documentRepository.SetToActive(documentId);
+
+                unitOfWork.Commit();
             }
         }
 
