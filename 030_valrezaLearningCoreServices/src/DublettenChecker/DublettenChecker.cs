@@ -184,16 +184,16 @@ namespace valreza.Learning.Core.Services.DublettenChecker
             
             int count = 0;
             int dubCount = 0;
-            // These three files must already exist from an earlier run, because they are read
-            // without checking whether they are there.
-            this.allDublicates = BinarySerializer.Deserialize<List<string>>(Environment.CurrentDirectory + "\\allDublicates.bin");
-            dubletten = BinarySerializer.Deserialize<List<Dublette>>(Environment.CurrentDirectory + "\\Dubletten.bin");
+            // These three files are read only when they exist from an earlier run; otherwise the
+            // check starts from scratch.
+            if (File.Exists(Environment.CurrentDirectory + "\\allDublicates.bin"))
+                this.allDublicates = BinarySerializer.Deserialize<List<string>>(Environment.CurrentDirectory + "\\allDublicates.bin");
+            if (File.Exists(Environment.CurrentDirectory + "\\Dubletten.bin"))
+                dubletten = BinarySerializer.Deserialize<List<Dublette>>(Environment.CurrentDirectory + "\\Dubletten.bin");
             // The saved count is the position to resume from. Addresses before it are only counted
             // and not compared again.
-            dubCount = int.Parse(BinarySerializer.Deserialize<string>(Environment.CurrentDirectory + "\\count.bin"));
-            // WriteCsv adds single-entry groups to dubletten and writes them back to
-            // Dubletten.bin, so this call changes the list the loop below extends.
-            WriteCsv();
+            if (File.Exists(Environment.CurrentDirectory + "\\count.bin"))
+                dubCount = int.Parse(BinarySerializer.Deserialize<string>(Environment.CurrentDirectory + "\\count.bin"));
 
             foreach (var adresse in this.addresses)
             {
@@ -231,6 +231,11 @@ namespace valreza.Learning.Core.Services.DublettenChecker
                 Debug.WriteLine(count.ToString());
             }
             BinarySerializer.Serialize<List<Dublette>>(dubletten, Environment.CurrentDirectory + "\\Dubletten.bin");
+            BinarySerializer.Serialize<List<string>>(this.allDublicates, Environment.CurrentDirectory + "\\allDublicates.bin");
+            BinarySerializer.Serialize<string>(count.ToString(), Environment.CurrentDirectory + "\\count.bin");
+            // WriteCsv adds single-entry groups to dubletten and writes them back to
+            // Dubletten.bin.
+            WriteCsv();
             stopWatch.Stop();
             Debug.WriteLine(stopWatch.ElapsedMilliseconds);
             this.connection.Close();
