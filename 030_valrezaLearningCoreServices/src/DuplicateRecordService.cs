@@ -268,6 +268,7 @@ namespace valreza.Learning.Core.Services
             {
                 if (!String.IsNullOrWhiteSpace(record.ArchiveId))
                 {
+                    ValidateForDatabase(record);
                     Delete(record.ArchiveId);
                 }
                 Insert(record);
