@@ -310,7 +310,7 @@ namespace valreza.Learning.Core.Services.ERP
                             var lineCategoryColumn = table.GetColumnByInternalNameOrName("LineCategory");
 
                             // Warenwert entspricht der ERP-Tabelle: alle Zeilen als Warenwert kennzeichnen
-                            var valueOfGoods = GetFinalResult(currentDocument, "InvoiceValueOfGoods").GetDecimal();
+                            var valueOfGoods = GetFinalResult(currentDocument, "InvoiceValueOfGoods")?.GetDecimal();
                             // If the header value of goods matches the ERP net sum within 0.99,
                             // every ERP row is marked as AmountOfGoods. Only rows with another
                             // category are considered later for covering a difference.
@@ -1156,9 +1156,9 @@ namespace valreza.Learning.Core.Services.ERP
 
             if (totalPriceNetERP != null)
             {
-                var shippingValue = shippingNetResult.GetDecimal();
-                var packagingValue = packagingNetResult.GetDecimal();
-                var packagingAndShippingValue = packagingAndShippingNetResult.GetDecimal();
+                var shippingValue = shippingNetResult?.GetDecimal();
+                var packagingValue = packagingNetResult?.GetDecimal();
+                var packagingAndShippingValue = packagingAndShippingNetResult?.GetDecimal();
                 var epsilon = 0.02m;
                 foreach (var erpCell in totalPriceNetERP.LinkedDataCells)
                 {
