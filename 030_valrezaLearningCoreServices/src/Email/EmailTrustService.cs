@@ -143,13 +143,14 @@ namespace valreza.Learning.Core.Services.Email
                 using (IUnitOfWork unitOfWork = this.CreateUnitOfWork())
                 {
                     IEmailTrustRepository repository = this.RepositoryFactory.Get<IEmailTrustRepository>(unitOfWork);                    
+                    var originalLocal = emailAddress.Local;
                     if (exactMatch == false)
                     {
-                        // Setting the local part to "*" changes the caller's object, so the domain
-                        // check after this sees "*" as the local part.
+                        // The local part is set to "*" only for this lookup and restored afterwards.
                         emailAddress.Local = "*";
                     }
                     var returnValue = repository.IsWhitelisted(emailAddress);
+                    emailAddress.Local = originalLocal;
                     unitOfWork.Commit();
                     return returnValue;
                 }
@@ -168,11 +169,13 @@ namespace valreza.Learning.Core.Services.Email
                 using (IUnitOfWork unitOfWork = this.CreateUnitOfWork())
                 {
                     IEmailTrustRepository repository = this.RepositoryFactory.Get<IEmailTrustRepository>(unitOfWork);                    
+                    var originalLocal = emailAddress.Local;
                     if (exactmatch == false)
                     {
                         emailAddress.Local = "*";
                     }
                     var returnValue = repository.IsBlacklisted(emailAddress);
+                    emailAddress.Local = originalLocal;
                     unitOfWork.Commit();
                     return returnValue;
                 }
@@ -201,8 +204,7 @@ namespace valreza.Learning.Core.Services.Email
             if (!hasTrustEntries)
                 return true;
 
-            // The exact checks must run before the domain checks, because those replace the local
-            // part of the address in place.
+            // The exact checks run before the domain checks, so that an exact entry takes priority.
             bool isExactWhitlisted = IsWhitelisted(emailAddress, true);
             if (isExactWhitlisted)
                 return true;
@@ -272,11 +274,11 @@ namespace valreza.Learning.Core.Services.Email
                 // with removal 
                 " ", "\\", "\""
             };
-            // This is true only if every listed character is present and unquoted. Since '@' is
-            // already required, the check fails only when all the others are present too.
-            if (forbiddenCharacters1.All(cha => address.Contains(cha) && !address.Contains("'" + cha + "'")))
+            // This is true if any listed character is present and unquoted. The required '@' is
+            // skipped here; a second '@' is checked in the domain below.
+            if (forbiddenCharacters1.Any(cha => cha != "@" && address.Contains(cha) && !address.Contains("'" + cha + "'")))
                 return false;
-            if (forbiddenCharacters2.All(cha => address.Contains(cha) && !address.Contains("\\" + cha)))
+            if (forbiddenCharacters2.Any(cha => address.Contains(cha) && !address.Contains("\\" + cha)))
                 return false;
 
             //ckeck for second @ in Domain
