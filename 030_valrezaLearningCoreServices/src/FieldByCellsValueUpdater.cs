@@ -100,7 +100,7 @@ namespace valreza.Learning.Core.Services
                 }
 
                 ILineItemService tableService = IoC_Kernel.Kernel.Instance.Get<ILineItemService>();
-                LineItemTable table = tableService.GetTable(lineItemDataTable.Id);
+                LineItemTable table = tableService.GetTable(lineItemDataTable.TableId);
                 var allColumns = table.GetColumns();
                 // Columns match header fields by Id, not by internal name.
                 var commonHeaderColumns = allColumns.Where(col => allHeaderFields.Any(head => head.Id == col.Id)).ToList();
@@ -369,6 +369,8 @@ namespace valreza.Learning.Core.Services
         /// </summary>
         private void CreateMultiValueField(RecognitionDocument recognitionDocument, Field field, List<RecognitionResult> allCellResults)
         {
+            if (allCellResults.Count == 0)
+                return;
             // Reset discards the previous header value, including any learned one, before the
             // merge is written.
             var headerResult = recognitionDocument.GetOrCreateFinalResult(field);
@@ -390,7 +392,7 @@ namespace valreza.Learning.Core.Services
 
             headerResult.Text = text;
 
-            // First throws when no cell had a RecognitionResult.
+            // The list is not empty here, so First always finds an element.
             var first = allCellResults.First();
             // Page is kept only when all cells share it. Example: pages 2,2,2 give 2. For 2 and 3,
             // the first cell's page is used instead.
