@@ -2134,11 +2134,17 @@ namespace valreza.Learning.Core.Services
                 DoctypeDisplaySettingContainer container = fbService.GetSettingContainer(fieldId, null);
                 if (container != null)
                 {
-                    // The first doctype setting is used, whichever doctype it belongs to, and then
-                    // falls back to the field's display name or name.
-                    var dds = container.DoctypeSettings.FirstOrDefault();
-                    if (dds != null)
-                        displayName = dds.DisplayName;
+                    // The setting of the first profile doctype that has a display name is used,
+                    // and then falls back to the field's display name or name.
+                    foreach (Doctype doc in profileDocs)
+                    {
+                        var dds = container[doc.Id];
+                        if (dds != null && !string.IsNullOrWhiteSpace(dds.DisplayName))
+                        {
+                            displayName = dds.DisplayName;
+                            break;
+                        }
+                    }
                 }
             }
 
