@@ -142,6 +142,7 @@ namespace valreza.Learning.Core.Services.FileNameDataConverter
                     if (!string.IsNullOrWhiteSpace(currentTargetFieldName))
                     {
                         var separatorConfigPart = new PartConfig("SEPARATOR", endIndexFromEnd, currentTargetFieldName.Length);
+                        separatorConfigPart.DirectoryLevelFromMaxDepth = directoryPathFromCurrentFile.Count(x => x == '\\');
                         separatorConfigPart.ConfigIndex = configParts.Count;
                         configParts.Add(separatorConfigPart);
                     }
@@ -314,7 +315,7 @@ namespace valreza.Learning.Core.Services.FileNameDataConverter
                 if (string.Equals(x.SourceName, ConstantNames.FILENAME, StringComparison.OrdinalIgnoreCase))
                 {
                     //calculate from filename
-                    result[x.TargetFieldName] = Path.GetFileNameWithoutExtension(fileName);
+                    result[x.TargetFieldName] = Path.GetFileName(fileName);
                 }
                 else if (string.Equals(x.SourceName, ConstantNames.DIRECTORY, StringComparison.OrdinalIgnoreCase))
                 {
