@@ -18,7 +18,8 @@ namespace valreza.Learning.Core.Services.FileNameDataConverter
             var dirName = Path.GetDirectoryName(fileName) ?? "";
             var fileExtension = Path.GetExtension(fileName) ?? "";
             // The config may hold the extension, and it is removed so it is not written twice.
-            config = config.Replace(fileExtension, "");
+            if (fileExtension.Length > 0)
+                config = config.Replace(fileExtension, "");
             var result = "";
             var allowedSeparators = GetAllowedSeparators(config, PossibleSeparators);
             var split = config.Split(allowedSeparators);
