@@ -1043,14 +1043,19 @@ namespace valreza.Learning.Core.Services
                 }
             }
 
-            foreach (var learningFile in learingFileContainer.Files)
+            try
             {
-                FillStatisticData(learningFile, profile, null, useWorkflow, possibleDoctypesForProfile, fingerprintId);
-                FillLearningData(learningFile.File, profile, true);
+                foreach (var learningFile in learingFileContainer.Files)
+                {
+                    FillStatisticData(learningFile, profile, null, useWorkflow, possibleDoctypesForProfile, fingerprintId);
+                    FillLearningData(learningFile.File, profile, true);
+                }
             }
-
-            // This close is reached only if no file throws above.
-            profile.QsConfig.HeaderConfig.Connection.Close();
+            finally
+            {
+                // This close is reached even if a file throws above.
+                profile.QsConfig.HeaderConfig.Connection.Close();
+            }
         }
 
         /// <summary>
@@ -1167,8 +1172,8 @@ namespace valreza.Learning.Core.Services
 
                     fieldProcessingData.FieldId = fieldId;
 
-                    var final = recognitionDocument.GetFinalResult(field);
-                    var possible = recognitionDocument.GetPossibleResults(field);
+                    var final = recognitionDocument?.GetFinalResult(field);
+                    var possible = recognitionDocument?.GetPossibleResults(field) ?? Enumerable.Empty<RecognitionResult>();
 
                     if (final != null)
                     {
@@ -1427,9 +1432,12 @@ namespace valreza.Learning.Core.Services
 
             if (allFingerPrints != null)
             {
-                // When the fingerprint list is not null, the answer rests only on it, and the
-                // checks below are skipped.
-                return allFingerPrints.Any(fingerprint => files.Any(file => fingerprint.FileId == file.Id));
+                // A match in the fingerprint list answers at once. Otherwise the checks below
+                // still run.
+                if (allFingerPrints.Any(fingerprint => files.Any(file => fingerprint.FileId == file.Id)))
+                {
+                    return true;
+                }
             }
 
             if (files.Any(file => fpService.GetCountOfSupplierFingerprintsForFile(file.Id) > 0))
