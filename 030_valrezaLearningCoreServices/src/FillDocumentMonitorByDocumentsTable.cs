@@ -526,7 +526,10 @@ namespace valreza.Learning.Core.Services
 					}
 				}
 
-				whereCondition += " AND (" + sqlLikeFilter + ")";
+				if (!string.IsNullOrWhiteSpace(sqlLikeFilter))
+				{
+					whereCondition += " AND (" + sqlLikeFilter + ")";
+				}
 			}
 			return whereCondition;
 		}
