@@ -190,9 +190,9 @@ namespace valreza.Learning.Core.Services
                 if (result == null)
                 {
                     // If no provider compares equal, a second pass matches on the format string
-                    // alone. The cast throws if a format in the list has a provider that is not a
-                    // DateTimeFormatProvider.
-                    result = formats.FirstOrDefault(x => ((DateTimeFormatProvider) x.FormatProvider)?.FormatString == formatToSearch);
+                    // alone. Formats whose provider is not a DateTimeFormatProvider are skipped in
+                    // this pass.
+                    result = formats.FirstOrDefault(x => (x.FormatProvider as DateTimeFormatProvider)?.FormatString == formatToSearch);
                     if (result == null)
                     {
                         // The last fallback is the format whose provider is flagged IsDefault. If
