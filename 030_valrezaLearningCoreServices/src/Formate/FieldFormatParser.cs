@@ -63,6 +63,7 @@ namespace valreza.Learning.Core.Services.Formate
                     FormatFieldType formatFieldType = fieldType as FormatFieldType;
 
                     IList<Format> formats = formatFieldType.AssignedFormats;
+                    bool typeHasValue = false;
 
                     foreach (var format in formats)
                     {
@@ -100,6 +101,7 @@ namespace valreza.Learning.Core.Services.Formate
                                 }
 
                                 result.ParsedValue = formatResult.InternalResult;
+                                typeHasValue = true;
                             }
                         }
 
@@ -290,7 +292,7 @@ namespace valreza.Learning.Core.Services.Formate
 
                     // Each FormatFieldType must yield a value on its own; the first one without a
                     // value ends parsing as invalid.
-                    if (result.ParsedValue == null)
+                    if (result.ParsedValue == null || !typeHasValue)
                     {
                         result.Message = translationService.Translate(TranslationKeys.Ungültiges_Format);
                         result.Matched = false;
