@@ -132,10 +132,11 @@ namespace valreza.Learning.Core.Services
             {
                 throw new Exception("Bitte geben Sie einen Buchstaben zwischen 2 und 3 an.");
             }
+            RegionInfo ri = new RegionInfo(ci.Name);
             if (letterCount == 3)
-                return ci.ThreeLetterISOLanguageName;
+                return ri.ThreeLetterISORegionName;
             else
-                return ci.TwoLetterISOLanguageName;
+                return ri.TwoLetterISORegionName;
         }
     }
 }
