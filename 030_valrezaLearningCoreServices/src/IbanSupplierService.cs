@@ -147,7 +147,7 @@ namespace valreza.Learning.Core.Services
                     return null;
                 }
 
-                return cl.ElementAt(0).Key;
+                return cl.Count == 0 ? null : cl.ElementAt(0).Key;
             }
             finally
             {
