@@ -78,8 +78,9 @@ namespace valreza.Learning.Core.Services.KnowledgeLookup
         private void CreateOrganizationvalreZaTableInfo()
         {
             _organizationvalreZaTableInfos = new List<OrganizationvalreZaTableInfo>();
-            // Levels 2 to 7 use GetValueListByName, while the three goods and invoice lists use
-            // TryGetValueListByName. All nine results are checked for null before use.
+            // Levels 2 to 7 use GetValueListByName, while the three goods and invoice lists and the
+            // company organization lists use TryGetValueListByName. All results are checked for
+            // null before use.
             var valueList = _valueListService.GetValueListByName("ReceiverOrganizationvalreZa2");
             if (valueList != null)
                 AddOrganizationvalreZaTableInfo(valueList);
@@ -116,6 +117,16 @@ namespace valreza.Learning.Core.Services.KnowledgeLookup
             valueList = _valueListService.TryGetValueListByName("ReceiverOfInvoice");
             if (valueList != null)
                 AddOrganizationvalreZaTableInfo(valueList);
+
+            // Company organization lists are used by the city-by-zip fallback and may be absent.
+            foreach (var companyListName in new[] { "CompanyOrganizationvalreZa2", "CompanyOrganizationvalreZa3",
+                         "CompanyOrganizationvalreZa4", "CompanyOrganizationvalreZa5", "CompanyOrganizationvalreZa6",
+                         "CompanyOrganizationvalreZa7" })
+            {
+                valueList = _valueListService.TryGetValueListByName(companyListName);
+                if (valueList != null)
+                    AddOrganizationvalreZaTableInfo(valueList);
+            }
         }
 
         /// <summary>
