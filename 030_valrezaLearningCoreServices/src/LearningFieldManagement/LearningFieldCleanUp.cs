@@ -129,8 +129,8 @@ namespace valreza.Learning.Core.Services.LearningFieldManagement
 
         /// <summary>
         /// Two doctype rules match when their fingerprints have the same number of combinations and
-        /// every pairing tried has keywords equal, or equal at start or end, with regions inside
-        /// the absolute keyword tolerances.
+        /// every combination of one has a combination of the other with keywords equal, or equal at
+        /// start or end, with regions inside the absolute keyword tolerances.
         /// </summary>
         private bool IsDoctypeRegionSimilarToAnyExistingRule(LearningField learningField, List<LearningField> pendingRules)
         {
@@ -147,9 +147,10 @@ namespace valreza.Learning.Core.Services.LearningFieldManagement
                 var isFingerPrintSimilar = true;
                 foreach (var combinationA in fp.Combinations.OrderBy(x => x.Keyword))
                 {
-                    // Any one failed pairing of A against B ends the comparison with this pending
-                    // rule, so a match needs every combination of A to agree with every
-                    // combination of B.
+                    // A combination of A without any agreeing combination of B ends the comparison
+                    // with this pending rule, so a match needs every combination of A to agree with
+                    // some combination of B.
+                    var combinationAIsMatched = false;
                     foreach (var combinationB in osb.Combinations.OrderBy(x => x.Keyword))
                     {
                         var keywordRegionIsSimilar = false;
@@ -157,11 +158,13 @@ namespace valreza.Learning.Core.Services.LearningFieldManagement
                         {
                             keywordRegionIsSimilar = IsRegionSimilarWithAbsoluteTolerance(combinationA.Region, combinationB.Region, parameterConfiguration.KeywordCandidateSearchWidthTolerance, parameterConfiguration.KeywordCandidateSearchHeightTolerance);
                         }
-                        if (keywordRegionIsSimilar) continue;
-                        isFingerPrintSimilar = false;
+                        if (!keywordRegionIsSimilar) continue;
+                        combinationAIsMatched = true;
                         break;
                     }
-                    if (!isFingerPrintSimilar) break;
+                    if (combinationAIsMatched) continue;
+                    isFingerPrintSimilar = false;
+                    break;
                 }
 
                 if (isFingerPrintSimilar)
