@@ -1479,7 +1479,7 @@ namespace valreza.Learning.Core.Services.LearningFieldManagement
                 using (IUnitOfWork uof = CreateUnitOfWork())
                 {
                     ILearningFieldRepository learningFieldRepository = RepositoryFactory.Get<ILearningFieldRepository>(uof);
-                    List<LearningField> lf = learningFieldRepository.GetLearningFieldsByFieldId(fieldId, fieldtableType);
+                    List<LearningField> lf = learningFieldRepository.GetAllLearningFieldsByFieldId(fieldId, fieldtableType);
                     uof.Commit();
                     return lf;
                 }
