@@ -290,8 +290,8 @@ namespace valreza.Learning.Core.Services.LearningFieldManagement
             OcrItem[] fieldValueMultiCandidates;
             // Candidates are combined across lines only when the field allows multi-line and the
             // trained value regex itself contains a carriage return, meaning it was trained on a
-            // multi-line value. A null ValueRegex would throw here.
-            if (_recField.AllowMultiLine && _learningField.ValueRegex.Contains("\r"))
+            // multi-line value. A null ValueRegex counts as single-line training.
+            if (_recField.AllowMultiLine && _learningField.ValueRegex != null && _learningField.ValueRegex.Contains("\r"))
             {
                 fieldValueMultiCandidates =
                     fieldValueCandidates.GetOcrItemCombinations(_recField.AllowMultiLine, 1000).ToArray();
@@ -620,11 +620,12 @@ namespace valreza.Learning.Core.Services.LearningFieldManagement
                         result.Validity = new ValidityContainer(ValidityState.FixedValue);
                         result.ValidBeforeMerge = true;
                         result.Exported = false;
-                        // _keywordItem is dereferenced unguarded, and this method is not wrapped
-                        // in a try block. A keyword-less learning field that reaches this path
-                        // throws.
-                        result.Keyword = _keywordItem.Text;
-                        result.KeywordRegion = _keywordItem.Region;
+                        // Keyword data is set only when a keyword item was found.
+                        if (_keywordItem != null)
+                        {
+                            result.Keyword = _keywordItem.Text;
+                            result.KeywordRegion = _keywordItem.Region;
+                        }
                         result.OriginalText = ocrItem.Text;
                         result.RecognitionDate = DateTime.Now;
                         result.ValidAfterMerge = true;
@@ -729,12 +730,12 @@ namespace valreza.Learning.Core.Services.LearningFieldManagement
                                         result.FieldName = _recField.Name;
                                         result.FieldId = _recField.Id;
                                         result.OriginalText = ocrItem.Text;
-                                        // _keywordItem is dereferenced without a null check.
-                                        // GetFieldValue only reaches this method with a null
-                                        // keyword item when the learning field has no keyword, and
-                                        // then the resulting exception is caught and yields null.
-                                        result.Keyword = _keywordItem.Text;
-                                        result.KeywordRegion = _keywordItem.Region;
+                                        // Keyword data is set only when a keyword item was found.
+                                        if (_keywordItem != null)
+                                        {
+                                            result.Keyword = _keywordItem.Text;
+                                            result.KeywordRegion = _keywordItem.Region;
+                                        }
                                         result.RecognitionDate = DateTime.Now;
                                         result.ValidAfterMerge = true;
                                         result.ValidBeforeMerge = true;
@@ -757,8 +758,11 @@ namespace valreza.Learning.Core.Services.LearningFieldManagement
                                         result.FieldName = _recField.Name;
                                         result.FieldId = _recField.Id;
                                         result.OriginalText = ocrItem.Text;
-                                        result.Keyword = _keywordItem.Text;
-                                        result.KeywordRegion = _keywordItem.Region;
+                                        if (_keywordItem != null)
+                                        {
+                                            result.Keyword = _keywordItem.Text;
+                                            result.KeywordRegion = _keywordItem.Region;
+                                        }
                                         result.RecognitionDate = DateTime.Now;
                                         result.ValidAfterMerge = true;
                                         result.ValidBeforeMerge = true;
@@ -783,8 +787,11 @@ namespace valreza.Learning.Core.Services.LearningFieldManagement
                                         result.FieldName = _recField.Name;
                                         result.FieldId = _recField.Id;
                                         result.OriginalText = ocrItem.Text;
-                                        result.Keyword = _keywordItem.Text;
-                                        result.KeywordRegion = _keywordItem.Region;
+                                        if (_keywordItem != null)
+                                        {
+                                            result.Keyword = _keywordItem.Text;
+                                            result.KeywordRegion = _keywordItem.Region;
+                                        }
                                         result.RecognitionDate = DateTime.Now;
                                         result.ValidAfterMerge = true;
                                         result.ValidBeforeMerge = true;
@@ -810,8 +817,11 @@ namespace valreza.Learning.Core.Services.LearningFieldManagement
                                         result.FieldName = _recField.Name;
                                         result.FieldId = _recField.Id;
                                         result.OriginalText = ocrItem.Text;
-                                        result.Keyword = _keywordItem.Text;
-                                        result.KeywordRegion = _keywordItem.Region;
+                                        if (_keywordItem != null)
+                                        {
+                                            result.Keyword = _keywordItem.Text;
+                                            result.KeywordRegion = _keywordItem.Region;
+                                        }
                                         result.RecognitionDate = DateTime.Now;
                                         result.ValidAfterMerge = true;
                                         result.ValidBeforeMerge = true;
