@@ -100,6 +100,7 @@ namespace valreza.Learning.Core.Services
             catch (Exception ex)
             {
                 _log.Error(ex);
+                result.Clear();
             }
 
             return result;
