@@ -17,8 +17,8 @@ namespace valreza.Learning.Core.Services.LineItems.Recognition
             if (cellData.CellsOnSameLineHorizontal == null && cellData.OcrItem != null && cellData.OcrItem.Line != 0)
             {
                 // maxHeight is not used.
-                int maxHeight = learningRowResult.TrainedLineItem.Data.AllCells.Max(x => x.OcrItem.Region.Height);
-                int minHeight = learningRowResult.TrainedLineItem.Data.AllCells.Min(x => x.OcrItem.Region.Height);
+                int maxHeight = learningRowResult.TrainedLineItem.Data.AllCells.Where(x => x.OcrItem != null).Max(x => x.OcrItem.Region.Height);
+                int minHeight = learningRowResult.TrainedLineItem.Data.AllCells.Where(x => x.OcrItem != null).Min(x => x.OcrItem.Region.Height);
 
                 // The configured tolerance is capped at the smallest cell height and then raised
                 // to at least 100. For example, a config value of 300 with a minimum height of 80
