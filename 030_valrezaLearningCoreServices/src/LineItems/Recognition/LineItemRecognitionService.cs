@@ -674,6 +674,8 @@ namespace valreza.Learning.Core.Services.LineItems.Recognition
                         }
                     }
 
+                    var valueListMatched = false;
+                    if (field.ValueLists != null)
                     foreach (IValueList valueList in field.ValueLists)
                     {
                         try
@@ -728,6 +730,7 @@ namespace valreza.Learning.Core.Services.LineItems.Recognition
                                     if (internalValue != null)
                                     {
                                         cell.Set(internalValue.DisplayValue, internalValue);
+                                        valueListMatched = true;
                                     }
                                     //#1042 support to allow non-list values for fixed valuelists if needed
                                     else if (valueList.AllowNonListValues)
@@ -736,11 +739,12 @@ namespace valreza.Learning.Core.Services.LineItems.Recognition
                                         valueRow.IsDummy = true;
                                         
                                         cell.Set(cell.Text, valueRow);
+                                        valueListMatched = true;
                                     }
-                                    else
+                                    else if (!valueListMatched && ReferenceEquals(valueList, field.ValueLists.Last()))
                                     {
                                         _log.WarnFormat("Format von {0} für {1} ist nicht korrekt!", cell.Text, cell.FieldName);
-                                        // Otherwise both the value and the OCR link are cleared,
+                                        // If no list matched, the last one clears both the value and the OCR link,
                                         // so an unmatched value does not stay in the cell.
                                         cell.Set(null);
                                         cell.LinkedOcrItem = null;
