@@ -1002,9 +1002,9 @@ namespace valreza.Learning.Core.Services.LineItems.Recognition
                             var maxBottomOfCompleteRow = lineItemDataRowsOfInruest.Min(x => x.Region(x.Page).Top);
                             foreach (var completeRow in lineItemDataRowsOfInruest)
                             {
-                                // The verdict is recomputed for every complete row, so the outcome
-                                // for the last complete row in the loop decides whether the
-                                // unfinished row is kept.
+                                // The verdict is recomputed for every complete row, and the loop
+                                // stops at the first complete row that rules the unfinished row
+                                // out.
                                 isCandidate = notCompleteRow.Page > 1;
                                 if (isCandidate)
                                 {
@@ -1019,6 +1019,7 @@ namespace valreza.Learning.Core.Services.LineItems.Recognition
                                         if (!isCandidate)
                                         {
                                             _log.DebugFormat(string.Format("Remove uncomplete Row by Intersect with complete Row: {0}", completeRow));
+                                            break;
                                         }
                                     }
                                 }
