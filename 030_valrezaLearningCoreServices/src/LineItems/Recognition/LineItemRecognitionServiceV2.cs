@@ -948,6 +948,7 @@ copy.CellNotFoundCounter = 0;
 													if (!isPossibleRow)
 													{
 														_log.DebugFormat($"Remove uncomplete Row by Intersect with complete Row: {uncompleteRow}");
+														break;
 													}
 												}
 											}
