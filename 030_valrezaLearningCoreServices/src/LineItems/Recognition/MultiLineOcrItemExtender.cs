@@ -96,12 +96,12 @@ namespace valreza.Learning.Core.Services.LineItems.Recognition
                 int bottomPosition = ocrItem.Region.Bottom;
                 int topPosition = ocrItem.Region.Top;
 
-                // With maxHeight 0 the Math.Min below is 0, so any line whose top lies below the
-                // current bottom ends the search.
+                // With maxHeight 0 only the item height plus maxVerticalDiff limits the gap to the
+                // next line.
                 foreach (var currentLine in linesToCheck)
                 {
                     // Wenn der erlaubte Zeilenabstand überschitten würde, direkt aus der Schleife gehen
-                    if (currentLine.Region.Top - bottomPosition > Math.Min(ocrItem.Region.Height + maxVerticalDiff, maxHeight))
+                    if (currentLine.Region.Top - bottomPosition > (maxHeight > 0 ? Math.Min(ocrItem.Region.Height + maxVerticalDiff, maxHeight) : ocrItem.Region.Height + maxVerticalDiff))
                     {
                         // Es ist keine Zeile unter dem aktuellen Wert enthalten, gehe aus der Schleife
                         break;
