@@ -104,12 +104,12 @@ namespace valreza.Learning.Core.Services.LineItems.Recognition
                 foreach (var currentLine in linesToCheck)
                 {
                     // Ist die Zeile höher als die maximale Höhe, dann raus
-                    if (currentLine.Region.Height > maxHeight)
+                    if (maxHeight > 0 && currentLine.Region.Height > maxHeight)
                     {
                         break;
                     }
                     // Wenn der erlaubte Zeilenabstand überschitten würde, direkt aus der Schleife gehen
-                    if (currentLine.Region.Top - bottomPosition > Math.Min(ocrItem.Region.Height + maxVerticalDiff, maxHeight))
+                    if (currentLine.Region.Top - bottomPosition > (maxHeight > 0 ? Math.Min(ocrItem.Region.Height + maxVerticalDiff, maxHeight) : ocrItem.Region.Height + maxVerticalDiff))
                     {
                         // Es ist keine Zeile unter dem aktuellen Wert enthalten, gehe aus der Schleife
                         break;
