@@ -443,6 +443,7 @@ namespace valreza.Learning.Core.Services.LineItems
 
                     var findExistingLineItemType =
                         lineItemTable.Types.Find(type =>
+                            type.Id != lineItemType.Id &&
                             type.InternalName == clonedLineItemType.InternalName);
                     // If the table already has a type with this internal name, that record is
                     // overwritten instead of adding a second one. Fields of the existing type win
@@ -457,6 +458,9 @@ namespace valreza.Learning.Core.Services.LineItems
                     }
 
                     _lineItemService.InsertOrUpdate(clonedLineItemType);
+                    lineItemTable.Types.RemoveAll(type =>
+                        type.Id == lineItemType.Id || type == findExistingLineItemType);
+                    lineItemTable.Types.Add(clonedLineItemType);
                     _lineItemService.Update(lineItemTable);
                     _log.InfoFormatOrConsole(
                         $@"Zeilentyp '{lineItemType}' wurde von der Tabelle '{lineItemTablesWithLineItemType.FirstOrDefault()}' auf die Tabelle '{lineItemTable}' kopiert.");
