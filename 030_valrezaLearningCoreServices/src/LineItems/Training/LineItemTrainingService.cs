@@ -55,15 +55,15 @@ namespace valreza.Learning.Core.Services.LineItems.Training
 				var e = translationService.Translate(TranslationKeys.Fehler_in_der_Positionsregel) + Environment.NewLine + translationService.Translate(TranslationKeys.Bitte_vor_dem_Speichern_korrigieren);
 				throw new NoTrainingPossibleException(e, "", valreza.AF.Common.Exceptionhandling.ExceptionHandlers.ExceptionHandlingDefaultActions.ExceptionType);
 			}
+			// A rule trained before keeps its file and table; only ids below 1 are filled from the
+			// current file and table.
+			if (trainedLineItem.FileId < 1) { trainedLineItem.FileId = learningFile.File.Id; }
 			if (!trainedLineItem.AllowUndefinedCells)
 			{
 				// Returns false without throwing when unselected text lies inside the rule region
 				// and no listener chose to continue.
 				if (this.ContainesUndefinedRegions(false, trainedLineItem, learningFile, profile)) { return false; }
 			}
-			// A rule trained before keeps its file and table; only ids below 1 are filled from the
-			// current file and table.
-			if (trainedLineItem.FileId < 1) { trainedLineItem.FileId = learningFile.File.Id; }
 			if (trainedLineItem.TableId < 1) { trainedLineItem.TableId = table.Id; }
 		
 			IMultiPageService multiService = IoC_Kernel.Kernel.Instance.Get<IMultiPageService>();
@@ -254,6 +254,12 @@ namespace valreza.Learning.Core.Services.LineItems.Training
 
 				int page = lineItem.Data.GetPage();
 				MultiPageResultReader multi = multiPageService.GetMultiPage(learningFile, profile);
+				if (multi == null)
+				{
+					var translationService = IoC_Kernel.Kernel.Instance.Get<ITranslationService>();
+					var s = translationService.Translate(TranslationKeys.Nicht_auf_Datei_p0_zugegriffen);
+					throw new NoTrainingPossibleException(string.Format(s, learningFile.ArchiveId), "", valreza.AF.Common.Exceptionhandling.ExceptionHandlers.ExceptionHandlingDefaultActions.ExceptionType);
+				}
 				reader = multi.GetPage(page);
 				unitOfWork.Commit();
 			}
