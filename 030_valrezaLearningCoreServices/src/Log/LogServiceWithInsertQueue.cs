@@ -129,7 +129,7 @@ namespace valreza.Learning.Core.Services.Log
                     {
                         // Idle is set only when the queue is empty and nothing is pending;
                         // WaitForIdle and Dispose rely on this flag.
-                        _isIdle = true;
+                        lock (_logEntries) _isIdle = !_logEntries.Any();
                         // While disposing the loop does not sleep, so it finishes its last check
                         // and exits as fast as possible.
                         if (!_isDisposing) // beim Dispose soll nicht mehr gewartet werden
@@ -154,6 +154,7 @@ namespace valreza.Learning.Core.Services.Log
                 catch (Exception exc)
                 {
                     _log.Error(exc);
+                    Thread.Sleep(25);
                 }
             }
         }
@@ -178,6 +179,7 @@ namespace valreza.Learning.Core.Services.Log
             lock (_logEntries)
             {
                 _logEntries.Enqueue(logEntry);
+                _isIdle = false;
             }
         }
 
@@ -189,8 +191,8 @@ namespace valreza.Learning.Core.Services.Log
         {
             Stopwatch sw = new Stopwatch();
             sw.Start();
-            // IsIdle can still be true from an earlier empty pass right after a new entry is
-            // enqueued, so returning does not prove that entry is written.
+            // InsertCore clears IsIdle when a new entry is enqueued, so IsIdle is only true again
+            // once the worker has found the queue empty.
             while (!IsIdle)
             {
                 Thread.Sleep(50);
@@ -288,10 +290,10 @@ namespace valreza.Learning.Core.Services.Log
                     }
                 }
                 // An entry can be dequeued and still being written after the queue looks empty, so
-                // this waits once more before aborting.
+                // this lets the worker finish before aborting.
                 if (!_isIdle)
                 {
-                    Thread.Sleep(50);
+                    _workerThread.Join(TimeSpan.FromSeconds(Math.Max(0, 15 - sw.Elapsed.TotalSeconds)));
                 }
                 // Thread.Abort only exists on .NET Framework; skipping it when an abort is already
                 // underway avoids a second abort request.
