@@ -112,7 +112,7 @@ namespace valreza.Learning.Core.Services.Log
                     }
                     else
                     {
-                        _isIdle = true;
+                        lock (_logEntries) _isIdle = !_logEntries.Any();
                         // While disposing the loop skips its sleep so it reaches the exit
                         // condition quickly.
                         if (!_isDisposing) // beim Dispose soll nicht mehr gewartet werden
@@ -137,6 +137,7 @@ namespace valreza.Learning.Core.Services.Log
                 catch (Exception exc)
                 {
                     _log.Error(exc);
+                    Thread.Sleep(25);
                 }
             }
         }
@@ -155,6 +156,7 @@ namespace valreza.Learning.Core.Services.Log
             lock (_logEntries)
             {
                 _logEntries.Enqueue(logEntry);
+                _isIdle = false;
             }
         }
 
@@ -262,10 +264,10 @@ namespace valreza.Learning.Core.Services.Log
                     }
                 }
                 // The last entry may have been dequeued but still be in the middle of its write,
-                // so this waits once more before aborting.
+                // so this waits for the worker to end before aborting.
                 if (!_isIdle)
                 {
-                    Thread.Sleep(50);
+                    _workerThread.Join(TimeSpan.FromSeconds(Math.Max(0, 15 - sw.Elapsed.TotalSeconds)));
                 }
                 if (_workerThread.ThreadState != System.Threading.ThreadState.Aborted && _workerThread.ThreadState != System.Threading.ThreadState.AbortRequested)
                 {
