@@ -136,11 +136,9 @@ namespace valreza.Learning.Core.Services.Lookups.Checks
                                 continue;
 
                             rulesForAction.Add(lookupConditionResult);
-                            // counter advances only when a rule is added, so it tracks positions
-                            // in indicesInArray. After Distinct, or after a skipped ContainsNot
-                            // entry, it can point to a value from a different condition than the
-                            // rule being reported.
-                            var index = indicesInArray[counter];
+                            // The matched value is looked up by condition index, so it always
+                            // belongs to the rule being reported.
+                            var index = indicesInArray.First(i => WordIndices[i] == number);
                             var matchingWord = AllWords[index];
                             matchingWords.Add(matchingWord);
                             counter++;
@@ -157,8 +155,8 @@ namespace valreza.Learning.Core.Services.Lookups.Checks
         }
 
         /// <summary>
-        /// Returns true when the rule should be dropped: for ContainsNot and NotInSelection, the
-        /// input's text contains any of the condition's stored check values.
+        /// Returns true when the rule should be dropped: for ContainsNot, the input's text contains
+        /// any of the condition's stored check values; for NotInSelection, it equals one of them.
         /// </summary>
         private bool CheckForContainsNot(T valueToTest, LookupConditionResult lookupConditionResult)
         {
@@ -197,7 +195,7 @@ namespace valreza.Learning.Core.Services.Lookups.Checks
                         var list = _checkValuesForNotInSelection[lookupConditionResult.RuleCondition.Id];
                         foreach (string value in list)
                         {
-                            if (valueToTest != null && valueToTest.ToString().Contains(value))
+                            if (valueToTest != null && valueToTest.ToString().Equals(value))
                             {
                                 couldAddThisValue = true;
                                 break;
@@ -345,9 +343,9 @@ namespace valreza.Learning.Core.Services.Lookups.Checks
             wordIndices = new List<int>();
             var indices = new List<int>();
 
-            // Only the input is upper-cased. Patterns for the case-insensitive type are
-            // upper-cased in Initialze, so a case-sensitive Regex pattern containing lower-case
-            // letters cannot match.
+            // The input is upper-cased. Patterns for the case-insensitive type are upper-cased in
+            // Initialze; the Regex type's input was already lower-cased by Convert in Check, so its
+            // patterns are matched ignoring case, whatever case their letters are written in.
             var inputUpper = value.ToString().ToUpper();
 
             for (var count = 0; count < AllWords.Length; count++)
@@ -356,7 +354,7 @@ namespace valreza.Learning.Core.Services.Lookups.Checks
                 if (string.IsNullOrWhiteSpace(localRegexValue))
                     continue;
 
-                if (Regex.IsMatch(inputUpper, localRegexValue))
+                if (Regex.IsMatch(inputUpper, localRegexValue, CheckType == CheckType.Regex ? RegexOptions.IgnoreCase : RegexOptions.None))
                 {
                     indices.Add(WordIndices[count]);
                     wordIndices.Add(count);
@@ -406,6 +404,7 @@ namespace valreza.Learning.Core.Services.Lookups.Checks
               Except that, if the lookup-condition has no match at all, the condition is not valid. In that, case we want no results.
              */
             var indices = new List<int>();
+            var excludedConditions = new List<int>();
             for (var count = 0; count < AllWords.Length; count++)
             {
                 if (!IsEqualDoubleChecked(value, AllWords[count]))
@@ -413,17 +412,28 @@ namespace valreza.Learning.Core.Services.Lookups.Checks
                     indices.Add(WordIndices[count]);
                     wordIndices.Add(count);
                 }
+                else
+                    excludedConditions.Add(WordIndices[count]);
             }
 
-            // Results are kept only when every stored value differs from the input. For example,
-            // with 3 values and 1 equal to the input, the count is 2 of 3, so the empty list is
-            // returned.
-            if (indices.Count == AllWords.Length)
+            // A condition's results are kept only when every one of its stored values differs
+            // from the input. Conditions with a value equal to the input are left out.
+            if (excludedConditions.Count == 0)
             {
                 return indices;
             }
 
-            return new List<int>();
+            var keptIndices = new List<int>();
+            var keptWordIndices = new List<int>();
+            for (var i = 0; i < indices.Count; i++)
+            {
+                if (excludedConditions.Contains(indices[i]))
+                    continue;
+                keptIndices.Add(indices[i]);
+                keptWordIndices.Add(wordIndices[i]);
+            }
+            wordIndices = keptWordIndices;
+            return keptIndices;
         }
         private List<int> SearchIsEmpty(T value, out List<int> wordIndices)
         {
