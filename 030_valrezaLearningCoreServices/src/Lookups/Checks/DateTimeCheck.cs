@@ -58,8 +58,15 @@ namespace valreza.Learning.Core.Services.Lookups.Checks
                     dateTimeString = dateTimeString.RemoveNonNumberChars();
                     if (double.TryParse(dateTimeString, out double dateTimeRepresentationFromValue))
                     {
-                        var era = DateTime.Today.AddDays(dateTimeRepresentationFromValue);
-                        return era;
+                        try
+                        {
+                            var era = DateTime.Today.AddDays(dateTimeRepresentationFromValue);
+                            return era;
+                        }
+                        catch (ArgumentOutOfRangeException)
+                        {
+                            // Day counts outside the DateTime range fall through to the format error.
+                        }
                     }
                 }
 
