@@ -267,9 +267,9 @@ namespace valreza.Learning.Core.Services.Lookups
                     IsActive = true,
                 };
 
-                // The lookup uses both name and type name, so a renamed condition is not found
-                // here and goes to Create.
-                CustomConditionType customSettingConditionFromDb = Read(CustomSettingConditionFromRuntime.Name, CustomSettingConditionFromRuntime.TypeName);
+                // The lookup uses the type name only, so a renamed condition is found here and
+                // goes to Update.
+                CustomConditionType customSettingConditionFromDb = List().FirstOrDefault(x => x.TypeName == CustomSettingConditionFromRuntime.TypeName);
 
                 if (customSettingConditionFromDb == null)
                 {
