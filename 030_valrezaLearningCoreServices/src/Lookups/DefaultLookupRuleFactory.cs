@@ -196,15 +196,13 @@ namespace valreza.Learning.Core.Services.Lookups
                 }
                 else if (lookupTable.InternalName == "FormalCheck")
                 {
-                    // Because && binds tighter than ||, the not-in-allFields filter applies only
-                    // to the first predicate. allFields comes from the same GetFields call, so
-                    // that first branch likely never matches.
+                    // The in-allFields filter applies to all formal check predicates.
                     var allFormalCreckFields = fieldService.GetFields().Where(x =>
-                        allFields.All(cf => cf.InternalName != x.InternalName)
-                        && InternalNameFieldMapper.IsOldTawLawStatusField(x.InternalName)
+                        allFields.Any(cf => cf.InternalName == x.InternalName)
+                        && (InternalNameFieldMapper.IsOldTawLawStatusField(x.InternalName)
                         || InternalNameFieldMapper.IsOldTawLawTextField(x.InternalName)
                         || InternalNameFieldMapper.IsFormalValidationStatusField(x.InternalName)
-                        || InternalNameFieldMapper.IsFormalValidationTextField(x.InternalName)).ToList();
+                        || InternalNameFieldMapper.IsFormalValidationTextField(x.InternalName))).ToList();
 
 
                     var globalStatusField = fieldService.GetFieldByInternalName("FormalCheckStatus");
@@ -229,9 +227,8 @@ namespace valreza.Learning.Core.Services.Lookups
                     rule.RuleConditions.Add(new RuleCondition() { FieldId = supplierIdField.Id, CustomSettingImpl = null, CheckType = CheckType.COMPLEX_CONDITION_TRUE, IsActive = true });
 
                     // This filter is applied to fields already limited to status fields. The loop
-                    // below therefore adds conditions only for fields that pass both the status
-                    // and the text predicate.
-                    fieldsOfJob2 = fieldsOfJob2.Where(f => InternalNameFieldMapper.IsOldTawLawTextField(f.InternalName)).Distinct().ToList();
+                    // below therefore adds conditions for each distinct status field.
+                    fieldsOfJob2 = fieldsOfJob2.Where(f => InternalNameFieldMapper.IsOldTawLawStatusField(f.InternalName)).Distinct().ToList();
 
                     foreach (var field in fieldsOfJob2)
                     {
