@@ -26,9 +26,11 @@ namespace valreza.Learning.Core.Services.Lookups
                 return false;
 
             // A single group always takes the whole share, whatever value it had before.
+            bool changed = false;
             if (outputMappingGroups.Count == 1)
             {
                 OutputMappingGroup outputMappingGroup = outputMappingGroups.First();
+                changed = outputMappingGroup.SplitDistribution != 1.0m;
                 outputMappingGroup.SplitDistribution = 1.0m;
             }
 
@@ -66,7 +68,7 @@ namespace valreza.Learning.Core.Services.Lookups
                 // True means at least one share may have changed.
                 return true;
             }
-            return false;
+            return changed;
         }
 
         public decimal GetRest(ICollection<OutputMappingGroup> outputMappingGroups, out List<decimal> parts)
