@@ -205,6 +205,7 @@ namespace valreza.Learning.Core.Services.Lookups
                                 return false;
                             }
                         }
+                        return true;
                     }
                 }
                 else
@@ -215,8 +216,7 @@ namespace valreza.Learning.Core.Services.Lookups
                 }
             }
 
-            // Also reached when Equals, NotEqual or Contains find no match, and when NotContains
-            // finds no item, so NotContains yields false either way.
+            // Also reached when Equals, NotEqual or Contains find no match.
             return false;
         }
     }
