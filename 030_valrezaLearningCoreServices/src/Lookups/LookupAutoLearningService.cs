@@ -288,7 +288,13 @@ namespace valreza.Learning.Core.Services.Lookups
 
             foreach (var field in lookupTable.VirtualFields)
             {
-                if (outputFields.ContainsKey(field.Id)) continue;
+                if (outputFields.ContainsKey(field.Id) || lineItemOutputFields.ContainsKey(field.Id)) continue;
+
+                if (usedLineItemTableIdsInLookup.Contains(field.Id))
+                {
+                    lineItemOutputFields.Add(field.Id, fieldService.GetField(field.Id));
+                    continue;
+                }
 
                 outputFields.Add(field.Id, fieldService.GetField(field.Id));
             }
