@@ -247,7 +247,7 @@ namespace valreza.Learning.Core.Services.Lookups
                     }
                     catch
                     {
-
+                        throw;
 
                     }
                 }
@@ -349,7 +349,7 @@ namespace valreza.Learning.Core.Services.Lookups
 
                         if (conflicts == null) return null;
 
-                        return conflicts.Where(c => !c.Ignore).ToList();
+                        return withIgnoredConflicts ? conflicts.ToList() : conflicts.Where(c => !c.Ignore).ToList();
                     }
                 }
             }
@@ -398,7 +398,7 @@ namespace valreza.Learning.Core.Services.Lookups
 
                     if (conflicts == null) return null;
 
-                    return conflicts.Where(c => !c.Ignore).ToList();
+                    return withIgnoredConflicts ? conflicts.ToList() : conflicts.Where(c => !c.Ignore).ToList();
                 }
             }
             catch (Exception exception)
@@ -485,7 +485,7 @@ namespace valreza.Learning.Core.Services.Lookups
         public void ConflictsSolvedForRule(LookupRule rule, bool solveIgnoredConflicts)
         {
             //local cache test
-            List<LookupRuleConflict> conflicts = GetLookupRuleConflictsForRule(rule, false);
+            List<LookupRuleConflict> conflicts = GetLookupRuleConflictsForRule(rule, solveIgnoredConflicts)?.ToList();
 
             ConflictsSolvedForRule(rule, conflicts, solveIgnoredConflicts);
         }
