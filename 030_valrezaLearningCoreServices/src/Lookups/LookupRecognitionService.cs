@@ -488,7 +488,7 @@ namespace valreza.Learning.Core.Services.Lookups
                                     rules = outPutForHeaderFields;
                                     currentRuleToExecute.RunForNonColumnFields = true;
 
-                                    var overlappingProcessedRule = processedRules.FirstOrDefault(processed => IsOverlappingRule(processed, currentRuleToExecute, true));
+                                    var overlappingProcessedRule = processedRules.FirstOrDefault(processed => processed != currentRuleToExecute && IsOverlappingRule(processed, currentRuleToExecute, true));
                     
                                     if (overlappingProcessedRule != null)
                                     {
@@ -505,7 +505,7 @@ namespace valreza.Learning.Core.Services.Lookups
                                 LineItemDataTable table = recognitionDocument.GetFinalTable(currentRuleToExecute.LineItemTableId);
                                 if (table != null && table.Rows.Any())
                                 {
-                                    foreach (LineItemDataRow row in table.Rows)
+                                    foreach (LineItemDataRow row in table.Rows.ToList())
                                     {
                                         var fillLineItemRow = FillLineItemRow(row, rules, recognitionDocument, table, out outPutForHeaderFields);
 
@@ -601,7 +601,8 @@ namespace valreza.Learning.Core.Services.Lookups
                                                 else
                                                 {
                                                     processByFields = false;
-                                                    WriteLogRuleSkipped(recognitionDocument, currentRuleToExecute, overlappingProcessedRule, row);
+                                                    if (overlappingProcessedRule != null)
+                                                        WriteLogRuleSkipped(recognitionDocument, currentRuleToExecute, overlappingProcessedRule, row);
                                                 }
                                             }
                                         }
@@ -613,7 +614,7 @@ namespace valreza.Learning.Core.Services.Lookups
                                     // Header fill happens only when no processed rule shares an
                                     // output field. Any field overlap here is enough to skip the
                                     // rule.
-                                    var matchedOverlappingProcessedRules = processedRules.Where(processed => IsOverlappingRule(processed, currentRuleToExecute, true)).ToArray();
+                                    var matchedOverlappingProcessedRules = processedRules.Where(processed => processed != currentRuleToExecute && IsOverlappingRule(processed, currentRuleToExecute, true)).ToArray();
 
                                     var overlappingRuleResult = matchedOverlappingProcessedRules.FirstOrDefault();
                     
