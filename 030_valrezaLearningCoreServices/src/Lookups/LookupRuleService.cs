@@ -495,6 +495,7 @@ namespace valreza.Learning.Core.Services.Lookups
             if (solveResult == SolveResult.ConflictStatic)
             {
                 var service = IoC_Kernel.Kernel.Instance.Get<ILookupRuleService>();
+                var defaultProfileId = ServiceFactory.Get<IProfileService>().GetDefaultProfile().Id;
                 var rulesForSavedBefore = new List<LookupRule>();
                 foreach (var saveBefore in conflictedRules)
                 {
@@ -513,10 +514,10 @@ namespace valreza.Learning.Core.Services.Lookups
                 {
                     try
                     {
-                        // profileId -1 makes the name builders use the default profile. A conflict
+                        // The name builders use the default profile's id. A conflict
                         // is collected per rule; any other error is thrown out after the deletes
                         // have already happened.
-                        service.UpdateOrInsertRuleWithConflictCheck(res, allRules, -1);
+                        service.UpdateOrInsertRuleWithConflictCheck(res, allRules, defaultProfileId);
                     }
                     catch (ConflictsFoundException ex)
                     {
@@ -530,7 +531,7 @@ namespace valreza.Learning.Core.Services.Lookups
 
                 try
                 {
-                    service.UpdateOrInsertRuleWithConflictCheck(rule, allRules, -1);
+                    service.UpdateOrInsertRuleWithConflictCheck(rule, allRules, defaultProfileId);
                 }
                 catch (ConflictsFoundException ex)
                 {
@@ -2783,8 +2784,7 @@ namespace valreza.Learning.Core.Services.Lookups
             var retVal = "";
 
             var profileService = ServiceFactory.Get<IProfileService>();
-            // A profileId of 0 or less falls back to the default profile, which is what
-            // SolveLogicalConflict relies on when it passes -1.
+            // A profileId of 0 or less falls back to the default profile.
             Profile profile = profileId > 0 ? profileService.GetById(profileId) : profileService.GetDefaultProfile();
 
             List<Field> relevantFields = profileService.GetRelevantFieldsForProfile(profile);
@@ -3119,6 +3119,7 @@ namespace valreza.Learning.Core.Services.Lookups
                                                     if (suppliers != null && suppliers.Any(x =>
                                                         x.CustomerSupplierNumber.Equals(conditionValue)))
                                                     {
+                                                        retVal = true;
                                                         retValForCond = true;
                                                         foundCheckValsInConditions++;
                                                         break;
@@ -3178,8 +3179,7 @@ namespace valreza.Learning.Core.Services.Lookups
                 rule.ClientId = Client.ValbeNorlientId;
             }
 
-            // The test is ">=" because a single value can be counted more than once: once inside
-            // the loop and again in the fallback below it.
+            // The test is ">=", so a count at or above the number of search values matches.
             var retVal3 = foundCheckValsInConditions >= searchValues.Count;
             return retVal3;
         }
