@@ -285,12 +285,14 @@ namespace valreza.Learning.Core.Services
         }
 
         // The cached container instance itself is mutated, so concurrent calls for the same id
-        // share its Input and Current state.
-        normalizationContainer.Input = input;
-        normalizationContainer = ApplyNormalizationSteps(normalizationContainer);
-
-
-        var text = normalizationContainer.Result;
+        // are serialized on that instance.
+        string text;
+        lock (normalizationContainer)
+        {
+          normalizationContainer.Input = input;
+          normalizationContainer = ApplyNormalizationSteps(normalizationContainer);
+          text = normalizationContainer.Result;
+        }
         if (text != input)
         {
           _log.Info(string.Format("Normalized '{0}' to '{1}' by NormalizationId:{2}", input, text,
