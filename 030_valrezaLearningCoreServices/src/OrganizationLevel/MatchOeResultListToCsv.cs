@@ -191,10 +191,9 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                 // foreach list of OE units in one organisation level
                 foreach (OrganizationvalreZaMatchResult matchResult in matchResultListPerOe)
                 {
-                    // The table name is built from the group key only, so several results in one
-                    // group produce tables with the same name; adding two same-named tables to one
-                    // DataSet throws, and Export's catch then skips the file.
-                    table = CreateTable($"OeTabele{matchResultListPerOe.Key.OrganizationLevel}-{matchResultListPerOe.Key.OrganizationUnitKey}");
+                    // The table name is built from the group key plus the running table count, so
+                    // several results in one group still produce tables with distinct names.
+                    table = CreateTable($"OeTabele{matchResultListPerOe.Key.OrganizationLevel}-{matchResultListPerOe.Key.OrganizationUnitKey}-{tempTableList.Count}");
 
                     foreach (MatchColumnResult matchColumnResult in matchResult.MatchColumnResultList)
                     {
