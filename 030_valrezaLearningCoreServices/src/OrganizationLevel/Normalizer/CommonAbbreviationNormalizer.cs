@@ -50,9 +50,8 @@ namespace valreza.Learning.Core.Services.OrganizationLevel.Normalizer
                 // once, skipping every later rule.
                 if (value.Equals("Abs."))
                     return value.Replace("Abs.", "Absatz");
-                // The leading space is part of the match and is removed with it, so the expansion
-                // joins the preceding word.
-                value = value.Replace(" Abschn.", "Abschnitt");
+                // The leading space is part of the match and is kept in the expansion.
+                value = value.Replace(" Abschn.", " Abschnitt");
                 value = value.Replace("Alt.", "Alternative");
                 value = value.Replace("Anl.", "Anlage");
                 value = value.Replace("Anm.", "Anmerkung");
