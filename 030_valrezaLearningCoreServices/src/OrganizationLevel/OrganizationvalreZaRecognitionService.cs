@@ -75,7 +75,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
         /// <param name="container">A <see cref="RecognitionContainer"/> containing the default mapping data to be processed.</param>
         /// <param name="recognitionTarget">The <see cref="OrganizationvalreZaRecognitionTarget"/> to use for recognition.</param>
         /// <param name="recognitionTargetAddressTypes">A list of target <see cref="OrganizationvalreZaAddressType"/> to limit possible recognition results.</param>
-        /// <param name="regions">A list of recognition results containing region information (ignored; regions are always determined).</param>
+        /// <param name="regions">A list of recognition results containing region information (optional; determined when null or empty).</param>
         public void Recognize(RecognitionContainer container, OrganizationvalreZaRecognitionTarget recognitionTarget, List<OrganizationvalreZaAddressType> recognitionTargetAddressTypes, List<RecognitionResult> regions = null)
         {
             // The container is stored before the try block so the catch handler can still read its
@@ -89,9 +89,9 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
 
                 SetLoggingInfos(recognitionTarget);
 
-                // The regions argument is always replaced here: GetRegions is called without it,
-                // so it recomputes the regions for the target every time.
-                regions = GetRegions(_container, recognitionTarget);
+                // The regions argument is passed to GetRegions, which keeps supplied regions and
+                // determines them for the target only when none are given.
+                regions = GetRegions(_container, recognitionTarget, regions) ?? new List<RecognitionResult>();
 
                 // Reset before the first pass. RecognizeOrganizationalUnits sets this flag,
                 // through ActivateFreeformFallback, when it stops early and returns an empty list.
