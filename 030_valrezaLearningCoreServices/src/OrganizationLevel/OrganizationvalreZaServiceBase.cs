@@ -61,7 +61,7 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
 
             // A level whose entry exists but holds a null row has nothing to check, so it is
             // cleared at once. Levels with no entry at all are never touched.
-            for (int i = index; i < 5; i++)
+            for (int i = index; i < 6; i++)
             {
                 var curInternalFieldName = GetInternalFieldNameByLevelIndex(i);
                 IValueRow curvaluerow;
@@ -158,12 +158,12 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
             
             // Delete the child organizational levels if the new parent for them does not match their current parentKey
             List<IValueRow> clearList = new List<IValueRow>();
-            // Every child level that has an entry is collected, including entries whose row is
-            // null.
+            // Every child level that has an entry with a row is collected. Entries whose row is
+            // null are skipped.
             for (int i = index + 1; i < 6; i++)
             {
                 var levelInternalname = GetInternalFieldNameByLevelIndex(i);
-                if (currentValueRowsByFieldName.ContainsKey(levelInternalname))
+                if (currentValueRowsByFieldName.ContainsKey(levelInternalname) && currentValueRowsByFieldName[levelInternalname] != null)
                 {
                     clearList.Add(currentValueRowsByFieldName[levelInternalname]);
                 }
@@ -470,14 +470,14 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
 
         /// <summary>
         /// Receiver variant. It always includes null values, so rows with an empty parent column
-        /// still match. It returns null when the field has no entry, and throws if the entry exists
+        /// still match. It returns null when the field has no entry, or when the entry exists
         /// but holds a null row.
         /// </summary>
         private DatabaseSearchCacheFilterColumn CreateFilterColumn(
             string internalFieldName, string valueListColumnName, Dictionary<string, IValueRow> currentFieldValues)
         {
             IValueRow fieldValue;
-            if (!currentFieldValues.TryGetValue(internalFieldName, out fieldValue))
+            if (!currentFieldValues.TryGetValue(internalFieldName, out fieldValue) || fieldValue == null)
             {
                 return null;
             }
