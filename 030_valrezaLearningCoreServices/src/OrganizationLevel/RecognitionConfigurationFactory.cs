@@ -75,6 +75,11 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                 }
 
                 FieldRecognitionConfiguration configuration = this.GetConfigurationForValueListField(field);
+                if (configuration == null)
+                {
+                    continue;
+                }
+
                 configuration.OrganizationvalreZa = this.GetOrganizationvalreZa(field);
                 recognitionConfiguration.Add(configuration);
             }
@@ -98,10 +103,13 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                 if (relevantFields.Contains(field.Id))
                 {
                     FieldRecognitionConfiguration configuration = this.GetConfigurationForValueListField(field);
-                    // The single-party targets always use level 3 and do not derive it from the
-                    // field name.
-                    configuration.OrganizationvalreZa = 3;
-                    recognitionConfiguration.Add(configuration);
+                    if (configuration != null)
+                    {
+                        // The single-party targets always use level 3 and do not derive it from the
+                        // field name.
+                        configuration.OrganizationvalreZa = 3;
+                        recognitionConfiguration.Add(configuration);
+                    }
                 }
             }
 
@@ -132,7 +140,8 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
 
         /// <summary>
         /// Columns are only configured when the field has exactly one value list. With none or
-        /// several, ColumnConfigurations stays unset.
+        /// several, ColumnConfigurations stays unset. Returns null when the single value list slot
+        /// holds null.
         /// </summary>
         private FieldRecognitionConfiguration GetConfigurationForValueListField(Field field)
         {
@@ -141,6 +150,12 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
             if (field.ValueLists.Count == 1)
             {
                 IValueList valueList = field.ValueLists[0];
+                if (valueList == null)
+                {
+                    _log.WarnFormatOrConsole("No Valuelist on " + field.DisplayName + "(" + field.InternalName + ")");
+                    return null;
+                }
+
                 recognitionConfiguration.ColumnConfigurations = this.GetColumnConfiguration(valueList);
             }
 
