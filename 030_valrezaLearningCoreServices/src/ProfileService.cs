@@ -146,7 +146,7 @@ namespace valreza.Learning.Core.Services
 
                         // Relations are numbered from 1 in list order.
                         var counter = 1;
-                        foreach (ColumnFieldRelation item in headerConfig.ColumnFieldRelations)
+                        foreach (ColumnFieldRelation item in headerConfig.ColumnFieldRelations ?? Enumerable.Empty<ColumnFieldRelation>())
                         {
                             ColumnFieldRelationErrorResult cR = new ColumnFieldRelationErrorResult();
                             cR.Index = counter;
@@ -230,7 +230,8 @@ namespace valreza.Learning.Core.Services
                         }
                     }
                 }
-                headerConfig.Connection.Close();
+                if (headerConfig.Connection != null)
+                    headerConfig.Connection.Close();
                 uow.Commit();
             }
             return ret;
@@ -456,6 +457,7 @@ namespace valreza.Learning.Core.Services
                     // A missing configuration makes the result invalid without any specific flag
                     // set.
                     ret.SupplierConfigValidationResult = new SupplierConfigValidationResult(){ Valid = false};
+                    ret.Valid = false;
                 }
                 else
                 {
