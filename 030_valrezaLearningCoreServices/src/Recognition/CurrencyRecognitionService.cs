@@ -161,9 +161,9 @@ namespace valreza.Learning.Core.Services.Recognition
 
                     foreach (RecognitionResult result in resultsToCheck)
                     {
-                        // Results without an OCR item are skipped even when they come from XML and
+                        // Results without an OCR item are skipped unless they come from XML and
                         // carry their own text.
-                        if (result.LinkedOcrItem == null)
+                        if (!result.IsXmlResult && result.LinkedOcrItem == null)
                             continue;
 
                         List<ValueListRowMatch> valueListRowMatches;
