@@ -981,7 +981,7 @@ namespace valreza.Learning.Core.Services.Recognition.FullText
 
               foreach (var key in collectionContainsMultipleKeys)
               {
-                var match = valueListRowMatch.First();
+                var match = valueListRowMatch.First(x => Equals(x.Key, key));
                 var row = match.ValueRow;
                 if (row == null)
                 {
