@@ -1176,9 +1176,9 @@ namespace valreza.Learning.Core.Services.Recognition
                                             FillRow(row, selectResult, field, synField);
                                             candidates.Remove(selectResult);
                                             rowHasBeenFilled = true;
-                                            // This break only leaves the loop over candidates, so
-                                            // the outer loop still goes on to the next row.
-                                            break;
+                                            // This continue moves on to the next row, so later
+                                            // empty rows can still be matched.
+                                            continue;
                                         }
                                     }
                                 }
