@@ -74,7 +74,7 @@ namespace valreza.Learning.Core.Services
                 if (doctypeID > 0)
                 {
                     var doctypeBefore = doctypesForProfile.SingleOrDefault(x => x.Id == doctypeID);
-                    _log.DebugFormat("Dokumenttyp wurde bereits erkannt und ist {0}|{1}", doctypeBefore.Name, doctypeBefore.Id);
+                    _log.DebugFormat("Dokumenttyp wurde bereits erkannt und ist {0}|{1}", doctypeBefore?.Name, doctypeID);
                     return;
                 }
 
@@ -84,7 +84,7 @@ namespace valreza.Learning.Core.Services
                 if (possibleDoctypeResults.Count == 1)
                 {
                     var doctypeBefore = doctypesForProfile.SingleOrDefault(x => x.Id == possibleDoctypeResults.First());
-                    _log.DebugFormat("Dokumenttyp wurde bereits erkannt und ist {0}|{1}", doctypeBefore.Name, doctypeBefore.Id);
+                    _log.DebugFormat("Dokumenttyp wurde bereits erkannt und ist {0}|{1}", doctypeBefore?.Name, possibleDoctypeResults.First());
                     return;
                 }
               
@@ -537,7 +537,7 @@ namespace valreza.Learning.Core.Services
 
                     foreach (var doctype in doctypesForProfile)
                     {
-                        var upperKeywordToCheck = doctype.Name.ToUpper();
+                        var upperKeywordToCheck = doctype.Name.ToUpper().RemoveSpecialCharsAndWhitespaces();
                         // For each doctype, only its first matching item is kept.
                         var foundItem = ocrItems.Where(ocrItem => CompareByKeyWord(upperKeywordToCheck, ocrItem, ocrPages)).FirstOrDefault();
                         if (foundItem != null)
