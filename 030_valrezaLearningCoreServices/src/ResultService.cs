@@ -166,7 +166,7 @@ namespace valreza.Learning.Core.Services
                         var fieldName = field.Key;
                         var completionValue = field.Value;
                         completionValue.FieldName = fieldName;
-                        var setSafeByCompletion = false;
+                        var setSafeByCompletion = safeByCompletion;
                         var val = completionValue.DataSource;
                         // A missing validity is replaced by the default, so that the insert below
                         // never stores a null validity.
@@ -245,8 +245,7 @@ namespace valreza.Learning.Core.Services
                             // values already written for other fields in this call.
                             if (field1 != null && field1.Id > 0)
                             {
-                                // setSafeByCompletion is always false at this point. The
-                                // safeByCompletion parameter of this overload is never read.
+                                // setSafeByCompletion carries the caller's safeByCompletion.
                                 updated = resultRepository.SetCompletionValuesForRecognitionResult(archiveId,
                                     field1.Id, completionValue, setSafeByCompletion);
                             }
@@ -380,11 +379,11 @@ namespace valreza.Learning.Core.Services
 
 
                         if (field != null)
-                            resultRepository.SetCompletionValuesForResult(archiveId, field.Id, completionValue, false);
+                            resultRepository.SetCompletionValuesForResult(archiveId, field.Id, completionValue, setSafeByCompletion);
 
                         // The final result is updated by dictionary key, even when no field was
                         // found, so unknown names still reach the final table.
-                        resultRepository.SetCompletionValuesForFinalResult(archiveId, keyValuePair.Key, completionValue, false);
+                        resultRepository.SetCompletionValuesForFinalResult(archiveId, keyValuePair.Key, completionValue, setSafeByCompletion);
                     }
                     uow.Commit();
                 }
