@@ -35,7 +35,7 @@ namespace valreza.Learning.Core.Services.SpellCheck
                     IAutoCorrectionRepository repository = RepositoryFactory.Get<IAutoCorrectionRepository>(uow);
 
                     // delete word from cache
-                    AutoCorrectionEntry entry = this.GetWordCorrection(id);
+                    AutoCorrectionEntry entry = this.GetWordCorrection(id) ?? this.GetWordCorrection(id);
 
                     // delete word from database
                     repository.DeleteWordCorrection(id);
@@ -111,7 +111,7 @@ namespace valreza.Learning.Core.Services.SpellCheck
                 {
                     IAutoCorrectionRepository repository = RepositoryFactory.Get<IAutoCorrectionRepository>(uow);
                     // update from database and cache
-                    AutoCorrectionEntry entry = this.GetWordCorrection(id);
+                    AutoCorrectionEntry entry = this.GetWordCorrection(id) ?? this.GetWordCorrection(id);
                     repository.UpdateWordCorrection(id, word, correctTo);
 
                     // The word is the sort key of the cached list, so only CorrectTo may change.
@@ -735,7 +735,7 @@ namespace valreza.Learning.Core.Services.SpellCheck
                     IAutoCorrectionRepository repository = RepositoryFactory.Get<IAutoCorrectionRepository>(uow);
 
                     // delete word from cache
-                    AutoCorrectionEntry entry = this.GetWordReplacement(id);
+                    AutoCorrectionEntry entry = this.GetWordReplacement(id) ?? this.GetWordReplacement(id);
 
                     // delete word from database
                     repository.DeleteWordReplacement(id);
@@ -858,7 +858,7 @@ namespace valreza.Learning.Core.Services.SpellCheck
                 {
                     IAutoCorrectionRepository repository = RepositoryFactory.Get<IAutoCorrectionRepository>(uow);
                     // update from database and cache
-                    AutoCorrectionEntry entry = GetWordReplacement(id);
+                    AutoCorrectionEntry entry = GetWordReplacement(id) ?? GetWordReplacement(id);
                     repository.UpdateWordRepalcement(id, word, correctTo);
 
                     // Word is the sort key of the cached replacement list, so only CorrectTo may
