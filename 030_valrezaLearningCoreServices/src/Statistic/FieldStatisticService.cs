@@ -228,7 +228,7 @@ namespace valreza.Learning.Core.Services.Statistic
 
                     var fingerprintService = ServiceFactory.Get<IFingerprintService>(uow);
 
-                    var fingerprintIds = fingerprintService.GetAllFingerprintIds(supplier.Id, profile.Id);
+                    var fingerprintIds = supplier != null ? fingerprintService.GetAllFingerprintIds(supplier.Id, profile.Id) : null;
 
                     if (fingerprintIds != null && fingerprintIds.Count > 0)
                     {
