@@ -81,7 +81,7 @@ namespace valreza.Learning.Core.Services.Statistic
 
                     // The last batch ends at the remainder, or at a full 1000 when the count
                     // divides evenly.
-                    int lastIndex = i < iterations ? 1000 * i : (rest > 0 ? (i - 1) * 1000 + rest : 1000);
+                    int lastIndex = i < iterations ? 1000 * i : (rest > 0 ? (i - 1) * 1000 + rest : 1000 * i);
 
                     sqlPart2.AppendLine(" WHERE (");
                     for (int j = startIndex; j <= lastIndex; j++)
