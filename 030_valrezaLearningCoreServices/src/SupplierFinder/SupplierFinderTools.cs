@@ -350,8 +350,8 @@ namespace valreza.Learning.Core.Services.SupplierFinder
         }
 
         /// <summary>
-        /// Writes the first entry of the dictionary as the supplier number and the distinct keys as
-        /// alternatives. Returns true only when exactly one number remains after the debitor
+        /// Writes the first entry left by the debitor filter as the supplier number and the distinct
+        /// keys as alternatives. Returns true only when exactly one number remains after the debitor
         /// filter. An existing result from learning or static keyword recognition is never
         /// overwritten.
         /// </summary>
@@ -392,7 +392,22 @@ namespace valreza.Learning.Core.Services.SupplierFinder
                         return false;
                     }
 
-                    var firstSenderItem = possibleSendersWithOcrItems.ElementAt(0);
+                    bool enableRecognition = profile.GetCustomSettingValue<bool>(ProfileCustomSettingConstants.Disable_FF_Recognition_For_Debitor, true);
+                    if (enableRecognition)
+                    { 
+                        // The debitor address type is converted to a string so it can serve as the
+                        // number prefix.
+                        string debitorPrefix = (string)profile.GetCustomSettingValue<OrganizationvalreZaAddressType>(ProfileCustomSettingConstants.DEBITOR_PREFIX, OrganizationvalreZaAddressType.Debitor);
+                        var valuesWithoutDebitor = distinctNumbers.Where(x=> !x.StartsWith(debitorPrefix)).ToList();
+                        if(valuesWithoutDebitor.Count != distinctNumbers.Count)
+                        {
+                            var message = $"Absender wurden von {distinctNumbers.Count} auf {valuesWithoutDebitor.Count} durch Debitorenfilter reduziert!";
+                            _log.Info(message);
+                            distinctNumbers = valuesWithoutDebitor;
+                        }
+                    }
+
+                    var firstSenderItem = possibleSendersWithOcrItems.Where(x => distinctNumbers.Contains(x.Key)).DefaultIfEmpty(possibleSendersWithOcrItems.ElementAt(0)).First();
                     var number = firstSenderItem.Key;
                     // Verification is only forced when the number changes; writing the same number
                     // again keeps the current security stage.
@@ -434,21 +449,6 @@ namespace valreza.Learning.Core.Services.SupplierFinder
 
                     bool dontFilterAlternatives = profile.GetCustomSettingValue<bool>(ProfileCustomSettingConstants.DISABLE_ALTERNATIVES, false);
                     resultFromDocument.AdjustResultIfAlternativesExist(dontFilterAlternatives);
-
-                    bool enableRecognition = profile.GetCustomSettingValue<bool>(ProfileCustomSettingConstants.Disable_FF_Recognition_For_Debitor, true);
-                    if (enableRecognition)
-                    { 
-                        // The debitor address type is converted to a string so it can serve as the
-                        // number prefix.
-                        string debitorPrefix = (string)profile.GetCustomSettingValue<OrganizationvalreZaAddressType>(ProfileCustomSettingConstants.DEBITOR_PREFIX, OrganizationvalreZaAddressType.Debitor);
-                        var valuesWithoutDebitor = distinctNumbers.Where(x=> !x.StartsWith(debitorPrefix)).ToList();
-                        if(valuesWithoutDebitor.Count != distinctNumbers.Count)
-                        {
-                            var message = $"Absender wurden von {distinctNumbers.Count} auf {valuesWithoutDebitor.Count} durch Debitorenfilter reduziert!";
-                            _log.Info(message);
-                            distinctNumbers = valuesWithoutDebitor;
-                        }
-                    }
 
                     // A single alternative would only repeat the chosen number, so it is cleared
                     // to an empty list.
