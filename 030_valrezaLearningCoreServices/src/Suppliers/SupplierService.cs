@@ -230,6 +230,7 @@ namespace valreza.Learning.Core.Services.Suppliers
                     ISupplierRepository supplierRepository = RepositoryFactory.Get<ISupplierRepository>(uow);
 
                     supplierRepository.Delete(id);
+                    uow.Commit();
                 }
             }
             catch (Exception ex)
@@ -647,24 +648,31 @@ namespace valreza.Learning.Core.Services.Suppliers
                     addressConnectionConfiguration.DBConnection.OpenConnection();
 
                     var connection = addressConnectionConfiguration.DBConnection.Connection;
-                    var sqlCommandStr = "SELECT " +
-                                        addressConnectionConfiguration.ContactNameColumn +
-                                        " FROM " +
-                                        addressConnectionConfiguration.ContactTableName +
-                                        " WHERE " +
-                                        addressConnectionConfiguration.ContactNumberColumn +
-                                        "='" +
-                                        customerSupplierNumber?.Replace("'", "''") +
-                                        "'";
-                    sqlCommandStr = Database.AdjustSqlCommandForOracle(sqlCommandStr, connection);
-                    using (var dbcommand = Statics.GetCommand(sqlCommandStr, connection))
+                    try
                     {
-                        var result = dbcommand.ExecuteScalarWithRetry(null);
-
-                        if (result != null)
+                        var sqlCommandStr = "SELECT " +
+                                            addressConnectionConfiguration.ContactNameColumn +
+                                            " FROM " +
+                                            addressConnectionConfiguration.ContactTableName +
+                                            " WHERE " +
+                                            addressConnectionConfiguration.ContactNumberColumn +
+                                            "='" +
+                                            customerSupplierNumber?.Replace("'", "''") +
+                                            "'";
+                        sqlCommandStr = Database.AdjustSqlCommandForOracle(sqlCommandStr, connection);
+                        using (var dbcommand = Statics.GetCommand(sqlCommandStr, connection))
                         {
-                            return result.ToString();
+                            var result = dbcommand.ExecuteScalarWithRetry(null);
+
+                            if (result != null)
+                            {
+                                return result.ToString();
+                            }
                         }
+                    }
+                    finally
+                    {
+                        connection.Close();
                     }
                 }
 
@@ -795,6 +803,7 @@ namespace valreza.Learning.Core.Services.Suppliers
                 {
                     var supplierRepository = RepositoryFactory.Get<ISupplierRepository>(uow);
                     supplierRepository.Insert(supplier);
+                    uow.Commit();
                 }
             }
             catch (Exception ex)
@@ -1035,7 +1044,7 @@ namespace valreza.Learning.Core.Services.Suppliers
 
                             newSupplier = InsertWithoutExistanceCheck(supplier, profileId, clientId, addressType);
                         }
-                        else
+                        if (newSupplier == null)
                         {
                             //DID 12503 be even more cautious
                             LearningIServices.Log.ILogService logService = IoC_Kernel.Kernel.Instance.Get<LearningIServices.Log.ILogService>();
