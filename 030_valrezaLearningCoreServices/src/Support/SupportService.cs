@@ -394,7 +394,7 @@ namespace valreza.Learning.Core.Services.Support
                             }
                             if (supportData.Document != null && supportData.Document.ClientId > 0)
                             {
-                                // Hole Max ID aus DB, wenn diese kleiner oder gleich als die Dokument ClientId ist,
+                                // Hole Max ID aus DB, wenn diese größer oder gleich als die Dokument ClientId ist,
                                 // gibt es einen Konsistenzfehler der  nicht verschleiert werden kann!
                                 int clientId = supportData.Document.ClientId;
                                 Client client = cs.Get(clientId);
@@ -402,7 +402,7 @@ namespace valreza.Learning.Core.Services.Support
                                 {
                                     bool cloneOk = false;
                                     int maxid = cs.GetClients().Max(x => x.Id);
-                                    if (clientId < maxid)
+                                    if (clientId > maxid)
                                     {
                                         for (int i = 1; i <= 10; i++)
                                         {
