@@ -638,6 +638,8 @@ namespace valreza.Learning.Core.Services.Support
 
                 var statisticService = base.ServiceFactory.Get<IStatisticService>(uow);
                 statisticService.RerunStatisticAndTrainingRecognitionForSupplier(sender, senderTrainingData.Sender.ClientId, _profile.Id);
+
+                uow.Commit();
             }
         }
 
@@ -653,10 +655,12 @@ namespace valreza.Learning.Core.Services.Support
                     // "{CustomerSupplierNumber}_{ClientId}". Documents are matched to a child by
                     // the child's id on the exporting system, not by the id on this system.
                     var dbChild = childSendersFromDb[$"{groupChild.CustomerSupplierNumber}_{groupChild.ClientId}"];
-                    var documents = senderTrainingData.Documents.Where(d => d.Document.SupplierId == groupChild.Id);
+                    var documents = senderTrainingData.Documents.Where(d => d.Document != null && d.Document.SupplierId == groupChild.Id);
 
                     UpdateDocumentData(documents, dbChild, importToDatabaseFileIdMapping, documentRepository, healthRepository, fileRepository, cacheFieldService);
                 }
+
+                UpdateDocumentData(senderTrainingData.Documents.Where(d => d.Document == null), sender, importToDatabaseFileIdMapping, documentRepository, healthRepository, fileRepository, cacheFieldService);
             }
             else
             {
@@ -1137,7 +1141,7 @@ namespace valreza.Learning.Core.Services.Support
         private static string ReplaceInvalidPathChars(string input)
         {
             // Each invalid character is replaced by '_', so the name keeps its length.
-            foreach (char invalidPathChar in Path.InvalidPathChars)
+            foreach (char invalidPathChar in Path.GetInvalidFileNameChars())
             {
                 input = input.Replace(invalidPathChar, '_');
             }
