@@ -154,6 +154,10 @@ namespace valreza.Learning.Core.Services
 
 
 				possibleSuppliersDict = SupplierFinderTools.CheckForDebitorDisabled(profile, possibleSuppliersDict);
+				if (possibleSuppliersDict.Count == 0)
+				{
+					return null;
+				}
 
 				var possibleSuppliersGroups = possibleSuppliersDict.GroupBy(x => x.Key).ToList();
 
