@@ -513,7 +513,7 @@ namespace valreza.Learning.Core.Services
 
         /// <summary>
         /// If the instance storage folder is missing, an existing StorageRootLocation is used
-        /// instead. The setting is written only when the chosen path is empty or does not exist.
+        /// instead. The setting is written whenever the chosen path is not empty.
         /// </summary>
         private void SetStoragePath(Profile profile, string storagePath)
         {
@@ -528,7 +528,7 @@ namespace valreza.Learning.Core.Services
                         storagePath = profile.WorkflowConfig.StationSettings["system"].Settings["StorageRootLocation"];
                     }
                 }
-                if (string.IsNullOrWhiteSpace(storagePath) || !Directory.Exists(storagePath))
+                if (!string.IsNullOrWhiteSpace(storagePath))
                 {
                     if (!profile.WorkflowConfig.StationSettings["system"].Settings.ContainsKey("StorageRootLocation"))
                     {
