@@ -235,19 +235,18 @@ namespace valreza.Learning.Core.Services.Training
       try
       {
         var addressesOfCurrentClient = clientService.GetAddressesForClient(currentClient.Id);
-        var addressToCompare = new Dictionary<string, string>();
-        // The keys are overwritten per address, so with several addresses only the values of the
-        // last one are compared.
+        var addressToCompare = new List<KeyValuePair<string, string>>();
+        // The fields of every address are collected, so all addresses of the client are compared.
         foreach (var a in addressesOfCurrentClient)
         {
-          addressToCompare["Name"] = a.Name;
-          addressToCompare["VatId"] = a.VatId;
-          addressToCompare["TaxNo"] = a.TaxNo;
-          addressToCompare["Iban1"] = a.Iban1;
-          addressToCompare["Iban2"] = a.Iban2;
-          addressToCompare["Iban3"] = a.Iban3;
-          addressToCompare["Iban4"] = a.Iban4;
-          addressToCompare["Iban5"] = a.Iban5;
+          addressToCompare.Add(new KeyValuePair<string, string>("Name", a.Name));
+          addressToCompare.Add(new KeyValuePair<string, string>("VatId", a.VatId));
+          addressToCompare.Add(new KeyValuePair<string, string>("TaxNo", a.TaxNo));
+          addressToCompare.Add(new KeyValuePair<string, string>("Iban1", a.Iban1));
+          addressToCompare.Add(new KeyValuePair<string, string>("Iban2", a.Iban2));
+          addressToCompare.Add(new KeyValuePair<string, string>("Iban3", a.Iban3));
+          addressToCompare.Add(new KeyValuePair<string, string>("Iban4", a.Iban4));
+          addressToCompare.Add(new KeyValuePair<string, string>("Iban5", a.Iban5));
         }
 
         //neue Keywoerter gegen Firmendaten der Firma des aktuellen Absenders vergleichen
@@ -255,6 +254,8 @@ namespace valreza.Learning.Core.Services.Training
         var gleicheKeywordCountImVergleich = 0;
         foreach (var o in addressToCompare)
         {
+          // Matches are counted per address, whose fields start with its name.
+          if (o.Key == "Name") gleicheKeywordCountImVergleich = 0;
           foreach (var newKeyword in newKeywords)
           {
             var addressDataToCompareWithExistingKeyword = o.Value;
@@ -265,8 +266,8 @@ namespace valreza.Learning.Core.Services.Training
               if (string.Equals(newKeyword, normalizedAddressDataToCompareWithExistingKeyword))
               {
                 gleicheKeywordCountImVergleich++;
-                // Counts matches across all fields together; once the rule's must-match count is
-                // reached, each further match adds another conflict.
+                // Counts matches across the address's fields together; once the rule's must-match
+                // count is reached, each further match adds another conflict.
                 if (gleicheKeywordCountImVergleich >= mustMatchSynonyms)
                 {
                   var fpConflictDaten = GetFingerprintConflictData(supplierFingerprint, supplier, currentClient);
