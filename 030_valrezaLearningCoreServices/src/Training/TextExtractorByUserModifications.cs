@@ -39,7 +39,7 @@ namespace valreza.Learning.Core.Services.Training
       // -1 and null.
       ResetTextExtractProperties(properties);
 
-      if (!Equals(originalText, modifiedText) && !string.IsNullOrWhiteSpace(modifiedText))
+      if (originalText != null && !Equals(originalText, modifiedText) && !string.IsNullOrWhiteSpace(modifiedText))
       {
         // Ordinal search; if the corrected text is not a substring of the OCR text, nothing can be
         // derived.
