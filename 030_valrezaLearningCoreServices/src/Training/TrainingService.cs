@@ -380,9 +380,12 @@ namespace valreza.Learning.Core.Services.Training
 					int fingerprintIdToTrain = fieldData.FingerprintIdToTrainOn;
 					_learningFieldService.DeleteLearningFieldsForFingerprint(fingerprintIdToTrain, fieldData.FieldId);
 					_learningFieldService.ClearLearningFieldCache();
-					// The cache is rebuilt for the supplier right after the delete, so the keyword
-					// check that follows sees the rules as they are now.
-					_learningFieldService.LoadLearningFieldCache(_supplier.Id);
+					// The cache is rebuilt for the supplier, when one is set, right after the delete,
+					// so the keyword check that follows sees the rules as they are now.
+					if (_supplier != null)
+					{
+						_learningFieldService.LoadLearningFieldCache(_supplier.Id);
+					}
 
 				}
 				else if (reaction.StatusInformation.RecognitionError || reaction.StatusInformation.NotOnDocument)
