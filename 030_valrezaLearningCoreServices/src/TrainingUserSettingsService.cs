@@ -29,7 +29,7 @@ namespace valreza.Learning.Core.Services
 
         public void Save(TrainingUserSettings trainingUserSettings)
         {
-            using (IUnitOfWork unitOfWork = CreateUnitOfWork(UnitOfWorkType.ReadOnly))
+            using (IUnitOfWork unitOfWork = CreateUnitOfWork(UnitOfWorkType.ReadWrite))
             {
                 ITrainingUserSettingsRepository repository = RepositoryFactory.Get<ITrainingUserSettingsRepository>(unitOfWork);
 
