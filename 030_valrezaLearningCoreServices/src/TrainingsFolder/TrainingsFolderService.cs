@@ -108,6 +108,7 @@ namespace valreza.Learning.Core.Services.TrainingsFolder
                     if (tFolder == null)
                     {
                         tFolder = new TrainingsFolder();
+                        tFolder.Name = folderName;
                         tFolder.XmlFilter = new Domain.ValueObjects.TrainingsFolder.CaptureThisConfig();
                         tFolder.XmlFilter.TrainingFolder = new Domain.ValueObjects.TrainingsFolder.DocumentBasedTrainingFolder();
                         tFolder.XmlFilter.TrainingFolder.DocumentIds = new List<string>();
