@@ -101,11 +101,10 @@ namespace valreza.Learning.Core.Services.Validation
                     if (!groupDataGoods.TotalPriceNet.HasValue) groupDataGoods.TotalPriceNet = groupDataGoods.UnitPrice * groupDataGoods.Quantity ?? 1;
                     // A missing or zero unit price is derived as total divided by quantity, e.g.
                     // 10 / 4 = 2.5. A missing quantity gives null and so 1. A quantity of exactly
-                    // zero makes the decimal division throw. Control then jumps to the catch, so
-                    // every field below stays unset.
-                    if (groupDataGoods.UnitPrice == null || groupDataGoods.UnitPrice == decimal.Zero) groupDataGoods.UnitPrice = groupDataGoods.TotalPriceNet / groupDataGoods.Quantity ?? 1;
-                    // This is reached with a zero quantity only when the unit price was read as
-                    // non-zero, because the step above would otherwise have thrown. The quantity
+                    // zero is treated like a missing one and also gives 1.
+                    if (groupDataGoods.UnitPrice == null || groupDataGoods.UnitPrice == decimal.Zero) groupDataGoods.UnitPrice = groupDataGoods.Quantity == 0 ? 1 : groupDataGoods.TotalPriceNet / groupDataGoods.Quantity ?? 1;
+                    // With a zero quantity the unit price is non-zero here, either as read or as
+                    // set by the step above. The quantity
                     // is then recovered as total / unit price, e.g. 10 / 2.5 = 4. The unit price
                     // check guards this division against zero.
                     if ((groupDataGoods.Quantity == 0) && (groupDataGoods.UnitPrice != 0)) groupDataGoods.Quantity = groupDataGoods.TotalPriceNet / groupDataGoods.UnitPrice;
