@@ -868,9 +868,9 @@ namespace valreza.Learning.Core.Services
         }
 
         /// <summary>
-        /// Each tab-separated line becomes one row with values keyed 1, 2, ... in field order. A
-        /// single column named Column1 is registered on the first line. Any read error is logged
-        /// and returns null without inserting. Otherwise the list is inserted as a new list.
+        /// Each tab-separated line becomes one row with values keyed 0, 1, ... in field order. One
+        /// column per field, Column1, Column2, ..., is registered on the first line. Any read error
+        /// is logged and returns null without inserting. Otherwise the list is inserted as a new list.
         /// </summary>
         public ValueList ImportValueList(SystemIo.FileStream fileStream)
         {
@@ -878,7 +878,7 @@ namespace valreza.Learning.Core.Services
 
             ValueList valueList = null;
             String line = null;
-            valueList = new ValueList();
+            valueList = new ValueList { Columns = new List<ValueListColumn>() };
             var firstIteration = 0;
             try
             {
@@ -891,13 +891,16 @@ namespace valreza.Learning.Core.Services
                         if (firstIteration <= 0)
                         {
                             firstIteration = data.Length;
-                            valueList.AddColumn("Column1");
+                            for (int c = 1; c <= firstIteration; c++)
+                            {
+                                valueList.AddColumn("Column" + c);
+                            }
                         }
 
                         var row = new ValueListRow();
                         for (int i = 0; i < data.Length; i++)
                         {
-                            row.Values.Add(i + 1, data[i]);
+                            row.Values.Add(i, data[i]);
                         }
 
                         valueList.AddValue(row);
@@ -2483,6 +2486,7 @@ namespace valreza.Learning.Core.Services
                     var valueListRepo = RepositoryFactory.Get<IValueListRepository>(uow);
 
                     valueListRepo.DeleteListValues((ValueList)list);
+                    uow.Commit();
                 }
 
                 var normalizedService = ServiceFactory.Get<IValueListNormalizedValuesService>();
@@ -2500,6 +2504,7 @@ namespace valreza.Learning.Core.Services
                     var valueListRepo = RepositoryFactory.Get<IValueListRepository>(uow);
 
                     valueListRepo.DeleteListValuesForClient(list, clientId);
+                    uow.Commit();
                 }
             }
         }
@@ -3197,7 +3202,8 @@ namespace valreza.Learning.Core.Services
                 if (valueList != null)
                 {
                     var cache = CreateDatabaseSearchCache(valueList);
-                    valueRow.ColumnDisplaySettings = cache.ColumnDisplaySettings;
+                    if (cache != null)
+                        valueRow.ColumnDisplaySettings = cache.ColumnDisplaySettings;
                 }
             }
         }
@@ -3207,7 +3213,7 @@ namespace valreza.Learning.Core.Services
             _log.InfoFormat("ReorganizeIndices for Valuelist: {0}", list.Name);
             try
             {
-                bool useInternalTable = IsDatabaseList(list);
+                bool useInternalTable = !IsDatabaseList(list);
                 if (useInternalTable)
                 {
                     using (var uow = CreateUnitOfWork(UnitOfWorkType.Update))
