@@ -259,6 +259,11 @@ namespace valreza.Learning.Core.Services
                     if (int.TryParse(o?.ToString() ?? "", out int id))
                     {
                         var row = GetValueListRowById(id, valueList);
+                        if (row == null)
+                        {
+                            counter++;
+                            continue;
+                        }
                         string dat = row.Values[newLrkIndex]?.ToString() ?? "";
                         if (string.IsNullOrEmpty(dat))
                         {
