@@ -156,7 +156,7 @@ namespace valreza.Learning.Core.Services.ValueLists
             for (int i = actIndex + 1; i < 5; i++)
             {
                 string internalFieldNameOfOrgLevel = GetCoeInternalFieldNameByIndex(i);
-                if (currentValueRowsByFieldName.ContainsKey(internalFieldNameOfOrgLevel))
+                if (currentValueRowsByFieldName.ContainsKey(internalFieldNameOfOrgLevel) && currentValueRowsByFieldName[internalFieldNameOfOrgLevel] != null)
                 {
                     valueRows.Add(currentValueRowsByFieldName[internalFieldNameOfOrgLevel]);
                 }
@@ -166,7 +166,7 @@ namespace valreza.Learning.Core.Services.ValueLists
             // here, so they are kept.
             foreach (var valueRow in valueRows)
             {
-                var actValue = valueRowToInsert.TryGetRowData(new string[] { GetCoeValueListColumnNameByIndex(actIndex) });
+                var actValue = valueRowToInsert.TryGetRowData(new string[] { GetCoeValueListColumnNameByIndex(actIndex) }) ?? valueRowToInsert.Key;
                 var valueRowValue = valueRow.TryGetRowData(new string[] { GetCoeValueListColumnNameByIndex(actIndex) });
                 if (valueRowValue == null)
                 {
