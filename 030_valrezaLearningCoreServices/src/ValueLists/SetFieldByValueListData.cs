@@ -17,8 +17,8 @@ namespace valreza.Learning.Core.Services.ValueLists
 		public ValidityContainer ValidityContainer { get; set; }
 
 		/// <summary>
-		/// ValidityContainer is compared through its own Equals; a null ValidityContainer on the
-		/// other object throws. GetHashCode is not overridden, so hash-based collections do not use
+		/// ValidityContainer is compared through its own Equals; a null ValidityContainer equals only
+		/// another null ValidityContainer. GetHashCode is not overridden, so hash-based collections do not use
 		/// this equality.
 		/// </summary>
 		public override bool Equals(object obj)
@@ -29,7 +29,7 @@ namespace valreza.Learning.Core.Services.ValueLists
 				    splvd.FieldName != FieldName ||
 				    splvd.Text != Text ||
 				    splvd.RecognitionSource != RecognitionSource ||
-				    !splvd.ValidityContainer.Equals(ValidityContainer)
+				    !object.Equals(splvd.ValidityContainer, ValidityContainer)
 				    )
 				{
 					return false;
