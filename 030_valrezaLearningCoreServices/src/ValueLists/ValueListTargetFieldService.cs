@@ -190,10 +190,14 @@ namespace valreza.Learning.Core.Services.ValueLists
                         var existingText = setFieldByValueListData.Text;
                         if (!string.IsNullOrWhiteSpace(existingText))
                         {
-                            // The check result is only logged here. The result is still yielded
-                            // and will overwrite the value, unlike in GetFieldDataByTargetField.
+                            // A protected value is logged and no result is yielded for it, as in
+                            // GetFieldDataByTargetField.
                             bool isOverwriteProhibited = IsOverwriteProhibited(setFieldByValueListData, profile);
-                            if (isOverwriteProhibited) _log.InfoFormat("Vorhandener Wert {0} wird nicht überschrieben!", existingText);
+                            if (isOverwriteProhibited)
+                            {
+                                _log.InfoFormat("Vorhandener Wert {0} wird nicht überschrieben!", existingText);
+                                continue;
+                            }
                         }
 
 
