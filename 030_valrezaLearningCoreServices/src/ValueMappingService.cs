@@ -198,16 +198,16 @@ namespace valreza.Learning.Core.Services
 		{
 			// Returns an empty string, never null, when no entry matches.
 			var mappedValue = "";
-			// Both passes require the context to match; the first prefers non-global entries, the
-			// second accepts global ones, and the first match in list order wins.
+			// The first pass requires the context to match and prefers non-global entries; the
+			// second accepts global ones, flagged or with an empty context, for any context, and
+			// the first match in list order wins.
 			var miEntry = valueMappingEntries.FirstOrDefault(x => string.Equals(x.Context, context, StringComparison.InvariantCultureIgnoreCase)
 																&& string.Equals(x.InputValue, inputValue, StringComparison.InvariantCultureIgnoreCase)
 																&& !x.IsGlobal);
 			if (miEntry == null)
 			{
-				miEntry = valueMappingEntries.FirstOrDefault(x => string.Equals(x.Context, context, StringComparison.InvariantCultureIgnoreCase)
-																&& string.Equals(x.InputValue, inputValue, StringComparison.InvariantCultureIgnoreCase)
-																&& x.IsGlobal);
+				miEntry = valueMappingEntries.FirstOrDefault(x => string.Equals(x.InputValue, inputValue, StringComparison.InvariantCultureIgnoreCase)
+																&& (x.IsGlobal || string.IsNullOrWhiteSpace(x.Context)));
 				if (miEntry != null)
 				{
 					_log.WarnFormat("Kein Mapping für {0} vorhanden! Verwende globalen Eintrag!", inputValue);
