@@ -84,7 +84,7 @@ namespace valreza.Learning.Core.Services.Version
 					throw new ArgumentException("Version bereits vorhanden", "versionEntry");
 				// The cache is changed before the database write, so a failed write leaves the
 				// cache out of step until Reset.
-				_history.Add(versionEntry);
+				_history.Insert(0, versionEntry);
 				using (var unitOfWork = CreateUnitOfWork(AF.Data.UnitOfWork.UnitOfWorkType.Write))
 				{
 					var repository = RepositoryFactory.Get<IVersionRepository>(unitOfWork);
