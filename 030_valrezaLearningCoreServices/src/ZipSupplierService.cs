@@ -289,13 +289,16 @@ namespace valreza.Learning.Core.Services
                     var selectedNumber = "";
                     // When this setting is on, which is the default, numbers starting with the
                     // debitor prefix ("D" unless configured otherwise) are dropped. If every match
-                    // is dropped, the count is 0, the else branch runs, FirstOrDefault returns
-                    // null, and nothing matches the filter at the dictionary step.
+                    // is dropped, the search stops without a result.
                     var disableFfRecognition = profile.GetCustomSettingValue(ProfileCustomSettingConstants.Disable_FF_Recognition_For_Debitor, true);
                     if (disableFfRecognition)
                     {
                         string debitorPrefix = profile.GetCustomSettingValue(ProfileCustomSettingConstants.DEBITOR_PREFIX, "D");
                         numbersWithMatch = numbersWithMatch.Where(x => !x.StartsWith(debitorPrefix)).ToList();
+                    }
+                    if (numbersWithMatch.Count == 0)
+                    {
+                        return returnValue;
                     }
                     if (numbersWithMatch.Count > 1)
                     {
