@@ -49,9 +49,9 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition.ValueLists
 
             lock (_lock)
             {
-                // ToDictionary throws if two keys become equal once lower-cased, for example "Str"
-                // and "str".
-                config.ReplaceWordsConfiguration.ReplacementsIgnoreCase = config.ReplaceWordsConfiguration.Replacements.ToDictionary(c => c.Key.ToLower(), x => x.Value.ToLower());
+                // When two keys become equal once lower-cased, for example "Str" and "str", the
+                // first one is kept.
+                config.ReplaceWordsConfiguration.ReplacementsIgnoreCase = config.ReplaceWordsConfiguration.Replacements.GroupBy(c => c.Key.ToLower()).ToDictionary(g => g.Key, g => g.First().Value.ToLower());
 
                 config.IgnoreWordsConfiguration.WordsLowerCase = config.IgnoreWordsConfiguration.Words.Select(c => c.ToLower()).ToList();
                 // The sorted array is needed because IsRelevant looks words up with
