@@ -604,7 +604,7 @@ namespace valreza.Learning.Core.Services.Web.ValueLists
 
             ValueList list = null;
             string line = null;
-            list = new ValueList();
+            list = new ValueList { Columns = new List<ValueListColumn>() };
 
             int rowLength = 0;
 
@@ -619,20 +619,23 @@ namespace valreza.Learning.Core.Services.Web.ValueLists
                     {
                         string[] values = line.Split(new char[] { '\t' });
 
-                        // Only one column, "Column1", is ever added, on the first line. The values
-                        // of each line are still stored under keys 1..n, one per tab-separated
-                        // field.
+                        // One column per tab-separated field, "Column1" to "Column<n>", is added
+                        // on the first line. The values of each line are stored under the column
+                        // indexes 0..n-1, one per tab-separated field.
                         if (rowLength <= 0)
                         {
                             rowLength = values.Length;
-                            list.AddColumn("Column1");
+                            for (int c = 1; c <= rowLength; c++)
+                            {
+                                list.AddColumn("Column" + c);
+                            }
                         }
 
                         ValueListRow listRow = new ValueListRow();
 
                         for (int i = 0; i < values.Length; i++)
                         {
-                            listRow.Values.Add(i + 1, values[i]);
+                            listRow.Values.Add(i, values[i]);
                         }
 
                         list.AddValue(listRow);
@@ -1083,7 +1086,7 @@ namespace valreza.Learning.Core.Services.Web.ValueLists
 
                     // For lists without a DB connection, the matches are deleted before their
                     // values and the values before the table. The list record is deleted last.
-                    if (!list.ValueListDescription.UseDbConnection)
+                    if (!list.ValueListDescription.UseDbConnection && list.Rows != null)
                     {
                         //Alle Spalten und Werte loeschen, wenn der Konfigurationstyp nicht Datenbank ist
                         foreach (var value in list.Rows)
