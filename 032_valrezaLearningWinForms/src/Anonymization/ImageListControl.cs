@@ -344,6 +344,7 @@ namespace valreza.Learning.WinForms.Anonymization
 					if (!imageControls.Contains(thumbnail))
 					{
 						SelectThumbnail(thumbnail);
+						imageControls = GetSelectedImages();
 					}
 					else if (!AllowDragAndDrop)
 					{
@@ -460,7 +461,10 @@ namespace valreza.Learning.WinForms.Anonymization
 				{
 					// Abbruch wenn im GUI-Thread ein neues Dokument geöffnet wurde.
 					if (_gbLoadImageControls.CancellationPending)
+					{
+						e.Cancel = true;
 						return;
+					}
 
 					if (!_resizedBitmapImages.ContainsKey(imageElement.Page))
 					{
@@ -488,7 +492,10 @@ namespace valreza.Learning.WinForms.Anonymization
 				while (_thumbnailControl.IsBusy)
 				{
 					if (_gbLoadImageControls.CancellationPending)
+					{
+						e.Cancel = true;
 						return;
+					}
 					System.Threading.Thread.Sleep(10);
 				}
 
@@ -985,7 +992,9 @@ namespace valreza.Learning.WinForms.Anonymization
 
 				// The comment field shows the comment of this entry. Editing it afterwards writes
 				// the text to every selected entry.
+				commentTextControl.TextChanged -= CommentTextControlTextChanged;
 				commentTextControl.Text = imageControlToSelect.Comment;
+				commentTextControl.TextChanged += CommentTextControlTextChanged;
 				_viewer.SetRegionColor(imageControlToSelect.IdentifierName, Color.Aqua);
 
 				if (switchPage)
