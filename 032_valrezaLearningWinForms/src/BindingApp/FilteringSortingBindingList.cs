@@ -186,9 +186,10 @@ namespace BindingApp
 
             public void Clear()
             {
-                // No ListChanged is raised here, so bound controls are not told the list emptied.
+                // A Reset is raised afterwards, so bound controls are told the list emptied.
                 _fullList.Clear();
                 _filteredList.Clear();
+                ApplyFilter();
             }
 
             /// <summary>
@@ -239,7 +240,10 @@ namespace BindingApp
                     ApplyFilter();
                 }
                 else
+                {
                     _fullList.RemoveAt(index);
+                    ApplyFilter();
+                }
             }
 
             public object this[int index]
@@ -258,7 +262,10 @@ namespace BindingApp
                         ApplyFilter();
                     }
                     else
+                    {
                         _fullList[index] = (T)value;
+                        ApplyFilter();
+                    }
                 }
             }
 
@@ -298,6 +305,21 @@ namespace BindingApp
             #endregion
 
             #region IRaiseItemChangedEvents Fields
+
+            public FilteringSortingBindingList()
+            {
+                _fullList.ListChanged += FullList_ListChanged;
+            }
+
+            private void FullList_ListChanged(object sender, ListChangedEventArgs e)
+            {
+                if (e.ListChangedType == ListChangedType.ItemChanged && ListChanged != null)
+                {
+                    int index = Filter != null ? _filteredList.IndexOf(_fullList[e.NewIndex]) : e.NewIndex;
+                    if (index >= 0)
+                        ListChanged(this, new ListChangedEventArgs(ListChangedType.ItemChanged, index, e.PropertyDescriptor));
+                }
+            }
 
             public bool RaisesItemChangedEvents
             {
@@ -380,7 +402,8 @@ namespace BindingApp
                     {
                         // Values are compared as strings, so "5" matches an int 5 but not "5.0"; a
                         // filter with no '=' compares against null and matches nothing.
-                        if (prop.GetValue(item, null).ToString() == propertyValue)
+                        object value = prop.GetValue(item, null);
+                        if (value != null && value.ToString() == propertyValue)
                         {
                             result = true;
                         }
