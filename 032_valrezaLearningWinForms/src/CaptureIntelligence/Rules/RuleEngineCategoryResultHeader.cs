@@ -30,7 +30,7 @@ namespace valreza.Learning.WinForms.CaptureIntelligence.Rules
             if (onlyHeadline)
                 headPanel.Visible = headPanel.Enabled = false;
 
-            // Runs after Translate, so this sees the translated Category.
+            // Runs after Translate; Category still holds the untranslated key.
             btnCheck.Visible = btnCheck.Enabled = IsFormalCheck;
         }
 
@@ -40,9 +40,9 @@ namespace valreza.Learning.WinForms.CaptureIntelligence.Rules
 
             lblChecked.Text = ts.Translate(TranslationKeys.Geprueft);
             lblDescription.Text = ts.Translate(TranslationKeys.Beschreibung);
-            // Category is replaced by its translation, so later IsFormalCheck reads compare the
-            // translated text with the key.
-            lblCategory.Text = Category = ts.Translate(Category);
+            // Category keeps the key, so later IsFormalCheck reads compare the key with the key;
+            // only the label shows the translated text.
+            lblCategory.Text = ts.Translate(Category);
             if (IsFormalCheck)
             {
                 btnCheck.Text = ts.Translate(TranslationKeys.Pruefen);
