@@ -239,9 +239,9 @@ namespace valreza.Learning.WinForms.Clients
             foreach (TreeListNode parentNode in ClientTreeList.Nodes)
             {
                 // Root-level client nodes can only come from an empty Cou2Number, and those sort
-                // before every group. So reaching the first one means no group nodes follow.
+                // before every group. They have no state to derive, so they are skipped.
                 if (parentNode.Tag == TreeListTagForClient)
-                    break;
+                    continue;
 
                 // A group with no children counts as all checked, because All is true on an empty
                 // sequence.
@@ -306,6 +306,7 @@ namespace valreza.Learning.WinForms.Clients
             // GetAllCheckedNodes includes checked group nodes as well, which carry -1 in the id
             // column.
             return checkedNodes?
+                .Where(x => x.Tag == TreeListTagForClient)
                 .Select(x => (int) x.GetValue(TreeListColumnFieldNameClientId)).ToList();
         }
 
@@ -314,6 +315,7 @@ namespace valreza.Learning.WinForms.Clients
             var checkedNodes = ClientTreeList.GetAllCheckedNodes();
 
             return checkedNodes?
+                .Where(x => x.Tag == TreeListTagForClient)
                 .Select(x => x.GetValue(TreeListColumnFieldNameExternalNumber).ToString()).ToList();
         }
 
