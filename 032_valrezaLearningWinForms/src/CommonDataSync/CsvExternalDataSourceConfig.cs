@@ -349,6 +349,7 @@ namespace valreza.Learning.WinForms.CommonDataSync
 				MessageBoxAdapter.Show(this, this._translationService.Translate(TranslationKeys.Zugriff_auf_Importpfad_nicht_möglich),
 					this._translationService.Translate(TranslationKeys.Fehler), MessageBoxButtons.OK, MessageBoxIcon.Error,
 					MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
+				return;
 			}
 			var importTables = TableViewOrFileNames.GetImportTableNames();
 			var fieldService = IoC_Kernel.Kernel.Instance.Get<IFieldService>();
