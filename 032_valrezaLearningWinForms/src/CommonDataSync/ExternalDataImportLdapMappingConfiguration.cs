@@ -327,7 +327,8 @@ namespace valreza.Learning.WinForms.CommonDataSync
                 case "FIRMAORGANISATIONSEBENE3":
                     cbCompanyOrganizationalUnit2.Enabled = true;
                     cbCompanyOrganizationalUnit3.Enabled = true;
-                    // For level 3, Nummer is disabled and cannot be edited here.
+                    // For level 3, Nummer is disabled because it mirrors the level 3 unit, as
+                    // handled in cbCompanyOrganizationalUnit3_TextChanged.
                     cbNummer.Enabled = false;
                     break;
                 case "FIRMAORGANISATIONSEBENE4":
@@ -366,6 +367,7 @@ namespace valreza.Learning.WinForms.CommonDataSync
             if (string.IsNullOrEmpty(tbLdapFilter.Text))
             {
                 tbLdapFilter.Text = DefaultFilter;
+                tbLdapFilter.DataBindings["Text"]?.WriteValue();
             }
         }
 
@@ -416,9 +418,9 @@ namespace valreza.Learning.WinForms.CommonDataSync
 
         private void cbCompanyOrganizationalUnit3_TextChanged(object sender, EventArgs e)
         {
-            // Unit 3 is mirrored into Nummer only when the target is level 2. This also fires when
+            // Unit 3 is mirrored into Nummer only when the target is level 3. This also fires when
             // the mapping is loaded at startup, and it would throw if ImportTable were null.
-            if (_rowConfigModel.ImportTable.Equals("FIRMAORGANISATIONSEBENE2", StringComparison.CurrentCultureIgnoreCase))
+            if (_rowConfigModel.ImportTable.Equals("FIRMAORGANISATIONSEBENE3", StringComparison.CurrentCultureIgnoreCase))
             {
                 cbNummer.Text = cbCompanyOrganizationalUnit3.Text;
                 cbNummer.Refresh();
