@@ -383,6 +383,7 @@ namespace valreza.Learning.WinForms.CommonDataSync.Models
                 BaseDn = ldapDatasourceRow.BaseDn,
                 SearchScope = ldapDatasourceRow.SearchScope,
                 LdapFilter = ldapDatasourceRow.LdapFilter,
+                IsActive = ldapDatasourceRow.IsActive,
             };
 
             foreach (var configuration in ldapDatasourceRow.LdapFieldMappingConfigurations)
@@ -415,6 +416,7 @@ namespace valreza.Learning.WinForms.CommonDataSync.Models
                 CommandTimeoutInSeconds = configModel.CommandTimeoutInSeconds,
                 ConnectionString = configModel.ConnectionString,
                 DifferenceSyncOffsetInMinutes = configModel.DifferenceSyncOffsetInMinutes,
+                DifferenceSyncAdjustmentInMinutes = configModel.DifferenceSyncAdjustmentInMinutes,
                 EnableDifferenceSync = configModel.EnableDifferenceSync,
                 Id = configModel.Id,
                 TablePrefix = configModel.TablePrefix,
