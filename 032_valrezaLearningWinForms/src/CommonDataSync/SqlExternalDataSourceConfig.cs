@@ -212,6 +212,7 @@ namespace valreza.Learning.WinForms.CommonDataSync
         private void RejectChanges()
         {
             _model.Import(_modelClone);
+            _datasourceRowToDelete.Clear();
             SetEditState(EditState.InViewState);
         }
 
@@ -536,9 +537,8 @@ namespace valreza.Learning.WinForms.CommonDataSync
                 var datasourceImportModel = DatasourceMapper.ConvertImportModel(_model);
                 var remoteObjectRepository
                     = new RemoteSqlRepositoryFactory().CreateRemoteObjectRepository(datasourceImportModel);
-                // If the connection fails, the message box is shown and externalTableNames stays
-                // empty. In that case, every row below ends up unavailable and is moved to the
-                // deletion list.
+                // If the connection fails, the message box is shown and the lookup stops without
+                // changing any row.
                 externalTableNames = remoteObjectRepository.GetAllImportSourceNames();
             }
             catch
@@ -550,6 +550,7 @@ namespace valreza.Learning.WinForms.CommonDataSync
                     MessageBoxIcon.Error,
                     MessageBoxDefaultButton.Button1,
                     MessageBoxOptions.DefaultDesktopOnly);
+                return;
             }
 
             var importTableNames
