@@ -34,6 +34,7 @@ namespace valreza.Learning.WinForms.CustomSettings {
                     if (c != null) {
                         c.ReportItems -= c_ReportItems;
                         c.ReportItems += c_ReportItems;
+                        this.Disposed += (s, e) => c.ReportItems -= c_ReportItems;
                     }
                 }
             }
@@ -74,7 +75,7 @@ namespace valreza.Learning.WinForms.CustomSettings {
 
              
                 if (control != null) {
-                    control.Initialize(profile.Id, -1, setting, condition, conditionObj);
+                    this.ctrl.Initialize(profile.Id, -1, setting, condition, conditionObj);
                 }
                 List<string> rules = conditionObj.GetPossibleRules(_action, setting, profile);
                 cbAll.Items.Clear();
@@ -96,6 +97,7 @@ namespace valreza.Learning.WinForms.CustomSettings {
             } else {
                 this.cbAll.Visible = false;
                 tableLayoutPanel1.Controls.Remove(this.ctrl as Control);
+                this.ctrl = null;
             }
             // Always runs, so the setting holds the loaded action's values even if the user
             // changes nothing.
