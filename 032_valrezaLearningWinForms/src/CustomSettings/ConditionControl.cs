@@ -185,7 +185,7 @@ namespace valreza.Learning.WinForms.CustomSettings
             {
                 _eventController.DisableEvents();
                 // clear all rule conditions of the list
-                gcbCondition.Items.Clear();
+                _gcbItemsBindingSource.Clear();
 
                 //Get Conditions
                 ICIService ciService = IoC_Kernel.Kernel.Instance.Get<ICIService>();
