@@ -159,7 +159,7 @@ namespace valreza.Learning.WinForms.CustomSettings
 
                 // The actions are walked in reverse because each new Dock=Top control is added at
                 // the end of Controls. Reversing them shows the first action at the top, and only
-                // that one gets tabIndex 0, which marks it as first.
+                // that one, visited last, is marked as first.
                 foreach (var a in actions.Reverse())
                 {
                     var action = a.Value;
@@ -167,7 +167,7 @@ namespace valreza.Learning.WinForms.CustomSettings
                     control.OutputMappingChanged += new OutputMappingChangedEventHandler(c_OutputMappingChanged);
                     control.Dock = DockStyle.Top;
                     control.Enter += new EventHandler(c_Enter);
-                    control.LoadMapping(action, customSetting, tabIndex == 0, a.Key, _profile);
+                    control.LoadMapping(action, customSetting, tabIndex == actions.Count - 1, a.Key, _profile);
                     this.Controls.Add(control);
                     tabIndex++;
                 }
