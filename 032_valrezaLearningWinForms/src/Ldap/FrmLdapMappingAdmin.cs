@@ -589,6 +589,8 @@ namespace valreza.Learning.WinForms.Ldap
         /// </summary>
         private void bnLdapSearch_Click(object sender, EventArgs e)
         {
+            if (_selectedConfig == null)
+                return;
             var config = _selectedConfig.Value;
             config.IsActive = cbIsActive.Checked;
             config.BaseDn = tbBaseDn.Text;
@@ -630,6 +632,9 @@ namespace valreza.Learning.WinForms.Ldap
         /// </summary>
         private void bnOkay_Click(object sender, EventArgs e)
         {
+            // With no field loaded there is nothing to write, and the stored mapping is kept.
+            if (_selectedConfig == null)
+                return;
             SetValuesOnLdapFieldMappingConfig();
             if (!ValidateConfigurations()) return;
             
