@@ -4,7 +4,7 @@ namespace valreza.Learning.WinForms.Lookups.Localization
 {
     /// <summary>
     /// German captions for the DevExpress grid. Only the ids listed here are translated, and any
-    /// other GridStringId gets an empty string, not the built-in English text.
+    /// other GridStringId gets the built-in text of the base localizer.
     /// </summary>
     public class GermanGridLocalizer : GridLocalizer
     {
@@ -276,7 +276,7 @@ namespace valreza.Learning.WinForms.Lookups.Localization
             }
             // Reached for every GridStringId without a case above. Adding a translation means
             // adding a case before this line.
-            return "";
+            return base.GetLocalizedString(id);
         }
     }
 }
