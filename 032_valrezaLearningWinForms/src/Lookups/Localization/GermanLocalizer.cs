@@ -4,7 +4,7 @@ namespace valreza.Learning.WinForms.Lookups.Localization
 {
     /// <summary>
     /// German text for the XtraEditors controls: filter clauses, navigator hints, the text-edit
-    /// context menu and message box buttons. Unlisted ids give an empty string.
+    /// context menu and message box buttons. Unlisted ids get the text of the base localizer.
     /// </summary>
     public class GermanLocalizer : DevExpress.XtraEditors.Controls.Localizer
     {
@@ -152,11 +152,11 @@ namespace valreza.Learning.WinForms.Lookups.Localization
                     return "Wiederholen";
 
                 case StringId.XtraMessageBoxYesButtonText:
-                    return "Yes";
+                    return "Ja";
             }
             // Reached for every StringId without a case above, including any the editors request
-            // that are not listed.
-            return "";
+            // that are not listed; those fall through to the base localizer.
+            return base.GetLocalizedString(id);
         }
     }
 }
