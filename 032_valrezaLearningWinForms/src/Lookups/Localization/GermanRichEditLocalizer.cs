@@ -4,7 +4,7 @@ namespace valreza.Learning.WinForms.Lookups.Localization
 {
     /// <summary>
     /// German text for the rich-text editor. Only cut, copy, paste and undo are covered, and any
-    /// other command caption or description is empty.
+    /// other command caption or description comes from the base localizer.
     /// </summary>
     public class GermanRichEditLocalizer : XtraRichEditLocalizer
     {
@@ -38,8 +38,8 @@ namespace valreza.Learning.WinForms.Lookups.Localization
                 case XtraRichEditStringId.MenuCmd_UndoDescription:
                     return "Rückgängig";
             }
-            // Every other XtraRichEditStringId falls through to this empty string.
-            return "";
+            // Every other XtraRichEditStringId falls through to the base localizer.
+            return base.GetLocalizedString(id);
         }
     }
 }
