@@ -94,6 +94,7 @@ namespace valreza.Learning.WinForms.Lookups
                 {
                     var viewer = CompletionSession.Instance.Viewer as IImageviewer;
                     if (viewer != null) viewer.ReportItems += RuleConditionControl_ReportItems;
+                    if (viewer != null) Disposed += (s, e) => viewer.ReportItems -= RuleConditionControl_ReportItems;
                 }
 
                 _previousCheckValue = "";
@@ -672,10 +673,10 @@ namespace valreza.Learning.WinForms.Lookups
             // Changes made while loading or updating are ignored here.
             if (!_eventController.AreEventsEnabled) return;
 
-            SuspendLayout();
-
             RuleConditionEntry entry = gcbFields.SelectedValue as RuleConditionEntry;
             if (entry == null) return;
+
+            SuspendLayout();
 
             // The old value is remembered before it is cleared below, so
             // InitializeValueControlForField can carry it over.
@@ -696,6 +697,7 @@ namespace valreza.Learning.WinForms.Lookups
                         string text = string.Format(TranslationService.Translate(TranslationKeys.Pruefung_p0_nur_einmal), customCheckEntry.DisplayName);
                         MessageBoxAdapter.Show(text, caption, MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
                         gcbFields.SelectedItem = null;
+                        ResumeLayout(true);
                         return;
                     }
 
