@@ -64,9 +64,9 @@ namespace valreza.Learning.WinForms.Lookups.V2 {
                     var fe = new FieldEntry();
                     fe.Field = fieldService.GetField(f.Id);
                     fe.ConditionOperators = _conditionFieldOperatorMapper.GetOperators(fe.Field, profile);
-                    if(string.IsNullOrWhiteSpace(fe.DisplayName)) {
-                        // Uses the first doctype of the profile; a profile with no doctypes makes
-                        // First throw here.
+                    if(string.IsNullOrWhiteSpace(fe.DisplayName) && docTypes.Any()) {
+                        // Uses the first doctype of the profile; a profile with no doctypes skips
+                        // this lookup.
                         fe.DisplayName = fieldService.GetDisplayName(fe.Field.Id, docTypes.First().Id);
                     }
                     // Falls back to the field's own name when no display name was found.
