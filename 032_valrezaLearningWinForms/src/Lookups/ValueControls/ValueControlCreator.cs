@@ -133,9 +133,9 @@ namespace valreza.Learning.WinForms.Lookups.ValueControls
 
             // A multi-select request always gets the multi-line text box, even when the field has
             // value lists or is an address field. The value-list or address picker is only used in
-            // single-value mode. GetField returns null for a missing or non-positive id, and field
-            // is dereferenced here without a check.
-            if (!useMultiSelectMode && (field.ValueListIds.Any() || field.IsAddressType()))
+            // single-value mode. GetField returns null for a missing or non-positive id, and a null
+            // field gets the multi-line text box.
+            if (!useMultiSelectMode && field != null && (field.ValueListIds.Any() || field.IsAddressType()))
             {
                 valueControl = new FieldValueControl { Field = field, ProfileId = profileId };
             }
