@@ -14,7 +14,8 @@ public static class PropertyGridExtensions
         // The walk starts from the selected item and climbs to the root, so items outside the
         // selected branch are returned too.
         GridItem start = grid.SelectedGridItem;
-
+        if (start == null)
+            yield break;
         while (start.Parent != null)
             start = start.Parent;
         foreach (GridItem item in EnumerateAllItems(start))
