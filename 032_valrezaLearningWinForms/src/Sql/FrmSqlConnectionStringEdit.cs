@@ -62,7 +62,7 @@ namespace valreza.Learning.WinForms.Sql {
                 // exactly one '='.
                 if (a.Length != 2) { continue; }
                 try {
-                    this._connectionStringBuilder[a[0]] = a[1];
+                    this._connectionStringBuilder[a[0].Trim()] = a[1];
                 } catch(ArgumentException ex) {
                     var message = this._translationService.Translate(TranslationKeys.Parameter_p0_wird_nicht_unterstuetzt);
                     builder.AppendFormat(message, a[0]);
