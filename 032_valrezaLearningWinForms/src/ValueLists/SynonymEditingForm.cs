@@ -264,8 +264,11 @@ namespace valreza.Learning.WinForms.ValueLists
                 if (!String.IsNullOrEmpty(e.InternalValue))
                 {
                     var pValueListService = Kernel.Instance.Get<IValueListService>();
-                    if (pValueListService.TryGetValueListRowByKey(e.InternalValue, e.ClientId, _currentFieldIsGlobal, _currentField.ValueLists[0], out _currentRow))
+                    ValueListRow pValueListRow;
+                    if (pValueListService.TryGetValueListRowByKey(e.InternalValue, e.ClientId, _currentFieldIsGlobal, _currentField.ValueLists[0], out pValueListRow))
                     {
+                        CheckIsDirty();
+                        _currentRow = pValueListRow;
                         LoadSynonymColumns();
                     }
                 }
