@@ -62,7 +62,9 @@ namespace valreza.PropertyExpert.Completion
 
             // Initialize may run again for another contact, and without clearing, the trades would
             // be listed twice.
+            _noEvent = true;
             cbGewerke.Items.Clear();
+            _noEvent = false;
 
             // Gewerke
             cbGewerke.Items.AddRange(gewerke.ToArray());
