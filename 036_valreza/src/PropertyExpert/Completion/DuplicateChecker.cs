@@ -44,12 +44,11 @@ namespace valreza.PropertyExpert.Completion
             object amount = GetFieldValue(Constants.BetragFieldName);
 
             // Creditor must parse as an integer and amount must already be a boxed decimal, or the
-            // call below throws. The claim number is not checked, so a null value throws there
-            // too.
+            // call below throws. A missing claim number is checked as an empty one.
             if (invoice != null && invoice.ToString() != "" && creditor != null && creditor.ToString() != "" && amount != null)
             {
                 LoadBelegFromDatabase load = new LoadBelegFromDatabase();
-                var dopplerList = load.CheckDoppler(damageNumber.ToString(), Int32.Parse(creditor.ToString()), invoice.ToString(), (decimal)amount);
+                var dopplerList = load.CheckDoppler(Convert.ToString(damageNumber), Int32.Parse(creditor.ToString()), invoice.ToString(), (decimal)amount);
                 if (dopplerList != null && dopplerList.Count > 0)
                 {
                     action = DuplicateRecordAction.ShowMessage;
