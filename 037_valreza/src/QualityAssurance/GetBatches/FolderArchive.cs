@@ -28,7 +28,7 @@ namespace valreza.QualityAssurance.GetBatches
         string extension = ".tif";
 
         /// <summary>
-        /// Cached listing for the "VMF_Neu" profile; filled once and reused for later batches.
+        /// Listing for the "VMF_Neu" profile; on the PC4 machine it is filled once and reused for later batches.
         /// </summary>
         string[] files = null;
 
@@ -168,7 +168,7 @@ namespace valreza.QualityAssurance.GetBatches
             // source folder by machine name.
             if (settings.ProfileName == "VMF_Neu")
             {
-                if (files == null)
+                if (files == null || EnvironmentTools.MachineName != "VALREZA-PC4")
                 {
                     if (EnvironmentTools.MachineName == "VALREZA-PC4")
                     {
