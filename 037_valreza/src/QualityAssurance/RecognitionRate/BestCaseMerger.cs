@@ -35,11 +35,12 @@ namespace valreza.QualityAssurance.RecognitionRate
                 {
                     // true sorts before false, so a run whose recognition equals the completed
                     // text wins, and Validity breaks ties. Equal items keep argument order because
-                    // the sort is stable. Throws if no collection has this field for the archive.
+                    // the sort is stable. Skipped if no collection has this field for the archive.
                     var bestCase = itemList.Where(x => x.FieldName == fieldName)
-                        .OrderByDescending(x => x.RecEqualsCompl).ThenByDescending(x => x.Validity).First();
+                        .OrderByDescending(x => x.RecEqualsCompl).ThenByDescending(x => x.Validity).FirstOrDefault();
 
-                    resultItems.Add(bestCase);
+                    if (bestCase != null)
+                        resultItems.Add(bestCase);
                 }
             }
 
