@@ -177,7 +177,7 @@ namespace valreza.QualityAssurance.RecognitionRate
                 }
                 else
                 {
-                    result = value.ToString().Trim().Replace(Environment.NewLine, "");
+                    result = value.ToString().Trim().Replace(Environment.NewLine, "").Replace("\n", "").Replace("\r", "");
                 }
             }
 
@@ -260,32 +260,33 @@ namespace valreza.QualityAssurance.RecognitionRate
                     }
 
                     var statisticRowItem = new StatisticRowItem();
-                    // The column indexes used here do not follow the order written by Export; an
+                    // The column indexes used here follow the order written by Export; an
                     // enum parse throws if its column holds a value that is not a member name.
                     statisticRowItem.ArchiveId = col[0];
-                    statisticRowItem.Type = (StatisticRowItem.ItemType)System.Enum.Parse(typeof(StatisticRowItem.ItemType), col[1]);
-                    statisticRowItem.FieldName = col[2];
-                    statisticRowItem.OcrSource = (valreza.AF.Common.PageOcr.OcrType)System.Enum.Parse(typeof(valreza.AF.Common.PageOcr.OcrType), col[3]);
+                    statisticRowItem.Type = (StatisticRowItem.ItemType)System.Enum.Parse(typeof(StatisticRowItem.ItemType), col[2]);
+                    statisticRowItem.FieldName = col[3];
+                    statisticRowItem.OcrSource = (valreza.AF.Common.PageOcr.OcrType)System.Enum.Parse(typeof(valreza.AF.Common.PageOcr.OcrType), col[4]);
                     statisticRowItem.RecognitionSource =
                         (valreza.CaptureThis.Common.Recognition.RecognitionSource)
-                        System.Enum.Parse(typeof(valreza.CaptureThis.Common.Recognition.RecognitionSource), col[4]);
-                    statisticRowItem.RecognizedText = col[5];
-                    statisticRowItem.CompletedText = col[6];
+                        System.Enum.Parse(typeof(valreza.CaptureThis.Common.Recognition.RecognitionSource), col[5]);
+                    statisticRowItem.RecognizedText = col[7];
+                    statisticRowItem.CompletedText = col[8];
                     // Matches the "richtig" in texts such as "Erkennung richtig".
-                    statisticRowItem.RecEqualsCompl = col[7].ToLower().Contains("richtig");
+                    statisticRowItem.RecEqualsCompl = col[9].ToLower().Contains("richtig");
 
                     // A status column containing "leer" yields a default validity; any other text
-                    // has to parse as a ValidityState.
-                    if (col[8].ToLower().Contains("leer"))
+                    // is a ValidityContainer text such as "'Safe' by 'Import/Unknown'", whose
+                    // quoted state is parsed as a ValidityState.
+                    if (col[10].ToLower().Contains("leer"))
                         statisticRowItem.Validity = new valreza.CaptureThis.Common.Recognition.ValidityContainer();
                     else
                         statisticRowItem.Validity =
                             new valreza.CaptureThis.Common.Recognition.ValidityContainer(
                                 (valreza.CaptureThis.Common.Recognition.ValidityState)
-                                System.Enum.Parse(typeof(valreza.CaptureThis.Common.Recognition.ValidityState), col[8]));
+                                System.Enum.Parse(typeof(valreza.CaptureThis.Common.Recognition.ValidityState), col[10].Trim('\'').Split('\'')[0]));
 
-                    statisticRowItem.SupplierNo = col[12];
-                    statisticRowItem.DmsName = col[13];
+                    statisticRowItem.SupplierNo = col[15];
+                    statisticRowItem.DmsName = col[16];
 
                     input = File_Input.ReadLine();
 
