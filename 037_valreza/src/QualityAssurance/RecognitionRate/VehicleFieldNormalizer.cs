@@ -77,10 +77,10 @@ namespace valreza.QualityAssurance.RecognitionRate
                 if (field.Name == "Laufleistung")
                 {
                     result.Text = result.Text.Replace("KM", "");
-                    result.Text = result.Text.Replace("km", "");
+                    result.Text = result.Text.Replace("km", "").TrimEnd();
                     // Removes only a trailing ",00"; the dots removed afterwards are thousands
-                    // separators, so "12.345,00 km" becomes "12345 " (the space in front of the
-                    // unit stays).
+                    // separators, so "12.345,00 km" becomes "12345" (the space in front of the
+                    // unit is trimmed).
                     result.Text = Regex.Replace(result.Text, ",00$", "");
                     result.Text = result.Text.Replace(".", "");
                 }
