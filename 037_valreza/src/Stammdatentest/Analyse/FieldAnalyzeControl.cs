@@ -143,7 +143,7 @@ namespace Stammdatentest.Analyse
             }
             else
             {
-                return this.cbLoadFields.SelectedText;
+                return this.cbLoadFields.Text;
             }
         }
 
