@@ -146,9 +146,9 @@ namespace Stammdatentest.Analyse
         {
             try
             {
-                // The grid row index is used as the table row index, so grid and table order must
-                // stay the same.
-                var row = table.Rows[e.RowIndex];
+                // The row is taken from the grid row's bound item, so it stays right when the grid
+                // is sorted.
+                var row = ((DataRowView)dataGridView1.Rows[e.RowIndex].DataBoundItem).Row;
                 if (row != null)
                 {
                     // For example, Folder "C:\scan" and Filename "A1" give "C:\scan\A1.tif". An
@@ -194,7 +194,7 @@ namespace Stammdatentest.Analyse
             // from indexing past the table.
             if (e.RowIndex != -1 && e.ColumnIndex != -1 && e.RowIndex < table.Rows.Count)
             {
-                DataRow row = table.Rows[e.RowIndex];
+                DataRow row = ((DataRowView)dataGridView1.Rows[e.RowIndex].DataBoundItem).Row;
                 // Every other cell is compared by text with the reference column in the same row:
                 // equal is green, anything else is peach.
                 if (table.Columns[e.ColumnIndex].ColumnName != detailTablename)
