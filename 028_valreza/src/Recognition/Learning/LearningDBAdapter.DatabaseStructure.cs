@@ -61,16 +61,17 @@ namespace valreza.Recognition.Learning
                         }
                         else if (line.StartsWith("INDEX"))
                         {
-                            sbCreate = new StringBuilder();
-                            sbCreate.Append("CREATE INDEX ");
+                            StringBuilder sbIndex = new StringBuilder();
+                            sbIndex.Append("CREATE INDEX ");
                             string indexfields = Regex.Match(line, @"\((.+)\)", RegexOptions.IgnoreCase).Groups[1].Value;
-                            sbCreate.Append("IDX_");
-                            sbCreate.Append(indexfields.Replace(",", "").ToUpper());
-                            sbCreate.Append("ON ");
-                            sbCreate.Append(tableName);
-                            sbCreate.Append('(');
-                            sbCreate.Append(indexfields);
-                            sbCreate.Append(");");
+                            sbIndex.Append("IDX_");
+                            sbIndex.Append(indexfields.Replace(",", "").ToUpper());
+                            sbIndex.Append(" ON ");
+                            sbIndex.Append(tableName);
+                            sbIndex.Append('(');
+                            sbIndex.Append(indexfields);
+                            sbIndex.Append(");");
+                            CreateIndex(sbIndex.ToString(), connection);
                         }
                         else
                         {
@@ -394,7 +395,7 @@ namespace valreza.Recognition.Learning
             result = result.Replace("BIT", "NUMBER(1)");
             // Runs after INT has become NUMBER, so it matches "(Id NUMBER NOT NULL IDENTITY".
             // Group 1 is the column name used as :NEW.<column> in the trigger.
-            Match identityColumnMatch = Regex.Match(result, @"[,\(](.+)\sNUMBER\s(NOT\sNULL)?\sIDENTITY");
+            Match identityColumnMatch = Regex.Match(result, @"[,\(]([^,\(\s]+)\sNUMBER\s(NOT\sNULL)?\sIDENTITY");
             if (identityColumnMatch.Success)
             {
                 string fieldName = identityColumnMatch.Groups[1].Value;
@@ -638,7 +639,7 @@ namespace valreza.Recognition.Learning
                         newRow["Region"] = reader["Region"] as string;
                         newRow["Value"] = reader["Value"] as string;
                         newRow["Startposition"] = Convert.ToInt32(reader["Startposition"]);
-                        newRow["DoctypeId"] = reader["DoctypeId"] as string;
+                        newRow["DoctypeId"] = Convert.ToString(reader["DoctypeId"]);
                         newRow["Counter"] = Convert.ToInt32(reader["Counter"]);
                         result.Rows.Add(newRow);
                     }
