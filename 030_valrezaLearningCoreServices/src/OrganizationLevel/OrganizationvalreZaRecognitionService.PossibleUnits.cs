@@ -125,10 +125,10 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                         }
 
                         var ignoreUnit = unitsToIgnoreSetting.Contains(oldResult.OrganizationalUnitKey);
-                        var ignoreIfNotUnique =
+                        var ignoreIfNotUnique = matchResults.Count > 1 &&
                             unitsToIgnoreIfNotUniqueSetting.Contains(oldResult.OrganizationalUnitKey);
-                        // Both ignore lists have the same effect here: one hit on either list is
-                        // enough to fall back to fuzzy matching. No uniqueness check takes place.
+                        // One hit on either list is enough to fall back to fuzzy matching. The
+                        // if-not-unique list counts only when the exact pass found more than one result.
                         foundUnitIsInList = ignoreUnit || ignoreIfNotUnique;
 
                         // The first listed unit stops the loop. If no unit is listed, the flag
