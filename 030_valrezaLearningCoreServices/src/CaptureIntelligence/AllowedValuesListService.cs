@@ -127,7 +127,8 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
 
                     allowedValuesListRepository.DeleteAllAllowedValuesForList(list);
                     allowedValuesListRepository.DeleteAllowedValuesList(list);
-                    EntityCache.AllowedValueList.Remove(list.Id);
+                    if (EntityCache.AllowedValueList != null)
+                        EntityCache.AllowedValueList.Remove(list.Id);
 
                     unitOfWork.Commit();
                 }
@@ -159,7 +160,8 @@ namespace valreza.Learning.Core.Services.CaptureIntelligence
 
                     allowedValuesListRepository.DeleteAllAllowedValuesForList(list);
                     allowedValuesListRepository.InsertAllAllowedValuesForList(list);
-                    EntityCache.AllowedValueList.AddOrReplace(list.Id, list);
+                    if (EntityCache.AllowedValueList != null)
+                        EntityCache.AllowedValueList.AddOrReplace(list.Id, list);
 
                     unitOfWork.Commit();
                 }
