@@ -71,6 +71,7 @@ namespace valreza.Learning.WinForms.Lookups
                         // subscribe does not make one OCR selection set the value twice.
                         viewerAsImageViewer.ReportItems -= OutputMappingControl_ReportItems;
                         viewerAsImageViewer.ReportItems += OutputMappingControl_ReportItems;
+                        Disposed += (s, e) => viewerAsImageViewer.ReportItems -= OutputMappingControl_ReportItems;
                     }
                 }
                 Translate();
