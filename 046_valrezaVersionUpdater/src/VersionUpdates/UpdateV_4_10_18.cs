@@ -292,7 +292,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                     };
                     rule.RuleConditions.Add(equalSupplierCondition);
 
-                    foreach (var oldTawLawCheckStatus in alteUnbenoetigteFelderFuerAHBStatusFields.Where(f => InternalNameFieldMapper.IsOldTawLawTextField(f.InternalName)).Distinct())
+                    foreach (var oldTawLawCheckStatus in alteUnbenoetigteFelderFuerAHBStatusFields.Distinct())
                     {
                         var ruleCondition = new RuleCondition
                         {
