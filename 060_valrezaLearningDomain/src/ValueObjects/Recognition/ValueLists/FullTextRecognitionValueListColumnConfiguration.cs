@@ -103,10 +103,10 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition.ValueLists
         {
             lock (_lock)
             {
-                // ToDictionary throws if two keys differ only by case, e.g. "Str" and "str", and
-                // throws on null keys or values.
-                config.ReplaceWordsConfiguration.ReplacementsIgnoreCase = config.ReplaceWordsConfiguration.Replacements.ToDictionary(c => c.Key.ToLower(),
-                                                                                                                                        x => x.Value.ToLower());
+                // When two keys differ only by case, e.g. "Str" and "str", the first one is kept.
+                // Null keys or values throw.
+                config.ReplaceWordsConfiguration.ReplacementsIgnoreCase = config.ReplaceWordsConfiguration.Replacements.GroupBy(c => c.Key.ToLower()).ToDictionary(g => g.Key,
+                                                                                                                                        g => g.First().Value.ToLower());
 
                 // WordsLowerCase keeps duplicates and the original order; WordsAsArray is the
                 // sorted copy.
