@@ -198,9 +198,8 @@ namespace valreza.Learning.Core.Services.Booking
                     var table = relevantTables.SingleOrDefault(x => x.Id == lineItemDataTable.TableId);
                     if (table != null)
                     {
-                        // SingleOrDefault throws if more than one field in the table's types has
-                        // this internal name.
-                        var lineItemType = table.Types.SelectMany(c => c.Fields).SingleOrDefault(x => x.Value.InternalName == "DebitAndCreditSign").Value;
+                        // The first field in the table's types with this internal name is used.
+                        var lineItemType = table.Types.SelectMany(c => c.Fields).FirstOrDefault(x => x.Value.InternalName == "DebitAndCreditSign").Value;
 
                         if (lineItemType != null)
                         {
