@@ -222,6 +222,8 @@ namespace valreza.Completion.DocumentMonitor.Controls
 				// cells match as "". With no match, _currentRow becomes null and the column and
 				// synonym sections are disabled.
 				string key = e.InternalValue ?? string.Empty;
+				// Unsaved edits are saved or dropped while the old row is still current.
+				this.CheckIsDirty();
 				this._currentRow = valueList.RowsForDb.FirstOrDefault(r => key.Equals((r.Values[keyColumnIndex]?.ToString() ?? ""), StringComparison.OrdinalIgnoreCase));
 
 				this.FillSynonymColumns();
