@@ -70,5 +70,29 @@ namespace valreza.Learning.Core.Services.Tests
             Assert.Equal(new decimal?[] { 19m, 16m, 7m, 5m, 0m }, taxRates.GetTaxRates(profile, 0));
             Assert.Equal(new decimal?[] { 20m, 10m, 0m }, taxRates.GetTaxRates(profile, 5));
         }
+
+        // A credit note: total and table are negative, and the missing cent takes the table's sign.
+        [Fact]
+        public void TheMissingCentOfACreditNoteTakesItsSign()
+        {
+            var fields = new Mock<IFieldService>();
+            fields.Setup(f => f.GetFieldByInternalName(It.IsAny<string>())).Returns((string name) => new Field { Name = name, InternalName = name });
+            Kernel.Instance.Rebind<IFieldService>().ToConstant(fields.Object);
+            var document = new Mock<IGetFieldResult>();
+            document.Setup(d => d.GetFinalResult("Gross")).Returns(Total("Gross", -100.00m));
+            document.Setup(d => d.GetFinalResult("NetTotal")).Returns(Total("NetTotal", -84.03m));
+            var table = new LineItemDataTable("AccountingTable", 1) { InternalName = "AccountingTable" };
+            foreach (var column in new[] { "PostingGross", "PostingNet" })
+                table.Columns.Add(column, column, new string[0], 0);
+            for (int i = 0; i < 3; i++)
+            {
+                var row = table.CreateNewRow();
+                row.AddDataCell("PostingGross", "-33.33", -33.33m);
+                row.AddDataCell("PostingNet", "-28.01", -28.01m);
+            }
+
+            Assert.True(new CentDifferenceSolverIGetFieldResult(document.Object).SolveDifference(table, 1.0m));
+            Assert.Equal(-100.00m, table.GetColumnAmount("PostingGross"));
+        }
     }
 }

@@ -33,6 +33,20 @@ namespace valreza.Learning.Core.Services.Tests
         }
 
         [Fact]
+        public void CleanupKeepsAFileTrainedByLearningFieldsThoughNoFingerprintHasIt()
+        {
+            Modules.Register();
+            var fingerprints = new Mock<valreza.Learning.Core.IServices.Fingerprints.IFingerprintService>();
+            fingerprints.Setup(f => f.GetAllFingerprints()).Returns(new List<valreza.CaptureThis.Common.Fingerprints.IFingerprint>());
+            Kernel.Instance.Rebind<valreza.Learning.Core.IServices.Fingerprints.IFingerprintService>().ToConstant(fingerprints.Object);
+            var learningFields = new Mock<ILearningFieldService>();
+            learningFields.Setup(l => l.GetCountOfLearningFieldsForFile(valreza.CaptureThis.Common.Recognition.FieldtableType.Learning, 7)).Returns(3);
+            Kernel.Instance.Rebind<ILearningFieldService>().ToConstant(learningFields.Object);
+
+            Assert.True(Kernel.Instance.Get<IFileService>().IsSomethingTrained(new List<valreza.Learning.Domain.Entities.Files.File> { new valreza.Learning.Domain.Entities.Files.File { Id = 7 } }));
+        }
+
+        [Fact]
         public void LogEntryArchiveZipsTheOldEntriesAsJson()
         {
             var profiles = new Mock<IProfileService>();

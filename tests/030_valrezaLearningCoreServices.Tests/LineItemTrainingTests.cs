@@ -67,5 +67,34 @@ namespace valreza.Learning.Core.Services.Tests
             lineItems.Verify(l => l.GetAllTrainedLineItemsForFingerprintAndTableGroupedBySet(5, 3));
             lineItems.Verify(l => l.Insert(It.Is<TrainedLineItemSetLineItemData>(d => d.TrainedLineItemId == 41 && d.TrainedLineItemSetId == 40)));
         }
+
+        [Fact]
+        public void ANewLineItemRuleGetsTheFileOfItsTrainingAndIsCheckedForUnselectedWords()
+        {
+            Modules.Register();
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xml");
+            File.WriteAllText(file,
+                "<!--XML document generated using CaptureThis! Internal OCR FORMAT-->\n" +
+                "<document><version>1.0</version><source file=\"invoice.tif\" /><pages>\n" +
+                "<page page=\"1\" dpix=\"300\" dpiy=\"300\" width=\"2480\" height=\"3508\">\n" +
+                "<wd l=\"200\" t=\"1000\" r=\"400\" b=\"1040\">A-100</wd><wd l=\"600\" t=\"1000\" r=\"800\" b=\"1040\">Rabatt</wd>\n" +
+                "</page></pages></document>");
+            var learningFile = new LearningFile { ArchiveId = "A-4711" };
+            learningFile.Files.Add(new valreza.Learning.Domain.Entities.Files.File { Id = 12 });
+            var multiPages = new Mock<IMultiPageService>();
+            multiPages.Setup(m => m.GetMultiPage(learningFile, It.IsAny<Profile>())).Returns(new MultiPageResultReaderFactory().Create(file));
+            Kernel.Instance.Rebind<IMultiPageService>().ToConstant(multiPages.Object);
+            var learningDatabase = new Mock<valreza.Data.IDBConnectionFactory>();
+            learningDatabase.Setup(f => f.Create()).Returns(new Mock<valreza.Data.IDBConnection>().Object);
+            Kernel.Instance.Rebind<valreza.Data.IDBConnectionFactory>().ToConstant(learningDatabase.Object);
+            // A rule that was never stored has no file yet.
+            var rule = new TrainedLineItem { LineItemRegion = new Rectangle(100, 950, 1500, 150) };
+            rule.Data.TrainedCells[7] = new TrainedLineItemCellData { FieldId = 7, Page = 1, Region = Rectangle.FromLTRB(200, 1000, 400, 1040), OcrItem = new OcrItem { Text = "A-100", Page = 1 } };
+
+            Assert.False(Kernel.Instance.Get<ILineItemTrainingService>().Train(rule, learningFile, new Profile(), 5, new LineItemTable { Id = 3 }, TrainControlMode.None, "", out bool insert, 1));
+            File.Delete(file);
+
+            Assert.Equal(12, rule.FileId);
+        }
     }
 }

@@ -50,5 +50,16 @@ namespace valreza.Learning.Core.Services.Tests
             Assert.Contains("removeblanks.GLÄTTEN2(\"a b\");", method);
             Assert.Equal("RemoveBlanks", Assert.Single(classes).Name);
         }
+
+        [Fact]
+        public void AFormulaEndingWithAnOperatorIsRefused()
+        {
+            var profiles = new Mock<IProfileService>();
+            profiles.Setup(p => p.GetAllActiveProfiles()).Returns(new List<Profile>());
+            Kernel.Instance.Rebind<IProfileService>().ToConstant(profiles.Object);
+            Kernel.Instance.Rebind<ICustomSettingService>().ToConstant(new Mock<ICustomSettingService>().Object);
+
+            Assert.Throws<valreza.CaptureThis.Common.Exceptions.CiFormulaException>(() => new CiFormulaParser().ParseCompleteFormula("GLÄTTEN2(\"a b\")+"));
+        }
     }
 }

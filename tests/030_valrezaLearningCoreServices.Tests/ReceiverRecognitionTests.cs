@@ -120,5 +120,28 @@ namespace valreza.Learning.Core.Services.Tests
             Assert.Equal("\"80331\"", lines[2].Split(';')[15]);
             Directory.Delete(folder, true);
         }
+
+        // Company lines out of order on the page: each RecCompany slot gets the line at its place from the top.
+        [Fact]
+        public void TheReceiverCompanyLinesFollowTheirOrderOnThePage()
+        {
+            var results = new Dictionary<string, RecognitionResult>();
+            foreach (var (name, top) in new[] { ("RecCompany", 200), ("RecCompany2", 300), ("RecCompany3", 100) })
+                results[name] = new RecognitionResult { FieldName = name, Text = "Zeile " + top, Page = 1, Region = new System.Drawing.Rectangle(100, top, 400, 30) };
+
+            Addresses.Recognition.ReceiverNameOrderFixLogic.FixOrderOfReceiverNames(results);
+
+            Assert.Equal(new[] { "Zeile 100", "Zeile 200", "Zeile 300" }, new[] { "RecCompany", "RecCompany2", "RecCompany3" }.Select(name => results[name].Text));
+        }
+
+        // A house number range followed by a single number after a comma.
+        [Fact]
+        public void AHouseNumberRangeEndsAtTheComma()
+        {
+            new Addresses.Recognition.StreetHouseNoSplitter().Split("Hauptstraße 12-14, 16", out var street, out var houseNumbers);
+
+            Assert.Equal("Hauptstraße", street);
+            Assert.Equal("12,13,14,16", houseNumbers);
+        }
     }
 }

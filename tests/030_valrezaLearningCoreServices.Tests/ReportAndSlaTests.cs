@@ -100,5 +100,44 @@ namespace valreza.Learning.Core.Services.Tests
 
             Assert.Equal("B-1", table.Rows.Cast<System.Data.DataRow>().Single()["Barcode"]);
         }
+
+        [Fact]
+        public void TheDocumentMonitorLoadsWhenOnlyASearchColumnWithoutSqlColumnIsChosen()
+        {
+            Modules.Register();
+            var database = new valreza.AF.Data.Tests.SqlCeDBConnection();
+            database.Setup("Data Source=" + System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName() + ".sdf"));
+            using (var connection = database.Create())
+            {
+                connection.Open();
+                foreach (var sql in new[] { "CREATE TABLE V_DocumentMonitor (Id NVARCHAR(40), Barcode NVARCHAR(50), CreationTime DATETIME, LastChangeOn DATETIME, DocumentFormat NVARCHAR(20), DocumentInputType NVARCHAR(20), "
+                    + "PersonalAccount NVARCHAR(20), PersonalAccountText NVARCHAR(50), SenderNumber NVARCHAR(20), SenderName NVARCHAR(50), Status INT, NextStep INT, DocumentIssue NVARCHAR(50))",
+                    "INSERT INTO V_DocumentMonitor (Id, Barcode, Status, NextStep) VALUES ('d1', 'B-1', 1, 40)" })
+                    using (var command = valreza.Data.Statics.GetCommand(sql, connection))
+                        command.ExecuteNonQuery();
+            }
+            Kernel.Instance.Rebind<valreza.Data.IDBConnectionFactory>().ToConstant(database);
+            var profiles = new Moq.Mock<IProfileService>();
+            profiles.Setup(p => p.GetRelevantFieldsForProfile(Moq.It.IsAny<Profile>())).Returns(new List<Field>());
+            Kernel.Instance.Rebind<IProfileService>().ToConstant(profiles.Object);
+            // Custom info field 6 has no column in the view, so the text is searched in memory only.
+            var filter = new DocumentMonitorFilter { AdvancedSearchEnabled = true, TimeSpan = DocumentMonitorTimeFilter.Value.Any, ProcessingSteps = { 40 }, States = { 1 },
+                SearchText = "Mueller", SearchColumns = { DocumentMonitorColumnFilter.Value.CustomInfoField6 } };
+
+            var table = new FillDocumentMonitorByDocumentsTable().FillMonitor(new Profile(), new User(), new List<string>(), filter, new List<string>(), false);
+
+            Assert.Equal("B-1", table.Rows.Cast<System.Data.DataRow>().Single()["Barcode"]);
+        }
+
+        // A name is written for a file without extension, and FILENAME keeps the dots inside the name.
+        [Fact]
+        public void FileNameDataMappingTakesNamesWithoutExtensionOrWithDots()
+        {
+            Modules.Register();
+            var data = new Dictionary<string, string> { ["Doctype"] = "Rechnung", ["InvoiceNo"] = "RE-1" };
+
+            Assert.Equal("-Rechnung_RE-1", Kernel.Instance.Get<IDataToFileNameWriter>().WriteToFileName("scan", "{Doctype}_{InvoiceNo}", data));
+            Assert.Equal("Rechnung.2024", Kernel.Instance.Get<IDataFromFileNameReader>().ReadFromFileName("Rechnung.2024.pdf", "{Name=FILENAME}")["Name"]);
+        }
     }
 }

@@ -111,5 +111,16 @@ namespace valreza.Learning.Core.Services.Tests
             }
             return session.ToString();
         }
+
+        // Only plain addresses are valid: one space in it is enough to refuse an address.
+        [Fact]
+        public void AnEmailAddressWithASpaceIsNotValid()
+        {
+            Modules.Register();
+            var trust = Kernel.Instance.Get<valreza.Learning.Core.IServices.Email.IEmailTrustService>();
+
+            Assert.True(trust.IsValidEmailString("max.mustermann@firma.de"));
+            Assert.False(trust.IsValidEmailString("max mustermann@firma.de"));
+        }
     }
 }

@@ -135,5 +135,28 @@ namespace valreza.Learning.Core.Services.Tests
             Assert.Equal("143/815/08153", document.Results["TaxNo1"].Text);
             Assert.False(document.Results.ContainsKey("TaxNo2"));
         }
+
+        [Fact]
+        public void TaxNumberWritesTheCreditorWhenADebitorSharesIt()
+        {
+            using (var command = _addresses.CreateCommand())
+            {
+                command.CommandText = "INSERT INTO Lieferanten VALUES ('D10001', 1, '', '14381508154');" +
+                    "INSERT INTO Lieferanten VALUES ('K70004', 1, '', '14381508154');";
+                command.ExecuteNonQuery();
+            }
+            var senderField = new Field(9) { Name = "SupplierRefId", InternalName = "SupplierRefId" };
+            var clients = new Mock<IClientService>();
+            clients.Setup(c => c.GetAddressesForClient(1)).Returns(new List<Address>());
+            clients.Setup(c => c.GetSupplierNumberField(It.IsAny<int>())).Returns(senderField);
+            Kernel.Instance.Rebind<IClientService>().ToConstant(clients.Object);
+            Kernel.Instance.Rebind<valreza.Learning.Core.IServices.Log.ILogService>().ToConstant(new Mock<valreza.Learning.Core.IServices.Log.ILogService>().Object);
+            var document = new RecognitionDocument { ClientId = 1 };
+            document.DocumentValues.TaxNumbers.Add(new OcrItem { Text = "143/815/08154", ModifiedText = "143/815/08154", Page = 1 });
+
+            Assert.Equal("K70004", Kernel.Instance.Get<ITaxNoSupplierService>().GetSupplierNoByTaxNo(null, new Profile(), document, null, 1, true));
+            // The debitor sharing the number is left out before the sender number is written.
+            Assert.Equal("K70004", document.Results["SupplierRefId"].Text);
+        }
     }
 }

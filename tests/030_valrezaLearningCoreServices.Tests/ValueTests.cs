@@ -52,7 +52,32 @@ namespace valreza.Learning.Core.Services.Tests
             Assert.Equal("", service.GetMappedValue(entries, "Waehrung", "DE"));
             Directory.Delete(dir, true);
         }
+
+        [Fact]
+        public void ValueMappingFallsBackToTheGlobalEntryWithoutContext()
+        {
+            var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".mapping");
+            File.WriteAllText(file, "Context;InputValue;OutputValue\n;CHF;756\nWaehrung;eur;978\n");
+            var service = new ValueMappingService();
+
+            Assert.Equal("756", service.GetMappedValue(service.GetAllForContext(file, "Waehrung"), "Waehrung", "CHF"));
+            File.Delete(file);
+        }
     
+        [Fact]
+        public void ADeliveryPositionWithZeroQuantityStillReadsItsLaterColumns()
+        {
+            var row = new valreza.Learning.Domain.ValueObjects.ValueLists.ValueRow("Lieferscheinpositionen", "P1", 1);
+            row.RowData["Menge"] = 0m;
+            row.RowData["Gesamtpreis Netto"] = 0m;
+            row.RowData["WKZ"] = "EUR";
+            row.RowData["Sachkonto"] = "4400";
+
+            var position = new Validation.DeliveryDataFromValueRowFactory().CreateDeliveryPositionDataFromValueRow(row);
+
+            Assert.Equal(new[] { "EUR", "4400" }, new[] { position.WKZ, position.PostingAccount });
+        }
+
         [Fact]
         public void LookupRulesComeBackFromTheirCsvExport()
         {
@@ -77,6 +102,44 @@ namespace valreza.Learning.Core.Services.Tests
             var condition = imported.RuleConditions.Single();
             Assert.Equal(new object[] { 1, "Müller", CheckType.StartsWith }, new object[] { condition.FieldId, condition.CheckValue, condition.CheckType });
             Assert.Equal("4711", imported.OutputMappingGroups.Single().OutputMappings.Single(o => o.FieldId == 2).OutputValue);
+        }
+
+        [Fact]
+        public void NotInSelectionDropsOnlyTheConditionsWhoseSelectionHoldsTheInput()
+        {
+            var check = new Lookups.Checks.StringCheck(CheckType.NotInSelection);
+            check.Add(new RuleCondition { Id = 1, CheckType = CheckType.NotInSelection, CheckValue = "ab" }, new LookupRule());
+            check.Add(new RuleCondition { Id = 2, CheckType = CheckType.NotInSelection, CheckValue = "abc\nxy" }, new LookupRule());
+            check.Initialze();
+
+            // "abc" is in the second selection; the first only holds a part of it.
+            Assert.Equal(new[] { 1 }, check.Check("abc").Select(r => r.RuleCondition.Id));
+        }
+
+        [Fact]
+        public void RegexConditionsMatchWhateverCaseTheirLettersAreWrittenIn()
+        {
+            var check = new Lookups.Checks.StringCheck(CheckType.Regex);
+            check.Add(new RuleCondition { Id = 1, CheckType = CheckType.Regex, CheckValue = "^RE[0-9]+$" }, new LookupRule());
+            check.Add(new RuleCondition { Id = 2, CheckType = CheckType.Regex, CheckValue = "^re[0-9]+$" }, new LookupRule());
+            check.Initialze();
+
+            Assert.Equal(2, check.Check("RE2024").Count);
+        }
+
+        [Fact]
+        public void ARuleWhoseContainsNotValuesMissTheSupplierPassesTheDocumentFilter()
+        {
+            var fields = new Mock<IFieldService>();
+            fields.Setup(f => f.GetDoctypeFields()).Returns(new List<Field>());
+            fields.Setup(f => f.GetFieldByInternalName(It.IsAny<string>())).Returns((string name) => new Field(name == "SupplierRefId" ? 3 : 1) { Name = name, InternalName = name });
+            Kernel.Instance.Rebind<IFieldService>().ToConstant(fields.Object);
+            var document = new valreza.Learning.Domain.ValueObjects.Recognition.RecognitionDocument();
+            document.Results["SupplierRefId"] = new valreza.CaptureThis.Common.Recognition.RecognitionResult(valreza.CaptureThis.Common.Recognition.RecognitionSource.Ocr, 3, "SupplierRefId") { Text = "4711" };
+            var rule = new LookupRule { Id = 1 };
+            rule.RuleConditions.Add(new RuleCondition { FieldId = 3, CheckType = CheckType.ContainsNot, CheckValue = "0815\n0816", IsActive = true });
+
+            Assert.Single(new FilterLookupRules().FilterRulesByDocumentValues(new List<LookupRule> { rule }, document));
         }
     }
 }
