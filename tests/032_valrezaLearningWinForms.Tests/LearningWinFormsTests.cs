@@ -187,6 +187,39 @@ namespace valreza.Learning.WinForms.Tests
         }
 
         [Fact]
+        public void RuleEditorGivesAnOutputMappingWithoutFieldTheTextBox()
+        {
+            ServiceFake<IFieldService>.Bind();
+
+            Assert.IsType<MultiLineTextboxControl>(ValueControlCreator.Create(ConditionType.None, null, new OutputMapping(), 1));
+        }
+
+        [Fact]
+        public void FormalCheckHeaderOffersTheCheckWhenItsCaptionIsTranslated()
+        {
+            ServiceFake<ITranslationService>.Bind((m, a) => a.OfType<string>().FirstOrDefault() == valreza.Translation.TranslationKeys.Formale_Pruefung ? "Formale Prüfung" : a.OfType<string>().LastOrDefault());
+
+            using (var header = new valreza.Learning.WinForms.CaptureIntelligence.Rules.RuleEngineCategoryResultHeader(valreza.Translation.TranslationKeys.Formale_Pruefung))
+            {
+                Assert.Equal("Formale Prüfung", header.Controls.Find("lblCategory", true).Single().Text);
+                var check = header.Controls.Find("btnCheck", true).Single();
+                Assert.True(check.Enabled);
+                Assert.Equal(valreza.Translation.TranslationKeys.Pruefen, check.Text);
+            }
+        }
+
+        [Fact]
+        public void DataSourceSettingsSurviveOpeningAndSavingAgain()
+        {
+            var sql = DatasourceMapper.Convert(DatasourceMapper.Convert(new valreza.Learning.Domain.Entities.ExternalDataImport.Entities.SqlDatasource { EnableDifferenceSync = true, DifferenceSyncAdjustmentInMinutes = 15 }));
+            Assert.Equal(15, sql.DifferenceSyncAdjustmentInMinutes);
+
+            var ldap = new valreza.Learning.Domain.Entities.ExternalDataImport.Entities.LdapDatasource();
+            ldap.LdapDatasourceRows.Add(new valreza.Learning.Domain.Entities.ExternalDataImport.Entities.LdapDatasourceRow { FieldName = "FIRMAORGANISATIONSEBENE3", IsActive = false });
+            Assert.False(DatasourceMapper.Convert(DatasourceMapper.Convert(ldap)).LdapDatasourceRows.Single().IsActive);
+        }
+
+        [Fact]
         public void ConnectionStringEditorBuildsTheConnectionStringFromTheEntries()
         {
             using (var editor = new FrmSqlConnectionStringEdit("Data Source=127.0.0.1,1;Initial Catalog=Learning;User ID=sa;Password=geheim"))
