@@ -64,6 +64,26 @@ namespace valreza.PropertyExpert.Tests
             Assert.Contains("CheckDoppler", refused.Message);
         }
 
+        [Fact]
+        public void KeyPressChecksForDuplicatesAlsoWhenTheDocumentHasNoClaimNumber()
+        {
+            ServiceFake<IFieldService>.Bind((m, a) => m.StartsWith("GetField") && a[0] is string name ? new Field { Id = name.Length, Name = name, InternalName = name } : null);
+            var profile = new Profile { Id = 3 };
+            profile.CustomSettings["NornetixWebsite"] = "x";
+            ServiceFake<IProfileService>.Bind((m, a) => m == "GetById" ? profile : null);
+            var document = new DocumentContainer();
+            SetField(document, "Barcode", "B-1");
+            SetField(document, "InvoiceNumber", "R-100");
+            SetField(document, "Kreditor", "70001");
+            SetField(document, "Gross", "119,00", 119m);
+            var events = Create<ICompletionShortcutEvents>("valreza.PropertyExpert.Completion.CompletionEvents");
+            events.Initialize(document, null, null);
+
+            // the archive is asked (and is not here) rather than the check failing on the missing claim number
+            var refused = Assert.Throws<NotSupportedException>(() => events.OnKeyPress(this, new OnKeyPressEventArgs(profile, document, "user")));
+            Assert.Contains("CheckDoppler", refused.Message);
+        }
+
         // Two description cells on page 1; the second has the keyword "LV-Position" with the number to its right.
         private const string OcrXml =
             "<!--XML document generated using CaptureThis! Internal OCR FORMAT-->\n" +
