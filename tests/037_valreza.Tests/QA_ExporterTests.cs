@@ -78,5 +78,30 @@ namespace valreza.QualityAssurance.Tests
                 Kernel.SearchModules = true;
             }
         }
+
+        [Fact]
+        public void Import_reads_back_the_rows_that_Export_wrote()
+        {
+            var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".csv");
+            var item = new StatisticRowItem
+            {
+                ArchiveId = "DOC1", FileName = "rechnung1.pdf", Type = StatisticRowItem.ItemType.Field, FieldName = "Rechnungsnummer",
+                RecognitionSource = RecognitionSource.SenderTraining, RecognizedText = "R-100", CompletedText = "R-100", RecEqualsCompl = true,
+                Validity = new ValidityContainer(ValidityState.Safe), SupplierNo = "70001", DmsName = "Archiv"
+            };
+            var csv = new StatisticRowItemCSVExport();
+            try
+            {
+                csv.Export(new[] { item }, file);
+                var read = csv.Import(file).Single();
+
+                Assert.Equal(new object[] { "DOC1", StatisticRowItem.ItemType.Field, "Rechnungsnummer", RecognitionSource.SenderTraining, "R-100", "R-100", true, ValidityState.Safe, "70001", "Archiv" },
+                    new object[] { read.ArchiveId, read.Type, read.FieldName, read.RecognitionSource, read.RecognizedText, read.CompletedText, read.RecEqualsCompl, read.Validity.State, read.SupplierNo, read.DmsName });
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }
