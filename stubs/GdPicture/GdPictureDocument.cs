@@ -123,7 +123,11 @@ namespace GdPicture14
                         if (!browser.WaitForExit(120000)) { browser.Kill(); return GdPictureStatus.Aborted; }
                     }
                 if (!File.Exists(pdfFile)) return GdPictureStatus.GenericError;
-                var bytes = File.ReadAllBytes(pdfFile);
+                // Under Mono a read that a child process's exit interrupts at times stops short of the file's end
+                // (EndOfStreamException): the file is read once more then.
+                byte[] bytes;
+                try { bytes = File.ReadAllBytes(pdfFile); }
+                catch (EndOfStreamException) { bytes = File.ReadAllBytes(pdfFile); }
                 output.Write(bytes, 0, bytes.Length);
                 return GdPictureStatus.OK;
             }
