@@ -35,6 +35,8 @@ namespace valreza.Learning.Core.Services.SpellCheck
                     IAutoCorrectionRepository repository = RepositoryFactory.Get<IAutoCorrectionRepository>(uow);
 
                     // delete word from cache
+                    // The first lookup only loads the cache when it is not set up, and then gives null; the
+                    // second finds the entry in the loaded cache.
                     AutoCorrectionEntry entry = this.GetWordCorrection(id) ?? this.GetWordCorrection(id);
 
                     // delete word from database
@@ -111,6 +113,8 @@ namespace valreza.Learning.Core.Services.SpellCheck
                 {
                     IAutoCorrectionRepository repository = RepositoryFactory.Get<IAutoCorrectionRepository>(uow);
                     // update from database and cache
+                    // The first lookup only loads the cache when it is not set up, and then gives null; the
+                    // second finds the entry in the loaded cache.
                     AutoCorrectionEntry entry = this.GetWordCorrection(id) ?? this.GetWordCorrection(id);
                     repository.UpdateWordCorrection(id, word, correctTo);
 
@@ -735,6 +739,8 @@ namespace valreza.Learning.Core.Services.SpellCheck
                     IAutoCorrectionRepository repository = RepositoryFactory.Get<IAutoCorrectionRepository>(uow);
 
                     // delete word from cache
+                    // The first lookup only loads the cache when it is not set up, and then gives null; the
+                    // second finds the entry in the loaded cache.
                     AutoCorrectionEntry entry = this.GetWordReplacement(id) ?? this.GetWordReplacement(id);
 
                     // delete word from database
@@ -858,6 +864,8 @@ namespace valreza.Learning.Core.Services.SpellCheck
                 {
                     IAutoCorrectionRepository repository = RepositoryFactory.Get<IAutoCorrectionRepository>(uow);
                     // update from database and cache
+                    // The first lookup only loads the cache when it is not set up, and then gives null; the
+                    // second finds the entry in the loaded cache.
                     AutoCorrectionEntry entry = GetWordReplacement(id) ?? GetWordReplacement(id);
                     repository.UpdateWordRepalcement(id, word, correctTo);
 
