@@ -228,11 +228,12 @@ namespace valreza.SplitThis.Core.Services
         }
 
         /// <summary>
-        /// Expects batch.Documents to be non-null; Validate tolerates a null list but this loop
-        /// does not.
+        /// Treats a null batch.Documents as an empty list, as Validate does.
         /// </summary>
         private void RotatePages(Batch batch)
         {
+            if (batch.Documents == null)
+                return;
             foreach (var document in batch.Documents)
             {
                 foreach (var page in document.Pages)
@@ -324,6 +325,8 @@ namespace valreza.SplitThis.Core.Services
             List<FilePackage> packages = new List<FilePackage>();
 
             var documentId = 1;
+            if (_batch.Documents == null)
+                return packages;
             foreach (Document document in _batch.Documents)
             {
                 // Document ids are reassigned from 1 in batch order on every collection, e.g.
