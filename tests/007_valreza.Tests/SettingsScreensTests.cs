@@ -110,10 +110,10 @@ public class SettingsScreensTests
             Find<Button>(settings, "btnSplit").PerformClick();
         }
 
-        // A page without barcodes is set aside into the error folder with its reason.
+        // A file that the barcode reader cannot load is set aside into the error folder with its reason.
         Assert.Empty(Directory.GetFiles(profile.ImportPath));
         Assert.True(File.Exists(Path.Combine(profile.ErrorPath, "scan.tif")));
-        Assert.Contains("keine Barcodes", File.ReadAllText(Path.Combine(profile.ErrorPath, "errorLog.txt")));
+        Assert.Contains("konnte die Datei nicht laden", File.ReadAllText(Path.Combine(profile.ErrorPath, "errorLog.txt")));
     }
 
     [Fact]

@@ -80,6 +80,10 @@ namespace valreza.SplitThis.DocumentProcessing.BarcodeComponentExternal.GdPictur
                         }
                     }
                 }
+                else
+                {
+                    throw new InvalidOperationException("GdPicture konnte die Datei nicht laden: " + loadResult);
+                }
             }
             catch(Exception e)
             {
