@@ -441,6 +441,7 @@ namespace valreza.SplitThis.DocumentProcessing
             {
                 Log.Error(e);
                 _invalidFileHandler.Handle(documentInfoContainer.FilePath, e.Message, e);
+                splitter.Dispose();
                 return false;
             }
 
@@ -450,10 +451,10 @@ namespace valreza.SplitThis.DocumentProcessing
             {
                 Log.Error(logMessage);
                 _invalidFileHandler.Handle(documentInfoContainer.FilePath, logMessage, null);
+                splitter.Dispose();
                 return false;
             }
-            // Dispose is reached only on success. Every failure path above returns without
-            // disposing the splitter.
+            // Every path after the splitter is created disposes it before returning.
             splitter.Dispose();
             return true;
         }
@@ -586,10 +587,9 @@ namespace valreza.SplitThis.DocumentProcessing
                 {
                     try
                     {
-                        // This test looks at barcodes of any valid state, but the name below takes
-                        // only a valid barcode from the start page. If page 0 holds only invalid
-                        // barcodes, First() throws and the catch below logs it.
-                        if (!documentInfoContainer.Barcodes.Any(x => x.PageIndex == 0))
+                        // This test looks only at valid barcodes, because the name below takes a
+                        // valid barcode from the start page.
+                        if (!documentInfoContainer.Barcodes.Any(x => x.PageIndex == 0 && x.ValidState == BarcodeValidState.Valid))
                         {
                             var mgs = "Auf der ersten Seite des Importdokumentes wird ein Barcode erwartet.";
                             Log.Error(mgs);
@@ -639,7 +639,8 @@ namespace valreza.SplitThis.DocumentProcessing
                         var validBarcodesOnPage = documentInfoContainer.Barcodes.Where(x => x.PageIndex == pageIndex && x.ValidState == BarcodeValidState.Valid).ToList();
                         // pageIndex never reaches PageCount inside the loop, so this test always
                         // holds. A valid barcode always closes the document with the barcode page
-                        // included, and the branch below is never entered.
+                        // included, and the branch below is entered only for a last page without
+                        // a valid barcode.
                         if (validBarcodesOnPage.Any() && pageIndex != documentInfoContainer.PageCount)
                         {
                             // The +1 keeps the barcode page in the document it closes. Example:
@@ -651,7 +652,7 @@ namespace valreza.SplitThis.DocumentProcessing
                             barcodeOccurrence.Add(new BarcodeImportDocPageOccurrence(documentInfoContainer.FilePath, pageIndexes, validBarcodesOnPage.First().Value));
                             currentStartPage = pageIndex + 1;
                         }
-                        else if (pageIndex == documentInfoContainer.PageCount)
+                        else if (pageIndex == documentInfoContainer.PageCount - 1)
                         {
                             if (validBarcodesOnPage.Any())
                             {
@@ -674,7 +675,7 @@ namespace valreza.SplitThis.DocumentProcessing
                 {
                     try
                     {
-                        if (!documentInfoContainer.Barcodes.Any(x => x.PageIndex == 0))
+                        if (!documentInfoContainer.Barcodes.Any(x => x.PageIndex == 0 && x.ValidState == BarcodeValidState.Valid))
                         {
                             Log.Error("Auf der ersten Seite des Importdokumentes wird ein Barcode erwartet.");
                             return null;
@@ -793,13 +794,12 @@ namespace valreza.SplitThis.DocumentProcessing
 
         private void RemoveIndexesWithBarcode(List<int> pageIndexes, DocumentInfoContainer documentInfoContainer)
         {
-            for (int i = 0; i < pageIndexes.Count; i++)
+            for (int i = pageIndexes.Count - 1; i >= 0; i--)
             {
                 // ReSharper disable once UnusedVariable
-                foreach (var barcode in documentInfoContainer.Barcodes.Where(valrezaBarcode => valrezaBarcode.PageIndex == i && valrezaBarcode.ValidState == BarcodeValidState.Valid))
+                if (documentInfoContainer.Barcodes.Any(valrezaBarcode => valrezaBarcode.PageIndex == pageIndexes[i] && valrezaBarcode.ValidState == BarcodeValidState.Valid))
                 {
-                    // If a page carries more than one valid barcode, this removes several entries
-                    // at the same position.
+                    // A page is removed once, even when it carries more than one valid barcode.
                     pageIndexes.RemoveAt(i);
                 }
             }
@@ -809,15 +809,16 @@ namespace valreza.SplitThis.DocumentProcessing
         {
             if (_profile.DeleteEmptyPages && emptyPageIndexes.Any())
             {
-                // RemoveAt inside the loop shifts later entries down, and the page that moves into
-                // position i is not checked again in this pass.
-                for (int i = 0; i < pageIndexes.Count; i++)
+                // The loop runs backwards, so RemoveAt only shifts entries that were already
+                // checked.
+                for (int i = pageIndexes.Count - 1; i >= 0; i--)
                 {
                     foreach (var emptyPageIndex in emptyPageIndexes)
                     {
                         if (emptyPageIndex == pageIndexes[i])
                         {
                             pageIndexes.RemoveAt(i);
+                            break;
                         }
                     }
                 }
