@@ -60,7 +60,15 @@ namespace valreza.StoragePackTool
             {
                 var docDir = documentDirs[i-1];
 
-                Pack(sz, docDir);
+                try
+                {
+                    Pack(sz, docDir);
+                }
+                catch (InvalidOperationException ex)
+                {
+                    Console.WriteLine(ex.Message);
+                    continue;
+                }
                 // Pack blocks until 7-Zip exits, so the archive is finished writing before its
                 // source folder is removed recursively.
                 docDir.Delete(true);
@@ -89,6 +97,8 @@ namespace valreza.StoragePackTool
 
             var proc = Process.Start(startInfo);
             proc.WaitForExit();
+            if (proc.ExitCode != 0)
+                throw new InvalidOperationException($"7-Zip Fehler (Exitcode {proc.ExitCode}), Verzeichnis bleibt erhalten: {documentDir.FullName}");
         }
 
         private static void Wait(string message, int seconds)
