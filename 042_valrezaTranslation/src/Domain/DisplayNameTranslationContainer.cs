@@ -85,7 +85,7 @@ namespace valreza.Translation.Domain
                 // Der Eintrag für diese Sprach existiert nicht, also wird hier hier leer hinzugefügt.
                 ret = AddNewEntry(lcid, null);
                 // Versuch einen default-Text zu finden
-                DisplayNameTranslationContainerEntry firstEntry = this.OrderBy(x => x.LCID).FirstOrDefault();
+                DisplayNameTranslationContainerEntry firstEntry = this.Where(x => x != ret).OrderBy(x => x.LCID).FirstOrDefault();
                 if (firstEntry != null)
                 {
                     ret.Text = firstEntry.Text;
