@@ -61,15 +61,16 @@ namespace valreza.Translation.Domain
                 try
                 {
                     String txt = fromCSV.Trim('"');
-                    // Each item is "LLLL=text" with a four-digit LCID at positions 0 to 3 and the
-                    // text from position 5, so an item needs more than 5 characters; e.g.
+                    // Each item is "LLLL=text" with an LCID of at least four digits before the first
+                    // '=' and the text after it, so an item needs more than 5 characters; e.g.
                     // "1031=Haus" gives LCID 1031 and text "Haus".
                     if (txt.Length > 5)
                     {
                         DisplayNameTranslationContainerEntry entry = new DisplayNameTranslationContainerEntry();
-                        String lcid = txt.Substring(0, 4);
+                        int separator = txt.IndexOf('=');
+                        String lcid = txt.Substring(0, separator);
                         entry.LCID = Int32.Parse(lcid);
-                        String text = txt.Substring(5);
+                        String text = txt.Substring(separator + 1);
                         entry.Text = text;
 
                         csvContainer.Add(entry);
