@@ -20,6 +20,7 @@ namespace valreza.Translation.Repository
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(DBTranslationRepository));
         private static readonly TranslationTextContainerCache _translations = TranslationTextContainerCache.Instance;
+        private static readonly object _cacheLock = new object();
 
 
         public DBTranslationRepository(IUnitOfWork unitOfWork) : base(unitOfWork)
@@ -84,25 +85,28 @@ namespace valreza.Translation.Repository
         {
             try
             {
-                // The cache is emptied before reading, so rows deleted in the table disappear;
-                // while the query runs other callers see an empty cache.
-                _translations.Clear();
-                string query = @"SELECT TextKey, LCID, Text FROM Translations;";
-
-                query = Database.AdjustSqlCommandForOracle(query, DBConnection.Connection);
-
-                using (var command = query.GetCommand(DBConnection))
-                using (var reader = command.ExecuteReaderWithRetry())
+                lock (_cacheLock)
                 {
-                    while (reader.Read())
+                    // The cache is emptied before reading, so rows deleted in the table disappear;
+                    // while the query runs other callers wait for it to finish.
+                    _translations.Clear();
+                    string query = @"SELECT TextKey, LCID, Text FROM Translations;";
+
+                    query = Database.AdjustSqlCommandForOracle(query, DBConnection.Connection);
+
+                    using (var command = query.GetCommand(DBConnection))
+                    using (var reader = command.ExecuteReaderWithRetry())
                     {
-                        TranslationTextContainer container = BuildFromReader(reader);
-                        _translations.Add(container);
+                        while (reader.Read())
+                        {
+                            TranslationTextContainer container = BuildFromReader(reader);
+                            _translations.Add(container);
+                        }
                     }
+                    // Returns the shared cache object itself, not a copy, so changes by the caller
+                    // reach every instance.
+                    return _translations;
                 }
-                // Returns the shared cache object itself, not a copy, so changes by the caller
-                // reach every instance.
-                return _translations;
             }
             catch (Exception ex)
             {
@@ -141,15 +145,18 @@ namespace valreza.Translation.Repository
         {
             // An empty cache is treated as not yet loaded, so an empty table is queried again on
             // every lookup.
-            if (_translations.Count == 0)
+            lock (_cacheLock)
             {
-                LoadAll();
-            }
+                if (_translations.Count == 0)
+                {
+                    LoadAll();
+                }
 
-            // If a key and LCID pair occurs more than once, only the first row read is used.
-            List<TranslationTextContainer> subList = _translations.Where(x => x.TextKey == textKey).ToList();
-            TranslationTextContainer container = subList.FirstOrDefault(x => x.LCID == cultureInfo.LCID);
-            return container;
+                // If a key and LCID pair occurs more than once, only the first row read is used.
+                List<TranslationTextContainer> subList = _translations.Where(x => x.TextKey == textKey).ToList();
+                TranslationTextContainer container = subList.FirstOrDefault(x => x.LCID == cultureInfo.LCID);
+                return container;
+            }
         }
 
         public void SetText(string textKey, CultureInfo cultureInfo, string translation)
@@ -170,7 +177,10 @@ namespace valreza.Translation.Repository
                 newContainer.Text = translation;
                 // Added to the cache before Insert; a failed insert leaves the text cached but not
                 // stored.
-                _translations.Add(newContainer);
+                lock (_cacheLock)
+                {
+                    _translations.Add(newContainer);
+                }
                 Insert(newContainer);
             }
         }
