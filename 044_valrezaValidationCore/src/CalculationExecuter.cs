@@ -75,6 +75,7 @@ namespace valreza.Validation.Core
             output.Barcode = input.Barcode;
             output.CreationDate = input.CreationDate;
             output.ClientId = input.ClientId;
+            bool inputConsumed = false;
 
             for (int i = 0; i < validationCalculations.Count; i++)
             {
@@ -84,11 +85,11 @@ namespace valreza.Validation.Core
                     Log.InfoFormat("ValidationCalculationExecuter: Executing ValidationCalculation {0}", validationCalculation.Name);
                     try
                     {
-                        // Only index 0 sees the input. If the first calculation is filtered out by
-                        // environment or throws, the chain goes on from this nearly empty output
-                        // and never sees the input amounts.
-                        var calcInput = (i == 0) ? input : output;
+                        // The first calculation that runs without error sees the input. Later
+                        // steps build on the output of the step before them.
+                        var calcInput = inputConsumed ? output : input;
                         output = validationCalculation.Execute(calcInput);
+                        inputConsumed = true;
                     }
                     catch (Exception e)
                     {
