@@ -27,9 +27,9 @@ namespace valreza.Validation.Core.Calculations
             {
                 if (!row.TaxRate.IsEmpty && !row.TotalPriceNetAfterDiscount.IsEmpty)
                 {
-                    // Compares the raw field value with a factor without scaling, so a rate stored
-                    // as a percentage does not match a factor.
-                    if (row.TaxRate.Value == Config.BaseTaxRate3AsFactor)
+                    // Rates above 1 are percentages, so they are scaled to a factor before
+                    // comparing, as in Net1 and Net2.
+                    if ((row.TaxRate.Value > 1 ? row.TaxRate.Value / 100m : row.TaxRate.Value) == Config.BaseTaxRate3AsFactor)
                     {
                         list.Add(row.TotalPriceNetAfterDiscount.Value);
                     }
