@@ -26,12 +26,12 @@ namespace valreza.Validation.Core.Calculations
 
             foreach (var row in container.LineItems.Rows)
             {
-                // Rows with a null category are skipped entirely, not counted.
-                if (!row.TotalPriceNetAfterDiscount.IsEmpty && row.Category.Value != null)
+                // Rows with a null category are counted like any other non-goodwill line.
+                if (!row.TotalPriceNetAfterDiscount.IsEmpty)
                 {
                     // Lines whose category is "Kulanz", in any letter case, are left out; the
                     // goodwill sum is subtracted separately below.
-                    if (row.Category.Equals(ValidationInputField<string>.Empty) || !row.Category.Value.Equals("Kulanz", StringComparison.OrdinalIgnoreCase))
+                    if (row.Category.Equals(ValidationInputField<string>.Empty) || !string.Equals(row.Category.Value, "Kulanz", StringComparison.OrdinalIgnoreCase))
                     {
                         list.Add(row.TotalPriceNetAfterDiscount.Value);
                     }
