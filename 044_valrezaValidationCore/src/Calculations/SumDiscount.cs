@@ -55,13 +55,12 @@ namespace valreza.Validation.Core.Calculations
                     factors.Add(row.SinglePriceNetAfterDiscount.Value);
                     factors.Add(discount);
                 }
-                // The product is computed here, but only the discount read from the row is added
-                // to the sum below.
+                // The product is computed here; the discount read from the row is added to the sum
+                // below when present.
                 var discountCalculation = factors.CalculateProduct(Config.RoundProduct, Config.RoundProductDecimals);
 
-                // For rows that only have a rate, the value added is null, so those rows add
-                // nothing to the sum.
-                inputs.Add(discount);
+                // For rows that only have a rate, the computed product is added to the sum.
+                inputs.Add(discount ?? discountCalculation);
             }
 
             var sum = inputs.GetSum();
