@@ -235,6 +235,8 @@ namespace valreza.Validation.Core.Input
                 TaxRate = TaxRate.DeepCopy(),
                 TaxRateKey = TaxRateKey.DeepCopy(),
                 PostingAccount = PostingAccount.DeepCopy(),
+                CostCentre = CostCentre.DeepCopy(),
+                CostObject = CostObject.DeepCopy(),
                 DiscountRate = DiscountRate.DeepCopy(),
                 RowValuesChanged = RowValuesChanged,
                 RowStatesChanged = RowStatesChanged,
@@ -472,6 +474,12 @@ namespace valreza.Validation.Core.Input
 
             PostingAccount.ValueChanged = false;
             PostingAccount.StateChanged = false;
+
+            Description.ValueChanged = false;
+            Description.StateChanged = false;
+
+            PostingText.ValueChanged = false;
+            PostingText.StateChanged = false;
 
             TotalPriceNetAfterDiscount.ValueChanged = false;
             TotalPriceNetAfterDiscount.StateChanged = false;

@@ -688,6 +688,12 @@ namespace valreza.Learning.Domain.Validation
             PostingAccount.ValueChanged = false;
             PostingAccount.StateChanged = false;
             
+            Description.ValueChanged = false;
+            Description.StateChanged = false;
+            
+            PostingText.ValueChanged = false;
+            PostingText.StateChanged = false;
+            
             CostCentre.ValueChanged = false;
             CostCentre.StateChanged = false;
             
