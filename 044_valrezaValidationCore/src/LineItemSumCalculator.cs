@@ -385,9 +385,7 @@ namespace valreza.Validation.Core
                     return new List<decimal>() { checkAmount };
                 }
 
-                currentRecursiveCounter++;
-
-                addList = GetAmountList(eligibleColumnAmounts, remAmount, tolerance, hasNegativeAmounts, watch, maxMilliseconds, ref timeElapsed, currentRecursiveCounter);
+                addList = GetAmountList(eligibleColumnAmounts, remAmount, tolerance, hasNegativeAmounts, watch, maxMilliseconds, ref timeElapsed, currentRecursiveCounter + 1);
 
                 if (timeElapsed)
                 {
