@@ -62,8 +62,9 @@ namespace valreza.Validation.Core
                 }
             }
 
-            // Rate 3 has no VAT of its own and always uses the total VAT.
-            decimal? taxRate3 = TaxRateCalculator.GetTaxRate(container.Net3.Value ?? container.NetTotal.Value, container.VatTotal.Value, container.GrossTotal.Value, Config.BaseTaxRate3, Config.BaseTaxRate3Alternative);
+            // Rate 3 has no VAT of its own and always uses the total VAT, so a read Net3 is only
+            // used when no other split net was read.
+            decimal? taxRate3 = container.Net3.IsEmpty || (container.Net1.IsEmpty && container.Net2.IsEmpty) ? TaxRateCalculator.GetTaxRate(container.Net3.Value ?? container.NetTotal.Value, container.VatTotal.Value, container.GrossTotal.Value, Config.BaseTaxRate3, Config.BaseTaxRate3Alternative) : null;
             if (taxRate3 != null)
             {
                 if (container.TaxRate3.IsEmpty)
