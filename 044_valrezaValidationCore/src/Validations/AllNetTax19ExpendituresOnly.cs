@@ -71,11 +71,10 @@ namespace valreza.Validation.Core.Validations
 
         protected override void SetMandatoryFieldsFailed(ValidationInputContainer output)
         {
-            // Unlike the other mandatory checks, this one clears the failure flags instead of
-            // setting them.
-            output.NetTotal.MandatoryValidationFailed = false;
-            output.Net3.MandatoryValidationFailed = false;
-            output.Gross.MandatoryValidationFailed = false;
+            // Like the other mandatory checks, this one sets the failure flags of its fields.
+            output.NetTotal.MandatoryValidationFailed = true;
+            output.Net3.MandatoryValidationFailed = true;
+            output.Gross.MandatoryValidationFailed = true;
         }
     }
 }
