@@ -97,13 +97,13 @@ namespace valreza.Validation.Core.Validations
 					}
 				}
 
-				// An existing VatTotal keeps its value; it is only marked safe.
+				// An existing VatTotal keeps its value; it is only marked safe if it matches the computed VAT.
 				if (container.VatTotal.IsEmpty)
 				{
 					container.VatTotal.SetValue(taxedVat);
 				}
 
-				if (changedSafeAmounts)
+				if (changedSafeAmounts && container.VatTotal.Value.IsSimilarWithoutSign(taxedVat, Config.ProductTolerance))
 				{
 					container.VatTotal.Validity = ValidityContainer.SafeByCalculation;
 				}
