@@ -105,7 +105,7 @@ namespace valreza.Validation.Core.Validations.Expertise.BlockAmounts
                 {
                     // With two uncertain blocks, one must start with "M", so that the other one
                     // can be the non-M block.
-                    if (!blockRowsNotSafe.Any(c => c.Category.Value.StartsWith("M")))
+                    if (!blockRowsNotSafe.Any(c => c.Category.Value != null && c.Category.Value.StartsWith("M")))
                         return false;
                 }
 
@@ -115,8 +115,8 @@ namespace valreza.Validation.Core.Validations.Expertise.BlockAmounts
                 if (!workRowsNotSafe.Any())
                     return false;
 
-                var notValidCategory = blockRowsNotSafe.FirstOrDefault(c => !c.Category.Value.StartsWith("M"));
-                var wageClassM = blockRowsNotSafe.FirstOrDefault(c => c.Category.Value.StartsWith("M"));
+                var notValidCategory = blockRowsNotSafe.FirstOrDefault(c => c.Category.Value != null && !c.Category.Value.StartsWith("M"));
+                var wageClassM = blockRowsNotSafe.FirstOrDefault(c => c.Category.Value != null && c.Category.Value.StartsWith("M"));
                 
                 if (notValidCategory == null)
                     return false;
