@@ -118,6 +118,10 @@ namespace valreza.Validation.Core.Validations.Expertise.BlockAmounts
             // The uncertain row's quantity is the summed wage quantities minus the safe block
             // quantities, e.g. 42 - 30 = 12.
             var differenceSum = lookingSum - safeSum;
+            if (differenceSum == 0)
+            {
+                return false;
+            }
             var singlePriceSafe = false;
             if (container.TimeBase.Value != null)
             {
