@@ -58,9 +58,12 @@ namespace valreza.Validation.Core.Validations.Expertise.BlockAmounts
             }
             if (total.IsSum(lineItems, Config.SumTolerance))
             {
-                // The parts total is marked as safe even though the compared amount came from the
-                // block table.
-                container.SumParts.Validity = ValidityContainer.SafeByCalculation;
+                // The parts total is only marked as safe when its own value also matches the line
+                // items.
+                if (container.SumParts.Value.IsSum(lineItems, Config.SumTolerance))
+                {
+                    container.SumParts.Validity = ValidityContainer.SafeByCalculation;
+                }
                 foreach (var partLineItem in _partTable.Rows)
                 {
                     partLineItem.TotalPriceNetAfterDiscount.Validity = ValidityContainer.SafeByCalculation;
