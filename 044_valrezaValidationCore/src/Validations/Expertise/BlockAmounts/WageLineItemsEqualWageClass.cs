@@ -498,7 +498,7 @@ namespace valreza.Validation.Core.Validations.Expertise.BlockAmounts
                     // unassigned and unmarked.
                     if (!MathExtensions.IsSimilar(sumRows2, divRow2, Config.SumTolerance))
                     {
-                        if (!MathExtensions.IsSimilar(sumRows2 + sumRows5, divRow2, Config.SumTolerance))
+                        if (emptyRowBelongsToM || !MathExtensions.IsSimilar(sumRows2 + sumRows5, divRow2, Config.SumTolerance))
                             return false;
                         emptyRowBelongsToNotM = true;
                     }
@@ -552,7 +552,7 @@ namespace valreza.Validation.Core.Validations.Expertise.BlockAmounts
 
                     foreach (var workTableRow in listEmptyCategory)
                     {
-                        // If both sides needed the empty row, M takes precedence.
+                        // The empty row goes to the one side whose count it filled.
                         if (emptyRowBelongsToM)
                         {
                             workTableRow.TotalPriceNetAfterDiscount.Validity = ValidityContainer.SafeByCalculation;
