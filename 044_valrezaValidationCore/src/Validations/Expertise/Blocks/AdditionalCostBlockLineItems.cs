@@ -56,7 +56,7 @@ namespace valreza.Validation.Core.Validations.Expertise.Blocks
                     cell.Count.Validity = ValidityContainer.SafeByCalculation;
                     isAnyValid = true;
                 }
-                else if (container.TimeBase.Value.HasValue && cell.SinglePriceNetAfterDiscount.Value.HasValue)
+                else if (container.TimeBase.Value.HasValue && container.TimeBase.Value.Value != 0 && cell.SinglePriceNetAfterDiscount.Value.HasValue)
                 {
                     // Second try: the unit price is taken per time unit. Example: price 120,
                     // TimeBase 12, count 24 gives 10 * 24 = 240 as the expected total.
