@@ -70,7 +70,7 @@ namespace valreza.Validation.Core.Validations.Expertise.Blocks
                         isAnyValid = true;
                     }
                 }
-                else if (container.TimeBasePaint.Value.HasValue && paintCostSinglePrice.HasValue)
+                else if (container.TimeBasePaint.Value.HasValue && container.TimeBasePaint.Value.Value != 0 && paintCostSinglePrice.HasValue)
                 {
                     // Fallback with the price taken per paint time unit. Example: price 100,
                     // TimeBasePaint 10, count 30 gives 10 * 30 = 300.
@@ -136,27 +136,26 @@ namespace valreza.Validation.Core.Validations.Expertise.Blocks
                         }
                     }
                 }
+            }
 
-                // The remaining rows are only checked when at least one material row exists,
-                // because this loop sits inside the material block.
-                foreach (var cell in _paintBlockTable.Rows)
+            // The remaining rows are checked whether or not any material row exists.
+            foreach (var cell in _paintBlockTable.Rows)
+            {
+                // Labour and material rows were already handled above, so they are skipped
+                // here.
+                if (cell.Category!=null&&cell.Category.Value!=null&&(cell.Category.Value.Equals("Lackiermaterial", StringComparison.Ordinal) || cell.Category.Value.Equals("Lackierlohn", StringComparison.Ordinal)))
                 {
-                    // Labour and material rows were already handled above, so they are skipped
-                    // here.
-                    if (cell.Category!=null&&cell.Category.Value!=null&&(cell.Category.Value.Equals("Lackiermaterial", StringComparison.Ordinal) || cell.Category.Value.Equals("Lackierlohn", StringComparison.Ordinal)))
-                    {
-                        continue;
-                    }
+                    continue;
+                }
 
-                    var valuesToCalculate = new List<decimal?> { cell.Count.Value, cell.SinglePriceNetAfterDiscount.Value };
+                var valuesToCalculate = new List<decimal?> { cell.Count.Value, cell.SinglePriceNetAfterDiscount.Value };
 
-                    if (cell.TotalPriceNetAfterDiscount.Value.IsProduct(valuesToCalculate, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
-                    {
-                        cell.TotalPriceNetAfterDiscount.Validity = ValidityContainer.SafeByCalculation;
-                        cell.SinglePriceNetAfterDiscount.Validity = ValidityContainer.SafeByCalculation;
-                        cell.Count.Validity = ValidityContainer.SafeByCalculation;
-                        isAnyValid = true;
-                    }
+                if (cell.TotalPriceNetAfterDiscount.Value.IsProduct(valuesToCalculate, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
+                {
+                    cell.TotalPriceNetAfterDiscount.Validity = ValidityContainer.SafeByCalculation;
+                    cell.SinglePriceNetAfterDiscount.Validity = ValidityContainer.SafeByCalculation;
+                    cell.Count.Validity = ValidityContainer.SafeByCalculation;
+                    isAnyValid = true;
                 }
             }
 
