@@ -52,7 +52,7 @@ namespace valreza.Validation.Core.Validations.Expertise.Blocks
                     row.Count.Validity = ValidityContainer.SafeByCalculation;
                     isChanged = true;
                 }
-                else if (container.TimeBase.Value.HasValue && row.SinglePriceNetAfterDiscount.Value.HasValue)
+                else if (container.TimeBase.Value.HasValue && container.TimeBase.Value.Value != 0 && row.SinglePriceNetAfterDiscount.Value.HasValue)
                 {
                     // The unit price may be quoted per time base unit, so it is converted to an
                     // hourly wage first. Example: unit price 60 with time base 12 gives 5, and
