@@ -68,10 +68,10 @@ namespace valreza.Validation.Core.Validations.Expertise.LineItems
 
             var data = this.GetPartDataFromTable();
 
-            // The whole calculation runs only when fewer than three distinct part numbers remain
+            // The whole calculation runs only when at least three distinct part numbers remain
             // after filtering; otherwise the result stays false and only the validity below is
             // adjusted.
-            if (data.Select(v => v.PartNumber).Distinct().Count() < 3)
+            if (data.Select(v => v.PartNumber).Distinct().Count() >= 3)
             {
                 FillDatabasePrices(data, container);
                 CalculateRowUPEs(data);
