@@ -82,7 +82,7 @@ namespace valreza.Validation.Core.Validations
 				x.OrderPositionNumber == validationInputRow.OrderPositionNumber.Value);
 			// The branch depends only on whether a matching reference position was found. The
 			// message key and validity are chosen per branch.
-			if (positionFromReferenceSystem != null)
+			if (positionFromReferenceSystem == null)
 			{
 				messageStatus = string.Format(
 					TranslationService.Translate(TranslationKeys.NumberInReferenceSystemUniqueStatusNOK, TranslationKeys.NumberInReferenceSystemUniqueStatusNOK), fieldName,
