@@ -296,7 +296,7 @@ if(! InternalNameDoctypeMapper.IsInvoiceOrDebitNote(container.Doctype.Value))
       var availableReferencePosition = referencePositions.SingleOrDefaultSilent(x =>
       x.JobPositionNumber == validationInputRow.JobPositionNumber.Value);
 
-      if (availableReferencePosition != null)
+      if (availableReferencePosition == null)
       {
         message = string.Format(TranslationService.Translate(TranslationKeys.NumberInReferenceSystemUniqueStatusNOK, TranslationKeys.NumberInReferenceSystemUniqueStatusNOK), fieldDisplayName, validationInputRow.JobPositionNumber);
         validationInputRow.JobPositionNumber.Validity = ValidityContainer.WrongByDatabase;
