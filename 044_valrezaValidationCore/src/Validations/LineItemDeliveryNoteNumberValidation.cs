@@ -52,7 +52,7 @@ namespace valreza.Validation.Core.Validations
 
             foreach (var lineItem in lineItemTable.Rows)
             {
-                var deliveryNoteNumber = lineItem.DeliveryNoteNumber.Value;
+                var deliveryNoteNumber = lineItem.DeliveryNoteNumber.Value ?? string.Empty;
                 if (!deliveryNoteNumberGroups.ContainsKey(deliveryNoteNumber))
                 {
                     deliveryNoteNumberGroups[deliveryNoteNumber] = new List<ValidationInputRow>();
