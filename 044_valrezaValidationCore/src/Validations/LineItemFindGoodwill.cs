@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Domain.Validation;
 using valreza.Validation.Core.Input;
@@ -64,12 +65,18 @@ namespace valreza.Validation.Core.Validations
 
             if (matchingRowsForSum != null && matchingRowsForSum.Count > 0)
             {
+                var remainingAmounts = matchingRowsForSum.ToList();
                 foreach (ValidationInputRow row in container.LineItems.Rows)
                 {
-                    // Rows are matched back by amount, so every row with a matching net amount
-                    // gets the category, including locked rows and duplicates of one amount.
+                    // Rows are matched back by amount; rows left out of the search are skipped and
+                    // each found amount is used for one row only.
+                    if (row.TaxRate.Validity == ValidityContainer.SafeByCalculation
+                        || row.TaxRate.IsUserInput)
+                    {
+                        continue;
+                    }
                     if (row.TotalPriceNetAfterDiscount.Value != null
-                        && matchingRowsForSum.Contains(row.TotalPriceNetAfterDiscount.Value.Value))
+                        && remainingAmounts.Remove(row.TotalPriceNetAfterDiscount.Value.Value))
                     {
                         row.Category.Value = "Kulanz";
                         row.Category.CalculatedValue = "Kulanz";
