@@ -160,6 +160,19 @@ namespace valreza.Validation.Core.Validations
             if (matchingRowsForSum == null || matchingRowsForSum.Count <= 0)
             {
                 matchingRowsForSum = lineItemSumCalculator.CheckPossibleSums(totalPriceNetToCheck, bestGuessVAT1, Config.SumTolerance, Config.MaximumMillisecondsForSumCalculation);
+
+                // The unrounded sums are mapped back to their rounded keys.
+                if (matchingRowsForSum != null)
+                {
+                    for (var i = 0; i < matchingRowsForSum.Count; i++)
+                    {
+                        var index = totalPriceNetToCheck.IndexOf(matchingRowsForSum[i]);
+                        if (index >= 0)
+                        {
+                            matchingRowsForSum[i] = totalPricesToCheck[index].Value;
+                        }
+                    }
+                }
             }
 
             if (matchingRowsForSum != null && matchingRowsForSum.Count > 0)
