@@ -155,6 +155,7 @@ namespace valreza.Validation.Core.Validations
             if (matchingRowsForSum == null || matchingRowsForSum.Count <= 0)
             {
                 matchingRowsForSum = lineItemSumCalculator.CheckPossibleSums(rows, sumNet, Config.SumTolerance, Config.MaximumMillisecondsForSumCalculation);
+                matchingRowsForSum = MapToRoundedValues(matchingRowsForSum, rows, allRows);
             }
 
             if (matchingRowsForSum != null && matchingRowsForSum.Count > 0)
@@ -212,6 +213,26 @@ namespace valreza.Validation.Core.Validations
 
             // True only when at least one row was handled.
             return changedSomething;
+        }
+
+        private static List<decimal> MapToRoundedValues(List<decimal> matches, List<decimal?> preciseValues, List<decimal?> roundedValues)
+        {
+            if (matches == null) return null;
+            var used = new bool[preciseValues.Count];
+            var result = new List<decimal>();
+            foreach (var match in matches)
+            {
+                for (int i = 0; i < preciseValues.Count; i++)
+                {
+                    if (!used[i] && preciseValues[i] == match)
+                    {
+                        used[i] = true;
+                        result.Add(roundedValues[i].Value);
+                        break;
+                    }
+                }
+            }
+            return result;
         }
     }
 }
