@@ -48,7 +48,7 @@ namespace valreza.Validation.Core.Validations
 
             foreach (var lineItem in lineItemTable.Rows)
             {
-                var orderNo = lineItem.OrderNo.Value;
+                var orderNo = lineItem.OrderNo.Value ?? string.Empty;
                 if (!orderNoGroups.ContainsKey(orderNo))
                 {
                     orderNoGroups[orderNo] = new List<ValidationInputRow>();
