@@ -38,7 +38,7 @@ namespace valreza.Validation.Core.Validations
             {
                 // For a single zero rate, net and gross must be equal, so a sum that misses the
                 // gross total means the rows cannot be trusted.
-                bool sumIsSimilar = positionSum.IsSimilar(container.GrossTotal.Value, Config.SumTolerance);
+                bool sumIsSimilar = positionSum.IsSimilar(Abs(container.GrossTotal.Value), Config.SumTolerance);
                 var taxRates = container.LineItems.Rows.Select(x => x.TaxRate.ValueNotNullOrDefault).Distinct().ToList();
                 if (!sumIsSimilar && taxRates.Count == 1 && taxRates[0] == 0)
                 {
@@ -74,7 +74,7 @@ namespace valreza.Validation.Core.Validations
                     {
                         //probably grouped
                         var vatFieldForTaxRate = container.GetVatFieldForTaxRate(taxRate, Config);
-                        if (vatFieldForTaxRate.IsEmpty && !container.VatTotal.IsEmpty &&
+                        if ((vatFieldForTaxRate == null || vatFieldForTaxRate.IsEmpty) && !container.VatTotal.IsEmpty &&
                             container.VatTotal.ValueNotNullOrDefault.IsSimilar(positionVat, Config.SumTolerance))
                         {
                             netIsSimilar = true;
