@@ -44,16 +44,13 @@ namespace valreza.Validation.Core.Validations
                         IValueRow valueRow = Config.GetDefaultTaxRateKeyForTaxRate(calculated);
                         this.SetDefaultTaxRateKey(row, row.TaxRateKey, valueRow);
 
-                    }
-
-                    // This runs even when no rate could be derived, so the rate is then set to
-                    // null and still marked safe by calculation.
-                    row.TaxRate.Value = calculated;
-                    row.TaxRate.CalculatedValue = calculated;
-                    row.TaxRate.Validity = ValidityContainer.SafeByCalculation;
+                        row.TaxRate.Value = calculated;
+                        row.TaxRate.CalculatedValue = calculated;
+                        row.TaxRate.Validity = ValidityContainer.SafeByCalculation;
                          
-                    row.RowValuesChanged = true;
-                    row.RowStatesChanged = true;
+                        row.RowValuesChanged = true;
+                        row.RowStatesChanged = true;
+                    }
 
  
 
