@@ -57,8 +57,9 @@ namespace valreza.Validation.Core.Validations
                         else if (singlePriceAfterDiscounts.HasValue)
                         {
                             // With no discount amounts on the row, the rate-based per-unit amount
-                            // is used.
-                            discountTotal = singlePriceAfterDiscounts.Value;
+                            // is used, scaled to a row total so that it is spread per unit below.
+                            decimal rowQuantity = row.Quantity.Value.HasValue && row.Quantity.Value.Value != 0 ? row.Quantity.Value.Value : quantityCalculationIgnoreQuantity;
+                            discountTotal = singlePriceAfterDiscounts.Value * rowQuantity;
                         }
 
                         decimal additionalChargeTotal = row.GetAdditionalChargeTotal();
