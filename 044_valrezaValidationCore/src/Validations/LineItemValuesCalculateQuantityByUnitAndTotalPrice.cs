@@ -45,7 +45,12 @@ namespace valreza.Validation.Core.Validations
                     continue;
                 }
 
-                // A unit price of zero here would throw a division exception.
+                // A unit price of zero gives no quantity; dividing by it would throw.
+                if (row.SinglePriceNetAfterDiscount.Value == 0)
+                {
+                    continue;
+                }
+
                 decimal? quantity = row.TotalPriceNetAfterDiscount.Value / row.SinglePriceNetAfterDiscount.Value;
 
                 if (quantity != null)
