@@ -100,6 +100,9 @@ namespace valreza.Validation.Core.Validations
                     lineItem.UnitPriceNetDiscount.Value = unitPriceDiscountValue;
                 }
 
+                if (!unitPriceDiscountValue.HasValue)
+                    continue;
+
                 // calculate the EP
                 var unitPriceBackupChargeValue = additionalChargeTotal / lineItem.Count.Value;
                 // Charges are spread per unit, e.g. charge 6 over count 3 adds 2. This overwrites
