@@ -85,17 +85,11 @@ namespace valreza.Validation.Core.Validations
                         row.RowStatesChanged = true;
                         row.RowStatesChanged = true;
                     }
-
-                    // Returns after the first row that reaches the calculation, so later rows are
-                    // not checked.
-                    return true;
                 }
                 catch (Exception ex)
                 {
                     Log.Error(ex);
                 }
-
-                return true;
             }
 
             return true;
