@@ -61,12 +61,12 @@ namespace valreza.Validation.Core.Validations
 
                     try
                     {
-                        // The try catches a zero after-discount total, which throws on division.
-                        var amountFactor = lineItem.TotalPriceNetBeforeDiscount.Value / lineItem.TotalPriceNetAfterDiscount.Value;
+                        // The try catches a zero before-discount total, which throws on division.
+                        var amountFactor = lineItem.TotalPriceNetAfterDiscount.Value / lineItem.TotalPriceNetBeforeDiscount.Value;
 
                         decimal defaultCount = quantityDefault;
-                        // Rate in percent from before/after, e.g. 100/80 = 1.25 gives 25.
-                        var discountRate = ((amountFactor - defaultCount) * 100.0m);
+                        // Rate in percent from after/before, e.g. 80/100 = 0.8 gives 20.
+                        var discountRate = ((defaultCount - amountFactor) * 100.0m);
 
                         // An existing rate is kept; only an empty one is filled.
                         if (lineItem.DiscountRate.IsEmpty)
