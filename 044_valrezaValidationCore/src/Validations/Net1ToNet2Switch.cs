@@ -30,9 +30,9 @@ namespace valreza.Validation.Core.Validations
                 return false;
             }
 
-            // Exactly one of these must hold. It is either a full pair in row 1, or a completely
-            // empty row 2, but not both.
-            if ((!container.Net1.IsEmpty && !container.Vat1.IsEmpty) ^ (container.Net2.IsEmpty && container.Vat2.IsEmpty))
+            // One row must hold a full pair and the other row must be completely empty.
+            if (((!container.Net1.IsEmpty && !container.Vat1.IsEmpty) && (container.Net2.IsEmpty && container.Vat2.IsEmpty))
+                || ((!container.Net2.IsEmpty && !container.Vat2.IsEmpty) && (container.Net1.IsEmpty && container.Vat1.IsEmpty)))
             {
                 return true;
             }
