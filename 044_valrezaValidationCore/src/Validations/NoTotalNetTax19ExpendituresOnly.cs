@@ -57,14 +57,13 @@ namespace valreza.Validation.Core.Validations
 			{
 				container.Net3.Validity = ValidityContainer.SafeByCalculation;
 				container.Gross.Validity = ValidityContainer.SafeByCalculation;
-				// Net1 is cleared after matching because the amount is held in Net3. As a result,
-				// the assignment below copies null into NetTotal.
-				container.Net1.Value = null;
 				if (!container.NetTotal.IsUserInput)
 				{
 					container.NetTotal.Value = container.Net1.Value;
 					container.NetTotal.Validity = ValidityContainer.SafeByCalculation;
 				}
+				// Net1 is cleared after matching because the amount is held in Net3.
+				container.Net1.Value = null;
 
 				return true;
 			}
@@ -78,10 +77,10 @@ namespace valreza.Validation.Core.Validations
 		/// <param name="output">The output.</param>
 		protected override void SetMandatoryFieldsFailed(ValidationInputContainer output)
 		{
-			// Unlike the other rules, this one sets the flags to false rather than true.
-			output.Net1.MandatoryValidationFailed = false;
-			output.Net3.MandatoryValidationFailed = false;
-			output.Gross.MandatoryValidationFailed = false;
+			// Like the other rules, this one sets the flags to true.
+			output.Net1.MandatoryValidationFailed = true;
+			output.Net3.MandatoryValidationFailed = true;
+			output.Gross.MandatoryValidationFailed = true;
 		}
 	}
 }
