@@ -85,8 +85,8 @@ namespace valreza.Validation.Core.Validations
                 var possibleMatch2 = possibleNetFromGross2.IsSimilar(netTotalValue, Config.ProductTolerance)
                                  || possibleNetFromGross2Alt.IsSimilar(netTotalValue, Config.ProductTolerance);
 
-                // Exclusive OR: when both rates or neither fit, nothing is set, yet the method
-                // still returns true.
+                // Exclusive OR: when both rates or neither fit, nothing is set and the method
+                // returns false.
                 if (possibleMatch1 ^ possibleMatch2)
                 {
                     if (possibleMatch1)
@@ -116,9 +116,10 @@ namespace valreza.Validation.Core.Validations
                     {
                         container.NoDecimalPlaceDiffValue.Validity = ValidityContainer.SafeByCalculation;
                     }
+                    return true;
                 }
 
-                return true;
+                return false;
             }
 
             return false;
