@@ -79,10 +79,10 @@ namespace valreza.Validation.Core.Validations
                 // rejected.
                 var netCheckResult = (diffAsPositiv <= allowedTolerance) && (Math.Abs(totalPriceNet.Value ?? 0) > 0);
 
-                // A null database gross amount gives a difference of 0, which always passes the
-                // tolerance; the non-zero invoice gross check still applies.
+                // A null database gross amount never passes the gross check; the non-zero invoice
+                // gross check still applies.
                 decimal diffGross = Math.Abs(((totalPriceGross.Value ?? 0) - orderData.TotalAmountGross) ?? 0);
-                var grossCheckResult = (diffGross <= allowedTolerance) && (Math.Abs(totalPriceGross.Value ?? 0) > 0);
+                var grossCheckResult = orderData.TotalAmountGross.HasValue && (diffGross <= allowedTolerance) && (Math.Abs(totalPriceGross.Value ?? 0) > 0);
                 if (netCheckResult || grossCheckResult)
                 {
                     // Store the normalized number
