@@ -393,7 +393,7 @@ namespace valreza.Validation.Core.Validations
             // If not unique and current Environment is Completion we take the value of the container,
             // because in completion the OrderNo could be corrected manually.
             // Platsch #57419
-            string preferedValue = null;
+            IValueRow preferedValue = null;
             // Outside Completion preferedValue stays null, so a non-unique order number clears
             // container.OrderNo.
             if (CurrentValidationEnvironment == ValidationEnvironment.Completion)
