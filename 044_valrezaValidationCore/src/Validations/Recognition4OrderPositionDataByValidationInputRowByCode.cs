@@ -54,7 +54,10 @@ namespace valreza.Validation.Core.Validations
                 if (result != null)
                 {
                     matchedValues.Add(recognizedRow.OrderPositionNumber);
-                    recognizedRow.Count.Validity = CaptureThis.Common.Recognition.ValidityContainer.SafeByDatabase;
+                    if (IsDecimalMatch(result.Quantity, recognizedRow.Quantity.Value))
+                    {
+                        recognizedRow.Count.Validity = CaptureThis.Common.Recognition.ValidityContainer.SafeByDatabase;
+                    }
                 }
             }
 
