@@ -14,7 +14,7 @@ namespace valreza.Validation.Core.Validations.RemittanceAdvice
     {
         public AmountForPaymentValidation() : base()
         {
-            this.Name = "AmountForPaymentNetTotalValidation";
+            this.Name = "AmountForPaymentValidation";
         }
 
         [PreConditionDescription("[TotalAvisGrossBeforeCashDiscount]")]
