@@ -92,7 +92,7 @@ namespace valreza.Validation.Core.Validations
             if (dataFromDocument == dataFromERP) return true;
             var documentDigits = dataFromDocument.RemoveNonNumberChars();
             var erpDigits = dataFromERP.RemoveNonNumberChars();
-            return documentDigits == erpDigits;
+            return !string.IsNullOrEmpty(documentDigits) && documentDigits == erpDigits;
         }
 
         /// <summary>
