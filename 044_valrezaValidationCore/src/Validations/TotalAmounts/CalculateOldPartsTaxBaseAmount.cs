@@ -13,7 +13,7 @@ namespace valreza.Validation.Core.Validations.TotalAmounts
     {
         public CalculateOldPartsTaxBaseAmount()
         {
-            this.Name = "OldPartsTaxBaseAmountValidation";
+            this.Name = "CalculateOldPartsTaxBaseAmount";
         }
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace valreza.Validation.Core.Validations.TotalAmounts
 
             // For example, 9.50 / 0.19 = 50 gives the tenth, and 50 * 10 = 500 gives the base. A
             // null tax or rate gives null, so nothing is set.
-            tenthTaxBase = usedPartTaxCalculated / parttaxTaxRate1AsFactor;
+            tenthTaxBase = parttaxTaxRate1AsFactor == 0M ? null : usedPartTaxCalculated / parttaxTaxRate1AsFactor;
 
             if (tenthTaxBase != null)
             {
