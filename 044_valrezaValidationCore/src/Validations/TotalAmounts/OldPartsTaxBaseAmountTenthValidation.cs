@@ -39,7 +39,7 @@ namespace valreza.Validation.Core.Validations.TotalAmounts
             // Derives the full base as ten times the tenth, for example 50 * 10 = 500, or
             // validates a captured base.
             decimal? oldPartsTaxBaseAmount = container.OldPartsTaxBaseAmountTenth.Value * tenthLimit;
-            container.OldPartsTaxBaseAmount.SetValueIfEmptyOrValidateIfSimilar(oldPartsTaxBaseAmount, Config.ProductTolerance, ValidityContainer.SafeByCalculation);
+            bool baseMatches = container.OldPartsTaxBaseAmount.SetValueIfEmptyOrValidateIfSimilar(oldPartsTaxBaseAmount, Config.ProductTolerance, ValidityContainer.SafeByCalculation);
 
             var calculatedPartTaxBase = container.OldPartsTaxBaseAmountTenth.Value * Config.BaseTaxRate1AsFactor;
             var craculatedPartContainer = container.OldPartsTaxBaseAmountTenth.Value * Config.BaseTaxRate1AlternativeAsFactor;
@@ -52,7 +52,7 @@ namespace valreza.Validation.Core.Validations.TotalAmounts
             if (isValid)
             {
                 container.UsedPartTax.Validity = ValidityContainer.SafeByCalculation;
-                container.OldPartsTaxBaseAmount.Validity = ValidityContainer.SafeByCalculation;
+                container.OldPartsTaxBaseAmount.Validity = baseMatches ? ValidityContainer.SafeByCalculation : ValidityContainer.WrongByCalculation;
             }
             else
             {
