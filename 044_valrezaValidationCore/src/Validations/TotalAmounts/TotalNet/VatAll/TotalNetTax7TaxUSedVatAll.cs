@@ -78,12 +78,11 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.TotalNet.VatAll
                 if (container.Vat2.Value == container.VatTotal.Value)
                 {
 
-                    // Net3 is passed as the extra amount even though the pre-check requires it to
-                    // be empty; UsedPartTax is not passed, so the rate check does not use the used
+                    // UsedPartTax is passed as the extra amount, so the rate check uses the used
                     // tax part.
                     if (container.Gross.Value.HasVatRatio(container.NetTotal.Value,
                         Config.BaseTaxRate2AsFactor,
-                        container.Net3.Value,
+                        container.UsedPartTax.Value,
                         Config.RoundProduct,
                         Config.RoundProductDecimals,
                         RoundingMode.Normal,
