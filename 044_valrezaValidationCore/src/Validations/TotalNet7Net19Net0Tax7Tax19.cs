@@ -44,14 +44,14 @@ namespace valreza.Validation.Core.Validations
 		/// </summary>
 		/// <param name="container"></param>
 		/// <returns></returns>
-		[ValidationDescription("[Net1] + [Vat1] + [Net2] + [Vat2] = [Gross] [AND] [Net1] + [Net2] + [Net0] = [NetTotal] [AND] [Net1] * [BaseTaxRate1] + [Net2] * [BaseTaxRate2] + [Net0] * [BaseTaxRate0] = [Gross]", true)]
-		[CellExampleHeadlineDescription("[Net1] [Vat1] [Net2] [Vat2] [Gross] [Net1] [BaseTaxRate1] [Net2] [BaseTaxRate2] [Net0] [BaseTaxRate0] [Net1] [Net2] [Net0] [NetTotal]")]
-		[CellExampleDescription("[SAFE] 100 +19 +100 +7 =226= 100 *1.19 +(100 *1.07) +(5 *1.00) 100 +100 +5 =205; [WRONG] 100 +19 +100 +7 =526= 100 *1.19 +(100 *1.07) +(5 *1.00) 100 +100 +5 =205")]
+		[ValidationDescription("[Net1] + [Vat1] + [Net2] + [Vat2] + [Net0] = [Gross] [AND] [Net1] + [Net2] + [Net0] = [NetTotal] [AND] [Net1] * [BaseTaxRate1] + [Net2] * [BaseTaxRate2] + [Net0] * [BaseTaxRate0] = [Gross]", true)]
+		[CellExampleHeadlineDescription("[Net1] [Vat1] [Net2] [Vat2] [Net0] [Gross] [Net1] [BaseTaxRate1] [Net2] [BaseTaxRate2] [Net0] [BaseTaxRate0] [Net1] [Net2] [Net0] [NetTotal]")]
+		[CellExampleDescription("[SAFE] 100 +19 +100 +7 +5 =231= 100 *1.19 +(100 *1.07) +(5 *1.00) 100 +100 +5 =205; [WRONG] 100 +19 +100 +7 +5 =526= 100 *1.19 +(100 *1.07) +(5 *1.00) 100 +100 +5 =205")]
 		protected override bool Validate(ValidationInputContainer container)
 		{
 			// The order in the list carries no meaning, because IsSum compares Gross against the
-			// total of all four parts within SumTolerance. Example: 100 + 19 + 100 + 7 = 226.
-			List<decimal?> grossParts = new List<decimal?> { container.Vat1.Value, container.Net1.Value, container.Net2.Value, container.Vat2.Value };
+			// total of all five parts within SumTolerance. Example: 100 + 19 + 100 + 7 + 5 = 231.
+			List<decimal?> grossParts = new List<decimal?> { container.Vat1.Value, container.Net1.Value, container.Net2.Value, container.Vat2.Value, container.Net3.Value };
 			// Net3 is included here, so NetTotal has to cover the exempt amount as well. Example:
 			// 100 + 100 + 5 = 205.
 			List<decimal?> netParts = new List<decimal?> { container.Net1.Value, container.Net2.Value, container.Net3.Value };
@@ -59,10 +59,10 @@ namespace valreza.Validation.Core.Validations
 			{
 				// The ratio test runs only after both sums agree, so a mismatch in the totals
 				// skips the rate lookup entirely.
-				Dictionary<decimal?, decimal?> taxNetDictionary = ValidationDictionaryHelper.CreateTaxNetDictionary(Config, container, true);
+				Dictionary<decimal?, decimal?> taxNetDictionary = ValidationDictionaryHelper.CreateTaxNetDictionary(Config, container, false);
 				// This dictionary is built from the alternative rates, and the rule passes if
 				// either rate set fits Gross.
-				Dictionary<decimal?, decimal?> alternativeTaxNetDictionary = ValidationDictionaryHelper.CreateTaxNetDictionary(Config, container, true, true);
+				Dictionary<decimal?, decimal?> alternativeTaxNetDictionary = ValidationDictionaryHelper.CreateTaxNetDictionary(Config, container, false, true);
 				if (container.Gross.Value.HasVatRatio(taxNetDictionary, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance) ||
 					container.Gross.Value.HasVatRatio(alternativeTaxNetDictionary, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Normal, Config.ProductTolerance))
 				{
