@@ -22,9 +22,10 @@ namespace valreza.Validation.Core.Validations
     [CellExampleDescription(@"[NetTotal] [Gross] [Vat1] ![Net2] ![Vat2] [UsedPartTax] [Net0]")]
     protected override bool PreValidationCheck(ValidationInputContainer container)
     {
-      // Net1 is not tested here, so this rule can run even when Net1 already holds a value.
+      // A user-entered Net1 that differs from the net total stops this rule from running.
       if (!(!container.NetTotal.IsEmpty && !container.Vat1.IsEmpty && !container.UsedPartTax.IsEmpty && !container.Gross.IsEmpty && !container.Net3.IsEmpty
-        && container.Net2.IsEmpty && container.Vat2.IsEmpty))
+        && container.Net2.IsEmpty && container.Vat2.IsEmpty
+        && (!container.Net1.IsUserInput || container.Net1.Value == container.NetTotal.Value)))
       {
         return false;
       }
