@@ -18,9 +18,9 @@ namespace valreza.Validation.Core.Validations
 
 		protected override bool PreValidationCheck(ValidationInputContainer container)
 		{
-			// incorrect if vatTotal is not set or net 1 is set
+			// incorrect if vatTotal is not set or net 1 is not set
 			if (container.VatTotal.IsEmpty ||
-				!container.Net1.IsEmpty)
+				container.Net1.IsEmpty)
 			{
 				return false;
 			}
@@ -31,16 +31,16 @@ namespace valreza.Validation.Core.Validations
 		{
 			// calculate net via the tax rate
 			var net1 = container.VatTotal.Value.CalcNetFromVat(this.Config.BaseTaxRate1);
-			var net1Alternative = container.VatTotal.Value.CalcVatFromNet(this.Config.BaseTaxRate1Alternative);
+			var net1Alternative = container.VatTotal.Value.CalcNetFromVat(this.Config.BaseTaxRate1Alternative);
 
 			// The alternative rate counts only when it is configured.
 			if (net1.IsSimilar(container.Net1.Value, this.Config.SumTolerance) ||
 				(this.Config.BaseTaxRate1Alternative.HasValue && net1Alternative.IsSimilar(container.Net1.Value, this.Config.SumTolerance)))
 			{
-				// On a match NetTotal becomes Net1 and Vat1 takes the whole VatTotal, so no share
-				// is left for a second rate.
+				// On a match NetTotal becomes Net1 plus any Net3, and Vat1 takes the whole
+				// VatTotal, so no share is left for a second rate.
 				container.Net1.Validity = ValidityContainer.SafeByCalculation;
-				container.NetTotal.Value = container.Net1.Value;
+				container.NetTotal.Value = container.Net1.Value + container.Net3.ValueNotNullOrDefault;
 				container.NetTotal.Validity = ValidityContainer.SafeByCalculation;
 				container.Vat1.Value = container.VatTotal.Value;
 				container.Vat1.Validity = ValidityContainer.SafeByCalculation;
