@@ -18,9 +18,9 @@ namespace valreza.Validation.Core.Validations
 
 		protected override bool PreValidationCheck(ValidationInputContainer container)
 		{
-			// incorrect if vatTotal is not set or net 2 is set
+			// incorrect if vatTotal is not set or net 2 is not set
 			if (container.VatTotal.IsEmpty ||
-				!container.Net2.IsEmpty)
+				container.Net2.IsEmpty)
 			{
 				return false;
 			}
@@ -31,16 +31,16 @@ namespace valreza.Validation.Core.Validations
 		{
 			// calculate net via the tax rate
 			var net2 = container.VatTotal.Value.CalcNetFromVat(this.Config.BaseTaxRate2);
-			var net2Alternative = container.VatTotal.Value.CalcVatFromNet(this.Config.BaseTaxRate2Alternative);
+			var net2Alternative = container.VatTotal.Value.CalcNetFromVat(this.Config.BaseTaxRate2Alternative);
 
 			// The alternative rate counts only when it is configured.
 			if (net2.IsSimilar(container.Net2.Value, this.Config.SumTolerance) ||
 				(this.Config.BaseTaxRate2Alternative.HasValue && net2Alternative.IsSimilar(container.Net2.Value, this.Config.SumTolerance)))
 			{
-				// On a match NetTotal becomes Net2 and Vat2 takes the whole VatTotal, so no share
-				// is left for the first rate.
+				// On a match NetTotal becomes Net2 plus any Net3, and Vat2 takes the whole
+				// VatTotal, so no share is left for the first rate.
 				container.Net2.Validity = ValidityContainer.SafeByCalculation;
-				container.NetTotal.Value = container.Net2.Value;
+				container.NetTotal.Value = container.Net2.Value + container.Net3.ValueNotNullOrDefault;
 				container.NetTotal.Validity = ValidityContainer.SafeByCalculation;
 				container.Vat2.Value = container.VatTotal.Value;
 				container.Vat2.Validity = ValidityContainer.SafeByCalculation;
