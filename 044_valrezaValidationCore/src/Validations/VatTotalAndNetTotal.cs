@@ -34,10 +34,10 @@ namespace valreza.Validation.Core.Validations
 		{
 			// calculate net via the two tax rates
 			var net1 = container.VatTotal.Value.CalcNetFromVat(this.Config.BaseTaxRate1);
-			var net1Alternative = container.VatTotal.Value.CalcVatFromNet(this.Config.BaseTaxRate1Alternative);
+			var net1Alternative = container.VatTotal.Value.CalcNetFromVat(this.Config.BaseTaxRate1Alternative);
 
 			var net2 = container.VatTotal.Value.CalcNetFromVat(this.Config.BaseTaxRate2);
-			var net2Alternative = container.VatTotal.Value.CalcVatFromNet(this.Config.BaseTaxRate2Alternative);
+			var net2Alternative = container.VatTotal.Value.CalcNetFromVat(this.Config.BaseTaxRate2Alternative);
 
 			// Example: NetTotal 150 and Net3 50 give diffNet 100, which is compared with the net
 			// each rate implies.
