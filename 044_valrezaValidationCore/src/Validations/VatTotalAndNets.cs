@@ -35,10 +35,10 @@ namespace valreza.Validation.Core.Validations
 		{
 			// calculate net via the two tax rates
 			var net1 = container.VatTotal.Value.CalcNetFromVat(this.Config.BaseTaxRate1);
-			var net1Alternative = container.VatTotal.Value.CalcVatFromNet(this.Config.BaseTaxRate1Alternative);
+			var net1Alternative = container.VatTotal.Value.CalcNetFromVat(this.Config.BaseTaxRate1Alternative);
 
 			var net2 = container.VatTotal.Value.CalcNetFromVat(this.Config.BaseTaxRate2);
-			var net2Alternative = container.VatTotal.Value.CalcVatFromNet(this.Config.BaseTaxRate2Alternative);
+			var net2Alternative = container.VatTotal.Value.CalcNetFromVat(this.Config.BaseTaxRate2Alternative);
 
 			// The reference net is Net1 + Net2, falling back to NetTotal when that sum is zero or
 			// missing, minus Net3. Example: Net1 0, Net2 0, NetTotal 120, Net3 20 give diffNet
