@@ -39,8 +39,13 @@ namespace valreza.Validation.Core.Validations.VehicleData.DAT
         [CellExampleDescription("[SAFE] VIN Found Toyota; [WRONG] VIN ? ?")]
         protected override bool Validate(ValidationInputContainer container)
         {
-            // This throws if the VIN has fewer than three characters, because the precondition
-            // checks only that it is not empty.
+            // The precondition checks only that the VIN is not empty, so a shorter VIN is
+            // rejected here.
+            if (container.VIN.Value.Length < 3)
+            {
+                return false;
+            }
+
             var manufacturerByVIN = container.VIN.Value.Substring(0, 3);
             var manufacturerKeyNo = ValidationRepository.GetManufacturerByVin(manufacturerByVIN);
 
