@@ -41,6 +41,11 @@ namespace valreza.Validation.Core.Validations.VehicleData.DAT
         protected override bool Validate(ValidationInputContainer container)
         {
             // Substring throws for a VIN shorter than three characters.
+            if (container.VIN.Value.Length < 3)
+            {
+                return false;
+            }
+
             var manufacturerened = container.VIN.Value.Substring(0, 3);
             if (ValidationRepository.ManufacturerCorrectByVIN(container.Manufacturer.Value, manufacturerened))
             {
