@@ -39,7 +39,7 @@ namespace valreza.Validation.Core.Validations.VehicleData.DAT
 
             //DAT CODE not needed since is also assigned to DATHSN/TSN
             //just search over hsn and tsn
-            if (!container.DATECode.Equals(ValidationInputField<string>.Empty) ||
+            if (!container.DATECode.Equals(ValidationInputField<string>.Empty) &&
                 !string.IsNullOrEmpty(container.DATECode.Value))
             {
                 // When a catalogue code is present, this rule is skipped.
