@@ -297,7 +297,7 @@ namespace valreza.Validation.Repositories
                 cc.Open();
 
                 using (var cm = new SqlCommand(
-                        @"SELECT DISTINCT refPartCode FROM tFleetCompletionSilverfile WHERE Manufacturer=@manx AND PartNo=@partx ORDER BY Quantity DESC;", cc))
+                        @"SELECT refPartCode FROM tFleetCompletionSilverfile WHERE Manufacturer=@manx AND PartNo=@partx ORDER BY Quantity DESC;", cc))
                 {
                     cm.Parameters.AddWithValue("@manx", manufacturer);
                     cm.Parameters.AddWithValue("@partx", articleNumber);
