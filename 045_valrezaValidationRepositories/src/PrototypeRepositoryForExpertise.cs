@@ -169,7 +169,7 @@ namespace valreza.Validation.Repositories
                                             {
                                                 // Matching ignores case, so one row can price
                                                 // several containers differing only in letter case.
-                                                var partContainer = partData.Where(v => v.PartNumber.Equals(partNumber, StringComparison.OrdinalIgnoreCase)).ToList();
+                                                var partContainer = partData.Where(v => string.Equals(v.PartNumber, partNumber, StringComparison.OrdinalIgnoreCase)).ToList();
                                                 foreach (var container in partContainer)
                                                 {
                                                     container.PartPriceFromDatabase = partPriceAsDecimal;
