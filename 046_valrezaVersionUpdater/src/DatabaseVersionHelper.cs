@@ -39,6 +39,7 @@ namespace valreza.VersionUpdater
         {
             Stopwatch stopwatch = Stopwatch.StartNew();
             int secondsToWait;
+            int attempt = 0;
             TimeSpan elapsedTime;
             // The check always runs at least once, even with a limit of zero or less; each failed
             // check is followed by a full sleep before the elapsed time is compared.
@@ -46,12 +47,11 @@ namespace valreza.VersionUpdater
             {
                 if (IsDatabaseVersionOK())
                     return true;
-                // The wait depends only on the limit, not on the attempt, so every retry sleeps
-                // the same time; for a limit of 5 that is (5+1)*(5+1) = 36 seconds, and from a
-                // limit of 7 upward it is capped at 60.
-                secondsToWait = Math.Min((maxTimeOutInSeconds + 1) * (maxTimeOutInSeconds + 1), 60);
+                // The wait grows with the attempt: 1, 4, 9, ... seconds, capped at 60.
+                secondsToWait = Math.Min((attempt + 1) * (attempt + 1), 60);
+                attempt++;
                 if (_log.IsWarnEnabled)
-                    _log.WarnFormat("Retry #{0} in {1} Seconds", maxTimeOutInSeconds + 1, secondsToWait);
+                    _log.WarnFormat("Retry #{0} in {1} Seconds", attempt, secondsToWait);
                 Thread.Sleep(TimeSpan.FromSeconds(secondsToWait));
                 elapsedTime = stopwatch.Elapsed;
             } while (elapsedTime.TotalSeconds <= maxTimeOutInSeconds);
