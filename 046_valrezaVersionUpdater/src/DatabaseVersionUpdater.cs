@@ -603,10 +603,10 @@ namespace valreza.VersionUpdater
                 {
                     var appPath = AppDomain.CurrentDomain.FriendlyName;
                     var exe = "CaptureThis.Updater.exe";
-                    var exePath = Path.GetDirectoryName(appPath);
+                    var exePath = AppDomain.CurrentDomain.BaseDirectory;
 
                     // The updater is first looked up relative to the current directory, then in
-                    // the directory of the application's friendly name.
+                    // the application's base directory.
                     if (File.Exists(exe) == false)
                     {
                         exe = Path.Combine(exePath, exe);
