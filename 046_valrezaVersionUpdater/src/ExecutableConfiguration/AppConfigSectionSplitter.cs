@@ -109,7 +109,7 @@ namespace valreza.VersionUpdater.ExecutableConfiguration
             }
 
             // Extrahiertes Element sicher mit Root-Toplevel-Element speichern
-            var extractedDoc = new XDocument(new XElement(element.Name, element.Elements()));
+            var extractedDoc = new XDocument(new XElement(element.Name, element.Attributes(), element.Elements()));
             extractedDoc.Save(targetFile);
 
             Console.WriteLine("Extrahiert: " + xpath + " ? " + targetFileName);
@@ -118,8 +118,8 @@ namespace valreza.VersionUpdater.ExecutableConfiguration
             var replacement = new XElement(element.Name,
                 new XAttribute("configSource", targetFileName)
             );
-            // The replacement has only configSource; every other attribute of the original element
-            // is dropped from the main file.
+            // The replacement has only configSource; the element's other attributes now stand in
+            // the extracted file.
             element.ReplaceWith(replacement);
 
             changed = true;
