@@ -31,7 +31,7 @@ namespace valreza.VersionUpdater {
                     string upperName = table.Name.ToUpper();
                     string internalName = string.Empty;
 
-                    if (upperName.Contains("KONTIERUNG") || upperName.Contains("SACHKONTO") || upperName.Contains("KOSTENSTELLE") || upperName.Contains("PROJEKT")) {
+                    if (upperName.Contains("KONTIERUNG") || upperName.Contains("SACHKONTO") || upperName.Contains("KOSTENSTELLE") || (upperName.Contains("PROJEKT") && !upperName.Contains("PROJEKTSPEZIFISCH"))) {
                         internalName = "Accounting";
                     } else if (upperName.Contains("GENEHMIGUNG") || upperName.Contains("ZUGRIFF") || upperName.Contains("VERTEILUNG")) {
                         internalName = "ApprovalWorkflow";
@@ -53,11 +53,11 @@ namespace valreza.VersionUpdater {
                         internalName = "ControlledPrice";
                     } else if (upperName.Contains("BETRAGSAUFTEILUNG")) {
                         internalName = "AmountSplitting";
-                    } else if (upperName.Contains("Projektspezifisch3")) {
+                    } else if (upperName.Contains("PROJEKTSPEZIFISCH3")) {
                         internalName = "ProjectSpecific3";
-                    } else if (upperName.Contains("Projektspezifisch2")) {
+                    } else if (upperName.Contains("PROJEKTSPEZIFISCH2")) {
                         internalName = "ProjectSpecific2";
-                    } else if (upperName.Contains("Projektspezifisch")) {
+                    } else if (upperName.Contains("PROJEKTSPEZIFISCH")) {
                         internalName = "ProjectSpecific";
                     } else {
                         // Tables that match no keyword are logged and left unsaved, so a later run
