@@ -61,7 +61,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                 if (clientsForProfile.Count == 1)
                 {
                     int clientId = clientsForProfile.FirstOrDefault().Id;
-                    sqlScriptRunner.RunScriptFile($@"UPDATE [Suppliers] SET ClientId = {clientId}", throwIfScriptFileNotFound: false, runInTransaction: false);
+                    sqlScriptRunner.RunScriptFile($@"UPDATE [Suppliers] SET ClientId = {clientId} WHERE Id IN (SELECT m.SupplierId FROM [AddressMappings] m INNER JOIN [AddressConfigMappings] c ON m.AddressConfigMappingId = c.Id WHERE c.ProfileId = {profile.Id})", throwIfScriptFileNotFound: false, runInTransaction: false);
                 }
 
                 foreach (var client in clientsForProfile)
