@@ -35,13 +35,17 @@ namespace valreza.VersionUpdater.VersionUpdates
         {
             try
             {
-                // A failure in the bundled script is logged and swallowed, so the steps that
-                // follow still run against whatever schema it left behind.
+                // A failure in the bundled script is logged and the update stops there,
+                // reporting failure.
                 SqlScriptRunner.RunScriptFile(Resources.UpdateV_4_8_0);
             }
             catch (Exception e)
             {
                 _log.Error(e);
+                return new StandardVersionUpdateResult
+                {
+                    Success = false
+                };
             }
 
             // The IgnoreForStatistic <> 1 filter means a rerun touches no rows.
