@@ -287,8 +287,8 @@ namespace valreza.VersionUpdater.VersionUpdates
                             // Booking data conditions are rewritten to the generic Exists types
                             // and kept on the custom setting. They are not passed on to the export
                             // rule.
-                            if (amounts.Values.Any(v => condition.TypeName.Contains(v)) ||
-                                lineItems.Values.Any(v => condition.TypeName.Contains(v)))
+                            if (!string.IsNullOrEmpty(condition.TypeName) && (amounts.Values.Any(v => condition.TypeName.Contains(v)) ||
+                                lineItems.Values.Any(v => condition.TypeName.Contains(v))))
                             {
                                 //for dark processing a new rule is needed
                                 var migratedCondition = GetNewDarkProcessingCondition(condition);
@@ -308,13 +308,13 @@ namespace valreza.VersionUpdater.VersionUpdates
 
                             // The client check runs before the sender check, so Settings
                             // containing both ids are classed as client conditions.
-                            if (condition.Settings.Contains(clientField.Id.ToString()))
+                            if (System.Text.RegularExpressions.Regex.IsMatch(condition.Settings, @"(?<!\d)" + clientField.Id.ToString() + @"(?!\d)"))
                             {
                                 clientConditionsDarkProcessing.Add(condition);
                                 continue;
                             }
 
-                            if (condition.Settings.Contains(senderField.Id.ToString()))
+                            if (System.Text.RegularExpressions.Regex.IsMatch(condition.Settings, @"(?<!\d)" + senderField.Id.ToString() + @"(?!\d)"))
                             {
                                 senderConditionsDarkProcessing.Add(condition);
                                 continue;
