@@ -94,8 +94,8 @@ namespace valreza.VersionUpdater.VersionUpdates._4._11._02
         }
 
         /// <summary>
-        /// Creates the level 3 to 7 fields and lists if they are missing. Any error is only logged,
-        /// so the update goes on and later steps find null fields or lists.
+        /// Creates the level 3 to 7 fields and lists if they are missing. Any error is logged and
+        /// rethrown, so the update stops before later steps run.
         /// </summary>
         private void CreateNewCompanyOrganizationvalreZaValueList(IServiceFactory serviceFactory)
         {
@@ -158,6 +158,7 @@ namespace valreza.VersionUpdater.VersionUpdates._4._11._02
             catch (Exception ex)
             {
                 Log.Error(ex);
+                throw;
             }
         }
 
