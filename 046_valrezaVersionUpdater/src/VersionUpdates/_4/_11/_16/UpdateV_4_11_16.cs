@@ -380,9 +380,9 @@ namespace valreza.VersionUpdater.VersionUpdates._4._11._16
                 "PersonalAccount", "PersonalAccount",
                 FieldValueType.Value.Text,
                 InitPersonalAccountValueList);
-            // This flag is set only on the in-memory object that was returned. Whether it is saved
-            // depends on later updates to this object.
+            // This flag is set on the object that was returned and then saved.
             field.RelevantForDecisions = true;
+            _fieldService.Update(field);
 
             foreach (var doctype in doctypes)
             {
