@@ -89,8 +89,9 @@ public class UpdateV_5_00_05 : VersionUpdaterBase
         }
 
         // migrate rules
-        var profile = IoC_Kernel.Kernel.Instance.Get<IProfileService>().GetDefaultProfile();
-        // Rule migration always runs, even after table problems, and uses the default profile.
+        var profile = _profileService.GetDefaultProfile();
+        // Rule migration always runs, even after table problems, and uses the default profile of
+        // the service factory's profile service.
         // Problems come back through hasProblem and the callback, not as exceptions.
         StandardBookingSettings.MoveTrainedLineItemToNewLineItemTable(
             lineItemService,
