@@ -153,6 +153,7 @@ namespace brivaria.VistaDB
 
         [NonSerialized] private IVistaDBDatabase db = null;
         [NonSerialized] private IVistaDBTable dbTable = null;
+        [NonSerialized] private string dbTableName = null;
         private string databaseName;
         private string databaseConnString = null;
         private string table;
@@ -286,7 +287,7 @@ namespace brivaria.VistaDB
             int idx = 0;
             foreach (object field in row.ItemArray)
             {
-                if (field != null)
+                if (field != null && field != DBNull.Value)
                 {
                     if (field.GetType() == typeof(string))
                         dbTable.PutString(row.Table.Columns[idx].ColumnName, (string)field);
@@ -349,9 +350,14 @@ namespace brivaria.VistaDB
                     db = DDA.OpenDatabase(databaseName, VistaDBDatabaseOpenMode.NonexclusiveReadWrite, string.Empty);
                 }
 
-                if (dbTable == null)
+                if (dbTable == null || dbTableName != Table)
                 {
+                    if (dbTable != null)
+                    {
+                        dbTable.Dispose();
+                    }
                     dbTable = db.OpenTable(Table, false, false);
+                    dbTableName = Table;
                 }
 
                 int rows = 1;
@@ -406,9 +412,14 @@ namespace brivaria.VistaDB
                     db = DDA.OpenDatabase(databaseName, VistaDBDatabaseOpenMode.NonexclusiveReadWrite, string.Empty);
                 }
 
-                if (dbTable == null)
+                if (dbTable == null || dbTableName != Table)
                 {
+                    if (dbTable != null)
+                    {
+                        dbTable.Dispose();
+                    }
                     dbTable = db.OpenTable(Table, false, false);
+                    dbTableName = Table;
                 }
 
                 InsertRow(row);
@@ -445,13 +456,13 @@ namespace brivaria.VistaDB
 
                 if (db == null && File.Exists(databaseName) == false)
                 {
-                    if (File.Exists(Application.StartupPath + databaseName) == false)
+                    if (File.Exists(Path.Combine(Application.StartupPath, databaseName)) == false)
                     {
                         throw new VistaDatabaseException(String.Format(valreza_VistaDB.DataBaseFileNotExistException, databaseName), null);
                     }
                     else
                     {
-                        databaseName = Application.StartupPath + databaseName;
+                        databaseName = Path.Combine(Application.StartupPath, databaseName);
                     }
                 }
                 databaseConnString = "Data Source=" + databaseName;
@@ -468,11 +479,13 @@ namespace brivaria.VistaDB
             }
             catch (VistaDBException)
             {
-                return;
+                connection = null;
+                throw;
             }
             catch (Exception)
             {
-                return;
+                connection = null;
+                throw;
             }
             finally
             {
@@ -634,7 +647,7 @@ namespace brivaria.VistaDB
             }
             catch
             {
-                return null;
+                throw;
             }
             finally
             {
@@ -712,9 +725,14 @@ namespace brivaria.VistaDB
                     db = DDA.OpenDatabase(databaseName, VistaDBDatabaseOpenMode.NonexclusiveReadWrite, string.Empty);
                 }
 
-                if (dbTable == null)
+                if (dbTable == null || dbTableName != table)
                 {
+                    if (dbTable != null)
+                    {
+                        dbTable.Dispose();
+                    }
                     dbTable = db.OpenTable(table, false, false);
+                    dbTableName = table;
                 }
 
                 return dbTable.Find(query, index, false, false);
@@ -1001,7 +1019,7 @@ namespace brivaria.VistaDB
         {
             DDA.CreateDatabase(fileName, true, password, 1, CultureInfo.CurrentCulture.LCID, false).Dispose();
 
-            using (VistaDBConnection connection = new VistaDBConnection(_connectionString))
+            using (VistaDBConnection connection = new VistaDBConnection("Data Source=\"" + fileName + "\"; Password='" + password + "'"))
             {
                 connection.Open();
 
@@ -1051,7 +1069,7 @@ namespace brivaria.VistaDB
                 }
 
                 // Database dir does not exist, create dir
-                if (!Directory.Exists(Path.GetDirectoryName(_databaseName)))
+                if (!String.IsNullOrEmpty(Path.GetDirectoryName(_databaseName)) && !Directory.Exists(Path.GetDirectoryName(_databaseName)))
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(_databaseName));
                 }
