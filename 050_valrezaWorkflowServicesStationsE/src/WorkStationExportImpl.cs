@@ -172,6 +172,7 @@ namespace valreza.Workflow.Services.Stations.Export
                     throw new OperationCanceledException("STATION_EXPORT_MANAGER_DB_CONNECTION not found.");
                 }
 
+                _index_file_name = "index.txt";
                 if (dic_profilecfg.ContainsKey("IndexFileName"))
                 {
                     _index_file_name = dic_profilecfg["IndexFileName"];
@@ -182,6 +183,7 @@ namespace valreza.Workflow.Services.Stations.Export
                 // Any value starting with "Y" (any case) or "1" counts as true, e.g. "yes", "Y",
                 // "1".
                 s_cfg = dic_profilecfg.ContainsKey("SingleIndexProDir") ? dic_profilecfg["SingleIndexProDir"] : "N";
+                _single_index_file = false;
                 if (s_cfg.StartsWith("Y", StringComparison.InvariantCultureIgnoreCase) || s_cfg.StartsWith("1"))
                 {
                     _single_index_file = true;
@@ -342,6 +344,7 @@ namespace valreza.Workflow.Services.Stations.Export
 				{
 					//Export all Documents from baches if "export after scan" is active
 					var afterExportAction = AfterExportAction.None;
+                    var profileAfterExportAction = _after_export_action;
                     bool isUpdateNoExport = false;
 					try
                     {
@@ -408,18 +411,18 @@ namespace valreza.Workflow.Services.Stations.Export
 					}
 					
 
-					// Which command runs depends on the profile field _after_export_action, which
-					// the line above sets to None. So the close is chosen unless the document is
-					// in Wait status.
-					if (!isUpdateNoExport && _after_export_action == AfterExportAction.None)
+					// Which command runs depends on the profile's after-export action, read
+					// before the field is set to None above. With None, the close is chosen
+					// unless the document is in Wait status.
+					if (!isUpdateNoExport && profileAfterExportAction == AfterExportAction.None)
 					{
 						return state.ReadExternalCommandResult(cmdDocClose.PrepareAndExecute(state.CurrentDocument));
 					}
-					else if (_after_export_action == AfterExportAction.Delete)
+					else if (profileAfterExportAction == AfterExportAction.Delete)
 					{
 						return state.ReadExternalCommandResult(cmdDocDelete.PrepareAndExecute(state.CurrentDocument));
 					}
-					else if (_after_export_action == AfterExportAction.Complete)
+					else if (profileAfterExportAction == AfterExportAction.Complete)
 					{
 						return state.ReadExternalCommandResult(cmdDocDelete.PrepareAndExecute(state.CurrentDocument));
 					}
@@ -1014,22 +1017,23 @@ namespace valreza.Workflow.Services.Stations.Export
         private void SetAdressTypeResult(DocumentContainer documentContainer, string adressTypeInternalName, string creditorPrefix, string debitorPrefix, string formPrefix, string clientPrefix)
 		{
 			var adressTypeField = documentContainer.GetOrCreateDocumentField(adressTypeInternalName);
+			var senderNumber = documentContainer.GetFieldByInternalName("SupplierRefId")?.Text ?? "";
 
 			if (adressTypeField != null)
 			{
-				if (!string.IsNullOrWhiteSpace(creditorPrefix) && adressTypeField.Text.StartsWith(creditorPrefix))
+				if (!string.IsNullOrWhiteSpace(creditorPrefix) && senderNumber.StartsWith(creditorPrefix))
                 {
                     adressTypeField.Set(OrganizationvalreZaAddressType.Creditor.Prefix);
                 }
-                else if (!string.IsNullOrWhiteSpace(debitorPrefix) && adressTypeField.Text.StartsWith(debitorPrefix))
+                else if (!string.IsNullOrWhiteSpace(debitorPrefix) && senderNumber.StartsWith(debitorPrefix))
                 {
                     adressTypeField.Set(OrganizationvalreZaAddressType.Debitor.Prefix);
                 }
-                else if (!string.IsNullOrWhiteSpace(formPrefix) && adressTypeField.Text.StartsWith(formPrefix))
+                else if (!string.IsNullOrWhiteSpace(formPrefix) && senderNumber.StartsWith(formPrefix))
                 {
                     adressTypeField.Set(OrganizationvalreZaAddressType.Formular.Prefix);
                 }
-                else if (!string.IsNullOrWhiteSpace(clientPrefix) && adressTypeField.Text.StartsWith(clientPrefix))
+                else if (!string.IsNullOrWhiteSpace(clientPrefix) && senderNumber.StartsWith(clientPrefix))
                 {
                     adressTypeField.Set(OrganizationvalreZaAddressType.Client.Prefix);
                 }
@@ -1590,7 +1594,7 @@ namespace valreza.Workflow.Services.Stations.Export
 				skipNormalExport = skipNormalExportinternal & skipNormalExport;
 				documentExportState.Message = "Successful";
 				documentExportState.State = ExportState.Successful;
-                var isWait = exportType.Equals("DocumentBatchExport");
+                var isWait = exportFileProcessing.GetType().Name.Equals("DocumentBatchExport");
                 if (isWait) {
                     var documentStatus = DocumentStatus.CompleteAndValid;
                     bool docScriptHook = false;
