@@ -45,11 +45,14 @@ namespace valreza.Workflow.Services.Tasks
             }
             catch (Exception exception)
             {
-                // The exception is shown and a key awaited before logging. It is then rethrown so
-                // the process still ends with the failure.
+                // The exception is shown and logged, and a key is awaited when running interactively.
+                // It is then rethrown so the process still ends with the failure.
                 Console.WriteLine(exception.ToString());
-                Console.ReadKey(true);
                 LogManager.GetLogger(typeof(Program)).Fatal(exception);
+                if (Environment.UserInteractive)
+                {
+                    Console.ReadKey(true);
+                }
                 throw;
             }
         }
