@@ -54,7 +54,7 @@ namespace valreza.Workflow.Services.AddressService.Host
         /// <param name="args">Data passed by the start command.</param>
         protected override void OnStart(string[] args)
         {
-            // Any failure in this block is logged and OnStart returns without opening the host.
+            // Any failure in this block is logged and rethrown, so the start fails without opening the host.
             try
             {
                 // Creating the host does not open it, so no request is served before the caches
@@ -81,7 +81,7 @@ namespace valreza.Workflow.Services.AddressService.Host
             catch (Exception ex)
             {
                 if (_log.IsErrorEnabled) _log.Error(@"'WebConnectionServiceImpl' konnte nicht erzeugt werden.", ex);
-                return;
+                throw;
             }
             try
             {
