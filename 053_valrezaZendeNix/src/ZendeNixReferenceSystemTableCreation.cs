@@ -459,15 +459,15 @@ namespace valreza.ZendeNix
         {
             try
             {
-                // Both totals and row sums are compared as absolute values, so a credit note with
-                // negative amounts is measured the same way as an invoice.
+                // Totals and row sums are compared with their signs, so a credit note with
+                // negative amounts gets a negative difference that closes the gap.
                 decimal netSumFromRows = erpDataTable.GetSumForColumn(totalPriceNetColumn.FieldId, false);
                 decimal grossSumFromRows = erpDataTable.GetSumForColumn(totalPriceGrossColumn.FieldId, false);
                 // The difference is positive when the rows fall short of the document: a net total
                 // of 100.00 against rows summing to 99.50 gives 0.50.
-                var netDiff = Math.Abs(amountContainer.NetTotal.Value) - Math.Abs(netSumFromRows);
+                var netDiff = amountContainer.NetTotal.Value - netSumFromRows;
                 var netDiffAbs = Math.Abs(netDiff);
-                var grossDiff = Math.Abs(amountContainer.GrossTotal.Value) - Math.Abs(grossSumFromRows);
+                var grossDiff = amountContainer.GrossTotal.Value - grossSumFromRows;
                 var grossDiffAbs = Math.Abs(grossDiff);
                 decimal maxDiff = 0.02m;
                 // A difference row is added only when both net and gross are off by more than
