@@ -292,9 +292,9 @@ namespace D3
                         numberFormatInfo.CurrencySymbol = "";
                         numberFormatInfo.CurrencyDecimalSeparator = ".";
                         numberFormatInfo.NumberDecimalSeparator = ".";
-                        // The sign is dropped here and rounding is to two places; for example
-                        // -1234.567 becomes "1234.57" with '.' as separator and no grouping.
-                        decimal num = Math.Abs((decimal)value);
+                        // The sign is kept here and rounding is to two places; for example
+                        // -1234.567 becomes "-1234.57" with '.' as separator and no grouping.
+                        decimal num = (decimal)value;
                         num = num.Round(numberFormatInfo.NumberDecimalDigits, RoundingMode.Mercantile);
                         newValue = num.ToString("N", numberFormatInfo);
                     }
