@@ -69,9 +69,9 @@ namespace syvevio
                                 }
 
                                 var barcode = GetBarcode(folderIdx);
-                                // Ordinal-by-path sort fixes page order, e.g. "10.pdf" comes
-                                // before "2.pdf".
-                                var fileNames = Directory.GetFiles(dir, "*.pdf").OrderBy((x) => x).ToArray();
+                                // Files named by plain page number sort numerically, e.g. "2.pdf"
+                                // comes before "10.pdf"; other names follow, sorted by path.
+                                var fileNames = Directory.GetFiles(dir, "*.pdf").OrderBy((x) => { long n; return long.TryParse(Path.GetFileNameWithoutExtension(x), out n) ? n : long.MaxValue; }).ThenBy((x) => x).ToArray();
                                 var resultFileName = Path.Combine(targetDirectoryName, barcode + ".pdf");
                                 if (!IsInsideDirectory(targetDirectoryName, resultFileName))
                                 {
