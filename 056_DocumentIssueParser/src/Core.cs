@@ -66,7 +66,7 @@ namespace DocumentIssueParser
                                 var methodNameDescription = splittedLine[5];
                                 var parameterList = splittedLine[6];
 
-                                var parameters = parameterList.Split(',').ToList();
+                                var parameters = SplitTopLevelParameters(parameterList);
 
                                 ParseLogLineToEntry(lineNumber, fileName, foundInClassName, classNameDescription,
                                     foundInMethodName, methodNameDescription, parameters);
@@ -325,12 +325,37 @@ namespace DocumentIssueParser
             parsedLogEntryViaCategory.Add(entry);
         }
 
+        private static List<string> SplitTopLevelParameters(string text)
+        {
+            var result = new List<string>();
+            var depth = 0;
+            var start = 0;
+            for (int i = 0; i < text.Length; i++)
+            {
+                if (text[i] == '{')
+                {
+                    depth++;
+                }
+                else if (text[i] == '}' && depth > 0)
+                {
+                    depth--;
+                }
+                else if (text[i] == ',' && depth == 0)
+                {
+                    result.Add(text.Substring(start, i - start));
+                    start = i + 1;
+                }
+            }
+            result.Add(text.Substring(start));
+            return result;
+        }
+
         private string ParseArrayParameter(string parameterArray)
         {
             List<string> cleanParameters = new List<string>();
             var cleanParameterString = string.Empty;
 
-            if (parameterArray.Contains("new"))
+            if (parameterArray.Contains("new") && parameterArray.Contains("{"))
             {
                 var removeArrayParameter = parameterArray.Split('{', '}')[1];
                 if (removeArrayParameter.Contains(","))
@@ -344,6 +369,10 @@ namespace DocumentIssueParser
                 {
                     cleanParameters.Add(removeArrayParameter.Trim());
                 }
+            }
+            else
+            {
+                cleanParameters.Add(parameterArray.Trim());
             }
 
             foreach (var parameter in cleanParameters)
