@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Diagnostics;
 
 namespace DocumentIssueParser
@@ -151,7 +152,7 @@ namespace DocumentIssueParser
 
                     else if (lineDict.Value.Contains("WriteLog(") || lineDict.Value.Contains("writeLog("))
                     {
-                        string parsedLine = lineDict.Value;
+                        string parsedLine = StripTrailingComment(lineDict.Value);
 
                         int lineCounter = 1;
 
@@ -170,7 +171,7 @@ namespace DocumentIssueParser
                             // text ends with a semicolon, so the written row holds the whole
                             // argument list. The loop always starts from the line where the call
                             // begins.
-                            parsedLine += fileLinesDictionary[lineDict.Key + lineCounter];
+                            parsedLine += StripTrailingComment(fileLinesDictionary[lineDict.Key + lineCounter]);
                             lineCounter++;
                         }
 
@@ -326,6 +327,12 @@ namespace DocumentIssueParser
             // completely. This also covers using statements inside method bodies.
             List<String> startsWithTokens = new List<string> { "using", "#", "[" };
             return startsWithTokens.Any(skipline => line.StartsWith(skipline));
+        }
+
+        // Removes a line comment that follows the last semicolon, e.g. "x; // note" becomes "x;".
+        private static string StripTrailingComment(string line)
+        {
+            return Regex.Replace(line, @"^(.*;)\s*//.*$", "$1");
         }
 
         private bool StartsWithControlStruc(string line)
