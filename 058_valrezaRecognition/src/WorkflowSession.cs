@@ -31,7 +31,7 @@ namespace valreza.Recognition
 
     public WorkflowSession()
     {
-      Kernel.Instance.Bind<IWorkflowSession>().ToConstant(this);
+      Kernel.Instance.Rebind<IWorkflowSession>().ToConstant(this);
     }
 
     public static WorkflowSession Instance => _instance;
