@@ -16,7 +16,7 @@ namespace PrinoZo
         public DataTable ReadFromFile(string iniFile, INIConfig iniConfig)
         {
             DataTable dataTable = new DataTable();
-            string[] lines = File.ReadAllLines(iniFile);
+            string[] lines = File.ReadAllLines(iniFile, iniConfig.Encoding);
 
             List<object> values = new List<object>();
             foreach (string line in lines)
