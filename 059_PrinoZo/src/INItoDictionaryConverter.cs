@@ -15,7 +15,7 @@ namespace PrinoZo
         public IDictionary<string,string> ReadFromFile(string iniFile, INIConfig iniConfig)
         {
             Dictionary<string, string> dataTable = new Dictionary<string, string>();
-            string[] lines = File.ReadAllLines(iniFile);
+            string[] lines = File.ReadAllLines(iniFile, iniConfig.Encoding);
             foreach (string line in lines)
             {
                 int indexOfAssignmentOperator = line.IndexOf('=');
