@@ -219,9 +219,10 @@ namespace valreza.Learning.Domain.Entities.Addresses
 
 		public void WriteDataTo(AddressConnectionConfiguration target)
 		{
-			// CountryColumn, ContactNumber2Column, CompanyOrganizationalUnit4Column and
-			// ConnectionString are not copied here, so a clone leaves them at their defaults.
+			// ContactNumber2Column and CompanyOrganizationalUnit4Column are not copied here, so a
+			// clone leaves them at their defaults.
 			target.active = active;
+			target._connectionString = _connectionString;
 			
 			if (this.dbConnection == null) target.dbConnection = null; 
 			else target.dbConnection = (DBConnection)((ICloneable)DBConnection).Clone();
@@ -253,6 +254,7 @@ namespace valreza.Learning.Domain.Entities.Addresses
 			target.TaxNoColumn = this.TaxNoColumn;
 
 			target.CityColumn = this.CityColumn;
+			target.CountryColumn = this.CountryColumn;
 
 			target.ZipColumn = this.ZipColumn;
 			target.SupplierNameColumn2 = this.SupplierNameColumn2;
