@@ -189,6 +189,11 @@ namespace valreza.Learning.Domain.Entities.Addresses.AddressConnections
                 return false;
             }
 
+            if (this.IsDefault != other.IsDefault)
+            {
+                return false;
+            }
+
             if (this.Data != null && !this.Data.CompareTo(other.Data))
             {
                 return false;
