@@ -361,8 +361,17 @@ namespace valreza.Learning.Domain.Entities.Fingerprints
                 }
             }
             else target.Vectors = null;
-            // MultiVectors, the X/Y relations, the X/Y orders, IsDummy and Deleted are not copied,
-            // and the cached defined counts are not either. The target's caches start at -1 and
+            target.MultiVectors = MultiVectors == null ? null : MultiVectors.ToDictionary(m => m.Key, m => m.Value == null ? null : m.Value.ToDictionary(m2 => m2.Key, m2 => m2.Value == null ? null : m2.Value.Select(v => v == null ? null : (VectorResult)v.Clone()).ToList()));
+            // The relation dictionaries and lists are new, the RelationResult entries are shared.
+            target.XRealtions = XRealtions == null ? null : XRealtions.ToDictionary(r => r.Key, r => r.Value == null ? null : new Dictionary<string, RelationResult>(r.Value));
+            target.YRealtions = YRealtions == null ? null : YRealtions.ToDictionary(r => r.Key, r => r.Value == null ? null : new Dictionary<string, RelationResult>(r.Value));
+            target.MultiXRealtions = MultiXRealtions == null ? null : MultiXRealtions.ToDictionary(r => r.Key, r => r.Value == null ? null : r.Value.ToDictionary(r2 => r2.Key, r2 => r2.Value == null ? null : new List<RelationResult>(r2.Value)));
+            target.MultiYRealtions = MultiYRealtions == null ? null : MultiYRealtions.ToDictionary(r => r.Key, r => r.Value == null ? null : r.Value.ToDictionary(r2 => r2.Key, r2 => r2.Value == null ? null : new List<RelationResult>(r2.Value)));
+            target.XOrder = XOrder == null ? null : XOrder.Select(o => o == null ? null : o.Clone(false)).ToList();
+            target.YOrder = YOrder == null ? null : YOrder.Select(o => o == null ? null : o.Clone(false)).ToList();
+            target.IsDummy = IsDummy;
+            target.Deleted = Deleted;
+            // The cached defined counts are not copied. The target's caches start at -1 and
             // are recomputed from the copied data.
             target.Version = this.Version;
         }
