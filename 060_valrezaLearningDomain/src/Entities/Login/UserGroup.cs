@@ -404,7 +404,7 @@ namespace valreza.Learning.Domain.Entities.Login
         #endregion
 
         /// <summary>
-        /// The lists are copied, but the ClientPermission objects are shared with the source. The
+        /// The lists are copied, and each ClientPermission is cloned. The
         /// target's DisplayNameTranslationContainer is left as it was.
         /// </summary>
         public void WriteDataTo(UserGroup target)
@@ -430,7 +430,7 @@ namespace valreza.Learning.Domain.Entities.Login
                 target.ClientPermissions = new List<ClientPermission>();
                 foreach (var permission in this._clientPermissions)
                 {
-                    target.ClientPermissions.Add(permission);
+                    target.ClientPermissions.Add((ClientPermission)permission.Clone());
                 }
             }
             else
@@ -456,6 +456,7 @@ namespace valreza.Learning.Domain.Entities.Login
         {
             var clone = new UserGroup();
             this.WriteDataTo(clone);
+            clone.DisplayNameTranslationCSV = this.DisplayNameTranslationCSV;
             return clone;
         }
         #endregion
