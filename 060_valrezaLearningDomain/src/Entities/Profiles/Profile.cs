@@ -517,6 +517,8 @@ namespace valreza.Learning.Domain.Entities.Profiles
 
 			target.AdditionalContactInformationControl = AdditionalContactInformationControl;
 			target.EnableBayes = EnableBayes;
+			target.HealthMonitorOnErrorEvent = HealthMonitorOnErrorEvent;
+			target._disableSupplierLearningRecognition = _disableSupplierLearningRecognition;
 			target._getCompletionImageFileTypeName = _getCompletionImageFileTypeName;
 
 			target._ignorePageInOcrTypeName = _ignorePageInOcrTypeName;
