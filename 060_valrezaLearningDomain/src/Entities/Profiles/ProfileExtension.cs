@@ -916,7 +916,7 @@ namespace valreza.Learning.Domain.Entities.Profiles
                 return forXRechnungPdfCompatible.Value;
             }
 
-            return profile.GetCustomSettingValue(ProfileCustomSettingConstants.Export_FileExport_ExportHumanReadableRepresentationForZugferd, false);
+            return profile.GetCustomSettingValue(ProfileCustomSettingConstants.Export_FileExport_ExportHumanReadableRepresentationForZugferd, defaultValue);
         }
 
         /// <summary>
