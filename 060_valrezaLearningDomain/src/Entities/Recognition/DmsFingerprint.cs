@@ -85,7 +85,7 @@ namespace valreza.Learning.Domain.Entities.Recognition
 		#region ICloneable Members
 
 		/// <summary>
-		/// Copies Id, DmsName, FingerprintId and FileId, and copies Data through its own Clone. A
+		/// Copies Id, DmsName, FingerprintId, FileId and IsUnknownDms, and copies Data through its own Clone. A
 		/// null Data stays null in the copy.
 		/// </summary>
 		public object Clone()
@@ -103,6 +103,7 @@ namespace valreza.Learning.Domain.Entities.Recognition
 			target.Id = this.Id;
 			target.dmsName = this.dmsName;
 			target.FileId = this.FileId;
+			target.IsUnknownDms = this.IsUnknownDms;
 
 			return target;
 		}
