@@ -410,10 +410,9 @@ namespace valreza.Learning.Domain.Entities.Recognition
         {
             get
             {
-                // Whenever FieldTypes is non-null (the getter never returns null), the ids are
-                // recomputed from it, so with an empty FieldTypes list the result is empty and any
-                // ids assigned through the setter are overwritten on read.
-                if (FieldTypes != null)
+                // Ids are derived from loaded field types when there are any; otherwise the
+                // ids set directly (e.g. after deserialization) are returned.
+                if (FieldTypes.Any())
                 {
                     _fieldTypeIds = FieldTypes.Select(v => v.Id).ToList();
                 }
