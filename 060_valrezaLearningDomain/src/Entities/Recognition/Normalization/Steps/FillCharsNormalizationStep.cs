@@ -64,9 +64,13 @@ namespace valreza.Learning.Domain.Entities.Recognition.Normalization.Steps
     public override object Clone()
     {
       var clone = new FillCharsNormalizationStep();
-      // Copies the dictionaries without calling Initialize, so the clone keeps IsInitialized false
-      // and its Normalize throws.
+      // Copies the dictionaries without calling Initialize, then copies the padding settings and
+      // the initialized state.
       WriteDataTo(clone);
+      clone.TargetLength = TargetLength;
+      clone.FillChar = FillChar;
+      clone.PaddingDirection = PaddingDirection;
+      clone.IsInitialized = IsInitialized;
       return clone;
     }
   }
