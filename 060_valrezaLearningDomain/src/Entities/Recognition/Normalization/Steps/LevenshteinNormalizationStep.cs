@@ -61,9 +61,11 @@ namespace valreza.Learning.Domain.Entities.Recognition.Normalization.Steps
     public override object Clone()
     {
       var clone = new LevenshteinNormalizationStep();
-      // The clone never receives percentage or reference and remains uninitialized, so its
-      // Normalize throws.
+      // The clone receives percentage, reference and initialization state from this step.
       WriteDataTo(clone);
+      clone.LevenshteinPercentage = LevenshteinPercentage;
+      clone.LevenshteinReference = LevenshteinReference;
+      clone.IsInitialized = IsInitialized;
       return clone;
     }
 
