@@ -128,7 +128,7 @@ namespace valreza.Learning.Domain.Entities.Recognition.Normalization.Steps
         var searchText = replacePair.Key;
         var replaceText = replacePair.Value;
 
-        // In this mode each pair is applied to the original input, and the last matching pair
+        // In this mode each pair is applied to the original input, and the first matching pair
         // wins. Pairs do not chain.
         if (_abortAfterFirstMatch)
         {
@@ -140,6 +140,7 @@ namespace valreza.Learning.Domain.Entities.Recognition.Normalization.Steps
             // Only the first occurrence is replaced. For "a-b-c" with '-' to '+' the result is
             // "a+b-c".
             result = segment1 + replaceText + segment2;
+            break;
           }
         }
         else
@@ -157,7 +158,7 @@ namespace valreza.Learning.Domain.Entities.Recognition.Normalization.Steps
     public override object Clone()
     {
       var clone = new ReplaceTextNormalizationStep();
-      clone.Initialize(Configuration, Parameters);
+      clone.Initialize(new Dictionary<string, string>(Configuration), new Dictionary<string, string>(Parameters));
       return clone;
     }
   }
