@@ -593,23 +593,14 @@ namespace valreza.Learning.Domain.Entities.Recognition.ValueLists
         public override int GetHashCode()
         {
             // Uses 397 as a multiplier and XOR to mix the fields, in unchecked int arithmetic.
-            // Collections contribute their reference hash, not their contents.
+            // Only simple fields that CompareTo also checks contribute, so equal lists hash alike.
             int hashCode = _cacheData.GetHashCode();
-            hashCode = (hashCode * 397) ^ _clientId;
-            hashCode = (hashCode * 397) ^ (_columns != null ? _columns.GetHashCode() : 0);
+            hashCode = (hashCode * 397) ^ Id;
             hashCode = (hashCode * 397) ^ (_customNormalizer != null ? _customNormalizer.GetHashCode() : 0);
-            hashCode = (hashCode * 397) ^ (_displayname != null ? _displayname.GetHashCode() : 0);
             hashCode = (hashCode * 397) ^ (_name != null ? _name.GetHashCode() : 0);
             hashCode = (hashCode * 397) ^ _normalize.GetHashCode();
-            hashCode = (hashCode * 397) ^ (_rows != null ? _rows.GetHashCode() : 0);
-            hashCode = (hashCode * 397) ^ _supplierId;
-            hashCode = (hashCode * 397) ^ (_valueListDescription != null ? _valueListDescription.GetHashCode() : 0);
-            hashCode = (hashCode * 397) ^ (int)_listType;
-            hashCode = (hashCode * 397) ^ _allowNonListValues.GetHashCode();
-            hashCode = (hashCode * 397) ^ IsGroupedValueList.GetHashCode();
             hashCode = (hashCode * 397) ^ RelatedValueListId;
             hashCode = (hashCode * 397) ^ (InternalName != null ? InternalName.GetHashCode() : 0);
-            hashCode = (hashCode * 397) ^ DateOfLocalCache.GetHashCode();
             return hashCode;
         }
 
@@ -628,8 +619,10 @@ namespace valreza.Learning.Domain.Entities.Recognition.ValueLists
             target._customNormalizer = _customNormalizer;
             target.LastChangeOn = LastChangeOn;
             target.Changed = Changed;
-            // Display name, RelatedValueListId and DateOfLocalCache are not copied, so a clone
-            // starts with their defaults or with the target's existing values.
+            target._displayname = _displayname;
+            target.RelatedValueListId = RelatedValueListId;
+            // DateOfLocalCache is not copied, so a clone starts with its default or with the
+            // target's existing value.
             target.SupplierId = _supplierId;
             target.InternalName = InternalName;
             target.AllowNonListValues = AllowNonListValues;
