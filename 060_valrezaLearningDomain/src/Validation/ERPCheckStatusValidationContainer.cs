@@ -101,9 +101,9 @@ namespace valreza.Learning.Domain.Validation
 			}
 			set
 			{
-				// The comparison uses the cached flag, which may be stale; a read of StateChanged
-				// first brings it in line with the fields.
-				if (_stateChanged != value)
+				// The comparison reads StateChanged, which first brings the cached flag in line
+				// with the fields.
+				if (StateChanged != value)
 				{
 					_stateChanged = value;
 					var values = GetStateFields();
