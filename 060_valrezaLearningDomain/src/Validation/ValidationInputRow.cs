@@ -789,15 +789,14 @@ namespace valreza.Learning.Domain.Validation
         /// </summary>
         public decimal GetDiscountTotal()
         {
-            // Nullable addition is lifted: if any of the four discount values is null, the whole
-            // sum is null and the method returns 0. For example, 5 + 2 + null + 1 gives null, so
-            // the result is 0, not 8.
-            var result = Discount1.ValueOrCalculatedValueOrDefault + Discount2.ValueOrCalculatedValueOrDefault + Discount3.ValueOrCalculatedValueOrDefault
-                         + Discount4.ValueOrCalculatedValueOrDefault;
+            // An empty discount value counts as zero, so the other discounts still add up. For
+            // example, 5 + 2 + null + 1 gives 8.
+            var result = (Discount1.ValueOrCalculatedValueOrDefault ?? 0) + (Discount2.ValueOrCalculatedValueOrDefault ?? 0) + (Discount3.ValueOrCalculatedValueOrDefault ?? 0)
+                         + (Discount4.ValueOrCalculatedValueOrDefault ?? 0);
             // The sign of the sum is dropped, so discounts recorded as negatives and as positives
             // both give a positive total. -3 + -2 = -5 returns 5. Mixed signs cancel before the
             // absolute value is taken: 5 + -2 = 3 returns 3.
-            return result == null ? 0 : Math.Abs(result.Value);
+            return Math.Abs(result);
         }
 
         /// <summary>
@@ -806,13 +805,13 @@ namespace valreza.Learning.Domain.Validation
         /// </summary>
         public decimal GetAdditionalChargeTotal()
         {
-            // As with the discounts, one null charge makes the whole sum null, and the method then
-            // returns 0. For example, 4 + null + 0 + 0 gives 0.
-            var result = AdditionalCharge1.ValueOrCalculatedValueOrDefault + AdditionalCharge2.ValueOrCalculatedValueOrDefault + AdditionalCharge3.ValueOrCalculatedValueOrDefault
-                         + AdditionalCharge4.ValueOrCalculatedValueOrDefault;
+            // As with the discounts, an empty charge counts as zero. For example, 4 + null + 0 + 0
+            // gives 4.
+            var result = (AdditionalCharge1.ValueOrCalculatedValueOrDefault ?? 0) + (AdditionalCharge2.ValueOrCalculatedValueOrDefault ?? 0) + (AdditionalCharge3.ValueOrCalculatedValueOrDefault ?? 0)
+                         + (AdditionalCharge4.ValueOrCalculatedValueOrDefault ?? 0);
             // The result is never negative. Charges of -1.5 and -2.5 with zeros for the rest
             // return 4.
-            return result == null ? 0 : Math.Abs(result.Value);
+            return Math.Abs(result);
         }
 
         public override string ToString()
