@@ -408,7 +408,7 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
                 }
 
                 string internalColumnName = !string.IsNullOrWhiteSpace(settings.ColumnNameInValueListTable) ? settings.ColumnNameInValueListTable : columnName;
-                string parameterName = columnName;
+                string parameterName = columnName + "_" + parameters.Count;
                 string condition;
                 if (value is IValueRow valueRow)
                 {
@@ -1378,6 +1378,7 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
                     clientidConncted = string.Join(",", clientIds.Select(c => c).OrderBy(c => c).ToArray());
                 }
 
+                clientidConncted += FilterToKeyForCache(filter);
                 //Erstelle cache für clientid-konnektierten word-Index, falls nicht existent
                 if (!_splittedColumnValuesByClientidCache.ContainsKey(clientidConncted))
                 {
@@ -2146,6 +2147,14 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
             clone.DateOfCache = this.DateOfCache;
             clone.GroupResultByKey = this.GroupResultByKey;
             clone._columnDisplaySettings = _columnDisplaySettings;
+            clone._tableName = this._tableName;
+            clone._dbConnection = this._dbConnection;
+            clone.CanFilterByClientId = this.CanFilterByClientId;
+            if (this.EmptyCopy != null)
+            {
+                clone.EmptyCopy = this.EmptyCopy.CreateEmptyCopy();
+                clone.EmptyCopy.SearchCache = clone;
+            }
             clone.DbCheckCoolDownInSeconds = this.DbCheckCoolDownInSeconds;
             clone.Revision = this.Revision;
             clone._initalized = this.Initalized;
@@ -2495,7 +2504,7 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
                     throw new OperationCanceledException("KeyColumn:" + this.KeyColumnName + " is missing in " + columnsAndValues.InternalNameOfValueList + " (" + string.Join(",", columnsAndValues.GetColumnNames()) + ")");
             }
 
-            return single[offset]?.ToString() ?? "";
+            return single.Count > offset ? single[offset]?.ToString() ?? "" : "";
         }
 
         public int GetFirstIdValue(DatabaseSearchCacheFilter filter = null)
@@ -2511,12 +2520,12 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
             var columnsAndValues = this.GetRows(dict, returnColumns, new List<int>(), false, "Top(1) ", filter);
             var offset = 0;
 
-            if (!columnsAndValues.TryGetValue(this.KeyColumnName, out var single))
+            if (!columnsAndValues.TryGetValue(this.IdColumnName, out var single))
             {
-                throw new OperationCanceledException("KeyColumn:" + this.KeyColumnName + " is missing in " + columnsAndValues.InternalNameOfValueList + " (" + string.Join(",", columnsAndValues.GetColumnNames()) + ")");
+                throw new OperationCanceledException("IdColumn:" + this.IdColumnName + " is missing in " + columnsAndValues.InternalNameOfValueList + " (" + string.Join(",", columnsAndValues.GetColumnNames()) + ")");
             }
 
-            string stringKey = single[offset]?.ToString() ?? "";
+            string stringKey = single.Count > offset ? single[offset]?.ToString() ?? "" : "";
             if (int.TryParse(stringKey, out int idKey))
             {
                 return idKey;
@@ -2578,6 +2587,7 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
                 clientidConncted = string.Join(",", clientIds.Select(c => c).OrderBy(c => c).ToArray());
             }
 
+            clientidConncted += FilterToKeyForCache(filter);
             //Erstelle cache für clientid-konnektierten word-Index, falls nicht existent
             if (!_columnValuesByClientidCache.ContainsKey(clientidConncted))
             {
@@ -2749,13 +2759,16 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
             var returnColumns = this.GetColumnNames();
 
             var clientIds = new List<int> { clientId };
-            var isUnique = IsUnique(null, clientIds, false, filter);
+            var isUnique = ignoreClientId || IsUnique(null, clientIds, false, filter);
             if (!isUnique)
                 return null;
 
-            ValuesPerColumnList columnsAndValues = this.GetRows((Dictionary<string, object>)null, returnColumns, clientIds, filter: filter, ignoreClientId: ignoreClientId);
+            ValuesPerColumnList columnsAndValues = this.GetRows((Dictionary<string, object>)null, returnColumns, clientIds, selectModificator: "Top(2) ", filter: filter, ignoreClientId: ignoreClientId);
 
-            var first = columnsAndValues.GetAllValueRows().FirstOrDefault();
+            var valueRows = columnsAndValues.GetAllValueRows();
+            if (ignoreClientId && valueRows.Count != 1)
+                return null;
+            var first = valueRows.FirstOrDefault();
             return first;
         }
 
