@@ -108,16 +108,15 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
             //it should only be one (warn if there are more) and one value should be enough for the DataTable
             ValueRow returnValue = null;
 
-            // Only the first hit is returned. The loop stops with a warning on the iteration after
-            // any hit, even when that later list has no match, so it does not prove a real
-            // duplicate.
+            // Only the first hit is returned. The loop stops with a warning when a later list has
+            // the key too.
             foreach (var searchCache in _databaseSearchCaches.Keys)
             {
                 var internalSearchCache = _databaseSearchCaches[searchCache];
                 // IgnoreClientFilter is read from the first list only and is passed to every list.
                 var entryByKey = internalSearchCache.GetEntryByKey(key, clientId, filter, IgnoreClientFilter);
 
-                if (returnValue != null)
+                if (returnValue != null && entryByKey != null)
                 {
                     //warn user
                     var logMessage = $"Es sind mehrere Einträge mit dem Key {key} vorhanden!";
@@ -275,9 +274,9 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
         }
 
         /// <summary>
-        /// Unlike GetEntryByKey, a second pass after a hit throws OperationCanceledException
-        /// instead of logging. Callers must expect this exception for a shortcut found in one list
-        /// when more lists follow.
+        /// Unlike GetEntryByKey, a second hit throws OperationCanceledException
+        /// instead of logging. Callers must expect this exception for a shortcut found in more
+        /// than one list.
         /// </summary>
         public IValueRow GetEntryByShortCut(string searchText, int clientId, DatabaseSearchCacheFilter filter = null)
         {
@@ -289,7 +288,7 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
                 var internalSearchCache = _databaseSearchCaches[searchCache];
                 var valueRow = internalSearchCache.GetEntryByShortCut(searchText, clientId, filter);
 
-                if (returnValue != null)
+                if (returnValue != null && valueRow != null)
                 {
                     //throw exception (Ticket 99139)
                     var message = $"Es sind mehrere Einträge mit dem Shortcut {searchText} vorhanden!";
@@ -363,7 +362,7 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
                 var internalSearchCache = _databaseSearchCaches[searchCache];
                 var valueRow = internalSearchCache.GetEntryBySynonym(synonym, clientId, filter);
 
-                if (returnValue != null)
+                if (returnValue != null && valueRow != null)
                 {
                     //throw exception (Ticket 99139)
                     var message = $"Es sind mehrere Einträge mit dem Synonym {synonym} vorhanden!";
@@ -470,7 +469,7 @@ namespace valreza.Learning.Domain.ValueObjects.Addresses
                 var internalSearchCache = _databaseSearchCaches[searchCache];
                 var entryByKey = internalSearchCache.GetEntryById(idForCurrentRow, clientIds, filter);
 
-                if (returnValue != null)
+                if (returnValue != null && entryByKey != null)
                 {
                     //warn user
                     var logMessage = $"Es sind mehrere Einträge mit der Id {idForCurrentRow} vorhanden!";
