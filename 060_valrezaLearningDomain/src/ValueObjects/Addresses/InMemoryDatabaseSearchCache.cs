@@ -123,8 +123,7 @@ public partial class InMemoryDatabaseSearchCache : DatabaseSearchCacheBase, IDat
 	/// </summary>
 	public Dictionary<string, ColumnDisplaySettings> ColumnDisplaySettings
 	{
-		// Stays null unless assigned elsewhere, since Initialize does not store the display
-		// settings passed to it.
+		// Holds the display settings passed to Initialize; null before Initialize.
 		get { return columnDisplaySettings; }
 	}
 
@@ -356,11 +355,12 @@ public partial class InMemoryDatabaseSearchCache : DatabaseSearchCacheBase, IDat
 	private int _numberOfMaxValuesToSelect;
 
 	/// <summary>
-	/// Only the column contents are kept; the display settings, the object argument and the
+	/// Only the column contents and the display settings are kept; the object argument and the
 	/// document-type string are accepted for signature compatibility but not stored.
 	/// </summary>
 	public void Initialize(ValuesPerColumnList allColumnsContents, Dictionary<string, ColumnDisplaySettings> columnDisplaySettingses, object o, string vDoctypes)
 	{
 		_allColumnsContents = allColumnsContents;
+		columnDisplaySettings = columnDisplaySettingses;
 	}
 }
