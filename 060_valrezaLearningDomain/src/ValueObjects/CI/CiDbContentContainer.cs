@@ -549,6 +549,7 @@ namespace valreza.Learning.Domain.ValueObjects.CI
             if (other._tableId != _tableId) return false;
             if (other._variantFingerprintId != _variantFingerprintId) return false;
             if (other._trainedLineItemId != _trainedLineItemId) return false;
+            if (other._lineitemTypeId != _lineitemTypeId) return false;
             if (other._archiveId != _archiveId) return false;
             if (other._receiverExternalNumber != _receiverExternalNumber) return false;
             if (other._clientExternalNumber != _clientExternalNumber) return false;
