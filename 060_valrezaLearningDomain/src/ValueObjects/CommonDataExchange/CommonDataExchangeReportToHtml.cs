@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Net;
 using System.Text;
 using valreza.CaptureThis.Common.Properties;
 
@@ -37,11 +38,11 @@ namespace valreza.Learning.Domain.ValueObjects.CommonDataExchange
                     // names defined in the embedded stylesheet.
                     sb.AppendFormat(@"<td class=""{1}"">{0}</td>", reportEntry.EntryType, GetCssClassForEntryType(reportEntry.EntryType));
                     sb.AppendFormat("<td>{0}</td>", reportEntry.DateTime);
-                    sb.AppendFormat("<td>{0}</td>", reportEntry.ClientNumber);
-                    // Message and exception text are inserted without HTML encoding, so angle
-                    // brackets in them become markup.
-                    sb.AppendFormat("<td>{0}</td>", reportEntry.Message);
-                    sb.AppendFormat("<td>{0}</td>", reportEntry.Exception);
+                    sb.AppendFormat("<td>{0}</td>", WebUtility.HtmlEncode(System.Convert.ToString(reportEntry.ClientNumber)));
+                    // Message and exception text are HTML encoded, so angle brackets in them
+                    // are shown as text.
+                    sb.AppendFormat("<td>{0}</td>", WebUtility.HtmlEncode(System.Convert.ToString(reportEntry.Message)));
+                    sb.AppendFormat("<td>{0}</td>", WebUtility.HtmlEncode(System.Convert.ToString(reportEntry.Exception)));
                     sb.AppendLine();
                 }
                 sb.AppendLine("</tr>");
