@@ -348,7 +348,7 @@ namespace valreza.Learning.Domain.ValueObjects.FieldBehaviour
 
         public object Clone()
         {
-            // Field, the cached formats and the format ids are not carried over, so Field must be
+            // Field and the cached formats are not carried over, so Field must be
             // set on the copy before its formats are read. ExportName goes through its getter, so
             // the copy stores the fallback name explicitly.
             return new DoctypeDisplaySetting
@@ -361,6 +361,8 @@ namespace valreza.Learning.Domain.ValueObjects.FieldBehaviour
                 DisplayType = (FieldDisplayType)DisplayType.Clone(),
                 _stateDisplaySettings = (ValueDisplaySettingStateContainer)StateDisplaySettings.Clone(),
                 FieldId = FieldId,
+                _exportFormatId = ExportFormatId,
+                _displayFormatId = DisplayFormatId,
                 _tableId = _tableId,
                 IsCustomizedByUser = IsCustomizedByUser
             };
