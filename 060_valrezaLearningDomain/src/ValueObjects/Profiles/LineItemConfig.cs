@@ -204,8 +204,8 @@ namespace valreza.Learning.Domain.ValueObjects.Profiles
         /// <returns></returns>
         public object Clone()
         {
-            // IgnoreNotExistingTables, DirRecognition and DirCompletion are not copied to the
-            // clone.
+            // IgnoreNotExistingTables, DirRecognition and DirCompletion are copied to the
+            // clone as well.
             var config = new LineItemConfig();
             config.active = active;
             config.amountFieldName = amountFieldName;
@@ -230,6 +230,9 @@ namespace valreza.Learning.Domain.ValueObjects.Profiles
             config.recognitionTableName = recognitionTableName;
             config.tableName = tableName;
             config.updateTable = updateTable;
+            config.IgnoreNotExistingTables = IgnoreNotExistingTables;
+            config.DirRecognition = DirRecognition;
+            config.DirCompletion = DirCompletion;
 
             return config;
         }
@@ -267,6 +270,9 @@ namespace valreza.Learning.Domain.ValueObjects.Profiles
             if (!(recognitionTableName == lineItemConfig.recognitionTableName)) return false;
             if (!(tableName == lineItemConfig.tableName)) return false;
             if (!(updateTable == lineItemConfig.updateTable)) return false;
+            if (!(IgnoreNotExistingTables == lineItemConfig.IgnoreNotExistingTables)) return false;
+            if (!(DirRecognition == lineItemConfig.DirRecognition)) return false;
+            if (!(DirCompletion == lineItemConfig.DirCompletion)) return false;
             return true;
         }
     }
