@@ -93,7 +93,7 @@ namespace valreza.Learning.Domain.ValueObjects.QA
                 resultSetCompletion.Fields.Add(result.FieldName, result);
             }
             RecognitionResultSetBase resultSetRecognition = new RecognitionResultSetBase();
-            foreach (RecognitionResult result in recognitionResults)
+            foreach (RecognitionResult result in recognitionResults ?? new List<RecognitionResult>())
             {
                 resultSetRecognition.Fields.Add(result.FieldName, result);
             }
@@ -134,8 +134,8 @@ namespace valreza.Learning.Domain.ValueObjects.QA
             {
                 resultSetCompletion.Fields.Add(result.FieldName, result);
             }
-            RecognitionResultSetBase resultSetRecognition = new RecognitionResultSetBase();
-            foreach (RecognitionResult result in recognitionResults)
+            RecognitionResultSetBase resultSetRecognition = recognitionResults == null ? null : new RecognitionResultSetBase();
+            foreach (RecognitionResult result in recognitionResults ?? new List<RecognitionResult>())
             {
                 resultSetRecognition.Fields.Add(result.FieldName, result);
             }
@@ -230,7 +230,7 @@ namespace valreza.Learning.Domain.ValueObjects.QA
                 {
                     decimal? d = text.ConvertAmount(new CultureInfo(1031));
                     if (d != null)
-                        text = d.ToString();
+                        text = d.Value.ToString(new CultureInfo(1031));
                     else
                         text = "";
                     // The amount is parsed, turned back into text, then thousands dots are removed
@@ -311,7 +311,7 @@ namespace valreza.Learning.Domain.ValueObjects.QA
                 {
                     decimal? d = text.ConvertAmount(new CultureInfo(1031));
                     if (d != null)
-                        text = d.ToString();
+                        text = d.Value.ToString(new CultureInfo(1031));
                     else
                         text = "";
                     text = text.Replace(".", "");
@@ -477,7 +477,7 @@ namespace valreza.Learning.Domain.ValueObjects.QA
                 {
                     decimal? d = text.ConvertAmount(new CultureInfo(1031));
                     if (d != null)
-                        text = d.ToString();
+                        text = d.Value.ToString(new CultureInfo(1031));
                     else
                         text = "";
                     text = text.Replace(".", "");
