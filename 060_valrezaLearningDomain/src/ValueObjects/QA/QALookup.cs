@@ -138,11 +138,10 @@ namespace valreza.Learning.Domain.ValueObjects.QA
         public static float GetPercentCorrectNeeded(QALevel level)
         {
             if (level == null) { throw new System.ArgumentNullException("level"); }
-            // Checked before the level, so a positive QaMustBeCorrectCount returns a count
-            // difference rather than a percentage, for any level.
-            if (level.QaMustBeCorrectCount > 0)
+            // For level 3 with both explicit counts, the percentage is derived from those counts.
+            if (level.Level == 3 && level.QACount > 0 && level.QaMustBeCorrectCount > 0)
             {
-                return level.QACount - level.QaMustBeCorrectCount;
+                return level.QaMustBeCorrectCount * 100F / level.QACount;
             }
 
             if (level.Level == 1)
