@@ -1136,6 +1136,12 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition
             if (sourceRecognitionDocument?.OcrResults == null)
                 return;
 
+            if (OcrResults == null)
+            {
+                OcrResults = sourceRecognitionDocument.OcrResults;
+                return;
+            }
+
             foreach (var ocrPage in sourceRecognitionDocument.OcrResults)
             {
                 // Pages already present are skipped, so importing the same source twice does not
@@ -1143,8 +1149,8 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition
                 if (OcrResults.Contains(ocrPage))
                     continue;
 
-                // This dereferences the master's OcrResults, which must already be set whenever
-                // the source carries OCR results.
+                // A master without OcrResults takes the source's reader above, so OcrResults is
+                // set here.
                 OcrResults.OcrPages.Add(ocrPage);
             }
         }
