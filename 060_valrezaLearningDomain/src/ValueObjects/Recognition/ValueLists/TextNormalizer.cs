@@ -61,9 +61,12 @@ namespace valreza.Learning.Domain.ValueObjects.Recognition.ValueLists
                 result = Regex.Replace(result, replacement.Key, replacement.Value, RegexOptions.IgnoreCase);
             }
 
-            foreach (var replacement in container.ReplaceWordsConfiguration.ReplacementsIgnoreCase)
+            if (container.ReplaceWordsConfiguration.ReplacementsIgnoreCase != null)
             {
-                result = result.Replace(replacement.Key, replacement.Value);
+                foreach (var replacement in container.ReplaceWordsConfiguration.ReplacementsIgnoreCase)
+                {
+                    result = result.Replace(replacement.Key, replacement.Value);
+                }
             }
 
             if (container.RemoveSpecialChars)
