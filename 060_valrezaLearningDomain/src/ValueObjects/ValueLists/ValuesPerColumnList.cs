@@ -61,8 +61,13 @@ namespace valreza.Learning.Domain.ValueObjects.ValueLists {
         public ValuesPerColumnList(
             SerializationInfo info,
             StreamingContext context) {
-            var serializedPairs = (KeyValuePair<string, List<object>>[])info.GetValue("KeyValuePairs", typeof(object));
-            foreach (var pair in serializedPairs) {
+            KeyValuePair<string, List<object>>[] serializedPairs = null;
+            foreach (SerializationEntry entry in info) {
+                if (entry.Name == "KeyValuePairs") {
+                    serializedPairs = (KeyValuePair<string, List<object>>[])entry.Value;
+                }
+            }
+            foreach (var pair in serializedPairs ?? new KeyValuePair<string, List<object>>[0]) {
                 this.Add(pair.Key, pair.Value);
             }
 
