@@ -80,13 +80,14 @@ namespace valreza.Workflow.Services.Statistic
                 // Rebind replaces any existing binding for this interface in the shared kernel.
                 IoC_Kernel.Kernel.Instance.Rebind<IRecognitionDocumentToDocumentContainer>().To<RecognitionDocumentToDocumentContainer>();
 
-                // Enabled last, only after every setup step succeeded. If OnStart throws, the
-                // error is logged and the service stays running but never ticks.
+                // Enabled last, only after every setup step succeeded. If a setup step throws, the
+                // error is logged and rethrown so the service does not report itself as running.
                 actionTimer.Enabled = true;
             }
             catch (Exception e)
             {
                 if (_log.IsErrorEnabled) _log.Error("'WorkflowStatisticServiceImpl' konnte nicht erzeugt werden.", e);
+                throw;
             }
         }
 
