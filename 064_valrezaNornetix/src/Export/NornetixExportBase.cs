@@ -107,6 +107,8 @@ namespace valreza.Nornetix.Export
             // The var file path is passed unquoted on the command line, so spaces would split the
             // argument.
             exportFilename = exportFilename.Replace(' ', '_');
+            foreach (var invalidChar in Path.GetInvalidFileNameChars())
+                exportFilename = exportFilename.Replace(invalidChar, '_');
 
             var xmlExtension = ".txt";
             var errorExtension = ".err";
@@ -266,6 +268,7 @@ namespace valreza.Nornetix.Export
                             process.StartInfo = new ProcessStartInfo();
                         }
 
+                        process.StartInfo.UseShellExecute = false;
                         process.StartInfo.UserName = user;
                         if (process.StartInfo.Password == null)
                         {
