@@ -278,8 +278,8 @@ namespace valreza.Nornetix.Export.NscaleWebServiceExportV2
             }
 
             folder = profile.GetCustomSettingValue<string>(ProfileCustomSettingConstants.NornetixWebService_Folder_ID);
-            // This check tests pass, not folder, so an empty folder is not reported here.
-            if (string.IsNullOrWhiteSpace(pass))
+            // This check tests folder, so an empty folder is reported here.
+            if (string.IsNullOrWhiteSpace(folder))
             {
                 var message = "NornetixWebService_Folder_ID Ordnernamen angegeben werden";
                 _log.Error(message);
