@@ -84,7 +84,8 @@ namespace valreza.Nornetix.Import
             else
             {
                 // Es gibt mehr als 1 Mandant - wir suchen nach einem Default Wert
-                var defaultMandantNo = profile.CustomSettings[ProfileCustomSettingConstants.DEFAULT_MANDANT_NO];
+                string defaultMandantNo;
+                profile.CustomSettings.TryGetValue(ProfileCustomSettingConstants.DEFAULT_MANDANT_NO, out defaultMandantNo);
                 // A whitespace-only default counts as not set.
                 if (!string.IsNullOrWhiteSpace(defaultMandantNo))
                 {
