@@ -48,7 +48,7 @@ namespace valreza.Nornetix.Import
 
                     // Every nested directory is processed separately. The output is named top
                     // directory plus leaf, for example "A" and "B" give "A_B.tif".
-                    var allDirs = Directory.GetDirectories(dir, "*", SearchOption.AllDirectories);
+                    var allDirs = Directory.GetDirectories(dir, "*", SearchOption.AllDirectories).OrderByDescending(d => d.Length).ToArray();
                     foreach (var outputdir in allDirs)
                     {
                         // Directories whose path contains "_ready" are already done and are
