@@ -145,8 +145,6 @@ namespace valreza.Nornetix.Recognition
         private void Validate(RecognitionDocument document)
         {
             bool success = true;
-            //Validity-Test
-            success = false;
             // ValidateInvoiceDate also sets the date's validity, so it must run on the final
             // result.
             success &= ValidateInvoiceDate();
@@ -199,8 +197,8 @@ namespace valreza.Nornetix.Recognition
         {
             Field invoiceNumberField = Kernel.Instance.Get<IFieldService>().GetField(Constants._invoiceNoFieldName);
             RecognitionResult invoiceNumber = _document.GetFinalResult(invoiceNumberField);
-	        // The number needs non-empty text. InternalValue is read without a null check.
-	        if (invoiceNumber != null && invoiceNumber.Text != "")
+	        // The number needs non-empty text and an internal value.
+	        if (invoiceNumber != null && invoiceNumber.Text != "" && invoiceNumber.InternalValue != null)
             {
 	            string[] translationParameter = new[] {invoiceNumberField.InternalName, invoiceNumber.InternalValue.ToString()};
                 if (invoiceNumber.RecognitionSource == RecognitionSource.None)
