@@ -27,6 +27,7 @@ namespace valreza.Nornetix.Validations
             // Stays false for an empty order number or an unknown one, so the field is never
             // marked safe in those cases.
             var foundPo = false;
+            var supplierMismatch = false;
             var poNumber = GetFieldValueAsString(Constants.PONumberFieldName);
 
             if (!string.IsNullOrEmpty(poNumber))
@@ -56,6 +57,7 @@ namespace valreza.Nornetix.Validations
                             else
                             {
                                 foundPo = false;
+                                supplierMismatch = true;
                                 WriteLog(
                                     "Der Kreditor ist für die Bestellnummer ungültig. Kreditor:{0} Bestellnummer: {1}",
                                     new[] { supplierNumber, poNumber },
@@ -105,7 +107,7 @@ namespace valreza.Nornetix.Validations
                                     // 100.01 does not match 100.
                                     if (resultListAmounts.Contains(((decimal)nettoSummaFromOcr)))
                                     {
-                                        foundPo = true;
+                                        foundPo = !supplierMismatch;
                                     }
                                     else
                                     {
@@ -145,8 +147,8 @@ namespace valreza.Nornetix.Validations
             if (foundPo)
             {
                 // Only a passing supplier or amount check reaches here. The amount check runs
-                // after the supplier check and overwrites foundPo, so a matching amount yields
-                // true even when the supplier check failed and logged an error.
+                // after the supplier check and overwrites foundPo, but a matching amount yields
+                // true only when the supplier check did not fail.
                 SetFieldSafeByDatabase(Constants.PONumberFieldName);
             }
 
