@@ -67,7 +67,12 @@ namespace valreza.AF.Core.Services
         /// </summary>
         protected virtual IUnitOfWork CreateUnitOfWork()
         {
-            // Ignores UseWeb, so this overload always goes through the helper even in web hosts.
+            // In web hosts the request's shared unit of work is returned.
+            if (UseWeb)
+            {
+                return new UnitOfWorkForWeb();
+            }
+
             return _unitOfWorkHelper.CreateUnitOfWork(UnitOfWorkType.EntityFramework, null);
         }
 
