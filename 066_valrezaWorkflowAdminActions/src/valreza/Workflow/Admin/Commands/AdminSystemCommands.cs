@@ -173,11 +173,10 @@ namespace valreza.Workflow.Admin.Commands
             {
                 var runningProcesses =  GetProcesses(stationProcessName,stationComputerName);
                 Process proc2Start = null;
-                if (!runningProcesses.Any()) //none running
+                if (!runningProcesses.Any() && IsLocalComputer(stationComputerName)) //none running
                 {
-                    // The process name is passed to Process.Start as the file to run, and this
-                    // happens on the local machine even when a remote computer name was used for
-                    // the check.
+                    // The process name is passed to Process.Start as the file to run; this can
+                    // only launch on the local machine, so nothing is started for a remote computer.
                     proc2Start = Process.Start(stationProcessName);
                 }
                 return proc2Start != null;
@@ -187,6 +186,15 @@ namespace valreza.Workflow.Admin.Commands
                 if (_log.IsErrorEnabled) _log.Error("Fehler beim Prozess Start (" + stationProcessName + ")", e);
                 throw;
             }
+        }
+
+        /// <summary>
+        /// An empty name, "." or this machine's name stands for the local computer.
+        /// </summary>
+        private static bool IsLocalComputer(string computerName)
+        {
+            return string.IsNullOrEmpty(computerName) || computerName == "."
+                || string.Equals(computerName, Environment.MachineName, StringComparison.OrdinalIgnoreCase);
         }
 
 
@@ -231,8 +239,9 @@ namespace valreza.Workflow.Admin.Commands
                     if (runningService == null)
                     {
                         // When no service with this name is installed, the station is launched as
-                        // a local console program instead.
-                        StartWorkflowConsole(stationServiceName);
+                        // a local console program instead; that can only run on this computer.
+                        if (IsLocalComputer(stationComputerName))
+                            StartWorkflowConsole(stationServiceName);
                     }
                     else
                     {
