@@ -1247,8 +1247,7 @@ namespace valreza.Learning.Data.IRepositories
         }
 
         /// <summary>
-        /// DifferenceSyncAdjustmentInMinutes is not read, so it keeps the entity's default value
-        /// after loading.
+        /// DifferenceSyncAdjustmentInMinutes is read along with the other difference-sync settings.
         /// </summary>
         private static SqlDatasource CreateSqlDatasourceFromReader(IDataReader reader)
         {
@@ -1261,7 +1260,8 @@ namespace valreza.Learning.Data.IRepositories
                 TableSuffix = reader.GetFromReader<string>("TableSuffix"),
                 EnableDifferenceSync = reader.GetFromReader<bool>("EnableDifferenceSync"),
                 CommandTimeoutInSeconds = reader.GetFromReader<int>("CommandTimeoutInSeconds"),
-                DifferenceSyncOffsetInMinutes = reader.GetFromReader<int>("DifferenceSyncOffsetInMinutes")
+                DifferenceSyncOffsetInMinutes = reader.GetFromReader<int>("DifferenceSyncOffsetInMinutes"),
+                DifferenceSyncAdjustmentInMinutes = reader.GetFromReader<int>("DifferenceSyncAdjustmentInMinutes")
             };
 
             return sqlDatasourceItem;
