@@ -32,7 +32,7 @@ namespace valreza.MasterDataSync.WinFormLauncher
       // shown command line already includes them.
       InitDataToSync();
       InitDatabaseConnection();
-      GetAndUpdateArgumentString();
+      UpdateArgumentStringAndReport();
       // The debugger switch can only be chosen on a machine that DebugTools.IsValrezaPC accepts.
       attachDebuggerCheckBox.Enabled = DebugTools.IsValrezaPC();
     }
@@ -109,6 +109,18 @@ namespace valreza.MasterDataSync.WinFormLauncher
       var arguments = GetArguments();
       argumentsTextBox.Text = arguments;
       return arguments;
+    }
+
+    private void UpdateArgumentStringAndReport()
+    {
+      try
+      {
+        GetAndUpdateArgumentString();
+      }
+      catch (OperationCanceledException exception)
+      {
+        HandleException(exception, "");
+      }
     }
 
     private string GetArguments()
@@ -236,8 +248,8 @@ namespace valreza.MasterDataSync.WinFormLauncher
       {
         if (string.IsNullOrWhiteSpace(password))
         {
-          // This propagates out of GetArguments to every caller; only btnStart_Click catches it
-          // and reports it through HandleException.
+          // This propagates out of GetArguments to every caller; btnStart_Click and the load and change
+          // handlers catch it and report it through HandleException.
           throw new OperationCanceledException("Password is missing!");
         }
 
@@ -256,27 +268,27 @@ namespace valreza.MasterDataSync.WinFormLauncher
 
     private void doNotCloseOnFinishCheckBox_CheckedChanged(object sender, EventArgs e)
     {
-      GetAndUpdateArgumentString();
+      UpdateArgumentStringAndReport();
     }
 
     private void clientNumbersToSyncTextBox_TextChanged(object sender, EventArgs e)
     {
-      GetAndUpdateArgumentString();
+      UpdateArgumentStringAndReport();
     }
 
     private void dataToSyncCheckedListBox_SelectedIndexChanged(object sender, EventArgs e)
     {
-      GetAndUpdateArgumentString();
+      UpdateArgumentStringAndReport();
     }
 
     private void dataToSyncCheckedListBox_SelectedValueChanged(object sender, EventArgs e)
     {
-      GetAndUpdateArgumentString();
+      UpdateArgumentStringAndReport();
     }
 
     private void dataNotToSyncCheckedListBox_SelectedValueChanged(object sender, EventArgs e)
     {
-      GetAndUpdateArgumentString();
+      UpdateArgumentStringAndReport();
     }
 
     private void dbConnectionControl_ChangedDataConnection(object sender, DataConnectionChangedEventArgs e)
@@ -284,7 +296,7 @@ namespace valreza.MasterDataSync.WinFormLauncher
       // GetConnectionString reads the control's DbConnection, so it must be stored before the
       // refresh.
       dbConnectionControl.DbConnection = (IDBConnection) e.DbConnection;
-      GetAndUpdateArgumentString();
+      UpdateArgumentStringAndReport();
     }
   }
 }
