@@ -733,7 +733,7 @@ namespace valreza.Fingerprints.Services
                     var rep = RepositoryFactory.Get<IFingerprintRepository>(uow);
                     var variants = rep.GetVariantFingerprintIds(supplierId);
 
-                    var delFingerprints = new List<Fingerprint>();
+                    var delFingerprints = new List<IFingerprint>();
                     // The result service shares this unit of work.
                     var resultService = ServiceFactory.Get<IResultService>(uow);
 
@@ -746,9 +746,9 @@ namespace valreza.Fingerprints.Services
 
                         DeleteDoctypeFingerprint(variant.Id);
                         // Fingerprints are collected while the variant rows still exist, and
-                        // deleted only after those rows are gone. The cast yields null for objects
-                        // that are not Fingerprint instances.
-                        delFingerprints.Add(GetFingerprint(variant.FingerprintId) as Fingerprint);
+                        // deleted only after those rows are gone. Missing fingerprints are skipped.
+                        var delFingerprint = GetFingerprint(variant.FingerprintId);
+                        if (delFingerprint != null) delFingerprints.Add(delFingerprint);
                     }
 
                     rep.DeleteVariantFingerprints(supplierId);
@@ -1066,11 +1066,11 @@ namespace valreza.Fingerprints.Services
 
                     // Rows that depend on the fingerprint are removed before the fingerprint row
                     // itself: doctype links first, then variant rows. The doctype deletes are
-                    // keyed by the variant fingerprint id looked up here, not by the fingerprint
+                    // keyed by the variant fingerprint id looked up here and by the fingerprint
                     // id.
                     var variantFpId = rep.GetVariantFPId(fingerprint.Id);
                     rep.DeleteDoctypeFingerprintsByVariantId(variantFpId);
-                    rep.DeleteDoctypeFingerprintsByFingerprintId(variantFpId);
+                    rep.DeleteDoctypeFingerprintsByFingerprintId(fingerprint.Id);
                     rep.DeleteVariantFingerprintsByFingerprintId(fingerprint.Id);
 
                     // The cache entry is removed before the repository delete. If that delete or
