@@ -51,8 +51,12 @@ public Bitmap CreateFingerprintBitmap(IFingerprint fp, IDmsParameters parameters
 
     // The canvas is sized from the furthest right and bottom word edges plus 5%. For example, maxX
     // 10000 twips gives a width of 10500 twips.
-    imageResolutionInTwips.Width = (int)(maxX * 1.05);
-    imageResolutionInTwips.Height = (int)(maxY * 1.05);
+    // Without word extents the given size is kept.
+    if (maxX > 0 && maxY > 0)
+    {
+        imageResolutionInTwips.Width = (int)(maxX * 1.05);
+        imageResolutionInTwips.Height = (int)(maxY * 1.05);
+    }
 
     var page = new SinglePageResultReader
     {
@@ -144,10 +148,9 @@ private static void DrawVectors(SolidBrush redBrush, SolidBrush blackBrush, Soli
                 if (keywordPostion.Value.Any(x => x.Vector.Defined))
                 {
                     // Array.BinarySearch requires Keywords to be sorted with the default string
-                    // comparer. A negative result means not found, and results below 1 also skip
-                    // index 0.
+                    // comparer. A negative result means not found.
                     int firstKeywordIndex = Array.BinarySearch(fingerprint.Keywords, vector);
-                    if (firstKeywordIndex < 1)
+                    if (firstKeywordIndex < 0)
                     {
                         continue;
                     }
@@ -159,7 +162,7 @@ private static void DrawVectors(SolidBrush redBrush, SolidBrush blackBrush, Soli
                     Point firstKeywordLocationPoint = new Point((int)(firstRegion.X / 4.8), (int)(firstRegion.Y / 4.8));
 
                     int secondKeywordIndex = Array.BinarySearch(fingerprint.Keywords, keywordPostion.Key);
-                    if (secondKeywordIndex < 1)
+                    if (secondKeywordIndex < 0)
                     {
                         continue;
                     }
@@ -195,7 +198,7 @@ private static void DrawVectors(SolidBrush redBrush, SolidBrush blackBrush, Soli
                 if (fingerprint.Vectors[firstKeyword][neighborKeyword].Vector.Defined)
                 {
                     int firstKeywordIndex = Array.BinarySearch(fingerprint.Keywords, firstKeyword);
-                    if (firstKeywordIndex < 1)
+                    if (firstKeywordIndex < 0)
                     {
                         continue;
                     }
@@ -203,7 +206,7 @@ private static void DrawVectors(SolidBrush redBrush, SolidBrush blackBrush, Soli
                     Point firstKeywordLocationPoint = new Point((int)(region.X / 4.8), (int)(region.Y / 4.8));
 
                     int neighborKeywordIndex = Array.BinarySearch(fingerprint.Keywords, neighborKeyword);
-                    if (neighborKeywordIndex < 1)
+                    if (neighborKeywordIndex < 0)
                     {
                         continue;
                     }
