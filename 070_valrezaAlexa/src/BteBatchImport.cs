@@ -448,10 +448,10 @@ namespace valreza.Alexa
                     throw new FileNotFoundException("Bilddatei wurde nicht gefunden!", nameOfImageFile);
             }
 
-            // Only the file name part is replaced. For example "Import\scan01.tif" with barcode
-            // 4711 becomes "Import\4711.tif", so the image and the ".splitted" data file share one
-            // prefix.
-            var newFileName = nameOfImageFile.Replace(imageName, barcode + zipTifExtension);
+            // The image is named after the barcode with ".tif" in the import folder, whatever its
+            // own spelling. For example "Import\scan01.tiff" with barcode 4711 becomes
+            // "Import\4711.tif", so the image and the ".splitted" data file share one prefix.
+            var newFileName = Path.Combine(bteImportPath, barcode + zipTifExtension);
             if (_createBackups)
             {
                 var backupFileName = GetPathForSubdirectory("Backup", nameOfImageFile);
