@@ -1019,7 +1019,7 @@ namespace valreza.Alexa
     public class CsvImportExportSettingsCreatorForAlexa
     {
         /// <summary>
-        /// The path is Configuration combined with the application directory and filePath. When the
+        /// The path is the application directory combined with Configuration and filePath. When the
         /// entry assembly is an executable the executable's directory is used. A missing file
         /// raises ArgumentNullException carrying the path.
         /// </summary>
@@ -1031,11 +1031,11 @@ namespace valreza.Alexa
             string currentFile = System.Reflection.Assembly.GetEntryAssembly().Location;
             if (currentFile.EndsWith(EXTENSION))
             {
-                currentFile = Path.Combine(DEFAULT_DIRECTORY_NAME, FileSystemTools.CurrentDirectoryExe, filePath);
+                currentFile = Path.Combine(FileSystemTools.CurrentDirectoryExe, DEFAULT_DIRECTORY_NAME, filePath);
             }
             else
             {
-                currentFile = Path.Combine(DEFAULT_DIRECTORY_NAME, FileSystemTools.CurrentDirectory, filePath);
+                currentFile = Path.Combine(FileSystemTools.CurrentDirectory, DEFAULT_DIRECTORY_NAME, filePath);
             }
 
             if (File.Exists(currentFile))
