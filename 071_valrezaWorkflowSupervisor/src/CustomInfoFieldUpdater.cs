@@ -45,9 +45,9 @@ namespace valreza.Workflow.Supervisor
                 //fallback...if the profile does no longer exists then find by name (should happen only after a profile switch)
                 assignedProfile = svProfileService.GetByName(docIn.Header.AssignedProfileName);
 
-            // A profile lookup that finds nothing by id or by name leaves null here and throws
-            // outside the try block below.
-            bool customInfoFieldsEnabled =
+            // A profile lookup that finds nothing by id or by name leaves null here, and then no
+            // column is written.
+            bool customInfoFieldsEnabled = assignedProfile != null &&
                 assignedProfile.GetCustomSettingValue(ProfileCustomSettingConstants.DOCUMENTMONITOR_ENABLE_CUSTOMINFOFIELDS, false);
 
             if (customInfoFieldsEnabled)
