@@ -11,7 +11,7 @@ namespace valreza.Workflow.Supervisor.SqlQueries
             _table_name = "Documents";
             _field_list = new[] { " [Id], Lock " };
             _where_clause = string.Format(" (Workflow = '{0}') AND (NextStep = {1}) AND (Status = {2}) AND (Lock <= {3}) AND ActiveStationId = '{4}'",
-                (workflow ?? "").Replace("'", "''"), curStepIn, curStatusIn, maxLoadedInstancesIn, stationId);
+                (workflow ?? "").Replace("'", "''"), curStepIn, long.Parse(curStatusIn, System.Globalization.CultureInfo.InvariantCulture), maxLoadedInstancesIn, stationId);
             if (!string.IsNullOrEmpty(sqlFilter))
             {
                 _where_clause += " AND (" + sqlFilter + ")";
