@@ -1259,8 +1259,7 @@ namespace valreza.Workflow.Supervisor.SqlQueries
                         config.StationType = this._dbsrv.GetFieldValueAsString("StationType");
 
                         // Enum.Parse throws on a name StationType2 does not define. The catch
-                        // below then logs it, and rows read before that point are kept while later
-                        // rows are dropped.
+                        // below then logs it and passes it on to the caller.
                         config.Type = (StationType2)Enum.Parse(typeof(StationType2), this._dbsrv.GetFieldValueAsString("Type"));
 
                         config.RoutingConfig = this._dbsrv.GetFieldValueAsString("RoutingConfig");
@@ -1278,9 +1277,9 @@ namespace valreza.Workflow.Supervisor.SqlQueries
                 }
                 catch (Exception e)
                 {
-                    // Read errors are logged, not thrown. The caller receives whatever stations
-                    // were collected so far.
+                    // Read errors are logged and passed on to the caller.
                     _log.Error(e);
+                    throw;
                 }
                 finally
                 {
