@@ -88,10 +88,13 @@ namespace valreza.Learning.Data.Cache.Cache
         public override void Clear()
         {
             base.Clear();
-            _dictionary.Clear();
-            // Resetting to MinValue forces a rebuild and logs the next one as a first
-            // initialisation.
-            _lastDictionaryInitialisation = DateTime.MinValue;
+            lock (this)
+            {
+                _dictionary.Clear();
+                // Resetting to MinValue forces a rebuild and logs the next one as a first
+                // initialisation.
+                _lastDictionaryInitialisation = DateTime.MinValue;
+            }
         }
     }
 }
