@@ -43,7 +43,8 @@ namespace valreza.Learning.Data.Cache.Cache
 
         public void AddOrReplace(TValue value)
         {
-            // Adding an equal value keeps the existing one, so this does not replace it.
+            // An equal existing value is removed first, so the new one replaces it.
+            _dataContainer.Remove(value);
             _dataContainer.Add(value);
             _lastChangeOn = DateTime.Now;
         }
