@@ -191,7 +191,7 @@ namespace valreza.Tasks
                 else
                 {
                     // wichtige Angaben müssen gesetzt sein
-                    if (GetWhichWeek() == 0)
+                    if (GetWhichWeek() == 0 || GetDayOfWeekInMonth() == 0)
                     {
                         MessageBox.Show("Ihre Angaben für die Wochentage des Monats sind unvollständig.",
                             "Wochenangaben fehlen", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
