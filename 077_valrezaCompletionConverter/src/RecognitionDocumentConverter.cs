@@ -121,7 +121,7 @@ namespace valreza.Completion.Converter
                     }
 
                     // Field by name
-                    if (field != null && !string.IsNullOrWhiteSpace(documentField.FieldName))
+                    if (field == null && !string.IsNullOrWhiteSpace(documentField.FieldName))
                     {
                         field = fieldService.GetField(documentField.FieldName);
                     }
