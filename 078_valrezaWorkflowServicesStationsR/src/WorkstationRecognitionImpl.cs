@@ -772,7 +772,8 @@ namespace valreza.Workflow.Services.Stations.Recognition
                 _recognitionManager.ResetLastDocumentData();
 
                 state.CurrentDocument = currentDocumentContainer;
-                state.CurrentProcessingState = CommandOrActionResult.Successful;
+                if (!recognitionAdapter.Exceptions.Any())
+                    state.CurrentProcessingState = CommandOrActionResult.Successful;
 
                 profileService.RunProcessingLog(profile, "Recognition completed",
                     state.CurrentDocument.Barcode,
