@@ -54,7 +54,8 @@ namespace valreza.Global
 			int n = Strings.Len(s);
 			int k = Strings.Len(t);
 
-			// If either string is empty, the result stays 0, not the length of the other string.
+			// If either string is empty, the result is the length of the other string.
+			CompareStrLD = n + k;
 			if (n != 0 && k != 0)
 			{
 				// m[i, j] holds the distance between the first i characters of s and the first j
@@ -296,6 +297,7 @@ namespace valreza.Global
 				
 				checked
 				{
+					FC = "";
 					// This adds LengthWord + 1 zeros, enough padding even after the first
 					// character is cut off.
 					for (i = 0; i <= LengthWord; i++)
