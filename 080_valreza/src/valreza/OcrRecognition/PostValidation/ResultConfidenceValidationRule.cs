@@ -188,10 +188,10 @@ namespace valreza.OcrRecognition.PostValidation
                                 checkedOutput = CheckLettersForOcrItem(linkedOcrItems, letters.Where(c => c.Letter != ' ').ToArray());
                             }
 
-                            if (!checkedOutput)
+                            if (!checkedOutput && linkedOcrItems != null)
                             {
-                                // This call reads LinkedOcrItem.Text directly, so a null linked
-                                // item throws here and the catch turns that into false.
+                                // This call reads LinkedOcrItem.Text directly, so it is skipped
+                                // when there is no linked item.
                                 checkedOutput = CheckLettersForOcrItem(letters.Where(c => c.Letter != ' ' && c.Letter != '.').ToArray(), linkedOcrItems.Text.RemoveSpecialChars(true));
                             }
 
