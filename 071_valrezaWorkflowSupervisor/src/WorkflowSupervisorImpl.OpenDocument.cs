@@ -150,7 +150,7 @@ namespace valreza.Workflow.Supervisor
                             if (!supervisorSqlQueries.DocumentCanOpen(idString, processingStep, DocumentStatus.Pending,
                                 maxConcurrentlyLoadedDocumentInstances, "OpenDocument", out rev))
                             {
-                                if (!String.IsNullOrWhiteSpace(docInOut.ImportBatchNumber) &&
+                                if (String.IsNullOrWhiteSpace(docInOut.ImportBatchNumber) ||
                                     !supervisorSqlQueries.DocumentCanOpen(idString, processingStep,
                                         DocumentStatus.Created,
                                         maxConcurrentlyLoadedDocumentInstances, "OpenDocument", out rev))
