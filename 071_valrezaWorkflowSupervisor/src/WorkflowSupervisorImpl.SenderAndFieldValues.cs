@@ -189,7 +189,7 @@ namespace valreza.Workflow.Supervisor
                 FillSenderProperties(doc, newSenderNummer, newSupplier, newFieldValues, messageDetailFields);
 
                 // The document row is saved before the step containers are written, and status and
-                // lock are set back only at the end, after
+                // lock are set back at the end or when a step fails, after
                 // SetFieldValueInDocumentContainerForAllSteps may have switched them to InProcessing.
                 documentService.Update(doc);
 
@@ -339,14 +339,24 @@ namespace valreza.Workflow.Supervisor
             WorkstationConfigData scanInData = WorkflowFullConfigData.GetConfigData(StationType2.Input);
             int lastStep = writeForAllStations ? processingStepConfig.ProcessingStep : doc.NextStep;
 
-            for (int i = scanInData.ProcessingStep; i <= lastStep; i++)
+            try
             {
-                WorkstationConfigData curStationConfig = WorkflowFullConfigData.GetConfigData(i);
-
-                if (curStationConfig != null)
+                for (int i = scanInData.ProcessingStep; i <= lastStep; i++)
                 {
-                    WriteFieldValueToDocumentContainer(documentId, doc, i, newFieldValues, newClientId, newValueRows);
+                    WorkstationConfigData curStationConfig = WorkflowFullConfigData.GetConfigData(i);
+
+                    if (curStationConfig != null)
+                    {
+                        WriteFieldValueToDocumentContainer(documentId, doc, i, newFieldValues, newClientId, newValueRows);
+                    }
                 }
+            }
+            catch
+            {
+                // A failed step sets back the status and lock read before the write, so the
+                // document is not left locked in processing.
+                sqlQueries.SetStatusAndLockValue(documentId, doc.Lock, doc.DocumentStatus);
+                throw;
             }
         }
 
