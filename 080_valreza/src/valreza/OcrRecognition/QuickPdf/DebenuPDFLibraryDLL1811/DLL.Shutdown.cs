@@ -4,7 +4,7 @@ namespace valreza.OcrRecognition.QuickPdf.DebenuPDFLibraryDLL1811
 {
     internal partial class DLL
     {
-        private List<int> shutDownList;
+        private List<int> shutDownList = new List<int>();
 
         /// <summary>
         /// Duplicate IDs are not filtered; each call adds one entry.
