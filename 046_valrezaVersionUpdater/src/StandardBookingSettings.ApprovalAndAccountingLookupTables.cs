@@ -248,7 +248,7 @@ namespace valreza.VersionUpdater
             }
 
             //backward compatibility for standard fixed fields from profile (introduced later)
-            if( lookupTable.Fields.All( x => x.Id != subDoctypeField.Id ) )
+            if( subDoctypeField != null && lookupTable.Fields.All( x => x.Id != subDoctypeField.Id ) )
             {
                 lookupTable.Fields.Add( FieldForLookup.Convert( subDoctypeField, "" ) );
                 postLookupTable = true;
