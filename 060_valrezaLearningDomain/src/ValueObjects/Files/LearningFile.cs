@@ -137,7 +137,7 @@ namespace valreza.Learning.Domain.ValueObjects.Files {
 
         [Obsolete("Use Files")]
         public File File {
-            get { return files.FirstOrDefault(); }
+            get { return Files.FirstOrDefault(); }
             set { file = value; }
         }
 
@@ -147,7 +147,7 @@ namespace valreza.Learning.Domain.ValueObjects.Files {
         }
 
         [Obsolete]
-        public string FileName => files.FirstOrDefault()?.Filename;
+        public string FileName => Files.FirstOrDefault()?.Filename;
 
         public string ArchiveId { get => _archiveId; set => _archiveId = value; }
 
