@@ -792,7 +792,7 @@ namespace valreza.VersionUpdater.VersionUpdates
             var customSettingService = IoC_Kernel.Kernel.Instance.Get<valreza.Learning.Core.IServices.CaptureIntelligence.ICustomSettingService>();
             var customSettings = customSettingService.GetCustomSettings().ToList();
             var customSettingsHavingUsgCondition = customSettings.Where(r =>
-                r.IsActive && r.Conditions.Any(c => c.TypeName.Contains("CustomSettings.Conditions.Ustg14Check")));
+                r.IsActive && r.Conditions.Any(c => c.TypeName != null && c.TypeName.Contains("CustomSettings.Conditions.Ustg14Check")));
             // The check table is switched on only when at least one active setting used the Ustg14
             // condition, because those settings are turned into active rules below.
             if (customSettingsHavingUsgCondition.Any())
@@ -917,7 +917,7 @@ namespace valreza.VersionUpdater.VersionUpdates
                             {
                                 int statusFieldId = 0;
                                 var oldTawLawCheckStatusField = fieldService.GetFieldByInternalName(oldTawLawCheckStatusName);
-                                statusFieldId = oldTawLawCheckStatusField.Id;
+                                statusFieldId = oldTawLawCheckStatusField?.Id ?? 0;
                                 if (statusFieldId > 0)
                                 {
                                     ruleCondition = new RuleCondition();
