@@ -61,13 +61,13 @@ namespace valreza.Validation.Core.Validations
 		}
 
 		/// <summary>
-		/// Clears the failure flags instead of setting them, unlike the other checks.
+		/// Sets the failure flags, like the other checks.
 		/// </summary>
 		protected override void SetMandatoryFieldsFailed(ValidationInputContainer output)
 		{
-			output.NetTotal.MandatoryValidationFailed = false;
-			output.Net3.MandatoryValidationFailed = false;
-			output.Gross.MandatoryValidationFailed = false;
+			output.NetTotal.MandatoryValidationFailed = true;
+			output.Net3.MandatoryValidationFailed = true;
+			output.Gross.MandatoryValidationFailed = true;
 		}
 
 		#endregion
