@@ -71,7 +71,7 @@ namespace valreza.Validation.Core.Validations.Expertise.BlockAmounts
                 // 2. Get total net price for the block item "ErsatzTeile" to match position below that block
                 var matchTblKlpos =
                     _partBlockTable.Rows.FirstOrDefault(
-                        c => c.Category != null && c.Category.Value.Equals("Ersatzteile", StringComparison.InvariantCultureIgnoreCase));
+                        c => c.Category != null && c.Category.Value != null && c.Category.Value.Equals("Ersatzteile", StringComparison.InvariantCultureIgnoreCase));
                 if (matchTblKlpos == null)
                     return false;
                 if (matchTblKlpos.TotalPriceNetAfterDiscount.IsEmpty)
@@ -83,7 +83,7 @@ namespace valreza.Validation.Core.Validations.Expertise.BlockAmounts
                     // 3. Get Kleinersatzteile from block table
                     var kleinersatzTl =
                       _partBlockTable.Rows.FirstOrDefault(
-                          c => c.Category != null && c.Category.Value.Equals("Kleinersatzteile", StringComparison.InvariantCultureIgnoreCase));
+                          c => c.Category != null && c.Category.Value != null && c.Category.Value.Equals("Kleinersatzteile", StringComparison.InvariantCultureIgnoreCase));
                     if (kleinersatzTl == null)
                         return false;
                     // A count already marked safe returns false, so a row already settled is not
@@ -148,7 +148,7 @@ namespace valreza.Validation.Core.Validations.Expertise.BlockAmounts
                 // 2. Get total net price for the block item "ErsatzTeile" to match position below that block
                 var matchTblKlpos =
                     _partBlockTable.Rows.FirstOrDefault(
-                        c => c.Category != null && c.Category.Value.Equals("Ersatzteile", StringComparison.InvariantCultureIgnoreCase));
+                        c => c.Category != null && c.Category.Value != null && c.Category.Value.Equals("Ersatzteile", StringComparison.InvariantCultureIgnoreCase));
                 if (matchTblKlpos == null)
                     return false;
                 if (matchTblKlpos.TotalPriceNetAfterDiscount.IsEmpty)
@@ -160,7 +160,7 @@ namespace valreza.Validation.Core.Validations.Expertise.BlockAmounts
                     // 3. Get Kleinersatzteile from block table
                     var kleinersatzTl =
                       _partBlockTable.Rows.FirstOrDefault(
-                          c => c.Category != null && c.Category.Value.Equals("Kleinersatzteile", StringComparison.InvariantCultureIgnoreCase));
+                          c => c.Category != null && c.Category.Value != null && c.Category.Value.Equals("Kleinersatzteile", StringComparison.InvariantCultureIgnoreCase));
                     if (kleinersatzTl == null)
                         return false;
                     if (kleinersatzTl.Count.IsEmpty)
