@@ -48,9 +48,9 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.TotalNet.VatTotal
 
             if (container.Gross.Value.IsSum(numbers, Config.SumTolerance))
             {
-                // Net3 is empty under the precondition, so it is what is passed as the extra
-                // amount here, not UsedPartTax.
-                if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate2AsFactor, container.Net3.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
+                // UsedPartTax is passed as the extra amount, so the rate check uses the used tax
+                // part.
+                if (container.Gross.Value.HasVatRatio(container.NetTotal.Value, Config.BaseTaxRate2AsFactor, container.UsedPartTax.Value, Config.RoundProduct, Config.RoundProductDecimals, RoundingMode.Mercantile, Config.ProductTolerance))
                 {
                     container.VatTotal.Validity = ValidityContainer.SafeByCalculation;
 
