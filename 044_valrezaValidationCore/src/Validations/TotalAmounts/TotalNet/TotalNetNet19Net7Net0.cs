@@ -15,7 +15,7 @@ namespace valreza.Validation.Core.Validations.TotalAmounts.TotalNet
     {
         public TotalNetNet19Net7Net0()
         {
-            this.Name = "TotalNetTax19";
+            this.Name = "TotalNetNet19Net7Net0";
         }
 
         [PreConditionDescription("[Net0] [Net1] [Net2] [NetTotal]")]
