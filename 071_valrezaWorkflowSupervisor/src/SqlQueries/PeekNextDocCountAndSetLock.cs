@@ -16,7 +16,7 @@ namespace valreza.Workflow.Supervisor.SqlQueries
             _field_list = new[] { " Lock ", " ActiveStationId ", " LastLoadOn " };
             _value_list = new object[] { 1, stationId.ToString(), DateTime.Now };
             _where_clause = string.Format("Id in (select Top(1) Id from Documents where (Workflow = '{0}') AND (NextStep = {1}) AND (Status = {2}) AND (Lock < {3}) ",
-                (workflow ?? "").Replace("'", "''"), curStepIn, curStatusIn, maxLoadedInstancesIn);
+                (workflow ?? "").Replace("'", "''"), curStepIn, long.Parse(curStatusIn, System.Globalization.CultureInfo.InvariantCulture), maxLoadedInstancesIn);
             if (!string.IsNullOrWhiteSpace(curProfileIn))
             {
                 _where_clause += string.Format("AND (AssignedProfileName = '{0}')", curProfileIn.Replace("'", "''"));
