@@ -4,7 +4,7 @@ namespace DebenuPDFLibraryDLL1511
 {
     internal partial class DLL
     {
-        private List<int> shutDownList;
+        private List<int> shutDownList = new List<int>();
 
         /// <summary>
         /// Adds the ID with no duplicate check, so repeated calls record it again.
