@@ -7,7 +7,7 @@ namespace DebenuPDFLibraryDLL1411
 		/// <summary>
 		/// Instance IDs recorded for release at shutdown; duplicates are kept.
 		/// </summary>
-		private List<int> shutDownList;
+		private List<int> shutDownList = new List<int>();
 
 		public void RegisterForShutdown(int instanceID)
 		{
