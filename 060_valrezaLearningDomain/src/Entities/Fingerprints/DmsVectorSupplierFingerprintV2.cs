@@ -123,8 +123,8 @@ namespace valreza.Learning.Domain.Entities.Fingerprints
         }
 
         /// <summary>
-        /// Deep copy into target. IsDummy and Deleted are not copied, and the DefinedVectors cache
-        /// is rebuilt on the target when first read.
+        /// Deep copy into target, IsDummy and Deleted included. The DefinedVectors cache is rebuilt
+        /// on the target when first read.
         /// </summary>
         public void WriteDataTo(DmsVectorSupplierFingerprintV2 target)
         {
@@ -209,6 +209,8 @@ namespace valreza.Learning.Domain.Entities.Fingerprints
                 }
             }
             else target.Vectors = null;
+            target.IsDummy = IsDummy;
+            target.Deleted = Deleted;
         }
 
         public object Clone()
