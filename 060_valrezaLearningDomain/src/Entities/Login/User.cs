@@ -257,8 +257,8 @@ namespace valreza.Learning.Domain.Entities.Login
 
         public void WriteDataTo(User target)
         {
-            // Lists are copied into new lists so target and source can change independently;
-            // ClientPermission entries themselves are shared, not duplicated.
+            // Lists are copied into new lists and each ClientPermission is cloned, so target and
+            // source can change independently.
             target.Id = Id;
             if (groups != null)
             {
@@ -284,7 +284,7 @@ namespace valreza.Learning.Domain.Entities.Login
             if (clientPermissions != null)
             {
                 target.clientPermissions = new List<ClientPermission>();
-                foreach (ClientPermission s in clientPermissions) { target.clientPermissions.Add(s); }
+                foreach (ClientPermission s in clientPermissions) { target.clientPermissions.Add((ClientPermission)s.Clone()); }
             }
             else
                 target.clientPermissions = null;
