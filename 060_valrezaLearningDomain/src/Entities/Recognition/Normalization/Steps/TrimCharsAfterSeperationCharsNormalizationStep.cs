@@ -74,7 +74,7 @@ namespace valreza.Learning.Domain.Entities.Recognition.Normalization.Steps
     public override object Clone()
     {
       var clone = new TrimCharsAfterSeperationCharsNormalizationStep();
-      clone.Initialize(Configuration, Parameters);
+      clone.Initialize(new Dictionary<string, string>(Configuration), new Dictionary<string, string>(Parameters));
       return clone;
     }
   }
