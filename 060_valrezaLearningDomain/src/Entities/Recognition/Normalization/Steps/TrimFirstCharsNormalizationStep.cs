@@ -54,7 +54,7 @@ namespace valreza.Learning.Domain.Entities.Recognition.Normalization.Steps
     public override object Clone()
     {
       var clone = new TrimFirstCharsNormalizationStep();
-      clone.Initialize(Configuration, Parameters);
+      clone.Initialize(new Dictionary<string, string>(Configuration), new Dictionary<string, string>(Parameters));
       return clone;
     }
   }
