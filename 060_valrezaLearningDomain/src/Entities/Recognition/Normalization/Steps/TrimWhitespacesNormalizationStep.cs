@@ -47,7 +47,7 @@ namespace valreza.Learning.Domain.Entities.Recognition.Normalization.Steps
     public override object Clone()
     {
       var cloneStep = new TrimWhitespacesNormalizationStep();
-      cloneStep.Initialize(Configuration, Parameters);
+      cloneStep.Initialize(new Dictionary<string, string>(Configuration), new Dictionary<string, string>(Parameters));
       return cloneStep;
     }
   }
