@@ -62,7 +62,7 @@ namespace valreza.Learning.Domain.Entities.Recognition.Normalization.Steps
     public override object Clone()
     {
       var cloneStep = new UseFirstCharsNormalizationStep();
-      cloneStep.Initialize(Configuration, Parameters);
+      cloneStep.Initialize(new Dictionary<string, string>(Configuration), new Dictionary<string, string>(Parameters));
       return cloneStep;
     }
   }
