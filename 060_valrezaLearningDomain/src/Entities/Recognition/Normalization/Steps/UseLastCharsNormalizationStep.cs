@@ -59,7 +59,7 @@ namespace valreza.Learning.Domain.Entities.Recognition.Normalization.Steps
     public override object Clone()
     {
       var cloneStep = new UseLastCharsNormalizationStep();
-      cloneStep.Initialize(Configuration, Parameters);
+      cloneStep.Initialize(new Dictionary<string, string>(Configuration), new Dictionary<string, string>(Parameters));
       return cloneStep;
     }
   }
