@@ -70,10 +70,13 @@ namespace valreza.Workflow.Services.Observation.Host
             }
             catch (Exception ex)
             {
-                // The fatal log entry is written only after a key press.
+                // The fatal log entry is written first; a key is awaited only when running interactively.
                 Console.WriteLine(ex.ToString());
-                Console.ReadKey(true);
                 log4net.LogManager.GetLogger(typeof(Program)).Fatal(ex);
+                if (Environment.UserInteractive)
+                {
+                    Console.ReadKey(true);
+                }
             }
         }
 
