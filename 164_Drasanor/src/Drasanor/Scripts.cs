@@ -295,7 +295,8 @@ namespace Drasanor
 
                     // The default number is taken from the default profile, not from the profile
                     // of the current batch.
-                    string defaultMandantNo = profile.CustomSettings[ProfileCustomSettingConstants.DEFAULT_MANDANT_NO];
+                    string defaultMandantNo;
+                    profile.CustomSettings.TryGetValue(ProfileCustomSettingConstants.DEFAULT_MANDANT_NO, out defaultMandantNo);
 
                     if (!string.IsNullOrWhiteSpace(defaultMandantNo))
                     {
