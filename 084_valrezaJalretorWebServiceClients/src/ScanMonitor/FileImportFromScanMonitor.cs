@@ -77,7 +77,8 @@ namespace valreza.Jalretor.WebServiceClients.ScanMonitor
             {
                 // With several clients the default comes from the kernel's default profile, not
                 // from the profile passed to Process.
-                var defaultMandantNo = profile.CustomSettings[ProfileCustomSettingConstants.DEFAULT_MANDANT_NO];
+                string defaultMandantNo;
+                profile.CustomSettings.TryGetValue(ProfileCustomSettingConstants.DEFAULT_MANDANT_NO, out defaultMandantNo);
                 if (!string.IsNullOrWhiteSpace(defaultMandantNo))
                 {
                     // Exact, case-sensitive comparison against the external number.
