@@ -84,7 +84,7 @@ public class UpdateV_5_00_13 : VersionUpdaterBase
 	public static bool GetBoolForHumanReadableRepresentationForZugferdFromOldSettings(Profile profile, bool defaultValue)
 		=> !string.IsNullOrWhiteSpace(profile.GetCustomSettingText("Export_FileExport_ExportZugferdHumanReadableRepresentation"))
 			? profile.GetCustomSettingValue("Export_FileExport_ExportZugferdHumanReadableRepresentation", false)
-			: profile.GetCustomSettingValue(ProfileCustomSettingConstants.Export_FileExport_ExportHumanReadableRepresentationForZugferd, false);
+			: profile.GetCustomSettingValue(ProfileCustomSettingConstants.Export_FileExport_ExportHumanReadableRepresentationForZugferd, defaultValue);
 #pragma warning restore CA1508, CS8073
 
 	// This comparison is necessary because the obsolete setting may be null in the database if something was wrong.
