@@ -39,17 +39,12 @@ public class DocumentProcessingTests
     {
         var profile = NewProfile();
         profile.NameConfiguration.NameParts.Add(new NamePart { Type = PartType.Barcode });
-        using (var page = new Bitmap(600, 800))
-        {
-            using (var g = Graphics.FromImage(page))
-                g.Clear(Color.White);
-            page.Save(Path.Combine(profile.ImportPath, "scan.tif"), ImageFormat.Tiff);
-        }
+        WriteScannedPdf(Path.Combine(profile.ImportPath, "scan.pdf"), BlankPage());
 
         new DocumentProcessingCore().RunUnitTest(profile);
 
         Assert.Empty(Directory.GetFiles(profile.ImportPath));
-        Assert.True(File.Exists(Path.Combine(profile.ErrorPath, "scan.tif")));
+        Assert.True(File.Exists(Path.Combine(profile.ErrorPath, "scan.pdf")));
         Assert.Contains("keine Barcodes", File.ReadAllText(Path.Combine(profile.ErrorPath, "errorLog.txt")));
     }
 
@@ -145,6 +140,22 @@ public class DocumentProcessingTests
             Assert.Equal(2, first.PageCount);
         using (var second = PdfReader.Open(Path.Combine(profile.ExportPath, "B200.pdf"), PdfDocumentOpenMode.Import))
             Assert.Equal(4, second.PageCount);
+    }
+
+    [Fact]
+    public void AFirstPageWithOnlyAnInvalidBarcodeSetsTheFileAsideInsteadOfDroppingItsFirstPages()
+    {
+        var profile = NewProfile();
+        profile.ProfileBarcodesAll.SplitThisBarcodes.Single(b => b.BarcodeType == ValrezaBarcodeType.Code128).RegEx = "^[AB]";
+        profile.NameConfiguration.NameParts.Add(new NamePart { Type = PartType.Barcode });
+        WriteScannedPdf(Path.Combine(profile.ImportPath, "scan.pdf"),
+            ScannedPage("X999", null), ScannedPage(null, "Seite 2"), ScannedPage("B200", null), ScannedPage(null, "Rechnung B, Seite 2"));
+
+        new DocumentProcessingCore().RunUnitTest(profile);
+
+        Assert.Empty(Directory.GetFiles(profile.ExportPath));
+        Assert.True(File.Exists(Path.Combine(profile.ErrorPath, "scan.pdf")));
+        Assert.Contains("ersten Seite", File.ReadAllText(Path.Combine(profile.ErrorPath, "errorLog.txt")));
     }
 
     [Fact]
