@@ -23,6 +23,20 @@ namespace valreza.StoragePackTool.Tests
         }
 
         [Fact]
+        public void AFolderIsKeptWhenTheArchiverFails()
+        {
+            var storage = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            var doc = Directory.CreateDirectory(Path.Combine(storage, "Branch", "Client", "Doc1")).FullName;
+            File.WriteAllText(Path.Combine(doc, "page.txt"), "content");
+
+            // /bin/false stands for a 7-Zip that exits with an error code.
+            var result = ProgramRunner.Run(Tool, null, "/bin/false", storage);
+
+            Assert.Contains("Fertig.", result.Output);
+            Assert.True(File.Exists(Path.Combine(doc, "page.txt")));
+        }
+
+        [Fact]
         public void AMissingStorageFolderIsReported()
         {
             var missing = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
