@@ -136,6 +136,17 @@ namespace valreza.Translation.Tests
         }
 
         [Fact]
+        public void DisplayNameContainerReadsFiveDigitLcidsAndFillsALowerLanguageFromAnother()
+        {
+            var converter = new DisplayNameTranslationContainerCSVConverter();
+            DisplayNameTranslationContainer container = converter.FromCSV("\"2057=House\";\"11274=Casa\"");
+
+            Assert.Equal("Casa", container.GetText(11274));
+            // German (1031) is lower than every LCID present and takes the text of the lowest one.
+            Assert.Equal("House", container.GetText(1031));
+        }
+
+        [Fact]
         public void ResourceRepositoryAnswersNullForAKeyItLacks()
         {
             Assert.Null(new RessourceTranslationRepository().GetText("Unbekannt", new CultureInfo(2057)));
