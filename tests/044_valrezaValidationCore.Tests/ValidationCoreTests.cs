@@ -158,6 +158,22 @@ public class ValidationCoreTests
     }
 
     [Fact]
+    public void LiveCalculationCountsRowsWithoutCategoryAndDiscountsGivenOnlyAsARate()
+    {
+        var calculation = new CalculationExecuter();
+        calculation.Initialize(CreateConfig());
+        var plain = Row(2m, 25m, 50m);
+        plain.Category.Value = null;
+        var discounted = Row(3m, 20m, 54m);
+        discounted.DiscountRate.Value = 10m;
+
+        var result = calculation.CalculateLineItemAmountRelations(InvoiceWithLineItems(plain, discounted));
+
+        Assert.Equal(104m, result.NetTotal.CalculatedValue);
+        Assert.Equal(6m, result.SumDiscount.CalculatedValue);
+    }
+
+    [Fact]
     public void LineItemSumCalculatorFindsTheRowsThatAddUpToTheTotal()
     {
         var calculator = new LineItemSumCalculator();
@@ -166,6 +182,48 @@ public class ValidationCoreTests
 
         Assert.Equal(new[] { 12.50m, 40m }, rows.OrderBy(x => x).ToArray());
         Assert.Null(calculator.CheckPossibleSums(new List<decimal?> { 12.50m, 40m }, 1000m));
+    }
+
+    [Fact]
+    public void LineItemSumCalculatorSearchesPastTheTenthLineItem()
+    {
+        var amounts = Enumerable.Range(0, 13).Select(i => (decimal?)(100m + 0.02m * (1 << i))).ToList();
+
+        var rows = new LineItemSumCalculator().CheckPossibleSums(amounts, amounts[0] + amounts[12]);
+
+        Assert.Equal(new[] { amounts[0].Value, amounts[12].Value }, rows.OrderBy(x => x).ToArray());
+    }
+
+    [Fact]
+    public void SafeTotalsConfirmAReadVatTotalOnlyWhenItIsTheirDifference()
+    {
+        foreach (var vat in new[] { 19m, 20m })
+        {
+            var check = new CalculateMissingValuesBySafeValues();
+            check.Initialize(CreateConfig());
+            var input = Invoice(100m, null, null, null, 119m);
+            input.VatTotal.Value = vat;
+            input.GrossTotal.Validity = input.NetTotal.Validity = ValidityContainer.ValidatedByUser;
+
+            var result = check.Execute(input);
+
+            Assert.Equal(vat == 19m, result.VatTotal.Validity.IsSafe());
+        }
+    }
+
+    [Fact]
+    public void ExpendituresOnlyInvoiceWithAWrongGrossFlagsItsAmounts()
+    {
+        var check = new AllNetTax19ExpendituresOnly();
+        check.Initialize(CreateConfig());
+        var input = Invoice(100m, null, null, null, 110m);
+        input.Net1.Value = 100m;
+        input.Net3.Value = 100m;
+
+        var result = check.Execute(input);
+
+        Assert.True(result.Gross.MandatoryValidationFailed);
+        Assert.True(result.Net3.MandatoryValidationFailed);
     }
 
     [Fact]
