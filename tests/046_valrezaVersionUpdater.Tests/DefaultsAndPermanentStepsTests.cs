@@ -47,6 +47,7 @@ namespace valreza.VersionUpdater.Tests
                 new LookupTable { Name = "Empfänger" },
                 new LookupTable { Name = "Zahlungsdaten", InternalName = "Custom" },
                 new LookupTable { Name = "Sonstiges" },
+                new LookupTable { Name = "Projektspezifisch2" },
             };
             var lookupTables = new Mock<ILookupTableService>();
             lookupTables.Setup(x => x.GetLookupTables()).Returns(tables);
@@ -54,9 +55,9 @@ namespace valreza.VersionUpdater.Tests
 
             new LookupTableInternalNameUpdater().UpdateLookupTableInternalNames(serviceFactory);
 
-            Assert.Equal(new[] { "Accounting", "ApprovalWorkflow", "Receiver", "Custom", null }, tables.Select(x => x.InternalName));
+            Assert.Equal(new[] { "Accounting", "ApprovalWorkflow", "Receiver", "Custom", null, "ProjectSpecific2" }, tables.Select(x => x.InternalName));
             // Only the tables that got a name are written back.
-            lookupTables.Verify(x => x.UpdateLookupTable(It.IsAny<LookupTable>()), Times.Exactly(3));
+            lookupTables.Verify(x => x.UpdateLookupTable(It.IsAny<LookupTable>()), Times.Exactly(4));
             lookupTables.Verify(x => x.UpdateLookupTable(tables[3]), Times.Never);
             lookupTables.Verify(x => x.UpdateLookupTable(tables[4]), Times.Never);
         }

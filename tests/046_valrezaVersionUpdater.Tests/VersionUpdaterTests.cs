@@ -106,7 +106,7 @@ namespace valreza.VersionUpdater.Tests
             {
                 var ocrConfig = Path.Combine(server, "valreza.Workflow.Services.Station.Ocr.exe.config");
                 File.WriteAllText(ocrConfig, "<configuration><connectionStrings><add name=\"LearningDB\" connectionString=\"Data Source=db\" /></connectionStrings>"
-                                             + "<appSettings><add key=\"Station\" value=\"Ocr\" /></appSettings></configuration>");
+                                             + "<appSettings file=\"Ocr.user.config\"><add key=\"Station\" value=\"Ocr\" /></appSettings></configuration>");
                 using (var zip = ZipFile.Open(Path.Combine(client, "LearningTool.exe.config.zip"), ZipArchiveMode.Create))
                 using (var writer = new StreamWriter(zip.CreateEntry("Settings/LearningTool.Layout.config").Open()))
                     writer.Write("<layout />");
@@ -120,6 +120,8 @@ namespace valreza.VersionUpdater.Tests
                 Assert.Contains("<connectionStrings configSource=\"valreza.Workflow.Services.Station.Ocr.exe.DatabaseConnections.config\" />", main);
                 Assert.Contains("<appSettings configSource=\"valreza.Workflow.Services.Station.Ocr.exe.AppSettings.config\" />", main);
                 Assert.Contains("Data Source=db", File.ReadAllText(Path.Combine(server, "valreza.Workflow.Services.Station.Ocr.exe.DatabaseConnections.config")));
+                // The section's own attributes go with it into its file.
+                Assert.Contains("<appSettings file=\"Ocr.user.config\">", File.ReadAllText(Path.Combine(server, "valreza.Workflow.Services.Station.Ocr.exe.AppSettings.config")));
                 Assert.Single(Directory.GetFiles(server, "*.bak"));
                 Assert.Equal("<layout />", File.ReadAllText(Path.Combine(client, "Settings", "LearningTool.Layout.config")));
 
