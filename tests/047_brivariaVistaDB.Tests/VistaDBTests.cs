@@ -37,6 +37,29 @@ namespace brivaria.VistaDB.Tests
         }
 
         [Fact]
+        public void ScriptGoesIntoTheNewFileAndRowsWithEmptyCellsGoIntoTheirOwnTables()
+        {
+            var file = NewFile();
+            var script = "CREATE TABLE [Persons] ([Name] NVARCHAR(100), [Age] INT); CREATE TABLE [Pets] ([Name] NVARCHAR(100), [Age] INT);";
+            new VistaDBCreator().CreateDatabase(new MemoryStream(Encoding.UTF8.GetBytes(script)), file, "pw");
+
+            var table = new DataTable();
+            table.Columns.Add("Name", typeof(string));
+            table.Columns.Add("Age", typeof(int));
+            table.Rows.Add("Anna", null);
+            table.Rows.Add("Rex", 3);
+            using (var factory = new VistaDBFactory { DatabaseName = file })
+            {
+                Assert.True(factory.Insert(table.Rows[0], "Persons"));
+                Assert.True(factory.Insert(table.Rows[1], "Pets"));
+                Assert.Equal(new[] { "Anna" }, factory.QueryRows("select Name from Persons")["Name"]);
+                Assert.Equal(new[] { "Rex" }, factory.QueryRows("select Name from Pets")["Name"]);
+                // A failing query is an error, not an empty result.
+                Assert.ThrowsAny<System.Exception>(() => factory.QueryRows("select Name from Cats"));
+            }
+        }
+
+        [Fact]
         public void InsertIntoMissingDatabaseNamesTheFile()
         {
             var file = NewFile();
