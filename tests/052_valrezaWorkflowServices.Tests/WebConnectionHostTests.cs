@@ -52,7 +52,7 @@ namespace valreza.Workflow.Services.WebConnection.Host.Tests
 
         /// <summary>
         /// The service's start sets up the learning database before the caches and the service:
-        /// with no SQL Server it stops there, and nothing answers on its port.
+        /// with no SQL Server it fails there, and nothing answers on its port.
         /// </summary>
         [Fact]
         public void TheStartEndsAtTheDatabaseConnectionBeforeTheServiceOpens()
@@ -64,7 +64,7 @@ namespace valreza.Workflow.Services.WebConnection.Host.Tests
 
             using (var service = new WebConnectionHostService())
             {
-                service.StartAsConsole(new[] { "/debugconsole", "/Workflow=127.0.0.1", "/Port=" + port });
+                Assert.ThrowsAny<Exception>(() => service.StartAsConsole(new[] { "/debugconsole", "/Workflow=127.0.0.1", "/Port=" + port }));
                 using (var client = new TcpClient())
                     Assert.ThrowsAny<SocketException>(() => client.Connect(IPAddress.Loopback, port));
                 service.StopFromConsole();
