@@ -70,10 +70,10 @@ namespace D3.Tests
 
             var jpl = Export(document);
 
-            // Colons are escaped, amounts lose their sign and are rounded half away from zero.
+            // Colons are escaped, amounts keep their sign and are rounded half away from zero.
             Assert.Equal(
                 "zeich_nr = \"BC-0815\"\r\ndokuart = \"DLREC\"\r\ndok_dat_feld[1] = \"RE\\:4711\"\r\n" +
-                "dok_dat_feld[2] = \"1234.57\"\r\ndok_dat_feld[3] = \"05.04.2024\"\r\n",
+                "dok_dat_feld[2] = \"-1234.57\"\r\ndok_dat_feld[3] = \"05.04.2024\"\r\n",
                 jpl.Replace(Environment.NewLine, "\r\n"));
             // The earlier entries of this station for the document are cleared first.
             _logService.Verify(s => s.ClearLogByArchiveId(document.Header.DocumentId.ToString(), "D3 Export"));
