@@ -1,8 +1,11 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Text;
 using Moq;
 using Ninject;
+using PdfSharp.Drawing;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
 using valreza.AF.Common.IoC_Kernel;
@@ -91,6 +94,36 @@ namespace syvevio.Tests
             Batch("batch7", "BC-4716", 1);
             Create<IPreInputBatchProcessing>("syvevio.SyveVioBatchImport, syvevio").Process(target, profile);
             Assert.False(File.Exists(Path.Combine(target, "BC-4716.pdf")));
+        }
+
+        [Fact]
+        public void BatchImportMergesPagesNamedByNumberInPageOrder()
+        {
+            // The import runs at most once a minute in a process; this test starts its own run.
+            var lastRun = typeof(SyveVioBatchImport).GetField("_lastRun", BindingFlags.NonPublic | BindingFlags.Static);
+            lastRun.SetValue(null, DateTime.MinValue);
+            var batch = Batch("batch1", "BC-4720");
+            for (int i = 1; i <= 10; i++)
+                using (var pdf = new PdfDocument())
+                {
+                    pdf.AddPage().Width = XUnit.FromPoint(100 + i);
+                    pdf.Save(Path.Combine(batch, i + ".pdf"));
+                }
+            var target = Path.Combine(_directory, "target");
+            var profile = new Profile();
+            profile.CustomSettings["SYVEVIO_IMPORT_PATH"] = Path.Combine(_directory, "in");
+
+            try
+            {
+                Create<IPreInputBatchProcessing>("syvevio.SyveVioBatchImport, syvevio").Process(target, profile);
+            }
+            finally
+            {
+                lastRun.SetValue(null, DateTime.MinValue);
+            }
+
+            using (var merged = PdfReader.Open(Path.Combine(target, "BC-4720.pdf"), PdfDocumentOpenMode.Import))
+                Assert.Equal(Enumerable.Range(101, 10), merged.Pages.Cast<PdfPage>().Select(p => (int)p.Width.Point));
         }
 
         private IPreExportFileProcessing CreateExport()
