@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using valreza.CaptureThis.Common.Profiles;
@@ -53,6 +54,17 @@ namespace PrinoZo.Tests
 
             Assert.Equal("x=y", table.Rows[0]["B"]);
             Assert.Equal(new[] { "A=1", "B=x=y" }, File.ReadAllLines(file));
+        }
+
+        [Fact]
+        public void ConvertersReadBackUmlautsInTheEncodingTheyWrote()
+        {
+            var file = Path.GetTempFileName();
+            var latin1 = new INIConfig { Encoding = Encoding.GetEncoding("iso-8859-1") };
+
+            new INItoDictionaryConverter().WriteToFile(new Dictionary<string, string> { { "Straße", "Müller" } }, file, latin1);
+            Assert.Equal("Müller", new INItoDictionaryConverter().ReadFromFile(file, latin1)["Straße"]);
+            Assert.Equal("Müller", new INItoDataTableConverter().ReadFromFile(file, latin1).Rows[0]["Straße"]);
         }
     }
 }
