@@ -48,6 +48,49 @@ namespace valreza.Learning.Domain.Tests
         }
 
         [Fact]
+        public void CloneOfACacheReadsTheSameTableAndTheFirstIdIsRead()
+        {
+            var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".sdf");
+            var connection = new SqlCeDBConnection("Data Source=" + file);
+            Execute(connection, "CREATE TABLE Value_Suppliers (Id INTEGER, Nummer TEXT, Name TEXT, ClientId INTEGER)",
+                "INSERT INTO Value_Suppliers VALUES (1, 'K100', 'ACME Handel GmbH', NULL)",
+                "INSERT INTO Value_Suppliers VALUES (2, 'K200', 'Beta AG', 7)");
+            var settings = new Dictionary<string, ColumnDisplaySettings>
+            {
+                { "Name", new ColumnDisplaySettings("Name", "Name", true, true, 1, ValueListColumnType.Text) { ColumnNameInValueListTable = "Name" } }
+            };
+            var cache = new DatabaseSearchCache("Suppliers").Initialize(Suppliers(), settings, connection, "Value_Suppliers", null);
+            var clone = (DatabaseSearchCache)cache.Clone();
+
+            Assert.Equal(new object[] { "ACME Handel GmbH", "Beta AG" }, clone.GetColumnValues("Name", new List<int> { 7 }));
+            Assert.Equal(1, clone.GetFirstIdValue());
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void ShortCutFoundInOneOfTwoListsIsReturned()
+        {
+            var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".sdf");
+            var connection = new SqlCeDBConnection("Data Source=" + file);
+            Execute(connection, "CREATE TABLE Value_Suppliers (Id INTEGER, Nummer TEXT, Suchtexte TEXT)",
+                "CREATE TABLE Value_Customers (Id INTEGER, Nummer TEXT, Suchtexte TEXT)",
+                "INSERT INTO Value_Suppliers VALUES (2, 'K200', 'BETA')");
+            var list = new DatabaseSearchCacheList();
+            foreach (var name in new[] { "Suppliers", "Customers" })
+            {
+                var columns = new Dictionary<string, List<object>> { { "Id", new List<object>() }, { "Nummer", new List<object>() }, { "Suchtexte", new List<object>() } };
+                var settings = new Dictionary<string, ColumnDisplaySettings>
+                {
+                    { "Suchtexte", new ColumnDisplaySettings("Suchtexte", "Suchtexte", true, true, 1, ValueListColumnType.SearchText) { ColumnNameInValueListTable = "Suchtexte" } }
+                };
+                list.Add(new DatabaseSearchCache(name).Initialize(new ValuesPerColumnList(name, columns, "Nummer", "Id"), settings, connection, "Value_" + name, null));
+            }
+
+            Assert.Equal("K200", list.GetEntryByShortCut("BETA", 7).Key);
+            File.Delete(file);
+        }
+
+        [Fact]
         public void KeyMatchesAndTextMatchesMergeByKeyAndClientIntoSearchableRows()
         {
             var keyMatches = Suppliers();
@@ -80,6 +123,14 @@ namespace valreza.Learning.Domain.Tests
             var result = profile.CompareToComparisonResult(copy);
             Assert.False(result.Equal);
             Assert.True(result.PostProcessingChanged);
+        }
+
+        [Fact]
+        public void ProfileCloneKeepsSupplierLearningSwitchedOff()
+        {
+            var copy = (Profile)new Profile { DisableSupplierLearningRecognition = true }.Clone();
+
+            Assert.False(copy.EnableSupplierLearningRecognition);
         }
 
         private static void Execute(IDBConnection connection, params string[] statements)

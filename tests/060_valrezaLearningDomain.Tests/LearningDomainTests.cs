@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using valreza.AF.Common.PageOcr;
 using valreza.CaptureThis.Common.Recognition;
+using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition.Normalization.Steps;
 using valreza.Learning.Domain.Validation;
 using valreza.Learning.Domain.ValueObjects.Recognition;
@@ -18,6 +20,20 @@ namespace valreza.Learning.Domain.Tests
                 new Dictionary<string, string> { { NormalizationStepKeys.UseStandardCharReplacement, "true" } });
 
             Assert.Equal("40117", step.Normalize("Nr. 4O1l-7"));
+        }
+
+        [Fact]
+        public void ReplaceTextStopsAtTheFirstMatchingPairWhenAsked()
+        {
+            var step = new ReplaceTextNormalizationStep();
+            step.Initialize(new Dictionary<string, string>(), new Dictionary<string, string>
+            {
+                { NormalizationStepKeys.TextsToReplace, "<param><replacement><source>GmbH</source><target>Gesellschaft</target></replacement>"
+                    + "<replacement><source>ACME</source><target>Acme</target></replacement></param>" },
+                { NormalizationStepKeys.AbortAfterFirstMatch, "true" }
+            });
+
+            Assert.Equal("ACME Gesellschaft", step.Normalize("ACME GmbH"));
         }
 
         [Fact]
@@ -51,6 +67,20 @@ namespace valreza.Learning.Domain.Tests
             Assert.Equal("12,00", document.Results["Betrag"].Text);
             Assert.True(document.Results["Betrag"].Exported);
             Assert.Single(document.Pages[1].Results[7].FindAll(r => r.Exported));
+        }
+
+        [Fact]
+        public void DocumentWithoutOcrTakesOverOcrPagesAndResultsOfAnImportedFile()
+        {
+            var source = new RecognitionDocument { OcrResults = new MultiPageResultReader() };
+            source.OcrResults.Add(new SinglePageResultReader(1));
+            source.AddFinalResult("Betrag", new RecognitionResult(RecognitionSource.Ocr, 7, "Betrag") { Text = "19,00" });
+            var master = new RecognitionDocument();
+
+            master.ImportResultsAndTables(source, new Profile());
+
+            Assert.Single(master.OcrResults.OcrPages);
+            Assert.Equal("19,00", master.Results["Betrag"].Text);
         }
     }
 }
