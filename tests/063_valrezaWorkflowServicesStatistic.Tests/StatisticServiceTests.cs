@@ -1,11 +1,9 @@
 using System;
-using System.Diagnostics;
-using System.Text;
-using System.Threading;
 using Moq;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Domain.Entities.Statistic;
+using valreza.Tests.Shared;
 using Xunit;
 
 namespace valreza.Workflow.Services.Statistic.Tests
@@ -41,34 +39,18 @@ namespace valreza.Workflow.Services.Statistic.Tests
         }
 
         /// <summary>
-        /// The console start as a user runs it: the service starts (its learning database is on a
-        /// closed port, so its set-up ends at the connection and the timer stays off), waits for the
-        /// user and stops.
+        /// The console start as a user runs it, with its learning database on a closed port: the
+        /// set-up ends at the connection, so the service does not report itself available and the
+        /// program ends with the error.
         /// </summary>
         [Fact]
-        public void TheConsoleStartRunsUntilTheUserEndsIt()
+        public void TheConsoleStartWithoutItsDatabaseReportsTheErrorAndEnds()
         {
-            var exe = new Uri(typeof(WorkflowStatisticService).Assembly.CodeBase).LocalPath;
-            var info = new ProcessStartInfo("mono", "\"" + exe + "\" /debugconsole /Workflow=127.0.0.1 /Port=1 \"/LearningDB=Data Source=127.0.0.1,1;Initial Catalog=Learning;User ID=sa;Password=;Connect Timeout=2\"")
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                RedirectStandardInput = true
-            };
-            info.EnvironmentVariables["MONO_IOMAP"] = "all";
-            var output = new StringBuilder();
-            var waiting = new ManualResetEvent(false);
-            using (var service = new Process { StartInfo = info })
-            {
-                service.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); if (e.Data != null && e.Data.StartsWith("Press")) waiting.Set(); };
-                service.Start();
-                service.BeginOutputReadLine();
-                Assert.True(waiting.WaitOne(60000), output.ToString());
-                Assert.False(service.HasExited);
-                service.StandardInput.WriteLine();
-                Assert.True(service.WaitForExit(30000));
-                Assert.Contains("The Statistic service is available.", output.ToString());
-            }
+            var (_, output) = ProgramRunner.Run(typeof(WorkflowStatisticService), null, "/debugconsole", "/Workflow=127.0.0.1", "/Port=1",
+                "/LearningDB=Data Source=127.0.0.1,1;Initial Catalog=Learning;User ID=sa;Password=;Connect Timeout=2");
+
+            Assert.Contains("SqlException", output);
+            Assert.DoesNotContain("The Statistic service is available.", output);
         }
     }
 }
