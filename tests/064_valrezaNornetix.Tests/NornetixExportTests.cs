@@ -90,6 +90,22 @@ namespace valreza.Nornetix.Tests
         }
 
         [Fact]
+        public void ABarcodeWithASlashStaysOneFileNameInTheExportDirectory()
+        {
+            BindServices();
+            var directory = NewDirectory();
+            var profile = new Profile();
+            profile.CustomSettings[ProfileCustomSettingConstants.XtCon_BIN_Path] = directory;
+            var invoice = CreateInvoice();
+            invoice.Barcode = "2025/4711";
+
+            Assert.Throws<Win32Exception>(() => CreateExport("valreza.Nornetix.Export.NornetixExportV27").Process(directory, profile, invoice, out _));
+
+            Assert.True(File.Exists(Path.Combine(directory, "2025_4711.pdf")));
+            Assert.True(File.Exists(Path.Combine(directory, "2025_4711.txt.err")));
+        }
+
+        [Fact]
         public void CustomExportWritesTheVarFileFromTheConfiguredColumns()
         {
             BindServices();

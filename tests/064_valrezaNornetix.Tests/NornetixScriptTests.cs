@@ -65,5 +65,21 @@ namespace valreza.Nornetix.Tests
             Assert.Equal("BC0815", document.Barcode);
             Assert.Equal("4711", document.GetResultByInternalName("ExternalClientNumber").Text);
         }
+
+        [Fact]
+        public void WithSeveralClientsAndNoDefaultClientTheImportGoesOnWithoutAClientNumber()
+        {
+            var defaultProfile = new Profile();
+            ServiceFake<IProfileService>.Bind((m, a) => m == "GetDefaultProfile" ? defaultProfile : null);
+            ServiceFake<IClientService>.Bind((m, a) => m == "GetClients" ? new List<Client> { new Client { Id = 7, ExternalNumber = "4711" }, new Client { Id = 8, ExternalNumber = "4712" } } : null);
+            var document = new DocumentContainer();
+            document.Header.DocumentFileName = "BC0816.pdf";
+
+            new AssemblyService().GetInterfaceObject<IPreInputFileProcessing>("valreza.Nornetix.Import.MandantSetterByImport, valreza.Nornetix.Export")
+                .Process("BC0816.pdf", new Profile(), document);
+
+            Assert.Equal("BC0816", document.Barcode);
+            Assert.True(string.IsNullOrEmpty(document.GetResultByInternalName("ExternalClientNumber").Text));
+        }
     }
 }

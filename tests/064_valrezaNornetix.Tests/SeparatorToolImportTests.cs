@@ -36,5 +36,28 @@ namespace valreza.Nornetix.Tests
             Assert.True(Directory.Exists(documentDir + "_ready"));
             Assert.False(Directory.Exists(documentDir));
         }
+
+        [Fact]
+        public void NestedSeparatorToolFoldersAreEachMergedInnermostFirst()
+        {
+            var root = Path.Combine(Path.GetTempPath(), "064_" + Guid.NewGuid().ToString("N"));
+            var separatorDir = Path.Combine(root, "trenntool");
+            var importDir = Path.Combine(root, "import");
+            var outerDir = Path.Combine(separatorDir, "A", "B");
+            var innerDir = Path.Combine(outerDir, "C");
+            Directory.CreateDirectory(innerDir);
+            Directory.CreateDirectory(importDir);
+            foreach (var dir in new[] { outerDir, innerDir })
+                using (var page = new Bitmap(20, 20)) page.Save(Path.Combine(dir, "1.tif"), ImageFormat.Tiff);
+            var profile = new Profile();
+            profile.CustomSettings[ProfileCustomSettingConstants.TrennToolDir] = separatorDir;
+
+            new AssemblyService().GetInterfaceObject<IPreInputBatchProcessing>("valreza.Nornetix.Import.PreInputBatchProcessingValreza, valreza.Nornetix.Export")
+                .Process(importDir, profile);
+
+            Assert.True(File.Exists(Path.Combine(importDir, "A_B.tif")));
+            Assert.True(File.Exists(Path.Combine(importDir, "A_C.tif")));
+            Assert.True(Directory.Exists(Path.Combine(outerDir + "_ready", "C_ready")));
+        }
     }
 }
