@@ -14,6 +14,8 @@ namespace valreza.AF.Core.Services.Tests
             public IRepositoryFactory Repositories => RepositoryFactory;
 
             public IUnitOfWork Open() => CreateUnitOfWork(UnitOfWorkType.Default);
+
+            public IUnitOfWork OpenWithoutType() => CreateUnitOfWork();
         }
 
         [Fact]
@@ -33,6 +35,20 @@ namespace valreza.AF.Core.Services.Tests
 
             unitOfWork.Dispose();
             Assert.Throws<ArgumentException>(() => service.ServiceFactory.Get<SampleService>(unitOfWork));
+        }
+
+        [Fact]
+        public void InAWebHostTheUnitOfWorkWithoutATypeIsTheRequestsOne()
+        {
+            ServiceBase.UseWeb = true;
+            try
+            {
+                Assert.IsType<UnitOfWorkForWeb>(new SampleService().OpenWithoutType());
+            }
+            finally
+            {
+                ServiceBase.UseWeb = false;
+            }
         }
     }
 }
