@@ -71,5 +71,35 @@ namespace valreza.Learning.Data.IRepositories.Tests
                 Assert.Throws<ArgumentOutOfRangeException>(() => repository.DeleteLdapDatasource(0));
             }
         }
+
+        [Fact]
+        public void SqlSourceIsReadWithItsDifferenceSyncSettings()
+        {
+            var factory = new SqlCeDBConnection();
+            factory.Setup("Data Source=" + Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".sdf"));
+            using (var connection = factory.Create())
+            {
+                connection.Open();
+                foreach (var sql in new[]
+                {
+                    "CREATE TABLE SqlDatasources (Id INT, Title NVARCHAR(100), ConnectionString NVARCHAR(200), TablePrefix NVARCHAR(20), TableSuffix NVARCHAR(20), CommandTimeoutInSeconds INT, EnableDifferenceSync BIT, DifferenceSyncOffsetInMinutes INT, DifferenceSyncAdjustmentInMinutes INT)",
+                    "CREATE TABLE SqlDatasourceRows (Id INT, SqlDatasourceId INT)",
+                    "INSERT INTO SqlDatasources VALUES (5, 'ERP', 'Data Source=erp', 'dbo.', '', 60, 1, 10, 15)",
+                })
+                {
+                    using (var command = sql.GetCommand(connection)) command.ExecuteNonQuery();
+                }
+            }
+
+            using (var uow = new UnitOfWorkFactory(factory).Create(UnitOfWorkType.Transaction).Begin())
+            {
+                IDatasourceRepository repository = new DatasourceRepository(uow);
+
+                var source = repository.GetSqlDatasource(5);
+
+                Assert.Equal(10, source.DifferenceSyncOffsetInMinutes);
+                Assert.Equal(15, source.DifferenceSyncAdjustmentInMinutes);
+            }
+        }
     }
 }
