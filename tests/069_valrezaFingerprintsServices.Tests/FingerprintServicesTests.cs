@@ -4,6 +4,9 @@ using System.Drawing;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using Ninject;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.PageOcr;
@@ -16,6 +19,7 @@ using valreza.CaptureThis.Common.Recognition;
 using valreza.Data;
 using valreza.Learning.Core.IServices.Fingerprints;
 using valreza.Learning.Data.Cache.Cache;
+using valreza.Learning.Data.IRepositories.Fingerprints;
 using valreza.Learning.Domain.Entities.Fingerprints;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.VectorFingerprints.Services;
@@ -137,6 +141,46 @@ namespace valreza.Fingerprints.Services.Tests
             var ex = Assert.Throws<OperationCanceledException>(() => new FingerprintService().Insert(LearnLetter(0, Keywords)));
 
             Assert.Contains("127.0.0.1," + port, ex.Message);
+        }
+
+        /// <summary>Answers the calls of an interface through one delegate; unanswered calls give their type's default.</summary>
+        private class Fake<T> : RealProxy
+        {
+            private readonly Func<string, object[], object> _answer;
+            public Fake(Func<string, object[], object> answer) : base(typeof(T)) { _answer = answer; }
+            public T Object => (T)GetTransparentProxy();
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
+                var result = _answer(call.MethodName, call.Args);
+                if (result == null && returnType.IsValueType && returnType != typeof(void)) result = Activator.CreateInstance(returnType);
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        [Fact]
+        public void DeletingAFingerprintRemovesTheDoctypeLinksOfThatFingerprint()
+        {
+            var doctypeLinksDeletedFor = new List<object>();
+            Kernel.Instance.Rebind<IUnitOfWorkFactory>().ToConstant(new Fake<IUnitOfWorkFactory>((m, a) => new UnitOfWorkForWeb()).Object);
+            // Fingerprint 7 has the variant row 3.
+            Kernel.Instance.Rebind<IFingerprintRepository>().ToConstant(new Fake<IFingerprintRepository>((m, a) =>
+            {
+                if (m == "DeleteDoctypeFingerprintsByFingerprintId") doctypeLinksDeletedFor.Add(a[0]);
+                return m == "GetVariantFPId" ? (object)3 : null;
+            }).Object);
+            try
+            {
+                new FingerprintService().DeleteFingerprint(new Fingerprint { Id = 7 });
+            }
+            finally
+            {
+                Kernel.Reset();
+            }
+
+            Assert.Equal(new object[] { 7 }, doctypeLinksDeletedFor);
         }
     }
 }
