@@ -99,5 +99,17 @@ namespace valreza.Alexa.Tests
             Assert.True(File.Exists(Path.Combine(importDirectory, "BTE0002.splitted")));
             Assert.Contains(_states, s => s.FileName.EndsWith("BTE0002.splitted") && s.State == ImportState.ImportError);
         }
+
+        [Fact]
+        public void AnImageSpeltTiffGoesOnWithItsDocumentAsTif()
+        {
+            BindServices();
+            var (_, inputDirectory, profile) = CreateBatch("scan01.tiff", "scan02.tif");
+
+            Create().Process(inputDirectory, profile);
+
+            Assert.Equal(new[] { "BTE0001.inv", "BTE0001.tif", "BTE0002.inv", "BTE0002.tif" },
+                Directory.GetFiles(inputDirectory).Select(Path.GetFileName).OrderBy(f => f));
+        }
     }
 }
