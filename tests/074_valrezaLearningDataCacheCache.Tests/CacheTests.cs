@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using valreza.Learning.Data.Cache;
 using valreza.Learning.Data.Cache.Cache;
+using valreza.Learning.Domain.Entities.Log;
 using Xunit;
 
 public class CacheTests
@@ -46,6 +47,19 @@ public class CacheTests
         Assert.Equal(1, container.GetKeyForValue("one"));
         Assert.True(container.Remove(1));
         Assert.False(container.TryGetValue(1, out _));
+    }
+
+    [Fact]
+    public void SimpleCacheContainer_ReplacesAnEqualValueWithTheUpdatedOne()
+    {
+        var container = new SimpleCacheContainer<LogEntry>(null);
+        var stamp = new DateTime(2024, 5, 1, 8, 0, 0);
+        container.AddOrReplace(new LogEntry { ArchiveId = "A1", TimeStamp = stamp, Message = "Erkannt", Id = 1 });
+        container.AddOrReplace(new LogEntry { ArchiveId = "A1", TimeStamp = stamp, Message = "Erkannt", Id = 2, DocumentIssue = "Betrag fehlt" });
+
+        var entry = Assert.Single(container.GetValues());
+        Assert.Equal(2, entry.Id);
+        Assert.Equal("Betrag fehlt", entry.DocumentIssue);
     }
 
     [Fact]
