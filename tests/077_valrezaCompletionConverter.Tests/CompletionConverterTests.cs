@@ -40,6 +40,17 @@ namespace valreza.Completion.Converter.Tests
         }
 
         [Fact]
+        public void ResultWithoutFieldIdGetsItsInternalNameByFieldName()
+        {
+            var document = new RecognitionDocument { ProfileId = 3 };
+            document.AddFinalResult(new RecognitionResult { FieldName = "Betrag", Text = "10,00" });
+
+            var container = new RecognitionDocumentConverter().Convert(document);
+
+            Assert.Equal("Amount", container.FieldCollection["Betrag"].InternalNameOfField);
+        }
+
+        [Fact]
         public void ContainerBecomesRecognitionDocumentWithProfileIdFromName()
         {
             var container = new DocumentContainer();
