@@ -14,6 +14,10 @@ namespace valreza.Global.Tests
             Assert.True(soundex.Compare("Robert", "Rupert", ref dif));
             Assert.False(soundex.Compare("Robert", "Miller", ref dif));
             Assert.Null(soundex.SoundEx("123", 0, 0));
+
+            // Short codes and a leading vowel are padded with zeros only.
+            Assert.Equal("L000", soundex.SoundEx("Lee", 0, 0));
+            Assert.Equal("A500", soundex.SoundEx("Ann", 0, 0));
         }
 
         [Fact]
@@ -29,7 +33,7 @@ namespace valreza.Global.Tests
         public void LevenshteinCountsEdits()
         {
             Assert.Equal(3, soundex.CompareStrLD("kitten", "sitting"));
-            Assert.Equal(0, soundex.CompareStrLD("", "abc"));
+            Assert.Equal(3, soundex.CompareStrLD("", "abc"));
         }
     }
 }
