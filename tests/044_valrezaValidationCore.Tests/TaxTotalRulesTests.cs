@@ -1,10 +1,5 @@
-using Ninject;
-using valreza.AF.Common.IoC_Kernel;
 using valreza.CaptureThis.Common.Recognition;
-using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Validation;
-using valreza.Translation;
-using valreza.Translation.Service;
 using valreza.Validation.Core;
 using valreza.Validation.Core.Validations;
 using valreza.Validation.Core.Validations.TotalAmounts;
@@ -12,19 +7,11 @@ using Xunit;
 
 public class TaxTotalRulesTests
 {
-    private static ValidationConfigContainer CreateConfig()
-    {
-        Kernel.Instance.Rebind<ITranslationService>().ToConstant(new TranslationService());
-        var config = ValidationConfigContainer.CreateDefault(new Profile());
-        config.BaseTaxRate1 = 19;
-        config.BaseTaxRate2 = 7;
-        config.BaseTaxRate3 = 0;
-        return config;
-    }
-
     private static ValidationInputContainer Run(ValidationBase rule, ValidationInputContainer input)
     {
-        rule.Initialize(CreateConfig());
+        var config = ValidationCoreTests.CreateConfig();
+        config.BaseTaxRate3 = 0;
+        rule.Initialize(config);
         return rule.Execute(input);
     }
 

@@ -29,7 +29,7 @@ public class ValidationCoreTests
         public override decimal? GetTaxRateByBookingCode(string bookingCode) => bookingCode == "4400" ? 19m : bookingCode == "----" ? 7m : (decimal?)null;
     }
 
-    private static ValidationConfigContainer CreateConfig()
+    internal static ValidationConfigContainer CreateConfig()
     {
         Kernel.Instance.Rebind<ITranslationService>().ToConstant(new TranslationService());
         Kernel.Instance.Rebind<IValidationRepository>().ToConstant(new Erp());
@@ -39,7 +39,7 @@ public class ValidationCoreTests
         return config;
     }
 
-    private static ValidationExecuter CreateExecuter()
+    internal static ValidationExecuter CreateExecuter()
     {
         var executer = new ValidationExecuter();
         executer.Initialize(CreateConfig());
@@ -59,7 +59,7 @@ public class ValidationCoreTests
         return input;
     }
 
-    private static ValidationInputRow Row(decimal count, decimal unitPrice, decimal total)
+    internal static ValidationInputRow Row(decimal? count, decimal? unitPrice, decimal? total)
     {
         var row = new ValidationInputRow(Guid.NewGuid());
         row.Category.Value = "AmountOfGoods";

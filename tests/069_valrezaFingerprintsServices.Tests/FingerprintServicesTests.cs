@@ -4,9 +4,6 @@ using System.Drawing;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using Ninject;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Common.PageOcr;
@@ -17,6 +14,7 @@ using valreza.AF.Data.UnitOfWork;
 using valreza.CaptureThis.Common.Fingerprints;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.Data;
+using valreza.ImportExport.Tests;
 using valreza.Learning.Core.IServices.Fingerprints;
 using valreza.Learning.Data.Cache.Cache;
 using valreza.Learning.Data.IRepositories.Fingerprints;
@@ -143,34 +141,17 @@ namespace valreza.Fingerprints.Services.Tests
             Assert.Contains("127.0.0.1," + port, ex.Message);
         }
 
-        /// <summary>Answers the calls of an interface through one delegate; unanswered calls give their type's default.</summary>
-        private class Fake<T> : RealProxy
-        {
-            private readonly Func<string, object[], object> _answer;
-            public Fake(Func<string, object[], object> answer) : base(typeof(T)) { _answer = answer; }
-            public T Object => (T)GetTransparentProxy();
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var returnType = ((MethodInfo)call.MethodBase).ReturnType;
-                var result = _answer(call.MethodName, call.Args);
-                if (result == null && returnType.IsValueType && returnType != typeof(void)) result = Activator.CreateInstance(returnType);
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
-        }
-
         [Fact]
         public void DeletingAFingerprintRemovesTheDoctypeLinksOfThatFingerprint()
         {
             var doctypeLinksDeletedFor = new List<object>();
-            Kernel.Instance.Rebind<IUnitOfWorkFactory>().ToConstant(new Fake<IUnitOfWorkFactory>((m, a) => new UnitOfWorkForWeb()).Object);
+            ServiceFake<IUnitOfWorkFactory>.Bind((m, a) => new UnitOfWorkForWeb());
             // Fingerprint 7 has the variant row 3.
-            Kernel.Instance.Rebind<IFingerprintRepository>().ToConstant(new Fake<IFingerprintRepository>((m, a) =>
+            ServiceFake<IFingerprintRepository>.Bind((m, a) =>
             {
                 if (m == "DeleteDoctypeFingerprintsByFingerprintId") doctypeLinksDeletedFor.Add(a[0]);
                 return m == "GetVariantFPId" ? (object)3 : null;
-            }).Object);
+            });
             try
             {
                 new FingerprintService().DeleteFingerprint(new Fingerprint { Id = 7 });

@@ -162,17 +162,7 @@ namespace valreza.Validation.Core.Validations
                 matchingRowsForSum = lineItemSumCalculator.CheckPossibleSums(totalPriceNetToCheck, bestGuessVAT1, Config.SumTolerance, Config.MaximumMillisecondsForSumCalculation);
 
                 // The unrounded sums are mapped back to their rounded keys.
-                if (matchingRowsForSum != null)
-                {
-                    for (var i = 0; i < matchingRowsForSum.Count; i++)
-                    {
-                        var index = totalPriceNetToCheck.IndexOf(matchingRowsForSum[i]);
-                        if (index >= 0)
-                        {
-                            matchingRowsForSum[i] = totalPricesToCheck[index].Value;
-                        }
-                    }
-                }
+                matchingRowsForSum = LineItemFindTax2.MapToRoundedValues(matchingRowsForSum, totalPriceNetToCheck, totalPricesToCheck);
             }
 
             if (matchingRowsForSum != null && matchingRowsForSum.Count > 0)

@@ -215,7 +215,7 @@ namespace valreza.Validation.Core.Validations
             return changedSomething;
         }
 
-        private static List<decimal> MapToRoundedValues(List<decimal> matches, List<decimal?> preciseValues, List<decimal?> roundedValues)
+        internal static List<decimal> MapToRoundedValues(List<decimal> matches, List<decimal?> preciseValues, List<decimal?> roundedValues)
         {
             if (matches == null) return null;
             var used = new bool[preciseValues.Count];
