@@ -202,9 +202,9 @@ namespace valreza.OcrRecognition.QuickPdf
 
                     int result;
                     int page = 1;
-                    // Stops after the last page. The maxPages term only adds a page equal to
-                    // maxPages past pageCount; it does not cap the page count.
-                    while (page <= pageCount || ((maxPages > 0) && (page == maxPages)))
+                    // Stops after the last page, or after page maxPages when a positive limit is
+                    // set.
+                    while (page <= pageCount && ((maxPages <= 0) || (page <= maxPages)))
                     {
                         Stopwatch stopWatchPage = new Stopwatch();
                         stopWatchPage.Start();
@@ -267,16 +267,14 @@ namespace valreza.OcrRecognition.QuickPdf
                         }
 
                         stopWatchPage.Stop();
-                        // pageCount + 1 is passed as the total here and in the document event, so
-                        // listeners get one more than the real page count.
-                        OnPageCompleted(page, imageFileName, pageCount + 1, stopWatchPage.ElapsedMilliseconds);
+                        OnPageCompleted(page, imageFileName, pageCount, stopWatchPage.ElapsedMilliseconds);
                         page++;
                     }
                     _log.InfoFormat("Finished: {0}", ocrFileName);
                     writer.Flush();
 
                     stopWatchDocument.Stop();
-                    OnDocumentRecognitionCompleted(imageFileName, pageCount + 1, stopWatchDocument.ElapsedMilliseconds);
+                    OnDocumentRecognitionCompleted(imageFileName, pageCount, stopWatchDocument.ElapsedMilliseconds);
                 }
                 // Checked after the writer is disposed, so the file has been flushed and closed.
                 if (!File.Exists(ocrFileName))
@@ -511,13 +509,13 @@ namespace valreza.OcrRecognition.QuickPdf
                             writer.WriteLine(textFromPage);
 
                             stopWatchPage.Stop();
-                            OnPageCompleted(page, "", pageCount + 1, stopWatchPage.ElapsedMilliseconds);
+                            OnPageCompleted(page, "", pageCount, stopWatchPage.ElapsedMilliseconds);
                             page++;
                         }
                         writer.Flush();
 
                         stopWatchDocument.Stop();
-                        OnDocumentRecognitionCompleted("", pageCount + 1, stopWatchDocument.ElapsedMilliseconds);
+                        OnDocumentRecognitionCompleted("", pageCount, stopWatchDocument.ElapsedMilliseconds);
                     }
                     result = memoryStream.ToArray();
                 }
