@@ -110,17 +110,15 @@ namespace valreza.OcrRecognition.QuickPdf
                                 w.WriteLine(sTextRecognized);
                             }, 15*1000, true);
                         swPage.Stop();
-                        // The page count passed on is pcount + 1, not pcount; subscribers and the
-                        // log get one more than the real number of pages. With 5 pages, this
-                        // reports 6.
-                        OnPageCompleted(pageNr, imageFileName, pcount + 1, swPage.ElapsedMilliseconds);
+                        // The page count passed on is pcount, the real number of pages.
+                        OnPageCompleted(pageNr, imageFileName, pcount, swPage.ElapsedMilliseconds);
                     }
                     _log.InfoFormat("Finished: {0}", ocrFileName);
                     w.Flush();
                     sw.Stop();
                     // This is raised inside the using block, before the writer is closed, and it
-                    // also gets pcount + 1 as the page count.
-                    OnDocumentRecognitionCompleted(imageFileName, pcount + 1, sw.ElapsedMilliseconds);
+                    // gets pcount as the page count.
+                    OnDocumentRecognitionCompleted(imageFileName, pcount, sw.ElapsedMilliseconds);
                 }
                 if (!File.Exists(ocrFileName))
                 {
