@@ -353,6 +353,8 @@ namespace valreza.Recognition
                 this.InitializeFieldConfiguration(doc);
 
                 this.InitializePostValidations(doc);
+
+                this.initialized = true;
             }
             catch (Exception ex)
             {
@@ -577,7 +579,7 @@ namespace valreza.Recognition
             {
                 var exeAssembly = Assembly.GetCallingAssembly().GetName().Name + ".dll";
 
-                if (!string.IsNullOrEmpty(this.Scriptpath) && Directory.Exists(this.Scriptpath))
+                if (!string.IsNullOrEmpty(this.Scriptpath) && Directory.Exists(this.Scriptpath) && Directory.Exists(this.Scriptpath + @"\assemblies"))
                 {
                     var files = Directory.GetFiles(this.Scriptpath + @"\assemblies");
                     if (files != null)
