@@ -44,6 +44,7 @@ namespace valreza.ImageViewer.V8
             gdViewer.MouseUp += gdViewer_MouseUp;
             gdViewer.MouseMove += gdViewer_MouseMove;
             gdViewer.Rotation += GdViewer_OnRotation;
+            gdViewer.Load += gdViewer_Load;
 			// These settings run after InitializeComponent. They switch PdfDisplayFormField and
 			// PdfEnableLinks on, overriding the designer's false.
 			gdViewer.HorizontalScroll.Visible = true;
@@ -631,6 +632,8 @@ namespace valreza.ImageViewer.V8
 			} catch (Exception ex) {
 				_log.Error(ex);
 				throw;
+			} finally {
+				_noEvent = false;
 			}
 		}
 
