@@ -107,11 +107,9 @@ namespace valreza.Buchhaltung
 
                 var grossCells = table.Cast<LineItemDataRow>().Select(lineItemDataRow => lineItemDataRow.GetOrCreateCell(grossColumnField.Name)).ToList();
                 
-                // Flips the sign only when the recognised total and the column sum differ in sign,
-                // or when either one is zero. When both have the same sign, the difference from
-                // the absolute comparison is applied as it is.
-                if ((grossValue.Value > 0 && sumGross.Value > 0) 
-                    || (grossValue.Value < 0 && sumGross.Value < 0))
+                // The difference from the absolute comparison takes the sign of the column sum (of
+                // the total when the sum is zero), so the sum's amount moves to the total's.
+                if (sumGross.Value > 0 || (sumGross.Value == 0 && grossValue.Value > 0))
                 {
                 }
                 else
