@@ -73,10 +73,10 @@ namespace valreza.Jalretor.WebServiceClients.Archive
                 {
                     // Wegen des URL Formats " " und "/" ersetzen
                     attachmentName = attachmentName.Replace(" ", "_").Replace("/", "_").Replace(@"\", "_");
-                    serviceUrl = serviceUrl + "/Attachment?attachmentTitle=" + attachmentName;
+                    serviceUrl = serviceUrl + "/Attachment?attachmentTitle=" + Uri.EscapeDataString(attachmentName);
                 } 
                 _log.InfoFormat("Upload with BaseAddress: {0}", authenticatedClient.BaseAddress);
-                _log.InfoFormat("Upload for Session: {0}", session);
+                _log.InfoFormat("Upload for Session: {0}", string.IsNullOrEmpty(session) ? "none" : "provided");
                 var size = ByteToHumanReadableSize.ConvertByteLengthToHumanReadableSize(pdfFileData.Length);
                 var successMessage = @"Upload " + size + " for " + barcode + " to " + serviceUrl;
                 _log.Info(successMessage);
