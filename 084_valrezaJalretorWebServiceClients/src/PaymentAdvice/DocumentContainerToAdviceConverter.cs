@@ -66,7 +66,7 @@ namespace valreza.Jalretor.WebServiceClients.PaymentAdvice
             // instead. If that still gives 0, a fixed placeholder number is set.
             if (advice.AdviceNumber == 0)
             {
-                advice.AdviceNumber = GenericParser.InternalValueParser<int>(advice.AdviceDate.ToString().RemoveNonNumberChars());
+                advice.AdviceNumber = GenericParser.InternalValueParser<int>(advice.AdviceDate.ToString("d").RemoveNonNumberChars());
                 if (advice.AdviceNumber == 0)
                 {
                     advice.AdviceNumber = 88888888;
