@@ -220,17 +220,19 @@ namespace valreza.Jalretor.WebServiceClients.ScanMonitor
                 }
 
                 // The trigger is renamed to .processedBatch only when every document succeeded. If
-                // any document failed, it keeps its extension and the whole batch is read again
-                // next pass, including documents already moved. Those then fail with
-                // FileNotFoundException, because their scan is gone.
+                // any document failed, the whole batch is handled as failed below.
                 if (index == 0)
                 {
                     File.Move(batchFile, Path.ChangeExtension(batchFile, processedBatchExtension));
                 }
+                else
+                {
+                    throw new OperationCanceledException(string.Format("Fehler bei {0} Dokument(en) im Stapel", index));
+                }
 
                 // This runs after a pass with no exception at the batch level, so markers from an
-                // earlier failure are cleared. Note that this includes passes where individual
-                // documents failed.
+                // earlier failure are cleared. Passes where individual documents failed do not
+                // reach this point.
                 if (File.Exists(batchFileFailureDetailsFileName))
                     File.Delete(batchFileFailureDetailsFileName);
                 if (File.Exists(batchFileFailureFileName))
