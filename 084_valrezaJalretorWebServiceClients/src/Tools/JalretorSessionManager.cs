@@ -168,11 +168,12 @@ namespace valreza.Jalretor.WebServiceClients.Tools
 
                 session.Settings = settings;
 
-                // The pool key changes along with the company, so a call with 0 stores its session
-                // under the resolved company id.
-                if (companyId == 0) companyId = loginCreditals.CompanyId;
+                // The pool key stays as passed, so a call with 0 stores its session under key 0
+                // while the session itself uses the resolved company id.
+                int sessionCompanyId = companyId;
+                if (sessionCompanyId == 0) sessionCompanyId = loginCreditals.CompanyId;
 
-                session.Company = companyId;
+                session.Company = sessionCompanyId;
                 // CompanySpecified tells the service whether Company was set; a company of 0 or
                 // less leaves it unset.
                 if (session.Company > 0) session.CompanySpecified = true;
