@@ -168,7 +168,7 @@ namespace valreza.Jalretor.WebServiceClients.TransactionExchange
                                 CAccData d = ap.CAccDataTab[e];
                                 // A null CostCenter makes Contains throw ArgumentNullException, so
                                 // entries without a cost centre must not reach this call.
-                                if (d != null && ex.Message.Contains(d.CostCenter))
+                                if (d != null && d.CostCenter != null && ex.Message.Contains(d.CostCenter))
                                 {
                                     d.CostCenter = null;
                                     handled = true;
@@ -178,8 +178,7 @@ namespace valreza.Jalretor.WebServiceClients.TransactionExchange
                     }
                 }
 
-                // ResetCostCenter walks every CAccDataTab without null checks, so a null table or
-                // entry throws here.
+                // ResetCostCenter skips assignments without a CAccDataTab and null entries.
                 if (!handled)
                     ResetCostCenter(transaction);
             }
@@ -197,7 +196,7 @@ namespace valreza.Jalretor.WebServiceClients.TransactionExchange
                             for (int e = 0; e < ap.CAccDataTab.Length; e++)
                             {
                                 CAccData d = ap.CAccDataTab[e];
-                                if (d != null && ex.Message.Contains(d.CostObject))
+                                if (d != null && d.CostObject != null && ex.Message.Contains(d.CostObject))
                                 {
                                     d.CostObject = null;
                                     handled = true;
@@ -238,7 +237,7 @@ namespace valreza.Jalretor.WebServiceClients.TransactionExchange
                             for (int e = 0; e < ap.CAccDataTab.Length; e++)
                             {
                                 CAccData d = ap.CAccDataTab[e];
-                                if (d != null && ex.Message.Contains(d.CostElement))
+                                if (d != null && d.CostElement != null && ex.Message.Contains(d.CostElement))
                                 {
                                     d.CostElement = null;
                                     handled = true;
@@ -306,7 +305,7 @@ namespace valreza.Jalretor.WebServiceClients.TransactionExchange
                 for (int a = 0; a < transaction.AccountAssignmentTab.Length; a++)
                 {
                     AccountAssignment ka = transaction.AccountAssignmentTab[a];
-                    if (ex.Message.Contains(ka.AccountNo))
+                    if (ka.AccountNo != null && ex.Message.Contains(ka.AccountNo))
                     {
                         // Replacement is tried in order: default account, then unknown personal
                         // account, then null; a candidate is used only if its length equals the
@@ -462,8 +461,8 @@ namespace valreza.Jalretor.WebServiceClients.TransactionExchange
                 {
                     AccountAssignment ap = transaction.AccountAssignmentTab[p];
 
-                    // Throws if an assignment has no CAccDataTab.
-                    foreach (CAccData cd in ap.CAccDataTab)
+                    // An assignment without a CAccDataTab is skipped.
+                    foreach (CAccData cd in ap.CAccDataTab ?? new CAccData[0])
                     {
                         cd.Dimension5 = null;
                     }
@@ -769,10 +768,10 @@ namespace valreza.Jalretor.WebServiceClients.TransactionExchange
                     {
                         throwEx(ex, doc.CompanyId, transaction.Barcode);
                     }
+                    return;
                 }
 
-                // Reached after the fill whether or not a default account exists, so this branch
-                // always cancels.
+                // Reached only when no default account exists, so the posting is cancelled.
                 throwEx(ex, doc.CompanyId, transaction.Barcode);
             }
             #endregion
@@ -831,14 +830,16 @@ namespace valreza.Jalretor.WebServiceClients.TransactionExchange
         }
 
         /// <summary>
-        /// The three Reset methods assume every assignment has a non-null CAccDataTab with non-null
-        /// entries.
+        /// The three Reset methods skip assignments without a CAccDataTab; ResetCostCenter also
+        /// skips null entries.
         /// </summary>
         private static void ResetCostElement(IIBTransaction transaction)
         {
             for (int p = 0; p < transaction.AccountAssignmentTab.Length; p++)
             {
                 AccountAssignment ap = transaction.AccountAssignmentTab[p];
+                if (ap == null || ap.CAccDataTab == null)
+                    continue;
                 for (int pp = 0; pp < ap.CAccDataTab.Length; pp++)
                 {
                     CAccData d = ap.CAccDataTab[pp];
@@ -852,6 +853,8 @@ namespace valreza.Jalretor.WebServiceClients.TransactionExchange
             for (int p = 0; p < transaction.AccountAssignmentTab.Length; p++)
             {
                 AccountAssignment ap = transaction.AccountAssignmentTab[p];
+                if (ap == null || ap.CAccDataTab == null)
+                    continue;
                 for (int pp = 0; pp < ap.CAccDataTab.Length; pp++)
                 {
                     CAccData d = ap.CAccDataTab[pp];
@@ -865,10 +868,13 @@ namespace valreza.Jalretor.WebServiceClients.TransactionExchange
             for (int p = 0; p < transaction.AccountAssignmentTab.Length; p++)
             {
                 AccountAssignment ap = transaction.AccountAssignmentTab[p];
+                if (ap == null || ap.CAccDataTab == null)
+                    continue;
                 for (int pp = 0; pp < ap.CAccDataTab.Length; pp++)
                 {
                     CAccData d = ap.CAccDataTab[pp];
-                    d.CostCenter = null;
+                    if (d != null)
+                        d.CostCenter = null;
                 }
             }
         }
