@@ -327,7 +327,7 @@ namespace valreza.Jalretor.WebServiceClients.WebServiceClients
                     else
                     {
                         //take the nearest date 
-                        var sortedListByDistance = openPostingPeriods.OrderBy(x => Math.Abs(x.SortKey - currentExpectedDate.SortKey));
+                        var sortedListByDistance = openPostingPeriods.OrderBy(x => Math.Abs((x.Year * 12 + x.Month) - (currentExpectedDate.Year * 12 + currentExpectedDate.Month)));
 
                         var selectedPostingPeriod = sortedListByDistance.First();
 
