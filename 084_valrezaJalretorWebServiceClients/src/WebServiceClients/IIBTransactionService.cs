@@ -27,22 +27,21 @@ namespace valreza.Jalretor.WebServiceClients.WebServiceClients
                         ObjectPrinter.Print(loadedTransaction);
 
                         Console.WriteLine("WorkflowTemplate: {0}", loadedTransaction.WorkflowTemplate);
-                        // WorkflowTab, WorkflowStepTab and AccountAssignmentTab are read without
-                        // null checks; a null array throws here and ends up in the catch, which
-                        // returns null even though the load succeeded.
-                        for (var i = 0; i < loadedTransaction.WorkflowTab.Length; i++)
+                        // WorkflowTab, WorkflowStepTab and AccountAssignmentTab may be null;
+                        // a null array is treated as empty.
+                        for (var i = 0; i < (loadedTransaction.WorkflowTab?.Length ?? 0); i++)
                         {
                             var workflow = loadedTransaction.WorkflowTab[i];
                             ObjectPrinter.Print(workflow);
                         }
 
-                        for (var i = 0; i < loadedTransaction.WorkflowStepTab.Length; i++)
+                        for (var i = 0; i < (loadedTransaction.WorkflowStepTab?.Length ?? 0); i++)
                         {
                             var workflowStep = loadedTransaction.WorkflowStepTab[i];
                             ObjectPrinter.Print(workflowStep);
                         }
 
-                        for (var i = 0; i < loadedTransaction.AccountAssignmentTab.Length; i++)
+                        for (var i = 0; i < (loadedTransaction.AccountAssignmentTab?.Length ?? 0); i++)
                         {
                             var accAss = loadedTransaction.AccountAssignmentTab[i];
                             Console.WriteLine("Key : {0}", accAss.Key);
