@@ -95,18 +95,17 @@ namespace valreza.Jalretor.WebServiceClients.WebServiceClients
     public static string GetNextFreeAccountNo(string sessionId)
     {
       var keys = GetAllKeys(sessionId,DateTime.MinValue);
-      // Keys are compared as strings, so this only picks the numeric maximum when all keys have
-      // the same width with leading zeros. For example "0099" < "0100" holds, but "99" sorts after
-      // "100".
-      var biggestNo = keys.OrderBy(x=> x).LastOrDefault(); // string order because of preceding 0
+      // Keys are compared by their numeric value, so "99" < "100" holds regardless of width.
+      // Keys that are not numbers are skipped.
+      var biggestNo = keys.Select(x => int.TryParse(x, out var n) ? (int?)n : null).Max();
       if (biggestNo != null)
       {
-        // int.Parse throws on a non-numeric key. Leading zeros are dropped by the increment:
+        // Leading zeros are dropped by the increment:
         // "0099" yields "100", not "0100".
-        var no = int.Parse(biggestNo);
+        var no = biggestNo.Value;
         return (no + 1).ToString();
       }
-      // This is reached only when the vendor list is empty.
+      // This is reached only when no vendor key is numeric.
       throw new OperationCanceledByJalretorException("Keine Freie Externe Nummer gefunden!", false, null);
     }
   }
