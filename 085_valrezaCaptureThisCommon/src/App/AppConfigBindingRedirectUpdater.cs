@@ -80,7 +80,7 @@ namespace valreza.CaptureThis.Common.App
 
             try
             {
-                var fileInfo = new System.IO.FileInfo(configFileName);
+                var fileInfo = new System.IO.FileInfo(configFullFilename);
                 if (fileInfo.LastWriteTime.AddSeconds(3) > DateTime.Now)
                 {
                     Log.InfoFormatOrConsole($"AddAssemblyBinding: configFile '{configFileName}' has been changed outside.");
