@@ -194,9 +194,10 @@ public static class GetOcrItemCombinationHelper
                         }
 
                         ocrItemLeftText += itemRight.Text;
-                        // The new item does not get Line or Page set, unlike the start item, so
-                        // the final sort by Line treats it by that property's default.
+                        // The new item takes Line and Page from the chain, like the start item.
                         var newItem = new OcrItemQuick();
+                        newItem.Page = itemLeft.Page;
+                        newItem.Line = itemLeft.Line;
                         newItem.Text = ocrItemLeftText;
                         newItem.Region = RegionExtensions.ConnectRectangle(itemRight.Region, itemLeft.Region);
                         ocrItemCombinations.Add(newItem);
