@@ -213,11 +213,13 @@ namespace valreza.CaptureThis.Common.Extensions
 		}
 
 		/// <summary>
-		/// The source parameter is not passed on, so the result always has source Script.
+		/// The source is assigned after construction because the overload it calls always uses Script.
 		/// </summary>
 		public static RecognitionResult ToRecognitionResult(this OcrItem ocrItem, string fieldname, string alternativeText, RecognitionType recognitionType, RecognitionSource source = RecognitionSource.Script)
 		{
-			return valreza.CaptureThis.Common.Extensions.OcrExtensions.ToRecognitionResult(ocrItem, fieldname, 100, alternativeText, recognitionType, Guid.Empty);
+			RecognitionResult recognitionResult = valreza.CaptureThis.Common.Extensions.OcrExtensions.ToRecognitionResult(ocrItem, fieldname, 100, alternativeText, recognitionType, Guid.Empty);
+			recognitionResult.RecognitionSource = source;
+			return recognitionResult;
 		}
 
 		public static RecognitionResult ToRecognitionResult(this OcrItem ocrItem, string fieldname, string alternativeText, RecognitionType recognitionType, ValidityContainer valid)
@@ -231,11 +233,13 @@ namespace valreza.CaptureThis.Common.Extensions
 		}
 
 		/// <summary>
-		/// As in the overload above, the source argument has no effect.
+		/// As in the overload above, the source is assigned after construction.
 		/// </summary>
 		public static RecognitionResult ToRecognitionResult(this OcrItem ocrItem, string fieldname, int confidence, string alternativeText, RecognitionType recognitionType, ValidityContainer valid, RecognitionSource source = RecognitionSource.Script)
 		{
-			return valreza.CaptureThis.Common.Extensions.OcrExtensions.ToRecognitionResult(ocrItem, fieldname, confidence, alternativeText, recognitionType, Guid.Empty, valid);
+			RecognitionResult recognitionResult = valreza.CaptureThis.Common.Extensions.OcrExtensions.ToRecognitionResult(ocrItem, fieldname, confidence, alternativeText, recognitionType, Guid.Empty, valid);
+			recognitionResult.RecognitionSource = source;
+			return recognitionResult;
 		}
 
 		/// <summary>
