@@ -141,10 +141,10 @@ namespace valreza.CaptureThis.Common
         /// <param name="arrayIndex">The index into the destination array.</param>
         public void CopyTo(T[] array, int arrayIndex)
         {
-            // arrayIndex is used to skip source items, and copying always starts at position zero
+            // All visible items are copied, starting at arrayIndex
             // of the destination.
-            T[] tempArray = GetFilteredItems().Skip(arrayIndex).ToArray();
-            Array.Copy(tempArray, array, tempArray.Length);
+            T[] tempArray = GetFilteredItems().ToArray();
+            Array.Copy(tempArray, 0, array, arrayIndex, tempArray.Length);
         }
 
         /// <summary>
@@ -176,9 +176,9 @@ namespace valreza.CaptureThis.Common
         public void Insert(int index, T item)
         {
             if (item == null) throw new ArgumentNullException("item");
-            // The item goes before the visible item at index; an index equal to Count throws from
-            // ElementAt, so appending at the end is not possible here.
-            _items.Insert(GetBaseIndex(index), item);
+            // The item goes before the visible item at index; an index equal to Count appends it
+            // to the end of the base list.
+            _items.Insert(index == Count ? _items.Count : GetBaseIndex(index), item);
         }
 
         /// <summary>
