@@ -283,6 +283,7 @@ namespace valreza.CaptureThis.Common.Fingerprints
             target._minPercentKeywords = _minPercentKeywords;
             target._minPercentVectors = _minPercentVectors;
             target._minPoints = _minPoints;
+            target._minMatchCountForVectors = _minMatchCountForVectors;
             target._name = _name;
         }
 
@@ -654,6 +655,7 @@ namespace valreza.CaptureThis.Common.Fingerprints
             }
             else
                 target._itemsToRemoveAtEnd = null;
+            target.removeAtEnd = removeAtEnd;
             target._keywordSearch = _keywordSearch;
             target._useColoumnMatching = _useColoumnMatching;
             target._useLineMatching = _useLineMatching;
@@ -740,14 +742,14 @@ namespace valreza.CaptureThis.Common.Fingerprints
         }
 
         /// <summary>
-        /// Hashes the array reference, not its contents, and covers fewer fields than Equals does.
+        /// Hashes the array contents regardless of order, and covers fewer fields than Equals does.
         /// </summary>
         public override int GetHashCode()
         {
             unchecked
             {
                 var hashCode = base.GetHashCode();
-                hashCode = (hashCode * 397) ^ (_itemsToRemoveAtEnd != null ? _itemsToRemoveAtEnd.GetHashCode() : 0);
+                hashCode = (hashCode * 397) ^ (_itemsToRemoveAtEnd != null ? _itemsToRemoveAtEnd.Aggregate(0, (h, c) => h + c) : 0);
                 hashCode = (hashCode * 397) ^ removeAtEnd.GetHashCode();
                 hashCode = (hashCode * 397) ^ _keywordSearch.GetHashCode();
                 hashCode = (hashCode * 397) ^ _useLineMatching.GetHashCode();
@@ -1044,9 +1046,9 @@ namespace valreza.CaptureThis.Common.Fingerprints
             }
             else
                 target.LineGroups = null;
-            // Reading LowerCase here builds it from Keywords if needed. The target then shares the
+            // Copies the cached lower-case array without building it. The target then shares the
             // same array instance rather than a copy.
-            target.LowerCase = LowerCase;
+            target.LowerCase = _lowerCase;
             target.Name = Name;
             if (OcrItems != null)
             {
