@@ -306,7 +306,7 @@ namespace valreza.CaptureThis.Common
                             }
                         }
                         int i = 10000;
-                        while ((sb.ToString().Contains("AND")) && (sb.ToString().Contains("[")))
+                        while (sb.ToString().Contains("["))
                         {
                             firstReplace = System.Text.RegularExpressions.Regex.Match(sb.ToString(), @"\[(.+?)\]").Groups[1].Value;
                             if ((Columns.ContainsKey(firstReplace)) && (!string.IsNullOrEmpty(Columns[firstReplace].RelatedColumn)))
