@@ -51,7 +51,23 @@ namespace valreza.CaptureThis.Common.Lock
                 Console.WriteLine("Lock exists: {0}", _path);
 
                 currentLock = ReadLock();
-                // A file that cannot be read counts as no lock and is overwritten below.
+                // A file that cannot be read counts as no lock and is deleted so a new one can be written below;
+                // like an empty file in ReadLock, only once it has been unchanged for 500 ms.
+                if (currentLock == null)
+                {
+                    try
+                    {
+                        var fileInfo = new FileInfo(_path);
+                        if (fileInfo.LastWriteTime.AddMilliseconds(500) >= DateTime.Now)
+                            return false;
+                        fileInfo.Delete();
+                    }
+                    catch (Exception ex)
+                    {
+                        _log.Warn(ex);
+                        return false;
+                    }
+                }
                 if (currentLock != null)
                 {
                     // Expired after LockedUntil, or stale five minutes after LockedSince even if
@@ -100,7 +116,10 @@ namespace valreza.CaptureThis.Common.Lock
                     return false;
                 }
 
-                xDoc.Save(_path);
+                using (var stream = new FileStream(_path, FileMode.CreateNew, FileAccess.Write, FileShare.None))
+                {
+                    xDoc.Save(stream);
+                }
                 // Brief pause, then re-read: if another writer saved last, its identity is in the
                 // file and this attempt fails.
                 Thread.Sleep(1);
