@@ -289,7 +289,7 @@ namespace valreza.AF.Common.Logging
             //
             // Second find config files depending on execution file like AppName.exe.log4net.config
             //
-            string fileName = GetProcessNameForFile(true);
+            string fileName = GetProcessNameForFile(false);
             string xml = Path.Combine(execDirectory, fileName + @".log4net.config.xml");
             FileInfo infoProcess = new FileInfo(xml);
             if (infoProcess.Exists == true)
