@@ -35,6 +35,9 @@ namespace valreza.CaptureThis.Common.Lookup
         case CheckType.Less:
         case CheckType.LessOrEqual:
         case CheckType.Contains:
+        case CheckType.ContainsNot:
+        case CheckType.Regex:
+        case CheckType.NotInSelection:
         case CheckType.StartsWith:
         case CheckType.EndsWith:
         case CheckType.NotEquals:
