@@ -44,7 +44,7 @@ namespace valreza.CaptureThis.Common.Lookup.Completion
       c.LineItemTableId = LineItemTableId;
       c.ConditionId = ConditionId;
       c.ValueFromImageOrCompletionToCheck = ValueFromImageOrCompletionToCheck;
-      c.MatchedTexts = MatchedTexts;
+      c.MatchedTexts = MatchedTexts == null ? null : new List<string>(MatchedTexts);
       // The null check is needed because MatchedOcrItems has a public setter and may be set to
       // null.
       if(MatchedOcrItems != null)
