@@ -49,10 +49,12 @@ namespace valreza.CaptureThis.Common.Presentation
             {
                 dlg.lblUserText.Text = headline;
                 dlg.datetimeEditControl.Properties.Mask.EditMask = editMask;
-                // Without an initial value the designer's preset EditValue stays in place, so the
-                // dialog is not empty.
+                // Without an initial value the designer's preset EditValue is cleared, so the
+                // dialog is empty.
                 if (initValue.HasValue)
                     dlg.datetimeEditControl.EditValue = initValue;
+                else
+                    dlg.datetimeEditControl.EditValue = null;
 
                 var dg = dlg.ShowDialog();
                 // Only Cancel returns null. Any other result, including closing by other means,
