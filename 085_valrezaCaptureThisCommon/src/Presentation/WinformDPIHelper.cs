@@ -12,7 +12,7 @@ namespace valreza.CaptureThis.Common.Presentation
     public static class WinformDPIHelper
     {
         /// <summary>
-        /// Values of the DPI_AWARENESS_CONTEXT pseudo-handles, passed as int.
+        /// Values of the DPI_AWARENESS_CONTEXT pseudo-handles, passed as pointer-sized handles.
         /// </summary>
         private enum DPI_AWARENESS_CONTEXT : int
         {
@@ -32,7 +32,7 @@ namespace valreza.CaptureThis.Common.Presentation
 
         [DllImport("user32.dll", SetLastError = false, CharSet = CharSet.Unicode)]
         [return: MarshalAs(UnmanagedType.Bool)]
-        static extern bool SetProcessDpiAwarenessContext(DPI_AWARENESS_CONTEXT value);
+        static extern bool SetProcessDpiAwarenessContext(IntPtr value);
 
         [DllImport("shcore.dll", SetLastError = false)]
         [return: MarshalAs(UnmanagedType.U4)]
@@ -44,7 +44,7 @@ namespace valreza.CaptureThis.Common.Presentation
             {
                 // The GDI-scaled variant is preferred. If it returns false, plain UNAWARE is tried
                 // next.
-                var successful = SetProcessDpiAwarenessContext(DPI_AWARENESS_CONTEXT.UNAWARE_GDISCALED);
+                var successful = SetProcessDpiAwarenessContext(new IntPtr((int)DPI_AWARENESS_CONTEXT.UNAWARE_GDISCALED));
 
                 if (successful)
                 {
@@ -52,7 +52,7 @@ namespace valreza.CaptureThis.Common.Presentation
                     return;
                 }
 
-                successful = SetProcessDpiAwarenessContext(DPI_AWARENESS_CONTEXT.UNAWARE);
+                successful = SetProcessDpiAwarenessContext(new IntPtr((int)DPI_AWARENESS_CONTEXT.UNAWARE));
 
                 if (successful)
                 {
