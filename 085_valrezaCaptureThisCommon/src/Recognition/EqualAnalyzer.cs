@@ -58,11 +58,11 @@ namespace valreza.CaptureThis.Common.Recognition
 				if (IsNummeric(completionValue))
 				{
 					// wenn null dann wie 0 behandeln
-					if ((int)completionValue == 0 && recognitionValue == null)
+					if (Convert.ToDecimal(completionValue) == 0 && recognitionValue == null)
 					{
 						equals = true;
 					}
-					else if (Math.Abs((decimal)completionValue - (decimal)recognitionValue) <= tolerance)
+					else if (IsNummeric(recognitionValue) && Math.Abs(Convert.ToDecimal(completionValue) - Convert.ToDecimal(recognitionValue)) <= tolerance)
 					{
 						equals = true;
 					}                    
@@ -81,7 +81,7 @@ namespace valreza.CaptureThis.Common.Recognition
 
 		private static bool IsNummeric(object obj)
 		{
-			bool isNum = (obj == typeof(Int32) || obj == typeof(decimal) || obj == typeof(double));
+			bool isNum = (obj is Int32 || obj is decimal || obj is double);
 			return isNum;
 		}
 
