@@ -24,12 +24,12 @@ namespace valreza.CaptureThis.Common.Recognition
             }
 
             // Synonyms are only consulted when text2 is non-empty, yet they are compared with
-            // text1; a null text1 makes the Replace call throw.
+            // text1; a null text1 skips the space-stripped comparison.
             if (synonymsListForValue2 != null && synonymsListForValue2.Any() && !string.IsNullOrEmpty(text2))
             {
                 if (synonymsListForValue2.Contains(text1))
                     return true;
-                if (synonymsListForValue2.Contains(text1.Replace(" ", "")))
+                if (text1 != null && synonymsListForValue2.Contains(text1.Replace(" ", "")))
                     return true;
             }
 
