@@ -78,13 +78,13 @@ namespace valreza.CaptureThis.Common.Recognition
 
     /// <summary>
     /// Ranked worst first. EMPTY comes before NOK, so a missing check outranks a failed one.
-    /// Example: for NUMBER_OK and AMOUNT_NOK the result is NUMBER_OK, because it is listed earlier.
+    /// Example: for NUMBER_OK and AMOUNT_NOK the result is AMOUNT_NOK, because it is listed earlier.
     /// </summary>
     static string[] StatesToCheckFromBadToGood()
     {
       var statesToCheckFromBadToGood = new[] {
-          EMPTY, NOK, NUMBER_NOK, NUMBER_EMPTY, NUMBER_OK, AMOUNT_NOK, AMOUNT_TO_HIGH, AMOUNT_TO_LOW, LOCKED_BY_REFERENCE
-        , WRONG_SENDER, WRONG_DATE, WRONG_QUANTITY, AMOUNT_OK, OK
+          EMPTY, NOK, NUMBER_NOK, NUMBER_EMPTY, AMOUNT_NOK, AMOUNT_TO_HIGH, AMOUNT_TO_LOW, LOCKED_BY_REFERENCE
+        , WRONG_SENDER, WRONG_DATE, WRONG_QUANTITY, NUMBER_OK, AMOUNT_OK, OK
       };
       return statesToCheckFromBadToGood;
     }
