@@ -191,12 +191,12 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         public bool IsLastRowOnPage(GridRow row)
         {
             // Rows are matched by page only. True needs at least two rows on that page and the row
-            // to be the last row of the whole grid, not the last row of its page.
+            // to be the last row of that page.
             var rowsOnPage = from v in Rows where v.Page == row.Page select v;
 
             if (rowsOnPage != null && rowsOnPage.Count() > 1)
             {
-                 if (row == Rows.Last())
+                 if (row == rowsOnPage.Last())
                 {
                     return true;
                 }
@@ -445,7 +445,7 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
             //Vergleich
             int i = 0;
             // The longer table drives the loop, so every index of the longer table is visited.
-            // Rows beyond the shorter one are added as missing but do not set Equal to false here.
+            // Rows beyond the shorter one are added as missing and set Equal to false.
             if (this.Rows.Count > savedTable.Rows.Count)
             {
                 foreach (GridRow thisRow in this.Rows)
@@ -468,6 +468,7 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
                     else
                     {
                         retVal.Rows.Add(new RowDifferenceContainer("Row missing (saved table)", i));
+                        retVal.Equal = false;
                     }
 
                     i++;
@@ -494,6 +495,7 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
                     else
                     {
                         retVal.Rows.Add(new RowDifferenceContainer("Row missing (recognized table)", i));
+                        retVal.Equal = false;
                     }
 
                     i++;
@@ -1042,16 +1044,15 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         /// <returns></returns>
         public bool CompareTo(Grid grid)
         {
-            // Count mismatches return true while every other mismatch returns false, and any
-            // exception also gives false.
+            // Every mismatch returns false, and any exception also gives false.
             try
             {
 
                 if (this.Rows.Count != grid.Rows.Count)
-                    return true;
+                    return false;
 
                 if (this.Columns.Count != grid.Columns.Count)
-                    return true;
+                    return false;
 
                 //Prüfee Tabelle
 
