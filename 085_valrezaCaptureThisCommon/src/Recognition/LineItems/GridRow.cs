@@ -338,9 +338,8 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         {
             get
             {
-                // The list is never null by default, so a row without cells makes Min throw
-                // instead of falling back to page 1.
-                if (linkedDataCells != null)
+                // A row without cells falls back to page 1.
+                if (linkedDataCells != null && linkedDataCells.Count > 0)
                 {
                     return linkedDataCells.Min(c => c.Page);
                 }
