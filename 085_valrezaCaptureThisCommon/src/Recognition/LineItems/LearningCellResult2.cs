@@ -118,9 +118,8 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
             r.IsUndefined = IsUndefined;
             r.IsUndefined = IsUndefined;
             r.IsValueListField = IsValueListField;
-            // Throws NullReferenceException when OcrItem is null, so only call Copy on results
-            // that have an OCR item.
-            r.OcrItem = OcrItem.Clone(false);
+            // OcrItem stays null on the copy when the source has no OCR item.
+            r.OcrItem = OcrItem?.Clone(false);
             r.RegexMatched = RegexMatched;
             r.StaticTextId = StaticTextId;
             r.TrainedLineItemCellData = TrainedLineItemCellData;
