@@ -285,12 +285,12 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
             if (leftRect == System.Drawing.Rectangle.Empty)
             {
                 if (rightRect != System.Drawing.Rectangle.Empty)
-                    return -1;
+                    return 1;
                 return 0;
             }
             else if (rightRect == System.Drawing.Rectangle.Empty)
             {
-                return 0;
+                return -1;
             }
             else if (leftRect.Left > rightRect.Left)
             {
