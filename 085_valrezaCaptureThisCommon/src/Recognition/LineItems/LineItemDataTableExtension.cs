@@ -340,9 +340,12 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         public static decimal GetSumForColumn(this LineItemDataRowCollection lineItemDataRowCollection, string columnName, bool ignoreCreditDebit = false)
         {
             var sum = 0.0M;
-            // The column is not checked for null, so an unknown name throws at column.ColumnName
-            // below.
+            // An unknown column name returns 0, like the other sums.
             var column = lineItemDataRowCollection.DataTable.GetColumnByInternalNameOrName(columnName);
+            if (column == null)
+            {
+                return sum;
+            }
 
             foreach (LineItemDataRow row in lineItemDataRowCollection)
             {
