@@ -192,6 +192,7 @@ namespace valreza.CaptureThis.Common.Recognition
             result.page = this.page;
             result.region = this.region;
             result.ignoreCase = this.ignoreCase;
+            result.line = this.line;
             if (this.relatedItem != null)
             {
                 // Linked OCR items are not cloned along with the related item.
