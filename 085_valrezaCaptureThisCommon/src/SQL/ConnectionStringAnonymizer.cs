@@ -14,7 +14,7 @@ namespace valreza.CaptureThis.Common.SQL
             if (connectionString != null)
             {
                 var position = connectionString.IndexOf("Password", StringComparison.InvariantCultureIgnoreCase);
-                if (position > 0)
+                if (position >= 0)
                 {
                     return connectionString.Substring(0, position).Trim();
                 }
