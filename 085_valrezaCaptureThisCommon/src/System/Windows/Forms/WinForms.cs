@@ -48,11 +48,16 @@ namespace System.Windows.Forms
         return;
 
       var reversed = controlsWithIndex.Select(x => x.control).Reverse().ToList();
+      var ordered = controls.Cast<Control>().ToList();
       for (int i = 0; i < controlsWithIndex.Count; i++)
       {
-        // Each SetChildIndex shifts the other controls, so later target indices act on the already
-        // changed order.
-        controls.SetChildIndex(reversed[i], controlsWithIndex[i].index);
+        ordered[controlsWithIndex[i].index] = reversed[i];
+      }
+      for (int i = 0; i < ordered.Count; i++)
+      {
+        // Each SetChildIndex shifts the other controls, so the full target order is applied from the
+        // first slot upwards, leaving every slot before i already final.
+        controls.SetChildIndex(ordered[i], i);
       }
     }
   }
