@@ -70,9 +70,8 @@ namespace valreza.CaptureThis.Common.Tools
     {
       _breakWaitLoop = true;
       Console.WriteLine("Break Wait Loop");
-      // Leaving Cancel false lets the Ctrl+C go on to its default handling after the wait loop has
-      // been flagged to end.
-      e.Cancel = false;
+      // Setting Cancel keeps the Ctrl+C from ending the process; it only flags the wait loop to end.
+      e.Cancel = true;
     }
   }
 }
