@@ -32,6 +32,10 @@ namespace valreza.CaptureThis.Common.Tools
             }
             else if (fileStart[0] == 0xfe && fileStart[1] == 0xff)
             {
+                encodingOfFile = Encoding.BigEndianUnicode;
+            }
+            else if (fileStart[0] == 0xff && fileStart[1] == 0xfe)
+            {
                 encodingOfFile = Encoding.Unicode;
             }
             else if (fileStart[0] == 0 && fileStart[1] == 0 && fileStart[2] == 0xfe && fileStart[3] == 0xff)
