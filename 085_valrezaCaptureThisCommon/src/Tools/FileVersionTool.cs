@@ -55,9 +55,8 @@ namespace valreza.CaptureThis.Common.Tools
 
         private string GetDirectory(string fullTargetFilename, string filename)
         {
-            // Replace removes every occurrence of the file name, so a directory part containing
-            // the same text is also cut.
-            string currentDirectory = fullTargetFilename.Replace(filename, "");
+            // Only the trailing file name is cut off; the directory part stays as it is.
+            string currentDirectory = fullTargetFilename.Substring(0, fullTargetFilename.Length - filename.Length);
             return (currentDirectory.TrimEnd(Path.DirectorySeparatorChar));
         }
 
