@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using valreza.AF.Common.Logging;
@@ -17,6 +18,7 @@ namespace valreza.CaptureThis.Common.Tools
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(ObjectSizeAnalyser));
         private readonly List<SizeEntry> _data = new List<SizeEntry>();
+        private readonly HashSet<object> _visited = new HashSet<object>( new ReferenceComparer() );
         private long _currentLevel;
 
         private readonly List<Type> _typesToMeasure = new List<Type>();
@@ -45,6 +47,7 @@ namespace valreza.CaptureThis.Common.Tools
         public string RunAnalyze( object mainObj, params Type[] typeToCheck )
         {
             _data.Clear();
+            _visited.Clear();
             _typesToMeasure.Clear();
             _typesToMeasure.AddRange( typeToCheck );
 
@@ -84,6 +87,9 @@ namespace valreza.CaptureThis.Common.Tools
             // is checked again per member so they are skipped before GetValue is called.
             if ( _typesToIgnore.Contains( type ) ) return;
 
+            // Each object instance is measured and walked only once per run.
+            if ( !_visited.Add( mainObj ) ) return;
+
             // Selekt specific Types
             if ( !_typesToMeasure.Any() || _typesToMeasure.Contains( type ) )
             {
@@ -97,8 +103,8 @@ namespace valreza.CaptureThis.Common.Tools
                 _log.InfoFormat( "Found Type: {0} ({1})", type, entry );
             }
 
-            // Depth counter guards against runaway recursion, since there is no visited set and
-            // shared or cyclic references are walked again each time they are reached.
+            // Depth counter guards against runaway recursion; shared or cyclic references are
+            // skipped by the visited set once they have been reached.
             _currentLevel++;
 
             // Beyond depth 100 the object itself is still recorded but its members are not
@@ -132,8 +138,8 @@ namespace valreza.CaptureThis.Common.Tools
                             {
                                 if ( o != null )
                                 {
-                                    // Only a collection that directly contains its owner is
-                                    // skipped; longer cycles are stopped by the depth limit alone.
+                                    // A collection that directly contains its owner is
+                                    // skipped; longer cycles are stopped by the visited set.
                                     if ( mainObj == o ) continue;
                                     MeasureCore( o ); // Recursive Call
                                 }
@@ -206,6 +212,19 @@ namespace valreza.CaptureThis.Common.Tools
                 fmt.Serialize( dataStream, obj );
                 var buffer = dataStream.ToArray();
                 return buffer.Length;
+            }
+        }
+
+        private sealed class ReferenceComparer : IEqualityComparer<object>
+        {
+            public new bool Equals( object x, object y )
+            {
+                return ReferenceEquals( x, y );
+            }
+
+            public int GetHashCode( object obj )
+            {
+                return RuntimeHelpers.GetHashCode( obj );
             }
         }
 
