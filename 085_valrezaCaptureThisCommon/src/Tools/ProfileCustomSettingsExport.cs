@@ -52,14 +52,12 @@ namespace valreza.CaptureThis.Common.Tools
 		}
 
 		/// <summary>
-		/// Writes a LaTeX tabular. The column spec is fixed at four columns, while the data table
-		/// has one column per detail property.
+		/// Writes a LaTeX tabular with one column spec entry per exported column.
 		/// </summary>
 		private void DataTableToTex(DataTable dataTable, string fileName, params string[] columnsToUse)
 		{
 			var sb = new StringBuilder();
 			sb.AppendLine(dataTable.TableName ?? "");
-			sb.AppendLine(@"\begin{tabular}{l l p{95mm} p{30mm}}");
 
 			List<DataColumn> columns = dataTable.Columns.Cast<DataColumn>()
 				.ToList();
@@ -70,6 +68,8 @@ namespace valreza.CaptureThis.Common.Tools
 					.Where(x => columnsToUse.Contains(x.ColumnName))
 					.ToList();
 			}
+
+			sb.AppendLine(@"\begin{tabular}{" + string.Join(" ", Enumerable.Repeat("l", columns.Count)) + "}");
 
 			for (var index = 0; index < columns.Count; index++)
 			{
@@ -91,9 +91,8 @@ namespace valreza.CaptureThis.Common.Tools
 				{
 					var column = columns[index];
 					object data = row[column];
-					// Cell values are written raw. LaTeX special characters such as & or _ in a
-					// description are not escaped.
-					sb.Append(data);
+					// Cell values are written with LaTeX special characters such as & or _ escaped.
+					sb.Append(EscapeTex(Convert.ToString(data)));
 
 					if (index < columns.Count - 1)
 					{
@@ -108,6 +107,31 @@ namespace valreza.CaptureThis.Common.Tools
 
 			var data2 = sb.ToString();
 			File.WriteAllText(fileName, data2);
+		}
+
+		private static string EscapeTex(string text)
+		{
+			var sb = new StringBuilder();
+
+			foreach (char c in text ?? "")
+			{
+				switch (c)
+				{
+					case '\\': sb.Append(@"\textbackslash{}"); break;
+					case '~': sb.Append(@"\textasciitilde{}"); break;
+					case '^': sb.Append(@"\textasciicircum{}"); break;
+					case '&':
+					case '%':
+					case '$':
+					case '#':
+					case '_':
+					case '{':
+					case '}': sb.Append('\\').Append(c); break;
+					default: sb.Append(c); break;
+				}
+			}
+
+			return sb.ToString();
 		}
 
 		public void CreateHtml(string fileName)
