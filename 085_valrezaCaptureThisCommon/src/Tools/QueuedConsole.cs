@@ -27,8 +27,8 @@ namespace valreza.CaptureThis.Common.Tools
 
 		public static void Wait()
 		{
-			// Messages still queued when the flag clears are not written. A later WriteLine
-			// restarts the thread.
+			// Messages still queued when the flag clears are written before the thread ends.
+			// A later WriteLine restarts the thread.
 			_isRunning = false;
 			_outputThread?.Join();
 		}
@@ -46,7 +46,7 @@ namespace valreza.CaptureThis.Common.Tools
 
 		private static void OutputProcess()
 		{
-			while (_isRunning)
+			while (_isRunning || !_messageQueue.IsEmpty)
 			{
 				if (_messageQueue.TryDequeue(out var nextLine))
 				{
