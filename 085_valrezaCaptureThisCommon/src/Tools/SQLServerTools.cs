@@ -64,6 +64,7 @@ namespace valreza.CaptureThis.Common.Tools
                 Console.WriteLine(e);
             }
 
+            bool restored = false;
             try
             {
                 using (SqlCommand sql = new SqlCommand("USE MASTER RESTORE DATABASE " + QuoteName(database) + " FROM DISK=@filepath WITH REPLACE", con))
@@ -72,6 +73,7 @@ namespace valreza.CaptureThis.Common.Tools
                     // Restores of large files can exceed the default 30 second command timeout.
                     sql.CommandTimeout = 300; // 5 minutes
                     sql.ExecuteNonQuery();
+                    restored = true;
                 }
             }
             catch (Exception e)
@@ -82,15 +84,27 @@ namespace valreza.CaptureThis.Common.Tools
             finally
             {
                 //we want to be sure to set multiuser back
-                using (SqlCommand sql = new SqlCommand("ALTER DATABASE " + QuoteName(database) + " SET MULTI_USER", con))
+                try
                 {
-                    // Runs after success and failure alike; if this throws, it replaces any
-                    // restore exception and the connection is left open.
-                    sql.ExecuteNonQuery();
+                    using (SqlCommand sql = new SqlCommand("ALTER DATABASE " + QuoteName(database) + " SET MULTI_USER", con))
+                    {
+                        // Runs after success and failure alike; after a failed restore its own
+                        // error is only logged so the restore exception propagates.
+                        sql.ExecuteNonQuery();
+                    }
                 }
-                if (conWasOpen)
+                catch (Exception e)
                 {
-                    con.Close();
+                    Console.WriteLine(e);
+                    if (restored)
+                        throw;
+                }
+                finally
+                {
+                    if (conWasOpen)
+                    {
+                        con.Close();
+                    }
                 }
             }
         }
