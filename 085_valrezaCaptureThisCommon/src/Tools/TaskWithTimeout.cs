@@ -35,14 +35,19 @@ namespace valreza.CaptureThis.Common.Tools
                 }
             });
 
-            // The result is not returned. A timed-out run looks like success to the caller, unless
-            // the process has already exited.
+            // A timed-out run is reported to the caller as a TimeoutException, unless the process
+            // has already exited.
             var finishedWithoutFailure = StartAndWatch(timeoutInMS, inner, killCompleteProcess);
 
             if (exceptionOfThread != null)
             {
                 _log.Error(exceptionOfThread);
                 throw exceptionOfThread;
+            }
+
+            if (!finishedWithoutFailure)
+            {
+                throw new TimeoutException($"Action did not finish within {timeoutInMS}ms.");
             }
         }
 
