@@ -343,7 +343,7 @@ namespace valreza.CaptureThis.Common.Tools
 
             if (vatTotal.HasValue && grossTotal.HasValue)
             {
-                if (vatTotal > grossTotal)
+                if (vatTotal > grossTotal || (vatTotal == grossTotal && vatTotal != 0))
                 {
                     return null;
                 }
