@@ -21,8 +21,8 @@ namespace valreza.CaptureThis.Common.Tools
     public DateTime ConvertUnixTimeToDateTime(long unixTime)
     {
       var offset = DateTimeOffset.FromUnixTimeSeconds(unixTime);
-      // The result has Kind Unspecified but holds UTC time; example: 0 gives 1970-01-01 00:00:00.
-      var date = offset.DateTime;
+      // The result has Kind Utc and holds UTC time; example: 0 gives 1970-01-01 00:00:00.
+      var date = offset.UtcDateTime;
       return date;
     }
   }
