@@ -26,6 +26,10 @@ namespace valreza.CaptureThis.Common.Tools
                 {
                     encoding = Encoding.Unicode;
                 }
+                else if (xmlString.IndexOf("encoding=\"UTF-8\"", StringComparison.OrdinalIgnoreCase) >= 0)
+                {
+                    encoding = Encoding.UTF8;
+                }
                 System.IO.File.WriteAllText(ocrFileName, cleanString, encoding);
                 var xml = XElement.Load(ocrFileName);
                 return true;
