@@ -217,7 +217,7 @@ namespace valreza.CaptureThis.Common.Tools
             if (node.NodeType == XmlNodeType.Document)
                 return "/";
 
-            XmlNode parentNode = node.ParentNode;
+            XmlNode parentNode = node.NodeType == XmlNodeType.Attribute ? ((XmlAttribute)node).OwnerElement : node.ParentNode;
             var name = node.Name;
 
             bool hasSbi = false;
@@ -225,7 +225,7 @@ namespace valreza.CaptureThis.Common.Tools
             //siblings with same name
             int idx = 0;
             int idx2 = 0;
-            if (parentNode != null)
+            if (parentNode != null && node.NodeType != XmlNodeType.Attribute)
             {
                 foreach (XmlNode sibling in parentNode.ChildNodes)
                 {
@@ -273,7 +273,7 @@ namespace valreza.CaptureThis.Common.Tools
             }
             else
             {
-                nodeName = name;
+                nodeName = node.NodeType == XmlNodeType.Attribute ? "@" + name : name;
             }
 
             string result;
