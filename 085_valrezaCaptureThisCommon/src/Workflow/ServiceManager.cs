@@ -54,7 +54,7 @@ namespace valreza.CaptureThis.Common.Workflow
                     _stopServices.Add(sc.ServiceName);
                 }
             }
-            _startServices = _stopServices;
+            _startServices = new List<string>(_stopServices);
             _stopServices.Reverse(0, _stopServices.Count);
         }
 
