@@ -423,7 +423,8 @@ namespace valreza.Workflow.Stations
         [Obsolete]
         public List<ValueListRow> GetListValuesFromDatabase(ValueList list, ValueListDescription valueListDescription)
         {
-            var packedValueListRow = _proxy.GetRegexLists();
+            var valueListColumns = PayloadHelper.ObjectToCompressedBytes(list.Columns, GetCompressionType());
+            var packedValueListRow = _proxy.GetListValues(list.Id, valueListColumns);
             var valueListRow = (List<ValueListRow>)(PayloadHelper.CompressedBytesToObject(packedValueListRow, GetCompressionType(), false));
             return valueListRow;
         }
