@@ -1565,9 +1565,8 @@ namespace valreza.VectorFingerprints.Services
 
             /* Wenn die Skalierung nicht funktioniert (keine Schnittpunkte von Bildern) _ prozentual 0% passiert dennoch eine Div/0-Exception. 
                 Deswegen hier die Div/0-Exception. */
-            double resultumDivNull = -1;
-            // The return value is -1 when the scaled pass did not run, even if the unscaled share
-            // was high. That share is then only available in result.PercentVectors. Otherwise the
+            double resultumDivNull = totalMatching;
+            // The unscaled share is returned when the scaled pass did not run. Otherwise the
             // higher of the two shares is returned.
             if (!double.IsNaN(totalMatchingAfterScaling))
             {
@@ -1793,8 +1792,8 @@ namespace valreza.VectorFingerprints.Services
 
             /* Wenn die Skalierung nicht funktioniert (keine Schnittpunkte von Bildern) _ prozentual 0% passiert dennoch eine Div/0-Exception. 
                 Deswegen hier die Div/0-Exception. */
-            double resultumDivNull = -1;
-            // -1 when the scaled pass was skipped; otherwise the larger of the two shares.
+            double resultumDivNull = totalMatching;
+            // The unscaled share when the scaled pass was skipped; otherwise the larger of the two shares.
             if (!double.IsNaN(totalMatchingAfterScaling))
             {
                 if (totalMatching > totalMatchingAfterScaling)
@@ -2857,7 +2856,7 @@ namespace valreza.VectorFingerprints.Services
                                 if (!result.ContainsKey(key.DmsNormalizedText))
                                     result.Add(key.DmsNormalizedText, new Dictionary<string, VectorResult>());
                                 if (!result[key.DmsNormalizedText].ContainsKey(otherKey.DmsNormalizedText))
-                                    result[key.DmsNormalizedText].Add(otherKey.DmsNormalizedText, new VectorResult(new Vector(key.Region.X - otherKey.Region.X, key.Region.Y - otherKey.Region.Y, true), key, otherKey, false));
+                                    result[key.DmsNormalizedText].Add(otherKey.DmsNormalizedText, new VectorResult(new Vector(otherKey.Region.X - key.Region.X, otherKey.Region.Y - key.Region.Y, true), key, otherKey, false));
                             }
                         }
                     }
@@ -3461,7 +3460,7 @@ namespace valreza.VectorFingerprints.Services
                             // Without GetFirst, every document item with the text is collected.
                             foreach (OcrItem item in documentItems)
                             {
-                                if (item.DmsNormalizedText.Equals(normalized))
+                                if (item.DmsNormalizedText.ToLower().Equals(normalized))
                                     found.Add(item);
                             }
                         }
