@@ -251,7 +251,7 @@ namespace valreza.VectorFingerprints.Services
                         {
                             foreach(OcrItem ocr in documentItems)
                             {
-                                if(ocr.DmsNormalizedText.Equals(normalizedKeyword))
+                                if(ocr.DmsNormalizedText.ToLower().Equals(normalizedKeyword))
                                     foundKeywords.Add(ocr);
                             }
                         }
@@ -476,7 +476,7 @@ namespace valreza.VectorFingerprints.Services
             else
                 result.MatchAfterScaling = false;
 
-            double percent = -1;
+            double percent = percentVectors;
             if (!double.IsNaN(percentVectorsRescaled))
             {
                 percent = percentVectors > percentVectorsRescaled ? percentVectors : percentVectorsRescaled;
@@ -830,7 +830,7 @@ namespace valreza.VectorFingerprints.Services
         public bool IsMatch(MultiPageResultReader reader, IDmsParameters param, out DmsMatchingResultV2 result, bool doComplete, DmsVectorSupplierFingerprintV2 fp, out long time)
         {
             Stopwatch swTotal = new Stopwatch();
-            DmsParametersV2 paramV2 = GetDefaultParametersV2(DmsParametersV2.ParameterType.SupplierTemplate);
+            DmsParametersV2 paramV2 = (DmsParametersV2)param;
 
             swTotal.Start();
 
@@ -1834,6 +1834,7 @@ namespace valreza.VectorFingerprints.Services
                 {
                     sameOnPage = false;
                     sameRegion = true;
+                    pages.Clear();
                     pages.Add(keyword.Page);
                     foreach (OcrItem item in doublette)
                     {
@@ -2026,7 +2027,7 @@ namespace valreza.VectorFingerprints.Services
                                     returnDicToComplete.Add(itemSource.DmsNormalizedText, new Dictionary<string, VectorResult>());
                                 if (!returnDicToComplete[itemSource.DmsNormalizedText].ContainsKey(itemDestination.DmsNormalizedText))
                                     returnDicToComplete[itemSource.DmsNormalizedText].Add(itemDestination.DmsNormalizedText, new VectorResult(
-                                        new Vector(itemSource.Region.X - itemDestination.Region.X, itemSource.Region.Y - itemDestination.Region.Y, true),
+                                        new Vector(itemDestination.Region.X - itemSource.Region.X, itemDestination.Region.Y - itemSource.Region.Y, true),
                                         itemSource, itemDestination, false));
                             }
                         }
