@@ -59,6 +59,8 @@ namespace valreza.Workflow.Services.Stations.Ocr
         private static int _errorCounter;
         private const int MaxErrorCounter = 10;
 
+        private bool _ocrTextMissing;
+
         private string _barcode;
         private string _archiveId;
         private IMainManager _manager;
@@ -594,12 +596,11 @@ namespace valreza.Workflow.Services.Stations.Ocr
 
                 var ignoreProcessOnMissingOcrResults = profile.GetCustomSettingValue(ProfileCustomSettingConstants.OcrFailDocumentsIfResultTextIsEmpty, false);
 
-                // The result is Error only when the setting is on and _errorCounter is above zero.
-                // _errorCounter is a static streak of engine runs that returned no words, and it
-                // is set back to zero as soon as any engine returns words.
+                // The result is Error only when the setting is on and a recognisable file of this
+                // document got no words from any engine.
                 var processingState =
                     ignoreProcessOnMissingOcrResults &&
-                    _errorCounter > 0 ?
+                    _ocrTextMissing ?
                         CommandOrActionResult.Error :
                         CommandOrActionResult.Success;
 
@@ -665,7 +666,7 @@ namespace valreza.Workflow.Services.Stations.Ocr
                 if (pdfByteArray.Length == 0)
                 {
                     WriteLog(currentDocument, "Die Ersatzdarstellung konnte nicht erstellt werden.", "Error");
-                    return;
+                    continue;
                 }
 
                 var humanReadableEdiFileRepresentation =
@@ -764,6 +765,7 @@ namespace valreza.Workflow.Services.Stations.Ocr
             if (profile == null)
                 throw new ArgumentNullException("profile");
 
+            _ocrTextMissing = false;
             string tempDirectory = GetTempDirectoryForOcr();
 
             var files = currentDocument.DocumentFiles.Where(documentContainerFile => documentContainerFile.IsRecognizableFile()).ToList();
@@ -870,8 +872,7 @@ namespace valreza.Workflow.Services.Stations.Ocr
                         else
                         {
                             // This raises the static streak that ActionPutDoc compares against
-                            // MaxErrorCounter and that ActionProcessDoc checks through
-                            // OcrFailDocumentsIfResultTextIsEmpty.
+                            // MaxErrorCounter.
                             _errorCounter++;
                             //Keine Wörter gefunden bei der Ocr-Erkennung, dann wird dieser Fehler ins Log geschrieben
                             var message = translationService.Translate(TranslationKeys.OCR_Erstellung_keine_Woerter);
@@ -1010,6 +1011,7 @@ namespace valreza.Workflow.Services.Stations.Ocr
                 else
                 {
                     WriteLog(currentDocument, "OCR failed! OcrXmlFiles are empty", "Error");
+                    _ocrTextMissing = true;
 
                     // No engine returned words. The file gets an OCR entry with one empty page per
                     // page instead. With a PageCount of 0 it has no pages at all.
