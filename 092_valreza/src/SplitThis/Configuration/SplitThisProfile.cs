@@ -104,6 +104,9 @@ namespace valreza.SplitThis.Configuration
             target.PreExportCustomValidationTypeName = PreExportCustomValidationTypeName;
             target.AllowEmptyExport = AllowEmptyExport;
             target.DeleteNonExportedFilesFormFolder = DeleteNonExportedFilesFormFolder;
+            target.ShowAllPages = ShowAllPages;
+            target.Comment = Comment;
+            target.LastChangeOn = LastChangeOn;
             if (ExportConfiguration != null)
             {
                 // The nested configuration goes through its own Clone.
