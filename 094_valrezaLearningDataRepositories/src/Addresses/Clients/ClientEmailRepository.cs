@@ -107,7 +107,12 @@ namespace valreza.Learning.Data.Repositories.Addresses.Clients
                 {
                     using (var reader = cmd.ExecuteReaderWithRetry())
                     {
-                        return GetClientEmailConfigs(reader);
+                        var configs = new List<IEmailConfiguration>();
+                        while (reader.Read())
+                        {
+                            configs.AddRange(CreateClientEmailConfigFromReader(reader));
+                        }
+                        return configs;
                     }
                 }
             }
