@@ -533,8 +533,8 @@ namespace valreza.Learning.Data.Repositories.Addresses.Clients
                     cmd.Parameters.Add(param);
                     param = Database.GetDbParameter("clientIdx", clientId, DBConnection.Connection);
                     cmd.Parameters.Add(param);
-                    // COUNT(*) comes back as an int, so the direct cast depends on that type.
-                    var result = (int)cmd.ExecuteScalarWithRetry();
+                    // COUNT(*) may come back as int or decimal depending on the provider, so it is converted.
+                    var result = Convert.ToInt32(cmd.ExecuteScalarWithRetry());
                     return result > 0 ? true : false;
                 }
             }
