@@ -260,6 +260,8 @@ namespace valreza.Learning.Data.Repositories.Authentication
     public List<int> GetPermissionsForGroups(List<int> userGroupIds)
     {
       List<int> result = new List<int>();
+      if (userGroupIds.Count == 0)
+        return result;
 
       // The group ids are written as literals into the IN list rather than bound as parameters.
       // DISTINCT collapses a permission that several groups share into one entry.
