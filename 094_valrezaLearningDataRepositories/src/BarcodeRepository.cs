@@ -282,7 +282,9 @@ namespace valreza.Learning.Data.Repositories
                     cmd.Parameters.Add(dbParam);
                     using (IDataReader reader = cmd.ExecuteReaderWithRetry())
                     {
-                        return CreateFromReader(reader);
+                        if (reader.Read())
+                            return CreateFromReader(reader);
+                        return null;
                     }
                 }
             }
