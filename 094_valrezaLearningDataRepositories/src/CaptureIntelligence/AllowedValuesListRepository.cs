@@ -307,17 +307,22 @@ namespace valreza.Learning.Data.Repositories.CaptureIntelligence
         {
             foreach (string value in list.AllowedValues)
             {
-                // This statement is not passed through the Oracle adjustment used elsewhere.
+                // This statement is passed through the same Oracle adjustment used elsewhere.
                 using (IDbCommand dbCommand = Statics.GetCommand(
+                    Database.AdjustSqlCommandForOracle(
                     "INSERT INTO AllowedValuesElements (AllowedValueListId,Value)" +
                     "VALUES (@AllowedValueListId,@Value);" +
                     "SELECT scope_identity();",
+                    DBConnection.Connection),
                     DBConnection))
                 {
                     DbParameter param = Database.GetDbParameter("Value", value, DBConnection.Connection);
                     dbCommand.Parameters.Add(param);
                     param = Database.GetDbParameter("AllowedValueListId", list.Id, DBConnection.Connection);
                     dbCommand.Parameters.Add(param);
+                    DbParameter identityParameter = Database.GetOracleOutputParameter(DBConnection.Connection);
+                    if (identityParameter != null)
+                        dbCommand.Parameters.Add(identityParameter);
                     dbCommand.ExecuteNonQueryWithRetry();
                 }
             }
