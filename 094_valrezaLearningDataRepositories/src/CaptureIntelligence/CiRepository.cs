@@ -223,6 +223,7 @@ namespace valreza.Learning.Data.Repositories.CaptureIntelligence
                         "FieldTableCloudId, " +
                         "FieldTableSupplierId, " +
                         "LineItemTypeId, " +
+                        "TrainedLineItemId, " +
                         "Formula, " +
                         "ArchiveId, " +
                         "ClientExternalNumber, " +
@@ -808,6 +809,12 @@ namespace valreza.Learning.Data.Repositories.CaptureIntelligence
             obj = reader["LineItemTypeId"];
             validityContainer.LineItemTypeId = (obj != null && obj != DBNull.Value) ? Convert.ToInt32(obj) : -1;
 
+            obj = reader["TrainedLineItemId"];
+            validityContainer.TrainedLineItemId = (obj != null && obj != DBNull.Value) ? Convert.ToInt32(obj) : -1;
+
+            obj = reader["ArchiveId"];
+            validityContainer.ArchiveId = (obj != null && obj != DBNull.Value) ? obj.ToString() : null;
+
             obj = reader["ClientExternalNumber"];
             validityContainer.ClientExternalNumber = (obj != null && obj != DBNull.Value) ? obj.ToString() : null;
 
@@ -1371,7 +1378,7 @@ namespace valreza.Learning.Data.Repositories.CaptureIntelligence
             {
                 using (IDbCommand cmd = Statics.GetCommand(query, this.DBConnection))
                 {
-                    var retValue = (int)cmd.ExecuteScalarWithRetry();
+                    var retValue = Convert.ToInt32(cmd.ExecuteScalarWithRetry());
                     return retValue;
                 }
             }
