@@ -366,9 +366,10 @@ namespace valreza.Learning.Data.Repositories.CaptureIntelligence
                 regexList.Regexes.BaseList.Where(x => x.DataAction.Equals(RegexListElementAction.Unknown) || x.DataAction.Equals(RegexListElementAction.Add));
             foreach (RegexListElement e in reToInsert)
             {
-                // This statement is not passed through the Oracle adjustment, and no output
-                // parameter is added, so the id always comes from ExecuteScalar.
-                using (IDbCommand com = Statics.GetCommand(@"INSERT INTO RegexListElements (RegexListId, Regex, Source, IsActive, ImportHitCount)VALUES (@rglid, @regex, @source, @isactive, @importhitcount); SELECT scope_identity();", DBConnection))
+                // This statement is passed through the Oracle adjustment. On Oracle the id comes
+                // back through an output parameter, otherwise from ExecuteScalar.
+                string sql = Database.AdjustSqlCommandForOracle(@"INSERT INTO RegexListElements (RegexListId, Regex, Source, IsActive, ImportHitCount)VALUES (@rglid, @regex, @source, @isactive, @importhitcount); SELECT scope_identity();", DBConnection.Connection);
+                using (IDbCommand com = Statics.GetCommand(sql, DBConnection))
                 {
                     DbParameter p = Database.GetDbParameter("rglid", regexList.Id, DBConnection.Connection);
                     com.Parameters.Add(p);
@@ -382,7 +383,17 @@ namespace valreza.Learning.Data.Repositories.CaptureIntelligence
                     com.Parameters.Add(p);
                     // The new identity is stored on the element so that later updates and deletes
                     // can target the row.
-                    e.Id = Convert.ToInt32(com.ExecuteScalarWithRetry());
+                    DbParameter op = Database.GetOracleOutputParameter(DBConnection.Connection);
+                    if (op != null)
+                    {
+                        com.Parameters.Add(op);
+                        com.ExecuteNonQueryWithRetry();
+                        e.Id = Convert.ToInt32(op.Value);
+                    }
+                    else
+                    {
+                        e.Id = Convert.ToInt32(com.ExecuteScalarWithRetry());
+                    }
                 }
             }
         }
