@@ -67,10 +67,11 @@ namespace valreza.Learning.Data.Repositories.CaptureIntelligence
             List<DbParameter> parameters = new List<DbParameter>();
             DbParameter p = Database.GetDbParameter("namex", format.Name, DBConnection.Connection);
             parameters.Add(p);
-            p = Database.GetDbParameter("regexlistid", format.RegexListId, DBConnection.Connection);
+            p = Database.GetDbParameter("regexlistid",
+                format.RegexListId <= 0 ? null : (object) format.RegexListId, DBConnection.Connection);
             parameters.Add(p);
             // An AllowedValuesListId of 0 or less is sent as null, meaning no allowed-values list.
-            // RegexListId has no such mapping and is sent unchanged.
+            // RegexListId of 0 or less is likewise sent as null.
             p = Database.GetDbParameter("allowedvalueslistid",
                 format.AllowedValuesListId <= 0 ? null : (object) format.AllowedValuesListId, DBConnection.Connection);
             parameters.Add(p);
