@@ -120,10 +120,12 @@ namespace valreza.Learning.Data.Repositories
                 using (var command = queryString.GetCommand(DBConnection))
                 {
 
-                    var reader = command.ExecuteReader();
-                    // GetRowsFromReader is lazy. AddRange reads every row here, while the command
-                    // is still in scope.
-                    result.AddRange(GetRowsFromReader(reader, columnNames, internalFieldName));
+                    using (var reader = command.ExecuteReader())
+                    {
+                        // GetRowsFromReader is lazy. AddRange reads every row here, while the command
+                        // is still in scope.
+                        result.AddRange(GetRowsFromReader(reader, columnNames, internalFieldName));
+                    }
                 }
 
             }
