@@ -135,14 +135,18 @@ namespace valreza.Learning.Data.Repositories.Completion
             try
             {
                 var sqlCommand =
-                    "DELETE FROM CompletionFieldBehaviourSettings WHERE FieldId=@fieldid AND TableId=@tableId;";
+                    "DELETE FROM CompletionFieldBehaviourSettings WHERE FieldId=@fieldid AND " +
+                    (tableId.HasValue ? "TableId=@tableId;" : "TableId IS NULL;");
                 sqlCommand = sqlCommand.AdjustSqlCommandForOracle(DBConnection.Connection);
                 using (var command = Statics.GetCommand(sqlCommand, DBConnection))
                 {
                     var param = Database.GetDbParameter("fieldid", fieldId, DBConnection.Connection);
                     command.Parameters.Add(param);
-                    param = Database.GetDbParameter("tableId", tableId, DBConnection.Connection);
-                    command.Parameters.Add(param);
+                    if (tableId.HasValue)
+                    {
+                        param = Database.GetDbParameter("tableId", tableId, DBConnection.Connection);
+                        command.Parameters.Add(param);
+                    }
                     // Returns the number of rows removed, 0 if nothing matched.
                     return command.ExecuteNonQueryWithRetry();
                 }
@@ -281,14 +285,18 @@ namespace valreza.Learning.Data.Repositories.Completion
             try
             {
                 var sqlCommand =
-                    "SELECT Id, FieldId, TableId, Data, LastChangeOn FROM CompletionFieldBehaviourSettings WHERE FieldId=@fieldid AND TableId=@tableId;";
+                    "SELECT Id, FieldId, TableId, Data, LastChangeOn FROM CompletionFieldBehaviourSettings WHERE FieldId=@fieldid AND " +
+                    (tableId.HasValue ? "TableId=@tableId;" : "TableId IS NULL;");
                 sqlCommand = sqlCommand.AdjustSqlCommandForOracle(DBConnection.Connection);
                 using (var command = Statics.GetCommand(sqlCommand, DBConnection))
                 {
                     var param = Database.GetDbParameter("fieldid", fieldId, DBConnection.Connection);
                     command.Parameters.Add(param);
-                    param = Database.GetDbParameter("tableId", tableId, DBConnection.Connection);
-                    command.Parameters.Add(param);
+                    if (tableId.HasValue)
+                    {
+                        param = Database.GetDbParameter("tableId", tableId, DBConnection.Connection);
+                        command.Parameters.Add(param);
+                    }
                     using (var reader = command.ExecuteReaderWithRetry())
                     {
                         // Only the first matching row is used if several share the field and
