@@ -183,7 +183,7 @@ namespace valreza.Learning.Data.Repositories.Completion
 
                             // Every chunk but the last ends at chunkSize * i. The last one ends
                             // after the remainder, e.g. (3 - 1) * 800 + 100 = 1700.
-                            int chunkEnd = (i < numLines) ? (chunkSize * i) : ((lastChunkNr > 0) ? ((i - 1) * chunkSize + lastChunkNr) : chunkSize);
+                            int chunkEnd = (i < numLines) ? (chunkSize * i) : ((lastChunkNr > 0) ? ((i - 1) * chunkSize + lastChunkNr) : (chunkSize * i));
                             for (int j = offset; j <= chunkEnd; j++)
                             {
                                 DbParameter parameter;
