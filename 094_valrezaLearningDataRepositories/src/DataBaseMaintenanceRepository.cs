@@ -28,8 +28,7 @@ namespace valreza.Learning.Data.Repositories
             using (IDbCommand cmd = Statics.GetCommand(sqlCommand, DBConnection))
             {
                 cmd.CommandTimeout = 600;
-                IDataReader reader = cmd.ExecuteReaderWithRetry();
-
+                using (IDataReader reader = cmd.ExecuteReaderWithRetry())
                 while (reader.Read())
                 {
                     IndexFragmentation fragmentation = new IndexFragmentation();
@@ -88,7 +87,7 @@ namespace valreza.Learning.Data.Repositories
             Stopwatch swatch = new Stopwatch();
             swatch.Start();
 
-            string quotedTable = "[" + (indexFragmentation.Table ?? "").Replace("]", "]]") + "]";
+            string quotedTable = (string.IsNullOrEmpty(indexFragmentation.Schema) ? "" : "[" + indexFragmentation.Schema.Replace("]", "]]") + "].") + "[" + (indexFragmentation.Table ?? "").Replace("]", "]]") + "]";
 
             string sql;
             if (indexFragmentation.FragmentationInPercent < 30)
