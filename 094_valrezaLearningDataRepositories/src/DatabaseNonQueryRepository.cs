@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Text.RegularExpressions;
 using valreza.AF.Common.Logging;
 using valreza.AF.Data.UnitOfWork;
 using valreza.Data;
@@ -21,7 +22,7 @@ namespace valreza.Learning.Data.Repositories
 			{
 				commandText = Database.AdjustSqlCommandForOracle( commandText, DBConnection.Connection );
 
-				commandText = commandText.Replace("GO", "");
+				commandText = Regex.Replace(commandText, @"^[ \t]*GO[ \t]*\r?$", "", RegexOptions.Multiline);
 
 				using ( IDbCommand cmd = Statics.GetCommand( commandText, DBConnection ) )
 				{
