@@ -199,8 +199,10 @@ namespace valreza.Learning.Data.Repositories.Email
                     var parameter = Database.GetDbParameter("ConfigurationGuid", configurationGuid, DBConnection.Connection);
                     parameter.DbType = DbType.Guid;
                     cmd.Parameters.Add(parameter);
-                    var reader = cmd.ExecuteReader();
-                    return GetAzureUserTokenCacheEntityFromReader(reader);
+                    using (var reader = cmd.ExecuteReader())
+                    {
+                        return GetAzureUserTokenCacheEntityFromReader(reader);
+                    }
                 }
             }
             catch (Exception ex)
