@@ -53,13 +53,15 @@ namespace valreza.Learning.Data.Repositories.Email
         {
             // The positional Values list relies on the table's column order after the identity
             // column: Local, Domain, Tld, IsWhitelisted, IsBlacklisted. Adding or reordering
-            // columns breaks this insert. The flags come from the passed object as they are, so
-            // this method does not set IsWhitelisted itself.
+            // columns breaks this insert. The flags are set on the passed object here, marking
+            // it as whitelisted before the insert.
             string sqlCommand = "Insert Into EmailFilter Values(@Local, @Domain, @Tld, @IsWhitelisted, @IsBlacklisted); SELECT scope_Identity();";
             // The statement is rewritten per connection type, so the SCOPE_IDENTITY tail only runs
             // on SQL Server; on Oracle the new id comes back through the output parameter added in
             // AddAddressToList.
             sqlCommand = valreza.Data.Database.AdjustSqlCommandForOracle(sqlCommand, DBConnection.Connection);
+            emailAddress.IsWhitelisted = true;
+            emailAddress.IsBlacklisted = false;
             AddAddressToList(sqlCommand, emailAddress);
         }
 
@@ -72,10 +74,12 @@ namespace valreza.Learning.Data.Repositories.Email
         /// </remarks>
         public void AddAddressToBlacklist(EmailAddress emailAddress)
         {
-            // The text is the same as the whitelist insert, so which list the row lands in depends
-            // only on the flags already set on emailAddress.
+            // The text is the same as the whitelist insert, so the blacklist flags are set on
+            // emailAddress before the insert.
             string sqlCommand = "Insert Into EmailFilter Values(@Local, @Domain, @Tld, @IsWhitelisted, @IsBlacklisted); SELECT scope_Identity();";
             sqlCommand = valreza.Data.Database.AdjustSqlCommandForOracle(sqlCommand, DBConnection.Connection);
+            emailAddress.IsWhitelisted = false;
+            emailAddress.IsBlacklisted = true;
             AddAddressToList(sqlCommand, emailAddress);
         }
 
@@ -217,9 +221,10 @@ namespace valreza.Learning.Data.Repositories.Email
         /// <returns>True for success</returns>
         public bool UpdateAddress(EmailAddress emailAddress)
         {
-            // Unlike the other statements, this one is not passed through
+            // Like the other statements, this one is passed through
             // AdjustSqlCommandForOracle before execution.
             string sqlCommand = "UPDATE EmailFilter SET Local=@Local, Domain=@Domain, Tld=@Tld, IsWhitelisted=@IsWhitelisted, IsBlacklisted=@IsBlacklisted WHERE Id=@Id;";
+            sqlCommand = valreza.Data.Database.AdjustSqlCommandForOracle(sqlCommand, DBConnection.Connection);
             // -1 marks "not executed". Since any exception is rethrown, the return below only sees
             // a real row count.
             int rowCount = -1;
