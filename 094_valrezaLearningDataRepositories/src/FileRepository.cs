@@ -558,13 +558,14 @@ namespace valreza.Learning.Data.Repositories
             try
             {
                 Dictionary<string, bool> ret = new Dictionary<string, bool>();
+                if (archiveIds.Count == 0)
+                    return ret;
                 // The first term is written as "@archid1" in lower case, while every parameter
                 // below is named "archId{i}". The first placeholder therefore depends on the
                 // provider matching names regardless of case.
                 string cmdText = "SELECT ArchiveId FROM ProcessedDocuments WITH (NOLOCK) WHERE ArchiveId=@archid1";
-                // With an empty list, no parameter is added, yet the query still names @archid1,
-                // so the command runs with an unbound placeholder. GetProcessedDocs checks the
-                // count before building the query; this method does not.
+                // An empty list returns an empty result above, so @archid1 is always bound. Like
+                // GetProcessedDocs, this method checks the count before building the query.
                 for (int i = 2; i <= archiveIds.Count; i++)
                 {
                     cmdText = $"{cmdText} OR ArchiveId=@archId{i.ToString()}";
