@@ -1416,9 +1416,8 @@ namespace valreza.Learning.Data.Repositories.Fingerprints
 
             object data = null;
             data = reader["ProfileId"];
-            // A DBNull here is not null, so a NULL ProfileId reaches int.Parse and throws, which
-            // GetSupplierFingerprints then logs and skips.
-            if (data != null)
+            // A NULL ProfileId keeps the object's default.
+            if (data != null && data != DBNull.Value)
                 fingerprint.ProfileId = int.Parse(reader["ProfileId"].ToString());
 
             data = reader["Data"];
@@ -1442,7 +1441,7 @@ namespace valreza.Learning.Data.Repositories.Fingerprints
             fingerprint.LastChangeOn = (DateTime)reader["LastChangeOn"];
 
             data = reader["FingerprintId"];
-            // As with ProfileId, only a missing value, not DBNull, skips the parse.
+            // Only a missing value, not DBNull, skips the parse.
             if (data != null)
             {
                 fingerprint.FingerprintId = int.Parse(reader["FingerprintId"].ToString());
@@ -1927,8 +1926,8 @@ namespace valreza.Learning.Data.Repositories.Fingerprints
         }
 
         /// <summary>
-        /// Number of supplier fingerprints stored for the file. The unboxing cast requires the
-        /// scalar to be a boxed Int32, which is what COUNT(*) returns on SQL Server.
+        /// Number of supplier fingerprints stored for the file. The scalar is converted, so any
+        /// numeric type returned by COUNT(*) is accepted.
         /// </summary>
         public int GetCountOfSupplierFingerprintsForFile(int fileId)
         {
@@ -1944,7 +1943,7 @@ namespace valreza.Learning.Data.Repositories.Fingerprints
                     command.Parameters.Add(parameter);
 
                     // execute
-                    return (int)command.ExecuteScalarWithRetry();
+                    return Convert.ToInt32(command.ExecuteScalarWithRetry());
                 }
             }
             catch (Exception ex)
@@ -1975,8 +1974,8 @@ namespace valreza.Learning.Data.Repositories.Fingerprints
             }
         }
         /// <summary>
-        /// Total row count of SupplierFingerprints, 0 when the scalar is missing. The same Int32
-        /// unboxing rule applies as for the per-file count.
+        /// Total row count of SupplierFingerprints, 0 when the scalar is missing. The scalar is
+        /// converted as for the per-file count.
         /// </summary>
         public int GetSuppierFingerprintCount()
         {
@@ -1988,7 +1987,7 @@ namespace valreza.Learning.Data.Repositories.Fingerprints
                 object data = command.ExecuteScalarWithRetry();
                 if (data != null && data.GetType() != typeof(DBNull))
                 {
-                    return (int)data;
+                    return Convert.ToInt32(data);
                 }
 
                 return 0;
