@@ -959,8 +959,8 @@ namespace valreza.Learning.Data.Repositories.HealthMonitor
 
         public List<HealthMonitorDocument> GetDocumentsYoungerThen(DateTime date, List<DocumentStatus> states, List<int> processingSteps, bool checkLock = false)
         {
-            // Only the status list is checked for null or empty before the SQL is built.
-            if (states == null || states.Count == 0)
+            // Both the status list and the step list are checked for null or empty before the SQL is built.
+            if (states == null || states.Count == 0 || processingSteps == null || processingSteps.Count == 0)
                 return new List<HealthMonitorDocument>();
             var sqlCommand =
                 "Select Documents.Id as ArchiveId, Clients.ExternalNumber as ClientNumber, Clients.Name as ClientName, " +
