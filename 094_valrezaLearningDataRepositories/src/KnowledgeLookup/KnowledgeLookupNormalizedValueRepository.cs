@@ -131,9 +131,10 @@ namespace valreza.Learning.Data.Repositories.KnowledgeLookup
 
             while (reader.Read())
             {
-                // A NULL value in the first column throws InvalidCastException here, because
-                // DBNull cannot be cast to string.
-                result.Add((string)reader.GetValue(0));
+                // Rows whose first column is NULL are skipped, because DBNull cannot be cast
+                // to string.
+                if (!reader.IsDBNull(0))
+                    result.Add((string)reader.GetValue(0));
             }
 
             return result;
@@ -203,10 +204,10 @@ namespace valreza.Learning.Data.Repositories.KnowledgeLookup
 
         public bool IsKnownSalutation(string salutation)
         {
-            // This is a substring test on the joined text, not a match against whole words. For
-            // example "err" or "ma" return true, and so does an empty string. A null salutation
+            // This is a match against whole entries of the list. For
+            // example "err" or "ma" return false, and so does an empty string. A null salutation
             // throws.
-            return "herr|frau|sir|madame|firma|eheleute|familie".Contains(salutation.ToLower());
+            return "herr|frau|sir|madame|firma|eheleute|familie".Split('|').Contains(salutation.ToLower());
         }
 
         public bool IsKnownFirstname(string value)
