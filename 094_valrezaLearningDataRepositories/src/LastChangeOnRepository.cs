@@ -202,9 +202,12 @@ namespace valreza.Learning.Data.Repositories
             DateTime result;
             // The last cached value for this table is the starting point, so a failed or empty
             // query returns the previous maximum rather than DateTime.MinValue.
-            if (tableName == null || !_lastChangeOnPerTable.TryGetValue(tableName, out result))
+            lock (_lastChangeOnPerTable)
             {
-                result = DateTime.MinValue;
+                if (tableName == null || !_lastChangeOnPerTable.TryGetValue(tableName, out result))
+                {
+                    result = DateTime.MinValue;
+                }
             }
 
             if (string.IsNullOrWhiteSpace(tableName)) return result;
@@ -251,7 +254,10 @@ namespace valreza.Learning.Data.Repositories
 
                 // The cache is written only after a successful query; on error the method returns
                 // early and leaves the cached entry unchanged.
-                _lastChangeOnPerTable[tableName] = result;
+                lock (_lastChangeOnPerTable)
+                {
+                    _lastChangeOnPerTable[tableName] = result;
+                }
             }
             catch (SqlException exc)
             {
@@ -276,9 +282,12 @@ namespace valreza.Learning.Data.Repositories
             int result;
             // Returns -1 when no count has been cached for this table and the query cannot run or
             // fails.
-            if (tableName == null || !_rowCountPerTable.TryGetValue(tableName, out result))
+            lock (_rowCountPerTable)
             {
-                result = -1;
+                if (tableName == null || !_rowCountPerTable.TryGetValue(tableName, out result))
+                {
+                    result = -1;
+                }
             }
 
             if (string.IsNullOrWhiteSpace(tableName)) return result;
@@ -319,7 +328,10 @@ namespace valreza.Learning.Data.Repositories
                     }
                 }
 
-                _rowCountPerTable[tableName] = result;
+                lock (_rowCountPerTable)
+                {
+                    _rowCountPerTable[tableName] = result;
+                }
             }
             catch (SqlException exc)
             {
