@@ -72,10 +72,9 @@ namespace valreza.Learning.Data.Repositories.LineItems
 
             var retList = new Dictionary<int, object>();
 
-            // Reads HeaderSchema_Files, while WriteHeaderConfigurationFilesOld inserts into
-            // cado_HeaderSchema_Files. Keep that in mind before assuming a write is visible to
-            // this read.
-            var sq = Database.AdjustSqlCommandForOracle("SELECT Tabledata,Id FROM HeaderSchema_Files WHERE TableId=@id and Identifier=@identifier;", DBConnection.Connection);
+            // Reads cado_HeaderSchema_Files, the same table WriteHeaderConfigurationFilesOld
+            // inserts into.
+            var sq = Database.AdjustSqlCommandForOracle("SELECT Tabledata,Id FROM cado_HeaderSchema_Files WHERE TableId=@id and Identifier=@identifier;", DBConnection.Connection);
             using (var command = Statics.GetCommand(sq, DBConnection.Connection))
             {
                 // The table id is passed as a string; the provider or the database converts it to
@@ -107,8 +106,7 @@ namespace valreza.Learning.Data.Repositories.LineItems
 
         /// <summary>
         /// Same shape as GetHeaderConfigurationFilesOld, but for table layouts keyed by the older
-        /// string identifier. Reads TableSchema_Files, while the older writer targets
-        /// cado_Tableschema_Files.
+        /// string identifier. Reads cado_Tableschema_Files, the table the older writer targets.
         /// </summary>
         public Dictionary<int, object> GetTableCacheFilesOld(string tableName, string identifier)
         {
@@ -117,7 +115,7 @@ namespace valreza.Learning.Data.Repositories.LineItems
 
             var retList = new Dictionary<int, object>();
 
-            var sq = Database.AdjustSqlCommandForOracle("SELECT Tabledata,Id FROM TableSchema_Files WHERE TableId=@id and Identifier=@identifier;", DBConnection.Connection);
+            var sq = Database.AdjustSqlCommandForOracle("SELECT Tabledata,Id FROM cado_Tableschema_Files WHERE TableId=@id and Identifier=@identifier;", DBConnection.Connection);
             using (var command = Statics.GetCommand(sq, DBConnection))
             {
                 var p = Database.GetDbParameter("id", tableId.ToString(), DBConnection.Connection);
@@ -174,8 +172,8 @@ namespace valreza.Learning.Data.Repositories.LineItems
         }
 
         /// <summary>
-        /// Returns good line-item formats under the older identifier. Reads LineItemFormats, while
-        /// WriteLineItemFormatsOld inserts into cado_LineItemFormats.
+        /// Returns good line-item formats under the older identifier. Reads cado_LineItemFormats,
+        /// the same table WriteLineItemFormatsOld inserts into.
         /// </summary>
         public Dictionary<int, object> GetLineItemFormatsOld(string tableName, string identifier)
         {
@@ -184,7 +182,7 @@ namespace valreza.Learning.Data.Repositories.LineItems
 
             var retList = new Dictionary<int, object>();
 
-            var sq = Database.AdjustSqlCommandForOracle("SELECT Formatdata,Id FROM LineItemFormats WHERE TableId=@id and Identifier=@identifier;", DBConnection.Connection);
+            var sq = Database.AdjustSqlCommandForOracle("SELECT Formatdata,Id FROM cado_LineItemFormats WHERE TableId=@id and Identifier=@identifier;", DBConnection.Connection);
             using (var command = Statics.GetCommand(sq, DBConnection))
             {
                 var p = Database.GetDbParameter("id", tableId.ToString(), DBConnection.Connection);
@@ -417,9 +415,8 @@ namespace valreza.Learning.Data.Repositories.LineItems
         }
 
         /// <summary>
-        /// Bad formats are written here as the raw object, not through ToByteArray as in the other
-        /// updates and in the inserts. So the value must already be in a form the provider accepts
-        /// for Formatdata.
+        /// Bad formats are written here through ToByteArray, as in the other updates and in the
+        /// inserts.
         /// </summary>
         public void UpdateLineItemBadFormatsOld(object data, int updateIndex)
         {
@@ -428,7 +425,7 @@ namespace valreza.Learning.Data.Repositories.LineItems
             {
                 var p = Database.GetDbParameter("id", updateIndex, DBConnection.Connection);
                 command.Parameters.Add(p);
-                p = Database.GetDbParameter("data", data, DBConnection.Connection);
+                p = Database.GetDbParameter("data", data.ToByteArray(), DBConnection.Connection);
                 command.Parameters.Add(p);
 
                 command.ExecuteNonQueryWithRetry();
@@ -730,9 +727,8 @@ namespace valreza.Learning.Data.Repositories.LineItems
         }
 
         /// <summary>
-        /// As in the older variant, the bad-format update passes data raw rather than through
-        /// ToByteArray, while WriteLineItemBadFormats serializes it. So a caller must supply what
-        /// this column expects.
+        /// As in the older variant, the bad-format update passes data through ToByteArray, as
+        /// WriteLineItemBadFormats does.
         /// </summary>
         public void UpdateLineItemBadFormats(object data, int updateIndex)
         {
@@ -741,7 +737,7 @@ namespace valreza.Learning.Data.Repositories.LineItems
             {
                 var p = Database.GetDbParameter("id", updateIndex, DBConnection.Connection);
                 command.Parameters.Add(p);
-                p = Database.GetDbParameter("data", data, DBConnection.Connection);
+                p = Database.GetDbParameter("data", data.ToByteArray(), DBConnection.Connection);
                 command.Parameters.Add(p);
 
                 command.ExecuteNonQueryWithRetry();
@@ -836,8 +832,8 @@ namespace valreza.Learning.Data.Repositories.LineItems
         }
 
         /// <summary>
-        /// Returns bad formats for a fingerprint, keyed by row Id. The blobs are read with ToObject
-        /// even though the update path stores data raw.
+        /// Returns bad formats for a fingerprint, keyed by row Id. The blobs are read with ToObject,
+        /// matching how the insert and update paths store them.
         /// </summary>
         public Dictionary<int, object> GetLineItemBadFormats(string tableName, int fingerprintId)
         {
