@@ -599,7 +599,7 @@ namespace valreza.Learning.Data.Repositories
 
         /// <summary>
         /// currentRevision -1 disables the revision filter. The wrappers pass 0 when a document has
-        /// no revisions, and that becomes "Revision=0".
+        /// no revisions, and that selects the rows stored without a revision.
         /// </summary>
         public List<DocumentIssue> GetDocumentIssueByArchiveId(
             string archiveId,
@@ -613,7 +613,7 @@ namespace valreza.Learning.Data.Repositories
                 var logEntryRevisionFilter = GetLogEntryTypeFilterIN(logEntryTypes);
                 // stationsToFilter must not be null here, because GetStationFilter enumerates it.
                 var stationFilter = GetStationFilter(stationsToFilter);
-                var revisionFilter = currentRevision > -1 ? "AND Revision=" + currentRevision + " " : "";
+                var revisionFilter = currentRevision > 0 ? "AND Revision=" + currentRevision + " " : currentRevision == 0 ? "AND Revision IS NULL " : "";
                 var cmdText =
                     _selectQuery +
                     "WHERE ArchiveId=@archiveIdx AND (DocumentIssue!='') " + logEntryRevisionFilter + stationFilter + revisionFilter +
@@ -1245,9 +1245,7 @@ namespace valreza.Learning.Data.Repositories
                 using (var cmd = Statics.GetCommand(cmdText, DBConnection))
                 {
                     cmd.CommandTimeout = 60;
-                    // The cast assumes COUNT returns int. It throws if the provider returns
-                    // another numeric type.
-                    return (int)cmd.ExecuteScalarWithRetry();
+                    return Convert.ToInt32(cmd.ExecuteScalarWithRetry());
                 }
             }
             catch (Exception e)
@@ -1299,7 +1297,8 @@ namespace valreza.Learning.Data.Repositories
             try
             {
                 var cmdText =
-                    "UPDATE LogEntries SET LogType=@logTypex WHERE ArchiveId=@archiveidx AND Message=@messagex AND Revision=@revisionx";
+                    "UPDATE LogEntries SET LogType=@logTypex WHERE ArchiveId=@archiveidx AND Message=@messagex AND " +
+                    (logEntry.Revision > 0 ? "Revision=@revisionx" : "Revision IS NULL");
 
 
                 using (var cmd =
@@ -1353,7 +1352,7 @@ namespace valreza.Learning.Data.Repositories
 
             filterStation = filterStation.Trim(',');
 
-            var stationFilter = "AND Stationname IN (" + filterStation + ") ";
+            var stationFilter = filterStation.Length > 0 ? "AND Stationname IN (" + filterStation + ") " : "";
             return stationFilter;
         }
 
