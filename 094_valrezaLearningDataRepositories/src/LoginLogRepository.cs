@@ -111,9 +111,9 @@ namespace valreza.Learning.Data.Repositories
                 {
                     while (reader.Read())
                     {
-                        // COUNT(*) is cast straight to int; this relies on the provider returning
-                        // a 32-bit integer for the count.
-                        int result = (int)reader[0];
+                        // COUNT(*) is converted to int, since providers differ in the numeric
+                        // type they return for the count.
+                        int result = Convert.ToInt32(reader[0]);
                         return result;
                     }
                 }
