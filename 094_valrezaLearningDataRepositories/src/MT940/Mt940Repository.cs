@@ -22,7 +22,7 @@ namespace valreza.Learning.Data.Repositories.MT940
 
         public void GetValueByArchivId(string archivId)
         {
-            string query = "SELECT TOP 1 Id FROM MT940Export WHERE Name=@ArchivId;";
+            string query = "SELECT TOP 1 ArchivId, IntendedUse, AccountNumber, Amount FROM MT940Export WHERE ArchivId=@ArchivId;";
             var strSql = Database.AdjustSqlCommandForOracle(query, DBConnection.Connection);
             using (var cmd = Statics.GetCommand(strSql, DBConnection))
             {
