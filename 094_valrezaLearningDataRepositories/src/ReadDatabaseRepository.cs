@@ -23,9 +23,9 @@ namespace valreza.Learning.Data.Repositories
         {
             try
             {
-                // The using block disposes the unit of work's shared connection once the schema
-                // has been read.
-                using (var conn = (DbConnection)DBConnection.Connection)
+                // The unit of work's shared connection is left open after the schema has been
+                // read, so later queries can still use it.
+                var conn = (DbConnection)DBConnection.Connection;
                 {
 
                     var tablenames = new List<string>();
