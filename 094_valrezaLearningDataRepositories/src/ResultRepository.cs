@@ -1600,7 +1600,7 @@ namespace valreza.Learning.Data.Repositories
                     dbParameter = Database.GetDbParameter("valuesequal", result.RecognitionEqualsCompletion, DBConnection.Connection);
                     comm.Parameters.Add(dbParameter);
                     // A completion marked safe records the source as Confirmed.
-                    var source = setSafeByCompletion ? RecognitionSource.Confirmed : result.RecognitionSource;
+                    var source = Enum.GetName(typeof(RecognitionSource), setSafeByCompletion ? RecognitionSource.Confirmed : result.RecognitionSource);
                     dbParameter = Database.GetDbParameter("recognitionSource", source, DBConnection.Connection);
                     comm.Parameters.Add(dbParameter);
                     object val = value.InternalValue == null ? Convert.DBNull : value.InternalValue.ToByteArray();
@@ -3075,8 +3075,7 @@ namespace valreza.Learning.Data.Repositories
                     var dbParameter = Database.GetDbParameter("fieldid", fieldId,
                         DBConnection.Connection);
                     comm.Parameters.Add(dbParameter);
-                    // The direct int cast requires COUNT to come back as Int32.
-                    return (int)comm.ExecuteScalarWithRetry();
+                    return Convert.ToInt32(comm.ExecuteScalarWithRetry());
                 }
             }
             catch (Exception err)
@@ -3109,7 +3108,7 @@ namespace valreza.Learning.Data.Repositories
                         DBConnection.Connection);
                     comm.Parameters.Add(dbParameter);
 
-                    return (int)comm.ExecuteScalarWithRetry();
+                    return Convert.ToInt32(comm.ExecuteScalarWithRetry());
                 }
             }
             catch (Exception err)
@@ -3201,8 +3200,7 @@ namespace valreza.Learning.Data.Repositories
                         DBConnection.Connection);
                     comm.Parameters.Add(dbParameter);
 
-                    // The direct int cast requires COUNT to come back as Int32.
-                    return (int)comm.ExecuteScalarWithRetry() > 0;
+                    return Convert.ToInt32(comm.ExecuteScalarWithRetry()) > 0;
                 }
             }
             catch (Exception err)
@@ -3237,7 +3235,8 @@ namespace valreza.Learning.Data.Repositories
                 }
                 else
                 {
-                    string sqlCommand = "INSERT INTO LearningToolDoctypes (ArchiveId, DoctypeId, SelectedByUser) values (@archiveId,@DoctypeIdx, @SelectedByUserx);";
+                    string sqlCommand = "INSERT INTO LearningToolDoctypes (ArchiveId, DoctypeId, SelectedByUser) values (@archiveId,@DoctypeIdx, @SelectedByUserx);SELECT scope_identity();";
+                    sqlCommand = Database.AdjustSqlCommandForOracle(sqlCommand, DBConnection.Connection);
 
                     using (IDbCommand comm = Statics.GetCommand(sqlCommand, DBConnection))
                     {
