@@ -430,15 +430,17 @@ namespace valreza.Learning.Data.Repositories.SpellCheck
         {
             List<AutoCorrectionEntry> wordCorrections = null;
             // The search text is bound twice under two names rather than reusing one parameter;
-            // both get the same value. The casts to SqlCommand give null when the command is not a
-            // SqlCommand, so this path throws NullReferenceException on any other provider.
+            // both get the same value. The parameters are built for the provider of the current
+            // connection.
             string sqlCommand = "SELECT * FROM AutoCorrectionDictionary where Word like '%' + @word1 + '%' or CorrectTo like '%' + @word2 + '%';";
             sqlCommand = Database.AdjustSqlCommandForOracle(sqlCommand, DBConnection.Connection);
 
             using (IDbCommand command = Statics.GetCommand(sqlCommand, DBConnection))
             {
-                (command as System.Data.SqlClient.SqlCommand).Parameters.AddWithValue("@word1", searchText);
-                (command as System.Data.SqlClient.SqlCommand).Parameters.AddWithValue("@word2", searchText);
+                DbParameter parameter = Database.GetDbParameter("word1", searchText, this.DBConnection.Connection);
+                command.Parameters.Add(parameter);
+                parameter = Database.GetDbParameter("word2", searchText, this.DBConnection.Connection);
+                command.Parameters.Add(parameter);
 
                 // Plain ExecuteReader is used here, not the retry variant used elsewhere, so a
                 // transient failure surfaces at once.
@@ -461,8 +463,10 @@ namespace valreza.Learning.Data.Repositories.SpellCheck
 
             using (IDbCommand command = Statics.GetCommand(sqlCommand, DBConnection))
             {
-                (command as System.Data.SqlClient.SqlCommand).Parameters.AddWithValue("@word1", searchText);
-                (command as System.Data.SqlClient.SqlCommand).Parameters.AddWithValue("@word2", searchText);
+                DbParameter parameter = Database.GetDbParameter("word1", searchText, this.DBConnection.Connection);
+                command.Parameters.Add(parameter);
+                parameter = Database.GetDbParameter("word2", searchText, this.DBConnection.Connection);
+                command.Parameters.Add(parameter);
 
                 using (IDataReader reader = command.ExecuteReader())
                 {
