@@ -226,7 +226,7 @@ namespace valreza.Learning.Data.Repositories.SpellCheck
 
             using (IDbCommand cmd = valreza.Data.Statics.GetCommand(sql, this.DBConnection))
             {
-                ((cmd as SqlCommand)).Parameters.AddWithValue("@word", searchText);
+                cmd.Parameters.Add(valreza.Data.Database.GetDbParameter("word", searchText, this.DBConnection.Connection));
 
                 using (IDataReader dr = cmd.ExecuteReader())
                 {
@@ -452,7 +452,7 @@ namespace valreza.Learning.Data.Repositories.SpellCheck
 
         /// <summary>
         /// Deletes every row with exactly this word. Unlike DeleteWord(int), this neither validates
-        /// the input nor uses the retry helper, and it doesn't bump the shared change date.
+        /// the input nor uses the retry helper. It does bump the shared change date.
         /// </summary>
         public void DeleteWord(string word)
         {
@@ -472,6 +472,8 @@ namespace valreza.Learning.Data.Repositories.SpellCheck
 
                     cmd.ExecuteNonQuery();
                 }
+
+                InsertOrUpdateLastChangeDate(DateTime.Now);
             }
             catch (Exception ex)
             {
