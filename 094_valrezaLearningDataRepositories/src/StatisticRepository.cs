@@ -987,16 +987,18 @@ namespace valreza.Learning.Data.Repositories
                                 cur.DocumentCount += keyValuePair.Value.Count;
 
                                 object obj = reader["RecognizedLearning"];
+                                int rowRecognizedLearning = 0;
                                 if (obj != DBNull.Value)
                                 {
+                                    rowRecognizedLearning = (int) obj;
                                     cur.RecognizedLearningCount += (int) obj;
                                 }
 
                                 // By default only the trained-rule recognitions are counted. With
                                 // useFreeFormAndTrainingInStat set, this row's combined Recognized
-                                // value is used instead. The accumulated learning count is the
-                                // starting value, not this row's.
-                                int freeFormAndTrainingRecognized = cur.RecognizedLearningCount;
+                                // value is used instead. This row's learning count is the
+                                // starting value, not the accumulated one.
+                                int freeFormAndTrainingRecognized = rowRecognizedLearning;
                                 if (useFreeFormAndTrainingInStat)
                                 {
                                     obj = reader["Recognized"];
@@ -1344,10 +1346,13 @@ namespace valreza.Learning.Data.Repositories
         public List<int> GetStatisticIgnoredFieldsForSupplierAndDoctype(int supplierId, int doctypeId)
         {
             var retVal = new List<int>();
-            string sql = "SELECT FieldId FROM IgnoredFieldsForStatistic WITH (NOLOCK) WHERE SupplierId = @supplierIdx and Ignored = 1 ORDER BY FieldId";
+            string sql = "SELECT FieldId FROM IgnoredFieldsForStatistic WITH (NOLOCK) WHERE SupplierId = @supplierIdx and (DoctypeId = @doctypeIdx or DoctypeId is null) and Ignored = 1 ORDER BY FieldId";
             using (IDbCommand cmd = Statics.GetCommand(sql, this.DBConnection.Connection))
             {
                 DbParameter para = Database.GetDbParameter("supplierIdx", supplierId, this.DBConnection.Connection);
+                cmd.Parameters.Add(para);
+
+                para = Database.GetDbParameter("doctypeIdx", doctypeId, this.DBConnection.Connection);
                 cmd.Parameters.Add(para);
 
                 using (IDataReader reader = cmd.ExecuteReaderWithRetry())
@@ -1926,7 +1931,7 @@ namespace valreza.Learning.Data.Repositories
                 para = Database.GetDbParameter("parentSenderGroupId", parentSenderGroupId, this.DBConnection.Connection);
                 cmd.Parameters.Add(para);
 
-                para = Database.GetDbParameter("loadProcessedDark ", loadProcessedDark, this.DBConnection.Connection);
+                para = Database.GetDbParameter("loadProcessedDark", loadProcessedDark, this.DBConnection.Connection);
                 cmd.Parameters.Add(para);
 
                 using (IDataReader reader = cmd.ExecuteReaderWithRetry())
