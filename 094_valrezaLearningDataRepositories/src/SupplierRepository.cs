@@ -109,7 +109,7 @@ namespace valreza.Learning.Data.Repositories
                             start = ((i - 1) * maxInQryListSize) + 1;
                         // The last block ends at (dif-1)*1000 + mod. In the example that is 2*1000
                         // + 500 = 2500.
-                        int end = (i < dif) ? maxInQryListSize * i : (mod > 0) ? ((i - 1) * maxInQryListSize) + mod : maxInQryListSize;
+                        int end = (i < dif) ? maxInQryListSize * i : (mod > 0) ? ((i - 1) * maxInQryListSize) + mod : maxInQryListSize * i;
                         for (int j = start; j <= end; j++)
                         {
                             if (j == start)
@@ -141,11 +141,11 @@ namespace valreza.Learning.Data.Repositories
                                     string name = (tmpName != null && tmpName != DBNull.Value) ? tmpName.ToString() : null;
                                     if (!String.IsNullOrEmpty(name))
                                     {
-                                        // Dictionary.Add throws on a key that is already present,
-                                        // so each CompletedValue may be returned by only one
-                                        // block. A number that appears twice in the input list
-                                        // across different blocks would violate this.
-                                        tempDict.Add(name, (Convert.ToInt32(reader["DocCount"]) > 0));
+                                        // The indexer replaces a key that is already present, so
+                                        // a CompletedValue returned by more than one block keeps
+                                        // a single entry. A number may appear twice in the input
+                                        // list across different blocks.
+                                        tempDict[name] = (Convert.ToInt32(reader["DocCount"]) > 0);
                                     }
                                 }
                             }
@@ -723,6 +723,7 @@ namespace valreza.Learning.Data.Repositories
                         try
             {
                 string query = "SELECT * FROM Suppliers WITH(NOLOCK) WHERE Name=@supplierGroupNameX AND Deleted=0 AND IsSenderGroup=1;";
+                query = Database.AdjustSqlCommandForOracle(query, DBConnection.Connection);
                 using (IDbCommand cmd = Statics.GetCommand(query, DBConnection))
                 {
                     DbParameter param = Database.GetDbParameter("supplierGroupNameX", supplierGroupName, DBConnection.Connection);
@@ -749,6 +750,7 @@ namespace valreza.Learning.Data.Repositories
             try
             {
                 string query = "SELECT * FROM Suppliers WITH(NOLOCK) WHERE CustomerSupplierNumber=@supplierGroupNumberX AND Deleted=0 AND IsSenderGroup=1;";
+                query = Database.AdjustSqlCommandForOracle(query, DBConnection.Connection);
                 using (IDbCommand cmd = Statics.GetCommand(query, DBConnection))
                 {
                     DbParameter param = Database.GetDbParameter("supplierGroupNumberX", supplierGroupNumber, DBConnection.Connection);
@@ -963,6 +965,7 @@ namespace valreza.Learning.Data.Repositories
             {
                 //lösche alte Werte
                 string update = "Delete from " + table + " where ProfileId=@profid";
+                update = Database.AdjustSqlCommandForOracle(update, DBConnection.Connection);
                 using (IDbCommand cmd = Statics.GetCommand(update, DBConnection.Connection))
                 {
                     var param = Database.GetDbParameter("profid", profileId, DBConnection.Connection);
@@ -1001,6 +1004,7 @@ namespace valreza.Learning.Data.Repositories
             {
                 //lösche alte Werte
                 string update = "Delete from Supplier_BadCompanies where ProfileId=@profid";
+                update = Database.AdjustSqlCommandForOracle(update, DBConnection.Connection);
                 using (IDbCommand cmd = Statics.GetCommand(update, DBConnection.Connection))
                 {
                     var param = Database.GetDbParameter("profid", profileId, DBConnection.Connection);
