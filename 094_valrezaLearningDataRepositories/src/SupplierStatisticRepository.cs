@@ -706,9 +706,9 @@ namespace valreza.Learning.Data.Repositories
         public bool DeleteTrainingMonitorStatistic(string externalNumber, int clientId, 
             AddressType addressType, int profileId)
         {
-            // ClientId is compared with =, unlike GetSupplierMonitorResult, which maps clientId 0
-            // or less to IS NULL.
-            var sqlCommand = "DELETE FROM TrainingMonitorStatistics WHERE Number = @number AND AddressType = @addressType AND ClientId = @clientId AND ProfileId = @profileId;";
+            // Like GetSupplierMonitorResult, clientId 0 or less is matched with IS NULL.
+            var sqlCommand = "DELETE FROM TrainingMonitorStatistics WHERE Number = @number AND AddressType = @addressType AND ProfileId = @profileId";
+            sqlCommand += clientId > 0 ? " AND ClientId = @clientId;" : " AND ClientId IS NULL;";
             try
             {
                 sqlCommand = Database.AdjustSqlCommandForOracle(sqlCommand, DBConnection.Connection);
@@ -717,8 +717,11 @@ namespace valreza.Learning.Data.Repositories
                 {
                     var param = Database.GetDbParameter("number", externalNumber, DBConnection.Connection);
                     cmd.Parameters.Add(param);
-                    param = Database.GetDbParameter("clientId", clientId, DBConnection.Connection);
-                    cmd.Parameters.Add(param);
+                    if (clientId > 0)
+                    {
+                        param = Database.GetDbParameter("clientId", clientId, DBConnection.Connection);
+                        cmd.Parameters.Add(param);
+                    }
                     param = Database.GetDbParameter("addressType", addressType, DBConnection.Connection);
                     cmd.Parameters.Add(param);
                     param = Database.GetDbParameter("profileId", profileId, DBConnection.Connection);
