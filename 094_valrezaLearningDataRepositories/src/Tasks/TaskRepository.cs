@@ -104,21 +104,21 @@ namespace valreza.Learning.Data.Repositories.Tasks
         }
 
         /// <summary>
-        /// Returns the first row read for the task, or null when it has none; the query sets no
-        /// order, so which row comes first is left to the database.
+        /// Returns the most recently stored row for the task, or null when it has none; rows are
+        /// ordered by their generated key, newest first.
         /// </summary>
         public TaskProtokoll GetLastTaskProtokoll(int taskId)
         {
             if (taskId <= 0) throw new ArgumentNullException("taskId");
 
-            const string sqlstr = "SELECT DISTINCT * FROM TaskProtokolls WHERE TaskId=@taskId;";
+            const string sqlstr = "SELECT DISTINCT * FROM TaskProtokolls WHERE TaskId=@taskId ORDER BY Id DESC;";
             var sqlString = Database.AdjustSqlCommandForOracle(sqlstr, DBConnection.Connection);
 
             try
             {
                 using (IDbCommand cmd = Statics.GetCommand(sqlString, DBConnection))
                 {
-                    DbParameter field = Database.GetDbParameter("TaskId", taskId, DBConnection.Connection);
+                    DbParameter field = Database.GetDbParameter("taskId", taskId, DBConnection.Connection);
                     cmd.Parameters.Add(field);
 
                     using (IDataReader reader = cmd.ExecuteReaderWithRetry())
