@@ -801,11 +801,13 @@ namespace valreza.Learning.Data.Repositories.ValueListNormalizedValues
                         command.Parameters.Add(idbParam);
                     }
 
-                    var reader = command.ExecuteReader();
-                    while (reader.Read())
+                    using (var reader = command.ExecuteReader())
                     {
-                        var id = reader.GetInt32(0);
-                        ids.Add(id);
+                        while (reader.Read())
+                        {
+                            var id = reader.GetInt32(0);
+                            ids.Add(id);
+                        }
                     }
                 }
             }
