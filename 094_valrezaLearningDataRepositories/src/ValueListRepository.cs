@@ -442,8 +442,10 @@ groupValueList + "'";
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                _log.Error(ex);
+                throw;
             }
         }
 
@@ -649,6 +651,7 @@ groupValueList + "'";
                 {
                     var sqlConnStrBuilder = new SqlConnectionStringBuilder();
                     sqlConnStrBuilder.DataSource = dbConnection.Server;
+                    sqlConnStrBuilder.InitialCatalog = dbConnection.Catalog;
                     sqlConnStrBuilder.IntegratedSecurity = dbConnection.IntegratedSecurity;
                     sqlConnStrBuilder.UserID = dbConnection.User;
 
@@ -1895,13 +1898,13 @@ groupValueList + "'";
 
         public void InsertValueMatch(ValueListValueMatch match, int listId, int valueId)
         {
-            if (match == null || match.Id <= 0) throw new ArgumentNullException("match");
+            if (match == null) throw new ArgumentNullException("match");
             if (listId <= 0) throw new ArgumentNullException("list");
 
             try
             {
                 string sqlCmd = @"INSERT INTO Value_Match_" + listId +
-                    @" (SupplierId,Matched,MatchedCorrect,ValueId) VALUES (@supid,@matched,@correct,@valid);";
+                    @" (SupplierId,Matched,MatchedCorrect,ValueId) VALUES (@supid,@matched,@correct,@valid);SELECT scope_Identity();";
 
                 sqlCmd = Database.AdjustSqlCommandForOracle(sqlCmd, DBConnection.Connection);
                 using (IDbCommand cmd = Statics.GetCommand(sqlCmd, DBConnection))
