@@ -61,6 +61,7 @@ namespace valreza.SerializationUpdater
 
 				while ((reader = providerBase.GetNextTableBatch(_connection, out tableData)) != null)
 				{
+					var pendingEntries = new List<DataSerializationEntry>();
 					while (reader.Read())
 					{
                         _log.InfoFormat("Update: {0} Column: {1}", tableData.Tablename, tableData.DataColumn);
@@ -78,9 +79,11 @@ namespace valreza.SerializationUpdater
 
 						var updateEntry = this.BuildDataEntry(tableData.Tablename, tableData.DataColumn, pKeyStrings, streamArray);
 						updateEntry = updateService.UpdateSerilizationData(updateEntry);
-						providerBase.UpdateSerializationData(updateEntry, _connection);
+						pendingEntries.Add(updateEntry);
 					}
 					if (!reader.IsClosed) reader.Close();
+					foreach (var pendingEntry in pendingEntries)
+						providerBase.UpdateSerializationData(pendingEntry, _connection);
 				}
 			}
 			catch (Exception e)
