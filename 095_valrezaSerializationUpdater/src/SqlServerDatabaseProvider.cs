@@ -269,6 +269,11 @@ namespace valreza.SerializationUpdater
 			{
 				var binaryColumnNames = this.GetBinaryColumnsForTable(connection, tableName);
 				var primaryKeyColumns = this.GetPrimaryKeyColumnsForTable(connection, tableName);
+				if (primaryKeyColumns.Count == 0)
+				{
+					_log.Warn($"Table {tableName} has no primary key and is skipped.");
+					continue;
+				}
 
 				foreach (var binaryColumnName in binaryColumnNames)
 				{
