@@ -42,7 +42,7 @@ namespace valreza.Import
         public object Clone()
         {
             // The clone starts from a fresh object, so only the members copied by WriteDataTo
-            // carry over; DestinationDirectory and CreateIndexFile stay null on the clone.
+            // carry over.
             var c = new ExportConfiguration();
             WriteDataTo(c);
 
@@ -67,8 +67,8 @@ namespace valreza.Import
             {
                 target.FileNameConfiguration = (FileNameConfiguration)FileNameConfiguration.Clone();
             }
-            // DestinationDirectory and CreateIndexFile are not written here, so the target keeps
-            // whatever values it already had for them.
+            target.DestinationDirectory = DestinationDirectory;
+            target.CreateIndexFile = CreateIndexFile;
             target.AdditionalExportTypeName = AdditionalExportTypeName;
         }
 
