@@ -48,6 +48,12 @@ namespace valreza.Import
                     Directory.CreateDirectory(destinationDirWithSubs);
                 }
                 //copy temp file in destination
+                var baseFilename = filename;
+                for (var counter = 1; File.Exists(filePath); counter++)
+                {
+                    filename = baseFilename + "_" + counter;
+                    filePath = Path.Combine(destinationDirWithSubs, filename + fileExtension);
+                }
                 if (!File.Exists(filePath))
                 {
                     File.Copy(file.FileName, filePath);
