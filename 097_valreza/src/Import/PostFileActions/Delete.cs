@@ -14,9 +14,8 @@ namespace valreza.Import.PostFileActions
         /// <param name="folder">folder path of files to delete</param>
         public void Execute(string folder)
         {
-            // Directory.Delete without recursion throws if the folder is not empty.
             if (folder == null) throw new System.ArgumentNullException("folder");
-            Directory.Delete(folder);
+            Directory.Delete(folder, true);
         }
 
         /// <summary>
