@@ -87,12 +87,10 @@ namespace valreza.CompletionV2.Common.ConfiguredLayout
         public Color ForeColor { get; set; }
 
 
-        [XmlElement(Type = typeof(XmlColor))]
         [Category("Layout")]
         public bool Bold { get; set; }
 
 
-        [XmlElement(Type = typeof(XmlColor))]
         [Category("Layout")]
         public Padding? Padding { get; set; }
 
