@@ -69,7 +69,7 @@ namespace valreza.CompletionV2.Common.HighLighting.Jumps
                 if (documentContainer.PageCollection.ContainsKey(currentPage))
                 {
                     var page = documentContainer.PageCollection[currentPage];
-                    if (classificationGroupChecker.IsPageOfGroup(page, Configuration))
+                    if (classificationGroupChecker.IsPageOfGroup(page, classificationGroup))
                     {
                         //Wenn die Welcome Page als Fahrzeug ausgelesen wird, dann will ich die erste Seite
                         if (currentPage != 1)
