@@ -223,7 +223,7 @@ namespace valreza.Quanetro
                         List<ActivityRowGroup> activitiesFilteredByActivityCategory =
                             activities.Where(x =>
                             {
-                                string beschriftung = x.Beschriftung.Replace(" ", "").ToLower();
+                                string beschriftung = (x.Beschriftung ?? string.Empty).Replace(" ", "").ToLower();
                                 return documentCategoryNormalized.Any(cat => beschriftung.Contains(cat));
                             }).ToList();
                         if (activitiesFilteredByActivityCategory.Any())
