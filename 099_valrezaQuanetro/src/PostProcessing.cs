@@ -429,7 +429,7 @@ namespace valreza.Quanetro
                 databaseSearchCache.ValueListRowGroupLoadType = valueListRowGroupLoadTypeOld;
             }
 
-            return queryResult;
+            return queryResult ?? new List<valreza.Learning.Domain.ValueObjects.ValueLists.ValueRow>();
         }
 
         private DatabaseSearchCacheFilter CreateDatabaseSearchCacheFilter(IDatabaseSearchCache databaseSearchCache, string mandantOe3, string kreisOe4, string objektOe5, string mieteinheitOe6, string mieterOe7, List<int> noClientIds)
