@@ -1003,10 +1003,10 @@ namespace valreza.ImageViewer.V14
                             else
                                 pic.DrawLine(id, 0f, 0f, l.Width, l.Height, line.Thickness, line.Color, false);
 
+                            this.gdViewer.Update();
+
                             pic.DrawGdPictureImageRectOnGraphics(id, this.gdViewer.CreateGraphics(), x, y, l.Width, l.Height,
                                 0f, 0f, l.Width + 3, l.Height + 3, InterpolationMode.HighQualityBicubic);
-
-                            this.gdViewer.Refresh();
 
                             pic.ReleaseGdPictureImage(id);
                         }
@@ -1039,6 +1039,10 @@ namespace valreza.ImageViewer.V14
             catch (Exception ex)
             {
                 _log.Error(ex);
+            }
+            finally
+            {
+                _noEvent = false;
             }
         }
 
