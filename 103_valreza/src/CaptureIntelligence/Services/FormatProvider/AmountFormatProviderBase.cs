@@ -179,6 +179,7 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             set
             {
                 useCustomDefinedFormat = value;
+                this.initialized = false;
             }
         }
 
@@ -189,7 +190,11 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
         public String CustomDefinedFormat
         {
             get { return this.customDefinedFormat; }
-            set { this.customDefinedFormat = value; }
+            set
+            {
+                this.customDefinedFormat = value;
+                this.initialized = false;
+            }
         }
 
         #region CurrencySymbol
@@ -388,8 +393,8 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             if (this.useCustomDefinedFormat)
             {
                 // With a custom format the remaining rules are skipped. Only surrounding white
-                // space is allowed, and formatString keeps its earlier value, with null giving
-                // general formatting.
+                // space is allowed, and the custom format is used as formatString.
+                this.formatString = this.customDefinedFormat;
                 return;
             }
 
@@ -534,7 +539,7 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
 
             if (this.useCustomDefinedFormat)
             {
-                var t = ToString(d);
+                var t = d.ToString(this.formatString, numberFormatInfo);
                 if (t != p)
                     return false;
 
@@ -680,6 +685,7 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             if (input == null)
                 return null;
 
+            String text = input.ToString();
             // Trims spaces, then the first character of the percent symbol, at each end in turn,
             // e.g. " 20,00 %" becomes "20,00".
             if (!String.IsNullOrEmpty(this.percentSymbol))
@@ -711,7 +717,7 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             {
                 // PostValidate gets the text without that added zero, which its leading-separator
                 // rule depends on.
-                if (PostValidate(input.ToString(), result))
+                if (PostValidate(text, result))
                     return result;
 
                 
