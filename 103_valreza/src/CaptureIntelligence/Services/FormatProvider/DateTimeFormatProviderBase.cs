@@ -73,8 +73,8 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             if (internalObject.GetType() != typeof(DateTime))
                 return null;
 
-            // Formats with the current thread culture, not CultureInfo.
-            return ((DateTime)internalObject).ToString(this.formatString);
+            // Formats with CultureInfo; a null CultureInfo means the current culture.
+            return ((DateTime)internalObject).ToString(this.formatString, this.CultureInfo);
             
 
         }
@@ -98,7 +98,7 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             // format.
             if (DateTime.TryParseExact(input.ToString(), formatString, this.CultureInfo, System.Globalization.DateTimeStyles.None, out d))
             {
-                return d.ToString(this.formatString);
+                return d.ToString(this.formatString, this.CultureInfo);
             }
 
             return "";
