@@ -14,11 +14,11 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
         #region regex constants
 
         /// <summary>
-        /// The pattern has no anchors, so any distinction sign containing one of these
-        /// alternatives, such as any sign with a B, counts as an agency sign.
+        /// The pattern is anchored, so only a distinction sign equal to one of these
+        /// alternatives counts as an agency sign.
         /// </summary>
         private const string AgencyDistinctionRegex =
-            @"B|BBL|BWL|BYL|HB|HEL|HH|LSA|LSN|MVL|NL|NRW|RPL|SAL|SH|THL";
+            @"^(B|BBL|BWL|BYL|HB|HEL|HH|LSA|LSN|MVL|NL|NRW|RPL|SAL|SH|THL)$";
 
         #endregion
         #region private instance variables
@@ -260,7 +260,7 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
         {
             // The total of all three parts may not exceed 8 characters, e.g. 2 + 2 + 3 = 7 for "ME
             // CS 218".
-            if (_distinctionSign.Length + _identificationSignPart1.Length + _identificationSignPart2.Length > 8)
+            if (_distinctionSign.Length + (_identificationSignPart1 ?? string.Empty).Length + _identificationSignPart2.Length > 8)
             {
                 throw new FormatException("The license plate number has too many characters");
             }
@@ -283,14 +283,14 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
         private void CheckIdentificationSignPart1Format()
         {
             // if the licenseplate is an agency plate then the first part of the identification sign
-            // has to be checked differently
-            if (IsAgencyDistinctionSign() && string.IsNullOrEmpty(_identificationSignPart1))
+            // has to be checked differently; letters in it make it an ordinary plate, e.g. "B-AB 123"
+            if (IsAgencyDistinctionSign() && (string.IsNullOrEmpty(_identificationSignPart1) || char.IsDigit(_identificationSignPart1[0])))
             {
-                if (_identificationSignPart1.Length > 1)
+                if (!string.IsNullOrEmpty(_identificationSignPart1) && _identificationSignPart1.Length > 1)
                 {
                     throw new FormatException("The first identification sign part has too many characters");
                 }
-                if (!Regex.IsMatch(_identificationSignPart1, @"^[0-9]+$"))
+                if (!string.IsNullOrEmpty(_identificationSignPart1) && !Regex.IsMatch(_identificationSignPart1, @"^[0-9]+$"))
                 {
                     throw new FormatException(
                         "The first identification sign part of an agency plate may contain only letters");
