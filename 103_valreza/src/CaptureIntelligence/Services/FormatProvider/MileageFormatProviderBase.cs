@@ -76,15 +76,14 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             if (!string.IsNullOrEmpty(inputString))
             {
                 string unit = null;
-                // The unit is matched only as uppercase "KM", so a lowercase "km" is not
-                // recognised.
-                bool isKm = inputString.Contains("KM");
+                // The unit "KM" is matched regardless of case.
+                bool isKm = inputString.ToUpperInvariant().Contains("KM");
                 if (AllowUnit)
                 {
                     // With AllowUnit set, a value without a unit is rejected. Without it, the "KM"
                     // text stays in the string, so TryParse fails.
                     if (!isKm) return null;
-                    inputString = inputString.Replace("KM", "");
+                    inputString = inputString.ToUpperInvariant().Replace("KM", "");
                     unit = "km";
                 }
 
