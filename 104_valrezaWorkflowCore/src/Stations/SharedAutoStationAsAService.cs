@@ -396,7 +396,8 @@ namespace valreza.Workflow.Core.Stations
                 Thread.Sleep(TimeSpan.FromMinutes(1));
                 // Restarts the run loop after a minute by recursion. Like DeadLockCheck, each
                 // fatal failure adds a stack frame.
-                RunLoop();
+                if (Running && !Paused)
+                    RunLoop();
             }
         }
 
@@ -614,10 +615,9 @@ namespace valreza.Workflow.Core.Stations
                     var config = ProfileConfigs.Where(x => x.Key != valbeNoronfigKey).FirstOrDefault().Value;
                     if (config == null)
                     {
-                        // No non-Global profile is loaded yet. Initialize loads one, but it calls
-                        // CheckDatabase and so this method again, which can recurse while the
-                        // config stays empty.
-                        Initialize();
+                        // No non-Global profile is loaded yet, so the station config is loaded
+                        // once more before the connection string is looked up again.
+                        InitializeStation();
                         config = ProfileConfigs.Where(x => x.Key != valbeNoronfigKey).FirstOrDefault().Value;
                     }
 
@@ -932,9 +932,9 @@ namespace valreza.Workflow.Core.Stations
                                     LearningArgumentParser.SqlFilter = val;
                                 }
                             }
-                        }
 
-                        _sqlFilterInitialized = true;
+                            _sqlFilterInitialized = true;
+                        }
                     }
 
                     state.CurrentDocument.SqlFilter = LearningArgumentParser.SqlFilter;
