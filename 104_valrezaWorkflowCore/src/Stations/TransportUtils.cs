@@ -76,7 +76,16 @@ namespace valreza.Workflow.Core.Stations
             // Send the ping asynchronously. 
             // Use the waiter as the user token. 
             // When the callback completes, it can wake up this thread.
-            pingSender.SendAsync(hostAddressIn, timeout, buffer, options, waiter);
+            SynchronizationContext previousContext = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(null);
+            try
+            {
+                pingSender.SendAsync(hostAddressIn, timeout, buffer, options, waiter);
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previousContext);
+            }
             waiter.WaitOne();
 
         }
