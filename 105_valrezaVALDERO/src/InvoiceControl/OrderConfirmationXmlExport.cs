@@ -394,7 +394,7 @@ namespace valreza.VALDERO.InvoiceControl
                 foreach (var valrezaValderoMapping in vnodeMappings)
                 {
                     var virtualNodeValue = ResolveVirtualNodeValues(valrezaValderoMapping); //Resolve the Value of the Virtual Node
-                    csh.Add(new XElement(valrezaValderoMapping.ValderoNode) {Value = virtualNodeValue});
+                    csh.Add(new XElement(valrezaValderoMapping.ValderoNode) {Value = virtualNodeValue ?? string.Empty});
                 }
 
                 WriteNodeForPDBANK(csh);
@@ -442,9 +442,9 @@ namespace valreza.VALDERO.InvoiceControl
                                 foreach (LineItemDataRow subRow in subRows)
                                 {
 
-                                    // Joins the cells' field names, not their text, into the
-                                    // string searched for an order number.
-                                    var refInfo = string.Join(" ", subRow.Select(c => c.FieldName));
+                                    // Joins the cells' text into the string searched for an
+                                    // order number.
+                                    var refInfo = string.Join(" ", subRow.Select(c => c.Text));
 
                                     var matches = refInfo.ExtractOrderNoFromString();
 
@@ -468,11 +468,11 @@ namespace valreza.VALDERO.InvoiceControl
                 {
                     var firstRow = rowItem.OrderBy(x => x.Page).ThenBy(x => x.FirstLine).FirstOrDefault();
 
-                    // An invoice table without rows ends the whole loop, not just this table, so
-                    // any later tables are skipped.
+                    // An invoice table without rows is skipped, and later tables are still
+                    // processed.
                     if (firstRow == null)
                     {
-                        break;
+                        continue;
                     }
                     if (!rowItem.MainColumn.IsTableColumn)
                     {
@@ -535,11 +535,11 @@ namespace valreza.VALDERO.InvoiceControl
                             {
                                 //Add other elements mapped in the ApplicationOptions
 
-                                var btmSubNode = _documentContainer.GetResultByInternalName(fieldmapping.ValrezaField);
+                                var btmSubNode = cell;
 
                                 if (btmSubNode != null)
                                 {
-                                    var value = btmSubNode.Text;
+                                    var value = btmSubNode.Text ?? string.Empty;
                                     // If the cell name is not a LineItemCell member, regintype
                                     // keeps the enum default and falls to whichever case matches
                                     // that value.
