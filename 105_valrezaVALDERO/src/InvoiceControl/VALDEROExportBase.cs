@@ -364,8 +364,9 @@ public abstract class VALDEROExportBase : StandardExportBase
         {
             var index = fieldValue.IndexOf(toDel, StringComparison.Ordinal);
 
-            if (index > -1) {
+            while (index > -1) {
                  fieldValue = fieldValue.Remove(index, toDel.Length);
+                 index = fieldValue.IndexOf(toDel, StringComparison.Ordinal);
             }
         }
         return fieldValue;
