@@ -764,13 +764,13 @@ namespace valreza.Recognition
         {
             InitializeDataCon();
 
-            if (this.Configuration.FuzzyConfig != null)
+            if (this.Configuration != null && this.Configuration.FuzzyConfig != null)
             {
                 return CheckWithIDatabaseConnection();
             }
             else
             {
-                if (!dataCon.Enabled) return new ImprovementResult(false);
+                if (dataCon == null || !dataCon.Enabled) return new ImprovementResult(false);
             }
             
 
