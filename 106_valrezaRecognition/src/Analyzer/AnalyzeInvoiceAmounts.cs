@@ -1256,7 +1256,7 @@ namespace valreza.Recognition.Analyzer
         }
 
         /// <summary>
-        /// Default amount pattern, used together with matchRegexes.
+        /// Default amount pattern, used when matchRegexes is not set.
         /// </summary>
         private string matchRegex = @"-?[1-9]([0-9])?(\.)?[0-9]{2,6}((,|\.)[0-9]{1,3})?|-?[1-9](\.)?[0-9]{0,6}((,|\.)[0-9]{1,3})";
         // Multiple regex - more accurate but a bit slower
@@ -1283,7 +1283,7 @@ namespace valreza.Recognition.Analyzer
             if (ocrResults == null || ocrResults.OcrPages.Count < Page) return false;
             if (SimpleDmsChecker.IsDms("ATU_Auftragsbestätigung", OcrFile, OcrResults, Page)) return false;
 
-            foreach (var regex in matchRegexes)
+            foreach (var regex in matchRegexes ?? new[] { matchRegex })
             {
                 RecognitionObjectProcessingDetail detail = null;
                 if (Testmode) detail = AddDetail("Searching words for the regex '" + regex + "'", null);
