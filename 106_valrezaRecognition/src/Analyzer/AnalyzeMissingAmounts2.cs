@@ -279,10 +279,9 @@ namespace valreza.Recognition.Analyzer
                   IEnumerable<OcrItem> sideItemsBelow = nextLine.InnerItems.Where(c => c.Text.Length > 1);
                   if (sideItemsBelow.Count() == 1 && sideItemsBelow.ElementAt(0).Text.CorrectAmount().IsAmount())
                   {
-                    // The value is taken from the first inner item of the next line, not from the
-                    // filtered item, so a leading one-character item is read instead of the
-                    // amount.
-                    decimal? valA = nextLine.InnerItems.ElementAt(0).Text.CorrectAmount().ConvertAmount(culture);
+                    // The value is taken from the filtered item of the next line, so a leading
+                    // one-character item is skipped.
+                    decimal? valA = sideItemsBelow.ElementAt(0).Text.CorrectAmount().ConvertAmount(culture);
                     decimal? valB = sideItems.ElementAt(0).Text.CorrectAmount().ConvertAmount(culture);
                     if (valA.HasValue && valB.HasValue)
                     {
