@@ -88,13 +88,13 @@ namespace valreza.Recognition.Analyzer
                             foreach (var item in bankCodeLabelWordsFull)
                             {
                                 var cNo = GetAccountNo(item,
-                                    item.CleanText.Replace('S', '5').Replace('O', '0').RemoveNonNumberChars(),
+                                    this.GetFullBankCode(item.CleanText),
                                     item.InnerItems, reader);
                                 if (cNo != null)
                                 {
-                                    // The digits left after the swap and removal of non digits are
-                                    // the bank code.
-                                    var finding = new BankCombination(){ BankCode = item.CleanText.Replace('S', '5').Replace('O', '0').RemoveNonNumberChars(),
+                                    // The digits left after the swap and removal of the label and
+                                    // non digits are the bank code.
+                                    var finding = new BankCombination(){ BankCode = this.GetFullBankCode(item.CleanText),
                                         AccountNo=cNo.Text};
                                     findings.Add(finding);
                                 }
@@ -187,6 +187,13 @@ namespace valreza.Recognition.Analyzer
                 }
             }
             return findings;
+        }
+        private string GetFullBankCode(string text)
+        {
+            var swapped = text.Replace('S', '5').Replace('O', '0');
+            var withoutLabel = Regex.Replace(swapped, @"^\(?(BLZ|BU|BANKLEITZAHL|BIZ|BL2|SLZ)\.?\:?\;?\)?", "",
+                RegexOptions.IgnoreCase);
+            return withoutLabel.RemoveNonNumberChars();
         }
         private string ReplaceForAccountNo(string input)
         {
