@@ -109,12 +109,12 @@ namespace valreza.Recognition.Analyzer
                     else
                     {
                         //Ajout pour récupérer les BillZipCode1 et BillCity1
-                        if (!Results.Variables.ContainsKey("BillZipCode1") && !String.IsNullOrEmpty(billZipCode1))
+                        if (!String.IsNullOrEmpty(billZipCode1) && !Results.Variables.ContainsKey("BillZipCode1"))
                         {
                             Results.Variables.Add("BillZipCode1", billZipCode1);
                         }
 
-                        if (!Results.Variables.ContainsKey("BillCity1") && !String.IsNullOrEmpty(billCity1))
+                        if (!String.IsNullOrEmpty(billCity1) && !Results.Variables.ContainsKey("BillCity1"))
                         {
                             Results.Variables.Add("BillCity1", billCity1);
                         }
@@ -123,12 +123,12 @@ namespace valreza.Recognition.Analyzer
                 else
                 {
                     //Ajout pour récupérer les BillZipCode1 et BillCity1
-                    if (!Results.Variables.ContainsKey("BillZipCode1") && !String.IsNullOrEmpty(billZipCode1))
+                    if (!String.IsNullOrEmpty(billZipCode1) && !Results.Variables.ContainsKey("BillZipCode1"))
                     {
                         Results.Variables.Add("BillZipCode1", billZipCode1);
                     }
 
-                    if (!Results.Variables.ContainsKey("BillCity1") && !String.IsNullOrEmpty(billCity1))
+                    if (!String.IsNullOrEmpty(billCity1) && !Results.Variables.ContainsKey("BillCity1"))
                     {
                         Results.Variables.Add("BillCity1", billCity1);
                     }
