@@ -800,7 +800,7 @@ namespace valreza.Recognition.Analyzer
                                         found = true;
                                     }
                                 }
-                                else if (ukActive)
+                                else if (ukActive && Regex.IsMatch(text, ukRegex))
                                 {
                                     if (Regex.IsMatch(text, ukRegex))
                                     {
