@@ -361,7 +361,7 @@ namespace valreza.Recognition.Analyzer
                 {
                     foundItems = new List<AF.Common.PageOcr.OcrItem>();
                     var items = ocrResult.ShortGroups;
-                    if (ocrResult.ShortGroups == null) return;
+                    if (ocrResult.ShortGroups == null) continue;
                     if (useLineItemRegion)
                     {
                         var region = _results.GetResult("LineItemRegion", ocrResult.Page);
