@@ -122,13 +122,13 @@ namespace valreza.Recognition.Analyzer
 
             foreach (var line in allLinesBelowResult)
             {
-                // The gap is measured as the candidate's top minus the last taken line's bottom,
-                // and lastLineTop is set from the line's bottom.
-                if ((line.Region.Top - lastLineTop) > maxHeight)
+                // The gap is measured as the last taken line's top minus the candidate's bottom,
+                // and lastLineTop is set from the line's top.
+                if ((lastLineTop - line.Region.Bottom) > maxHeight)
                 {
                     break;
                 }
-                lastLineTop = line.Region.Bottom;
+                lastLineTop = line.Region.Top;
                 linesToAttach.Add(line);
             }
 
@@ -168,12 +168,12 @@ namespace valreza.Recognition.Analyzer
 
         private void AttachLinesForRegexes(RecognitionResult topResult)
         {
-            if (ocrResults.GetPage(Page) != null)
+            if (ocrResults.GetPage(topResult.Page) != null)
             {
                 // Starts at the field's own line and stops at the first line that fails the
                 // patterns or hits a bad pattern, so only one unbroken run of matching lines is
                 // attached. This replaces any lines linked earlier.
-                var linesToAttach = ocrResults.GetPage(Page).OcrLines.Where(c => c.LineIndex >= topResult.Line);
+                var linesToAttach = ocrResults.GetPage(topResult.Page).OcrLines.Where(c => c.LineIndex >= topResult.Line);
                 var linesToAdd = new List<OcrLine>();
                 foreach (var line in linesToAttach)
                 {
