@@ -239,8 +239,8 @@ namespace valreza.Recognition.Analyzer
 					{
 						Debug.WriteLine(_results.FileName);
 						annahmeText = m2.Value;
-						CreateRecognitionResult(line, annahmetagFeld, annahmeText.Replace(",", "."));
-						CreateRecognitionResult(line, zulassungsdatumFeld, erstZulassungText.Replace(",", "."));
+						_results.AddResult(CreateRecognitionResult(annahmeText.Replace(",", "."), annahmetagFeld, RecognitionType.Text, line.ExtractItem(annahmeText)), false);
+						_results.AddResult(CreateRecognitionResult(erstZulassungText.Replace(",", "."), zulassungsdatumFeld, RecognitionType.Text, line.ExtractItem(erstZulassungText)), false);
 						CreateRecognitionResult(line, fahrgestellFeld, fahrgesellText);
 						if(!String.IsNullOrEmpty(typ))
 						{
