@@ -57,8 +57,7 @@ namespace valreza.Recognition.CodeAnalyzer
         private ValidationPhoneFax validation = new ValidationPhoneFax();
 
         /// <summary>
-        /// Optional; when null the corrected strings stay empty and the length check below rejects
-        /// every item.
+        /// Optional; when null the corrected strings fall back to the uncorrected text.
         /// </summary>
         internal IPreCorrectionProvider preCorrection;
         [ShowConfiguration(typeof(ObjectConfiguration), "", "Precorrections", "", 0, typeof(IPreCorrectionProvider))]
@@ -113,9 +112,9 @@ namespace valreza.Recognition.CodeAnalyzer
 
 
                 string faxNoCorrected;
-                faxNoCorrected = "";
+                faxNoCorrected = faxNo;
                 string phoneNoCorrected;
-                phoneNoCorrected = "";
+                phoneNoCorrected = phoneNo;
 
                 // Default-Korrekturen anwenden:
                 if (preCorrection != null)
