@@ -36,9 +36,9 @@ namespace valreza.Recognition.Conditions
                     // 30 with Tolerance 2 allow a left-edge difference of 60.
                     var maxHeight = Math.Max(tmp1.Region.Height, tmp2.Region.Height);
 
-                    // Returns true when the left edges are NOT similar, so this passes for fields
-                    // that are out of line on the left.
-                    if (!tmp1.Region.Left.IsSimilar(tmp2.Region.Left, maxHeight * tolerance))
+                    // Returns true when the left edges are similar, so this passes for fields
+                    // that are on line on the left.
+                    if (tmp1.Region.Left.IsSimilar(tmp2.Region.Left, maxHeight * tolerance))
                     {
                         return true;
                     }
