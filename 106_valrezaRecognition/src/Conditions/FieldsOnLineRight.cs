@@ -36,9 +36,8 @@ namespace valreza.Recognition.Conditions
                     // with Tolerance 3 give 45.
                     var maxHeight = Math.Max(tmp1.Region.Height, tmp2.Region.Height);
 
-                    // Despite the right-aligned description, this compares the left edges of the
-                    // two regions and passes when they are similar.
-                    if (tmp1.Region.Left.IsSimilar(tmp2.Region.Left, maxHeight * tolerance))
+                    // Compares the right edges of the two regions and passes when they are similar.
+                    if ((tmp1.Region.Left + tmp1.Region.Width).IsSimilar(tmp2.Region.Left + tmp2.Region.Width, maxHeight * tolerance))
                     {
                         return true;
                     }
