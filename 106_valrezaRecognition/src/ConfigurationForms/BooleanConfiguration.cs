@@ -71,7 +71,10 @@ namespace valreza.Recognition.ConfigurationForms
         /// </summary>
         private void radioButtonTrue_CheckedChanged(object sender, EventArgs e)
         {
-            this.PropertyInfo.SetValue(this.PropertyObject, radioButtonTrue.Checked, null);
+            if (this.PropertyInfo != null)
+            {
+                this.PropertyInfo.SetValue(this.PropertyObject, radioButtonTrue.Checked, null);
+            }
         }
 
         #region Code für Komponenten-Designer 
