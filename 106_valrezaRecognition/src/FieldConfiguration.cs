@@ -341,6 +341,12 @@ namespace valreza.Recognition
             config.mustBeValid = mustBeValid;
             config.required = required;
             config.wordType = wordType;
+            config.amountDefault = amountDefault;
+            config.exportName = exportName;
+            config.mergeSet = mergeSet;
+            config.exportForDoctypes = exportForDoctypes == null ? null : (string[])exportForDoctypes.Clone();
+            config.priorizedDoctypes = priorizedDoctypes == null ? null : (string[])priorizedDoctypes.Clone();
+            config.getFromField = getFromField;
             return config;
         }
 
