@@ -56,7 +56,7 @@ using System.Xml.Serialization;
                             myGroup.ExportForDoctypes = g.ExportForDoctypes;
                             myGroup.PriorizedDoctypes = g.PriorizedDoctypes;
                             // Search for the fields
-                            foreach (FieldConfiguration f in g.Fields)
+                            foreach (FieldConfiguration f in g.Fields ?? Enumerable.Empty<FieldConfiguration>())
                             {
                                 // A matched field takes only post correction, amount default,
                                 // merge types, export and prioritized doc types, and field type.
