@@ -143,11 +143,11 @@ namespace valreza.Recognition.FieldValidator
                 if (preCorrection != null)
                 {
                     itemText = preCorrection.Correct(itemText);
-                    // In this branch a match after correction still returns the item text, not the
-                    // corrected one.
+                    // In this branch a match after correction also returns the corrected value
+                    // and the Correction source.
                     if (Regex.IsMatch(itemText, "[0-9]{1,50}$"))
                     {
-                        return Item.ToRecognitionResult(Fieldname, 100, RecognitionType.Data);
+                        return Item.ToRecognitionResult(Fieldname, itemText, RecognitionType.Data, RecognitionSource.Correction);
                     }
                     else if (int.TryParse(itemText, NumberStyles.Number, CultureInfo.InstalledUICulture,out x) || int.TryParse(itemText, NumberStyles.Number, CultureInfo.CurrentCulture, out x) || int.TryParse(itemText, NumberStyles.Number, CultureInfo.InvariantCulture, out x))
                     {
@@ -170,7 +170,7 @@ namespace valreza.Recognition.FieldValidator
                             }
                         }
                         if (cNumber)
-                            return Item.ToRecognitionResult(Fieldname, 100, RecognitionType.Data);
+                            return Item.ToRecognitionResult(Fieldname, itemText, RecognitionType.Data, RecognitionSource.Correction);
                     }
                 }
             }
