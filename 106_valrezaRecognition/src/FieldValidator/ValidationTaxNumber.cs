@@ -77,7 +77,7 @@ namespace valreza.Recognition.FieldValidator
                 globalRegex = regexDe + "|" + regexFr;
                 // Without the leading ^ the pattern can match inside longer text; used when a
                 // starting character is to be removed.
-                globalRegexWithoutStarting = regexDe.TrimStart(new char[] { '^' });
+                globalRegexWithoutStarting = regexDe.TrimStart(new char[] { '^' }) + "|" + regexFr.TrimStart(new char[] { '^' });
             }
             else
             {
