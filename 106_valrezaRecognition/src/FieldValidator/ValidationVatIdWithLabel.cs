@@ -26,7 +26,7 @@ namespace valreza.Recognition.FieldValidator
         private string labelRegex = @"(VAT|RE(G|9)|TAX|UST|VATREG|VA.NO|VA.REGNO)";
         //search Regex by country. First part of regex is not country dependendt, so you dont have to match for the label
         //parts: DK FI HU LU MT SI | BE EE DE EL LT PT | PL SK | IT LV | LT SE | AT | CY | CZ | FR | IE | NL | ES
-        private string searchRegex = @"((DK|FI|HU|LU|MT|SI)(-)?\d{8})|((BE|EE|DE|EL|LT|PT)(-)?\d{9,10}$)|((PL|SK)(-)?\d{10})|((IT|LV)(-)?\d{11})|((LT|SE)(-)?\d{12})|(AT(-)?U\d{8})|(CY(-)?\d{8}[A-Z])|^(CZ(-)?\d{8,10})|(FR(-)?[\dA-HJ-NP-Z]{2}\d{9}$)|(IE(-)?\d[A-Z\d]\d{5}[A-Z])|(NL(-)?\d{9}B\d{2})|^(ES(-)?[A-Z\d]\d{7}[A-Z\d])";
+        private string searchRegex = @"((DK|FI|HU|LU|MT|SI)(-)?\d{8})|((BE|EE|DE|EL|LT|PT)(-)?\d{9,10}$)|((PL|SK)(-)?\d{10})|((IT|LV)(-)?\d{11})|((LT|SE)(-)?\d{12})|(AT(-)?U\d{8})|(CY(-)?\d{8}[A-Z])|(CZ(-)?\d{8,10})|(FR(-)?[\dA-HJ-NP-Z]{2}\d{9}$)|(IE(-)?\d[A-Z\d]\d{5}[A-Z])|(NL(-)?\d{9}B\d{2})|(ES(-)?[A-Z\d]\d{7}[A-Z\d])";
         
         //www.qas.com/DataSheet/VAT-Requirements.pdf
 
@@ -97,7 +97,8 @@ namespace valreza.Recognition.FieldValidator
                     regex_used = searchRegex; 
                 }
                 // The label must come first and the ID must end the text.
-                if (!Regex.IsMatch(Text, labelRegex + @"(.*)?(" + regex_used + ")$", RegexOptions.IgnoreCase))
+                if (!Regex.IsMatch(Text, labelRegex + @"(.*)?(" + regex_used + ")$", RegexOptions.IgnoreCase)
+                    && !Regex.IsMatch(Text.Replace(" ", ""), labelRegex + @"(.*)?(" + regex_used + ")$", RegexOptions.IgnoreCase))
                 {
                     return null;
                 }
