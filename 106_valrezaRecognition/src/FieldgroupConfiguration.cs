@@ -290,6 +290,10 @@ namespace valreza.Recognition
             config.forceOnePage = forceOnePage;
             config.itemName = itemName;
             config.multiField = multiField;
+            config.mergeSet = mergeSet;
+            config.mergeType = mergeType;
+            if (priorizedDoctypes != null)
+                config.priorizedDoctypes = (string[])priorizedDoctypes.Clone();
             if (mergetypes != null)
             {
                 // Merge types and export doc types are copied into new arrays, so changing an
