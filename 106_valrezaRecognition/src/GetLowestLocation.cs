@@ -20,7 +20,8 @@ namespace valreza.Recognition {
         }
         var tempResults = resultsArray
                   .Where(c => c != null)
-                  .OrderByDescending(c => c.Max(x => x.Region.Bottom));
+                  .OrderByDescending(c => c.Length > 0)
+                  .ThenByDescending(c => c.Select(x => x.Region.Bottom).DefaultIfEmpty().Max());
         // The query is lazy: each Count() and each enumeration re-sorts the source, and the points
         // loop relies on the same order each time.
         if (tempResults.Count() == 0) return null;
