@@ -111,10 +111,10 @@ namespace valreza.Recognition.ImproveAndNormalize
                 }
                 if (has2decimals)
                 {
-                    // Any run of 3 to 5 digits triggers the insertion, even if the text already
-                    // has a separator. For example "12345" becomes "123,45"; the comma is inserted
-                    // whatever the culture.
-                    if (Regex.IsMatch(recResult.Text, "\\d{3,5}"))
+                    // Any run of 3 to 5 digits triggers the insertion, unless the text already
+                    // ends with a decimal separator and one or two digits. For example "12345"
+                    // becomes "123,45"; the comma is inserted whatever the culture.
+                    if (Regex.IsMatch(recResult.Text, "\\d{3,5}") && !Regex.IsMatch(recResult.Text, "[.,]\\d{1,2}$"))
                     {
                         recResult.Text = recResult.Text.Substring(0, recResult.Text.Length - 2) + "," + recResult.Text.Substring(recResult.Text.Length - 2);
                     }
