@@ -116,9 +116,9 @@ namespace valreza.Recognition.ImproveAndNormalize
             if (this.useFuzzy)
             {
 
-                // Here the keyword text is compared raw against the cleaned, upper-cased field
+                // Here the keyword text is cleaned and upper-cased the same way as the field
                 // text, with FuzzyPoints as the tolerance.
-                keywords = keycontainer.Container.KeyWords.Where(z => z.Text.AreWordsEqualByLevenshtein(text, this.fuzzyPoints));
+                keywords = keycontainer.Container.KeyWords.Where(z => Regex.Replace(z.Text, Statics.SoundexReplacement, "").ToUpper().AreWordsEqualByLevenshtein(text, this.fuzzyPoints));
 
                 if (keywords.Any())
                 {
