@@ -41,8 +41,9 @@ namespace valreza.Learning.Core.ServiceBase
 			if (session != null && session.Login != null && session.Login.User != null)
 			{
 				string sessionUser = session.Login.User.Name;
-				// Overwrites CreatedBy on every call, existing entities included.
-				entity.CreatedBy = sessionUser;
+				// Sets CreatedBy only when it has not been set yet.
+				if (string.IsNullOrEmpty(entity.CreatedBy))
+					entity.CreatedBy = sessionUser;
 				entity.ChangedBy = sessionUser;
 			}
 			// Local time, set even when no user was found.
