@@ -53,7 +53,7 @@ namespace valreza.Learning.Data.Repositories
                     // which aborts the whole list through the catch below.
                     using (var dataReader = objCmd.ExecuteReaderWithRetry())
                     {
-                        // Active is forced to true for every row and ReleaseId is taken from the
+                        // Active is read from each row and ReleaseId is taken from the
                         // argument, because this query has already filtered on that release.
                         while (dataReader.Read())
                         {
@@ -70,7 +70,7 @@ namespace valreza.Learning.Data.Repositories
                                 MarkerToStopReading = (dataReader["MarkerToStopReading"] != null && ((dataReader["MarkerToStopReading"] != DBNull.Value))) ? dataReader["MarkerToStopReading"].ToString() : null,
                                 NormalizationContainerId = (dataReader["NormalizationContainerId"] != null && ((dataReader["NormalizationContainerId"] != DBNull.Value))) ? Convert.ToInt32(dataReader["NormalizationContainerId"]) : 0,
                                 PageNo = (dataReader["Page"] != null && ((dataReader["Page"] != DBNull.Value))) ? Convert.ToInt32(dataReader["Page"]) : -1,
-                                Active = true,
+                                Active = (dataReader["Active"] != null && ((dataReader["Active"] != DBNull.Value))) ? Convert.ToBoolean(dataReader["Active"]) : false,
                                 ReleaseId = releaseId,
                                 FingerprintId = (dataReader["FingerprintId"] != null && ((dataReader["FingerprintId"] != DBNull.Value))) ? Convert.ToInt32(dataReader["FingerprintId"]) : -1,
                                 FieldId = (dataReader["FieldId"] != null && ((dataReader["FieldId"] != DBNull.Value))) ? Convert.ToInt32(dataReader["FieldId"]) : -1,
@@ -146,7 +146,7 @@ namespace valreza.Learning.Data.Repositories
                                 MarkerToStopReading = (dataReader["MarkerToStopReading"] != null && ((dataReader["MarkerToStopReading"] != DBNull.Value))) ? dataReader["MarkerToStopReading"].ToString() : null,
                                 NormalizationContainerId = (dataReader["NormalizationContainerId"] != null && ((dataReader["NormalizationContainerId"] != DBNull.Value))) ? Convert.ToInt32(dataReader["NormalizationContainerId"]) : 0,
                                 PageNo = (dataReader["Page"] != null && ((dataReader["Page"] != DBNull.Value))) ? Convert.ToInt32(dataReader["Page"]) : -1,
-                                Active = true,
+                                Active = (dataReader["Active"] != null && ((dataReader["Active"] != DBNull.Value))) ? Convert.ToBoolean(dataReader["Active"]) : false,
                                 ReleaseId = releaseId,
                                 UserId = (dataReader["UserId"] != null && ((dataReader["UserId"] != DBNull.Value))) ? Convert.ToInt32(dataReader["UserId"]) : -1,
                                 FieldId = (dataReader["FieldId"] != null && ((dataReader["FieldId"] != DBNull.Value))) ? Convert.ToInt32(dataReader["FieldId"]) : -1,
@@ -207,8 +207,8 @@ namespace valreza.Learning.Data.Repositories
                     var parameterFieldId = Database.GetDbParameter("fieldId", fieldId, DBConnection.Connection);
                     objCmd.Parameters.Add(parameterFieldId);
 
-                    // Unlike the release query, Active and ReleaseId are read from the row. A null
-                    // Active becomes false and a null ReleaseId becomes -1.
+                    // Unlike the release query, ReleaseId is read from the row. A null Active
+                    // becomes false and a null ReleaseId becomes -1.
                     using (var dataReader = objCmd.ExecuteReaderWithRetry())
                     {
                         while (dataReader.Read())
