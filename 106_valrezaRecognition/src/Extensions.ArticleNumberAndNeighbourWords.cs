@@ -168,20 +168,24 @@ namespace valreza.Recognition
                         {
                             if (items.Last().Region.Left - items.ElementAt(items.Count - 2).Region.Right > items.Last().Region.Height * 2)
                             {
-                                // Text and region are rebuilt from the item itself, and every
-                                // remaining piece whose region differs from the item's is appended
-                                // after it.
+                                // Text and region are rebuilt from the item itself. Every
+                                // remaining added piece is placed before or after it, on the side
+                                // where it lies.
                                 text = item.Text;
+                                var itemInner = item.InnerItems.ToList();
+                                var leftText = string.Empty;
                                 retRegion = item.Region;
                                 items = items.Where(v => v != items.Last()).ToList();
                                 foreach (var word2 in items)
                                 {
-                                    if (word2.Region != item.Region)
+                                    if (word2.Region != item.Region && !itemInner.Contains(word2))
                                     {
-                                        text += " " + word2.Text;
+                                        if (word2.Region.Right < item.Region.Left) leftText += word2.Text + " ";
+                                        else text += " " + word2.Text;
                                         retRegion = retRegion.ConnectRectangle(word2.Region);
                                     }
                                 }
+                                text = leftText + text;
                             }
                         }
                     }
@@ -815,11 +819,11 @@ namespace valreza.Recognition
             if (item == null) throw new ArgumentNullException("item");
             if (reader == null) throw new ArgumentNullException("reader");
 
-            // The size grows by addSize/2 + tolerance while the origin moves back by the same
-            // amount. For example, a field at (100, 50) sized 80×20, with addSize 40 and tolerance
-            // 0, gives the area (80, 30) sized 100×40.
-            var pWidth = item.Region.Width + addSize / 2 + tolerance;
-            var pHeight = item.Region.Height + addSize / 2 + tolerance;
+            // The area grows by addSize/2 + tolerance on every side. For example, a field at
+            // (100, 50) sized 80×20, with addSize 40 and tolerance 0, gives the area (80, 30)
+            // sized 120×60.
+            var pWidth = item.Region.Width + (addSize / 2 + tolerance) * 2;
+            var pHeight = item.Region.Height + (addSize / 2 + tolerance) * 2;
             var pLeft = item.Region.Left - addSize / 2 - tolerance;
             var pTop = item.Region.Top - addSize / 2 - tolerance;
 
