@@ -138,12 +138,12 @@ namespace valreza.Recognition
         {
             if (item == null) throw new ArgumentNullException("item");
             if (reader == null) throw new ArgumentNullException("reader");
-            // Only half of addSize is used, and it is subtracted from Left and Top but added only
-            // once to Width and Height, so the box grows to the left and top only. With Region
-            // (100,50,40,10), addSize 20 and tolerance 0 the box is (90,40,50,20), so its right
-            // and bottom edges stay at 140 and 60.
-            var tmpWidth = item.Region.Width + addSize / 2 + tolerance;
-            var tmpHeight = item.Region.Height + addSize / 2 + tolerance;
+            // Half of addSize is subtracted from Left and Top and added again to each far side
+            // through Width and Height, so the box grows equally in all directions. With Region
+            // (100,50,40,10), addSize 20 and tolerance 0 the box is (90,40,60,30), so its right
+            // and bottom edges move to 150 and 70.
+            var tmpWidth = item.Region.Width + (addSize / 2) * 2 + tolerance * 2;
+            var tmpHeight = item.Region.Height + (addSize / 2) * 2 + tolerance * 2;
             // tolerance moves the left and top edges outward by its full value, in addition to
             // half of addSize.
             var tmpLeft = item.Region.Left - addSize / 2 - tolerance;
@@ -162,7 +162,7 @@ namespace valreza.Recognition
             if (item == null) throw new ArgumentNullException("item");
             if (reader == null) throw new ArgumentNullException("reader");
             // addSize is twice the larger side of the item; for a 40x10 word this is 80, which
-            // gives 40 pixels of extra reach to the left and top.
+            // gives 40 pixels of extra reach on each side.
             var addSize = item.Region.Height * 2 > item.Region.Width * 2 ? item.Region.Height * 2 : item.Region.Width * 2;
             return FindWordsAround(item, reader, wordType, addSize);
         }
@@ -306,7 +306,7 @@ namespace valreza.Recognition
                         case SortingType.BottomMost:
                             if ((textType & TextType.CleanText) == TextType.CleanText)
                             {
-                                // All of the ordered branches sort by width ascending. This makes
+                                // The line-based branches sort by width ascending. This makes
                                 // the tie-break among items on the same line the narrowest one.
                                 newItems = checkItems.Where(v => Regex.IsMatch(v.CleanText, regex))
                                     .OrderBy(v => v.Region.Width);
@@ -332,22 +332,21 @@ namespace valreza.Recognition
                             if ((textType & TextType.CleanText) == TextType.CleanText)
                             {
                                 newItems = checkItems.Where(v => Regex.IsMatch(v.CleanText, regex))
-                                    .OrderBy(v => v.Region.Width);
+                                    .OrderByDescending(v => v.Region.Width);
                             }
                             if ((newItems == null || newItems.Count() == 0) && (textType & TextType.Text) == TextType.Text)
                             {
                                 newItems = checkItems.Where(v => Regex.IsMatch(v.Text, regex))
-                                    .OrderBy(v => v.Region.Width);
+                                    .OrderByDescending(v => v.Region.Width);
                             }
                             if ((newItems == null || newItems.Count() == 0) && (textType & TextType.LookEx) == TextType.LookEx)
                             {
                                 newItems = checkItems.Where(v => Regex.IsMatch(v.LookExText, lookExRegex))
-                                    .OrderBy(v => v.Region.Width);
+                                    .OrderByDescending(v => v.Region.Width);
                             }
                             if (newItems != null && newItems.Any())
                             {
-                                // Because of the ascending sort, this returns the narrowest match,
-                                // not the widest.
+                                // Because of the descending sort, this returns the widest match.
                                 return newItems.ElementAt(0);
                             }
                             break;
