@@ -87,9 +87,9 @@ namespace valreza.Recognition
                             }
                             if (newItems != null && newItems.Any())
                             {
-                                // Hits are ordered by ascending width, so the first element is the
-                                // narrowest match, not the widest.
-                                var resultItem = newItems.ElementAt(0);
+                                // Hits are ordered by ascending width, so the last element is the
+                                // widest match.
+                                var resultItem = newItems.Last();
                                 return resultItem;
                             }
                             break;
