@@ -290,28 +290,27 @@ namespace valreza.Recognition
                             }
                             if (items != null && items.Any())
                             {
-                                // The line number is taken from all candidates, not only from the
-                                // validated ones. If no validated item sits on that last line, the
-                                // result is null even when other lines hold valid items.
-                                int highestLine = checkItems.Max(x => x.Line);
+                                // The line number is taken from the validated items only, so the
+                                // last line always holds at least one validated item.
+                                int highestLine = items.Max(x => x.Line);
                                 return items.FirstOrDefault(c => c.Line == highestLine);
                             }
                             break;
-                        // Ordering is ascending by width, so the first element is the narrowest
-                        // valid item. For example, with widths 40 and 120 the 40-wide item is
+                        // Ordering is descending by width, so the first element is the widest
+                        // valid item. For example, with widths 40 and 120 the 120-wide item is
                         // returned.
                         case SortingType.MaxWidth:
                             if ((textType & TextType.CleanText) == TextType.CleanText)
                             {
-                                items = checkItems.Where(v => validator.Validate(v) != null).OrderBy(v => v.Region.Width);
+                                items = checkItems.Where(v => validator.Validate(v) != null).OrderByDescending(v => v.Region.Width);
                             }
                             else if ((textType & TextType.Text) == TextType.Text)
                             {
-                                items = checkItems.Where(v => validator.Validate(v) != null).OrderBy(v => v.Region.Width);
+                                items = checkItems.Where(v => validator.Validate(v) != null).OrderByDescending(v => v.Region.Width);
                             }
                             else if ((textType & TextType.LookEx) == TextType.LookEx)
                             {
-                                items = checkItems.Where(v => validator.Validate(v) != null).OrderBy(v => v.Region.Width);
+                                items = checkItems.Where(v => validator.Validate(v) != null).OrderByDescending(v => v.Region.Width);
                             }
                             if (items != null && items.Any())
                             {
@@ -333,10 +332,9 @@ namespace valreza.Recognition
                             }
                             if (items != null && items.Any())
                             {
-                                // As with BottomMost, the first line comes from all candidates. A
-                                // valid item on a later line is not returned if the first line has
-                                // none.
-                                int lowestLine = checkItems.Min(x => x.Line);
+                                // As with BottomMost, the first line comes from the validated items
+                                // only, so it always holds at least one validated item.
+                                int lowestLine = items.Min(x => x.Line);
                                 return items.FirstOrDefault(c => c.Line == lowestLine);
                             }
                             break;
