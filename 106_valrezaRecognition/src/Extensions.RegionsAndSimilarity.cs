@@ -33,12 +33,12 @@ namespace valreza.Recognition
             int y = 0;
             int width = multiPage.GetPage(page).ImageWidth;
             int height = 0;
-            // Both items on the requested page: the band starts at the top item's top edge, but
+            // Both items on the requested page: the band starts at the top item's bottom edge and
             // its height is measured from the top item's bottom edge to the bottom item's top
-            // edge. With top 100..120 and bottom at 300 this gives y 100, height 180.
+            // edge. With top 100..120 and bottom at 300 this gives y 120, height 180.
             if (topItem.Page == bottomItem.Page && topItem.Page == page)
             {
-                y = topItem.Region.Y;
+                y = topItem.Region.Bottom;
                 height = bottomItem.Region.Top - topItem.Region.Bottom;
                 return new System.Drawing.Rectangle(0, y, width, height);
             }
