@@ -198,7 +198,7 @@ namespace valreza.CaptureThis.Common.SQL
                             //wir sind im comment
                             continue;
                         }
-                        if (row.EndsWith(CommandSplitter.COMMENT_END))
+                        if (commentStartCounter > 0 && row.EndsWith(CommandSplitter.COMMENT_END))
                         {
                             commentStartCounter--;
                             continue;
