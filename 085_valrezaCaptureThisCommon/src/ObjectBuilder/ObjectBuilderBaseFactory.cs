@@ -260,6 +260,8 @@ namespace valreza.CaptureThis.Common.ObjectBuilder
                     keyType = typeof(string);
                     key = "";
                 }
+                else if (keyType == typeof(string))
+                    key = "";
                 else
                     key = Activator.CreateInstance(keyType);
 
