@@ -70,15 +70,15 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
       if (!string.IsNullOrEmpty(inputString))
       {
         string unit = null;
-        // Only upper-case "KM" is recognised; when AllowUnit is false a "KM" is left in place and
+        // "KM" is recognised in any case; when AllowUnit is false a "KM" is left in place and
         // int parsing then fails.
-        bool hasUnit = inputString.Contains("KM");
+        bool hasUnit = inputString.ToUpperInvariant().Contains("KM");
 
         if (AllowUnit)
         {
           if (!hasUnit) return null;
 
-          inputString = inputString.Replace("KM", "");
+          inputString = inputString.ToUpperInvariant().Replace("KM", "");
           unit = "km";
         }
 
