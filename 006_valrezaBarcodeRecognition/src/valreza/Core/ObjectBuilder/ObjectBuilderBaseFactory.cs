@@ -196,6 +196,8 @@ namespace valreza.Core.ObjectBuilder
                     keyObject = "";
                     keyType = typeof(string);
                 }
+                else if (keyType == typeof(string))
+                    keyObject = "";
                 else
                     keyObject = Activator.CreateInstance(keyType);
 
