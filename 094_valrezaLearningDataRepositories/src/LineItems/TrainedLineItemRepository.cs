@@ -753,9 +753,7 @@ namespace valreza.Learning.Data.Repositories.LineItems
                     readParameter = Database.GetDbParameter("fileId", fileId, DBConnection.Connection);
                     readCommand.Parameters.Add(readParameter);
 
-                    // The direct cast to int works only when the provider returns an Int32. A
-                    // provider that returns a decimal for Count would make this cast throw.
-                    return (int)readCommand.ExecuteScalarWithRetry();
+                    return Convert.ToInt32(readCommand.ExecuteScalarWithRetry());
                 }
             }
         }
@@ -772,7 +770,7 @@ namespace valreza.Learning.Data.Repositories.LineItems
                     DbParameter readParameter = Database.GetDbParameter("fileId", fileId, DBConnection.Connection);
                     readCommand.Parameters.Add(readParameter);
 
-                    return (int)readCommand.ExecuteScalarWithRetry();
+                    return Convert.ToInt32(readCommand.ExecuteScalarWithRetry());
                 }
             }
         }
