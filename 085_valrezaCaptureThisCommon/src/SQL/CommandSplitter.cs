@@ -52,7 +52,7 @@ namespace valreza.CaptureThis.Common.SQL
                     continue;
                 }
 
-                if (sqlLine.EndsWith(COMMENT_END))
+                if (commentStartCount > 0 && sqlLine.EndsWith(COMMENT_END))
                 {
                     commentStartCount--;
                     continue;
