@@ -466,11 +466,12 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
                 numberFormatInfo.PercentSymbol = percentSymbol;
                 numberStyles = NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite;
 
-                // A custom format leaves formatString untouched and keeps only leading and
-                // trailing whitespace in the styles. The custom text is enforced by the round trip
-                // in PostValidate.
+                // A custom format becomes formatString and keeps only leading and trailing
+                // whitespace in the styles. The custom text is enforced by the round trip in
+                // PostValidate.
                 if (useCustomDefinedFormat)
                 {
+                    formatString = customDefinedFormat;
                     return;
                 }
 
@@ -613,10 +614,10 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             }
 
             // A custom format only matches text that re-renders identically. The value is
-            // formatted with ToString and compared to the input character for character.
+            // formatted with the custom format and compared to the input character for character.
             if (useCustomDefinedFormat)
             {
-                var checkvalue = ToString(parsedDecimal);
+                var checkvalue = parsedDecimal.ToString(formatString, numberFormatInfo);
                 if (checkvalue != inputString)
                     return false;
             }
@@ -821,6 +822,7 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
 
             Initialize();
             string inputString = input.ToString().Trim();
+            string text = inputString;
             // The percent symbol is stripped before parsing because the number styles never allow
             // it. When a negative sign is allowed, every occurrence is removed. Otherwise only the
             // symbol's first character is trimmed from both ends, so a percent sign in the middle
@@ -872,7 +874,7 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             // match.
             if (decimal.TryParse(inputString, numberStyles, numberFormatInfo, out decimal parsedDecimal))
             {
-                if (PostValidate(inputString, parsedDecimal))
+                if (PostValidate(text, parsedDecimal))
                 {
                     var v = FormatByStyle(parsedDecimal);
                     return new FormatResult(true, v);
