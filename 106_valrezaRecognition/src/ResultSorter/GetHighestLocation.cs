@@ -30,8 +30,9 @@ namespace valreza.Recognition.ResultSorter
             // lowest-valued bottom edge is smallest comes first. OrderBy is stable, so ties keep
             // input order.
             var sorted = resultsArray.Where(p => p != null)
-                .OrderBy(
-                    p => p.Min(c => c.Region.Bottom)
+                .OrderBy(p => p.Length == 0)
+                .ThenBy(
+                    p => p.Select(c => c.Region.Bottom).DefaultIfEmpty().Min()
                 );
 
             // The query is lazy; Count, the points loop and ToArray each re-run it, giving the
