@@ -136,10 +136,7 @@ namespace valreza.Recognition
                         // contains a bracket. The 10000-pass cap turns that case into an exception
                         // instead of a hang.
                         int remainingIterations = 10000;
-                        // Only queries that still contain "AND" get their further placeholders
-                        // resolved. A single-condition query has nothing left after the first
-                        // mapping.
-                        while (newQuery.ToString().Contains("AND") && newQuery.ToString().Contains("["))
+                        while (newQuery.ToString().Contains("["))
                         {
                             columnName =
                            System.Text.RegularExpressions.Regex.Match(newQuery.ToString(), "\\[(.+?)\\]").Groups[1]
