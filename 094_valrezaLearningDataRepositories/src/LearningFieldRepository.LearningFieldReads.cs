@@ -387,9 +387,7 @@ namespace valreza.Learning.Data.Repositories
                     System.Data.Common.DbParameter p = core.GetDbParameter("fieldId", fieldId, DBConnection.Connection);
                     cmd.Parameters.Add(p);
 
-                    // The cast assumes the provider returns Count(*) as an Int32. Providers that
-                    // return another numeric type make the cast throw.
-                    return (int)cmd.ExecuteScalarWithRetry();
+                    return Convert.ToInt32(cmd.ExecuteScalarWithRetry());
                 }
             }
             catch (System.Exception ex)
@@ -416,8 +414,7 @@ namespace valreza.Learning.Data.Repositories
                     System.Data.Common.DbParameter p = core.GetDbParameter("fileId", fileId, DBConnection.Connection);
                     cmd.Parameters.Add(p);
 
-                    // The same Int32 cast assumption applies as in GetCountOfLearningFields.
-                    return (int)cmd.ExecuteScalarWithRetry();
+                    return Convert.ToInt32(cmd.ExecuteScalarWithRetry());
                 }
             }
             catch (System.Exception ex)
