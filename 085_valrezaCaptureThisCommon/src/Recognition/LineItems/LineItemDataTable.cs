@@ -281,11 +281,11 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         public RecognitionResult RelatedAmountField { get; set; }
 
         /// <summary>
-        /// The row is the last of the table and at least two rows are on its page.
+        /// The row is the last of its page and at least two rows are on that page.
         /// </summary>
         public bool IsLastRowOnPage(LineItemDataRow row)
         {
-            return Rows.Count(v => v.Page == row.Page) > 1 && row == Rows.LastOrDefault();
+            return Rows.Count(v => v.Page == row.Page) > 1 && row == Rows.LastOrDefault(v => v.Page == row.Page);
         }
 
         /// <summary>
