@@ -207,9 +207,7 @@ namespace valreza.Learning.Data.Repositories.LineItems
 					param = Database.GetDbParameter("laType", table.RecognitionSource, DBConnection.Connection);
 					sqlCmd.Parameters.Add(param);
 
-					// The direct cast assumes COUNT(*) comes back as a boxed Int32; a provider
-					// returning another numeric type makes it throw.
-					int items = (int)sqlCmd.ExecuteScalarWithRetry();
+					int items = Convert.ToInt32(sqlCmd.ExecuteScalarWithRetry());
 					return items > 0;
 				}
 
