@@ -79,6 +79,8 @@ namespace valreza.Recognition.ConfigurationForms
 		/// </summary>
 		private void txtText_TextChanged(object sender, EventArgs e)
 		{
+			if (this.PropertyInfo == null)
+				return;
 			this.PropertyInfo.SetValue(this.PropertyObject, this.txtText.Text, null);
 
 			this.OnChangedConfiguration(this.PropertyInfo.Name, this.txtText.Text);
