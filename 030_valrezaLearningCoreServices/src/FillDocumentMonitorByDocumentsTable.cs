@@ -1074,8 +1074,7 @@ namespace valreza.Learning.Core.Services
                 {
                     using (var command = valreza.Data.Statics.GetCommand(query, conn))
                     {
-	                    // COUNT(*) comes back as an int here, which the cast relies on.
-	                    var count = (int) command.ExecuteScalarWithRetry(null);
+	                    var count = Convert.ToInt32(command.ExecuteScalarWithRetry(null));
                         return count;
                     }
                 }
