@@ -703,6 +703,10 @@ namespace valreza.ImageViewer.V12
                 _log.Error(ex);
                 throw;
             }
+            finally
+            {
+                _noEvent = false;
+            }
         }
 
         /// <summary>
