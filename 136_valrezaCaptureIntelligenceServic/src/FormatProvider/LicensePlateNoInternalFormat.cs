@@ -12,10 +12,9 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
   public class LicensePlateNoInternalFormat : IEquatable<LicensePlateNoInternalFormat>
   {
     /// <summary>
-    /// Used unanchored by IsAgencyDistinctionSign, so any sign merely containing one of these
-    /// alternatives counts, e.g. "B" matches every sign that contains a B.
+    /// Anchored, so only a distinction sign equal to one of these alternatives counts.
     /// </summary>
-    private const string AgencyDistinctionRegex = "B|BBL|BWL|BYL|HB|HEL|HH|LSA|LSN|MVL|NL|NRW|RPL|SAL|SH|THL";
+    private const string AgencyDistinctionRegex = "^(B|BBL|BWL|BYL|HB|HEL|HH|LSA|LSN|MVL|NL|NRW|RPL|SAL|SH|THL)$";
 
     private readonly string _distinctionSign;
     private readonly string _identificationSignPart1;
@@ -255,7 +254,7 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
     /// </summary>
     private void CheckGeneralFormat()
     {
-      if (_distinctionSign.Length + _identificationSignPart1.Length + _identificationSignPart2.Length > 10)
+      if (_distinctionSign.Length + (_identificationSignPart1 ?? string.Empty).Length + _identificationSignPart2.Length > 10)
       {
         throw new FormatException("The license plate number has too many characters");
       }
@@ -275,15 +274,14 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
 
     private void CheckIdentificationSignPart1Format()
     {
-      // This branch is taken only when the first part is null or empty, so the length and regex
-      // checks inside it act on that empty or null value.
-      if (IsAgencyDistinctionSign() && string.IsNullOrEmpty(_identificationSignPart1))
+      // Agency plates leave the first part empty or give one digit; letters make it an ordinary plate.
+      if (IsAgencyDistinctionSign() && (string.IsNullOrEmpty(_identificationSignPart1) || char.IsDigit(_identificationSignPart1[0])))
       {
-        if (_identificationSignPart1.Length > 1)
+        if (!string.IsNullOrEmpty(_identificationSignPart1) && _identificationSignPart1.Length > 1)
         {
           throw new FormatException("The first identification sign part has too many characters");
         }
-        if (!Regex.IsMatch(_identificationSignPart1, "^[0-9]+$"))
+        if (!string.IsNullOrEmpty(_identificationSignPart1) && !Regex.IsMatch(_identificationSignPart1, "^[0-9]+$"))
         {
           throw new FormatException("The first identification sign part of an agency plate may contain only letters");
         }
