@@ -85,6 +85,19 @@ namespace valreza.OcrRecognition.Tests
         }
 
         [Fact]
+        public void QuickPdfStopsAtThePageLimitAndReportsTheRealPageCount()
+        {
+            IOcrRecognition ocr = QuickPdfOcrRecognitionFactory.Create();
+            var counts = new System.Collections.Generic.List<int>();
+            ocr.PageRecognitionCompleted += (s, e) => counts.Add(e.PageCount);
+
+            ocr.Recognize(TextPdf("three.pdf", "eins", "zwei", "drei"), PathOf("three.txt"), new OcrRecognitionConfig { MaxPages = 2 });
+
+            Assert.Equal(2, new QuickPdfLibraryPlugin().CreateOcr(PathOf("three.txt"), 1, 0).Count);
+            Assert.Equal(new[] { 3, 3 }, counts);
+        }
+
+        [Fact]
         public void QuickPdfSkipsTiffFilesAndPagesThatAHandlerSkips()
         {
             IOcrRecognition ocr = QuickPdfOcrRecognitionFactory.Create();

@@ -55,6 +55,7 @@ namespace valreza.OcrRecognition.Tests
             reader.OcrPages.Add(new SinglePageResultReader { Page = 1, DpiX = 100, DpiY = 100, Words = new OcrItem[0] });
 
             var runner = new PostValidationRunner(script, new[] { validation });
+            Assert.True(runner.Initialized);
             Assert.Single(runner.PostValidators);
             runner.RunPostValidations(results, reader);
             return results;
@@ -70,6 +71,13 @@ namespace valreza.OcrRecognition.Tests
 
             Assert.NotNull(result.Letters);
             Assert.True(result.RuleValid);
+        }
+
+        [Fact]
+        public void AScriptFolderWithoutAssembliesStillLoadsItsValidations()
+        {
+            Directory.Delete(Path.Combine(_dir, "assemblies"));
+            Assert.False(Run(Path.Combine(_dir, "missing.tif")).GetResult("InvoiceNo").RuleValid);
         }
 
         [Fact]
