@@ -14,6 +14,7 @@ using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Doctypes;
+using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
 using Xunit;
@@ -94,6 +95,28 @@ namespace valreza.Buchhaltung.Tests
             Assert.Same(cells[1], corrected);
             Assert.Equal(3.343m, corrected.InternalValue);
             Assert.Equal(10.00m, cells[0].InternalValue);
+        }
+
+        // The booking sum's amount moves to the total's and keeps its sign: a credit note, and a positive total.
+        [Theory]
+        [InlineData(-100.00)]
+        [InlineData(100.00)]
+        public void CentDifferenceOfNegativeBookingsMovesTheirSumToTheTotal(decimal total)
+        {
+            ServiceFake<IFieldService>.Bind((m, a) => m == "GetFieldByInternalName" ? new Field { Id = ((string)a[0]).Length, Name = (string)a[0] } : null);
+            var table = new LineItemDataTable("Buchungen", 2) { InternalName = "AccountingTable" };
+            table.Columns.Add("PostingGross", "PostingGross", null, 1);
+            foreach (var v in new[] { -33.33m, -33.33m, -33.33m })
+            {
+                var row = new LineItemDataRow();
+                table.Rows.Add(row);
+                row.GetOrCreateCell("PostingGross").Set(v.ToString(), v);
+            }
+            var document = new RecognitionDocument();
+            document.Results["Gross"] = new RecognitionResult(RecognitionSource.SupplierLearning, 5, "Gross") { InternalValue = total };
+
+            Assert.True(new CentDiffernceSolver().SolveDifference(document, table, 0.05m));
+            Assert.Equal(-100.00m, table.GetColumnAmount("PostingGross"));
         }
 
         [Fact]
