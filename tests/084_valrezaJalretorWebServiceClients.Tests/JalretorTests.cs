@@ -85,6 +85,21 @@ namespace valreza.Jalretor.WebServiceClients.Tests
         }
 
         [Fact]
+        public void SessionWithoutACompanyLogsInForTheProfilesCompanyAndIsKept()
+        {
+            using (var server = new JalretorServer())
+            {
+                var profile = CreateProfile(server);
+                profile.CustomSettings[ProfileCustomSettingConstants.JalretorLoginCompanyId] = "17";
+
+                var session = JalretorSessionManager.Instance.CreateSession(profile);
+
+                Assert.Same(session, JalretorSessionManager.Instance.CreateSession(profile));
+                Assert.Contains("<Company>17</Company>", server.RequestOf("Save"));
+            }
+        }
+
+        [Fact]
         public void OnlineArchiveExportUploadsThePdfWithTheSession()
         {
             using (var server = new JalretorServer())
@@ -129,6 +144,56 @@ namespace valreza.Jalretor.WebServiceClients.Tests
             Assert.Contains("RB000042", index);
             Assert.Contains("meier", index);
             Directory.Delete(root, true);
+        }
+
+        [Fact]
+        public void KodakTriggerFileWithAMissingScanIsSetAsideAsFailed()
+        {
+            var root = Path.Combine(Path.GetTempPath(), "kodak-" + Guid.NewGuid().ToString("N"));
+            var scans = Path.Combine(root, "scan");
+            Directory.CreateDirectory(scans);
+            File.WriteAllText(Path.Combine(scans, "scan01.pdf"), "%PDF");
+            var trigger = Path.Combine(scans, "b1.batch");
+            File.WriteAllText(trigger, "<batch><document><field name=\"BarcodeId\" value=\"RB000042\"/><field name=\"FileName\" value=\"scan01.pdf\"/></document>"
+                + "<document><field name=\"BarcodeId\" value=\"RB000043\"/><field name=\"FileName\" value=\"scan02.pdf\"/></document></batch>");
+            File.SetLastWriteTime(trigger, DateTime.Now.AddMinutes(-1));
+            ServiceFake<IMailService>.Bind((m, a) => null);
+            var profile = new Profile { Id = 1 };
+            profile.CustomSettings[ProfileCustomSettingConstants.KodakImportDir] = scans;
+
+            new ScanMonitor.FileCopyByTriggerFileFromKodakCapturePro().Process(Path.Combine(root, "in"), profile);
+
+            Assert.True(File.Exists(Path.Combine(root, "in", "scan01.pdf")));
+            // the batch is not read again next pass, where the moved scan would fail
+            Assert.Equal(new[] { "b1.err", "b1.errDetails" }, Directory.GetFiles(scans, "b1.*").Select(Path.GetFileName).OrderBy(f => f));
+            Directory.Delete(root, true);
+        }
+
+        // A personal account line carries no cost accounting data; the empty entry was cleared on an earlier retry.
+        [Theory]
+        [InlineData("Fehler 32475: Kostenstelle 9999 ist unbekannt", "|K1|400")]
+        [InlineData("Fehler 70334: Kostenträger 9999 ist unbekannt", "4100||400")]
+        [InlineData("Fehler 31444: Kostenart 9999 ist unbekannt", "4100|K1|")]
+        public void CostAccountingErrorNamingNoEntryClearsThatDimensionOnTheLedgerLine(string error, string expected)
+        {
+            var costs = new Iib.CAccData { CostCenter = "4100", CostObject = "K1", CostElement = "400" };
+            var transaction = new Iib.IIBTransaction { AccountAssignmentTab = new[] { new Iib.AccountAssignment { AccountNo = "70001" },
+                new Iib.AccountAssignment { AccountNo = "4400", CAccDataTab = new[] { costs, new Iib.CAccData() } } } };
+
+            TransactionExchange.TransactionErrorHelper.HandleTransactionError("S-42", transaction, new OperationCanceledException(error), 1, 3,
+                new Profile { Id = 1 }, new Domain.JalretorTransactionContainer(Guid.NewGuid().ToString(), "RB000042"));
+
+            Assert.Equal(expected, string.Join("|", costs.CostCenter, costs.CostObject, costs.CostElement));
+        }
+
+        [Fact]
+        public void NearestOpenPostingPeriodIsCountedInMonthsAcrossTheYearEnd()
+        {
+            var open = new[] { "11.2019", "12.2019", "04.2020", "05.2020" }.Select(k => new WebServiceClients.BusinessYearService.PostingPeriodEntry(k)).ToList();
+
+            var period = WebServiceClients.BusinessYearService.GetFirstFreeBookingPeriod(open, new WebServiceClients.BusinessYearService.PostingPeriodEntry(1, 2020));
+
+            Assert.Equal("12.2019", period);
         }
 
         [Fact]
