@@ -23,10 +23,12 @@ namespace valreza.SplitThis.Configuration.Tests
                 BackupPath = "/backup",
                 ActiveFieldIds = new List<int> { 3, 1 },
                 PreExportCustomValidationTypeName = "Customer.Validation, Customer",
+                ShowAllPages = true,
                 ExportConfiguration = new ExportConfiguration
                 {
                     FileNameConfiguration = new FileNameConfiguration { FilenameSeperator = new SeperatorElement { Seperator = "_" } },
                     FolderConfiguration = new FolderNameConfiguration(),
+                    DestinationDirectory = "/export",
                     AdditionalExportTypeName = "Customer.Export, Customer"
                 }
             };
@@ -42,6 +44,7 @@ namespace valreza.SplitThis.Configuration.Tests
 
             var clone = (SplitThisProfile)profile.Clone();
             Assert.True(clone.CompareTo(profile));
+            Assert.True(clone.ShowAllPages);
             Assert.NotSame(profile.ExportConfiguration, clone.ExportConfiguration);
 
             clone.ExportConfiguration.FileNameConfiguration.FilenameSeperator.Seperator = "-";
