@@ -88,6 +88,21 @@ namespace valreza.Import.Tests
         }
 
         [Fact]
+        public void DocumentsWhoseNameElementsGiveTheSameNameAreAllExported()
+        {
+            var source = NewFolder();
+            var destination = NewFolder();
+            File.WriteAllText(Path.Combine(source, "a.txt"), "eins");
+            File.WriteAllText(Path.Combine(source, "b.txt"), "zwei");
+            var configuration = CopyConfiguration(source, destination);
+            configuration.ExportConfiguration.FileNameConfiguration = new FileNameConfiguration { FilenameElements = new List<INameElement> { new TextElement { Text = "Beleg" } } };
+
+            new FileImportExportProcessor().RunImport(configuration);
+
+            Assert.Equal(new[] { "eins", "zwei" }, Directory.GetFiles(destination).Select(File.ReadAllText).OrderBy(t => t));
+        }
+
+        [Fact]
         public void ArchivesAreUnpackedIntoTheirOwnPackagesAndTheirTempFoldersRemoved()
         {
             var source = NewFolder();
