@@ -49,10 +49,16 @@ namespace valreza.Quanetro.Tests
             profile.CustomSettings[ProfileCustomSettingConstants.PostProcessingQuanetro_PostingAccountReverseSearch_Active] = "false";
 
             // The recognition (106) creates the post-processing by the type name that the profile stores.
-            new AssemblyService().GetInterfaceObject<IPostProcessing>("valreza.Quanetro.PostProcessing, valreza.Quanetro").Process(document, profile);
+            var postProcessing = new AssemblyService().GetInterfaceObject<IPostProcessing>("valreza.Quanetro.PostProcessing, valreza.Quanetro");
+            postProcessing.Process(document, profile);
 
             Assert.Same(activity, document.GetFinalResult(activityNumber).InternalValue);
             Assert.Contains(usedFilter.FilterColumns, c => c.ColumnName == "CompanyOrganizationalUnit4" && (string)c.Value == "N");
+
+            // A label that the list does not know (the cache answers null) clears the activity number set before.
+            title.RowData["Beschriftung"] = "Unbekannt";
+            postProcessing.Process(document, profile);
+            Assert.Null(document.GetFinalResult(activityNumber).InternalValue);
         }
     }
 }
