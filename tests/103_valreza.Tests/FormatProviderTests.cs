@@ -29,6 +29,21 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider.Tests
         }
 
         [Fact]
+        public void Amount_with_a_custom_format_or_a_percent_symbol_reads_its_own_output_back()
+        {
+            var custom = new AmountFormatProviderBase { Lcid = 1031, CultureInfo = new CultureInfo(1031), UseCustomDefinedFormat = true, CustomDefinedFormat = "00000" };
+            Assert.Equal("01100", custom.ToString(1100m));
+            Assert.Equal(1100m, custom.Parse("01100"));
+
+            var percent = GermanAmount();
+            percent.PercentSymbol = "%";
+            percent.AllowPercent = true;
+            percent.EndsWithPercentSymbol = true;
+            Assert.Equal("19,00%", percent.ToString(19m));
+            Assert.Equal(19m, percent.Parse("19,00%"));
+        }
+
+        [Fact]
         public void Date_parses_and_displays_with_its_format_string()
         {
             var provider = new DateTimeFormatProviderBase { Lcid = 1031, CultureInfo = new CultureInfo(1031), FormatString = "dd.MM.yyyy" };
@@ -36,6 +51,16 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider.Tests
             Assert.Equal(new DateTime(2010, 12, 24), provider.Parse("24.12.2010"));
             Assert.Null(provider.Parse("2010-12-24x"));
             Assert.Equal("24.12.2010", provider.ToString(new DateTime(2010, 12, 24)));
+
+            // Month names come from the provider's culture, not from the thread's.
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+            try
+            {
+                provider.FormatString = "d. MMMM yyyy";
+                Assert.Equal(new DateTime(2010, 12, 24), provider.Parse("24. Dezember 2010"));
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
         }
 
         [Fact]
@@ -58,6 +83,7 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider.Tests
             Assert.Equal(new MileageInternalFormatBase(100000, "km"), provider.Parse("100.000 KM"));
             Assert.Null(provider.Parse("100.000"));
             Assert.Null(provider.Parse("1.000.000 KM"));
+            Assert.Equal(new MileageInternalFormatBase(100000, "km"), provider.Parse(provider.ToString(new MileageInternalFormatBase(100000, "km"))));
         }
 
         [Fact]
@@ -89,6 +115,16 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider.Tests
             Assert.NotNull(plate);
             Assert.Equal(plate, provider.Parse("ME-CS 218"));
             Assert.Null(provider.Parse("1234567890"));
+        }
+
+        [Fact]
+        public void LicensePlate_tells_agency_plates_from_ordinary_ones()
+        {
+            var provider = new LicensePlateNoFormatProviderBase { Lcid = 1031, CultureInfo = new CultureInfo(1031) };
+
+            Assert.NotNull(provider.Parse("BWL-4 123"));
+            Assert.NotNull(provider.Parse("B-AB 123"));
+            Assert.Null(provider.Parse("BN-4 123"));
         }
 
         [Fact]
