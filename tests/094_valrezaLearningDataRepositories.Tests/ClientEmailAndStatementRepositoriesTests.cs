@@ -16,36 +16,21 @@ namespace valreza.Learning.Data.Repositories.Tests
     /// <summary>Repositories on the SQL Server Compact stand-in, as in SqlRepositoriesTests.</summary>
     public class ClientEmailAndStatementRepositoriesTests
     {
-        private static IUnitOfWork NewDatabase(params string[] sqls)
-        {
-            var factory = new SqlCeDBConnection();
-            factory.Setup("Data Source=" + Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".sdf"));
-            var uow = new UnitOfWorkFactory(factory).Create(UnitOfWorkType.Transaction).Begin();
-            foreach (var sql in sqls)
-                Scalar(uow, sql);
-            return uow;
-        }
-
         private static object Scalar(IUnitOfWork uow, string sql)
         {
             using (var command = sql.GetCommand(((UnitOfWorkBase)uow).Connection))
                 return command.ExecuteScalar();
         }
 
-        [Serializable]
-        private class MailboxConfiguration : EmailConfigurationBase
-        {
-        }
-
         [Fact]
         public void EmailConfigurationsAndSuppliersOfEveryClientAreFound()
         {
-            using (var uow = NewDatabase("CREATE TABLE ClientEmailConfigurations (Id INTEGER PRIMARY KEY AUTOINCREMENT, ClientId INT, Data BLOB)",
+            using (var uow = SqlRepositoriesTests.NewLearningDatabase("CREATE TABLE ClientEmailConfigurations (Id INTEGER PRIMARY KEY AUTOINCREMENT, ClientId INT, Data BLOB)",
                 "CREATE TABLE AddressMappings (ClientId INT, SupplierId INT)", "INSERT INTO AddressMappings VALUES (7, 3)"))
             {
                 var emails = new ClientEmailRepository(uow);
-                emails.Save(new List<IEmailConfiguration> { new MailboxConfiguration { Name = "A" } }, 7);
-                emails.Save(new List<IEmailConfiguration> { new MailboxConfiguration { Name = "B" } }, 8);
+                emails.Save(new List<IEmailConfiguration> { new SqlRepositoriesTests.MailboxConfiguration { Name = "A" } }, 7);
+                emails.Save(new List<IEmailConfiguration> { new SqlRepositoriesTests.MailboxConfiguration { Name = "B" } }, 8);
                 Assert.Equal(2, emails.List().Count);
 
                 var clients = new ClientRepository(uow);
@@ -57,7 +42,7 @@ namespace valreza.Learning.Data.Repositories.Tests
         [Fact]
         public void AddressesLandOnTheListTheyAreAddedTo()
         {
-            using (var uow = NewDatabase("CREATE TABLE EmailFilter (Local NVARCHAR(64), Domain NVARCHAR(64), Tld NVARCHAR(16), IsWhitelisted BIT, IsBlacklisted BIT)"))
+            using (var uow = SqlRepositoriesTests.NewLearningDatabase("CREATE TABLE EmailFilter (Local NVARCHAR(64), Domain NVARCHAR(64), Tld NVARCHAR(16), IsWhitelisted BIT, IsBlacklisted BIT)"))
             {
                 var repository = new EmailTrustRepository(uow);
                 repository.AddAddressToWhitelist(new EmailAddress { Local = "rechnung", Domain = "example", Tld = "org" });
@@ -71,7 +56,7 @@ namespace valreza.Learning.Data.Repositories.Tests
         [Fact]
         public void BehaviourOfAHeadFieldWithoutTableIsDeleted()
         {
-            using (var uow = NewDatabase("CREATE TABLE CompletionFieldBehaviourSettings (Id INTEGER PRIMARY KEY AUTOINCREMENT, FieldId INT, TableId INT, Data BLOB, LastChangeOn DATETIME)"))
+            using (var uow = SqlRepositoriesTests.NewLearningDatabase("CREATE TABLE CompletionFieldBehaviourSettings (Id INTEGER PRIMARY KEY AUTOINCREMENT, FieldId INT, TableId INT, Data BLOB, LastChangeOn DATETIME)"))
             {
                 var repository = new CompletionFieldBehaviorRepository(uow);
                 repository.InsertSettingContainer(new DoctypeDisplaySettingContainer { FieldId = 5 });
@@ -83,7 +68,7 @@ namespace valreza.Learning.Data.Repositories.Tests
         [Fact]
         public void StatementTextKeepsTheLettersGoInsideWordsAndValues()
         {
-            using (var uow = NewDatabase("CREATE TABLE Suppliers (Name NVARCHAR(50))"))
+            using (var uow = SqlRepositoriesTests.NewLearningDatabase("CREATE TABLE Suppliers (Name NVARCHAR(50))"))
             {
                 new DatabaseNonQueryRepository(uow).ExecuteNonQueryWithRetry("INSERT INTO Suppliers (Name) VALUES ('GOLDBACH')\nGO");
 

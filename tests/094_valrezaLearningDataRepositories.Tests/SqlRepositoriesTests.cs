@@ -28,7 +28,7 @@ namespace valreza.Learning.Data.Repositories.Tests
     /// </summary>
     public class SqlRepositoriesTests
     {
-        private static IUnitOfWork NewLearningDatabase(params string[] createTables)
+        internal static IUnitOfWork NewLearningDatabase(params string[] createTables)
         {
             return new UnitOfWorkFactory(NewLearningDatabaseFactory(createTables)).Create(UnitOfWorkType.Transaction).Begin();
         }
@@ -93,7 +93,7 @@ namespace valreza.Learning.Data.Repositories.Tests
         }
 
         [Serializable]
-        private class MailboxConfiguration : EmailConfigurationBase
+        internal class MailboxConfiguration : EmailConfigurationBase
         {
         }
 

@@ -18,20 +18,6 @@ namespace valreza.Learning.Data.Repositories.Tests
     /// <summary>Repositories' own SQL on the SQL Server Compact stand-in, as in SqlRepositoriesTests.</summary>
     public class TaskLogAndStatisticRepositoriesTests
     {
-        private static IUnitOfWork NewLearningDatabase(params string[] sqls)
-        {
-            var factory = new SqlCeDBConnection();
-            factory.Setup("Data Source=" + Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".sdf"));
-            using (var connection = factory.Create())
-            {
-                connection.Open();
-                foreach (var sql in sqls)
-                    using (var command = sql.GetCommand(connection))
-                        command.ExecuteNonQuery();
-            }
-            return new UnitOfWorkFactory(factory).Create(UnitOfWorkType.Transaction).Begin();
-        }
-
         private static long Count(IUnitOfWork uow, string table)
         {
             using (var command = ("SELECT COUNT(*) FROM " + table).GetCommand(((UnitOfWorkBase)uow).Connection))
@@ -41,7 +27,7 @@ namespace valreza.Learning.Data.Repositories.Tests
         [Fact]
         public void LastRunOfATaskIsItsNewestProtocol()
         {
-            using (var uow = NewLearningDatabase("CREATE TABLE TaskProtokolls (Id INTEGER PRIMARY KEY AUTOINCREMENT, TaskId INT, StartDate DATETIME, StopDate DATETIME, LastChangeOn DATETIME)"))
+            using (var uow = SqlRepositoriesTests.NewLearningDatabase("CREATE TABLE TaskProtokolls (Id INTEGER PRIMARY KEY AUTOINCREMENT, TaskId INT, StartDate DATETIME, StopDate DATETIME, LastChangeOn DATETIME)"))
             {
                 var repository = new TaskRepository(uow);
                 repository.InsertTaskProtokoll(new TaskProtokoll(0) { TaskId = 4, StartDate = DateTime.Today.AddDays(-1) });
@@ -55,7 +41,7 @@ namespace valreza.Learning.Data.Repositories.Tests
         [Fact]
         public void IssuesOfADocumentLoggedWithoutRevisionAreFoundForAllStationsAndRetyped()
         {
-            using (var uow = NewLearningDatabase("CREATE TABLE LogEntries (Id INTEGER PRIMARY KEY AUTOINCREMENT, ArchiveId NVARCHAR(40), Message NVARCHAR(2000), TimeStamp DATETIME, OtherInfo NVARCHAR(255), LogType NVARCHAR(100), "
+            using (var uow = SqlRepositoriesTests.NewLearningDatabase("CREATE TABLE LogEntries (Id INTEGER PRIMARY KEY AUTOINCREMENT, ArchiveId NVARCHAR(40), Message NVARCHAR(2000), TimeStamp DATETIME, OtherInfo NVARCHAR(255), LogType NVARCHAR(100), "
                 + "Stationname NVARCHAR(100), Username NVARCHAR(100), MessageParameter NVARCHAR(255), MessagePrefix NVARCHAR(255), DocumentIssue NVARCHAR(50), DocumentIssueResolveAction NVARCHAR(512), Revision INT, ProcessId INT)"))
             {
                 // As at the program's start: the log keeps the barcodes of documents in the entity cache.
@@ -72,7 +58,7 @@ namespace valreza.Learning.Data.Repositories.Tests
         [Fact]
         public void TrainingStatisticOfANumberWithoutClientIsDeleted()
         {
-            using (var uow = NewLearningDatabase("CREATE TABLE TrainingMonitorStatistics (Number NVARCHAR(50), AddressType INT, ClientId INT, ProfileId INT)",
+            using (var uow = SqlRepositoriesTests.NewLearningDatabase("CREATE TABLE TrainingMonitorStatistics (Number NVARCHAR(50), AddressType INT, ClientId INT, ProfileId INT)",
                 "INSERT INTO TrainingMonitorStatistics VALUES ('70001', 2, NULL, 1)"))
             {
                 new SupplierStatisticRepository(uow).DeleteTrainingMonitorStatistic("70001", 0, AddressType.Sender, 1);
@@ -84,7 +70,7 @@ namespace valreza.Learning.Data.Repositories.Tests
         [Fact]
         public void DeletingAWordByItsTextMovesTheDictionarysChangeDate()
         {
-            using (var uow = NewLearningDatabase("CREATE TABLE SpellCheckDictionaryLex (Id INTEGER PRIMARY KEY AUTOINCREMENT, Word NVARCHAR(255), LastChangeOn DATETIME)",
+            using (var uow = SqlRepositoriesTests.NewLearningDatabase("CREATE TABLE SpellCheckDictionaryLex (Id INTEGER PRIMARY KEY AUTOINCREMENT, Word NVARCHAR(255), LastChangeOn DATETIME)",
                 "CREATE TABLE SpellCheckDictionaryLexDate (Id INTEGER PRIMARY KEY AUTOINCREMENT, LastChangeOn DATETIME)",
                 "INSERT INTO SpellCheckDictionaryLex (Word) VALUES ('Rechnung')", "INSERT INTO SpellCheckDictionaryLexDate (LastChangeOn) VALUES ('2020-01-01 00:00:00')"))
             {

@@ -191,8 +191,7 @@ namespace valreza.Recognition.Analyzer
         private string GetFullBankCode(string text)
         {
             var swapped = text.Replace('S', '5').Replace('O', '0');
-            var withoutLabel = Regex.Replace(swapped, @"^\(?(BLZ|BU|BANKLEITZAHL|BIZ|BL2|SLZ)\.?\:?\;?\)?", "",
-                RegexOptions.IgnoreCase);
+            var withoutLabel = Regex.Replace(swapped, bankCodeRegex.TrimEnd('$'), "", RegexOptions.IgnoreCase);
             return withoutLabel.RemoveNonNumberChars();
         }
         private string ReplaceForAccountNo(string input)
