@@ -356,9 +356,10 @@ namespace valreza.Recognition
                                                     if (checkThis == vs)
                                                     {
                                                         sessionTable = sessionResult.QueryResult[cityColumnName][o];
+                                                        returnValue = true;
                                                         city.Text = StaticFunctions.CorrectCase(sessionTable, false);
                                                         zip.Text = zipString;
-                                                        returnValue2 = FuzzyType.Like;
+                                                        returnValue2 = FuzzyType.Soundex;
                                                         cityFound = true;
                                                         break;
                                                     }
