@@ -73,11 +73,11 @@ namespace valreza.Recognition.Improvements
                 result.Text = result.Text.Replace(" ", "");
                 // Drops a leading "dd." when more parts follow. For example, "12.03.2009" becomes
                 // "03.2009".
-                if (Regex.IsMatch(result.Text, @"^(\d{2}\.)\d{1,2}( )?(\.|\/|-)( )?(\d{1,2})?[01]\d$"))
+                if (Regex.IsMatch(result.Text, @"^(\d{2}\.)\d{1,2}( )?(\.|\/|-)( )?(\d{1,2})?\d\d$"))
                 {
                     result.Text = Regex.Replace(result.Text, @"^(\d{2}\.)", "");
                 }
-                if (Regex.IsMatch(result.Text, @"^\d{1,2}(\.|\/|-)(\d{1,2})?[01]\d$"))
+                if (Regex.IsMatch(result.Text, @"^\d{1,2}(\.|\/|-)(\d{1,2})?\d\d$"))
                 {
                     string day = Regex.Match(result.Text, @"^\d{1,2}").Value;
                     if (day.Length == 1)
@@ -87,7 +87,7 @@ namespace valreza.Recognition.Improvements
                     day = day + ".";
                     // Takes the trailing 2 to 4 digits as the year. With 3 digits, the first one
                     // is dropped.
-                    string month = Regex.Match(result.Text, @"(\d{1,2})?[01]\d$").Value;
+                    string month = Regex.Match(result.Text, @"(\d{1,2})?\d\d$").Value;
                     if (month.Length == 3)
                     {
                         month = month.Substring(1);
