@@ -28,14 +28,15 @@ namespace valreza.Recognition.Improvements
                 if (tax != null)
                 {
                     // OCR can read a slash as the digit 1, so either one is accepted at the two
-                    // separator positions. The pattern is not anchored, but the substrings are
-                    // taken from the start of the text.
-                    if (Regex.IsMatch(tax.Text, @"\d{4}(\/|1)\d{6}(\/|1)\d{2}"))
+                    // separator positions. The pattern is not anchored, so the substrings are
+                    // taken from the matched part of the text.
+                    Match match = Regex.Match(tax.Text, @"\d{4}(\/|1)\d{6}(\/|1)\d{2}");
+                    if (match.Success)
                     {
                         // The digits are rebuilt with real slashes, for example 1234156789011
-                        // becomes 1234/567890/11. Any characters after position 13 are dropped.
-                        tax.Text = tax.Text.Substring(0, 4) + "/" + tax.Text.Substring(5, 6) + "/" +
-                                   tax.Text.Substring(12, 2);
+                        // becomes 1234/567890/11. Any characters outside the match are dropped.
+                        tax.Text = match.Value.Substring(0, 4) + "/" + match.Value.Substring(5, 6) + "/" +
+                                   match.Value.Substring(12, 2);
                     }
                 }
             }
