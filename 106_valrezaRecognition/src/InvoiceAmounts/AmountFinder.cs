@@ -129,12 +129,11 @@ namespace valreza.Recognition.InvoiceAmounts
                             this.convertedAmounts.Add((decimal)res);
                         }
     }
-                    // Two separators in a row, like "12,.50", are merged into one comma before a
-                    // second parse; under a culture using a dot for decimals that comma is a group
-                    // mark.
+                    // Two separators in a row, like "12,.50", are merged into the culture's decimal
+                    // mark before a second parse.
                     if(Regex.IsMatch(item.Text, @"[,\.]{2}"))
                     {
-                        s = Regex.Replace(item.Text, @"[,\.]{2}", ",");
+                        s = Regex.Replace(item.Text, @"[,\.]{2}", ci.NumberFormat.NumberDecimalSeparator);
                         res = s.ConvertAmount(ci); // try to convert the text to a decimal
                         if(res != null && res < glb)
                         {
@@ -146,12 +145,12 @@ namespace valreza.Recognition.InvoiceAmounts
                         }
                     }
                     // A trailing space and two digits is read as a lost decimal mark: "93 03"
-                    // becomes "93,03".
+                    // becomes "93" and "03" joined by the culture's decimal mark.
                     if(Regex.IsMatch(item.Text, @"( )[0-9]{2}$"))//93 03
                     {
                         // s may already be rewritten by the step above; this slices whichever text
                         // is current.
-                        s = s.Substring(0, s.Length - 3) + "," + s.Substring(s.Length - 2);
+                        s = s.Substring(0, s.Length - 3) + ci.NumberFormat.NumberDecimalSeparator + s.Substring(s.Length - 2);
                         res = s.ConvertAmount(ci); // try to convert the text to a decimal
                         if(res != null && res < glb)
                         {
