@@ -134,24 +134,24 @@ namespace valreza.Recognition.InvoiceAmounts
                     case Currency.Euro:
                         // The separate euro replace pattern is used here so that a digit before a
                         // trailing E survives. For example, "12,50E" becomes "12,50".
-                        result.Text = Regex.Replace(result.Text, CurrencyFinder.Regex_Replace_Currency_Euro, "");
+                        result.Text = Regex.Replace(result.Text, CurrencyFinder.Regex_Replace_Currency_Euro, "", RegexOptions.IgnoreCase);
                         break;
                     case Currency.Usd:
                         // Only a leading or trailing dollar sign is removed. "$12.50" becomes
                         // "12.50".
-                        result.Text = Regex.Replace(result.Text, CurrencyFinder.Regex_Currency_Usd, "");
+                        result.Text = Regex.Replace(result.Text, CurrencyFinder.Regex_Currency_Usd, "", RegexOptions.IgnoreCase);
                         break;
                     case Currency.Yen:
-                        result.Text = Regex.Replace(result.Text, CurrencyFinder.Regex_Currency_Yen, "");
+                        result.Text = Regex.Replace(result.Text, CurrencyFinder.Regex_Currency_Yen, "", RegexOptions.IgnoreCase);
                         break;
                     case Currency.Pound:
                         // Every pound sign in the text is removed, together with a leading or
                         // trailing "GBP" or "POUND(S)". For example, "£ 12.50" becomes " 12.50",
                         // and the space is kept.
-                        result.Text = Regex.Replace(result.Text, CurrencyFinder.Regex_Currency_Pound, "");
+                        result.Text = Regex.Replace(result.Text, CurrencyFinder.Regex_Currency_Pound, "", RegexOptions.IgnoreCase);
                         break;
                     case Currency.Chf:
-                        result.Text = Regex.Replace(result.Text, CurrencyFinder.Regex_Currency_Chf, "");
+                        result.Text = Regex.Replace(result.Text, CurrencyFinder.Regex_Currency_Chf, "", RegexOptions.IgnoreCase);
                         break;
                 }
             }
@@ -354,7 +354,7 @@ namespace valreza.Recognition.InvoiceAmounts
                     // The amount's Text is changed in place, after the "Currency" result has been
                     // created. Callers that hold this RecognitionResult see the stripped text. For
                     // example, "€ 12,50" becomes " 12,50", with the leading space left in place.
-                    brutValue.Text = Regex.Replace(brutValue.Text, CurrencyFinder.Regex_Currency_Euro, "");
+                    brutValue.Text = Regex.Replace(brutValue.Text, CurrencyFinder.Regex_Replace_Currency_Euro, "", RegexOptions.IgnoreCase);
                     return;
                 }
                 else if (Regex.IsMatch(brutValue.Text, CurrencyFinder.Regex_Currency_Usd, RegexOptions.IgnoreCase))
@@ -370,7 +370,7 @@ namespace valreza.Recognition.InvoiceAmounts
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Yen, "Currency", RecognitionType.FromPageText, null, page, identifier);
                     rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
-                    brutValue.Text = Regex.Replace(brutValue.Text, CurrencyFinder.Regex_Currency_Yen, "");
+                    brutValue.Text = Regex.Replace(brutValue.Text, CurrencyFinder.Regex_Currency_Yen, "", RegexOptions.IgnoreCase);
                     return;
                 }
                 else if (Regex.IsMatch(brutValue.Text, CurrencyFinder.Regex_Currency_Pound, RegexOptions.IgnoreCase))
@@ -379,7 +379,7 @@ namespace valreza.Recognition.InvoiceAmounts
                     rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
                     // All pound signs are removed, along with a leading or trailing "GBP" or
                     // "POUND(S)". "GBP 12.50" becomes " 12.50".
-                    brutValue.Text = Regex.Replace(brutValue.Text, CurrencyFinder.Regex_Currency_Pound, "");
+                    brutValue.Text = Regex.Replace(brutValue.Text, CurrencyFinder.Regex_Currency_Pound, "", RegexOptions.IgnoreCase);
                     return;
                 }
             }
@@ -391,7 +391,7 @@ namespace valreza.Recognition.InvoiceAmounts
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_EURO, "Currency", RecognitionType.FromPageText, null, page, identifier);
                     rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
-                    netValue.Text = Regex.Replace(netValue.Text, CurrencyFinder.Regex_Currency_Euro, "");
+                    netValue.Text = Regex.Replace(netValue.Text, CurrencyFinder.Regex_Replace_Currency_Euro, "", RegexOptions.IgnoreCase);
                     return;
                 }
                 else if (Regex.IsMatch(netValue.Text, CurrencyFinder.Regex_Currency_Usd, RegexOptions.IgnoreCase))
@@ -405,14 +405,14 @@ namespace valreza.Recognition.InvoiceAmounts
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Yen, "Currency", RecognitionType.FromPageText, null, page, identifier);
                     rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
-                    netValue.Text = Regex.Replace(netValue.Text, CurrencyFinder.Regex_Currency_Yen, "");
+                    netValue.Text = Regex.Replace(netValue.Text, CurrencyFinder.Regex_Currency_Yen, "", RegexOptions.IgnoreCase);
                     return;
                 }
                 else if (Regex.IsMatch(netValue.Text, CurrencyFinder.Regex_Currency_Pound, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Pound, "Currency", RecognitionType.FromPageText, null, page, identifier);
                     rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
-                    netValue.Text = Regex.Replace(netValue.Text, CurrencyFinder.Regex_Currency_Pound, "");
+                    netValue.Text = Regex.Replace(netValue.Text, CurrencyFinder.Regex_Currency_Pound, "", RegexOptions.IgnoreCase);
                     return;
                 }
             }
@@ -424,7 +424,7 @@ namespace valreza.Recognition.InvoiceAmounts
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_EURO, "Currency", RecognitionType.FromPageText, null, page, identifier);
                     rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
-                    vatValue.Text = Regex.Replace(vatValue.Text, CurrencyFinder.Regex_Currency_Euro, "");
+                    vatValue.Text = Regex.Replace(vatValue.Text, CurrencyFinder.Regex_Replace_Currency_Euro, "", RegexOptions.IgnoreCase);
                     return;
                 }
                 else if (Regex.IsMatch(vatValue.Text, CurrencyFinder.Regex_Currency_Usd, RegexOptions.IgnoreCase))
@@ -438,14 +438,14 @@ namespace valreza.Recognition.InvoiceAmounts
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Yen, "Currency", RecognitionType.FromPageText, null, page, identifier);
                     rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
-                    vatValue.Text = Regex.Replace(vatValue.Text, CurrencyFinder.Regex_Currency_Yen, "");
+                    vatValue.Text = Regex.Replace(vatValue.Text, CurrencyFinder.Regex_Currency_Yen, "", RegexOptions.IgnoreCase);
                     return;
                 }
                 else if (Regex.IsMatch(vatValue.Text, CurrencyFinder.Regex_Currency_Pound, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Pound, "Currency", RecognitionType.FromPageText, null, page, identifier);
                     rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
-                    vatValue.Text = Regex.Replace(vatValue.Text, CurrencyFinder.Regex_Currency_Pound, "");
+                    vatValue.Text = Regex.Replace(vatValue.Text, CurrencyFinder.Regex_Currency_Pound, "", RegexOptions.IgnoreCase);
                     return;
                 }
             }
@@ -457,7 +457,7 @@ namespace valreza.Recognition.InvoiceAmounts
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_EURO, "Currency", RecognitionType.FromPageText, null, page, identifier);
                     rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
-                    discount.Text = Regex.Replace(discount.Text, CurrencyFinder.Regex_Currency_Euro, "");
+                    discount.Text = Regex.Replace(discount.Text, CurrencyFinder.Regex_Replace_Currency_Euro, "", RegexOptions.IgnoreCase);
                 }
                 else if (Regex.IsMatch(discount.Text, CurrencyFinder.Regex_Currency_Usd, RegexOptions.IgnoreCase))
                 {
@@ -469,13 +469,13 @@ namespace valreza.Recognition.InvoiceAmounts
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Yen, "Currency", RecognitionType.FromPageText, null, page, identifier);
                     rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
-                    discount.Text = Regex.Replace(discount.Text, CurrencyFinder.Regex_Currency_Yen, "");
+                    discount.Text = Regex.Replace(discount.Text, CurrencyFinder.Regex_Currency_Yen, "", RegexOptions.IgnoreCase);
                 }
                 else if (Regex.IsMatch(discount.Text, CurrencyFinder.Regex_Currency_Pound, RegexOptions.IgnoreCase))
                 {
                     RecognitionResult rr = results.CreateRecognitionResult(CurrencyFinder.Currency_Pound, "Currency", RecognitionType.FromPageText, null, page, identifier);
                     rr.Validity = new ValidityContainer(ValidityState.Plausible, ValiditySource.CurrencyDiscovery, MatchingValidity.Unknown, null);
-                    discount.Text = Regex.Replace(discount.Text, CurrencyFinder.Regex_Currency_Pound, "");
+                    discount.Text = Regex.Replace(discount.Text, CurrencyFinder.Regex_Currency_Pound, "", RegexOptions.IgnoreCase);
                 }
             }
         }
