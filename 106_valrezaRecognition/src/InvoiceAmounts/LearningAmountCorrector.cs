@@ -162,8 +162,9 @@ namespace valreza.Recognition.InvoiceAmounts
                         }
                     }
                 }
-                // _net and _vat may already hold values derived from gross in the loop above; the
-                // net stage then works on those, not on the parsed net.
+                // _net is read again here, so the net stage works on the parsed net and not on
+                // a value derived from gross in the loop above; _vat is read again likewise below.
+                _net = net.ConvertAmount(ci);
                 addup = 0;
 
                 if(_net.HasValue)
@@ -190,6 +191,7 @@ namespace valreza.Recognition.InvoiceAmounts
                 }
                 
                 addup = 0;
+                _vat = vat.ConvertAmount(ci);
                 if(_vat.HasValue)
                 {
                     foreach(decimal v in tx)
