@@ -1006,9 +1006,9 @@ namespace valreza.Recognition
                 {
                     secondResult.KeywordAnalyzer = secondAnalyzerName;
 
-                    // An unsafe keyword hit downgrades the type only when the result was a regex
-                    // recognition. Every other keyword hit is marked as keyword recognition.
-                    if (foundSecondUnsafe && secondResult.RecognitionType == RecognitionType.RegexRecognition)
+                    // An unsafe keyword hit marks the result as unsafe keyword recognition. Every
+                    // other keyword hit is marked as keyword recognition.
+                    if (foundSecondUnsafe)
                     {
                         secondResult.RecognitionType = RecognitionType.UnsafeKeyword;
                     }
@@ -1917,6 +1917,22 @@ namespace valreza.Recognition
         }
 
         /// <summary>
+        /// Maps an index in the text without spaces to the matching index in the original text.
+        /// </summary>
+        private static int MapStrippedIndex(string text, int strippedIndex)
+        {
+            int count = 0;
+            for (int i = 0; i < text.Length; i++)
+            {
+                if (count == strippedIndex)
+                    return i;
+                if (text[i] != ' ')
+                    count++;
+            }
+            return text.Length;
+        }
+
+        /// <summary>
         /// This method gets on the basis of the specified sorting criteria one rectangle of the given lists.
         /// </summary>
         /// <param name="region">The region in which the items lies.</param>
@@ -1970,12 +1986,12 @@ namespace valreza.Recognition
 
                     case SortingType.MaxValue:
                         // For amounts, MaxValue keeps only texts that parse as an amount in the
-                        // current culture and orders them by their text as strings. For other
+                        // current culture and orders them by their amount, largest first. For other
                         // types it falls back to width.
                         if (fieldType == FieldType.Amount)
                         {
                             System.Globalization.CultureInfo culture = base.GetCulture();
-                            return items.Where(v => v.Text.ConvertAmount(culture).HasValue).OrderBy(v => v.Text).ToArray();
+                            return items.Where(v => v.Text.ConvertAmount(culture).HasValue).OrderByDescending(v => v.Text.ConvertAmount(culture).Value).ToArray();
                         }
                         return items.OrderByDescending(v => v.Region.Width).ToArray();
                     default:
@@ -2511,7 +2527,7 @@ namespace valreza.Recognition
                                     if (line != null)
                                     {
                                         //Only the right field
-                                        int start = keywordUpperText.IndexOf(possibleKeyword) + possibleKeyword.Length;
+                                        int start = MapStrippedIndex(possibleKeywordItem.Text, keywordUpperText.IndexOf(possibleKeyword) + possibleKeyword.Length);
                                         // Clamps start so that Substring never throws when the
                                         // keyword runs to the end of the text. The value is then
                                         // the last character.
