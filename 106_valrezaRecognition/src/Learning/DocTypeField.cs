@@ -122,8 +122,8 @@ namespace valreza.Recognition.Learning
 			// An empty rectangle is reported as ArgumentNullException.
 			if (region == Rectangle.Empty) throw new ArgumentNullException("region");
 			if (reader == null) throw new ArgumentNullException("reader");
-			// The result of PixelToTwips is not assigned back, so region is passed on as it is.
-			if (convertTwips)  region.PixelToTwips(reader.DpiX, reader.DpiY);
+			// The result of PixelToTwips is assigned back, so the converted region is passed on.
+			if (convertTwips)  region = region.PixelToTwips(reader.DpiX, reader.DpiY);
 
 			OcrItem[] items = reader.GetItemsAtRectangleEqualAllowed(region, WordType.LongGroup);
             // Only a null result is rejected. An empty array would fail at items[0].
@@ -151,7 +151,7 @@ namespace valreza.Recognition.Learning
 		{
 			if (region == Rectangle.Empty) throw new ArgumentNullException("region");
 			if (reader == null) throw new ArgumentNullException("reader");
-			if (convertTwips) region.PixelToTwips(reader.DpiX, reader.DpiY);
+			if (convertTwips) region = region.PixelToTwips(reader.DpiX, reader.DpiY);
 			OcrItem[] items = reader.GetItemsAtRectangleEqualAllowed(region, WordType.LongGroup);
 			if (items == null) throw new ArgumentException("There are no items at the specified region", "region");
 			int startPosition = -1;
