@@ -422,7 +422,7 @@ namespace valreza.Recognition.Learning
 			}
 			// Guarantees ConnectionData has an object even when nothing usable was read. The
 			// supplier gets no such fallback here.
-			if (connectionData == null)
+			if (connectionData == null && _connectionDataDictionary == null)
 			{
 				connectionData = new DBConnection();
 			}
