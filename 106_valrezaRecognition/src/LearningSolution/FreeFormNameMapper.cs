@@ -92,7 +92,7 @@ namespace valreza.Recognition.LearningSolution
                 keywordNames.Add("NetLabel");
 
                 // Net and NetTotal share the same labels and names.
-                if (ffResults != null && (ffResults.Fields.ContainsKey("Nettobetrag"))) return "Nettobetrag";
+                if (ffResults != null && ffResults.Fields != null && (ffResults.Fields.ContainsKey("Nettobetrag"))) return "Nettobetrag";
                 return "NetCash";
             }
 
@@ -101,7 +101,7 @@ namespace valreza.Recognition.LearningSolution
                 keywordNames.Add("Label_Netto");
                 keywordNames.Add("NetLabel");
 
-                if (ffResults != null && (ffResults.Fields.ContainsKey("Nettobetrag"))) return "Nettobetrag";
+                if (ffResults != null && ffResults.Fields != null && (ffResults.Fields.ContainsKey("Nettobetrag"))) return "Nettobetrag";
                 return "NetCash";
             }
 
@@ -121,7 +121,7 @@ namespace valreza.Recognition.LearningSolution
                 keywordNames.Add("Label_Mwst");
                 keywordNames.Add("VATLabel");
 
-                if (ffResults != null && (ffResults.Fields.ContainsKey("Mehrwertsteuer"))) return "Mehrwertsteuer";
+                if (ffResults != null && ffResults.Fields != null && (ffResults.Fields.ContainsKey("Mehrwertsteuer"))) return "Mehrwertsteuer";
             }
 
             if (internalName == "VAT")
@@ -129,7 +129,7 @@ namespace valreza.Recognition.LearningSolution
                 keywordNames.Add("Label_Mwst");
                 keywordNames.Add("VATLabel");
 
-                if (ffResults != null && (ffResults.Fields.ContainsKey("Mehrwertsteuer"))) return "Mehrwertsteuer";
+                if (ffResults != null && ffResults.Fields != null && (ffResults.Fields.ContainsKey("Mehrwertsteuer"))) return "Mehrwertsteuer";
                 return "VAT";
             }
 
