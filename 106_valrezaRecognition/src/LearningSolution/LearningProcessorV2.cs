@@ -158,8 +158,13 @@ namespace valreza.Recognition.LearningSolution
 					continue;
 				}
 
-				// The indexer throws when the OCR page is not in the document. Unlike the doctype
-				// and header passes, there is no ContainsKey check before this lookup.
+				// Like the doctype and header passes, OCR pages that are not in the document are
+				// skipped before this lookup.
+				if (!_document.Pages.ContainsKey(singlePage.Page))
+				{
+					continue;
+				}
+
 				RecognitionPage page = _document.Pages[singlePage.Page];
 				bool recFromLearningTool = page.RecFromLearningTool;
 				Dictionary<int, List<LearningField>> learningFields = learningFieldService.GetLearningFieldsForRecognition(fingerprintId, FieldtableType.Field, recFromLearningTool);
