@@ -85,7 +85,15 @@ namespace valreza.Recognition.LearningSolution.LearningToolDocumentFlowWatcher
         {
             // For a document already watched, a disabled timer is re-enabled and one poll is
             // started at once instead of waiting a full interval.
-            if (DocumentIdsToWatch.Contains(documentId))
+            bool isWatched;
+            lock (DocumentIdsToWatch)
+            {
+                isWatched = DocumentIdsToWatch.Contains(documentId);
+                if (!isWatched)
+                    DocumentIdsToWatch.Add(documentId);
+            }
+
+            if (isWatched)
             {
                 if (!_startBackgroundWorkerTimer.Enabled)
                 {
@@ -98,7 +106,6 @@ namespace valreza.Recognition.LearningSolution.LearningToolDocumentFlowWatcher
             {
                 // A new document only arms the timer, so its first poll happens after one
                 // TimerIntervall, for example 3 seconds.
-                DocumentIdsToWatch.Add(documentId);
                 _startBackgroundWorkerTimer.Enabled = true;
 
                 Log.Info($"Document {documentId} added to watcher, timer enabled");
@@ -283,11 +290,13 @@ namespace valreza.Recognition.LearningSolution.LearningToolDocumentFlowWatcher
                     while (documentIdQueue.Count > 0)
                     {
                         var documentId = documentIdQueue.Dequeue();
+                        try
+                        {
 
                         Log.Info("watching document id '" + documentId + "'");
 
-                        // A document that cannot be found is not handled here; the exception stops
-                        // the whole pass, and the timer then stays disabled.
+                        // A document that cannot be loaded is logged and skipped, so the rest of
+                        // the pass goes on and the timer is re-armed at the end.
                         var document = documentService.GetById(documentId.ToString());
 
                         Log.Info(
@@ -310,6 +319,11 @@ namespace valreza.Recognition.LearningSolution.LearningToolDocumentFlowWatcher
                             // Called on every pass, including Unchanged results, so the handler
                             // receives a heartbeat every interval together with the delay flag.
                             _eventManager.OnTrainingDocumentFlowStateChanged(documentId, document.Status, document.NextStep, stateCheckResult.IsDelayed);
+                        }
+                        }
+                        catch (Exception ex)
+                        {
+                            Log.Error(ex);
                         }
                     }
 
