@@ -180,6 +180,7 @@ namespace valreza.Recognition.LearningSolution
 
             // wenn der aktuelle Absender NICHT im Training gesetzt ist, werden keine Vorschläge ermittelt.
             if (session.CurrentSupplierInTraining != null
+                && learningFile.Supplier != null
                 && learningFile.Supplier.Id == session.CurrentSupplierInTraining.Id)
             {
                 var fingerprintService = Kernel.Instance.Get<IFingerprintService>();
@@ -233,7 +234,7 @@ namespace valreza.Recognition.LearningSolution
                     DebugCTTools.WriteLine4Debug(string.Format("FillLearningFilePages for {0} finished", page), true);
                 }
             }
-            else if (session.CurrentSupplierInTraining != null)
+            else if (session.CurrentSupplierInTraining != null && learningFile.Supplier != null)
             {
                 _log.ErrorFormat("Absender des Dokuments passt nicht zum Absender im Training (SupplierIDs:{0} vs {1})", learningFile.Supplier.Id, session.CurrentSupplierInTraining.Id);
             }
