@@ -1253,10 +1253,9 @@ namespace valreza.Recognition.LearningSolution.PrototypeMergingAndValidation
                             String textByLearnedKeyword = GetTextBySource(result, field, RecognitionSource.AutoLearning, recognitionDocument, profile);
                             
 
-                            // The choice is keyed on the free-form text, not the cloud text. If
-                            // learned free-form text exists, the cloud text is taken even when it
-                            // is null. Otherwise the auto-learning text is taken.
-                            var learningValue = String.IsNullOrWhiteSpace(textByLearnedFF)
+                            // The validated cloud text is preferred. When it is blank, the
+                            // auto-learning text is taken.
+                            var learningValue = String.IsNullOrWhiteSpace(textByLearnedCloud)
                                 ? textByLearnedKeyword
                                 : textByLearnedCloud;
 
