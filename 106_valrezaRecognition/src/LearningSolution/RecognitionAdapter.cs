@@ -156,10 +156,10 @@ namespace valreza.Recognition.LearningSolution
                     if (recognizableFile)
                     {
                         addToList.Add(workingRecognitionDocument);
-                        InitPageCount(documentContainerFile, recognitionManager);
                         MethodenBloecke2(documentContainerFile, profile, recognizeWithClientFunctions, withSupplier,
                             documentContainer, workingRecognitionDocument, ref client, ref supplier, writeTimeLog, recognitionSettings,
                             recognitionManager); //Information gathering
+                        InitPageCount(documentContainerFile, recognitionManager);
                     }
                     if (xmlFile)
                     {
@@ -978,7 +978,7 @@ namespace valreza.Recognition.LearningSolution
                         var valueListCache = valueListService.CreateDatabaseSearchCache(newField.ValueListIds[0]);
                         var entry = valueListCache.GetEntryByKey(client.ExternalNumber);
 
-                        if (isOldResultEmpty)
+                        if (isOldResultEmpty && entry != null)
                         {
                             Log.ErrorFormatOrConsole("Result for " + oldField.DisplayName + " (" + oldField.InternalName +
                                                      ") is Empty");
@@ -986,7 +986,7 @@ namespace valreza.Recognition.LearningSolution
                             oldResult.Set(entry.Key);
                         }
 
-                        if (isNewResultEmpty)
+                        if (isNewResultEmpty && entry != null)
                         {
                             Log.ErrorFormatOrConsole("Result for " + newField.DisplayName + " (" + newField.InternalName +
                                                      ") is Empty");
