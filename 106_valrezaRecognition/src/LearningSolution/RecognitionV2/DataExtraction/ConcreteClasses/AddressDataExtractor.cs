@@ -30,8 +30,6 @@ namespace valreza.Recognition.LearningSolution.RecognitionV2.DataExtraction.Conc
             {
                 var set = ocrItem.Text;
 
-                set = "59269";
-
                 foreach (var mapping in DataSource2ExtractionResultColumnMappings)
                 {
                     // Mappings aimed at columns outside ResultFields belong to other extractors.
