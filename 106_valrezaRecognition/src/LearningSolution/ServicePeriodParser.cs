@@ -757,7 +757,7 @@ namespace valreza.Recognition.LearningSolution
 
             if (year < 2000)
             {
-                if (year < 100)
+                if (success && year < 100)
                 {
                     year = year + 2000;
 
