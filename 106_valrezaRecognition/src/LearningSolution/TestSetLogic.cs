@@ -130,6 +130,11 @@ namespace valreza.Recognition.LearningSolution
             catch (Exception x)
             {
                 _log.Error(x);
+                if (_testsetDocumentIndex + 1 >= TestSetSize)
+                {
+                    _testsetDocumentIndex = 0;
+                    _currentTestset++;
+                }
             }
         }
 
