@@ -240,8 +240,8 @@ namespace valreza.Recognition.LineAnalyzer
             if (grossResult != null)
             {
                 gross = grossResult.Text;
-                // A non-null Gross text that cannot be converted makes this cast throw.
-                grossDouble = (double)gross.ConvertAmount(ci);
+                // A Gross text that cannot be converted counts as 0.
+                grossDouble = (double)(gross.ConvertAmount(ci) ?? 0M);
             }
 
             //#### Begin Bugfix 4133; Freie Auswahl von Steuersätzen #####################################
