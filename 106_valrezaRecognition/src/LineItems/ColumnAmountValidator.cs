@@ -246,7 +246,7 @@ namespace valreza.Recognition.LineItems
 					}
 					// In learning mode the net total is compared without requiring bestResult1 to
 					// be Valid.
-					if (this.justLearning && bestResult1 != null)
+					if (!matched && this.justLearning && bestResult1 != null)
 					{
 						netAmount = bestResult1.Text.ConvertAmount(culture);
 						if (netAmount.HasValue)
@@ -406,7 +406,7 @@ namespace valreza.Recognition.LineItems
 			// The target includes the discount and is compared within AmountTolerance.
 			if (!sum.Value.IsSimilar(amount + discount, tolerance))
 			{
-				amountAnalyzer.AnalyzeAmounts(nums, amount);
+				amountAnalyzer.AnalyzeAmounts(nums, amount + discount);
 				if (amountAnalyzer.Succeed && amountAnalyzer.RemoveAmounts != null && amountAnalyzer.RemoveAmounts.Count > 0 && amountAnalyzer.RemoveAmounts[0].CorruptIndices != null)
 				{
 					int removeAmounts = 0;
