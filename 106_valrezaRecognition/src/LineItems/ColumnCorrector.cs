@@ -340,14 +340,15 @@ namespace valreza.Recognition.LineItems
 
                         if (trows1.Any())
                         {
-                            // Branch order matters. headerAlignment here is only Left or Right,
-                            // and any value with Right but not Left is caught by this first
-                            // branch.
-                            if ((headerAlignment & Border.Left) == 0 && (headerAlignment & Border.Right) == Border.Right)
+                            // Branch order matters. headerAlignment here is only Left or Right.
+                            // Border.Left is 0, so values are compared directly; Right with a
+                            // right border set is the two-sided case, Right without one is a plain
+                            // right alignment.
+                            if (headerAlignment == Border.Right && right != 0)
                             {
                                 configuration.HeaderAlignment = BorderStyle.Right | BorderStyle.Left;
                             }
-                            else if ((headerAlignment & Border.Left) == 0)
+                            else if (headerAlignment == Border.Left)
                             {
                                 configuration.HeaderAlignment = BorderStyle.Left;
                             }
@@ -426,14 +427,14 @@ namespace valreza.Recognition.LineItems
 
                             IEnumerable<OcrItem> items = null;
 
-                            if ((borderStyle & Border.Left) == 0 && (borderStyle & Border.Right) == Border.Right)
+                            if (borderStyle == Border.Right && border2 != 0)
                             {
                                 // Two-sided case: a candidate must match border on the left and
                                 // border2 on the right. Notes fields skip the content check
                                 // against the configuration.
                                 items = line.InnerShortGroups.Where(v => !v.Recognized && v.Region.Left.IsSimilar(border, height) && v.Region.Right.IsSimilar(border2, height) && (configuration.Fieldtype == FieldType.Notes || v.CheckAgaintLineItemConfiguration(configuration)));
                             }
-                            else if ((borderStyle & Border.Left) == 0)
+                            else if (borderStyle == Border.Left)
                             {
                                 items = line.InnerShortGroups.Where(v => !v.Recognized && v.Region.Left.IsSimilar(border, height) && (configuration.Fieldtype == FieldType.Notes || v.CheckAgaintLineItemConfiguration(configuration)));
                                 // With no direct match, falls back to merged candidates built from
