@@ -98,9 +98,8 @@ namespace valreza.Recognition.LineItems.Learning
                     config.Fieldname = item.ColumnName;
 
                     var region = cellInfo.Region;
-                    // Needs a linked OCR item with at least one inner item. ElementAt(0) throws
-                    // otherwise.
-                    if (config.Fieldtype == FieldType.DynamicField)
+                    // Uses the first inner item of the linked OCR item when there is one.
+                    if (config.Fieldtype == FieldType.ArticleNumber && cellInfo.LinkedOcrItem != null && cellInfo.LinkedOcrItem.InnerItems.Any())
                     {
                         //  Für Article Fields wird nur ein Rechteck benötigt, ansonsten entstehen Probleme wenn Senf und Mainlabel zusammen erkannt wurden.
                         region = cellInfo.LinkedOcrItem.InnerItems.ElementAt(0).Region;
