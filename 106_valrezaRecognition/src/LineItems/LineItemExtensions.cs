@@ -48,9 +48,9 @@ namespace valreza.Recognition.LineItems
             }
             for (int i = 0; i < regions1.Count() - 1; i++)
             {
-                if (regions1.ElementAt(i).Y < regions1.ElementAt(i).Y)
+                if (regions1.ElementAt(i).Y < regions1.ElementAt(i + 1).Y)
                 {
-                    if (regions1.ElementAt(i).Y > regions1.ElementAt(i).Y)
+                    if (regions2.ElementAt(i).Y > regions2.ElementAt(i + 1).Y)
                     {
                         return false;
                     }
