@@ -361,7 +361,7 @@ namespace valreza.Recognition.LineItems
                 // because those calls read the lineItemConfiguration field.
                 lineItemConfiguration = newConfigurationList.ToArray();
 
-                var poColumn = lineItemConfiguration.Where(v => v.Fieldtype == FieldType.Weight && v.FindArticleWithoutHeader);
+                var poColumn = lineItemConfiguration.Where(v => (v.Fieldtype == FieldType.ArticleNumber || v.Fieldtype == FieldType.Identifier) && v.FindArticleWithoutHeader);
 
                 // The column name is only taken when exactly one configuration matches. With none
                 // or several, articleNumberColumn stays null.
