@@ -274,8 +274,8 @@ namespace valreza.Recognition.LineItems
         }
 
         /// <summary>
-        /// The header-field cleanup only runs when the page key is absent, so a present page is
-        /// never cleaned here. RemoveResult2 uses the inverse check.
+        /// The header-field cleanup only runs when the page key is present. RemoveResult2 uses the
+        /// same check.
         /// </summary>
         private void RemoveResult(string fieldName, OcrItem item)
         {
@@ -283,7 +283,7 @@ namespace valreza.Recognition.LineItems
             finalItems.Remove(item);
 
             //Remove header field
-            if (!headerFields.ContainsKey(item.Page))
+            if (headerFields.ContainsKey(item.Page))
             {
                 RecognitionResult headerField = headerFields[item.Page].FirstOrDefault(c => c.LinkedOcrItem == item);
 
@@ -1163,9 +1163,8 @@ namespace valreza.Recognition.LineItems
             if (this.KeywordAnalyzer.ContainsKey(tableName))
             {
                 var analyzer = this.KeywordAnalyzer[tableName];
-                // Keeps items that differ from at least one bad keyword, ignoring spaces. An item
-                // is therefore removed only when every keyword in the table equals its text.
-                return items.Where(v => analyzer.Container.KeyWords.Where(c => c.Text.Replace(" ", "") != v.Text.Replace(" ", "")).Any());
+                // Keeps only items that differ from every bad keyword, ignoring spaces.
+                return items.Where(v => !analyzer.Container.KeyWords.Where(c => c.Text.Replace(" ", "") == v.Text.Replace(" ", "")).Any());
             }
 
             return items;
@@ -1721,8 +1720,8 @@ namespace valreza.Recognition.LineItems
 
                     finalResultItems = GetLevenstheinKeywords(restConfig.TableName, KeywordType.Word, items, restConfig.FieldValues);
 
-                    // RemoveResult only clears finalResults and finalItems here. Its header-field
-                    // check is inverted, so the entry added to headerFields stays.
+                    // RemoveResult clears finalResults, finalItems and the linked entry in
+                    // headerFields.
                     RemoveResult(s, ocrItem);
 
                     // Throws when the keyword lookup returns null. The other call sites check for
@@ -2105,18 +2104,18 @@ namespace valreza.Recognition.LineItems
             }
 
             //Add header bottom as variable
-            int variable = GetBottomBorder(Page);
+            int variable = GetBottomBorder(page);
             if (variable != -1)
             {
                 if (Results.Variables != null)
                 {
-                    if (Results.Variables.ContainsKey("HeaderBottom" + Page.ToString()))
+                    if (Results.Variables.ContainsKey("HeaderBottom" + page.ToString()))
                     {
-                        Results.Variables["HeaderBottom" + Page.ToString()] = variable;
+                        Results.Variables["HeaderBottom" + page.ToString()] = variable;
                     }
                     else
                     {
-                        Results.Variables.Add("HeaderBottom" + Page.ToString(), variable);
+                        Results.Variables.Add("HeaderBottom" + page.ToString(), variable);
                     }
                 }
             }
@@ -2443,14 +2442,15 @@ namespace valreza.Recognition.LineItems
 
 
                             RecognitionResult positionResult = pair.Value["Pos_Label_Position"];
+
+                            // RemoveResult2 only runs when a linked OCR item exists. The rename
+                            // is done afterwards on the shared result.
+                            if(positionResult.LinkedOcrItem != null)
+                            RemoveResult2("Pos_Label_Position", positionResult.LinkedOcrItem);
+
                             positionResult.ItemName = "Pos_Label_ArticleNumber";
                             AddResult(positionResult);
                             pair.Value.Remove("Pos_Label_Position");
-
-                            // RemoveResult2 only runs when a linked OCR item exists. The rename
-                            // has already been done on the shared result.
-                            if(positionResult.LinkedOcrItem != null)
-                            RemoveResult2("Pos_Label_Position", positionResult.LinkedOcrItem);
 
                             RecognitionResult priceResult = pair.Value["Pos_Label_UnitPrice"];
 
