@@ -676,8 +676,8 @@ namespace valreza.Recognition.LineItems
             else
             {
                 // Runs when borders are required and neither a bottom nor a later hit is known.
-                // Another header below the top then closes the region. The region rectangle was
-                // built before this step, so only bottom and bottomLine change.
+                // Another header below the top then closes the region. The region rectangle is
+                // rebuilt with the new bottom.
                 if (!(foundTop && (foundBottom || FindHeadersOrFieldsNextPage(singlePage.Page, regionFieldsBottom)) || !bordersMustExist))
                 {
                     //Find higher line item header
@@ -695,6 +695,7 @@ namespace valreza.Recognition.LineItems
                                     foundBottom = true;
                                     bottom = headerFinder.GetBottomBorder(singlePage.Page);
                                     bottomLine = headerFinder.GetBottomBorderLine(singlePage.Page);
+                                    region = new Rectangle(0, top, singlePage.ImageWidth, bottom - top);
                                     break;
                                 }
                             }
