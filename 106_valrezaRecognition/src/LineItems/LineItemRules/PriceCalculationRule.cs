@@ -543,7 +543,7 @@ namespace valreza.Recognition.LineItems.LineItemRules
                     }
                 }
             }
-            if (structure != null && structure.Columns != null && structure.Columns.ContainsKey(quantityColumn) && structure.Columns.ContainsKey(unitPriceColumn))
+            if (structure != null && structure.Columns != null && quantityColumn != null && structure.Columns.ContainsKey(quantityColumn) && structure.Columns.ContainsKey(unitPriceColumn))
             {
                 Rectangle quantityRegion = structure.Columns[quantityColumn].Region;
                 Rectangle unitPriceRegion = structure.Columns[unitPriceColumn].Region;
@@ -587,7 +587,7 @@ namespace valreza.Recognition.LineItems.LineItemRules
                     totalLine = tempTotalItem.Line;
                     totalRegion = tempTotalItem.Region;
                 }
-                if (structure.Columns.ContainsKey(quantityColumn))
+                if (quantityColumn != null && structure.Columns.ContainsKey(quantityColumn))
                 {
                     int tempLine = structure.Columns[quantityColumn].Line;
                     Rectangle tempRegion = structure.Columns[quantityColumn].Region;
@@ -1118,13 +1118,13 @@ namespace valreza.Recognition.LineItems.LineItemRules
                             int line = items.ElementAt(0).Line;
                             // Looks for a discount shaped like -1.50, 1.50- or 5 % on the same
                             // line.
-                            IEnumerable<OcrItem> discountTempList = reader.ShortGroups.Where(c => c.Line == line && Regex.IsMatch(c.Text, "^-\\d{1,2}(\\.|\\,)\\d{2}$|^\\d{1,2}(\\.|\\,)\\d{2}$-$|^\\d{1,2}((\\.|\\,)\\d{1,2})?( )?%$"));
+                            IEnumerable<OcrItem> discountTempList = reader.ShortGroups.Where(c => c.Line == line && Regex.IsMatch(c.Text, "^-\\d{1,2}(\\.|\\,)\\d{2}$|^\\d{1,2}(\\.|\\,)\\d{2}-$|^\\d{1,2}((\\.|\\,)\\d{1,2})?( )?%$"));
                             if (discountTempList.Any())
                             {
                                 decimal? foundDiscount = discountTempList.ElementAt(0).Text.ConvertAmount(GetCulture());
                                 if (foundDiscount.HasValue)
                                 {
-                                    discount = foundDiscount.Value;
+                                    discount = Math.Abs(foundDiscount.Value);
                                     discountItem = discountTempList.ElementAt(0);
                                     if (CheckCombination())
                                     {
@@ -1644,7 +1644,7 @@ namespace valreza.Recognition.LineItems.LineItemRules
                                         OcrItem tempItem = new OcrItem();
                                         tempItem.Text = "1";
                                         tempItem.Page = reader.Page;
-                                        if (!result.Columns.ContainsKey(quantityColumn))
+                                        if (quantityColumn != null && !result.Columns.ContainsKey(quantityColumn))
                                         {
                                             result.Columns.Add(quantityColumn, tempItem);
                                         }
