@@ -123,14 +123,14 @@ namespace valreza.Recognition.PostValidation
                                     return false;
                                 }
                             }
-                            else if (keyword.Region.Bottom.IsSimilar(fieldToValidate.Region.Right, fieldToValidate.Region.Right / 2))
+                            else if (keyword.Region.Right.IsSimilar(fieldToValidate.Region.Right, fieldToValidate.Region.Height / 2))
                             {
                                 if (keyword.LinkedOcrItem.FindWordsBetweenVertical(fieldToValidate.LinkedOcrItem, 0, ocrResults.GetPage(fieldToValidate.Page)))
                                 {
                                     return false;
                                 }
                             }
-                            else if (keyword.Region.Bottom.IsSimilar(fieldToValidate.Region.Left, fieldToValidate.Region.Right / 2))
+                            else if (keyword.Region.Left.IsSimilar(fieldToValidate.Region.Left, fieldToValidate.Region.Height / 2))
                             {
                                 if (keyword.LinkedOcrItem.FindWordsBetweenVertical(fieldToValidate.LinkedOcrItem, 0, ocrResults.GetPage(fieldToValidate.Page)))
                                 {
