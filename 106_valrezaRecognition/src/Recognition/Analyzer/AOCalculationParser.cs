@@ -1305,8 +1305,8 @@ namespace valreza.Recognition.Recognition.Analyzer
             {
                 if (typ.AnzahlZe.HasValue && typ.Verrechnungssatz.HasValue && typ.Verrechnungssatz > 40 && typ.Verrechnungssatz < 200)
                 {
-                    // Gesamt is read without a HasValue check, so a null amount throws here.
-                    if (MathExtensions.IsSimilar(typ.AnzahlZe.Value * typ.Verrechnungssatz.Value, typ.Gesamt.Value, 0.04m))
+                    // Without an amount, units × rate cannot be checked, so no field is built.
+                    if (typ.Gesamt.HasValue && MathExtensions.IsSimilar(typ.AnzahlZe.Value * typ.Verrechnungssatz.Value, typ.Gesamt.Value, 0.04m))
                     {
                         var result = new RecognitionResult();
                         result.Region = typ.Region;
@@ -1990,7 +1990,7 @@ namespace valreza.Recognition.Recognition.Analyzer
                     // at 79% similarity. A shorter line is compared as a whole.
                     if (length >= line.Text.Replace(" ", "").Length)
                     {
-                        compare = line.Text;
+                        compare = line.Text.Replace(" ", "");
                     }
                     else
                     {
@@ -2001,9 +2001,9 @@ namespace valreza.Recognition.Recognition.Analyzer
                     {
                         if (Regex.IsMatch(itemWithoutSpaces, "\\d$"))
                         {
-                            // compare may be the whole line with its spaces, so the index comes
-                            // from the label length. This assumes compare is at least that long.
-                            if (itemWithoutSpaces.Substring(itemWithoutSpaces.Length - 1) == compare.Substring(itemWithoutSpaces.Length - 1))
+                            // compare may be shorter than the label, so its own last character
+                            // is compared with the label's last digit.
+                            if (itemWithoutSpaces.Substring(itemWithoutSpaces.Length - 1) == compare.Substring(compare.Length - 1))
                             {
                                 return item;
                             }
