@@ -68,13 +68,13 @@ namespace valreza.Recognition.Recognition.Analyzer
 
       private void AddLackierungTable(LineItemDataTable? table)
       {
-         // This starts as a non-null empty result, so AddResultZeitkosten never clones a new one.
-         // When the table is missing, time cost text lands in a result that was never added to
-         // Results.
-         RecognitionResult? resultLackierungstext = new RecognitionResult();
+         // This starts as null, so AddResultZeitkosten clones and registers a new one when the
+         // table is missing.
+         RecognitionResult? resultLackierungstext = null;
 
          if (table != null && table.Rows.Any())
          {
+            resultLackierungstext = new RecognitionResult();
             resultLackierungstext.Text = CreateTextFromTable(table);
 
             LineItemDataRow firstRow = table.Rows.First();
@@ -167,10 +167,10 @@ namespace valreza.Recognition.Recognition.Analyzer
             {
                foreach (LineItemDataColumn column in table.Columns)
                {
-                  // Columns with no linked cells get no entry, which keeps the argument count in
-                  // step with the placeholders built above. An empty cell still adds "" so its
-                  // column stays aligned.
-                  if (column.LinkedDataCells.Count > 0)
+                  // Columns with no linked cells that have text get no entry, which keeps the
+                  // argument count in step with the placeholders built above. An empty cell still
+                  // adds "" so its column stays aligned.
+                  if (column.LinkedDataCells.Any(i => i.Text != null))
                   {
                      // Add all cells of the current row to list of cell texts
                      currentRow.CellTexts.Add(column.ColumnName, new List<string>());
