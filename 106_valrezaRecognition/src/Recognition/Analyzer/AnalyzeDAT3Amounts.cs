@@ -164,7 +164,7 @@ namespace valreza.Recognition.Recognition.Analyzer
 
             this.amountContainers.Clear();
 
-            string amountRegex1 = @"^Reparaturk.{4}brutto$";
+            string amountRegex1 = @"^Reparaturk.{5}brutto$";
             string amountRegex2 = @"^Reparaturk.{4}nnetto$";
             // Each alternative stays anchored on its own when joined with "|".
             this.amountRegex = amountRegex1 + "|" + amountRegex2;
@@ -467,7 +467,7 @@ namespace valreza.Recognition.Recognition.Analyzer
                             {
                                 AddDetail("Region unter dem Label " + labelItem.Text, region);
                             }
-                            OcrItem[] items = this.ocrResults.GetPage(Page).GetItemsAtRectangle(region, WordType.ShortGroup.ToWordType());
+                            OcrItem[] items = this.ocrResults.GetPage(regionPageCombination.Page).GetItemsAtRectangle(region, WordType.ShortGroup.ToWordType());
                             IOrderedEnumerable<OcrItem> possibilities = null;
                             if (items != null)
                             {
@@ -549,7 +549,7 @@ namespace valreza.Recognition.Recognition.Analyzer
                                 if (labelItem != null && (labelItem.Region.Bottom > this.ocrResults.GetPage(Page).ImageHeight / 5 * 3 || (type == VehicleAmountType.Lackkosten && labelItem.Region.Bottom > this.ocrResults.GetPage(Page).ImageHeight / 5 * 3)))
                                 {
                                     region.Y = 0;
-                                    SinglePageResultReader page = this.ocrResults.GetPage(Page + 1);
+                                    SinglePageResultReader page = this.ocrResults.GetPage(regionPageCombination.Page + 1);
 
                                     if (page != null)
                                     {
@@ -560,6 +560,7 @@ namespace valreza.Recognition.Recognition.Analyzer
                                             possibilities = from v in items
                                                             where v.Text.Length > container.AmountLabelText.Length - 3 && v.Text.Length <= container.AmountLabelText.Length + 3
                                                                   && v.Text.IsSimilar(container.AmountLabelText, 70, false)
+                                                                  && !this.foundItems.Any(x => x.Page == v.Page && x.Region.IntersectsWith(v.Region))
                                                             orderby v.Region.Top
                                                             select v;
                                             if (possibilities.Count() == 0 && type == VehicleAmountType.Ersatzteile)
