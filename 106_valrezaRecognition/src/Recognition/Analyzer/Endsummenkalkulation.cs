@@ -170,9 +170,8 @@ namespace valreza.Recognition.Recognition.Analyzer
                 IEnumerable<Untertyp> remove = null;
                 foreach (var item in stronger)
                 {
-                    // Only the last strong item's matches survive this loop, so with two strong
-                    // items of different names only the second name's weak duplicates are removed.
-                    remove = lackierung.Untertypen.Where(v => !stronger.Contains(v) && v.Name == item.Name).ToArray();
+                    // Collects the weak duplicates of every strong item's name.
+                    remove = (remove ?? Enumerable.Empty<Untertyp>()).Concat(lackierung.Untertypen.Where(v => !stronger.Contains(v) && v.Name == item.Name)).Distinct().ToArray();
                 }
                 // remove stays null only when there is no strong item, so the paint section is
                 // revalidated after any strong item, even if nothing was removed.
