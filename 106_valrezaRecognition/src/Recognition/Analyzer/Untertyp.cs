@@ -222,17 +222,17 @@ namespace valreza.Recognition.Recognition.Analyzer
 
                 // Checks units times rate, then units times rate per time unit, exactly and then
                 // with 0.01 tolerance, then units times rate with 0.02 tolerance; any match sets
-                // valid. A zero time unit would throw a DivideByZeroException.
+                // valid. A zero time unit skips the checks per time unit.
                 if (anzahlZe * verrechnungssatz == gesamt)
                 {
                     valid = true;
                 }
 
-                if (anzahlZe * (verrechnungssatz / zeiteinheit) == gesamt)
+                if (zeiteinheit != 0 && anzahlZe * (verrechnungssatz / zeiteinheit) == gesamt)
                 {
                     valid = true;
                 }
-                else if ((anzahlZe * (verrechnungssatz / zeiteinheit)).IsSimilar(gesamt, (decimal)0.01))
+                else if (zeiteinheit != 0 && (anzahlZe * (verrechnungssatz / zeiteinheit)).IsSimilar(gesamt, (decimal)0.01))
                 {
                     valid = true;
                 }
