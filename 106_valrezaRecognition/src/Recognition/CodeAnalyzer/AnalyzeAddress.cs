@@ -222,7 +222,7 @@ namespace valreza.Recognition.Recognition.CodeAnalyzer
             company = Regex.Replace(company, "( )co", " Co");
             RRCompany.Text = company.Trim();
             RRCompany.Page = Page;
-            RRCompany.Identifier = Identifier;
+            RRCompany.Identifier = Parent.Identifier;
             RRCompany.RecognitionType = RecognitionType.FieldResult;
 
             RRZipCode = new RecognitionResult(RecognitionSource.DataScripting);
