@@ -31,7 +31,7 @@ namespace valreza.Recognition.Recognition.FieldValidator
             if (!initialized)
             {
                 firstNames = new List<string>();
-                using (FileStream sr = new FileStream(Scriptpath + @"\database\Namensverzeichnis.txt", System.IO.FileMode.Open))
+                using (FileStream sr = new FileStream(Scriptpath + @"\database\Namensverzeichnis.txt", System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
                 {
                     using (StreamReader reader = new StreamReader(sr))
                     {
