@@ -194,7 +194,7 @@ namespace valreza.Recognition.Recognition.FieldValidator
                         // start, e.g. "^AB\d" becomes "AB\d" and matches "XAB1".
                         string regex = regex1.TrimStart('^');
 
-                        if (Regex.IsMatch(text, regex, options))
+                        if (Regex.IsMatch(text, regex, options) && (badRegexes == null || !Array.Exists(badRegexes, badRegex => Regex.IsMatch(text, badRegex))))
                         {
                             // Reported as StartsWith so callers can tell this match from an
                             // anchored one.
