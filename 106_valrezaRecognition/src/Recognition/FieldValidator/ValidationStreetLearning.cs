@@ -170,14 +170,14 @@ namespace valreza.Recognition.Recognition.FieldValidator
 
                 // Spaces are removed before matching, so "P O BOX 12" and "POSTFACH 1234" both
                 // reach the digit groups. The index and length then refer to the space-free
-                // string, so the cut from the original text can be shifted when spaces were
-                // present.
+                // string, so the result is cut from the original text with its spaces removed
+                // as well.
                 match = Regex.Match(item.Replace(" ", ""), "^(PO(S(T|F))(.{1})ACH|PO..?FACH|POS(T|F)F|PF(\\.)?|P(\\.)?(O|0)(\\.)?B(O|0)X)(( )?[0-9]( )?[0-9]((( )?[0-9]){1,4})?)");
 
                 // found a string like "PostfachPF1234"
                 if (match.Success)
                 {
-                    return Item.ToRecognitionResult(Fieldname, 100, transferItem.Substring(match.Index, match.Length).Trim(), RecognitionType.Pattern, _validity);
+                    return Item.ToRecognitionResult(Fieldname, 100, transferItem.Replace(" ", "").Substring(match.Index, match.Length).Trim(), RecognitionType.Pattern, _validity);
                 }
 
                 // French-style number-first form such as "12, RUE ...". Matches containing " SARL"
@@ -268,7 +268,7 @@ namespace valreza.Recognition.Recognition.FieldValidator
                     // found a string like "PostfachPF1234"
                     if (match.Success)
                     {
-                        return Item.ToRecognitionResult(Fieldname, 100, transferItem.Substring(match.Index, match.Length).Trim(), RecognitionType.CorrectedPattern, _validity);
+                        return Item.ToRecognitionResult(Fieldname, 100, transferItem.Replace(" ", "").Substring(match.Index, match.Length).Trim(), RecognitionType.CorrectedPattern, _validity);
                     }
 
                     match = Regex.Match(item, @"(( )?\d{1,5}(-\d{1,5})?)( )?(,)?( )?([\w '-\.]{1,8})?(R|RUE|AVE|AV|AVENUE|BOULEVARD|ALLEE|QUAI)(,)?( )([\w '-\.]{3,30})", RegexOptions.CultureInvariant);
