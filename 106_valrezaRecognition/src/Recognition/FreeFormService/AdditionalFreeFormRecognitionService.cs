@@ -239,12 +239,12 @@ namespace valreza.Recognition.Recognition.FreeFormService
                     if (!disableValues.Contains("CustomerNumber"))
                     {
 
-                        // The customer number is checked with the amount validator, unlike the
-                        // contract number, which uses the invoice-number validator.
+                        // The customer number is checked with the invoice-number validator, like
+                        // the contract number.
                         freeFormValueByKeywordFinder.Recognize(container,
                            "CustomerNumber",
                            new string[] { "CustomerNumber", "Kundennummer", "Kunde" },
-                           new ValidationAmount());
+                           new ValidationInvoiceNo());
                     }
 
                     if (!disableValues.Contains("ContractNumber"))
