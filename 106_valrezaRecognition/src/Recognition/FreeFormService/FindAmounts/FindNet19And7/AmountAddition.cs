@@ -97,8 +97,7 @@ public class AmountAddition
     }
 
     /// <summary>
-    /// Compares the cached sums only. A total that was never read is still null, so two additions
-    /// with equal totals compare as different unless the same totals were read on both first.
+    /// Compares the sums, computing any total that has not been read yet.
     /// </summary>
     public static IEqualityComparer<AmountAddition> AmountAdditionComparer { get; } = new AmountAdditionEqualityComparer();
 
@@ -110,19 +109,19 @@ public class AmountAddition
             if (ReferenceEquals(x, null)) return false;
             if (ReferenceEquals(y, null)) return false;
             if (x.GetType() != y.GetType()) return false;
-            return x._netAmount == y._netAmount && x._brutAmount == y._brutAmount &&
-                   x._vatAmount == y._vatAmount;
+            return x.NetAmount == y.NetAmount && x.BrutAmount == y.BrutAmount &&
+                   x.VatAmount == y.VatAmount;
         }
 
         public int GetHashCode(AmountAddition obj)
         {
             unchecked
             {
-                var hashCode = obj._netAmount.GetHashCode();
+                var hashCode = obj.NetAmount.GetHashCode();
                 // Multiplying by the odd constant 397 spreads the bits before each XOR, so equal
                 // values in different fields don't cancel out.
-                hashCode = (hashCode * 397) ^ obj._brutAmount.GetHashCode();
-                hashCode = (hashCode * 397) ^ obj._vatAmount.GetHashCode();
+                hashCode = (hashCode * 397) ^ obj.BrutAmount.GetHashCode();
+                hashCode = (hashCode * 397) ^ obj.VatAmount.GetHashCode();
                 return hashCode;
             }
         }
