@@ -49,7 +49,7 @@ public class GrossEqualsNetRecognition
                 {
                     resultHasTaxFreeKeyword = true;
                 }
-                else if (recognitionResult.InternalValue == "true")
+                else if (recognitionResult.InternalValue is string text && text == "true")
                 {
                     resultHasTaxFreeKeyword = true;
                 }
