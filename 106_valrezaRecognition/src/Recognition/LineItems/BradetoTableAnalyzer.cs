@@ -140,7 +140,7 @@ namespace valreza.Recognition.Recognition.LineItems {
 
         var amountItem = ocrLine.InnerItems.FirstOrDefault(c => c.Text == amount);
 
-        if (amountDecimal is not null && awDecimal is not null) {
+        if (amountDecimal is not null && awDecimal is not null && awDecimal != 0) {
           // An AW of 0 would divide by zero; the pattern allows "0" and "00".
           decimal? unitPrice = (amountDecimal / awDecimal).Round(2);
 
