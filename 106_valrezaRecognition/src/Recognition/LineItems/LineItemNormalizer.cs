@@ -94,7 +94,7 @@ namespace valreza.Recognition.Recognition.LineItems
 
                                     // Spaces are removed and '_' and ',' become '.', so "Position
                                     // 1_2,3" turns into "1.2.3" once Normalize strips "Position".
-                                    var normalizedText = Normalize(outputText.Replace(" ", "").Replace("_",".").Replace(",","."));
+                                    var normalizedText = Normalize(outputText.Replace(" ", "").Replace("_",".").Replace(",",".").Replace(";","."));
                                     row.AddDataCell("ArticleNumber", normalizedText, normalizedText, outputRegion,
                                         outputRegion, ValidityContainer.Default, descriptionCell.Page, overwrite: true, source: RecognitionSource.PostProcessedByCodeLogic);
                                     break;
