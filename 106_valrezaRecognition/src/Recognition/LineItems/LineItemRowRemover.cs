@@ -33,7 +33,8 @@ namespace valreza.Recognition.Recognition.LineItems
                 }
 
                 // Tolerates OCR confusions such as "rn" for "m" and "i" for "l". The trailing
-                // space is made optional by the "?" that follows it in the combined patterns.
+                // space, or before Abschnitte the whole word, is made optional by a "?" in the
+                // combined patterns.
                 var zusammenstellung = "zusa(m|rn)(m|rn)enste(l|i)(l|i)ung ";
                 // Only the first page where a heading appears counts. Later matches are ignored
                 // once a page number is set.
@@ -56,7 +57,7 @@ namespace valreza.Recognition.Recognition.LineItems
                     // "l"/"i-"/"1"/"t" confusions.
                     var abschlussStart = page.LongGroups.FirstOrDefault(c =>
                         System.Text.RegularExpressions.Regex.IsMatch(c.Text,
-                            zusammenstellung + "?absch(n|ri)i(l|i-|1|t)(l|i-|1|t)e",
+                            "(" + zusammenstellung + ")?absch(n|ri)i(l|i-|1|t)(l|i-|1|t)e",
                             System.Text.RegularExpressions.RegexOptions.IgnoreCase));
                     if (abschlussStart != null)
                     {
