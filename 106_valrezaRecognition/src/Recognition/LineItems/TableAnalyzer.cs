@@ -51,7 +51,7 @@ namespace valreza.Recognition.Recognition.LineItems
                         var ends = GetRows(ocrResults, results, table, this.EndingRowRegexes, matchedLines, startat: start.Value, startAtLine: start.Key);
                         if (ends != null && ends.Any())
                         {
-                            var fe = ends.OrderBy(c => c.Key).FirstOrDefault();
+                            var fe = ends.OrderBy(c => c.Value.Page).ThenBy(c => c.Key).FirstOrDefault();
                             if (fe.Value != null && fe.Value["AW"] != null)
                             {
                                 if (!zeitbasisRights.ContainsKey(fe.Value.Page) && fe.Value["AW"].Region.Right > 0)
@@ -73,7 +73,7 @@ namespace valreza.Recognition.Recognition.LineItems
 
                     if (zeitbasisRights.Count > 0)
                     {
-                        var uis = zeitbasisRights.FirstOrDefault().Value;
+                        var uis = zeitbasisRights.ContainsKey(row.Page) ? zeitbasisRights[row.Page] : zeitbasisRights.FirstOrDefault().Value;
                         if (uis > 0 && row["AW"] != null && !string.IsNullOrEmpty(row["AW"].Text) && !row["AW"].Region.Right.IsSimilar(uis, row["AW"].Region.Height))
                         {
                             toRemove.Add(row);
