@@ -184,7 +184,7 @@ namespace valreza.Recognition.Recognition.PostScriptActions.AOTemp
                                 // The general invoice type is set only when two things hold. The
                                 // page's best fingerprint names software from dmsForInvoice, and
                                 // the recognised DocType field reads exactly "INVOICE".
-                                if (dmsForInvoice.Contains(dmsFingerPrint.DmsName) && resultSet.PageResults[res.Key].ContainsKey("DocType") && resultSet.PageResults[res.Key]["DocType"].Text == "INVOICE")
+                                if (dmsForInvoice.Contains(dmsFingerPrint.DmsName) && resultSet.PageResults.ContainsKey(res.Key) && resultSet.PageResults[res.Key].ContainsKey("DocType") && resultSet.PageResults[res.Key]["DocType"].Text == "INVOICE")
                                 {
                                     SetDoctypeToPages(new List<int>() { res.Key }, "Rechnung_Allgemein", resultSet, classification);
                                 }
@@ -339,6 +339,12 @@ namespace valreza.Recognition.Recognition.PostScriptActions.AOTemp
                             if (ecaData.Typ == Typ.DAT3)
                                 container.HardCodedDoctype = "Gutachten_DAT";
                         }
+
+                        if (!string.IsNullOrEmpty(container.HardCodedDoctype))
+                        {
+                            SetDoctypeToPage(res.Page, container.HardCodedDoctype, resultSet, classificationResult);
+                            continue;
+                        }
                     }
 
                     // A page becomes Anhang only when all four conditions hold: few fields, few
@@ -358,7 +364,7 @@ namespace valreza.Recognition.Recognition.PostScriptActions.AOTemp
                     {
                         var lastDoctypName = classificationResult.PageResults.FirstOrDefault(c => c.Page == lastPageContainer.Page);
 
-                        var type1 = lastDoctypName.ClassifierResults.FirstOrDefault();
+                        var type1 = lastDoctypName?.ClassifierResults.FirstOrDefault();
                         var type2 = pageResult.ClassifierResults.FirstOrDefault();
 
                         if (!string.IsNullOrEmpty(type1) && type2 != "Endsummenkalkulation" && type2 != "FahrzeugdatenKalkulation")
