@@ -104,16 +104,16 @@ namespace valreza.Recognition.Recognition.Regions
                 switch (this.cornerType)
                 {
                     case CornerType.BottomLeft:
-                        // In XtraSmall the bottom-left box starts at two fifths of the height, not
-                        // at the bottom. For 3508 rows that gives y 1402 and height 877.
-                        rectangle = new Rectangle(1, (Dimension.ImageHeight / 5) * 2, Dimension.ImageWidth / 5, Dimension.ImageHeight / 4);
+                        // In XtraSmall the bottom-left box starts at three quarters of the height.
+                        // For 3508 rows that gives y 2631 and height 877.
+                        rectangle = new Rectangle(1, (Dimension.ImageHeight / 4) * 3, Dimension.ImageWidth / 5, Dimension.ImageHeight / 4);
                         if (this.Testmode)
                             base.AddDetail("Creating region", rectangle);
                         return rectangle;
                     case CornerType.BottomRight:
-                        // This box is a fifth of the width but starts at three quarters, so it
-                        // ends short of the right edge. It starts at half the height.
-                        rectangle = new Rectangle((Dimension.ImageWidth / 4) * 3, (Dimension.ImageHeight / 4) * 2, Dimension.ImageWidth / 5, Dimension.ImageHeight / 4);
+                        // This box is a fifth of the width and is aligned flush with the right
+                        // edge. It starts at three quarters of the height.
+                        rectangle = new Rectangle(Dimension.ImageWidth - (Dimension.ImageWidth / 5), (Dimension.ImageHeight / 4) * 3, Dimension.ImageWidth / 5, Dimension.ImageHeight / 4);
                         if (this.Testmode)
                             base.AddDetail("Creating region", rectangle);
                         return rectangle;
@@ -124,7 +124,7 @@ namespace valreza.Recognition.Recognition.Regions
                         return rectangle;
                     case CornerType.TopRight:
                         // Unlike the other XtraSmall corners, this one is a fifth of the height
-                        // high and is aligned flush with the right edge.
+                        // high. Like the bottom-right one, it is aligned flush with the right edge.
                         rectangle = new Rectangle(Dimension.ImageWidth - (Dimension.ImageWidth / 5), 1, Dimension.ImageWidth / 5, Dimension.ImageHeight / 5);
                         if (this.Testmode)
                             base.AddDetail("Creating region", rectangle);
