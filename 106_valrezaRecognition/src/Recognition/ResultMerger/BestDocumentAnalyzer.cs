@@ -22,7 +22,7 @@ namespace valreza.Recognition.Recognition.ResultMerger
                 .OrderByDescending(c => c.SafeFieldCount())
                 .ThenByDescending(c => c.PlausibleFieldCount())
                 .ThenBy(c => c.FieldCount())
-                .ElementAt(0);
+                .FirstOrDefault();
 
             return doc;
         }
