@@ -290,6 +290,8 @@ namespace valreza.Recognition.Recognition.RuleProvider
                         tolTop = recField.Y;
                         tolLeft = recField.X - recField.Height;
                         int op;
+                        tolWidth = recField.Width;
+                        tolHeight = recField.Height;
                         // The region reaches half the multiplier in heights above the keyword, and
                         // at least one height. For example, a multiplier of 4 gives top = Y-2H and
                         // height += 4H. A multiplier of 1 gives op = 1.
@@ -297,8 +299,7 @@ namespace valreza.Recognition.Recognition.RuleProvider
                         if (op == 0) op = 1;
                         tolTop -= recField.Height * op;
                         tolHeight += recField.Height * rightHeightMultiplicator;
-                        // tolWidth keeps whatever an earlier branch added, so the width grows by
-                        // 30H again each time a later branch runs.
+                        // The width grows by 30H beyond the keyword's own width.
                         tolWidth += recField.Height * 30;
 
                         recTol = new System.Drawing.Rectangle(tolLeft, tolTop, tolWidth, tolHeight);
