@@ -122,13 +122,12 @@ namespace valreza.Recognition.Recognition.RuleProvider
 		{
 			if (Testmode) { AddDetail("Checking vertical alignment"); }
             Rectangle ra;
-            // Sorting the four edges puts the leftmost edge first; index 2 is the second-largest
-            // edge, so the band width runs from the leftmost edge to it rather than to the
-            // rightmost.
+            // Sorting the four edges puts the leftmost edge first and the rightmost last, so the
+            // band width runs from the leftmost edge to the rightmost.
             int[] coordinateIterator = new[] { recLabel.Left, recField.Left, recLabel.Right, recField.Right };
             Array.Sort(coordinateIterator);
             int rectangleXCoordinate = coordinateIterator[0];
-            int rectangleWidth = coordinateIterator[2] - rectangleXCoordinate;
+            int rectangleWidth = coordinateIterator[3] - rectangleXCoordinate;
 
 			// Only a strict vertical gap yields a band; touching or overlapping fields fall
 			// through to the else branch and pass.
