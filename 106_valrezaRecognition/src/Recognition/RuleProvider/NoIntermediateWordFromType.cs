@@ -87,14 +87,14 @@ namespace valreza.Recognition.Recognition.RuleProvider
                 AddDetail("Checking vertical alignment");
             }
 
-            // After sorting, the band spans from the leftmost edge to the third-smallest x. For
-            // example, edges 10, 40, 60, 90 give x = 10 and width 50.
+            // After sorting, the band spans from the leftmost edge to the rightmost edge. For
+            // example, edges 10, 40, 60, 90 give x = 10 and width 80.
             int[] xCords = new int[] {recLabel.Left,recField.Left,recLabel.Right,recField.Right};
 
             Array.Sort(xCords);
 
             int x = xCords[0];
-            int width = xCords[2] - x;
+            int width = xCords[3] - x;
 
             // A band exists only when one rectangle lies wholly above the other. Touching or
             // overlapping rectangles return false.
