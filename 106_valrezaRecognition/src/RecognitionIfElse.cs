@@ -44,8 +44,9 @@ namespace valreza.Recognition
                         // The chosen step's results replace any earlier results, including the
                         // empty list created above.
                         finalResult = recognitionStep.FinalResults;
+                        recognitionStep.PostSetRecognitionObjects(this);
                         // Only the first matching step runs; PostSetRecognitionObjects is called
-                        // only for steps whose condition failed.
+                        // for every step reached.
                         break;
                     }
                     recognitionStep.PostSetRecognitionObjects(this);
