@@ -489,11 +489,6 @@ namespace valreza.Recognition
                         {
                             this.addOcrItemsToResults(this.GetOriginalSoundexKeywords(), this.fieldResults, 60, RecognitionType.SoundexKeyword, index);
                         }
-                        // Clearing the lowest bit removes the soundex step from the stored flags,
-                        // so soundex matching runs only for the first region of the first call to
-                        // Process, and later regions and later calls skip it unless the property
-                        // is set again.
-                        this.keywordRecognitionSteps &= (RecognitionStep)(-2);
                     }
                     if (this.KeywordAnalyzer != null && (this.keywordRecognitionSteps & RecognitionStep.SafeKeywords) == RecognitionStep.SafeKeywords)
                         this.addOcrItemsToResults(this.GetSafeKeywords(), this.fieldResults, 100, RecognitionType.SafeKeyword, index);
