@@ -545,6 +545,8 @@ namespace valreza.Recognition
             if (testmode)
             {
                 var detail = CreateDetailBase(message, "", attachTo, page);
+                if (detail == null)
+                    return null;
                 detail.Table = (LineItemDataTable)table.Clone();
                 var items = CreateDetailBase("Recognized words", "", detail, page);
                 if (reader.Words != null)
@@ -741,12 +743,12 @@ namespace valreza.Recognition
                 if (details == null)
                 {
                     details = new Dictionary<int, RecognitionObjectProcessingDetail>();
-                    details.Add(page, new RecognitionObjectProcessingDetail());
-                    details[this.page].Page = page;
+                    details.Add(this.page, new RecognitionObjectProcessingDetail());
+                    details[this.page].Page = this.page;
                     details[this.page].Time = DateTime.Now;
                     if (parent != null && parent.Details != null)
                     {
-                        parent.Details[this.page].Details.Add(details[page]);
+                        parent.Details[this.page].Details.Add(details[this.page]);
                     }
                 }
                 var detail = new RecognitionObjectProcessingDetail();
@@ -762,8 +764,8 @@ namespace valreza.Recognition
                 {
                     if (!details.ContainsKey(this.page))
                     {
-                        details.Add(page, new RecognitionObjectProcessingDetail());
-                        details[this.page].Page = page;
+                        details.Add(this.page, new RecognitionObjectProcessingDetail());
+                        details[this.page].Page = this.page;
                         details[this.page].Time = DateTime.Now;
                     }
                     details[this.page].Details.Add(detail);
