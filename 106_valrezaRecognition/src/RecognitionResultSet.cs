@@ -97,6 +97,8 @@ namespace valreza.Recognition
             Lcid = info.GetInt32("lcid");
             Valid = info.GetBoolean("valid");
             variables = (Dictionary<string, object>)info.GetValue("variables", typeof(Dictionary<string, object>));
+            arrayIndices = (Dictionary<string, int>)info.GetValue("arrayIndices", typeof(Dictionary<string, int>));
+            messages = (List<string>)info.GetValue("messages", typeof(List<string>));
         }
 
         internal List<string> AddressList
@@ -155,15 +157,13 @@ namespace valreza.Recognition
         }
 
         /// <summary>
-        /// Each call first appends the sample table from CreateDummyTable to DataTables, so the
-        /// list grows by one table per call.
+        /// Copies each table in DataTables into a new DataSet. DataTables itself is not changed.
         /// </summary>
         public System.Data.DataSet ExportLineItems()
         {
 
             var ds = new System.Data.DataSet();
 
-            CreateDummyTable();
             foreach (LineItemDataTable table in DataTables)
             {
                 ds.Tables.Add(table.ToDataTable());
