@@ -191,19 +191,17 @@ namespace valreza.Recognition
                         {
                             if (containsCompleteRecognitionGroups)
                             {
-                                // counter counts the steps that produced results, so
-                                // finalResult[counter - 1] indexes this step's merged group only
-                                // while the list holds nothing besides these groups; entries
-                                // present before the loop would shift that index.
+                                // counter counts the steps that produced results; the merged
+                                // group of this step is always the last entry of the list.
                                 counter++;
                                 // Only the first array of a step is appended; later arrays of the
-                                // same step are unioned into that entry, which sits at index
-                                // counter - 1.
+                                // same step are unioned into that entry, which is the last entry
+                                // of the list.
                                 bool firstOne = false;
                                 foreach (var foundItems in step.FinalResults)
                                 {
                                     if (firstOne)
-                                        finalResult[counter - 1] = finalResult[counter - 1].Union(foundItems).ToArray();
+                                        finalResult[finalResult.Count - 1] = finalResult[finalResult.Count - 1].Union(foundItems).ToArray();
                                     else
                                     {
                                         finalResult.Add(foundItems);
