@@ -42,6 +42,10 @@ namespace valreza.Recognition.Regions
                     {
                         result = city;
                     }
+                    else if (zipCode != null)
+                    {
+                        result = zipCode;
+                    }
                  
                     if (result != null)
                     {
