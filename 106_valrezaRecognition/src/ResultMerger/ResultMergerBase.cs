@@ -164,16 +164,15 @@ namespace valreza.Recognition.ResultMerger
                         if (documentPages != null)
                         {
                             MergeResult = new List<RecognitionResult>();
-                            // Each listed page number is used directly as a key into PageResults,
-                            // so every entry in DocumentPages must exist there or the lookup
-                            // throws.
+                            // Each listed page number is used directly as a key into PageResults;
+                            // page numbers missing from PageResults are skipped.
                             foreach (int page in documentPages)
                             {
                                 // Field is inserted into the pattern unescaped, so an item name
                                 // matches when it is exactly Field or Field followed only by
                                 // digits. For Field "Total", "Total", "Total1" and "Total12"
                                 // match; "Totals" and "SubTotal" do not.
-                                if (results.PageResults[page].Where(c => System.Text.RegularExpressions.Regex.IsMatch(c.Value.ItemName, "^" + Field + "[0-9]*$")).Count() != 0)
+                                if (results.PageResults.ContainsKey(page) && results.PageResults[page].Where(c => System.Text.RegularExpressions.Regex.IsMatch(c.Value.ItemName, "^" + Field + "[0-9]*$")).Count() != 0)
                                 {
                                     MergeResult.AddRange(results.PageResults[page].Where(c => System.Text.RegularExpressions.Regex.IsMatch(c.Value.ItemName, "^" + Field + "[0-9]*$")).Select(x => x.Value).ToArray());
                                 }
@@ -223,10 +222,9 @@ namespace valreza.Recognition.ResultMerger
                         break;
                     case MergeType.LastValid:
                         MergeResult = new List<RecognitionResult>();
-                        // LastValid indexes from Count - 1 down to 0. With 1-based keys 1..3 it
-                        // reads keys 2, 1 and 0, so the lookup of key 0 throws unless PageResults
-                        // also holds a key 0.
-                        for (int i = (results.PageResults.Count - 1); i >= 0; i--)
+                        // LastValid indexes from Count down to 1. With 1-based keys 1..3 it
+                        // reads keys 3, 2 and 1.
+                        for (int i = results.PageResults.Count; i >= 1; i--)
                         {
                             if (results.PageResults[i].Where(c => System.Text.RegularExpressions.Regex.IsMatch(c.Value.ItemName, "^" + Field + "[0-9]*$") && c.Value.Valid).Count() != 0)
                             {
@@ -239,11 +237,11 @@ namespace valreza.Recognition.ResultMerger
                         }
                         break;
                     case MergeType.LastPage:
-                        // LastPage takes the key Count - 1. With keys 1..3 this is key 2, the
-                        // second-to-last page; ContainsKey only keeps this from throwing.
-                        if (results.PageResults.ContainsKey(results.PageResults.Count - 1) && results.PageResults[results.PageResults.Count - 1].Where(c => System.Text.RegularExpressions.Regex.IsMatch(c.Value.ItemName, "^" + Field + "[0-9]*$")).Count() != 0)
+                        // LastPage takes the key Count. With keys 1..3 this is key 3, the
+                        // last page; ContainsKey only keeps this from throwing.
+                        if (results.PageResults.ContainsKey(results.PageResults.Count) && results.PageResults[results.PageResults.Count].Where(c => System.Text.RegularExpressions.Regex.IsMatch(c.Value.ItemName, "^" + Field + "[0-9]*$")).Count() != 0)
                         {
-                            return results.PageResults[results.PageResults.Count - 1].Where(c => System.Text.RegularExpressions.Regex.IsMatch(c.Value.ItemName, "^" + Field + "[0-9]*$")).Select(x => x.Value).ToArray();
+                            return results.PageResults[results.PageResults.Count].Where(c => System.Text.RegularExpressions.Regex.IsMatch(c.Value.ItemName, "^" + Field + "[0-9]*$")).Select(x => x.Value).ToArray();
                         }
                         break;
                     case MergeType.AnyButFirst:
@@ -453,7 +451,7 @@ namespace valreza.Recognition.ResultMerger
                             {
                                 // Unlike the multi-result form, this stops at the first listed
                                 // page that contains Field and does not check validity.
-                                if (results.PageResults[page].ContainsKey(Field))
+                                if (results.PageResults.ContainsKey(page) && results.PageResults[page].ContainsKey(Field))
                                 {
                                     return results.PageResults[page][Field];
                                 }
@@ -500,9 +498,9 @@ namespace valreza.Recognition.ResultMerger
                         }
                         break;
                     case MergeType.LastValid:
-                        // The same Count - 1 down to 0 indexing as in the multi-result LastValid
-                        // applies here, including the lookup of key 0.
-                        for (int i = (results.PageResults.Count - 1); i >= 0; i--)
+                        // The same Count down to 1 indexing as in the multi-result LastValid
+                        // applies here.
+                        for (int i = results.PageResults.Count; i >= 1; i--)
                         {
                             if (results.PageResults[i].ContainsKey(Field) && results.PageResults[i][Field].Valid)
                             {
@@ -511,9 +509,9 @@ namespace valreza.Recognition.ResultMerger
                         }
                         break;
                     case MergeType.LastPage:
-                        if (results.PageResults.ContainsKey(results.PageResults.Count - 1) && results.PageResults[results.PageResults.Count - 1].ContainsKey(Field))
+                        if (results.PageResults.ContainsKey(results.PageResults.Count) && results.PageResults[results.PageResults.Count].ContainsKey(Field))
                         {
-                            return results.PageResults[results.PageResults.Count - 1][Field];
+                            return results.PageResults[results.PageResults.Count][Field];
                         }
                         break;
                     case MergeType.AnyButFirst:
@@ -823,7 +821,7 @@ namespace valreza.Recognition.ResultMerger
                                     {
                                         break;
                                     }
-                                    if (results.PageResults[page].ContainsKey(fieldname))
+                                    if (results.PageResults.ContainsKey(page) && results.PageResults[page].ContainsKey(fieldname))
                                     {
                                         partResult.Add(results.PageResults[page][fieldname]);
                                         continue;
@@ -905,7 +903,7 @@ namespace valreza.Recognition.ResultMerger
                         }
                         break;
                     case MergeType.LastValid:
-                        for (int i = (results.PageResults.Count - 1); i >= 0; i--)
+                        for (int i = results.PageResults.Count; i >= 1; i--)
                         {
                             partResult = new List<RecognitionResult>();
                             foreach (string fieldname in Fields)
@@ -925,11 +923,11 @@ namespace valreza.Recognition.ResultMerger
                         partResult = new List<RecognitionResult>();
                         foreach (string fieldname in Fields)
                         {
-                            // The same Count - 1 key is used as in LastPage above, so with keys
-                            // 1..3 this reads page 2.
-                            if (results.PageResults.ContainsKey(results.PageResults.Count - 1) && results.PageResults[results.PageResults.Count - 1].ContainsKey(fieldname))
+                            // The same Count key is used as in LastPage above, so with keys
+                            // 1..3 this reads page 3.
+                            if (results.PageResults.ContainsKey(results.PageResults.Count) && results.PageResults[results.PageResults.Count].ContainsKey(fieldname))
                             {
-                                partResult.Add(results.PageResults[results.PageResults.Count - 1][fieldname]);
+                                partResult.Add(results.PageResults[results.PageResults.Count][fieldname]);
                                 continue;
                             }
                             break;
@@ -945,15 +943,21 @@ namespace valreza.Recognition.ResultMerger
                         foreach (string fieldname in Fields)
                         {
                             // AnyButFirst here collects a field from every later page. A field on
-                            // two pages adds two entries, and the length check then fails, so it
+                            // two pages adds two entries, and the collected set is then discarded, so it
                             // only succeeds when each field appears exactly once after the first
                             // page.
+                            int before = partResult.Count;
                             for (int i = 2; i <= results.PageResults.Count; i++)
                             {
                                 if (results.PageResults[i].ContainsKey(fieldname))
                                 {
                                     partResult.Add(results.PageResults[i][fieldname]);
                                 }
+                            }
+                            if (partResult.Count != before + 1)
+                            {
+                                partResult.Clear();
+                                break;
                             }
                         }
                         if (partResult.Count == Fields.Length)
