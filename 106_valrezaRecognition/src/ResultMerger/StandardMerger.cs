@@ -193,9 +193,8 @@ namespace valreza.Recognition.ResultMerger
                                                         }
 
                                                         // With a post-correction configured, CorrectAmount
-                                                        // runs here and again in the loop below. The second
-                                                        // pass re-parses text that the first pass has
-                                                        // already formatted.
+                                                        // runs here only; the loop below skips it for
+                                                        // amounts in that case.
                                                         if (fieldConfiguration.Fieldtype == FieldType.Amount)
                                                         {
                                                             CorrectAmount(result, Results.Lcid, Configuration);
@@ -205,7 +204,7 @@ namespace valreza.Recognition.ResultMerger
 
                                                 foreach (var result in multiResult)
                                                 {
-                                                    if (fieldConfiguration.Fieldtype == FieldType.Amount)
+                                                    if (fieldConfiguration.Fieldtype == FieldType.Amount && fieldConfiguration.postCorrection == null)
                                                     {
                                                         CorrectAmount(result, Results.Lcid, Configuration);
                                                     }
