@@ -37,9 +37,8 @@ namespace valreza.Recognition.ResultSorter
             //Some algorithm that selects the result with the largest biggest bold effect
             var result = (from c in resultsArray
                           where c != null
-                          from t in c
-                          where c != null && t.LinkedOcrItem != null && t.LinkedOcrItem.Bold && t.LinkedOcrItem.Underlined != "none"
-                          orderby c.Sum(z => z.Region.Height) descending
+                          where c.Any(t => t != null && t.LinkedOcrItem != null && t.LinkedOcrItem.Bold && t.LinkedOcrItem.Underlined != "none")
+                          orderby c.Sum(z => z != null ? z.Region.Height : 0) descending
                           select c);
 
             if (result.Any()) return result.ToArray();
@@ -48,7 +47,7 @@ namespace valreza.Recognition.ResultSorter
             // first.
             return (from c in resultsArray
                     where c != null
-                    orderby c.Sum(x => x.Region.Height) descending
+                    orderby c.Sum(x => x != null ? x.Region.Height : 0) descending
                     select c).ToArray();
         }
     }
