@@ -26,7 +26,7 @@ namespace valreza.Recognition.ResultSorter
 
             // This finds the smallest Line among the groups' first items. Only groups whose first
             // item sits on that line are ranked; the rest are dropped from the result.
-            int line = resultsArray.Where(x => x != null && x.ElementAtOrDefault(0) != null).Min(x => x.ElementAt(0).LinkedOcrItem.Line);
+            int? line = resultsArray.Where(x => x != null && x.ElementAtOrDefault(0) != null).Min(x => (int?)x.ElementAt(0).LinkedOcrItem.Line);
             
             // Within that line, the group holding the single longest Text comes first. Ties keep
             // input order.
