@@ -26,11 +26,11 @@ namespace valreza.Recognition.ResultSorter
 
             // This takes the smallest left edge among the first items' linked OCR items. Only
             // groups whose first item starts at that edge are kept and ranked.
-            int left = resultsArray.Where(x => x != null && x.ElementAtOrDefault(0) != null).Min(x => x.ElementAt(0).LinkedOcrItem.Region.Left);
+            int? left = resultsArray.Where(x => x != null && x.ElementAtOrDefault(0) != null).Min(x => (int?)x.ElementAt(0).LinkedOcrItem.Region.Left);
 
             // Groups are ranked by their longest single Text, descending. Groups that don't start
             // at the minimum left edge are not returned.
-            var sorted = resultsArray.Where(c => c != null && c.ElementAtOrDefault(0) != null && c.ElementAtOrDefault(0).Region.Left == left)
+            var sorted = resultsArray.Where(c => c != null && c.ElementAtOrDefault(0) != null && c.ElementAtOrDefault(0).LinkedOcrItem.Region.Left == left)
                 .OrderByDescending(
                     c => c.Max(x => x.Text.Length)
                 );
