@@ -88,12 +88,14 @@ namespace valreza.Recognition.ResultSorter
                 defLcid = LCID;
             }
 
-            // The two results are not reset per group, so a match found in an earlier group is
+            // The two results are reset per group, so a match found in an earlier group is not
             // carried into later groups that lack that field.
             for (int index = 0; index < resultsArray.Length; index++)
             {
                 RecognitionResult[] results = resultsArray[index];
                 if (results == null) continue;
+                bankAccountResult = null;
+                bankCodeResult = null;
 
                 // Only the first result with the field name in a group is used; further matches
                 // are ignored.
