@@ -120,12 +120,11 @@ namespace valreza.Recognition.ResultSorter
                     // Same pattern as the test above. It is run again to get the match position
                     // that splits the line into company and street.
                     Match m = Regex.Match(ocrItem.Text, "[^ ](\\,|\\+|•)[^ ]([A-ZÄÜÖ ]{3,30})(\\.)?( )?(STRA(.{1,2})E|STR.(ß|SS)E|PLATZ|ALLEE|WEG|GASSE|STR.|STR|DAMM|FELD|HOF|BOGEN|UFER|SCHLOSS|WEIHER|RIN(G|Q))(( |-)?\\d{1,5}((-|\\/)\\d{1,5})?)(( )?(A|B|C|D|E|F|G))?", RegexOptions.IgnoreCase);
-                    // The street text is the match minus its first character. That character is
-                    // the non-blank one right before the separator.
-                    streets.Add(ocrItem.ToRecognitionResult("BillStreet1", 100, m.Value.Substring(1), RecognitionType.Text, Identifier));
-                    // The company is everything before the match. It is empty when the match
-                    // starts the text.
-                    companies.Add(ocrItem.ToRecognitionResult("BillCompany1", 100, ocrItem.Text.Substring(0, m.Index), RecognitionType.Text, Identifier));
+                    // The street text is the match minus its first two characters. These are
+                    // the non-blank one right before the separator and the separator itself.
+                    streets.Add(ocrItem.ToRecognitionResult("BillStreet1", 100, m.Value.Substring(2), RecognitionType.Text, Identifier));
+                    // The company is everything before the separator.
+                    companies.Add(ocrItem.ToRecognitionResult("BillCompany1", 100, ocrItem.Text.Substring(0, m.Index + 1), RecognitionType.Text, Identifier));
                 }
             }
 
