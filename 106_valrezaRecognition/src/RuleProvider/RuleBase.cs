@@ -91,8 +91,8 @@ namespace valreza.Recognition.RuleProvider
 			if (field != null)
 			{
 				//Aus dem Ergebnisarray holen
-				if (resArray.Where(c => c.ArrayName == field).Count() != 0)
-					res = resArray.First(c => c.ArrayName == field);
+				if (resArray.Where(c => c.ArrayName == field && (index == -1 || c.ArrayIndex == index)).Count() != 0)
+					res = resArray.First(c => c.ArrayName == field && (index == -1 || c.ArrayIndex == index));
 
 				//Aus den PreReconizedResults holen
 				if (PreReconizedResults != null && PreReconizedResults.Count > 0)
