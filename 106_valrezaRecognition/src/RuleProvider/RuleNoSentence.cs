@@ -95,7 +95,7 @@ namespace valreza.Recognition.RuleProvider
             }
 
             //If the dot is in a word ignore it
-            if (Regex.IsMatch(text, @"Nr|No|Nu\.")) 
+            if (Regex.IsMatch(text, @"(?:Nr|No|Nu)\.$")) 
             {
                 return ReturnSucceed();
             }
