@@ -122,7 +122,11 @@ namespace valreza.Recognition.ScriptDataConnection
 							FileInfo fi = new FileInfo(filename);
 							// The source is renamed to .rdy before the output is written, so a
 							// failed write does not cause a reimport; a leftover .rdy with the
-							// same name makes MoveTo throw.
+							// same name is replaced.
+							if (File.Exists(filename + ".rdy"))
+							{
+								File.Delete(filename + ".rdy");
+							}
 							fi.MoveTo(filename + ".rdy");
 
 							// neue Datei schreiben.
@@ -317,7 +321,7 @@ namespace valreza.Recognition.ScriptDataConnection
 									}
 								}
 
-								ZipCityContainer container = new ZipCityContainer(latitudes.Distinct().ToArray(), thiscities, allCities.ToArray());
+								ZipCityContainer container = new ZipCityContainer(latitudes.ToArray(), thiscities, allCities.ToArray());
 								// Calling Initialize twice throws on the duplicate key, which the
 								// catch turns into Initialized being false.
 								this.container.Add(lcid, container);
