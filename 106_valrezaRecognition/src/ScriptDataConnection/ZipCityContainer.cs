@@ -68,10 +68,10 @@ namespace valreza.Recognition.ScriptDataConnection
     {
       try
       {
-        // BinarySearch returns a negative value when zipCode is not found; only positive indices
-        // go on to the neighbour scan.
+        // BinarySearch returns a negative value when zipCode is not found; only non-negative
+        // indices go on to the neighbour scan.
         int i = Array.BinarySearch(zipCodes, zipCode);
-        if(i > 0)
+        if(i >= 0)
         {
           if(combinations[i].City == city)
           {
@@ -82,7 +82,7 @@ namespace valreza.Recognition.ScriptDataConnection
             // Equal zip codes sit next to each other after sorting, so the scan walks left and
             // then right from the hit while the zip still matches.
             int c = i - 1;
-            while(zipCodes[c] == zipCode)
+            while(c >= 0 && zipCodes[c] == zipCode)
             {
               if(combinations[c].City == city)
               {
@@ -133,23 +133,17 @@ namespace valreza.Recognition.ScriptDataConnection
         // cities is the upper-cased list sorted at construction, so the argument has to be
         // upper-case to be found.
         int i = Array.BinarySearch(cities, city);
-        if (i > 0)
+        if (i >= 0)
         {
           List<string> result = new List<string>();
-          result.Add(combinations2[i].Zip);
-          int t = i - 1;
-          // Collects neighbouring equal city entries on both sides of the binary-search hit.
-          while(t > -1 && cities[t] == city)
+          // Collects the zip of every pair whose upper-cased city equals the argument.
+          foreach (var z in combinations)
           {
-            result.Add(combinations[t].Zip);
-            t--;
+            if (z.City?.ToUpper() == city)
+            {
+              result.Add(z.Zip);
+            }
           }
-          t = i + 1;
-          while(t < cities.Length && cities[t] == city)
-          {
-            result.Add(combinations[t].Zip);
-            t++;
-          }          
           return result;
         }
         return null;
@@ -167,7 +161,7 @@ namespace valreza.Recognition.ScriptDataConnection
       try
       {
         int i = Array.BinarySearch(zipCodes, zipCode);
-        if (i > 0)
+        if (i >= 0)
         {
           List<string> result = new List<string>();
           result.Add(combinations[i].City);
@@ -335,9 +329,9 @@ namespace valreza.Recognition.ScriptDataConnection
                           cities.Add(s[2].ToUpper());
                         }
                       }
-                      // The zip array is made distinct while combinations keep one row per pair,
-                      // so the two no longer share indices.
-                      ZipCityContainer container = new ZipCityContainer(zips.ToArray().Distinct().ToArray(), lst, cities.ToArray());
+                      // The zip array keeps one entry per row, so it shares indices with
+                      // combinations.
+                      ZipCityContainer container = new ZipCityContainer(zips.ToArray(), lst, cities.ToArray());
                       // Dictionary.Add throws on a duplicate lcid, and the catch below then leaves
                       // initialized false.
                       containers.Add(lcid, container);
@@ -350,6 +344,7 @@ namespace valreza.Recognition.ScriptDataConnection
           }
           catch(Exception)
           {
+            containers.Clear();
           }
           finally
           {
@@ -399,7 +394,11 @@ namespace valreza.Recognition.ScriptDataConnection
 
                   var i2 = new FileInfo(f);
                   // The source is renamed to ".rdy" before writing, so it is not imported again
-                  // even if writing fails.
+                  // even if writing fails; a leftover ".rdy" of the same name is replaced.
+                  if (File.Exists(f + ".rdy"))
+                  {
+                    File.Delete(f + ".rdy");
+                  }
                   i2.MoveTo(f + ".rdy");
 
                   using (StreamWriter sw = new StreamWriter(newDirectory + lcid.ToString() + ".cities"))
