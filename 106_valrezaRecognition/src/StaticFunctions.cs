@@ -527,9 +527,8 @@ namespace valreza.Recognition
             //check if configuration object is list or dictionary
             if (null != objectType.GetInterface("IDictionary"))
             {
-                // Changing an entry while looping over Keys can make the enumerator throw
-                // InvalidOperationException, depending on the dictionary type.
-                foreach (var key in (configurationObject as IDictionary).Keys)
+                // The keys are copied first, so entries can be changed while looping.
+                foreach (var key in new ArrayList((configurationObject as IDictionary).Keys))
                 {
                     // Strings are compared by text. Any other value is compared by reference, so a
                     // boxed number equal to oldValue still counts as different.
