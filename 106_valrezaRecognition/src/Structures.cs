@@ -134,7 +134,7 @@ namespace valreza.Recognition
                     else
                     if (File.Exists(ocrfileName.GetNewFileName("pdf")))
                     {
-                        this.imagefileName = ocrfileName.GetNewFileName("tif");
+                        this.imagefileName = ocrfileName.GetNewFileName("pdf");
                     }
                     else
                     if (File.Exists(ocrfileName.GetNewFileName("jpg")))
