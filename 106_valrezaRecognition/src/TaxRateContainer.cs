@@ -76,7 +76,7 @@ namespace valreza.Recognition
             {
                 if (taxRate.Length == 1 || (taxRate.Length == 2 && taxRate.IndexOf(',') == -1))
                 {
-                    taxRateRegex = "^" + taxRate + "|" + taxRate + @"(\.|,)0(0)?$";
+                    taxRateRegex = "^(?:" + taxRate + "|" + taxRate + @"(\.|,)0(0)?)%?$";
                 }
                 else
                     if (taxRate.Length == 3 || (taxRate.Length == 4 && taxRate.IndexOf(',') > -1))
