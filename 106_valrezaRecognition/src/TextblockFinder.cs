@@ -183,7 +183,7 @@ namespace valreza.Recognition
             #region Do some corrections 5520 7727326
             var lastItem = line.InnerItems.Last();
 
-            var right = ocrResults.GetPage(Page).ShortGroups
+            var right = ocrResults.GetPage(lastItem.Page).ShortGroups
                 .Where(v => v.Region.Bottom.IsSimilar(lastItem.Region.Bottom, 40) && v.Region.Left > lastItem.Region.Right)
                 .OrderByDescending(v => v.Region.Width);
 
@@ -333,7 +333,7 @@ namespace valreza.Recognition
 
                         // A word aligned with the heading's left edge and carrying any underline
                         // marks the next heading, so collection stops before it.
-                        if (x.Region.Left.IsSimilar(topItem.Region.Left, topItem.Region.Height) && x.Underlined != "none")
+                        if (x.Region.Left.IsSimilar(topItem.Region.Left, topItem.Region.Height) && x.Underlined != "none" && !topItem.Region.IntersectsWith(x.Region))
                         {
                             foundStop = true;
                             break;
@@ -1071,7 +1071,7 @@ namespace valreza.Recognition
 
                         foreach (var setting in this.configurations)
                         {
-                            if (setting.RegexesTop.Contains(topRegex))
+                            if (setting.RegexesTop != null && setting.RegexesTop.Contains(topRegex))
                             {
                                 OcrItem[] bottomCandidates = null;
 
@@ -1215,8 +1215,8 @@ namespace valreza.Recognition
                 }
             }
 
-            // The result is true even when nothing was found, so Process always reports success.
-            return true;
+            // Nothing was found, so Process does not report success.
+            return false;
         }
 
         private bool CheckTopFieldAlign(OcrItem topItem)
@@ -1285,12 +1285,12 @@ namespace valreza.Recognition
                     }
                 }
 
+                _results.AddResult(firstResult, false);
                 foreach (var res in results)
                 {
-                    // The combined first result is added once for each part, and each part's items
+                    // The combined first result is added once, and each part's items
                     // are marked recognized so that CheckRecognized in later steps can stop on
                     // them.
-                    _results.AddResult(firstResult, false);
                     if (res.LinkedOcrItem != null)
                     {
                         res.LinkedOcrItem.Recognized = true;
