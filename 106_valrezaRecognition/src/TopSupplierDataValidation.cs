@@ -197,13 +197,12 @@ namespace valreza.Recognition
             if ((DataInput as DataInput) == null) throw new ArgumentNullException("DataInput");
             if (DataInput.ColumnDefinition == null) throw new ArgumentException(valreza_Recognition.DataFileValidationInputColumnException);
             string zipValue = "";
-            if (upperCase)
             {
                 foreach (DataValidationColumnDefinition col in DataInput.ColumnDefinition)
                 {
                     if (col.ColumnName == "Zip")
                     {
-                        zipValue = col.QueryText.ToUpper();
+                        zipValue = upperCase ? col.QueryText.ToUpper() : col.QueryText;
                         break;
                     }
                 }
@@ -212,7 +211,7 @@ namespace valreza.Recognition
 
             var zipExists = ValueExist(zipValue, zipcodes);
 
-            return new DataOutput(false);
+            return new DataOutput(zipExists);
         }
 
         private bool ValueExist(string value, string[] Column)
@@ -398,6 +397,7 @@ namespace valreza.Recognition
                 zipCityContainer = new ZipCityContainer(zipcodes, zipCityCombis, cities);
                 Array.Sort(zipcodes);
                 Array.Sort(cities);
+                columns = new Dictionary<string, ColumnContainer>();
                 columns.Add("SupplierId", new ColumnContainer(refIds, false));
                 columns.Add("Name1", new ColumnContainer(names, false));
                 columns.Add("Street", new ColumnContainer(streets, false));
