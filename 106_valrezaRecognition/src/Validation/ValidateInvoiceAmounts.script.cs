@@ -584,7 +584,8 @@ namespace valreza.Recognition.Validation
             {
                 // Runs after every return, so a gross starting with "8" that equals net can lose
                 // the Valid flags set above.
-                ValidateSpecialCase();
+                if (_results != null)
+                    ValidateSpecialCase();
             }
             return null;
         }
