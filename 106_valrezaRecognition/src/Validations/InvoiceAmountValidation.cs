@@ -136,9 +136,8 @@ namespace valreza.Recognition.Validations
                     return new MissingInvoiceValues { getVat = true, Vat = diff };
                 }
 
-                // This multiplies by 100/rate, unlike GetMissingValue, which multiplies by
-                // rate/100.
-                if ((taxrate != 0) && (input[1] * (100 / taxrate)).IsSimilar(input[0], 0.02m))
+                // This multiplies by rate/100, as GetMissingValue does.
+                if ((taxrate != 0) && (input[1] * (taxrate / 100)).IsSimilar(input[0], 0.02m))
                 {
                     return new MissingInvoiceValues { getBrut = true, Brut = Math.Round(input[1] + input[0], 2) };
                 }
