@@ -124,7 +124,7 @@ namespace valreza.Recognition
             //Sinnvolles Ergebnis zusammen geschustert.
             int i = 0;
             // Each step is analysed in order, and its result is added before the success check.
-            // The loop stops at the first point where AnalyzeResult reports no success.
+            // The loop stops at the first step whose result reports no success.
             foreach (var item in RecognitionSteps)
             {
                 item.PreSetRecognitionObjects(this);
@@ -132,7 +132,7 @@ namespace valreza.Recognition
                 item.Analyze(SelectedItems, result, Page);
                 AnalyzeResult.Results.Add(result);
                 item.PostSetRecognitionObjects(this);
-                if (!AnalyzeResult.Succeed)
+                if (!result.Succeed)
                 {
                     AnalyzeResult.Results.Add(new ScriptAnalyzeResult("Für das Feld " + item.ItemName + "wurden kein Ergebniss gefunden.", "", "Bitte analysieren Sie Ihre Feldeinstellungen.", this.ItemName, this.Identifier.ToString(), this.GetType(), this));
                     return;
@@ -316,7 +316,7 @@ namespace valreza.Recognition
                 {
                     for (int z = y + 1; z < result.Length; z++)
                     {
-                        if (result[y].LinkedOcrItem.InnerItems != result[z].LinkedOcrItem.InnerItems && (result[y].LinkedOcrItem.InnerItems == null || !ContainsAny(result[z].LinkedOcrItem.InnerItems, result[y].LinkedOcrItem.InnerItems)) && (result[z].LinkedOcrItem.InnerItems == null || !ContainsAny(result[y].LinkedOcrItem.InnerItems, result[z].LinkedOcrItem.InnerItems)))
+                        if (result[y].LinkedOcrItem.InnerItems != result[z].LinkedOcrItem.InnerItems && (result[y].LinkedOcrItem.InnerItems == null || result[z].LinkedOcrItem.InnerItems == null || !ContainsAny(result[z].LinkedOcrItem.InnerItems, result[y].LinkedOcrItem.InnerItems)) && (result[z].LinkedOcrItem.InnerItems == null || result[y].LinkedOcrItem.InnerItems == null || !ContainsAny(result[y].LinkedOcrItem.InnerItems, result[z].LinkedOcrItem.InnerItems)))
                             return true;
                     }
                 }
