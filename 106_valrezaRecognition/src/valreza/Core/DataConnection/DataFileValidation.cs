@@ -93,28 +93,29 @@ namespace valreza.Core.DataConnection
 		}
 
 		/// <summary>
-		/// Searches the first column for its query text, then compares the other columns at the
-		/// same index.
+		/// Searches the first column for its query text, then compares all columns within the
+		/// same file row.
 		/// </summary>
 		private int MultiColumnSearch(DataValidationColumnDefinition[] ColumnDefinition)
 		{
-			int startIndex = 0;
-			bool goOn = false;
-			while ((startIndex = SingleColumnSearch(ColumnDefinition[0], startIndex)) > -1)
+			if (SingleColumnSearch(ColumnDefinition[0], 0) < 0) return -1;
+			int[] rowColumnIndicies = new int[ColumnDefinition.Length];
+			for (int i = 0; i < ColumnDefinition.Length; i++)
 			{
-				goOn = true;
-				for (int i = 1; i < ColumnDefinition.Length; i++)
+				rowColumnIndicies[i] = Array.IndexOf(columnNames, ColumnDefinition[i].ColumnName);
+			}
+			for (int startIndex = 0; startIndex < rows.Count; startIndex++)
+			{
+				bool goOn = true;
+				for (int i = 0; i < ColumnDefinition.Length; i++)
 				{
-					if (columns[ColumnDefinition[i].ColumnName].SortedColumn[startIndex] != ColumnDefinition[i].QueryText)
+					if (rows[startIndex][rowColumnIndicies[i]] != ColumnDefinition[i].QueryText)
 					{
 						goOn = false;
 						break;
 					}
 				}
 				if (goOn) return startIndex;
-				// Searching resumes after the last hit. Array.BinarySearch can return any one of
-				// several equal entries, but each column is made distinct when it is built.
-				startIndex++;
 			}
 			return -1;
 		}
@@ -141,6 +142,8 @@ namespace valreza.Core.DataConnection
 		private string[] columnNames;
 		private int[] textfileColumnIndicies;
 		private bool createLookex = false;
+		[NonSerialized]
+		private List<string[]> rows;
 
 		#endregion Private Felder
 		[SerializeToScript]
@@ -261,6 +264,7 @@ namespace valreza.Core.DataConnection
 
 			try
 			{
+				rows = new List<string[]>();
 				char delimiter;
 				// The literal {TAB} stands for a tab. Any other setting must be exactly one
 				// character, or char.TryParse fails.
@@ -309,6 +313,7 @@ namespace valreza.Core.DataConnection
 								}
 
 								int columnIndex = 0;
+								string[] row = new string[textfileColumnIndicies.Length];
 								foreach (var index in textfileColumnIndicies)
 								{
 									if (columnValues[columnIndex] == null) columnValues[columnIndex] = new List<string>();
@@ -320,9 +325,11 @@ namespace valreza.Core.DataConnection
 									{
 										columnValues[columnIndex].Add(cols[index]);
 									}
+									row[columnIndex] = columnValues[columnIndex][columnValues[columnIndex].Count - 1];
 
 									columnIndex++;
 								}
+								rows.Add(row);
 							}
 							lineIndex++;
 						}
