@@ -216,7 +216,7 @@ namespace valreza.DocumentClassifier.Configuration
             else
             {
                 var list = this.linkedSettingIdentifier.ToList();
-                var settingsList = this.settings.ToList();
+                var settingsList = (this.settings ?? new IDoctypeSetting[0]).ToList();
 
                 list.Add(setting.Identifier);
 
@@ -256,7 +256,7 @@ namespace valreza.DocumentClassifier.Configuration
             else
             {
                 var list = this.linkedBadSettingIdentifier.ToList();
-                var settingsList = this.badSettings.ToList();
+                var settingsList = (this.badSettings ?? new IDoctypeSetting[0]).ToList();
 
                 list.Add(setting.Identifier);
 
@@ -270,14 +270,24 @@ namespace valreza.DocumentClassifier.Configuration
 
 
         /// <summary>
-        /// Drops the setting's identifier from both the good and the bad lists. Only the identifier
-        /// arrays are filtered here.
+        /// Drops the setting's identifier from both the good and the bad lists. The identifier
+        /// arrays and the setting arrays are filtered together.
         /// </summary>
         public void CompletelyRemoveLinkedSetting(IDoctypeSetting setting)
         {
             if (this.linkedBadSettingIdentifier != null)
             {
                 this.linkedBadSettingIdentifier = this.linkedBadSettingIdentifier.Where<Guid>(c => c != setting.Identifier).ToArray();
+            }
+
+            if (this.badSettings != null)
+            {
+                this.badSettings = this.badSettings.Where(c => c.Identifier != setting.Identifier).ToArray();
+            }
+
+            if (this.settings != null)
+            {
+                this.settings = this.settings.Where(c => c.Identifier != setting.Identifier).ToArray();
             }
 
             if (this.linkedSettingIdentifier != null)
@@ -291,6 +301,11 @@ namespace valreza.DocumentClassifier.Configuration
                 // reference. A wrapper of another instance with the same full name is therefore
                 // removed too.
                 setting.AttachedToDoctypes.Remove(setting.AttachedToDoctypes.FirstOrDefault(c => c.Name == this.fullName));
+            }
+
+            if (setting.AttachedToBadDoctypes != null)
+            {
+                setting.AttachedToBadDoctypes.Remove(setting.AttachedToBadDoctypes.FirstOrDefault(c => c.Name == this.fullName));
             }
         }
 
