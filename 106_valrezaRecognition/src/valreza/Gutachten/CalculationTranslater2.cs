@@ -1353,7 +1353,7 @@ namespace valreza.Gutachten
             }
             if (totalInCalculationEUR == null)
                 return;
-            var totalInLackierzeitAw = totalInLackierzeit["AW"].Text.Trim('*', ' ', 'P').ConvertAmount(new CultureInfo(1031));
+            var totalInLackierzeitAw = totalInLackierzeit["AW"]?.Text.Trim('*', ' ', 'P').ConvertAmount(new CultureInfo(1031));
             if (totalInLackierzeitAw == null) return;
             decimal? zeitBasis = default(decimal?);
             if (totalLzRow?["AW"] != null)
@@ -1774,7 +1774,7 @@ namespace valreza.Gutachten
         /// </summary>
         private void TranslateArbeitsLohnDat(Kalkulationstyp kalk, LineItemDataTable tableCalculation, List<ColumnMapping> columnMappingForCalculation, string zeFieldName, LineItemDataTable table, List<ColumnMapping> columnMappingsForTable)
         {
-            foreach (var item in kalk.Untertypen)
+            foreach (var item in kalk?.Untertypen ?? new List<Untertyp>())
             {
                 if (item.Name == "Elektrik")
                 {
@@ -2247,9 +2247,9 @@ namespace valreza.Gutachten
             if (kalkTyp.AnzahlZe != null && (kalkTyp.Untertypen == null || kalkTyp.Untertypen.Count == 0))
             {
                 var newPos = CreatePos(kalkTyp, columnMappings, name, zeFieldName, table);
-                if (newPos != null) destinationTable.Add(newPos);
+                if (newPos != null && !destinationTable.Rows.Contains(newPos)) destinationTable.Add(newPos);
             }
-            if (kalkTyp != null)
+            if (kalkTyp != null && kalkTyp.Untertypen != null)
             {
                 foreach (var item in kalkTyp.Untertypen)
                 {
@@ -2258,7 +2258,7 @@ namespace valreza.Gutachten
                         continue;
                     }
                     var newPos = CreatePos(item, columnMappings, name, zeFieldName, table);
-                    if (newPos != null) destinationTable.Add(newPos);
+                    if (newPos != null && !destinationTable.Rows.Contains(newPos)) destinationTable.Add(newPos);
                 }
             }
         }
@@ -2381,6 +2381,7 @@ namespace valreza.Gutachten
         /// </summary>
         private void TranslateEndsummenBlock(LineItemDataTable destinationTable, Kalkulationstyp kalkTyp, List<ColumnMapping> mappings, string zeFieldName)
         {
+            if (kalkTyp == null || kalkTyp.Untertypen == null) return;
             foreach (var download in kalkTyp.Untertypen)
             {
                 if (download.Untertypen != null && download.Untertypen.Count > 0)
