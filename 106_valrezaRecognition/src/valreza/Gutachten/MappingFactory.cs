@@ -371,7 +371,7 @@ namespace valreza.Gutachten
             columns.Add(new ColumnMapping(new string[] { "DVN" }, "DVN"));
             columns.Add(new ColumnMapping(new string[] { "Leit-Nr", "LeitNr" }, "Leit-Nr"));
             columns.Add(new ColumnMapping(new string[] { "EUR" }, "EUR", true, true));
-            columns.Add(new ColumnMapping(new string[] { "Benennung" }, "Bezeichnung", true, true));
+            columns.Add(new ColumnMapping(new string[] { "Benennung" }, "Bezeichnung"));
             columns.Add(new ColumnMapping(new string[] { "Sonderzeichen" }, "Sonderzeichen"));
 
             return mapping;
@@ -391,7 +391,7 @@ namespace valreza.Gutachten
             columns.Add(new ColumnMapping(new string[] { "Arbeitsgang-Benennung" }, "Description"));
             columns.Add(new ColumnMapping(new string[] { "RS", "KL" }, "Klasse", true));
             columns.Add(new ColumnMapping(new string[] { "Unit" }, "Unit", true));
-            columns.Add(new ColumnMapping(new string[] { "EP" }, "UnitPrice", true));
+            columns.Add(new ColumnMapping(new string[] { "EP" }, "UnitPrice", true, true));
             // AW, STD, ZE and CAW are alternative time headings, and each one yields the quantity.
             columns.Add(new ColumnMapping(new string[] { "AW", "STD", "ZE", "CAW" }, "Quantity", true, true));
             columns.Add(new ColumnMapping(new string[] { "EUR" }, "TotalPrice", true, true));
