@@ -344,9 +344,12 @@ namespace valreza.Learning.Core.Services.Booking
         {
             foreach (var lineItemDataTable in container.LineItemData.Values)
             {
-                // The sums below use amountColumn.ColumnName with no null check, so a table
-                // without any of these columns throws.
+                // A table without any of these columns is skipped.
                 var amountColumn = lineItemDataTable.GetColumnByInternalNameOfField("PostingGross", "PostingNet", "TotalPrice", "TotalPriceGross");
+                if (amountColumn == null)
+                {
+                    continue;
+                }
 
                 var tableTotal = lineItemDataTable.GetSumForColumnByName(amountColumn.ColumnName);
 
