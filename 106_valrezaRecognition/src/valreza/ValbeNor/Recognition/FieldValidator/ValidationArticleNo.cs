@@ -31,13 +31,12 @@ namespace valreza.ValbeNor.Recognition.FieldValidator
     {
       string regex1  = @"^([A-Za-z]{1,5}[\-\.\*\/']?)?[\d]{1,10}(([\d]{0,8}|[A-Za-z]{1,2})[\-\.\*\/']?){1,3}?$";
       string regex2  = @"^[A-Za-z]{4,5}[\d]{4,12}$";
-      string regex3  = @"^(\d{1,6}( )[\-\.\*\/' ]( )){1,3}";
+      string regex3  = @"^(\d{1,6}( )[\-\.\*\/' ]( )){1,3}\d{1,6}$";
       string regex4  = @"^[0-9A-Z]{1,3}\-[0-9A-Z]{1,3}(\-[0-9A-Z]{1,3}){1,4}?$";
       string regex5  = @"^([A-Z] )?[A-Z0-9]{3} [A-Z0-9]{3}(( [A-Z0-9]{1,3}){1,3})?$";
       string regex6  = @"^(O|0)EL \d{2,3}$|^ZUB \d{2,3}$";
-      // The six patterns are joined by alternation. Only the first and last carry their own
-      // anchors on every branch, so the third pattern, anchored only at the start, matches any
-      // text that begins with its form.
+      // The six patterns are joined by alternation. Each pattern carries its own start and end
+      // anchors, so every branch must match the whole text.
       regex = regex1 + "|" + regex2 + "|" + regex3 + "|" + regex4 + "|" + regex5 + "|" + regex6;
       // This is the same alternation with the first character removed. That character is the
       // leading caret of regex1, so its first branch is no longer anchored at the start.
