@@ -150,9 +150,10 @@ namespace valreza.DocuWare.CommonDataExchange
         public List<string> GetKeysForClient(string sourceName, string clientExternalNumber, bool isGlobal, params string[] keyColumnNames)
         {
             var result = new List<string>();
-            // The name is compared with the literal default, not with the configured target name.
+            var fileCabinetTargetName = _profile.GetCustomSettingValue<string>(ProfileCustomSettingConstants.Docuware_FileCabinetTargetName, "FIRMAORGANISATIONSEBENE6");
+            // The name is compared with the configured target name, as in GetData.
             // GetData must have filled _cabinetDataTable first, or this throws.
-            if (sourceName == "FIRMAORGANISATIONSEBENE6")
+            if (sourceName == fileCabinetTargetName)
             {
                 if (this._cabinetDataTable == null)
                 {
