@@ -99,7 +99,7 @@ namespace valreza.DocuWare.Export
                 $"Dokument mit Barcode {documentCaptureThis?.Barcode} und {documentDocuware.Id} erfolgreich in {test} mit ID '{fileCabinet.Id}' und Namen '{fileCabinet.Name}' geladen");
 
             var barcode = documentCaptureThis?.Barcode;
-            var docType = documentCaptureThis.GetTextOfFieldByInternalName("Doctype");
+            var docType = documentCaptureThis.GetTextOfFieldByInternalName("Doctype") ?? "";
             // Stamps are placed only after the upload succeeds, because they are posted to the
             // document the server returns.
             PlaceStamps(docType, documentDocuware, docuwareStampIdBarcode, barcode, docuwareStampIdDepartment,
