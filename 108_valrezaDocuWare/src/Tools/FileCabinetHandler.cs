@@ -50,17 +50,16 @@ namespace valreza.DocuWare.Tools
 
         private List<FileCabinet> GetFileCabinets(bool isBasket)
         {
-            var fileCabinets = (List<FileCabinet>)null;
+            var fileCabinets = new List<FileCabinet>();
 
 
             try
             {
                 foreach (var organization in _organizations)
                 {
-                    // Each pass overwrites the list, so only the last organization's cabinets are
-                    // returned.
-                    fileCabinets = organization.GetFileCabinetsFromFilecabinetsRelation().FileCabinet;
-                    fileCabinets = fileCabinets.Where(f => f.IsBasket == isBasket).ToList();
+                    // Each pass adds the matching cabinets of that organization to the list.
+                    fileCabinets.AddRange(organization.GetFileCabinetsFromFilecabinetsRelation().FileCabinet
+                        .Where(f => f.IsBasket == isBasket));
                 }
             }
             catch (System.Exception)
@@ -74,14 +73,13 @@ namespace valreza.DocuWare.Tools
 
         public List<FileCabinet> GetFileCabinetsAll()
         {
-            List<FileCabinet> fileCabinets = null;
+            List<FileCabinet> fileCabinets = new List<FileCabinet>();
             try
             {
                 foreach (var organization in _organizations)
                 {
-                    // Only the last organization's cabinets remain. With no organizations the list
-                    // is null, and the loop below then throws.
-                    fileCabinets = organization.GetFileCabinetsFromFilecabinetsRelation().FileCabinet;
+                    // Each organization's cabinets are added to the list.
+                    fileCabinets.AddRange(organization.GetFileCabinetsFromFilecabinetsRelation().FileCabinet);
                 }
             }
             catch (System.Exception)
