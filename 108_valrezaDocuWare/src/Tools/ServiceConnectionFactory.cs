@@ -15,11 +15,14 @@ namespace valreza.DocuWare.Tools
     {
         private static readonly ILog _log = LogManager.GetLogger(typeof(ServiceConnectionFactory));
         /// <summary>
-        /// These static fields are shared by every caller. Each Connect call overwrites them, and
-        /// the private connect helpers read whatever was stored last.
+        /// These static fields hold a separate value per thread. Each Connect call overwrites them
+        /// for its own thread, and the private connect helpers read what that thread stored last.
         /// </summary>
+        [ThreadStatic]
         private static Uri _uri;
+        [ThreadStatic]
         private static string _userName;
+        [ThreadStatic]
         private static string _password;
 
         /// <summary>
