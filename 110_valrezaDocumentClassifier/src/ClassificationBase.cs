@@ -6,6 +6,7 @@ using valreza.DocumentClassifier.Configuration;
 using valreza.DocumentClassifier.NeuronalNetwork;
 using valreza.AF.Common;
 using System.Xml.Serialization;
+using valreza.AF.Common.Logging;
 
 namespace valreza.DocumentClassifier
 {
@@ -16,6 +17,7 @@ namespace valreza.DocumentClassifier
     [Serializable()]
     public abstract class ClassificationBase : IClassificationBase
     {
+        private static readonly ILog _log = LogManager.GetLogger(typeof(ClassificationBase));
         private Classifier matrix = null;
 
         /// <summary>
@@ -164,6 +166,15 @@ namespace valreza.DocumentClassifier
         {
             try
             {
+                _log.Error("Fehler bei der Klassifizierung von " + this.WorkingFile, ex);
+                // Only with a classification or error folder is the file moved to the error
+                // folder; without one (a matrix file alone) the error is only logged.
+                if ((!string.IsNullOrEmpty(classificationDir) || !string.IsNullOrEmpty(errorDir))
+                    && !string.IsNullOrEmpty(this.WorkingFile) && File.Exists(this.WorkingFile))
+                {
+                    CheckErrorDir();
+                    File.Move(this.WorkingFile, Path.Combine(errorDir, Path.GetFileName(this.WorkingFile)));
+                }
                 
             }
             catch (Exception exc)
