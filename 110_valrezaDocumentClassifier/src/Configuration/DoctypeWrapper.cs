@@ -5,6 +5,7 @@ namespace valreza.DocumentClassifier.Configuration
     /// <summary>
     /// Pairs a doctype setting with a display name for lists.
     /// </summary>
+    [Serializable]
     public class DoctypeWrapper
     {
         /// <summary>
