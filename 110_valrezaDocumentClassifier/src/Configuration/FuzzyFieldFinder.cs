@@ -355,6 +355,15 @@ namespace valreza.DocumentClassifier.Configuration
                 }
                 newObject.values = tsValues;
             }
+            if (this.settings != null)
+            {
+                List<Setting> tsSettings = new List<Setting>();
+                foreach (Setting setting in this.settings)
+                {
+                    tsSettings.Add(setting);
+                }
+                newObject.settings = tsSettings;
+            }
             if (this.topRegexes != null)
             {
                 List<string> tsTopRegexes = new List<string>();
