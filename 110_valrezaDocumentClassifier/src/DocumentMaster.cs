@@ -183,6 +183,7 @@ namespace valreza.DocumentClassifier
             try
             {
                 this.WorkingFile = document.Filename; 
+                this.OcrResults = document;
                 Initialize();
 
                 if (document == null) { throw new ArgumentNullException("document"); }
@@ -427,6 +428,7 @@ namespace valreza.DocumentClassifier
             this.DoctypeConfigurationFile = knowledgebasePath.GetNewFileName("doctypes");
             this.SettingsFile = settingsConfiguration;
             this.FirstPage = false;
+            initialized = false;
             Initialize();
         }
 
