@@ -105,14 +105,13 @@ namespace valreza.DocumentClassifier
             foreach (var keyword in keywords)
             {
                 var newKeyword = keyword.CorrectRegex();
-                // The null check is on the raw keyword, but the corrected form is what gets tested
-                // and appended.
+                // The raw keyword is checked and tested, and its corrected form is appended.
                 if (!string.IsNullOrEmpty(keyword))
                 {
-                    // The existing pattern is used as the input text here and the keyword as the
-                    // pattern, so this asks whether the keyword occurs somewhere inside the
-                    // current pattern string.
-                    if (!System.Text.RegularExpressions.Regex.IsMatch(regex, newKeyword))
+                    // The keyword is used as the input text here and the existing pattern as the
+                    // pattern, so this asks whether the current pattern already matches the
+                    // keyword; an empty pattern matches nothing yet.
+                    if (string.IsNullOrEmpty(regex) || !System.Text.RegularExpressions.Regex.IsMatch(keyword, regex))
                     {
                         if (!string.IsNullOrEmpty(regex)) regex += "|";
                         regex += newKeyword;
