@@ -84,6 +84,7 @@ namespace valreza.DocumentClassifier.FingerprintDeveloper
                     fingerprint = l;
                     break;
                 case PerformanceTest.ArrayBinarySearch:
+                    l.Sort();
                     fingerprintArray = l.ToArray<string>();
                     break;
             }
