@@ -203,9 +203,9 @@ namespace valreza.DocumentClassifier.Fingerprints
         }
       }
       {
-        // The RegionCheckers receive the full feature lists, not only the common ones.
-        this.checker1 = new RegionChecker(bayesFeatures1, middle, tolerance);
-        this.checker2 = new RegionChecker(bayesFeatures2, middle, tolerance);
+        // The RegionCheckers receive only the common features, matched by index.
+        this.checker1 = new RegionChecker(gemeinsagemBayesFeatures1, middle, tolerance);
+        this.checker2 = new RegionChecker(gemeinsagemBayesFeatures2, middle, tolerance);
 
         // differenceVectors pairs vectors by index, so both checkers must yield the same count.
         if (this.checker1.Vectors.Count != this.checker2.Vectors.Count)
@@ -298,8 +298,8 @@ namespace valreza.DocumentClassifier.Fingerprints
         }
       }
       {
-        this.checker1 = new RegionChecker(bayesFeatures1, middle, tolerance);
-        this.checker2 = new RegionChecker(bayesFeatures2, middle, tolerance);
+        this.checker1 = new RegionChecker(gemeinsagemBayesFeatures1, middle, tolerance);
+        this.checker2 = new RegionChecker(gemeinsagemBayesFeatures2, middle, tolerance);
 
         if (this.checker1.Vectors.Count != this.checker2.Vectors.Count)
           throw new Exception("Anzahl Vektoren fehlerhaft");
