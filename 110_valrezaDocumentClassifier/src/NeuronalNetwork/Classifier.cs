@@ -750,15 +750,18 @@ namespace valreza.DocumentClassifier.NeuronalNetwork
                         AddNewDoctype(lRead);
                     }
                     int indDoctype = this.doctypes.BinarySearch(lRead);
-                    // The doctype count is set to 1 rather than incremented, and only this
-                    // doctype's probability is recomputed.
-                    this.doctypeCount[indDoctype] = 1;
+                    // The doctype count is incremented, and every doctype's probability is
+                    // recomputed from the new total.
+                    this.doctypeCount[indDoctype]++;
                     int docTypes = 0;
                     foreach (int i in this.doctypeCount)
                     {
                         docTypes += i;
                     }
-                    this.doctypeProb[indDoctype] = SetPropability(1, docTypes);
+                    for (int i = 0; i < this.doctypeProb.Count; i++)
+                    {
+                        this.doctypeProb[i] = SetPropability(doctypeCount[i], docTypes);
+                    }
                 }
 
 
