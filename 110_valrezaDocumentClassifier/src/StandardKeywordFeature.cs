@@ -184,8 +184,8 @@ namespace valreza.DocumentClassifier
             else
             {
                 // The custom pattern is anchored so it must match the whole word text.
-                regex = "^(" + regex + ")$";
-                team = items.Where(v => v.Text.ContainsRegex(regex));
+                var anchoredRegex = "^(" + regex + ")$";
+                team = items.Where(v => v.Text.ContainsRegex(anchoredRegex));
                 team = team.OrderByDescending(v => v.Region.Width);
             }
 
