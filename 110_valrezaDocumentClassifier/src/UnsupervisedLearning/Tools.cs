@@ -88,8 +88,8 @@ namespace valreza.DocumentClassifier.UnsupervisedLearning
             // name is overwritten.
             using (StreamWriter sw = new StreamWriter(fileName.GetNewFileName("features")))
             {
-                // Any failure during OCR or extraction is swallowed, so the features file keeps
-                // only the pages written before the error.
+                // Any failure during OCR or extraction removes the partial features file and is
+                // passed on to the caller.
                 try
                 {
                     foreach (SinglePageResultReader page in oReader)
@@ -117,7 +117,12 @@ namespace valreza.DocumentClassifier.UnsupervisedLearning
                         }
                     }
                 }
-                catch { }
+                catch
+                {
+                    sw.Dispose();
+                    File.Delete(fileName.GetNewFileName("features"));
+                    throw;
+                }
                 sw.Flush();
             }
         }
@@ -182,6 +187,7 @@ namespace valreza.DocumentClassifier.UnsupervisedLearning
                             if (File.Exists(file.GetNewFileName("pdf"))) output.Add(file.GetNewFileName("pdf"));
                         }
                     }
+                    sr.Dispose();
                 }
             }
             return output;
@@ -233,6 +239,7 @@ namespace valreza.DocumentClassifier.UnsupervisedLearning
                 if (file.EndsWith(".features"))
                 {
                     StreamReader sr = new StreamReader(file);
+                    List<string> seenInFile = new List<string>();
                     sr.ReadLine();
                     while (!sr.EndOfStream)
                     {
@@ -241,10 +248,11 @@ namespace valreza.DocumentClassifier.UnsupervisedLearning
                         {
                             break;
                         }
-                        if (!l.StartsWith("VALREZA"))
+                        if (!l.StartsWith("VALREZA") && !seenInFile.Contains(l))
                         {
-                            // Each occurrence is counted, so a feature repeated on several pages
-                            // or lines of one file is counted more than once.
+                            // Each feature is counted once per file, however often it repeats
+                            // on the pages or lines of that file.
+                            seenInFile.Add(l);
                             if (CreatedFeatures.Contains(l))
                             {
                                 foreach (FeatureCount fc in FCount)
@@ -259,6 +267,7 @@ namespace valreza.DocumentClassifier.UnsupervisedLearning
                             }
                         }
                     }
+                    sr.Dispose();
                 }
             }
 
@@ -303,6 +312,7 @@ namespace valreza.DocumentClassifier.UnsupervisedLearning
                 if (file.EndsWith(".features"))
                 {
                     StreamReader sr = new StreamReader(file);
+                    List<string> seenInFile = new List<string>();
                     sr.ReadLine();
                     while (!sr.EndOfStream)
                     {
@@ -311,8 +321,9 @@ namespace valreza.DocumentClassifier.UnsupervisedLearning
                         {
                             break;
                         }
-                        if (!l.StartsWith("VALREZA"))
+                        if (!l.StartsWith("VALREZA") && !seenInFile.Contains(l))
                         {
+                            seenInFile.Add(l);
                             if (CreatedFeatures.Contains(l))
                             {
                                 foreach (FeatureCount fc in FCount)
@@ -327,6 +338,7 @@ namespace valreza.DocumentClassifier.UnsupervisedLearning
                             }
                         }
                     }
+                    sr.Dispose();
                 }
             }
 
@@ -387,6 +399,7 @@ namespace valreza.DocumentClassifier.UnsupervisedLearning
                             }
                         }
                     }
+                    sr.Dispose();
                 }
             }
             return FCount;
@@ -452,6 +465,7 @@ namespace valreza.DocumentClassifier.UnsupervisedLearning
                             }
                         }
                     }
+                    sr.Dispose();
                 }
             }
             return BackList;
