@@ -185,7 +185,7 @@ namespace valreza.Workflow.Admin.Overview
                             // GetRow may scroll and force a layout pass to realize a virtualized
                             // row, and it can still return null.
                             DataGridRow row = this.DocumentListControl.GetRow(this.DocumentListControl.Items.IndexOf(itemToFocus));
-                            this.DocumentListControl.ScrollIntoView(row);
+                            this.DocumentListControl.ScrollIntoView(itemToFocus);
                             // The column index is looked up again, so focus returns to the same
                             // column as well as the same row.
                             DataGridCell cell = this.DocumentListControl.GetCell(row, this.DocumentListControl.Columns.IndexOf(currentCellInfo.Column));
@@ -237,8 +237,8 @@ namespace valreza.Workflow.Admin.Overview
                 // empty it.
                 IList<string> selDocuments = this.GetSelectedDocuments();
 
-                // With deleteOldEntries false, rows are appended to the public collection, but the
-                // grid still shows only newData.
+                // With deleteOldEntries false, rows are appended to the public collection, and the
+                // grid shows the whole collection.
                 if (deleteOldEntries)
                 {
                     this._documentsCollectionIntern.Clear();
@@ -255,9 +255,9 @@ namespace valreza.Workflow.Admin.Overview
                 lock (this.DocumentListControl)
                 {
                     this.DocumentListControl.BeginInit();
-                    // CreateItemsSource throws on null, so a null newData ends up in the catch and
-                    // its message box.
-                    this.DocumentListControl.ItemsSource = CreateItemsSource(newData);
+                    // The grid is bound to a snapshot of the collection, so a null newData only
+                    // keeps or clears the existing rows.
+                    this.DocumentListControl.ItemsSource = CreateItemsSource(this._documentsCollectionIntern.ToList());
 
                     if (selDocuments != null && selDocuments.Count > 0)
                     {
