@@ -55,7 +55,7 @@ namespace valreza.Workflow.Admin.Overview
             // 0..100 in that order. Each page is fetched only when the enumerator reaches it.
             for (int pageIndex = fromInclusive; pageIndex > toExclusive; pageIndex -= step)
             {
-                yield return manager.GetDocuments(workflowId, pageIndex - step, pageIndex);
+                yield return manager.GetDocuments(workflowId, global::System.Math.Max(pageIndex - step, toExclusive), pageIndex);
             }
         }
     }
