@@ -359,6 +359,11 @@ namespace valreza.Completion.Controls
                         if (ctrl.ContainsFocus)
                         {
                             found = true;
+                            if (!next)
+                            {
+                                controlToFocus = tables[i == 0 ? tables.Count - 1 : i - 1] as Control;
+                                break;
+                            }
                             // When the focused table is the last one, i is reset to -1. After the
                             // loop increment it becomes 0, so the next pass picks the first table.
                             // This makes the search wrap around. Example: with three tables and
