@@ -67,12 +67,16 @@ namespace valreza.Completion.DocumentMonitor.Controls
             // states again.
             if (result.Count > 0)
             {
+                // The change handler is detached while rows are added: Mono raises CellValueChanged
+                // for each cell of a row being added, before the row holds all its values.
+                this._dgMain.CellValueChanged -= this._dgMain_CellValueChanged;
                 foreach (DocumentExportState item in result)
                 {
-                    // The first cell holds the grid row position, not a value from the store. The
-                    // change handler passes it to the DocumentExportState constructor.
-                    this._dgMain.Rows.Add(new object[] { this._dgMain.Rows.Count, docId, item.TypeName, item.Message, item.State.ToString(), item.LastChangeOn });
+                    // The first cell holds the id of the stored record. The change handler passes
+                    // it to the DocumentExportState constructor.
+                    this._dgMain.Rows.Add(new object[] { item.Id, docId, item.TypeName, item.Message, item.State.ToString(), item.LastChangeOn });
                 }
+                this._dgMain.CellValueChanged += this._dgMain_CellValueChanged;
             }
         }
 
@@ -140,10 +144,11 @@ namespace valreza.Completion.DocumentMonitor.Controls
 
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // A parse or service failure ends here without saving and without notice. The grid
+                // A parse or service failure ends here without saving, and the user is told. The grid
                 // still shows the edited value.
+                MessageBox.Show(this, ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
 
