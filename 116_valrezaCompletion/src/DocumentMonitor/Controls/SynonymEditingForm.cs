@@ -195,6 +195,7 @@ namespace valreza.Completion.DocumentMonitor.Controls
 		{
 			try
 			{
+				this.CheckIsDirty();
 				this._currentField = this.cmbField.SelectedItem as valreza.Learning.Domain.Entities.Recognition.Field;
 
 				this.FillSearch();
