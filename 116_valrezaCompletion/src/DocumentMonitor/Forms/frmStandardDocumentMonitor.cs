@@ -242,6 +242,7 @@ namespace valreza.Completion.DocumentMonitor.Forms
                 IEventManager eventManager = IoC_Kernel.Kernel.Instance.Get<IEventManager>();
                 // The form closes itself when the user logs out.
                 eventManager.LoggedOut += this.StandardDocumentMonitor_LoggedOut;
+                this.Disposed += (s, args) => eventManager.LoggedOut -= this.StandardDocumentMonitor_LoggedOut;
             }
         }
 
