@@ -186,6 +186,13 @@ namespace valreza.Completion.DocumentMonitor.Forms
             // The control is closed before the form closes so that its settings are saved while it
             // still exists.
             this.documentMonitorControl.Close();
+
+            if (!AF.Common.Tools.DebugTools.IsVisualStudio)
+            {
+                // release the logout subscription so the event manager does not keep this form
+                var eventManager = IoC_Kernel.Kernel.Instance.Get<IEventManager>();
+                eventManager.LoggedOut -= StandardDocumentMonitor_LoggedOut;
+            }
         }
 
         /// <summary>
