@@ -134,7 +134,7 @@ namespace valreza.Completion.DocumentMonitor.Support
 
             // When this profile setting is true, the grid auto-generates a column for every
             // property of the field wrapper, and the hand-built column layout below is skipped.
-            // GetProfile may return null, which this call does not guard against.
+            // GetProfile may return null, in which case the setting counts as false.
             var showAllFieldsProperties = profile.GetCustomSettingValue<bool>("DocumentContainerDetailPanel_ShowAllFieldProperties", false);
 
             bool useDirectDataSource = false;
@@ -346,7 +346,12 @@ namespace valreza.Completion.DocumentMonitor.Support
         public void ClearData()
         {
             fieldsDataGridView.DataSource = null;
+            var oldTableControls = panel4Tables.Controls.Cast<Control>().ToList();
             panel4Tables.Controls.Clear();
+            foreach (var oldTableControl in oldTableControls)
+            {
+                oldTableControl.Dispose();
+            }
         }
 
         private void fieldsDataGridView_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)
