@@ -69,8 +69,8 @@ namespace valreza.Completion
                         barcode = id;
                     }
 
-                    // Guid.Parse throws on an id that is not a GUID. The catch below logs it and
-                    // moves on, but it neither clears success nor adds a line to the message.
+                    // Guid.Parse throws on an id that is not a GUID. The catch below logs it,
+                    // clears success and adds a line to the message.
                     var itemGuid = Guid.Parse(id);
                     var openSuccess = stationToExportForDeletedContainers.DocumentOpen(itemGuid, RelevantDocumentData.ALL, true);
 
@@ -124,6 +124,9 @@ namespace valreza.Completion
                 catch (Exception ex)
                 {
                     _log.Error(ex);
+                    success = false;
+                    stringBuilder.AppendFormat(translationService.Translate(TranslationKeys.Dokument_nicht_abgesendet), id);
+                    stringBuilder.AppendLine();
                 }
             }
             var messageTxt = stringBuilder.ToString();
