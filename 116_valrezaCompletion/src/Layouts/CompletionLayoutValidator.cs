@@ -369,15 +369,14 @@ namespace valreza.Completion.Layouts
                     foreach (var field in fieldsWithChangedValues)
                     {
 
-                        // The lookup is keyed by the VAT total field id for every changed field,
-                        // not by each field's own id. Nothing is checked when the VAT total has no
-                        // recognition result or its id is 0 or less, because a null or
-                        // non-positive id fails the comparison.
-                        int? vatTotalFieldId = _validationOutput.VatTotal.RecognitionResult?.FieldId;
-                        if (vatTotalFieldId > 0)
+                        // The lookup is keyed by each changed field's own id. Nothing is checked
+                        // when the field has no recognition result or its id is 0 or less, because
+                        // a null or non-positive id fails the comparison.
+                        int? fieldId = field.RecognitionResult?.FieldId;
+                        if (fieldId > 0)
                         {
                             object fieldAsObject = field.GetAsObjectField();
-                            CompletionSession.Instance.LookupCompletionService.CheckLookups(vatTotalFieldId.Value, fieldAsObject, -1, -1, null);
+                            CompletionSession.Instance.LookupCompletionService.CheckLookups(fieldId.Value, fieldAsObject, -1, -1, null);
                         }
                     }
                     if (enablePerformanceLog)
