@@ -38,8 +38,8 @@ namespace valreza.Completion.Layouts.PreConfigured {
 
             // The button index 499 and control index 400 reuse the full layout's vehicle-tab
             // values, not its final-total values (699 and 600).
-            var esk = tabControl.CreateTabPage("ESK")
-                .CreateNextTabButton().SetupJumpIndex(499);
+            var esk = tabControl.CreateTabPage("ESK");
+            esk.CreateNextTabButton().SetupJumpIndex(499);
             // Unlike the full layout, this control is given the name "ESK" and no fixed control
             // size.
             esk.Childs.Add(new LayoutItem("valreza.Expertise.Completion.UcFinalTotalCalculation, valreza.Expertise.Completion, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null", "ESK")
