@@ -74,8 +74,8 @@ namespace valreza.Completion.Layouts.PreConfigured
             jumpIndex = 200;
             // Addressee fields count from 210: receiverRegion TabIndex 210, text block 211, level
             // panel 212, the five levels 213-217, panel1 TabIndex 218, then ReceiverName 219
-            // through ReceiverSurname 229. The distribution fields on the same panel keep counting
-            // from jumpIndex, starting at 200.
+            // through ReceiverSurname 229. The distribution fields on the same panel continue
+            // after them, starting at 230.
             var adressatenFieldIndex = jumpIndex + 10;
             var tabPageAddressRecognition = contentTabControl.CreateTabPage(nameof(Translation.TranslationKeys.Adressaten));
             // Index 199 sits just below this tab's field range.
@@ -176,9 +176,10 @@ namespace valreza.Completion.Layouts.PreConfigured
             // fields are added.
             AddAllChildsForHighlighting(panel1);
 
-            // From here on the fields use jumpIndex, which started at 200, not
-            // adressatenFieldIndex. AreaCode gets 200, ActivityNumber 206, SenderOfGoods 207, and
-            // the Jalretor step fields 219-221.
+            // From here on the fields use jumpIndex, continued from adressatenFieldIndex.
+            // AreaCode gets 230, ActivityNumber 236, SenderOfGoods 237, and the Jalretor step
+            // fields 249-251.
+            jumpIndex = adressatenFieldIndex;
             panel1.CreateInputField(nameof(Learning.Data.Entities.DistributionInformation.AreaCode), jumpIndex: -1).SetupJumpIndex(jumpIndex++);
             panel1.CreateInputField(nameof(Learning.Data.Entities.DistributionInformation.ObjectNumber), jumpIndex: -1).SetupJumpIndex(jumpIndex++);
             panel1.CreateInputField(nameof(Learning.Data.Entities.DistributionInformation.AccountingArea), jumpIndex: -1).SetupJumpIndex(jumpIndex++);
