@@ -120,7 +120,7 @@ namespace valreza.Completion.Layouts.PreConfigured
         private void CreateAmountTab(LayoutItem tabControl)
         {
             var amountTab = tabControl.CreateTabPage("Beträge");
-            amountTab.CreateNextTabButton().SetupJumpIndex(499);
+            amountTab.CreateNextTabButton().SetupJumpIndex(399);
 
             var amountHeadPanel = amountTab.CreatePanel("amountHeadPanel", true);
             var summenGB = amountHeadPanel.CreateGroupBox("Summen");
@@ -188,7 +188,7 @@ namespace valreza.Completion.Layouts.PreConfigured
         }
 
         /// <summary>
-        /// Applies the common size, field width, hidden right panel and jump index 400 to an amount
+        /// Applies the common size, field width, hidden right panel and jump index 300 to an amount
         /// field. It returns the same item so calls can be chained.
         /// </summary>
         private LayoutItem UpdateAmountLayoutItem(LayoutItem layoutItem)
@@ -196,7 +196,7 @@ namespace valreza.Completion.Layouts.PreConfigured
             layoutItem.SetControlSize(new ControlSize(200, false, 36))
                 .AddConfiguration("FieldSize", 95)
                 .AddConfiguration("ShowRightPanel", false)
-                .SetupJumpIndex(400);
+                .SetupJumpIndex(300);
             return layoutItem;
         }
 
