@@ -690,14 +690,13 @@ namespace valreza.Completion.Layouts.PreConfigured
                 sonstigesHeadPanel.CreateInputField("UserDefined9", false).SetupJumpIndex(908);
                 sonstigesHeadPanel.CreateInputField("UserDefined10", false).SetupJumpIndex(909);
 
-                // The miscellaneous container is set to this panel when the tab is shown and
-                // cleared to null otherwise, so the invoice head panel assignment made earlier
-                // never stays.
+                // The miscellaneous container is set to this panel when the tab is shown;
+                // otherwise the invoice head panel stays the miscellaneous container.
                 configuredLayout.MiscellanenousContainer = sonstigesHeadPanel.Name;
             }
             else
             {
-                configuredLayout.MiscellanenousContainer = null;
+                configuredLayout.MiscellanenousContainer = InvoiceHeadPanel.Name;
             }
 
             bool showMetadataTabPage = false;
