@@ -70,10 +70,11 @@ namespace valreza.Completion.Layouts.PreConfigured
                 jumpIndex++;
             }
 
-            // This filter removes the sender field handled above, plus two internal fields that
-            // get no control. Fields are otherwise added in the order the service returns them.
+            // This filter removes the sender and receiver fields handled above, plus two internal
+            // fields that get no control. Fields are otherwise added in the order the service
+            // returns them.
             List<Field> otherFields = fields
-                .Where(f => f.InternalName != "DocumentInputType" && f.InternalName != "SupplierRefId" && f.InternalName != "DebitAndCreditSign")
+                .Where(f => f.InternalName != "DocumentInputType" && f.InternalName != "SupplierRefId" && f.InternalName != "DebitorNumber" && f.InternalName != "DebitAndCreditSign")
                 .ToList();
             foreach (Field field in otherFields)
             {
