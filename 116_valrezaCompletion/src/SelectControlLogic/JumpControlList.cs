@@ -13,6 +13,8 @@ namespace valreza.Completion.SelectControlLogic
     public Control GetNextControlByKey(int key)
     {
       var controls = Keys.Where(c => c > key).OrderBy(c => c);
+      if (!controls.Any())
+        return null;
       var nextKey = controls.FirstOrDefault();
       if (ContainsKey(nextKey))
         return this[nextKey];
