@@ -2347,7 +2347,7 @@ namespace valreza.Completion.Tax.Forms
                 decimal? vatTotal = fieldVatTotal != null ? GetFieldValue(fieldVatTotal.Id) as decimal? : null;
                 decimal vatSum = 0.0M;
 
-                if (dict.Count > 1)
+                if (dict.Count(x => x.Value != 0M) > 1)
                 {
                     AddUstg14TaxRateField(currentDocument, 0M);
                 }
