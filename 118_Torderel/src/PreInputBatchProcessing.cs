@@ -59,7 +59,8 @@ namespace Torderel
 
                         // Document folders beginning with "D0" are searched recursively, so nested
                         // ones are handled as separate documents.
-                        string[] documentDirectories = Directory.GetDirectories(batchDirectory, "D0*", SearchOption.AllDirectories);
+                        string[] documentDirectories = Directory.GetDirectories(batchDirectory, "D0*", SearchOption.AllDirectories)
+                            .OrderByDescending(d => d.Length).ToArray();
                         foreach (var documentDirectory in documentDirectories)
                         {
                             if (documentDirectory.IndexOf("_ready") > -1) continue;
