@@ -56,7 +56,7 @@ namespace Torderel
                     string fileBase = batchInfo.Name;
                     // The search is recursive, so nested folders also become documents, each named
                     // "<batch>_<own folder name>".
-                    string[] documentDirectories = Directory.GetDirectories(batchDirectory, searchPatternForDocumentDirectories, SearchOption.AllDirectories);
+                    string[] documentDirectories = Directory.GetDirectories(batchDirectory, searchPatternForDocumentDirectories, SearchOption.AllDirectories).OrderByDescending(d => d.Length).ToArray();
                     foreach (var documentDirectory in documentDirectories)
                     {
                         // Handled folders carry the "_ready" suffix. The test runs on the whole
