@@ -306,7 +306,7 @@ namespace Torderel
         private static void GetPeriodData(DocumentContainer container, out string monat, out string jahr)
         {
             var result = container.GetResultByInternalName("AccountingPeriod");
-            var accounting = result.InternalValue as DateTime?;
+            var accounting = result?.InternalValue as DateTime?;
 
             var resultMonth = container.GetResult("TaxBuchungsmonat");
             var resultYear = container.GetResult("TaxBuchungsjahr");
