@@ -113,7 +113,10 @@ namespace Torderel
                 // separately with -p. For example: "EXTF_a.csv;EXTF_b.csv".
                 var liste = GetDateiListe(importFiles);
 
-                p.StartInfo.Arguments = $" -p{sourceDirectory} -d{liste} -x -z -l{logPath}";
+                // A backslash right before a closing quote would escape it, so a trailing one is
+                // doubled.
+                var folder = sourceDirectory.EndsWith("\\") ? sourceDirectory + "\\" : sourceDirectory;
+                p.StartInfo.Arguments = $" \"-p{folder}\" \"-d{liste}\" -x -z \"-l{logPath}\"";
 
                 _log.InfoFormat("Start with: {0}", p.StartInfo.Arguments);
 
@@ -138,6 +141,15 @@ namespace Torderel
                 }
                 else
                 {
+                    try
+                    {
+                        p.Kill();
+                        p.WaitForExit();
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        // Process has already exited.
+                    }
                     MoveFile4Errors(importFiles, Path.Combine(sourceDirectory, "err"));
                     var msg = $"Der Torderel Export Prozess wurde nicht rechtzeitig innerhalb von {seconds} Sekunden beendet!";
                     throw new TimeoutException(msg);
@@ -167,6 +179,10 @@ namespace Torderel
                 {
                     var fileName = Path.GetFileName(importFile);
                     var newTargetFile = Path.Combine(targetPath, fileName);
+                    if (File.Exists(newTargetFile))
+                    {
+                        newTargetFile = Path.Combine(targetPath, Path.GetFileNameWithoutExtension(fileName) + "_" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + Path.GetExtension(fileName));
+                    }
                     File.Move(importFile, newTargetFile);
                     _log.InfoFormat("Datei {0} wurde nach {1} verschoben", fileName, targetPath);
                 }
