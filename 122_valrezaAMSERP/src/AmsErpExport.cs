@@ -72,6 +72,7 @@ namespace valreza.AMS.ERP
 
             var completeXmlContent = ComposeXml(contentRoot);
             SaveXml(completeXmlContent, xmlFileNamePath);
+            skipNormalExport = _lastProcessedFilename != null;
         }
 
         /// <summary>
@@ -88,15 +89,16 @@ namespace valreza.AMS.ERP
         {
             //amsDocInfo muss vor pdf gesetzt werden, never change this                                        
             xmlFileNamePath = Path.ChangeExtension(xmlFileNamePath, ".pdf.amsDocInfo");
-            // The name is recorded before saving, so LastProcessedFilename is set even when the
-            // save fails and only an error is logged.
-            _lastProcessedFilename = xmlFileNamePath;
+            // The name is recorded only after a successful save; on failure it is cleared and an
+            // error is logged.
             try
             {
                 completeXml.Save(xmlFileNamePath);
+                _lastProcessedFilename = xmlFileNamePath;
             }
             catch (Exception e)
             {
+                _lastProcessedFilename = null;
                 Log.Error("Probleme beim speichern der Datei " + xmlFileNamePath);
                 Log.Error(e);
             }
@@ -158,13 +160,13 @@ namespace valreza.AMS.ERP
                         }
 
                         // The doctype is resolved again for every candidate file. If it cannot be
-                        // resolved, the whole method returns null, the general settings file is
-                        // never read, and the content node ends up null.
+                        // resolved, the per-doctype files are skipped and only the general
+                        // settings file is read.
                         var docType = GetDocType();
                         if (docType == null)
                         {
                             Log.Error($"Keine DocType-Zuweisung möglich");
-                            return null;
+                            break;
                         }
 
                         // Only a per-doctype file whose name part equals the normalized
@@ -516,7 +518,8 @@ namespace valreza.AMS.ERP
 
         /// <summary>
         /// PreCheck sets skipNormalExport to true before any validation of the container's type, so
-        /// the standard export is suppressed whenever a non-null container arrives.
+        /// the standard export is suppressed whenever a non-null container arrives, unless Process
+        /// then fails to save the file.
         /// </summary>
         private void PreCheck(Profile profile, object documentContainer, out bool skipNormalExport)
         {
