@@ -40,8 +40,8 @@ namespace Evdenia.Mt940Import
         }
 
         /// <summary>
-        /// The first transaction with no matching archive id ends the whole file, and later
-        /// transactions are not processed.
+        /// A transaction with no matching archive id is skipped, and later transactions are
+        /// still processed.
         /// </summary>
         private void SearchMt940Blocks(string file)
         {
@@ -63,13 +63,20 @@ namespace Evdenia.Mt940Import
                     amount = Convert.ToDecimal(transaction.TransactionAmount);
                     // The match needs reference text, account and amount together.
                     archiveId = GetArchiveId(intendedUse, accountNumber, amount);
-                    if (String.IsNullOrEmpty(archiveId)) return;
+                    if (String.IsNullOrEmpty(archiveId)) continue;
                     LoadDocument(archiveId);
                     // Load, update and save must run in this order, because Update and Save both
                     // work on the _document field that Load sets.
                     UpdateDocument();
-                    SaveDocument();
-                    Kernel.Instance.Get<IDocumentService>().SetToActive(archiveId);
+                    if (SaveDocument() == null)
+                    {
+                        _log.Error("Dokument (" + archiveId + ") konnte nicht gespeichert werden.");
+                        WriteLog("Dokument konnte nicht gespeichert werden.", "Error");
+                    }
+                    else
+                    {
+                        Kernel.Instance.Get<IDocumentService>().SetToActive(archiveId);
+                    }
                     FileInfo fi = new FileInfo(file);
                     // Goes three levels up from the file path and uses the sibling Backup folder
                     // there. For example, for C:\a\b\c\in\f.STA the target is C:\a\b\Backup\f.STA.
@@ -79,8 +86,12 @@ namespace Evdenia.Mt940Import
                     // transaction, and later transactions of the same file reach this point again.
                     if (System.IO.File.Exists(file))
                     {
-                        // File.Move throws if a file with this name is already in Backup.
-                        System.IO.File.Move(file, path + @"\" + fi.Name);
+                        // If a file with this name is already in Backup, a time stamp is put in
+                        // front of the name.
+                        string target = path + @"\" + fi.Name;
+                        if (System.IO.File.Exists(target))
+                            target = path + @"\" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "_" + fi.Name;
+                        System.IO.File.Move(file, target);
                     }
                     if (DebugTools.IsDeveloperPC())
                     {
