@@ -39,9 +39,9 @@ namespace valreza.CompletionV2.Services
                 {
                     DocumentField recognizedValue = recognizedValues[completedValue.Key];
                     
-                    // This first pass compares the raw value only, without the display format; the
-                    // second pass uses the format.
-                    if (recognizedValue.InternalValue != null) retVal = recognizedValue.InternalValue.Equals(completedValue.Value);
+                    // This first pass compares an internal value using the display format, and
+                    // plain text otherwise.
+                    if (recognizedValue.InternalValue != null) retVal = AreEqual(completedValue.Value, recognizedValue);
                     else retVal = recognizedValue.Text.Equals(completedValue.Value);
                 }
                 else
