@@ -221,15 +221,16 @@ namespace valreza.Workflow.Admin
             {
 
                 // A faulted WCF channel cannot be reused, so it is aborted and replaced before the
-                // check. The new client uses the parameterless constructor, not the binding and
-                // endpoint built in CreateProxy.
+                // check. The new client reuses the binding and endpoint of the faulted one.
                 if (_proxy.State == CommunicationState.Faulted)
                 {
+                    var binding = _proxy.Endpoint.Binding;
+                    var address = _proxy.Endpoint.Address;
                     _proxy.Abort();
 
                     // The replacement happens without locking, so concurrent callers can both see
                     // the Faulted state.
-                    _proxy = new ObservationProxy.WorkflowObservationServiceClient();
+                    _proxy = new ObservationProxy.WorkflowObservationServiceClient(binding, address);
                 }
                 // Failures during the asynchronous call are turned into a single false by Catch.
                 // The try/catch blocks below only see exceptions thrown synchronously while the
