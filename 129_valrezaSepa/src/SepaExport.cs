@@ -94,10 +94,10 @@ namespace valreza.Sepa
             SepaDocument.CustomerCreditTransferInitiationV03 sepaDebitCreditFile = sepaDoc.CstmrCdtTrfInitn;
 
             // The "Gross" text has commas turned into dots before Convert.ToDecimal, which uses
-            // the current culture, then is rounded to cents. Under a de-DE culture, "12,50"
-            // becomes "12.50", and the dot is then read as a group separator. A missing field
+            // the invariant culture, then is rounded to cents. Under a de-DE culture, "12,50"
+            // becomes "12.50", and the dot is then read as the decimal separator. A missing field
             // yields "", which makes Convert throw FormatException.
-            decimal amount = Math.Round(Convert.ToDecimal(GetValueByInternaleFieldName("Gross", true)), 2);
+            decimal amount = Math.Round(Convert.ToDecimal(GetValueByInternaleFieldName("Gross", true), CultureInfo.InvariantCulture), 2);
 
             // Sammelüberweisung: <GrpHdr>
 
@@ -168,7 +168,7 @@ namespace valreza.Sepa
             pmtInf.DbtrAcct.Ccy = "EUR";
 
             // Bankname und BIC/SWIFT des Zahlungspflichtigen (optional)
-            pmtInf.DbtrAgt.FinInstnId.BIC = "SenderBankCodeFromDatabase"; // optional
+            pmtInf.DbtrAgt.FinInstnId.BIC = _document.GetResultByFieldName("SenderBankCodeFromDatabase")?.InternalValue?.ToString(); // optional
 
             // Ultimativer Zahlungspflichtiger
             pmtInf.UltmtDbtr = null;
@@ -200,10 +200,10 @@ namespace valreza.Sepa
 
             // Betrag
             cdtTrfTxInf.Amt.InstdAmt.Ccy = ActiveOrHistoricCurrencyCodeEur.EUR;  // Pflichtfeld!
-            // The instructed amount is the negated gross, so 12.50 is written as -12.50. The
-            // header and payment CtrlSum keep the positive value, so the control sums and the sum
-            // of the transactions differ in sign.
-            cdtTrfTxInf.Amt.InstdAmt.Value = (amount * -1);
+            // The instructed amount is the gross, so 12.50 is written as 12.50. The header and
+            // payment CtrlSum hold the same value, so the control sums match the sum of the
+            // transactions.
+            cdtTrfTxInf.Amt.InstdAmt.Value = amount;
 
 
             // Bearbeitungsgebühren

@@ -67,7 +67,7 @@ namespace valreza.Sepa.Tests
             Assert.Equal(doc.ArchiveId, xml.Root.Element(ns + "CstmrCdtTrfInitn").Element(ns + "GrpHdr").Element(ns + "MsgId").Value);
             Assert.Equal("2025-02-03", xml.Root.Element(ns + "CstmrCdtTrfInitn").Element(ns + "PmtInf").Element(ns + "ReqdExctnDt").Value);
             Assert.Equal("DE02120300000000202051", tx.Element(ns + "CdtrAcct").Element(ns + "Id").Element(ns + "IBAN").Value);
-            Assert.Equal("-12.50", tx.Element(ns + "Amt").Element(ns + "InstdAmt").Value);
+            Assert.Equal("12.50", tx.Element(ns + "Amt").Element(ns + "InstdAmt").Value);
             Assert.Equal("Rechnung 4711", tx.Element(ns + "RmtInf").Element(ns + "Ustrd").Value);
             Assert.Null(tx.Element(ns + "ChrgBr"));
         }
