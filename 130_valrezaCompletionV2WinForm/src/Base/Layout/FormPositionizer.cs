@@ -37,9 +37,8 @@ namespace valreza.CompletionV2.WinForm.Base.Layout
             var scr = Screen.FromControl(parent);
 
             form.StartPosition = FormStartPosition.Manual;
-            // Converts the parent's Location, which is in its container's coordinates, as if it
-            // were a client point, so the result is offset by that Location.
-            var pp = parent.PointToScreen(parent.Location);
+            // Converts the parent's client origin to screen coordinates.
+            var pp = parent.PointToScreen(Point.Empty);
             var db = scr.WorkingArea.Height - (pp.Y + parent.Height);
             // Strictly greater is required; an exact fit still moves the form to the upward
             // placement.
