@@ -321,9 +321,9 @@ namespace valreza.CompletionV2.WinForm.BaseControls
 
         public void ShowTabPage(TabPage tp, int index)
         {
-            // This returns unless the page is already in TabPages, so it can only move a page that
-            // is present.
-            if (!TabPages.Contains(tp)) return;
+            // This returns if the page is already in TabPages, so it only adds a page that is not
+            // present.
+            if (TabPages.Contains(tp)) return;
             InsertTabPage(tp, index, true);
         }
 
