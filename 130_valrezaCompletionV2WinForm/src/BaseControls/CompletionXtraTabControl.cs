@@ -85,14 +85,14 @@ namespace valreza.CompletionV2.WinForm.BaseControls
         }
 
         /// <summary>
-        /// Only pages that are CompletionTabPage get subscribed here, and OnControlRemoved
+        /// Only pages that are CompletionXtraTabPage get subscribed here, and OnControlRemoved
         /// unsubscribes the same type.
         /// </summary>
         protected override void OnControlAdded(ControlEventArgs e)
         {
             base.OnControlAdded(e);
 
-            var completionTabPage = e.Control as CompletionTabPage;
+            var completionTabPage = e.Control as CompletionXtraTabPage;
             if (completionTabPage != null)
             {
                 completionTabPage.ValidityChanged += completionTabPage_ValidityChanged;
@@ -126,7 +126,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
         /// </summary>
         protected override void OnControlRemoved(ControlEventArgs e)
         {
-            var completionTabPage = e.Control as CompletionTabPage;
+            var completionTabPage = e.Control as CompletionXtraTabPage;
             if (completionTabPage != null)
             {
                 completionTabPage.ValidityChanged -= completionTabPage_ValidityChanged;
@@ -175,9 +175,9 @@ namespace valreza.CompletionV2.WinForm.BaseControls
         /// </summary>
         public void ResetValidityStateForTabs()
         {
-            foreach (TabPage tabPage in TabPages)
+            foreach (var tabPage in TabPages)
             {
-                var completionTabPage = tabPage as CompletionTabPage;
+                var completionTabPage = tabPage as CompletionXtraTabPage;
                 if (completionTabPage != null)
                 {
                     completionTabPage.Validity = new ValidityContainer();
