@@ -185,14 +185,13 @@ namespace valreza.CompletionV2.WinForm.Controls
             var scr = Screen.FromControl(parent);
             StartPosition = FormStartPosition.Manual;
 
-            var ctrlPoint = parent.PointToScreen(parent.Location);
+            var ctrlPoint = parent.PointToScreen(Point.Empty);
             // Only the working-area height is used, not its top. On a screen whose working area
             // doesn't start at 0, the fit check is approximate.
             var distanceBottomScreen = scr.WorkingArea.Height - (ctrlPoint.Y + parent.Height);
             // The form opens below the parent when it fits beneath it. Otherwise its bottom edge
-            // is aligned with the parent's bottom edge. parent.Location is already relative to its
-            // own container, so PointToScreen of it offsets the position by that amount a second
-            // time.
+            // is aligned with the parent's bottom edge. The parent's own top-left corner is
+            // converted to screen coordinates.
             Location = distanceBottomScreen > Height ? new Point(ctrlPoint.X, ctrlPoint.Y + parent.Height)
                 : new Point(ctrlPoint.X, ctrlPoint.Y + parent.Height - Height);
         }
