@@ -70,7 +70,11 @@ namespace valreza.CompletionV2.WinForm.Controls
 
       if (parent != null)
       {
-        parent.Text = translationService.Translate(TranslationKeys.Achtung) + " " + title + " : " + documentIssuesShort;
+        var parentText = translationService.Translate(TranslationKeys.Achtung) + " " + title + " : " + documentIssuesShort;
+        if (parent.InvokeRequired)
+          parent.Invoke(new Action(() => parent.Text = parentText));
+        else
+          parent.Text = parentText;
       }
       return labelTexts;
     }
@@ -78,7 +82,11 @@ namespace valreza.CompletionV2.WinForm.Controls
     private int ShowIssues(Panel pnlDocumentIssueDetails, Dictionary<string, string> detailLabelTexts, List<DocumentIssue> documentIssues)
     {
       pnlDocumentIssueDetails.SuspendLayout();
+      var oldControls = new Control[pnlDocumentIssueDetails.Controls.Count];
+      pnlDocumentIssueDetails.Controls.CopyTo(oldControls, 0);
       pnlDocumentIssueDetails.Controls.Clear();
+      foreach (var oldControl in oldControls)
+        oldControl.Dispose();
 
       var sortedIssues = DocumentIssueClassSorter.Sort(documentIssues);
 
