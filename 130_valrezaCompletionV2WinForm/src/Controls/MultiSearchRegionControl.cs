@@ -357,10 +357,11 @@ namespace valreza.CompletionV2.WinForm.Controls
 
       TextWithRegionAndPage textWithRegionAndPage = new TextWithRegionAndPage(textToSet, setTextContainer.Page, setTextContainer.Region, setTextContainer.OcrItemsQuick);
 
+      _textWithRegionAndPageList.Remove(searchRegionControl.TextWithRegionAndPage);
       searchRegionControl.SetText(textWithRegionAndPage);
-      // Every accepted call appends a new entry, even when it targets the same selected region;
-      // the list grows by one per SetText, and RemoveSearchRegion takes out only the entry the
-      // removed control holds.
+      // Every accepted call replaces the entry the selected region held before, so the list holds
+      // one entry per region, and RemoveSearchRegion takes out only the entry the removed control
+      // holds.
       _textWithRegionAndPageList.Add(textWithRegionAndPage);
 
       _fieldCompletionController.SetCompletionResult(textToSet);
@@ -703,6 +704,7 @@ namespace valreza.CompletionV2.WinForm.Controls
         pnlSearchRegions.SuspendLayout();
         pnlSearchRegions.Controls.Remove(searchRegionControl);
         pnlSearchRegions.ResumeLayout();
+        searchRegionControl.Dispose();
       }
     }
 
@@ -775,6 +777,10 @@ namespace valreza.CompletionV2.WinForm.Controls
     private void SearchRegion_Remove(object sender, ButtonClickedEventArgs e)
     {
       this.RemoveSearchRegion(sender);
+      if (ReferenceEquals(sender, _selectedSearchRegionControl))
+      {
+        _selectedSearchRegionControl = pnlSearchRegions.Controls.OfType<SearchRegionControl>().LastOrDefault() ?? this.AddSearchRegionControl();
+      }
     }
 
     private void SearchRegion_RegionTextClicked(object sender, MouseEventArgs e)
