@@ -44,13 +44,13 @@ namespace valreza.CompletionV2.WinForm.Controls
         {
             get
             {
-                // Returns the whole text, not the selection; null comes back as an empty string.
-                if (this._txt.Text == null)
+                // Returns the selected text; null comes back as an empty string.
+                if (this._txt.SelectedText == null)
                 {
                     return "";
                 }
                 else
-                    return this._txt.Text;
+                    return this._txt.SelectedText;
             }
         }
         #endregion
@@ -75,6 +75,7 @@ namespace valreza.CompletionV2.WinForm.Controls
             _txt = new System.Windows.Forms.RichTextBox();
             _txt.Dock = DockStyle.Fill;
             this.Controls.Add(_txt);
+            _txt.TextChanged += (s, a) => _txt_TextChanged(s, new System.Windows.Controls.TextChangedEventArgs(System.Windows.Controls.Primitives.TextBoxBase.TextChangedEvent, System.Windows.Controls.UndoAction.None));
             this._menu.Language = language;
 
             // Outside Visual Studio the process name is checked case-insensitively; a failure to
