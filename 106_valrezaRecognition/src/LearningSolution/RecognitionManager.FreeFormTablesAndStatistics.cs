@@ -176,11 +176,11 @@ namespace valreza.Recognition.LearningSolution
                             // DoctypeId aus dem Feld bestimmen (siehe Bug 10729)
                             var field = _fieldService.GetField(doctypeResult.FieldId);
                             // The field's DoctypeId takes precedence over the value stored on the
-                            // result. When the two differ, the result is overwritten so later
-                            // readers see the field's value.
+                            // result. When the field's id is positive and the two differ, the
+                            // result is overwritten so later readers see the field's value.
                             doctypeId = field.DoctypeId;
 
-                            if (doctypeResult.DoctypeId != doctypeId)
+                            if (doctypeId > 0 && doctypeResult.DoctypeId != doctypeId)
                             {
                                 doctypeResult.DoctypeId = doctypeId;
                             }
