@@ -332,11 +332,11 @@ namespace valreza.Recognition.LearningSolution {
                             sb.AppendFormat("{{{0},-{1}}}", index, maxlength + 3);
                         }
                     }
-                    // The slot index advances for every column that has non-null text, even when
-                    // all of that text splits into empty lines. Such a column adds no format slot,
-                    // but it still takes an index.
-                    index++;
                 }
+                // The slot index advances for every column that has linked cells, even when none
+                // of their text forms a line. Such a column adds no format slot, but it still
+                // takes an index.
+                if (column.LinkedDataCells.Count > 0) index++;
             }
 
             var sbTable = new System.Text.StringBuilder();
