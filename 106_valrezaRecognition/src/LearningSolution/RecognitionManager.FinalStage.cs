@@ -400,8 +400,8 @@ namespace valreza.Recognition.LearningSolution
                 }
 
                 // Statistics are skipped when the instance flag or the profile setting disables
-                // them. An exception inside the statistic writes is logged, and the line-item
-                // proposals after the try block still run.
+                // them. Any exception inside the statistic writes except a queue abort is logged,
+                // and the line-item proposals after the try block still run.
                 if (!_ignoreStatisticWriting && !profile.GetCustomSettingValue(ProfileCustomSettingConstants.DISABLE_DB_STATISTIC, false))
                 {
                     try
@@ -425,7 +425,7 @@ namespace valreza.Recognition.LearningSolution
                         var tableStatisticsService = ServiceFactory.Get<ITableStatisticService>(uow);
                         tableStatisticsService.CreateStatistic4Tables(supplier, recognitionDocument);
                     }
-                    catch (Exception experize)
+                    catch (Exception experize) when (!(experize is StatisticServiceQueueAbortedException))
                     {
                         _log.Error( experize);
                         WriteLog(experize.ToString(), LogType.Error.ToString());
