@@ -307,9 +307,11 @@ namespace valreza.Recognition.LearningSolution
         {
             // This overload passes a null archive id on, so it is allowed only when the current
             // profile has NameEqualsArchiveId set.
+            var currentSupplier = PreInitialization(profileId, null, null, null, string.Empty);
             if (!_currentProfile.NameEqualsArchiveId)
                 throw new InvalidOperationException("Die Archive Id des Dokumentes fehlt");
-            var result = Recognize(xmlFileName, profileId, fieldIds, null);
+            CreateOcr(xmlFileName, null);
+            var result = recognize(xmlFileName, currentSupplier, null, string.Empty);
             return result;
         }
 
