@@ -193,7 +193,7 @@ namespace valreza.Recognition.LearningSolution
                         if(senderitem.SupplierId>0)
                         senderitem.Supplier=supplierservice.GetSupplier(senderitem.SupplierId, true);
                         //for multiclient processes there may be more than 1, check for receiver-client and just take those result, but also take the one, where the fp is defined for all clients
-                        senderitem.ClientIdsForGroup=GetClientIdsForGroup(senderitem.Supplier,supplierservice);
+                        senderitem.ClientIdsForGroup = senderitem.Supplier != null ? GetClientIdsForGroup(senderitem.Supplier, supplierservice) : new List<int>();
                         suppsender.Add(senderitem);
                     }
                     // Only matches whose supplier or sender group covers the current client are
