@@ -274,9 +274,8 @@ namespace valreza.Recognition.LearningSolution
             if (tsnMatchResult != null && !tsnMatchResult.HasFormatConflict && tsnMatchResult.FormatResults != null && tsnMatchResult.FormatResults.Count > 0)
             {
               // If no mapping points to the TSN field id, FirstOrDefault on the KeyValuePair gives
-              // a null key. The clone then gets a null FieldName, and adding it to the page
-              // dictionary in the caller throws.
-              string tsnFieldName = fieldnameMapping.FirstOrDefault(c => c.Value == tsnField.Id).Key;
+              // a null key. The field's own name is used instead.
+              string tsnFieldName = fieldnameMapping.FirstOrDefault(c => c.Value == tsnField.Id).Key ?? tsnField.Name;
               // The result is cloned so the TSN copy keeps the HSN's position and client data.
               // WriteFormatResultToRecognitionResult then changes only the copy's field id, value
               // and text.
