@@ -78,8 +78,8 @@ namespace valreza.Recognition.LineItems
                 if (checkHeaderForSentence && pageConfigs.HeaderFinder != null)
                 {
                     int headerFinderBorder = pageConfigs.HeaderFinder.GetLeftBorderFrom(table.Columns[columnName], page);
-                    // As for the right border, the smaller non-zero value wins.
-                    if (headerFinderBorder != 0 && headerFinderBorder < tempBorder)
+                    // Mirroring the right border, the tighter (larger) non-zero value wins.
+                    if (headerFinderBorder != 0 && headerFinderBorder > tempBorder)
                     {
                         if (!mustContainValues)
                         {
