@@ -697,8 +697,8 @@ namespace valreza.Recognition.LineItems
                         }
 
                         // With more than one page, the main structure is finalised after each
-                        // page. mainStructure is not checked for null here.
-                        if (this.ocrResults.PageCount > 1)
+                        // page, when a main structure is set.
+                        if (this.ocrResults.PageCount > 1 && this.mainStructure != null)
                         {
                             this.mainStructure.FinalInitialization();
                         }
