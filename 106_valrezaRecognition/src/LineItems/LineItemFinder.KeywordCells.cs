@@ -376,12 +376,13 @@ namespace valreza.Recognition.LineItems
             if (items.Count() < 2 || items.ElementAt(0) == stopAt)
                 return original;
 
-            // Every inner item is first reset to unrecognized; only those kept before the stop
-            // line are marked recognized again below, which frees the words from the keyword's
-            // line onward.
+            // Every inner item except the stop item is first reset to unrecognized; only those
+            // kept before the stop line are marked recognized again below, which frees the other
+            // words from the keyword's line onward.
             foreach (var item in items)
             {
-                item.Recognized = false;
+                if (item != stopAt)
+                    item.Recognized = false;
             }
 
             var sentence = new OcrItem();
