@@ -247,9 +247,9 @@ namespace valreza.Recognition.LineItems
                         bool add = false;
                         foreach (var c in columnsFound.Columns)
                         {
-                            // The row is kept only if some found column region contains the whole
-                            // search region.
-                            if (c.Value.Region.Contains(region))
+                            // The row is kept only if some found column region lies wholly inside
+                            // the search region.
+                            if (region.Contains(c.Value.Region))
                             {
                                 add = true;
                             }
