@@ -386,8 +386,13 @@ namespace valreza.Recognition.LineItems
                 if (config.Fieldtype == FieldType.ArticleNumber)
                     mainStructure.articleColumn = config.Fieldname;
             }
-            // ElementAt(0) throws if no learned configuration exists. Each configuration needs at
-            // least one attached rectangle.
+            // Without any learned configuration there is no structure to use, as with a null cache.
+            if (mainStructure.StructureConfigurations.Count == 0)
+            {
+                mainStructure = null;
+                return;
+            }
+            // Each configuration needs at least one attached rectangle.
             mainStructure.maxRightConfiguration = mainStructure.StructureConfigurations.OrderByDescending(c => c.AttachedRectangles[0].Right)
                 .ElementAt(0);
             mainStructure.restMaxRightConfigurations = mainStructure.StructureConfigurations.Where(c => c != mainStructure.maxRightConfiguration).ToList();
