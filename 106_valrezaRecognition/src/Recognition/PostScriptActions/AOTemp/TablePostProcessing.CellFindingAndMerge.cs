@@ -400,12 +400,12 @@ namespace valreza.Recognition.Recognition.PostScriptActions.AOTemp
                 {
                     if (currentCellL.ParentColumn.ColumnName == descriptionColumn)
                     {
-                        // The removed row sat above, yet its text is appended after a line break.
-                        // The result is "lower text" + NewLine + "upper text", while the inner
-                        // items list the upper ones first.
-                        var currentText = removedRow.Value[descriptionColumn].Text;
+                        // The removed row sat above, so its text comes first, then a line break.
+                        // The result is "upper text" + NewLine + "lower text", like the inner
+                        // items, which list the upper ones first.
+                        var currentText = currentCellL.Text;
                         currentText += Environment.NewLine;
-                        currentText += currentCellL.Text;
+                        currentText += removedRow.Value[descriptionColumn].Text;
                         var newInnerItems = new List<OcrItem>();
                         newInnerItems.AddRange(currentCellL.LinkedOcrItem.InnerItems);
                         newInnerItems.AddRange(removedRow.Value[descriptionColumn].LinkedOcrItem.InnerItems);
