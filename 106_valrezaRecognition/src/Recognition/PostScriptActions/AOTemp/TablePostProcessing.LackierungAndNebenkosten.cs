@@ -213,7 +213,7 @@ namespace valreza.Recognition.Recognition.PostScriptActions.AOTemp
                                     // Words are only taken from lines above the first line of the
                                     // next row, so text belonging to that row is never pulled into
                                     // this one.
-                                    if (nextRow == null || firstCellLine < line.LineIndex)
+                                    if (nextRow == null || line.LineIndex < firstCellLine)
                                     {
                                         var firstWord = line.InnerItems.FirstOrDefault(c =>
                                             (Regex.IsMatch(c.Text, @"^ST\.\d$")
