@@ -169,13 +169,12 @@ namespace valreza.Recognition
             string zipValue = "";
             bool exist;
 
-            if (upperCase)
             {
                 foreach (Recognition.ScriptDataConnection.DataValidationColumnDefinition datadef in DataInput.ColumnDefinition)
                 {
                     if (datadef.ColumnName == "Zip")
                     {
-                        zipValue = datadef.QueryText.ToUpper();
+                        zipValue = upperCase ? datadef.QueryText.ToUpper() : datadef.QueryText;
                         break;
                     }
                 }
@@ -185,7 +184,7 @@ namespace valreza.Recognition
 
             exist = this.ValueExist(zipValue, zipcodes);
 
-            return new ScriptDataConnection.DataOutput(false);
+            return new ScriptDataConnection.DataOutput(exist);
         }
 
         private bool ValueExist(string value, string[] Column)
@@ -244,6 +243,7 @@ namespace valreza.Recognition
 
             try
             {
+                this.columns = new Dictionary<string, ColumnContainer>();
                 if (this.Configuration != null)
                 {
                     if (!this.Configuration.MultiClient)
