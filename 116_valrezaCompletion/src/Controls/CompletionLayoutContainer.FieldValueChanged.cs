@@ -528,7 +528,7 @@ namespace valreza.Completion.Controls
             {
                Field = e.Field,
                InternalValue = valueRow,
-               Text = valueRow.DisplayValue,
+               Text = valueRow?.DisplayValue ?? value,
                Validity = ValidityContainer.SafeByUser,
                DataSource = RecognitionSource.UserFuzzySearch,
                IsPageAndRegionSpecified = false,
