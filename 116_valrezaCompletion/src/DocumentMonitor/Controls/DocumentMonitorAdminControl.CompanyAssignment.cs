@@ -357,11 +357,16 @@ namespace valreza.Completion.DocumentMonitor.Controls
                         var column = GetColumnNameForField(fieldName);
                         if (!string.IsNullOrWhiteSpace(column))
                         {
-                            // If the field maps to a column that the grid contains, the move is
-                            // allowed at once without looking at its value.
+                            // If the field maps to a column that the grid contains, that column's
+                            // cell must hold a value for the move to be allowed.
                             if (dataGridViewRow.DataGridView.Columns.Contains(column))
                             {
-                                return true;
+                                var columnText = dataGridViewRow.Cells[column].Value?.ToString() ?? "";
+                                if (string.IsNullOrWhiteSpace(columnText))
+                                {
+                                    return false;
+                                }
+                                continue;
                             }
                         }
 
