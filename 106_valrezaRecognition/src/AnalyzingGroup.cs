@@ -169,11 +169,10 @@ namespace valreza.Recognition
                         foreach (OcrItem cand in candidates)
                         {
                             // This is an assignment, not a comparison. Succeed keeps the last
-                            // analyzer result, and the first successful candidate returns at once.
-                            // That skips the timing, Improve, Validate and the callback, but the
-                            // finally block still runs.
+                            // analyzer result, and the first successful candidate ends the loop.
+                            // The timing, Improve, Validate and the callback still follow.
                             if (Succeed = analyzer.GetResults(cand))
-                                return 0;
+                                break;
                         }
                     }
                 }
