@@ -679,6 +679,7 @@ namespace valreza.Recognition
 
         private bool ContainsAny(List<OcrItem> list1, List<OcrItem> list2)
         {
+            if (list1 == null || list2 == null) return false;
             foreach (var item in list1)
             {
                 if (list2.Contains(item)) return true;
