@@ -243,6 +243,7 @@ namespace valreza.Learning.WinForms.ValueLists
         {
             try
             {
+                CheckIsDirty();
                 _currentField = cmbFieldSelection.SelectedItem as Field;
                 InitializeFieldValueSelection();
             }
