@@ -298,8 +298,7 @@ namespace valreza.Recognition
         public RecognitionStep KeywordRecognitionSteps
         {
             // A flag set: each set bit turns on one search in Analyze, Process and
-            // getKeywordFormField. Setting the Soundex bit is not permanent, because Analyze and
-            // Process clear it on this instance after the Soundex search has run once.
+            // getKeywordFormField.
             get { return keywordRecognitionSteps; }
             set { keywordRecognitionSteps = value; }
         }
@@ -627,10 +626,6 @@ namespace valreza.Recognition
                         {
                             addOcrItemsToResults(GetSoundexKeywords(), fieldResults, 60, RecognitionType.SoundexKeyword);
 
-                            // Clears the Soundex bit on this instance, so a later Analyze or
-                            // Process on the same object skips the Soundex search.
-                            keywordRecognitionSteps &= ~RecognitionStep.SoundexKeywords;
-
                             var values = fieldResults
                                 .Where(c => c.LinkedOcrItem.Region == ocrItem.Region).ToArray();
 
@@ -845,9 +840,6 @@ namespace valreza.Recognition
                         List<OcrItem> resultlist = GetOriginalSoundexKeywords();
                         addOcrItemsToResults(resultlist, fieldResults, 60, RecognitionType.SoundexKeyword);
                     }
-                    // Clears the Soundex bit after its first use, so later runs on this instance
-                    // do no Soundex keyword search.
-                    keywordRecognitionSteps = keywordRecognitionSteps & ~RecognitionStep.SoundexKeywords;
                 }
                 if (KeywordAnalyzer != null && ((keywordRecognitionSteps & RecognitionStep.SafeKeywords) == RecognitionStep.SafeKeywords))
                 {
@@ -1395,8 +1387,7 @@ namespace valreza.Recognition
         public object Clone()
         {
             CloneObject co = new CloneObject();
-            // CloneObject makes the copy; the Soundex bit that Process clears is copied in its
-            // current state.
+            // CloneObject makes the copy.
             return co.Clone(this);
         }
 
