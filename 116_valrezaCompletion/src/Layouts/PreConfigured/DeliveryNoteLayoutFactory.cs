@@ -135,8 +135,8 @@ namespace valreza.Completion.Layouts.PreConfigured
             deliveryNoteHeadPanel.CreateInputField("DocumentContext").SetupJumpIndex(deliveryNoteIndex++);
             deliveryNoteHeadPanel.CreateInputField("CheckStatus").SetupJumpIndex(deliveryNoteIndex++);
 
-            // This value holds only if the miscellaneous tab is off; the branch further down
-            // overwrites it in both cases, with the miscellaneous panel name or null.
+            // This value holds while the miscellaneous tab is off; the branch further down
+            // replaces it with the miscellaneous panel when the tab is shown.
             container.MiscellanenousContainer = deliveryNoteHeadPanel.Name;
 
             AddAllChildsForHighlighting(deliveryNoteHeadPanel, new AlwaysJump());
@@ -246,9 +246,8 @@ namespace valreza.Completion.Layouts.PreConfigured
             }
             else
             {
-                // Both branches assign this, so the head panel name set earlier never survives to
-                // the returned container.
-                container.MiscellanenousContainer = null;
+                // Without the tab, the head panel stays the miscellaneous container.
+                container.MiscellanenousContainer = deliveryNoteHeadPanel.Name;
             }
 
             var showMetaData = false;
