@@ -42,8 +42,8 @@ namespace valreza.Completion.Layouts.PreConfigured {
             // Each tab's next-tab button gets an index one below the next hundred (199, 299, 499,
             // 699), or ending in 9 for the cost tabs (709 to 739), so it comes after that tab's
             // own fields.
-            var tabSender = tabControl.CreateTabPage(TabHeader: "Gutachter")
-                .CreateNextTabButton().SetupJumpIndex(199);
+            var tabSender = tabControl.CreateTabPage(TabHeader: "Gutachter");
+            tabSender.CreateNextTabButton().SetupJumpIndex(199);
 
             // Sender
             tabSender.CreateSenderField(addressFieldId: "SupplierRefId").SetMinimumSize(680, 350).SetupJumpIndex(100).AddDefaultHighlight()
@@ -62,8 +62,8 @@ namespace valreza.Completion.Layouts.PreConfigured {
 
 
             // Basic input
-            var tabBasic = tabControl.CreateTabPage(TabHeader: "Basisdaten")
-                .CreateNextTabButton().SetupJumpIndex(299);
+            var tabBasic = tabControl.CreateTabPage(TabHeader: "Basisdaten");
+            tabBasic.CreateNextTabButton().SetupJumpIndex(299);
 
 
             // AutoScroll lets the flow panel scroll when its fields don't fit the tab.
@@ -115,8 +115,8 @@ namespace valreza.Completion.Layouts.PreConfigured {
                     "Laufleistung"
                 };
 
-            var vehicleTab = tabControl.CreateTabPage(TabHeader: "Fahrzeugdaten")
-                .CreateNextTabButton().SetupJumpIndex(499);
+            var vehicleTab = tabControl.CreateTabPage(TabHeader: "Fahrzeugdaten");
+            vehicleTab.CreateNextTabButton().SetupJumpIndex(499);
             // Auto-sizing is turned off so the Fill-docked vehicle control keeps the size of its
             // tab.
             var objectifyVehicleControl = new LayoutItem("VehicleControl", "Vehicle")
@@ -141,8 +141,8 @@ namespace valreza.Completion.Layouts.PreConfigured {
             }
 
             // Final total calculation
-            var finalTotalCalculationTab = tabControl.CreateTabPage(TabHeader: "Endsummenkalkulation")
-                .CreateNextTabButton().SetupJumpIndex(699);
+            var finalTotalCalculationTab = tabControl.CreateTabPage(TabHeader: "Endsummenkalkulation");
+            finalTotalCalculationTab.CreateNextTabButton().SetupJumpIndex(699);
 
 
             // The control is loaded by its assembly-qualified type name, so the type and assembly
@@ -164,8 +164,8 @@ namespace valreza.Completion.Layouts.PreConfigured {
 
 
             // Wage
-            var invoiceTab = tabControl.CreateTabPage(TabHeader: "Arbeitslohn")
-                .CreateNextTabButton().SetupJumpIndex(709);
+            var invoiceTab = tabControl.CreateTabPage(TabHeader: "Arbeitslohn");
+            invoiceTab.CreateNextTabButton().SetupJumpIndex(709);
 
             // Wage, parts and paint each pair a sum display with a line-item table. The "Category"
             // value tells the shared controls which cost group to use.
@@ -188,8 +188,8 @@ namespace valreza.Completion.Layouts.PreConfigured {
             AddAllChildsForHighlighting(invoiceTab.AddHighlighting(new AlwaysJump()));
 
             // Parts
-            var spareTimeTab = tabControl.CreateTabPage(TabHeader: "Ersatzteile")
-                .CreateNextTabButton().SetupJumpIndex(719);
+            var spareTimeTab = tabControl.CreateTabPage(TabHeader: "Ersatzteile");
+            spareTimeTab.CreateNextTabButton().SetupJumpIndex(719);
 
             var sparetimeUpEPanel = spareTimeTab.CreateFlowLayoutPanel(ObjectID: "Top", AutoScroll: true)
                 .SetControlSize(new ControlSize(300, 40))
@@ -220,8 +220,8 @@ namespace valreza.Completion.Layouts.PreConfigured {
             AddAllChildsForHighlighting(spareTimeTab.AddHighlighting(new AlwaysJump()));
 
             // Painting
-            var paintTab = tabControl.CreateTabPage(TabHeader: "Lackierung")
-                .CreateNextTabButton().SetupJumpIndex(729);
+            var paintTab = tabControl.CreateTabPage(TabHeader: "Lackierung");
+            paintTab.CreateNextTabButton().SetupJumpIndex(729);
 
             // The paint controls use the category "PaintHorizontal", not "Paint".
             var paintTimeBaseAndPriceControl =
@@ -237,8 +237,8 @@ namespace valreza.Completion.Layouts.PreConfigured {
             AddAllChildsForHighlighting(paintTab.AddHighlighting(new AlwaysJump()));
 
             // Other issues
-            var additionCostTab = tabControl.CreateTabPage(TabHeader: "Nebenkosten")
-                .CreateNextTabButton().SetupJumpIndex(739);
+            var additionCostTab = tabControl.CreateTabPage(TabHeader: "Nebenkosten");
+            additionCostTab.CreateNextTabButton().SetupJumpIndex(739);
 
             var additionalCostSumDisplay =
                 new LayoutItem("valreza.Expertise.Completion.SumDisplay.UcSumDisplay, valreza.Expertise.Completion, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null") { Dock = DockStyle.Bottom, ControlSize = new ControlSize(300, 100), Configuration = { { "Category", "AdditionalCost" } }, BackColor = SystemColors.Control };
