@@ -767,7 +767,7 @@ namespace valreza.CompletionV2.WinForm.Supplier
 
 			screen = System.Windows.Forms.Screen.FromControl(parent);
 			this.StartPosition = FormStartPosition.Manual;
-			Point parentPointOnScreen = parent.PointToScreen(parent.Location);
+			Point parentPointOnScreen = parent.PointToScreen(Point.Empty);
 			// The dialog opens below the parent if the working area has room for it. Otherwise its
 			// bottom edge lines up with the parent's bottom edge.
 			int spaceUnderParent = screen.WorkingArea.Height - (parentPointOnScreen.Y + parent.Height);
