@@ -57,14 +57,16 @@ namespace valreza.DocuWare.Tests
     }
 
     // A platform endpoint on 127.0.0.1 in the stand-in client's JSON protocol (stubs/DocuWare): one organization
-    // with one basket; it keeps every request it gets.
+    // with one basket, or a second one with its own basket; it keeps every request it gets.
     internal sealed class PlatformServer : IDisposable
     {
         private readonly HttpListener _listener = new HttpListener();
+        private readonly bool _secondOrganization;
         public readonly List<(string Method, string Path, string Body)> Requests = new List<(string, string, string)>();
 
-        public PlatformServer()
+        public PlatformServer(bool secondOrganization = false)
         {
+            _secondOrganization = secondOrganization;
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/DocuWare/Platform/";
@@ -90,10 +92,12 @@ namespace valreza.DocuWare.Tests
                 if (path == "Account/Logon")
                     answer = body.Contains("Password=geheim") ? "{}" : null;
                 else if (path == "Organizations")
-                    answer = "[{\"Id\":\"org-1\",\"Name\":\"Muster GmbH\"}]";
+                    answer = "[{\"Id\":\"org-1\",\"Name\":\"Muster GmbH\"}" + (_secondOrganization ? ",{\"Id\":\"org-2\",\"Name\":\"Muster AG\"}" : "") + "]";
+                else if (_secondOrganization && path == "FileCabinets?orgid=org-2")
+                    answer = "{\"FileCabinet\":[{\"Id\":\"fc-60\",\"Name\":\"Ausgangskorb\",\"IsBasket\":true}]}";
                 else if (path.StartsWith("FileCabinets?orgid=org-1"))
                     answer = "{\"FileCabinet\":[{\"Id\":\"fc-42\",\"Name\":\"Eingangskorb\",\"IsBasket\":true},{\"Id\":\"fc-50\",\"Name\":\"Archiv\",\"IsBasket\":false}]}";
-                else if (path == "FileCabinets/fc-42/Stamps" || path == "FileCabinets/fc-50/Stamps")
+                else if (path == "FileCabinets/fc-42/Stamps" || path == "FileCabinets/fc-50/Stamps" || path == "FileCabinets/fc-60/Stamps")
                     answer = "{\"Stamp\":[]}";
                 else if (path == "FileCabinets/fc-42/Documents" || path == "FileCabinets/fc-42/Documents/7")
                     answer = "{\"Id\":7}";
@@ -121,7 +125,7 @@ namespace valreza.DocuWare.Tests
     {
         private static readonly byte[] Pdf = Encoding.ASCII.GetBytes("%PDF-1.4 Rechnung");
 
-        private static Profile CreateProfile(PlatformServer server, string password)
+        internal static Profile CreateProfile(PlatformServer server, string password)
         {
             ServiceFake<ILogService>.Bind();
             ServiceFake<IValueListService>.Bind();
