@@ -32,8 +32,9 @@ namespace valreza.DocuWare.Tests
                 container.GetOrCreateDocumentField("CompanyOrganizationvalreZa6").Set("fc-42", "fc-42");
                 container.GetOrCreateDocumentField("CompanyOrganizationvalreZa7").Set("Einkauf", "Einkauf");
 
-                new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.DocuWare.Export.DocuwareExport, valreza.DocuWare")
-                    .Process(directory, DocuwareExportTests.CreateProfile(server, "geheim"), container, out _);
+                var profile = DocuwareExportTests.CreateProfile(server, "geheim");
+
+                DocuwareExportTests.CreateExport().Process(directory, profile, container, out _);
 
                 Assert.Contains(server.Requests, r => r.Path == "FileCabinets/fc-42/Documents");
                 Assert.Equal(1, server.Requests.Count(r => r.Path.EndsWith("/Annotation")));

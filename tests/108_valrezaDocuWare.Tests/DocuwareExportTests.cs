@@ -133,6 +133,8 @@ namespace valreza.DocuWare.Tests
             ServiceFake<IDoctypeService>.Bind();
             ServiceFake<IProfileService>.Bind();
             ServiceFake<ICompletionFieldBehaviorService>.Bind();
+            // The master-data test binds a translation helper that answers null; the export runs without one.
+            Kernel.Instance.Unbind<ISystemLogTranslationHelper>();
             var profile = new Profile();
             profile.SetCustomSettingValue(ProfileCustomSettingConstants.docuware_uri, server.Url);
             profile.SetCustomSettingValue(ProfileCustomSettingConstants.docuware_userName, "capture");
@@ -156,7 +158,7 @@ namespace valreza.DocuWare.Tests
             return container;
         }
 
-        private static IPreExportFileProcessing CreateExport() =>
+        internal static IPreExportFileProcessing CreateExport() =>
             new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.DocuWare.Export.DocuwareExport, valreza.DocuWare");
 
         [Fact]

@@ -14,6 +14,9 @@ using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using Xunit;
 
+// These tests and the project's other class bind services in the one kernel, so they do not run side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace valreza.Completion.Tests
 {
     public class ExportStatesAndLayoutFactoryTests

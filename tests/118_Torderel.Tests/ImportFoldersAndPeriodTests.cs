@@ -14,6 +14,9 @@ using valreza.Learning.Domain.Entities.Recognition.LineItems;
 using valreza.Workflow.Core;
 using Xunit;
 
+// These tests and the project's other class bind services in the one kernel, so they do not run side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Torderel.Tests
 {
     public class ImportFoldersAndPeriodTests : IDisposable

@@ -13,6 +13,9 @@ using valreza.Workflow.Core;
 using valreza.Workflow.Core.Document;
 using Xunit;
 
+// These tests and the project's other class bind services in the one kernel, so they do not run side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace valreza.AMS.ERP.Tests
 {
     public class AmsErpSettingsTests

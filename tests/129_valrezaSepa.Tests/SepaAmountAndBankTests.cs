@@ -13,6 +13,9 @@ using valreza.Learning.Domain.Entities.Addresses.Clients;
 using valreza.Workflow.Core;
 using Xunit;
 
+// These tests and the project's other class bind services in the one kernel, so they do not run side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace valreza.Sepa.Tests
 {
     public class SepaAmountAndBankTests

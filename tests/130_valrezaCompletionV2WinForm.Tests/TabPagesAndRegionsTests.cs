@@ -19,6 +19,9 @@ using valreza.Learning.Domain.ValueObjects.FieldBehaviour;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using Xunit;
 
+// These tests and the project's other class bind services in the one kernel, so they do not run side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace valreza.CompletionV2.WinForm.Tests
 {
     public class TabPagesAndRegionsTests
