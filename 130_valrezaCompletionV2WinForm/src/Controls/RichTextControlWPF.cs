@@ -418,19 +418,22 @@ namespace valreza.CompletionV2.WinForm.Controls
             if (!string.IsNullOrEmpty(textInRun))
             {
                 // The split uses StringSplitOptions.None, so a trailing space gives an empty last
-                // entry. The index counts that entry too, because DoAutoCorrection splits the full
-                // text the same way. Example: "ab cd " gives ["ab","cd",""], index 2.
+                // entry. The index skips that entry and points at the word before it, because
+                // DoAutoCorrection splits the full text the same way. Example: "ab cd " gives
+                // ["ab","cd",""], index 1.
                 var wordsInRun = textInRun.Split(new string[] { " ", Environment.NewLine }, StringSplitOptions.None);
+                var lastIndex = wordsInRun.Length - 1;
+                if (spaceFound && lastIndex > 0)
+                    lastIndex--;
                 if (wordsInRun.Length > 0)
                 {
-                    // With a trailing space the last entry is empty, so the word is empty and
-                    // DoAutoCorrection finds no match. Only text with no trailing space yields a
-                    // word here.
-                    word = wordsInRun[wordsInRun.Length - 1].TrimEnd(punctuation);
+                    // With a trailing space the last entry is empty, so the entry before it is
+                    // taken as the word.
+                    word = wordsInRun[lastIndex].TrimEnd(punctuation);
 
                 }
 
-                index = wordsInRun.Length - 1;
+                index = lastIndex;
             }
             if (word == "")
                 return string.Empty;
@@ -594,8 +597,8 @@ namespace valreza.CompletionV2.WinForm.Controls
         {
             using (MemoryStream ms = new MemoryStream())
             {
-                // Saves only the current selection, not the whole document.
-                _txt.Selection.Save(ms, DataFormats.Rtf);
+                // Saves the whole document, independent of the current selection.
+                new TextRange(_txt.Document.ContentStart, _txt.Document.ContentEnd).Save(ms, DataFormats.Rtf);
                 ms.Position = 0;
 
                 using (StreamReader sr = new StreamReader(ms))
@@ -667,9 +670,9 @@ namespace valreza.CompletionV2.WinForm.Controls
         {
             if (!matchedText.Any()) return;
 
-            // The words go into the pattern without escaping, so regex characters in them act as
-            // pattern syntax. The match ignores case.
-            string searchString = "(" + string.Join("|", matchedText) + ")";
+            // The words are escaped, so regex characters in them match literally. The match
+            // ignores case.
+            string searchString = "(" + string.Join("|", matchedText.Select(Regex.Escape)) + ")";
             var regex = new Regex(
                 searchString,
                 RegexOptions.IgnoreCase | RegexOptions.Compiled
@@ -710,7 +713,7 @@ namespace valreza.CompletionV2.WinForm.Controls
             var word = GetWordBeforeTextPointer(start, out index, out moves, out spaceFound);
             // Correction runs only once a word is closed by a trailing space. While typing inside
             // a word this returns empty, so the text is not rebuilt.
-            if (spaceFound)
+            if (spaceFound && !string.IsNullOrEmpty(word))
             {
                 int amountOfmoves = 0;
                 var changedStr = DoAutoCorrection(Text, word, index, out amountOfmoves);
