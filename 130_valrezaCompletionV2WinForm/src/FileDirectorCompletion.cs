@@ -162,7 +162,7 @@ namespace valreza.CompletionV2.WinForm
 
             DocumentField documentField = _currentDocumentContainer.FieldCollection[fieldName];
             documentField.InternalValue = value;
-            documentField.Text = value.ToString();
+            documentField.Text = Convert.ToString(value);
             // Every column with the field's name, in any table, gets the same text in its linked
             // cells.
             this.UpdateLineItemsIfIsNecessary(fieldName, value);
@@ -177,7 +177,7 @@ namespace valreza.CompletionV2.WinForm
                 {
                     foreach (var linkedCell in column.LinkedDataCells)
                     {
-                        linkedCell.Text = value.ToString();
+                        linkedCell.Text = Convert.ToString(value);
                     }
                 }
             }
