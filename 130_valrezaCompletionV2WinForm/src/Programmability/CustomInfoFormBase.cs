@@ -490,8 +490,7 @@ namespace valreza.CompletionV2.WinForm.Programmability
         private void Translate()
         {
             if (IoC_Kernel.Kernel.Instance.TryGet<ITranslationService>() is ITranslationService translationService)
-                if (Form.ActiveForm != null)
-                    Form.ActiveForm.Text = translationService.Translate(TranslationKeys.Hinweis, Form.ActiveForm.Text);
+                Text = translationService.Translate(TranslationKeys.Hinweis, Text);
         }
     }
 }
