@@ -765,7 +765,7 @@ namespace valreza.CompletionV2.WinForm.Supplier.Address
             address.EMail = Email.Text;
             address.FaxNo = Fax.Text;
             address.HouseNo = HouseNo.Text;
-            address.Iban = Iban.Text;
+            address.Iban = Iban.CharsToCut != 0 ? Iban.OriginalText : Iban.Text;
             address.Name = ContactName.Text;
             address.PhoneNo = Phone.Text;
             address.Street = Street.Text;
@@ -1015,7 +1015,7 @@ namespace valreza.CompletionV2.WinForm.Supplier.Address
         #endregion
 
         /// <summary>
-        /// The box text is normalised by removing spaces and dots before it is checked, and this
+        /// The unmasked text is normalised by removing spaces and dots before it is checked, and this
         /// changes what the user sees. Validation runs only when OriginalText is not blank, and the
         /// check itself is made against OriginalText. The error is set on errorProvider1 and never
         /// cleared here, and e.Cancel is not set, so focus can still leave the box.
@@ -1035,7 +1035,7 @@ namespace valreza.CompletionV2.WinForm.Supplier.Address
                 if (dbtxt != null && !string.IsNullOrWhiteSpace(dbtxt.OriginalText))
                 {
                     // für die Validierung die Rohdaten ohne Leerzeichen prüfen
-                    dbtxt.SetText(dbtxt.Text.Replace(" ", "").Replace(".", ""));
+                    dbtxt.SetText(dbtxt.OriginalText.Replace(" ", "").Replace(".", ""));
 
                     var ibanValidator = new IbanValidator();
                     if (ibanValidator.IsMatch(dbtxt.OriginalText) == false)
