@@ -447,6 +447,7 @@ namespace valreza.CompletionV2.WinForm.Supplier
                         _fieldCompletionController.FieldId,
                         _fieldCompletionController.FieldName,
                         _fieldCompletionController.LinkedField.InternalName);
+                    _fieldCompletionController.DocumentField.Set(txt);
                 }
 
                 // While the document is still loading, values are stored but no change event is
