@@ -160,9 +160,8 @@ namespace valreza.CompletionV2.WinForm.Supplier
                         }
                         else
                         {
-                            // Compares the displayed unmasked value, which may come from the
-                            // database or from recognition depending on the branch above.
-                            string textFromRec = this.OriginalText;
+                            // Compares the recognized value with the stored one.
+                            string textFromRec = this.GetFieldText();
 
                             if (!EqualsDatabaseValue(this.TextFromDatabase, textFromRec, documentField.FieldName))
                             {
@@ -264,6 +263,7 @@ namespace valreza.CompletionV2.WinForm.Supplier
             {
                 // Warns once per changed value: the first differing entry cancels validation and
                 // is remembered, so leaving again with the same text passes.
+                if (this.Modified) this.OriginalText = this.Text;
                 if (_addressConnectionConfiguration != null
                     && _addressConnectionConfiguration.UseFreeformCorrection
                     && !string.IsNullOrEmpty(_lastEnteredText)
