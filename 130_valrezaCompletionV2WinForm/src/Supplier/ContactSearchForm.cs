@@ -237,7 +237,7 @@ namespace valreza.CompletionV2.WinForm.Supplier
 				int[] selectedRowHandles = gridViewSearch.GetSelectedRows();
 				var dataSource = gridControlSearch.DataSource as IList<ContactContainer>;
 				if (dataSource != null)
-					contactContainer = dataSource[selectedRowHandles[0]];
+					contactContainer = dataSource[gridViewSearch.GetDataSourceRowIndex(selectedRowHandles[0])];
 			}
 
 			if (contactContainer != null)
@@ -266,7 +266,7 @@ namespace valreza.CompletionV2.WinForm.Supplier
 				int[] selectedRowHandles = gridViewSearch.GetSelectedRows();
 				var dataSource = gridControlSearch.DataSource as IList<ContactContainer>;
 				if (dataSource != null)
-					contactContainer = dataSource[selectedRowHandles[0]];
+					contactContainer = dataSource[gridViewSearch.GetDataSourceRowIndex(selectedRowHandles[0])];
 			}
 
 			if (contactContainer != null)
