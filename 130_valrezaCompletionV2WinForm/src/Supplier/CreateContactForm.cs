@@ -490,7 +490,7 @@ namespace valreza.CompletionV2.WinForm.Supplier
 			var contactSerivce = valreza.AF.Common.IoC_Kernel.Kernel.Instance.Get<IContactService>();
 			// The existence check covers only the form's own client, even when the save later
 			// spans several clients.
-			if (!UpdateMode && contactSerivce.ContactExists(_clientId, _addressType, _profileId, _addressConnectionConfiguration, txtContactNumber.Text))
+			if (!UpdateMode && contactSerivce.ContactExists(_clientId, _addressType, _profileId, _addressConnectionConfiguration, GetPrefixedContactNumber(txtContactNumber.Text)))
 			{
 				errorMessageText.AppendLine(string.Format(TranslationService.Translate(TranslationKeys.Nummer_existiert_bereits), txtContactNumber.Text));
 				isValid = false;
@@ -529,6 +529,27 @@ namespace valreza.CompletionV2.WinForm.Supplier
 			}
 
 			return isValid;
+		}
+
+		/// <summary>
+		/// Returns the number as InsertOrUpdate saves it when adding a contact.
+		/// </summary>
+		private static string GetPrefixedContactNumber(string number)
+		{
+			var profile = CompletionSession.Instance.ChosenProfile;
+			string creditorPrefix = profile.GetCustomSettingValue(ProfileCustomSettingConstants.CREDITOR_PREFIX, "K");
+			string debitorPrefix = profile.GetCustomSettingValue(ProfileCustomSettingConstants.DEBITOR_PREFIX, "D");
+			string clientPrefix = profile.GetCustomSettingValue(ProfileCustomSettingConstants.CLIENT_PREFIX, "M");
+			string formularPrefix = profile.GetCustomSettingValue(ProfileCustomSettingConstants.FORMULAR_PREFIX, "F");
+
+			if (!number.StartsWith(creditorPrefix)
+				&& !number.StartsWith(debitorPrefix)
+				&& !number.StartsWith(clientPrefix)
+				&& !number.StartsWith(formularPrefix))
+			{
+				return creditorPrefix + number;
+			}
+			return number;
 		}
 
 		private void HandleException(Exception ex)
