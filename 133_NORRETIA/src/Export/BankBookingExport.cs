@@ -168,10 +168,9 @@ namespace NORRETIA.Export
                         if (norretiaImport)
                         {
 
-                            // The chosen account is kept in the field, not reset per transaction,
-                            // so an ACMS booking with none of these references reuses the account
-                            // picked for the previous match, or the caller's value if none matched
-                            // yet.
+                            // An ACMS booking with none of these references is booked to the
+                            // default account.
+                            _AcmsKonto = DefaultKonto;
                             if (postingText.ToLower().Contains("2038784"))
                             {
                                 _AcmsKonto = "1461";
