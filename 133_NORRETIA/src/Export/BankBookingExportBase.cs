@@ -70,13 +70,13 @@ namespace NORRETIA.Export
 
     /// <summary>
     /// Only in the import mode where the configured account was NULL: the first listed number found
-    /// in the booking text picks the account. With no match, _AcmsKonto keeps its previous value,
-    /// either NULL or one set by an earlier transaction in the same file.
+    /// in the booking text picks the account. With no match, the default account is booked.
     /// </summary>
     protected void SetAcmsKonto(string bookingText)
     {
         if (norretiaImport)
         {
+            _AcmsKonto = DefaultKonto;
             if (bookingText.ToLower().Contains("2038784"))
             {
                 _AcmsKonto = "1461";
