@@ -246,9 +246,9 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Actions
 
         private string GetMainCategoy(Field field, LineItemTable table)
         {
-            // field is dereferenced without a null check, so a null field throws here, even though
-            // GetBottomGroup allows null.
-            if (field.Name == "UPE")
+            // A null field is treated like any field other than UPE, as GetBottomGroup also
+            // allows null.
+            if (field != null && field.Name == "UPE")
             {
                 return "Ersatzteilpreise";
             }
@@ -260,7 +260,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Actions
 
         private string GetTopDescription(Field field, LineItemTable table)
         {
-            if (field.Name == "UPE")
+            if (field != null && field.Name == "UPE")
             {
                 return "In der Kalkulation ist ein Ersatzteilpreisaufschag enthalten. Dieser wird in Abzug gebracht";
             }
