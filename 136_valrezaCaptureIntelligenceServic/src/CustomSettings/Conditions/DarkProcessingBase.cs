@@ -70,15 +70,14 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                     return false;
             }
 
-            // Only NotAutomaticRecognized and Document are rejected here. Each comparison is
-            // repeated, so other non-electronic sources still reach IsSourceTrustable.
+            // NotAutomaticRecognized, Document and the manual document variants are rejected here.
             if (OnlyElectronicValues && !OnlyDocumentValues)
             {
                 if (documentField.RecognitionSource == RecognitionSource.NotAutomaticRecognized ||
-                    documentField.RecognitionSource == RecognitionSource.NotAutomaticRecognized)
+                    documentField.RecognitionSource == RecognitionSource.NotAutomaticRecognized_Document)
                     return false;
                 if (documentField.RecognitionSource == RecognitionSource.Document ||
-                    documentField.RecognitionSource == RecognitionSource.Document)
+                    documentField.RecognitionSource == RecognitionSource.NotAutomaticRecognized_Document_Manual)
                     return false;
             }
 
