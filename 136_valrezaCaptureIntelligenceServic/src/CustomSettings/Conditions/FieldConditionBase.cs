@@ -669,6 +669,7 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                 {
                     result.Add(accumulate);
                     accumulate = "";
+                    count = 0;
                 }
                 else
                 {
@@ -676,11 +677,11 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
                 }
             }
 
-            // Only a text without any comma comes through the loop unchanged, and it is then
-            // returned as a single value; trailing text after the last cut is otherwise dropped.
-            if (accumulate.Equals(checkValue))
+            // Text left after the last cut, or a text that was not cut at all, is returned as the
+            // last value.
+            if (accumulate.Length > 0 || accumulate.Equals(checkValue))
             {
-                result.Add(checkValue);
+                result.Add(accumulate);
             }
 
             return result;
