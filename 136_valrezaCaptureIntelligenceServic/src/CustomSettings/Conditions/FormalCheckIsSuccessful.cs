@@ -30,9 +30,9 @@ namespace valreza.CaptureIntelligence.Services.CustomSettings.Conditions
             var formalCheckStatus = container.GetResultByInternalName("FormalCheckStatus");
             if (formalCheckStatus != null)
             {
-                // Text is tested first; if Text is null, calling Equals on it throws before
-                // InternalValue is tried, and nothing here catches it.
-                result = formalCheckStatus.Text.Equals("FORMALCHECK_OK") || formalCheckStatus.InternalValue.Equals("FORMALCHECK_OK");
+                // Text is tested first, then InternalValue; a null value on either simply
+                // does not match.
+                result = "FORMALCHECK_OK".Equals(formalCheckStatus.Text) || "FORMALCHECK_OK".Equals(formalCheckStatus.InternalValue);
             }
 
             if (result)
