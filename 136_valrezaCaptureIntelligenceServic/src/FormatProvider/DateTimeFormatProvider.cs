@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using valreza.CaptureIntelligence.Services.OcrNormalizations.NormalizationProvider;
 using valreza.CaptureThis.Common.CaptureIntelligence;
 using valreza.CaptureThis.Common.Extensions;
@@ -230,10 +231,10 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
                     value = value.Replace("th of", "");
 
 
-                    // Replaces every occurrence anywhere in the string, inside words too.
-                    value = value.Replace("nd", "");
-                    value = value.Replace("rd", "");
-                    value = value.Replace("th", "");
+                    // Removes these endings only where they follow a digit.
+                    value = Regex.Replace(value, @"(?<=\d)nd", "");
+                    value = Regex.Replace(value, @"(?<=\d)rd", "");
+                    value = Regex.Replace(value, @"(?<=\d)th", "");
                 }
 
 
@@ -355,7 +356,7 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             }
             if (DateTimeMinMaxHelper.IsDateTimeInValidRange(dateTime))
             {
-                string toString = this.ToString(dateTime).Replace(" ", "").TrimStart('0');
+                string toString = (formatStringToCheck == formatString ? this.ToString(dateTime) : dateTime.ToString(formatStringToCheck, CultureInfo)).Replace(" ", "").TrimStart('0');
                 string inputRemoved = inputText.Replace(" ", "").TrimStart('0');
                 if (toString.Equals(inputRemoved, StringComparison.InvariantCultureIgnoreCase))
                 {
