@@ -181,7 +181,7 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
                 // Group 3 is a unit after a digit or whitespace at the end of the input, and group
                 // 7 is a unit at the start followed only by digits or whitespace. The patterns are
                 // inserted as regex, not escaped, so metacharacters in them take effect.
-                var regexString = $"((\\s|[0-9])({concatStrings})(\\s)*$)|(^(\\s)*({concatStrings})(\\s|[0-9])*$)";
+                var regexString = $"((\\s|[0-9])({concatStrings})(\\s)*$)|(^(\\s)*({concatStrings})(\\s|[0-9]|\\P{{L}})*$)";
                 // If every alternative is blank, the alternation is empty and can match with an
                 // empty MatchedValue.
                 var m = Regex.Match(input, regexString, RegexOptions.IgnoreCase);
@@ -241,7 +241,8 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             {
                 if (Math.Abs(formatted) < 1)
                 {
-                    if (!p.StartsWith(AnalyzationSettings.DecimalSeperator))
+                    var unsigned = !string.IsNullOrEmpty(AnalyzationSettings.NegativeSign) && p.StartsWith(AnalyzationSettings.NegativeSign) ? p.Substring(AnalyzationSettings.NegativeSign.Length) : p;
+                    if (!unsigned.StartsWith(AnalyzationSettings.DecimalSeperator))
                     {
                         return false;
                     }
@@ -362,6 +363,10 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
                 if (returnString.StartsWith("0"))
                 {
                     returnString = returnString.TrimStart('0');
+                }
+                else if (!string.IsNullOrEmpty(AnalyzationSettings.NegativeSign) && returnString.StartsWith(AnalyzationSettings.NegativeSign + "0"))
+                {
+                    returnString = AnalyzationSettings.NegativeSign + returnString.Substring(AnalyzationSettings.NegativeSign.Length).TrimStart('0');
                 }
             }
             if (PostValidate(returnString, format))
