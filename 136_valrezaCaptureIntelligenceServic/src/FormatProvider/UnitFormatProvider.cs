@@ -67,8 +67,8 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             // set this output param to the same input so i can ignore it if needed here.
             remainingInput = input;
 
-            // With no list there is nothing to match, and remainingInput stays equal to the input.
-            if (list == null) return -1;
+            // With no list or no input there is nothing to match, and remainingInput stays equal to the input.
+            if (list == null || input == null) return -1;
 
             var matchingRows = new List<StringValueListRowMatch>();
 
@@ -101,14 +101,14 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
                     searchStrings.AddRange(splitted.Where(v => !string.IsNullOrWhiteSpace(v)));
                 }
 
-                // The terms are joined unescaped, so characters such as '.' or '+' in a name or
-                // synonym act as regex syntax. With no terms the alternation is empty and can
-                // match almost anything.
+                // The terms are joined escaped, so characters such as '.' or '+' in a name or
+                // synonym match literally. A row with no terms is skipped.
+                if (searchStrings.Count == 0) continue;
                 var sb = new StringBuilder();
                 for (var i = 0; i < searchStrings.Count; i++)
                 {
                     if (i > 0) sb.Append('|');
-                    sb.Append(searchStrings[i]);
+                    sb.Append(Regex.Escape(searchStrings[i]));
                 }
 
                 // ReSharper disable LocalizableElement
