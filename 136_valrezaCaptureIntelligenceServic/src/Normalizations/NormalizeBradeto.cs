@@ -114,9 +114,9 @@ namespace valreza.CaptureIntelligence.Services.Normalizations
           {
             // Lohnsumme ermitteln
             decimal summeMenge = 0.0M;
-            // Only labour rows above this summary row count towards its quantity; rows without a
-            // parsable quantity add nothing.
-            var vorherigeLohnZeilen = lohnRows.Where<LineItemDataRow>(c => c.Index < aw.Index);
+            // Only labour rows above this summary row and below the previous summary row count
+            // towards its quantity; rows without a parsable quantity add nothing.
+            var vorherigeLohnZeilen = lohnRows.Where<LineItemDataRow>(c => c.Index < aw.Index && !awRows.Any(a => a.Index > c.Index && a.Index < aw.Index));
             foreach (var vorher in vorherigeLohnZeilen)
             {
               if (vorher[quantColumn.Name] != null)
@@ -133,7 +133,7 @@ namespace valreza.CaptureIntelligence.Services.Normalizations
             if ((decimal)summeMenge == (decimal)q)
             {
               // Dann ermitteln wir die Summe der Lohnzeilen
-              foreach (LineItemDataRow lohn in lohnRows)
+              foreach (LineItemDataRow lohn in vorherigeLohnZeilen)
               {
                 if (lohn[quantColumn.Name] != null)
                 {
@@ -263,7 +263,7 @@ namespace valreza.CaptureIntelligence.Services.Normalizations
                   teile.AddDataCell(discColumn.Name, discount2, true);
 
                   // Wir setzen Neue Summe
-                  st = (neunitT.Value - neunitT.Value*(d.Value/100m)).ToString("f",ci);
+                  st = ((neunitT.Value - neunitT.Value*(d.Value/100m)) * (teilemenge ?? 1m)).ToString("f",ci);
                   LineItemDataCell neunit = LineItemExtensions.CreateDataCell(st, teile[schluesselColumn.Name].Page, RecognitionType.Cell, teile.DataTable.RecognitionSource, totColumn.Name, totColumn.Id);
                   teile.AddDataCell(totColumn.Name, neunit, true);
                 }
