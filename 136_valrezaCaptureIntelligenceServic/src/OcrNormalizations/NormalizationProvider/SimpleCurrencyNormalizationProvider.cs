@@ -64,8 +64,8 @@ namespace valreza.CaptureIntelligence.Services.OcrNormalizations.NormalizationPr
 
                 var valueListService = Kernel.Instance.Get<IValueListService>();
                 var currencySignValueList = extendedProvider.ValueListId > 0 ? valueListService.GetValueList(extendedProvider.ValueListId) : null;
-                // If no value list is configured and the signs were never loaded, the Contains
-                // calls below throw; the catch logs the exception and the method returns false.
+                // If no value list is configured and the signs were never loaded, an empty sign
+                // list is used below.
                 if (currencySignValueList != null && possibleCurrencySigns == null)
                 {
                     possibleCurrencySigns = new List<string>();
@@ -75,15 +75,17 @@ namespace valreza.CaptureIntelligence.Services.OcrNormalizations.NormalizationPr
 
                 }
 
+                List<string> currencySigns = possibleCurrencySigns ?? new List<string>();
+
                 // A trailing "N" is dropped unless "N" is itself one of the currency signs.
-                if (input.EndsWith("N") && !possibleCurrencySigns.Contains("N"))
+                if (input.EndsWith("N") && !currencySigns.Contains("N"))
                 {
                     input = input.TrimEnd(new[] { 'N' });
                 }
 
                 // Each letter-to-digit replacement is skipped when that letter is a currency sign,
                 // so the sign survives.
-                if (!possibleCurrencySigns.Contains("S"))
+                if (!currencySigns.Contains("S"))
                 {
                     if (input.IndexOf("S", StringComparison.Ordinal) > -1)
                     {
@@ -95,7 +97,7 @@ namespace valreza.CaptureIntelligence.Services.OcrNormalizations.NormalizationPr
                 // the value, ignoring case.
                 input = Regex.Replace(input, @"((St\.?)|(ZE)|(St(ue|ü|u)ck)|(AW)|((S|5)TD)|((S|5)TUNDEN?)|(Tag(e)?))$", "", RegexOptions.IgnoreCase);
 
-                if (!possibleCurrencySigns.Contains("O"))
+                if (!currencySigns.Contains("O"))
                 {
                     if (input.IndexOf("O", StringComparison.Ordinal) > -1)
                     {
@@ -103,7 +105,7 @@ namespace valreza.CaptureIntelligence.Services.OcrNormalizations.NormalizationPr
                     }
                 }
 
-                if (!possibleCurrencySigns.Contains("z"))
+                if (!currencySigns.Contains("z"))
                 {
                     if (input.IndexOf("z", StringComparison.Ordinal) > -1)
                     {
@@ -111,9 +113,9 @@ namespace valreza.CaptureIntelligence.Services.OcrNormalizations.NormalizationPr
                     }
                 }
 
-                if (possibleCurrencySigns.Count > 0)
+                if (currencySigns.Count > 0)
                 {
-                    if (possibleCurrencySigns.Contains("€"))
+                    if (currencySigns.Contains("€"))
                     {
                         // Replace swaps every "E" in the string, not only the last one, once the
                         // value ends with it.
@@ -146,16 +148,15 @@ namespace valreza.CaptureIntelligence.Services.OcrNormalizations.NormalizationPr
                         // With two digits, "12 .50€" matches: the separator and its spaces become
                         // the decimal separator, giving "12,50€" when that is the separator.
                         var lastRegex = SeperatorRegex + @"\d{" + extendedProvider.AnalyzationSettings.DecimalDigitCount.ToString(CultureInfo.InvariantCulture) + @"}";
-                        foreach (var currencySign in possibleCurrencySigns)
+                        foreach (var currencySign in currencySigns)
                         {
-                            // Signs longer than one character are skipped, because the pattern
-                            // escapes only a single character.
+                            // Signs longer than one character are skipped.
                             if (currencySign.Length > 1) continue;
 
                             string regex =
                                             lastRegex
                                             +
-                                            @"(( )?\" + currencySign + @")?$";
+                                            @"(( )?" + Regex.Escape(currencySign) + @")?$";
 
                             Match match2 = Regex.Match(input, regex);
 
@@ -163,25 +164,24 @@ namespace valreza.CaptureIntelligence.Services.OcrNormalizations.NormalizationPr
                             {
                                 input = input.Substring(0, match2.Groups["sep"].Index) + decimalSeperator +
                                         input.Substring(match2.Groups["sep"].Index + match2.Groups["sep"].Length);
-                            }
 
-                            // The loop stops after the first single-character sign, whether it
-                            // matched or not.
-                            break;
+                                // The loop stops after the first sign whose pattern matched.
+                                break;
+                            }
                         }
 
                         // Decimal places read as letter o are turned into zeros, e.g. "12.oo€"
                         // becomes "12,00€".
                         lastRegex = SeperatorRegex + @"(?<rest>(o|O|0){" + extendedProvider.AnalyzationSettings.DecimalDigitCount.ToString(CultureInfo.InvariantCulture) + @"}";
 
-                        foreach (var currencySign in possibleCurrencySigns)
+                        foreach (var currencySign in currencySigns)
                         {
                             if (currencySign.Length > 1) continue;
 
                             string regex =
                                             lastRegex
                                             +
-                                            @"(( )?\" + currencySign + @")?)$";
+                                            @"(( )?" + Regex.Escape(currencySign) + @")?)$";
 
                             Match match2 = Regex.Match(input, regex);
 
@@ -207,14 +207,14 @@ namespace valreza.CaptureIntelligence.Services.OcrNormalizations.NormalizationPr
                                 // decimal part takes the configured thousand separator and the
                                 // last separator becomes the decimal one.
                                 lastRegex = @"^(?<thausend>[1-9][-:,.!';•_""„ *]\d{3})" + SeperatorRegex + @"\d{" + extendedProvider.AnalyzationSettings.DecimalDigitCount.ToString(CultureInfo.InvariantCulture) + @"}";
-                                foreach (var currencySign in possibleCurrencySigns)
+                                foreach (var currencySign in currencySigns)
                                 {
                                     if (currencySign.Length > 1) continue;
 
                                     string regex =
                                                    lastRegex
                                                    +
-                                                   @"(( )?\" + currencySign + @")?$";
+                                                   @"(( )?" + Regex.Escape(currencySign) + @")?$";
 
                                     Match match2 = Regex.Match(input, regex);
 
