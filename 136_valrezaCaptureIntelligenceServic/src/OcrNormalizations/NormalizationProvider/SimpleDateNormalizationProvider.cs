@@ -257,8 +257,8 @@ namespace valreza.CaptureIntelligence.Services.OcrNormalizations.NormalizationPr
             }
 
 
-            // A midnight time part is dropped unless the format itself expects seconds.
-            if (provider.FormatString.Contains("ss") == false && output.Contains("00"))
+            // A midnight time part is dropped unless the format itself expects minutes or seconds.
+            if (provider.FormatString.Contains("ss") == false && provider.FormatString.Contains("mm") == false && output.Contains("00"))
             {
                 output = output.Replace("00:00:00", "");
                 output = output.Replace("00:00", "");
