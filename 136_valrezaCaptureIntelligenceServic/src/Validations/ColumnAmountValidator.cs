@@ -260,9 +260,9 @@ namespace valreza.CaptureIntelligence.Services.Validations
             foreach (LineItemDataCell cell in column)
             {
                 decimal? valueHelper = ConvertAmount(cell.Text, convertAmount).ConvertAmount(ci);
-                // A single unreadable cell fails the whole column, and this check comes before
-                // header cells are skipped.
-                if (valueHelper == null)
+                // A single unreadable cell fails the whole column; header cells without a table
+                // row are not checked here.
+                if (valueHelper == null && cell.ArrayIndex != -1)
                 {
                     return false;
                 }
@@ -281,7 +281,7 @@ namespace valreza.CaptureIntelligence.Services.Validations
                         // -5 stays -5. The cell text is overwritten with the negative value even
                         // if the check later fails.
                         valueHelper = Math.Abs(valueHelper.Value) - Math.Abs((valueHelper.Value * 2));
-                        cell.Text = valueHelper.ToString();
+                        cell.Text = valueHelper.Value.ToString(ci);
                     }
                 }
 
