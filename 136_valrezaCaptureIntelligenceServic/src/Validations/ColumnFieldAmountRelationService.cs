@@ -47,10 +47,13 @@ namespace valreza.CaptureIntelligence.Services.Validations
                             columnAmountList.Remove(removeItemColumnAnmount);
                         }
                     }                    
-                    // A result is added for every total, even when AttachedAmounts is null because
-                    // there was no unique match.
-                    result.ColumnFieldAmountRelationResults.Add(columnRelationResult);
-                    removeList.Add(itemAmount);
+                    // A total without a unique match is retried on the next pass; on the last pass a
+                    // result is added for it even when AttachedAmounts is null.
+                    if (columnRelationResult.AttachedAmounts != null || counter == maximumCallsForPossibleSums)
+                    {
+                        result.ColumnFieldAmountRelationResults.Add(columnRelationResult);
+                        removeList.Add(itemAmount);
+                    }
                 }
                 foreach (var removeItem in removeList)
                 {
@@ -216,9 +219,9 @@ namespace valreza.CaptureIntelligence.Services.Validations
                 newAmount = amount - currentItem;
                 if (Math.Abs(newAmount) <= tolerance)
                 {
-                    // Another item of the same value is still left, so either copy could be the
-                    // match; that choice is ambiguous and yields no assignment.
-                    if (columnAmountColl.Contains(currentItem))
+                    // Another item of the same value is still left, or an earlier combination
+                    // already matched, so the choice is ambiguous and yields no assignment.
+                    if (alreadyHadRecursionCollection || columnAmountColl.Contains(currentItem))
                     {
                         result.AttachedAmounts = null;
                         return result;
@@ -319,6 +322,9 @@ namespace valreza.CaptureIntelligence.Services.Validations
                 newAmount = amount - currentItem;
                 if (Math.Abs(newAmount) <= tolerance)
                     {
+                    // An earlier combination already reached the amount, so this is a second one.
+                    if (alreadyHadRecursionCollection)
+                        return null;
                     List<decimal> newAmountCollection = new List<decimal>();
                     newAmountCollection.Add(currentItem);
                     return newAmountCollection;
