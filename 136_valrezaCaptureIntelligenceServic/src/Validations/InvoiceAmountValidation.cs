@@ -341,9 +341,13 @@ namespace valreza.CaptureIntelligence.Services.Validations
 
                     if (recognitionResultDocumentInputType != null && !string.IsNullOrEmpty(recognitionResultDocumentInputType.Text))
                     {
-                        // Enum.Parse is case-sensitive here and throws for text that names no
-                        // member. The recognised text must therefore be an exact enum name.
-                        documentInputType = (DocumentInputType)System.Enum.Parse(typeof(DocumentInputType), recognitionResultDocumentInputType.Text);
+                        // The recognised text is matched to an enum name ignoring case. Text that
+                        // names no member leaves the document's own value in place.
+                        DocumentInputType parsedDocumentInputType;
+                        if (System.Enum.TryParse(recognitionResultDocumentInputType.Text, true, out parsedDocumentInputType))
+                        {
+                            documentInputType = parsedDocumentInputType;
+                        }
                     }
                 }
             }
