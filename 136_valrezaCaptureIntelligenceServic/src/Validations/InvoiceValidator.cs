@@ -348,6 +348,7 @@ namespace valreza.CaptureIntelligence.Services.Validations
                             if (foundTaxValue != null)
                             {
                                 new_taxRate1 = foundTaxValue;
+                                netSafeResults.Add(net1.Value);
                                 // When net1 + vat1 alone roughly equals the gross, the invoice is
                                 // treated as single-rate. The second pair is dropped so that only
                                 // one row is built.
@@ -357,17 +358,20 @@ namespace valreza.CaptureIntelligence.Services.Validations
                                     vat2 = null;
                                     newRowsCreated = true;
 
-                                    netSafeResults.Add(net1.Value);
                                     grossSafeResults.Add(gross.Value);
+                                }
+                                else
+                                {
+                                    grossSafeResults.Add(net1.Value + vat1.Value);
                                 }
                             }
                         }
 
                     }
 
-                    // The second rate is derived only when the first pair produced a row and both
+                    // The second rate is derived only when the first pair matched a rate and both
                     // second amounts are still set and confirmed.
-                    if (newRowsCreated && net2 != null && vat2 != null && validationContainer.NetResult2 != null && validationContainer.VatResult2 != null && ret.SafeResults.Contains(validationContainer.NetResult2) && ret.SafeResults.Contains(validationContainer.VatResult2))
+                    if (netSafeResults.Count > 0 && net2 != null && vat2 != null && validationContainer.NetResult2 != null && validationContainer.VatResult2 != null && ret.SafeResults.Contains(validationContainer.NetResult2) && ret.SafeResults.Contains(validationContainer.VatResult2))
                     {
                         if (net2 != 0)
                         {
@@ -376,6 +380,7 @@ namespace valreza.CaptureIntelligence.Services.Validations
                             if (foundTaxValue != null)
                             {
                                 new_taxRate2 = foundTaxValue;
+                                newRowsCreated = true;
                                 netSafeResults.Add(net2.Value);
                                 // There is no separate gross for position 2, so its gross is taken
                                 // as net2 + vat2.
