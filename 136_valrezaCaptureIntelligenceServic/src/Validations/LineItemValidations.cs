@@ -72,11 +72,14 @@ namespace valreza.CaptureIntelligence.Services.Validations
                     _priceCalculationValidation.UnitPriceColumn = unitPriceField.Name;
                     _priceCalculationValidation.TotalPriceColumn = totalPriceField.Name;
                     _priceCalculationValidation.QuantityColumn = quantityField.Name;
-                    // DiscountColumn is only assigned, never cleared, so a type without a discount
-                    // column keeps the name from an earlier type.
+                    // DiscountColumn is cleared for a type without a discount column.
                     if (discountField != null)
                     {
                         _priceCalculationValidation.DiscountColumn = discountField.Name;
+                    }
+                    else
+                    {
+                        _priceCalculationValidation.DiscountColumn = null;
                     }
                     _priceCalculationValidation.Validate(item);
                 }
