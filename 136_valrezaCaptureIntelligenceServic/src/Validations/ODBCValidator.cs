@@ -171,9 +171,9 @@ namespace valreza.CaptureIntelligence.Services.Validations
                             var state = ValidityState.Safe;
                             state = ValidityStateAnalyzer.Min(state, CheckCell(unitPriceCell.InternalValue, reader["UnitPrice"]));
                             state = ValidityStateAnalyzer.Min(state, CheckCell(quantityCell.InternalValue, reader["Quantity"]));
-                            // Total is compared by its Text, while unit price and quantity use
-                            // InternalValue.
-                            state = ValidityStateAnalyzer.Min(state, CheckCell(totalPriceCell.Text, reader["TotalPrice"]));
+                            // Total is compared by its InternalValue, like unit price and
+                            // quantity.
+                            state = ValidityStateAnalyzer.Min(state, CheckCell(totalPriceCell.InternalValue, reader["TotalPrice"]));
                             if (ValidityStateAnalyzer.IsSafe(state))
                             {
                                 if (poNumberCell != null)
