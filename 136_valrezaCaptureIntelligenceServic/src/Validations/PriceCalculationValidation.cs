@@ -150,10 +150,10 @@ namespace valreza.CaptureIntelligence.Services.Validations
                 decimal? q = (decimal?)quantity.InternalValue;
                 decimal? d = null;
 
-                // A discount cell that is present must hold a value. Unboxing null to decimal
-                // throws, so an empty discount cell would stop the row here.
+                // A discount cell that is present may still hold no value. It is then read as
+                // null and counted as zero below.
                 if (discount != null)
-                    d = (decimal)discount.InternalValue;
+                    d = (decimal?)discount.InternalValue;
 
                 // With no discount cell, the discount counts as zero, so psl equals pxm and only
                 // the undiscounted rules can apply.
@@ -494,7 +494,7 @@ namespace valreza.CaptureIntelligence.Services.Validations
                                 discountValue = table.Columns.Add(discountValueColumn, SummaryOfProductsField.InternalName, new List<string>() { "Currency" }, 0);
                             }
 
-                            decimal? price2 = s - p;
+                            decimal? price2 = s - p * q;
 
                             // The new cell takes its region, page and validity from the discount
                             // cell, so it points at the same place on the scanned page.
