@@ -35,16 +35,18 @@ namespace valreza.Learning.CI.Normalizations
         valreza.Learning.Domain.Entities.Recognition.Field artColumn = null;
 
         /// <summary>
-        /// Every type overwrites both columns, so the fields of the last type in lt.Types win. A
-        /// type without a matching field sets the column back to null.
+        /// Every type with a matching field overwrites that column, so the last such type in
+        /// lt.Types wins. A type without a matching field keeps the column found so far.
         /// </summary>
         private void Initialze()
         {
+            descColumn = null;
+            artColumn = null;
             foreach (var type in lt.Types)
             {
 
-                descColumn = type.Fields.Values.FirstOrDefault(c => c.InternalName == "Description");
-                artColumn = type.Fields.Values.FirstOrDefault(c => c.InternalName == "ArticleNo");
+                descColumn = type.Fields.Values.FirstOrDefault(c => c.InternalName == "Description") ?? descColumn;
+                artColumn = type.Fields.Values.FirstOrDefault(c => c.InternalName == "ArticleNo") ?? artColumn;
             }
         }
 
@@ -64,6 +66,7 @@ namespace valreza.Learning.CI.Normalizations
             if (lt == null) return;
 
             Initialze();
+            if (descColumn == null || artColumn == null) return;
             Normalize();
         }
 
