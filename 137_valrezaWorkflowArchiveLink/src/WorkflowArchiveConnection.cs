@@ -281,8 +281,8 @@ namespace valreza.Workflow.ArchiveLink
 
 			foreach (DocumentContainerFile documentContainerFile in documentContainer.DocumentFiles)
 			{
-				// OcrXmlFiles is read here without a null check, so a null map throws.
-				if (documentContainerFile.OcrXmlFiles.Count == 0) continue;
+				// A file with a null or empty OCR map is skipped.
+				if (documentContainerFile.OcrXmlFiles == null || documentContainerFile.OcrXmlFiles.Count == 0) continue;
 
 				Dictionary<OcrType, byte[]> ocrXmlFiles = documentContainerFile.OcrXmlFiles;
 
