@@ -46,6 +46,12 @@ namespace valreza.ElectronicDataInterchange.MappingCreatorTool
             string fileName = ConvertNameToFileName(newMappingName);
 
             var selectedItem = cbMappingFiles.SelectedItem as MappingFileSelectionModel;
+            if (selectedItem == null)
+            {
+                MessageBox.Show("Schemamapping als Grundlage auswählen", "Achtung");
+                return;
+            }
+
             // The copy goes in the same folder as the base mapping.
             var directory = Path.GetDirectoryName(selectedItem.FilePath);
             var newFilePath = Path.Combine(directory, fileName);
