@@ -80,13 +80,12 @@ namespace valreza.Learning.Data.Repositories.Web
         }
 
         /// <summary>
-        /// The ignoreSender argument is not forwarded; the service always receives false for it,
-        /// whatever the caller passes.
+        /// The ignoreSender argument is forwarded to the service as the caller passes it.
         /// </summary>
         public List<FieldOverviewData> GetStatisticOverviewDatasForFields(string externalNumber, int profileId, int clientId, List<string> archiveIds, List<int> allFieldsForProfile, AddressType addressType, int supplierId, bool removeIgnoredFields, bool useFreeFormAndTrainingInStat, bool groupFields = false, bool isDoctype = false, bool ignoreSender = false)
         {
             return Proxy.GetStatisticOverviewDatasForFields(externalNumber, profileId, clientId, archiveIds,
-                                                     allFieldsForProfile, addressType, supplierId, removeIgnoredFields, useFreeFormAndTrainingInStat, groupFields, isDoctype, false);
+                                                     allFieldsForProfile, addressType, supplierId, removeIgnoredFields, useFreeFormAndTrainingInStat, groupFields, isDoctype, ignoreSender);
         }
 
         public void RemoveIgnoringField(int fieldId, int supplierId)
