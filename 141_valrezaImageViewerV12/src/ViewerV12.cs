@@ -53,6 +53,10 @@ namespace valreza.ImageViewer.V12
         /// loaded, and the next image-branch line reloads the file.
         /// </summary>
         private int picID = 0;
+        /// <summary>
+        /// Path of the file that picID was loaded from.
+        /// </summary>
+        private string picPath;
         private System.ComponentModel.IContainer components = null;
         internal GdViewer gdViewer;
 
@@ -596,7 +600,7 @@ namespace valreza.ImageViewer.V12
                 System.Diagnostics.Stopwatch sw = new System.Diagnostics.Stopwatch();
                 sw.Start();
 
-                GdPictureStatus loadresult = pdf.LoadFromFile(filePath, false);
+                GdPictureStatus loadresult = pdf.LoadFromFile(filePath, true);
                 // PDF pages are 1-based, so the loop runs from 1 through GetPageCount inclusive.
                 for (int i = 1; i <= pdf.GetPageCount(); i++)
                 {
@@ -674,10 +678,18 @@ namespace valreza.ImageViewer.V12
                     }
                     else
                     {
-                        // The file is loaded only once and reused, so several rectangles and calls
-                        // draw onto the same image.
+                        // The file is loaded only once per path and reused, so several rectangles and
+                        // calls for the same file draw onto the same image.
+                        if (picID != 0 && picPath != filePath)
+                        {
+                            pic.ReleaseGdPictureImage(picID);
+                            picID = 0;
+                        }
                         if (picID == 0)
+                        {
                             picID = pic.TiffCreateMultiPageFromFile(filePath);
+                            picPath = filePath;
+                        }
                         // Each line draws on the page given in line.Page, whichever page is
                         // currently displayed.
                         pic.TiffSelectPage(picID, line.Page);
