@@ -15,17 +15,19 @@ namespace valreza.Workflow.Services.Stations.Input
         private static readonly ILog _log = LogManager.GetLogger(typeof (BackupHelper));
 
         /// <summary>
-        /// Not readonly. AdjustBackupLocationRootBySubDirectory overwrites it, so each call nests
-        /// deeper from the previous result. One instance should handle only files from a single
+        /// Not readonly. AdjustBackupLocationRootBySubDirectory overwrites it with the base root
+        /// combined with the file's subdirectory. One instance should handle only files from a single
         /// subdirectory.
         /// </summary>
         private string _backupLocationRoot;
+        private readonly string _baseBackupLocationRoot;
         private readonly string _rename_suffix;
         private readonly DirectoryInfo _inputDirectory;
 
         public BackupHelper(string backupLocationRoot, string renameSuffix, DirectoryInfo inputDirectory)
         {
             _backupLocationRoot = backupLocationRoot;
+            _baseBackupLocationRoot = backupLocationRoot;
             _rename_suffix = renameSuffix;
             _inputDirectory = inputDirectory;
         }
@@ -43,10 +45,11 @@ namespace valreza.Workflow.Services.Stations.Input
 
                 if (File.Exists(newOtherFile)) File.Delete(newOtherFile);
                 if (File.Exists(otherFile))
+                {
                     File.Move(otherFile, newOtherFile);
-                // Runs even when the sibling was missing, so File.SetLastAccessTimeUtc throws
-                // FileNotFoundException if no backup copy exists.
-                File.SetLastAccessTimeUtc(newOtherFile, DateTime.UtcNow);
+                    // Only touches the backup copy when the sibling was moved.
+                    File.SetLastAccessTimeUtc(newOtherFile, DateTime.UtcNow);
+                }
             }
             var backupNewFileName = Path.Combine(_backupLocationRoot, fileInfo.Name + _rename_suffix);
 
@@ -70,8 +73,10 @@ namespace valreza.Workflow.Services.Stations.Input
                 if (File.Exists(newOtherFile)) 
                     File.Delete(newOtherFile);
                 if (File.Exists(otherFile))
+                {
                     File.Copy(otherFile, newOtherFile, true);
-                File.SetLastAccessTimeUtc(newOtherFile, DateTime.UtcNow);
+                    File.SetLastAccessTimeUtc(newOtherFile, DateTime.UtcNow);
+                }
             }
             var backupFileFullName = Path.Combine(_backupLocationRoot, fileInfo.Name);
             fileInfo.CopyTo(backupFileFullName, true);
@@ -119,8 +124,10 @@ namespace valreza.Workflow.Services.Stations.Input
                 var newOtherFile = Path.Combine(_backupLocationRoot, Path.GetFileName(otherFile));
                 if (File.Exists(newOtherFile)) File.Delete(newOtherFile);
                 if (File.Exists(otherFile))
+                {
                     File.Copy(otherFile, newOtherFile);
-                File.SetLastAccessTimeUtc(newOtherFile, DateTime.UtcNow);
+                    File.SetLastAccessTimeUtc(newOtherFile, DateTime.UtcNow);
+                }
             }
             var backupFileFullName = Path.Combine(_backupLocationRoot, fileInfo.Name);
             fileInfo.CopyTo(backupFileFullName, true);
@@ -184,7 +191,7 @@ namespace valreza.Workflow.Services.Stations.Input
 
                     if (!string.IsNullOrWhiteSpace(subDirectory))
                     {
-                        var newBackupRoot = Path.Combine(_backupLocationRoot, subDirectory);
+                        var newBackupRoot = Path.Combine(_baseBackupLocationRoot, subDirectory);
                         if (!Directory.Exists(newBackupRoot))
                         {
                             _log.Info("Create Directory " + newBackupRoot);
