@@ -880,6 +880,8 @@ namespace valreza.Workflow.Services.Stations.Input
             catch (Exception ex)
             {
                 if (_log.IsErrorEnabled) _log.Error("Fehler beim Suchen der Inputdateien", ex);
+                state.CurrentProcessingState = CommandOrActionResult.ProcessingError;
+                state.LastError = ex;
             }
 
             return state;
@@ -1043,9 +1045,9 @@ namespace valreza.Workflow.Services.Stations.Input
                 for (int i = 0; i < totalCount; i++)
                 {
                     FileInfo fileInfo = fileInfoList[i];
-                    // Exact string comparison with the input folder's full name. Root files are
-                    // left where they are and logged on every scan.
-                    bool isInRoot = fileInfo.DirectoryName.Equals(_inputDirectory.FullName);
+                    // String comparison with the input folder's full name, ignoring trailing
+                    // separators. Root files are left where they are and logged on every scan.
+                    bool isInRoot = fileInfo.DirectoryName.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar).Equals(_inputDirectory.FullName.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar));
                     if (isInRoot)
                     {
                         _log.Warn(string.Format("{0} is in root Directory! (Profile:{1}={2})", fileInfo.FullName, nameof(ProfileCustomSettingConstants.IMPORT_SEARCH_SUBDIRECTORIES_ONLY), searchSubDirectoriesOnly));
