@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 namespace valreza.Mt940
 {
     public class Balance
@@ -11,7 +12,7 @@ namespace valreza.Mt940
         /// <summary>
         /// Expects the field text after the tag: one-letter D/C mark, six-digit YYMMDD date,
         /// three-letter currency, then the amount, e.g. "C230131EUR1234,5". The amount is parsed
-        /// with the current culture and stored with a comma and two decimals, e.g. "1234,50".
+        /// with a comma or period as decimal mark and stored with a comma and two decimals, e.g. "1234,50".
         /// </summary>
         public Balance(string line)
         {
@@ -19,7 +20,7 @@ namespace valreza.Mt940
             BookingDate = line.Substring(1, 6);
             Currency = line.Substring(7, 3);
             var lineValue = line.Substring(10);
-            var numValue = decimal.Parse(lineValue);
+            var numValue = decimal.Parse(lineValue.Replace(",", "."), CultureInfo.InvariantCulture);
             Amount = numValue.ToString("0.00").Replace(".", ",");
         }
 
