@@ -97,18 +97,18 @@ namespace valreza.Mt940
                     else
                         block.AccountNumber = accountNo;
                     break;
-                // Without a "/" sheet part, reading index 1 throws.
+                // The "/" sheet part is optional; without it the sheet number is null.
                 case { } when line.StartsWith(Mt940Fields.StatementNumber):
                     var numberLine = line.Substring(Mt940Fields.StatementNumber.Length);
                     var splitStatementNumber = numberLine.Split('/');
                     block.StatementNumber = splitStatementNumber[0];
-                    block.SheetNo = splitStatementNumber[1];
+                    block.SheetNo = splitStatementNumber.ElementAtOrDefault(1);
                     break;
                 case { } when line.StartsWith(Mt940Fields.StatementNumber2):
                     var numberLine2 = line.Substring(Mt940Fields.StatementNumber2.Length);
                     var splitStatementNumber2 = numberLine2.Split('/');
                     block.StatementNumber2 = splitStatementNumber2[0];
-                    block.SheetNo2 = splitStatementNumber2[1];
+                    block.SheetNo2 = splitStatementNumber2.ElementAtOrDefault(1);
                     break;
                 case { } when line.StartsWith(Mt940Fields.OpeningBalance):
                     block.OpeningBalance = new Balance(line.Substring(Mt940Fields.OpeningBalance.Length));
