@@ -36,14 +36,11 @@ public class Mt940Transaction
             ValutaDate = line.Substring(0, 6);
             BookingDate = line.Substring(6,4);
             DebitCreditIdentifier = line.Substring(10, 1);
-            // Converted with the current culture, so a comma decimal needs a culture that reads
-            // commas.
-            TransactionAmount = Convert.ToDouble(GetAmount(line.Substring(11)));
-            // The key is found by the length of the amount reformatted, which matches the source
-            // only when it prints back identically: "12,50" returns "12,5" and shifts the
-            // positions by one.
-            BookingKey = line.Substring(11 + TransactionAmount.ToString(CultureInfo.CurrentCulture).Length, 4);
-            Reference = line.Substring(15 + TransactionAmount.ToString(CultureInfo.CurrentCulture).Length);
+            // The comma decimal is read independently of the current culture.
+            TransactionAmount = Convert.ToDouble(GetAmount(line.Substring(11)).Replace(',', '.'), CultureInfo.InvariantCulture);
+            // The key is found by the length of the amount as written in the source.
+            BookingKey = line.Substring(11 + GetAmount(line.Substring(11)).Length, 4);
+            Reference = line.Substring(15 + GetAmount(line.Substring(11)).Length);
         }
 
         private string GetAmount(string amountString)
@@ -78,16 +75,16 @@ public class Mt940Transaction
         }
 
         /// <summary>
-        /// Holds only MMDD from the :61: line, so a six-character substring throws.
+        /// Holds only MMDD from the :61: line, so the year is taken from the value date.
         /// </summary>
         public DateTime GetBookingDate()
         {
             //year
-            int.TryParse(BookingDate.Substring(0, 2), out var year);
+            int.TryParse(ValutaDate.Substring(0, 2), out var year);
             //month
-            int.TryParse(BookingDate.Substring(2, 2), out var month);
+            int.TryParse(BookingDate.Substring(0, 2), out var month);
             //day
-            int.TryParse(BookingDate.Substring(4, 2), out var day);
+            int.TryParse(BookingDate.Substring(2, 2), out var day);
             return new DateTime(year + 2000, month, day);
         }
 
