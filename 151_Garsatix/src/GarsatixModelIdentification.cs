@@ -293,9 +293,9 @@ namespace Garsatix
         {
             var result = new List<GarsatixModelInfo>();
             if (articleModels != null && kbaModels != null) {
-                // Inner join keeps article-side instances, so a model listed twice among article
-                // matches appears twice here too.
-                IEnumerable<GarsatixModelInfo> models = articleModels.Join(kbaModels, x => x.ModelNumber, y => y.ModelNumber, (x, y) => x);
+                // Inner join keeps registration-code-side instances, so a model listed twice among
+                // article matches appears twice here too.
+                IEnumerable<GarsatixModelInfo> models = articleModels.Join(kbaModels, x => x.ModelNumber, y => y.ModelNumber, (x, y) => y);
                 result = models.ToList();
             }
             return result;
