@@ -93,7 +93,18 @@ namespace valreza.MasterDataMigration
             var valueList = valueListService.GetValueListByName("CompanyOrganizationvalreZa3_ValueList");
             var dbCache = valueListService.CreateDatabaseSearchCache(valueList);
 
-            foreach (var migrationEntry in migrationEntries)
+            // An entry runs before the entry whose new value is its old value, so chained renames
+            // such as A to B and B to C do not turn A into C.
+            var pending = migrationEntries.ToList();
+            var ordered = new List<MigrationEntry>();
+            while (pending.Count > 0)
+            {
+                var next = pending.FirstOrDefault(e => !pending.Any(o => o != e && o.OldValue == e.NewValue)) ?? pending[0];
+                ordered.Add(next);
+                pending.Remove(next);
+            }
+
+            foreach (var migrationEntry in ordered)
             {
                 // When the new number has no entry in the value list, the display text falls back
                 // to the number itself.
@@ -377,38 +388,49 @@ namespace valreza.MasterDataMigration
                 var fieldResults = resultService.GetRecognitionFieldResults(uidId);
                 var oldFieldResult = fieldResults.FirstOrDefault(x => x.FieldId == clientField.Id);
 
+                // Values as read, so a property already rewritten by one entry is not matched by
+                // a later entry.
+                var resultText = fieldResult?.Text;
+                var resultCompletionText = fieldResult?.CompletionText;
+                var resultOriginalText = fieldResult?.OriginalText;
+                var resultLearningValue = fieldResult?.LearningValue;
+                var resultFreeformValue = fieldResult?.FreeformValue;
+                var oldResultText = oldFieldResult?.Text;
+                var oldResultCompletionText = oldFieldResult?.CompletionText;
+                var oldResultOriginalText = oldFieldResult?.OriginalText;
+
                 foreach (var migrationEntry in migrationEntries)
                 {
                     // Each text property is compared and replaced on its own, so a result whose
                     // Text and OriginalText both held the old number has both rewritten.
                     if (fieldResult != null)
                     {
-                        if (migrationEntry.OldValue == fieldResult.Text)
+                        if (migrationEntry.OldValue == fieldResult.Text && fieldResult.Text == resultText)
                         {
                             fieldResult.Set(migrationEntry.NewValue);
                             changed = true;
                         }
 
-                        if (migrationEntry.OldValue == fieldResult.CompletionText)
+                        if (migrationEntry.OldValue == fieldResult.CompletionText && fieldResult.CompletionText == resultCompletionText)
                         {
                             fieldResult.CompletionText = migrationEntry.NewValue;
                             fieldResult.CompletionInternalValue = migrationEntry.NewValue;
                             changed = true;
                         }
 
-                        if (migrationEntry.OldValue == fieldResult.OriginalText)
+                        if (migrationEntry.OldValue == fieldResult.OriginalText && fieldResult.OriginalText == resultOriginalText)
                         {
                             fieldResult.OriginalText = migrationEntry.NewValue;
                             changed = true;
                         }
 
-                        if (migrationEntry.OldValue == fieldResult.LearningValue)
+                        if (migrationEntry.OldValue == fieldResult.LearningValue && fieldResult.LearningValue == resultLearningValue)
                         {
                             fieldResult.LearningValue = migrationEntry.NewValue;
                             changed = true;
                         }
 
-                        if (migrationEntry.OldValue == fieldResult.FreeformValue)
+                        if (migrationEntry.OldValue == fieldResult.FreeformValue && fieldResult.FreeformValue == resultFreeformValue)
                         {
                             fieldResult.FreeformValue = migrationEntry.NewValue;
                             changed = true;
@@ -417,20 +439,20 @@ namespace valreza.MasterDataMigration
 
                     if (oldFieldResult != null)
                     {
-                        if (migrationEntry.OldValue == oldFieldResult.Text)
+                        if (migrationEntry.OldValue == oldFieldResult.Text && oldFieldResult.Text == oldResultText)
                         {
                             oldFieldResult.Set(migrationEntry.NewValue);
                             changed = true;
                         }
 
-                        if (migrationEntry.OldValue == oldFieldResult.CompletionText)
+                        if (migrationEntry.OldValue == oldFieldResult.CompletionText && oldFieldResult.CompletionText == oldResultCompletionText)
                         {
                             oldFieldResult.CompletionText = migrationEntry.NewValue;
                             oldFieldResult.CompletionInternalValue = migrationEntry.NewValue;
                             changed = true;
                         }
 
-                        if (migrationEntry.OldValue == oldFieldResult.OriginalText)
+                        if (migrationEntry.OldValue == oldFieldResult.OriginalText && oldFieldResult.OriginalText == oldResultOriginalText)
                         {
                             oldFieldResult.OriginalText = migrationEntry.NewValue;
                             changed = true;
