@@ -85,10 +85,13 @@ namespace valreza.MasterDataMigration.MigrationLogic
 
         /// <summary>
         /// Sets AlteNummer on the new addresses in place, then writes every new address that has
-        /// one. Being async void, the caller cannot await it or catch its exceptions.
+        /// one. Being async void, the caller cannot await it; failures are logged and reported
+        /// through progress.
         /// </summary>
         public async void CreateMappingFile(string oldSendersTableFileName, string newSendersTableFileName, string fileNameToWriteTo, IProgress<ProgressReport> progress)
         {
+            try
+            {
             var newSenders = GetData(newSendersTableFileName);
             var oldSenders = GetData(oldSendersTableFileName);
             var addressesGroupedByClient = newSenders.GroupBy(x => x.Mandant).ToList();
@@ -170,6 +173,16 @@ namespace valreza.MasterDataMigration.MigrationLogic
             finalProgressReport.PercentComplete = 100;
             finalProgressReport.Context = "Create Mapping";
             progress.Report(finalProgressReport);
+            }
+            catch (Exception ex)
+            {
+                _log.WarnFormat($"Create Mapping failed: {ex}");
+                var failedProgressReport = new ProgressReport();
+                failedProgressReport.Text = $"Create Mapping failed: {ex.Message}";
+                failedProgressReport.PercentComplete = 100;
+                failedProgressReport.Context = "Create Mapping";
+                progress?.Report(failedProgressReport);
+            }
         }
 
         /// <summary>
