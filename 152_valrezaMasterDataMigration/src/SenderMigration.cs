@@ -85,11 +85,12 @@ namespace valreza.MasterDataMigration
             for (var i = 0; i < migrationEntries.Count; i++)
             {
                 var migrationEntry = migrationEntries[i];
-                if (!newMappingsPerNumber.ContainsKey(migrationEntry.ExternalClientNumber))
+                var clientKey = migrationEntry.ExternalClientNumber ?? string.Empty;
+                if (!newMappingsPerNumber.ContainsKey(clientKey))
                 {
-                    newMappingsPerNumber[migrationEntry.ExternalClientNumber] = new List<MigrationEntry>();
+                    newMappingsPerNumber[clientKey] = new List<MigrationEntry>();
                 }
-                newMappingsPerNumber[migrationEntry.ExternalClientNumber].Add(migrationEntry);
+                newMappingsPerNumber[clientKey].Add(migrationEntry);
 
                 // While the main form is minimized, progress reports are skipped. The work itself
                 // still runs.
