@@ -902,7 +902,6 @@ namespace valreza.Gutachten
             if (kalkTyp.AnzahlZe != null && (kalkTyp.Untertypen == null || kalkTyp.Untertypen.Count == 0))
             {
                 pos = CreatePos(kalkTyp, columnMappings, name, zeFieldName, table);
-                if (pos != null) destinationTable.Add(pos);
             }
 
             if (kalkTyp != null)
@@ -915,7 +914,6 @@ namespace valreza.Gutachten
                     {
                         //Nimme nur welche die einen Wert haben oder ein negatives Ergebniss
                         pos = CreatePos(item, columnMappings, name, zeFieldName, table);
-                        if (pos != null) destinationTable.Add(pos);
                     }
                 }
         }
@@ -944,8 +942,8 @@ namespace valreza.Gutachten
             }
 
             var position = new LineItemDataRow();
-            // The row is attached to the table here, so callers that add the returned row again
-            // may insert it twice.
+            // The row is attached to the table here, so callers do not add the returned row
+            // again.
             table.Rows.Add(position);
 
             foreach (var column in columnMappings)
