@@ -36,13 +36,12 @@ namespace valreza.Gutachten
 			mapping.FieldMappings.Add(new NameMapping { DestinationName = "Gutachter Brutto gesamt", SourceName = "Gross", ClassificationDoctype = "Rechnung_Gutachter", PreferCalculationPage = false });
 			mapping.FieldMappings.Add(new NameMapping { DestinationName = "Gutachter Mehrwertsteuer gesamt", SourceName = "VAT", ClassificationDoctype = "Rechnung_Gutachter", PreferCalculationPage = false });
 			// Normalizations hold pairs split by "|", each written as search=replacement with an
-			// empty replacement, so a raw value such as "1998 ccm" becomes "1998". This doctype
-			// list uses a comma after the first entry while the next mapping uses semicolons
-			// throughout; keep the separator the reader expects.
-			mapping.FieldMappings.Add(new NameMapping { DestinationName = "Hubraum", SourceName = "Hubraum", ClassificationDoctype = "FahrzeugdatenKalkulation,Nationale;Gutachten_DAT;KV_DAT;Gutachten_Audatex;KV_Audatex", PreferCalculationPage = false, Normalizations = " =|ccm=|CCM=|Ccm=|ccrn=", Minlength = 3 });
+			// empty replacement, so a raw value such as "1998 ccm" becomes "1998". Doctype
+			// lists use semicolons throughout; keep the separator the reader expects.
+			mapping.FieldMappings.Add(new NameMapping { DestinationName = "Hubraum", SourceName = "Hubraum", ClassificationDoctype = "FahrzeugdatenKalkulation;Nationale;Gutachten_DAT;KV_DAT;Gutachten_Audatex;KV_Audatex", PreferCalculationPage = false, Normalizations = " =|ccm=|CCM=|Ccm=|ccrn=", Minlength = 3 });
 			// Removes spaces and the kW and PS unit spellings, including "Kvv" and "KVV" forms,
 			// leaving only the number.
-			mapping.FieldMappings.Add(new NameMapping { DestinationName = "Leistung", SourceName = "Leistung", ClassificationDoctype = "FahrzeugdatenKalkulation;Nationale;Gutachten_DAT;KV_DAT;Gutachten_Audatex;KV_Audatex", PreferCalculationPage = false, Normalizations = " =|kw=|Kw=|KW=|Kvv=|KVV=|PS=|Ps=|ps=" });
+			mapping.FieldMappings.Add(new NameMapping { DestinationName = "Leistung", SourceName = "Leistung", ClassificationDoctype = "FahrzeugdatenKalkulation;Nationale;Gutachten_DAT;KV_DAT;Gutachten_Audatex;KV_Audatex", PreferCalculationPage = false, Normalizations = " =|kW=|kw=|Kw=|KW=|Kvv=|KVV=|PS=|Ps=|ps=" });
 
 		}
 		/// <summary>
