@@ -371,11 +371,12 @@ namespace valreza.Gutachten.Regeln.Differenzabzuege
                                                     if (klasse == lohnzeile.Klasse)
                                                         rate = lohnzeile.Einzelpreis;
                                                 }
-                                                // Same threshold as in GetClassWageData. Example: 20
+                                                // Same threshold as in GetClassWageData, applied to
+                                                // the rate before division. Example: 20
                                                 // booked units with Zeitbasis 10 become 2 hours
                                                 // deducted. With Zeitbasis 0 or 1 the units are
                                                 // taken as hours.
-                                                if (rate > 15)
+                                                if (rate * ergebnis.Lohnprüfung.Zeitbasis > 15)
                                                     if (ergebnis.Lohnprüfung.Zeitbasis > 1)
                                                         zeit = zeit / ergebnis.Lohnprüfung.Zeitbasis;
 
