@@ -1010,7 +1010,7 @@ namespace valreza.LearningTool
                             if (cell != null)
                             {
                                 var fieldService = IoC_Kernel.Kernel.Instance.Get<IFieldService>();
-                                var field = fieldService.GetField(cell.OwningColumn.Name);
+                                var field = fieldService.GetField(_columnName);
                                 if (field != null)
                                 {
                                     // Normalisation applies to the trained line item's cell with
@@ -1273,8 +1273,7 @@ namespace valreza.LearningTool
                     WorkingObject.Instance.RecognitionRunner.DocumentRefreshCompletedInternal -= RefreshRunnerDocumentRefreshCompleted;
                     WorkingObject.Instance.RecognitionRunner.DocumentRefreshCompletedInternal += RefreshRunnerDocumentRefreshCompleted;
 
-                    // The doctype change handler is not removed in UnSetEvents, unlike the other
-                    // three.
+                    // The doctype change handler is removed in UnSetEvents, like the other three.
                     TrainingSession.Instance.DoctypeFieldElementControl.DoctypeChanged -= DoctypeFieldElementControl_DoctypeChanged;
                     TrainingSession.Instance.DoctypeFieldElementControl.DoctypeChanged += DoctypeFieldElementControl_DoctypeChanged;
 
@@ -1308,6 +1307,7 @@ namespace valreza.LearningTool
                 if (!DesignMode && !DebugTools.IsVisualStudio)
                 {
                     WorkingObject.Instance.RecognitionRunner.DocumentRefreshCompletedInternal -= RefreshRunnerDocumentRefreshCompleted;
+                    TrainingSession.Instance.DoctypeFieldElementControl.DoctypeChanged -= DoctypeFieldElementControl_DoctypeChanged;
                     WorkingObject.Instance.Viewer.ReportItems -= ValrezaViewerControlReportItems;
                     WorkingObject.Instance.Viewer.ChangedPage -= ValrezaViewerControlChangedPage;
 
@@ -1325,6 +1325,8 @@ namespace valreza.LearningTool
             if (!DesignMode && !DebugTools.IsVisualStudio)
             {
                 UnSetEvents();
+                TrainingSession.Instance.ShowRuleFieldsChangedEvent -= OnShowRuleFieldsChangedEvent;
+                IoC_Kernel.Kernel.Instance.Get<IEventManager>().TrainedLineItemDeleted -= LineItemControl2_TrainedLineItemDeleted;
             }
             if (disposing && components != null)
             {
