@@ -586,11 +586,6 @@ namespace valreza.LearningTool.LineItemSelection
             {
                 if (!_eventController.AreEventsEnabled) return;
 
-                Rectangle lastSelectedRegion = Rectangle.Empty;
-                if (_selectedOcrItem != null)
-                {
-                    lastSelectedRegion = _selectedOcrItem.Region;
-                }
                 // A committed choice becomes the selected item, and its own region replaces any
                 // region set earlier.
                 this.SelectedOcrItem = comboBoxField.SelectedItem as OcrItem;
@@ -604,7 +599,7 @@ namespace valreza.LearningTool.LineItemSelection
 
                 if (_selectedOcrItem != null)
                 {
-                    this._currentHighLightRegion = new HighlightRegion(Guid.NewGuid().ToString(), lastSelectedRegion, Color.GreenYellow, this._selectedOcrItem.Page);
+                    this._currentHighLightRegion = new HighlightRegion(Guid.NewGuid().ToString(), this.SelectedRegion, Color.GreenYellow, this._selectedOcrItem.Page);
                 }
 
                 _currentHighLightRegion.PropertyChanged += currentHighLightRegion_PropertyChanged;
@@ -612,7 +607,7 @@ namespace valreza.LearningTool.LineItemSelection
 
                 this.SetVariables();
 
-                this.OnOcrItemSelected(lastSelectedRegion, false);
+                this.OnOcrItemSelected(this.SelectedRegion, false);
             }
             catch (Exception ex)
             {
@@ -629,9 +624,6 @@ namespace valreza.LearningTool.LineItemSelection
             {
                 this._currentHighLightRegion.PropertyChanged -= currentHighLightRegion_PropertyChanged;
                 WorkingObject.Instance.Viewer.ClearRegionByName(this._currentHighLightRegion.Name);
-                // This also unsubscribes from the viewer's MouseUp. Afterwards, mouse releases in
-                // the viewer no longer reach this control.
-                WorkingObject.Instance.Viewer.MouseUp -= Viewer_MouseUp;
             }
         }
 
@@ -870,6 +862,7 @@ namespace valreza.LearningTool.LineItemSelection
             if (!this.DesignMode && !DebugTools.IsVisualStudio)
             {
                 ClearEventAndRegionFromViewer();
+                WorkingObject.Instance.Viewer.MouseUp -= Viewer_MouseUp;
             }
 
             if (disposing && (this.components != null))
@@ -951,7 +944,7 @@ namespace valreza.LearningTool.LineItemSelection
                     {
                         DatabaseSearchFormWithGrid form = DatabaseSearchFormWithGrid.Create(cacheList, clientIdList, CompletionSession.Instance.Viewer, null, false, (DatabaseSearchCacheFilter)null, (Field)null);
                         form.StoreOrLoadSizeAndLocation = true;
-                        var value = this.LinkedCellData.Value;
+                        var value = this.LinkedCellData?.Value;
                         form.SearchText = value;
                         form.Field = this.ColumnField;
                         form.Show(this);
