@@ -356,8 +356,8 @@ namespace valreza.LearningTool.LineItems.Normalization
         {
             try
             {
-                // Once the dialog has saved or deleted, closing needs no new check or save.
-                if (!_deleted && !_saved)
+                // Once the dialog has deleted, closing needs no new check or save.
+                if (!_deleted)
                 {
                     if (CheckNormalization())
                     {
