@@ -156,6 +156,8 @@ namespace valreza.LearningTool.LineItems.Normalization.StepControls
       try
       {
         Parameters[NormalizationStepKeys.LevenshteinReference] = tbLevenshteinReference.Text;
+        if (!Parameters.ContainsKey(NormalizationStepKeys.LevenshteinPercentage))
+          Parameters[NormalizationStepKeys.LevenshteinPercentage] = trbLevensteinValue.Value.ToString();
         RefreshUi();
       }
       catch (Exception ex)
@@ -174,8 +176,9 @@ namespace valreza.LearningTool.LineItems.Normalization.StepControls
         // Reverse of RefreshUi: 2 chars on a 10-char reference stores 20. Non-numeric input or an
         // empty reference throws and goes to HandleException.
         var charDistance = Int32.Parse(allowedCharDistance.Text);
-        // The stored percentage is not clamped here; RefreshUi clamps only what is shown.
+        // The stored percentage is clamped to the track bar range, matching what RefreshUi shows.
         var newValue = Convert.ToInt32((charDistance / (decimal)tbLevenshteinReference.Text.Length) * 100);
+        newValue = Math.Min(Math.Max(newValue, trbLevensteinValue.Properties.Minimum), trbLevensteinValue.Properties.Maximum);
 
         Parameters[NormalizationStepKeys.LevenshteinPercentage] = newValue.ToString() ?? "";
         RefreshUi();
