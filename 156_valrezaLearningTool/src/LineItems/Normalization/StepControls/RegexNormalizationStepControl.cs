@@ -65,9 +65,12 @@ namespace valreza.LearningTool.LineItems.Normalization.StepControls
 
         private void tbRegexToMatch_TextChanged(object sender, EventArgs e)
         {
-            // Empty text is ignored, so clearing the box keeps the previous pattern.
+            // Empty text clears the stored pattern.
             if (string.IsNullOrEmpty(tbRegexToMatch.Text))
+            {
+                this.Parameters[NormalizationStepKeys.RegexToMatch] = string.Empty;
                 return;
+            }
 
             // The panel's example shows the effect: "Order:BE1234567DEF" with "(BE)([0-9]{7})"
             // gives "BE1234567".
