@@ -163,6 +163,10 @@ namespace valreza.LearningTool.LineItems.Normalization.StepControls
             {
                 KeyValuePair<string, string> item = _charsToReplace.ElementAt(selectedIndex);
                 _charsToReplace.Remove(item.Key);
+                List<KeyValuePair<string, string>> remaining = _charsToReplace.ToList();
+                _charsToReplace.Clear();
+                foreach (KeyValuePair<string, string> pair in remaining)
+                    _charsToReplace.Add(pair.Key, pair.Value);
                 lstReplaceExplicit.Items.RemoveAt(selectedIndex);
                 // Moves selection to the previous entry; removing the first entry gives -1, which
                 // clears the selection.
