@@ -100,7 +100,7 @@ namespace valreza.LearningTool.LineItems.Normalization.StepControls
       if (selectedIndex >= 0)
       {
         // ElementAt relies on the dictionary enumerating in insertion order to match the list
-        // rows; removals can break that match.
+        // rows; removals rebuild the dictionary to keep that match.
         var selectedItem = _textsToReplace.ElementAt(selectedIndex);
         tbTextTarget.Text = selectedItem.Key;
         tbTextReplacement.Text = selectedItem.Value;
@@ -139,7 +139,7 @@ namespace valreza.LearningTool.LineItems.Normalization.StepControls
       if (selectedIndex >= 0)
       {
         var selectedItem = _textsToReplace.ElementAt(selectedIndex);
-        _textsToReplace.Remove(selectedItem.Key);
+        _textsToReplace = _textsToReplace.Where(p => p.Key != selectedItem.Key).ToDictionary(p => p.Key, p => p.Value);
         lstReplaceExplicit.Items.RemoveAt(selectedIndex);
 
         // Removing the first row sets the index to -1, which clears the selection.
