@@ -56,9 +56,12 @@ namespace valreza.LearningTool.LineItems.Normalization.StepControls
 
         private void tbRegexToMatch_TextChanged(object sender, EventArgs e)
         {
-            // Empty text is ignored, so clearing the box keeps the previous format in Parameters.
+            // Empty text stores an empty format, so clearing the box means no step is built.
             if (String.IsNullOrEmpty(tbFormatToMatch.Text))
+            {
+                this.Parameters[NormalizationStepKeys.TargetFormat] = String.Empty;
                 return;
+            }
 
             this.Parameters[NormalizationStepKeys.TargetFormat] = tbFormatToMatch.Text;
         }
