@@ -93,8 +93,8 @@ namespace valreza.LearningTool.LineItems.Normalization.StepControls
 
         public override NormalizationStepControl Clone()
         {
-            // Only priority and a copy of Parameters carry over, and the copy's text boxes stay
-            // empty. The object initializer runs after the constructor, so these values replace
+            // Priority, a copy of Parameters and the text box contents carry over. The object
+            // initializer runs after the constructor, so these values replace
             // the empty dictionary it created.
             var priority = Priority;
             var parameters = Parameters.Clone();
@@ -104,6 +104,8 @@ namespace valreza.LearningTool.LineItems.Normalization.StepControls
                                                   Priority = priority,
                                                   Parameters = parameters
                                               };
+            newNormalizationStepControl.tbCharsToTrim.Text = tbCharsToTrim.Text;
+            newNormalizationStepControl.tbSeperationChars.Text = tbSeperationChars.Text;
             return newNormalizationStepControl;
         }
     }
