@@ -408,6 +408,7 @@ namespace valreza.LearningTool.LineItems.V2
                     if (_lastAddedControl != null)
                     {
                         _lastAddedControl.Dispose();
+                        _lastAddedControl = null;
                     }
 
                     contentManagementControl1.DeleteEnabled = false;
@@ -1054,7 +1055,7 @@ namespace valreza.LearningTool.LineItems.V2
                 SaveTrainedLineItem(rule);
                 // The snapshot is replaced only after SaveTrainedLineItem returns. If training
                 // reports NoTrainingPossibleException, that method shows the error itself and
-                // returns normally, and the snapshot is still reset.
+                // rethrows it, so the snapshot is kept.
                 if (_clonedTrainedLineItems.ContainsKey(rule))
                 {
                     _clonedTrainedLineItems[rule] = (TrainedLineItem)rule.Clone();
@@ -1063,6 +1064,10 @@ namespace valreza.LearningTool.LineItems.V2
                 {
                     _clonedTrainedLineItems.Add(rule, (TrainedLineItem)rule.Clone());
                 }
+            }
+            catch (NoTrainingPossibleException)
+            {
+                Enabled = true;
             }
             catch (Exception ex)
             {
@@ -1193,6 +1198,7 @@ namespace valreza.LearningTool.LineItems.V2
                 contentManagementControl1.DeleteEnabled = false;
                 WorkingObject.Instance.Viewer.ClearRegions();
                 RemoveTrainedLineItemControl();
+                _lastAddedControl = null;
                 return;
             }
             DataRow row = _dataTable.Rows[rowIndex];
@@ -1350,6 +1356,7 @@ namespace valreza.LearningTool.LineItems.V2
                 
                 MessageBoxAdapter.Show(eopt.Message, TranslationService.Translate(TranslationKeys.Fehler),
                     MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
+                throw;
             }
         }
 
