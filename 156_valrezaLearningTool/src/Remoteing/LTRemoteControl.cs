@@ -59,8 +59,12 @@ namespace valreza.LearningTool.Remoteing
 				this._args.Launch = false;
 				// Invoke runs RemoteLearning on the form's thread and waits, here with LogOut set
 				// and Launch cleared.
-				frmLearning.RemoteLearningDelegate d = new frmLearning.RemoteLearningDelegate(this._form.RemoteLearning);
-				this._form.Invoke(d, new object[]{this._args});
+				frmLearning form = this._form;
+				if(null != form && !form.IsDisposed && form.IsHandleCreated)
+				{
+					frmLearning.RemoteLearningDelegate d = new frmLearning.RemoteLearningDelegate(form.RemoteLearning);
+					form.Invoke(d, new object[]{this._args});
+				}
 			}
 			this._form = null;
 			this._args = null;
