@@ -264,6 +264,7 @@ namespace valreza.LearningTool.SubForms
 					                       MessageBoxOptions.DefaultDesktopOnly);
 					if (result == DialogResult.Yes) {
 						Close();
+						return;
 					} else {
 						return;
 					}
@@ -284,7 +285,7 @@ namespace valreza.LearningTool.SubForms
 				foreach (var control in flowLayoutPanel1.Controls)
 				{
 					var columnControl = control as ColumnControl;
-					if(null != columnControl) {
+					if(null != columnControl && null != columnControl.SelectedItem) {
 						// Every entry gets the same file, column and line type. Only the selected
 						// text differs between the formats.
 						var lineItemFormat = new LineItemFormat();
