@@ -759,6 +759,13 @@ namespace valreza.LearningTool
                 if (ReceiverOfInvoiceAddressControl.Changed) return true;
             }
 
+            if (CompanyOrganizationvalreZa2 != null && CompanyOrganizationvalreZa2.Changed) return true;
+            if (CompanyOrganizationvalreZa3 != null && CompanyOrganizationvalreZa3.Changed) return true;
+            if (CompanyOrganizationvalreZa4 != null && CompanyOrganizationvalreZa4.Changed) return true;
+            if (CompanyOrganizationvalreZa5 != null && CompanyOrganizationvalreZa5.Changed) return true;
+            if (CompanyOrganizationvalreZa6 != null && CompanyOrganizationvalreZa6.Changed) return true;
+            if (CompanyOrganizationvalreZa7 != null && CompanyOrganizationvalreZa7.Changed) return true;
+
             if (FieldElementControls != null)
             {
                 foreach (var control in FieldElementControls)
@@ -872,6 +879,13 @@ namespace valreza.LearningTool
             {
                 ReceiverOfInvoiceAddressControl.Changed = false;
             }
+
+            if (CompanyOrganizationvalreZa2 != null) CompanyOrganizationvalreZa2.Changed = false;
+            if (CompanyOrganizationvalreZa3 != null) CompanyOrganizationvalreZa3.Changed = false;
+            if (CompanyOrganizationvalreZa4 != null) CompanyOrganizationvalreZa4.Changed = false;
+            if (CompanyOrganizationvalreZa5 != null) CompanyOrganizationvalreZa5.Changed = false;
+            if (CompanyOrganizationvalreZa6 != null) CompanyOrganizationvalreZa6.Changed = false;
+            if (CompanyOrganizationvalreZa7 != null) CompanyOrganizationvalreZa7.Changed = false;
 
             if (FieldElementControls != null)
             {
