@@ -1191,7 +1191,7 @@ namespace valreza.LearningTool.UI.Admin.Controls
             try
             {
                 var password = "<sql-password>";
-                InputBox.Show(password, "SQL-Passwort im Klartext", true, true);
+                password = InputBox.Show(password, "SQL-Passwort im Klartext", true, true);
                 var sqlEncryption = new SqlEncryption();
                 var output = sqlEncryption.EncryptPasswordForSql(password);
                 InputBox.Show(output, "Verschlüsseltes SQL-Passwort", true, true);
