@@ -232,9 +232,9 @@ namespace valreza.LearningTool.UI.Admin.Controls
                 _doctypeService.InitCache(true);
 
                 // Remembers the selected position, not the object, because the list is cleared and
-                // refilled with fresh clones below. The same index is then selected again, so
-                // after a reload the selection may land on a different doctype if the order or
-                // filter changed. With no selection it falls back to index 0.
+                // refilled with fresh clones below. The same index, limited to the last entry, is
+                // then selected again, so after a reload the selection may land on a different
+                // doctype if the order or filter changed. With no selection it falls back to index 0.
                 int pIndex = (this.lstSelectedDoctypes.SelectedItem != null) ? this.lstSelectedDoctypes.SelectedIndex : 0;
 
                 // Doctype fields (one per doctype), fields hidden from this screen and
@@ -292,7 +292,7 @@ namespace valreza.LearningTool.UI.Admin.Controls
 
                 if (lstSelectedDoctypes.Items.Count != 0)
                 {
-                    this.lstSelectedDoctypes.SelectedIndex = pIndex;
+                    this.lstSelectedDoctypes.SelectedIndex = Math.Min(pIndex, lstSelectedDoctypes.Items.Count - 1);
 
                     EnableControls();
                 }
