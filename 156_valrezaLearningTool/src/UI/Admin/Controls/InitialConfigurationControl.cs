@@ -194,9 +194,9 @@ namespace valreza.LearningTool.UI.Admin.Controls
 
 
 			var lineItemTypeService = AF.Common.IoC_Kernel.Kernel.Instance.Get<Learning.Core.IServices.ILineItemTypeService>();
-			// Only line item types with InternalName "Data" are considered; the name checks below
-			// narrow this to invoice line tables.
-			var itemTypes = lineItemTypeService.GetLineItemTypes().Where(x => x.InternalName == "Data").ToList();
+			// Only line item types with InternalName "Data" or "Invoice Line Items" are considered;
+			// the name checks below narrow this to invoice line tables.
+			var itemTypes = lineItemTypeService.GetLineItemTypes().Where(x => x.InternalName == "Data" || x.InternalName == "Invoice Line Items").ToList();
 
 			foreach (var itemType in itemTypes)
 			{
