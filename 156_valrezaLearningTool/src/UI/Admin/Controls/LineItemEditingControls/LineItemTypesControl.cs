@@ -496,6 +496,7 @@ namespace valreza.LearningTool.UI.Admin.Controls.LineItemEditingControls
 
       var newLineItemType = new LineItemType();
       newLineItemType.Name = feldname;
+      newLineItemType.InternalName = "Data";      //Default Wert muss auf Data gesetzt sein
 
       // Columns are read from the service for the selected type, not from the on-screen lists, so
       // unsaved column edits are not copied.
