@@ -230,9 +230,9 @@ namespace valreza.LearningTool.UI.Admin.Controls.LineItemEditingControls
       // already held by two tables still counts as taken.
       lineItemTableNames.Remove(tableName);
 
-      // The check uses the untrimmed text box value, while the stored names come from the loaded
+      // The check uses the trimmed text box value, while the stored names come from the loaded
       // list.
-      return !lineItemTableNames.Contains(txtTableName.Text);
+      return !lineItemTableNames.Contains(txtTableName.Text.Trim());
     }
 
     /// <summary>
