@@ -505,6 +505,10 @@ namespace valreza.LearningTool.UI.Admin.Controls
                 return true;
             }
 
+            // The address config fields belong to the selected profile only.
+            if (!ReferenceEquals(profile, SelectedProfile))
+                return false;
+
             // The value -1 is passed where the other lookups in this file pass 0 for the first
             // argument of GetAddressConfigMapping.
             int profileId = -1;
@@ -1573,8 +1577,8 @@ namespace valreza.LearningTool.UI.Admin.Controls
                             }
                         }
 
-                        // CreateDirectory is a no-op for an existing folder, but Directory.Move
-                        // below fails if the destination already exists.
+                        // CreateDirectory is a no-op for an existing folder. Directory.Move below
+                        // fails if the destination exists, so the local move deletes it first.
                         if (!Directory.Exists(newStoragePath)) //doppelte Verzeichnisanlage
                         {
                             Directory.CreateDirectory(newStoragePath);
@@ -1587,6 +1591,7 @@ namespace valreza.LearningTool.UI.Admin.Controls
                             // volumes, so other drives only get a manual-move notice.
                             if (oldStoragePath.Substring(0, 1) == newStoragePath.Substring(0, 1)) //lokales verschieben?
                             {
+                                Directory.Delete(newStoragePath);
                                 Directory.Move(oldStoragePath, newStoragePath);
                             }
                             else //mit copy
