@@ -64,6 +64,11 @@ namespace valreza.LearningTool.UI.Admin.Controls.ProfileControls
                 IEventManager MainManager = IoC_Kernel.Kernel.Instance.Get<IEventManager>();
                 MainManager.FieldDeleted += new FieldDeletedEventHandler(MainManager_FieldDeleted);
                 MainManager.FieldCreated += new FieldCreatedEventHandler(MainManager_FieldCreated);
+                this.Disposed += (s, args) =>
+                {
+                    MainManager.FieldDeleted -= new FieldDeletedEventHandler(MainManager_FieldDeleted);
+                    MainManager.FieldCreated -= new FieldCreatedEventHandler(MainManager_FieldCreated);
+                };
                 eventsSetted = true;
             }
 
