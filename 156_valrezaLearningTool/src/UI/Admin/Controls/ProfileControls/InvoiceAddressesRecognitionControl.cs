@@ -161,9 +161,15 @@ public class InvoiceAddressesRecognitionControl : valreza.CaptureThis.Common.Pre
 
 	private void activateInvoiceAddressForOrders_CheckedChanged(object sender, EventArgs e)
 	{
-		// Unchecking only disables the group; the address kinds already chosen stay in the list
-		// and in the profile.
+		// Unchecking disables the group and unchecks the address kinds, which removes them from
+		// the list and from the profile.
 		gpReceiverData.Enabled = activateInvoiceAddressForOrders.Checked;
+		if (!activateInvoiceAddressForOrders.Checked)
+		{
+			chkReceiverCompany.Checked = false;
+			chkReceiverCreditors.Checked = false;
+			chkReceiverDebitors.Checked = false;
+		}
 	}
 
 	/// <summary> 
