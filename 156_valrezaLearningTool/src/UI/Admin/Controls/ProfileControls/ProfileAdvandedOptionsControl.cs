@@ -353,8 +353,8 @@ namespace valreza.LearningTool.UI.Admin.Controls.ProfileControls
       else
       {
         // The type is compared exactly, so subclasses do not match. Any plugin type other than
-        // QuickPdfLibraryPlugin shows as entry 0, and the selection handler replaces it with a new
-        // NuanceOcrPlugin.
+        // NuanceOcrPlugin and QuickPdfLibraryPlugin shows as entry 0, and the selection handler
+        // replaces it with a new NuanceOcrPlugin.
         if (_clonedProfile.OcrPlugin.GetType() == typeof(NuanceOcrPlugin))
           cmbOCRPlugin.SelectedIndex = 0;
         else if (_clonedProfile.OcrPlugin.GetType() == typeof(QuickPdfLibraryPlugin))
@@ -444,11 +444,13 @@ namespace valreza.LearningTool.UI.Admin.Controls.ProfileControls
     {
       if (cmbOCRPlugin.SelectedIndex == 0)
       {
-        _clonedProfile.OcrPlugin = new NuanceOcrPlugin();
+        if (_clonedProfile.OcrPlugin == null || _clonedProfile.OcrPlugin.GetType() != typeof(NuanceOcrPlugin))
+          _clonedProfile.OcrPlugin = new NuanceOcrPlugin();
       }
       else if (cmbOCRPlugin.SelectedIndex == 1)
       {
-        _clonedProfile.OcrPlugin = new QuickPdfLibraryPlugin();
+        if (_clonedProfile.OcrPlugin == null || _clonedProfile.OcrPlugin.GetType() != typeof(QuickPdfLibraryPlugin))
+          _clonedProfile.OcrPlugin = new QuickPdfLibraryPlugin();
       }
     }
 
