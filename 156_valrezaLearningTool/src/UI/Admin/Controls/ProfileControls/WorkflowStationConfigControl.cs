@@ -186,9 +186,12 @@ namespace valreza.LearningTool.UI.Admin.Controls.ProfileControls
                     }
                 }
 
-                tbxWorkflowId.Text = _wf1_id;
-                tbxWorkflowName.Text = _wf1_name;
-                tbxStorage.Text = _wf1_storage;
+                string savedStorage = _profile.WorkflowConfig.StationSettings.ContainsKey("system") && _profile.WorkflowConfig.StationSettings["system"].Settings.ContainsKey("StorageRootLocation")
+                    ? Convert.ToString(_profile.WorkflowConfig.StationSettings["system"].Settings["StorageRootLocation"])
+                    : null;
+                tbxWorkflowId.Text = string.IsNullOrEmpty(_profile.WorkflowID) ? _wf1_id : _profile.WorkflowID;
+                tbxWorkflowName.Text = string.IsNullOrEmpty(_profile.WorkflowName) ? _wf1_name : _profile.WorkflowName;
+                tbxStorage.Text = string.IsNullOrEmpty(savedStorage) ? _wf1_storage : savedStorage;
 
                 // A profile without station settings shows empty fields instead of workflow 1's
                 // defaults.
