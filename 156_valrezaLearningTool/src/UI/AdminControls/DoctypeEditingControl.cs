@@ -282,7 +282,7 @@ namespace valreza.LearningTool.UI.AdminControls
                 // detail panel is hidden.
                 if (lstSelectedDoctypes.Items.Count != 0)
                 {
-                    lstSelectedDoctypes.SelectedIndex = selectedIndex;
+                    lstSelectedDoctypes.SelectedIndex = Math.Min(selectedIndex, lstSelectedDoctypes.Items.Count - 1);
                     EnableControls();
                 }
                 else
@@ -1460,6 +1460,7 @@ namespace valreza.LearningTool.UI.AdminControls
                     _isSaving = false;
                 }
             }
+            this.Enabled = true;
         }
 
         /// <summary>
