@@ -122,11 +122,14 @@ namespace valreza.LearningTool.UI.BaseClasses
                     // The saved file is overwritten on every close unless sizing is disabled.
                     BinarySerializer.Serialize(container, filename);
                 }
-                base.OnClosing(e);
             }
             catch (Exception ex)
             {
                 HandleException(ex, "");
+            }
+            finally
+            {
+                base.OnClosing(e);
             }
         }
 
