@@ -84,6 +84,7 @@ namespace valreza.LearningTool.UI.CI.Format
       // Validation runs through TextChanged only if the text actually changes. If the mask equals
       // the current text, hasErrors keeps its previous value.
       this.txtMask.Text = (format.FormatProvider as DateTimeFormatProvider).FormatString;
+      this.chkInvariant.Checked = this.dateFormat.InvariantCulture;
     }
 
     /// <summary>
