@@ -45,6 +45,7 @@ namespace valreza.LearningTool.UI
 
         bool eventsSetted = false;
         private bool _enableClick = true;
+        private bool _requestedEnableClick = true;
         private bool _userCanDeleteRules = false;
 
         public FieldOverviewElementControl()
@@ -141,6 +142,7 @@ namespace valreza.LearningTool.UI
             var hasLearnedRules = Data.RuleCount > 0;
             // A row with no learned rules is never clickable, whatever the caller asks for. The
             // non-short-circuit & gives the same result here as &&.
+            _requestedEnableClick = enableClick;
             _enableClick = enableClick & hasLearnedRules;
 
             if (!_enableClick)
@@ -268,7 +270,7 @@ namespace valreza.LearningTool.UI
                     var spourceRefResult = result.FirstOrDefault(c => c.FieldId == _field.Id);
                     if (spourceRefResult != null)
                     {
-                        Initialize(spourceRefResult, _enableClick);
+                        Initialize(spourceRefResult, _requestedEnableClick);
                         return;
                     }
                 }
@@ -283,7 +285,7 @@ namespace valreza.LearningTool.UI
                     var doctypeField = result.FirstOrDefault(c => c.FieldId == _field.Id || c.DisplayName == _field.Name || c.DisplayName == _field.DisplayName);
                     if (doctypeField != null)
                     {
-                        Initialize(doctypeField, _enableClick);
+                        Initialize(doctypeField, _requestedEnableClick);
                         return;
                     }
                 }
@@ -296,7 +298,7 @@ namespace valreza.LearningTool.UI
                     var field = result.FirstOrDefault(c => c.FieldId == _field.Id);
                     if (field != null)
                     {
-                        Initialize(field, _enableClick);
+                        Initialize(field, _requestedEnableClick);
                         return;
                     }
                 }
@@ -305,9 +307,9 @@ namespace valreza.LearningTool.UI
                 // Initialize then hides the delete button and turns off clicking.
                 Data.RuleDatas = new List<OverviewRuleData>();
                 Data.RuleCount = 0;
-                // Because _enableClick is passed back in, a row that was disabled once stays
-                // unclickable on later reloads.
-                Initialize(Data, _enableClick);
+                // The caller's original click flag is passed back in, so a row becomes
+                // clickable again once it has rules on a later reload.
+                Initialize(Data, _requestedEnableClick);
             }
         }
 
