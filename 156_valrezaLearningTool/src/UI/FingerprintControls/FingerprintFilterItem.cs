@@ -25,9 +25,9 @@ namespace valreza.LearningTool.UI.FingerprintControls
     {
         public new bool Equals(LearningFile other)
         {
-            // The LearningFile goes to the FilterItemBase overload, so this compares against a
-            // null cast and throws in Equals(FilterItemBase).
-            return base.Equals(other);
+            // Builds the entry the file would produce and compares segment by segment.
+            StatisticFilterItem compareObject = other.GetFileStatusFromStatistic(null);
+            return compareObject.Equals(this);
 
         }
     }
@@ -212,9 +212,8 @@ namespace valreza.LearningTool.UI.FingerprintControls
             if (dtFromRecognition != null)
             {
                 doctypeFromFingerprintForm.Text = dtFromRecognition.DmsName;
-                // dtFromCompletion is not null-checked, so it must be set whenever
-                // dtFromRecognition is.
-                if (dtFromRecognition.Id == dtFromCompletion.Id)
+                // Without a completed fingerprint the entry stays red.
+                if (dtFromCompletion != null && dtFromRecognition.Id == dtFromCompletion.Id)
                 {
                     doctypeFromFingerprintForm.Color = ColorsForCompletion.ThumbnailViewerOK;
                 }
