@@ -62,6 +62,12 @@ namespace valreza.LearningTool.UI.FingerprintControls
             foreach (var file in files)
             {
                 MultiPageResultReader reader = manager.MultipageManager.GetMultiPage(file, profile);
+                if (reader == null)
+                {
+                    reader = new MultiPageResultReader();
+                    reader.OcrPlugin = profile.OcrPlugin;
+                    reader.AddPages(file.OcrFileDirectoryPath);
+                }
                 foreach (var page in reader.OcrPages)
                 {
                     // Pages outside the fingerprint's pages are skipped only when the fingerprint
