@@ -237,10 +237,11 @@ namespace valreza.LearningTool.UI.LearningMonitorControls
                 if (client == null)
                 {
                     // A miss is taken as a stale client cache. The cache is reloaded once and the
-                    // client is fetched again. Everything after this reads client fields, so the
-                    // client is still expected to be found.
+                    // client is fetched again. If it is still missing, only the number is shown.
                     clientService.InitCache(true);
                     client = clientService.Get(statisticMonitorResult.ClientId);
+                    if (client == null)
+                        return toolTip + statisticMonitorResult.Number;
                 }
                 var showExternalNumber2 = WorkingObject.Instance.ChosenProfile.GetCustomSettingValue(ProfileCustomSettingConstants.AddressesShowExternalNumber2, false);
                 if (showExternalNumber2)
