@@ -134,8 +134,8 @@ namespace valreza.LearningTool.UI.LearningMonitorControls
 
         private void TrainingPermanentStatisticWatcher_TrainingPermanentStatisticCheckNeeded(object sender, EventArgs e)
         {
-            // Run gets a copy of the list, so the changes it makes do not touch the shared list
-            // that IsSupplierWorking reads.
+            // Run works on a copy of the list and writes it back to the shared list that
+            // IsSupplierWorking reads.
             object[] state = GetSupplierWithRunningStatisticByClientCopy();
 
             // Runs on the thread that raised the event and does not look at _running, but still
@@ -220,6 +220,12 @@ namespace valreza.LearningTool.UI.LearningMonitorControls
                         }
                     }
 
+                    lock (Instance._supplierWithRunningStatisticByClient)
+                    {
+                        Instance._supplierWithRunningStatisticByClient.Clear();
+                        Instance._supplierWithRunningStatisticByClient.AddRange(supplierWithRunningStatisticByClient);
+                    }
+
                     // Every supplier working in recognition is refreshed on each run, whether or
                     // not it is new.
                     foreach (Supplier supplier in allSuppliers)
@@ -246,14 +252,15 @@ namespace valreza.LearningTool.UI.LearningMonitorControls
                             eventManager.OnSupplierStatisticRefreshNeeded(supplier, supplier.ClientId, AddressType.Doctype);
                         }
                     }
-
-                    // If an exception is thrown before this line, _running is not reset here.
-                    _running = false;
                 }
             }
             catch (Exception ex)
             {
                 _log.Warn(ex);
+            }
+            finally
+            {
+                _running = false;
             }
         }
 
