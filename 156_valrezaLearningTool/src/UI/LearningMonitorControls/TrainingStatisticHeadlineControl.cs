@@ -103,9 +103,9 @@ namespace valreza.LearningTool.UI.LearningMonitorControls
             this.chartAeQuotaControl.Visible = false;
 
             string tooltipText = "";
-            // With a null result, the second operand dereferences null. The branch only clears the
+            // A null result is treated like a result without supplier. The branch only clears the
             // tooltips when neither a supplier nor a positive id exists.
-            if (this._statisticMonitorResult?.Supplier == null && this._statisticMonitorResult.SupplierId < 1)
+            if (this._statisticMonitorResult == null || (this._statisticMonitorResult.Supplier == null && this._statisticMonitorResult.SupplierId < 1))
             {
                 this._toolTip.SetToolTip(this.pcWaitcursorDfQuote, "");
                 this._toolTip.SetToolTip(this.pcWaitcursorRfQuote, "");
