@@ -414,10 +414,13 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls
                             // The combination's regions are forced to the trained value region, so
                             // the highlight and the row show exactly the trained rectangle, not
                             // the OCR bounds.
-                            valueItemscombination.Region = valueItemscombination.ItemRegion = valueItemscombination.OriginalRegion = trainedField.ValueRegion;
+                            if (valueItemscombination != null)
+                            {
+                                valueItemscombination.Region = valueItemscombination.ItemRegion = valueItemscombination.OriginalRegion = trainedField.ValueRegion;
+                            }
 
-                            _log.Info($"Feld {fieldCnt} / {this._trainedFields.Count} keyword " + keywordItemsCombination.Text + " / " + keywordItemsCombination.Region);
-                            _log.Info($"Feld {fieldCnt} / {this._trainedFields.Count} value " + valueItemscombination.Text + " / " + valueItemscombination.Region);
+                            _log.Info($"Feld {fieldCnt} / {this._trainedFields.Count} keyword " + keywordItemsCombination?.Text + " / " + keywordItemsCombination?.Region);
+                            _log.Info($"Feld {fieldCnt} / {this._trainedFields.Count} value " + valueItemscombination?.Text + " / " + valueItemscombination?.Region);
 
                             // An active cache field is linked only when both its value and keyword
                             // regions equal the trained ones.
@@ -812,9 +815,8 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls
                 }
 
                 // The exported result is taken by field id first, then by internal name when one
-                // with an exported result exists. The recognition document's final result is the
-                // last fallback. SingleOrDefault throws when several entries share the internal
-                // name.
+                // with an exported result exists; the first such entry is taken. The recognition
+                // document's final result is the last fallback.
                 FieldProcessingData fd;
                 if (learningFile.Fields.TryGetValue(field.Id, out fd))
                 {
@@ -822,7 +824,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls
                 }
                 else if (learningFile.Fields.Any(f => f.Value.InternalFieldName == field.InternalName && f.Value.ExportedResult != null))
                 {
-                    info.RecognitionResult = learningFile.Fields.SingleOrDefault(f => f.Value.InternalFieldName == field.InternalName).Value.ExportedResult;
+                    info.RecognitionResult = learningFile.Fields.First(f => f.Value.InternalFieldName == field.InternalName && f.Value.ExportedResult != null).Value.ExportedResult;
                 }
                 else if (learningFile.RecognitionDocument != null)
                 {
