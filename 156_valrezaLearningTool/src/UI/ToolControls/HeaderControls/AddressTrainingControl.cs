@@ -274,7 +274,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls
 				// The checkbox is only set when a supplier is in training; otherwise it keeps its
 				// previous state. Events are disabled by Initialize while this runs, so setting it
 				// here writes nothing back.
-				if (chosenSupplier != null)
+				if (chosenSupplier != null && TrainingSession.Instance.LearningFile != null)
 				{
 					chkShowDecisionForTraining.Checked = statService.IsEnabledForStatistic(_field.Id, chosenSupplier.Id, TrainingSession.Instance.LearningFile.LearningToolDoctypeId);
 				}
@@ -289,9 +289,8 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls
 					}
 					else if (learningFile.Fields.Any(f => f.Value.InternalFieldName == _field.InternalName && f.Value.ExportedResult != null))
 					{
-						// SingleOrDefault throws if more than one entry has this internal name,
-						// even when only one of them has a result.
-						_recognitionResult = learningFile.Fields.SingleOrDefault(f => f.Value.InternalFieldName == _field.InternalName).Value.ExportedResult;
+						// Takes the first entry with this internal name that has a result.
+						_recognitionResult = learningFile.Fields.First(f => f.Value.InternalFieldName == _field.InternalName && f.Value.ExportedResult != null).Value.ExportedResult;
 					}
 					else if (learningFile.RecognitionDocument != null)
 					{
