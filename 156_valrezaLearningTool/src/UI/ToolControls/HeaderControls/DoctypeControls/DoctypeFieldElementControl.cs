@@ -1038,6 +1038,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.DoctypeControls
                 // Cleared again because RemoveKeyword may have rebuilt a user fingerprint from the
                 // rows still present.
                 _fpFromUser = null;
+                _controlRemoved = false;
                 _activeKeywordControl = _keywordControl;
                 _activeKeywordControl.Clear();
 
@@ -1243,9 +1244,10 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.DoctypeControls
                 var userFingerprint = _fpFromUser as Fingerprint;
                 var learnedFingerprint = _fpFromLearningField as Fingerprint;
                 // Relies on FillControlFromFingerprint having produced a user fingerprint; if the
-                // stored fingerprint has no combinations, _fpFromUser is null here and this line
-                // throws.
-                userFingerprint.MustMatchCount = learnedFingerprint.MustMatchCount;
+                // stored fingerprint has no combinations, _fpFromUser is null here and the count
+                // is not copied.
+                if (userFingerprint != null && learnedFingerprint != null)
+                    userFingerprint.MustMatchCount = learnedFingerprint.MustMatchCount;
 
                 txtCountMatching.Text = GetCountMatchingText();
                 lblCountKeyword.Text = GetLblCountKeywordText();
