@@ -270,7 +270,7 @@ public sealed class PersonalAccountControl : ControlBase, IFieldElementControl, 
         {
             IStatisticService statService = IoC_Kernel.Kernel.Instance.Get<IStatisticService>();
             Learning.Domain.Entities.Suppliers.Supplier currentSupplier = TrainingSession.Instance.CurrentSupplierInTraining;
-            if (currentSupplier != null)
+            if (currentSupplier != null && TrainingSession.Instance.LearningFile != null)
             {
                 this.chkShowDecisionForTraining.Checked = statService.IsEnabledForStatistic(this._field.Id, currentSupplier.Id, TrainingSession.Instance.LearningFile.LearningToolDoctypeId);
             }
@@ -285,7 +285,7 @@ public sealed class PersonalAccountControl : ControlBase, IFieldElementControl, 
                 }
                 else if (tmpLearningFile.Fields.Any(f => f.Value.InternalFieldName == this._field.InternalName && f.Value.ExportedResult != null))
                 {
-                    this._recognitionResult = tmpLearningFile.Fields.SingleOrDefault(f => f.Value.InternalFieldName == this._field.InternalName).Value.ExportedResult;
+                    this._recognitionResult = tmpLearningFile.Fields.First(f => f.Value.InternalFieldName == this._field.InternalName && f.Value.ExportedResult != null).Value.ExportedResult;
                 }
                 else if (tmpLearningFile.RecognitionDocument != null)
                 {
