@@ -246,10 +246,10 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls
 
                 var statisticService = Kernel.Instance.Get<IStatisticService>();
                 var supplier = TrainingSession.Instance.CurrentSupplierInTraining;
-                if (supplier != null)
+                if (supplier != null && TrainingSession.Instance.LearningFile != null)
                 {
-                    // The checkbox is only preset when a supplier is in training. Otherwise it
-                    // keeps its previous state.
+                    // The checkbox is only preset when a supplier is in training and a learning
+                    // file is loaded. Otherwise it keeps its previous state.
                     chkShowDecisionForTraining.Checked = statisticService.IsEnabledForStatistic(_field.Id, supplier.Id, TrainingSession.Instance.LearningFile.LearningToolDoctypeId);
                 }
 
@@ -266,7 +266,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls
                     }
                     else if (learningFile.Fields.Any(f => f.Value.InternalFieldName == _field.InternalName && f.Value.ExportedResult != null))
                     {
-                        _recognitionResult = learningFile.Fields.SingleOrDefault(f => f.Value.InternalFieldName == _field.InternalName).Value.ExportedResult;
+                        _recognitionResult = learningFile.Fields.First(f => f.Value.InternalFieldName == _field.InternalName && f.Value.ExportedResult != null).Value.ExportedResult;
                     }
                     else if (learningFile.RecognitionDocument != null)
                     {
