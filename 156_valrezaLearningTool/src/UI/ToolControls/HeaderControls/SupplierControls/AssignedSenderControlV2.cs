@@ -380,6 +380,11 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.SupplierControls
                                 }
                             }
 
+                            if (TrainingSession.Instance.CurrentSupplierInTraining.IsSenderGroup && removableSuppliers.Length > 0 && !suppliers.Any())
+                            {
+                                return;
+                            }
+
                             Suppliers = suppliers;
                             Save();
                             break;
