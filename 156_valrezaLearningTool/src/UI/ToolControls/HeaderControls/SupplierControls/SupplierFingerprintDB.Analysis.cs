@@ -38,7 +38,7 @@ namespace valreza.LearningTool.UI.ToolControls.HeaderControls.SupplierControls
         {
             // Results are matched by filter item equality, so equal items from different files
             // share one count.
-            var result = _results.FirstOrDefault(c => c.FilterItem.Equals(item));
+            var result = _results.FirstOrDefault(c => c.FilterItem != null && c.FilterItem.Equals(item));
             if (result == null)
             {
                 result = new SupplierFingerprintAnalysisResult();
