@@ -133,7 +133,7 @@ namespace valreza.LearningTool.UI.ToolControls.OverviewControlsNew
 
             // Evaluated after the first pass, so rules whose learning field was just loaded are
             // included. Each matched rule needs LearningField set for the FieldId lookup.
-            var rulesWithoutValues = overviewData.RuleDatas.Where(d => d.LearningFieldId > 0 && string.IsNullOrWhiteSpace(d.Fieldvalue));
+            var rulesWithoutValues = overviewData.RuleDatas.Where(d => d.LearningFieldId > 0 && d.LearningField != null && string.IsNullOrWhiteSpace(d.Fieldvalue));
             foreach (var ruleWithoutValue in rulesWithoutValues)
             {
                 var fieldId = ruleWithoutValue.LearningField.FieldId;
