@@ -130,7 +130,7 @@ namespace valreza.LearningTool.UI.ToolControls.OverviewControlsNew
             // Controls that are part of the new groupings are kept alive and only detached by the
             // Clear below. Every other child of pElements is disposed here, before the Clear drops
             // the reference to it.
-            foreach (var control in pElements.Controls)
+            foreach (var control in pElements.Controls.Cast<Control>().ToList())
             {
                 if (!controls.Any(c => c.Contains(control)))
                     (control as IDisposable)?.Dispose();
@@ -153,6 +153,9 @@ namespace valreza.LearningTool.UI.ToolControls.OverviewControlsNew
 
                     foreach (var ctrl in list)
                     {
+                        ctrl.LabelViewClicked -= Ctrl_OnLabelViewClicked;
+                        ctrl.LabelEditClicked -= Ctrl_OnLabelEditClicked;
+                        ctrl.LabelDeleteClicked -= Ctrl_OnLabelDeleteClicked;
                         // With DockStyle.Top, a control added later is docked above the ones added
                         // before it. The first control in the list therefore shows at the bottom
                         // and is marked as the last one.
@@ -180,6 +183,9 @@ namespace valreza.LearningTool.UI.ToolControls.OverviewControlsNew
                     foreach (var ctrl in grouping)
                     {
                         ctrl.SetFirstControl();
+                        ctrl.LabelViewClicked -= Ctrl_OnLabelViewClicked;
+                        ctrl.LabelEditClicked -= Ctrl_OnLabelEditClicked;
+                        ctrl.LabelDeleteClicked -= Ctrl_OnLabelDeleteClicked;
                         ctrl.LabelViewClicked += Ctrl_OnLabelViewClicked;
                         ctrl.LabelEditClicked += Ctrl_OnLabelEditClicked;
                         ctrl.LabelDeleteClicked += Ctrl_OnLabelDeleteClicked;
@@ -236,7 +242,7 @@ namespace valreza.LearningTool.UI.ToolControls.OverviewControlsNew
         {
             pElements.SuspendLayout();
             _elements = new List<RuleOverviewElementControl>();
-            foreach (object control in pElements.Controls)
+            foreach (object control in pElements.Controls.Cast<Control>().ToList())
             {
                 (control as IDisposable)?.Dispose();
             }
@@ -528,7 +534,7 @@ namespace valreza.LearningTool.UI.ToolControls.OverviewControlsNew
                     // because the delete loop below still needs it.
                     var data = _elements.Select(c => c.RuleData).ToList();
                     _elements.Clear();
-                    foreach (var control in pElements.Controls)
+                    foreach (var control in pElements.Controls.Cast<Control>().ToList())
                     {
                         (control as Control).Dispose();
                     }
