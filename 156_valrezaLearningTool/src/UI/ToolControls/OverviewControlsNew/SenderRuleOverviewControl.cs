@@ -140,11 +140,14 @@ namespace valreza.LearningTool.UI.ToolControls.OverviewControlsNew
                 {
                     ctrl.SetFirstControl();
                     ctrl.SetLastControl();
-                    // The handlers are attached each time a control is added. A control passed in
-                    // again by a later sort gets one more subscription each time, so a single
-                    // click then runs the handler once per subscription.
+                    // The handlers are detached before being attached, so a control passed in
+                    // again by a later sort keeps a single subscription and a click runs the
+                    // handler once.
+                    ctrl.LabelViewClicked -= Ctrl_OnLabelViewClicked;
                     ctrl.LabelViewClicked += Ctrl_OnLabelViewClicked;
+                    ctrl.LabelEditClicked -= Ctrl_OnLabelEditClicked;
                     ctrl.LabelEditClicked += Ctrl_OnLabelEditClicked;
+                    ctrl.LabelDeleteClicked -= Ctrl_OnLabelDeleteClicked;
                     ctrl.LabelDeleteClicked += Ctrl_OnLabelDeleteClicked;
                     pnlRuleOverview.Controls.Add(ctrl);
                 }
