@@ -1336,7 +1336,11 @@ namespace valreza.LearningTool.UI
                 }
                 var showAddressNumber = WorkingObject.Instance.ChosenProfile.GetCustomSettingValue(
                     ProfileCustomSettingConstants.AddressesShowExternalNumber2, false);
-                if (showAddressNumber)
+                if (client == null)
+                {
+                    toolTipText = _statisticMonitorResult.Number;
+                }
+                else if (showAddressNumber)
                 {
                     string number2 = AssignedSenderControlV2.GetAddressNumber2(client, _statisticMonitorResult.Supplier, this.ServiceFactory);
                     if (string.IsNullOrEmpty(number2))
