@@ -117,6 +117,7 @@ namespace valreza.LearningTool.UI.Training.FieldConflict
                 contentPanel.Controls.Add(learningRuleConflictsControl);
             }
             contentPanel.ResumeLayout();
+            contentPanel.Visible = true;
 
             // Fill Hints Flow Layout control
             
