@@ -438,7 +438,8 @@ namespace valreza.LearningTool.UI.Training
             {
                 return lookupListControl41.SomethingChanged
                     || lookupListControl31.SomethingChanged
-                    || lookupListControl51.SomethingChanged;
+                    || lookupListControl51.SomethingChanged
+                    || lookupListControl21.SomethingChanged;
             }
         }
         
