@@ -43,7 +43,7 @@ namespace valreza.LearningTool.UI.Training {
                 TrainingUserSettings settings = trainingUserSettingsService.Load();
 
                 var settingsKey = splitContainer.GetFullName();
-                var lastSpDist = settings.SplitterDistances[settingsKey];
+                settings.SplitterDistances.TryGetValue(settingsKey, out var lastSpDist);
                 // take reverse splitter distance to have proper splitter distance if container height changes (e. g. setting changed, screen resolution changed)
                 if (spDist != lastSpDist) {
                     DebugCTTools.WriteLine4Debug($"Save SplitterDistance {spDist}/{splitContainer.Height} for {settingsKey}", true);
@@ -74,6 +74,7 @@ namespace valreza.LearningTool.UI.Training {
                 if (settings.SplitterDistances.TryGetValue(settingsKey, out var spDist)) {
                     if (spDist > 0) {
                         DebugCTTools.WriteLine4Debug($"Load & Set SplitterDistance {spDist}/{splitContainer.Height} for {settingsKey}", true);
+                        splitContainer.SplitterDistance = splitContainer.Height - spDist;
                         return;
                     }
                 } else {
