@@ -925,8 +925,9 @@ namespace valreza.LearningTool.UI.Training
         }
 
         /// <summary>
-        /// Enter moves one cell to the right instead of down; from the last column it sends Tab, so
-        /// the grid's own Tab handling decides the next cell. The key is always marked as handled.
+        /// Enter moves to the next visible cell on the right instead of down; from the last visible
+        /// column it sends Tab, so the grid's own Tab handling decides the next cell. Without a
+        /// current cell nothing moves. The key is always marked as handled.
         /// </summary>
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
@@ -934,13 +935,19 @@ namespace valreza.LearningTool.UI.Training
             Point cellAddress = CurrentCellAddress;
             if (keyData == Keys.Return)
             {
-                if (cellAddress.X == this.ColumnCount - 1)
+                if (cellAddress.X < 0 || cellAddress.Y < 0)
+                {
+                    return true;
+                }
+                var nextX = cellAddress.X + 1;
+                while (nextX < this.ColumnCount && !this.Columns[nextX].Visible) nextX++;
+                if (nextX == this.ColumnCount)
                 {
                     SendKeys.Send("{TAB}");
                 }
                 else
                 {
-                    this.CurrentCell = this[cellAddress.X + 1, cellAddress.Y];
+                    this.CurrentCell = this[nextX, cellAddress.Y];
                 }
                 return true;
             }
