@@ -181,7 +181,7 @@ namespace valreza.LearningTool.UI.Training
                     // These assignments come before the change handlers are attached further down.
                     // Setting the initial checked state therefore does not fire those handlers.
                     disableAutoRecCheckBox.Checked = ts.DisableRecognitionOnTrainingAction;
-                    disableAutoRecToolStripMenuItem.Checked = ts.RecognizeOnlyCurrentSelectedFile;
+                    disableAutoRecToolStripMenuItem.Checked = ts.DisableRecognitionOnTrainingAction;
                     showCompletedValueColumnToolStripMenuItem.Checked = ts.ShowCompletedValueColumn;
                     chkShowRuleFields.Checked = ts.ShowRuleFields;
                     runRecognitionOnlyOnCurrentDocumentCheckBox.Checked = ts.RecognizeOnlyCurrentSelectedFile;
