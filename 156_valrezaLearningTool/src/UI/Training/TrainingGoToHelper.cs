@@ -152,7 +152,7 @@ namespace valreza.LearningTool.UI.Training
             inputBox.Size = inputBox.Size;
             inputBox.AutoSizeMode = AutoSizeMode.GrowOnly;
             inputBox.AutoSize = true;
-            inputBox.ShowDialog();
+            if (inputBox.ShowDialog() != DialogResult.OK) return true;
             string inputText = inputBox.GetInputText();
             // GetSenderToLoad returns true to mean "abort": an unchanged default string counts as
             // a cancel, so the caller loads nothing when the user confirms the suggested values
