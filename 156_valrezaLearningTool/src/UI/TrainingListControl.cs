@@ -437,7 +437,7 @@ namespace valreza.LearningTool.UI
 		{
 			pElements.SuspendLayout();
 			//dispose all controls in order to avoid returning to defective controls
-			foreach (Control control in pElements.Controls)
+			foreach (Control control in pElements.Controls.Cast<Control>().ToList())
 			{
 				control.Dispose();
 			}
