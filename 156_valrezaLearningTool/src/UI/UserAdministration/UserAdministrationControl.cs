@@ -1980,6 +1980,8 @@ namespace valreza.LearningTool.UI.UserAdministration
                             vliste = _userClientsKlon[_selectedUser.Id];
                         if(vliste != null) cpKlon = GetClientPermissionById(vliste, selectedUserClient.Id);
                         if(cpKlon is null) cpKlon = _permissionSettings.GetPermissions(_selectedUser, selectedUserClient);
+                        chkUserCanTrainClient.Checked = cpKlon != null && cpKlon.Permissions.Contains(Permissions.Learn);
+                        chkUserCanCompleteClient.Checked = cpKlon != null && cpKlon.Permissions.Contains(Permissions.Completion);
                     }
                     else
                     {
@@ -2071,6 +2073,8 @@ namespace valreza.LearningTool.UI.UserAdministration
                             vliste = _groupClientsKlon[_selectedUserGroup.Id];
                         if (vliste != null) cpKlon = GetClientPermissionById(vliste, selectedGroupClient.Id);
                         if (cpKlon is null) cpKlon = _permissionSettings.GetPermissions(_selectedUserGroup, selectedGroupClient);
+                        chkGroupCanTrainClient.Checked = cpKlon != null && cpKlon.Permissions.Contains(Permissions.Learn);
+                        chkGroupCanCompleteClient.Checked = cpKlon != null && cpKlon.Permissions.Contains(Permissions.Completion);
                     }
                     else
                     {
