@@ -328,7 +328,7 @@ namespace valreza.LearningTool.Viewer
             if (!this.Visible) return;
             if (_learningFile == null) return;
             Guid gId = Guid.Empty;
-            if (!Guid.TryParse(_learningFile.RecognitionDocument.ArchiveId, out gId)) return;
+            if (!Guid.TryParse(_learningFile.RecognitionDocument?.ArchiveId, out gId)) return;
 
             if (!gId.Equals(e.DocumentId)) return;
 
@@ -1169,6 +1169,8 @@ namespace valreza.LearningTool.Viewer
                 eventManager.StatisticReportProgress -= ThumbnailControl_StatisticReportProgress;
                 eventManager.TrainingRecognitionStarted -= ThumbnailControl_TrainingRecognitionStarted;
                 eventManager.StatisticRefreshNeeded -= ThumbnailControl_StatisticRefreshNeeded;
+                eventManager.TrainingDocumentFlowCompleted -= EventManagerOnTrainingDocumentFlowCompleted;
+                eventManager.TrainingDocumentFlowStateChanged -= EventManagerOnTrainingDocumentFlowStateChanged;
 
                 WorkingObject.Instance.RecognitionRunner.DocumentRefreshCompletedInternal -= RecognitionRunner_DocumentRecognitionCompleted;
                 WorkingObject.Instance.RecognitionRunner.DocumentRecognitionStarted -= RecognitionRunner_DocumentRecognitionStarted;
