@@ -375,11 +375,14 @@ namespace valreza.LearningTool
                             return;
                         }
 
-                        // If the discard is refused, this returns without setting e.Cancel and
-                        // without calling base.OnClosing. The rest of the cleanup, including lock
-                        // release and the logout log, is skipped for this close.
+                        // If the discard is refused, the close is cancelled. The rest of the
+                        // cleanup, including lock release and the logout log, is skipped for this
+                        // close.
                         if (!learningForm.DiscardCompletionDocument())
+                        {
+                            e.Cancel = true;
                             return;
+                        }
                     }
 
                     if (learningForm.Viewer != null)
