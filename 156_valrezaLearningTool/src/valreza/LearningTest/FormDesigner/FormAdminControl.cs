@@ -179,6 +179,17 @@ namespace valreza.LearningTest.FormDesigner
                 Field selectedField = (Field)lstAddedFields.SelectedItem;
 
                 Form selectedForm = lstSelectedForms.SelectedItem as Form;
+                if (selectedForm == null)
+                {
+                    MessageBoxAdapter.Show(TranslationService.Translate(TranslationKeys.Formular_zuerst_auswählen, "Bitte wählen Sie zuerst ein Formular aus."),
+                                           TranslationService.Translate(TranslationKeys.Kein_Formular_ausgewählt, "Kein Formular ausgewählt"),
+                                           MessageBoxButtons.OK,
+                                           MessageBoxIcon.Asterisk,
+                                           MessageBoxDefaultButton.Button1,
+                                           MessageBoxOptions.DefaultDesktopOnly
+                        );
+                    return;
+                }
 
                 // The form's active ids change first. The two lists only mirror that state so the
                 // user can see it.
