@@ -85,13 +85,14 @@ namespace valreza.QualityAssurance.Header
         }
 
         /// <summary>
-        /// Must run before the buttons are used, because the add and remove handlers use
-        /// headerConfig without a null check.
+        /// Must run before the buttons are used, because the remove handler uses headerConfig
+        /// without a null check.
         /// </summary>
         public void Initialize(WorkingObject workingObject, Profile profile)
         {
 
             this.headerConfig = null;
+            this.workingObject = workingObject;
             this.profile = profile;
             if (profile != null)
             {
@@ -147,6 +148,10 @@ namespace valreza.QualityAssurance.Header
 
         private void btnAdd_Click(object sender, EventArgs e)
         {
+            if (headerConfig == null)
+            {
+                return;
+            }
             ColumnFieldRelation relation = new ColumnFieldRelation();
             headerConfig.ColumnFieldRelations.Add(relation);
             lstFields.Items.Add(relation);
