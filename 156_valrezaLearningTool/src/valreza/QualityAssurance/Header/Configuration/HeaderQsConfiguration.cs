@@ -25,6 +25,7 @@ namespace valreza.QualityAssurance.Header.Configuration
             this.headerConfig = null;
 
             this.columnFieldReationControl1.Initialize(workingObject, profile);
+            this.workingObject = workingObject;
             this.profile = profile;
 
             if (this.profile != null)
