@@ -320,7 +320,7 @@ namespace valreza.BankAccount.Verification
         {
           return false;
         }
-        checkdigit = 11 - rest;
+        checkdigit = (11 - rest) % 11;
 
         if (accountNr.Substring(accountNr.Length - 1, 1) == checkdigit.ToString())
         {
@@ -420,7 +420,7 @@ namespace valreza.BankAccount.Verification
         {
           return false;
         }
-        checkdigit = 11 - rest;
+        checkdigit = (11 - rest) % 11;
 
         if (accountNr.Substring(accountNr.Length - 1, 1) == checkdigit.ToString())
         {
@@ -573,7 +573,7 @@ namespace valreza.BankAccount.Verification
         {
           return false;
         }
-        checkdigit = 11 - rest;
+        checkdigit = (11 - rest) % 11;
 
         if (accountNr.Substring(accountNr.Length - 1, 1) == checkdigit.ToString())
         {
@@ -1403,6 +1403,8 @@ namespace valreza.BankAccount.Verification
 
       // Numbers longer than 10 digits never reach this block and fall through to false. The
       // weighting matches method 13.
+      try
+      {
       if (accountNr.Length == 10 & accountNr.Substring(0, 1) == "0")
       {
         hilfsvar = convertStringToInt[accountNr.Substring(6, 1)];
@@ -1459,6 +1461,11 @@ namespace valreza.BankAccount.Verification
         {
           return false;
         }
+      }
+      }
+      catch (System.Exception e)
+      {
+        return false;
       }
 
       return false;
