@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace valreza.ELO
 {
@@ -159,7 +160,7 @@ namespace valreza.ELO
 
         /// <summary>
         /// Operators are padded with spaces before splitting on spaces, so "A=B" and "A = B" parse
-        /// the same way. "==" is already spaced before the "=" pass, which just adds more blanks,
+        /// the same way. All operators are padded in one pass, so "==" and "!=" stay whole,
         /// and empty words never fill a slot. A part missing its value adds no check.
         /// </summary>
         private static List<ValueCheck> GetValueChecks(string condition)
@@ -169,11 +170,7 @@ namespace valreza.ELO
             List<ValueCheck> result = new List<ValueCheck>();
             foreach (string condPart in parts)
             {
-                string condPartReplaced = condPart.
-                    Replace("!=", " != ").
-                    Replace("<>", " <> ").
-                    Replace("==", " == ").
-                    Replace("=", " = ");
+                string condPartReplaced = Regex.Replace(condPart, "!=|<>|==|=", " $0 ");
 
                 string[] words = condPartReplaced.Split(' ');
 
@@ -181,6 +178,10 @@ namespace valreza.ELO
                 for (int index = 0; index < words.Length; index++)
                 {
                     string str = words[index];
+                    if (string.IsNullOrEmpty(str))
+                    {
+                        continue;
+                    }
                     if (string.IsNullOrWhiteSpace(valueCheck.FieldName))
                     {
                         valueCheck.FieldName = str;
