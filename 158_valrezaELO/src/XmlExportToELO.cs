@@ -320,6 +320,11 @@ namespace valreza.ELO
             fieldGroup.Add(CreateFieldElement("ELO_BELEGART", GetDoctypeNameForExport(DocumentContainer)));
 
             //Felder
+            string clientName = GetClient()?.Name;
+            if (!string.IsNullOrWhiteSpace(clientName))
+            {
+                fieldGroup.Add(CreateFieldElement("ELO_MANDANT_NAME", clientName));
+            }
             MappingList mappedFields = GetMappedFieldList();
             ProcessMapping(mappedFields, fieldGroup);
 
@@ -567,7 +572,6 @@ namespace valreza.ELO
             //Lieferant
             defaultMappedFields.Add("ELO_LIEFERANT_NAME", "SenderName");
             //Mandant
-            defaultMappedFields.Add("ELO_MANDANT_NAME", GetClient()?.Name);
             defaultMappedFields.Add("ELO_DOKINFOMANDANT", "ExternalClientNumber");
 
             defaultMappedFields.Add("ELO_NET_SUM", "NetTotal");
