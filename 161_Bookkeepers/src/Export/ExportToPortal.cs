@@ -181,13 +181,13 @@ namespace Bookkeepers.Export
             var gross = this.GetFieldValue(doc.FieldCollection, _umsatzField);
             var invoiceNumber = this.GetFieldValue(doc.FieldCollection, _numberField) as string;
 
-            // These casts unbox, so a non-null gross or date value must be a boxed decimal or
+            // These casts unbox, so a non-empty gross or date value must be a boxed decimal or
             // DateTime; anything else throws InvalidCastException. Incoming uses the supplier
             // number, every other type the debitor number. Currency is always EUR.
             var rt = new Domain.RechnungItem()
             {
-                Betrag = gross != null ? (decimal)gross : (decimal?)null,
-                Rechnungsdatum = invoiceDate != null ? (DateTime?)invoiceDate : (DateTime?)null,
+                Betrag = gross != null && !string.Empty.Equals(gross) ? (decimal)gross : (decimal?)null,
+                Rechnungsdatum = invoiceDate != null && !string.Empty.Equals(invoiceDate) ? (DateTime?)invoiceDate : (DateTime?)null,
                 IsAusgang = inputType == DocumentInputType.Outgoing,
                 IsEingang = inputType == DocumentInputType.Incoming,
                 KredDebId = inputType == DocumentInputType.Incoming ? supplierNumber : debitorNumber,
