@@ -57,9 +57,10 @@ namespace Bookkeepers.Input
             }
 
             CreateBarcode(dcInput);
-            // The indexer throws KeyNotFoundException when the file has no Mandant tag, even
-            // though single-client setups never use that value.
-            CreateClientNumber(dcInput,properties["Mandant"]);
+            // A missing Mandant tag passes null, which single-client setups never use.
+            string mandant;
+            properties.TryGetValue("Mandant", out mandant);
+            CreateClientNumber(dcInput,mandant);
 
             
         }
