@@ -160,7 +160,7 @@ namespace Bookkeepers.Tests
             Directory.CreateDirectory(mail);
             Directory.CreateDirectory(target);
             File.WriteAllText(Path.Combine(mail, "mail.welvorio"), "<welvorio/>");
-            File.WriteAllText(Path.Combine(mail, "email.pdf"), "%PDF");
+            File.WriteAllText(Path.Combine(mail, "Rechnung.pdf"), "%PDF");
             var profile = new Profile();
             profile.SetCustomSettingValue(ProfileCustomSettingConstants.EMAIL_INPUT_DIR, Path.Combine(root, "mails"));
 

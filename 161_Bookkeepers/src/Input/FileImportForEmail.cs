@@ -36,18 +36,18 @@ namespace Bookkeepers.Input
                {
                    var files = Directory.GetFiles(dir);
                    var welvorioFile = files.FirstOrDefault(c => c.ToLower().EndsWith("welvorio"));
-                   // The paths from GetFiles are full paths, so they never equal "email.pdf" and
-                   // this picks the first file in the folder, which can be the welvorio file itself.
-                   var mailFile = files.FirstOrDefault(c => c != "email.pdf");
+                   // The paths from GetFiles are full paths, so the file name is compared, and the
+                   // welvorio file itself is never taken as the second file.
+                   var mailFile = files.FirstOrDefault(c => c != welvorioFile && Path.GetFileName(c) != "email.pdf");
 
                    if (!string.IsNullOrEmpty(welvorioFile) && !string.IsNullOrEmpty(mailFile))
                    {
                        var guid = Guid.NewGuid();
 
-                       // Source folders are never removed, so each run copies the same mails again
-                       // under new GUIDs.
+                       // Source folders are removed once copied, so each mail is imported only once.
                        File.Copy(welvorioFile,Path.Combine(targetDirectoryName,guid.ToString()+".welvorio"));
                        File.Copy(mailFile,Path.Combine(targetDirectoryName,guid.ToString()+".pdf"));
+                       Directory.Delete(dir, true);
                    }
                }
            }
