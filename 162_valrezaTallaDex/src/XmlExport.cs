@@ -615,9 +615,9 @@ namespace valreza.TallaDex
                         {
                             skfbetrag = brutto;
                         }
-                        // A decimal here goes through XML conversion, not the "0.00"
-                        // export-culture formatting used for the other amounts.
-                        splitRow.Add(new XElement("skfbetrag", skfbetrag));
+                        // The amount uses the same "0.00" export-culture formatting as the other
+                        // amounts.
+                        splitRow.Add(new XElement("skfbetrag", skfbetrag?.ToString("0.00", FormatProviderForExport)));
                         splitRow.Add(new XElement("flag", "0"));
                         AddIsNullIfEmpty(splitRow);
 
