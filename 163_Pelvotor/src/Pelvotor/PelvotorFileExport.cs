@@ -131,6 +131,7 @@ namespace Pelvotor
                             // values are dropped.
                             RowType currentRowType = RowType.None;
                             string currentServiceName = string.Empty;
+                            int servicesBeforeRow = additionalServices.Count;
                             foreach (var row in tableRow)
                             {
                                 switch (row.InternalNameOfField)
@@ -243,6 +244,8 @@ namespace Pelvotor
                             {
                                 if (!string.IsNullOrWhiteSpace(tempTelephoneNumber))
                                 {
+                                    List<KeyValuePair<string, string>> currentRowServices = additionalServices.GetRange(servicesBeforeRow, additionalServices.Count - servicesBeforeRow);
+                                    additionalServices.RemoveRange(servicesBeforeRow, currentRowServices.Count);
                                     try
                                     {
                                         if (additionalServices.Count > 0)
@@ -280,10 +283,9 @@ namespace Pelvotor
                                         _log.Error(e);
                                     }
                                     pelvotorMappingDocument.PelvotorMappingItems.Add(mappingRow);
-                                    // Cleared only after the previous group is stored, so services
-                                    // of the row that triggered the switch are lost unless their
-                                    // prices appear after the number column.
-                                    additionalServices = new List<KeyValuePair<string, string>>();
+                                    // Replaced only after the previous group is stored; services
+                                    // of the row that triggered the switch start the new group.
+                                    additionalServices = currentRowServices;
                                 }
                                 tempTelephoneNumber = telephoneNumber;
                                 mappingRow = new PelvotorMappingRow();
@@ -319,6 +321,18 @@ namespace Pelvotor
                             }
                         }
 						//last Iteration has to be added jsutaposed
+						try
+						{
+							if (additionalServices.Count > 0)
+							{
+								AssignAdditionalServices(mappingRow, additionalServices);
+							}
+						}
+						catch (Exception e)
+						{
+							_log.Error("Probleme beim Zuweisen der Servicekosten");
+							_log.Error(e);
+						}
 						pelvotorMappingDocument.PelvotorMappingItems.Add(mappingRow);
 					}
                     // The report is written only for the non-Vodafone branch; afterwards the CSV
@@ -463,6 +477,23 @@ namespace Pelvotor
 				throw new OperationCanceledException("Keine Buchungstabelle vorhanden! Diese ist zwingend benötigt");
 			}
 			return pelvotorMappingDocument;
+		}
+
+		private static void AssignAdditionalServices(PelvotorMappingRow mappingRow, List<KeyValuePair<string, string>> additionalServices)
+		{
+			var properties = mappingRow.GetType().GetProperties().Where(p => !p.GetGetMethod().GetParameters().Any());
+			foreach (PropertyInfo propertyInfo in properties)
+			{
+				var ocject = (PelvotorObject)propertyInfo.GetValue(mappingRow);
+				foreach (KeyValuePair<string, string> pair in additionalServices)
+				{
+					if (string.Equals(ocject.Key.Replace(" ", "").ToLower(), pair.Key.Replace(" ", "").ToLower()))
+					{
+						ocject.Value = pair.Value;
+						break;
+					}
+				}
+			}
 		}
 
         /// <summary>
@@ -618,8 +649,8 @@ namespace Pelvotor
             }
 
 
-            // Write errors are only logged, so the caller still treats the export as successful
-            // even if no file exists.
+            // Write errors are logged and rethrown, so the caller does not treat the export as
+            // successful when no file exists.
             try
             {
                 using (var writer = File.CreateText(fullFilePath))
@@ -707,6 +738,7 @@ namespace Pelvotor
             {
                 _log.Error("Datei konnte nicht erstellt werden");
                 _log.Error(e);
+                throw;
             }
         }
 
