@@ -47,10 +47,10 @@ namespace valreza.Pelvotor
 				PelvotorFileExport export = new PelvotorFileExport();
                 export.Export(directoryName, profile, tc);
 
-                // On success this value is immediately overwritten by the assignment after the try
-                // block, so the method always reports false to the caller.
+                // On success the method returns here, so the caller is told to skip its normal export.
                 skipNormalExport = true;
                 _log.Debug("Pelvotor exportiert");
+                return;
             }
             catch (Exception e)
             {
