@@ -92,6 +92,9 @@ namespace Drasanor
             {
                 if (Session.ChosenProfile != null)
                 {
+                    // The flags are static, so they are cleared before this profile's setting applies.
+                    newDuplicateVersion = false;
+                    storedProc = false;
                     if (Session.ChosenProfile.CustomSettings.ContainsKey("DUPLICATE_CHECK"))
                     {
                         string duplicateCheckType = Session.ChosenProfile.CustomSettings["DUPLICATE_CHECK"].ToUpper();
@@ -553,9 +556,7 @@ namespace Drasanor
                 duplicateChecker.Intialize(this);
 
                 DuplicateRecordAction action;
-                // Unlike the other reads, this one has no null guard; a missing barcode throws
-                // here.
-                string barcode = GetFieldValueUnsafe("Barcode").ToString();
+                string barcode = GetFieldValueUnsafe("Barcode")?.ToString() ?? "";
                 string duplicateID = duplicateChecker.GetDuplicate(true, barcode, DocumentContainer.Header.DocumentId.ToString(), e.Username, newDuplicateVersion, storedProc, "", "", "", "", out action, false, true);
                 if (!string.IsNullOrEmpty(duplicateID))
                 {
@@ -590,7 +591,7 @@ namespace Drasanor
             var sw = new Stopwatch();
             sw.Start();
 
-            string barcode = GetFieldValueUnsafe("Barcode").ToString();
+            string barcode = GetFieldValueUnsafe("Barcode")?.ToString() ?? "";
             _barcode = barcode;
             _archiveId = e.DocumentContainer.Header.DocumentId.ToString();
             _userName = e.Username;
