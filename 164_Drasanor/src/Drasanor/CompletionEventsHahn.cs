@@ -43,7 +43,7 @@ namespace Drasanor
         private string _userName = null;
         /// <summary>
         /// These flags and the field names below are static, so every instance shares the values
-        /// from the last loaded profile. This class only ever sets the flags to true.
+        /// from the last loaded profile. Each loaded profile resets the flags before applying its setting.
         /// </summary>
         private static bool newDuplicateVersion = false;
         private static bool storedProc = false;
@@ -86,8 +86,10 @@ namespace Drasanor
                 if (Session.ChosenProfile != null)
                 {
                     // The setting is compared case-insensitively. TRUE sets newDuplicateVersion;
-                    // PROC sets it and storedProc as well. Any other value leaves both flags as
-                    // they were.
+                    // PROC sets it and storedProc as well. Both flags are cleared first, so any
+                    // other value or a missing setting leaves them false.
+                    newDuplicateVersion = false;
+                    storedProc = false;
                     if (Session.ChosenProfile.CustomSettings.ContainsKey("DUPLICATE_CHECK"))
                     {
                         if (Session.ChosenProfile.CustomSettings["DUPLICATE_CHECK"].ToUpper() == "TRUE")
