@@ -44,8 +44,8 @@ namespace Drasanor
         XNamespace xmlns = "http://www.w3.org/2001/XMLSchema-instance";
 
         var docs = xDoc.Descendants("document");
-        // These are taken from the whole index, so every document's XML gets all of them.
-        var properties = xDoc.Descendants("property");
+        // Only index-level properties are shared; each document's own properties come with the document itself.
+        var properties = xDoc.Descendants("property").Where(p => !p.Ancestors("document").Any());
         foreach (var doc in docs)
         {
           try
