@@ -236,7 +236,7 @@ namespace Drasanor
                     {
                         bool canBarcodeRunThrough = new valreza.Recognition.LearningSolution.BarcodeProcessingHelper().CanBarcodeRunThrough(recognitionDocument, profile);
 
-                        if (canBarcodeRunThrough)
+                        if (canBarcodeRunThrough && this.GetFieldValue("Belegdatum") is DateTime)
                         {
                             // A barcode match overrides the result of the field validations for
                             // both flags.
@@ -1612,7 +1612,8 @@ namespace Drasanor
             {
                 validateSuccessful = this.ValidateTaxGroup(out isReverseCharge, "OB");
                 // When OB is not reverse charge, every other code in TaxIrrelevantFieldsPL is
-                // checked in turn. The result and the flag of the last code checked win.
+                // checked in turn. The first code that gives reverse charge ends the loop;
+                // otherwise the result and the flag of the last code checked win.
                 if (!isReverseCharge)
                 {
                     foreach (string taxCode in Constants.TaxIrrelevantFieldsPL)
@@ -1620,6 +1621,10 @@ namespace Drasanor
                         if (!taxCode.Equals("OB"))
                         {
                             validateSuccessful = this.ValidateTaxGroup(out isReverseCharge, taxCode);
+                            if (isReverseCharge)
+                            {
+                                break;
+                            }
                         }
                     }
                 }
