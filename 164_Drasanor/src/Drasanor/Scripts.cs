@@ -157,7 +157,7 @@ namespace Drasanor
                                 var script = new valreza.Workflow.Core.DocumentField();
                                 script.FieldName = scriptField.Name;
                                 script.FieldId = scriptField.Id;
-                                script.InternalNameOfField = script.InternalNameOfField;
+                                script.InternalNameOfField = "ExternalClientNumber";
                                 script.InternalValue = item.Value;
                                 script.Text = item.Value;
                                 script.RecognitionSource = RecognitionSource.Import;
