@@ -33,7 +33,14 @@ namespace Drasanor.Services
                 DateTime? expirationData = row.TryGetRowData<DateTime>("DateOfExpiration");
                 result.DateOfExpiration = expirationData;
 
-                // A null date makes this comparison false, so the cast on the next check throws.
+                if (!expirationData.HasValue)
+                {
+                    result.Message = string.Format("Freistellungsbescheinigung für {0} konnte nicht geprüft werden (Keine Daten vorhanden)!", senderNumber);
+                    result.Successful = false;
+                    return result;
+                }
+
+                // A null date would make this comparison false, so it is handled above.
                 if (expirationData <= DateTime.Now)
                 {
                     result.Message = string.Format("Freistellungsbescheinigung ist am {0} abgelaufen!", expirationData.Value.ToShortDateString());
