@@ -81,7 +81,8 @@ namespace valreza.SelviRel
                 if(clientService != null)
                 {
                     _client = clientService.GetById(_documentContainer.Header.ClientId);
-                    externalClientNumber = _client.ExternalNumber;
+                    if(_client != null)
+                        externalClientNumber = _client.ExternalNumber;
                 }
                 // This fallback also runs when the client exists but its external number is empty
                 // or whitespace.
