@@ -33,7 +33,7 @@ namespace FenleZa
     {
         #region fields for data
 
-        private const string PositionnumberColumnName = "PositionNumber";
+        private const string PositionnumberColumnName = "OrderPositionNumber";
         /// <summary>
         /// Holds the rows last bound to the grid; null after a search with a blank order number,
         /// and left unchanged when the field or its value lists are missing.
