@@ -80,9 +80,9 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             this.allowPercent = allowPercent;
             Lcid = lcid;
 
-            // The culture is taken from lcid here. Lcid 0 is resolved only in Initialize, to the
-            // current culture.
-            CultureInfo = new CultureInfo(lcid);
+            // The culture is taken from lcid here. Lcid 0 takes the current culture, as it does
+            // again in Initialize.
+            CultureInfo = lcid == 0 ? CultureInfo.CurrentCulture : new CultureInfo(lcid);
             this.currencySymbol = currencySymbol;
             this.decimalDigits = decimalDigits;
             this.endswithNegativeSign = endswithNegativeSign;
@@ -860,7 +860,7 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             {
                 if (decimal.TryParse(inputString, NumberStyles.Any, NumberFormatInfo.InvariantInfo, out decimal parsed))
                 {
-                    if (PostValidate(inputString, parsed))
+                    if (PostValidate(text, parsed))
                     {
                         var v = FormatByStyle(parsed);
                         return new FormatResult(true, v);
@@ -975,14 +975,13 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             }
 
 
-            // The "c" and "n" formats insert group separators. When thousands are off, only the
-            // first occurrence is removed: "1.100,00 €" becomes "1100,00 €".
+            // The "c" and "n" formats insert group separators. When thousands are off, all
+            // occurrences are removed: "1.100,00 €" becomes "1100,00 €".
             if (!string.IsNullOrWhiteSpace(res))
             {
                 if (numberFormatInfo != null && !this.hasThausands &&res.Contains(numberFormatInfo.CurrencyGroupSeparator))
                 {
-                    var position = res.IndexOf(numberFormatInfo.CurrencyGroupSeparator);
-                    res = res.Remove(position, numberFormatInfo.CurrencyGroupSeparator.Length);
+                    res = res.Replace(numberFormatInfo.CurrencyGroupSeparator, "");
                 }
                 // The output is validated with the same rules as the input. A format whose own
                 // output breaks its rules renders as "" and logs at debug level.
@@ -1054,6 +1053,8 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             }
 
             if (currencySymbol != that.currencySymbol) return false;
+            if (endswithNegativeSign != that.endswithNegativeSign) return false;
+            if (_posNegStyle != that._posNegStyle) return false;
             if (decimalDigits != that.decimalDigits) return false;
             if (Description != that.Description) return false;
             if (hasThausands != that.hasThausands) return false;
@@ -1126,6 +1127,7 @@ namespace valreza.CaptureIntelligence.Services.FormatProvider
             target.percentSymbolOptional = percentSymbolOptional;
             target.NoDigitsBeforeSeperator = NoDigitsBeforeSeperator;
             target.InvariantCulture = InvariantCulture;
+            target._posNegStyle = _posNegStyle;
             target.CutAfterDecimals = CutAfterDecimals;
             // The separators are copied after the other settings, through the properties. A blank
             // source value therefore arrives already resolved through the culture fallback.
