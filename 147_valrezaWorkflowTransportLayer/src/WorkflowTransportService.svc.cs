@@ -246,7 +246,7 @@ namespace valreza.Workflow.TransportLayer
       if (DocumentControlAction.SuspendDocument == action)
         return WorkflowTransportServiceImpl._workflowSupervisor.SuspendDocument(doc, idesc);
       if (DocumentControlAction.AUTOREOPEN == action)
-        return null;
+        return new RemoteCallResult(CallReturnValue.Error, "Not implemented yet.", "");
       if (DocumentControlAction.SaveDocument == action)
         return WorkflowTransportServiceImpl._workflowSupervisor.SaveDocument(doc, idesc);
       if (DocumentControlAction.ReplaceDocumentInStorage == action)
