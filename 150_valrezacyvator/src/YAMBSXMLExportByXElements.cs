@@ -71,9 +71,8 @@ namespace valreza.cyvator
 
         private void CreateXmlDocument(DocumentContainer container, string exportFile)
         {
-            XName rootElementName = "Test";
-            var root = new XElement(rootElementName,
-                "cyvator");
+            XName rootElementName = "cyvator";
+            var root = new XElement(rootElementName);
 
             XElement invo = new XElement("invo");
             
