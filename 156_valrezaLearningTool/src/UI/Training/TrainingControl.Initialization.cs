@@ -286,7 +286,18 @@ namespace valreza.LearningTool.UI.Training
         {
             // The list is rebuilt on every Initialize, so GetCustomTrainingTab only returns tabs
             // from the current profile.
+            foreach (ICustomTrainingTab oldTab in _customTabControls)
+            {
+                DevExpress.XtraTab.XtraTabPage oldPage = (oldTab as Control)?.Parent as DevExpress.XtraTab.XtraTabPage;
+                if (oldPage != null)
+                {
+                    xtraTabLearning.TabPages.Remove(oldPage);
+                }
+            }
             _customTabControls.Clear();
+
+            xtraTabLearning.SelectedPageChanged -= CustomTabs_SelectedPageChanged;
+            xtraTabLearning.SelectedPageChanged += CustomTabs_SelectedPageChanged;
 
             Profile profile = WorkingObject.Instance.ChosenProfile;
             // An empty or null tab list on the profile means no custom tabs are added.
@@ -314,7 +325,6 @@ namespace valreza.LearningTool.UI.Training
                     
                         tabControl.Initialize(WorkingObject.Instance.ChosenProfile);
 
-                        xtraTabLearning.SelectedPageChanged += (sender, args) => tabControl.OnEnterTab(sender, args);
                         _customTabControls.Add(tabControl);
                         
                         tabPage.Text = tabControl.TabPageName;
@@ -348,6 +358,14 @@ namespace valreza.LearningTool.UI.Training
                     }
                 }
 
+            }
+        }
+
+        private void CustomTabs_SelectedPageChanged(object sender, DevExpress.XtraTab.TabPageChangedEventArgs args)
+        {
+            foreach (ICustomTrainingTab customTab in _customTabControls.ToList())
+            {
+                customTab.OnEnterTab(sender, args);
             }
         }
 
@@ -442,7 +460,7 @@ namespace valreza.LearningTool.UI.Training
 
             List<Field> fields = doctypeService.GetFieldsForDoctype(e.NewDoctype.Id);
 
-            if (fields != null && fields.Count > 0 && learningSettings.AreLineItemsEnabled)
+            if (fields != null && fields.Count > 0)
             {
                 xtraTabPageTraining.PageVisible = true;
             }
