@@ -576,7 +576,7 @@ namespace valreza.LearningTool.UI.Training
                 foreach (var archiveId in fileIdsToAdd)
                 {
                   LearningFile f =
-                    TrainingSession.Instance.LearningFileContainer.Files.FirstOrDefault(c => c.ArchiveId == archiveId);
+                    initObj.ArchiveIds.FirstOrDefault(c => c.ArchiveId == archiveId);
                   string supplier = "";
                   if (f != null)
                   {
