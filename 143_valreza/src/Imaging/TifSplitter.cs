@@ -180,7 +180,7 @@ namespace valreza.Imaging
                 // 23L is EncoderValue.FrameDimensionPage. It adds tiffAppend as a new page of the
                 // open multi-frame stream.
                 eps.Param[0] = new EncoderParameter(tifEncoderSaveFlag, 23L);
-                eps.Param[1] = cp;
+                eps.Param[1] = compressionTiff != compressionTiffAppend ? new EncoderParameter(tifEncoderCompression, 2L) : TifSplitter.getCompressionParameter(compressionTiff);
                 tiff.SaveAdd(tiffAppend, eps);
                 tiff.SaveAdd(tifEncoderParametersPageLast);
 
@@ -208,11 +208,12 @@ namespace valreza.Imaging
             {
                 throw new ArgumentNullException("tiffAppend");
             }
-            // With a single file, the file is copied as it is. File.Copy throws if
-            // destinationFileName already exists.
+            // With a single file, the file is copied as it is and nothing is merged. File.Copy
+            // throws if destinationFileName already exists.
             if(files.Length == 1)
             {
                 File.Copy(files[0], destinationFileName);
+                return;
             }
             List<Image> source = new List<Image>();
 
@@ -314,7 +315,7 @@ namespace valreza.Imaging
                 parms.Dispose();
                 parms = new EncoderParameters(2);
                 parms.Param[0] = new EncoderParameter(tifEncoderSaveFlag, (long)EncoderValue.FrameDimensionPage);
-                parms.Param[1] = cp;
+                parms.Param[1] = compressionTiff != compressionTiffAppend ? new EncoderParameter(tifEncoderCompression, (long)EncoderValue.CompressionLZW) : TifSplitter.getCompressionParameter(compressionTiff);
                 tiff.SaveAdd(tiffAppend, parms);
                 tiff.SaveAdd(tifEncoderParametersPageLast);
 
@@ -407,7 +408,7 @@ namespace valreza.Imaging
                     eps.Dispose();
                     eps = new EncoderParameters(2);
                     eps.Param[0] = new EncoderParameter(tifEncoderSaveFlag, 23L);
-                    eps.Param[1] = cp;
+                    eps.Param[1] = compressionTiff != compressionTiffAppend ? new EncoderParameter(tifEncoderCompression, 2L) : TifSplitter.getCompressionParameter(compressionTiff);
                     tiff.SaveAdd(tiffAppend, eps);
                     tiff.SaveAdd(tifEncoderParametersPageLast);
 
