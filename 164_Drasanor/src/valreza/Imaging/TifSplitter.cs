@@ -160,13 +160,13 @@ namespace valreza.Imaging
                 eps.Param[1] = p;
 
                 // The first image is saved with MultiFrame before SaveAdd appends the second. Both
-                // calls use the same compression parameter, so the pages match.
+                // calls use the same compression setting, so the pages match.
                 tiff.Save(ms, tifImageCodecInfo, eps);
                 eps.Dispose();
 
                 eps = new EncoderParameters(2);
                 eps.Param[0] = new EncoderParameter(tifEncoderSaveFlag, (long)EncoderValue.FrameDimensionPage);
-                eps.Param[1] = p;
+                eps.Param[1] = comp != compAppend ? new EncoderParameter(tifEncoderCompression, (long)EncoderValue.CompressionLZW) : getCompressionParameter(comp);
 
                 tiff.SaveAdd(tiffAppend, eps);
                 tiff.SaveAdd(tifEncoderParametersPageLast);
@@ -196,7 +196,10 @@ namespace valreza.Imaging
 
             // one file, copy it
             if (files.Length == 1)
+            {
                 File.Copy(files[0], destinationFileName);
+                return;
+            }
 
             var images = new List<Image>();
 
@@ -295,7 +298,7 @@ namespace valreza.Imaging
 
                 eps = new EncoderParameters(2);
                 eps.Param[0] = new EncoderParameter(tifEncoderSaveFlag, (long)EncoderValue.FrameDimensionPage);
-                eps.Param[1] = p;
+                eps.Param[1] = comp != compAppend ? new EncoderParameter(tifEncoderCompression, (long)EncoderValue.CompressionLZW) : getCompressionParameter(comp);
 
                 tiff.SaveAdd(tiffAppend, eps);
                 tiff.SaveAdd(tifEncoderParametersPageLast);
@@ -393,7 +396,7 @@ namespace valreza.Imaging
 
                     eps = new EncoderParameters(2);
                     eps.Param[0] = new EncoderParameter(tifEncoderSaveFlag, (long)EncoderValue.FrameDimensionPage);
-                    eps.Param[1] = p;
+                    eps.Param[1] = comp != compAppend ? new EncoderParameter(tifEncoderCompression, (long)EncoderValue.CompressionLZW) : getCompressionParameter(comp);
 
                     // Save the bitmap as a TIFF file with correct settings.
                     tiffImage.SaveAdd(tiffAppendImage, eps);
