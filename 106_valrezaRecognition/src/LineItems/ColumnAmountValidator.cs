@@ -384,7 +384,7 @@ namespace valreza.Recognition.LineItems
 						// Rows whose description ends in Nachlass or rabatt, or that contain
 						// Kulanzanteil, are forced negative, for example 5.00 becomes -5.00.
 						cellAmount = new decimal?(Math.Abs(cellAmount.Value) - Math.Abs(cellAmount.Value * 2m));
-						linkedDataCell.Text = cellAmount.ToString();
+						linkedDataCell.Text = cellAmount.Value.ToString(this.GetCulture());
 					}
 					nums.Add(cellAmount.Value);
 					sum = (sum.HasValue & cellAmount.HasValue ? new decimal?(sum.GetValueOrDefault() + cellAmount.GetValueOrDefault()) : null);
