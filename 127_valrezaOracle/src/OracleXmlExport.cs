@@ -480,7 +480,8 @@ namespace valreza.Oracle
                 if (clientService != null)
                 {
                     _client = clientService.Get(_document.Header.ClientId);
-                    externalClientNumber = _client.ExternalNumber;
+                    if (_client != null)
+                        externalClientNumber = _client.ExternalNumber;
                 }
 
                 if (string.IsNullOrWhiteSpace(externalClientNumber))
