@@ -12,9 +12,9 @@ namespace valreza.Recognition.LearningSolution
 
         internal void AddShortcut(FilterItemBase item)
         {
-            // Matches by Equals on the filter item, so a result added by name only, with no filter
-            // item, would fail here.
-            var foundResult = results.FirstOrDefault(c => c.FilterItem.Equals(item));
+            // Matches by Equals on the filter item; a result added by name only, with no filter
+            // item, never matches.
+            var foundResult = results.FirstOrDefault(c => c.FilterItem != null && c.FilterItem.Equals(item));
             if (foundResult == null)
             {
                 foundResult = new FingerprintAnalysisResult();
