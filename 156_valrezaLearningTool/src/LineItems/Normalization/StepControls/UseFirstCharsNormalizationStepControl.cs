@@ -85,9 +85,12 @@ namespace valreza.LearningTool.LineItems.Normalization.StepControls
 		{
 
 
-			// An empty box shows no message and leaves the last valid count in Parameters.
+			// An empty box shows no message and clears the stored count.
 			if (string.IsNullOrEmpty(tbUseFirstChar.Text))
+			{
+				Parameters[NormalizationStepKeys.Firstcharcount] = string.Empty;
 				return;
+			}
 
 			int value = -1;
 			// Only whole numbers from 0 up are stored, zero included; "-3" or "abc" show the
