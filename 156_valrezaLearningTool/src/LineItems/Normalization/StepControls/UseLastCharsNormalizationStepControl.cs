@@ -69,9 +69,12 @@ namespace valreza.LearningTool.LineItems.Normalization.StepControls
 		/// </summary>
 		private void tbUseLastChar_TextChanged(object sender, System.EventArgs e)
 		{
-			// An empty box is ignored, so the last valid count stays stored.
+			// An empty box clears the stored count.
 			if (string.IsNullOrEmpty(tbUseLastChar.Text))
+			{
+				Parameters[NormalizationStepKeys.Lastcharcount] = string.Empty;
 				return;
+			}
 
 			int value = -1;
 			// Accepts whole numbers from 0 up; anything else shows the message and keeps the
