@@ -87,10 +87,12 @@ namespace valreza.LearningTool.LineItems.Normalization.StepControls
 
         private void tbUseFirstChar_TextChanged(object sender, EventArgs e)
         {
-            // Empty text is ignored, so clearing the box keeps the last accepted count in
-            // Parameters.
+            // Empty text clears the stored count.
             if (String.IsNullOrEmpty(tbUseFirstChar.Text))
+            {
+                this.Parameters[NormalizationStepKeys.Firstcharcount] = String.Empty;
                 return;
+            }
 
             var number = -1;
             // Only whole numbers of zero or more are stored. For example "0" and "5" are accepted,
