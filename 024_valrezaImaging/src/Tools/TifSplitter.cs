@@ -168,7 +168,7 @@ namespace valreza.Imaging.Tools
 
         var additionalPagesEncoderParams = new EncoderParameters(2);
         additionalPagesEncoderParams.Param[0] = new EncoderParameter(tifEncoderSaveFlag, (long)EncoderValue.FrameDimensionPage);
-        additionalPagesEncoderParams.Param[1] = compressionParameter;
+        additionalPagesEncoderParams.Param[1] = firstImageCompression != secondImageCompression ? new EncoderParameter(tifEncoderCompression, (long)EncoderValue.CompressionLZW) : getCompressionParameter(firstImageCompression);
         // The Flush closes the multi-frame document before the returned image is read from the
         // stream.
         tiff.SaveAdd(tiffAppend, additionalPagesEncoderParams);
@@ -292,7 +292,7 @@ namespace valreza.Imaging.Tools
 
         var additionalPagesEncoderParams = new EncoderParameters(2);
         additionalPagesEncoderParams.Param[0] = new EncoderParameter(tifEncoderSaveFlag, (long)EncoderValue.FrameDimensionPage);
-        additionalPagesEncoderParams.Param[1] = compressionParameter;
+        additionalPagesEncoderParams.Param[1] = firstImageCompression != secondImageCompression ? new EncoderParameter(tifEncoderCompression, (long)EncoderValue.CompressionLZW) : getCompressionParameter(firstImageCompression);
         tiff.SaveAdd(tiffAppend, additionalPagesEncoderParams);
         tiff.SaveAdd(tifEncoderParametersPageLast);
 
