@@ -193,10 +193,13 @@ namespace valreza.Imaging.Tools
         throw new ArgumentNullException("tiffAppend");
 
 
-      // With one file, the copy runs and the merge still runs too, so a destination that already
-      // exists makes File.Copy throw.
+      // With one file, the file is copied as it is and nothing is merged; a destination that
+      // already exists makes File.Copy throw.
       if (files.Length == 1)
+      {
         SYS.File.Copy(files[0], destinationFileName);
+        return;
+      }
 
 
       List<Image> images = new List<Image>();
