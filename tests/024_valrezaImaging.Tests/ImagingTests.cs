@@ -14,7 +14,7 @@ using Xunit;
 
 namespace valreza.Imaging.Tests
 {
-    public class ImagingTests : IDisposable
+    public partial class ImagingTests : IDisposable
     {
         readonly string _dir = Path.Combine(Path.GetTempPath(), "imaging-" + Guid.NewGuid().ToString("N"));
 
