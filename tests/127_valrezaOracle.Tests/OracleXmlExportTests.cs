@@ -39,7 +39,7 @@ namespace valreza.Oracle.Tests
                 m == "Get" ? new Client { ExternalNumber = "1000" } : null).Service);
         }
 
-        private static DocumentContainer Container(params (string name, string text)[] fields)
+        internal static DocumentContainer Container(params (string name, string text)[] fields)
         {
             var doc = new DocumentContainer();
             doc.Header.DocumentId = Guid.NewGuid();
