@@ -64,7 +64,7 @@ namespace valreza.Workflow.ArchiveLink.Tests
         public RemoteCallResult RunDuplicateCheck(DuplicateRecordDto duplicateRecordDto) => throw new NotSupportedException();
     }
 
-    public class WorkflowArchiveConnectionTests : IDisposable
+    public partial class WorkflowArchiveConnectionTests : IDisposable
     {
         private readonly TransportHost _service = new TransportHost();
         private readonly ServiceHost _host;
