@@ -28,7 +28,7 @@ namespace valreza.Workflow.Services.Stations.Input.Tests
     /// The input station on an input folder that the test makes. Its profile and identity, which the
     /// station loads from the database and the supervisor, are given to it as those would.
     /// </summary>
-    public class InputStationTests : IDisposable
+    public partial class InputStationTests : IDisposable
     {
         private class InputStation : WorkstationImportImpl
         {
