@@ -30,7 +30,7 @@ namespace valreza.Gutachten.Tests
 {
     public class GutachtenTests
     {
-        private static LineItemDataTable Table(string name, int id, params string[][] rows)
+        internal static LineItemDataTable Table(string name, int id, params string[][] rows)
         {
             var table = new LineItemDataTable(name, id);
             var columns = rows[0];
