@@ -47,10 +47,10 @@ namespace valreza.ELO.Tests
     public class EloExportTests
     {
         private static readonly byte[] Pdf = Encoding.ASCII.GetBytes("%PDF-1.4 Rechnung");
-        private const string EloKey = "(6F9619FF-8B86-D011-B42D-00C04FC964FF)";
+        internal const string EloKey = "(6F9619FF-8B86-D011-B42D-00C04FC964FF)";
 
         // The services of the host (part 030): log, doctypes, fields and the default profile.
-        private static Profile BindHostServices()
+        internal static Profile BindHostServices()
         {
             var profile = new Profile();
             ServiceFake<ILogService>.Bind();
@@ -64,7 +64,7 @@ namespace valreza.ELO.Tests
             return profile;
         }
 
-        private static DocumentContainer CreateInvoice(string eloKey = EloKey)
+        internal static DocumentContainer CreateInvoice(string eloKey = EloKey)
         {
             var container = new DocumentContainer();
             container.Header.DocumentId = Guid.NewGuid();
@@ -80,7 +80,7 @@ namespace valreza.ELO.Tests
             return container;
         }
 
-        private static string NewDirectory() => Path.Combine(Path.GetTempPath(), "158_" + Guid.NewGuid().ToString("N"));
+        internal static string NewDirectory() => Path.Combine(Path.GetTempPath(), "158_" + Guid.NewGuid().ToString("N"));
 
         [Fact]
         public void DocXtractorExportWritesDocumentXmlAndLastTheTriggerFile()
