@@ -66,13 +66,13 @@ namespace Bookkeepers.Tests
         private static readonly Field Gross = new Field { Id = 3, Name = "Brutto", InternalName = "Gross" };
         private static readonly Field Supplier = new Field { Id = 4, Name = "Kreditor", InternalName = "SupplierNumber" };
 
-        private static void BindProfileAndClientServices()
+        internal static void BindProfileAndClientServices()
         {
             ServiceFake<IProfileService>.Bind((m, a) => new List<Field> { InvoiceDate, InvoiceNumber, Gross });
             ServiceFake<IClientService>.Bind((m, a) => m == "GetSupplierNumberField" ? Supplier : null);
         }
 
-        private static DocumentContainer CreateInvoice()
+        internal static DocumentContainer CreateInvoice()
         {
             var doc = new DocumentContainer();
             doc.Header.DocumentId = Guid.NewGuid();
