@@ -44,7 +44,7 @@ namespace valreza.TallaDex.Tests
 
     public class TallaDexXmlExportTests
     {
-        private static XElement Export(StandardDoctype standardDoctype, params (string taxKey, decimal net, decimal gross, string sign)[] rows)
+        internal static XElement Export(StandardDoctype standardDoctype, params (string taxKey, decimal net, decimal gross, string sign)[] rows)
         {
             ServiceFake<ILogService>.Bind();
             ServiceFake<IClientService>.Bind();
