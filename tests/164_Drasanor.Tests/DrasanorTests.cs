@@ -40,9 +40,9 @@ namespace Drasanor.Tests
     public class DrasanorTests
     {
         // The hosts (143, 106, 116) create the plug-ins by the type names that the profile stores.
-        private static T Create<T>(string typeName) => new AssemblyService().GetInterfaceObject<T>("Drasanor." + typeName + ", Drasanor");
+        internal static T Create<T>(string typeName) => new AssemblyService().GetInterfaceObject<T>("Drasanor." + typeName + ", Drasanor");
 
-        private static string NewFolder() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "164_" + Guid.NewGuid().ToString("N"))).FullName;
+        internal static string NewFolder() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "164_" + Guid.NewGuid().ToString("N"))).FullName;
 
         private static List<string> BindLog()
         {
