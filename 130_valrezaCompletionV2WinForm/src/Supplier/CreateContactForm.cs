@@ -269,23 +269,7 @@ namespace valreza.CompletionV2.WinForm.Supplier
 					}
 					else
 					{
-						// The four prefixes come from the chosen profile, falling back to K, D, M
-						// and F.
-						string creditorPrefix = CompletionSession.Instance.ChosenProfile.GetCustomSettingValue(ProfileCustomSettingConstants.CREDITOR_PREFIX, "K");
-						string debitorPrefix = CompletionSession.Instance.ChosenProfile.GetCustomSettingValue(ProfileCustomSettingConstants.DEBITOR_PREFIX, "D");
-						string clientPrefix = CompletionSession.Instance.ChosenProfile.GetCustomSettingValue(ProfileCustomSettingConstants.CLIENT_PREFIX, "M");
-						string formularPrefix = CompletionSession.Instance.ChosenProfile.GetCustomSettingValue(ProfileCustomSettingConstants.FORMULAR_PREFIX, "F");
-
-						// A number that starts with none of the four prefixes gets the creditor
-						// prefix. With the defaults, "4711" is saved as "K4711", while "D4711" is
-						// kept as it is.
-						if (!contactContainer.ExternalNumber.StartsWith(creditorPrefix)
-							&& !contactContainer.ExternalNumber.StartsWith(debitorPrefix)
-							&& !contactContainer.ExternalNumber.StartsWith(clientPrefix)
-							&& !contactContainer.ExternalNumber.StartsWith(formularPrefix))
-						{
-							contactContainer.ExternalNumber = creditorPrefix + contactContainer.ExternalNumber;
-						}
+						contactContainer.ExternalNumber = GetPrefixedContactNumber(contactContainer.ExternalNumber);
 
 						performed = false;
 						foreach (int ci in clientIds)
@@ -532,7 +516,10 @@ namespace valreza.CompletionV2.WinForm.Supplier
 		}
 
 		/// <summary>
-		/// Returns the number as InsertOrUpdate saves it when adding a contact.
+		/// Returns the number as InsertOrUpdate saves it when adding a contact. The four prefixes
+		/// come from the chosen profile, falling back to K, D, M and F. A number that starts with
+		/// none of them gets the creditor prefix. With the defaults, "4711" is saved as "K4711",
+		/// while "D4711" is kept as it is.
 		/// </summary>
 		private static string GetPrefixedContactNumber(string number)
 		{

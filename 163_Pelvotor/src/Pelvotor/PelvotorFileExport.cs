@@ -250,31 +250,7 @@ namespace Pelvotor
                                     {
                                         if (additionalServices.Count > 0)
                                         {
-                                            // Matches collected services to mapping properties by
-                                            // key, ignoring spaces and case; for example "Data
-                                            // Pass LG 1" matches a key of "datapasslg1". The cast
-                                            // assumes every parameterless property of the row is a
-                                            // PelvotorObject.
-                                            var getMethodInfo = mappingRow.GetType().GetProperties().Where(p => !p.GetGetMethod().GetParameters().Any());
-                                            foreach (PropertyInfo propertyInfo in getMethodInfo)
-                                            {
-                                                foreach (KeyValuePair<string, string> pair in additionalServices)
-                                                {
-                                                    var ocject = (PelvotorObject)propertyInfo.GetValue(mappingRow);
-                                                    string s = ocject.Key.Replace(" ", "").ToLower();
-                                                    string s1 = pair.Key.Replace(" ", "").ToLower();
-
-                                                    if (string.Equals(s, s1))
-                                                    {
-                                                        ocject.Value = pair.Value;
-                                                        // Only the first matching service per property is
-                                                        // used; a later service with the same key does not
-                                                        // overwrite it.
-                                                        break;
-
-                                                    }
-                                                }
-                                            }
+                                            AssignAdditionalServices(mappingRow, additionalServices);
                                         }
                                     }
                                     catch (Exception e)
@@ -479,6 +455,12 @@ namespace Pelvotor
 			return pelvotorMappingDocument;
 		}
 
+		/// <summary>
+		/// Matches collected services to mapping properties by key, ignoring spaces and case; for
+		/// example "Data Pass LG 1" matches a key of "datapasslg1". The cast assumes every
+		/// parameterless property of the row is a PelvotorObject. Only the first matching service
+		/// per property is used; a later service with the same key does not overwrite it.
+		/// </summary>
 		private static void AssignAdditionalServices(PelvotorMappingRow mappingRow, List<KeyValuePair<string, string>> additionalServices)
 		{
 			var properties = mappingRow.GetType().GetProperties().Where(p => !p.GetGetMethod().GetParameters().Any());
