@@ -188,23 +188,30 @@ namespace valreza.AF.Common.Security
 
         /// <summary>
         /// Plain text replacement of every occurrence of the clear password in each file. Files are
-        /// read and rewritten as UTF-8 and only touched when something changed; a failing file is
-        /// logged and the rest go on.
+        /// read and rewritten in their own encoding (the one their byte order mark names, else byte
+        /// for byte as Latin-1, so a code page file keeps its bytes and gets no mark) and only
+        /// touched when something changed; a failing file is logged and the rest go on.
         /// </summary>
         private static void UpdateFiles(System.Collections.Generic.IEnumerable<string> files, string clearPassword, string cryptedPassword)
         {
-            System.Text.Encoding enc = System.Text.Encoding.UTF8;
+            System.Text.Encoding enc = System.Text.Encoding.GetEncoding("iso-8859-1");
 
             foreach (var batchFile in files)
             {
                 try
                 {
-                    string allText = File.ReadAllText(batchFile, enc);
+                    string allText;
+                    System.Text.Encoding fileEnc;
+                    using (var reader = new StreamReader(batchFile, enc, true))
+                    {
+                        allText = reader.ReadToEnd();
+                        fileEnc = reader.CurrentEncoding;
+                    }
                     string newAllText = allText.Replace(clearPassword, cryptedPassword);
 
                     if (newAllText != allText)
                     {
-                        File.WriteAllText(batchFile, newAllText, enc);
+                        File.WriteAllText(batchFile, newAllText, fileEnc);
                     }
                 }
                 catch (Exception ex)
