@@ -118,11 +118,11 @@ namespace valreza.AF.Presentation {
    #endregion
 
     /// <summary>
-    /// Sorts ascending by Location.Y, so this returns the topmost match, not the lowest;
-    /// coordinates are relative to each control's own parent. Returns null on an empty sequence.
+    /// Sorts descending by Location.Y, so this returns the lowest match; coordinates are relative
+    /// to each control's own parent. Returns null on an empty sequence.
     /// </summary>
     public static Control GetBottomControlOfType<T>(IEnumerable<Control> controls) => 
-      controls.Where(c => c is T).OrderBy(c => c.Location.Y).FirstOrDefault();
+      controls.Where(c => c is T).OrderByDescending(c => c.Location.Y).FirstOrDefault();
 
     /// <summary>
     /// Builds a dotted path from the root down, e.g. "MainForm.panel1.textBox1"; unnamed controls
