@@ -65,13 +65,13 @@ namespace valreza.BarcodeRecognition.NewProfile
         public event EventHandler OnRegExChanged;
         private void SplitThisBarcode_OnDemoBarcodeChanged(object sender, EventArgs e)
         {
-            this.OnRegExChanged?.Invoke(sender, EventArgs.Empty);
+            this.OnDemoBarcodeChanged?.Invoke(sender, EventArgs.Empty);
         }
 
         public event EventHandler OnDemoBarcodeChanged;
         private void SplitThisBarcode_OnRegExChanged(object sender, EventArgs e)
         {
-            this.OnDemoBarcodeChanged?.Invoke(sender, EventArgs.Empty);
+            this.OnRegExChanged?.Invoke(sender, EventArgs.Empty);
         }
 
         public event EventHandler OnActiveBarcodesCountChanged;
