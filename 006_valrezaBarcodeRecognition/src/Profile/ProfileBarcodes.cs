@@ -56,22 +56,18 @@ namespace valreza.BarcodeRecognition.Profile
 
         public event EventHandler OnRegExChanged;
 
-        /// <summary>
-        /// Demo-barcode changes raise OnRegExChanged and RegEx changes raise OnDemoBarcodeChanged.
-        /// The names are crossed, so subscribers should rely on what each event actually carries.
-        /// </summary>
         private void SplitThisBarcode_OnDemoBarcodeChanged(object sender, EventArgs e)
         {
-            if (OnRegExChanged != null)
-                OnRegExChanged(sender, new EventArgs());
+            if (OnDemoBarcodeChanged != null)
+                OnDemoBarcodeChanged(sender, new EventArgs());
         }
 
         public event EventHandler OnDemoBarcodeChanged;
 
         private void SplitThisBarcode_OnRegExChanged(object sender, EventArgs e)
         {
-            if (OnDemoBarcodeChanged != null)
-                OnDemoBarcodeChanged(sender, new EventArgs());
+            if (OnRegExChanged != null)
+                OnRegExChanged(sender, new EventArgs());
         }
 
         /// <summary>
