@@ -92,6 +92,9 @@ namespace valreza.BarcodeRecognition.Profile {
                     using (var xmlReader = XmlReader.Create(sReader, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
                     {
                         result = (SplitThisProfileSettings)serializer.Deserialize(xmlReader);
+                        // The stored barcodes replace the wired default ones, so they are wired again.
+                        result.ProfileBarcodes.SetEventhandler();
+                        result.SetEventHandler();
                     }
                 }
                 catch (Exception x)
