@@ -59,9 +59,11 @@ namespace valreza.BarcodeRecognition.NewProfile
                     using (var reader = new StreamReader(fullFileName))
                     {
                         // XmlSerializer builds the object with its parameterless constructor, so
-                        // the constructor's defaults and event wiring apply before stored values
-                        // are set.
+                        // the constructor's defaults apply before stored values are set; the stored
+                        // barcodes replace the wired default ones, so they are wired again.
                         settings = (T)serializer.Deserialize(reader);
+                        (settings as SplitThisProfileSettings)?.ProfileBarcodes.SetEventhandler();
+                        (settings as SplitThisProfileSettings)?.SetEventHandler();
                     }
                 }
                 catch (Exception ex)
