@@ -56,6 +56,7 @@ namespace valreza.SplitThis.Ui
         {
             InitializeComponent();
             listView.Scrollable = true;
+            ShowCompleteDirection = _showCompleteDirection;
 
             if (!this.DesignMode)
             {
@@ -274,6 +275,8 @@ namespace valreza.SplitThis.Ui
         #region RadioButton Events
         private void rbtnSortByDate_CheckedChanged(object sender, EventArgs e)
         {
+            direction = rbtnSortByDate.Checked ? CompleteDirection.Date : CompleteDirection.Name;
+            OnCompleteDirectionChanged();
         }
         #endregion
 
@@ -380,6 +383,7 @@ namespace valreza.SplitThis.Ui
             // 
             this.splitContainer1.Panel1.Controls.Add(this.rbtnSortByDate);
             this.splitContainer1.Panel1.Controls.Add(this.rbtnSortByName);
+            this.splitContainer1.Panel2.Controls.Add(this.listView);
             this.splitContainer1.Size = new Size(340, 324);
             this.splitContainer1.SplitterDistance = 47;
             this.splitContainer1.TabIndex = 1;
@@ -414,7 +418,7 @@ namespace valreza.SplitThis.Ui
             // 
             this.AutoScaleDimensions = new SizeF(6F, 13F);
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.Controls.Add(this.listView);
+            this.Controls.Add(this.splitContainer1);
             this.Name = "DirectoryViewer";
             this.Size = new Size(470, 324);
             this.splitContainer1.Panel1.ResumeLayout(false);
