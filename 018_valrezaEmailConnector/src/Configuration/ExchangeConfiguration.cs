@@ -65,12 +65,12 @@ namespace valreza.EmailConnector.Configuration
 		}
 
 		/// <summary>
-		/// Copies each setting field by field, and strings are immutable. Properties added later
-		/// stay at their defaults in the copy unless they are added here.
+		/// Copies every field, those of the OAuth subtypes included, and keeps the subtype; strings
+		/// are immutable.
 		/// </summary>
 		public object Clone()
 		{
-			var cloneConfiguration = new ExchangeConfiguration();
+			var cloneConfiguration = (ExchangeConfiguration)MemberwiseClone();
 			cloneConfiguration.Name = base.Name;
 			cloneConfiguration.IsActive = base.IsActive;
 			cloneConfiguration.Version = this.Version;
