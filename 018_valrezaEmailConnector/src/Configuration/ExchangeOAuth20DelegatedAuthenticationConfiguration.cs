@@ -9,8 +9,8 @@ namespace valreza.EmailConnector.Configuration
 		#region Properties
 
 		/// <summary>
-		/// A new Guid is created for every instance and has no setter, so Clone and deserialization
-		/// by constructor give a different value.
+		/// A new Guid is created for every instance and has no setter, so deserialization by
+		/// constructor gives a different value; Clone keeps it.
 		/// </summary>
 		public Guid ConfigurationGuid { get; } = Guid.NewGuid();
 
