@@ -41,6 +41,7 @@ namespace valreza.EmailConnector.Configuration
 			var clonned = new ImapConfiguration();
 			clonned.Name = base.Name;
 			clonned.IsActive = base.IsActive;
+			clonned.EmailaddressOfMailbox = base.EmailaddressOfMailbox;
 			clonned.ImapHost = ImapHost;
 			clonned.ImapPort = ImapPort;
 			clonned.SmtpHost = SmtpHost;
