@@ -29,6 +29,7 @@ namespace valreza.EmailConnector.Configuration
 			var clonned = new Pop3Configuration();
 			clonned.Name = base.Name;
 			clonned.IsActive = base.IsActive;
+			clonned.EmailaddressOfMailbox = base.EmailaddressOfMailbox;
 			clonned.Pop3Host = Pop3Host;
 			clonned.Pop3Port = Pop3Port;
 			clonned.SmtpHost = SmtpHost;
