@@ -393,6 +393,28 @@ namespace valreza.ImageViewer.Thumbnails
             }
         }
 
+        /// <summary>
+        /// Adds the pages of each listed file on the UI thread and stops when LoadFileList cancels
+        /// the run.
+        /// </summary>
+        private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
+        {
+            // Invoke needs the window handle, which the control may not have yet.
+            while (!IsHandleCreated)
+            {
+                System.Threading.Thread.Sleep(10);
+            }
+            foreach (var file in (List<string>)e.Argument)
+            {
+                if (bgCreateThumbnailFiles.CancellationPending)
+                {
+                    e.Cancel = true;
+                    return;
+                }
+                Invoke(new Action(() => { if (!bgCreateThumbnailFiles.CancellationPending) AddFile(file); }));
+            }
+        }
+
         #region GDViewerStuff
 
         /// <summary>
@@ -2074,6 +2096,7 @@ namespace valreza.ImageViewer.Thumbnails
             // bgCreateThumbnailFiles
             // 
             bgCreateThumbnailFiles.WorkerSupportsCancellation = true;
+            bgCreateThumbnailFiles.DoWork += backgroundWorker1_DoWork;
             bgCreateThumbnailFiles.RunWorkerCompleted += backgroundWorker1_RunWorkerCompleted;
             // 
             // panelLeft
