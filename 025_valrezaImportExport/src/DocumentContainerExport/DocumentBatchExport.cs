@@ -151,18 +151,17 @@ namespace valreza.ImportExport.DocumentContainerExport
                         documentsWithCriteria.ForEach(d => d.LastChangeOn = DateTime.Now);
                         documentsWithCriteria.ForEach(d => documentService.Update(d));
 
-                        // The statuses set on the container here are crossed over from the
-                        // database updates above. A document with a criterion gets
-                        // Completion_Queued, and one without gets Export_Waiting.
+                        // The container gets the same status as the database update above: a
+                        // document with a criterion waits, and one without goes to completion.
                         if (documentsWithCriteria.Any(d => d.Id == documentId))
                         {
-                            container.PropertyCollection.Add(DocumentPropertyConstants.DocumentStatus, new DocumentProperty(DocumentPropertyConstants.DocumentStatus, DocumentStatus.WaitForManual));
+                            container.PropertyCollection.Add(DocumentPropertyConstants.DocumentStatus, new DocumentProperty(DocumentPropertyConstants.DocumentStatus, DocumentStatus.Wait));
                             return;
                         }
 
                         if (documentsWithoutCriteria.Any(d => d.Id == documentId))
                         {
-                            container.PropertyCollection.Add(DocumentPropertyConstants.DocumentStatus, new DocumentProperty(DocumentPropertyConstants.DocumentStatus, DocumentStatus.Wait));
+                            container.PropertyCollection.Add(DocumentPropertyConstants.DocumentStatus, new DocumentProperty(DocumentPropertyConstants.DocumentStatus, DocumentStatus.WaitForManual));
                         }
 
                         return;
