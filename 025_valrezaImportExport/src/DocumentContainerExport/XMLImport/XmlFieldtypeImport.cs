@@ -177,8 +177,9 @@ namespace valreza.ImportExport.DocumentContainerExport.XMLImport
                         specialFormat.Revision = Convert.ToInt32(specialFormatElement.Value);
                     }
 
+                    // Every child element fills the same format, which is assigned only once.
                     var sft = (SpecialFormatFieldType)fieldType;
-                    sft.AssignedSpecialFormats.Add(specialFormat);
+                    if (!sft.AssignedSpecialFormats.Contains(specialFormat)) sft.AssignedSpecialFormats.Add(specialFormat);
                 }
                 
             }
