@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
+using Ninject;
+using valreza.AF.Common;
 
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Learning.Core.IServices;
@@ -18,9 +20,8 @@ namespace valreza.ImportExport.Export
     public class LineItemDataTableXmlExportWithStructure : ILineItemDataTableExport
     {
         /// <summary>
-        /// Null when the parameterless constructor is used. Structure export calls this service for
-        /// every table id above zero, so that case needs withoutStructure true, or only ids of zero
-        /// or below.
+        /// The parameterless constructor takes it from the kernel. Structure export calls this
+        /// service for every table id above zero.
         /// </summary>
         private readonly ILineItemService _lineItemService;
 
@@ -34,7 +35,9 @@ namespace valreza.ImportExport.Export
         /// ctor
         /// </summary>
         public LineItemDataTableXmlExportWithStructure()
-        {}
+        {
+            _lineItemService = IoC_Kernel.Kernel.Instance.Get<ILineItemService>();
+        }
 
         /// <summary>
         /// ctor
