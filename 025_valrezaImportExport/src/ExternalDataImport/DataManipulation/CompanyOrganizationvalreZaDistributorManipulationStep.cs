@@ -69,11 +69,12 @@ namespace valreza.ImportExport.ExternalDataImport.DataManipulation
         /// </summary>
         private void DistributeToCompanyOrganizationalUnit2(DataTable importTable, IEnumerable<string> companyOrganizationalUnits2, DataTable workingTable)
         {
-            // If this returns early, the working table stays empty, and the caller's write then
-            // clears the import table.
+            // These tables keep their rows unchanged: the working table takes them as they are,
+            // so the caller's write leaves the import table as it was.
             if (importTable.TableName == "FIRMAORGANISATIONSEBENE3" || importTable.TableName == TableViewOrFileNames.MANDANTEN)
             {
                 // Mandanten sind auf der com3 Ebene zu verorten. Daher gibt es keine Verteilung
+                workingTable.Merge(importTable);
                 return;
             }
 
