@@ -279,11 +279,10 @@ namespace valreza.ImportExport.Import
                             cacheContainer.AddressMapping.BeginUpdate();
                             cacheContainer.Address.BeginUpdate();
 
-                            // Rebuilt for each company so the source prefix and postfix point at
-                            // that company's CSV files. The variable keeps the last company's
-                            // repository afterwards, and later level-2 iterations pass that one
-                            // on.
-                            remoteRepository = new RemoteCsvRepositoryFactory()
+                            // Built for each company so the source prefix and postfix point at
+                            // that company's CSV files. The profile-wide repository stays as it is
+                            // for the next level-2 iteration.
+                            var clientRemoteRepository = new RemoteCsvRepositoryFactory()
                                               .CreateRemoteObjectRepository(profile, clientNumber);
 
                             // Opening the source folder in Explorer happens only on a developer PC
@@ -293,7 +292,7 @@ namespace valreza.ImportExport.Import
                             {
                                 try
                                 {
-                                    var path = remoteRepository.SourcePrefix;
+                                    var path = clientRemoteRepository.SourcePrefix;
 
                                     if (!string.IsNullOrWhiteSpace(path) && Directory.Exists(path))
                                     {
@@ -310,8 +309,8 @@ namespace valreza.ImportExport.Import
                             // prefix and the postfix.
                             pDataExchangeReport.Add(new ReportEntry(client.ExternalNumber,
                                                                     "Search for Datasource with " +
-                                                                    remoteRepository.SourcePrefix + "******" +
-                                                                    remoteRepository.SourcePostfix +
+                                                                    clientRemoteRepository.SourcePrefix + "******" +
+                                                                    clientRemoteRepository.SourcePostfix +
                                                                     " (Prefix******Postfix)",
                                                                     ReportEntryType.Debug));
 
@@ -319,7 +318,7 @@ namespace valreza.ImportExport.Import
                             // the current level-2 key.
                             Import(pDataExchangeReport,
                                    client,
-                                   remoteRepository,
+                                   clientRemoteRepository,
                                    profile,
                                    dataToSync,
                                    col2Key);
