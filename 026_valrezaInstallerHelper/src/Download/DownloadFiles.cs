@@ -247,6 +247,10 @@ namespace valreza.Installer.Helper.Download
                 {
                     fileAvailable = _apiClient.DownloadThirdParty(currentItem.FullName, currentItem.FileName, _destinationPath);
                 }
+                else if (currentItem.GetType() == typeof(Api.Stammdaten.PortableSevenZip))
+                {
+                    fileAvailable = _apiClient.DownloadThirdParty(currentItem.FullName, currentItem.FileName, _destinationPath);
+                }
             }
             catch (Exception ex)
             {
