@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
@@ -8,6 +11,33 @@ namespace valreza.CompletionV2.WinForm.Programmability
     public static class BinarySerializer
     {
         private static readonly object _fileLock = new object();
+
+        /// <summary>
+        /// Admits only the stored type and the types of its fields; any other type named in the file aborts deserialization.
+        /// </summary>
+        private sealed class StoredTypeBinder : SerializationBinder
+        {
+            private readonly HashSet<Type> _admitted = new HashSet<Type>();
+
+            public StoredTypeBinder(Type stored)
+            {
+                Admit(stored);
+            }
+
+            private void Admit(Type type)
+            {
+                if (type.IsPrimitive || !_admitted.Add(type)) return;
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    Admit(field.FieldType);
+            }
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = _admitted.FirstOrDefault(t => t.FullName == typeName);
+                if (type != null) return type;
+                throw new SerializationException("Unexpected type in file: " + typeName);
+            }
+        }
 
         public static void Serialize<T>(T toSerialize, string filepath) where T : class
         {
@@ -117,6 +147,7 @@ namespace valreza.CompletionV2.WinForm.Programmability
                         using (stream = new FileStream(filepath, FileMode.Open, FileAccess.Read))
                         {
                             BinaryFormatter formatter = new BinaryFormatter();
+                            formatter.Binder = new StoredTypeBinder(typeof(T));
                             T toReturn = formatter.Deserialize(stream) as T;
                             return toReturn;
                         }
@@ -127,6 +158,7 @@ namespace valreza.CompletionV2.WinForm.Programmability
                     using (stream = new FileStream(filepath, FileMode.Open, FileAccess.Read))
                     {
                         BinaryFormatter formatter = new BinaryFormatter();
+                        formatter.Binder = new StoredTypeBinder(typeof(T));
                         T toReturn = formatter.Deserialize(stream) as T;
                         return toReturn;
                     }
