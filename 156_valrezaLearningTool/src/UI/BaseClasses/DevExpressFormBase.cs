@@ -166,7 +166,7 @@ namespace valreza.LearningTool.UI.BaseClasses
                             var filename = GetFilename();
                             if (File.Exists(filename))
                             {
-                                var container = BinarySerializer.Deserialize<SizeContainer>(filename);
+                                var container = CompletionV2.WinForm.Programmability.BinarySerializer.Deserialize<SizeContainer>(filename);
                                 if (container != null)
                                 {
                                     var size = container.FormSize;
