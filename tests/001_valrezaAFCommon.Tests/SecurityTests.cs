@@ -1,4 +1,8 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Security.Cryptography;
+using System.Text;
 using valreza.AF.Common.Security;
 using Xunit;
 
@@ -21,6 +25,23 @@ namespace valreza.AF.Common.Tests
         {
             Assert.Equal("plain", SqlPasswordEncrypter.GetPassword("plain"));
             Assert.Equal("plain", new SqlEncryption().DecryptPasswordForSql("plain"));
+        }
+
+        [Fact]
+        public void AutoEncryptKeepsTheEncodingOfTheBatchFiles()
+        {
+            string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(Path.Combine(root, "App"));
+            string plainBat = Path.Combine(root, "start.bat"), utf8Bat = Path.Combine(root, "utf8.bat");
+            File.WriteAllBytes(plainBat, Encoding.GetEncoding("iso-8859-1").GetBytes("@echo off\r\nrem Prüfung\r\nrun.exe /pwd:Geheim1\r\n"));
+            File.WriteAllText(utf8Bat, "rem Prüfung /pwd:Geheim1", Encoding.UTF8);
+
+            typeof(SqlPasswordEncrypter).GetMethod("AutoEncryptSQLPass", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new object[] { Path.Combine(root, "App"), "Geheim1", "CRYPTED" });
+
+            Assert.Equal(Encoding.GetEncoding("iso-8859-1").GetBytes("@echo off\r\nrem Prüfung\r\nrun.exe /pwd:CRYPTED\r\n"), File.ReadAllBytes(plainBat));
+            Assert.Equal(Encoding.UTF8.GetPreamble().Concat(Encoding.UTF8.GetBytes("rem Prüfung /pwd:CRYPTED")), File.ReadAllBytes(utf8Bat));
+            Directory.Delete(root, true);
         }
 
         [Fact]
