@@ -323,6 +323,16 @@ namespace valreza.AF.Presentation.Tests
         }
 
         [Fact]
+        public void BottomControlOfTypeIsTheLowestMatch()
+        {
+            var top = new TextBox { Top = 10 };
+            var bottom = new TextBox { Top = 90 };
+            var lowerLabel = new Label { Top = 120 };
+
+            Assert.Same(bottom, ControlTools.GetBottomControlOfType<TextBox>(new Control[] { top, bottom, lowerLabel }));
+        }
+
+        [Fact]
         public void PropertyGridFormShowsTheControlItWasGiven()
         {
             using (var window = new Form())
