@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Drawing.Printing;
@@ -134,6 +135,30 @@ public class SettingsScreensTests
             var bounds = new Rectangle(0, 0, page.Width, page.Height);
             printerType.GetMethod("printDocument_PrintPage", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(printer, new object[] { document, new PrintPageEventArgs(graphics, bounds, bounds, null) });
             Assert.Contains(Enumerable.Range(0, page.Height / 4).Select(y => page.GetPixel(page.Width / 2, y * 4)), c => c.A > 0 && c.R < 128);
+        }
+    }
+
+    [Fact]
+    public void TheDirectoryViewerListsTheFilesAndLetsTheUserChooseTheProcessingDirection()
+    {
+        var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+        File.WriteAllText(Path.Combine(folder, "scan.tif"), "");
+        using (var form = new Form())
+        {
+            var viewer = new DirectoryViewer { Dock = DockStyle.Fill, ShowCompleteDirection = true };
+            form.Controls.Add(viewer);
+            form.Show();
+            viewer.ShowItems(folder);
+            var chosen = new List<valreza.SplitThis.Ui.CompleteDirection>();
+            viewer.CompleteDirectionChanged += (s, e) => chosen.Add(e.Direction);
+
+            Assert.Equal("scan", Find<ListView>(viewer, "listView").Items.Cast<ListViewItem>().Single().Text);
+            Assert.True(Find<RadioButton>(viewer, "rbtnSortByDate").Visible);
+            Find<RadioButton>(viewer, "rbtnSortByDate").PerformClick();
+            Find<RadioButton>(viewer, "rbtnSortByName").PerformClick();
+
+            Assert.Equal("Date,Name", string.Join(",", chosen));
+            Assert.Equal(valreza.SplitThis.Ui.CompleteDirection.Name, viewer.Direction);
         }
     }
 
