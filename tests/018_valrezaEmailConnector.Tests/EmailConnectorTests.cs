@@ -147,6 +147,23 @@ namespace valreza.EmailConnector.Tests
         }
 
         [Fact]
+        public void ACloneKeepsTheConfigurationTypeItsOAuthSettingsAndItsMailboxAddress()
+        {
+            var registered = new ExchangeOAuth20RegisterdApplicationConfiguration { EmailaddressOfMailbox = "eingang@127.0.0.1", ApplicationId = "app", DirectoryId = "dir", ClientSecret = "secret", EwsScope = "scope" };
+            var registeredClone = Assert.IsType<ExchangeOAuth20RegisterdApplicationConfiguration>(registered.Clone());
+            Assert.IsType<ExchangeOAuth20RegisteredApplicationConnector>(new EmailConnectorFactory().Get(registeredClone));
+            Assert.Equal(new[] { "eingang@127.0.0.1", "app", "dir", "secret", "scope" },
+                new[] { registeredClone.EmailaddressOfMailbox, registeredClone.ApplicationId, registeredClone.DirectoryId, registeredClone.ClientSecret, registeredClone.EwsScope });
+
+            var delegated = new ExchangeOAuth20DelegatedAuthenticationConfiguration { ApplicationId = "app", DirectoryId = "dir", EwsScope = "scope" };
+            var delegatedClone = Assert.IsType<ExchangeOAuth20DelegatedAuthenticationConfiguration>(delegated.Clone());
+            Assert.Equal(new[] { "app", "dir", "scope" }, new[] { delegatedClone.ApplicationId, delegatedClone.DirectoryId, delegatedClone.EwsScope });
+
+            Assert.Equal("eingang@127.0.0.1", ((ImapConfiguration)new ImapConfiguration { EmailaddressOfMailbox = "eingang@127.0.0.1" }.Clone()).EmailaddressOfMailbox);
+            Assert.Equal("pop@127.0.0.1", ((Pop3Configuration)new Pop3Configuration { EmailaddressOfMailbox = "pop@127.0.0.1" }.Clone()).EmailaddressOfMailbox);
+        }
+
+        [Fact]
         public void TheMailExportSendsTheDocumentFilesThroughSmtpToTheAddressInTheDocument()
         {
             using (var imap = new ImapServer())
