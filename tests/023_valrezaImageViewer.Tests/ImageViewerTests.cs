@@ -259,6 +259,28 @@ namespace valreza.ImageViewer.Tests
         }
 
         [Fact]
+        public void Thumbnails3_LoadFileList_AddsThePagesOfEveryFileAndEndsBusy()
+        {
+            var files = new List<string> { TiffFile("a.tif", 3), TiffFile("b.tif", 2) };
+            using (var thumbnails = new ThumbnailContainer3())
+            {
+                var handle = thumbnails.Handle;
+                thumbnails.LoadFileList(files);
+
+                var until = DateTime.Now.AddSeconds(20);
+                while ((thumbnails.IsBusy || thumbnails.AllPagesLeft.Count < 5) && DateTime.Now < until)
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                    System.Threading.Thread.Sleep(10);
+                }
+
+                Assert.False(thumbnails.IsBusy);
+                Assert.Equal(files, thumbnails.AllPagesLeft.Select(p => p.ParentFile.Filename).Distinct().OrderBy(f => f));
+                Assert.Equal(5, thumbnails.AllPagesLeft.Count);
+            }
+        }
+
+        [Fact]
         public void Thumbnail_ContextMenuItem_RunsItsActionOnce()
         {
             var runs = 0;
