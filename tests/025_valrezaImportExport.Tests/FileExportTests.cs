@@ -26,6 +26,7 @@ using valreza.CaptureThis.Common.Enums;
 using valreza.Learning.Domain.ValueObjects.Support;
 using valreza.Workflow.Core;
 using valreza.Workflow.Core.Document;
+using valreza.ImportExport.Export;
 using Xunit;
 
 namespace valreza.ImportExport.Tests
@@ -223,6 +224,37 @@ namespace valreza.ImportExport.Tests
             Assert.Equal(new[] { ready }, updated);
             Assert.Equal((int)DocumentStatus.Wait, ready.Status);
             Assert.Equal(DocumentStatus.Wait, container.PropertyCollection[DocumentPropertyConstants.DocumentStatus].Value);
+        }
+        [Fact]
+        public void BatchExportGivesTheContainerTheStatusWrittenForItWhenADocumentLacksTheGroupCriterion()
+        {
+            BindServices();
+            foreach (var currentHasCriterion in new[] { true, false })
+            {
+                var container = CreateDocument();
+                container.GetOrCreateDocumentField("CompanyOrganizationvalreZa3");
+                container.GetOrCreateDocumentField("ImportBatchNumber").Set("Stapel-1");
+                var current = new Document { Id = container.Header.DocumentId.ToString(), NextStep = ProcessingStepConstants.Export, SenderNumber = currentHasCriterion ? "70001" : null };
+                var other = new Document { Id = Guid.NewGuid().ToString(), NextStep = ProcessingStepConstants.Export, SenderNumber = currentHasCriterion ? null : "70001" };
+                ServiceFake<IDocumentService>.Bind((m, a) => m == "GetDocumentsByImportBatch" ? new List<Document> { current, other } : null);
+                var profile = new Profile();
+                profile.CustomSettings[ProfileCustomSettingConstants.EXPORT_BATCH_ACTIVE] = "true";
+
+                CreateExport("valreza.ImportExport.DocumentContainerExport.DocumentBatchExport").Process(NewDirectory(), profile, container, out _);
+
+                Assert.Equal(currentHasCriterion ? DocumentStatus.Wait : DocumentStatus.WaitForManual, (DocumentStatus)current.Status);
+                Assert.Equal((DocumentStatus)current.Status, container.PropertyCollection[DocumentPropertyConstants.DocumentStatus].Value);
+            }
+        }
+        [Fact]
+        public void LineItemXmlExportWritesTheStructureOfItsTables()
+        {
+            ServiceFake<ILineItemService>.Bind((m, a) => m == "GetTable" ? new LineItemTable { Id = 1, TableName = "Positionen" } : null);
+            ILineItemDataTableExport export = new valreza.ImportExport.Export.LineItemDataTableXmlExportWithStructure();
+
+            var xml = export.Transform(new[] { new LineItemDataTable("Invoice Line Items", 1) });
+
+            Assert.Contains("<table id=\"1\" name=\"Positionen\">", xml);
         }
 
         // An invoice with a position table and no booking table, as the standard exports get it.

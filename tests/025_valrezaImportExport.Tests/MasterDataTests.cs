@@ -82,6 +82,28 @@ namespace valreza.ImportExport.Tests
             Assert.Equal(15m, orders.Select("Bestellnummer = 'B-1'")[0]["Gesamt Netto"]);
         }
         [Fact]
+        public void ClientsTableOfASourceForAUnit2KeepsItsRows()
+        {
+            var clients = new System.Data.DataTable(TableViewOrFileNames.MANDANTEN);
+            clients.Columns.Add("Nummer");
+            clients.Columns.Add("Name");
+            clients.Rows.Add("100", "Mandant 100");
+            var dataSet = new System.Data.DataSet();
+            dataSet.Tables.Add(clients);
+            var manipulator = new valreza.ImportExport.ExternalDataImport.DataManipulation.DataTableManipulator(
+                new ServiceFake<valreza.Learning.Core.IServices.IProfileService>().Service,
+                new ServiceFake<IClientService>().Service,
+                new ServiceFake<valreza.Learning.Core.IServices.ValueLists.ICompanyOrganizationvalreZaService>().Service,
+                new ServiceFake<valreza.Learning.Core.IServices.ITaxRateService>().Service,
+                new valreza.ImportExport.DocumentContainerExport.StandardExport.DataTableMerger());
+            var source = new valreza.ImportExport.ExternalDataImport.Model.BasicDatasourceRowImportModel { ImportTable = TableViewOrFileNames.MANDANTEN };
+            source.CompanyOrganizationalUnits2.Add("A");
+
+            manipulator.PerformManipulations(dataSet, clients, source);
+
+            Assert.Equal("Mandant 100", Assert.Single(clients.Rows.Cast<System.Data.DataRow>())["Name"]);
+        }
+        [Fact]
         public void SupplierImportWithDeletionKeepsPresentSuppliersWithoutUnit3()
         {
             var suppliers = new System.Data.DataTable(TableViewOrFileNames.KREDITOREN);
@@ -162,6 +184,41 @@ namespace valreza.ImportExport.Tests
             Assert.Equal(new[] { "4711", "4712" }, saved.Select(r => r.Values[0]));
             Assert.Equal("Vertrieb", saved[0].Values[1]);
             Assert.All(saved, r => Assert.Equal(valreza.CaptureThis.Common.Recognition.ValueLists.ValueListElementDataState.Added, r.State));
+        }
+        [Fact]
+        public void CsvSyncReadsTheClientsOfEveryUnit2FromTheProfilesFolder()
+        {
+            // The profile's folder and client 100's own folder each hold a client table.
+            string WriteClients(string name)
+            {
+                var directory = Path.Combine(Path.GetTempPath(), "025_" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(directory);
+                File.WriteAllText(Path.Combine(directory, "MANDANTEN.csv"), "Nummer;Name\r\n100;" + name + "\r\n", Encoding.Default);
+                return directory + Path.DirectorySeparatorChar;
+            }
+            var profile = new Profile();
+            profile.CustomSettings[ProfileCustomSettingConstants.MasterDataSync_FilePrefix] = WriteClients("Profil");
+            profile.CustomSettings[ProfileCustomSettingConstants.MasterDataSync_FilePrefix + "_100"] = WriteClients("Mandantenordner");
+            profile.CustomSettings[ProfileCustomSettingConstants.MASTERDATA_IMPORT_ALL_CLIENTS_FROM_SOURCE] = "true";
+            ServiceFake<IDataTableColumnNameConverter>.Bind((m, a) => a[0]);
+            var names = new System.Collections.Generic.List<string>();
+            ServiceFake<IClientService>.Bind((m, a) =>
+            {
+                if (m == "InsertOrUpdate") names.Add(((valreza.Learning.Domain.Entities.Addresses.Clients.Client)a[0]).Name);
+                return null;
+            });
+            ServiceFake<IAddressService>.Bind();
+            Kernel.Instance.Rebind<IEntityCache>().ToConstant(new EntityCache());
+            var unit3 = new valreza.Learning.Domain.ValueObjects.ValueLists.ValueRow("CompanyOrganizationvalreZa3", "100", 0);
+            unit3.RowData["CompanyOrganizationalUnit2"] = null;
+            ServiceFake<valreza.Learning.Core.IServices.ValueLists.ICompanyOrganizationvalreZaService>.Bind((m, a) =>
+                m == "GetValueRowKeysForLevel" ? new System.Collections.Generic.Dictionary<string, System.Collections.Generic.IList<string>> { { "CompanyOrganizationvalreZa2", new[] { "A", "B" } } }
+                : m == "GetValueRowsForLevel" ? new System.Collections.Generic.List<valreza.Learning.Domain.ValueObjects.ValueLists.ValueRow> { unit3 } : (object)null);
+            var config = new ImportMasterDataConfig { ClientNumbersToSync = { "100" }, DataToSync = new DataToSyncList { "Clients" } };
+
+            new MasterDataSyncFromCSV().Run(profile, config);
+
+            Assert.Equal(new[] { "Profil", "Profil" }, names);
         }
     }
 }

@@ -48,7 +48,7 @@ namespace valreza.ImportExport.Tests
             var file = Path.Combine(Path.GetTempPath(), "025_" + Guid.NewGuid().ToString("N") + ".xml");
             export.GetRootElement().Save(file);
 
-            var format = ((SpecialFormatFieldType)Assert.Single(new XmlFieldtypeImport().ExtractFieldtype(file))).AssignedSpecialFormats.First();
+            var format = Assert.Single(((SpecialFormatFieldType)Assert.Single(new XmlFieldtypeImport().ExtractFieldtype(file))).AssignedSpecialFormats);
 
             Assert.Equal("IbanDe", format.InternalName);
             Assert.Equal(3, format.Revision);
