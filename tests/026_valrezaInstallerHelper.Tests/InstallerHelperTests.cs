@@ -83,6 +83,31 @@ namespace valreza.Installer.Helper.Tests
         }
 
         [Fact]
+        public void DownloadFiles_Api_DownloadsPortableSevenZip()
+        {
+            var dl = "dl_" + Guid.NewGuid().ToString("N");
+            var target = Path.Combine(Application.StartupPath, dl);
+            Directory.CreateDirectory(target);
+            using (StartHttp(p => p == "/ThirdParty/Download?file=Tools/7zPortable.exe" ? "seven-zip" : null, out var url))
+            try
+            {
+                var manifest = NewManifest(dl);
+                manifest.Config.Api = new ApiConfig { UseApi = true, BaseUrl = url };
+                var item = manifest.InstallerFiles.PortableSevenZip;
+                item.Download = true;
+                item.FilePath = "Tools";
+                item.FileName = "7zPortable.exe";
+                item.Size = "seven-zip".Length;
+
+                new DownloadFiles(manifest).StartDownloadAllFiles();
+
+                Assert.Equal(FileStatus.DownloadComplete, item.FileStatus);
+                Assert.Equal("seven-zip", File.ReadAllText(Path.Combine(target, "7zPortable.exe")));
+            }
+            finally { Directory.Delete(target, true); }
+        }
+
+        [Fact]
         public void DownloadFiles_Ftp_DownloadsSelectedFile()
         {
             var dl = "dl_" + Guid.NewGuid().ToString("N");
