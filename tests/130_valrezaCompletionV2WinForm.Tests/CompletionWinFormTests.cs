@@ -339,5 +339,30 @@ namespace valreza.CompletionV2.WinForm.Tests
             Assert.Equal("B AB 12", ((List<valreza.Learning.Core.IServices.Completion.LookupFormSearchContainer>)args[6]).Single().Value);
             Assert.Equal(false, args[7]);
         }
+
+        // The custom info window keeps its size in a file of its own; a file that holds any other type is not read.
+        [Fact]
+        public void CustomInfoWindowRestoresItsSavedSizeAndRejectsAFileOfAnotherType()
+        {
+            var file = valreza.CaptureThis.Common.CaptureThisPathHelper.GetAppDataPath() + "\\FormSizes\\" + typeof(CustomInfoFormBase).FullName;
+            try
+            {
+                using (var saved = new CustomInfoFormBase())
+                {
+                    saved.Show();
+                    saved.Size = new System.Drawing.Size(432, 321);
+                    saved.Close();
+                }
+                using (var restored = new CustomInfoFormBase())
+                {
+                    restored.SetFormSizeAndPosition();
+                    Assert.Equal(new System.Drawing.Size(432, 321), restored.Size);
+
+                    BinarySerializer.Serialize(new Version(1, 0), file);
+                    Assert.Throws<System.Runtime.Serialization.SerializationException>(() => restored.SetFormSizeAndPosition());
+                }
+            }
+            finally { System.IO.File.Delete(file); }
+        }
     }
 }
