@@ -49,6 +49,17 @@ namespace valreza.LearningTool.Tests
     // A customer's custom info window, as a profile names it.
     public class InfoWindow : valreza.CompletionV2.WinForm.Programmability.CustomInfoFormBase { }
 
+    // A window of the learning tool, which keeps its size in a file of its own.
+    public class SizedWindow : valreza.LearningTool.UI.BaseClasses.DevExpressFormBase { }
+
+    // Settings of another kind; counts how often a file creates them.
+    [Serializable]
+    public class OtherSettings
+    {
+        public static int Read;
+        [System.Runtime.Serialization.OnDeserialized] private void Counted(System.Runtime.Serialization.StreamingContext context) { Read++; }
+    }
+
     public class UiTests : IDisposable
     {
         private readonly List<Exception> _errors = new List<Exception>();
@@ -587,6 +598,31 @@ namespace valreza.LearningTool.Tests
                     CompletionSession.Instance.Clear();
                 }
             }
+        }
+
+        [Fact]
+        public void WindowRestoresItsSavedSizeAndCreatesNoOtherTypeFromItsFile()
+        {
+            var file = Path.Combine(valreza.CaptureThis.Common.CaptureThisPathHelper.GetAppDataPath(), "FormSizes", typeof(SizedWindow).FullName);
+            try
+            {
+                using (var saved = new SizedWindow())
+                {
+                    saved.Show();
+                    saved.Size = new System.Drawing.Size(432, 321);
+                    saved.Close();
+                }
+                using (var restored = new SizedWindow())
+                {
+                    restored.Show();
+                    Assert.Equal(new System.Drawing.Size(432, 321), restored.Size);
+                }
+
+                valreza.AF.Common.Serialization.BinarySerializer.Serialize(new OtherSettings(), file);
+                using (var window = new SizedWindow()) window.Show();
+                Assert.Equal(0, OtherSettings.Read);
+            }
+            finally { File.Delete(file); }
         }
     }
 }
