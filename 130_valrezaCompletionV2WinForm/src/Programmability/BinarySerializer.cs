@@ -13,7 +13,8 @@ namespace valreza.CompletionV2.WinForm.Programmability
         private static readonly object _fileLock = new object();
 
         /// <summary>
-        /// Admits only the stored type and the types of its fields; any other type named in the file aborts deserialization.
+        /// Admits only the stored type and the types of its fields; any other type named in the file
+        /// aborts deserialization.
         /// </summary>
         private sealed class StoredTypeBinder : SerializationBinder
         {

@@ -179,7 +179,10 @@ namespace valreza.ImportExport.DocumentContainerExport.XMLImport
 
                     // Every child element fills the same format, which is assigned only once.
                     var sft = (SpecialFormatFieldType)fieldType;
-                    if (!sft.AssignedSpecialFormats.Contains(specialFormat)) sft.AssignedSpecialFormats.Add(specialFormat);
+                    if (!sft.AssignedSpecialFormats.Contains(specialFormat))
+                    {
+                        sft.AssignedSpecialFormats.Add(specialFormat);
+                    }
                 }
                 
             }
