@@ -216,12 +216,13 @@ namespace valreza.ImageViewer.Tests
         public void Thumbnails_ListEveryPageOfAnAddedFile()
         {
             var tif = TiffFile("scan.tif", 3);
-            using (var thumbnails = new ThumbnailContainer())
+            using (var thumbnails = NewThumbnailContainer())
             {
                 thumbnails.AddFile(tif);
 
                 Assert.Equal(new[] { 1, 2, 3 }, thumbnails.AllPages.Select(p => p.Page));
                 Assert.All(thumbnails.AllPages, p => Assert.Equal(tif, p.ParentFile.Filename));
+                WaitWhile(() => ThumbnailWorker(thumbnails).IsBusy);
             }
         }
 
@@ -229,7 +230,7 @@ namespace valreza.ImageViewer.Tests
         public void Thumbnails_MovingAPageOntoALaterOne_ShowsItInTheListOrder()
         {
             var tif = TiffFile("scan.tif", 4);
-            using (var thumbnails = new ThumbnailContainer())
+            using (var thumbnails = NewThumbnailContainer())
             {
                 thumbnails.AddFile(tif);
                 var pages = thumbnails.AllPages.ToList();
@@ -240,6 +241,7 @@ namespace valreza.ImageViewer.Tests
                 var shown = Descendants(thumbnails).OfType<Thumbnail>().OrderBy(c => c.Top).Select(c => c.ThumbnailPage.Page);
                 Assert.Equal(new[] { 2, 4, 1, 3 }, thumbnails.AllPages.Select(p => p.Page));
                 Assert.Equal(new[] { 2, 4, 1, 3 }, shown);
+                WaitWhile(() => ThumbnailWorker(thumbnails).IsBusy);
             }
         }
 
@@ -267,12 +269,7 @@ namespace valreza.ImageViewer.Tests
                 var handle = thumbnails.Handle;
                 thumbnails.LoadFileList(files);
 
-                var until = DateTime.Now.AddSeconds(20);
-                while ((thumbnails.IsBusy || thumbnails.AllPagesLeft.Count < 5) && DateTime.Now < until)
-                {
-                    System.Windows.Forms.Application.DoEvents();
-                    System.Threading.Thread.Sleep(10);
-                }
+                WaitWhile(() => thumbnails.IsBusy || thumbnails.AllPagesLeft.Count < 5);
 
                 Assert.False(thumbnails.IsBusy);
                 Assert.Equal(files, thumbnails.AllPagesLeft.Select(p => p.ParentFile.Filename).Distinct().OrderBy(f => f));
@@ -294,6 +291,36 @@ namespace valreza.ImageViewer.Tests
                 menu.Close();
 
                 Assert.Equal(1, runs);
+            }
+        }
+
+        // A thumbnail container as the program holds it: with its window, under the Windows Forms
+        // message loop, which brings its workers' calls and completions back to the window's thread.
+        private static ThumbnailContainer NewThumbnailContainer()
+        {
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
+            var thumbnails = new ThumbnailContainer();
+            var handle = thumbnails.Handle;
+            return thumbnails;
+        }
+
+        // The container's thumbnail worker, which a test lets finish before it disposes the
+        // container: run on into it, the worker reports its error in a dialog on its own thread.
+        private static System.ComponentModel.BackgroundWorker ThumbnailWorker(ThumbnailContainer thumbnails)
+        {
+            return (System.ComponentModel.BackgroundWorker)typeof(ThumbnailContainer)
+                .GetField("bgCreateThumbnails", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .GetValue(thumbnails);
+        }
+
+        // Pumps the test thread's messages while the thumbnails are still at work.
+        private static void WaitWhile(Func<bool> busy)
+        {
+            var until = DateTime.Now.AddSeconds(20);
+            while (busy() && DateTime.Now < until)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
             }
         }
 
