@@ -304,8 +304,8 @@ namespace valreza.ImageViewer.Tests
             return thumbnails;
         }
 
-        // The container's thumbnail worker, which a test lets finish before it disposes the
-        // container: run on into it, the worker reports its error in a dialog on its own thread.
+        // The container's thumbnail worker. A test lets it finish before it disposes the container,
+        // as a worker that runs on into the disposed container reports that in a dialog.
         private static System.ComponentModel.BackgroundWorker ThumbnailWorker(ThumbnailContainer thumbnails)
         {
             return (System.ComponentModel.BackgroundWorker)typeof(ThumbnailContainer)
