@@ -287,14 +287,14 @@ namespace valreza.Learning.FileManagement
         }
 
         /// <summary>
-        /// This condition is true for every value, so the first file's OcrType is taken whatever it
-        /// is. An empty Files list yields Default.
+        /// The first file whose OcrType is neither None nor Default is taken. When there is none,
+        /// or the Files list is empty, Default is resolved from the profile.
         /// </summary>
         protected static OcrType GetOcrTypeToLoad(LearningFile learningFile, Profile profile)
         {
             //get type of the document
             OcrType ocrTypeOfTheDocument = learningFile.Files
-                .FirstOrDefault(f => f.OcrType != OcrType.None || f.OcrType != OcrType.Default)?.OcrType ?? OcrType.Default;
+                .FirstOrDefault(f => f.OcrType != OcrType.None && f.OcrType != OcrType.Default)?.OcrType ?? OcrType.Default;
 
             //assemby the default plugin, if default was chosen - otherwise ocr will not displayed corectly
             return GetOCRTypeToLoad(ocrTypeOfTheDocument, profile);
