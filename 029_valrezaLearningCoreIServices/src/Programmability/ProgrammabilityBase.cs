@@ -605,10 +605,11 @@ namespace valreza.Learning.Core.IServices.Programmability
                 _initializationState = InitializationState.Initializing;
 
                 _document = document;
+                _clientId = 0;
 
                 IClientService clientService = Kernel.Instance.Get<IClientService>();
-                // ClientId is read after _document is assigned, so a client id still held from an
-                // earlier document is kept because only values of zero or below are reloaded.
+                // ClientId is read after _document is assigned and the id held from an earlier
+                // document is cleared, so it is reloaded from this document.
                 Client client = clientService.Get(ClientId);
                 _externalClientNumber = client != null ? client.ExternalNumber : "";
 
@@ -653,6 +654,7 @@ namespace valreza.Learning.Core.IServices.Programmability
             _document = null;
             _initializationState = InitializationState.NotInitialized;
             _document = null;
+            _clientId = 0;
             _externalClientNumber = "";
             _barcode = "";
             _archiveId = "";
