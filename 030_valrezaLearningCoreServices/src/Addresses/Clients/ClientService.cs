@@ -724,11 +724,11 @@ namespace valreza.Learning.Core.Services.Addresses.Clients
                 var gExternalNumber = row["ExternalNumber"].ToString();
 
                 // Rows whose number starts with neither the creditor nor the debitor prefix get
-                // the creditor prefix, even for debitor imports. For example, with defaults "K"
-                // and "D", "1000" becomes "K1000" while "D1000" stays unchanged.
+                // the prefix of the imported type. For example, with defaults "K" and "D", "1000"
+                // becomes "D1000" in a debitor import while "K1000" stays unchanged.
                 if (!gExternalNumber.StartsWith(gClientPrefix) && !gExternalNumber.StartsWith(gDebitorPrefix))
                 {
-                    gExternalNumber = gClientPrefix + gExternalNumber;
+                    gExternalNumber = (type == AddressType.Customer ? gDebitorPrefix : gClientPrefix) + gExternalNumber;
                 }
 
                 // Only debitor-scoped settings are checked against the configured address range;
