@@ -141,10 +141,8 @@ namespace valreza.Learning.Core.Services.Addresses.Recognition
 
                     AddPossibleResultToDocument(recognitionDocument, ocrCombination, addressDataFields.Country);
 
-                    // The combination is removed from the remaining words so the zip step cannot
-                    // use it again.
-                    new RemoveOcrItemsHelper().RemoveOcrItems(remainingOcrItems, new List<OcrItem> { ocrCombination });
-
+                    // The words stay for the zip step, which reads the digits of the same
+                    // combination as the postal code.
                     break;
                 }
             }
