@@ -340,8 +340,17 @@ namespace valreza.Learning.Core.Services.Authentication
                 }
             }
 
-            // Unlike GrantGroupPermission, the in-memory group is not updated here, so its client
-            // permission list does not show this grant.
+            // As in GrantGroupPermission, the in-memory grant runs after the database write, so a
+            // repeat grant is refused above and a group without a row keeps the grant.
+            var clientPermission = permissionsList.FirstOrDefault(p => p.ClientId == clientId);
+            if (clientPermission != null)
+            {
+                clientPermission.Permissions.Add(permission);
+            }
+            else
+            {
+                userGroup.GrantGroupClientPermission(new ClientPermission { ClientId = clientId, Permissions = new List<Permissions> { permission } }, true);
+            }
             return true;
         }
 
