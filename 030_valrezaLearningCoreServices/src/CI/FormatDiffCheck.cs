@@ -34,10 +34,10 @@ namespace valreza.Learning.Core.Services.CI
 			var containerOld = new CiDbContentContainer();
 			containerOld.FieldTypeId = old.Id;
 
-			var oldFormats = _formatService.GetFormats();
+			var oldFormats = _formatService.GetAttachedFormats(containerOld, true, true).Select(f => f.RelatedFormat);
 			var containerNew = new CiDbContentContainer();
 			containerNew.FieldTypeId = new_.Id;
-			var newFormats = _formatService.GetFormats();
+			var newFormats = _formatService.GetAttachedFormats(containerNew, true, true).Select(f => f.RelatedFormat);
 
 			return IsDifferentFormatType(oldFormats, newFormats);
 		}
