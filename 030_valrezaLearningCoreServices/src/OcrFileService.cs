@@ -98,7 +98,8 @@ namespace valreza.Learning.Core.Services
             using (var uow = this.CreateUnitOfWork())
             {
                 var repo = RepositoryFactory.Get<IOcrFileRepository>(uow);
-                var fzd = _compressor.ZipObject<MultiPageResultReader>(reader);
+                // Stored as the text of the internal OCR format, the form that GetMultipage reads.
+                var fzd = _compressor.ZipObject(System.Text.Encoding.Unicode.GetString(reader.GetAsByteArray()));
                 if (!repo.MultipageExist(archiveId, reader.OcrType))
                 {
                     repo.Insert(archiveId, fzd, reader.OcrType);
