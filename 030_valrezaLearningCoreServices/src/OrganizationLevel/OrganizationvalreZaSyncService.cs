@@ -141,9 +141,10 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                         .ToList();
 
                 var typeColumnIndex = valueList.GetColumnIndex(ValueListColumnType.OrganizationvalreZaType);
+                var keyColumnIndex = valueList.GetColumnIndex(ValueListColumnType.Key);
                 foreach (var valueListRow in rowsToSync)
                 {
-                    // A row without a type value yields an empty key, which the Update* targets
+                    // A row without a key value yields an empty key, which the Update* targets
                     // reject with an ArgumentException. The catch below then ends the loop, so
                     // later rows in the same batch are not synchronized.
                     var addresseeType = valueListRow.Values[typeColumnIndex]?.ToString() ?? "";
@@ -157,9 +158,9 @@ namespace valreza.Learning.Core.Services.OrganizationLevel
                             !addressTypes.Contains(OrganizationvalreZaAddressType.Debitor)) continue;
                     }
 
-                    // The row's organizational-level type is passed as the source key, so the
-                    // target entry is found by type and not by the row's own id.
-                    updateAddressee(addresseeType, sourceFieldName, valueListRow, createIfNotExists);
+                    // The row's own key is passed as the source key, so each row finds or
+                    // creates its own target entry.
+                    updateAddressee(valueListRow.Values[keyColumnIndex]?.ToString() ?? "", sourceFieldName, valueListRow, createIfNotExists);
                 }
             }
             catch (Exception exc)
