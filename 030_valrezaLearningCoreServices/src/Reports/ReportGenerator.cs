@@ -285,8 +285,8 @@ namespace valreza.Learning.Core.Services.Reports
         }
 
         /// <summary>
-        /// Only Train, CountETestDocuments, ExportModul and ImportModul entries are loaded, yet
-        /// only Completion and CompletionOk entries close a pair.
+        /// Completion and CompletionOk entries are loaded with the training, test-document, export
+        /// and import entries; only a Completion and CompletionOk pair closes a span.
         /// </summary>
         private GlobalTrainingTime CreateGlobalTrainingTime(ReportSettings settings)
         {
@@ -298,6 +298,8 @@ namespace valreza.Learning.Core.Services.Reports
             modes.Add(TimeLogActionType.CountETestDocuments);
             modes.Add(TimeLogActionType.Station_Export);
             modes.Add(TimeLogActionType.Station_Input);
+            modes.Add(TimeLogActionType.ErfassungGestartet);
+            modes.Add(TimeLogActionType.ErfassungAbgeschlossen);
             List<TimeLogEntry> completionEntry = _timeLogService.GetTimeLogEntries(settings.From, settings.To, modes);
 
             IEnumerable<IGrouping<int, TimeLogEntry>> completionEntryGrouped = completionEntry.OrderBy(c=>c.TimeStamp).GroupBy(c => c.UserId);
