@@ -276,6 +276,9 @@ namespace valreza.Learning.Core.Services
                             dat = $"{dat};{word}";
                         }
                         row.Values[newLrkIndex] = dat;
+                        // The loaded row is queued as changed, so Update writes the synonym.
+                        row.State = ValueListElementDataState.Modified;
+                        valueList.RowsForDb.Add(row);
                     }
                     counter++;
                 }
