@@ -453,8 +453,8 @@ namespace valreza.Learning.WinForms.CommonDataSync
 			this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.CsvExternalDataSourceConfig_FormClosed);
 			this.Controls.SetChildIndex(this.panConfig, 0);
 			this.Controls.SetChildIndex(this.panMid, 0);
-			this.Controls.SetChildIndex(this.panGrid, 0);
 			this.Controls.SetChildIndex(this.panButtonsBottom, 0);
+			this.Controls.SetChildIndex(this.panGrid, 0);
 			((System.ComponentModel.ISupportInitialize)(this.repositoryItemCheckEdit2)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.editButtonCou3)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.editButtonCou2)).EndInit();
