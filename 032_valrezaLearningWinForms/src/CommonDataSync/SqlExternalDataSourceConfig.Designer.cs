@@ -507,8 +507,8 @@ namespace valreza.Learning.WinForms.CommonDataSync
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.SqlExternalDataSourceConfig_FormClosed);
             this.Controls.SetChildIndex(this.panConfig, 0);
             this.Controls.SetChildIndex(this.panMid, 0);
-            this.Controls.SetChildIndex(this.panGrid, 0);
             this.Controls.SetChildIndex(this.panButtonsBottom, 0);
+            this.Controls.SetChildIndex(this.panGrid, 0);
             this.panConfig.ResumeLayout(false);
             this.panConfig.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.numDifferenceSyncAdjustmentInMinutes)).EndInit();
