@@ -330,9 +330,10 @@ namespace valreza.Learning.WinForms.Import
                 return;
             }
 
-            // The comparison is exact here, while HasChanges ignores case; typing back the stored
-            // text leaves TempSynonyms and the buttons as they were.
-            if (selectedDoctypeIdCboItem.DoctypeSynonym.Synonyms == text)
+            // Compared with the buffered edit, so typing back the stored text also takes it back
+            // into TempSynonyms (HasChanges ignores case); an unchanged text leaves the buffer and
+            // the buttons as they were.
+            if (selectedDoctypeIdCboItem.TempSynonyms == text)
             {
                 return;
             }
