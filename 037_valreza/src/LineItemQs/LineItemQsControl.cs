@@ -64,10 +64,10 @@ namespace valreza.LineItemQs
             try
             {
                 
-                // The config is read fresh from the settings tab on every run. The next two lines
-                // replace it with the new manager's config and then set it back.
-                _currentLineItemConfig = lineItemQsConfiguration1.LineItemConfig;
+                // The config is read fresh from the settings tab on every run, after the new
+                // manager, whose setter takes over the manager's (still empty) config.
                 CurrentManager = new LineItemQsManager();
+                _currentLineItemConfig = lineItemQsConfiguration1.LineItemConfig;
                 CurrentManager.LineItemConfig = _currentLineItemConfig;
                 CurrentManager.TableQs = new InvoiceTableQs();
                 CurrentManager.TableCreator = new DBTableCreator();
