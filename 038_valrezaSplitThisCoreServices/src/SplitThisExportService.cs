@@ -104,7 +104,8 @@ namespace valreza.SplitThis.Core.Services
 
             FileImportExportProcessor _exporter = new FileImportExportProcessor();
             // Rotation rewrites the source TIFF files in place before the import reads them, so
-            // the exported pages already carry the corrected orientation.
+            // the exported pages already carry the corrected orientation; each page's orientation
+            // is then reset, so a repeated export does not turn it again.
             RotatePages(batch);
             var importConfiguration = CreateImportConfiguration(profile, batch);
             _exporter.RunImport(importConfiguration);
@@ -239,6 +240,7 @@ namespace valreza.SplitThis.Core.Services
                 foreach (var page in document.Pages)
                 {
                     RotateImage(page.ImagePage.ParentFile.Filename, page.ImagePage.Orientation, page.ImagePage.Page);
+                    page.ImagePage.Orientation = 0;
                 }
             }
         }
