@@ -244,10 +244,7 @@ namespace valreza.Validation.Core
 			// list is re-parsed later from the raw condition.
 			if (conditionNormalizedUpper.Contains("IFUNIQUE"))
 			{
-				// The index comes from the upper-case copy, taken before the prefix was removed,
-				// but it is applied to the shortened string. This gives the right cut only when no
-				// prefix was stripped.
-				conditionNormalized = conditionNormalized.Substring(0, conditionNormalizedUpper.IndexOf("IFUNIQUE"));
+				conditionNormalized = conditionNormalized.Substring(0, conditionNormalized.ToUpper().IndexOf("IFUNIQUE"));
 				conditionNormalized = conditionNormalized.Trim(',');
 
 				rowMatchingSearchVariant = RowMatchingSearchVariant.IfColumnsAreUnique;
@@ -477,10 +474,9 @@ namespace valreza.Validation.Core
 									searchVariant == RowMatchingSearchVariant.UseLongest);
 
 
-				// UseUnique and IfColumnsAreUnique both land here via !useFirstOrLast, so
-				// IfColumnsAreUnique is resolved as a plain unique match and the IFUNIQUE column
-				// check in the else branch below is not reached for it.
-				if (searchVariant == RowMatchingSearchVariant.UseUnique || !useFirstOrLast)
+				// IfColumnsAreUnique goes to the else branch below, where the IFUNIQUE column check
+				// decides whether several rows may still give a result.
+				if (searchVariant == RowMatchingSearchVariant.UseUnique || (!useFirstOrLast && searchVariant != RowMatchingSearchVariant.IfColumnsAreUnique))
 				{
 					if (moreThanOneValueRow)
 					{
@@ -509,11 +505,11 @@ namespace valreza.Validation.Core
 				}
 				else
 				{
-					// The IFUNIQUE check only runs for the FIRST, LAST, SHORTEST and LONGEST
-					// variants. Rows count as duplicates when every listed column holds the same
-					// string, so "USEFIRST, IFUNIQUE(A,B)" over rows (A=1,B=2), (A=1,B=2) gives
-					// one distinct group and picks the first row, while (A=1,B=2), (A=1,B=3) gives
-					// two groups and returns null.
+					// The IFUNIQUE check runs for IfColumnsAreUnique, the variant of every condition
+					// that holds the keyword. Rows count as duplicates when every listed column holds
+					// the same string, so "X,IFUNIQUE(A,B)" over rows (A=1,B=2), (A=1,B=2) gives one
+					// distinct group and picks the last row, while (A=1,B=2), (A=1,B=3) gives two
+					// groups and returns null.
 					if (condition.ToUpper().Contains("IFUNIQUE"))
 					{
 						//Equals(ValueListColumName) && IfUnique(ValueListColumNameRow2, ValueListColumNameRow3);
