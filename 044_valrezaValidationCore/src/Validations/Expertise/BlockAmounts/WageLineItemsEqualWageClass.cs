@@ -765,9 +765,9 @@ namespace valreza.Validation.Core.Validations.Expertise.BlockAmounts
                 if (container.SumWages.IsEmpty)
                     return false;
 
-                // Requires every row to be categorised, yet the rows below need at least one empty
-                // category. Both conditions have to hold for this check to succeed.
-                if (listNotEmptyCategory.Count() == _workTable.Rows.Count && wageClasses.Count == 1 &&
+                // Only tables with at least one uncategorised row qualify; those rows are assigned
+                // to the block class below.
+                if (listNotEmptyCategory.Count() < _workTable.Rows.Count && wageClasses.Count == 1 &&
                     wageClasses.Any(x => Regex.IsMatch(x.Key, @"^K\d$")))
                 {
                     var blockRow = wageClasses.FirstOrDefault(c => Regex.IsMatch(c.Key, @"^K\d$")).FirstOrDefault();
