@@ -51,9 +51,7 @@ namespace valreza.Validation.Core.Validations
             if (container.PerformanceDate.Value.HasValue && container.PerformanceDate.Value.Value.Date > DateTime.Now.Date.AddDays(maxDaysInFuture))
             {
                 var msg = IoC_Kernel.Kernel.Instance.Get<ITranslationService>().Translate(TranslationKeys.Validation_PerformanceDate_Future, TranslationKeys.Validation_PerformanceDate_Future);
-                // The message is attached, but the state set is Safe, not Unsafe as in the other
-                // date checks.
-                container.PerformanceDate.Validity = new ValidityContainer(ValidityState.Safe, ValiditySource.Calculation, msg);
+                container.PerformanceDate.Validity = new ValidityContainer(ValidityState.Unsafe, ValiditySource.Calculation, msg);
             }
 
             return true;
