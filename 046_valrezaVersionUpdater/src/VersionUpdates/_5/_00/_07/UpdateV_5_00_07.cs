@@ -112,8 +112,7 @@ public class UpdateV_5_00_07 : VersionUpdaterBase
 				{
 					_log.ErrorFormatOrConsole(ex.Message);
 					// After a failed save, values longer than 2048 characters are cut to 2048 and
-					// the save is tried once more. The original exception is then rethrown, so the
-					// update stops here.
+					// the save is tried once more; only a failure of that retry stops the update.
 					foreach (var condition in lookupRule.RuleConditions)
 					{
 						if (condition.CheckValue.Length > 2048)
@@ -122,7 +121,6 @@ public class UpdateV_5_00_07 : VersionUpdaterBase
 						}
 					}
 					_lookupRuleService.UpdateRule(lookupRule);
-					throw;
 				}
 			}
 		}
