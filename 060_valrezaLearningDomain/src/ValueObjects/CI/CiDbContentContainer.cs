@@ -435,8 +435,9 @@ namespace valreza.Learning.Domain.ValueObjects.CI
 
         /// <summary>
         /// With searchExact set, every compared value must be equal. Otherwise an int id may differ
-        /// only where this container leaves it undefined (&lt;= 0). Example: this has SupplierId -1
-        /// and other has 7, so it still matches. If this has 3 and other has 7, it fails.
+        /// only where this container leaves it undefined (&lt;= 0), and a string only where it is
+        /// blank. Example: this has SupplierId -1 and other has 7, so it still matches. If this has
+        /// 3 and other has 7, it fails.
         /// </summary>
         public bool CompareTo(CiDbContentContainer other, bool searchExact)
         {
@@ -498,19 +499,19 @@ namespace valreza.Learning.Domain.ValueObjects.CI
             {
                 if (searchExact || _trainedLineItemId > 0) return false;
             }
-            // For the strings the tolerance is the reverse of the ids: a difference is only
-            // accepted when this side's value is not blank.
+            // The strings are tolerated like the ids: a difference is only accepted when this
+            // side's value is blank.
             if (other._archiveId != _archiveId)
             {
-                if (searchExact || string.IsNullOrWhiteSpace(_archiveId)) return false;
+                if (searchExact || !string.IsNullOrWhiteSpace(_archiveId)) return false;
             }
             if (other._receiverExternalNumber != _receiverExternalNumber)
             {
-                if (searchExact || string.IsNullOrWhiteSpace(_receiverExternalNumber)) return false;
+                if (searchExact || !string.IsNullOrWhiteSpace(_receiverExternalNumber)) return false;
             }
             if (other._clientExternalNumber != _clientExternalNumber)
             {
-                if (searchExact || string.IsNullOrWhiteSpace(_clientExternalNumber)) return false;
+                if (searchExact || !string.IsNullOrWhiteSpace(_clientExternalNumber)) return false;
             }
             if (other._clientId != _clientId)
             {
@@ -518,7 +519,7 @@ namespace valreza.Learning.Domain.ValueObjects.CI
             }
             if (other._supplierExternalNumber != _supplierExternalNumber)
             {
-                if (searchExact || string.IsNullOrWhiteSpace(_supplierExternalNumber)) return false;
+                if (searchExact || !string.IsNullOrWhiteSpace(_supplierExternalNumber)) return false;
             }
             if (other._trainedLineItemProposalId != _trainedLineItemProposalId)
             {
