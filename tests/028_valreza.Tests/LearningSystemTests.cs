@@ -85,9 +85,11 @@ namespace valreza.Learning.Tests
         private class FolderArchive : IArchiveConnection
         {
             public string Folder;
+            public OcrType OcrType;
 
             public void GetBatch(ArchiveSettings settings)
             {
+                OcrType = settings.OcrType;
                 foreach (var file in Directory.GetFiles(Folder))
                 {
                     File.Copy(file, Path.Combine(settings.DestinationPath, Path.GetFileName(file)), true);
@@ -115,12 +117,14 @@ namespace valreza.Learning.Tests
             var profile = new Profile { Name = "Default" };
             profile.SetCustomSettingValue(ProfileCustomSettingConstants.NORMALIZE_PDF, false);
             var archiveId = "A-" + Guid.NewGuid().ToString("N");
-            var document = new DomainFile { Filename = archiveId, Originalfilename = "invoice.tif", OcrType = OcrType.Nuance, Revision = 2 };
-            var learningFile = new LearningFile { ArchiveId = archiveId, Files = new List<DomainFile> { document } };
+            var document = new DomainFile { Filename = archiveId, Originalfilename = "invoice.tif", OcrType = OcrType.Abbyy, Revision = 2 };
+            // A first entry without OCR leaves the type to the later one, not to the profile's plug-in.
+            var learningFile = new LearningFile { ArchiveId = archiveId, Files = new List<DomainFile> { new DomainFile { OcrType = OcrType.None }, document } };
 
             var container = Kernel.Instance.Get<IFileCommunication>().RequestLearningFiles(profile, new List<LearningFile> { learningFile }, archive, out var result);
 
             Assert.Same(learningFile, Assert.Single(container.Files));
+            Assert.Equal(OcrType.Abbyy, archive.OcrType);
             string cached = Path.Combine(CaptureThis.Common.CaptureThisPathHelper.GetFileCacheDirectoryForProcess(), archiveId, "2", "invoice.tif");
             Assert.Equal("image", File.ReadAllText(cached));
             Assert.Equal(FileStatusInArchive.Ok, document.FileStatusInArchive);
