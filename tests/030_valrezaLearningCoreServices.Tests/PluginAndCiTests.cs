@@ -51,6 +51,25 @@ namespace valreza.Learning.Core.Services.Tests
             Assert.Equal("RemoveBlanks", Assert.Single(classes).Name);
         }
 
+        // Two field types of one recognition type, each with its own attached format; the formats are in SQL Server.
+        [Fact]
+        public void FieldTypesWithOtherAttachedFormatsDiffer()
+        {
+            var german = new Mock<valreza.Learning.Domain.ValueObjects.CI.IFormatProvider>();
+            german.Setup(p => p.CompareTo(german.Object)).Returns(true);
+            var english = new Mock<valreza.Learning.Domain.ValueObjects.CI.IFormatProvider>();
+            english.Setup(p => p.CompareTo(english.Object)).Returns(true);
+            var formats = new Mock<IFormatService>();
+            var all = new List<Format> { new Format { FormatProvider = german.Object }, new Format { FormatProvider = english.Object } };
+            formats.Setup(f => f.GetFormats()).Returns(all);
+            formats.Setup(f => f.GetAttachedFormats(It.IsAny<valreza.Learning.Domain.ValueObjects.CI.CiDbContentContainer>(), It.IsAny<bool>(), It.IsAny<bool>()))
+                .Returns((valreza.Learning.Domain.ValueObjects.CI.CiDbContentContainer container, bool exact, bool init) => new List<FormatAttached> { new FormatAttached(all[container.FieldTypeId - 1]) });
+            Kernel.Instance.Rebind<IFormatService>().ToConstant(formats.Object);
+
+            Assert.True(new valreza.Learning.Core.Services.CI.FormatDiffCheck().IsDifferentFormatType(new FormatFieldType { Id = 1 }, new FormatFieldType { Id = 2 }));
+            Assert.False(new valreza.Learning.Core.Services.CI.FormatDiffCheck().IsDifferentFormatType(new FormatFieldType { Id = 1 }, new FormatFieldType { Id = 1 }));
+        }
+
         [Fact]
         public void AFormulaEndingWithAnOperatorIsRefused()
         {

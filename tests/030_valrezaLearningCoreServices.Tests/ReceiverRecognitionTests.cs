@@ -121,6 +121,31 @@ namespace valreza.Learning.Core.Services.Tests
             Directory.Delete(folder, true);
         }
 
+        // A receiver region whose postal code carries its country's letters ("CH 8001"): country, zip, city and street are all read.
+        [Fact]
+        public void ALetterPrefixedPostalCodeGivesCountryZipCityAndStreet()
+        {
+            var fields = new AddressDataFields();
+            int id = 60;
+            foreach (var property in typeof(AddressDataFields).GetProperties())
+                property.SetValue(fields, new Field(++id) { Name = "Receiver" + property.Name, InternalName = "Receiver" + property.Name });
+            var fieldService = new Mock<IFieldService>();
+            fieldService.Setup(f => f.GetAddressDataFields(OrganizationvalreZaRecognitionTarget.Receiver)).Returns(fields);
+            var region = new OcrItem { Page = 1 };
+            region.InnerItems.Add(new OcrItem { Text = "Empfänger", Page = 1 });
+            foreach (var (text, line, left) in new[] { ("Muster", 1, 100), ("AG", 1, 300), ("Bahnhofstrasse", 2, 100), ("12", 2, 500), ("CH", 3, 100), ("8001", 3, 200), ("Zürich", 3, 400) })
+                region.InnerItems.Add(new OcrItem { Text = text, Line = line, Page = 1, Region = new System.Drawing.Rectangle(left, line * 50, text.Length * 20, 30) });
+            var document = new RecognitionDocument { ClientId = 1 };
+
+            new Addresses.Recognition.AddressDataInRegionExtractor(fieldService.Object).SetAddressDataByRegion(document, OrganizationvalreZaRecognitionTarget.Receiver,
+                new List<RecognitionResult> { new RecognitionResult(RecognitionSource.Ocr) { LinkedOcrItem = region, Page = 1 } });
+
+            Assert.Equal("CH", document.GetPossibleResults(fields.Country).Single().Text);
+            Assert.Equal("8001", document.GetPossibleResults(fields.Zip).Single().Text);
+            Assert.Equal("Zürich", document.GetPossibleResults(fields.City).Single().Text);
+            Assert.Equal("Bahnhofstrasse 12", document.GetPossibleResults(fields.Street).Single().Text);
+        }
+
         // Company lines out of order on the page: each RecCompany slot gets the line at its place from the top.
         [Fact]
         public void TheReceiverCompanyLinesFollowTheirOrderOnThePage()

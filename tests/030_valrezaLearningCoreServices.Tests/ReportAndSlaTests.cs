@@ -14,6 +14,8 @@ using Field = valreza.Learning.Domain.Entities.Recognition.Field;
 using valreza.Learning.Domain.Entities.Login;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Workflow.Core;
+using valreza.Learning.Core.Services.Reports;
+using valreza.Learning.Core.Services.Reports.StandardReport;
 using Xunit;
 
 namespace valreza.Learning.Core.Services.Tests
@@ -127,6 +129,29 @@ namespace valreza.Learning.Core.Services.Tests
             var table = new FillDocumentMonitorByDocumentsTable().FillMonitor(new Profile(), new User(), new List<string>(), filter, new List<string>(), false);
 
             Assert.Equal("B-1", table.Rows.Cast<System.Data.DataRow>().Single()["Barcode"]);
+        }
+
+        [Fact]
+        public void TheGlobalTrainingTimeAddsUpEachCompletionFromStartToEnd()
+        {
+            Modules.Register();
+            var start = new DateTime(2026, 12, 14, 10, 0, 0);
+            var entries = new List<TimeLogEntry>
+            {
+                new TimeLogEntry { UserId = 1, ArchiveId = "A-1", ActionType = TimeLogActionType.ErfassungGestartet, TimeStamp = start },
+                new TimeLogEntry { UserId = 1, ArchiveId = "A-1", ActionType = TimeLogActionType.RegelTrainiert, TimeStamp = start.AddMinutes(2) },
+                new TimeLogEntry { UserId = 1, ArchiveId = "A-1", ActionType = TimeLogActionType.ErfassungAbgeschlossen, TimeStamp = start.AddMinutes(5) },
+            };
+            // The time log is in SQL Server: the service hands back the entries of the asked action types.
+            var timeLog = new Moq.Mock<ITimeLogService>();
+            timeLog.Setup(t => t.GetTimeLogEntries(Moq.It.IsAny<DateTime>(), Moq.It.IsAny<DateTime>(), Moq.It.IsAny<List<TimeLogActionType>>()))
+                .Returns((DateTime from, DateTime to, List<TimeLogActionType> types) => entries.Where(e => types.Contains(e.ActionType)).ToList());
+            Kernel.Instance.Rebind<ITimeLogService>().ToConstant(timeLog.Object);
+
+            var report = (GlobalReport)Kernel.Instance.Get<IReportGenerator>().CreateReport(new ReportSettings(start.Date, start.Date.AddDays(1)), ReportType.GlobalTrainingTime);
+
+            var trainingTime = (GlobalTrainingTime)report.Reports.Single();
+            Assert.Equal(new object[] { 1, TimeSpan.FromMinutes(5) }, new object[] { trainingTime.count, trainingTime.TimeSpan });
         }
 
         // A name is written for a file without extension, and FILENAME keeps the dots inside the name.

@@ -4,6 +4,7 @@ using System.Linq;
 using Moq;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.CaptureThis.Common.Lookup;
+using valreza.CaptureThis.Common.Recognition.ValueLists;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.Services.Lookups;
 using valreza.Learning.Domain.Entities.Lookup;
@@ -11,6 +12,8 @@ using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Recognition.Normalization;
 using valreza.Learning.Domain.Entities.Recognition.Normalization.Steps;
+using valreza.Learning.Domain.Entities.Recognition.ValueLists;
+using valreza.Learning.Domain.ValueObjects.ValueLists;
 using Xunit;
 
 namespace valreza.Learning.Core.Services.Tests
@@ -125,6 +128,39 @@ namespace valreza.Learning.Core.Services.Tests
             check.Initialze();
 
             Assert.Equal(2, check.Check("RE2024").Count);
+        }
+
+        [Fact]
+        public void ASynonymAddedToAKeyIsSavedWithItsRow()
+        {
+            Modules.Register();
+            var learningDatabase = new Mock<valreza.Data.IDBConnectionFactory>();
+            learningDatabase.Setup(f => f.Create()).Returns(new Mock<valreza.Data.IDBConnection>().Object);
+            Kernel.Instance.Rebind<valreza.Data.IDBConnectionFactory>().ToConstant(learningDatabase.Object);
+            var list = new ValueList(3) { Columns = new List<ValueListColumn>(), ValueListDescription = new ValueListDescription() };
+            list.Columns.Add(new ValueListColumn { ColumnName = "Key", ColIndex = 0 });
+            list.Columns.Add(new ValueListColumn { ColumnName = "Synonyms", ColIndex = 1 });
+            list.ValueListDescription.ValueListColumnDescriptions.Add(new ValueListColumnDescription { ColumnName = "Key", ValueListColumnType = ValueListColumnType.Key });
+            list.ValueListDescription.ValueListColumnDescriptions.Add(new ValueListColumnDescription { ColumnName = "Synonyms", ValueListColumnType = ValueListColumnType.Synonyms });
+            // The list's rows are in SQL Server: the search cache finds row 5 under the key, the repository loads it.
+            var cache = new Mock<valreza.Learning.Domain.ValueObjects.Addresses.IDatabaseSearchCache>();
+            cache.Setup(c => c.IdColumnName).Returns("Id");
+            cache.Setup(c => c.GetEntriesByKeys(It.Is<List<string>>(k => k.Single() == "4711"), It.IsAny<List<int>>(), null)).Returns(new ValuesPerColumnList("list", "Key") { ["Id"] = new List<object> { 5 } });
+            var saved = new List<ValueListRow>();
+            var valueLists = new Mock<IValueListService>();
+            valueLists.Setup(v => v.GetValueList(3)).Returns(list);
+            valueLists.Setup(v => v.GetValueListDescription(list)).Returns(list.ValueListDescription);
+            valueLists.Setup(v => v.CreateDatabaseSearchCache(list, false)).Returns(cache.Object);
+            valueLists.Setup(v => v.Update(list)).Callback(() => saved.AddRange(list.RowsForDb.Where(r => r.State == ValueListElementDataState.Changed)));
+            Kernel.Instance.Rebind<IValueListService>().ToConstant(valueLists.Object);
+            var repository = new Mock<valreza.Learning.Data.IRepositories.IValueListRepository>();
+            repository.Setup(r => r.ValueTableExists(list)).Returns(true);
+            repository.Setup(r => r.GetListValue(3, 5, list.Columns)).Returns(() => new ValueListRow { Id = 5, Values = { [0] = "4711", [1] = "Foo" } });
+            Kernel.Instance.Rebind<valreza.Learning.Data.IRepositories.IValueListRepository>().ToConstant(repository.Object);
+
+            Kernel.Instance.Get<IValueListServiceTemp>().AddSynonymToValueList("4711", "Bar", 3, 1);
+
+            Assert.Equal("Foo;Bar", saved.Single().Values[1]);
         }
 
         [Fact]
