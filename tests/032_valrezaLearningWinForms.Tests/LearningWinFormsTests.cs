@@ -138,6 +138,24 @@ namespace valreza.Learning.WinForms.Tests
         }
 
         [Fact]
+        public void DataSourceDialogsShowTheGridAboveTheButtonBar()
+        {
+            Kernel.Instance.Rebind<IExternalDataImportProgressService>().ToConstant(new ExternalDataImportProgressService());
+            ServiceFake<IDatasourceService>.Bind();
+            ServiceFake<ICompanyOrganizationvalreZaService>.Bind();
+            ServiceFake<IFieldService>.Bind((m, a) => m == "GetField" ? new Field { Name = "Organisationsebene" } : null);
+
+            foreach (var dialog in new Form[] { new CsvExternalDataSourceConfig(new CsvDatasourceConfigModel()), new LdapExternalDataSourceConfig(new LdapDatasourceConfigModel()), new SqlExternalDataSourceConfig(new SqlDatasourceConfigModel()) })
+                using (dialog)
+                {
+                    dialog.Show();
+                    // The grid ends where the button bar begins, so its last rows are not hidden under the bar.
+                    Assert.Equal(dialog.Controls.Find("panButtonsBottom", true).Single().Top, dialog.Controls.Find("panGrid", true).Single().Bottom);
+                    dialog.Close();
+                }
+        }
+
+        [Fact]
         public void FactualCheckAdminTabStoresItsSettingsInTheProfile()
         {
             Profile updated = null;
@@ -327,6 +345,12 @@ namespace valreza.Learning.WinForms.Tests
                 editor.Initialize(profile);
                 var synonyms = editor.Controls.Find("txtSynonyms", true).Single();
                 Assert.Equal("Faktura", synonyms.Text.Trim());
+
+                // An edit typed back to the stored text leaves nothing to save.
+                synonyms.Text = "Faktura\r\nEntwurf";
+                synonyms.Text = "Faktura";
+                ((Button)editor.Controls.Find("btnSave", true).Single()).PerformClick();
+                Assert.Null(stored);
 
                 // One synonym a line; blank and repeated lines are dropped.
                 synonyms.Text = "Faktura\r\n\r\nRechnung\r\nFaktura";
