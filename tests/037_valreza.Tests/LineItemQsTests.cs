@@ -1,8 +1,16 @@
+using System.IO;
 using System.Linq;
+using System.Windows.Forms;
+using valreza.AF.Data.Tests;
+using valreza.AF.Presentation.Forms;
 using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
+using valreza.Data;
+using valreza.Learning.Domain.ValueObjects.Profiles;
+using valreza.LineItemQs;
 using valreza.LineItemQs.Manager;
+using valreza.QualityAssurance.LineItems.Configuration;
 using valreza.QualityAssurance.LineItems.Manager;
 using Xunit;
 
@@ -58,6 +66,46 @@ namespace valreza.QualityAssurance.Tests
             var saved = AF.Common.Serialization.BinarySerializer.Deserialize<LineItemQsManager>(AF.Common.Serialization.BinarySerializer.Serialize(manager));
             Assert.Equal(3, saved.QsResult.CorrectRowsCount);
             Assert.IsType<InvoiceTableQs>(saved.TableQs);
+        }
+
+        [Fact]
+        public void RunQs_runs_with_the_config_of_the_settings_tab()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            var config = new LineItemConfig { InputDir = folder, Connection = (IDBConnection)new SqlCeDBConnection().Setup("Data Source=" + folder + ".sdf") };
+            string message = null;
+            // A failed run reports itself in a message box: note its text and close it.
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                var box = Application.OpenForms.OfType<frmMessageBox>().FirstOrDefault(f => f.Visible);
+                if (box == null) return;
+                message = box.Controls.Find("messageLabel", true).Single().Text;
+                box.Close();
+            };
+            try
+            {
+                using (var form = new Form())
+                using (var control = new LineItemQsControl())
+                {
+                    form.Controls.Add(control);
+                    form.Show();
+                    ((LineItemQsConfiguration)control.Controls.Find("lineItemQsConfiguration1", true).Single()).LineItemConfig = config;
+                    timer.Start();
+                    ((Button)control.Controls.Find("btnRunQs", true).Single()).PerformClick();
+
+                    Assert.Null(message);
+                    Assert.Same(config, control.CurrentManager.LineItemConfig);
+                }
+            }
+            finally
+            {
+                timer.Dispose();
+                config.Connection.Dispose();
+                Directory.Delete(folder, true);
+                File.Delete(folder + ".sdf");
+            }
         }
     }
 }
