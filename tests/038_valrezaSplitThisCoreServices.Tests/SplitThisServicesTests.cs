@@ -141,6 +141,12 @@ namespace valreza.SplitThis.Core.Services.Tests
             using (var second = Image.FromFile(Path.Combine(destination, "R-2.tif")))
                 Assert.Equal(new Size(80, 60), second.Size);
             Assert.Contains("R-2", File.ReadAllText(Path.Combine(destination, "R-2.welvorio")));
+
+            // Exported once more (a retry), the page turned the first time is not turned again.
+            var again = NewFolder();
+            Kernel.Instance.Get<ISplitThisExportService>().Export(NewProfile(again), batch);
+            using (var first = Image.FromFile(Path.Combine(again, "R-1.tif")))
+                Assert.Equal(new Size(60, 80), first.Size);
         }
 
         [Fact]
