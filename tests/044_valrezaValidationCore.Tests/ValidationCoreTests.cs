@@ -1,9 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using Ninject;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.CaptureThis.Common.Recognition;
+using valreza.CaptureThis.Common.Recognition.ValueLists;
+using valreza.Learning.Core.IServices;
+using valreza.Learning.Core.IServices.Log;
+using valreza.Learning.Domain.Entities.Recognition;
+using valreza.Learning.Domain.Entities.Recognition.ValueLists;
+using valreza.Learning.Domain.ValueObjects.Addresses;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Validation;
 using valreza.Learning.Domain.Validation.FactualCheck;
@@ -27,6 +36,25 @@ public class ValidationCoreTests
             orderNo == "4711" ? new OrderData(new ValueRow("OrderData", orderNo, 1)) { OrderNumber = orderNo, SenderNumber = "70001", TotalAmountNet = 100m } : null;
         public override bool IsMileageOfVehicle(string licensePlateNo, int mileage) => licensePlateNo == "M-AB 123" && mileage == 42000;
         public override decimal? GetTaxRateByBookingCode(string bookingCode) => bookingCode == "4400" ? 19m : bookingCode == "----" ? 7m : (decimal?)null;
+    }
+
+    // A kernel service answered by a function of the method name and arguments.
+    private class ServiceFake<T> : RealProxy
+    {
+        private readonly Func<string, object[], object> _answer;
+        public ServiceFake(Func<string, object[], object> answer) : base(typeof(T)) { _answer = answer; }
+        public override IMessage Invoke(IMessage msg)
+        {
+            var call = (IMethodCallMessage)msg;
+            var returnType = ((MethodInfo)call.MethodBase).ReturnType;
+            var result = _answer(call.MethodName, call.Args);
+            if (result == null && returnType.IsValueType && returnType != typeof(void)) result = Activator.CreateInstance(returnType);
+            return new ReturnMessage(result, call.Args, call.ArgCount, call.LogicalCallContext, call);
+        }
+        public static void Bind(Func<string, object[], object> answer)
+        {
+            Kernel.Instance.Rebind<T>().ToConstant((T)new ServiceFake<T>(answer).GetTransparentProxy());
+        }
     }
 
     internal static ValidationConfigContainer CreateConfig()
@@ -221,22 +249,51 @@ public class ValidationCoreTests
         input.Net3.Value = 100m;
 
         var result = check.Execute(input);
+        var netOnly = Invoice(100m, null, null, null, 110m);
+        netOnly.Net3.Value = 100m;
+        var netOnlyCheck = new TotalNetExpendituresOnly();
+        netOnlyCheck.Initialize(CreateConfig());
 
         Assert.True(result.Gross.MandatoryValidationFailed);
         Assert.True(result.Net3.MandatoryValidationFailed);
+        Assert.True(netOnlyCheck.Execute(netOnly).Gross.MandatoryValidationFailed);
     }
 
     [Fact]
-    public void FormalCheckFlagsAnInvoiceDateOlderThanTheAllowedDays()
+    public void FormalCheckFlagsAnInvoiceDateOlderAndAPerformanceDateLaterThanTheAllowedDays()
     {
         var input = Invoice(100m, 19m, null, null, 119m);
         input.IsFinal = false;
         input.InvoiceDate.Value = DateTime.Today.AddDays(-400);
+        input.PerformanceDate.Value = DateTime.Today.AddDays(400);
 
         var result = CreateExecuter().Validate(input, ValidationCategory.Postverteiler);
 
         Assert.Equal(ValidityState.Wrong, result.InvoiceDate.Validity.State);
+        Assert.Equal(ValidityState.Unsafe, result.PerformanceDate.Validity.State);
         Assert.True(result.GrossTotal.Validity.IsSafe());
+    }
+
+    [Fact]
+    public void RowMatchingWithIfUniqueTakesARowOnlyWhenTheListedColumnsAgree()
+    {
+        Kernel.Instance.Rebind<ITranslationService>().ToConstant(new TranslationService());
+        var suppliers = new[] { "70001", "70001" };
+        var orders = new valreza.Learning.Domain.Entities.Recognition.ValueLists.ValueList { Columns = new List<ValueListColumn> { new ValueListColumn { ColumnName = "Supplier", ColIndex = 1 } } };
+        var orderField = new Field { InternalName = "OrderNo", ValueType = FieldValueType.GetValueType(FieldValueType.Value.ValueList), ValueLists = new List<IValueList> { orders } };
+        var cache = new ServiceFake<IDatabaseSearchCacheList>((m, a) => m != "GetByValueRowSearchContainer" ? null
+            : suppliers.Select((supplier, i) => { var row = new ValueRow("Orders", "B" + i, 1, i.ToString()); row.RowData["Supplier"] = supplier; return (IValueRow)row; }).ToArray()).GetTransparentProxy();
+        ServiceFake<IDatabaseSearchCacheHelper>.Bind((m, a) => cache);
+        ServiceFake<IFieldService>.Bind((m, a) => Equals(a[0], "OrderNo") ? orderField : null);
+        ServiceFake<ILogService>.Bind((m, a) => null);
+        var input = new ValidationInputContainer();
+        input.InvoiceNumber.Value = "R-1";
+        var rowMatching = new RowMatching();
+
+        Assert.Equal("70001", rowMatching.GetValueRow(input, 1, "InvoiceNumber,IFUNIQUE(Supplier)", "OrderNo", new Profile())?.TryGetRowData<string>("Supplier"));
+        Assert.NotNull(rowMatching.GetValueRow(input, 1, "USEFIRST InvoiceNumber&IFUNIQUE(Supplier)", "OrderNo", new Profile()));
+        suppliers = new[] { "70001", "70002" };
+        Assert.Null(rowMatching.GetValueRow(input, 1, "InvoiceNumber,IFUNIQUE(Supplier)", "OrderNo", new Profile()));
     }
 
     [Fact]
