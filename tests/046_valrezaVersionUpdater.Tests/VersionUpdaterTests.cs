@@ -10,11 +10,17 @@ using Moq;
 using valreza.AF.Common.IoC_Kernel;
 using valreza.AF.Core.Services;
 using valreza.Learning;
+using valreza.Learning.Core.IServices;
+using valreza.Learning.Core.IServices.Lookup;
 using valreza.Learning.Core.IServices.Version;
+using valreza.Learning.Domain.Entities.Lookup;
+using valreza.Learning.Domain.Entities.Profiles;
+using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.Version;
 using valreza.Learning.VersionManagement;
 using valreza.VersionUpdater.ExecutableConfiguration;
 using valreza.VersionUpdater.Interfaces;
+using valreza.VersionUpdater.VersionUpdates._5._00._07;
 using Xunit;
 
 namespace valreza.VersionUpdater.Tests
@@ -92,6 +98,39 @@ namespace valreza.VersionUpdater.Tests
                     Assert.Equal(ConnectionState.Closed, connection.State);
                 }
             }
+        }
+
+        [Fact]
+        public void TheCompanyStepGoesOnWhenARuleIsSavedWithItsCheckValueCut()
+        {
+            var oldField = new Field { Id = 3, InternalName = "ExternalClientNumber" };
+            var companyField = new Field { Id = 4, InternalName = "CompanyOrganizationvalreZa3" };
+            var fields = new Mock<IFieldService>();
+            fields.Setup(x => x.GetFieldByInternalName(It.IsAny<string>())).Returns((string name) => new[] { oldField, companyField }.FirstOrDefault(f => f.InternalName == name));
+            var table = new LookupTable { Fields = { FieldForLookup.Convert(oldField) } };
+            var tables = new Mock<ILookupTableService>();
+            tables.Setup(x => x.GetLookupTables()).Returns(new List<LookupTable> { table });
+            var rule = new LookupRule();
+            rule.RuleConditions.Add(new RuleCondition { FieldId = oldField.Id, CheckValue = new string('x', 3000) });
+            var rules = new Mock<ILookupRuleService>();
+            rules.Setup(x => x.GetAllRules()).Returns(new List<LookupRule> { rule });
+            // The first save fails on the over-long check value; the second, with it cut to 2048 characters, goes through.
+            rules.SetupSequence(x => x.UpdateRule(rule)).Throws(new InvalidOperationException("String or binary data would be truncated.")).Pass();
+            var profiles = new Mock<IProfileService>();
+            profiles.Setup(x => x.GetDefaultProfile()).Returns(new Profile { Id = 1 });
+            var services = new Mock<IServiceFactory>();
+            services.Setup(x => x.Get<IFieldService>()).Returns(fields.Object);
+            services.Setup(x => x.Get<ILookupTableService>()).Returns(tables.Object);
+            services.Setup(x => x.Get<ILookupRuleService>()).Returns(rules.Object);
+            services.Setup(x => x.Get<IProfileService>()).Returns(profiles.Object);
+
+            Assert.True(new UpdateV_5_00_07().ExecuteUpdate(services.Object).Success);
+
+            var condition = rule.RuleConditions.Single();
+            Assert.Equal(companyField.Id, condition.FieldId);
+            Assert.Equal(2048, condition.CheckValue.Length);
+            // The tables are then cleared of the old field.
+            Assert.Equal(new[] { "CompanyOrganizationvalreZa3" }, table.Fields.Select(f => f.InternalNameOfField));
         }
 
         [Fact]
