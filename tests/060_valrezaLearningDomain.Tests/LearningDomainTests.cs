@@ -4,6 +4,7 @@ using valreza.CaptureThis.Common.Recognition;
 using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition.Normalization.Steps;
 using valreza.Learning.Domain.Validation;
+using valreza.Learning.Domain.ValueObjects.CI;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Domain.ValueObjects.Recognition.ValueLists;
 using Xunit;
@@ -53,6 +54,17 @@ namespace valreza.Learning.Domain.Tests
 
             Assert.Same(container.GrossTotal, container.GetByInternalNameOfField("Gross"));
             Assert.Same(container.SenderNo, container.GetByInternalNameOfField("SupplierRefId"));
+        }
+
+        [Fact]
+        public void OpenCiSearchTakesBlankStringsAsAnyValueAndRefusesOtherSetOnes()
+        {
+            var general = new CiDbContentContainer { DoctypeId = 5 };
+            var forSupplier = new CiDbContentContainer { DoctypeId = 5, SupplierExternalNumber = "70001" };
+            var search = new CiDbContentContainer { DoctypeId = 5, SupplierExternalNumber = "70002" };
+
+            Assert.True(general.CompareTo(search, false));
+            Assert.False(forSupplier.CompareTo(search, false));
         }
 
         [Fact]
