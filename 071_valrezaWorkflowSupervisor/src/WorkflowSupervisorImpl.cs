@@ -124,12 +124,11 @@ namespace valreza.Workflow.Supervisor
 
                     //Disable DB Communication for Profilehandling after first Load
                     _profileService.DisableDbCommunication();
-
-                    // Only set inside the first-load branch. Later reloads leave this time
-                    // unchanged, so the staleness check in LoadConfigSettings compares against the
-                    // first load.
-                    _lastProfileLoad = DateTime.Now;
                 }
+
+                // Set on every load, so the staleness check in LoadConfigSettings compares against
+                // the latest load.
+                _lastProfileLoad = DateTime.Now;
             }
             catch (Exception ex)
             {
