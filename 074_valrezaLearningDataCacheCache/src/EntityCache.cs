@@ -789,7 +789,6 @@ namespace valreza.Learning.Data.Cache.Cache
             CustomSettings.Clear();
             _bankHolidays.Clear();
             _businessDays.Clear();
-            _addressConfigs.Clear();
             ClientAddresses.Clear();
             LogEntries.Clear();
             _barcodeByArchiveId.Clear();
