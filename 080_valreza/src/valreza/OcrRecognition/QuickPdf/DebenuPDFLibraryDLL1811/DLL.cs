@@ -1568,7 +1568,7 @@ namespace valreza.OcrRecognition.QuickPdf.DebenuPDFLibraryDLL1811
 
 		public DLL.DelegateIII DebenuPDFLibrarySetGlobalOrigin;
 
-		public DLL.DelegateIII DebenuPDFLibrarySetGlobalScale;
+		public DLL.DelegateIID DebenuPDFLibrarySetGlobalScale;
 
 		public DLL.DelegateIIWI DebenuPDFLibrarySetHTMLBoldFont;
 
