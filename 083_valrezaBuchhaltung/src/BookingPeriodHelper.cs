@@ -63,7 +63,7 @@ namespace valreza.Buchhaltung
 
                     // The client id -1 skips the client lookup, so the settings are read without a
                     // client number.
-                    DateTime? buchungsdatum = AdjustBookingPeriod(profile, serviceDate.InternalValue as DateTime?, invoiceDate.InternalValue as DateTime?, -1);
+                    DateTime? buchungsdatum = AdjustBookingPeriod(profile, serviceDate.InternalValue as DateTime?, invoiceDate.InternalValue as DateTime?, -1, servicedateEnd?.InternalValue as DateTime?);
 
                     DocumentField buchungsperiode = document.GetOrCreateDocumentField(accountingPeriodField);
                     // A null period leaves the accounting-period field as it was, although the
@@ -93,6 +93,7 @@ namespace valreza.Buchhaltung
             try
             {
                 Field serviceDateField = relevantFieldsForProfile.FirstOrDefault(x => x.InternalName == "ServiceDate");
+                Field servicedateEndField = relevantFieldsForProfile.FirstOrDefault(x => x.InternalName == "ServiceDateEnd");
                 Field invoiceDateField = relevantFieldsForProfile.FirstOrDefault(x => x.InternalName == "InvoiceDate");
                 Field accountingPeriodField = relevantFieldsForProfile.FirstOrDefault(x => x.InternalName == "AccountingPeriod");
 
@@ -115,9 +116,10 @@ namespace valreza.Buchhaltung
                 }
 
                 RecognitionResult serviceDate = document.GetOrCreateFinalResult(serviceDateField);
+                RecognitionResult servicedateEnd = servicedateEndField != null ? document.GetFinalResult(servicedateEndField) : null;
                 RecognitionResult invoiceDate = document.GetOrCreateFinalResult(invoiceDateField);
 
-                DateTime? buchungsperiode = AdjustBookingPeriod(profile, serviceDate.InternalValue as DateTime?, invoiceDate.InternalValue as DateTime?, document.ClientId);
+                DateTime? buchungsperiode = AdjustBookingPeriod(profile, serviceDate.InternalValue as DateTime?, invoiceDate.InternalValue as DateTime?, document.ClientId, servicedateEnd?.InternalValue as DateTime?);
 
                 RecognitionResult buchungsperiodeField = document.GetOrCreateFinalResult(accountingPeriodField);
                 // A null period leaves the existing accounting-period result untouched.
@@ -140,9 +142,10 @@ namespace valreza.Buchhaltung
 
         /// <summary>
         /// Reads the per-client or global profile settings and turns them into a period. The result
-        /// is null when the selected date is missing.
+        /// is null when the selected date is missing. With the service-date-end setting on, a given
+        /// service-date end decides the period in place of the service date.
         /// </summary>
-        public static DateTime? AdjustBookingPeriod(Profile profile, DateTime? serviceDate, DateTime? invoiceDate, int clientId)
+        public static DateTime? AdjustBookingPeriod(Profile profile, DateTime? serviceDate, DateTime? invoiceDate, int clientId, DateTime? serviceDateEnd = null)
         {
             string clientNummer = "";
             // With no positive client id, or with an unknown client, the settings are looked up
@@ -167,6 +170,11 @@ namespace valreza.Buchhaltung
 
             bool bookingperiodMustBeInServicemonth = profile.GetCustomSettingValueForClientOrGlobal<bool>(ProfileCustomSettingConstants.ACCOUNTING_BOOKINGPERIOD_MUST_BE_IN_SERVICEMONTH, false, clientNummer);
             bool useserviceDateEnd = profile.GetCustomSettingValueForClientOrGlobal<bool>(ProfileCustomSettingConstants.ACCOUNTING_USE_SERVICEDATEEND_4_BOOKINGPERIOD, false, clientNummer);
+            if (useserviceDateEnd && serviceDateEnd.HasValue)
+            {
+                serviceDate = serviceDateEnd;
+                useDeliveryDate4BookingPeriod = true;
+            }
 
             return AdjustBookingPeriod(serviceDate, invoiceDate, bookingperiodMustBeInServicemonth, useDeliveryDate4BookingPeriod, useInvoiceDate4BookingPeriodIfServiceDateIsEmpty);
         }
