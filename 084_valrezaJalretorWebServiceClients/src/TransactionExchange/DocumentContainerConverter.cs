@@ -1368,7 +1368,7 @@ namespace valreza.Jalretor.WebServiceClients.TransactionExchange
 
                         // A positive net sum becomes Credit and a zero or negative one becomes
                         // Debit. The stored amount is always unsigned. For example, records of
-                        // Debit 100 and Credit 30 give +70, so the posting is Credit 70.
+                        // Credit 100 and Debit 30 give +70, so the posting is Credit 70.
                         sachkontoBuchung.CreditOrDebit = (amountSachkontoBuchung.HasValue && amountSachkontoBuchung.Value > 0) ? CreditOrDebit.Credit : CreditOrDebit.Debit;
                         sachkontoBuchung.Amount = amountSachkontoBuchung.HasValue ? Math.Abs(amountSachkontoBuchung.Value) : 0.0M;
                     }
@@ -1377,7 +1377,7 @@ namespace valreza.Jalretor.WebServiceClients.TransactionExchange
         }
 
         /// <summary>
-        /// Credit records subtract and Debit records add; any other direction throws.
+        /// Credit records add and Debit records subtract; any other direction throws.
         /// </summary>
         private static decimal? GetAmount(SachkontoBuchung sachkontoBuchung)
         {
@@ -1387,10 +1387,10 @@ namespace valreza.Jalretor.WebServiceClients.TransactionExchange
                 switch (rechnungsdaten.CreditOrDebit)
                 {
                     case CreditOrDebit.Credit:
-                        amount -= rechnungsdaten.Amount;
+                        amount += rechnungsdaten.Amount;
                         break;
                     case CreditOrDebit.Debit:
-                        amount += rechnungsdaten.Amount;
+                        amount -= rechnungsdaten.Amount;
                         break;
                     default:
                         throw new NotSupportedException();
