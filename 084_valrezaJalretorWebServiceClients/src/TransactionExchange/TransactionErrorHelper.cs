@@ -149,7 +149,7 @@ namespace valreza.Jalretor.WebServiceClients.TransactionExchange
                 }
             }
             #region Kostenstelle/Kostenträger
-            else if (IsErrorNumber(ex, "32475") || ex.Message.Contains("Kostenstelle"))
+            else if (ex.Message.Contains("Kostenstelle"))
             {
                 // setzen auf null im Kopf oder in/Einzelpositionen 
                 bool handled = false;
@@ -724,7 +724,8 @@ namespace valreza.Jalretor.WebServiceClients.TransactionExchange
                 for (int p = 0; p < transaction.AccountAssignmentTab.Length; p++)
                 {
                     AccountAssignment ap = transaction.AccountAssignmentTab[p];
-                    foreach (CAccData da in ap.CAccDataTab)
+                    // An assignment without a CAccDataTab, such as the personal account, is skipped.
+                    foreach (CAccData da in ap.CAccDataTab ?? new CAccData[0])
                     {
                         if (!string.IsNullOrWhiteSpace(da.Dimension3))
                         {
