@@ -1031,21 +1031,19 @@ namespace valreza.CaptureThis.Common.Recognition.LineItems
         }
 
         /// <summary>
-        /// Löst RegionChanged aus, wenn sich der Bereich der Zelle im Bild geändert hat.
+        /// Löst RegionChanged aus und benachrichtigt die übergeordnete Zeile, wenn sich der Bereich der Zelle im Bild geändert hat.
         /// </summary>
         public void OnLineItemDataCellRegionChanged()
         {
-            // The row is told about a region change only when at least one RegionChanged handler
-            // is subscribed.
             if (RegionChanged != null)
             {
                 RegionChanged(this,
                     new LineItemDataCellChangedEventArgs(parentRow, this, parentRow?.DataTable));
+            }
 
-                if (parentRow != null)
-                {
-                    parentRow.OnLineItemDataRowRegionChanged(this);
-                }
+            if (parentRow != null)
+            {
+                parentRow.OnLineItemDataRowRegionChanged(this);
             }
         }
 
