@@ -78,8 +78,8 @@ namespace valreza.Learning.Data.Repositories.SpellCheck
                     cmd.Parameters.Add(param);
 
                     // On Oracle the new id is read back through an output parameter after a
-                    // non-query. Otherwise the command is run as a scalar and its first value is
-                    // taken as the id.
+                    // non-query. Otherwise SELECT SCOPE_IDENTITY() follows the insert and the
+                    // command is run as a scalar, whose value is the id.
                     param = valreza.Data.Database.GetOracleOutputParameter(this.DBConnection.Connection);
 
                     if (param != null)
@@ -90,8 +90,11 @@ namespace valreza.Learning.Data.Repositories.SpellCheck
                         id = Convert.ToInt32(param.Value);
                     }
                     else
+                    {
+                        cmd.CommandText += "; SELECT SCOPE_IDENTITY();";
                         id 
                             = Convert.ToInt32(valreza.Data.IDbCommandRetryHelper.ExecuteScalarWithRetry(cmd));
+                    }
                 }
 
                 // The shared date is only touched after the insert succeeded. If the insert
@@ -335,7 +338,10 @@ namespace valreza.Learning.Data.Repositories.SpellCheck
                         id = Convert.ToInt32(param.Value);
                     }
                     else
+                    {
+                        cmd.CommandText += "; SELECT SCOPE_IDENTITY();";
                         id = Convert.ToInt32(valreza.Data.IDbCommandRetryHelper.ExecuteScalarWithRetry(cmd));
+                    }
                 }
 
                 return id;
