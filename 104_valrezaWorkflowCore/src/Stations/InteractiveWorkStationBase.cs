@@ -375,8 +375,8 @@ namespace valreza.Workflow.Core.Stations
             cmdREOPEN.Prepare =
                 delegate (RelevantDocumentData requested)
                     {
-                        // Prepare writes to CurrentDocument, but CanExecute below only allows
-                        // reopening when CurrentDocument is null.
+                        if (CurrentDocument == null)
+                            CurrentDocument = new DocumentContainer();
                         CurrentDocument.Header.CurrentAction = DocumentControlAction.ReopenDocument;
                         CurrentDocument.Header.ItemizedMemberList = requested;
                     };
