@@ -339,9 +339,8 @@ namespace valreza.Recognition.FieldValidator
 		}
 
 		/// <summary>
-		/// arr must already be sorted with the default comparer, or the result is undefined. Index
-		/// 0 is returned both for a hit at position 0 and for a miss, so the two cannot be told
-		/// apart.
+		/// arr must already be sorted with the default comparer, or the result is undefined. A miss
+		/// returns -1.
 		/// </summary>
 		public static int SearchBinaryInArray(string[] arr, string search)
 		{
@@ -351,7 +350,7 @@ namespace valreza.Recognition.FieldValidator
 				return index;
 			}
 
-			return 0;
+			return -1;
 		}
 
 		/// <summary>
