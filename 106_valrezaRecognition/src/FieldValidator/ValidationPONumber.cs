@@ -81,9 +81,7 @@ namespace valreza.Recognition.FieldValidator
                     string temp = preCorrection.Correct(Item.Text);
                     if (Regex.IsMatch(temp, regex))
                     {
-                        // Returns the raw item text with the Correction type, not the corrected
-                        // text.
-                        return Item.ToRecognitionResult(Fieldname, 100, RecognitionType.Correction);
+                        return Item.ToRecognitionResult(Fieldname, 100, temp, RecognitionType.Correction);
                     }
                 }
                 return null;
