@@ -92,17 +92,17 @@ namespace valreza.Recognition.LearningSolution
             public DateTime RequestDate { get; set; }
 
             /// <summary>
-            /// Priority and RequestDate compare other against this, so a higher priority and then
-            /// an earlier request sort first. For example, priority 5 comes before priority 1, and
-            /// 10:00 comes before 10:05. Ordinal archive id is the final tie-breaker, which keeps
-            /// distinct items distinct.
+            /// Priority compares other against this and RequestDate this against other, so a higher
+            /// priority and then an earlier request sort first. For example, priority 5 comes before
+            /// priority 1, and 10:00 comes before 10:05. Ordinal archive id is the final
+            /// tie-breaker, which keeps distinct items distinct.
             /// </summary>
             public int CompareTo(PriorityQueueItem other)
             {
                 int compareTo = other.Priority.CompareTo(Priority);
                 if (compareTo == 0)
                 {
-                    compareTo = other.RequestDate.CompareTo(RequestDate);
+                    compareTo = RequestDate.CompareTo(other.RequestDate);
                 }
                 if (compareTo == 0)
                 {
