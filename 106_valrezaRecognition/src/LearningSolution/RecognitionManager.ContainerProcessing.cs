@@ -548,15 +548,14 @@ namespace valreza.Recognition.LearningSolution
             // The fingerprint limit defaults to the sender page limit, so with neither setting
             // present both are 0 and every non-empty page is allowed.
             var pageFingerprintLimit = _currentProfile.GetCustomSettingValueForClientOrGlobal(ProfileCustomSettingConstants.Recognition_MaxSenderFingerprintRecognitionPageNo, pageLimit, clientExternalNumber);
-            // Page numbers are counted over non-empty pages only, so an empty second page makes
-            // the third OCR page count as page 2. The proposal filter compares OcrItem.Page
-            // against these counted numbers.
+            // Page numbers are counted over all OCR pages, empty ones included, as OcrItem.Page
+            // numbers them; the proposal filter compares OcrItem.Page against these numbers.
             int pageIdx = 0;
             foreach (var page in OcrResults)
             {
+                pageIdx++;
                 if (page == null || page.Words == null || page.IsEmpty)
                     continue;
-                pageIdx++;
                 // A limit of 0 or below disables the cutoff. With a limit of 2 and three non-empty
                 // pages, pages 1 and 2 are allowed and the loop stops at the third.
                 if (pageFingerprintLimit > 0)
