@@ -292,7 +292,7 @@ namespace valreza.Recognition.LineAnalyzer
                     // A read number within 0.02 of the sum counts as the gross being present on
                     // the lines.
                     var isInGrossList = convertedAmounts.Where(a => a.IsSimilar(currentTotal, 0.02M));
-                    if (isInGrossList.Any())
+                    if (!isInGrossList.Any())
                     {
                         indicies.Add(index);
                     }
