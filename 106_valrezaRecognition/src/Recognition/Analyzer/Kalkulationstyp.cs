@@ -89,12 +89,11 @@ namespace valreza.Recognition.Recognition.Analyzer
             {
                 foreach (var item in untertypen)
                 {
-                    // An item more than one page away is dropped, and its page becomes the
-                    // reference, so items after it are judged against the new page.
+                    // An item more than one page away is dropped; the reference page stays, so
+                    // items after it are still judged against the first page.
                     if (page > 0 && item.Page > 0 && !item.Page.IsSimilar(page, 1))
                     {
                         removeId.Add(item);
-                        page = item.Page;
                     }
 
                     if (page == 0 && item.Page > 0)
