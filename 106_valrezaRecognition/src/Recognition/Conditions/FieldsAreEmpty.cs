@@ -69,11 +69,10 @@ namespace valreza.Recognition.Recognition.Conditions
                 }
             }
 
-            // AtLeastOne gives true only when every field is present, so it reads as "all filled"
-            // rather than "at least one empty".
+            // AtLeastOne gives true when at least one field is missing.
             if (emptyStyle == EmptyStyle.AtLeastOne)
             {
-                if (counter < fields.Length)
+                if (counter >= fields.Length)
                 {
                     return false;
                 }
