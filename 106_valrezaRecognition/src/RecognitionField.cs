@@ -985,6 +985,7 @@ namespace valreza.Recognition
                 do
                 {
                     RecognitionResult r = fieldResults[i];
+                    bool removed = false;
                     if (this.Testmode)
                         AddDetail("CheckBadKeywords: Checking result", r);
                     // The tolerance is the result's height in pixels. Example: a 20-pixel-high
@@ -1061,12 +1062,12 @@ namespace valreza.Recognition
                                 // After the removal the next result moves to index i, so i is not
                                 // advanced on this path.
                                 fieldResults.Remove(r);
+                                removed = true;
                                 break;
                             }
-                            // i advances once for each bad-keyword hit that does not cause a
-                            // removal, not once for each result.
-                            i++;
                         }
+                        // i advances once for each result that stays.
+                        if (!removed) i++;
                     }
                     else if ((results = this.KeywordAnalyzer[badkeywordfileName].QueryLike(shortGroups, keywordType)).Count > 0)
                     {
@@ -1080,10 +1081,11 @@ namespace valreza.Recognition
                                 if (this.Testmode)
                                     this.AddDetail("CheckBadKeywords: Found no word between. Removing item", r);
                                 fieldResults.Remove(r);
+                                removed = true;
                                 break;
                             }
-                            i++;
                         }
+                        if (!removed) i++;
                     }
                     else
                     {
