@@ -416,8 +416,8 @@ namespace valreza.Recognition.Validation
                             SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), null, null);
                         }
 
-                        // This adds a new credit-note result and returns early. The finally block
-                        // still runs and makes the amounts negative.
+                        // This adds a new credit-note result and returns early. It is fetched as
+                        // below, so the finally block still makes the amounts negative.
                         if (minusCount >= 2 & foundCreditWord && LCID != 1031 && !isCalc)
                         {
                             var result = new RecognitionResult(RecognitionSource.FreeForm);
@@ -427,6 +427,7 @@ namespace valreza.Recognition.Validation
                             result.ItemName = FreeFormItemNameForDoctype;
                             _results.AddResult(result, false);
                             SetDoctypeTo("CREDIT NOTE", new ValidityContainer(ValidityState.Plausible, ValiditySource.Other, MatchingValidity.None), creditItem, null);
+                            doctypeCurrentPage = _results.GetResult(FreeFormItemNameForDoctype, Page);
                             return base.Validate();
                         }
                         if (foundCreditNoteOnOtherPage & foundCreditNote && !isCalc)
