@@ -31,6 +31,8 @@ namespace valreza.Recognition
         /// </summary>
         private static string regex1 = "^((\\$|€|£)?(-?[1-9]([0-9]{1,3})?(\\.|\\,)?[0-9]?))?[0-9]{1,2}((,|\\.)[0-9]{1,3})?(-)?([$€]|EUR(O)?|YEN|£)?$|^\\$?0?0(\\,|\\.)0(0)?(( )?([$€]|EUR(O)?|YEN|£))?$";
         private static string regex2 = "^((\\$|€|£)?([1-9]([0-9]{1,3})?(\\.|\\,)?[0-9]?))?[0-9]{1,2}((,|\\.)[0-9]{1,3})?([$€]|EUR(O)?|YEN|£)?$|^\\$?0?0(\\,|\\.)0(0)?(( )?([$€]|EUR(O)?|YEN|£))?$";
+        // This instance's amount pattern: regex1, or regex2 once AllowNegative is set false.
+        private string amountRegex = regex1;
 
         public override string ToString()
         {
@@ -62,13 +64,9 @@ namespace valreza.Recognition
             set
             {
                 allowNegative = value;
-                // Setting false copies regex2 into the shared static regex1. That turns off
-                // negative amounts for every instance in the process, and setting true later does
-                // not restore them.
-                if (!value)
-                {
-                    regex1 = regex2;
-                }
+                // Setting false makes this instance match with regex2, which has no minus sign;
+                // setting true brings back regex1. Other instances keep their own pattern.
+                amountRegex = value ? regex1 : regex2;
             }
         }
 
@@ -256,7 +254,7 @@ namespace valreza.Recognition
 
             // The result carries the original item text, not the repaired text, so repairs here
             // only help the item pass the check.
-            if (Regex.IsMatch(text, regex1, RegexOptions.IgnoreCase))
+            if (Regex.IsMatch(text, amountRegex, RegexOptions.IgnoreCase))
             {
                 return item.ToRecognitionResult(fieldname, 100, RecognitionType.Deduction);
             }
@@ -269,7 +267,7 @@ namespace valreza.Recognition
             if (preCorrection != null)
             {
                 text = preCorrection.Correct(text);
-                if (Regex.IsMatch(text, regex1, RegexOptions.IgnoreCase))
+                if (Regex.IsMatch(text, amountRegex, RegexOptions.IgnoreCase))
                 {
                     return item.ToRecognitionResult(fieldname, 100, text, RecognitionType.FieldValidatorPreCorrection);
                 }
