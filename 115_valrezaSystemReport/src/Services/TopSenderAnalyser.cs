@@ -88,6 +88,9 @@ namespace valreza.SystemReport.Services
 
                     record.Mandant = client.ExternalNumber;
                     record.Absender = supplier.CustomerSupplierNumber;
+                    // As in the report's table: documents in the monitor plus the exported ones.
+                    record.Dokumente = statisticService.GetDocumentsForSupplierByState(supplier.ClientId, supplier.Id, valreza.Workflow.Core.DocumentStatus.Ready)
+                        + statisticService.GetFileCountHistory(supplier.ClientId, supplier.CustomerSupplierNumber);
 
                     record.VolldurchlaufsQuote = statisticService.GetDarkProcessingQuoteForSupplier(supplier.Id);
 
@@ -101,8 +104,6 @@ namespace valreza.SystemReport.Services
                     }
 
                     result.Add(record);
-                    // Dokumente is never assigned in this overload, so documentSum stays zero. The
-                    // zero guard below then sets every share to 0.
                     documentSum += record.Dokumente;
                 }
                 catch (Exception ex)
