@@ -133,9 +133,8 @@ namespace valreza.Completion.Controls
             }
             finally
             {
-                // Both flags are cleared here whether the body finished or threw, so once this
-                // method returns, _initialized and _initializing are always false.
-                _initialized = false;
+                // _initializing is cleared whether the body finished or threw; _initialized stays
+                // true only when the body finished.
                 _initializing = false;
                 // The session is pointed back at this container on every exit, even if an event
                 // handler or a nested load replaced CurrentDocument during initialization.
