@@ -177,9 +177,6 @@ namespace valreza.Completion.Layouts.PreConfigured
             fdPanel.CreateInputField("Kraftstoffart", false)
                 .SetupJumpIndex(201)
                 .AddConfiguration("FieldSize", 230);
-            fdPanel.CreateInputField("Hubraum", false)
-                .SetupJumpIndex(201)
-                .AddConfiguration("FieldSize", 230);
             fdPanel.CreateInputField("Fahrzeugaufbau", false)
                 .SetupJumpIndex(201)
                 .AddConfiguration("FieldSize", 230);
@@ -214,11 +211,6 @@ namespace valreza.Completion.Layouts.PreConfigured
                 .AddDefaultHighlight()
                 .AddHighlighting(new HighlightJumpActionBase[] {new AlwaysJump()});
             fdPanel.CreateInputField("Anzahl Türen", false)
-                .SetupJumpIndex(201)
-                .AddConfiguration("FieldSize", 230)
-                .AddDefaultHighlight()
-                .AddHighlighting(new HighlightJumpActionBase[] {new AlwaysJump()});
-            fdPanel.CreateInputField("Untertyp", false)
                 .SetupJumpIndex(201)
                 .AddConfiguration("FieldSize", 230)
                 .AddDefaultHighlight()
