@@ -82,9 +82,6 @@ namespace valreza.Completion.Layouts.PreConfigured
       vehiclePanel.CreateInputField("Leistung").SetupJumpIndex(201).AddConfiguration("FieldSize", 230);
       vehiclePanel.CreateInputField("Hubraum").SetupJumpIndex(201).AddConfiguration("FieldSize", 230);
       vehiclePanel.CreateInputField("Kraftstoffart").SetupJumpIndex(201).AddConfiguration("FieldSize", 230);
-      // "Hubraum" and "Untertyp" are each created twice on this panel; renaming or removing one of
-      // a pair changes the field count, so change them with care.
-      vehiclePanel.CreateInputField("Hubraum").SetupJumpIndex(201).AddConfiguration("FieldSize", 230);
       vehiclePanel.CreateInputField("Fahrzeugaufbau").SetupJumpIndex(201).AddConfiguration("FieldSize", 230);
       vehiclePanel.CreateInputField("Fahrzeugart").SetupJumpIndex(201).AddConfiguration("FieldSize", 230);
       // From here on each field gets its own default highlight and AlwaysJump before the
@@ -100,8 +97,6 @@ namespace valreza.Completion.Layouts.PreConfigured
       vehiclePanel.CreateInputField("Erste Zulassung").SetupJumpIndex(201).AddConfiguration("FieldSize", 230).
           AddDefaultHighlight().AddHighlighting(new AlwaysJump());
       vehiclePanel.CreateInputField("Anzahl Türen").SetupJumpIndex(201).AddConfiguration("FieldSize", 230).AddDefaultHighlight().
-          AddHighlighting(new AlwaysJump());
-      vehiclePanel.CreateInputField("Untertyp").SetupJumpIndex(201).AddConfiguration("FieldSize", 230).AddDefaultHighlight().
           AddHighlighting(new AlwaysJump());
       vehiclePanel.CreateInputField("Laufleistung").SetupJumpIndex(201).AddConfiguration("FieldSize", 230).AddDefaultHighlight().
           AddHighlighting(new AlwaysJump());
