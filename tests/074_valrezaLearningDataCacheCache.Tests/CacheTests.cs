@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using valreza.Learning.Data.Cache;
 using valreza.Learning.Data.Cache.Cache;
+using valreza.Learning.Domain.Entities.Addresses.AddressConnections;
 using valreza.Learning.Domain.Entities.Log;
 using Xunit;
 
@@ -60,6 +61,18 @@ public class CacheTests
         var entry = Assert.Single(container.GetValues());
         Assert.Equal(2, entry.Id);
         Assert.Equal("Betrag fehlt", entry.DocumentIssue);
+    }
+
+    [Fact]
+    public void EntityCache_KeepsAddressConfigsForARunningRecognitionUntilTheFullClear()
+    {
+        var cache = new EntityCache();
+        cache.AddressConfigCache.AddOrReplace(new AddressConfig { Id = 7, Name = "Lieferanten" }, DateTime.Now);
+
+        cache.ClearFromRecognition();
+        Assert.True(cache.AddressConfigCache.ContainsKey(7));
+        cache.Clear();
+        Assert.False(cache.AddressConfigCache.ContainsKey(7));
     }
 
     [Fact]
