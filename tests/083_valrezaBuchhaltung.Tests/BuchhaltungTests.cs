@@ -6,6 +6,7 @@ using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using Ninject;
 using valreza.AF.Common.IoC_Kernel;
+using valreza.CaptureThis.Common.Profiles;
 using valreza.CaptureThis.Common.Recognition;
 using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.CompletionV2.WinForm.Programmability;
@@ -14,9 +15,11 @@ using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.IServices.Programmability;
 using valreza.Learning.Core.Services;
 using valreza.Learning.Domain.Entities.Doctypes;
+using valreza.Learning.Domain.Entities.Profiles;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.ValueObjects.Recognition;
 using valreza.Learning.Domain.ValueObjects.ValueLists;
+using valreza.Workflow.Core;
 using Xunit;
 
 namespace valreza.Buchhaltung.Tests
@@ -126,6 +129,30 @@ namespace valreza.Buchhaltung.Tests
             Assert.Equal(new DateTime(2024, 2, 29), period);
             Assert.Equal(new DateTime(2024, 5, 3), BookingPeriodHelper.AdjustBookingPeriod(new DateTime(2024, 6, 10), new DateTime(2024, 5, 3), true, false));
         }
+        [Fact]
+        public void BookingPeriodTakesTheServiceDateEndWhereTheProfileSaysSo()
+        {
+            var fields = new[] { "ServiceDate", "ServiceDateEnd", "InvoiceDate", "AccountingPeriod" }
+                .Select((n, i) => new Field { Id = i + 1, Name = n, InternalName = n }).ToList();
+            ServiceFake<IProfileService>.Bind((m, a) => m == "GetRelevantFieldsForProfile" ? fields : null);
+            var profile = new Profile();
+            profile.SetCustomSettingValue(ProfileCustomSettingConstants.ACCOUNTING_USE_SERVICEDATEEND_4_BOOKINGPERIOD, true);
+            var dates = new DateTime?[] { new DateTime(2024, 3, 1), new DateTime(2024, 3, 31), new DateTime(2024, 4, 5) };
+            var container = new DocumentContainer();
+            var recognized = new RecognitionDocument();
+            for (int i = 0; i < dates.Length; i++)
+            {
+                container.GetOrCreateDocumentField(fields[i]).Set(dates[i]);
+                recognized.GetOrCreateFinalResult(fields[i]).InternalValue = dates[i];
+            }
+
+            BookingPeriodHelper.AdjustBookingPeriod(container, profile);
+            BookingPeriodHelper.AdjustBookingPeriod(recognized, profile, fields);
+
+            Assert.Equal(dates[1], container.GetOrCreateDocumentField(fields[3]).InternalValue);
+            Assert.Equal(dates[1], recognized.GetOrCreateFinalResult(fields[3]).InternalValue);
+        }
+
         [Fact]
         public void TaxRateKeyOfARateIsTakenOnlyWhenAllBookingLinesOfThatRateAgree()
         {
