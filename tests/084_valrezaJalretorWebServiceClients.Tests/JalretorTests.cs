@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using valreza.CaptureThis.Common.Profiles;
+using valreza.CaptureThis.Common.Recognition.LineItems;
 using valreza.Jalretor.WebServiceClients.Tools;
 using valreza.Learning.Core.IServices;
 using valreza.Learning.Core.IServices.Addresses;
@@ -187,6 +188,20 @@ namespace valreza.Jalretor.WebServiceClients.Tests
         }
 
         [Fact]
+        public void AllocationErrorClearsOnlyTheHashCodeItNamesAndKeepsTheCostCentre()
+        {
+            var costs = new Iib.CAccData { CostCenter = "4100", Dimension3 = "6278360205745" };
+            var transaction = new Iib.IIBTransaction { AccountAssignmentTab = new[] { new Iib.AccountAssignment { AccountNo = "70001" },
+                new Iib.AccountAssignment { AccountNo = "4400", CAccDataTab = new[] { costs } } } };
+
+            TransactionExchange.TransactionErrorHelper.HandleTransactionError("S-42", transaction,
+                new OperationCanceledException("Fehler 32475: Es liegt ein Aufteilungsfehler vor (Vorerfassungsstapel 6278360205745)"), 1, 3,
+                new Profile { Id = 1 }, new Domain.JalretorTransactionContainer(Guid.NewGuid().ToString(), "RB000042"));
+
+            Assert.Equal("4100|", costs.CostCenter + "|" + costs.Dimension3);
+        }
+
+        [Fact]
         public void NearestOpenPostingPeriodIsCountedInMonthsAcrossTheYearEnd()
         {
             var open = new[] { "11.2019", "12.2019", "04.2020", "05.2020" }.Select(k => new WebServiceClients.BusinessYearService.PostingPeriodEntry(k)).ToList();
@@ -196,8 +211,7 @@ namespace valreza.Jalretor.WebServiceClients.Tests
             Assert.Equal("12.2019", period);
         }
 
-        [Fact]
-        public void JalretorExportPostsTheInvoiceToTheReceiptBookThroughTheProfilesCustomExport()
+        private static string PostInvoiceThroughTheJalretorExport(Action<DocumentContainer> addBookingRows)
         {
             using (var server = new JalretorServer())
             {
@@ -215,18 +229,47 @@ namespace valreza.Jalretor.WebServiceClients.Tests
                 doc.AddOrReplaceDocumentField(new DocumentField { FieldName = "InvoiceNumber", InternalNameOfField = "InvoiceNumber", InternalValue = "RE-2024-7", Text = "RE-2024-7" });
                 doc.AddOrReplaceDocumentField(new DocumentField { FieldName = "PersonalAccount", InternalNameOfField = "PersonalAccount", InternalValue = "70001", Text = "70001" });
                 doc.AddOrReplaceDocumentField(new DocumentField { FieldName = "Dokumenttyp", InternalNameOfField = "Doctype", InternalValue = 3, Text = "Rechnung" });
+                addBookingRows(doc);
 
                 new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.Jalretor.WebServiceClients.TransactionExchange.JalretorExport, valreza.Jalretor.WebServiceClients")
                     .Process("out", profile, doc, out bool skip);
 
                 Assert.True(skip);
-                var post = server.RequestOf("SaveAndPost");
-                Assert.Contains("<aSession>S-42</aSession>", post);
-                Assert.Contains("<TransNumber>RE-2024-7</TransNumber><InternalTransNo /><ArchiveKey /><Barcode>RB000042</Barcode>", post);
-                Assert.Contains("<AccountNo>70001</AccountNo><Debit>119.00</Debit>", post);
-                // the profile's CustomJalretorExport plug-in wrote the invoice number into the OI data
-                Assert.Contains("<AdditionalField1>RE-2024-7</AdditionalField1>", post);
+                return server.RequestOf("SaveAndPost");
             }
+        }
+
+        [Fact]
+        public void JalretorExportPostsTheInvoiceToTheReceiptBookThroughTheProfilesCustomExport()
+        {
+            var post = PostInvoiceThroughTheJalretorExport(doc => { });
+
+            Assert.Contains("<aSession>S-42</aSession>", post);
+            Assert.Contains("<TransNumber>RE-2024-7</TransNumber><InternalTransNo /><ArchiveKey /><Barcode>RB000042</Barcode>", post);
+            Assert.Contains("<AccountNo>70001</AccountNo><Debit>119.00</Debit>", post);
+            // the profile's CustomJalretorExport plug-in wrote the invoice number into the OI data
+            Assert.Contains("<AdditionalField1>RE-2024-7</AdditionalField1>", post);
+        }
+
+        [Fact]
+        public void JalretorExportPostsTheBookingRowsOfAnInvoiceOnTheOtherSideOfThePersonalAccount()
+        {
+            var post = PostInvoiceThroughTheJalretorExport(doc =>
+            {
+                var table = new LineItemDataTable("Kontierung", 1) { InternalName = "AccountingTable" };
+                foreach (var column in new[] { "PostingAccount", "PostingGross" })
+                    table.Columns.Add(column, column, new string[0], 0);
+                foreach (var gross in new[] { 100.00m, 19.00m })
+                {
+                    var row = table.CreateNewRow();
+                    row.AddDataCell("PostingAccount", "4400", "4400");
+                    row.AddDataCell("PostingGross", gross.ToString(), gross);
+                }
+                doc.LineItemData.Add(1, table);
+            });
+
+            Assert.Contains("<AccountNo>70001</AccountNo><Debit>119.00</Debit>", post);
+            Assert.Contains("<AccountNo>4400</AccountNo><Credit>119.00</Credit>", post);
         }
 
         [Fact]
