@@ -8,6 +8,7 @@ using valreza.CaptureThis.Common.Extensions;
 using valreza.CaptureThis.Common.Fingerprints;
 using valreza.CaptureThis.Common.Lock;
 using valreza.CaptureThis.Common.Recognition;
+using valreza.CaptureThis.Common.Recognition.LineItems;
 using Xunit;
 
 namespace valreza.CaptureThis.Common.Tests
@@ -61,6 +62,19 @@ namespace valreza.CaptureThis.Common.Tests
             var clone = (DmsParametersV2)source.Clone();
             Assert.Equal(source, clone);
             Assert.Equal(source.GetHashCode(), clone.GetHashCode());
+        }
+
+        [Fact]
+        public void CellRegionChange_ReachesTheTable_WithoutHandlerOnTheCell()
+        {
+            var table = new LineItemDataTable("Positionen");
+            var cell = new LineItemDataCell(new RecognitionResult()) { ParentRow = table.CreateNewRow() };
+            LineItemDataCell changed = null;
+            table.RegionChanged += (s, e) => changed = e.LineItemDataCell;
+
+            cell.Region = new Rectangle(10, 20, 30, 40);
+
+            Assert.Same(cell, changed);
         }
     }
 }
