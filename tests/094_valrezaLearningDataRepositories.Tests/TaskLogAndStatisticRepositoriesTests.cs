@@ -81,5 +81,19 @@ namespace valreza.Learning.Data.Repositories.Tests
                 Assert.True(repository.GetLastChangeDate() > new DateTime(2020, 1, 1));
             }
         }
+
+        [Fact]
+        public void InsertedWordsAndChangeDatesReturnTheirNewRowsIds()
+        {
+            using (var uow = SqlRepositoriesTests.NewLearningDatabase("CREATE TABLE SpellCheckDictionaryLex (Id INTEGER PRIMARY KEY AUTOINCREMENT, Word NVARCHAR(255), LastChangeOn DATETIME)",
+                "CREATE TABLE SpellCheckDictionaryLexDate (Id INTEGER PRIMARY KEY AUTOINCREMENT, LastChangeOn DATETIME)"))
+            {
+                var repository = new SpellCheckDictionaryRepository(uow);
+
+                Assert.Equal(1, repository.InsertWord("Rechnung"));
+                Assert.Equal(2, repository.InsertWord("Lieferschein"));
+                Assert.Equal(2, repository.InsertLastChangeDate(DateTime.Now));
+            }
+        }
     }
 }
