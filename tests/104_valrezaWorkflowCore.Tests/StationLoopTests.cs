@@ -17,6 +17,13 @@ namespace valreza.Workflow.Core.Stations.Tests
     }
 
     /// <summary>
+    /// An interactive station as the completion screen builds one on the framework.
+    /// </summary>
+    public class TestInteractiveStation : InteractiveWorkstationBase
+    {
+    }
+
+    /// <summary>
     /// A station against the supervisor's host program on 127.0.0.1, whose learning database is on a
     /// closed port.
     /// </summary>
@@ -64,6 +71,22 @@ namespace valreza.Workflow.Core.Stations.Tests
                     if (!host.WaitForExit(20000)) host.Kill();
                 }
             }
+        }
+
+        [Fact]
+        public void AReopenWithNoDocumentLoadedIsSentAsAReopenRequest()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string port = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
+            listener.Stop();
+
+            var station = new TestInteractiveStation { DocumentManager = new SupervisorProxyImpl("127.0.0.1", port, false) };
+            station.InitializeCommands();
+
+            // No supervisor listens on the port, so the request fails after it was built.
+            Assert.False(station.DocumentReopen(RelevantDocumentData.DocHeader));
+            Assert.Equal(DocumentControlAction.ReopenDocument, station.CurrentDocument.Header.CurrentAction);
         }
     }
 }
