@@ -105,6 +105,63 @@ namespace valreza.Recognition.Tests
             Assert.True(line.Valid);
         }
 
+        // One item read from a distant page is dropped; the items after it on the section's page still add up.
+        [Fact]
+        public void SectionSumSkipsOnlyTheItemFromADistantPage()
+        {
+            var section = new Kalkulationstyp { Gesamt = 30m };
+            section.Untertypen.Add(new Untertyp { Page = 2, Gesamt = 10m });
+            section.Untertypen.Add(new Untertyp { Page = 2, Gesamt = 10m });
+            section.Untertypen.Add(new Untertyp { Page = 6, Gesamt = 7m });
+            section.Untertypen.Add(new Untertyp { Page = 2, Gesamt = 10m });
+
+            section.Validate();
+
+            Assert.Equal(3, section.Untertypen.Count);
+            Assert.True(section.Valid);
+        }
+
+        // A validator that allows no negative amounts leaves the others accepting them, and allows them again when set.
+        [Fact]
+        public void AmountValidatorWithoutNegativesLeavesTheOthersAcceptingThem()
+        {
+            var noNegatives = new valreza.Recognition.ValidationAmount { AllowNegative = false };
+            var other = new valreza.Recognition.ValidationAmount();
+
+            Assert.Null(noNegatives.Validate(new OcrItem { Text = "-12,50" }, "Gross", false));
+            Assert.NotNull(other.Validate(new OcrItem { Text = "-12,50" }, "Gross", false));
+            noNegatives.AllowNegative = true;
+            Assert.NotNull(noNegatives.Validate(new OcrItem { Text = "-12,50" }, "Gross", false));
+        }
+
+        // Net, VAT and their gross read on one line, under the client's 19 % rate (as the recognition manager sets it):
+        // the amounts become the invoice's results.
+        [Fact]
+        public void LineWithNetVatAndItsGrossGivesTheInvoiceAmounts()
+        {
+            var reader = Ocr(
+                "<wd l=\"100\" t=\"500\" r=\"300\" b=\"540\">100,00</wd><wd l=\"500\" t=\"500\" r=\"650\" b=\"540\">19,00</wd>" +
+                "<wd l=\"900\" t=\"500\" r=\"1100\" b=\"540\">119,00</wd>");
+            var rates = valreza.Recognition.Analyzer.FreeFormTaxRateContainerList.Instance.Data;
+            var saved = rates.ToList();
+            rates.Clear();
+            rates.Add(new TaxRateContainer(1031, 19m));
+            var analyzer = new valreza.Recognition.LineAnalyzer.LineAnalyzeAmounts { LCID = 1031, OcrResults = reader };
+            try
+            {
+                analyzer.Analyze(reader.OcrPages.First().OcrLines);
+            }
+            finally
+            {
+                rates.Clear();
+                rates.AddRange(saved);
+            }
+
+            Assert.Equal(119.00m.ToString(), analyzer.Results.GetResult("Gross", 1)?.Text);
+            Assert.Equal(100.00m.ToString(), analyzer.Results.GetResult("NetCash1", 1).Text);
+            Assert.Equal(19.00m.ToString(), analyzer.Results.GetResult("VAT1", 1).Text);
+        }
+
         [Fact]
         public void ForbiddenPatternOverrulesAMatchAfterAStartingCharacter()
         {

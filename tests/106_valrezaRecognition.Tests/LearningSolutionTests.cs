@@ -187,6 +187,39 @@ namespace valreza.Recognition.Tests
             Assert.Equal("NOK", learningFile.RuleFieldStatus);
         }
         /// <summary>
+        /// The background line item recognition takes two documents of equal priority in the order they were queued.
+        /// The learning services that read the database answer through fakes.
+        /// </summary>
+        [Fact]
+        public void BackgroundLineItemRecognitionTakesEqualPrioritiesInRequestOrder()
+        {
+            Kernel.SearchModules = false;
+            Kernel.Reset();
+            H40ServiceFake<IFileService>.Bind((method, args) => new List<valreza.Learning.Domain.Entities.Files.File> { new valreza.Learning.Domain.Entities.Files.File { ProfileId = 1 } });
+            H40ServiceFake<IProfileService>.Bind((method, args) =>
+                method == nameof(IProfileService.GetById) ? new Profile { Id = 1 } : method == nameof(IProfileService.GetRelevantTablesForProfile) ? new List<LineItemTable>() : (object)null);
+            H40ServiceFake<IMultiPageService>.Bind();
+            H40ServiceFake<valreza.Learning.Core.IServices.Programmability.IArchiveConnection>.Bind();
+            H40ServiceFake<IFileCommunication>.Bind();
+            H40ServiceFake<ILineItemRecognitionService>.Bind();
+            H40ServiceFake<IRecognizedLineItemService>.Bind();
+            H40ServiceFake<IResultService>.Bind();
+            var recognized = new List<string>();
+            var worker = new BackgroundRecognitionWorkerForLineItems();
+            worker.DocumentRecognized += (sender, args) => { lock (recognized) recognized.Add(args.ArchiveId); };
+            worker.AddToQueue("B2", RecognitionSource.Capture, 1);
+            System.Threading.Thread.Sleep(20);
+            worker.AddToQueue("A1", RecognitionSource.Capture, 1);
+
+            worker.Start();
+            for (int i = 0; i < 100 && recognized.Count < 2; i++)
+                System.Threading.Thread.Sleep(50);
+            worker.Stop(true);
+
+            Assert.Equal(new[] { "B2", "A1" }, recognized);
+        }
+
+        /// <summary>
         /// The direct recognition of a scanned document as the recognition station runs it (RecognitionAdapter with
         /// the manager, the learning system's modules on a closed database port), with licensing on for this machine
         /// and no licence loaded: the run ends at the licence check, before any file of the document is recognised.

@@ -148,6 +148,23 @@ namespace valreza.Recognition.Tests
             }
         }
 
+        // A step on the condition "at least one field empty" runs when one of its fields is missing, not when all are filled.
+        [Fact]
+        public void AtLeastOneFieldEmptyHoldsWhenOneFieldIsMissing()
+        {
+            var condition = new valreza.Recognition.Recognition.Conditions.FieldsAreEmpty
+            {
+                Fields = new[] { "InvoiceNo", "InvoiceDate" },
+                Style = valreza.Recognition.Recognition.Conditions.EmptyStyle.AtLeastOne,
+                Page = 1,
+                Results = Pages(Result("InvoiceNo", "RE-1", 1, true))
+            };
+
+            Assert.True(condition.CheckCondition());
+            condition.Results.AddResult(Result("InvoiceDate", "01.02.2024", 1, true));
+            Assert.False(condition.CheckCondition());
+        }
+
         // A detail for another page than the current one goes under the root of the current page.
         [Fact]
         public void DetailForAnotherPageIsAddedInTestMode()

@@ -103,6 +103,45 @@ namespace valreza.Recognition.Tests
             Assert.Equal("123 - 456", validator.Validate(new OcrItem { Text = "123 - 456" }, "ArticleNo", false).Text);
         }
 
+        // A PO number read with a letter O fits the SAP pattern only after the pre-correction: the corrected number is taken.
+        [Fact]
+        public void PoNumberFittingOnlyAfterPreCorrectionIsTakenCorrected()
+        {
+            var validator = new valreza.Recognition.FieldValidator.ValidationPONumber { PreCorrection = new valreza.Recognition.Recognition.PreCorrectionProvider.SimpleCorrections() };
+
+            var result = validator.Validate(new OcrItem { Text = "45O0123456" }, "OrderNo", false);
+
+            Assert.Equal("4500123456", result.Text);
+            Assert.Equal(valreza.CaptureThis.Common.Recognition.RecognitionType.Correction, result.RecognitionType);
+        }
+
+        // A page without a document type whose gross and net are negative and which names a credit becomes a credit note
+        // outside German, and its amounts keep their minus signs.
+        [Fact]
+        public void CreditPageWithNegativeAmountsKeepsTheirMinusSigns()
+        {
+            string ocr = Path.Combine(folder, "credit.xml");
+            File.WriteAllText(ocr, "<!--XML document generated using CaptureThis! Internal OCR FORMAT-->\n" +
+                "<document><version>1.0</version><source file=\"credit.tif\" /><pages>\n" +
+                "<page page=\"1\" dpix=\"300\" dpiy=\"300\" width=\"2480\" height=\"3508\">\n" +
+                "<wd l=\"100\" t=\"2000\" r=\"300\" b=\"2040\">Credit</wd>\n" +
+                "<wd l=\"1800\" t=\"2000\" r=\"2000\" b=\"2040\">-119,00</wd>\n</page></pages></document>");
+            var results = new RecognitionResultSet();
+            results.AddResult(new valreza.CaptureThis.Common.Recognition.RecognitionResult { ItemName = "Gross", Text = "-119,00", Page = 1, LinkedOcrItem = new OcrItem { Text = "-119,00" } });
+            results.AddResult(new valreza.CaptureThis.Common.Recognition.RecognitionResult { ItemName = "NetCash", Text = "-100,00", Page = 1, LinkedOcrItem = new OcrItem { Text = "-100,00" } });
+            var validation = new valreza.Recognition.Validation.DocTypeValidation
+            {
+                Results = results, OcrResults = new MultiPageResultReaderFactory().Create(ocr), LCID = 2057,
+                Configuration = new valreza.Recognition.Configuration.ScriptConfiguration(), Parent = new ScriptProcessor()
+            };
+
+            validation.Validate();
+
+            Assert.Equal("CREDIT NOTE", results.GetResult("DocType", 1).Text);
+            Assert.Equal("-119,00", results.GetResult("Gross", 1).Text);
+            Assert.Equal("-100,00", results.GetResult("NetCash", 1).Text);
+        }
+
         // Only a pdf stands beside the OCR file: it is the document's image.
         [Fact]
         public void PdfBesideTheOcrFileIsTheImage()

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using valreza.Recognition;
 using Xunit;
 
@@ -90,6 +91,36 @@ namespace valreza.Recognition.Tests
             processor.ProcessScript(ocrFile, null, 0, false);
 
             Assert.Equal("RE-4711", processor.Results.GetResult("InvoiceNo", 1).Text);
+        }
+
+        // The first number has two bad keywords near it with words between them, so it stays; the second number, right
+        // of a bad keyword on its line, is still checked and dropped.
+        [Fact]
+        public void BadKeywordBesideTheNextResultIsCheckedAfterKeywordsThatDidNotRemove()
+        {
+            string scriptFile = Path.Combine(folder, "supplier.xml");
+            string ocrFile = Path.Combine(folder, "invoice.xml");
+            string keywordFile = Path.Combine(folder, "bad.txt");
+            File.WriteAllText(scriptFile, Script);
+            File.WriteAllText(keywordFile, "STORNO\t1031\t1\n");
+            File.WriteAllText(ocrFile, OcrXml.Replace("</page>",
+                "<wd l=\"300\" t=\"975\" r=\"450\" b=\"995\">STORNO</wd>\n<wd l=\"600\" t=\"990\" r=\"800\" b=\"1010\">Hinweis</wd>\n" +
+                "<wd l=\"1380\" t=\"900\" r=\"1405\" b=\"930\">STORNO</wd>\n<wd l=\"1225\" t=\"950\" r=\"1375\" b=\"990\">Text</wd>\n" +
+                "<wd l=\"1000\" t=\"1000\" r=\"1220\" b=\"1040\">RE-4712</wd>\n" +
+                "<wd l=\"600\" t=\"2000\" r=\"750\" b=\"2040\">STORNO</wd>\n<wd l=\"1000\" t=\"2000\" r=\"1220\" b=\"2040\">RE-4713</wd>\n</page>"));
+
+            var processor = new ScriptProcessor();
+            processor.Initialize(scriptFile, "", "");
+            processor.EnableClassification = false;
+            processor.KeywordAnalyzer.Add("bad", new KeywordAnalyzer(new KeywordContainer(keywordFile), "bad"));
+            var field = (RecognitionField)processor.RecognitionSteps[0];
+            field.BadKeywordFilename = "bad";
+            field.KeywordType = valreza.AF.Common.Fuzzy.KeywordType.Positive;
+            processor.ProcessScript(ocrFile, null, 0, false);
+
+            var found = processor.FinalResults.SelectMany(c => c).Select(c => c.Text).ToArray();
+            Assert.Contains("RE-4712", found);
+            Assert.DoesNotContain("RE-4713", found);
         }
 
         [Fact]
