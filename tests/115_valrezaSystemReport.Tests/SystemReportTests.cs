@@ -191,5 +191,25 @@ namespace valreza.SystemReport.Tests
             Assert.Equal(75m, (decimal)rows[1]["VolldurchlaufsQuote"]);
             Assert.Equal(new[] { 12, 4, 0 }, rows.Select(r => (int)r["DokumenteDerLetztenXTage"]));
         }
+
+        [Fact]
+        public void TopSendersFromTheSupplierListAreRankedByTheirMonitoredAndExportedDocuments()
+        {
+            Mock.Get(IoC_Kernel.Kernel.Instance.Get<IClientService>()).Setup(s => s.Get(7)).Returns(new Client { Id = 7, ExternalNumber = "M1" });
+            Mock.Get(IoC_Kernel.Kernel.Instance.Get<ISupplierService>()).Setup(s => s.GetSuppliers(true, true)).Returns(new List<Supplier>
+            {
+                new Supplier { Id = 100, ClientId = 7, CustomerSupplierNumber = "A-100" },
+                new Supplier { Id = 300, ClientId = 7, CustomerSupplierNumber = "A-300" }
+            });
+            _statistic.Setup(s => s.GetDocumentsForSupplierByState(7, 100, valreza.Workflow.Core.DocumentStatus.Ready)).Returns(5);
+            _statistic.Setup(s => s.GetFileCountHistory(7, "A-100")).Returns(20);
+            _statistic.Setup(s => s.GetDocumentsForSupplierByState(7, 300, valreza.Workflow.Core.DocumentStatus.Ready)).Returns(75);
+
+            var rows = new TopSenderAnalyser().Analyze(false).Rows.Cast<DataRow>().ToList();
+
+            Assert.Equal(new[] { "A-300", "A-100" }, rows.Select(r => (string)r["Absender"]));
+            Assert.Equal(new[] { 75, 25 }, rows.Select(r => (int)r["Dokumente"]));
+            Assert.Equal(new[] { 75m, 25m }, rows.Select(r => (decimal)r["AnteilAnGesamtmenge"]));
+        }
     }
 }
