@@ -322,6 +322,11 @@ namespace valreza.Completion.Tests
                 screen.InitializeWorkstationEngine(station, "Prüfung");
                 CompletionSession.Instance.OpenDocument(document.Header.DocumentId.ToString(), document);
                 Assert.True(CompletionSession.Instance.DocumentLoaded);
+                // A sender chosen once the document has loaded puts its name on the document.
+                Fake<valreza.Learning.Core.IServices.Addresses.IAddressService>.Bind((m, a) => m == "GetByClient" ? new valreza.Learning.Domain.Entities.Addresses.Address { Name = "Muster GmbH" } : null);
+                typeof(valreza.Completion.Controls.CompletionLayoutContainer).GetMethod("ContactControlChooseSender", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(screen, new object[] { new valreza.CompletionV2.WinForm.Supplier.ContactControl { ContactNumber = "70001" }, null });
+                Assert.Equal("Muster GmbH", document.FieldCollection["SenderName"].Text);
                 Assert.True(screen.SendDocument());
             }
             Assert.Equal("Kostenstellen", asked);

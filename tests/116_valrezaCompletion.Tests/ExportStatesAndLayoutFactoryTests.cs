@@ -74,6 +74,18 @@ namespace valreza.Completion.Tests
             Assert.Equal("InvoiceHeadPanel", layout.MiscellanenousContainer);
         }
 
+        // Expertise and glass layouts: each field of the vehicle tab has one control, so what the
+        // user types there is what is saved.
+        [Fact]
+        public void VehicleTabShowsEachFieldOnce()
+        {
+            foreach (var factory in new WinFormLayoutFactoryBase[] { new ExpertiseLayoutFactoryWithoutDB(), new GlasCompletionLayoutFactory() })
+            {
+                var vehiclePanel = All(factory.Create(new Profile { Name = "Gutachten" }).Root).Single(i => i.Name == "VehiclePanel");
+                Assert.All(vehiclePanel.Childs.Where(i => !string.IsNullOrEmpty(i.DataSourceName)).GroupBy(i => i.DataSourceName), g => Assert.Single(g));
+            }
+        }
+
         // Post distribution layout: each field of the addressee tab has a jump index of its own.
         [Fact]
         public void PostDistributionAddresseeTabGivesEachFieldItsOwnJumpIndex()
