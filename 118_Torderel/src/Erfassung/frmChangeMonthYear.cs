@@ -36,7 +36,6 @@ namespace Torderel.Erfassung
         {
             try
             {
-                DialogResult = DialogResult.OK;
                 // Both boxes use the mask "00". Parse errors show in the same message box as the
                 // range errors.
                 var year = int.Parse(txtYear.Text);
@@ -55,6 +54,7 @@ namespace Torderel.Erfassung
                 // The text is stored as typed, so "05" keeps its leading zero.
                 _documentContainer.FieldCollection["TaxBuchungsmonat"].Text = txtMonth.Text;
                 _documentContainer.FieldCollection["TaxBuchungsjahr"].Text = txtYear.Text;
+                DialogResult = DialogResult.OK;
                 this.Close();
             }
             catch (Exception ex)
