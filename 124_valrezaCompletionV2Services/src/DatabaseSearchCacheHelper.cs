@@ -66,11 +66,8 @@ namespace valreza.CompletionV2.Services
                 var valueListService = IoC_Kernel.Kernel.Instance.Get<IValueListService>();
                 var useFallback = false;
                 
-                databaseSearchCacheList = new DatabaseSearchCacheList();
-                databaseSearchCacheList.ValueListBehavior = field.CompletionAndTrainingsSettings.ValueListBehavior;
-                // This assignment replaces the list created above, so the ValueListBehavior set on
-                // the discarded instance does not carry over to the returned list.
                 databaseSearchCacheList = valueListService.CreateDatabaseSearchCache(field.ValueLists, useFallback);
+                databaseSearchCacheList.ValueListBehavior = field.CompletionAndTrainingsSettings.ValueListBehavior;
             }
 
             // CTWIN_365: Aktivierung von Teilstring-Identitätssuche im DatabaseSearchCacheList in Abhängigkeit von Profil-Eigenschaft setzen
