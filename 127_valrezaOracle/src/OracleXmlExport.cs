@@ -519,6 +519,7 @@ namespace valreza.Oracle
         private static readonly ILog _log = LogManager.GetLogger(typeof(OracleXmlExport));
         public void Process(string directoryName, Profile profile, object documentContainer, out bool skipNormalExport)
         {
+            skipNormalExport = false;
             try
             {
                 var orecal = new OracleXmlExport();
@@ -544,8 +545,6 @@ namespace valreza.Oracle
                 _log.Error("Orcale nicht exportiert");
                 throw;
             }
-
-            skipNormalExport = false;
         }
 
         protected void WriteLog(string message, string logtype = "Info")
