@@ -33,6 +33,7 @@ namespace valreza.Saperion
         /// </summary>
         public void Process(string directoryName, Profile profile, object documentContainer, out bool skipNormalExport)
         {
+            skipNormalExport = false;
             try
             {
                 var container = documentContainer as DocumentContainer;
@@ -55,8 +56,6 @@ namespace valreza.Saperion
                 _log.Error("Saperion nicht exportiert");
                 throw;
             }
-
-            skipNormalExport = false;
         }
 
         /// <summary>
