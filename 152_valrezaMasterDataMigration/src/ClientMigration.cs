@@ -173,8 +173,11 @@ namespace valreza.MasterDataMigration
                 {
                     // The search runs over the list loaded before the loop, so a client renamed
                     // earlier in this loop is found here with its new number. Two entries mapping
-                    // to the same new number therefore merge the second client into the first.
-                    var existingClient = clients.FirstOrDefault(x => x.ExternalNumber == migrationEntry.NewValue);
+                    // to the same new number therefore merge the second client into the first. A
+                    // client not yet reached that gives up its number to an entry of its own is no
+                    // target: swaps and chains such as A to B and B to C rename A to B.
+                    var existingClient = clients.Where((x, j) => x.ExternalNumber == migrationEntry.NewValue
+                        && (j < i || !migrationEntries.Any(e => e.OldValue == x.ExternalNumber))).FirstOrDefault();
                     if (existingClient != null)
                     {
                         // A new number already used by another client becomes a merge: this
