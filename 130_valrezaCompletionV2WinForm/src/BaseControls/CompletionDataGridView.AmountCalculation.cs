@@ -79,8 +79,8 @@ namespace valreza.CompletionV2.WinForm.BaseControls
         {
             if (currentRow.Index < 0) return;
             // Quantity is taken from the Quantity column and, when that is missing or not numeric,
-            // from PartialQuantity.
-            if (!GetQuantityForRow(currentRow, out decimal menge)) return;
+            // from PartialQuantity. A quantity of 0 gives no unit price.
+            if (!GetQuantityForRow(currentRow, out decimal menge) || menge == 0) return;
 
             var epNetto = GetColumnByInternalNameOfField("UnitPrice");
             if (epNetto != null)
@@ -89,8 +89,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
                 if (nettoGesamtpreis != null)
                 {
                     // Unit price is total divided by quantity, e.g. 10.00 / 3 = 3.333… rounded to
-                    // 3.33. A quantity cell holding 0 still parses, and the division then throws
-                    // DivideByZeroException.
+                    // 3.33.
                     decimal? netto = nettoGesamtpreis / menge;
                     netto = netto.Round(2);
 
