@@ -430,7 +430,7 @@ namespace valreza.CompletionV2.WinForm.BaseControls
             // Always-show for the recognition source wins over any state setting.
             var displaySourceSetting = sourceDisplaySettingsContainer[RecognitionSource];
             if (displaySourceSetting != null && displaySourceSetting.SettingValue.SourceSettingValue == ValueDisplaySourceSettingValue.Value.AlwaysShowValue)
-                return DarkStatus.Dark;
+                return DarkStatus.Black;
 
             var stateDisplaySettings = DoctypeDisplaySettingForField.StateDisplaySettings;
             var displayStateSetting = stateDisplaySettings[Validity.State];
