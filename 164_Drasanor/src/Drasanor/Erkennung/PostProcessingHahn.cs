@@ -142,7 +142,7 @@ namespace Drasanor.Erkennung
 
 			if (runSuccsessfull)
 			{
-				(document.DocumentContainer as DocumentContainer).CanProcessDark = true;
+				(document.DocumentContainer as DocumentContainer).CanProcessDark = documentContainer != null && documentContainer.CanProcessDark;
 				if (documentContainer != null && documentContainer.CanProcessDark)
 				{
 					this.WriteLog("Das Dokument kann durchlaufen", "Success", "Erkennung");
