@@ -236,8 +236,8 @@ namespace Drasanor
 
         /// <summary>
         /// The order is: duplicate check, then the user decision, then the record insert, then
-        /// base. Every cancel returns before the insert and base, so a cancelled save leaves no
-        /// entry and no timing log.
+        /// base. Every cancel returns before base, so a cancelled save leaves no timing log; a
+        /// cancel by the user decision also leaves no entry, and a failed insert cancels too.
         /// </summary>
         public override void OnDocumentSaving(object sender, PreDocumentSavingEventArgs e)
         {
@@ -319,8 +319,8 @@ namespace Drasanor
             // The record is written after a confirmed duplicate too, so several entries can share
             // one invoice number.
             duplicateService = IoC_Kernel.Kernel.Instance.Get<IDuplicateRecordService>();
-            // A failure while building or inserting the record does not stop the save;
-            // base.OnDocumentSaving still runs.
+            // A failure while building or inserting the record cancels the save with its message,
+            // so no document is sent without its entry.
             try
             {
                 valreza.Learning.Domain.Entities.DuplicateCheck.DuplicateRecord data = new valreza.Learning.Domain.Entities.DuplicateCheck.DuplicateRecord();
@@ -339,18 +339,21 @@ namespace Drasanor
                     datum = new DateTime(1900, 1, 1);
                 }
                 data.DocumentDate = datum;
-                data.DocumentNumber = GetFieldValue(_invoiceNoFieldName).ToString();
+                data.DocumentNumber = GetFieldValue(_invoiceNoFieldName)?.ToString() ?? "";
                 data.EntryCreationDate = DateTime.Now;
-                // Unboxing needs a boxed decimal. Any other type throws here, and that skips the
-                // insert.
-                data.TotalAmount = (decimal)GetFieldValue(_totalAmountFieldName);
+                // A missing or non-decimal gross amount is stored as 0.
+                data.TotalAmount = (GetFieldValue(_totalAmountFieldName) as decimal?).GetValueOrDefault();
                 // This barcode is read from the container's field text, not from _barcode.
                 data.Barcode = e.DocumentContainer.FieldCollection["Barcode"].Text;
-                data.Kreditor = GetFieldValue(_senderNoFieldName).ToString();
+                data.Kreditor = GetFieldValue(_senderNoFieldName)?.ToString() ?? "";
                 duplicateService.Insert(data);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                _log.Error(ex);
+                e.Cancel = true;
+                e.Message = ex.Message;
+                return;
             }
             
             base.OnDocumentSaving(sender, e);
