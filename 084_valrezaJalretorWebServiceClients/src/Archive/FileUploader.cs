@@ -91,8 +91,8 @@ namespace valreza.Jalretor.WebServiceClients.Archive
 
                 LogResponse(response);
 
-                // A failed status is logged with the response body but does not throw, so the
-                // caller still treats the upload as done.
+                // A failed status is logged with the response body and then thrown, so the caller
+                // does not treat the upload as done.
                 if (!response.IsSuccessStatusCode)
                 {
                     _log.ErrorFormat("Upload for {0} NOK", barcode);
@@ -109,6 +109,7 @@ namespace valreza.Jalretor.WebServiceClients.Archive
                         _log.Error(e);
                     }
 
+                    response.EnsureSuccessStatusCode();
                 }
                 else
                 {
