@@ -24,8 +24,8 @@ namespace valreza.LearningTool.Fingerprint
         /// </summary>
         private void button1_Click(object sender, EventArgs e)
 	    {
-	        int id = -1;
-            if (id < 0)
+	        int id = TrainingSession.Instance.GetFingerprintId();
+            if (id <= 0)
             {
                 MessageBoxAdapter.Show("Fehler. Keine Variante für ausgewählte Datei vorhanden");
             }
@@ -89,9 +89,12 @@ namespace valreza.LearningTool.Fingerprint
                 var format = WorkingObject.Instance.MainManager.LineItemService.GetFormatData(fp.Id);
 
                 // As with the fields, Id -1 makes Insert create a new record instead of updating
-                // the source one.
-                format.Id = -1;
+                // the source one. A layout without saved format data has none to copy.
+                if (format != null)
+                {
+                    format.Id = -1;
                     format.FingerprintId = newFp.Id;
+                }
 
                 foreach ( var li in lineitems )
                 {
@@ -102,7 +105,8 @@ namespace valreza.LearningTool.Fingerprint
                     WorkingObject.Instance.MainManager.LineItemService.Insert(li);
                 }
                 // The format data is inserted after the line items.
-                WorkingObject.Instance.MainManager.LineItemService.Insert(format);
+                if (format != null)
+                    WorkingObject.Instance.MainManager.LineItemService.Insert(format);
 
             }
         }
