@@ -140,8 +140,8 @@ namespace valreza.LearningTool.LineItemSelection
                 OcrItemSelected(this, e);
                 if (e.AbortSelection)
                 {
-                    comboBoxField.SelectedItem = null;
                     selectedItem = null;
+                    comboBoxField.SelectedItem = null;
                 }
             }
         }
