@@ -209,8 +209,8 @@ namespace valreza.LearningTool.LineItemSelection
                 // property is reset to its empty state.
                 if (e.AbortSelection)
                 {
-                    this.comboBoxField.SelectedItem = null;
                     _selectedOcrItem = null;
+                    this.comboBoxField.SelectedItem = null;
                     this.SetVariables();
                 }
             }
