@@ -310,7 +310,7 @@ namespace valreza.LearningTool.LineItemSelection
                         // document type. Without a setting for the current document type, the
                         // field's own DisplayName is used and an error is logged. A container that
                         // exists but has a null entry for the document type leaves the text empty.
-                        DoctypeDisplaySettingContainer setting = completionFieldBehaviorService.GetSettingContainer(field.Id, _trainedLineItem.TableId);
+                        DoctypeDisplaySettingContainer setting = completionFieldBehaviorService.GetSettingContainer(field.Id, _table.Id);
                         if (setting != null && setting.DoctypeIds.Contains(doctypeId))
                         {
                             DoctypeDisplaySetting ddsetting = setting[doctypeId];
