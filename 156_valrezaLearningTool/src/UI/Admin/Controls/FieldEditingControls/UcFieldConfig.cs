@@ -1728,7 +1728,7 @@ namespace valreza.LearningTool.UI.Admin.Controls.FieldEditingControls
                             MessageBoxDefaultButton.Button1);
                         if (result != DialogResult.Yes)
                         {
-                            this._cbType.SelectedItem = FieldValueType.Value.SimpleField;
+                            this._cbType.SelectedItem = SelectedField.ValueType;
                             return;
                         }
                     }
