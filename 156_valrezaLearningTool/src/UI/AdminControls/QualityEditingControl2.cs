@@ -166,12 +166,12 @@ namespace valreza.LearningTool.UI.AdminControls
 				
 				level.StatusDark = radioDarkInCompletion.Checked ? DarkStatus.Black : DarkStatus.Green;
 
-				// QACountLvl2 is written only in count mode, and MinPercent only in percent mode.
-				// int.Parse throws on bad text, so this relies on ValidateControls having returned
-				// true first.
+				// QACountLvl2 is written in both modes, the counts only in count mode, and MinPercent
+				// only in percent mode. int.Parse throws on bad text, so this relies on
+				// ValidateControls having returned true first.
+				level.QACountLvl2 = int.Parse(txtQaCountLvl2.Text);
 				if( rbEnableUnsafeCount.Checked )
 				{
-					level.QACountLvl2 = int.Parse(txtQaCountLvl2.Text);
 					level.QACount = int.Parse(txtQaCount.Text);
 					level.QaMustBeCorrectCount = int.Parse( txtMustBeCorrectCount.Text );
 				}
