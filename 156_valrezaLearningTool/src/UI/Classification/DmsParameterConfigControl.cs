@@ -433,11 +433,10 @@ namespace valreza.LearningTool.UI.Classification
                     default:
                         throw new ArgumentException("Parameter-Defaultwerte nicht bekannt.");
                 }
-                // C# evaluates arguments left to right, so _param is read before
-                // CheckParamDataChanged runs. The flag compares what the fields show at this
-                // moment against _loadedParam.
-                OnDmsParamChanged(_param, CheckParamDataChanged());
+                // The preset is shown first, so the flag compares what the fields now show
+                // against _loadedParam.
                 SetParams();
+                OnDmsParamChanged(_param, CheckParamDataChanged());
             }
         }
         #endregion
