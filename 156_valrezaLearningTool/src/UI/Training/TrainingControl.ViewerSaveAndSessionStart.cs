@@ -183,13 +183,12 @@ namespace valreza.LearningTool.UI.Training
             if (DictionaryValueByKeyLoader.GetValueByKey<bool>(chosenProfile.CustomSettings, ProfileCustomSettingConstants.ValrezaViewer_Document_To_Ocr_After_Change, true))
             {
                 // The first workflow step whose first station is of type Ocr is the OCR
-                // target; if no step matches, FirstOrDefault yields a default pair and reading its
-                // Value throws.
-                var step = config.ProcessingConfigDataByStep.FirstOrDefault(cfg => cfg.Value.ElementAt(0).Type == StationType2.Ocr).Value[0].ProcessingStep;
-                var moveResult = WorkflowSession.Instance.WorkflowMonitor.DocumentActionChangeProcessingStep(
+                // target; if no step matches, the move is reported as failed below.
+                var step = config.ProcessingConfigDataByStep.FirstOrDefault(cfg => cfg.Value.ElementAt(0).Type == StationType2.Ocr).Value;
+                var moveResult = step == null ? null : WorkflowSession.Instance.WorkflowMonitor.DocumentActionChangeProcessingStep(
                     new List<string>() { id.ToString() },
-                    step);
-                if (moveResult.BoolValue)
+                    step[0].ProcessingStep);
+                if (moveResult != null && moveResult.BoolValue)
                 {
                     WorkingObject.Instance.ViewerControl.Refresh(TrainingSession.Instance.LearningFile);
                     // Pumps pending messages so the refreshed viewer is drawn before the watcher
@@ -220,7 +219,7 @@ namespace valreza.LearningTool.UI.Training
                 {
                     // On a failed move the rules are already gone and the copy replaced; only the
                     // move is reported.
-                    var moveResultError = moveResult.StringValue;
+                    var moveResultError = moveResult?.StringValue;
 
                     MessageBoxAdapter.Show(TranslationService.Translate(TranslationKeys.Fehler_Dokumentverschiebung) + ": " + moveResultError, TranslationService.Translate(TranslationKeys.Fehler), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
