@@ -518,8 +518,8 @@ namespace valreza.LearningTool.UI
         }
         
         /// <summary>
-        /// The left button trains directly. The right button opens the context menu only for the
-        /// root user. The Click handler also calls Train.
+        /// The right button opens the context menu only for the root user. The left button trains
+        /// through the Click handler.
         /// </summary>
         private void btnTrainSupplier_MouseDown(object sender, MouseEventArgs e)
         {
@@ -527,9 +527,6 @@ namespace valreza.LearningTool.UI
             {
                 switch (e.Button)
                 {
-                    case MouseButtons.Left:
-                        Train();
-                        break;
                     case MouseButtons.Right:
                         var isRoot = CurrentUserHelper.IsCurrentUserRoot;
                         if (isRoot)
