@@ -36,6 +36,7 @@ namespace valreza.Jalretor.WebServiceClients.Tests
         private const string Ns = "http://jalretor-software/webservices/";
         private readonly HttpListener _listener = new HttpListener();
         public readonly Dictionary<string, string> Answers = new Dictionary<string, string>();
+        public readonly Dictionary<string, int> Statuses = new Dictionary<string, int>();
         public readonly List<KeyValuePair<string, string>> Requests = new List<KeyValuePair<string, string>>();
         public string Root { get; }
 
@@ -65,6 +66,7 @@ namespace valreza.Jalretor.WebServiceClients.Tests
                 string key = soapAction.Length > 0 ? soapAction.Substring(soapAction.LastIndexOf('/') + 1) : context.Request.HttpMethod + " " + context.Request.Url.PathAndQuery;
                 lock (Requests) Requests.Add(new KeyValuePair<string, string>(key, soapAction.Length > 0 ? body : body + "|" + context.Request.Headers["Authorization"]));
                 string answer = Answers.ContainsKey(key) ? Answers[key] : "";
+                if (Statuses.ContainsKey(key)) context.Response.StatusCode = Statuses[key];
                 byte[] data;
                 if (soapAction.Length > 0)
                 {

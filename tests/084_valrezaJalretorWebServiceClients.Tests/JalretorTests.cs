@@ -122,6 +122,23 @@ namespace valreza.Jalretor.WebServiceClients.Tests
         }
 
         [Fact]
+        public void OnlineArchiveExportFailsWhenTheArchiveRefusesTheUpload()
+        {
+            using (var server = new JalretorServer())
+            {
+                var profile = CreateProfile(server);
+                profile.CustomSettings[ProfileCustomSettingConstants.Jalretor_Write_ArchiveKey] = "false";
+                server.Statuses["POST /services/Document/Transaction/V1/4711"] = 500;
+                var doc = CreateInvoice("4711");
+                doc.DocumentFiles.Add(new DocumentContainerFile("4711.pdf", Encoding.ASCII.GetBytes("%PDF-1.4 scan")));
+                var export = new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.Jalretor.WebServiceClients.Archive.ExportDocumentToOnlineArchive, valreza.Jalretor.WebServiceClients");
+
+                Assert.Throws<System.Net.Http.HttpRequestException>(() => export.Process("out", profile, doc, out bool skip));
+                Assert.Single(server.Requests, r => r.Key.StartsWith("POST "));
+            }
+        }
+
+        [Fact]
         public void KodakTriggerFileMovesEachScanWithItsIndexFile()
         {
             var root = Path.Combine(Path.GetTempPath(), "kodak-" + Guid.NewGuid().ToString("N"));
