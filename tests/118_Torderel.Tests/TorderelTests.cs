@@ -199,6 +199,51 @@ namespace Torderel.Tests
             Assert.Single(Directory.GetFiles(exportFolder, "EXTF*.csv"));
         }
 
+        /// <summary>The posting month dialog: a rejected month or an empty box keeps it open without OK; a valid one writes the tax fields.</summary>
+        [Fact]
+        public void ChangeMonthYearConfirmsOnlyAValidMonthAndYear()
+        {
+            Kernel.Instance.Rebind<ILayoutUpdater>().To<LayoutUpdater>();
+            Kernel.Instance.Rebind<ITranslationService>().ToConstant(new TranslationService());
+            Kernel.Instance.Rebind<IShortCutList>().ToConstant(new ShortCutList());
+            var doc = new DocumentContainer();
+            foreach (var name in new[] { "TaxBuchungsmonat", "TaxBuchungsjahr" })
+                doc.FieldCollection.Add(name, new DocumentField { FieldName = name, Text = "" });
+            var messages = new List<string>();
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                var box = Application.OpenForms.OfType<frmMessageBox>().FirstOrDefault(f => f.Visible);
+                if (box == null) return;
+                messages.Add(Find<Label>(box, "messageLabel").Text);
+                box.Close();
+            };
+            timer.Start();
+            using (var form = new frmChangeMonthYear())
+            {
+                form.Initialize(doc);
+                form.Show();
+                foreach (var (month, year) in new[] { ("13", "20"), ("", "20") })
+                {
+                    Find<MaskedTextBox>(form, "txtMonth").Text = month;
+                    Find<MaskedTextBox>(form, "txtYear").Text = year;
+                    Find<Button>(form, "btnOK").PerformClick();
+                    Assert.Equal(DialogResult.None, form.DialogResult);
+                }
+                Assert.Equal("", doc.FieldCollection["TaxBuchungsmonat"].Text);
+
+                Find<MaskedTextBox>(form, "txtMonth").Text = "05";
+                Find<Button>(form, "btnOK").PerformClick();
+
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+            }
+            timer.Stop();
+            Assert.Equal(2, messages.Count);
+            Assert.Equal("Der Monat muss sich zwischen 1 und 12 befinden", messages[0]);
+            Assert.Equal("05", doc.FieldCollection["TaxBuchungsmonat"].Text);
+            Assert.Equal("20", doc.FieldCollection["TaxBuchungsjahr"].Text);
+        }
+
         [Fact]
         public void ImporterFailureMovesTheFilesToErrAndMailsTheError()
         {
