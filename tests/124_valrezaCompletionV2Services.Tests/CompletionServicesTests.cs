@@ -18,6 +18,7 @@ using valreza.Learning.Core.IServices.Log;
 using valreza.Learning.Core.IServices.TimeLog;
 using valreza.Learning.Domain.Entities.Login;
 using valreza.Learning.Domain.Entities.Profiles;
+using valreza.Learning.Domain.Entities.QA;
 using valreza.Learning.Domain.Entities.Recognition;
 using valreza.Learning.Domain.Entities.TimeLog;
 using Xunit;
@@ -97,6 +98,20 @@ namespace valreza.CompletionV2.Services.Tests
             var script = new CompletionService().GetInterfaceObject(typeof(PageRegionMover).AssemblyQualifiedName);
 
             Assert.IsType<PageRegionMover>(script);
+        }
+
+        [Fact]
+        public void ValueListFieldCacheKeepsTheFieldsValueListBehavior()
+        {
+            ServiceFake<IValueListService>.Bind((m, a) => m == "CreateDatabaseSearchCache" ? new DatabaseSearchCacheList() : null);
+            CompletionSession.Instance.ChosenProfile = new Profile { Name = "Rechnung" };
+            var field = new Field { Id = 1, InternalName = FieldInternalName.InvoiceNumber };
+            field.CompletionAndTrainingsSettings.ValueListBehavior = ValueListBehavior.CanAddValue;
+            var clientIds = new List<int>();
+
+            var cache = new DatabaseSearchCacheHelper().GetDatabaseSearchCache(field, ref clientIds, 0);
+
+            Assert.Equal(ValueListBehavior.CanAddValue, cache.ValueListBehavior);
         }
 
         [Fact]
