@@ -60,7 +60,9 @@ namespace valreza.Oracle.Tests
             var doc = Container(("Barcode", "4711"), ("SapFilename", "INV-4711"), ("Doctype", "1"), ("Gross", "119,00"));
             doc.ExternalArchiveKey = "H-1";
 
-            new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.Oracle.PreExportFileProcessing, valreza.Oracle").Process(dir, new Profile(), doc, out _);
+            new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.Oracle.PreExportFileProcessing, valreza.Oracle").Process(dir, new Profile(), doc, out var skipNormalExport);
+
+            Assert.True(skipNormalExport);
 
             var fields = XDocument.Load(Path.Combine(dir, "INV-4711.xml")).Root.Element("Fields");
             Assert.Equal("1000", fields.Element("BUKRS").Attribute("contents").Value);
