@@ -143,6 +143,40 @@ namespace valreza.CompletionV2.WinForm.Tests
             }
         }
 
+        // A quantity committed in its cell gives the unit price as total / quantity; a quantity of 0
+        // gives none, and the script hooks still hear that the cell was left.
+        [Fact]
+        public void LeavingTheQuantityComputesTheUnitPriceAndAZeroQuantityStillReachesTheHooks()
+        {
+            var quantity = new Field { Id = 5, Name = "Menge", InternalName = "Quantity" };
+            var unitPrice = new Field { Id = 6, Name = "Einzelpreis", InternalName = "UnitPrice" };
+            var left = new List<string>();
+            using (var grid = CreateGrid(Net, quantity, unitPrice))
+            using (var form = new Form())
+            {
+                form.Controls.Add(grid);
+                LoadTable(grid, new object[] { 10m, 4m }, new object[] { 10m, 0m });
+                grid.CompletionEvents.Add(new Fake<ICompletionEvents>((m, a) =>
+                {
+                    if (m == "OnFieldLeaving") left.Add(((FieldLeavingEventArgs)a[1]).Field.InternalName);
+                    return null;
+                }).Object);
+                CompletionSession.Instance.DocumentLoaded = true;
+                try
+                {
+                    grid.CurrentCell = grid.Rows[0].Cells["Menge"];
+                    grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
+                    grid.CurrentCell = grid.Rows[1].Cells["Menge"];
+                    grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
+                }
+                finally { CompletionSession.Instance.DocumentLoaded = false; }
+
+                Assert.Equal(2.5m, ((CompletionTextBoxCell)grid.Rows[0].Cells["Einzelpreis"]).InternalDecimal);
+                Assert.Null(((CompletionTextBoxCell)grid.Rows[1].Cells["Einzelpreis"]).InternalDecimal);
+                Assert.Equal(new[] { "Quantity", "Quantity" }, left);
+            }
+        }
+
         [Fact]
         public void ValidationMappingCarriesGridRowsIntoTheInputAndVerdictsBack()
         {
