@@ -133,7 +133,7 @@ namespace valreza.Saperion.Tests
             {
                 var container = CreateContainer();
 
-                new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.Saperion.PreExportFileProcessing, valreza.Saperion").Process("out", CreateProfile(server, "geheim"), container, out _);
+                new AssemblyService().GetInterfaceObject<IPreExportFileProcessing>("valreza.Saperion.PreExportFileProcessing, valreza.Saperion").Process("out", CreateProfile(server, "geheim"), container, out var skipNormalExport);
 
                 Assert.Equal(new[] { "loginUser", "archive", "logOff" }, server.Calls.Select(c => c.Name.LocalName));
                 var archive = server.Calls[1];
@@ -145,6 +145,7 @@ namespace valreza.Saperion.Tests
                 Assert.Equal("H-0815", container.ExternalArchiveKey);
                 Assert.Equal("S-4711", container.FieldCollection["SapDocId"].Text);
                 Assert.Equal("ER_RE-4711", container.FieldCollection["SapFilename"].Text);
+                Assert.True(skipNormalExport);
             }
         }
 
