@@ -184,6 +184,26 @@ namespace Drasanor.Tests
         }
 
         [Fact]
+        public void HahnValidationsKeepTheDocumentFromDarkProcessingWhenTheCustomSettingsDoNotAllowIt()
+        {
+            var log = BindLog();
+            ServiceFake<IClientService>.Bind();
+            BindFields();
+            ServiceFake<ICustomSettingProcessor>.Bind((m, a) => new CustomSettingReaction());
+            var document = new RecognitionDocument { ArchiveId = Guid.NewGuid().ToString(), DocumentContainer = new DocumentContainer() };
+            document.AddFinalResult("Barcode", new RecognitionResult { FieldName = "Barcode", Text = "B-2" });
+            document.AddFinalResult("Dokumenttyp", new RecognitionResult { FieldName = "Dokumenttyp", Text = "Rechnung", RecognitionSource = RecognitionSource.XmlTraining });
+            document.AddFinalResult("Gross", new RecognitionResult { FieldName = "Gross", Text = "119,00", InternalValue = 119m, Validity = ValidityContainer.SafeByCalculation });
+            document.AddFinalResult("Liegenschaft", new RecognitionResult { FieldName = "Liegenschaft", Text = "Hauptstr. 1" });
+
+            Create<IRecognitionModule>("Erkennung.PostProcessingHahn").Process(document, new Profile { Id = 3 });
+
+            Assert.False(document.AllSafe);
+            Assert.False(((DocumentContainer)document.DocumentContainer).CanProcessDark);
+            Assert.Contains("Error: Das Dokument wurde über die Benutzereinstellungen nicht auf Dunkel geschaltet", log);
+        }
+
+        [Fact]
         public void SavingADocumentWhoseInvoiceIsADuplicateThatMayNotBeSentIsRefused()
         {
             var log = BindLog();
@@ -215,6 +235,40 @@ namespace Drasanor.Tests
             Assert.StartsWith("Dokument_duplikat_p0", shown);
             Assert.Contains("Warning: Dokument_duplikat_p0", log);
             Assert.Empty(inserted);
+        }
+
+        [Fact]
+        public void HahnSavingRecordsAnInvoiceWithoutNumberAndAmountAndStopsWhenTheRecordCannotBeStored()
+        {
+            BindLog();
+            BindFields();
+            var inserted = new List<DuplicateRecord>();
+            var insertFails = false;
+            ServiceFake<IDuplicateRecordService>.Bind((m, a) =>
+            {
+                if (m == "Insert" && insertFails) throw new InvalidOperationException("Insert failed");
+                if (m == "Insert") inserted.Add((DuplicateRecord)a[0]);
+                return null;
+            });
+            var document = new DocumentContainer();
+            document.Header.DocumentId = Guid.NewGuid();
+            document.AddOrReplaceDocumentField(new DocumentField { FieldName = "Barcode", InternalNameOfField = "Barcode", Text = "B-1" });
+            // the field names come with the loaded profile (OnDocumentLoaded needs SQL Server): here every field reads empty
+            var events = Create<ICompletionEvents>("CompletionEventsHahn");
+            ((ICompletionProgrammability)events).Initialize(document, null, null);
+
+            var saving = new PreDocumentSavingEventArgs(document, "user");
+            events.OnDocumentSaving(this, saving);
+
+            Assert.False(saving.Cancel);
+            Assert.Equal("", inserted.Single().DocumentNumber);
+            Assert.Equal(0m, inserted.Single().TotalAmount);
+
+            insertFails = true;
+            var second = new PreDocumentSavingEventArgs(document, "user");
+            events.OnDocumentSaving(this, second);
+            Assert.True(second.Cancel);
+            Assert.Equal("Insert failed", second.Message);
         }
 
         [Fact]
