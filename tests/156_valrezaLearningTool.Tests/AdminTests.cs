@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
@@ -62,20 +60,10 @@ namespace valreza.LearningTool.Tests
             session.Login = new Login(new User { Name = "admin", Permissions = new List<Permissions> { Permissions.Admin } });
         }
 
-        // The services of the login's main manager (WorkingObject.MainManager), answered like Fake<T> but not bound in the kernel.
-        private class Manager : RealProxy
-        {
-            private readonly Func<string, object> _answer;
-            private Manager(Func<string, object> answer) : base(typeof(IMainManager)) { _answer = answer; }
-            public override IMessage Invoke(IMessage msg) { var call = (IMethodCallMessage)msg; return new ReturnMessage(_answer(call.MethodName), null, 0, call.LogicalCallContext, call); }
-            public static void Use(Func<string, object> answer) =>
-                typeof(WorkingObjectBase).GetField("_mainManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(WorkingObject.Instance, answer == null ? null : new Manager(answer).GetTransparentProxy());
-        }
-
         // The session ends as after a logout.
         public void Dispose()
         {
-            Manager.Use(null);
+            FakeMainManager.Use(null);
             WorkingObject.Instance.LearningForm = null;
             WorkingObject.Instance.ClearLoginRelatedData();
         }
@@ -230,7 +218,7 @@ namespace valreza.LearningTool.Tests
         {
             var assemblies = Kernel.Instance.Get<IAssemblyService>();
             var scripts = Fake<IScriptService>.Bind((m, a) => m == "GetAllScriptObjects" ? new List<Script>() : null);
-            Manager.Use(m => m == "get_AssemblyManager" ? assemblies : m == "get_ScriptManagement" ? (object)scripts : null);
+            FakeMainManager.Use(m => m == "get_AssemblyManager" ? assemblies : m == "get_ScriptManagement" ? (object)scripts : null);
             LoginAsRoot();
             form.Controls.Add(main);
             form.Show();
@@ -459,7 +447,7 @@ namespace valreza.LearningTool.Tests
                     default: return null;
                 }
             });
-            Manager.Use(m => { calls.Add(m); return null; });
+            FakeMainManager.Use(m => { calls.Add(m); return null; });
             LoginAsRoot();
             using (var form = new Form())
             using (var control = new TablesControl { Dock = DockStyle.Fill })

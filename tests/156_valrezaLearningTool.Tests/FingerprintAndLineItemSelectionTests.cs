@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using valreza.AF.Common.Exceptionhandling.ExceptionHandlers;
@@ -48,20 +46,10 @@ namespace valreza.LearningTool.Tests
 
         public void Dispose()
         {
-            typeof(WorkingObjectBase).GetField("_mainManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(WorkingObject.Instance, null);
+            FakeMainManager.Use(null);
             TrainingSession.Instance.VariantFingerprintId = 0;
             TrainingSession.Instance.ChosenDoctype = null;
             WorkingObject.Instance.ClearLoginRelatedData();
-        }
-
-        // The login's main manager (WorkingObject.MainManager), whose services answer as Fake<T>.
-        private class Manager : RealProxy
-        {
-            private readonly Func<string, object> _answer;
-            private Manager(Func<string, object> answer) : base(typeof(IMainManager)) { _answer = answer; }
-            public override IMessage Invoke(IMessage msg) { var call = (IMethodCallMessage)msg; return new ReturnMessage(_answer(call.MethodName), null, 0, call.LogicalCallContext, call); }
-            public static void Use(Func<string, object> answer) =>
-                typeof(WorkingObjectBase).GetField("_mainManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(WorkingObject.Instance, new Manager(answer).GetTransparentProxy());
         }
 
         // Answers the program's message boxes with the given button ("button2" = No) and keeps their texts.
@@ -102,7 +90,7 @@ namespace valreza.LearningTool.Tests
                 if (m == "Insert") inserted.Add(a[0]);
                 return m == "GetTrainedLineItemsForFingerprint" && (int)a[0] == 11 ? new List<TrainedLineItem> { new TrainedLineItem { Id = 3, FingerprintId = 11 } } : null;
             });
-            Manager.Use(m => m == "get_DmsFingerprintService" ? dmsService : m == "get_FingerprintService" ? fingerprintService
+            FakeMainManager.Use(m => m == "get_DmsFingerprintService" ? dmsService : m == "get_FingerprintService" ? fingerprintService
                 : m == "get_LearningFieldService" ? learningFieldService : m == "get_LineItemService" ? (object)lineItemService : null);
             TrainingSession.Instance.VariantFingerprintId = 11;
 

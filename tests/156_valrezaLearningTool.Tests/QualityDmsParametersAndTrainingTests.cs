@@ -119,6 +119,7 @@ namespace valreza.LearningTool.Tests
                 }
             }
         }
+
         [Fact]
         public void SavedChangeWithoutAnOcrStepInTheWorkflowIsReportedAsAFailedMove()
         {
@@ -139,7 +140,7 @@ namespace valreza.LearningTool.Tests
             var steps = new Dictionary<int, List<WorkstationConfigData>> { [3] = new List<WorkstationConfigData> { new WorkstationConfigData { Type = StationType2.Completion, ProcessingStep = 3 } } };
             WorkflowSession.Instance.WorkflowDocumentManager = Fake<IDocumentManager>.Bind((m, a) => m == "ReplaceDocumentInStorage" ? new RemoteCallResult() : null);
             WorkflowSession.Instance.WorkflowMonitor = Fake<IObservationManager>.Bind((m, a) =>
-                {
+            {
                 if (m == "DocumentActionChangeProcessingStep") moved.Add((int)a[1]);
                 return m == "GetWorkflowConfigData" ? new WorkflowFullConfigData { ProcessingConfigDataByStep = steps } : null;
             });

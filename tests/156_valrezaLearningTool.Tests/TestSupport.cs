@@ -5,6 +5,8 @@ using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Windows.Forms;
 using valreza.AF.Common.IoC_Kernel;
+using valreza.Learning;
+using valreza.Recognition;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -30,6 +32,16 @@ namespace valreza.LearningTool.Tests
             Kernel.Instance.Rebind<T>().ToConstant(service);
             return service;
         }
+    }
+
+    // The services of the login's main manager (WorkingObject.MainManager), answered like Fake<T> but not bound in the kernel.
+    internal class FakeMainManager : RealProxy
+    {
+        private readonly Func<string, object> _answer;
+        private FakeMainManager(Func<string, object> answer) : base(typeof(IMainManager)) { _answer = answer; }
+        public override IMessage Invoke(IMessage msg) { var call = (IMethodCallMessage)msg; return new ReturnMessage(_answer(call.MethodName), null, 0, call.LogicalCallContext, call); }
+        public static void Use(Func<string, object> answer) =>
+            typeof(WorkingObjectBase).GetField("_mainManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(WorkingObject.Instance, answer == null ? null : new FakeMainManager(answer).GetTransparentProxy());
     }
 
     // Drives a modal window: once a form of type T opens, the action runs on it.
